@@ -1,0 +1,27 @@
+using System;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.DeviceScan;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.DeviceEditorCIP
+{
+    public static class DataTypeHelper
+    {
+        public static UInt32 GetDataTypeBitSize(string stIECDataType)
+        {
+            if (!string.IsNullOrEmpty(stIECDataType))
+            {
+                IScanner sw = APEnvironment.LanguageModelMgr.CreateScanner(stIECDataType, false, false, false, false);
+                IParser2 parser = APEnvironment.LanguageModelMgr.CreateParser(sw) as IParser2;
+
+                // Size(null) is taken as a byte count and converted to bits, e.g. a 2-byte type
+                // gives 16.
+                return (UInt32)(parser.ParseTypeDeclaration().Size(null))*8;
+            }
+
+
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.VisualObject.CodeGeneration.Obsolete
+{
+	public interface IStStatement : IStGeneratorElement
+	{
+		/// <summary>
+		/// Local variables the statement needs, to be declared around the generated ST.
+		/// </summary>
+		System.Collections.Generic.IEnumerable<VarInfo> GetLocalVars();
+		string GenerateST();
+	}
+}

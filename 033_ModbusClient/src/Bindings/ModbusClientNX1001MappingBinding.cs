@@ -1,0 +1,21 @@
+using CodeUtil;
+using CodeBase;
+using CodeBase.DeviceBinding;
+using CodeBase.Verifiers;
+using Modbus.Client.Bindings;
+using ImportExport.Attributes;
+
+namespace Modbus.Client.Bindings
+{
+    /// <summary>
+    /// Modbus Client device mapping binding class
+    /// </summary>
+    [DeviceBind("1026 F012", "2")]
+    [ConnectorBind("Pelrito.NX5100_DEVICE")]
+    [ParametersListHeader(10000L)]
+    [Point(10002L, 1, 6)]
+    [DeviceExportable("ModbusClientNX1001Mapping")]
+    public class ModbusClientNX1001MappingBinding : BaseMappingBinding
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Evsatro.DiagramEditor.ProfinetSlots
+{
+    public enum ProfinetSlotsVisualState
+    {
+        Visible,
+        Hidden,
+        Disabled
+    }
+}

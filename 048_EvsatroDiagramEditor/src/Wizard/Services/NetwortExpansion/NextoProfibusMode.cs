@@ -1,0 +1,8 @@
+namespace Evsatro.DiagramEditor.Wizard.Services.NetwortExpansion
+{
+    public enum NextoProfibusMode
+    {
+        SingleMode,
+        RedundantMode
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+
+namespace Evsatro.Devices.DeviceData.CompactPlcs
+{
+    /// <summary>
+    /// Marker type for this compact CPU model; all state and behaviour come from
+    /// BaseCompactCpuData, so the constructors only forward.
+    /// </summary>
+    [Serializable]
+    public class XP315Data : BaseCompactCpuData
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Parameterless constructor kept alongside the base-forwarding one; it does nothing beyond
+        /// the base default.
+        /// </summary>
+        public XP315Data()
+        {
+        }
+
+        public XP315Data(Guid uniqueId, Configuration configuration) : base(uniqueId, configuration)
+        {
+        }
+
+        #endregion
+    }
+}

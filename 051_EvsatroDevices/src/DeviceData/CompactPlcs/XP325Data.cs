@@ -1,0 +1,19 @@
+namespace Evsatro.Devices.DeviceData.CompactPlcs
+{
+    using CodeBase.Data;
+    using System;
+
+    /// <summary>
+    /// Marked serializable, so every field reached through the base class must be serializable too.
+    /// </summary>
+    [Serializable]
+    public class XP325Data : BaseCompactCpuData
+    {
+        public XP325Data() { }
+
+        public XP325Data(Guid uniqueId, Configuration configuration)
+            : base(uniqueId, configuration)
+        {
+        }
+    }
+}

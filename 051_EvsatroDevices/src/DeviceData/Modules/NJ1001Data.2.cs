@@ -1,0 +1,28 @@
+using System;
+
+namespace Evsatro.Devices.DeviceData.Modules
+{
+    /// <summary>
+    /// Represents an NJ1001data
+    /// </summary>
+    [Serializable]
+    public class NJ1001Data : DevicesBase.ModuleDataBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NJ1001Data"/> class.
+        /// </summary>
+        public NJ1001Data()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NJ1001Data"/> class
+        /// </summary>
+        /// <param name="uniqueId">Represents the unique In-tab-ID</param>
+        /// <param name="configuration">The configuration this instance belongs to</param>
+        public NJ1001Data(Guid uniqueId, Configuration configuration)
+            : base(uniqueId, configuration)
+        {
+        }
+    }
+}

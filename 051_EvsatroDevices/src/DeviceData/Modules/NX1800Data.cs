@@ -1,0 +1,26 @@
+using System;
+using Evsatro.Devices.DeviceData.DevicesBase;
+
+namespace Evsatro.Devices.DeviceData.Modules
+{
+    /// <summary>
+    /// Module type with no behaviour of its own; all data and verification come from
+    /// ModuleDataBase.
+    /// </summary>
+    [Serializable]
+    public class NX1800Data : ModuleDataBase
+    {
+        #region Methods
+
+        public NX1800Data()
+        {
+        }
+
+        public NX1800Data(Guid uniqueId, Configuration configuration)
+            : base(uniqueId, configuration)
+        {
+        }
+
+        #endregion Methods
+    }
+}

@@ -1,0 +1,29 @@
+namespace Evsatro.Devices.DeviceData.Modules
+{
+    using _3S.ElreVia.Core.Objects;
+    using Evsatro.Devices.DeviceData.DevicesBase;
+
+    /// <summary>
+    /// NX8000 communication Module
+    /// </summary>
+    [System.Serializable]
+    public class NX8000Data : PowerSupplyDataBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NX8000Data"/> class.
+        /// </summary>
+        public NX8000Data()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NX8000Data"/> class.
+        /// </summary>
+        /// <param name="uniqueId">The meta object identification value.</param>
+        /// <param name="configuration">The current configuration that this object will be associated to.</param>
+        public NX8000Data(System.Guid uniqueId, Configuration configuration)
+            : base(uniqueId, configuration)
+        {
+        }
+    }
+}

@@ -1,0 +1,103 @@
+namespace Evsatro.Devices.ModuleBindings.CPUs
+{
+    /// <summary>
+    /// Enum containing the possible values of the Fastinput (I0x/I1x) configuration.
+    /// </summary>
+    public enum FastInputConfiguration
+    {
+        /// <summary>
+        /// Digital input
+        /// </summary>
+        DigitalInput,
+        /// <summary>
+        /// Counter up.
+        /// </summary>
+        CounterUp,
+        /// <summary>
+        /// Counter down.
+        /// </summary>
+        CounterDown,
+        /// <summary>
+        /// Counter up + down, 2 phase.
+        /// </summary>
+        CounterUpDownTwoPhase,
+        /// <summary>
+        /// Counter up + down, 2 phase, with reset input.
+        /// </summary>
+        CounterUpDownTwoPhaseWithZero,
+        /// <summary>
+        /// Counter up + down, 1 phase.
+        /// </summary>
+        CounterUpDownSinglePhase,
+        /// <summary>
+        /// Counter up + down, 1 phase, with reset input.
+        /// </summary>
+        CounterUpDownSinglePhaseWithZero,
+        /// <summary>
+        /// Counter quadrature 2x.
+        /// </summary>
+        CounterQuadrature2x,
+        /// <summary>
+        /// Counter quadrature 2x, with reset input.
+        /// </summary>
+        CounterQuadrature2xWithZero,
+        /// <summary>
+        /// Counter quadrature 4x.
+        /// </summary>
+        CounterQuadrature4x,
+        /// <summary>
+        /// Counter quadrature 4x, with reset input.
+        /// </summary>
+        CounterQuadrature4xWithZero,
+        /// <summary>
+        /// Input on both edges (rising + falling).
+        /// </summary>
+        InterruptionRisingAndFallingEdge = 0x12,
+        /// <summary>
+        /// Input on falling edge.
+        /// </summary>
+        InterruptionFallingEdge = 0x13,
+        /// <summary>
+        /// Input on rising edge.
+        /// </summary>
+        InterruptionRisingEdge = 0x14
+    }
+
+    /// <summary>
+    /// Enum containing the possible values of the counter value comparison configuration.
+    /// </summary>
+    public enum CounterInterruptConfiguration
+    {
+        /// <summary>
+        /// Disabled
+        /// </summary>
+        Disabled,
+        /// <summary>
+        /// Shared interrupt task on comparator 0.
+        /// </summary>
+        InterruptTaskComparer0,
+        /// <summary>
+        /// Shared interrupt task on comparator 0 and 1.
+        /// </summary>
+        InterruptTaskComparer0Or1,
+    }
+
+    /// <summary>
+    /// Enum containing the possible values of the Fast output (Q0x/Q1x) configuration.
+    /// </summary>
+    public enum FastOutputConfiguration
+    {
+        /// <summary>
+        /// Digital output
+        /// </summary>
+        DigitalOutput,
+        /// <summary>
+        /// Pulse width modulation, speed controlled.
+        /// </summary>
+        VfoPwm,
+        /// <summary>
+        /// Pulse train output, position controlled.
+        /// </summary>
+        Pto
+    }
+}

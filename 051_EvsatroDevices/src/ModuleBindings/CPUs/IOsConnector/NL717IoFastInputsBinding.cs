@@ -1,0 +1,16 @@
+using IBinding = DeviceBinding.IDeviceBinding;
+using BindingAttribute = DeviceBinding.DeviceBindAttribute;
+
+using _3S.ElreVia.Core.Objects;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
+{
+    /// <summary>
+    /// IO Fast Input Binding for NL717
+    /// </summary>
+    [DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
+    [DeviceBinding.DeviceBindAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
+    public class NL717IoFastInputsBinding : NextoXpIoFastInputsBinding
+    {
+    }
+}

@@ -1,0 +1,17 @@
+using BindingAttribute = DeviceBinding.DeviceBindAttribute;
+using ListBinding = DeviceBinding.ParametersListHeaderAttribute;
+using CodeBase.Verifiers;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
+{
+    /// <summary>
+    /// IO DigitalIO Mappings Binding
+    /// </summary>
+    [BindingAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
+    [DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
+    [ListBinding(0x80000000L | (7 << 8))]
+    [Point(0x80000000L | (7 << 8) | 2)]
+    public class NL717IoMappingsDigitalInputsBinding : CommonIoMappingsDigitalInputsBinding
+    {
+    }
+}

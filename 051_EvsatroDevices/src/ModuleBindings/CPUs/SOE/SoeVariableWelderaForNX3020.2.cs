@@ -1,0 +1,14 @@
+namespace Evsatro.Devices.ModuleBindings.CPUs.SOE
+{
+    using _3S.ElreVia.Core.Commands;
+    using Evsatro.DiagramEditor.Plugin.Bindings;
+
+    /// <summary>
+    /// This class is used to define a Device Binding to add extra properties to SoE for NX3020.
+    /// </summary>
+    [CodeBase.DeviceBinding.DeviceBind("0755 3020", "")]
+    [CodeBase.DeviceBinding.ConnectorBind("Nexto.NX3020")]
+    public class SoeVariableWelderaForNX3020 : SoeBinding
+    {
+    }
+}

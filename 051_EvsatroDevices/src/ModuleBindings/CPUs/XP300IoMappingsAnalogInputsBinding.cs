@@ -1,0 +1,25 @@
+using CodeBase.DeviceBinding;
+using CodeBase.Verifiers;
+using ImportExport.Attributes;
+using Evsatro.Devices.ShapeControllers.CompactPlcs;
+using Evsatro.Devices.Properties;
+using Evsatro.Devices.DeviceConstants.Parameter;
+using Evsatro.Devices.Utilities;
+using Evsatro.Utilities;
+using static Evsatro.Devices.DeviceConstants.Parameter.XP;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs
+{
+    /// <summary>
+    /// The body is empty, so the behaviour comes from the base class. Point and the list header
+    /// select the XP analog input mapping parameters for this device.
+    /// </summary>
+    [DeviceBind(typeof(XP300), nameof(IoModuleShape.DeviceIdentificationId))]
+	[ConnectorBind( NextoXpConnectorIds.CommonIoConfiguration )]
+	[ParametersListHeader( MappingsParametersListIds.CpuXpAnalogInputs )]
+	[Point( MappingsParameterIds.CpuXpAi00 )]
+    [DeviceExportable( NextoXpConnectorImportExportIds.IoConnectorMappingsAnalogInputs )]
+    public class XP300IoMappingsAnalogInputsBinding : CommonIoMappingsAnalogInputsBinding
+    {
+    }
+}

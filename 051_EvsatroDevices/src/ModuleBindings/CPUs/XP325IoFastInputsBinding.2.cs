@@ -1,0 +1,25 @@
+using CodeBase.DeviceBinding;
+using ImportExport.Attributes;
+using Evsatro.Devices.ModuleBindings.Enums;
+using Evsatro.Devices.ShapeControllers.CompactPlcs;
+using Evsatro.Devices.Properties;
+using Evsatro.Devices.Parameters.CompactPLCs;
+using _3S.ElreVia.Core.Objects;
+using Evsatro.Devices.Utilities;
+using Evsatro.Utilities;
+using Evsatro.Devices.DeviceConstants.Parameter;
+using static Evsatro.Devices.DeviceConstants.Parameter.XP;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs
+{
+    /// <summary>
+    /// All properties and behaviour come from the base class. The attributes only select the device
+    /// type, connector and export id, so the same base is reused for XP300.
+    /// </summary>
+    [DeviceBind(typeof(XP325), nameof(IoModuleShape.DeviceIdentificationId))]
+	[ConnectorBind( NextoXpConnectorIds.CommonIoConfiguration )]
+	[DeviceExportable( NextoXpConnectorImportExportIds.IoConnectorFastInputs )]
+    public class XP325IoFastInputsBinding : NextoXpIoFastInputsBinding
+    {
+    }
+}

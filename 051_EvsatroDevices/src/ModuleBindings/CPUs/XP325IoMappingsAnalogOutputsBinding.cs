@@ -1,0 +1,20 @@
+using _3S.ElreVia.Core.Objects;
+
+using CodeBase.Verifiers;
+using DeviceBinding;
+
+using Evsatro.Devices.ShapeControllers.CompactPlcs;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs
+{
+    /// <summary>
+    /// Mappings analog output device binding.
+    /// </summary>
+    [DeviceBind(typeof(XP325), "DeviceIdentificationId","")]
+    [ConnectorBind("Nexto.IO")]
+    [ParametersListHeader(2147485824)]
+    [Point(2147485826)]
+    public class XP325IoMappingsAnalogOutputsBinding : CommonIoMappingsAnalogOutputsBinding
+    {
+    }
+}

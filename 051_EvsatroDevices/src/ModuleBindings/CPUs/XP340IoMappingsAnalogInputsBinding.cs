@@ -1,0 +1,20 @@
+using _3S.ElreVia.Core.Objects;
+using CodeBase.Verifiers;
+using DeviceBinding;
+using System;
+using Evsatro.Devices.ShapeControllers.CompactPlcs;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs
+{
+    /// <summary>
+    /// Only the list header and point address ids are set here. They must be the analog input pair,
+    /// or entries land in another mapping list.
+    /// </summary>
+    [DeviceBind(typeof(XP340), ParameterBinding.DEVICEIDENTIFICATIONID)]
+    [ConnectorBind(ConnectorRepository.IO)]
+    [ParametersListHeader((UInt32)ParameterIdentification.IoMappingsAnalogInputsListHeader)]
+    [Point((UInt32)ParameterIdentification.IoMappingsAnalogInputsPointAddress)]
+    public class XP340IoMappingsAnalogInputsBinding : CommonIoMappingsAnalogInputsBinding
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using _3S.ElreVia.DeviceObject;
+using CodeBase.Verifiers;
+using DeviceBinding;
+using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
+using Evsatro.Resources;
+
+namespace Evsatro.Devices.ModuleBindings.CPUs
+{
+    /// <summary>
+    /// Both ids must equal the base class FirstParameterId and ParameterListHeaderId constants.
+    /// </summary>
+    [DeviceMatch(typeof(XP35xDeviceMatch))]
+    [Point(2147485698)]
+    [ParametersListHeader(2147485696)]
+    public class XP35xIoMappingsAnalogInputsBinding : CommonIoMappingsAnalogInputsBinding
+    {
+    }
+}

@@ -1,0 +1,18 @@
+using System.CodeDom.Compiler;
+
+namespace Evsatro.Devices.ModuleBindings.Enums
+{
+    /// <summary>
+    /// Base for Power supply. Used for connection validation
+    /// </summary>
+    /// <remarks>
+    /// <para>Although there should be an explanation tag for each enum member, this was skipped due to the fact that the name of the enum values are the very
+    /// explanation of what they are.</para>
+    /// <para>All the members where ignored for StyleCop and FxCop compliance.</para>
+    /// </remarks>
+    [GeneratedCode("Easy and dirty way to ignore multiple fxcop vefifications. This enum must have the valule names just like this due to using restrictions", "")]
+    public enum ConnectionModuleEnum
+    {
+        PO7078BusExpansor, PO8085PowerSupply
+    }
+}

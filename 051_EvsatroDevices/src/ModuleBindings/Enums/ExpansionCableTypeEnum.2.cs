@@ -1,0 +1,20 @@
+using System.CodeDom.Compiler;
+
+// NOTE:
+// The naming of the enum will be according to the device,
+// that way the user will only need to add the port and the other hardware parameters will be in sync
+
+[module: System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores",
+    Justification = "Easy and dirty way to ignore multiple fxcop vefifications. Device must have the same name just line in the xml file",
+    Scope = "namespace", Target = "Evsatro.Devices.ModuleBindings.Enums")]
+
+namespace Evsatro.Devices.ModuleBindings.Enums
+{
+    [GeneratedCode("Easy and dirty way to ignore multiple fxcop vefifications. This enum must have the valule names just like this due to using restrictions",
+                   "")]
+    public enum ExpansionCableTypeEnum
+    {
+        PO8500ExtenderCable_0_4m,
+        PO8501ExtenderCable_1_4m,
+    }
+}

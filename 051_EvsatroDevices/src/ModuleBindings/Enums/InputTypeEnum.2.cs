@@ -1,0 +1,31 @@
+using System.CodeDom.Compiler;
+
+// NOTE:
+// The naming of the enum will be according to the device,
+// that way the user will only need to add the port and the other hardware parameters will be in sync
+
+[module: System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores",
+    Justification = "Easy and dirty way to ignore multiple fxcop vefifications. Device must have the same name just line in the xml file",
+    Scope = "namespace", Target = "Evsatro.Devices.ModuleBindings.Enums")]
+
+namespace Evsatro.Devices.ModuleBindings.Enums
+{
+    [GeneratedCode("Easy and dirty way to ignore multiple fxcop vefifications. This enum must have the valule names just like this due to using restrictions",
+                   "")]
+    public enum InputTypeEnum
+    {
+        NotConfigured = 0,
+        Voltage_0_to_p10Vdc = 1,
+        Voltage_n10_to_p10Vdc = 2,
+        Voltage_0_to_p5Vdc = 3,
+        Voltage_n5_to_p5Vdc = 4,
+        Voltage_0_to_p1Vdc = 5,
+        Voltage_n1_to_p1Vdc = 6,
+        Current_n1_to_p1mA = 7,
+        Current_n5_to_p5mA = 8,
+        Current_n20_to_p20mA = 9,
+        Current_0_to_p10mA = 10,
+        Current_0_to_p20mA = 11,
+        Current_p4_to_p20mA = 12,
+    }
+}

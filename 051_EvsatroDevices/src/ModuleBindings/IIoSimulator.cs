@@ -1,0 +1,18 @@
+using DeviceBinding;
+using DeviceBinding.Mappings;
+using Evsatro.Devices.AP;
+using _3S.ElreVia.Core.Measuring;
+
+namespace Evsatro.Devices.ModuleBindings
+{
+    /// <summary>
+    /// Simulated I/O data exposes only whether it is digital.
+    /// </summary>
+    public interface IIoSimulator
+    {
+        /// <summary>
+        /// Gets a value indicating whether the device simulation data is digital.
+        /// </summary>
+        bool IsDigital { get; }
+    }
+}

@@ -1,0 +1,22 @@
+using DeviceBinding;
+using Evsatro.Devices.ShapeControllers.Modules;
+using _3S.ElreVia.Core.Objects;
+
+namespace Evsatro.Devices.ModuleBindings.Modules
+{
+	/// <summary>IO mapping binding
+	/// <br />Device identification Id: 16777218(0x01000002)</summary>
+	[IOMappingBindAttribute(16777218,16777222)]
+	/// <summary>Binds a IDeviceBinding to a device, to map its parameters from the device description file.
+	/// <br />Device Identification Id: 16777218</summary>
+	[DeviceBindAttribute(typeof(NJ1005),nameof(NJ1005.DeviceIdentificationId),"")]
+	[ConnectorBindAttribute("Nexto.CYTATRO")]
+	public class NJ1005MappingBinding : IOMappingAbstract, IIoSimulator
+	{
+		/// <summary>
+		/// true: digital. The mapping pair 16777218, 16777222 differs from the other NJ modules
+		/// only in its second value.
+		/// </summary>
+		public bool IsDigital => true;
+	}
+}

@@ -1,0 +1,21 @@
+using DeviceBinding;
+using Evsatro.Devices.ShapeControllers.Modules;
+using _3S.ElreVia.Core.Objects;
+
+namespace Evsatro.Devices.ModuleBindings.Modules
+{
+	/// <summary>IO mapping binding
+	/// <br />Device identification Id: 16777218(0x01000002)</summary>
+	[IOMappingBindAttribute(16777218,16777221)]
+	/// <summary>Binds a IDeviceBinding to a device, to map its parameters from the device description file.
+	/// <br />Device Identification Id: 16777218</summary>
+	[DeviceBindAttribute(typeof(NJ6001),nameof(NJ6001.DeviceIdentificationId),"")]
+	[ConnectorBindAttribute("Nexto.CYTATRO")]
+	public class NJ6001MappingBinding : IOMappingAbstract, IIoSimulator
+	{
+		/// <summary>
+		/// false: not digital. Shares the mapping pair 16777218, 16777221 with NJ6005 and NJ6101.
+		/// </summary>
+		public bool IsDigital => false;
+	}
+}

@@ -1,0 +1,29 @@
+using CodeBase.DeviceBinding;
+using ImportExport.Attributes;
+
+namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
+{
+    /// <summary>
+    /// The byte output mapping uses the same values as the word output, and only the module id and
+    /// export name differ.
+    /// </summary>
+    [DeviceBind("0BB0 5065", "22")]
+    [ConnectorBind(36)]
+    [IOMappingBind(0x00010001L, 0x00000001L)]
+    [DeviceExportable("PO5065_PO9098ByteOutput_Mappings")]
+    [DontLoadBitSubelementMappingAttribute]
+    public class PO5065PO9098ByteOutputMappingBinding : IOMappingAbstract
+    {
+    }
+
+    /// <summary>
+    /// Shares module id 22 with the mapping binding above, adding the common DP parameters to the
+    /// same module.
+    /// </summary>
+    [DeviceBind("0BB0 5065", "22")]
+    [ConnectorBind(36)]
+    [DeviceExportable("PO5065_PO9098ByteOutput_DpParameters")]
+    public class PO5065PO9098ByteOutputDpParametersBinding : CommonProfibusModulesDpParametersBinding
+    {
+    }
+}

@@ -1,0 +1,29 @@
+using CodeBase.DeviceBinding;
+using ImportExport.Attributes;
+
+namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
+{
+    /// <summary>
+    /// The input mapping values are 1 and 1, and bit sub-elements are skipped; only the id and
+    /// export name mark the four-byte size.
+    /// </summary>
+    [DeviceBind("0BB0 5065", "30")]
+    [ConnectorBind(36)]
+    [IOMappingBind(0x00000001L, 0x00000001L)]
+    [DeviceExportable("PO5065_PO9999Byte4Input_Mappings")]
+    [DontLoadBitSubelementMappingAttribute]
+    public class PO5065PO9999Byte4InputMappingBinding : IOMappingAbstract
+    {
+    }
+
+    /// <summary>
+    /// Shares module id 30 with the mapping binding above, adding the common DP parameters to the
+    /// same module.
+    /// </summary>
+    [DeviceBind("0BB0 5065", "30")]
+    [ConnectorBind(36)]
+    [DeviceExportable("PO5065_PO9999Byte4Input_DpParameters")]
+    public class PO5065PO9999Byte4InputDpParametersBinding : CommonProfibusModulesDpParametersBinding
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using DeviceBinding;
+
+namespace Evsatro.Devices.ModuleBindings.Profinet.Modules.Nexto.NX5104
+{
+    /// <summary>
+    /// Offsets are checked against these ConnectorBind and IOMappingBind values; both must stay
+    /// present.
+    /// </summary>
+    [DeviceBind(typeof (ProfinetHelper), "NX5104DeviceId", "IDM_NX6000")]
+    [ConnectorBind(82)]
+    [IOMappingBind(0x013000, 0x01)]
+    public class NX5104NX6000MappingBinding : IOMappingAbstract
+    {
+    }
+}

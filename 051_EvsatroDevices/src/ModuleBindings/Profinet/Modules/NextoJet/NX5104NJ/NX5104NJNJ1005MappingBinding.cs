@@ -1,0 +1,17 @@
+using DeviceBinding;
+
+// ReSharper disable InconsistentNaming
+namespace Evsatro.Devices.ModuleBindings.Profinet.Modules.NextoJet.NX5104NJ
+{
+    /// <summary>
+    /// The index offset verifier reads ConnectorBind and IOMappingBind here; removing either skips
+    /// its checks.
+    /// </summary>
+    [DeviceBind(typeof (ProfinetHelper), "NX5104NJDeviceId", "IDM_NJ1005")]
+    [ConnectorBind(82)]
+    [IOMappingBind(0x013000, 0x014000)]
+    public class NX5104NJNJ1005MappingBinding : IOMappingAbstract
+    {
+    }
+}
+// ReSharper restore InconsistentNaming

@@ -1,0 +1,13 @@
+namespace Evsatro.Devices.Products
+{
+    /// <summary>
+    /// Product kind with nothing of its own beyond name and description.
+    /// </summary>
+    public class Cable : Product
+    {
+        public Cable(string name, string description) : base(name, description)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using Evsatro.Devices.ShapeControllers.DevicesBase;
+using Evsatro.Utilities;
+
+namespace Evsatro.Devices.ShapeControllers.Modules
+{
+    /// <summary>
+    /// NJ6010 Shape Controller
+    /// </summary>
+    public class NJ6010 : ModuleBase, IHasDeviceDescription
+    {
+        /// <summary>
+        /// Identifier for the NJ6010 Device.
+        /// </summary>
+        public static readonly string DeviceIdentificationId = $"{ProductOEMCustomization.VendorId} NJ6010";
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NJ6010"/> class.
+        /// </summary>
+        public NJ6010() : base(new[] { 41210 }, "NJ6010", "8 AI Thermocouple Module", 1, DeviceCategories.JetFamilyId)
+        {
+        }
+
+        /// <summary>
+        /// Gets the device identificationId.
+        /// </summary>
+        /// <value>
+        /// The device identificationId.
+        /// </value>
+        public sealed override string DeviceId
+        {
+            get
+            {
+                // The id is built once, when the type is first initialised, from the vendor id.
+                // Unlike most NX modules, the prefix is always the vendor id here, with no
+                // IsVeltebex substitution. Sealed, so subclasses keep this id.
+                return DeviceIdentificationId;
+            }
+        }
+
+        /// <summary>
+        /// Gets the type of data for this specific device.
+        /// </summary>
+        public override System.Type DeviceDataType
+        {
+            get
+            {
+                // This returns the type itself, not an instance. It must stay paired with
+                // NJ6010Data.
+                return typeof(DeviceData.Modules.NJ6010Data);
+            }
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using Evsatro.Devices.ShapeControllers.DevicesBase;
+using Evsatro.Utilities;
+
+namespace Evsatro.Devices.ShapeControllers.Modules
+{
+    /// <summary>
+    /// NX6000 Shape Controller
+    /// </summary>
+    public class NX6000 : ModuleBase, IHasDeviceDescription
+    {
+        /// <summary>
+        /// Identifier for the NX6000 Device.
+        /// </summary>
+        public static readonly string DeviceIdentificationId = $"{(ProductOEMCustomization.IsVeltebex ? "00CE" : ProductOEMCustomization.VendorId)} 6000";
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NX6000"/> class.
+        /// </summary>
+        public NX6000() : base(new[] { 41210 }, "NX6000", "8 AI Voltage/Current Module 16 Bits", 1, DeviceCategories.NextoFamilyId)
+        {
+        }
+
+        /// <summary>
+        /// Gets the device identificationId.
+        /// </summary>
+        /// <value>
+        /// The device identificationId.
+        /// </value>
+        public sealed override string DeviceId
+        {
+            get
+            {
+                // The prefix is "00CE" under IsVeltebex, otherwise the vendor id. It is fixed at
+                // type initialisation, so later option changes have no effect.
+                return DeviceIdentificationId;
+            }
+        }
+
+        /// <summary>
+        /// Gets the type of data for this specific device.
+        /// </summary>
+        public override System.Type DeviceDataType
+        {
+            get
+            {
+                // This returns a Type, not an instance. It must stay paired with NX6000Data.
+                return typeof(DeviceData.Modules.NX6000Data);
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+internal static class Versions
+{
+    public const string V360 = "3.60.300.00";
+    public const string V361 = "3.61.300.00";
+    public const string V362 = "3.62.300.00";
+    public const string V363 = "3.63.300.00";
+    public const string V370 = "3.70.300.00";
+    public const string V371 = "3.71.300.00";
+    public const string V375 = "3.75.300.00";
+    public const string V376 = "3.76.300.00";
+    public const string V377 = "3.77.201.00";
+
+    /// <summary>
+    /// Const strings are copied into calling code at compile time, so a change only reaches callers
+    /// after they are rebuilt.
+    /// </summary>
+    public const string V400_Version = "4.0.0.20";
+    public const string V400_Stage = "beta";
+    public const string V400_Target = "4.0.0.20";
+ 
+    /// <summary>
+    /// These repeat the V400 values; changing one set does not change the other.
+    /// </summary>
+    public const string CurrentVersion = "4.0.0.20";
+    public const string CurrentStage = "beta";
+    public const string CurrentTarget = "4.0.0.20";
+
+}

@@ -1,0 +1,23 @@
+namespace Evsatro.Forms.Wizard.Entries
+{
+    /// <summary>
+    /// Pairs a boolean with the text a selection list shows for it; the text is displayed as given.
+    /// </summary>
+    internal class BoolEntry
+    {
+        private readonly string _text;
+
+        public BoolEntry(bool value, string text)
+        {
+            this.Value = value;
+            _text = text;
+        }
+
+        public bool Value { get; }
+
+        public override string ToString()
+        {
+            return _text;
+        }
+    }
+}

@@ -1,0 +1,24 @@
+namespace Evsatro.Utilities.Print
+{
+    using System;
+    using System.Diagnostics.CodeAnalysis;
+    using System.Globalization;
+    using Evsatro.Resources;
+
+    /// <summary>
+    /// An exception that occurs when the object on PrintJob can't fit on the paper.
+    /// </summary>
+    [SuppressMessage("Microsoft.Design", "CA1032:ImplementStandardExceptionConstructors", Justification = "TODO: Fix and remove this when possible.")]
+    [SuppressMessage("Microsoft.Usage", "CA2237:MarkISerializableTypesWithSerializable", Justification = "This class is not meant to be serialized.")]
+    public class NotEngouhHeightException : System.Exception
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="NotEngouhHeightException"/> class.
+        /// </summary>
+        /// <param name="objectName">The name of the object that is being printed.</param>
+        public NotEngouhHeightException(string objectName)
+            : base(string.Format(CultureInfo.InvariantCulture, Strings.NotEngouhHeighException_Message, objectName))
+        {
+        }
+    }
+}
