@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace NetExtensions
+{
+    public static class CollectionExtensions
+    {
+        /// <summary>
+        /// Returns the value stored under the key; when there is none, creates it, stores it and returns it.
+        /// </summary>
+        public static TValue GetValueOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TValue> create)
+        {
+            if (!dictionary.TryGetValue(key, out var value))
+            {
+                value = create();
+                dictionary.Add(key, value);
+            }
+            return value;
+        }
+
+        public static TValue GetValueOrCreate<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key, Func<TKey, TValue> create)
+        {
+            return dictionary.GetValueOrCreate(key, () => create(key));
+        }
+
+        public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items)
+        {
+            return new ReadOnlyCollection<T>(items.ToList());
+        }
+
+        public static bool IsNotNullOrEmpty(this string text)
+        {
+            return !string.IsNullOrEmpty(text);
+        }
+    }
+}

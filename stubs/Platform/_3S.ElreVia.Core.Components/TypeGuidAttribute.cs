@@ -1,0 +1,16 @@
+// Stand-in for the host platform: the type GUID a class is registered under.
+using System;
+
+namespace _3S.ElreVia.Core.Components
+{
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, Inherited = false)]
+    public sealed class TypeGuidAttribute : Attribute
+    {
+        public TypeGuidAttribute(string guid)
+        {
+            Guid = new Guid(guid);
+        }
+
+        public Guid Guid { get; }
+    }
+}
