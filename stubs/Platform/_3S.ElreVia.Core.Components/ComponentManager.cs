@@ -4,14 +4,14 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Components
 {
-    public class ComponentManager
+    public partial class ComponentManager
     {
         public static ComponentManager Singleton { get; protected set; }
 
         public InstanceFactory InstanceFactory { get; } = new InstanceFactory();
     }
 
-    public class InstanceFactory
+    public partial class InstanceFactory
     {
         private readonly Dictionary<Type, object> _systemInstances = new Dictionary<Type, object>();
 
