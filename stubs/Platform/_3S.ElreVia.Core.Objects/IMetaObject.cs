@@ -28,7 +28,31 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
     }
 
-    public interface IObjectManager8 : IObjectManager
+    public interface IObjectManager2 : IObjectManager
+    {
+    }
+
+    public interface IObjectManager3 : IObjectManager2
+    {
+    }
+
+    public interface IObjectManager4 : IObjectManager3
+    {
+    }
+
+    public interface IObjectManager5 : IObjectManager4
+    {
+    }
+
+    public interface IObjectManager6 : IObjectManager5
+    {
+    }
+
+    public interface IObjectManager7 : IObjectManager6
+    {
+    }
+
+    public interface IObjectManager8 : IObjectManager7
     {
     }
 }

@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.Ethercat {
+namespace _3S.ElreVia.Ethercat {
     partial class EtherCATOnlinePage {
         /// <summary> 
         /// Required designer variable.
@@ -26,7 +26,7 @@ namespace PELTELOR.ElreVia.Ethercat {
         /// </summary>
         private void InitializeComponent() {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EtherCATOnlinePage));
-            this._grpStateMachine = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
+            this._grpStateMachine = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
             this.label2 = new System.Windows.Forms.Label();
             this._tbRequestedState = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -36,10 +36,10 @@ namespace PELTELOR.ElreVia.Ethercat {
             this._btOp = new System.Windows.Forms.Button();
             this._btPreOp = new System.Windows.Forms.Button();
             this._btInit = new System.Windows.Forms.Button();
-            this._grpFoE = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
+            this._grpFoE = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
             this._btUpload = new System.Windows.Forms.Button();
             this._btDownload = new System.Windows.Forms.Button();
-            this._grpEeprom = new PELTELOR.ElreVia.Controls.Controls.ExpandableGroupBox();
+            this._grpEeprom = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
             this._btReadEeprom = new System.Windows.Forms.Button();
             this._btWriteEeprom = new System.Windows.Forms.Button();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();

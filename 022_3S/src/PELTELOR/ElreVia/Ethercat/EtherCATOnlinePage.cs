@@ -4,17 +4,17 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceEditorEthercat;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceEditorEthercat;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.LanguageModel;
 using Evsatro.CYTATRO;
 
-namespace PELTELOR.ElreVia.Ethercat {
+namespace _3S.ElreVia.Ethercat {
 	/// <summary>
 	/// Summary description for EtherCATOnlinePage.
 	/// </summary>
@@ -146,7 +146,7 @@ namespace PELTELOR.ElreVia.Ethercat {
 
 			IConnector connMaster = _editor.GetConnectorMaster();
 			if (connMaster!=null) {
-				IMetaObject metaMaster = ((PELTELOR.ElreVia.Core.Objects.IObject)connMaster.GetDeviceObject()).MetaObject;
+				IMetaObject metaMaster = ((_3S.ElreVia.Core.Objects.IObject)connMaster.GetDeviceObject()).MetaObject;
 				if (null != metaMaster)
 					services.MasterGuid = metaMaster.ObjectGuid;
 			

@@ -1,15 +1,15 @@
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Ethercat.EtherCATInfoClass;
-using PELTELOR.ElreVia.Ethercat.EtherCATModuleClass;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Ethercat.EtherCATInfoClass;
+using _3S.ElreVia.Ethercat.EtherCATModuleClass;
 using System;
 using System.IO;
 using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
-using Evsatro.CYTATRO.AP;
+using static Evsatro.CYTATRO.AP;
 
-namespace PELTELOR.ElreVia.Ethercat
+namespace _3S.ElreVia.Ethercat
 {
     public partial class EthercatDeviceDescriptionConverter : IDeviceDescriptionConverter
     {

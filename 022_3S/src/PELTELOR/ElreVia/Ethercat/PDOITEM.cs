@@ -1,8 +1,8 @@
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 
-namespace PELTELOR.ElreVia.Ethercat
+namespace _3S.ElreVia.Ethercat
 {
 	/// <summary>
 	/// One process data object of a device configuration, with its mapped entries; copied with

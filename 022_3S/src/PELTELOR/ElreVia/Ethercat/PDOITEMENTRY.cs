@@ -1,7 +1,7 @@
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 using System;
 
-namespace PELTELOR.ElreVia.Ethercat
+namespace _3S.ElreVia.Ethercat
 {
 	/// <summary>
 	/// One mapped entry of a PDO; uiSize and uiOffs are in bits, so an entry of 16 bits after one

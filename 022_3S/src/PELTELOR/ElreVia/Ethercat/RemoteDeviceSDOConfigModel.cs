@@ -1,13 +1,13 @@
-namespace PELTELOR.ElreVia.Ethercat
+namespace _3S.ElreVia.Ethercat
 {
     using System;
     using System.Collections;
-    using PELTELOR.ElreVia.Controls.Controls;
-    using PELTELOR.ElreVia.DeviceObject;
-    using PELTELOR.ElreVia.Utilities;
+    using _3S.ElreVia.Controls.Controls;
+    using _3S.ElreVia.DeviceObject;
+    using _3S.ElreVia.Utilities;
     using System.Windows.Forms;
     using System.Drawing;
-    using PELTELOR.ElreVia.Core.LanguageModel;
+    using _3S.ElreVia.Core.LanguageModel;
     using Evsatro.CYTATRO;
 
     #region MyLabelTreeTableViewRenderer

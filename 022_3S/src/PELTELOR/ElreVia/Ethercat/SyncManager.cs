@@ -1,12 +1,12 @@
 using System;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.LanguageModel;
 using Evsatro.CYTATRO;
-using Evsatro.CYTATRO.AP;
-using PELTELOR.ElreVia.Utilities;
+using static Evsatro.CYTATRO.AP;
+using _3S.ElreVia.Utilities;
 
 
-namespace PELTELOR.ElreVia.Ethercat
+namespace _3S.ElreVia.Ethercat
 {
     /// <summary>
     /// Static helpers that read the sync channel settings stored as host parameters on a connector.

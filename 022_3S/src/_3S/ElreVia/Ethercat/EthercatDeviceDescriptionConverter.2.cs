@@ -6,18 +6,13 @@ using System.Security.Cryptography;
 using System.Text;
 
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Compiler;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Commands.XChanges;
 
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.PropertyProviders;
 using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 
-using _3S.ElreVia.LogicObject;
 
-using _3Soft.CoDeSys.Evsatro.Toolkit;
 
 namespace _3S.ElreVia.Ethercat
 {

@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.CYTATRO;
 using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using Evsatro.CYTATRO.Plugin;
 
 namespace _3S.ElreVia.Ethercat
 {

@@ -3,17 +3,10 @@ using System.Text;
 using System.Reflection;
 
 using _3S.ElreVia;
-using _3S.ElreVia.Core.Attributes;
 using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Help;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Undo;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
-using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder.Member;
-using _3S.ElreVia.DeviceObjectExtension.Attributes;
-using _3S.ElreVia.Ethercat.SimpleBoot;
-using _3S.ElreVia.OnlineExtension;
 using _3S.ElreVia.Utilities;
 
 using ETCConstants = Evsatro.CYTATRO.ETCConstants;

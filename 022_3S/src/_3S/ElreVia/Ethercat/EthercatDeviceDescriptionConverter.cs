@@ -5,7 +5,7 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Xml;
 using Evsatro.CYTATRO;
-using Evsatro.CYTATRO.AP;
+using static Evsatro.CYTATRO.AP;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Ethercat.EtherCATModuleClass;
 

@@ -4,7 +4,7 @@ namespace _3S.ElreVia.Ethercat
     using System.Diagnostics;
     using System.Runtime.CompilerServices;
     using Evsatro.CYTATRO;
-    using Evsatro.CYTATRO.AP;
+    using static Evsatro.CYTATRO.AP;
     using _3S.ElreVia.Core.LanguageModel;
     using _3S.ElreVia.DeviceObject;
 

@@ -4,20 +4,8 @@ using System.Collections.Generic;
 
 using _3S.ElreVia;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Online;
-using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.OnlineWin;
-using _3S.ElreVia.CmpMessageService;
-using _3S.ElreVia.EngineWin;
 using System.Windows.Forms;
-using _3S.ElreVia.CmpMessageStorage;
-using _3S.ElreVia.LibManObject;
-using _3S.ElreVia.DeviceScan;
-using _3S.ElreVia.EthercatModularDevice;
-using _3S.ElreVia.CodeBase;
-using _3S.ElreVia.CmpUndoManager;
 
 namespace _3S.ElreVia.Ethercat
 {

@@ -5,9 +5,8 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using CodeBase.Extensions;
 using Evsatro.CYTATRO;
-using Evsatro.CYTATRO.AP;
+using static Evsatro.CYTATRO.AP;
 
 namespace _3S.ElreVia.Ethercat
 {

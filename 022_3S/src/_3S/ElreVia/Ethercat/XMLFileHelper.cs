@@ -8,13 +8,10 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.CoreInternal;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObjectInternal;
 using _3S.ElreVia.EdsFiles;
 using _3S.ElreVia.Ethercat.EtherCATInfoClass;
 using Evsatro.CYTATRO;
-using Evsatro.CYTATRO.Controls;
 
 namespace _3S.ElreVia.Ethercat
 {

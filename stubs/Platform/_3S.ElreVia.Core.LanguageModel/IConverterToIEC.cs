@@ -1,0 +1,7 @@
+// Stand-in for the host platform: writes values as IEC literals.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface IConverterToIEC
+    {
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for the host platform: a parameter of a device's parameter set.
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IParameter
+    {
+    }
+
+    public interface IParameter2 : IParameter
+    {
+    }
+
+    public interface IParameter3 : IParameter2
+    {
+    }
+
+    public interface IParameter4 : IParameter3
+    {
+    }
+
+    public interface IParameter5 : IParameter4
+    {
+    }
+
+    public interface IParameter6 : IParameter5
+    {
+    }
+}

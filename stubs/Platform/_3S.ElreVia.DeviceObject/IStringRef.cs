@@ -1,0 +1,7 @@
+// Stand-in for the host platform: a reference into a parameter set's string table.
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IStringRef
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: the localized string table of a parameter set.
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IStringTable
+    {
+    }
+}
