@@ -3,5 +3,10 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IConverterFromIEC
     {
+        void GetInteger(string stLiteral, out object value, out TypeClass typeClass);
+
+        void GetLiteralValue(string stLiteral, out object value, out TypeClass typeClass);
+
+        bool GetBoolean(string stLiteral);
     }
 }

@@ -3,5 +3,6 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IConverterToIEC
     {
+        string GetInteger(object value, TypeClass typeClass);
     }
 }

@@ -1,7 +1,15 @@
-// Stand-in for the host platform: the language model manager (compile contexts, converters of IEC literals).
+// Stand-in for the host platform: the language model manager (scanner, converters of IEC literals).
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager
+    public interface ILanguageModel
     {
+        ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+    }
+
+    public interface ILanguageModelManager : ILanguageModel
+    {
+        IConverterFromIEC GetConverterFromIEC();
+
+        IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
     }
 }

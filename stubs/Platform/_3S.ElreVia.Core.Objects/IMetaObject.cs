@@ -19,6 +19,12 @@ namespace _3S.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        IObject Object { get; }
+
+        bool IsToModify { get; }
+
+        void Save(bool bRemoveFromCache, object context);
     }
 
     public interface IObjectManager
@@ -26,6 +32,10 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] GetAllObjects(int nProjectHandle);
 
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
+
+        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
+
+        IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
     }
 
     public interface IObjectManager2 : IObjectManager

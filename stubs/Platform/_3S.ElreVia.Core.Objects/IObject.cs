@@ -3,5 +3,6 @@ namespace _3S.ElreVia.Core.Objects
 {
     public interface IObject
     {
+        IMetaObject MetaObject { get; }
     }
 }

@@ -1,11 +1,16 @@
 // Stand-in for the host platform: the read/write access of a parameter.
+using System;
+
 namespace _3S.ElreVia.DeviceObject
 {
+    [Flags]
     public enum AccessRight
     {
-        None,
-        Read,
-        Write,
-        ReadWrite
+        None = 0,
+        NoAccess = 0,
+        Read = 1,
+        ReadOnly = 1,
+        Write = 2,
+        ReadWrite = 3
     }
 }

@@ -3,5 +3,12 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IConnector
     {
+        int ModuleType { get; }
+
+        ConnectorRole ConnectorRole { get; }
+
+        IParameterSet HostParameterSet { get; }
+
+        IDeviceObject GetDeviceObject();
     }
 }

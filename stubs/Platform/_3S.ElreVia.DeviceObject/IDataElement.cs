@@ -1,7 +1,73 @@
 // Stand-in for the host platform: a value element of a parameter (a parameter or one of its sub-elements).
+using System.Collections.Generic;
+
 namespace _3S.ElreVia.DeviceObject
 {
     public interface IDataElement
     {
+        string Identifier { get; }
+
+        string VisibleName { get; }
+
+        string Description { get; }
+
+        string BaseType { get; }
+
+        string Value { get; set; }
+
+        bool HasSubElements { get; }
+
+        IDataElementCollection SubElements { get; }
+
+        bool IsEnumeration { get; }
+
+        IEnumerationValue EnumerationValue { get; set; }
+
+        ICustomItemList CustomItems { get; }
+
+        string GetTypeString();
+
+        AccessRight GetAccessRight(bool bOnline);
+    }
+
+    public interface IDataElement2 : IDataElement
+    {
+    }
+
+    public interface IEnumerationDataElement : IDataElement
+    {
+        IEnumerationValue[] EnumerationValues { get; }
+    }
+
+    public interface IEnumerationValue
+    {
+        string VisibleName { get; }
+
+        object Value { get; }
+    }
+
+    public interface IDataElementCollection : IEnumerable<IDataElement>
+    {
+        int Count { get; }
+
+        IDataElement this[int nIndex] { get; }
+
+        IDataElement this[string stIdentifier] { get; }
+
+        bool Contains(string stIdentifier);
+    }
+
+    public interface ICustomItem
+    {
+        string Name { get; }
+
+        string Data { get; }
+    }
+
+    public interface ICustomItemList
+    {
+        int Count { get; }
+
+        ICustomItem this[int nIndex] { get; }
     }
 }

@@ -1,7 +1,15 @@
 // Stand-in for the host platform: a device of the device tree with its connectors.
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+
 namespace _3S.ElreVia.DeviceObject
 {
-    public interface IDeviceObject
+    public interface IDeviceObject : IObject
     {
+        IDeviceIdentification DeviceIdentification { get; }
+
+        IDeviceInfo DeviceInfo { get; }
+
+        ConnectorCollection Connectors { get; }
     }
 }

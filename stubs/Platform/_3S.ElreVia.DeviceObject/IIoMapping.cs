@@ -3,5 +3,8 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IIoMapping
     {
+        string IecAddress { get; set; }
+
+        bool AutomaticIecAddress { get; set; }
     }
 }

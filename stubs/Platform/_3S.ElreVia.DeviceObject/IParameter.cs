@@ -1,8 +1,17 @@
 // Stand-in for the host platform: a parameter of a device's parameter set.
 namespace _3S.ElreVia.DeviceObject
 {
-    public interface IParameter
+    public interface IParameter : IDataElement
     {
+        long Id { get; }
+
+        ChannelType ChannelType { get; }
+
+        IIoMapping IoMapping { get; }
+
+        IParameterSection Section { get; }
+
+        long GetBitSize();
     }
 
     public interface IParameter2 : IParameter

@@ -3,5 +3,8 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IStringRef
     {
+        string Identifier { get; }
+
+        string Default { get; }
     }
 }

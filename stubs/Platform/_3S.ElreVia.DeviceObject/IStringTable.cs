@@ -3,5 +3,6 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IStringTable
     {
+        IStringRef CreateStringRef(string stNamespace, string stIdentifier, string stDefault);
     }
 }

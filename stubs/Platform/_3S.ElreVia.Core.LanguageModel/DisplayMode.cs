@@ -1,0 +1,12 @@
+// Stand-in for the host platform: the number base a converter writes integers in.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public enum DisplayMode
+    {
+        Binary,
+        Decimal,
+        Hexadecimal,
+        Hex = Hexadecimal,
+        Hexadezimal = Hexadecimal
+    }
+}

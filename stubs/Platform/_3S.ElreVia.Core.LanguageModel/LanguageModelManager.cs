@@ -1,0 +1,186 @@
+// Stand-in for the host platform: the language model manager. Parses and writes IEC literals
+// (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans identifiers and direct addresses.
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using _3S.ElreVia.Core.Components;
+
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    [TypeGuid("{2D4B7E61-8C3A-4F0E-9B51-6A7C8D9E0F12}")]
+    [SystemInterface("_3S.ElreVia.Core.LanguageModel.ILanguageModelManager")]
+    public class LanguageModelManager : ILanguageModelManager
+    {
+        private static readonly string[] Keywords =
+        {
+            "IF", "THEN", "ELSE", "ELSIF", "END_IF", "FOR", "TO", "BY", "DO", "END_FOR", "WHILE", "END_WHILE", "REPEAT", "UNTIL",
+            "END_REPEAT", "CASE", "OF", "END_CASE", "VAR", "END_VAR", "PROGRAM", "FUNCTION", "FUNCTION_BLOCK", "TYPE", "STRUCT",
+            "AND", "OR", "XOR", "NOT", "MOD", "TRUE", "FALSE", "RETURN", "EXIT", "AT", "BOOL", "BYTE", "WORD", "DWORD", "LWORD",
+            "SINT", "INT", "DINT", "LINT", "USINT", "UINT", "UDINT", "ULINT", "REAL", "LREAL", "STRING", "WSTRING", "TIME"
+        };
+
+        public IConverterFromIEC GetConverterFromIEC()
+        {
+            return new FromIec();
+        }
+
+        public IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode)
+        {
+            return new ToIec(bTyped, mode);
+        }
+
+        public ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile)
+        {
+            return new Scanner(stText ?? string.Empty);
+        }
+
+        private sealed class FromIec : IConverterFromIEC
+        {
+            public void GetInteger(string stLiteral, out object value, out TypeClass typeClass)
+            {
+                string text = stLiteral.Trim().Replace("_", string.Empty);
+                typeClass = TypeClass.DInt;
+                int hash = text.IndexOf('#');
+                if (hash > 0 && !char.IsDigit(text[0]))
+                {
+                    typeClass = (TypeClass)Enum.Parse(typeof(TypeClass), text.Substring(0, hash), true);
+                    text = text.Substring(hash + 1);
+                    hash = text.IndexOf('#');
+                }
+                bool negative = text.StartsWith("-");
+                if (negative || text.StartsWith("+"))
+                {
+                    text = text.Substring(1);
+                }
+                ulong number = hash > 0
+                    ? Convert.ToUInt64(text.Substring(hash + 1), int.Parse(text.Substring(0, hash), CultureInfo.InvariantCulture))
+                    : ulong.Parse(text, CultureInfo.InvariantCulture);
+                value = negative ? (object)(-(long)number) : number;
+            }
+
+            public void GetLiteralValue(string stLiteral, out object value, out TypeClass typeClass)
+            {
+                string text = stLiteral.Trim();
+                if (string.Equals(text, "TRUE", StringComparison.OrdinalIgnoreCase) || string.Equals(text, "FALSE", StringComparison.OrdinalIgnoreCase))
+                {
+                    value = GetBoolean(text);
+                    typeClass = TypeClass.Bool;
+                    return;
+                }
+                double real;
+                if (text.Contains(".") && double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out real))
+                {
+                    value = real;
+                    typeClass = TypeClass.LReal;
+                    return;
+                }
+                GetInteger(text, out value, out typeClass);
+            }
+
+            public bool GetBoolean(string stLiteral)
+            {
+                string text = stLiteral.Trim();
+                if (string.Equals(text, "TRUE", StringComparison.OrdinalIgnoreCase) || text == "1")
+                {
+                    return true;
+                }
+                if (string.Equals(text, "FALSE", StringComparison.OrdinalIgnoreCase) || text == "0")
+                {
+                    return false;
+                }
+                throw new FormatException("Not a BOOL literal: " + stLiteral);
+            }
+        }
+
+        private sealed class ToIec : IConverterToIEC
+        {
+            private readonly bool _typed;
+            private readonly DisplayMode _mode;
+
+            internal ToIec(bool bTyped, DisplayMode mode)
+            {
+                _typed = bTyped;
+                _mode = mode;
+            }
+
+            public string GetInteger(object value, TypeClass typeClass)
+            {
+                long number = Convert.ToInt64(value, CultureInfo.InvariantCulture);
+                string text;
+                switch (_mode)
+                {
+                    case DisplayMode.Hexadecimal:
+                        text = "16#" + number.ToString("X", CultureInfo.InvariantCulture);
+                        break;
+                    case DisplayMode.Binary:
+                        text = "2#" + Convert.ToString(number, 2);
+                        break;
+                    default:
+                        text = number.ToString(CultureInfo.InvariantCulture);
+                        break;
+                }
+                return _typed ? typeClass.ToString().ToUpperInvariant() + "#" + text : text;
+            }
+        }
+
+        private sealed class Token : IToken
+        {
+            internal Token(TokenType type, string text)
+            {
+                Type = type;
+                Text = text;
+            }
+
+            public TokenType Type { get; }
+
+            internal string Text { get; }
+        }
+
+        private sealed class Scanner : ILanguageModelScanner
+        {
+            private static readonly Regex Next = new Regex(
+                @"\G\s*(?:(?<dv>%[IQM][XBWDL]?\d+(?:\.\d+)*)|(?<id>[A-Za-z_][A-Za-z0-9_]*)|(?<lit>[0-9][0-9#_A-Fa-f.]*)|(?<op>\S))");
+
+            private readonly string _text;
+            private int _position;
+
+            internal Scanner(string text)
+            {
+                _text = text;
+            }
+
+            public int GetNext(out IToken token)
+            {
+                Match m = Next.Match(_text, _position);
+                if (!m.Success)
+                {
+                    token = new Token(TokenType.EndOfText, string.Empty);
+                    return 0;
+                }
+                _position = m.Index + m.Length;
+                TokenType type = m.Groups["dv"].Success ? TokenType.DirectVariableToken
+                    : m.Groups["id"].Success ? (Array.IndexOf(Keywords, m.Value.Trim().ToUpperInvariant()) >= 0 ? TokenType.Keyword : TokenType.Identifier)
+                    : m.Groups["lit"].Success ? TokenType.Literal : TokenType.Operator;
+                token = new Token(type, m.Value.Trim());
+                return m.Length;
+            }
+
+            public int Match(TokenType type, bool bSkipWhitespace, out IToken token)
+            {
+                int start = _position;
+                int length = GetNext(out token);
+                if (token.Type != type)
+                {
+                    _position = start;
+                    return 0;
+                }
+                return length;
+            }
+
+            public string GetTokenText(IToken token)
+            {
+                return ((Token)token).Text;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the host platform: the connectors of a device object, in their order.
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public class ConnectorCollection : List<IConnector>
+    {
+    }
+}
