@@ -2,6 +2,8 @@
 using System;
 using _3S.ElreVia.Core.Components;
 
+using _3S.ElreVia.Core.Views;
+
 namespace _3S.ElreVia.Core
 {
     [TypeGuid("{4C5D6B0E-2A7F-4E1B-9D3C-8F0A1B2C3D41}")]
@@ -21,7 +23,7 @@ namespace _3S.ElreVia.Core
 
         public ICommandManager CommandManager => ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ICommandManager>();
 
-        public IProjectManager Projects { get; } = new ProjectManager();
+        public IProjects Projects { get; } = new ProjectManager();
 
         public bool Initialized { get; private set; }
 

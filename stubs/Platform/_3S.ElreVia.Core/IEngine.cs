@@ -1,5 +1,7 @@
 // Stand-in for the host platform: the engine that holds the system instances.
 
+using _3S.ElreVia.Core.Views;
+
 namespace _3S.ElreVia.Core
 {
     public delegate void EngineStateHandler();
@@ -16,7 +18,7 @@ namespace _3S.ElreVia.Core
 
         ICommandManager CommandManager { get; }
 
-        IProjectManager Projects { get; }
+        IProjects Projects { get; }
 
         /// <summary>Raised once the frame's main window is shown.</summary>
         event EngineStateHandler UIReady;
@@ -25,10 +27,6 @@ namespace _3S.ElreVia.Core
     public interface IEngine2 : IEngine
     {
         void SetMessageService(IMessageService messageService);
-    }
-
-    public interface IEngine3 : IEngine2
-    {
     }
 
     public interface IEngine4 : IEngine3

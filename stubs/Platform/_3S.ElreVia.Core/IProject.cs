@@ -1,4 +1,6 @@
 // Stand-in for the host platform: an open project.
+using System;
+
 namespace _3S.ElreVia.Core
 {
     public delegate void ProjectEventHandler(IProject project);
@@ -6,6 +8,8 @@ namespace _3S.ElreVia.Core
     public interface IProject
     {
         int Handle { get; }
+
+        Guid ActiveApplication { get; }
 
         string Path { get; }
 

@@ -1,9 +1,10 @@
 // Stand-in for the host platform: the message service of the windowed mode, which shows message boxes over the frame.
+using System;
 using System.Windows.Forms;
 
 namespace _3S.ElreVia.Core
 {
-    public class MessageBoxMessageService : IMessageService
+    public class MessageBoxMessageService : IMessageService5
     {
         public void Error(string stMessage)
         {
@@ -24,8 +25,7 @@ namespace _3S.ElreVia.Core
         {
             var buttons = choice == PromptChoice.OKCancel ? MessageBoxButtons.OKCancel
                 : choice == PromptChoice.YesNo ? MessageBoxButtons.YesNo
-                : choice == PromptChoice.YesNoCancel ? MessageBoxButtons.YesNoCancel
-                : MessageBoxButtons.OK;
+                : MessageBoxButtons.YesNoCancel;
             switch (Show(stMessage, buttons, MessageBoxIcon.Question))
             {
                 case DialogResult.Yes: return PromptResult.Yes;
@@ -33,6 +33,31 @@ namespace _3S.ElreVia.Core
                 case DialogResult.Cancel: return PromptResult.Cancel;
                 default: return PromptResult.OK;
             }
+        }
+
+        public void Error(string stMessage, string stMessageKey, params object[] messageArguments)
+        {
+            Error(stMessage);
+        }
+
+        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            Error(stMessage);
+        }
+
+        public void Warning(string stMessage, string stMessageKey, params object[] messageArguments)
+        {
+            Warning(stMessage);
+        }
+
+        public void Information(string stMessage, string stMessageKey, params object[] messageArguments)
+        {
+            Information(stMessage);
+        }
+
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
+        {
+            return Prompt(stMessage, choice, defaultResult);
         }
 
         private static DialogResult Show(string text, MessageBoxButtons buttons, MessageBoxIcon icon)

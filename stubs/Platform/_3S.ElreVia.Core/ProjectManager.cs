@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace _3S.ElreVia.Core
 {
-    public class ProjectManager : IProjectManager
+    public class ProjectManager : IProjects
     {
         private readonly List<IProject> _projects = new List<IProject>();
 

@@ -16,6 +16,12 @@ namespace _3S.ElreVia.Frame
 
         public IntPtr Handle => Form.Handle;
 
+        /// <summary>The frame opens no views of its own.</summary>
+        public IView[] GetViews()
+        {
+            return new IView[0];
+        }
+
         public void UpdateCaption()
         {
             Form.UpdateCaption();

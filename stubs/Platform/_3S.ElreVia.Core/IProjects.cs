@@ -1,9 +1,9 @@
-// Stand-in for the host platform: the open projects and which one is primary.
+// Stand-in for the host platform: the open projects.
 namespace _3S.ElreVia.Core
 {
     public delegate void PrimaryProjectSwitchedEventHandler(IProject oldProject, IProject newProject);
 
-    public interface IProjectManager
+    public interface IProjects
     {
         IProject PrimaryProject { get; }
 
