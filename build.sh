@@ -4,4 +4,4 @@ set -e
 cd "$(dirname "$0")"
 dotnet build MasterTool.sln -c Release -nologo -v q
 export MONO_IOMAP=all
-xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/Tests/Tests.dll -noshadow -parallel none "$@"
+xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/Tests/Tests.dll -noshadow -parallel none -appdomains denied "$@"

@@ -206,7 +206,7 @@ namespace Evsatro.Utilities
         /// <returns>The loaded OEM customization.</returns>
         public static OEMCustomization LoadFromDefaultPath()
         {
-            return OEMCustomization.Load(Customization.Oem.OemFilePath);
+            return OEMCustomization.Load(CodeBase.Customization.Oem.OemFilePath);
         }
 
         /// <summary>
