@@ -5,7 +5,7 @@ using System.IO;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Options;
-using Evsatro.Resources.Codesys;
+// using Evsatro.Resources.Codesys; (names a namespace no part declares; nothing of it is used here)
 
 namespace Evsatro.Utilities
 {

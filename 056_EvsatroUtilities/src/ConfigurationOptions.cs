@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using Microsoft.Win32;
 
-using Product;
+// using Product; (names a namespace no part declares; nothing of it is used here)
 
 namespace Evsatro.Utilities
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Linq;
-using Evsatro.CoDeSys;
+// using Evsatro.CoDeSys; (names a namespace no part declares; nothing of it is used here)
 
 namespace Evsatro.Utilities
 {

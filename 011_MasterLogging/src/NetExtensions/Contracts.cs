@@ -7,7 +7,7 @@ namespace NetExtensions
     /// </summary>
     public static class Contracts
     {
-        public static void RequireArgNotNull(object argument, string paramName)
+        public static void RequireArgNotNull(this object argument, string paramName)
         {
             if (argument == null)
             {
@@ -41,6 +41,14 @@ namespace NetExtensions
         }
 
         public static void RequireArgPositiveOrZero(int argument, string paramName)
+        {
+            if (argument < 0)
+            {
+                throw new ArgumentOutOfRangeException(paramName, argument, "Argument must not be negative.");
+            }
+        }
+
+        public static void RequireArgPositiveOrZero(this long argument, string paramName)
         {
             if (argument < 0)
             {

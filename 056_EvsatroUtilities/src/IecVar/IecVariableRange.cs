@@ -6,6 +6,7 @@ namespace Evsatro.Utilities.IecVar
     using System.Linq;
 
     using Evsatro.Resources;
+    using NetExtensions;
 
     /// <summary>
     /// Represents a constant sequence of bits in memory that can be defined anywhere within a <see cref="CoDeSysProject" />.

@@ -10,6 +10,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        Type ObjectType { get; }
     }
 
     public interface IMetaObject
@@ -19,6 +21,10 @@ namespace _3S.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        bool IsToModify { get; }
+
+        IObject Object { get; }
     }
 
     public interface IObjectManager

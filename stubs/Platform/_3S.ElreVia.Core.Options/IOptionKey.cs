@@ -1,0 +1,14 @@
+// Stand-in for the host platform: one key of the option storage, holding named values and sub keys.
+using System;
+
+namespace _3S.ElreVia.Core.Options
+{
+    public interface IOptionKey
+    {
+        object this[string stValueName] { get; set; }
+
+        bool HasValue(string stValueName, Type type);
+
+        IOptionKey CreateSubKey(string stSubKeyName);
+    }
+}

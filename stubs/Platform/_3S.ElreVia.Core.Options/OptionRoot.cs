@@ -1,0 +1,8 @@
+// Stand-in for the host platform: the roots of the option storage.
+namespace _3S.ElreVia.Core.Options
+{
+    public enum OptionRoot
+    {
+        UserApplication
+    }
+}

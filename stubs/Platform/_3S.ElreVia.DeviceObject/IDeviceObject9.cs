@@ -1,0 +1,13 @@
+// Stand-in for the host platform: a device object of the device tree.
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IDeviceObject : IObject
+    {
+    }
+
+    public interface IDeviceObject9 : IDeviceObject
+    {
+    }
+}
