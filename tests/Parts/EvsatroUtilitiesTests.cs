@@ -1,9 +1,11 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using _3S.ElreVia.Core;
 using Evsatro.Utilities;
+using Evsatro.Utilities.IecVar;
 using Xunit;
 
 namespace Tests.Parts
@@ -56,6 +58,48 @@ namespace Tests.Parts
             }
 
             Assert.Equal("Warning: disk low", err.ToString().Trim());
+        }
+
+        [Fact]
+        public void OpcConfigListsStandardAndRedundantPlcs()
+        {
+            var text = new OPCServerConfig(new[] { string.Empty }) { NumPLCs = 1 }.GetServerConfig()
+                + new OPCPlcConfig(1).GetPlcsConfig()
+                + "[PLC:RED_PLCA]\r\n[PLC:RED_PLCB]\r\n\r\n"
+                + OPCPlcConfig.GetRedundantConfig(0, "RED", "RED_PLCA", "RED_PLCA", "RED_PLCB");
+            var conf = text.Split(new[] { "\r\n" }, StringSplitOptions.None);
+
+            var plcs = OPCPlcConfig.GetPlcsList(conf);
+            Assert.Contains("PLC1", plcs);
+            Assert.Contains("RED", plcs);
+            Assert.DoesNotContain("RED_PLCA", plcs.Where(p => conf.Contains("[PLC:" + p + "]")));
+            Assert.True(OPCPlcConfig.IsRedundandPlc(conf, "RED"));
+            Assert.False(OPCPlcConfig.IsRedundandPlc(conf, "PLC1"));
+            Assert.True(OPCPlcConfig.VerifyIfExistsPlc(conf, 1));
+            Assert.Contains("PLCs=1", conf);
+        }
+
+        [Fact]
+        public void IecAddressesCountAcrossBitsAndRanges()
+        {
+            IecVariable bit = "%IX1.7";
+            Assert.Equal("%IX2.0", (bit + 1).ToString());
+
+            var range = new IecVariableRange("%QW10", 4);
+            Assert.Equal("%QW16", range.End.ToString());
+            Assert.True(range.Contains(IecVariable.Parse("%QB17")));
+            Assert.False(range.Contains(IecVariable.Parse("%QW18")));
+            Assert.False(IecVariable.TryParse("%ZW1", out IecVariable _));
+        }
+
+        [Fact]
+        public void LicenceModeTableRefusesADeviceWithoutTheRunningMode()
+        {
+            LicensePermissions.AddDevicesAllowedByLicense(LicensePermissions.AllLicenses, "NX-TEST");
+
+            Assert.False(LicensePermissions.IsDeviceCompatibleToLicense("NX-TEST"));
+            Assert.False(LicensePermissions.IsDeviceUnsupported("NX-TEST"));
+            Assert.False(LicensePermissions.IsDeviceCompatibleToLicense(null));
         }
     }
 }
