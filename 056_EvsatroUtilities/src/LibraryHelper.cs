@@ -162,7 +162,7 @@ namespace Evsatro.Utilities
         private static ILibManObject2 GetLibraryManager(int projectHandle)
         {
             return ObjectMgrHelper
-                .FindObject<ILibManObject2>(projectHandle);
+                .FindObject<ILibManObject2>(projectHandle, null);
         }
 
         #region Private Variables

@@ -1,12 +1,18 @@
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using CodeBase.Customization.Serializable;
 
 namespace CodeBase.Customization
 {
     /// <summary>
-    /// The OEM customization file of the product.
+    /// The OEM customization file of the product: its project profiles and its texts.
     /// </summary>
     public static class Oem
     {
+        private static OemSerializable oemDeserialized;
+        private static ProjectProfiles profiles;
+
         /// <summary>
         /// Gets or sets the file name of the OEM customization file, in the product's working folder.
         /// </summary>
@@ -18,6 +24,36 @@ namespace CodeBase.Customization
         public static string OemFilePath
         {
             get { return Path.Combine(ProductDef.WorkingFolder, OEMFileName); }
+        }
+
+        /// <summary>
+        /// Gets the project profiles of the OEM customization file; the file is read on first use.
+        /// </summary>
+        public static ProjectProfiles Profiles
+        {
+            get { return profiles ?? (profiles = new ProjectProfiles(OemDeserialized)); }
+        }
+
+        private static OemSerializable OemDeserialized
+        {
+            get { return oemDeserialized ?? (oemDeserialized = OemSerializable.Load(OemFilePath)); }
+        }
+
+        /// <summary>
+        /// Gets the text of the OEM customization file for a name in the current UI language: the
+        /// text of that language, else of its neutral language, else the text without language;
+        /// the name itself when the file holds no text for it.
+        /// </summary>
+        /// <param name="name">The name of the text.</param>
+        /// <returns>The text.</returns>
+        public static string GetString(string name)
+        {
+            var texts = (OemDeserialized.Strings ?? new OemString[0]).Where(text => text.Name == name).ToArray();
+            var culture = CultureInfo.CurrentUICulture;
+            var text = texts.FirstOrDefault(t => t.Language == culture.Name)
+                ?? texts.FirstOrDefault(t => t.Language == culture.TwoLetterISOLanguageName)
+                ?? texts.FirstOrDefault(t => string.IsNullOrEmpty(t.Language));
+            return text?.Value ?? name;
         }
     }
 }

@@ -12,6 +12,10 @@ namespace _3S.ElreVia.Core.Objects
         string Name { get; }
 
         Type ObjectType { get; }
+
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IMetaObject

@@ -1,0 +1,17 @@
+using System;
+
+namespace CodeBase.Customization
+{
+    /// <summary>
+    /// The kinds a project profile is of.
+    /// </summary>
+    [Flags]
+    public enum ProjectProfileKinds
+    {
+        None = 0,
+        Custom = 1,
+        Machine = 2,
+        Rtu = 4,
+        Plc = 8,
+    }
+}

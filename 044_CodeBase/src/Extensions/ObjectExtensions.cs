@@ -1,0 +1,57 @@
+using System;
+using _3S.ElreVia.Core.Objects;
+
+namespace CodeBase.Extensions
+{
+    /// <summary>
+    /// Helpers to read and modify the objects of the object manager.
+    /// </summary>
+    public static class ObjectExtensions
+    {
+        /// <summary>
+        /// Gets the object of a stub as <typeparamref name="T"/>, for reading or for modifying;
+        /// null when the stub is null or its object is not a <typeparamref name="T"/>.
+        /// </summary>
+        public static T To<T>(this IMetaObjectStub stub, bool toModify = false)
+            where T : class
+        {
+            if (stub == null)
+            {
+                return null;
+            }
+
+            var metaObject = toModify
+                ? AP.Deps.ObjectMgr.GetObjectToModify(stub.ProjectHandle, stub.ObjectGuid)
+                : AP.Deps.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid);
+            return metaObject.Object as T;
+        }
+
+        /// <summary>
+        /// Gets the editor's object, for modifying, as <typeparamref name="T"/>.
+        /// </summary>
+        public static T GetObject<T>(this IEditor editor)
+            where T : class
+        {
+            return editor.GetObjectToModify().Object as T;
+        }
+
+        /// <summary>
+        /// Modifies the editor's object and saves it; when the modification throws, the modified
+        /// copy is dropped and false is returned.
+        /// </summary>
+        public static bool TryModifyAndSaveObject(this IEditor editor, Action<IEditor> modify)
+        {
+            try
+            {
+                modify(editor);
+                editor.Save(true);
+                return true;
+            }
+            catch (Exception)
+            {
+                editor.Reload();
+                return false;
+            }
+        }
+    }
+}
