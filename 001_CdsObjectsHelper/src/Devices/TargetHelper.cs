@@ -5,7 +5,6 @@ using CodeObject;
 using CommunityToolkit.Diagnostics;
 using _3S.ElreVia.DeviceObject;
 using CdsObjectsHelper.Editors;
-using static CdsObjectsHelper.AP.Deps;
 
 namespace CdsObjectsHelper.Devices
 {
@@ -32,7 +31,7 @@ namespace CdsObjectsHelper.Devices
             var deviceStub = Finder.GetPlcDeviceFrom(referenceStub);
             // The change runs inside the helper's modify-and-save wrapper so the device is edited
             // through its editor.
-            EditorHelper.TryModifyAndSaveDevice(deviceStub, editor =>
+            AP.Deps.EditorHelper.TryModifyAndSaveDevice(deviceStub, editor =>
             {
                 var driverInfo = GetDriverInfo(editor);
                 // The read-only view is checked first so an unchanged flag never requests a

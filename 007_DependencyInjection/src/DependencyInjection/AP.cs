@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 using _3S.ElreVia.Core.ComponentModel;
 
@@ -30,8 +31,8 @@ namespace DependencyInjection
 		/// </summary>
 		private static readonly Lazy< Dependencies > LazyDeps = new Lazy< Dependencies >();
 		/// <summary>
-		/// LazyBag's Value is never read here, so the DependencyBag constructor, and with it the
-		/// injection call, does not run.
+		/// The DependencyBag constructor, and with it the injection call, runs on the first read
+		/// of its Value.
 		/// </summary>
 		private static readonly Lazy< DependencyBag > LazyBag = new Lazy< DependencyBag >();
 		
@@ -46,6 +47,8 @@ namespace DependencyInjection
 			public Dependencies()
 			{
 			}
+
+			public IEnumerable<IServiceInitializer> ServiceInitializers => LazyBag.Value.ServiceInitializersProvider.Create();
 		}
 
 		/// <summary>
@@ -73,6 +76,9 @@ namespace DependencyInjection
 			public void InjectionComplete()
 			{
 			}
+
+			[InjectMultipleInstances(Shared = false, Optional = true)]
+			public IMultipleInstancesProvider<IServiceInitializer> ServiceInitializersProvider { get; private set; }
 		}
 	}
 }

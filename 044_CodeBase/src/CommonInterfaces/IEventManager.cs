@@ -1,3 +1,5 @@
+using _3S.ElreVia.Core.LanguageModel;
+
 namespace CodeBase.CommonInterfaces
 {
     /// <summary>
@@ -5,5 +7,8 @@ namespace CodeBase.CommonInterfaces
     /// </summary>
     public interface IEventManager
     {
+        event CompileEventHandler BeforeCompile;
+
+        event CompileEventHandler AfterCompile;
     }
 }

@@ -6,5 +6,7 @@ namespace _3S.ElreVia.Core
         void Initialize();
 
         void Shutdown();
+
+        IProjects Projects { get; }
     }
 }

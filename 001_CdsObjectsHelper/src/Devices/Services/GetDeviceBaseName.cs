@@ -2,7 +2,6 @@ using CommunityToolkit.Diagnostics;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using CdsObjectsHelper.Objects.Services;
-using static CdsObjectsHelper.AP.Deps;
 
 namespace CdsObjectsHelper.Devices.Services
 {
@@ -18,7 +17,7 @@ namespace CdsObjectsHelper.Devices.Services
         /// Parameterless constructor pulls the rebuilder from the shared dependencies.
         /// </summary>
         public GetDeviceBaseName()
-            : this(RebuildAsIdentifierName)
+            : this(AP.Deps.RebuildAsIdentifierName)
         {
         }
 

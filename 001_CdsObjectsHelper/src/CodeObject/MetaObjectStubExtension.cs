@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using _3S.ElreVia.Core.Objects;
+using CdsObjectsHelper;
+
+namespace CodeObject
+{
+    /// <summary>
+    /// Reads a stub's object and walks its children.
+    /// </summary>
+    public static class MetaObjectStubExtension
+    {
+        /// <summary>
+        /// The stub's object as T, read-only or for modification; null when it is not a T.
+        /// </summary>
+        public static T To<T>(this IMetaObjectStub stub, bool writable = false)
+            where T : class
+        {
+            var objectMgr = AP.Deps.ObjectMgr;
+            var metaObject = writable
+                ? objectMgr.GetObjectToModify(stub.ProjectHandle, stub.ObjectGuid)
+                : objectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid);
+            return metaObject?.Object as T;
+        }
+
+        public static ObjectRef ToObjectRef(this IMetaObjectStub stub) => ObjectRef.ToObjectRef(stub);
+
+        public static bool Is<TObject>(this IMetaObjectStub stub) => stub != null && typeof(TObject).IsAssignableFrom(stub.ObjectType);
+
+        public static IMetaObjectStub GetParent(this IMetaObjectStub stub) => stub.ParentObjectGuid == Guid.Empty ? null : Stubber.ToStub(stub.ProjectHandle, stub.ParentObjectGuid);
+
+        /// <summary>
+        /// The direct children whose object is a TObject.
+        /// </summary>
+        public static IEnumerable<IMetaObjectStub> GetChildren<TObject>(this IMetaObjectStub stub) => stub.GetChildren<TObject>(_ => true);
+
+        public static IEnumerable<IMetaObjectStub> GetChildren<TObject>(this IMetaObjectStub stub, Func<IMetaObjectStub, bool> match)
+        {
+            return stub.SubObjectGuids
+                .Select(guid => Stubber.ToStub(stub.ProjectHandle, guid))
+                .Where(child => child.Is<TObject>() && match(child));
+        }
+
+        /// <summary>
+        /// Every object below the stub, depth first.
+        /// </summary>
+        public static IEnumerable<IMetaObjectStub> GetDescendants(this IMetaObjectStub stub)
+        {
+            foreach (var child in stub.GetChildren<IObject>())
+            {
+                yield return child;
+                foreach (var descendant in child.GetDescendants())
+                    yield return descendant;
+            }
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System;
+using _3S.ElreVia.Core.Objects;
+
+namespace CodeObject
+{
+    /// <summary>
+    /// A project object by project handle and object GUID; the value that finders, messages and
+    /// scopes pass instead of a stub.
+    /// </summary>
+    public readonly struct ObjectRef : IEquatable<ObjectRef>
+    {
+        public ObjectRef(int projectHandle, Guid objectGuid)
+        {
+            ProjectHandle = projectHandle;
+            ObjectGuid = objectGuid;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        /// <summary>
+        /// A reference to the project itself rather than to one of its objects.
+        /// </summary>
+        public bool IsEmpty => ObjectGuid == Guid.Empty;
+
+        public static ObjectRef ToObjectRef(IMetaObjectStub stub) => new ObjectRef(stub.ProjectHandle, stub.ObjectGuid);
+
+        public static implicit operator ObjectRef((int ProjectHandle, Guid ObjectGuid) reference) => new ObjectRef(reference.ProjectHandle, reference.ObjectGuid);
+
+        public bool Equals(ObjectRef other) => ProjectHandle == other.ProjectHandle && ObjectGuid == other.ObjectGuid;
+
+        public override bool Equals(object obj) => obj is ObjectRef other && Equals(other);
+
+        public override int GetHashCode() => (ProjectHandle, ObjectGuid).GetHashCode();
+
+        public override string ToString() => $"{ProjectHandle}:{ObjectGuid}";
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+
+namespace CdsObjectsHelper.Editors
+{
+    [TypeGuid("{282dc5b2-1e16-4ea2-a76e-329d95a7cb0c}")]
+    internal class EditorHelper : IEditorHelper
+    {
+        public bool TryModifyAndSave<TObject>(IMetaObjectStub stub, Func<IEditorObject<TObject>, bool> modify)
+            where TObject : class
+        {
+            var editor = new EditorObject<TObject>(stub.ProjectHandle, stub.ObjectGuid);
+            var changed = modify(editor);
+            if (changed)
+                editor.Save(true);
+            return changed;
+        }
+
+        public void TryModifyAndSaveDevice(IMetaObjectStub deviceStub, Action<IEditorDevice> modify)
+        {
+            modify(new EditorDevice(deviceStub.ProjectHandle, deviceStub.ObjectGuid));
+        }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host platform: creates a new instance on each call.
+namespace _3S.ElreVia.Core.ComponentModel
+{
+    public interface ISingleInstanceProvider<T>
+    {
+        T Create();
+    }
+}

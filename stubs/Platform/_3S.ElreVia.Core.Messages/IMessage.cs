@@ -1,0 +1,14 @@
+// Stand-in for the host platform: a message of the message storage.
+using _3S.ElreVia.Core.LanguageModel;
+
+namespace _3S.ElreVia.Core.Messages
+{
+    public interface IMessage
+    {
+        ISourcePosition SourcePosition { get; }
+
+        Severity Severity { get; }
+
+        string Text { get; }
+    }
+}

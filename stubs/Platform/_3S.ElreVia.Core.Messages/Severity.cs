@@ -1,0 +1,12 @@
+// Stand-in for the host platform: the severity of a message.
+namespace _3S.ElreVia.Core.Messages
+{
+    public enum Severity
+    {
+        FatalError = 1,
+        Error = 2,
+        Warning = 4,
+        Information = 8,
+        Text = 16,
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host platform: a node of the project structure.
+using System;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public interface IPSNode
+    {
+        int ProjectHandle { get; }
+
+        Guid ObjectGuid { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host platform: the OEM customization values by section and key.
+namespace _3S.ElreVia.Core
+{
+    public interface IOEMCustomization
+    {
+        object GetValue(string section, string key);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host platform: a program organisation unit with its declaration and implementation.
+namespace _3S.ElreVia.POUObject
+{
+    public interface IPOUObject : _3S.ElreVia.Core.Objects.IObject
+    {
+        _3S.ElreVia.Core.Objects.IObject Interface { get; }
+
+        _3S.ElreVia.Core.Objects.IObject Implementation { get; }
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host platform: the text of a textual object.
+namespace _3S.ElreVia.TextDocument
+{
+    public interface ITextDocument
+    {
+        string Text { get; set; }
+    }
+}
