@@ -1,7 +1,6 @@
 using System;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.TargetSettings;
 
 namespace CodeBase
@@ -26,21 +25,16 @@ namespace CodeBase
         /// <summary>
         /// Gets the engine's projects.
         /// </summary>
-        public static IProjectManager Projects
+        public static IProjects Projects
         {
             get { return Deps.Engine.Projects; }
         }
 
         private class Dependencies : IDependencies
         {
-            public IEngine3 Engine
+            public IEngine Engine
             {
                 get { return LazyBag.Value.EngineProvider.Value; }
-            }
-
-            public IObjectManager5 ObjectMgr
-            {
-                get { return LazyBag.Value.ObjectMgrProvider.Value; }
             }
 
             public ITargetSettingsManager TargetSettingsMgr
@@ -57,10 +51,7 @@ namespace CodeBase
             }
 
             [InjectSingleInstance(Shared = true)]
-            public ISharedSingleInstanceProvider<IEngine3> EngineProvider { get; private set; }
-
-            [InjectSingleInstance(Shared = true)]
-            public ISharedSingleInstanceProvider<IObjectManager5> ObjectMgrProvider { get; private set; }
+            public ISharedSingleInstanceProvider<IEngine> EngineProvider { get; private set; }
 
             [InjectSingleInstance(Shared = true)]
             public ISharedSingleInstanceProvider<ITargetSettingsManager> TargetSettingsMgrProvider { get; private set; }

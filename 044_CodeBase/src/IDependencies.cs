@@ -1,5 +1,4 @@
 using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.TargetSettings;
 
 namespace CodeBase
@@ -10,10 +9,7 @@ namespace CodeBase
     internal interface IDependencies
     {
         /// <summary> Gets the engine. </summary>
-        IEngine3 Engine { get; }
-
-        /// <summary> Gets the object manager. </summary>
-        IObjectManager5 ObjectMgr { get; }
+        IEngine Engine { get; }
 
         /// <summary> Gets the target settings manager. </summary>
         ITargetSettingsManager TargetSettingsMgr { get; }

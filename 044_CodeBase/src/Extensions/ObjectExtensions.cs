@@ -9,24 +9,6 @@ namespace CodeBase.Extensions
     public static class ObjectExtensions
     {
         /// <summary>
-        /// Gets the object of a stub as <typeparamref name="T"/>, for reading or for modifying;
-        /// null when the stub is null or its object is not a <typeparamref name="T"/>.
-        /// </summary>
-        public static T To<T>(this IMetaObjectStub stub, bool toModify = false)
-            where T : class
-        {
-            if (stub == null)
-            {
-                return null;
-            }
-
-            var metaObject = toModify
-                ? AP.Deps.ObjectMgr.GetObjectToModify(stub.ProjectHandle, stub.ObjectGuid)
-                : AP.Deps.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid);
-            return metaObject.Object as T;
-        }
-
-        /// <summary>
         /// Gets the editor's object, for modifying, as <typeparamref name="T"/>.
         /// </summary>
         public static T GetObject<T>(this IEditor editor)

@@ -1,13 +1,8 @@
-// Stand-in for the host platform: the providers the component model injects for one instance.
+// Stand-in for the host platform: creates a new instance on each call.
 namespace _3S.ElreVia.Core.ComponentModel
 {
     public interface ISingleInstanceProvider<T>
     {
         T Create();
-    }
-
-    public interface ISharedSingleInstanceProvider<T>
-    {
-        T Value { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: marks a provider property that gets one instance of its type.
+// Stand-in for the host platform: asks for the one class that implements the provider's type.
 using System;
 
 namespace _3S.ElreVia.Core.ComponentModel

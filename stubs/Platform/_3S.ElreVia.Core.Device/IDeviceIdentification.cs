@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the identification (type, id, version) of a device description.
+// Stand-in for the host platform: the identification of a device type.
 namespace _3S.ElreVia.Core.Device
 {
     public interface IDeviceIdentification

@@ -1,22 +1,20 @@
-// Stand-in for the host platform: an editor's hold on one object of the object manager.
+// Stand-in for the host platform: an editor that reads, modifies and saves one object.
 using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IEditor
     {
-        Guid ObjectGuid { get; }
-
         int ProjectHandle { get; }
 
-        IMetaObject GetObjectToModify();
+        Guid ObjectGuid { get; }
 
         IMetaObject GetObjectToRead();
 
+        IMetaObject GetObjectToModify();
+
         void Reload();
 
-        void Save(bool bCommit);
-
-        void SetObject(int nProjectHandle, Guid objectGuid);
+        void Save(bool commit);
     }
 }

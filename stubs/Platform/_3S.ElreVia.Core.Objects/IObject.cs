@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the object a meta object of the object manager holds.
+// Stand-in for the host platform: the object a meta object holds.
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IObject

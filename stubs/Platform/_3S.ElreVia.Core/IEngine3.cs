@@ -1,13 +1,15 @@
-// Stand-in for the host platform: the engine's projects and frame as the plug-ins reach them.
+// Stand-in for the host platform: the engine with the OEM customization, the message service,
+// the open projects and the frame.
 using _3S.ElreVia.Core.Views;
 
 namespace _3S.ElreVia.Core
 {
     public interface IEngine3 : IEngine
     {
+        IOEMCustomization OEMCustomization { get; }
+
         IMessageService MessageService { get; }
 
-        IProjectManager Projects { get; }
 
         IFrame Frame { get; }
     }

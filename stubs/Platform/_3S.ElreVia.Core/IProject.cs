@@ -1,4 +1,4 @@
-// Stand-in for the host platform: an open project and the engine's list of them.
+// Stand-in for the host platform: an open project.
 using System;
 
 namespace _3S.ElreVia.Core
@@ -8,10 +8,5 @@ namespace _3S.ElreVia.Core
         int Handle { get; }
 
         Guid ActiveApplication { get; }
-    }
-
-    public interface IProjectManager
-    {
-        IProject PrimaryProject { get; }
     }
 }

@@ -1,15 +1,8 @@
-// Stand-in for the host platform: a device object of the device tree.
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-
+// Stand-in for the host platform: a device object of the device tree (version 9 of the interface;
+// it adds nothing the parts call).
 namespace _3S.ElreVia.DeviceObject
 {
-    public interface IDeviceObject : IObject
-    {
-        IDeviceIdentification DeviceIdentification { get; }
-    }
-
-    public interface IDeviceObject9 : IDeviceObject
+    public interface IDeviceObject9 : IDeviceObject2
     {
     }
 }

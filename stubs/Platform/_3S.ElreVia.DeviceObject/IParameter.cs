@@ -8,6 +8,10 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter
     {
+        long Id { get; }
+
+        string Value { get; set; }
+
         IIoMapping IoMapping { get; }
 
         long GetBitSize();
