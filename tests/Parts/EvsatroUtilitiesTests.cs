@@ -101,5 +101,17 @@ namespace Tests.Parts
             Assert.False(LicensePermissions.IsDeviceUnsupported("NX-TEST"));
             Assert.False(LicensePermissions.IsDeviceCompatibleToLicense(null));
         }
+
+        [Fact]
+        public void ConfigurationOptionsListVisibleSwitchesWithTheirDefaults()
+        {
+            var options = ConfigurationOptions.GetOptions();
+
+            Assert.DoesNotContain(ConfigurationOptions.ShowOptionsConfigurationButton, options);
+            Assert.IsType<ConfigurationOptions.BoolOption>(options.First());
+            Assert.Same(ConfigurationOptions.MaxNX5001Count, options.Last());
+            Assert.Equal(16, ConfigurationOptions.ModbusTaskPriority.Value);
+            Assert.False(ConfigurationOptions.AllowAddSafetyCpu.Value);
+        }
     }
 }
