@@ -1,0 +1,117 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using _3S.ElreVia.Core;
+using Evsatro.Utilities;
+using Evsatro.Utilities.IecVar;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class EvsatroUtilitiesTests
+    {
+        private static string WriteOemFile(string body)
+        {
+            var path = Path.Combine(Path.GetTempPath(), "oem-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(path, "<OEMCustomization>" + body + "</OEMCustomization>");
+            return path;
+        }
+
+        [Fact]
+        public void OemFileGivesCompanyProductAndLocalizedSupportPage()
+        {
+            var file = WriteOemFile("<CompanyName>Veltebex S.A.</CompanyName><ProductName>Tool</ProductName>"
+                + "<ContactSupportUrl>http://any</ContactSupportUrl><ContactSupportUrl language=\"pt-BR\">http://pt</ContactSupportUrl>");
+            var saved = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                Thread.CurrentThread.CurrentUICulture = CultureInfo.GetCultureInfo("pt");
+                var oem = OEMCustomization.Load(file);
+                Assert.True(oem.IsVeltebex);
+                Assert.Equal("Tool", oem.ProductName);
+                Assert.Equal("None", oem.VendorId);
+                Assert.Equal("http://pt", oem.ContactSupportPage);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = saved;
+            }
+        }
+
+        [Fact]
+        public void ConsoleMessageServiceWritesToStandardErrorAndAnswersTheDefault()
+        {
+            IMessageService service = new ConsoleMessageService();
+            var saved = Console.Error;
+            var err = new StringWriter();
+            Console.SetError(err);
+            try
+            {
+                service.Warning("disk low");
+                Assert.Equal(PromptResult.No, service.Prompt("go on?", PromptChoice.YesNo, PromptResult.No));
+            }
+            finally
+            {
+                Console.SetError(saved);
+            }
+
+            Assert.Equal("Warning: disk low", err.ToString().Trim());
+        }
+
+        [Fact]
+        public void OpcConfigListsStandardAndRedundantPlcs()
+        {
+            var text = new OPCServerConfig(new[] { string.Empty }) { NumPLCs = 1 }.GetServerConfig()
+                + new OPCPlcConfig(1).GetPlcsConfig()
+                + "[PLC:RED_PLCA]\r\n[PLC:RED_PLCB]\r\n\r\n"
+                + OPCPlcConfig.GetRedundantConfig(0, "RED", "RED_PLCA", "RED_PLCA", "RED_PLCB");
+            var conf = text.Split(new[] { "\r\n" }, StringSplitOptions.None);
+
+            var plcs = OPCPlcConfig.GetPlcsList(conf);
+            Assert.Contains("PLC1", plcs);
+            Assert.Contains("RED", plcs);
+            Assert.DoesNotContain("RED_PLCA", plcs.Where(p => conf.Contains("[PLC:" + p + "]")));
+            Assert.True(OPCPlcConfig.IsRedundandPlc(conf, "RED"));
+            Assert.False(OPCPlcConfig.IsRedundandPlc(conf, "PLC1"));
+            Assert.True(OPCPlcConfig.VerifyIfExistsPlc(conf, 1));
+            Assert.Contains("PLCs=1", conf);
+        }
+
+        [Fact]
+        public void IecAddressesCountAcrossBitsAndRanges()
+        {
+            IecVariable bit = "%IX1.7";
+            Assert.Equal("%IX2.0", (bit + 1).ToString());
+
+            var range = new IecVariableRange("%QW10", 4);
+            Assert.Equal("%QW16", range.End.ToString());
+            Assert.True(range.Contains(IecVariable.Parse("%QB17")));
+            Assert.False(range.Contains(IecVariable.Parse("%QW18")));
+            Assert.False(IecVariable.TryParse("%ZW1", out IecVariable _));
+        }
+
+        [Fact]
+        public void LicenceModeTableRefusesADeviceWithoutTheRunningMode()
+        {
+            LicensePermissions.AddDevicesAllowedByLicense(LicensePermissions.AllLicenses, "NX-TEST");
+
+            Assert.False(LicensePermissions.IsDeviceCompatibleToLicense("NX-TEST"));
+            Assert.False(LicensePermissions.IsDeviceUnsupported("NX-TEST"));
+            Assert.False(LicensePermissions.IsDeviceCompatibleToLicense(null));
+        }
+
+        [Fact]
+        public void ConfigurationOptionsListVisibleSwitchesWithTheirDefaults()
+        {
+            var options = ConfigurationOptions.GetOptions();
+
+            Assert.DoesNotContain(ConfigurationOptions.ShowOptionsConfigurationButton, options);
+            Assert.IsType<ConfigurationOptions.BoolOption>(options.First());
+            Assert.Same(ConfigurationOptions.MaxNX5001Count, options.Last());
+            Assert.Equal(16, ConfigurationOptions.ModbusTaskPriority.Value);
+            Assert.False(ConfigurationOptions.AllowAddSafetyCpu.Value);
+        }
+    }
+}
