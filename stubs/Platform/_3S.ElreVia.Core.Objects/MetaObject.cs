@@ -1,0 +1,26 @@
+// Stand-in for the host platform: an object of the in-memory object manager, read or taken for modification.
+using System;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public class MetaObject : IMetaObject
+    {
+        internal MetaObject(MetaObjectStub stub, bool isToModify)
+        {
+            Stub = stub;
+            IsToModify = isToModify;
+        }
+
+        public int ProjectHandle => Stub.ProjectHandle;
+
+        public Guid ObjectGuid => Stub.ObjectGuid;
+
+        public string Name => Stub.Name;
+
+        public IObject Object => Stub.Object;
+
+        public bool IsToModify { get; }
+
+        internal MetaObjectStub Stub { get; }
+    }
+}

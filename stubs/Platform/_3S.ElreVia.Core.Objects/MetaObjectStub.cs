@@ -1,0 +1,34 @@
+// Stand-in for the host platform: the stub of an object the in-memory object manager holds.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public class MetaObjectStub : IMetaObjectStub
+    {
+        internal MetaObjectStub(int projectHandle, Guid objectGuid, Guid parentObjectGuid, string name, IObject obj)
+        {
+            ProjectHandle = projectHandle;
+            ObjectGuid = objectGuid;
+            ParentObjectGuid = parentObjectGuid;
+            Name = name;
+            Object = obj;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        public Guid ParentObjectGuid { get; }
+
+        public string Name { get; }
+
+        public Guid[] SubObjectGuids => SubObjects.ToArray();
+
+        public Type ObjectType => Object.GetType();
+
+        internal IObject Object { get; set; }
+
+        internal List<Guid> SubObjects { get; } = new List<Guid>();
+    }
+}
