@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the type, id and version that identify a device.
+// Stand-in for the host platform: the identification of a device type (its type, id and version).
 namespace _3S.ElreVia.Core.Device
 {
     public interface IDeviceIdentification

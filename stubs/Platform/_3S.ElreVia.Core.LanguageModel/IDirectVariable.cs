@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a parsed direct IEC address such as %IX1.2.
+// Stand-in for the host platform: a direct IEC address (%IX1.2, %QW4, ...) as the compiler parses it.
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public enum DirectVariableLocation

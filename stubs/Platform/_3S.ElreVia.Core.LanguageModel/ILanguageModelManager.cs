@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the language model manager (scanner, converters of IEC literals).
+// Stand-in for the host platform: the language model manager that compiles applications, scans IEC text and converts IEC literals.
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModel
@@ -8,6 +8,10 @@ namespace _3S.ElreVia.Core.LanguageModel
 
     public interface ILanguageModelManager : ILanguageModel
     {
+        event CompileEventHandler BeforeCompile;
+
+        event CompileEventHandler AfterCompile;
+
         IConverterFromIEC GetConverterFromIEC();
 
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);

@@ -1,5 +1,7 @@
-// Stand-in for the host platform: the language model manager. Parses and writes IEC literals
-// (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans identifiers and direct addresses.
+// Stand-in for the host platform: the language model manager. It builds no code: a compile
+// tells the before- and after-compile listeners of the application, nothing more. It parses and
+// writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
+// identifiers and direct addresses.
 using System;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -7,7 +9,7 @@ using _3S.ElreVia.Core.Components;
 
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    [TypeGuid("{2D4B7E61-8C3A-4F0E-9B51-6A7C8D9E0F12}")]
+    [TypeGuid("{53bd10e6-6755-46b8-a23e-2c0f8c93796d}")]
     [SystemInterface("_3S.ElreVia.Core.LanguageModel.ILanguageModelManager")]
     public class LanguageModelManager : ILanguageModelManager
     {
@@ -18,6 +20,17 @@ namespace _3S.ElreVia.Core.LanguageModel
             "AND", "OR", "XOR", "NOT", "MOD", "TRUE", "FALSE", "RETURN", "EXIT", "AT", "BOOL", "BYTE", "WORD", "DWORD", "LWORD",
             "SINT", "INT", "DINT", "LINT", "USINT", "UINT", "UDINT", "ULINT", "REAL", "LREAL", "STRING", "WSTRING", "TIME"
         };
+
+        public event CompileEventHandler BeforeCompile;
+
+        public event CompileEventHandler AfterCompile;
+
+        public void Compile(Guid applicationGuid)
+        {
+            var e = new CompileEventArgs(applicationGuid);
+            BeforeCompile?.Invoke(this, e);
+            AfterCompile?.Invoke(this, e);
+        }
 
         public IConverterFromIEC GetConverterFromIEC()
         {

@@ -1,5 +1,6 @@
 // Stand-in for the host platform: an object of the object manager and its stub.
 using System;
+using System.IO;
 
 namespace _3S.ElreVia.Core.Objects
 {
@@ -10,6 +11,12 @@ namespace _3S.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
+
+        Type ObjectType { get; }
     }
 
     public interface IMetaObject
@@ -29,29 +36,23 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager
     {
-        Guid[] GetAllObjects(int nProjectHandle);
+        bool ExistsObject(int projectHandle, Guid objectGuid);
 
-        IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
+        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
 
-        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
+        Guid[] GetAllObjects(int projectHandle);
 
-        IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
-    }
+        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
 
-    public interface IObjectManager2 : IObjectManager
-    {
-    }
+        IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
-    public interface IObjectManager3 : IObjectManager2
-    {
-    }
+        void SetObject(IMetaObject metaObject, bool commit, object hint);
 
-    public interface IObjectManager4 : IObjectManager3
-    {
-    }
+        bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
 
-    public interface IObjectManager5 : IObjectManager4
-    {
+        void GetAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
+
+        void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
     }
 
     public interface IObjectManager6 : IObjectManager5

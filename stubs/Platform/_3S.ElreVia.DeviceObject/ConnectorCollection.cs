@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class ConnectorCollection : List<IConnector>
+    public class ConnectorCollection : List<IConnector>, IConnectorCollection
     {
     }
 }

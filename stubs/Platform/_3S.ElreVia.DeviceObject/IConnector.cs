@@ -1,14 +1,27 @@
-// Stand-in for the host platform: a connector of a device object: its module type, parameters and the device it sits on.
+// Stand-in for the host platform: a connector of a device and its parameters.
+using System.Collections;
+
 namespace _3S.ElreVia.DeviceObject
 {
     public interface IConnector
     {
+        IParameterSet HostParameterSet { get; }
+
         int ModuleType { get; }
 
         ConnectorRole ConnectorRole { get; }
 
-        IParameterSet HostParameterSet { get; }
-
         IDeviceObject GetDeviceObject();
+    }
+
+    public interface IConnectorCollection : IEnumerable
+    {
+        int Count { get; }
+
+        IConnector this[int nIndex] { get; }
+    }
+
+    public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject
+    {
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the descriptive information of a device and its additional files.
+// Stand-in for the host platform: the description of a device type and its additional files.
 using System.Collections.Generic;
 using System.IO;
 
@@ -11,6 +11,11 @@ namespace _3S.ElreVia.DeviceObject
         string Vendor { get; }
 
         IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; }
+    }
+
+    public interface IDeviceInfo2 : IDeviceInfo
+    {
+        string DefaultInstanceName { get; }
     }
 
     /// <summary>A file of the device repository that belongs to a device description.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a device of the device tree with its connectors.
+// Stand-in for the host platform: a device object with its connectors.
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
 
@@ -11,5 +11,10 @@ namespace _3S.ElreVia.DeviceObject
         IDeviceInfo DeviceInfo { get; }
 
         ConnectorCollection Connectors { get; }
+    }
+
+    public interface IDeviceObject2 : IDeviceObject
+    {
+        IDriverInfo DriverInfo { get; }
     }
 }

@@ -1,17 +1,24 @@
-// Stand-in for the host platform: a parameter of a device's parameter set.
+// Stand-in for the host platform: a parameter of a device object and its I/O mapping.
 namespace _3S.ElreVia.DeviceObject
 {
+    public interface IIoMapping
+    {
+        string IecAddress { get; set; }
+
+        bool AutomaticIecAddress { get; set; }
+    }
+
     public interface IParameter : IDataElement
     {
         long Id { get; }
 
-        ChannelType ChannelType { get; }
-
         IIoMapping IoMapping { get; }
 
-        IParameterSection Section { get; }
-
         long GetBitSize();
+
+        ChannelType ChannelType { get; }
+
+        IParameterSection Section { get; }
     }
 
     public interface IParameter2 : IParameter
@@ -31,6 +38,10 @@ namespace _3S.ElreVia.DeviceObject
     }
 
     public interface IParameter6 : IParameter5
+    {
+    }
+
+    public interface IParameter7 : IParameter6
     {
     }
 }

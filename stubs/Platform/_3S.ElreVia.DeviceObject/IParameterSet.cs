@@ -1,17 +1,17 @@
-// Stand-in for the host platform: the parameters of a connector or device.
+// Stand-in for the host platform: the parameters of a connector.
 using System.Collections;
 
 namespace _3S.ElreVia.DeviceObject
 {
     public interface IParameterSet : IEnumerable
     {
+        bool Contains(long id);
+
+        IParameter GetParameter(long id);
+
         int Count { get; }
 
         object this[int nIndex] { get; }
-
-        IParameter GetParameter(long lParameterId);
-
-        bool Contains(long lParameterId);
 
         void RemoveParameter(long lParameterId);
     }
