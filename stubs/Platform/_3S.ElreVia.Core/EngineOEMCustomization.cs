@@ -12,5 +12,10 @@ namespace _3S.ElreVia.Core
             object value;
             return _values.TryGetValue(section + "/" + key, out value) ? value : null;
         }
+
+        public bool HasValue(string section, string key)
+        {
+            return _values.ContainsKey(section + "/" + key);
+        }
     }
 }

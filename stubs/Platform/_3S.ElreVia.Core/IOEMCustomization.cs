@@ -4,5 +4,7 @@ namespace _3S.ElreVia.Core
     public interface IOEMCustomization
     {
         object GetValue(string section, string key);
+
+        bool HasValue(string section, string key);
     }
 }

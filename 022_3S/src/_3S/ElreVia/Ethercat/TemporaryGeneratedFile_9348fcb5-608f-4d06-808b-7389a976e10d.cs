@@ -12,6 +12,8 @@ namespace _3S.ElreVia.Ethercat {
         CmdTypeLWR,
         
         CmdTypeLRW,
+        
+        ECAT_CMD_UNKNOWN,
     }
     
     public enum PDOTYPE {
