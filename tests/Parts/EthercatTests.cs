@@ -1,3 +1,9 @@
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Ethercat;
 using Xunit;
 
@@ -5,6 +11,40 @@ namespace Tests.Parts
 {
     public class EthercatTests
     {
+        private const string Esi =
+            "<EtherCATInfo><Vendor><Id>#x00000A1B</Id><Name>Test Vendor</Name></Vendor>" +
+            "<Descriptions><Groups><Group><Type>IO</Type><Name>IO</Name></Group></Groups><Devices>" +
+            "<Device Physics=\"YY\"><Type ProductCode=\"#x00001001\" RevisionNo=\"#x00000002\">DIO8</Type>" +
+            "<Name>Digital IO 8</Name><GroupType>IO</GroupType>" +
+            "<Sm StartAddress=\"#x1000\" ControlByte=\"#x24\" Enable=\"1\">Outputs</Sm>" +
+            "<Sm StartAddress=\"#x1100\" ControlByte=\"#x20\" Enable=\"1\">Inputs</Sm>" +
+            "<RxPdo Fixed=\"1\" Sm=\"0\"><Index>#x1600</Index><Name>Outputs</Name>" +
+            "<Entry><Index>#x7000</Index><SubIndex>1</SubIndex><BitLen>8</BitLen><Name>Out</Name><DataType>USINT</DataType></Entry></RxPdo>" +
+            "<TxPdo Fixed=\"1\" Sm=\"1\"><Index>#x1A00</Index><Name>Inputs</Name>" +
+            "<Entry><Index>#x6000</Index><SubIndex>1</SubIndex><BitLen>8</BitLen><Name>In</Name><DataType>USINT</DataType></Entry></TxPdo>" +
+            "</Device></Devices></Descriptions></EtherCATInfo>";
+
+        [Fact]
+        public void InstalledDescriptionGivesOneSlaveDevice()
+        {
+            var componentManager = new ComponentManager();
+            componentManager.InitializePlugInCache(null, null, out bool _);
+            Assert.True(componentManager.PlugInCache.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName).Any(), componentManager.PlugInsFolder + "|" + System.IO.Directory.GetFiles(componentManager.PlugInsFolder, "*.dll").Length);
+            var factory = componentManager.PlugInCache.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
+                .Select(g => componentManager.CreateInstance<IDeviceDescriptionConverterFactory>(g))
+                .Single(f => f.GetType().FullName == typeof(EthercatDeviceDescriptionConverterFactory).FullName);
+
+            var converter = factory.Create();
+            converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(Esi)), "DIO8.xml");
+            var description = new MemoryStream();
+            converter.GetDeviceDescription(0, description);
+
+            Assert.Equal(1, converter.DeviceDescriptionCount);
+            description.Position = 0;
+            var id = XDocument.Load(description).Descendants("DeviceIdentification").Single();
+            Assert.Equal("40065", id.Element("Type").Value);
+        }
+
         [Fact]
         public void NextFreeAddressFollowsTheRangeOfAChannel()
         {

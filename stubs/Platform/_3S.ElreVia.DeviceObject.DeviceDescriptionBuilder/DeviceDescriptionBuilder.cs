@@ -163,6 +163,8 @@ namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
                 return new Node(new XElement("Var"));
             }
 
+            public void SetMax(int nMax) => Element.SetAttributeValue("max", nMax);
+
             public IBuilderConnector AddConnector(int nModuleType, string stInterface, IBuilderAdapter adapter)
             {
                 var connector = new XElement("Connector", new XAttribute("moduleType", nModuleType), new XAttribute("interface", stInterface ?? ""),

@@ -11,6 +11,7 @@ namespace _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder
 
     public interface IBuilderVarAdapter : IBuilderAdapter
     {
+        void SetMax(int nMax);
     }
 
     public interface IBuilderDevice

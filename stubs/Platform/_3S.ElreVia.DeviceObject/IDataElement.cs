@@ -32,6 +32,7 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IDataElement2 : IDataElement
     {
+        bool HasBaseType { get; }
     }
 
     public interface IEnumerationDataElement : IDataElement

@@ -3,5 +3,10 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IDeviceDescriptionConverterFactory
     {
+        string Name { get; }
+
+        string FileFilter { get; }
+
+        IDeviceDescriptionConverter Create();
     }
 }

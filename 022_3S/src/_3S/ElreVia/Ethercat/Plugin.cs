@@ -203,6 +203,7 @@ namespace _3S.ElreVia.Ethercat
     /// Factory the tool uses to list the converter by name and file filter and to create a new
     /// instance for each conversion.
     /// </summary>
+    [_3S.ElreVia.Core.Components.TypeGuid("{e152f639-726b-4778-84a0-f2ec4f7c0bf1}")]
     public class EthercatDeviceDescriptionConverterFactory : IDeviceDescriptionConverterFactory
     {
         public string Name

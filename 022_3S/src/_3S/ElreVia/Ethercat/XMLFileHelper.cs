@@ -1144,11 +1144,11 @@ namespace _3S.ElreVia.Ethercat
                                                         {
                                                             if (itemType.Items != null)
                                                             {
-                                                                foreach (object typeitem in itemType.Items)
+                                                                foreach (object subtypeitem in itemType.Items)
                                                                 {
-                                                                    if (typeitem is EnumInfoType)
+                                                                    if (subtypeitem is EnumInfoType)
                                                                     {
-                                                                        EnumInfoType enumitem = (EnumInfoType)typeitem;
+                                                                        EnumInfoType enumitem = (EnumInfoType)subtypeitem;
                                                                         if (!subitem.htEnumTexts.ContainsKey(enumitem.Enum))
                                                                         {
                                                                             subitem.htEnumTexts.Add(enumitem.Enum, enumitem.Text[0].Value);
