@@ -1,5 +1,8 @@
 // Stand-in for the host platform: the engine's OEM customization values; the host's own OEM file is not read here, so none are set.
+// A value it does not hold comes from the first registered IOEMCustomizationProvider that has one.
 using System.Collections.Generic;
+using System.Linq;
+using _3S.ElreVia.Core.Components;
 
 namespace _3S.ElreVia.Core
 {
@@ -10,7 +13,13 @@ namespace _3S.ElreVia.Core
         public object GetValue(string section, string key)
         {
             object value;
-            return _values.TryGetValue(section + "/" + key, out value) ? value : null;
+            if (_values.TryGetValue(section + "/" + key, out value))
+            {
+                return value;
+            }
+            return ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IOEMCustomizationProvider).FullName)
+                .Select(guid => ComponentManager.Singleton.InstanceFactory.CreateInstance<IOEMCustomizationProvider>(guid).GetValue(section, key))
+                .FirstOrDefault(v => v != null);
         }
     }
 }

@@ -39,12 +39,15 @@ namespace License.OccurrenceRegistry
         public void LoadLegacyRegistries(MemoryStream stream) => LoadRegistries(stream);
 
         /// <summary>
-        /// Adds the occurrences the stream holds, read from its start.
+        /// Takes the occurrences the stream holds, read from its start, in place of those loaded
+        /// before: a saved list already holds what was loaded when it was saved.
         /// </summary>
         public void LoadRegistries(MemoryStream stream)
         {
             stream.Position = 0;
-            occurrences.AddRange((List<Occurrence>)Serializer.Deserialize(stream));
+            var loaded = (List<Occurrence>)Serializer.Deserialize(stream);
+            occurrences.Clear();
+            occurrences.AddRange(loaded);
         }
 
         /// <summary>

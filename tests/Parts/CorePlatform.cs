@@ -1,0 +1,147 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using _3S.ElreVia.ApplicationObject;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.ComponentModel;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.POUObject;
+using _3S.ElreVia.STObject;
+using _3S.ElreVia.TaskConfig;
+using _3S.ElreVia.TextDocument;
+using _3S.ElreVia.VarDeclObject;
+
+namespace Tests.Parts
+{
+    /// <summary>
+    /// Starts the platform the way the program does (plug-ins of the program's folder, system
+    /// instances) once, and hands out services through the component model's injection.
+    /// </summary>
+    internal static class CorePlatform
+    {
+        private static int nextHandle = 100;
+
+        public static T Get<T>()
+        {
+            if (ComponentManager.Singleton == null || !ComponentManager.Singleton.InstanceFactory.SystemInstances.Any())
+            {
+                // The plug-ins are the assemblies beside the tests, wherever the runner's base
+                // directory is.
+                var manager = ComponentManager.Singleton ?? new ComponentManager(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location));
+                manager.InitializePlugInCache(null, null, out _);
+                manager.CreateSystemInstances(null);
+            }
+            var bag = new Injected<T>();
+            ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
+            return bag.Provider.Value;
+        }
+
+        public static ObjectManager ObjectMgr => (ObjectManager)Get<IObjectManager>();
+
+        /// <summary>
+        /// A project with a PLC device holding an application with a task configuration, the task
+        /// MainTask and the POU MainPrg; it becomes the primary project.
+        /// </summary>
+        public static TestProject CreateProject(TestDevice plc = null)
+        {
+            var om = ObjectMgr;
+            var project = new TestProject(nextHandle++);
+            project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new TestDevice(), "PLC", -1);
+            project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
+            var taskConfig = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestTaskConfig(), "Task Configuration", -1);
+            project.Task = om.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "MainTask", -1);
+            project.Pou = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestPou(), "MainPrg", -1);
+            ((ProjectManager)Get<IEngine>().Projects).Add(project, true);
+            return project;
+        }
+
+        public static IMetaObjectStub Stub(this TestProject project, Guid objectGuid) => ObjectMgr.GetMetaObjectStub(project.Handle, objectGuid);
+
+        private sealed class Injected<T> : IDependencyInjectable
+        {
+            [InjectSingleInstance(Shared = true, Optional = false)]
+            public ISharedSingleInstanceProvider<T> Provider { get; private set; }
+
+            public void InjectionComplete()
+            {
+            }
+        }
+    }
+
+    internal sealed class TestProject : IProject
+    {
+        public TestProject(int handle) => Handle = handle;
+
+        public int Handle { get; }
+        public Guid ActiveApplication { get; set; }
+        public Guid Plc { get; set; }
+        public Guid Task { get; set; }
+        public Guid Pou { get; set; }
+        public string Path => "Test" + Handle + ".project";
+        public bool Dirty => false;
+        public event ProjectEventHandler DirtyChanged { add { } remove { } }
+        public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
+    }
+
+    internal sealed class TestDevice : TestObject, IDeviceObject2
+    {
+        public IDeviceIdentification DeviceIdentification => null;
+        public List<TestConnector> ConnectorList { get; } = new List<TestConnector>();
+        public IConnectorCollection Connectors => new ConnectorCollection(ConnectorList);
+        public TestDriverInfo Driver { get; } = new TestDriverInfo();
+        public IDriverInfo DriverInfo => Driver;
+
+        private sealed class ConnectorCollection : IConnectorCollection
+        {
+            private readonly List<TestConnector> connectors;
+            public ConnectorCollection(List<TestConnector> connectors) => this.connectors = connectors;
+            public IEnumerator GetEnumerator() => connectors.GetEnumerator();
+        }
+    }
+
+    internal sealed class TestDriverInfo : IDriverInfo8
+    {
+        public bool EnableDiagnosis { get; set; }
+    }
+
+    internal sealed class TestConnector : IConnector, IParameterSet
+    {
+        private readonly Dictionary<long, TestParameter> parameters = new Dictionary<long, TestParameter>();
+        public TestConnector Add(long id, string value) { parameters[id] = new TestParameter { Id = id, Value = value }; return this; }
+        public IParameterSet HostParameterSet => this;
+        public bool Contains(long id) => parameters.ContainsKey(id);
+        public IParameter GetParameter(long id) => parameters[id];
+        public IEnumerator GetEnumerator() => parameters.Values.GetEnumerator();
+    }
+
+    internal sealed class TestParameter : IParameter
+    {
+        public long Id { get; set; }
+        public string Value { get; set; }
+        public IIoMapping IoMapping => null;
+        public long GetBitSize() => 1;
+    }
+
+    internal abstract class TestObject : IObject
+    {
+        public IMetaObject MetaObject { get; set; }
+    }
+
+    internal sealed class TestApplication : TestObject, IApplicationObject { }
+    internal sealed class TestTaskConfig : TestObject, ITaskConfigObject { }
+    internal sealed class TestTask : TestObject, ITaskObject { }
+
+    internal sealed class TestPou : TestObject, IPOUObject
+    {
+        public IObject Interface { get; } = new Declaration();
+        public IObject Implementation { get; } = new Body();
+
+        internal sealed class Declaration : TestObject, ITextVarDeclObject { public ITextDocument TextDocument { get; } = new TextDoc(); }
+        internal sealed class Body : TestObject, ISTImplementationObject { public ITextDocument TextDocument { get; } = new TextDoc(); }
+        internal sealed class TextDoc : ITextDocument { public string Text { get; set; } = string.Empty; }
+    }
+}
