@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Messages;
@@ -22,12 +23,11 @@ namespace Tests.Parts
     public class CdsObjectsHelperTests
     {
         [Fact]
-        public void CompileRunsTheRegisteredVerifiersWithTheCompiledApplication()
+        public void BuildRunsTheRegisteredVerifiersWithTheCompiledApplication()
         {
             var project = CorePlatform.CreateProject();
-            var languageModelMgr = (LanguageModelManager)CorePlatform.Get<ILanguageModelManager>();
 
-            languageModelMgr.Compile(project.ActiveApplication);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
 
             var context = RecordingVerifier.Before.Last();
             Assert.Equal(project.ActiveApplication, context.Finder.ApplicationStub.ObjectGuid);
