@@ -1,10 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
+using CdsObjectsHelper.Verifications;
 using CodeBase;
 using CodeBase.Customization;
 using CodeBase.Customization.Serializable;
 using CodeBase.Guids;
+using CodeBase.Verifiers;
 using Xunit;
 
 namespace Tests.Parts
@@ -52,5 +59,37 @@ namespace Tests.Parts
             var only = new Pou(new OemPou { IncludedLanguages = new[] { new OemIncludedLanguage { Value = st } } });
             Assert.Equal(new[] { ImplementationFactoryGuids.STGuid }, only.GetLanguages(true));
         }
+
+        [Fact]
+        public void RedundantProjectVerifierReportsEachTaskNotAllowed()
+        {
+            var project = CorePlatform.CreateProject();
+            var taskConfig = project.Stub(project.Task).ParentObjectGuid;
+            CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "Rx_Fast", -1);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "Other", -1);
+            TestRedundantTasksVerifier.ProjectHandle = project.Handle;
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            var storage = CorePlatform.Get<IMessageStorage>();
+            var errors = storage.Categories.SelectMany(storage.GetMessages).Where(m => m.Severity == Severity.Error && m.Text.StartsWith("Error ")).Select(m => m.Text);
+            Assert.Equal(new[] { "Error Other" }, errors);
+        }
+    }
+
+    /// <summary>
+    /// A redundant-project task verifier registered the way the product's subclass is; it checks
+    /// only the project the test names.
+    /// </summary>
+    [TypeGuid("{4f0c2a61-8d3e-4b7a-9a55-0e6b1c2d3f47}")]
+    public class TestRedundantTasksVerifier : RedundantProjectTasksVerifiers
+    {
+        public static int ProjectHandle = -1;
+
+        public override List<string> AllowedTasks => new List<string> { "MainTask" };
+
+        public override List<string> AllowedTaskPrefixes => new List<string> { "Rx_" };
+
+        public override bool ShouldRunVerification(IVerifyContext context) => context.Finder.ProjectHandle == ProjectHandle;
     }
 }

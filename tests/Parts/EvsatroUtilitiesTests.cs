@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using _3S.ElreVia.Core;
+using _3S.ElreVia.LibManObject;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
 using Xunit;
@@ -112,6 +114,42 @@ namespace Tests.Parts
             Assert.Same(ConfigurationOptions.MaxNX5001Count, options.Last());
             Assert.Equal(16, ConfigurationOptions.ModbusTaskPriority.Value);
             Assert.False(ConfigurationOptions.AllowAddSafetyCpu.Value);
+        }
+
+        [Fact]
+        public void LibraryHelperAddsAPlaceholderLibraryToTheApplication()
+        {
+            var project = CorePlatform.CreateProject();
+            var libMan = new TestLibMan();
+            var guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), libMan, "Library Manager", -1);
+            libMan.MetaObject = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid);
+            var application = project.Stub(project.ActiveApplication);
+
+            Assert.True(LibraryHelper.AddLibraryFrom(application, "#Standard"));
+            Assert.Equal("Standard", Assert.Single(libMan.Items).Namespace);
+            Assert.False(LibraryHelper.AddLibraryFrom(application, "NotInstalled"));
+        }
+    }
+
+    internal sealed class TestLibMan : TestObject, ILibManObject3
+    {
+        public List<ILibManItem> Items { get; } = new List<ILibManItem>();
+
+        public ILibManItem[] GetAllLibraries(bool bRecursive) => Items.ToArray();
+
+        public ILibManItem CreateManagedLibManItem(string stDisplayName) => new Item(stDisplayName);
+
+        public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultLibrary) => new Item(stPlaceholderName);
+
+        public int IndexOf(ILibManItem item) => Items.IndexOf(item);
+
+        public void Add(ILibManItem item) => Items.Add(item);
+
+        private sealed class Item : ILibManItem
+        {
+            public Item(string name) => Namespace = name;
+
+            public string Namespace { get; }
         }
     }
 }

@@ -11,10 +11,11 @@ namespace _3S.ElreVia.Core.Objects
 {
     [TypeGuid("{d4349d80-f2a8-4ac3-82ee-972340d354bf}")]
     [SystemInterface("_3S.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager
+    public class ObjectManager : IObjectManager5
     {
         private readonly Dictionary<(int, Guid), MetaObjectStub> _objects = new Dictionary<(int, Guid), MetaObjectStub>();
         private readonly Dictionary<(int, string), byte[]> _auxiliaryFileEntries = new Dictionary<(int, string), byte[]>();
+        private readonly Dictionary<int, ProjectCompressionLevel> _compressionLevels = new Dictionary<int, ProjectCompressionLevel>();
 
         public event Action<IMetaObject> ObjectModified;
 
@@ -66,6 +67,8 @@ namespace _3S.ElreVia.Core.Objects
             stream.CopyTo(content);
             _auxiliaryFileEntries[(projectHandle, name)] = content.ToArray();
         }
+
+        public void SetProjectCompressionLevel(int projectHandle, ProjectCompressionLevel level) => _compressionLevels[projectHandle] = level;
 
         private MetaObjectStub Get(int projectHandle, Guid objectGuid)
         {
