@@ -129,6 +129,19 @@ namespace Tests.Parts
             Assert.Equal("Standard", Assert.Single(libMan.Items).Namespace);
             Assert.False(LibraryHelper.AddLibraryFrom(application, "NotInstalled"));
         }
+
+        [Fact]
+        public void ProjectCrcIsKeptInTheProjectsAuxiliaryFile()
+        {
+            CorePlatform.CreateProject();
+            Assert.Equal("0", CoDeSysProjectOption.GetApplicationCRCFromAuxiliaryFile());
+
+            CoDeSysProjectOption.SaveAuxiliaryCRCFile("9F3A77C1");
+            Assert.Equal("9F3A77C1", CoDeSysProjectOption.GetApplicationCRCFromAuxiliaryFile());
+
+            CoDeSysProjectOption.ProjectCompressionLevel = Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Most;
+            Assert.Equal(Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Most, CoDeSysProjectOption.ProjectCompressionLevel);
+        }
     }
 
     internal sealed class TestLibMan : TestObject, ILibManObject3
