@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Printing;
 using _3S.ElreVia.LibManObject;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
+using Evsatro.Utilities.Print;
 using Xunit;
 
 namespace Tests.Parts
@@ -142,6 +145,28 @@ namespace Tests.Parts
             CoDeSysProjectOption.ProjectCompressionLevel = Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Most;
             Assert.Equal(Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Most, CoDeSysProjectOption.ProjectCompressionLevel);
         }
+
+        [Fact]
+        public void PrintJobSpreadsALongTableOverPages()
+        {
+            using (var bitmap = new Bitmap(400, 200))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                var page = new TestPrintContext { Graphics = graphics, ThisPageRect = new Rectangle(0, 0, 400, 200) };
+                var rows = Enumerable.Range(1, 40).Select(i => new[] { "Var" + i, "%MW" + (2 * i) });
+                var job = new PrintJob("Mappings", new IPrintableObject[] { new PrintText("Mappings", SystemFonts.DefaultFont, Brushes.Black, ContentAlignment.TopLeft), new PrintTable("Mappings", new[] { "Name", "Address" }, new[] { -1, 0 }, rows) });
+
+                var pages = 1;
+                while (job.PrintPage(page, out _))
+                {
+                    pages++;
+                }
+
+                Assert.InRange(pages, 2, 40);
+                var tooWide = new PrintJob("Wide", new IPrintableObject[] { new PrintTable("Wide", new[] { "A" }, new[] { 1000 }, rows) });
+                Assert.Throws<NotEngouhWidthException>(() => tooWide.PrintPage(page, out _));
+            }
+        }
     }
 
     internal sealed class TestLibMan : TestObject, ILibManObject3
@@ -164,5 +189,12 @@ namespace Tests.Parts
 
             public string Namespace { get; }
         }
+    }
+
+    internal sealed class TestPrintContext : IPrintContext
+    {
+        public Graphics Graphics { get; set; }
+
+        public Rectangle ThisPageRect { get; set; }
     }
 }
