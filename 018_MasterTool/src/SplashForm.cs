@@ -13,7 +13,7 @@ using Evsatro.Utilities;
 namespace MasterTool
 {
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling", Justification = "It has a lot of use interface elements")]
-    public class SplashForm : System.Windows.Forms.Form
+    public class SplashForm : System.Windows.Forms.Form, ISplash
     {
         public SplashForm()
         {
@@ -47,6 +47,33 @@ namespace MasterTool
 
                 _currentJobLabel.ForeColor = Color.Black;
             }
+        }
+
+        /// <summary>
+        /// Lays the splash out as the product's user interface set it up.
+        /// </summary>
+        public SplashForm(SplashOptions options)
+        {
+            InitializeComponent();
+            _panel.BackgroundImage = options.BackgroundImage;
+            _panel.BackgroundImageLayout = options.StretchBackgroundImage ? ImageLayout.Stretch : ImageLayout.None;
+            _currentJobLabel.Location = options.CurrentJobLocation;
+            _progressBar.Location = options.ProgressBarLocation;
+            _model.Location = options.ModelLocation;
+            tableLayoutLicenseInfo.Location = options.LicenseInfoLocation;
+            _version.Location = options.VersionLocation;
+
+            _currentJobLabel.ForeColor = options.CurrentJobForeColor;
+            _model.ForeColor = options.ModelForeColor;
+            _version.ForeColor = options.VersionForeColor;
+            foreach (Control label in tableLayoutLicenseInfo.Controls)
+            {
+                label.ForeColor = options.LicenseInfoForeColor;
+            }
+            _progressBar.StartColor = options.ProgressBarColor;
+            _progressBar.EndColor = options.ProgressBarColor;
+            Icon = options.FormIcon;
+            Text = options.FormTextName;
         }
 
         private string _currentJob;

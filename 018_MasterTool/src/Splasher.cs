@@ -19,6 +19,35 @@ namespace MasterTool
         private static Thread _thread;
         private static string _progressBarColor;
 
+        /// <summary>
+        /// Gets or sets the splash the product's user interface set up.
+        /// </summary>
+        public static SplashSetup SplashSetup { get; set; }
+
+        /// <summary>
+        /// Shows the splash made by <see cref="SplashSetup"/>.
+        /// </summary>
+        public static void Show(CultureInfo lang)
+        {
+            if (_thread != null)
+            {
+                return;
+            }
+
+            _thread = new Thread(new ThreadStart(SetupThreadProc));
+            _thread.Name = "Splash";
+            _thread.IsBackground = true;
+            _thread.SetApartmentState(ApartmentState.STA);
+            _thread.CurrentUICulture = lang;
+            _thread.Start();
+        }
+
+        private static void SetupThreadProc()
+        {
+            var form = (SplashForm)SplashSetup.Factory.CreateSplash();
+            Application.Run(_form = form);
+        }
+
         public static void Show(CultureInfo lang, string progressBarColor)
         {
             // Only one splash at a time; further calls are ignored until Close.

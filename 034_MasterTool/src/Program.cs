@@ -32,7 +32,6 @@ using Evsatro.Resources;
 using Evsatro.Utilities;
 using tztb;
 using UtilityUI.Controls;
-using Utility;
 using CodeBase;
 
 namespace MasterTool
@@ -681,10 +680,10 @@ namespace MasterTool
         {
             // The listed exception types are registered with
             // CrashCustom.AddExceptionToShowAsMessage.
-            Utility.OEMCustomization oemCustomization = new Utility.OEMCustomization(Oem.OemFilePath);
+            OEMCustomization oemCustomization = OEMCustomization.Load(Oem.OemFilePath);
             CrashCustom.ProductName = ProductOEMCustomization.Name;
             CrashCustom.ProductLogo = ProductOEMCustomization.FormIcon.ToBitmap();
-            CrashCustom.SupportContact = oemCustomization.ContactSupportUrl;
+            CrashCustom.SupportContact = oemCustomization.ContactSupportPage;
             CrashCustom.CrashExtraFiles = new MasterToolExtraFiles();
             CrashCustom.ApplicationPath = Application.ExecutablePath;
             CrashCustom.AddExceptionToShowAsMessage(typeof(UnauthorizedAccessException));

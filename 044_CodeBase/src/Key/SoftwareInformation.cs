@@ -1,3 +1,5 @@
+using System;
+
 namespace Key
 {
     /// <summary>
@@ -11,6 +13,23 @@ namespace Key
         /// Gets the software information of the process.
         /// </summary>
         public static SoftwareInformation Instance { get; } = new SoftwareInformation();
+
+        /// <summary>
+        /// Gets the version the software was set up with.
+        /// </summary>
+        public static SoftwareVersion CurrentVersion { get; private set; }
+
+        public static string CompanyName { get; set; }
+
+        public static string ProductName { get; set; }
+
+        /// <summary>
+        /// Sets the version of the running software.
+        /// </summary>
+        public static void Setup(Version version)
+        {
+            CurrentVersion = new SoftwareVersion(version);
+        }
 
         /// <summary>
         /// Gets or sets the licence key. Until a key is set, the software runs with an empty key,

@@ -70,7 +70,7 @@ namespace _3S.ElreVia.Core.Components
             AssemblyName name = assembly.GetName();
             var guidAttribute = assembly.GetCustomAttribute<GuidAttribute>();
             Guid plugInGuid = guidAttribute != null ? new Guid(guidAttribute.Value) : NameGuid(name.Name);
-            var info = new PlugInInformation(new PlugInName(plugInGuid, name.Version),
+            var info = new PlugInInformation(new PlugInName(plugInGuid, VersionRemappers.Remap(name.Version)),
                 assembly.GetCustomAttribute<AssemblyTitleAttribute>()?.Title ?? name.Name, assembly);
             _plugIns.Add(info);
 

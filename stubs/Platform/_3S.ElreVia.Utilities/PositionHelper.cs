@@ -7,5 +7,11 @@ namespace _3S.ElreVia.Utilities
         {
             return ((long)positionOffset << 32) + position;
         }
+
+        public static void SplitPosition(long combined, out long position, out short positionOffset)
+        {
+            position = combined & 0xFFFFFFFF;
+            positionOffset = (short)(combined >> 32);
+        }
     }
 }

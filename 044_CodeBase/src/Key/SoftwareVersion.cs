@@ -1,0 +1,26 @@
+using System;
+using System.Globalization;
+
+namespace Key
+{
+    /// <summary>
+    /// The version of the running software.
+    /// </summary>
+    public class SoftwareVersion
+    {
+        public SoftwareVersion(Version version)
+        {
+            Version = version;
+        }
+
+        public Version Version { get; }
+
+        /// <summary>
+        /// Gets the version written as it is set up, e.g. "3.75.300.00".
+        /// </summary>
+        public string ToLongVersionString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0}.{1:00}.{2}.{3:00}", Version.Major, Version.Minor, Version.Build, Version.Revision);
+        }
+    }
+}
