@@ -120,11 +120,11 @@ namespace MasterTool
 
                 if (ck_.NeverExpires)
                 {
-                    _validUntil.Text = Strings.SplashForm_LicenseNoExpiration;
+                    _validUntil.Text = Evsatro.Resources.Strings.SplashForm_LicenseNoExpiration;
                 }
                 else
                 {
-                    _validUntil.Text = string.Format(CultureInfo.InvariantCulture, Strings.SplashForm_LicenseTime, (ck_.ExpirationDate.Value - DateTime.Now).Days + 1);
+                    _validUntil.Text = string.Format(CultureInfo.InvariantCulture, Evsatro.Resources.Strings.SplashForm_LicenseTime, (ck_.ExpirationDate.Value - DateTime.Now).Days + 1);
                 }
             }
             else

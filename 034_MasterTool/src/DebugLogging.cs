@@ -35,7 +35,7 @@ namespace MasterTool
 			string plainLogFilePath = Path.Combine(logPath, name + ".plain.log");
 			string scopedLogFilePath = Path.Combine(logPath, name + ".scoped.log");
 
-			Logger logger = MasterLogger.Logger;
+			ILogger logger = MasterLogger.Logger;
 			logger.AddListener(new FileListener(new PlainTextWriter(plainLogFilePath)));
 			logger.AddListener(new FileListener(new IndentedTextWritter(scopedLogFilePath)));
 

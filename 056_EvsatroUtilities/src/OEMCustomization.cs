@@ -62,6 +62,7 @@ namespace Evsatro.Utilities
         /// </summary>
         private const string ElementNone = "None";
         private const string ElementContactSupportUrl = "ContactSupportUrl";
+        private const string ElementHelpFileName = "HelpFileName";
         /// <summary>
         /// Attribute name compared case-sensitively, so "Language" is not recognized.
         /// </summary>
@@ -78,6 +79,7 @@ namespace Evsatro.Utilities
         private bool _isVeltebex;
         private bool _isWelderaElectronics;
         private string _contactSupportPage;
+        private string _helpFileName;
 
         /// <summary>
         /// Private so instances come only from Load or LoadFromDefaultPath.
@@ -153,6 +155,17 @@ namespace Evsatro.Utilities
         }
 
         /// <summary>
+        /// Gets the name of the help file; empty when the file names none.
+        /// </summary>
+        public string HelpFileName
+        {
+            get
+            {
+                return _helpFileName;
+            }
+        }
+
+        /// <summary>
         /// Load and OEM customization file
         /// </summary>
         /// <param name="oemFileName">OEM customization file</param>
@@ -197,6 +210,7 @@ namespace Evsatro.Utilities
             // Missing support URLs leave an empty string, not the "None" marker used for the other
             // fields.
             oemCustomization._contactSupportPage = GetValue(root, ElementContactSupportUrl, culture, string.Empty);
+            oemCustomization._helpFileName = GetValue(root, ElementHelpFileName, string.Empty);
             return oemCustomization;
         }
 

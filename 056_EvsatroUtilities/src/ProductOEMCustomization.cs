@@ -60,5 +60,31 @@ namespace Evsatro.Utilities
         /// Gets or sets OEM company logo
         /// </summary>
         public static Bitmap CompanyLogo { get; set; }
+    
+
+        /// <summary>
+        /// Gets or sets the name of the help file.
+        /// </summary>
+        public static string HelpFileName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the splash window's background.
+        /// </summary>
+        public static Bitmap SplashForm { get; set; }
+
+        /// <summary>
+        /// Gets or sets the gateway image.
+        /// </summary>
+        public static Bitmap Gateway { get; set; }
+
+        /// <summary>
+        /// Gets or sets the note image of the splash.
+        /// </summary>
+        public static Bitmap NoteSplash { get; set; }
+
+        /// <summary>
+        /// Gets or sets the controller image.
+        /// </summary>
+        public static Bitmap PLC { get; set; }
     }
 }

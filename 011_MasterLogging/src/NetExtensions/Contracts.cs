@@ -15,7 +15,7 @@ namespace NetExtensions
             }
         }
 
-        public static void RequireArgNotNullOrWhiteSpace(string argument, string paramName)
+        public static void RequireArgNotNullOrWhiteSpace(this string argument, string paramName)
         {
             RequireArgNotNull(argument, paramName);
             if (string.IsNullOrWhiteSpace(argument))

@@ -9,7 +9,7 @@ namespace _3S.ElreVia.Core
 {
     [TypeGuid("{8C2A5174-3D9E-4F40-ACB1-2E3F4A5B6C74}")]
     [SystemInterface("_3S.ElreVia.Core.ICommandManager")]
-    public class CommandManager : ICommandManager2
+    public class CommandManager : ICommandManager7
     {
         private readonly Dictionary<Guid, object> _commands = new Dictionary<Guid, object>();
 
@@ -50,14 +50,37 @@ namespace _3S.ElreVia.Core
             return command;
         }
 
+        public event EventHandler<CommandExecutingEventArgs> CommandExecuting;
+
+        public event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+
+        public event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
+
         public void ExecuteCommand(Guid commandGuid, string[] arguments)
         {
-            dynamic command = GetCommandObject(commandGuid);
+            object command = GetCommandObject(commandGuid);
             if (command == null)
             {
                 throw new ArgumentException("No command is registered under " + commandGuid.ToString("B") + ".", nameof(commandGuid));
             }
-            command.ExecuteBatch(arguments);
+            Execute(commandGuid, command, arguments);
+        }
+
+        /// <summary>Runs the command with the arguments, raising the events before, after and on an exception.</summary>
+        internal void Execute(Guid commandGuid, dynamic command, string[] arguments)
+        {
+            var typed = command as ICommand;
+            CommandExecuting?.Invoke(this, new CommandExecutingEventArgs(commandGuid, typed, arguments));
+            try
+            {
+                command.ExecuteBatch(arguments);
+            }
+            catch (Exception e)
+            {
+                CommandRaisedException?.Invoke(this, new CommandExceptionEventArgs(commandGuid, typed, arguments, e));
+                throw;
+            }
+            CommandExecuted?.Invoke(this, new CommandExecutedEventArgs(commandGuid, typed, arguments));
         }
     }
 }

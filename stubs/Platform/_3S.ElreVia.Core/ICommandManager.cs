@@ -13,4 +13,13 @@ namespace _3S.ElreVia.Core
     {
         void ExecuteCommand(Guid commandGuid, string[] arguments);
     }
+
+    public interface ICommandManager7 : ICommandManager2
+    {
+        event EventHandler<CommandExecutingEventArgs> CommandExecuting;
+
+        event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+
+        event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
+    }
 }

@@ -48,4 +48,20 @@ namespace _3S.ElreVia.Core
 
         event EngineStateHandler ConsoleReady;
     }
+
+    public interface IEngine8 : IEngine7
+    {
+    }
+
+    public interface IEngine9 : IEngine8
+    {
+    }
+
+    public interface IEngine10 : IEngine9
+    {
+    }
+
+    public interface IEngine11 : IEngine10
+    {
+    }
 }

@@ -78,7 +78,7 @@ namespace _3S.ElreVia.Frame
                     menu.DropDownOpening += OnMenuOpening;
                     menus[category] = menu;
                 }
-                var item = new ToolStripMenuItem(string.IsNullOrEmpty(name) ? commandGuid.ToString("B") : name) { Tag = command };
+                var item = new ToolStripMenuItem(string.IsNullOrEmpty(name) ? commandGuid.ToString("B") : name) { Tag = commandGuid };
                 item.Click += OnCommandClick;
                 menu.DropDownItems.Add(item);
             }
@@ -119,7 +119,7 @@ namespace _3S.ElreVia.Frame
             {
                 try
                 {
-                    item.Enabled = ((dynamic)item.Tag).Enabled;
+                    item.Enabled = ((dynamic)((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
                 }
                 catch (Exception)
                 {
@@ -131,13 +131,15 @@ namespace _3S.ElreVia.Frame
         /// <summary>Runs the command as the host does: it makes its arguments, then executes with them.</summary>
         private static void OnCommandClick(object sender, EventArgs e)
         {
-            dynamic command = ((ToolStripMenuItem)sender).Tag;
+            var commandGuid = (Guid)((ToolStripMenuItem)sender).Tag;
+            var commandManager = (CommandManager)Engine.CommandManager;
+            dynamic command = commandManager.GetCommandObject(commandGuid);
             try
             {
                 string[] arguments = command.CreateBatchArguments();
                 if (arguments != null)
                 {
-                    command.ExecuteBatch(arguments);
+                    commandManager.Execute(commandGuid, command, arguments);
                 }
             }
             catch (Exception ex)

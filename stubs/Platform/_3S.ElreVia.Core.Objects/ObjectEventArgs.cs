@@ -1,0 +1,52 @@
+// Stand-in for the host platform: the object manager's events about one object.
+using System;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public class ObjectEventArgs : EventArgs
+    {
+        public ObjectEventArgs(int projectHandle, Guid objectGuid)
+        {
+            ProjectHandle = projectHandle;
+            ObjectGuid = objectGuid;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+    }
+
+    public class ObjectModifiedEventArgs : ObjectEventArgs
+    {
+        public ObjectModifiedEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+    }
+
+    public class ObjectMovedEventArgs : ObjectEventArgs
+    {
+        public ObjectMovedEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+    }
+
+    public class ObjectRenamedEventArgs : ObjectEventArgs
+    {
+        public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+    }
+
+    public class ObjectRemovedEventArgs : EventArgs
+    {
+        public ObjectRemovedEventArgs(IMetaObject metaObject)
+        {
+            MetaObject = metaObject;
+        }
+
+        public IMetaObject MetaObject { get; }
+    }
+}
