@@ -21,5 +21,10 @@ namespace _3S.ElreVia.Core
                 .Select(guid => ComponentManager.Singleton.InstanceFactory.CreateInstance<IOEMCustomizationProvider>(guid).GetValue(section, key))
                 .FirstOrDefault(v => v != null);
         }
+
+        public bool HasValue(string section, string key)
+        {
+            return _values.ContainsKey(section + "/" + key);
+        }
     }
 }
