@@ -80,13 +80,13 @@ namespace Tests.Parts
         [Fact]
         public void DiagnosisIsSetOnThePlcThatOwnsTheObject()
         {
-            var plc = new TestDevice();
+            var plc = new DeviceObject();
             var project = CorePlatform.CreateProject(plc);
             var targetHelper = CorePlatform.Get<ITargetHelper>();
 
             targetHelper.SetEnableDiagnosisForDevices(project.Stub(project.Task), true);
 
-            Assert.True(plc.Driver.EnableDiagnosis);
+            Assert.True(((DriverInfo)plc.DriverInfo).EnableDiagnosis);
             Assert.True(targetHelper.GetEnableDiagnosisForDevices(project.Stub(project.Pou)));
         }
 
@@ -137,11 +137,6 @@ namespace Tests.Parts
             Assert.Equal("x := 1;", ((TestPou.Body)pou.Implementation).TextDocument.Text);
         }
 
-        private sealed class DeviceInfo : IDeviceInfo2
-        {
-            public string Name { get; set; }
-            public string DefaultInstanceName { get; set; }
-        }
     }
 
     /// <summary>

@@ -46,11 +46,11 @@ namespace Tests.Parts
         /// A project with a PLC device holding an application with a task configuration, the task
         /// MainTask and the POU MainPrg; it becomes the primary project.
         /// </summary>
-        public static TestProject CreateProject(TestDevice plc = null)
+        public static TestProject CreateProject(DeviceObject plc = null)
         {
             var om = ObjectMgr;
             var project = new TestProject(nextHandle++);
-            project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new TestDevice(), "PLC", -1);
+            project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new DeviceObject(), "PLC", -1);
             project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
             var taskConfig = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestTaskConfig(), "Task Configuration", -1);
             project.Task = om.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "MainTask", -1);
@@ -85,45 +85,6 @@ namespace Tests.Parts
         public bool Dirty => false;
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
-    }
-
-    internal sealed class TestDevice : TestObject, IDeviceObject2
-    {
-        public IDeviceIdentification DeviceIdentification => null;
-        public List<TestConnector> ConnectorList { get; } = new List<TestConnector>();
-        public IConnectorCollection Connectors => new ConnectorCollection(ConnectorList);
-        public TestDriverInfo Driver { get; } = new TestDriverInfo();
-        public IDriverInfo DriverInfo => Driver;
-
-        private sealed class ConnectorCollection : IConnectorCollection
-        {
-            private readonly List<TestConnector> connectors;
-            public ConnectorCollection(List<TestConnector> connectors) => this.connectors = connectors;
-            public IEnumerator GetEnumerator() => connectors.GetEnumerator();
-        }
-    }
-
-    internal sealed class TestDriverInfo : IDriverInfo8
-    {
-        public bool EnableDiagnosis { get; set; }
-    }
-
-    internal sealed class TestConnector : IConnector, IParameterSet
-    {
-        private readonly Dictionary<long, TestParameter> parameters = new Dictionary<long, TestParameter>();
-        public TestConnector Add(long id, string value) { parameters[id] = new TestParameter { Id = id, Value = value }; return this; }
-        public IParameterSet HostParameterSet => this;
-        public bool Contains(long id) => parameters.ContainsKey(id);
-        public IParameter GetParameter(long id) => parameters[id];
-        public IEnumerator GetEnumerator() => parameters.Values.GetEnumerator();
-    }
-
-    internal sealed class TestParameter : IParameter
-    {
-        public long Id { get; set; }
-        public string Value { get; set; }
-        public IIoMapping IoMapping => null;
-        public long GetBitSize() => 1;
     }
 
     internal abstract class TestObject : IObject

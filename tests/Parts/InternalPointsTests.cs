@@ -27,15 +27,13 @@ namespace Tests.Parts
             var match = (IDeviceMatch)Activator.CreateInstance(type, true);
 
             Assert.True(match.IsMatch(TestCpuMatch.Cpu));
-            Assert.False(match.IsMatch(new Identification()));
+            Assert.False(match.IsMatch(new DeviceIdentification()));
             Assert.Null(match.FindConnector(null));
         }
 
-        public sealed class Identification : IDeviceIdentification { }
-
         private sealed class TestCpuMatch : IDeviceMatch
         {
-            public static readonly Identification Cpu = new Identification();
+            public static readonly DeviceIdentification Cpu = new DeviceIdentification();
             public bool IsMatch(IDeviceIdentification deviceIdentification) => deviceIdentification == Cpu;
             public IConnector FindConnector(IConnectorCollection connectorCollection) => null;
         }

@@ -1,10 +1,19 @@
-// Stand-in for the host platform: the language model manager that compiles applications.
+// Stand-in for the host platform: the language model manager that compiles applications, scans IEC text and converts IEC literals.
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager
+    public interface ILanguageModel
+    {
+        ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+    }
+
+    public interface ILanguageModelManager : ILanguageModel
     {
         event CompileEventHandler BeforeCompile;
 
         event CompileEventHandler AfterCompile;
+
+        IConverterFromIEC GetConverterFromIEC();
+
+        IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
     }
 }
