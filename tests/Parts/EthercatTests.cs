@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Ethercat;
@@ -27,12 +28,11 @@ namespace Tests.Parts
         [Fact]
         public void InstalledDescriptionGivesOneSlaveDevice()
         {
-            var componentManager = new ComponentManager();
-            componentManager.InitializePlugInCache(null, null, out bool _);
-            Assert.True(componentManager.PlugInCache.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName).Any(), componentManager.PlugInsFolder + "|" + System.IO.Directory.GetFiles(componentManager.PlugInsFolder, "*.dll").Length);
-            var factory = componentManager.PlugInCache.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
-                .Select(g => componentManager.CreateInstance<IDeviceDescriptionConverterFactory>(g))
-                .Single(f => f.GetType().FullName == typeof(EthercatDeviceDescriptionConverterFactory).FullName);
+            CorePlatform.Get<IEngine>();
+            var plugIns = ComponentManager.Singleton.PlugInCache;
+            var factory = plugIns.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<IDeviceDescriptionConverterFactory>(g))
+                .Single(f => f is EthercatDeviceDescriptionConverterFactory);
 
             var converter = factory.Create();
             converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(Esi)), "DIO8.xml");
