@@ -6,7 +6,6 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.DeviceObject;
 using System.Windows.Forms;
 using Evsatro.CYTATRO;
-using Evsatro.CYTATRO.Helper;
 using _3S.ElreVia.Ethercat.ModularDevice;
 
 namespace _3S.ElreVia.Ethercat.ModularDevice
