@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         Type ObjectType { get; }
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IMetaObject
@@ -32,6 +34,10 @@ namespace _3S.ElreVia.Core.Objects
         bool IsToModify { get; }
 
         void Save(bool bRemoveFromCache, object context);
+
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IObjectManager

@@ -23,6 +23,10 @@ namespace _3S.ElreVia.Core.Objects
 
         internal MetaObjectStub Stub { get; }
 
+        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
+
+        public Guid[] SubObjectGuids => Stub.SubObjectGuids;
+
         /// <summary>Stores the object taken for modification through the object manager.</summary>
         public void Save(bool bRemoveFromCache, object context)
         {

@@ -29,6 +29,24 @@ namespace _3S.ElreVia.Core.Objects
 
         internal IObject Object { get; set; }
 
+        /// <summary>The properties the object carries: a device its identification, an explicit connector its module type.</summary>
+        public IObjectProperty[] Properties
+        {
+            get
+            {
+                var properties = new List<IObjectProperty>();
+                if (Object is DeviceObject.IDeviceObject device)
+                {
+                    properties.Add(new DeviceObject.DeviceProperty(device.DeviceIdentification));
+                }
+                if (Object is DeviceObject.IExplicitConnector connector)
+                {
+                    properties.Add(new DeviceObject.ExplicitConProperty(connector.ModuleType));
+                }
+                return properties.ToArray();
+            }
+        }
+
         internal List<Guid> SubObjects { get; } = new List<Guid>();
     }
 }

@@ -6,6 +6,8 @@ namespace _3S.ElreVia.Core.TargetSettings
     public interface ITargetSettings
     {
         int GetSettingValue(string stSettingName, int nDefault);
+
+        bool GetBoolValue(string stSettingName, bool bDefault);
     }
 
     public interface ITargetSettingsRepository

@@ -5,6 +5,7 @@ namespace _3S.ElreVia.DeviceObject
     {
         None,
         Input,
-        Output
+        Output,
+        Value
     }
 }

@@ -8,7 +8,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class DeviceObject : IDeviceObject2
+    public class DeviceObject : IDeviceObject5
     {
         public IMetaObject MetaObject { get; set; }
 
@@ -19,6 +19,10 @@ namespace _3S.ElreVia.DeviceObject
         public ConnectorCollection Connectors { get; } = new ConnectorCollection();
 
         public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
+
+        public bool Disable { get; set; }
+
+        public IDeviceIdentification DeviceIdentificationNoSimulation => DeviceIdentification;
     }
 
     public class DeviceIdentification : IDeviceIdentification
@@ -64,6 +68,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public IDeviceObject GetDeviceObject() => Device;
 
+        public IAdapterList Adapters { get; } = new AdapterList();
+
         /// <summary>Adds a parameter with the id and value, and returns the connector.</summary>
         public Connector Add(long id, string value)
         {
@@ -77,10 +83,27 @@ namespace _3S.ElreVia.DeviceObject
 
         public void RemoveParameter(long lParameterId) => _parameters.RemoveAll(p => p.Id == lParameterId);
 
+        public IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType)
+        {
+            var parameter = new Parameter
+            {
+                Id = lParameterId,
+                Identifier = stName,
+                VisibleName = stName,
+                OnlineAccess = onlineAccess,
+                OfflineAccess = offlineAccess,
+                ChannelType = channelType,
+                BaseType = stType,
+                IoMapping = channelType == ChannelType.Input || channelType == ChannelType.Output ? new IoMapping() : null
+            };
+            _parameters.Add(parameter);
+            return parameter;
+        }
+
         public IEnumerator GetEnumerator() => _parameters.GetEnumerator();
     }
 
-    public class Parameter : IParameter
+    public class Parameter : IParameter10
     {
         public long Id { get; set; }
 
@@ -118,8 +141,55 @@ namespace _3S.ElreVia.DeviceObject
 
         public long GetBitSize() => BitSize;
 
+        public string ParamType => BaseType;
+
+        public bool AlwaysMapping { get; set; }
+
         public string GetTypeString() => BaseType;
 
         public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
+    }
+
+    public class AdapterList : List<IAdapter>, IAdapterList
+    {
+    }
+
+    public class Adapter : IAdapter
+    {
+        public System.Guid[] Modules { get; set; } = new System.Guid[0];
+    }
+
+    public class IoMapping : IIoMapping
+    {
+        public string IecAddress { get; set; }
+
+        public bool AutomaticIecAddress { get; set; } = true;
+
+        public IVariableMappingCollection VariableMappings { get; } = new VariableMappingCollection();
+    }
+
+    public class VariableMappingCollection : IVariableMappingCollection
+    {
+        private readonly List<VariableMapping> _mappings = new List<VariableMapping>();
+
+        public int Count => _mappings.Count;
+
+        public IVariableMapping this[int nIndex] => _mappings[nIndex];
+
+        public IVariableMapping AddMapping(string stVariable, bool bCreateVariable)
+        {
+            var mapping = new VariableMapping { Variable = stVariable, CreateVariable = bCreateVariable };
+            _mappings.Add(mapping);
+            return mapping;
+        }
+
+        public void RemoveAt(int nIndex) => _mappings.RemoveAt(nIndex);
+    }
+
+    public class VariableMapping : IVariableMapping
+    {
+        public string Variable { get; set; }
+
+        public bool CreateVariable { get; set; }
     }
 }

@@ -12,6 +12,21 @@ namespace _3S.ElreVia.DeviceObject
         ConnectorRole ConnectorRole { get; }
 
         IDeviceObject GetDeviceObject();
+
+        IAdapterList Adapters { get; }
+    }
+
+    /// <summary>The slots of a parent connector; each holds the guids of the devices plugged in.</summary>
+    public interface IAdapterList : IEnumerable
+    {
+        int Count { get; }
+
+        IAdapter this[int nIndex] { get; }
+    }
+
+    public interface IAdapter
+    {
+        System.Guid[] Modules { get; }
     }
 
     public interface IConnectorCollection : IEnumerable
@@ -21,7 +36,7 @@ namespace _3S.ElreVia.DeviceObject
         IConnector this[int nIndex] { get; }
     }
 
-    public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject
+    public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject, IConnector
     {
     }
 }

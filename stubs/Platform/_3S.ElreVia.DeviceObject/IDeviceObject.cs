@@ -11,10 +11,25 @@ namespace _3S.ElreVia.DeviceObject
         IDeviceInfo DeviceInfo { get; }
 
         ConnectorCollection Connectors { get; }
+
+        bool Disable { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject
     {
         IDriverInfo DriverInfo { get; }
+    }
+
+    public interface IDeviceObject3 : IDeviceObject2
+    {
+    }
+
+    public interface IDeviceObject4 : IDeviceObject3
+    {
+    }
+
+    public interface IDeviceObject5 : IDeviceObject4
+    {
+        IDeviceIdentification DeviceIdentificationNoSimulation { get; }
     }
 }

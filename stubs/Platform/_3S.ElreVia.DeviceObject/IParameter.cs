@@ -6,6 +6,27 @@ namespace _3S.ElreVia.DeviceObject
         string IecAddress { get; set; }
 
         bool AutomaticIecAddress { get; set; }
+
+        IVariableMappingCollection VariableMappings { get; }
+    }
+
+    /// <summary>The IEC variables an I/O channel is mapped to.</summary>
+    public interface IVariableMappingCollection
+    {
+        int Count { get; }
+
+        IVariableMapping this[int nIndex] { get; }
+
+        IVariableMapping AddMapping(string stVariable, bool bCreateVariable);
+
+        void RemoveAt(int nIndex);
+    }
+
+    public interface IVariableMapping
+    {
+        string Variable { get; }
+
+        bool CreateVariable { get; }
     }
 
     public interface IParameter : IDataElement
@@ -43,5 +64,20 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter7 : IParameter6
     {
+    }
+
+    public interface IParameter8 : IParameter7
+    {
+    }
+
+    public interface IParameter9 : IParameter8
+    {
+    }
+
+    public interface IParameter10 : IParameter9
+    {
+        string ParamType { get; }
+
+        bool AlwaysMapping { get; set; }
     }
 }

@@ -14,6 +14,8 @@ namespace _3S.ElreVia.DeviceObject
         object this[int nIndex] { get; }
 
         void RemoveParameter(long lParameterId);
+
+        IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType);
     }
 
     public interface IParameterSet2 : IParameterSet
