@@ -1,0 +1,19 @@
+// Stand-in for the host platform: the host's file access wrapper (plain file access here).
+using System.IO;
+
+namespace _3S.ElreVia.Utilities
+{
+    public static class AuthFile
+    {
+        public static AuthFileStream OpenRead(string path)
+        {
+            return new AuthFileStream(path, FileMode.Open, FileAccess.Read);
+        }
+
+        /// <summary>Opens the file for writing a new content: an existing file is emptied first.</summary>
+        public static AuthFileStream OpenWrite(string path)
+        {
+            return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
+        }
+    }
+}
