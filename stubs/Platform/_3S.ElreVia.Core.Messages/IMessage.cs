@@ -1,0 +1,10 @@
+// Stand-in for the host platform: a message of the message storage.
+namespace _3S.ElreVia.Core.Messages
+{
+    public interface IMessage
+    {
+        Severity Severity { get; }
+
+        string Text { get; }
+    }
+}
