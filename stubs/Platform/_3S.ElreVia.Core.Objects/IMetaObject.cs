@@ -1,5 +1,6 @@
 // Stand-in for the host platform: an object of the object manager and its stub.
 using System;
+using System.IO;
 
 namespace _3S.ElreVia.Core.Objects
 {
@@ -10,6 +11,12 @@ namespace _3S.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
+
+        Type ObjectType { get; }
     }
 
     public interface IMetaObject
@@ -19,13 +26,33 @@ namespace _3S.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        IObject Object { get; }
+
+        bool IsToModify { get; }
     }
 
     public interface IObjectManager
     {
-        Guid[] GetAllObjects(int nProjectHandle);
+        bool ExistsObject(int projectHandle, Guid objectGuid);
 
-        IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
+        IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
+
+        Guid[] GetAllObjects(int projectHandle);
+
+        IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid);
+
+        IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
+
+        void SetObject(IMetaObject metaObject, bool commit, object hint);
+
+        bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
+
+        void GetAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
+
+        void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
+
+        event ObjectEventHandler ObjectAdded;
     }
 
     public interface IObjectManager8 : IObjectManager

@@ -1,0 +1,19 @@
+// Stand-in for the host platform: the device manager: infos on the devices of the projects and buffers of chosen devices.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public delegate bool DeviceManagerBufferFilter(IDeviceManagerInfo deviceInfo);
+
+    public interface IDeviceManager
+    {
+        IDeviceManagerBuffer CreateDeviceBuffer(DeviceManagerBufferFilter filter);
+
+        IDeviceManagerInfo CreateInfo(IDeviceObject device);
+
+        IDeviceManagerInfo CreateInfo(int nProjectHandle, Guid objectGuid);
+
+        IEnumerable<IDeviceManagerInfo> GetChildDevices(IConnector connector);
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the host platform: a device object with its connectors.
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IDeviceObject : IObject
+    {
+        IDeviceIdentification DeviceIdentification { get; }
+
+        IConnectorCollection Connectors { get; }
+    }
+
+    public interface IDeviceObject2 : IDeviceObject
+    {
+        IDriverInfo DriverInfo { get; }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using _3S.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    // 019's classes are internal; the tests reach them by name.
+    public class ProfibusSlaveTests
+    {
+        private static readonly Assembly Part = Assembly.Load("019_3SElreViaDeviceEditorProfibusSla");
+
+        private static object Create(string name) => Activator.CreateInstance(Part.GetType("_3S.ElreVia.DeviceEditorProfibusSlave." + name), true);
+
+        private static object Call(object target, string method, params object[] args) =>
+            target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+
+        private static Connector Slave(string maxIn, string maxOut)
+        {
+            var slave = new Connector(34, ConnectorRole.Child);
+            var ps = (ParameterSet)slave.HostParameterSet;
+            ps.Add(new Parameter(100, "Address", ChannelType.None, "std:BYTE", "5"));
+            ps.Add(new Parameter(101, "Baudrate", ChannelType.None, "std:UDINT", "1500",
+                new KeyValuePair<string, string>("1.5 MBit/s", "1500"), new KeyValuePair<string, string>("12 MBit/s", "12000")));
+            ps.Add(new Parameter(102, "MaxInputLen", ChannelType.None, "std:UINT", maxIn));
+            ps.Add(new Parameter(103, "MaxOutputLen", ChannelType.None, "std:UINT", maxOut));
+            ps.Add(new Parameter(8192, "QB0", ChannelType.Write, "local:TBitFieldByte", null));
+            ps.Add(new Parameter(8193, "QB1", ChannelType.Write, "local:TBitFieldByte", null));
+            return slave;
+        }
+
+        private static List<string> Channels(Connector con, ChannelType type) =>
+            con.HostParameterSet.Cast<IParameter>().Where(p => p.ChannelType == type).Select(p => p.Name).ToList();
+
+        [Fact]
+        public void SlaveIOAssemblyIsSizedToItsMaximumLengths()
+        {
+            Connector slave = Slave("3", "1");
+            object config = Create("DPSlaveDeviceConfig");
+
+            Call(config, "LoadData", slave);
+            Call(config, "AdjustIOAssemblySize", slave);
+
+            Assert.Equal(new[] { "IB0", "IB1", "IB2" }, Channels(slave, ChannelType.Read));
+            Assert.Equal(new[] { "QB0" }, Channels(slave, ChannelType.Write));
+            Assert.Equal(8L, slave.HostParameterSet.GetParameter(4096).GetBitSize());
+        }
+
+        [Fact]
+        public void SlaveViewModelReadsBaudratesAndChecksTheAddressRange()
+        {
+            Connector slave = Slave("3", "1");
+            var config = (IDataErrorInfo)Create("DPSlaveDeviceConfig");
+            Call(config, "LoadData", slave);
+
+            var baudrates = (System.Collections.IList)config.GetType().GetProperty("SupportedBaudrates").GetValue(config);
+            Assert.Equal(2, baudrates.Count);
+            Assert.Equal((ushort)3, config.GetType().GetProperty("MaxInputLen").GetValue(config));
+            Assert.Equal(string.Empty, config["Address"]);
+            config.GetType().GetProperty("Address").SetValue(config, 127);
+            Assert.NotEqual(string.Empty, config["Address"]);
+            config.GetType().GetProperty("Address").SetValue(config, 126);
+            Assert.Equal(string.Empty, config["Address"]);
+        }
+
+        [Fact]
+        public void CompileErrorsBecomeTheProfibusErrorsProgram()
+        {
+            Type error = Part.GetType("_3S.ElreVia.DeviceEditorProfibusSlave.CompileError");
+            var errors = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(error));
+            Guid device = Guid.NewGuid();
+            errors.Add(Activator.CreateInstance(error, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { device, "too many inputs" }, null));
+            Guid application = Guid.NewGuid();
+
+            var xml = (string)Part.GetType("_3S.ElreVia.DeviceEditorProfibusSlave.ErrorLanguageModel")
+                .GetMethod("Create", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { application, errors });
+
+            var doc = System.Xml.Linq.XElement.Parse(xml);
+            Assert.Equal(application.ToString(), doc.Attribute("application-id").Value);
+            Assert.Equal("eb279b2e-88c7-49f5-97b4-dc546faf4eb9", doc.Element("pou").Attribute("id").Value);
+            Assert.Contains("PROGRAM Profibus_Errors", doc.Element("pou").Element("interface").Value);
+            Assert.Contains("{messageguid '" + device + "'}", doc.Element("pou").Element("body").Value);
+            Assert.Contains("{error 'too many inputs' show_compile}", doc.Element("pou").Element("body").Value);
+        }
+    }
+}
