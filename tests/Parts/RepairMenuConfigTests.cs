@@ -13,7 +13,7 @@ namespace Tests.Parts
             string bin = Path.Combine(root, "Bin");
             Directory.CreateDirectory(bin);
             foreach (string file in new[] { "002_3SElreViaRepairMenuConfig.exe", "Platform.dll" })
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file), Path.Combine(bin, file), true);
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(RepairMenuConfigTests).Assembly.Location), file), Path.Combine(bin, file), true);
             var info = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "002_3SElreViaRepairMenuConfig.exe") + "\"")
             {
                 UseShellExecute = false,
