@@ -10,12 +10,12 @@ namespace _3S.ElreVia.DeviceObject
         public Connector(int moduleType, ConnectorRole role)
         {
             ModuleType = moduleType;
-            Role = role;
+            ConnectorRole = role;
         }
 
         public int ModuleType { get; }
 
-        public ConnectorRole Role { get; }
+        public ConnectorRole ConnectorRole { get; }
 
         public IParameterSet HostParameterSet { get; } = new ParameterSet();
 

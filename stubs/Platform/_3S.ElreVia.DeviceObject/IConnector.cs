@@ -8,6 +8,10 @@ namespace _3S.ElreVia.DeviceObject
         IParameterSet HostParameterSet { get; }
 
         IEnumerable Adapters { get; }
+
+        int ModuleType { get; }
+
+        ConnectorRole ConnectorRole { get; }
     }
 
     public interface IConnectorCollection : IEnumerable

@@ -1,0 +1,46 @@
+// Stand-in for the host platform: an open project: its handle, file path and active application.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.Core
+{
+    public class Project : IProject
+    {
+        private Guid _activeApplication;
+        private bool _dirty;
+
+        public Project(int handle, string path)
+        {
+            Handle = handle;
+            Path = path;
+        }
+
+        public int Handle { get; }
+
+        public string Path { get; }
+
+        public Guid ActiveApplication
+        {
+            get { return _activeApplication; }
+            set
+            {
+                _activeApplication = value;
+                ActiveApplicationChanged?.Invoke(this);
+            }
+        }
+
+        public bool Dirty
+        {
+            get { return _dirty; }
+            set
+            {
+                _dirty = value;
+                DirtyChanged?.Invoke(this);
+            }
+        }
+
+        public event ProjectEventHandler DirtyChanged;
+
+        public event ProjectEventHandler ActiveApplicationChanged;
+    }
+}

@@ -1,0 +1,104 @@
+// Stand-in for the host platform: the device manager over the object manager's device objects.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    [TypeGuid("{6f2b0a51-0c5e-4a59-9a8e-2d8d3c7a41e4}")]
+    [SystemInterface("_3S.ElreVia.DeviceObject.IDeviceManager")]
+    public class DeviceManager : IDeviceManager
+    {
+        private static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+
+        /// <summary>The buffer reads the devices of the primary project that pass the filter each time it is asked.</summary>
+        public IDeviceManagerBuffer CreateDeviceBuffer(DeviceManagerBufferFilter filter)
+        {
+            return new DeviceManagerBuffer(() =>
+            {
+                IProject project = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.PrimaryProject;
+                return project == null ? new List<Guid>() : Devices(project.Handle).Where(d => filter(CreateInfo(project.Handle, d))).ToList();
+            });
+        }
+
+        public IDeviceManagerInfo CreateInfo(IDeviceObject device)
+        {
+            foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+            {
+                foreach (Guid guid in Devices(project.Handle))
+                {
+                    if (ObjectMgr.GetObjectToRead(project.Handle, guid).Object == device)
+                    {
+                        return new DeviceManagerInfo(project.Handle, guid, device);
+                    }
+                }
+            }
+            throw new ArgumentException("The device is in no open project.", nameof(device));
+        }
+
+        public IDeviceManagerInfo CreateInfo(int nProjectHandle, Guid objectGuid)
+        {
+            return new DeviceManagerInfo(nProjectHandle, objectGuid, (IDeviceObject)ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid).Object);
+        }
+
+        /// <summary>The devices below the device that has the connector.</summary>
+        public IEnumerable<IDeviceManagerInfo> GetChildDevices(IConnector connector)
+        {
+            foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+            {
+                foreach (Guid guid in Devices(project.Handle))
+                {
+                    var device = (IDeviceObject)ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
+                    if (device.Connectors.Cast<IConnector>().Contains(connector))
+                    {
+                        return ObjectMgr.GetMetaObjectStub(project.Handle, guid).SubObjectGuids
+                            .Where(g => typeof(IDeviceObject).IsAssignableFrom(ObjectMgr.GetMetaObjectStub(project.Handle, g).ObjectType))
+                            .Select(g => CreateInfo(project.Handle, g)).ToList();
+                    }
+                }
+            }
+            return new List<IDeviceManagerInfo>();
+        }
+
+        private static IEnumerable<Guid> Devices(int nProjectHandle)
+        {
+            return ObjectMgr.GetAllObjects(nProjectHandle).Where(g => typeof(IDeviceObject).IsAssignableFrom(ObjectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType));
+        }
+
+        private sealed class DeviceManagerBuffer : IDeviceManagerBuffer
+        {
+            private readonly Func<ICollection<Guid>> _devices;
+
+            internal DeviceManagerBuffer(Func<ICollection<Guid>> devices)
+            {
+                _devices = devices;
+            }
+
+            public ICollection<Guid> DeviceGuids => _devices();
+        }
+
+        private sealed class DeviceManagerInfo : IDeviceManagerInfo
+        {
+            private readonly IDeviceObject _device;
+
+            internal DeviceManagerInfo(int nProjectHandle, Guid objectGuid, IDeviceObject device)
+            {
+                ProjectHandle = nProjectHandle;
+                ObjectGuid = objectGuid;
+                _device = device;
+            }
+
+            public int ProjectHandle { get; }
+
+            public Guid ObjectGuid { get; }
+
+            public IList<IConnector> FindConnectors(int nModuleType, ConnectorRole? role)
+            {
+                return _device.Connectors.Cast<IConnector>().Where(c => c.ModuleType == nModuleType && (role == null || c.ConnectorRole == role)).ToList();
+            }
+        }
+    }
+}
