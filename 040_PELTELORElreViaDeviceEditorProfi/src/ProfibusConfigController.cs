@@ -4,17 +4,16 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using System.Diagnostics;
-using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.DeviceEditorProfibus.Data;
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.DeviceEditorProfibus.Config
 {
@@ -496,7 +495,7 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Config
                                                                      match.Action == PSChangeAction.Remove ||
                                                                      match.Action == PSChangeAction.Replace)
                                                                     && (typeof(IDeviceObject).IsAssignableFrom(match.AffectedNode.ObjectType)
-                                                                        || typeof(PELTELOR.ElreVia.DeviceObject.IExplicitConnector).IsAssignableFrom(match.AffectedNode.ObjectType)))),
+                                                                        || typeof(_3S.ElreVia.DeviceObject.IExplicitConnector).IsAssignableFrom(match.AffectedNode.ObjectType)))),
                                                           match  => e.FindChanges(match.AffectedNode, FindChangesFlags.IgnoreChildren, match.Action).Length == 0);
 
                 Stopwatch stopwatch = new Stopwatch();

@@ -3,5 +3,6 @@ namespace _3S.ElreVia.Core.Device
 {
     public interface IDeviceIdentification
     {
+        int Type { get; }
     }
 }

@@ -30,6 +30,8 @@ namespace _3S.ElreVia.Core.Objects
         IObject Object { get; }
 
         bool IsToModify { get; }
+
+        Guid ParentObjectGuid { get; }
     }
 
     public interface IObjectManager
@@ -53,6 +55,10 @@ namespace _3S.ElreVia.Core.Objects
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
 
         event ObjectEventHandler ObjectAdded;
+
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
+
+        IProjectStructure GetProjectStructure(int projectHandle);
     }
 
     public interface IObjectManager8 : IObjectManager

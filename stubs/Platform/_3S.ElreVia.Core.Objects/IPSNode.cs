@@ -8,5 +8,9 @@ namespace _3S.ElreVia.Core.Objects
         int ProjectHandle { get; }
 
         Guid ObjectGuid { get; }
+
+        Type ObjectType { get; }
+
+        IObject GetObject(bool bToModify);
     }
 }

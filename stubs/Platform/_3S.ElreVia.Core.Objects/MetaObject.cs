@@ -19,6 +19,8 @@ namespace _3S.ElreVia.Core.Objects
 
         public IObject Object => Stub.Object;
 
+        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
+
         public bool IsToModify { get; }
 
         internal MetaObjectStub Stub { get; }

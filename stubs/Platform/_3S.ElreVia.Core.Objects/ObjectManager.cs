@@ -15,6 +15,7 @@ namespace _3S.ElreVia.Core.Objects
     {
         private readonly Dictionary<(int, Guid), MetaObjectStub> _objects = new Dictionary<(int, Guid), MetaObjectStub>();
         private readonly Dictionary<(int, string), byte[]> _auxiliaryFileEntries = new Dictionary<(int, string), byte[]>();
+        private readonly Dictionary<int, ProjectStructure> _structures = new Dictionary<int, ProjectStructure>();
 
         public event Action<IMetaObject> ObjectModified;
 
@@ -31,6 +32,7 @@ namespace _3S.ElreVia.Core.Objects
                 siblings.Insert(index < 0 ? siblings.Count : index, objectGuid);
             }
             ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
+            ((ProjectStructure)GetProjectStructure(projectHandle)).OnChanged(new ProjectStructure.Change(PSChangeAction.Insert, new PSNode(this, projectHandle, objectGuid)));
             return objectGuid;
         }
 
@@ -68,6 +70,17 @@ namespace _3S.ElreVia.Core.Objects
             var content = new MemoryStream();
             stream.CopyTo(content);
             _auxiliaryFileEntries[(projectHandle, name)] = content.ToArray();
+        }
+
+        public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+
+        public IProjectStructure GetProjectStructure(int projectHandle)
+        {
+            if (!_structures.TryGetValue(projectHandle, out ProjectStructure structure))
+            {
+                _structures[projectHandle] = structure = new ProjectStructure();
+            }
+            return structure;
         }
 
         private MetaObjectStub Get(int projectHandle, Guid objectGuid)

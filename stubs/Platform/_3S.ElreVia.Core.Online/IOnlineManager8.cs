@@ -6,10 +6,18 @@ namespace _3S.ElreVia.Core.Online
     public interface IOnlineManager8
     {
         IOnlineApplication GetApplication(Guid applicationGuid);
+
+        event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
+
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
     }
 
     public interface IOnlineApplication
     {
         bool IsLoggedIn { get; }
+
+        IOnlineDevice OnlineDevice { get; }
     }
 }

@@ -15,9 +15,33 @@ namespace _3S.ElreVia.Core.Online
         {
             if (!_applications.TryGetValue(applicationGuid, out OnlineApplication application))
             {
-                _applications[applicationGuid] = application = new OnlineApplication();
+                _applications[applicationGuid] = application = new OnlineApplication(applicationGuid);
             }
             return application;
+        }
+
+        public event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
+
+        public event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
+        public void Login(Guid applicationGuid)
+        {
+            ((OnlineApplication)GetApplication(applicationGuid)).Login();
+            AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
+        }
+
+        public void Logout(Guid applicationGuid)
+        {
+            ((OnlineApplication)GetApplication(applicationGuid)).Logout();
+            AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
+        }
+
+        /// <summary>Downloads to the device stand-in, which takes any application; then tells the listeners.</summary>
+        public void Download(Guid applicationGuid, KindOfDownloadCommand kindOf)
+        {
+            AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
         }
     }
 }

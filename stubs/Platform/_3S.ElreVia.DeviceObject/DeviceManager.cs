@@ -5,12 +5,14 @@ using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Messages;
 
 namespace _3S.ElreVia.DeviceObject
 {
     [TypeGuid("{6f2b0a51-0c5e-4a59-9a8e-2d8d3c7a41e4}")]
     [SystemInterface("_3S.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager
+    public class DeviceManager : IDeviceManager, IDeviceManagerMessageStorage
     {
         private static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
@@ -41,7 +43,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IDeviceManagerInfo CreateInfo(int nProjectHandle, Guid objectGuid)
         {
-            return new DeviceManagerInfo(nProjectHandle, objectGuid, (IDeviceObject)ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid).Object);
+            return new DeviceManagerInfo(nProjectHandle, objectGuid, ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid).Object);
         }
 
         /// <summary>The devices below the device that has the connector.</summary>
@@ -63,7 +65,58 @@ namespace _3S.ElreVia.DeviceObject
             return new List<IDeviceManagerInfo>();
         }
 
-        private static IEnumerable<Guid> Devices(int nProjectHandle)
+        /// <summary>The object above the device that has the connector.</summary>
+    public IDeviceManagerInfo GetParent(IConnector connector)
+    {
+        foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+        {
+            foreach (Guid guid in Devices(project.Handle))
+            {
+                if (((IDeviceObject)ObjectMgr.GetObjectToRead(project.Handle, guid).Object).Connectors.Cast<IConnector>().Contains(connector))
+                {
+                    return CreateInfo(project.Handle, ObjectMgr.GetMetaObjectStub(project.Handle, guid).ParentObjectGuid);
+                }
+            }
+        }
+        return null;
+    }
+
+    public event DeviceEventHandler DevicePlugged;
+
+    public event DeviceCancelEventHandler DevicePlugging;
+
+    /// <summary>Plugs a device below another object, unless a DevicePlugging listener cancels.</summary>
+    public Guid PlugDevice(int nProjectHandle, Guid parentGuid, IDeviceObject device, string name)
+    {
+        var plugging = new DeviceCancelEventArgs(nProjectHandle, Guid.NewGuid(), name);
+        DevicePlugging?.Invoke(this, plugging);
+        if (plugging.Cancel)
+        {
+            return Guid.Empty;
+        }
+        ((ObjectManager)ObjectMgr).AddObject(nProjectHandle, parentGuid, plugging.ObjectGuid, device, name, -1);
+        DevicePlugged?.Invoke(this, new DeviceEventArgs(nProjectHandle, plugging.ObjectGuid));
+        return plugging.ObjectGuid;
+    }
+
+    private readonly List<Tuple<Guid, Guid, IMessage>> _messages = new List<Tuple<Guid, Guid, IMessage>>();
+
+    public void ClearMessages(Guid applicationGuid, Guid ownerTypeGuid)
+    {
+        _messages.RemoveAll(m => m.Item1 == applicationGuid && m.Item2 == ownerTypeGuid);
+    }
+
+    public void AddMessage(Guid applicationGuid, Guid objectGuid, Guid ownerTypeGuid, IMessage message)
+    {
+        _messages.Add(Tuple.Create(applicationGuid, ownerTypeGuid, message));
+    }
+
+    public IMessage[] GetMessages(Guid applicationGuid)
+    {
+        return _messages.Where(m => m.Item1 == applicationGuid).Select(m => m.Item3).ToArray();
+    }
+
+    private static IEnumerable<Guid> Devices(int nProjectHandle)
         {
             return ObjectMgr.GetAllObjects(nProjectHandle).Where(g => typeof(IDeviceObject).IsAssignableFrom(ObjectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType));
         }
@@ -82,13 +135,20 @@ namespace _3S.ElreVia.DeviceObject
 
         private sealed class DeviceManagerInfo : IDeviceManagerInfo
         {
-            private readonly IDeviceObject _device;
-
-            internal DeviceManagerInfo(int nProjectHandle, Guid objectGuid, IDeviceObject device)
+            internal DeviceManagerInfo(int nProjectHandle, Guid objectGuid, IObject obj)
             {
                 ProjectHandle = nProjectHandle;
                 ObjectGuid = objectGuid;
-                _device = device;
+                Object = obj;
+            }
+
+            public IObject Object { get; }
+
+            public bool IsDevice => Object is IDeviceObject;
+
+            public IList<IConnector> FindConnectors(int nModuleType)
+            {
+                return FindConnectors(nModuleType, null);
             }
 
             public int ProjectHandle { get; }
@@ -97,7 +157,7 @@ namespace _3S.ElreVia.DeviceObject
 
             public IList<IConnector> FindConnectors(int nModuleType, ConnectorRole? role)
             {
-                return _device.Connectors.Cast<IConnector>().Where(c => c.ModuleType == nModuleType && (role == null || c.ConnectorRole == role)).ToList();
+                return ((IDeviceObject)Object).Connectors.Cast<IConnector>().Where(c => c.ModuleType == nModuleType && (role == null || c.ConnectorRole == role)).ToList();
             }
         }
     }

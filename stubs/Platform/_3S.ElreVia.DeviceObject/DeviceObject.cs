@@ -5,6 +5,8 @@ using System.Collections;
 using System.Linq;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
 
 namespace _3S.ElreVia.DeviceObject
 {
@@ -20,7 +22,26 @@ namespace _3S.ElreVia.DeviceObject
 
         public IConnectorCollection Connectors { get; }
 
-        public IMetaObject MetaObject { get; set; }
+        /// <summary>The object manager's entry of this device, null while it is in no open project.</summary>
+    public IMetaObject MetaObject
+    {
+        get
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+            {
+                foreach (Guid guid in objects.GetAllObjects(project.Handle))
+                {
+                    IMetaObject metaObject = objects.GetObjectToRead(project.Handle, guid);
+                    if (metaObject.Object == this)
+                    {
+                        return metaObject;
+                    }
+                }
+            }
+            return null;
+        }
+    }
 
         private sealed class ConnectorCollection : IConnectorCollection
         {

@@ -11,5 +11,9 @@ namespace _3S.ElreVia.DeviceObject
         string BaseType { get; }
 
         bool IsEnumeration { get; }
+
+        string DefaultValue { get; }
+
+        IDataElementCollection SubElements { get; }
     }
 }

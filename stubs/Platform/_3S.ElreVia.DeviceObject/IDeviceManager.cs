@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device manager: infos on the devices of the projects and buffers of chosen devices.
 using System;
+using _3S.ElreVia.Core.Device;
 using System.Collections.Generic;
 
 namespace _3S.ElreVia.DeviceObject
@@ -15,5 +16,11 @@ namespace _3S.ElreVia.DeviceObject
         IDeviceManagerInfo CreateInfo(int nProjectHandle, Guid objectGuid);
 
         IEnumerable<IDeviceManagerInfo> GetChildDevices(IConnector connector);
+
+        IDeviceManagerInfo GetParent(IConnector connector);
+
+        event DeviceEventHandler DevicePlugged;
+
+        event DeviceCancelEventHandler DevicePlugging;
     }
 }

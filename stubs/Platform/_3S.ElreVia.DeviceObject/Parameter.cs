@@ -3,10 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
+using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class Parameter : IParameter, IEnumerationDataElement
+    public class Parameter : IParameter, IEnumerationDataElement, IDataElement2
     {
         private readonly KeyValuePair<IEnumerationValue, string>[] _enumeration;
 
@@ -32,7 +33,19 @@ namespace _3S.ElreVia.DeviceObject
 
         public IIoMapping IoMapping { get; set; }
 
-        public bool IsEnumeration => _enumeration.Length > 0;
+        public string DefaultValue { get; set; }
+
+    /// <summary>The components of a structured parameter.</summary>
+    public IDataElementCollection SubElements { get; } = new DataElementCollection();
+
+    public bool CanWatch { get; set; }
+
+    public IOnlineVarRef CreateWatch()
+    {
+        return new OnlineVarRef(Id);
+    }
+
+    public bool IsEnumeration => _enumeration.Length > 0;
 
         public IEnumerationValue[] EnumerationValues => _enumeration.Select(e => e.Key).ToArray();
 
@@ -83,7 +96,26 @@ namespace _3S.ElreVia.DeviceObject
             }
         }
 
-        private sealed class EnumerationValue : IEnumerationValue
+        /// <summary>Adds a component of a structured parameter.</summary>
+    public Parameter AddSubElement(string identifier, string type, string value)
+    {
+        var element = new Parameter(Id, identifier, ChannelType.None, type, value);
+        ((DataElementCollection)SubElements).Elements[identifier] = element;
+        return element;
+    }
+
+    private sealed class DataElementCollection : IDataElementCollection
+    {
+        internal readonly Dictionary<string, IDataElement> Elements = new Dictionary<string, IDataElement>();
+
+        public IDataElement this[string identifier] => Elements.TryGetValue(identifier, out IDataElement element) ? element : null;
+
+        public bool Contains(string identifier) => Elements.ContainsKey(identifier);
+
+        public System.Collections.IEnumerator GetEnumerator() => Elements.Values.GetEnumerator();
+    }
+
+    private sealed class EnumerationValue : IEnumerationValue
         {
             internal EnumerationValue(string identifier)
             {

@@ -1,0 +1,11 @@
+// Stand-in for the host platform: the structure of a project, telling of inserted, removed and replaced nodes.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public interface IProjectStructure
+    {
+        event EventHandler<PSChangedEventArgs> Changed;
+    }
+}

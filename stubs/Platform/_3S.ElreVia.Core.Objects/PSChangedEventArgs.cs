@@ -1,0 +1,45 @@
+// Stand-in for the host platform: the changes of the project structure in one step.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public enum PSChangeAction
+    {
+        Insert,
+        Remove,
+        Replace,
+        Modify
+    }
+
+    [Flags]
+    public enum FindChangesFlags
+    {
+        None = 0,
+        IgnoreChildren = 1
+    }
+
+    public interface IPSChange
+    {
+        PSChangeAction Action { get; }
+
+        IPSNode AffectedNode { get; }
+    }
+
+    public class PSChangedEventArgs : EventArgs
+    {
+        public PSChangedEventArgs(IPSChange[] changes)
+        {
+            Changes = changes;
+        }
+
+        public IPSChange[] Changes { get; }
+
+        /// <summary>The changes of that action to the node's parents (IgnoreChildren: not to the node's own children).</summary>
+        public IPSChange[] FindChanges(IPSNode node, FindChangesFlags flags, PSChangeAction action)
+        {
+            return Changes.Where(c => c.Action == action && node is PSNode child && child.Ancestors().Contains(c.AffectedNode.ObjectGuid)).ToArray();
+        }
+    }
+}

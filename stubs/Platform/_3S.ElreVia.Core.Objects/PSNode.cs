@@ -1,0 +1,39 @@
+// Stand-in for the host platform: a node of the in-memory object manager's project structure.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public class PSNode : IPSNode
+    {
+        private readonly ObjectManager _objects;
+
+        internal PSNode(ObjectManager objects, int projectHandle, Guid objectGuid)
+        {
+            _objects = objects;
+            ProjectHandle = projectHandle;
+            ObjectGuid = objectGuid;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        public Type ObjectType => _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ObjectType;
+
+        public IObject GetObject(bool bToModify)
+        {
+            return bToModify ? _objects.GetObjectToModify(ProjectHandle, ObjectGuid).Object : _objects.GetObjectToRead(ProjectHandle, ObjectGuid).Object;
+        }
+
+        /// <summary>The GUIDs of the objects above this node, the parent first.</summary>
+        public IEnumerable<Guid> Ancestors()
+        {
+            for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;
+                 parent = _objects.GetMetaObjectStub(ProjectHandle, parent).ParentObjectGuid)
+            {
+                yield return parent;
+            }
+        }
+    }
+}

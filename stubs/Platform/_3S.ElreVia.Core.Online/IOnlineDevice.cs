@@ -1,0 +1,20 @@
+// Stand-in for the host platform: the connection to the device an application runs on.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.Core.Online
+{
+    public interface IOnlineDevice
+    {
+        bool IsConnected { get; }
+
+        void Disconnect();
+    }
+
+    public interface IOnlineDevice2 : IOnlineDevice
+    {
+        IOnlineVarRef[] PreparedVarRefs { get; }
+
+        void WriteVariables(IOnlineVarRef[] varRefs);
+    }
+}

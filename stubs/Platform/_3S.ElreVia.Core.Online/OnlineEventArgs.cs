@@ -1,0 +1,16 @@
+// Stand-in for the host platform: arguments of an online-manager event about one application.
+using System;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.Core.Online
+{
+    public class OnlineEventArgs : EventArgs
+    {
+        public OnlineEventArgs(Guid guidObject)
+        {
+            GuidObject = guidObject;
+        }
+
+        public Guid GuidObject { get; }
+    }
+}
