@@ -1,0 +1,182 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    // Runs 040's controller as the host does, in a component manager of the test folder: a project
+    // with a PLC and a DP master (station 1, hsa 5), slaves added, compiled, downloaded.
+    public class ProfibusMasterHostTests
+    {
+        private static string Run(string scenario)
+        {
+            AppDomain domain = AppDomain.CreateDomain("Host", null, new AppDomainSetup
+            {
+                ApplicationBase = Path.GetDirectoryName(typeof(ProfibusMasterHostTests).Assembly.Location),
+            });
+            try
+            {
+                var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
+                return host.Run(scenario);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        [Fact]
+        public void CompileReportsSlavesWhoseAddressIsTakenOrAboveHsa()
+        {
+            Assert.Equal("Error station address in use S2 1|Error station address above hsa S3 7 Master 5", Run("compile"));
+        }
+
+        [Fact]
+        public void NewSlaveGetsAFreeAddressTheMasterWatchdogAndRaisesHsa()
+        {
+            // The master is at 1 and S1 at 2, hsa 2: the new slave at 1 gets 3, and hsa becomes 3.
+            Assert.Equal("3 200 TRUE|3", Run("insert"));
+        }
+
+        [Fact]
+        public void PluggedModuleWithParametersSetsTheSlaveStructureBit()
+        {
+            Assert.Equal("[0, 0, 8]", Run("plug"));
+        }
+
+        [Fact]
+        public void DownloadAsksForBusInitAndWritesTheAnswer()
+        {
+            Assert.Equal("Comfirm bus init Master=True|Config changed Master=False|none", Run("download"));
+        }
+
+        public class Host : MarshalByRefObject
+        {
+            private ObjectManager _objects;
+            private Guid _master;
+
+            public string Run(string scenario)
+            {
+                var manager = new ComponentManager();
+                manager.InitializePlugInCache(null, null, out bool _);
+                manager.CreateSystemInstances(null);
+                var engine = (Engine)manager.GetSystemInstance<IEngine>();
+                var answers = new Answers();
+                engine.SetMessageService(answers);
+                ((ProjectManager)engine.Projects).Add(new Project(1, "Profibus.project"), true);
+                _objects = (ObjectManager)manager.GetSystemInstance<IObjectManager>();
+                var devices = (DeviceManager)manager.GetSystemInstance<IDeviceManager>();
+
+                Guid plc = _objects.AddObject(1, Guid.Empty, Guid.NewGuid(), new DeviceObject(new DeviceIdentification(4096, "PLC")), "PLC", -1);
+                Guid application = _objects.AddObject(1, plc, Guid.NewGuid(), new Application(), "Application", -1);
+                var masterConnector = new Connector(32, ConnectorRole.Master);
+                var masterPrm = new Parameter(327690, "MasterPrmSet", ChannelType.None, "TMasterPrmSet", null);
+                masterPrm.AddSubElement("stationAddress", "std:BYTE", "1");
+                masterPrm.AddSubElement("hsa", "std:BYTE", "5");
+                masterPrm.AddSubElement("watchdogTime", "std:UINT", "200");
+                var ps = (ParameterSet)masterConnector.HostParameterSet;
+                ps.Add(masterPrm);
+                ps.Add(new Parameter(2147483650, "ConfirmBusInit", ChannelType.None, "std:BOOL", "TRUE"));
+                ps.Add(new Parameter(2147483651, "BusInitAnswer", ChannelType.None, "std:BOOL", "FALSE") { CanWatch = true });
+                _master = _objects.AddObject(1, plc, Guid.NewGuid(), new DeviceObject(new DeviceIdentification(4097, "Master"), masterConnector), "Master", -1);
+                Connector s1 = Slave("S1", 2, true);
+
+                switch (scenario)
+                {
+                    case "compile":
+                        Slave("S2", 1, true);
+                        Slave("S3", 7, true);
+                        ((LanguageModelManager)manager.GetSystemInstance<ILanguageModelManager>()).Compile(application);
+                        return string.Join("|", devices.GetMessages(application).Select(m => m.Text));
+                    case "insert":
+                        masterPrm.SubElements["hsa"].Value = "2";
+                        Connector s2 = Slave("S2", 1, false);
+                        string first = s2.HostParameterSet.GetParameter(327681).Value + " "
+                            + s2.HostParameterSet.GetParameter(327682).SubElements["watchdogTime"].Value + " "
+                            + s2.HostParameterSet.GetParameter(327683).Value;
+                        return first + "|" + masterPrm.SubElements["hsa"].Value;
+                    case "plug":
+                        var moduleConnector = new Connector(37, ConnectorRole.Child);
+                        ((ParameterSet)moduleConnector.HostParameterSet).Add(new Parameter(327681, "ExtPrmData", ChannelType.None, "TUsrPrmData", "[1, 2]"));
+                        devices.PlugDevice(1, _slaves["S1"], new DeviceObject(new ModuleIdentification(33, "Module"), moduleConnector), "Module");
+                        return s1.HostParameterSet.GetParameter(327680).SubElements["userPrmData"].Value;
+                    default:
+                        var online = (OnlineManager)manager.GetSystemInstance<IOnlineManager8>();
+                        var device = (OnlineDevice)online.GetApplication(application).OnlineDevice;
+                        online.Login(application);
+                        answers.Next.Enqueue(PromptResult.Yes);
+                        online.Download(application, KindOfDownloadCommand.DownloadApplication);
+                        string result = answers.Prompts.Last() + "=" + device.Values[2147483651];
+                        s1.HostParameterSet.GetParameter(327681).Value = "4";
+                        answers.Next.Enqueue(PromptResult.No);
+                        online.Download(application, KindOfDownloadCommand.DownloadApplication);
+                        result += "|" + answers.Prompts.Last() + "=" + device.Values[2147483651];
+                        int prompts = answers.Prompts.Count;
+                        online.Download(application, KindOfDownloadCommand.OnlineChange);
+                        return result + "|" + (answers.Prompts.Count == prompts ? "none" : "asked");
+                }
+            }
+
+            private readonly Dictionary<string, Guid> _slaves = new Dictionary<string, Guid>();
+
+            // A DP slave below the master: its address, watchdog, user parameter data (default with
+            // the structure bit), the structure flag, and a module connector.
+            private Connector Slave(string name, int address, bool initialized)
+            {
+                var connector = new Connector(34, ConnectorRole.Child);
+                var ps = (ParameterSet)connector.HostParameterSet;
+                ps.Add(new Parameter(327681, "StationAddress", ChannelType.None, "std:BYTE", address.ToString()));
+                var prmSet = new Parameter(327682, "SlaveParams", ChannelType.None, "TSlavePrmSet", null);
+                prmSet.AddSubElement("slFlag", "std:BYTE", "4");
+                prmSet.AddSubElement("watchdogTime", "std:UINT", "0");
+                ps.Add(prmSet);
+                var prmData = new Parameter(327680, "SlavePrmData", ChannelType.None, "TSlavePrmData", null);
+                prmData.AddSubElement("userPrmData", "TUsrPrmData", "[0, 0, 0]").DefaultValue = "[0, 0, 8]";
+                ps.Add(prmData);
+                if (initialized)
+                {
+                    ps.Add(new Parameter(327683, "Initialized", ChannelType.None, "std:BOOL", "TRUE"));
+                }
+                _slaves[name] = _objects.AddObject(1, _master, Guid.NewGuid(),
+                    new DeviceObject(new DeviceIdentification(33, name), connector, new Connector(37, ConnectorRole.Master)), name, -1);
+                return connector;
+            }
+        }
+
+        private sealed class Application : IObject
+        {
+            public IMetaObject MetaObject => null;
+        }
+
+        // Answers the prompts from a queue and keeps their texts.
+        private sealed class Answers : IMessageService
+        {
+            public readonly Queue<PromptResult> Next = new Queue<PromptResult>();
+            public readonly List<string> Prompts = new List<string>();
+
+            public void Error(string stMessage) => Prompts.Add(stMessage);
+            public void Error(string stMessage, string stMessageKey, params object[] messageArguments) => Prompts.Add(stMessage);
+            public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs) => Prompts.Add(stMessage);
+            public void Warning(string stMessage) => Prompts.Add(stMessage);
+            public void Warning(string stMessage, string stMessageKey, params object[] messageArguments) => Prompts.Add(stMessage);
+            public void Information(string stMessage) => Prompts.Add(stMessage);
+            public void Information(string stMessage, string stMessageKey, params object[] messageArguments) => Prompts.Add(stMessage);
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult) => Prompt(stMessage, choice, defaultResult, null);
+
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
+            {
+                Prompts.Add(stMessage);
+                return Next.Count > 0 ? Next.Dequeue() : defaultResult;
+            }
+        }
+    }
+}
