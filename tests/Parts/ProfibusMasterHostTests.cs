@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
@@ -13,71 +12,65 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    // Runs 040's controller as the host does, in a component manager of the test folder: a project
-    // with a PLC and a DP master (station 1, hsa 5), slaves added, compiled, downloaded.
+    // Runs 040's controller as the host does, on the platform of the test folder: a project with a
+    // DP master (station 1, hsa 5) below its PLC, slaves added, compiled, downloaded.
     public class ProfibusMasterHostTests
     {
-        private static string Run(string scenario)
-        {
-            AppDomain domain = AppDomain.CreateDomain("Host", null, new AppDomainSetup
-            {
-                ApplicationBase = Path.GetDirectoryName(typeof(ProfibusMasterHostTests).Assembly.Location),
-            });
-            try
-            {
-                var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
-                return host.Run(scenario);
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
-
         [Fact]
         public void CompileReportsSlavesWhoseAddressIsTakenOrAboveHsa()
         {
-            Assert.Equal("Error station address in use S2 1|Error station address above hsa S3 7 Master 5", Run("compile"));
+            Assert.Equal("Error station address in use S2 1|Error station address above hsa S3 7 Master 5", new Host().Run("compile"));
         }
 
         [Fact]
         public void NewSlaveGetsAFreeAddressTheMasterWatchdogAndRaisesHsa()
         {
             // The master is at 1 and S1 at 2, hsa 2: the new slave at 1 gets 3, and hsa becomes 3.
-            Assert.Equal("3 200 TRUE|3", Run("insert"));
+            Assert.Equal("3 200 TRUE|3", new Host().Run("insert"));
         }
 
         [Fact]
         public void PluggedModuleWithParametersSetsTheSlaveStructureBit()
         {
-            Assert.Equal("[0, 0, 8]", Run("plug"));
+            Assert.Equal("[0, 0, 8]", new Host().Run("plug"));
         }
 
         [Fact]
         public void DownloadAsksForBusInitAndWritesTheAnswer()
         {
-            Assert.Equal("Comfirm bus init Master=True|Config changed Master=False|none", Run("download"));
+            Assert.Equal("Comfirm bus init Master=True|Config changed Master=False|none", new Host().Run("download"));
         }
 
-        public class Host : MarshalByRefObject
+        private sealed class Host
         {
             private ObjectManager _objects;
+            private int _handle;
             private Guid _master;
 
             public string Run(string scenario)
             {
-                var manager = new ComponentManager();
-                manager.InitializePlugInCache(null, null, out bool _);
-                manager.CreateSystemInstances(null);
-                var engine = (Engine)manager.GetSystemInstance<IEngine>();
+                var engine = (Engine)CorePlatform.Get<IEngine>();
+                IMessageService shown = engine.MessageService;
                 var answers = new Answers();
                 engine.SetMessageService(answers);
-                ((ProjectManager)engine.Projects).Add(new Project(1, "Profibus.project"), true);
-                _objects = (ObjectManager)manager.GetSystemInstance<IObjectManager>();
-                var devices = (DeviceManager)manager.GetSystemInstance<IDeviceManager>();
+                try
+                {
+                    return Run(scenario, answers);
+                }
+                finally
+                {
+                    engine.SetMessageService(shown);
+                }
+            }
 
-                Guid plc = _objects.AddObject(1, Guid.Empty, Guid.NewGuid(), new DeviceObject(new DeviceIdentification(4096, "PLC")), "PLC", -1);
-                Guid application = _objects.AddObject(1, plc, Guid.NewGuid(), new Application(), "Application", -1);
+            private string Run(string scenario, Answers answers)
+            {
+                TestProject project = CorePlatform.CreateProject();
+                _handle = project.Handle;
+                _objects = CorePlatform.ObjectMgr;
+                var devices = (DeviceManager)CorePlatform.Get<IDeviceManager>();
+                Guid plc = project.Plc;
+                Guid application = project.ActiveApplication;
                 var masterConnector = new Connector(32, ConnectorRole.Master);
                 var masterPrm = new Parameter(327690, "MasterPrmSet", ChannelType.None, "TMasterPrmSet", null);
                 masterPrm.AddSubElement("stationAddress", "std:BYTE", "1");
@@ -87,7 +80,7 @@ namespace Tests.Parts
                 ps.Add(masterPrm);
                 ps.Add(new Parameter(2147483650, "ConfirmBusInit", ChannelType.None, "std:BOOL", "TRUE"));
                 ps.Add(new Parameter(2147483651, "BusInitAnswer", ChannelType.None, "std:BOOL", "FALSE") { CanWatch = true });
-                _master = _objects.AddObject(1, plc, Guid.NewGuid(), new DeviceObject(new DeviceIdentification(4097, "Master"), masterConnector), "Master", -1);
+                _master = _objects.AddObject(_handle, plc, Guid.NewGuid(), new DeviceObject(new DeviceIdentification(4097, "Master"), masterConnector), "Master", -1);
                 Connector s1 = Slave("S1", 2, true);
 
                 switch (scenario)
@@ -95,7 +88,7 @@ namespace Tests.Parts
                     case "compile":
                         Slave("S2", 1, true);
                         Slave("S3", 7, true);
-                        ((LanguageModelManager)manager.GetSystemInstance<ILanguageModelManager>()).Compile(application);
+                        ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(application);
                         return string.Join("|", devices.GetMessages(application).Select(m => m.Text));
                     case "insert":
                         masterPrm.SubElements["hsa"].Value = "2";
@@ -107,10 +100,10 @@ namespace Tests.Parts
                     case "plug":
                         var moduleConnector = new Connector(37, ConnectorRole.Child);
                         ((ParameterSet)moduleConnector.HostParameterSet).Add(new Parameter(327681, "ExtPrmData", ChannelType.None, "TUsrPrmData", "[1, 2]"));
-                        devices.PlugDevice(1, _slaves["S1"], new DeviceObject(new ModuleIdentification(33, "Module"), moduleConnector), "Module");
+                        devices.PlugDevice(_handle, _slaves["S1"], new DeviceObject(new ModuleIdentification(33, "Module"), moduleConnector), "Module");
                         return s1.HostParameterSet.GetParameter(327680).SubElements["userPrmData"].Value;
                     default:
-                        var online = (OnlineManager)manager.GetSystemInstance<IOnlineManager8>();
+                        var online = (OnlineManager)CorePlatform.Get<IOnlineManager8>();
                         var device = (OnlineDevice)online.GetApplication(application).OnlineDevice;
                         online.Login(application);
                         answers.Next.Enqueue(PromptResult.Yes);
@@ -146,15 +139,10 @@ namespace Tests.Parts
                 {
                     ps.Add(new Parameter(327683, "Initialized", ChannelType.None, "std:BOOL", "TRUE"));
                 }
-                _slaves[name] = _objects.AddObject(1, _master, Guid.NewGuid(),
+                _slaves[name] = _objects.AddObject(_handle, _master, Guid.NewGuid(),
                     new DeviceObject(new DeviceIdentification(33, name), connector, new Connector(37, ConnectorRole.Master)), name, -1);
                 return connector;
             }
-        }
-
-        private sealed class Application : IObject
-        {
-            public IMetaObject MetaObject => null;
         }
 
         // Answers the prompts from a queue and keeps their texts.

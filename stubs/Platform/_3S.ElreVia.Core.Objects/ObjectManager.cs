@@ -72,6 +72,9 @@ namespace _3S.ElreVia.Core.Objects
             _auxiliaryFileEntries[(projectHandle, name)] = content.ToArray();
         }
 
+        /// <summary>The handles of the projects that hold objects.</summary>
+        public IEnumerable<int> ProjectHandles => _objects.Keys.Select(k => k.Item1).Distinct().ToList();
+
         public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
 
         public IProjectStructure GetProjectStructure(int projectHandle)

@@ -28,17 +28,17 @@ namespace _3S.ElreVia.DeviceObject
 
         public IDeviceManagerInfo CreateInfo(IDeviceObject device)
         {
-            foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+            foreach (int handle in ((ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>()).ProjectHandles)
             {
-                foreach (Guid guid in Devices(project.Handle))
+                foreach (Guid guid in Devices(handle))
                 {
-                    if (ObjectMgr.GetObjectToRead(project.Handle, guid).Object == device)
+                    if (ObjectMgr.GetObjectToRead(handle, guid).Object == device)
                     {
-                        return new DeviceManagerInfo(project.Handle, guid, device);
+                        return new DeviceManagerInfo(handle, guid, device);
                     }
                 }
             }
-            throw new ArgumentException("The device is in no open project.", nameof(device));
+            throw new ArgumentException("The device is in no project.", nameof(device));
         }
 
         public IDeviceManagerInfo CreateInfo(int nProjectHandle, Guid objectGuid)
@@ -49,16 +49,16 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The devices below the device that has the connector.</summary>
         public IEnumerable<IDeviceManagerInfo> GetChildDevices(IConnector connector)
         {
-            foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+            foreach (int handle in ((ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>()).ProjectHandles)
             {
-                foreach (Guid guid in Devices(project.Handle))
+                foreach (Guid guid in Devices(handle))
                 {
-                    var device = (IDeviceObject)ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
+                    var device = (IDeviceObject)ObjectMgr.GetObjectToRead(handle, guid).Object;
                     if (device.Connectors.Cast<IConnector>().Contains(connector))
                     {
-                        return ObjectMgr.GetMetaObjectStub(project.Handle, guid).SubObjectGuids
-                            .Where(g => typeof(IDeviceObject).IsAssignableFrom(ObjectMgr.GetMetaObjectStub(project.Handle, g).ObjectType))
-                            .Select(g => CreateInfo(project.Handle, g)).ToList();
+                        return ObjectMgr.GetMetaObjectStub(handle, guid).SubObjectGuids
+                            .Where(g => typeof(IDeviceObject).IsAssignableFrom(ObjectMgr.GetMetaObjectStub(handle, g).ObjectType))
+                            .Select(g => CreateInfo(handle, g)).ToList();
                     }
                 }
             }
@@ -68,13 +68,13 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The object above the device that has the connector.</summary>
     public IDeviceManagerInfo GetParent(IConnector connector)
     {
-        foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+        foreach (int handle in ((ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>()).ProjectHandles)
         {
-            foreach (Guid guid in Devices(project.Handle))
+            foreach (Guid guid in Devices(handle))
             {
-                if (((IDeviceObject)ObjectMgr.GetObjectToRead(project.Handle, guid).Object).Connectors.Cast<IConnector>().Contains(connector))
+                if (((IDeviceObject)ObjectMgr.GetObjectToRead(handle, guid).Object).Connectors.Cast<IConnector>().Contains(connector))
                 {
-                    return CreateInfo(project.Handle, ObjectMgr.GetMetaObjectStub(project.Handle, guid).ParentObjectGuid);
+                    return CreateInfo(handle, ObjectMgr.GetMetaObjectStub(handle, guid).ParentObjectGuid);
                 }
             }
         }

@@ -22,17 +22,17 @@ namespace _3S.ElreVia.DeviceObject
 
         public IConnectorCollection Connectors { get; }
 
-        /// <summary>The object manager's entry of this device, null while it is in no open project.</summary>
+        /// <summary>The object manager's entry of this device, null while it is in no project.</summary>
     public IMetaObject MetaObject
     {
         get
         {
             var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            foreach (IProject project in ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects)
+            foreach (int handle in ((ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>()).ProjectHandles)
             {
-                foreach (Guid guid in objects.GetAllObjects(project.Handle))
+                foreach (Guid guid in objects.GetAllObjects(handle))
                 {
-                    IMetaObject metaObject = objects.GetObjectToRead(project.Handle, guid);
+                    IMetaObject metaObject = objects.GetObjectToRead(handle, guid);
                     if (metaObject.Object == this)
                     {
                         return metaObject;
