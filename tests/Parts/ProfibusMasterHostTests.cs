@@ -41,6 +41,12 @@ namespace Tests.Parts
             Assert.Equal("Comfirm bus init Master=True|Config changed Master=False|none", new Host().Run("download"));
         }
 
+        [Fact]
+        public void OnlyAResetOtherThanOriginalAsksForBusInit()
+        {
+            Assert.Equal("0|1", new Host().Run("reset"));
+        }
+
         private sealed class Host
         {
             private ObjectManager _objects;
@@ -102,6 +108,15 @@ namespace Tests.Parts
                         ((ParameterSet)moduleConnector.HostParameterSet).Add(new Parameter(327681, "ExtPrmData", ChannelType.None, "TUsrPrmData", "[1, 2]"));
                         devices.PlugDevice(_handle, _slaves["S1"], new DeviceObject(new ModuleIdentification(33, "Module"), moduleConnector), "Module");
                         return s1.HostParameterSet.GetParameter(327680).SubElements["userPrmData"].Value;
+                    case "reset":
+                        var onlineManager = (OnlineManager)CorePlatform.Get<IOnlineManager8>();
+                        var app = (OnlineApplication)onlineManager.GetApplication(application);
+                        onlineManager.Login(application);
+                        app.Reset(ResetOption.Original);
+                        int afterOriginal = answers.Prompts.Count;
+                        app.Reset(ResetOption.Warm);
+                        onlineManager.Logout(application);
+                        return afterOriginal + "|" + answers.Prompts.Count;
                     default:
                         var online = (OnlineManager)CorePlatform.Get<IOnlineManager8>();
                         var device = (OnlineDevice)online.GetApplication(application).OnlineDevice;
