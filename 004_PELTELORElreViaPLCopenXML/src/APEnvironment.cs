@@ -1,32 +1,33 @@
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Options;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Messages;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Options;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {
     using System;
     using System.Collections.Generic;
-    using PELTELOR.ElreVia.NWLObject;
-    using ApplicationObjectNS = PELTELOR.ElreVia.ApplicationObject;
-    using DeviceObjectNS = PELTELOR.ElreVia.DeviceObject;
-    using POUObjectNS = PELTELOR.ElreVia.POUObject;
-    using CFCObjectNS = PELTELOR.ElreVia.CFCObject;
-    using ObjectsNS = PELTELOR.ElreVia.Core.Objects;
-    using SFCObjectNS = PELTELOR.ElreVia.SFCObject;
-    using DUTObjectNS = PELTELOR.ElreVia.DUTObject;
-    using GVLObjectNS = PELTELOR.ElreVia.GVLObject;
-    using LibManObjectNS = PELTELOR.ElreVia.LibManObject;
-    using ActionObjectNS = PELTELOR.ElreVia.ActionObject;
-    using ProjectInfoObjectNS = PELTELOR.ElreVia.ProjectInfoObject;
-    using PropertyObjectNS = PELTELOR.ElreVia.PropertyObject;
-    using TaskConfigNS = PELTELOR.ElreVia.TaskConfig;
-    using TransitionObjectNS = PELTELOR.ElreVia.TransitionObject;
-    using InterfaceObjectNS = PELTELOR.ElreVia.InterfaceObject;
-    using MethodObjectNS = PELTELOR.ElreVia.MethodObject;
-    using STObjectNS = PELTELOR.ElreVia.STObject;
-    using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.DeviceObject;
+    using _3S.ElreVia.NWLObject;
+    using Core = _3S.ElreVia.Core;
+    using ApplicationObjectNS = _3S.ElreVia.ApplicationObject;
+    using DeviceObjectNS = _3S.ElreVia.DeviceObject;
+    using POUObjectNS = _3S.ElreVia.POUObject;
+    using CFCObjectNS = _3S.ElreVia.CFCObject;
+    using ObjectsNS = _3S.ElreVia.Core.Objects;
+    using SFCObjectNS = _3S.ElreVia.SFCObject;
+    using DUTObjectNS = _3S.ElreVia.DUTObject;
+    using GVLObjectNS = _3S.ElreVia.GVLObject;
+    using LibManObjectNS = _3S.ElreVia.LibManObject;
+    using ActionObjectNS = _3S.ElreVia.ActionObject;
+    using ProjectInfoObjectNS = _3S.ElreVia.ProjectInfoObject;
+    using PropertyObjectNS = _3S.ElreVia.PropertyObject;
+    using TaskConfigNS = _3S.ElreVia.TaskConfig;
+    using TransitionObjectNS = _3S.ElreVia.TransitionObject;
+    using InterfaceObjectNS = _3S.ElreVia.InterfaceObject;
+    using MethodObjectNS = _3S.ElreVia.MethodObject;
+    using STObjectNS = _3S.ElreVia.STObject;
+    using _3S.ElreVia.Core.Objects;
+    using _3S.ElreVia.DeviceObject;
     /// <summary>
     /// Static entry point through which this extension reaches host services and creates project
     /// elements. Every member reads from one shared DependencyBag, so callers never hold provider

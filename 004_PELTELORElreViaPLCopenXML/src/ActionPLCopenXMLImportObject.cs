@@ -1,12 +1,12 @@
 using System;
 using System.Xml;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
 
-using PELTELOR.ElreVia.ActionObject;
-using PELTELOR.ElreVia.SFCObject;
-using PELTELOR.ElreVia.ImplementationObject;
+using _3S.ElreVia.ActionObject;
+using _3S.ElreVia.SFCObject;
+using _3S.ElreVia.ImplementationObject;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {

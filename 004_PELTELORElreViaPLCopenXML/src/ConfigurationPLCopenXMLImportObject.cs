@@ -2,18 +2,18 @@ using System;
 using System.Xml;
 
 
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Objects;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
 
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceObject;
 
 
-using PELTELOR.ElreVia.CFCObject;
-using PELTELOR.ElreVia.SFCObject;
-using PELTELOR.ElreVia.ActionObject;
+using _3S.ElreVia.CFCObject;
+using _3S.ElreVia.SFCObject;
+using _3S.ElreVia.ActionObject;
 
 
 namespace PELTELOR.ElreVia.PLCopenXML

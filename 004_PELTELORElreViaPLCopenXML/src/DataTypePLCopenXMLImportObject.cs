@@ -5,10 +5,10 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Schema;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.VarDeclObject;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Utilities;
+using _3S.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {

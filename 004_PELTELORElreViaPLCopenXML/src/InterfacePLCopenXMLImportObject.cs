@@ -2,16 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
 
 
-using PELTELOR.ElreVia.InterfaceObject;
+using _3S.ElreVia.InterfaceObject;
 
 
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 
-using PELTELOR.ElreVia.VarDeclObject;
+using _3S.ElreVia.VarDeclObject;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {
@@ -118,7 +118,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
             IBuildProperty buildprop = GetBuildProperty(RootElement, false, reporter);
 
             IInterfaceObject obj = APEnvironment.CreateInterfaceObject();
-            ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)obj.Interface).TextDocument.Text = strDef;
+            ((_3S.ElreVia.VarDeclObject.ITextVarDeclObject)obj.Interface).TextDocument.Text = strDef;
 
             //            AddData Read
             ReadCustomerAddData(RootElement["addData"], obj, PLCopenXMLObjectType.Interface, reporter);

@@ -1,6 +1,6 @@
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.NWLObject;
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.NWLObject;
+using _3S.ElreVia.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-using PELTELOR.ElreVia.NWLObject;
+using _3S.ElreVia.NWLObject;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Schema;
 
-using PELTELOR.ElreVia.LibManObject;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.LibManObject;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {
@@ -400,7 +400,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
         public override bool AcceptsParentObject(IObject obj)
         {
             // This is accepted at the top level (null) or under an application object.
-            return (obj == null) || (obj is PELTELOR.ElreVia.ApplicationObject.IApplicationObject);
+            return (obj == null) || (obj is _3S.ElreVia.ApplicationObject.IApplicationObject);
         }
     }
 }

@@ -1,9 +1,9 @@
 using System;
 using System.Xml;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.POUObject;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.POUObject;
 
 using System.Reflection;
 
@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
     /// </summary>
     internal class POUCheckFunctionPLCopenXMLImportObject : POUPLCopenXMLImportObject
     {
-        internal POUCheckFunctionPLCopenXMLImportObject(IPLCopenXMLImportObject parent, PELTELOR.ElreVia.POUObject.CheckFunctionSelection cfs, XmlElement rootElement)
+        internal POUCheckFunctionPLCopenXMLImportObject(IPLCopenXMLImportObject parent, _3S.ElreVia.POUObject.CheckFunctionSelection cfs, XmlElement rootElement)
             : base(parent, rootElement)
         {
             _cfs = cfs;
@@ -29,11 +29,11 @@ namespace PELTELOR.ElreVia.PLCopenXML
         private static IObjectFactory s_objectFactory = APEnvironment.ObjectMgr.ObjectFactoryManager.GetFactory(
             new Guid("{D4955C6E-C670-4d2e-8BDB-DD1CC034A9E4}"));
 
-        protected override PELTELOR.ElreVia.POUObject.IPOUObject CreatePOUObject
+        protected override _3S.ElreVia.POUObject.IPOUObject CreatePOUObject
         {
             get
             {
-                PELTELOR.ElreVia.POUObject.IPOUObject obj = APEnvironment.CreatePOUObjectCheckFunction();
+                _3S.ElreVia.POUObject.IPOUObject obj = APEnvironment.CreatePOUObjectCheckFunction();
 
                 //      Kind Of Check Function Variable
                 PropertyInfo pi = obj.GetType().GetProperty("KindOfCheckFunction");
@@ -44,6 +44,6 @@ namespace PELTELOR.ElreVia.PLCopenXML
             }
         }
 
-        private PELTELOR.ElreVia.POUObject.CheckFunctionSelection _cfs;
+        private _3S.ElreVia.POUObject.CheckFunctionSelection _cfs;
     }
 }

@@ -6,19 +6,19 @@ using System.Resources;
 using System.Windows.Forms;
 using System.IO.Compression;
 
-using PELTELOR.ElreVia.POUObject;
-using PELTELOR.ElreVia.ImplementationObject;
-using PELTELOR.ElreVia.ActionObject;
-using PELTELOR.ElreVia.SFCObject;
+using _3S.ElreVia.POUObject;
+using _3S.ElreVia.ImplementationObject;
+using _3S.ElreVia.ActionObject;
+using _3S.ElreVia.SFCObject;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
 
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceObject;
 
-using PELTELOR.ElreVia.VarDeclObject;
+using _3S.ElreVia.VarDeclObject;
 
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {
@@ -341,16 +341,16 @@ namespace PELTELOR.ElreVia.PLCopenXML
             IObjectProperty sil2Prop = GetSIL2ObjectProperty(RootElement, reporter);
 
             // SFC
-            PELTELOR.ElreVia.SFCObject.ISFCProperty2 sfcProp = GetSFCObjectProperty(RootElement, reporter);
+            _3S.ElreVia.SFCObject.ISFCProperty2 sfcProp = GetSFCObjectProperty(RootElement, reporter);
             // SFC settings only make sense for an SFC body. For any other implementation they are
             // dropped with a warning instead of being attached.
-            if (sfcProp != null && !(obj.Implementation is PELTELOR.ElreVia.SFCObject.ISFCImplementationObject))
+            if (sfcProp != null && !(obj.Implementation is _3S.ElreVia.SFCObject.ISFCImplementationObject))
             {
                 sfcProp = null;
                 reporter.ReportWarning(PELTELOR.ElreVia.PLCopenXML.Properties.Resources.ImportWarning_Pou_SFCSettingsIgnored);
             }
 
-            ((PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject)obj.Interface).TextDocument.Text = strDef;
+            ((_3S.ElreVia.VarDeclObject.ITextVarDeclObject)obj.Interface).TextDocument.Text = strDef;
 
             //            AddData Read
             ReadCustomerAddData(RootElement["addData"], obj, PLCopenXMLObjectType.POU, reporter);
@@ -363,7 +363,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
         /// Overridable so that derived importers can create a specialised unit object while reusing
         /// the whole import logic.
         /// </summary>
-        protected virtual PELTELOR.ElreVia.POUObject.IPOUObject CreatePOUObject
+        protected virtual _3S.ElreVia.POUObject.IPOUObject CreatePOUObject
         {
             get
             {

@@ -1,11 +1,11 @@
 using System;
 using System.Xml;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
 
-using PELTELOR.ElreVia.TransitionObject;
-using PELTELOR.ElreVia.ImplementationObject;
+using _3S.ElreVia.TransitionObject;
+using _3S.ElreVia.ImplementationObject;
 
 namespace PELTELOR.ElreVia.PLCopenXML
 {

@@ -27,9 +27,9 @@ using _3S.ElreVia.SFCObject;
 using _3S.ElreVia.STObject;
 using _3S.ElreVia.NWLObject;
 using _3S.ElreVia.ImplementationObject;
-using _3S.ElreVia.PLCopenXML.Properties;
+using PELTELOR.ElreVia.PLCopenXML.Properties;
 
-namespace _3S.ElreVia.PLCopenXML
+namespace PELTELOR.ElreVia.PLCopenXML
 {
 	internal abstract class AbstractPLCopenXMLImportObject: IPLCopenXMLImportObject, IComparable<IPLCopenXMLImportObject>
 	{
