@@ -36,17 +36,16 @@ namespace Tests.Parts
             con.HostParameterSet.Cast<IParameter>().Where(p => p.ChannelType == type).Select(p => p.Name).ToList();
 
         [Fact]
-        public void SlaveIOAssemblyIsSizedToItsMaximumLengths()
+        public void IOAssemblyLosesTheChannelsPastItsLength()
         {
-            Connector slave = Slave("3", "1");
+            Connector slave = Slave("0", "1");
             object config = Create("DPSlaveDeviceConfig");
 
             Call(config, "LoadData", slave);
             Call(config, "AdjustIOAssemblySize", slave);
 
-            Assert.Equal(new[] { "IB0", "IB1", "IB2" }, Channels(slave, ChannelType.Read));
+            Assert.Empty(Channels(slave, ChannelType.Read));
             Assert.Equal(new[] { "QB0" }, Channels(slave, ChannelType.Write));
-            Assert.Equal(8L, slave.HostParameterSet.GetParameter(4096).GetBitSize());
         }
 
         [Fact]
