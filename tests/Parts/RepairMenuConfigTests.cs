@@ -8,17 +8,16 @@ namespace Tests.Parts
     public class RepairMenuConfigTests
     {
         // Runs the tool as its own program from <root>\Bin on the <root>\Settings folder.
-        private static (int code, string output) Run(string root)
+        private static (int code, string output) Run(string root, string user = null)
         {
             string bin = Path.Combine(root, "Bin");
             Directory.CreateDirectory(bin);
             foreach (string file in new[] { "002_3SElreViaRepairMenuConfig.exe", "Platform.dll" })
                 File.Copy(Path.Combine(Path.GetDirectoryName(typeof(RepairMenuConfigTests).Assembly.Location), file), Path.Combine(bin, file), true);
-            var info = new ProcessStartInfo("mono", "\"" + Path.Combine(bin, "002_3SElreViaRepairMenuConfig.exe") + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-            };
+            string exe = "\"" + Path.Combine(bin, "002_3SElreViaRepairMenuConfig.exe") + "\"";
+            var info = user == null ? new ProcessStartInfo("mono", exe) : new ProcessStartInfo("runuser", "-u " + user + " -- mono " + exe);
+            info.UseShellExecute = false;
+            info.RedirectStandardOutput = true;
             info.EnvironmentVariables["HOME"] = root;
             using (Process process = Process.Start(info))
             {
@@ -51,6 +50,23 @@ namespace Tests.Parts
                 Assert.DoesNotContain(">x<", repaired);
                 Assert.Contains(">y<", repaired);
                 Assert.Equal("<Options><Single Name=\"Other\">z</Single></Options>", File.ReadAllText(Path.Combine(settings, "b.opt.menu")));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
+
+        [Fact]
+        public void WithoutAdministratorRightsItStopsWithExitCodeOne()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "RepairMenuConfig" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                var (code, output) = Run(root, "nobody");
+
+                Assert.Equal(1, code);
+                Assert.Contains("You must run this tool with administrative privileges.", output);
             }
             finally
             {
