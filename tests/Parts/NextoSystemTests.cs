@@ -1,3 +1,4 @@
+using _3S.ElreVia.DeviceObject;
 using NextoSystem;
 using Xunit;
 
@@ -8,8 +9,8 @@ namespace Tests.Parts
         [Fact]
         public void RedundancyIsReadFromTheCpuOfTheObject()
         {
-            var plc = new TestDevice();
-            plc.ConnectorList.Add(new TestConnector().Add(2231369733L, "FALSE").Add(2231369739L, "TRUE"));
+            var plc = new DeviceObject();
+            plc.Connectors.Add(new Connector().Add(2231369733L, "FALSE").Add(2231369739L, "TRUE"));
             var project = CorePlatform.CreateProject(plc);
             var redundancy = CorePlatform.Get<IRedundancyHelper>();
 
@@ -22,8 +23,8 @@ namespace Tests.Parts
         public void ACpuWithoutConnectorOrParameterIsNotRedundant()
         {
             var bare = CorePlatform.CreateProject();
-            var plc = new TestDevice();
-            plc.ConnectorList.Add(new TestConnector().Add(2231369733L, "1"));
+            var plc = new DeviceObject();
+            plc.Connectors.Add(new Connector().Add(2231369733L, "1"));
             var cluster = CorePlatform.CreateProject(plc);
             var redundancy = CorePlatform.Get<IRedundancyHelper>();
 

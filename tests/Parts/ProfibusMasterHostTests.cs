@@ -77,16 +77,16 @@ namespace Tests.Parts
                 var devices = (DeviceManager)CorePlatform.Get<IDeviceManager>();
                 Guid plc = project.Plc;
                 Guid application = project.ActiveApplication;
-                var masterConnector = new Connector(32, ConnectorRole.Master);
-                var masterPrm = new Parameter(327690, "MasterPrmSet", ChannelType.None, "TMasterPrmSet", null);
+                var masterPrm = ProfibusDevices.P(327690, "MasterPrmSet", "TMasterPrmSet", null);
                 masterPrm.AddSubElement("stationAddress", "std:BYTE", "1");
                 masterPrm.AddSubElement("hsa", "std:BYTE", "5");
                 masterPrm.AddSubElement("watchdogTime", "std:UINT", "200");
-                var ps = (ParameterSet)masterConnector.HostParameterSet;
-                ps.Add(masterPrm);
-                ps.Add(new Parameter(2147483650, "ConfirmBusInit", ChannelType.None, "std:BOOL", "TRUE"));
-                ps.Add(new Parameter(2147483651, "BusInitAnswer", ChannelType.None, "std:BOOL", "FALSE") { CanWatch = true });
-                _master = _objects.AddObject(_handle, plc, Guid.NewGuid(), new DeviceObject(new DeviceIdentification(4097, "Master"), masterConnector), "Master", -1);
+                var answer = ProfibusDevices.P(2147483651, "BusInitAnswer", "std:BOOL", "FALSE");
+                answer.CanWatch = true;
+                Connector masterConnector = ProfibusDevices.Con(32, ConnectorRole.Master,
+                    masterPrm, ProfibusDevices.P(2147483650, "ConfirmBusInit", "std:BOOL", "TRUE"), answer);
+                _master = _objects.AddObject(_handle, plc, Guid.NewGuid(),
+                    ProfibusDevices.Dev(new DeviceIdentification { Type = 4097, Id = "Master" }, masterConnector), "Master", -1);
                 Connector s1 = Slave("S1", 2, true);
 
                 switch (scenario)
@@ -104,9 +104,8 @@ namespace Tests.Parts
                             + s2.HostParameterSet.GetParameter(327683).Value;
                         return first + "|" + masterPrm.SubElements["hsa"].Value;
                     case "plug":
-                        var moduleConnector = new Connector(37, ConnectorRole.Child);
-                        ((ParameterSet)moduleConnector.HostParameterSet).Add(new Parameter(327681, "ExtPrmData", ChannelType.None, "TUsrPrmData", "[1, 2]"));
-                        devices.PlugDevice(_handle, _slaves["S1"], new DeviceObject(new ModuleIdentification(33, "Module"), moduleConnector), "Module");
+                        Connector moduleConnector = ProfibusDevices.Con(37, ConnectorRole.Child, ProfibusDevices.P(327681, "ExtPrmData", "TUsrPrmData", "[1, 2]"));
+                        devices.PlugDevice(_handle, _slaves["S1"], ProfibusDevices.Dev(new ModuleIdentification { Type = 33, Id = "Module" }, moduleConnector), "Module");
                         return s1.HostParameterSet.GetParameter(327680).SubElements["userPrmData"].Value;
                     case "reset":
                         var onlineManager = (OnlineManager)CorePlatform.Get<IOnlineManager8>();
@@ -140,22 +139,19 @@ namespace Tests.Parts
             // the structure bit), the structure flag, and a module connector.
             private Connector Slave(string name, int address, bool initialized)
             {
-                var connector = new Connector(34, ConnectorRole.Child);
-                var ps = (ParameterSet)connector.HostParameterSet;
-                ps.Add(new Parameter(327681, "StationAddress", ChannelType.None, "std:BYTE", address.ToString()));
-                var prmSet = new Parameter(327682, "SlaveParams", ChannelType.None, "TSlavePrmSet", null);
+                var prmSet = ProfibusDevices.P(327682, "SlaveParams", "TSlavePrmSet", null);
                 prmSet.AddSubElement("slFlag", "std:BYTE", "4");
                 prmSet.AddSubElement("watchdogTime", "std:UINT", "0");
-                ps.Add(prmSet);
-                var prmData = new Parameter(327680, "SlavePrmData", ChannelType.None, "TSlavePrmData", null);
+                var prmData = ProfibusDevices.P(327680, "SlavePrmData", "TSlavePrmData", null);
                 prmData.AddSubElement("userPrmData", "TUsrPrmData", "[0, 0, 0]").DefaultValue = "[0, 0, 8]";
-                ps.Add(prmData);
+                Connector connector = ProfibusDevices.Con(34, ConnectorRole.Child,
+                    ProfibusDevices.P(327681, "StationAddress", "std:BYTE", address.ToString()), prmSet, prmData);
                 if (initialized)
                 {
-                    ps.Add(new Parameter(327683, "Initialized", ChannelType.None, "std:BOOL", "TRUE"));
+                    connector.Add(ProfibusDevices.P(327683, "Initialized", "std:BOOL", "TRUE"));
                 }
                 _slaves[name] = _objects.AddObject(_handle, _master, Guid.NewGuid(),
-                    new DeviceObject(new DeviceIdentification(33, name), connector, new Connector(37, ConnectorRole.Master)), name, -1);
+                    ProfibusDevices.Dev(new DeviceIdentification { Type = 33, Id = name }, connector, ProfibusDevices.Con(37, ConnectorRole.Master)), name, -1);
                 return connector;
             }
         }

@@ -22,25 +22,24 @@ namespace Tests.Parts
             ObjectManager objects = CorePlatform.ObjectMgr;
             var compiler = (LanguageModelManager)CorePlatform.Get<ILanguageModelManager>();
 
-            var slaveConnector = new Connector(34, ConnectorRole.Child);
+            Connector slaveConnector = ProfibusDevices.Con(34, ConnectorRole.Child,
+                ProfibusDevices.P(100, "Address", "std:BYTE", "3"),
+                ProfibusDevices.P(102, "MaxInputLen", "std:UINT", "4"),
+                ProfibusDevices.P(103, "MaxOutputLen", "std:UINT", "0"));
             slaveConnector.AdapterList.Add(new SlotAdapter(Guid.NewGuid()));
-            var ps = (ParameterSet)slaveConnector.HostParameterSet;
-            ps.Add(new Parameter(100, "Address", ChannelType.None, "std:BYTE", "3"));
-            ps.Add(new Parameter(102, "MaxInputLen", ChannelType.None, "std:UINT", "4"));
-            ps.Add(new Parameter(103, "MaxOutputLen", ChannelType.None, "std:UINT", "0"));
-            var modules = new Connector(37, ConnectorRole.Master);
-            Guid slave = objects.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject(null, slaveConnector, modules), "Slave", -1);
-            Assert.Equal(new[] { "IB0", "IB1", "IB2", "IB3" },
-                slaveConnector.HostParameterSet.Cast<IParameter>().Where(p => p.ChannelType == ChannelType.Read).Select(p => p.Name));
+            Guid slave = objects.AddObject(project.Handle, project.Plc, Guid.NewGuid(),
+                ProfibusDevices.Dev(null, slaveConnector, ProfibusDevices.Con(37, ConnectorRole.Master)), "Slave", -1);
+            Assert.Equal(new[] { "IB0", "IB1", "IB2", "IB3" }, ProfibusDevices.Channels(slaveConnector, ChannelType.Read));
 
-            var moduleConnector = new Connector(37, ConnectorRole.Child);
+            var inputs = ProfibusDevices.P(4096, "Inputs", "ARRAY [0..9] OF BYTE", null, ChannelType.Read);
+            inputs.BitSize = 80;
+            Connector moduleConnector = ProfibusDevices.Con(37, ConnectorRole.Child, inputs);
             moduleConnector.AdapterList.Add(new SlotAdapter(Guid.NewGuid()));
-            ((ParameterSet)moduleConnector.HostParameterSet).Add(new Parameter(4096, "Inputs", ChannelType.Read, "ARRAY [0..9] OF BYTE", null));
-            objects.AddObject(project.Handle, slave, Guid.NewGuid(), new DeviceObject(null, moduleConnector), "Module", -1);
+            objects.AddObject(project.Handle, slave, Guid.NewGuid(), ProfibusDevices.Dev(null, moduleConnector), "Module", -1);
 
             compiler.Compile(project.ActiveApplication);
             Assert.Contains("Error max inputs 4", compiler.LanguageModels[ProfibusErrors]);
-            ps.GetParameter(102).Value = "10";
+            slaveConnector.GetParameter(102).Value = "10";
             compiler.Compile(project.ActiveApplication);
             Assert.False(compiler.LanguageModels.ContainsKey(ProfibusErrors));
         }

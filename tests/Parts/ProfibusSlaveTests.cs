@@ -20,20 +20,21 @@ namespace Tests.Parts
 
         private static Connector Slave(string maxIn, string maxOut)
         {
-            var slave = new Connector(34, ConnectorRole.Child);
-            var ps = (ParameterSet)slave.HostParameterSet;
-            ps.Add(new Parameter(100, "Address", ChannelType.None, "std:BYTE", "5"));
-            ps.Add(new Parameter(101, "Baudrate", ChannelType.None, "std:UDINT", "1500",
-                new KeyValuePair<string, string>("1.5 MBit/s", "1500"), new KeyValuePair<string, string>("12 MBit/s", "12000")));
-            ps.Add(new Parameter(102, "MaxInputLen", ChannelType.None, "std:UINT", maxIn));
-            ps.Add(new Parameter(103, "MaxOutputLen", ChannelType.None, "std:UINT", maxOut));
-            ps.Add(new Parameter(8192, "QB0", ChannelType.Write, "local:TBitFieldByte", null));
-            ps.Add(new Parameter(8193, "QB1", ChannelType.Write, "local:TBitFieldByte", null));
-            return slave;
+            var baudrate = ProfibusDevices.P(101, "Baudrate", "std:UDINT", "1500");
+            baudrate.EnumerationValues = new IEnumerationValue[]
+            {
+                new EnumerationValue { Identifier = "1.5 MBit/s", VisibleName = "1.5 MBit/s", Value = "1500" },
+                new EnumerationValue { Identifier = "12 MBit/s", VisibleName = "12 MBit/s", Value = "12000" },
+            };
+            baudrate.EnumerationValue = baudrate.EnumerationValues[0];
+            return ProfibusDevices.Con(34, ConnectorRole.Child,
+                ProfibusDevices.P(100, "Address", "std:BYTE", "5"),
+                baudrate,
+                ProfibusDevices.P(102, "MaxInputLen", "std:UINT", maxIn),
+                ProfibusDevices.P(103, "MaxOutputLen", "std:UINT", maxOut),
+                ProfibusDevices.P(8192, "QB0", "local:TBitFieldByte", null, ChannelType.Write),
+                ProfibusDevices.P(8193, "QB1", "local:TBitFieldByte", null, ChannelType.Write));
         }
-
-        private static List<string> Channels(Connector con, ChannelType type) =>
-            con.HostParameterSet.Cast<IParameter>().Where(p => p.ChannelType == type).Select(p => p.Name).ToList();
 
         [Fact]
         public void IOAssemblyLosesTheChannelsPastItsLength()
@@ -44,8 +45,8 @@ namespace Tests.Parts
             Call(config, "LoadData", slave);
             Call(config, "AdjustIOAssemblySize", slave);
 
-            Assert.Empty(Channels(slave, ChannelType.Read));
-            Assert.Equal(new[] { "QB0" }, Channels(slave, ChannelType.Write));
+            Assert.Empty(ProfibusDevices.Channels(slave, ChannelType.Read));
+            Assert.Equal(new[] { "QB0" }, ProfibusDevices.Channels(slave, ChannelType.Write));
         }
 
         [Fact]

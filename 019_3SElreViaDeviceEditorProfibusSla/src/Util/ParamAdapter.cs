@@ -143,6 +143,11 @@ namespace _3S.ElreVia.DeviceEditorProfibusSlave.Util
 
 		public T Value { get; private set; }
 
+		object IEnumerationValue.Value
+		{
+			get { return Value; }
+		}
+
 		public string VisibleName { get; private set; }
 	}
 }

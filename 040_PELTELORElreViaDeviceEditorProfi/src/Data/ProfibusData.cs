@@ -83,7 +83,7 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Data
         {
             IDeviceManagerInfo masterInfo = APEnvironment.DeviceMgr.CreateInfo(master);
             List<SlaveConfig> slaves = new List<SlaveConfig>();
-            foreach (IConnector connector in masterInfo.FindConnectors(ModuleTypeIds.DpMaster))
+            foreach (IConnector connector in masterInfo.FindConnectors(Config.ModuleTypeIds.DpMaster))
             {
                 foreach (IDeviceManagerInfo child in APEnvironment.DeviceMgr.GetChildDevices(connector))
                 {
@@ -121,7 +121,7 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Data
             }
             if (loadConnectorContents)
             {
-                foreach (IConnector moduleConnector in slaveInfo.FindConnectors(ModuleTypeIds.Module, ConnectorRole.Master))
+                foreach (IConnector moduleConnector in slaveInfo.FindConnectors(Config.ModuleTypeIds.Module, ConnectorRole.Master))
                 {
                     foreach (IDeviceManagerInfo moduleInfo in APEnvironment.DeviceMgr.GetChildDevices(moduleConnector))
                     {

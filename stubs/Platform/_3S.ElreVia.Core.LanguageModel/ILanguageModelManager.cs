@@ -1,7 +1,12 @@
-// Stand-in for the host platform: the language model manager that compiles applications.
+// Stand-in for the host platform: the language model manager that compiles applications, scans IEC text and converts IEC literals.
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager
+    public interface ILanguageModel
+    {
+        ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+    }
+
+    public interface ILanguageModelManager : ILanguageModel
     {
         event CompileEventHandler BeforeCompile;
 
@@ -10,5 +15,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
 
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
+        IConverterFromIEC GetConverterFromIEC();
+
+        IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
     }
 }

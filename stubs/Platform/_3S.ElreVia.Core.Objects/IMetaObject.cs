@@ -32,6 +32,7 @@ namespace _3S.ElreVia.Core.Objects
         bool IsToModify { get; }
 
         Guid ParentObjectGuid { get; }
+        void Save(bool bRemoveFromCache, object context);
     }
 
     public interface IObjectManager
@@ -61,7 +62,15 @@ namespace _3S.ElreVia.Core.Objects
         IProjectStructure GetProjectStructure(int projectHandle);
     }
 
-    public interface IObjectManager8 : IObjectManager
+    public interface IObjectManager6 : IObjectManager5
+    {
+    }
+
+    public interface IObjectManager7 : IObjectManager6
+    {
+    }
+
+    public interface IObjectManager8 : IObjectManager7
     {
     }
 }

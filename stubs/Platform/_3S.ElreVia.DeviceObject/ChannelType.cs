@@ -1,7 +1,4 @@
-// Stand-in for the host platform: the I/O direction of a parameter.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for the host platform: whether a parameter is an I/O channel, and which direction.
 namespace _3S.ElreVia.DeviceObject
 {
     public enum ChannelType

@@ -1,12 +1,10 @@
-// Stand-in for the host platform: the role of a connector: the parent side (master) or the child side of a connection.
-using System;
-using System.Collections.Generic;
-
+// Stand-in for the host platform: whether a connector leads to the parent or to the children of a device.
 namespace _3S.ElreVia.DeviceObject
 {
     public enum ConnectorRole
     {
-        Master,
-        Child
+        Parent,
+        Child,
+        Master
     }
 }

@@ -1,41 +1,49 @@
-// Stand-in for the host platform: a device object: its identification and its connectors.
+// Stand-in for the host platform: a device of the in-memory object manager, with its connectors,
+// their parameters, its identification, description and driver settings. Plain stored values.
 using System;
-using System.Collections.Generic;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class DeviceObject : IDeviceObject
+    public class DeviceObject : IDeviceObject2
     {
-        public DeviceObject(IDeviceIdentification identification, params IConnector[] connectors)
+        private IMetaObject _metaObject;
+
+        /// <summary>The meta object it was given, else its entry in the object manager (null in none).</summary>
+        public IMetaObject MetaObject
         {
-            DeviceIdentification = identification;
-            Connectors = new ConnectorCollection(connectors);
+            get { return _metaObject ?? Find(); }
+            set { _metaObject = value; }
         }
 
-        public IDeviceIdentification DeviceIdentification { get; }
+        public IDeviceIdentification DeviceIdentification { get; set; }
 
-        public IConnectorCollection Connectors { get; }
+        public IDeviceInfo DeviceInfo { get; set; }
 
-        /// <summary>The object manager's entry of this device, null while it is in no project.</summary>
-    public IMetaObject MetaObject
-    {
-        get
+        public ConnectorCollection Connectors { get; } = new ConnectorCollection();
+
+        public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
+
+        private IMetaObject Find()
         {
-            var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            foreach (int handle in ((ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>()).ProjectHandles)
+            var objects = ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<ObjectManager>().FirstOrDefault();
+            if (objects != null)
             {
-                foreach (Guid guid in objects.GetAllObjects(handle))
+                foreach (int handle in objects.ProjectHandles)
                 {
-                    IMetaObject metaObject = objects.GetObjectToRead(handle, guid);
-                    if (metaObject.Object == this)
+                    foreach (Guid guid in objects.GetAllObjects(handle))
                     {
-                        return metaObject;
+                        IMetaObject metaObject = objects.GetObjectToRead(handle, guid);
+                        if (metaObject.Object == this)
+                        {
+                            return metaObject;
+                        }
                     }
                 }
             }
@@ -43,19 +51,168 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-        private sealed class ConnectorCollection : IConnectorCollection
+    public class DeviceIdentification : IDeviceIdentification
+    {
+        public int Type { get; set; }
+
+        public string Id { get; set; }
+
+        public string Version { get; set; }
+    }
+
+    public class DeviceInfo : IDeviceInfo2
+    {
+        public string Name { get; set; }
+
+        public string Vendor { get; set; }
+
+        public string DefaultInstanceName { get; set; }
+
+        public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
+    }
+
+    public class DriverInfo : IDriverInfo8
+    {
+        public bool EnableDiagnosis { get; set; }
+    }
+
+    public class Connector : IConnector, IParameterSet2
+    {
+        private readonly List<Parameter> _parameters = new List<Parameter>();
+
+        public IDeviceObject Device { get; set; }
+
+        public int ModuleType { get; set; }
+
+        public ConnectorRole ConnectorRole { get; set; }
+
+        public IParameterSet HostParameterSet => this;
+
+        public int Count => _parameters.Count;
+
+        public object this[int nIndex] => _parameters[nIndex];
+
+        public IDeviceObject GetDeviceObject() => Device;
+
+        /// <summary>Adds a parameter with the id and value, and returns the connector.</summary>
+        public Connector Add(long id, string value)
         {
-            private readonly IConnector[] _connectors;
+            _parameters.Add(new Parameter { Id = id, Value = value });
+            return this;
+        }
 
-            internal ConnectorCollection(IConnector[] connectors)
-            {
-                _connectors = connectors;
-            }
+        public bool Contains(long id) => _parameters.Any(p => p.Id == id);
 
-            public IEnumerator GetEnumerator()
+        public IParameter GetParameter(long id) => _parameters.FirstOrDefault(p => p.Id == id);
+
+        public void RemoveParameter(long lParameterId) => _parameters.RemoveAll(p => p.Id == lParameterId);
+
+        public IEnumerator GetEnumerator() => _parameters.GetEnumerator();
+
+        /// <summary>The adapters that hold the modules plugged at this connector.</summary>
+        public List<IAdapter> AdapterList { get; } = new List<IAdapter>();
+
+        public IEnumerable Adapters => AdapterList;
+
+        /// <summary>Adds the parameter, and returns the connector.</summary>
+        public Connector Add(Parameter parameter)
+        {
+            _parameters.Add(parameter);
+            return this;
+        }
+
+        public IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type)
+        {
+            var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type };
+            _parameters.Add(parameter);
+            return parameter;
+        }
+
+        public IStringTable StringTable { get; } = new StringTable();
+
+        private readonly List<IParameterSection2> _sections = new List<IParameterSection2>();
+
+        public IParameterSection2[] GetTopLevelSections() => _sections.ToArray();
+
+        public IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore)
+        {
+            var section = new ParameterSection(name.Default);
+            _sections.Insert(nBefore < 0 || nBefore > _sections.Count ? _sections.Count : nBefore, section);
+            return section;
+        }
+
+        public IParameter AddParameter(long lParameterId, IStringRef visibleName, IStringRef description, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType, IParameterSection section)
+        {
+            var parameter = (Parameter)AddParameter(lParameterId, visibleName.Identifier, onlineAccess, offlineAccess, channelType, stType);
+            parameter.VisibleName = visibleName.Default;
+            parameter.Description = description?.Default;
+            parameter.Section = section;
+            return parameter;
+        }
+    }
+
+    public class Parameter : IParameter, IEnumerationDataElement, IDataElement2
+    {
+        public long Id { get; set; }
+
+        public string Identifier { get; set; }
+
+        public string VisibleName { get; set; }
+
+        public string Description { get; set; }
+
+        public string BaseType { get; set; }
+
+        public string Value { get; set; }
+
+        public bool HasSubElements => SubElements != null && SubElements.Count > 0;
+
+        public IDataElementCollection SubElements { get; set; }
+
+        public bool IsEnumeration => EnumerationValue != null;
+
+        public IEnumerationValue EnumerationValue { get; set; }
+
+        public ICustomItemList CustomItems { get; set; }
+
+        public IIoMapping IoMapping { get; set; }
+
+        public long BitSize { get; set; } = 1;
+
+        public ChannelType ChannelType { get; set; }
+
+        public IParameterSection Section { get; set; }
+
+        public AccessRight OnlineAccess { get; set; }
+
+        public AccessRight OfflineAccess { get; set; }
+
+        public long GetBitSize() => BitSize;
+
+        public string GetTypeString() => BaseType;
+
+        public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
+
+        public string DefaultValue { get; set; }
+
+        public IEnumerationValue[] EnumerationValues { get; set; } = new IEnumerationValue[0];
+
+        public string GetValueForEnumeration(IEnumerationValue enumerationValue) => Convert.ToString(enumerationValue.Value, System.Globalization.CultureInfo.InvariantCulture);
+
+        public bool CanWatch { get; set; }
+
+        public IOnlineVarRef CreateWatch() => new OnlineVarRef(Id);
+
+        /// <summary>Adds a component of a structured parameter, and returns it.</summary>
+        public Parameter AddSubElement(string identifier, string type, string value)
+        {
+            var element = new Parameter { Id = Id, Identifier = identifier, VisibleName = identifier, BaseType = type, Value = value };
+            if (SubElements == null)
             {
-                return _connectors.GetEnumerator();
+                SubElements = new DataElementCollection();
             }
+            ((DataElementCollection)SubElements).Add(element);
+            return element;
         }
     }
 }

@@ -1,19 +1,84 @@
-// Stand-in for the host platform: a data element of a device parameter: its value and type.
-using System;
+// Stand-in for the host platform: a value element of a parameter (a parameter or one of its sub-elements).
 using System.Collections.Generic;
 
 namespace _3S.ElreVia.DeviceObject
 {
     public interface IDataElement
     {
-        string Value { get; set; }
+        string Identifier { get; }
+
+        string VisibleName { get; }
+
+        string Description { get; }
 
         string BaseType { get; }
 
-        bool IsEnumeration { get; }
+        string Value { get; set; }
 
-        string DefaultValue { get; }
+        bool HasSubElements { get; }
 
         IDataElementCollection SubElements { get; }
+
+        bool IsEnumeration { get; }
+
+        IEnumerationValue EnumerationValue { get; set; }
+
+        ICustomItemList CustomItems { get; }
+
+        string GetTypeString();
+
+        AccessRight GetAccessRight(bool bOnline);
+
+        string DefaultValue { get; }
+    }
+
+    public interface IDataElement2 : IDataElement
+    {
+        bool CanWatch { get; }
+
+        _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
+    }
+
+    public interface IEnumerationDataElement : IDataElement
+    {
+        IEnumerationValue[] EnumerationValues { get; }
+
+        string GetValueForEnumeration(IEnumerationValue enumerationValue);
+    }
+
+    public interface IEnumerationValue
+    {
+        string VisibleName { get; }
+
+        object Value { get; }
+
+        string Identifier { get; }
+
+        string Description { get; }
+    }
+
+    public interface IDataElementCollection : IEnumerable<IDataElement>
+    {
+        int Count { get; }
+
+        IDataElement this[int nIndex] { get; }
+
+        IDataElement this[string stIdentifier] { get; }
+
+        bool Contains(string stIdentifier);
+    }
+
+    public interface ICustomItem
+    {
+        string Name { get; }
+
+        string Data { get; }
+    }
+
+    public interface ICustomItemList
+    {
+        int Count { get; }
+
+        ICustomItem this[int nIndex] { get; }
     }
 }

@@ -9,12 +9,23 @@ namespace _3S.ElreVia.DeviceObject
 
         IParameter GetParameter(long id);
 
-        IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type);
+        int Count { get; }
 
-        void RemoveParameter(long id);
+        object this[int nIndex] { get; }
+
+        void RemoveParameter(long lParameterId);
+
+        IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type);
     }
 
     public interface IParameterSet2 : IParameterSet
     {
+        IStringTable StringTable { get; }
+
+        IParameterSection2[] GetTopLevelSections();
+
+        IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore);
+
+        IParameter AddParameter(long lParameterId, IStringRef visibleName, IStringRef description, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType, IParameterSection section);
     }
 }
