@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -19,11 +20,12 @@ namespace CodeBase.Customization
         public static string OEMFileName { get; set; } = "OEM_MasterToolIECXE.xml";
 
         /// <summary>
-        /// Gets the full path of the OEM customization file.
+        /// Gets the full path of the OEM customization file: in the working folder, or the program's
+        /// folder before the product is set up (the launcher reads it first).
         /// </summary>
         public static string OemFilePath
         {
-            get { return Path.Combine(ProductDef.WorkingFolder, OEMFileName); }
+            get { return Path.Combine(ProductDef.WorkingFolder ?? AppDomain.CurrentDomain.BaseDirectory, OEMFileName); }
         }
 
         /// <summary>
