@@ -8,5 +8,22 @@ namespace _3S.ElreVia.DeviceObject
         bool Contains(long id);
 
         IParameter GetParameter(long id);
+
+        int Count { get; }
+
+        object this[int nIndex] { get; }
+
+        void RemoveParameter(long lParameterId);
+    }
+
+    public interface IParameterSet2 : IParameterSet
+    {
+        IStringTable StringTable { get; }
+
+        IParameterSection2[] GetTopLevelSections();
+
+        IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore);
+
+        IParameter AddParameter(long lParameterId, IStringRef visibleName, IStringRef description, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType, IParameterSection section);
     }
 }
