@@ -28,10 +28,12 @@ namespace _3S.ElreVia.Core.Components
         /// <summary>The system interface names and the classes registered for them, in load order.</summary>
         public IEnumerable<KeyValuePair<string, Type>> SystemInterfaces => _systemInterfaces;
 
-        /// <summary>Loads each assembly of the folder that builds on the platform and indexes its classes.</summary>
+        /// <summary>
+        /// Loads each part assembly of the folder and indexes its classes; the signed ones are
+        /// libraries the parts use, not plug-ins.
+        /// </summary>
         internal void Scan(InitializePlugInCacheCallback callback)
         {
-            string platformName = typeof(PlugInCache).Assembly.GetName().Name;
             string[] files = Directory.GetFiles(_folder, "*.dll").OrderBy(f => f, StringComparer.OrdinalIgnoreCase).ToArray();
             for (int i = 0; i < files.Length; i++)
             {
@@ -45,8 +47,8 @@ namespace _3S.ElreVia.Core.Components
                 {
                     continue;
                 }
-                if (assembly.GetName().Name != platformName
-                    && !assembly.GetReferencedAssemblies().Any(a => a.Name == platformName))
+                byte[] publicKeyToken = assembly.GetName().GetPublicKeyToken();
+                if (publicKeyToken != null && publicKeyToken.Length > 0)
                 {
                     continue;
                 }
