@@ -33,9 +33,9 @@ namespace _3S.ElreVia.Core.Objects
 
         bool IsToModify { get; }
 
-        void Save(bool bRemoveFromCache, object context);
-
         Guid ParentObjectGuid { get; }
+
+        void Save(bool bRemoveFromCache, object context);
 
         Guid[] SubObjectGuids { get; }
     }
@@ -59,6 +59,12 @@ namespace _3S.ElreVia.Core.Objects
         void GetAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
 
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
+
+        event ObjectEventHandler ObjectAdded;
+
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
+
+        IProjectStructure GetProjectStructure(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -19,11 +19,11 @@ namespace _3S.ElreVia.Core.Objects
 
         public IObject Object => Stub.Object;
 
+        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
+
         public bool IsToModify { get; }
 
         internal MetaObjectStub Stub { get; }
-
-        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
 
         public Guid[] SubObjectGuids => Stub.SubObjectGuids;
 

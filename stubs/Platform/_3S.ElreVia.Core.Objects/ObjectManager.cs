@@ -15,8 +15,11 @@ namespace _3S.ElreVia.Core.Objects
     {
         private readonly Dictionary<(int, Guid), MetaObjectStub> _objects = new Dictionary<(int, Guid), MetaObjectStub>();
         private readonly Dictionary<(int, string), byte[]> _auxiliaryFileEntries = new Dictionary<(int, string), byte[]>();
+        private readonly Dictionary<int, ProjectStructure> _structures = new Dictionary<int, ProjectStructure>();
 
         public event Action<IMetaObject> ObjectModified;
+
+        public event ObjectEventHandler ObjectAdded;
 
         /// <summary>Adds an object below parentGuid (Guid.Empty for the top level) at index (-1 for the end).</summary>
         public Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index)
@@ -28,6 +31,8 @@ namespace _3S.ElreVia.Core.Objects
                 var siblings = _objects[(projectHandle, parentGuid)].SubObjects;
                 siblings.Insert(index < 0 ? siblings.Count : index, objectGuid);
             }
+            ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
+            ((ProjectStructure)GetProjectStructure(projectHandle)).OnChanged(new ProjectStructure.Change(PSChangeAction.Insert, new PSNode(this, projectHandle, objectGuid)));
             return objectGuid;
         }
 
@@ -65,6 +70,20 @@ namespace _3S.ElreVia.Core.Objects
             var content = new MemoryStream();
             stream.CopyTo(content);
             _auxiliaryFileEntries[(projectHandle, name)] = content.ToArray();
+        }
+
+        /// <summary>The handles of the projects that hold objects.</summary>
+        public IEnumerable<int> ProjectHandles => _objects.Keys.Select(k => k.Item1).Distinct().ToList();
+
+        public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+
+        public IProjectStructure GetProjectStructure(int projectHandle)
+        {
+            if (!_structures.TryGetValue(projectHandle, out ProjectStructure structure))
+            {
+                _structures[projectHandle] = structure = new ProjectStructure();
+            }
+            return structure;
         }
 
         public void SetProjectCompressionLevel(int nProjectHandle, ProjectCompressionLevel level)

@@ -6,6 +6,8 @@ namespace _3S.ElreVia.DeviceObject
         None,
         Input,
         Output,
-        Value
+        Value,
+        Read,
+        Write
     }
 }

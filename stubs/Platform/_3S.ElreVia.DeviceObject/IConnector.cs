@@ -7,26 +7,13 @@ namespace _3S.ElreVia.DeviceObject
     {
         IParameterSet HostParameterSet { get; }
 
+        IEnumerable Adapters { get; }
+
         int ModuleType { get; }
 
         ConnectorRole ConnectorRole { get; }
 
         IDeviceObject GetDeviceObject();
-
-        IAdapterList Adapters { get; }
-    }
-
-    /// <summary>The slots of a parent connector; each holds the guids of the devices plugged in.</summary>
-    public interface IAdapterList : IEnumerable
-    {
-        int Count { get; }
-
-        IAdapter this[int nIndex] { get; }
-    }
-
-    public interface IAdapter
-    {
-        System.Guid[] Modules { get; }
     }
 
     public interface IConnectorCollection : IEnumerable

@@ -24,9 +24,9 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IVariableMapping
     {
-        string Variable { get; }
+        string Variable { get; set; }
 
-        bool CreateVariable { get; }
+        bool CreateVariable { get; set; }
     }
 
     public interface IParameter : IDataElement
@@ -79,5 +79,7 @@ namespace _3S.ElreVia.DeviceObject
         string ParamType { get; }
 
         bool AlwaysMapping { get; set; }
+
+        void SetName(IStringRef name);
     }
 }

@@ -15,7 +15,7 @@ namespace _3S.ElreVia.DeviceObject
 
         void RemoveParameter(long lParameterId);
 
-        IParameter AddParameter(long lParameterId, string stName, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType);
+        IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type);
     }
 
     public interface IParameterSet2 : IParameterSet
