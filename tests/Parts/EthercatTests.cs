@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -6,6 +7,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Ethercat;
+using Evsatro.CYTATRO;
 using Xunit;
 
 namespace Tests.Parts
@@ -43,6 +45,30 @@ namespace Tests.Parts
             description.Position = 0;
             var id = XDocument.Load(description).Descendants("DeviceIdentification").Single();
             Assert.Equal("40065", id.Element("Type").Value);
+        }
+
+        [Fact]
+        public void DeviceUpdateKeepsThePdoAndSyncManagerSettingsOfASlave()
+        {
+            CorePlatform.Get<IEngine>();
+            var factory = ComponentManager.Singleton.CreateInstance<IUpdateDeviceParametersFactory2>(new Guid("{99d149e6-839d-4b7f-811d-fb1430289fd3}"));
+            var slave = new Connector { ModuleType = ETCConstants.SLAVE_TYPE }
+                .Add(ETCConstants.ETC_SYNCMANPARAADR, "16#1000")
+                .Add(ETCConstants.ETC_PRODUCTCODESLAVE, "16#1001");
+
+            Assert.True(factory.GetMatch(null, slave));
+            Assert.False(factory.MergeParameter(slave, slave.GetParameter(ETCConstants.ETC_SYNCMANPARAADR), null));
+            Assert.True(factory.MergeParameter(slave, slave.GetParameter(ETCConstants.ETC_PRODUCTCODESLAVE), null));
+        }
+
+        [Fact]
+        public void BatchSavingIsTheSystemInstanceOfItsInterface()
+        {
+            var manager = CorePlatform.Get<IObjectsModifyingManager>();
+
+            Assert.IsType<ObjectsModifyingManager>(manager);
+            manager.ActiveManager();
+            manager.SaveAllObjectsInCache();
         }
 
         [Fact]

@@ -65,6 +65,20 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(IMetaObject metaObject);
 
         IProjectStructure GetProjectStructure(int projectHandle);
+
+        event ObjectCancelEventHandler ObjectModificationRequested;
+
+        event ObjectModifiedEventHandler ObjectModified;
+
+        event ObjectAddingEventHandler ObjectAdding;
+
+        event ObjectCancelEventHandler ObjectRemoving;
+
+        event ObjectRenamedEventHandler ObjectRenamed;
+
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+
+        _3S.ElreVia.Core.IUndoManager GetUndoManager(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

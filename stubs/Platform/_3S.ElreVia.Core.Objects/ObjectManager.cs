@@ -21,9 +21,52 @@ namespace _3S.ElreVia.Core.Objects
 
         public event ObjectEventHandler ObjectAdded;
 
+        public event ObjectCancelEventHandler ObjectModificationRequested;
+
+        private ObjectModifiedEventHandler _objectModified;
+
+        event ObjectModifiedEventHandler IObjectManager.ObjectModified
+        {
+            add { _objectModified += value; }
+            remove { _objectModified -= value; }
+        }
+
+        public event ObjectAddingEventHandler ObjectAdding;
+
+        public event ObjectCancelEventHandler ObjectRemoving;
+
+        public event ObjectRenamedEventHandler ObjectRenamed;
+
+        public event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+
+        private readonly Dictionary<int, UndoManager> _undoManagers = new Dictionary<int, UndoManager>();
+
+        /// <summary>The undo manager of the project (one per project, made when first asked for).</summary>
+        public IUndoManager GetUndoManager(int projectHandle)
+        {
+            if (!_undoManagers.TryGetValue(projectHandle, out UndoManager undoManager))
+            {
+                undoManager = new UndoManager();
+                _undoManagers[projectHandle] = undoManager;
+            }
+            return undoManager;
+        }
+
+        /// <summary>Tells that the project has been loaded.</summary>
+        public void ReportProjectLoadFinished(int projectHandle)
+        {
+            ProjectLoadFinished?.Invoke(this, new ProjectLoadFinishedEventArgs(projectHandle));
+        }
+
         /// <summary>Adds an object below parentGuid (Guid.Empty for the top level) at index (-1 for the end).</summary>
         public Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index)
         {
+            var adding = new ObjectAddingEventArgs(projectHandle, parentGuid, obj);
+            ObjectAdding?.Invoke(this, adding);
+            if (adding.Cancel)
+            {
+                throw new InvalidOperationException("Adding " + name + " was refused.");
+            }
             var stub = new MetaObjectStub(projectHandle, objectGuid, parentGuid, name, obj);
             _objects.Add((projectHandle, objectGuid), stub);
             if (parentGuid != Guid.Empty)
@@ -53,6 +96,7 @@ namespace _3S.ElreVia.Core.Objects
                 throw new InvalidOperationException("The object " + metaObject.Name + " was not taken for modification.");
             }
             ObjectModified?.Invoke(metaObject);
+            _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));
         }
 
         public bool ExistsAuxiliaryFileEntry(int projectHandle, string name) => _auxiliaryFileEntries.ContainsKey((projectHandle, name));

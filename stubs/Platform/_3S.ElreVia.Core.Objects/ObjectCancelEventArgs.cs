@@ -1,0 +1,53 @@
+// Stand-in for the host platform: the object manager's events that a listener can refuse (adding, removing, modifying an object), and the end of a project load.
+using System;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public delegate void ObjectCancelEventHandler(object sender, ObjectCancelEventArgs e);
+
+    public delegate void ObjectAddingEventHandler(object sender, ObjectAddingEventArgs e);
+
+    public delegate void ObjectModifiedEventHandler(object sender, ObjectModifiedEventArgs e);
+
+    public delegate void ObjectRenamedEventHandler(object sender, ObjectRenamedEventArgs e);
+
+    public delegate void ProjectLoadFinishedEventHandler(object sender, ProjectLoadFinishedEventArgs e);
+
+    public class ObjectCancelEventArgs : ObjectEventArgs
+    {
+        public ObjectCancelEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+
+        public bool Cancel { get; set; }
+    }
+
+    public class ObjectAddingEventArgs : EventArgs
+    {
+        public ObjectAddingEventArgs(int projectHandle, Guid parentObjectGuid, IObject obj)
+        {
+            ProjectHandle = projectHandle;
+            ParentObjectGuid = parentObjectGuid;
+            Object = obj;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ParentObjectGuid { get; }
+
+        public IObject Object { get; }
+
+        public bool Cancel { get; set; }
+    }
+
+    public class ProjectLoadFinishedEventArgs : EventArgs
+    {
+        public ProjectLoadFinishedEventArgs(int projectHandle)
+        {
+            ProjectHandle = projectHandle;
+        }
+
+        public int ProjectHandle { get; }
+    }
+}

@@ -1,0 +1,29 @@
+// Stand-in for the host platform: the undo manager of a project and its events.
+using System;
+
+namespace _3S.ElreVia.Core
+{
+    public delegate void UndoEventHandler(object sender, UndoEventArgs e);
+
+    public class UndoEventArgs : EventArgs
+    {
+    }
+
+    public interface IUndoManager
+    {
+        bool InCompoundAction { get; }
+
+        bool InUndo { get; }
+
+        bool InRedo { get; }
+    }
+
+    public interface IUndoManager2 : IUndoManager
+    {
+        event EventHandler AfterEndCompoundAction;
+
+        event UndoEventHandler ActionUndone;
+
+        event UndoEventHandler ActionRedone;
+    }
+}
