@@ -62,6 +62,8 @@ namespace MasterLogging
             // Stop waits for the runner thread to leave its loop. No logger flush overlaps with
             // the listeners' Finish.
             this.runner.Stop();
+            // The runner may stop before its first pass; what it left is handed on here.
+            this.FlushEntries();
 
             foreach (var listener in this.listeners)
             {
