@@ -48,6 +48,22 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void HiddenRevisionOfADeviceComesAsAHiddenDescriptionBeforeIt()
+        {
+            var converter = new EthercatDeviceDescriptionConverterFactory().Create();
+            string esi = Esi.Replace("<Name>Digital IO 8</Name>", "<HideType ProductCode=\"#x00001001\" RevisionNo=\"#x00000001\" /><Name>Digital IO 8</Name>");
+            CorePlatform.Get<IEngine>();
+
+            converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(esi)), "DIO8.xml");
+            var hidden = new MemoryStream();
+            converter.GetDeviceDescription(0, hidden);
+            hidden.Position = 0;
+
+            Assert.Equal(2, converter.DeviceDescriptionCount);
+            Assert.Equal("true", XDocument.Load(hidden).Root.Element("Device").Attribute("hideInCatalogue").Value);
+        }
+
+        [Fact]
         public void DeviceUpdateKeepsThePdoAndSyncManagerSettingsOfASlave()
         {
             CorePlatform.Get<IEngine>();

@@ -19,7 +19,7 @@ namespace _3S.ElreVia.Ethercat
 	/// <summary>
 	/// Allocates IEC addresses for the channels of the devices.
 	/// </summary>
-	[TypeGuid("{ADAF9589-B067-45F6-A0C4-984D237FDA12}"), SystemInterface("AllocationChannel")]
+	[TypeGuid("{ADAF9589-B067-45F6-A0C4-984D237FDA12}"), SystemInterface("_3S.ElreVia.Ethercat.AllocationChannel")]
 	public class AllocationChannel
 	{
 
