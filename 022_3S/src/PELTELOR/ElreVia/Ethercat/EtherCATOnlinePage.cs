@@ -25,7 +25,7 @@ namespace _3S.ElreVia.Ethercat {
 		ETCServices services = new ETCServices();
         private EthercatSlaveConnectorEditor _editor;
         private bool _bReload;
-        private Controls.Controls.ExpandableGroupBox _grpStateMachine;
+        private _3S.ElreVia.Controls.Controls.ExpandableGroupBox _grpStateMachine;
         private Label label2;
         private TextBox _tbRequestedState;
         private Label label1;
@@ -35,10 +35,10 @@ namespace _3S.ElreVia.Ethercat {
         private Button _btOp;
         private Button _btPreOp;
         private Button _btInit;
-        private Controls.Controls.ExpandableGroupBox _grpFoE;
+        private _3S.ElreVia.Controls.Controls.ExpandableGroupBox _grpFoE;
         private Button _btUpload;
         private Button _btDownload;
-        private Controls.Controls.ExpandableGroupBox _grpEeprom;
+        private _3S.ElreVia.Controls.Controls.ExpandableGroupBox _grpEeprom;
         private Button _btReadEeprom;
         private Button _btWriteEeprom;
 		private string[] _varname = new string[]{"", "m_wSlaveStateAct", "m_wSlaveStateRequest"};

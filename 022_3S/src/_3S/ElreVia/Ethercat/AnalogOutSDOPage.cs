@@ -11,7 +11,6 @@ namespace _3S.ElreVia.Ethercat
     using _3S.ElreVia.DeviceEditor;
     using _3S.ElreVia.Utilities;
     using _3S.ElreVia.Controls;
-    using _3S.ElreVia.Engine;
 
     using Evsatro.CYTATRO;
     using _3S.ElreVia.OnlineUI;

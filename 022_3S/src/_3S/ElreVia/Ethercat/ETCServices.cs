@@ -6,7 +6,6 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditorEthercat;
 using _3S.ElreVia.LibManObject;
 using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.OnlineUtilities;
 using System;
 using System.Collections;
 using System.Windows.Forms;

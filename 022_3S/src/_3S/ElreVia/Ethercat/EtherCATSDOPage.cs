@@ -14,7 +14,6 @@ using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.Core.LanguageModel;
 
 using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Controls.Collections;
 
 using Evsatro.CYTATRO;
 

@@ -11,9 +11,6 @@ using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.LanguageModel;
 
-using _3S.ElreVia.DeviceEditor.PDO;
-using _3S.ElreVia.DeviceEditor.ESI;
-
 using Evsatro.CYTATRO;
 
 namespace _3S.ElreVia.Ethercat

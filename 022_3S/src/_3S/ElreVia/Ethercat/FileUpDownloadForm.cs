@@ -3,12 +3,8 @@ using System.Windows.Forms;
 
 using _3S.ElreVia;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Online;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Object;
-using _3S.ElreVia.OnlineWin;
-using _3S.ElreVia.CmpMessageStorage;
 
 namespace _3S.ElreVia.Ethercat
 {

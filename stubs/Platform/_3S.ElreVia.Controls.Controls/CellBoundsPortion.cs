@@ -1,0 +1,9 @@
+// Stand-in for the host platform: which part of a tree-table cell a bounds rectangle covers.
+namespace _3S.ElreVia.Controls.Controls
+{
+    public enum CellBoundsPortion
+    {
+        All,
+        Content
+    }
+}

@@ -1,0 +1,30 @@
+// Stand-in for the host platform: a tree-table cell renderer that draws the cell's value as text.
+using System.Drawing;
+
+namespace _3S.ElreVia.Controls.Controls
+{
+    public class LabelTreeTableViewRenderer : ITreeTableViewRenderer
+    {
+        public LabelTreeTableViewRenderer(bool bPathEllipses)
+        {
+            PathEllipses = bPathEllipses;
+        }
+
+        public bool PathEllipses { get; }
+
+        public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g)
+        {
+            object value = node.CellValues[nColumnIndex];
+            using (Brush brush = GetForeColorBrush(node, nColumnIndex))
+            {
+                g.DrawString(value?.ToString() ?? string.Empty, node.View.Font, brush, node.GetBounds(nColumnIndex, CellBoundsPortion.Content));
+            }
+        }
+
+        /// <summary>The brush of the text; the caller disposes it.</summary>
+        protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex)
+        {
+            return new SolidBrush(node.View.ForeColor);
+        }
+    }
+}

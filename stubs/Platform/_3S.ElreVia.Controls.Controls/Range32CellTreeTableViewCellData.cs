@@ -1,0 +1,52 @@
+// Stand-in for the host platform: a cell value that is a whole number within limits.
+namespace _3S.ElreVia.Controls.Controls
+{
+    public class Range32CellTreeTableViewCellData : GenericCellTreeTableViewCellData
+    {
+        public delegate long RangeConverter(string stValue, bool bSigned);
+
+        public Range32CellTreeTableViewCellData(string stValue, long lMin, long lMax, bool bSigned, RangeConverter converter)
+        {
+            Value = stValue;
+            Min = lMin;
+            Max = lMax;
+            Signed = bSigned;
+            Converter = converter;
+        }
+
+        public override GenericCellDataType Type => GenericCellDataType.Range32;
+
+        public string Value { get; }
+
+        public long Min { get; }
+
+        public long Max { get; }
+
+        public bool Signed { get; }
+
+        public RangeConverter Converter { get; }
+
+        /// <summary>True when the text converts to a number within the limits.</summary>
+        public bool Validate(string stValue)
+        {
+            try
+            {
+                long lValue = Converter(stValue, Signed);
+                return lValue >= Min && lValue <= Max;
+            }
+            catch (System.FormatException)
+            {
+                return false;
+            }
+            catch (System.OverflowException)
+            {
+                return false;
+            }
+        }
+
+        public override string ToString()
+        {
+            return Value ?? string.Empty;
+        }
+    }
+}

@@ -1,0 +1,140 @@
+// Stand-in for the host platform: a tree-table control. It keeps a view node for every node of its model (rebuilt when
+// the model tells of a change) and draws each visible row through the column renderers.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace _3S.ElreVia.Controls.Controls
+{
+    public class TreeTableView : Control
+    {
+        private AbstractTreeTableModel _model;
+        private readonly List<TreeTableViewNode> _nodes = new List<TreeTableViewNode>();
+
+        public TreeTableView()
+        {
+            RowHeight = 18;
+        }
+
+        public int RowHeight { get; set; }
+
+        public AbstractTreeTableModel Model
+        {
+            get { return _model; }
+            set
+            {
+                if (_model != null)
+                {
+                    _model.NodesChanged -= OnModelChanged;
+                    _model.NodesInserted -= OnModelChanged;
+                    _model.NodesRemoved -= OnModelChanged;
+                    _model.StructureChanged -= OnModelChanged;
+                }
+                _model = value;
+                if (_model != null)
+                {
+                    _model.NodesChanged += OnModelChanged;
+                    _model.NodesInserted += OnModelChanged;
+                    _model.NodesRemoved += OnModelChanged;
+                    _model.StructureChanged += OnModelChanged;
+                }
+                Rebuild();
+            }
+        }
+
+        /// <summary>The view nodes of the root nodes.</summary>
+        public IList<TreeTableViewNode> Nodes => _nodes;
+
+        public ITreeTableNode GetModelNode(TreeTableViewNode node)
+        {
+            return node?.ModelNode;
+        }
+
+        /// <summary>The view node of a model node, or null when it is not shown.</summary>
+        public TreeTableViewNode GetViewNode(ITreeTableNode modelNode)
+        {
+            return Find(_nodes, modelNode);
+        }
+
+        private static TreeTableViewNode Find(IEnumerable<TreeTableViewNode> nodes, ITreeTableNode modelNode)
+        {
+            foreach (TreeTableViewNode node in nodes)
+            {
+                if (node.ModelNode == modelNode)
+                {
+                    return node;
+                }
+                TreeTableViewNode found = Find(node.Nodes, modelNode);
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        private void OnModelChanged(object sender, TreeTableModelEventArgs e)
+        {
+            Rebuild();
+        }
+
+        private void Rebuild()
+        {
+            _nodes.Clear();
+            if (_model != null)
+            {
+                ITreeTableNode sentinel = _model.Sentinel;
+                for (int i = 0; i < sentinel.ChildCount; i++)
+                {
+                    _nodes.Add(new TreeTableViewNode(this, null, sentinel.GetChild(i)));
+                }
+            }
+            Invalidate();
+        }
+
+        /// <summary>The visible rows, top to bottom.</summary>
+        internal List<TreeTableViewNode> VisibleRows()
+        {
+            var rows = new List<TreeTableViewNode>();
+            AddRows(_nodes, rows);
+            return rows;
+        }
+
+        private static void AddRows(IEnumerable<TreeTableViewNode> nodes, List<TreeTableViewNode> rows)
+        {
+            foreach (TreeTableViewNode node in nodes)
+            {
+                rows.Add(node);
+                if (node.Expanded)
+                {
+                    AddRows(node.Nodes, rows);
+                }
+            }
+        }
+
+        /// <summary>The left edge and width of a column; the columns share the width evenly.</summary>
+        internal void GetColumnExtent(int nColumnIndex, out int nLeft, out int nWidth)
+        {
+            int nColumns = _model == null ? 1 : Math.Max(1, _model.ColumnCount);
+            nWidth = ClientSize.Width / nColumns;
+            nLeft = nColumnIndex * nWidth;
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (_model == null)
+            {
+                return;
+            }
+            foreach (TreeTableViewNode row in VisibleRows())
+            {
+                for (int i = 0; i < _model.ColumnCount; i++)
+                {
+                    _model.UnderlyingModel.Columns[i].Renderer?.DrawCell(row, i, e.Graphics);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: the basic device editor contract of a connector editor.
+namespace _3S.ElreVia.DeviceEditor
+{
+    public interface IBaseDeviceEditor
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: a node of the I/O tree (a device or connector with its children).
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IIoProvider
+    {
+    }
+}
