@@ -8,6 +8,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.EngineWin;
 using Xunit;
 
 namespace Tests.Parts

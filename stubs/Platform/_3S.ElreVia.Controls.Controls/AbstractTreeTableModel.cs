@@ -23,22 +23,22 @@ namespace _3S.ElreVia.Controls.Controls
 
         public ITreeTableNode Sentinel => UnderlyingModel.Sentinel;
 
-        protected void RaiseChanged(TreeTableModelEventArgs e)
+        public void RaiseChanged(TreeTableModelEventArgs e)
         {
             NodesChanged?.Invoke(this, e);
         }
 
-        protected void RaiseInserted(TreeTableModelEventArgs e)
+        public void RaiseInserted(TreeTableModelEventArgs e)
         {
             NodesInserted?.Invoke(this, e);
         }
 
-        protected void RaiseRemoved(TreeTableModelEventArgs e)
+        public void RaiseRemoved(TreeTableModelEventArgs e)
         {
             NodesRemoved?.Invoke(this, e);
         }
 
-        protected void RaiseStructureChanged(TreeTableModelEventArgs e)
+        public void RaiseStructureChanged(TreeTableModelEventArgs e)
         {
             StructureChanged?.Invoke(this, e);
         }

@@ -4,6 +4,7 @@ namespace _3S.ElreVia.Controls.Controls
     public enum CellBoundsPortion
     {
         All,
-        Content
+        Content,
+        EditorBounds
     }
 }

@@ -12,6 +12,9 @@ namespace _3S.ElreVia.Controls.Controls
 
         public bool PathEllipses { get; }
 
+        /// <summary>The renderer of plain text cells.</summary>
+        public static ITreeTableViewRenderer NormalString { get; } = new LabelTreeTableViewRenderer(false);
+
         public virtual void DrawCell(TreeTableViewNode node, int nColumnIndex, Graphics g)
         {
             object value = node.CellValues[nColumnIndex];

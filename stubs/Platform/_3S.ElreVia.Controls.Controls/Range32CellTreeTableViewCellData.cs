@@ -44,6 +44,21 @@ namespace _3S.ElreVia.Controls.Controls
             }
         }
 
+        /// <summary>The text's number, brought within the limits.</summary>
+        public string Trim(string stValue)
+        {
+            long lValue = Converter(stValue, Signed);
+            if (lValue < Min)
+            {
+                lValue = Min;
+            }
+            else if (lValue > Max)
+            {
+                lValue = Max;
+            }
+            return lValue.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        }
+
         public override string ToString()
         {
             return Value ?? string.Empty;

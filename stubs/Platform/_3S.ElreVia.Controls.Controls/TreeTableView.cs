@@ -19,6 +19,123 @@ namespace _3S.ElreVia.Controls.Controls
 
         public int RowHeight { get; set; }
 
+        public event EventHandler SelectionChanged;
+
+        public event TreeTableViewEditEventHandler AfterEditAccepted;
+
+        public BorderStyle BorderStyle { get; set; }
+
+        public bool DoNotShrinkColumnsAutomatically { get; set; }
+
+        public bool GridLines { get; set; }
+
+        public ColumnHeaderStyle HeaderStyle { get; set; }
+
+        public bool HideSelection { get; set; }
+
+        public bool ImmediateEdit { get; set; }
+
+        public int Indent { get; set; }
+
+        public bool KeepColumnWidthsAdjusted { get; set; }
+
+        public bool MultiSelect { get; set; }
+
+        public bool OpenEditOnDblClk { get; set; }
+
+        public bool ReadOnly { get; set; }
+
+        public bool Scrollable { get; set; }
+
+        public bool ShowLines { get; set; }
+
+        public bool ShowPlusMinus { get; set; }
+
+        public bool ShowRootLines { get; set; }
+
+        /// <summary>The columns of the model, with their headers.</summary>
+        public IList<ColumnHeader> Columns
+        {
+            get
+            {
+                var columns = new List<ColumnHeader>();
+                if (_model != null)
+                {
+                    foreach (TreeTableColumn column in _model.UnderlyingModel.Columns)
+                    {
+                        columns.Add(new ColumnHeader { Text = column.Text, TextAlign = column.Alignment });
+                    }
+                }
+                return columns;
+            }
+        }
+
+        /// <summary>The selected rows, top to bottom.</summary>
+        public IList<TreeTableViewNode> SelectedNodes => VisibleRows().FindAll(n => n.Selected);
+
+        /// <summary>The first row.</summary>
+        public TreeTableViewNode TopNode => _nodes.Count > 0 ? _nodes[0] : null;
+
+        private int _updateDepth;
+
+        public void BeginUpdate()
+        {
+            _updateDepth++;
+        }
+
+        public void EndUpdate()
+        {
+            if (_updateDepth > 0 && --_updateDepth == 0)
+            {
+                Invalidate();
+            }
+        }
+
+        public void ExpandAll()
+        {
+            SetExpanded(_nodes, true);
+            Invalidate();
+        }
+
+        public void CollapseAll()
+        {
+            SetExpanded(_nodes, false);
+            Invalidate();
+        }
+
+        private static void SetExpanded(IEnumerable<TreeTableViewNode> nodes, bool bExpanded)
+        {
+            foreach (TreeTableViewNode node in nodes)
+            {
+                node.Expanded = bExpanded;
+                SetExpanded(node.Nodes, bExpanded);
+            }
+        }
+
+        /// <summary>The columns share the width evenly, so there is nothing to adjust.</summary>
+        public void AdjustColumnWidth(int nColumnIndex, bool bIncludeHeader)
+        {
+            Invalidate();
+        }
+
+        /// <summary>Selects the rows; tells the listeners that the selection changed.</summary>
+        public void Select(params TreeTableViewNode[] nodes)
+        {
+            foreach (TreeTableViewNode row in VisibleRows())
+            {
+                row.Selected = Array.IndexOf(nodes, row) >= 0;
+            }
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>Stores an edited value in the model node and tells the listeners.</summary>
+        public void AcceptEdit(TreeTableViewNode node, int nColumnIndex, object value)
+        {
+            node.ModelNode.SetValue(nColumnIndex, value);
+            AfterEditAccepted?.Invoke(this, new TreeTableViewEditEventArgs(node, nColumnIndex));
+            Invalidate();
+        }
+
         public AbstractTreeTableModel Model
         {
             get { return _model; }

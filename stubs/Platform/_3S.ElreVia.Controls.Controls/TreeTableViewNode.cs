@@ -46,6 +46,16 @@ namespace _3S.ElreVia.Controls.Controls
             }
         }
 
+        /// <summary>Expands the rows above it, so that it is shown.</summary>
+        public void EnsureVisible()
+        {
+            for (TreeTableViewNode parent = Parent; parent != null; parent = parent.Parent)
+            {
+                parent.Expanded = true;
+            }
+            View.Invalidate();
+        }
+
         public void Expand()
         {
             Expanded = true;

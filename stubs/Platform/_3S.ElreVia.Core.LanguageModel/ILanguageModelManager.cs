@@ -18,5 +18,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         IConverterFromIEC GetConverterFromIEC();
 
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
+
+        ICompileContext GetCompileContext(System.Guid applicationGuid);
+
+        IVarRef GetVarReference(System.Guid applicationGuid, string stExpression);
     }
 }

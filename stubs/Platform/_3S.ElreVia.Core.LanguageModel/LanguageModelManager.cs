@@ -52,6 +52,18 @@ namespace _3S.ElreVia.Core.LanguageModel
             LanguageModels.Remove(objectGuid);
         }
 
+        /// <summary>No code is built, so no application has a compile context.</summary>
+        public ICompileContext GetCompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        /// <summary>No code is built, so no variable can be referenced.</summary>
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return null;
+        }
+
         public IConverterFromIEC GetConverterFromIEC()
         {
             return new FromIec();

@@ -9,5 +9,10 @@ namespace _3S.ElreVia.Core.Online
             : base("The device is not connected.")
         {
         }
+
+        public DeviceNotConnectedException(string stMessage)
+            : base(stMessage)
+        {
+        }
     }
 }

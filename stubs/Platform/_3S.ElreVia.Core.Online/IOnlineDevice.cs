@@ -9,6 +9,24 @@ namespace _3S.ElreVia.Core.Online
         bool IsConnected { get; }
 
         void Disconnect();
+
+        void Connect();
+
+        ITaggedServiceWriter CreateService(ushort nServiceGroup, ushort nServiceId);
+
+        IServiceReader ExecuteService(ITaggedServiceWriter service);
+
+        IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object state);
+
+        IServiceReader EndExecuteService(IAsyncResult result);
+    }
+
+    public interface IOnlineDevice3 : IOnlineDevice2
+    {
+        /// <summary>Connects for the owner; the connection stays until every owner disconnected.</summary>
+        void SharedConnect(object owner);
+
+        void SharedDisconnect(object owner);
     }
 
     public interface IOnlineDevice2 : IOnlineDevice

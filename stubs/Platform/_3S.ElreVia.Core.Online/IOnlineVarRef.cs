@@ -9,5 +9,13 @@ namespace _3S.ElreVia.Core.Online
         object PreparedValue { get; set; }
 
         void Release();
+
+        VarRefState State { get; }
+
+        object Value { get; }
+
+        void ResumeMonitoring();
+
+        event OnlineVarRefEventHandler Changed;
     }
 }

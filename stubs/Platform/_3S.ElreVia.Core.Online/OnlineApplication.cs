@@ -15,6 +15,9 @@ namespace _3S.ElreVia.Core.Online
 
         public bool IsLoggedIn { get; private set; }
 
+        /// <summary>Nothing runs before a login; a logged-in application runs.</summary>
+        public ApplicationState ApplicationState => IsLoggedIn ? ApplicationState.run : ApplicationState.none;
+
         public IOnlineDevice OnlineDevice { get; } = new OnlineDevice();
 
         public event AfterApplicationResetEventHandler AfterApplicationReset;

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineDevice : IOnlineDevice2
+    public class OnlineDevice : IOnlineDevice3
     {
         public bool IsConnected { get; set; }
 
@@ -16,6 +16,95 @@ namespace _3S.ElreVia.Core.Online
         public void Disconnect()
         {
             IsConnected = false;
+        }
+
+        private readonly List<object> _sharedOwners = new List<object>();
+
+        /// <summary>The services the device knows, by service group and id, and how it answers them.</summary>
+        public IDictionary<(ushort, ushort), Func<ServiceRequest, ServiceReply>> Services { get; } = new Dictionary<(ushort, ushort), Func<ServiceRequest, ServiceReply>>();
+
+        /// <summary>The error tag of a reply, and the code of a service the device does not know.</summary>
+        public const uint ErrorTagId = 65407;
+
+        public const ushort ServiceUnknown = 0x0301;
+
+        public void Connect()
+        {
+            IsConnected = true;
+        }
+
+        public void SharedConnect(object owner)
+        {
+            _sharedOwners.Add(owner);
+            IsConnected = true;
+        }
+
+        public void SharedDisconnect(object owner)
+        {
+            _sharedOwners.Remove(owner);
+            if (_sharedOwners.Count == 0)
+            {
+                IsConnected = false;
+            }
+        }
+
+        public ITaggedServiceWriter CreateService(ushort nServiceGroup, ushort nServiceId)
+        {
+            return new ServiceRequest(nServiceGroup, nServiceId);
+        }
+
+        /// <summary>
+        /// Answers the request through the service the device knows; a service it does not know is
+        /// answered with the error tag "service unknown".
+        /// </summary>
+        public IServiceReader ExecuteService(ITaggedServiceWriter service)
+        {
+            if (!IsConnected)
+            {
+                throw new DeviceNotConnectedException();
+            }
+            var request = (ServiceRequest)service;
+            if (Services.TryGetValue((request.ServiceGroup, request.ServiceId), out Func<ServiceRequest, ServiceReply> answer))
+            {
+                return answer(request);
+            }
+            var reply = new ServiceReply();
+            var error = new ServiceTag(ErrorTagId, true);
+            error.Write(ServiceUnknown);
+            reply.Tags.Add(error);
+            return reply;
+        }
+
+        public IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object state)
+        {
+            // The device answers at once; a caller sees CompletedSynchronously and takes the reply
+            // itself, so the callback is not called.
+            return new ExecutedService(ExecuteService(service), state);
+        }
+
+        public IServiceReader EndExecuteService(IAsyncResult result)
+        {
+            return ((ExecutedService)result).Reply;
+        }
+
+        /// <summary>A service the device has answered at once.</summary>
+        private sealed class ExecutedService : IAsyncResult
+        {
+            internal ExecutedService(IServiceReader reply, object state)
+            {
+                Reply = reply;
+                AsyncState = state;
+            }
+
+            internal IServiceReader Reply { get; }
+
+            public object AsyncState { get; }
+
+            public System.Threading.WaitHandle AsyncWaitHandle { get; } = new System.Threading.ManualResetEvent(true);
+
+            public bool CompletedSynchronously => true;
+
+            public bool IsCompleted => true;
         }
 
         public void WriteVariables(IOnlineVarRef[] varRefs)

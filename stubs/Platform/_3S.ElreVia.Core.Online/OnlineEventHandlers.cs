@@ -10,5 +10,15 @@ namespace _3S.ElreVia.Core.Online
 
     public delegate void AfterApplicationLogoutEventHandler(object sender, OnlineEventArgs e);
 
+    public delegate void AfterDeviceLoginEventHandler(object sender, OnlineEventArgs e);
+
+    public delegate void AfterDeviceLogoutEventHandler(object sender, OnlineEventArgs e);
+
+    public delegate void ApplicationStateChangedEventHandler(object sender, OnlineEventArgs e);
+
+    public delegate void OperatingStateChangedEventHandler(object sender, OnlineEventArgs e);
+
+    public delegate void OnlineVarRefEventHandler(IOnlineVarRef varRef);
+
     public delegate void AfterApplicationResetEventHandler(object sender, OnlineResetEventArgs e);
 }

@@ -26,16 +26,47 @@ namespace _3S.ElreVia.Core.Online
 
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
+        public event AfterDeviceLoginEventHandler AfterDeviceLogin;
+
+        public event AfterDeviceLogoutEventHandler AfterDeviceLogout;
+
+        public event ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        public event OperatingStateChangedEventHandler OperatingStateChanged;
+
+        private readonly Dictionary<Guid, OnlineDevice> _devices = new Dictionary<Guid, OnlineDevice>();
+
+        /// <summary>The in-process device stand-in of a device object (one per device).</summary>
+        public IOnlineDevice CreateOnlineDevice(Guid deviceGuid)
+        {
+            if (!_devices.TryGetValue(deviceGuid, out OnlineDevice device))
+            {
+                _devices[deviceGuid] = device = new OnlineDevice();
+            }
+            return device;
+        }
+
+        public IOnlineVarRef CreateWatch(LanguageModel.IVarRef varRef)
+        {
+            return new OnlineVarRef(0);
+        }
+
         public void Login(Guid applicationGuid)
         {
             ((OnlineApplication)GetApplication(applicationGuid)).Login();
             AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            AfterDeviceLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
         }
 
         public void Logout(Guid applicationGuid)
         {
             ((OnlineApplication)GetApplication(applicationGuid)).Logout();
             AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            AfterDeviceLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
         }
 
         /// <summary>Downloads to the device stand-in, which takes any application; then tells the listeners.</summary>

@@ -34,5 +34,18 @@ namespace _3S.ElreVia.Core.Online
         {
             Prepared.Remove(this);
         }
+
+        /// <summary>Not monitored until monitoring is resumed; no device value has been read.</summary>
+        public VarRefState State { get; private set; } = VarRefState.NotMonitored;
+
+        public object Value { get; private set; }
+
+        public event OnlineVarRefEventHandler Changed;
+
+        public void ResumeMonitoring()
+        {
+            State = VarRefState.Monitored;
+            Changed?.Invoke(this);
+        }
     }
 }

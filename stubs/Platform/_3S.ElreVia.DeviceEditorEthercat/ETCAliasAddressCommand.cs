@@ -3,5 +3,8 @@ namespace _3S.ElreVia.DeviceEditorEthercat
 {
     public class ETCAliasAddressCommand
     {
+        public ushort AliasAddress;
+
+        public bool AutoIncrementAddress;
     }
 }

@@ -8,6 +8,7 @@ namespace _3S.ElreVia.DeviceObject
         Output,
         Value,
         Read,
-        Write
+        Write,
+        Standard
     }
 }

@@ -5,6 +5,7 @@ namespace _3S.ElreVia.DeviceObject
     {
         Parent,
         Child,
-        Master
+        Master,
+        Horizontal
     }
 }

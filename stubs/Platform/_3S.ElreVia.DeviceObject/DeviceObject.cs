@@ -32,6 +32,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool Disable { get; set; }
 
+        public bool AllowsDirectCommunication { get; set; }
+
         public IDeviceIdentification DeviceIdentificationNoSimulation => DeviceIdentification;
 
         private IMetaObject Find()
@@ -78,10 +80,20 @@ namespace _3S.ElreVia.DeviceObject
     public class DriverInfo : IDriverInfo8
     {
         public bool EnableDiagnosis { get; set; }
+
+        public IRequiredLib[] RequiredLibs { get; set; } = new IRequiredLib[0];
+
+        public System.Guid IoApplication { get; set; }
     }
 
     public class Connector : IConnector, IParameterSet2
     {
+        public int ConnectorId { get; set; }
+
+        public int HostPath { get; set; } = -1;
+
+        public bool IsExplicit { get; set; }
+
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
         public IDeviceObject Device { get; set; }
@@ -199,6 +211,19 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool AlwaysMapping { get; set; }
 
+        public bool IsRangeType => MinValue != null || MaxValue != null;
+
+        public string MinValue { get; set; }
+
+        public string MaxValue { get; set; }
+
+        public bool Download { get; set; } = true;
+
+        public void SetDownload(bool bDownload) => Download = bDownload;
+
+        /// <summary>The position of the current value among the enumeration values; -1 when it is none of them.</summary>
+        public int GetValueEnumerationIndex() => System.Array.FindIndex(EnumerationValues, e => GetValueForEnumeration(e) == Value);
+
         public void SetName(IStringRef name) => VisibleName = name.Default;
 
         public bool HasBaseType => BaseType != null;
@@ -226,11 +251,6 @@ namespace _3S.ElreVia.DeviceObject
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }
-    }
-
-    public class Adapter : IAdapter
-    {
-        public System.Guid[] Modules { get; set; } = new System.Guid[0];
     }
 
     public class IoMapping : IIoMapping

@@ -7,5 +7,12 @@ namespace _3S.ElreVia.DeviceObject
     public interface IAdapter
     {
         Guid[] Modules { get; }
+
+        int ModulesCount { get; }
+    }
+
+    /// <summary>An adapter whose slots are fixed by the device description.</summary>
+    public interface IFixedAdapter : IAdapter
+    {
     }
 }

@@ -14,6 +14,37 @@ namespace _3S.ElreVia.DeviceObject
         ConnectorRole ConnectorRole { get; }
 
         IDeviceObject GetDeviceObject();
+
+        int ConnectorId { get; }
+
+        int HostPath { get; }
+
+        bool IsExplicit { get; }
+    }
+
+    public interface IConnector2 : IConnector
+    {
+        IDriverInfo DriverInfo { get; }
+    }
+
+    public interface IConnector3 : IConnector2
+    {
+        /// <summary>The device the connector belongs to.</summary>
+        IDeviceObject GetHost();
+    }
+
+    public interface IConnector4 : IConnector3
+    {
+    }
+
+    public interface IConnector5 : IConnector4
+    {
+    }
+
+    public interface IConnector6 : IConnector5
+    {
+        /// <summary>The identifiers of the editor pages the device description allows.</summary>
+        string[] AllowedPages { get; }
     }
 
     public interface IConnectorCollection : IEnumerable

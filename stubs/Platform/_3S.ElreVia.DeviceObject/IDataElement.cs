@@ -30,6 +30,14 @@ namespace _3S.ElreVia.DeviceObject
         AccessRight GetAccessRight(bool bOnline);
 
         string DefaultValue { get; }
+
+        bool IsRangeType { get; }
+
+        string MinValue { get; }
+
+        string MaxValue { get; }
+
+        long GetBitSize();
     }
 
     public interface IDataElement2 : IDataElement
@@ -43,6 +51,9 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IEnumerationDataElement : IDataElement
     {
+        /// <summary>The position of the element's value among its enumeration values.</summary>
+        int GetValueEnumerationIndex();
+
         IEnumerationValue[] EnumerationValues { get; }
 
         string GetValueForEnumeration(IEnumerationValue enumerationValue);

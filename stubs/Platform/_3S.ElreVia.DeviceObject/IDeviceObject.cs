@@ -13,6 +13,8 @@ namespace _3S.ElreVia.DeviceObject
         ConnectorCollection Connectors { get; }
 
         bool Disable { get; }
+
+        bool AllowsDirectCommunication { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject

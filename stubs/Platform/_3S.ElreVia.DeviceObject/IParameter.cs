@@ -31,6 +31,9 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter : IDataElement
     {
+        /// <summary>Whether the value is downloaded to the device.</summary>
+        bool Download { get; }
+
         long Id { get; }
 
         IIoMapping IoMapping { get; }
@@ -52,6 +55,8 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter4 : IParameter3
     {
+        void SetDownload(bool bDownload);
+
     }
 
     public interface IParameter5 : IParameter4

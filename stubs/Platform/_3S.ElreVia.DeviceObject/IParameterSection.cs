@@ -4,6 +4,11 @@ namespace _3S.ElreVia.DeviceObject
     public interface IParameterSection
     {
         string Name { get; }
+
+        string Description { get; }
+
+        /// <summary>The section this one is nested in; null for a top-level section.</summary>
+        IParameterSection Section { get; }
     }
 
     public interface IParameterSection2 : IParameterSection

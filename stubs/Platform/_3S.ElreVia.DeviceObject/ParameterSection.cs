@@ -15,11 +15,15 @@ namespace _3S.ElreVia.DeviceObject
 
         public string Name { get; }
 
+        public string Description { get; set; }
+
+        public IParameterSection Section { get; set; }
+
         public IParameterSection2[] SubSections => _subSections.ToArray();
 
         public IParameterSection2 AddSubSection(IStringRef name, IStringRef description, int nBefore)
         {
-            var section = new ParameterSection(name.Default);
+            var section = new ParameterSection(name.Default) { Description = description?.Default, Section = this };
             _subSections.Insert(nBefore < 0 || nBefore > _subSections.Count ? _subSections.Count : nBefore, section);
             return section;
         }

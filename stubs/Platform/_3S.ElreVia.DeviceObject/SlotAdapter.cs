@@ -12,5 +12,8 @@ namespace _3S.ElreVia.DeviceObject
         }
 
         public Guid[] Modules { get; set; }
+
+        /// <summary>The slots that hold a module.</summary>
+        public int ModulesCount => Array.FindAll(Modules, m => m != Guid.Empty).Length;
     }
 }

@@ -34,7 +34,7 @@ namespace _3S.ElreVia.Frame
 
             Engine.Projects.PrimaryProjectSwitched += (oldProject, newProject) => { RefreshProjectTree(); UpdateCaption(); };
             ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().MessageAdded += OnMessageAdded;
-            Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
+            Shown += (s, e) => (Engine as _3S.ElreVia.EngineWin.Engine)?.ReportUIReady();
             RefreshProjectTree();
         }
 

@@ -17,10 +17,22 @@ namespace Evsatro.CYTATRO
     internal static class AP
     {
         private static readonly Lazy<DependencyBag> LazyBag = new Lazy<DependencyBag>();
-        private static readonly Lazy<Dependencies> LazyDeps = new Lazy<Dependencies>();
 
         /// <summary>The services of the host, read through the bag on every call.</summary>
-        public static IDependencies Deps => LazyDeps.Value;
+        public static class Deps
+        {
+            public static IEngine3 Engine => LazyBag.Value.EngineProvider.Value;
+
+            public static ILanguageModelManager LanguageModelMgr => LazyBag.Value.LanguageModelMgrProvider.Value;
+
+            public static IMessageStorage MessageStorage => LazyBag.Value.MessageStorageProvider.Value;
+
+            public static IObjectManager6 ObjectMgr => (IObjectManager6)LazyBag.Value.ObjectMgrProvider.Value;
+
+            public static IOnlineManager OnlineMgr => LazyBag.Value.OnlineMgrProvider.Value;
+
+            public static ITargetSettingsManager TargetSettingsMgr => LazyBag.Value.TargetSettingsManagerProvider.Value;
+        }
 
         public static IEngine3 Engine => Deps.Engine;
 
@@ -40,21 +52,6 @@ namespace Evsatro.CYTATRO
         public static IEnumerable<IAddressAllocation> CreateAddressAllocations()
         {
             return LazyBag.Value.AddressAllocationProviders.Create();
-        }
-
-        private class Dependencies : IDependencies
-        {
-            public IEngine3 Engine => LazyBag.Value.EngineProvider.Value;
-
-            public ILanguageModelManager LanguageModelMgr => LazyBag.Value.LanguageModelMgrProvider.Value;
-
-            public IMessageStorage MessageStorage => LazyBag.Value.MessageStorageProvider.Value;
-
-            public IObjectManager6 ObjectMgr => (IObjectManager6)LazyBag.Value.ObjectMgrProvider.Value;
-
-            public IOnlineManager OnlineMgr => LazyBag.Value.OnlineMgrProvider.Value;
-
-            public ITargetSettingsManager TargetSettingsMgr => LazyBag.Value.TargetSettingsManagerProvider.Value;
         }
     }
 }

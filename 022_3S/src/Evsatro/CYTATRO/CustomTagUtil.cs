@@ -12,7 +12,7 @@ namespace Evsatro.CYTATRO
         /// <summary>
         /// True when the parameter carries a "Hidden" custom item whose tagged value is 1 or TRUE.
         /// </summary>
-        public static bool VerifyIsHidden(IParameter parameter)
+        public static bool VerifyIsHidden(IDataElement parameter)
         {
             if (parameter == null || parameter.CustomItems == null)
             {

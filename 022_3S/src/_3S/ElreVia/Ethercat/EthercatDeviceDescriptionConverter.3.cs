@@ -10,7 +10,7 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceObject.DeviceDescriptionBuilder;
 
 using Evsatro.CYTATRO;
-using static Evsatro.CYTATRO.AP;
+using static Evsatro.CYTATRO.AP.Deps;
 
 using _3S.ElreVia.Core.LanguageModel;
 

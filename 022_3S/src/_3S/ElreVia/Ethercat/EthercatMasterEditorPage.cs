@@ -746,7 +746,7 @@ namespace _3S.ElreVia.Ethercat
 
            
 
-            DeviceObject.IDeviceObject devObj = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
+            _3S.ElreVia.DeviceObject.IDeviceObject devObj = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
             if (devObj != null)
                 stFBName = devObj.MetaObject.Name + ".";
 

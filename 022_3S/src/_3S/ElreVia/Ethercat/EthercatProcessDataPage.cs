@@ -11,7 +11,7 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.Core.LanguageModel;
 using Evsatro.CYTATRO;
-using static Evsatro.CYTATRO.AP;
+using static Evsatro.CYTATRO.AP.Deps;
 
 #endregion
 

@@ -1,10 +1,11 @@
 // Stand-in for the host platform: the engine, the system instance that holds the frame, the message service, the commands and the projects.
 using System;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 
 using _3S.ElreVia.Core.Views;
 
-namespace _3S.ElreVia.Core
+namespace _3S.ElreVia.EngineWin
 {
     [TypeGuid("{4C5D6B0E-2A7F-4E1B-9D3C-8F0A1B2C3D41}")]
     [SystemInterface("_3S.ElreVia.Core.IEngine")]

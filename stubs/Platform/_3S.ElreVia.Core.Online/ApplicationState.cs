@@ -1,0 +1,13 @@
+// Stand-in for the host platform: the run state of an application on its device (the names the plug-ins use).
+namespace _3S.ElreVia.Core.Online
+{
+    public enum ApplicationState
+    {
+        none,
+        Empty,
+        run,
+        running,
+        Stop,
+        stopped
+    }
+}

@@ -1,0 +1,25 @@
+// Stand-in for the host platform: the reply of a device to a service request, as a tree of tags.
+using System.Collections;
+using System.Text;
+
+namespace _3S.ElreVia.Core.Online
+{
+    public interface IServiceReader : IEnumerable
+    {
+    }
+
+    public interface IServiceTagReader : IEnumerable
+    {
+        uint TagId { get; }
+
+        bool IsDataTag { get; }
+
+        byte[] ReadBytes();
+
+        byte[] ReadBytes(int nCount);
+
+        ushort ReadUShort();
+
+        string ReadString(Encoding encoding);
+    }
+}
