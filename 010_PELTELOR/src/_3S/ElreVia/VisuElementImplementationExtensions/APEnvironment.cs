@@ -5,28 +5,28 @@ using System.Windows.Forms;
 
 using System.Diagnostics.CodeAnalysis;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.VisuGenerated;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.OnlineExpressionInterpreter;
-using _3S.ElreVia.AlarmConfigurationObjects;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.VisuInterfaceExtensions.Trace;
-using _3S.ElreVia.VisuInterfaceExtensions.AlarmTable;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.TextList;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VisuInterfaceExtensions.XYChart;
-using _3S.ElreVia.TrendRecordingObjects;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.ComponentModel;
+using PELTELOR.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.OnlineExpressionInterpreter;
+using PELTELOR.ElreVia.AlarmConfigurationObjects;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.Trace;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.AlarmTable;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.TextList;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.XYChart;
+using PELTELOR.ElreVia.TrendRecordingObjects;
 
 #region Plugin
 
-namespace _3S.ElreVia.VisuElementImplementationExtensions
+namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 {
 	#region APEnvironment
 
@@ -113,7 +113,7 @@ namespace _3S.ElreVia.VisuElementImplementationExtensions
 		{
 			// GetType() rather than a fixed type passes the runtime type, so the attributes of a
 			// derived class would be honored as well.
-			_3S.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
+			PELTELOR.ElreVia.Core.ComponentModel.ComponentModel.Singleton.InjectDependencies(this, GetType());
 		}
 
 		/// <exclude/>
@@ -212,11 +212,11 @@ namespace _3S.ElreVia.VisuElementImplementationExtensions
 
 	#endregion
 
-} // _3S.ElreVia.VisuElementImplementationExtensions
+} // PELTELOR.ElreVia.VisuElementImplementationExtensions
 
 #endregion
 
-namespace _3S.ElreVia.VisuElementImplementationExtensions
+namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 {
 	using System;
 

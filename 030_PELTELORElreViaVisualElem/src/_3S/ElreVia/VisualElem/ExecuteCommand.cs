@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	#region Using Directives
 
@@ -7,9 +7,9 @@ namespace _3S.ElreVia.VisualElem
 	using System.Drawing;
 	using System.Windows.Forms;
 
-	using _3S.ElreVia.Core.Components;
-	using _3S.ElreVia.Controls.Controls;
-	using _3S.ElreVia.ProjectCompare;
+	using PELTELOR.ElreVia.Core.Components;
+	using PELTELOR.ElreVia.Controls.Controls;
+	using PELTELOR.ElreVia.ProjectCompare;
 
 	#endregion
 
@@ -31,7 +31,7 @@ namespace _3S.ElreVia.VisualElem
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Button buttonDown;
 		private System.Windows.Forms.Panel _pnConfiguration;
-		private _3S.ElreVia.Controls.Controls.TreeTableView _treeTableView;
+		private PELTELOR.ElreVia.Controls.Controls.TreeTableView _treeTableView;
 		private System.Windows.Forms.Label _lblDescription;
 		private System.Windows.Forms.Label label1;
 
@@ -116,7 +116,7 @@ namespace _3S.ElreVia.VisualElem
 			this.buttonRemove = new System.Windows.Forms.Button();
 			this.buttonUp = new System.Windows.Forms.Button();
 			this.buttonDown = new System.Windows.Forms.Button();
-			this._treeTableView = new _3S.ElreVia.Controls.Controls.TreeTableView();
+			this._treeTableView = new PELTELOR.ElreVia.Controls.Controls.TreeTableView();
 			this._lblDescription = new System.Windows.Forms.Label();
 			this.label1 = new System.Windows.Forms.Label();
 			this._pnConfiguration = new System.Windows.Forms.Panel();
@@ -605,7 +605,7 @@ namespace _3S.ElreVia.VisualElem
 	/// This factory uses the following resources: 
 	///		-	ExecuteCommandInput_Description for the Description
 	///		-	ExecuteCommandInput_Name for the Name
-	///		- _3S.ElreVia.VisualElem.Resources.ExecuteSmall.ico as small and large icon
+	///		- PELTELOR.ElreVia.VisualElem.Resources.ExecuteSmall.ico as small and large icon
 	/// </summary>
 	[TypeGuid("{3B0725DB-F6C2-404d-9122-55DA535C5065}")]
 	public class ExecuteCommandInputActionFactory : IInputActionFactory2, IInputActionFactory, IInputActionFactoryProvidingDiffGeneric

@@ -5,15 +5,15 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 
-using _3S.ElreVia.Controls.Controls;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.IECTextEditor;
-using _3S.ElreVia.ProjectCompare;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.IECTextEditor;
+using PELTELOR.ElreVia.ProjectCompare;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualElem
 {
 	#region InputBoxInputActionFactory
 
@@ -250,7 +250,7 @@ namespace _3S.ElreVia.VisualElem
 		#endregion
 	}
 
-	internal class WriteVariableInputActionCreator : _3S.ElreVia.VisualElem.ElementCreation.Inputs.IWriteVariableInputActionCreator
+	internal class WriteVariableInputActionCreator : PELTELOR.ElreVia.VisualElem.ElementCreation.Inputs.IWriteVariableInputActionCreator
 	{
 		private string _variable;
 		private string _inputType = "Edit";
@@ -480,12 +480,12 @@ namespace _3S.ElreVia.VisualElem
 	{
 		#region ITextDocumentProvider Members
 
-		public _3S.ElreVia.TextDocument.ITextDocument GetTextDocument(_3S.ElreVia.Core.Objects.IObject obj)
+		public PELTELOR.ElreVia.TextDocument.ITextDocument GetTextDocument(PELTELOR.ElreVia.Core.Objects.IObject obj)
 		{
-			_3S.ElreVia.ActionObject.IActionObject actObj = obj as _3S.ElreVia.ActionObject.IActionObject;
+			PELTELOR.ElreVia.ActionObject.IActionObject actObj = obj as PELTELOR.ElreVia.ActionObject.IActionObject;
 			if (actObj != null)
 			{
-				_3S.ElreVia.STObject.ISTImplementationObject stImplObj = actObj.Implementation as _3S.ElreVia.STObject.ISTImplementationObject;
+				PELTELOR.ElreVia.STObject.ISTImplementationObject stImplObj = actObj.Implementation as PELTELOR.ElreVia.STObject.ISTImplementationObject;
 				if (stImplObj != null)
 					return stImplObj.TextDocument;
 			}
@@ -516,14 +516,14 @@ namespace _3S.ElreVia.VisualElem
 
 		#region Accessors
 		
-		public _3S.ElreVia.ActionObject.IActionObject2 ActionObject
+		public PELTELOR.ElreVia.ActionObject.IActionObject2 ActionObject
 		{
 			get
 			{
 				return _actionObject;
 			}
 		}
-		public _3S.ElreVia.STObject.ISTImplementationObject Implementation
+		public PELTELOR.ElreVia.STObject.ISTImplementationObject Implementation
 		{
 			get
 			{
@@ -533,7 +533,7 @@ namespace _3S.ElreVia.VisualElem
 		#endregion Accessors
 		
 		#region IEditor Members
-		public void Initialize(_3S.ElreVia.IECTextEditor.IIECTextEditor textEditor)
+		public void Initialize(PELTELOR.ElreVia.IECTextEditor.IIECTextEditor textEditor)
 		{
 			if (textEditor == null)
 				throw new ArgumentNullException("textEditor");
@@ -556,8 +556,8 @@ namespace _3S.ElreVia.VisualElem
 		public void SetObject(int iProjectHandle, Guid objectGuid)
 		{
 			_iProjectHandle = iProjectHandle;
-			_3S.ElreVia.VisualObject.IVisualInformationService visbInfoServ = APEnvironment.CreateVisualizationInformationService();
-			_3S.ElreVia.Core.Objects.IMetaObjectStub metaStub = APEnvironment.ObjectMgr.GetMetaObjectStub(iProjectHandle, objectGuid);
+			PELTELOR.ElreVia.VisualObject.IVisualInformationService visbInfoServ = APEnvironment.CreateVisualizationInformationService();
+			PELTELOR.ElreVia.Core.Objects.IMetaObjectStub metaStub = APEnvironment.ObjectMgr.GetMetaObjectStub(iProjectHandle, objectGuid);
 			Guid guidApp = Guid.Empty;
 			// Only objects with a parent are looked up for an owning application; otherwise
 			// guidApp stays empty.
@@ -599,11 +599,11 @@ namespace _3S.ElreVia.VisualElem
 		#endregion region IEditor Members
 		
 		#region fields
-		private _3S.ElreVia.IECTextEditor.IIECTextEditor _textEditor;
+		private PELTELOR.ElreVia.IECTextEditor.IIECTextEditor _textEditor;
 		private Guid _objectGuid = Guid.Empty;
 		private int _iProjectHandle = -1;
-		private _3S.ElreVia.ActionObject.IActionObject2 _actionObject;
-		private _3S.ElreVia.STObject.ISTImplementationObject _stImplObject;
+		private PELTELOR.ElreVia.ActionObject.IActionObject2 _actionObject;
+		private PELTELOR.ElreVia.STObject.ISTImplementationObject _stImplObject;
 		private IMetaObject _metaObject;
 		#endregion Fields
 	}
@@ -664,16 +664,16 @@ namespace _3S.ElreVia.VisualElem
         {
             get { return true; }
         }
-        public _3S.ElreVia.Core.Objects.IObjectProperty[] Properties
+        public PELTELOR.ElreVia.Core.Objects.IObjectProperty[] Properties
         {
             get { throw new Exception("The method or operation is not implemented."); }
         }
         
-        public _3S.ElreVia.Core.Objects.IObjectProperty GetProperty(Guid propertyGuid)
+        public PELTELOR.ElreVia.Core.Objects.IObjectProperty GetProperty(Guid propertyGuid)
         {
             throw new Exception("The method or operation is not implemented.");
         }
-        public void AddProperty(_3S.ElreVia.Core.Objects.IObjectProperty property)
+        public void AddProperty(PELTELOR.ElreVia.Core.Objects.IObjectProperty property)
         {
             throw new Exception("The method or operation is not implemented.");
         }

@@ -1,18 +1,18 @@
 using System;
 using System.ComponentModel;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Xml;
-using _3S.ElreVia.Core.Plc;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.OnlineCommands;
-using _3S.ElreVia.VersionCompatibilityManager;
-using _3S.ElreVia.VisualPaintCommands;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Xml;
+using PELTELOR.ElreVia.Core.Plc;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.OnlineCommands;
+using PELTELOR.ElreVia.VersionCompatibilityManager;
+using PELTELOR.ElreVia.VisualPaintCommands;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
 	#region Serializable Types
 	/// <summary>
@@ -304,7 +304,7 @@ namespace _3S.ElreVia.VisualObject
 				VisualizationTargetsettings targetSettings = null;
 				if(hmiVisualizationObject.HMIDeviceIdentification != null)
 					targetSettings = new VisualizationTargetsettings(hmiVisualizationObject.HMIDeviceIdentification);
-				hmiVisualizationObject.VisualizationStyle = _3S.ElreVia.VisualObject.Utilities.GetStyleDefaultValue(targetSettings);
+				hmiVisualizationObject.VisualizationStyle = PELTELOR.ElreVia.VisualObject.Utilities.GetStyleDefaultValue(targetSettings);
 				// Set StartVisu to first visu in Visu-Manager
 				string stStartVisu = Utilities.GetStartVisualization(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, metaObj.ParentObjectGuid));
 				((HMIViewSettings)hmiVisualizationObject.CommonViewSettings).StartVisu = stStartVisu;

@@ -1,19 +1,19 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.Core.Dependency;
-using _3S.ElreVia.Core.Refactoring;
-using _3S.ElreVia.VisualObject.PropertyPages;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Core.Dependency;
+using PELTELOR.ElreVia.Core.Refactoring;
+using PELTELOR.ElreVia.VisualObject.PropertyPages;
 using System.Windows.Forms;
 using System.Collections;
-using _3S.ElreVia.Core.VisualEditor;
-using _3S.ElreVia.Controls;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.VisualEditor;
+using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
 #region InnerInterfaces
 
@@ -23,8 +23,8 @@ namespace _3S.ElreVia.VisualObject
 	internal interface ISearchLibManNode
 	{
 		long Id { get; }
-		IEnumerable<_3S.ElreVia.LibManObject.ILibManNode> ChildNodes { get; }
-		_3S.ElreVia.LibManObject.IManagedLibrary ManagedLibrary { get; }
+		IEnumerable<PELTELOR.ElreVia.LibManObject.ILibManNode> ChildNodes { get; }
+		PELTELOR.ElreVia.LibManObject.IManagedLibrary ManagedLibrary { get; }
 	}
 
 	/// <summary>

@@ -8,36 +8,36 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Xml;
-using _3S.ElreVia.Compression.Checksums;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.TargetSettings;
-using _3S.ElreVia.Core.XmlObjects;
-using _3S.ElreVia.CommandExpressionManager;
-using _3S.ElreVia.ObjectManagerUtilities;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.VisualElemRepository.Profiles;
-using _3S.ElreVia.VisualElemRepository.UI;
-using _3S.ElreVia.VisualObject.CodeGeneration;
-using _3S.ElreVia.VisualObject.CodeGeneration.Obsolete;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.TargetSettings;
-using _3S.ElreVia.ControlObjects;
-using _3S.ElreVia.FindReplaceAlgorithms;
-using _3S.ElreVia.TargetVisualization;
-using Component = _3S.ElreVia.Core.Components.Component;
-using TypeGuidAttribute = _3S.ElreVia.Core.Components.TypeGuidAttribute;
+using PELTELOR.ElreVia.Compression.Checksums;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.TargetSettings;
+using PELTELOR.ElreVia.Core.XmlObjects;
+using PELTELOR.ElreVia.CommandExpressionManager;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.VisualElemRepository.UI;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.TargetSettings;
+using PELTELOR.ElreVia.ControlObjects;
+using PELTELOR.ElreVia.FindReplaceAlgorithms;
+using PELTELOR.ElreVia.TargetVisualization;
+using Component = PELTELOR.ElreVia.Core.Components.Component;
+using TypeGuidAttribute = PELTELOR.ElreVia.Core.Components.TypeGuidAttribute;
 using System.Globalization;
-using _3S.ElreVia.Updater;
-using _3S.ElreVia.VisualObject.Options;
-using ISoftPlcObject = _3S.ElreVia.VisualObject.CodeGeneration.ISoftPlcObject;
-using SystemInterfaceObjectList = _3S.ElreVia.VisualObject.CodeGeneration.SystemInterfaceObjectList;
-using _3S.ElreVia.VisualObject.DesignTimeVisualization;
-using _3S.ElreVia.VisualObject.Dialogs;
+using PELTELOR.ElreVia.Updater;
+using PELTELOR.ElreVia.VisualObject.Options;
+using ISoftPlcObject = PELTELOR.ElreVia.VisualObject.CodeGeneration.ISoftPlcObject;
+using SystemInterfaceObjectList = PELTELOR.ElreVia.VisualObject.CodeGeneration.SystemInterfaceObjectList;
+using PELTELOR.ElreVia.VisualObject.DesignTimeVisualization;
+using PELTELOR.ElreVia.VisualObject.Dialogs;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
   #region VisualManagerObject
 
@@ -301,7 +301,7 @@ namespace _3S.ElreVia.VisualObject
     /// </summary>
     private void AfterDuplication()
     {
-      ((_3S.ElreVia.VisualObject.VisualManagerViewSettings)this._viewSettings).ParentVisualManagerObject = this;
+      ((PELTELOR.ElreVia.VisualObject.VisualManagerViewSettings)this._viewSettings).ParentVisualManagerObject = this;
       _targetProperties.ParentObject = this;
       if (_instantiationStorage != null)
       {

@@ -5,35 +5,35 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Drawing.Text;
 
-using _3S.ElreVia;
-using _3S.ElreVia.ApplicationObject;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Build;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Actions;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Settings;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LanguageModelUtilities;
-using _3S.ElreVia.VisualEditor;
-using _3S.ElreVia.VisualEditor.Hotkeys;
-using _3S.ElreVia.VisualElement;
-using _3S.ElreVia.VisualObject.CodeGeneration;
-using _3S.ElreVia.VisualObject.Dialogs_and_Wizards.Controls;
-using _3S.ElreVia.VisualObject.Dialogs_and_Wizards.Wizards;
-using _3S.ElreVia.VisualObject.ExportCommand;
-using _3S.ElreVia.VisualObject.FontManagement;
-using _3S.ElreVia.VisualObject.Properties;
-using _3S.ElreVia.VisualObject.Resource;
-using _3S.ElreVia.VisualObject.SyncDownload;
-using _3S.ElreVia.VisualStyles;
-using _3S.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Build;
+using PELTELOR.ElreVia.Core.Device;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Actions;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Settings;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.VisualEditor.Hotkeys;
+using PELTELOR.ElreVia.VisualElement;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
+using PELTELOR.ElreVia.VisualObject.Dialogs_and_Wizards.Controls;
+using PELTELOR.ElreVia.VisualObject.Dialogs_and_Wizards.Wizards;
+using PELTELOR.ElreVia.VisualObject.ExportCommand;
+using PELTELOR.ElreVia.VisualObject.FontManagement;
+using PELTELOR.ElreVia.VisualObject.Properties;
+using PELTELOR.ElreVia.VisualObject.Resource;
+using PELTELOR.ElreVia.VisualObject.SyncDownload;
+using PELTELOR.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.VisuGenerated;
 
 using PlotLib;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>Implementierung des IVisualManagerObject-Interfaces. Stellt die Einstellungen für die Visualisierung des Applikation zur Verfügung.</summary>
     [Core.Components.TypeGuid("{4D3FDB8F-AB50-4c35-9D3A-D4BB9BB9A628}")]

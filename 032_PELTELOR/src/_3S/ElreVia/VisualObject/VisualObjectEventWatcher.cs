@@ -1,29 +1,29 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
-using _3S.ElreVia.VisualElemRepository;
-using _3S.ElreVia.VisualElem.Resolver;
-using _3S.ElreVia.VisualElemRepository.Profiles;
-using _3S.ElreVia.TraceObject;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.VisualStyles;
-using _3S.ElreVia.ImagePool;
-using _3S.ElreVia.TextList;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElem.Resolver;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+using PELTELOR.ElreVia.TraceObject;
+using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.TextList;
 using System.Collections;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
     [SystemInterface("_3S.ElreVia.VisualObject.VisualObjectEventWatcher")]
     [TypeGuid("{DEEB9572-386C-4A41-8FE4-849B8B753AFE}")]

@@ -4,19 +4,19 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Utilities.Extensions;
-using _3S.ElreVia.Core.Extensions;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Plc;
-using _3S.ElreVia.Core.Props;
-using _3S.ElreVia.Core.View;
-using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.ObjectManagerUtilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities.Extensions;
+using PELTELOR.ElreVia.Core.Extensions;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Plc;
+using PELTELOR.ElreVia.Core.Props;
+using PELTELOR.ElreVia.Core.View;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
 	/// <summary>
 	/// Property page for the size, type, internal flag and dialog opacity of a visualization. Each

@@ -1,15 +1,15 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.VisualObject;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.VisualObject.CodeGeneration;
-using _3S.ElreVia.VisualObject.CodeGeneration.Obsolete;
-using _3S.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Application;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
+using PELTELOR.ElreVia.ApplicationObject;
 
-namespace _3S.ElreVia.VisualObject
+namespace PELTELOR.ElreVia.VisualObject
 {
     #region class Before33VisualizationAlgorithmHelper : IVisualObjectSearchAlgorithms
     /// <summary>

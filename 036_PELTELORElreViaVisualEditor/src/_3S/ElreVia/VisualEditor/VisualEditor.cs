@@ -4,12 +4,12 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
 using System.Resources;
 using System.Xml;
 
-namespace _3S.ElreVia.VisualEditor
+namespace PELTELOR.ElreVia.VisualEditor
 {
     public partial class VisualEditor : System.Windows.Forms.UserControl, IVisualEditor3
     {        
@@ -653,7 +653,7 @@ namespace _3S.ElreVia.VisualEditor
         /// at any depth. An element that is not IVisualElem6 is skipped together with everything
         /// nested in it.
         /// </summary>
-        private void CheckMaxElementId(_3S.ElreVia.VisualElem.IVisualElem6 elem, ref Int32 nElemId)
+        private void CheckMaxElementId(PELTELOR.ElreVia.VisualElem.IVisualElem6 elem, ref Int32 nElemId)
         {
             if (elem != null)
             {
@@ -661,11 +661,11 @@ namespace _3S.ElreVia.VisualEditor
                 {
                     nElemId = elem.Id + 1;
                 }
-                _3S.ElreVia.VisualElem.IVisualElem[] elems = elem.NestedElements;
+                PELTELOR.ElreVia.VisualElem.IVisualElem[] elems = elem.NestedElements;
                 if (elems != null)
                 {
-                    foreach (_3S.ElreVia.VisualElem.IVisualElem val in elems)
-                        CheckMaxElementId(val as _3S.ElreVia.VisualElem.IVisualElem6, ref nElemId); 
+                    foreach (PELTELOR.ElreVia.VisualElem.IVisualElem val in elems)
+                        CheckMaxElementId(val as PELTELOR.ElreVia.VisualElem.IVisualElem6, ref nElemId); 
                 }
             }
         }
@@ -679,7 +679,7 @@ namespace _3S.ElreVia.VisualEditor
                 ElreVia.VisualElem.IVisualElemList elems = CurrentVisualElemList;
                 Int32 nElems = elems.Count;
                 for (Int32 i = 0; i < nElems; i++)
-                    CheckMaxElementId(elems.GetVisualElem(i) as _3S.ElreVia.VisualElem.IVisualElem6, ref nElemId);
+                    CheckMaxElementId(elems.GetVisualElem(i) as PELTELOR.ElreVia.VisualElem.IVisualElem6, ref nElemId);
                 // Worked example: ids 3 and 7 give nElemId 4 and then 8, so the first new id is 9.
                 // Ids 3 and 4 give 4 and then stay at 4, so the next id is 5. The result is always
                 // above every existing id, but gaps can appear. An empty list gives 0.
@@ -818,7 +818,7 @@ namespace _3S.ElreVia.VisualEditor
         internal void AttachToElement(ElreVia.VisualElem.IVisualElem element)
         {
             Debug.Assert(element != null);
-            element.ElementChanged += new _3S.ElreVia.VisualElem.VisualElementChangedHandler(this.OnVisualElementChanged);
+            element.ElementChanged += new PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler(this.OnVisualElementChanged);
 
             // Use interface version that handles access rights for operating groups
             VisualElem.IVisualElem18 elementWithAccessRights = element as VisualElem.IVisualElem18;
@@ -844,7 +844,7 @@ namespace _3S.ElreVia.VisualEditor
             // The branch order must match AttachToElement, or a handler stays subscribed. Removing
             // through a new delegate instance works because delegates compare equal by target and
             // method.
-            element.ElementChanged -= new _3S.ElreVia.VisualElem.VisualElementChangedHandler(this.OnVisualElementChanged);
+            element.ElementChanged -= new PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler(this.OnVisualElementChanged);
 
             // Use interface version that handles access rights for operating groups
             VisualElem.IVisualElem18 elementWithAccessRights = element as VisualElem.IVisualElem18;

@@ -1,11 +1,11 @@
 using System;
-using _3S.ElreVia;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.VisuElementImplementationExtensions.PluginAccess
+namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.PluginAccess
 {
 	/// <summary>
 	/// Static helper; the private constructor prevents instances.

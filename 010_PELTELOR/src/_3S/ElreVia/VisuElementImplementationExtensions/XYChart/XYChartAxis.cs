@@ -1,7 +1,7 @@
 using System.Collections;
-using _3S.ElreVia.VisuInterfaceExtensions.XYChart;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.XYChart;
 
-namespace _3S.ElreVia.VisuElementImplementationExtensions.XYChart
+namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.XYChart
 {
 	/// <summary>
 	/// One chart axis with its level lines. The level line structures and their fonts are kept in

@@ -1,7 +1,7 @@
-using _3S.ElreVia.ConvertedIECCode;
-using _3S.ElreVia.VisuInterfaceExtensions.XYChart;
+using PELTELOR.ElreVia.ConvertedIECCode;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.XYChart;
 
-namespace _3S.ElreVia.VisuElementImplementationExtensions.XYChart
+namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.XYChart
 {
 
 	/// <summary>

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.VisualObject.CodeGeneration
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
    /// <summary>
    /// Holds the attribute keywords written into generated code; each value is matched as literal

@@ -4,11 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Security.Permissions;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.UserManagementInterface;
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.UserManagementInterface;
+using PELTELOR.ElreVia.VisualElem;
 
-namespace _3S.ElreVia.VisualObject.CodeGeneration
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
     internal partial class CodeGenerationVisu
     {

@@ -1,6 +1,6 @@
-using element = _3S.ElreVia.Core.LanguageModel.Operator;
+using element = PELTELOR.ElreVia.Core.LanguageModel.Operator;
 
-namespace _3S.ElreVia.VisualObject.CodeGeneration
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
     using System;
     using System.Collections.Generic;
@@ -14,7 +14,7 @@ namespace _3S.ElreVia.VisualObject.CodeGeneration
     using VisualElem;
     using VisualElemRepository;
     using VisualPaintCommands;
-    using _3S.ElreVia.VisualObject.CodeGeneration.StaticElements;
+    using PELTELOR.ElreVia.VisualObject.CodeGeneration.StaticElements;
 
     partial class CodeGenerationVisu
     {
@@ -161,7 +161,7 @@ namespace _3S.ElreVia.VisualObject.CodeGeneration
                 Guid appGuid = Guid.Empty;
                 // vimo is dereferenced here without the null test used above, so this branch needs
                 // a meta object.
-                var ownerapp = APEnvironment.ObjectManagerUtilities.FindOwningObject(vimo.ProjectHandle, vimo.ObjectGuid, typeof(_3S.ElreVia.ApplicationObject.IApplicationObject));
+                var ownerapp = APEnvironment.ObjectManagerUtilities.FindOwningObject(vimo.ProjectHandle, vimo.ObjectGuid, typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject));
                 if (ownerapp!=null)
                 {
                     appGuid = ownerapp.ObjectGuid;

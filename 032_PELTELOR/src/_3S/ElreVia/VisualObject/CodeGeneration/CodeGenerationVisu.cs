@@ -1,16 +1,16 @@
 using System.Collections.Generic;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.TaskConfiguration;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.GenericImplementation;
-using _3S.ElreVia.ControllerProjectAccess;
-using _3S.ElreVia.ContentProcessing;
-using _3S.ElreVia.OnlineHelper;
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.TaskConfiguration;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.GenericImplementation;
+using PELTELOR.ElreVia.ControllerProjectAccess;
+using PELTELOR.ElreVia.ContentProcessing;
+using PELTELOR.ElreVia.OnlineHelper;
+using PELTELOR.ElreVia.VisualElem;
 using Extension.Types;
 using Functions;
 
-namespace _3S.ElreVia.VisualObject.CodeGeneration
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
     internal partial class CodeGenerationVisu
     {

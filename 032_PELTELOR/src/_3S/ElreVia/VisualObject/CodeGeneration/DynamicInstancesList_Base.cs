@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
-using _3S.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Text;
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Utilities;
 using System.Diagnostics;
-namespace _3S.ElreVia.VisualObject.CodeGeneration
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
     /// <summary>
     /// stores all information for static declarations necessary for code generation

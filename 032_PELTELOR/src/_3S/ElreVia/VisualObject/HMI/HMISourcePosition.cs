@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualObject.HMI
+namespace PELTELOR.ElreVia.VisualObject.HMI
 {
 	/// <summary>
 	/// Defines numbers used to uniquely identify different source locations

@@ -1,17 +1,17 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Utilities;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Messages;
 
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem;
 using System.Diagnostics.CodeAnalysis;
 
-namespace _3S.ElreVia.VisualObject.Refactoring
+namespace PELTELOR.ElreVia.VisualObject.Refactoring
 {
     /// <summary>
     /// The abstract class that contains common functionality used by all providers.

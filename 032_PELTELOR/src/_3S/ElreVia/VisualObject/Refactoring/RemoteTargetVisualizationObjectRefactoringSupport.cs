@@ -1,20 +1,20 @@
 using System;
 using System.Collections.Generic;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Attributes;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Attributes;
 
-using _3S.ElreVia.VisualElem;
-using _3S.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.LanguageModelUtilities;
 
-using _3S.ElreVia.Refactoring;
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.VisualObject.Refactoring
+namespace PELTELOR.ElreVia.VisualObject.Refactoring
 {
     /// <summary>
     /// The remote target visualization object refactoring abilities.

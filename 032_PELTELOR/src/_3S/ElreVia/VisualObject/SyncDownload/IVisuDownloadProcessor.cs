@@ -1,8 +1,8 @@
 using System.IO;
-using _3S.ElreVia.Core;
+using PELTELOR.ElreVia.Core;
 using System.Diagnostics.Contracts;
 
-namespace _3S.ElreVia.VisualObject.SyncDownload
+namespace PELTELOR.ElreVia.VisualObject.SyncDownload
 {
 	internal interface IVisuDownloadProcessor
 	{

@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Components;
 
-using _3S.ElreVia.Utilities;
+using PELTELOR.ElreVia.Utilities;
 
-namespace _3S.ElreVia.VisualObject.SyncDownload
+namespace PELTELOR.ElreVia.VisualObject.SyncDownload
 {
     /// <summary>
     /// The visualization download provider for the new dynamic download feature Code Generation Online.

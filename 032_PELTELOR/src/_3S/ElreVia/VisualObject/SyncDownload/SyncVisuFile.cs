@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
 
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
-namespace _3S.ElreVia.VisualObject.SyncDownload
+namespace PELTELOR.ElreVia.VisualObject.SyncDownload
 {
     /// <summary>
     /// Simple wrapper for an output file.

@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualObject.VisualizationChecking
+namespace PELTELOR.ElreVia.VisualObject.VisualizationChecking
 {
 	/// <summary>
 	/// Describes a exprement within a visualization script.

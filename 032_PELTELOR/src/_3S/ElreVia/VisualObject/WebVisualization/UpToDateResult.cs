@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.VisualObject.WebVisualization
+namespace PELTELOR.ElreVia.VisualObject.WebVisualization
 {
 	/// <summary>
 	/// Result of the active visualization up-to-date check.

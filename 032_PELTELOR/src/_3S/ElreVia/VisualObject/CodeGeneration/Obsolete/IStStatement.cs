@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.VisualObject.CodeGeneration.Obsolete
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 {
 	public interface IStStatement : IStGeneratorElement
 	{

@@ -1,6 +1,6 @@
 using System;
 
-namespace _3S.ElreVia.VisualObject.CodeGeneration.Obsolete
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 {
 	internal static class MethodNames
     {

@@ -1,8 +1,8 @@
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
 using System.Xml;
 
-namespace _3S.ElreVia.VisualObject.WebVisualization.AddressInfo
+namespace PELTELOR.ElreVia.VisualObject.WebVisualization.AddressInfo
 {
 	internal interface IAddressInfoXmlSnippetProvider
 	{

@@ -1,7 +1,7 @@
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem;
 using System.Collections.Generic;
 
-namespace _3S.ElreVia.VisualObject.WebVisualization.Token
+namespace PELTELOR.ElreVia.VisualObject.WebVisualization.Token
 {
 	internal interface IExpressionToken
 	{

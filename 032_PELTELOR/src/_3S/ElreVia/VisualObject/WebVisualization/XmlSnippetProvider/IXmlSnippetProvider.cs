@@ -1,7 +1,7 @@
-using _3S.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem;
 using System.Xml;
 
-namespace _3S.ElreVia.VisualObject.WebVisualization.XmlSnippetProvider
+namespace PELTELOR.ElreVia.VisualObject.WebVisualization.XmlSnippetProvider
 {
 	internal interface IXmlSnippetProvider
 	{
