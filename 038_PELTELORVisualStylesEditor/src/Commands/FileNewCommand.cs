@@ -2,7 +2,7 @@ namespace PELTELOR.VisualStylesEditor.Commands
 {
     using ElreVia.Core;
     using ElreVia.Core.Components;
-    using ElreVia.Core.SystemInstances;
+    using static ElreVia.Core.SystemInstances;
     using ElreVia.VisualStyles;
     using ElreVia.Controls.Common;
     using System;

@@ -12,5 +12,15 @@ namespace PELTELOR.ElreVia.Core.Components
         }
 
         public Guid Guid { get; }
+
+        public static TypeGuidAttribute FromObject(object obj)
+        {
+            return FromType(obj.GetType());
+        }
+
+        public static TypeGuidAttribute FromType(Type type)
+        {
+            return (TypeGuidAttribute)GetCustomAttribute(type, typeof(TypeGuidAttribute), false);
+        }
     }
 }

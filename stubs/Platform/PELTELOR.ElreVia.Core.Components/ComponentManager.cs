@@ -1,0 +1,107 @@
+// Stand-in for the host platform: the component manager of the PELTELOR namespace. It loads the plug-in
+// assemblies of the active profile from the program's folder, indexes their classes by [TypeGuid] and
+// [SystemInterface], creates the system instances (the engine first) and creates instances by type GUID.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+
+namespace PELTELOR.ElreVia.Core.Components
+{
+    public class ComponentManager
+    {
+        private readonly Dictionary<Guid, Type> _typesByGuid = new Dictionary<Guid, Type>();
+        private readonly Dictionary<string, object> _systemInstances = new Dictionary<string, object>();
+        private readonly List<Type> _systemInterfaceTypes = new List<Type>();
+
+        public ComponentManager()
+        {
+            Singleton = this;
+        }
+
+        public static ComponentManager Singleton { get; private set; }
+
+        public string ActiveProfileName { get; private set; }
+
+        public Profile ActiveProfile { get; private set; }
+
+        public bool SameStartupCultureAsOS => true;
+
+        public CultureInfo SpecificStartupCulture => CultureInfo.CurrentUICulture;
+
+        public string PlugInFolder { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
+
+        /// <summary>The plug-in cache is the program's folder itself; it never needs a restart.</summary>
+        public void InitializePlugInCache(object preloadCallback, out bool bRestartProcess)
+        {
+            bRestartProcess = false;
+        }
+
+        public void SetActiveProfile(string stName, Profile profile)
+        {
+            ActiveProfileName = stName;
+            ActiveProfile = profile ?? throw new ArgumentNullException(nameof(profile));
+            foreach (string stPlugIn in profile.PlugIns)
+            {
+                string stFile = Path.Combine(PlugInFolder, stPlugIn + ".dll");
+                Assembly assembly = File.Exists(stFile) ? Assembly.LoadFrom(stFile) : Assembly.Load(stPlugIn);
+                RegisterAssembly(assembly);
+            }
+        }
+
+        /// <summary>Indexes the classes of an assembly by type GUID and system interface.</summary>
+        public void RegisterAssembly(Assembly assembly)
+        {
+            foreach (Type type in assembly.GetTypes())
+            {
+                TypeGuidAttribute typeGuid = TypeGuidAttribute.FromType(type);
+                if (typeGuid == null)
+                    continue;
+                _typesByGuid[typeGuid.Guid] = type;
+                if (type.IsDefined(typeof(SystemInterfaceAttribute), false) && !_systemInterfaceTypes.Contains(type))
+                    _systemInterfaceTypes.Add(type);
+            }
+        }
+
+        public IEnumerable<Guid> GetTypeGuids() => _typesByGuid.Keys;
+
+        public Type GetType(Guid typeGuid)
+        {
+            Type type;
+            return _typesByGuid.TryGetValue(typeGuid, out type) ? type : null;
+        }
+
+        public object CreateInstance(Guid typeGuid)
+        {
+            Type type = GetType(typeGuid);
+            if (type == null)
+                throw new ArgumentException("No type registered under " + typeGuid, nameof(typeGuid));
+            return Activator.CreateInstance(type);
+        }
+
+        public void CreateSystemInstances(CreateSystemInstancesCallback callback)
+        {
+            if (SystemInstances.Engine == null)
+                SystemInstances.Engine = new SystemEngine();
+            if (SystemInstances.MessageService == null)
+                SystemInstances.MessageService = new MessageService();
+            int nCurrent = 0;
+            foreach (Type type in _systemInterfaceTypes)
+            {
+                string stInterface = ((SystemInterfaceAttribute)Attribute.GetCustomAttribute(type, typeof(SystemInterfaceAttribute))).InterfaceName;
+                callback?.Invoke(new PlugInName(type.Assembly.GetName().Name), TypeGuidAttribute.FromType(type).Guid, ++nCurrent, _systemInterfaceTypes.Count);
+                if (!_systemInstances.ContainsKey(stInterface))
+                    _systemInstances[stInterface] = Activator.CreateInstance(type);
+            }
+            foreach (object instance in _systemInstances.Values)
+                (instance as ISystemInstanceRequiresInitialization)?.OnAllSystemInstancesAvailable();
+        }
+
+        public object GetSystemInstance(string stInterfaceName)
+        {
+            object instance;
+            return _systemInstances.TryGetValue(stInterfaceName, out instance) ? instance : null;
+        }
+    }
+}

@@ -1,0 +1,67 @@
+// Stand-in for the host platform: the engine system instance; raises its state events as it starts and stops.
+using System;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.Core
+{
+    public class SystemEngine : IEngine7
+    {
+        private readonly ResourceManager _resourceManager = new ResourceManager();
+        private readonly CommandLine _commandLine = new CommandLine();
+        private readonly Control _primaryThread = new Control();
+
+        public SystemEngine()
+        {
+            _primaryThread.CreateControl();
+        }
+
+        public event EngineStateHandler Initialized;
+
+        public event EngineStateHandler UIReady;
+
+        public event EngineStateHandler ConsoleReady;
+
+        public ResourceManager ResourceManager => _resourceManager;
+
+        public CommandLine CommandLineManager => _commandLine;
+
+        public bool IsInitialized { get; private set; }
+
+        public void SetMessageService(IMessageService messageService)
+        {
+            SystemInstances.MessageService = messageService;
+        }
+
+        public void Initialize()
+        {
+            IsInitialized = true;
+            Initialized?.Invoke();
+        }
+
+        /// <summary>Raised by the program that shows the user interface (or the console) once it is up.</summary>
+        public void RaiseUIReady()
+        {
+            UIReady?.Invoke();
+        }
+
+        public void RaiseConsoleReady()
+        {
+            ConsoleReady?.Invoke();
+        }
+
+        public void Shutdown()
+        {
+            IsInitialized = false;
+        }
+
+        public object InvokeInPrimaryThread(Delegate method, object[] args, bool bSynchronous)
+        {
+            if (!_primaryThread.InvokeRequired)
+                return method.DynamicInvoke(args);
+            if (bSynchronous)
+                return _primaryThread.Invoke(method, args);
+            _primaryThread.BeginInvoke(method, args);
+            return null;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the host platform: Windows message numbers.
+namespace PELTELOR.ElreVia.PInvoke
+{
+    public enum Msgs
+    {
+        WM_CUT = 0x0300,
+        WM_COPY = 0x0301,
+        WM_PASTE = 0x0302,
+        WM_CLEAR = 0x0303,
+        WM_UNDO = 0x0304
+    }
+}

@@ -1,0 +1,18 @@
+// Stand-in for the host platform: the host's verified file access (plain file access here).
+using System.IO;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    public static class AuthFile
+    {
+        public static AuthFileStream OpenRead(string path)
+        {
+            return new AuthFileStream(path, FileMode.Open, FileAccess.Read);
+        }
+
+        public static AuthFileStream OpenWrite(string path)
+        {
+            return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
+        }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host platform: the stream of the host's verified file access.
+using System.IO;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    public class AuthFileStream : FileStream
+    {
+        public AuthFileStream(string path, FileMode mode, FileAccess access)
+            : base(path, mode, access)
+        {
+        }
+    }
+}
