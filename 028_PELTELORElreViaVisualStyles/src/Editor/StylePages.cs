@@ -439,6 +439,7 @@ namespace PELTELOR.ElreVia.VisualStyles.Editor
 
 		private readonly ListView _lvLanguages = new ListView { Dock = DockStyle.Left, Width = 160, View = System.Windows.Forms.View.List, LabelEdit = true, MultiSelect = false, HideSelection = false };
 		private readonly DataGridView _grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToDeleteRows = false };
+		private string _stSelectedLanguage;
 
 		internal StyleControlLocalization(StyleControl control)
 			: base(control)
@@ -446,14 +447,17 @@ namespace PELTELOR.ElreVia.VisualStyles.Editor
 			Controls.Add(_grid);
 			Controls.Add(_lvLanguages);
 			_lvLanguages.AfterLabelEdit += OnAfterLabelEdit;
+			_lvLanguages.SelectedIndexChanged += (s, e) => _stSelectedLanguage = _lvLanguages.SelectedItems.Count > 0 ? _lvLanguages.SelectedItems[0].Text : null;
 			_grid.CellEndEdit += OnCellEndEdit;
 		}
 
+		/// <summary>The selected language, kept here as well since the list forgets it when it is filled anew.</summary>
 		internal string SelectedLanguage
 		{
-			get { return _lvLanguages.SelectedItems.Count > 0 ? _lvLanguages.SelectedItems[0].Text : null; }
+			get { return Data != null && Data.Languages.Contains(_stSelectedLanguage) ? _stSelectedLanguage : null; }
 			set
 			{
+				_stSelectedLanguage = value;
 				foreach (ListViewItem item in _lvLanguages.Items)
 					item.Selected = item.Text == value;
 			}
@@ -511,7 +515,7 @@ namespace PELTELOR.ElreVia.VisualStyles.Editor
 			else if (commandGuid == Guids.LocalizationRemoveLanguage)
 				RemoveLanguage(SelectedLanguage);
 			else if (commandGuid == Guids.LocalizationRenameLanguage)
-				_lvLanguages.SelectedItems[0].BeginEdit();
+				_lvLanguages.Items.Cast<ListViewItem>().First(i => i.Text == SelectedLanguage).BeginEdit();
 			else if (commandGuid == Guids.EditDelete)
 				SetStringId(SelectedStringId, null);
 		}

@@ -10,7 +10,7 @@ namespace PELTELOR.VisualStylesEditor.Commands
     /// Copy follows the same routing as cut, but the special control gets WM_COPY.
     /// </summary>
     [TypeGuid("{8DA96447-14A5-470d-8655-587FCDDC582E}")]
-    public class EditCopyCommand : StdCommandWithStdControlSpecialHandling
+    public class EditCopyCommand : StdCommandWithStdControlSpecialHandling, ICommand
     {
         #region ICommand Members
 

@@ -11,7 +11,7 @@ namespace PELTELOR.VisualStylesEditor.Commands
     /// gets WM_CUT instead.
     /// </summary>
     [TypeGuid("{AAB48119-708A-4df6-A791-CD7B2BE70967}")]
-    public class EditCutCommand : StdCommandWithStdControlSpecialHandling
+    public class EditCutCommand : StdCommandWithStdControlSpecialHandling, ICommand
     {
         #region ICommand Members
 

@@ -10,7 +10,7 @@ namespace PELTELOR.VisualStylesEditor.Commands
     /// Delete sends WM_CLEAR to the special control, and its shortcut is the plain Del key.
     /// </summary>
     [TypeGuid("{03718EC9-3531-4992-96A3-B03339417CAF}")]
-    public class EditDeleteCommand : StdCommandWithStdControlSpecialHandling
+    public class EditDeleteCommand : StdCommandWithStdControlSpecialHandling, ICommand
     {
         #region ICommand Members
 

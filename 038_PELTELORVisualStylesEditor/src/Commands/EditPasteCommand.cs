@@ -10,7 +10,7 @@ namespace PELTELOR.VisualStylesEditor.Commands
     /// Paste is routed like cut and copy, and the special control gets WM_PASTE.
     /// </summary>
     [TypeGuid("{EBE639F9-0E46-4eb8-B160-5454808B9D95}")]
-    public class EditPasteCommand : StdCommandWithStdControlSpecialHandling
+    public class EditPasteCommand : StdCommandWithStdControlSpecialHandling, ICommand
     {
         #region ICommand Members
 

@@ -10,7 +10,7 @@ namespace PELTELOR.VisualStylesEditor.Commands
     /// standard command named by EquivalentStdCommandGuid.
     /// </summary>
     [TypeGuid("{D427809C-F4B6-4046-96A6-7B44E89C1A9C}")]
-    public class EditRedoCommand : AutomationPlatformStdCommandEquivalent
+    public class EditRedoCommand : AutomationPlatformStdCommandEquivalent, ICommand
     {
         #region ICommand Members
 
