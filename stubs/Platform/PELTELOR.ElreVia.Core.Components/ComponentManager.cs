@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.Core.Components
         public ComponentManager()
         {
             Singleton = this;
+            // the platform's own classes are found like those of the plug-ins
+            RegisterAssembly(typeof(ComponentManager).Assembly);
         }
 
         public static ComponentManager Singleton { get; private set; }
@@ -96,6 +98,21 @@ namespace PELTELOR.ElreVia.Core.Components
             }
             foreach (object instance in _systemInstances.Values)
                 (instance as ISystemInstanceRequiresInitialization)?.OnAllSystemInstancesAvailable();
+        }
+
+        /// <summary>The system instance implementing the interface, or null.</summary>
+        public object GetSystemInstance(Type interfaceType)
+        {
+            foreach (object instance in _systemInstances.Values)
+                if (interfaceType.IsInstanceOfType(instance))
+                    return instance;
+            return null;
+        }
+
+        /// <summary>Registers an instance as the system instance of an interface (the engine's own services).</summary>
+        public void AddSystemInstance(string stInterfaceName, object instance)
+        {
+            _systemInstances[stInterfaceName] = instance;
         }
 
         public object GetSystemInstance(string stInterfaceName)

@@ -3,5 +3,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObject
     {
+        IMetaObject MetaObject { get; }
     }
 }

@@ -1,0 +1,120 @@
+// Stand-in for the host platform: the component model. It fills the provider properties of an injectable
+// object from the component manager: system instances and the registered classes of the plug-ins and of the
+// platform, found by interface or type GUID. Providers resolve when they are first read.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Components;
+
+namespace PELTELOR.ElreVia.Core.ComponentModel
+{
+    public class ComponentModel
+    {
+        private readonly Dictionary<Type, object> _shared = new Dictionary<Type, object>();
+        private readonly Dictionary<Guid, object> _sharedByGuid = new Dictionary<Guid, object>();
+
+        public static ComponentModel Singleton { get; } = new ComponentModel();
+
+        /// <summary>The frame's main window handed to [InjectFrameForm] providers.</summary>
+        public IWin32Window FrameForm { get; set; }
+
+        public void InjectDependencies(IDependencyInjectable target, Type type)
+        {
+            foreach (PropertyInfo property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                InjectAttribute inject = (InjectAttribute)property.GetCustomAttributes(typeof(InjectAttribute), true).FirstOrDefault();
+                if (inject == null)
+                    continue;
+                object provider;
+                if (inject is InjectFrameFormAttribute)
+                    provider = new FrameFormProxy(this);
+                else
+                {
+                    Type valueType = property.PropertyType.GetGenericArguments()[0];
+                    Type providerType = property.PropertyType.GetGenericTypeDefinition();
+                    Guid? typeGuid = (inject as InjectSpecificInstanceAttribute)?.TypeGuid;
+                    Type implementation = typeof(Provider<>).MakeGenericType(valueType);
+                    provider = Activator.CreateInstance(implementation, this, typeGuid, inject is InjectMultipleInstancesAttribute);
+                }
+                property.SetValue(target, provider);
+            }
+            target.InjectionComplete();
+        }
+
+        private IEnumerable<Type> Candidates(Type valueType, Guid? typeGuid)
+        {
+            ComponentManager manager = ComponentManager.Singleton;
+            if (typeGuid.HasValue)
+            {
+                Type type = manager?.GetType(typeGuid.Value);
+                return type == null ? Enumerable.Empty<Type>() : new[] { type };
+            }
+            IEnumerable<Type> types = manager == null ? Enumerable.Empty<Type>() : manager.GetTypeGuids().Select(manager.GetType);
+            return types.Concat(typeof(ComponentModel).Assembly.GetTypes())
+                .Where(t => valueType.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).Distinct();
+        }
+
+        internal object Resolve(Type valueType, Guid? typeGuid, bool bShared)
+        {
+            object instance = ComponentManager.Singleton?.GetSystemInstance(valueType);
+            if (instance != null && !typeGuid.HasValue)
+                return instance;
+            if (bShared && typeGuid.HasValue && _sharedByGuid.TryGetValue(typeGuid.Value, out instance))
+                return instance;
+            if (bShared && !typeGuid.HasValue && _shared.TryGetValue(valueType, out instance))
+                return instance;
+            Type type = Candidates(valueType, typeGuid).FirstOrDefault();
+            if (type == null)
+                return null;
+            instance = Activator.CreateInstance(type);
+            if (bShared && typeGuid.HasValue)
+                _sharedByGuid[typeGuid.Value] = instance;
+            else if (bShared)
+                _shared[valueType] = instance;
+            return instance;
+        }
+
+        internal IEnumerable<object> ResolveAll(Type valueType)
+        {
+            foreach (Type type in Candidates(valueType, null))
+            {
+                object instance;
+                if (!_shared.TryGetValue(type, out instance))
+                    _shared[type] = instance = Activator.CreateInstance(type);
+                yield return instance;
+            }
+        }
+
+        private class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>, ISharedMultipleInstancesProvider<T>
+        {
+            private readonly ComponentModel _model;
+            private readonly Guid? _typeGuid;
+
+            public Provider(ComponentModel model, Guid? typeGuid, bool bMultiple)
+            {
+                _model = model;
+                _typeGuid = typeGuid;
+            }
+
+            public T Value => (T)_model.Resolve(typeof(T), _typeGuid, true);
+
+            public T Create() => (T)_model.Resolve(typeof(T), _typeGuid, false);
+
+            public IEnumerable<T> Values => _model.ResolveAll(typeof(T)).Cast<T>().ToList();
+        }
+
+        private class FrameFormProxy : IWinFormWrapperProxy
+        {
+            private readonly ComponentModel _model;
+
+            public FrameFormProxy(ComponentModel model)
+            {
+                _model = model;
+            }
+
+            public IWin32Window Value => _model.FrameForm;
+        }
+    }
+}

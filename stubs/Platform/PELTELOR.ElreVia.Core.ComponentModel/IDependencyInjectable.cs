@@ -1,0 +1,34 @@
+// Stand-in for the host platform: an object whose provider properties the component model fills, and the providers.
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.Core.ComponentModel
+{
+    public interface IDependencyInjectable
+    {
+        void InjectionComplete();
+    }
+
+    /// <summary>One instance shared by all who ask.</summary>
+    public interface ISharedSingleInstanceProvider<T>
+    {
+        T Value { get; }
+    }
+
+    /// <summary>A new instance on each call.</summary>
+    public interface ISingleInstanceProvider<T>
+    {
+        T Create();
+    }
+
+    public interface ISharedMultipleInstancesProvider<T>
+    {
+        IEnumerable<T> Values { get; }
+    }
+
+    /// <summary>The frame's main window, once there is one.</summary>
+    public interface IWinFormWrapperProxy
+    {
+        IWin32Window Value { get; }
+    }
+}

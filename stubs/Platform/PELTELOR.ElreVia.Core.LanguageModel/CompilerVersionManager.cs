@@ -1,0 +1,16 @@
+// Stand-in for the host platform: the compiler version the language model stand-in follows (3.5.0.0), which
+// places the source position of a call over the whole call.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public class CompilerVersionManager : ICompilerVersionManager6
+    {
+        public Version Version { get; set; } = new Version(3, 5, 0, 0);
+
+        public bool CompilerVersionGreaterEq(int nMajor, int nMinor, int nServicePack, int nPatch)
+        {
+            return Version >= new Version(nMajor, nMinor, nServicePack, nPatch);
+        }
+    }
+}

@@ -1,0 +1,89 @@
+// Stand-in for the host platform: the enumerations of the language model.
+using System;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    [Flags]
+    public enum AccessFlag
+    {
+        None = 0,
+        Read = 1,
+        Write = 2,
+        ReadAddress = 4,
+        WriteAddress = 8,
+        Structured = 16
+    }
+
+    [Flags]
+    public enum VarFlag
+    {
+        None = 0,
+        VarInput = 1,
+        VarOutput = 2,
+        VarInOut = 4,
+        Local = 8
+    }
+
+    public enum ELementKind
+    {
+        ELK_ASSIGN,
+        ELK_ASSIGN_IN,
+        ELK_ASSIGN_OUT
+    }
+
+    public enum WhatToFind
+    {
+        WhatFindStatement,
+        WhatFindAssignExpression,
+        WhatFindExpression,
+        WhatFindCallExpression
+    }
+
+    /// <summary>The kinds of tokens; some kinds go by two names.</summary>
+    public enum TokenType
+    {
+        Identifier,
+        Literal,
+        Operator,
+        Keyword,
+        Comment,
+        MultilineComment,
+        MultilineMarker,
+        AttributeStart,
+        AttributePragmaStart,
+        Whitespace,
+        NewLine,
+        LineBreak = NewLine,
+        File,
+        EOF = File
+    }
+
+    public enum Operator
+    {
+        None,
+        Comma,
+        comma = Comma,
+        Semicolon,
+        semicolon = Semicolon,
+        LeftParentheses,
+        RightParentheses,
+        Assign,
+        OutputAssign,
+        Dot,
+        Colon,
+        Plus,
+        Minus,
+        Multiply,
+        Divide,
+        Equal,
+        NotEqual,
+        Less,
+        LessEqual,
+        Greater,
+        GreaterEqual,
+        LeftBracket,
+        RightBracket,
+        Range,
+        Dereference
+    }
+}

@@ -1,0 +1,55 @@
+// Stand-in for the host platform: scanner, parser and the language model manager.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface IToken
+    {
+        TokenType Type { get; }
+        int SourceOffset { get; }
+        int Length { get; }
+    }
+
+    public interface IScanner
+    {
+        bool AllowMultipleUnderlines { get; set; }
+        bool IncludeComments { get; set; }
+        bool IncludePragmas { get; set; }
+        bool IncludeWhitespaces { get; set; }
+        bool IncludeEndOfLines { get; set; }
+        void Initialize(string stSource);
+        TokenType GetNext(ref IToken token);
+        Operator GetOperator(IToken token);
+    }
+
+    public interface IScanner2 : IScanner
+    {
+        TokenType GetNext(out IToken token);
+    }
+
+    public interface IParser
+    {
+        ISequenceStatement ParseStatement();
+    }
+
+    public interface IParser3 : IParser
+    {
+        IStatement ParseVariableDeclarationList();
+    }
+
+    public interface IParser4 : IParser3
+    {
+        IExpression ParseExpression();
+    }
+
+    public interface ILanguageModelManager21
+    {
+        /// <summary>A scanner over the source; the flags say whether comments, pragmas, whitespace and line ends come as tokens.</summary>
+        IScanner CreateScanner(string stSource, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespaces, bool bIncludeEndOfLines);
+        IParser CreateParser(IScanner scanner);
+    }
+
+    public interface ILanguageModelManager22 : ILanguageModelManager21
+    {
+        IExprement FindExpressionAtSourcePosition(ISourcePosition position, WhatToFind whatToFind, out IPreCompileContext context);
+        IPreCompileContext GetPrecompileContextOfSignature(ISignature signature);
+    }
+}

@@ -1,0 +1,253 @@
+// Stand-in for the host platform: the language model manager. POUs are compiled from their declaration and
+// implementation documents (structured text); it answers which exprement stands at a source position, gives
+// signatures and precompile contexts, visits variables, and finds cross references of variables and POUs.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.TextDocument;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    [TypeGuid("{46b78f02-d871-41df-a993-382aff8fc20c}")]
+    public class LanguageModelManager : ILanguageModelManager22, IPreCompileUtilities7, ICrossReferenceService4
+    {
+        /// <summary>The compiled POUs of the process, by object GUID.</summary>
+        private static readonly Dictionary<Guid, CompiledPou> s_pous = new Dictionary<Guid, CompiledPou>();
+
+        public IScanner CreateScanner(string stSource, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespaces, bool bIncludeEndOfLines)
+        {
+            return new StScanner(stSource, bIncludeComments, bIncludePragmas, bIncludeWhitespaces, bIncludeEndOfLines);
+        }
+
+        public IParser CreateParser(IScanner scanner) => new StParser(scanner, Guid.Empty);
+
+        /// <summary>Compiles a POU from its documents; it replaces the POU compiled before for the same object or name.</summary>
+        public ISignature Compile(Guid objectGuid, ITextDocument declaration, ITextDocument implementation)
+        {
+            StPouDeclarationStatement decl = (StPouDeclarationStatement)new StParser(new StScanner(Snippet(declaration), false, false, false, false), objectGuid).ParseVariableDeclarationList();
+            StSequenceStatement body = implementation == null ? null : (StSequenceStatement)new StParser(new StScanner(Snippet(implementation), false, false, false, false), objectGuid).ParseStatement();
+            CompiledPou pou = new CompiledPou(objectGuid, decl, body, declaration, implementation);
+            foreach (Guid other in s_pous.Where(p => p.Value.Name != null && string.Equals(p.Value.Name, pou.Name, StringComparison.OrdinalIgnoreCase)).Select(p => p.Key).ToList())
+                s_pous.Remove(other);
+            s_pous[objectGuid] = pou;
+            return pou.Signature;
+        }
+
+        public static string Snippet(ITextDocument document)
+        {
+            string[] lines = new string[document.LineCount];
+            for (int i = 0; i < lines.Length; i++)
+                lines[i] = StScanner.LINE_ID_START + document.GetLineId(i).ToString() + StScanner.LINE_ID_END + document.GetLineText(i);
+            return string.Join("\n", lines);
+        }
+
+        public IExprement FindExpressionAtSourcePosition(ISourcePosition position, WhatToFind whatToFind, out IPreCompileContext context)
+        {
+            context = new PreCompileContext();
+            CompiledPou pou;
+            if (position == null || !s_pous.TryGetValue(position.ObjectGuid, out pou) || pou.Body == null)
+                return null;
+            int nLine = pou.Implementation.FindLineById(position.Position);
+            if (nLine < 0)
+                return null;
+            int nStart = pou.Implementation.GetLineStartOffset(nLine) + position.PositionOffset;
+            int nEnd = nStart + position.Length;
+            IEnumerable<StNode> covering = Walk(pou.Body).Where(n => n.Position != null && n != pou.Body && n.Start <= nStart && nEnd <= n.End);
+            switch (whatToFind)
+            {
+                case WhatToFind.WhatFindStatement: covering = covering.Where(n => n is IStatement); break;
+                case WhatToFind.WhatFindAssignExpression: covering = covering.Where(n => n is IAssignmentExpression && !IsCallArgument(pou.Body, n)); break;
+                case WhatToFind.WhatFindCallExpression: covering = covering.Where(n => n is ICallExpression); break;
+                default: covering = covering.Where(n => n is IExpression); break;
+            }
+            return covering.OrderBy(n => n.Position.Length).FirstOrDefault();
+        }
+
+        private static bool IsCallArgument(StNode root, StNode node) => Walk(root).OfType<StCallExpression>().Any(c => c.InputAssigns.Contains((IAssignmentExpression)node) || c.OutputAssigns.Contains((IAssignmentExpression)node));
+
+        public IPreCompileContext GetPrecompileContextOfSignature(ISignature signature) => new PreCompileContext();
+
+        internal static IEnumerable<StNode> Walk(StNode node)
+        {
+            if (node == null)
+                yield break;
+            yield return node;
+            foreach (StNode child in node.Children)
+                foreach (StNode inner in Walk(child))
+                    yield return inner;
+        }
+
+        public void VisitAllVariables(IVariableVisitor visitor, ISignature signature, IPreCompileContext context, IExprement exprement)
+        {
+            foreach (StVariableExpression variable in Walk(exprement as StNode).OfType<StVariableExpression>())
+                visitor.visit(variable, AccessFlag.Read, null);
+        }
+
+        /// <summary>An expression that calls something may change more than its own value.</summary>
+        public bool ExpressionHasSideEffects(IExpression expression, ISignature4 signature, IPreCompileContext9 context)
+        {
+            return Walk(expression as StNode).Any(n => n is StCallExpression);
+        }
+
+        /// <summary>
+        /// The references of a variable of the POU (its declaration and uses, also as formal parameter in calls of
+        /// the POU), or, for the POU's own name, its declaration and the places it is called.
+        /// </summary>
+        public IList<ICrossReferenceNode> FindReferences(Guid objectGuid, string stVariableName)
+        {
+            CompiledPou target = s_pous[objectGuid];
+            List<ICrossReferenceNode> nodes = new List<ICrossReferenceNode>();
+            bool bPou = string.Equals(stVariableName, target.Name, StringComparison.OrdinalIgnoreCase);
+            StVariable variable = bPou ? null : (StVariable)target.Signature[stVariableName];
+            if (!bPou && variable == null)
+                return nodes;
+            if (bPou && target.Declaration.NameExpression != null)
+                nodes.Add(new CrossReferenceNode(target.Name, target.Declaration.NameExpression.Position, AccessFlag.WriteAddress, null));
+            if (!bPou)
+                nodes.Add(new CrossReferenceNode(variable.Name, variable.NameExpression.Position, AccessFlag.WriteAddress, variable));
+            foreach (CompiledPou pou in s_pous.Values.Where(p => p.Body != null))
+            {
+                HashSet<StNode> done = new HashSet<StNode>();
+                foreach (StCallExpression call in Walk(pou.Body).OfType<StCallExpression>())
+                {
+                    if (!ReferenceEquals(pou.Callee(call), target))
+                        continue;
+                    if (bPou)
+                        nodes.Add(new CrossReferenceNode(target.Name, call.Callee.Position, AccessFlag.ReadAddress, null));
+                    foreach (StAssignmentExpression assign in call.InputAssigns.Concat(call.OutputAssigns).Cast<StAssignmentExpression>())
+                    {
+                        StVariableExpression formal = (assign.KindOf == ELementKind.ELK_ASSIGN_IN ? assign.RValue : assign.LValue) as StVariableExpression;
+                        done.Add(formal);
+                        if (!bPou && formal != null && string.Equals(formal.Name, variable.Name, StringComparison.OrdinalIgnoreCase))
+                            nodes.Add(new CrossReferenceNode(formal.Name, formal.Position, assign.KindOf == ELementKind.ELK_ASSIGN_IN ? AccessFlag.Read : AccessFlag.Write, variable));
+                    }
+                }
+                if (bPou || pou != target)
+                    continue;
+                foreach (StVariableExpression use in Walk(pou.Body).OfType<StVariableExpression>().Where(v => !done.Contains(v) && string.Equals(v.Name, variable.Name, StringComparison.OrdinalIgnoreCase)))
+                    nodes.Add(new CrossReferenceNode(use.Name, use.Position, IsWritten(pou.Body, use) ? AccessFlag.Write : AccessFlag.Read, variable));
+            }
+            return nodes;
+        }
+
+        private static bool IsWritten(StNode body, StVariableExpression use) => Walk(body).OfType<StAssignmentExpression>().Any(a => a.KindOf == ELementKind.ELK_ASSIGN && a.LValue == use);
+
+        private class PreCompileContext : IPreCompileContext9
+        {
+            public ISignature GetSignature(Guid objectGuid)
+            {
+                CompiledPou pou;
+                return s_pous.TryGetValue(objectGuid, out pou) ? pou.Signature : null;
+            }
+        }
+
+        private class CompiledPou
+        {
+            internal CompiledPou(Guid objectGuid, StPouDeclarationStatement declaration, StSequenceStatement body, ITextDocument declarationDocument, ITextDocument implementation)
+            {
+                Declaration = declaration;
+                Body = body;
+                Implementation = implementation;
+                Name = declaration.Name;
+                List<StVariable> variables = new List<StVariable>();
+                foreach (StVariableDeclarationListStatement list in declaration.DeclarationLists.Cast<StVariableDeclarationListStatement>())
+                    foreach (StVariableDeclarationStatement decl in list.Declarations.Cast<StVariableDeclarationStatement>())
+                        foreach (StVariableExpression name in decl.VariableNames.Cast<StVariableExpression>())
+                            variables.Add(new StVariable(name, list.Flags, decl.TypeName, decl.TypeExpression));
+                Signature = new StSignature(objectGuid, Name, variables.ToArray());
+            }
+
+            internal string Name { get; }
+            internal StPouDeclarationStatement Declaration { get; }
+            internal StSequenceStatement Body { get; }
+            internal ITextDocument Implementation { get; }
+            internal StSignature Signature { get; }
+
+            /// <summary>The POU a call calls: a function by its name, a function block through an instance variable.</summary>
+            internal CompiledPou Callee(StCallExpression call)
+            {
+                string stCallee = call.Callee.ToString();
+                CompiledPou byName = s_pous.Values.FirstOrDefault(p => string.Equals(p.Name, stCallee, StringComparison.OrdinalIgnoreCase));
+                if (byName != null)
+                    return byName;
+                StVariable instance = (StVariable)Signature[stCallee];
+                return instance == null ? null : s_pous.Values.FirstOrDefault(p => string.Equals(p.Name, instance.TypeName, StringComparison.OrdinalIgnoreCase));
+            }
+        }
+    }
+
+    public class StVariable : IVariable
+    {
+        private readonly VarFlag _flags;
+
+        internal StVariable(StVariableExpression name, VarFlag flags, string stTypeName, IExpression typeExpression)
+        {
+            NameExpression = name;
+            _flags = flags;
+            TypeName = stTypeName;
+            Type = new StType(typeExpression);
+        }
+
+        public string Name => NameExpression.Name;
+        public string OrgName => NameExpression.Name;
+        public IType Type { get; }
+        internal string TypeName { get; }
+        internal StVariableExpression NameExpression { get; }
+        public bool HasFlag(VarFlag flag) => (_flags & flag) != 0;
+        public bool GetFlag(VarFlag flag) => HasFlag(flag);
+        public override string ToString() => Name;
+
+        private class StType : IUserdefType2
+        {
+            internal StType(IExpression nameExpression) { NameExpression = nameExpression; }
+            public IExpression NameExpression { get; }
+        }
+    }
+
+    public class StSignature : ISignature4
+    {
+        internal StSignature(Guid objectGuid, string stName, IVariable[] variables)
+        {
+            ObjectGuid = objectGuid;
+            Name = stName;
+            All = variables;
+        }
+
+        public Guid ObjectGuid { get; }
+        public string Name { get; }
+        public IVariable[] All { get; }
+        public IVariable[] AllInputs => All.Where(v => v.HasFlag(VarFlag.VarInput) || v.HasFlag(VarFlag.VarInOut)).ToArray();
+        public IVariable this[string stName] => All.FirstOrDefault(v => string.Equals(v.Name, stName, StringComparison.OrdinalIgnoreCase));
+    }
+
+    public class CrossReferenceNode : ICrossReferenceNode2, IAccessInfo
+    {
+        internal CrossReferenceNode(string stName, ISourcePosition position, AccessFlag access, IVariable variable)
+        {
+            Name = stName;
+            _position = position;
+            Access = access;
+            Variable = variable;
+        }
+
+        private readonly ISourcePosition _position;
+
+        public string Name { get; }
+        public long Position => _position.Position;
+        public short PositionOffset => _position.PositionOffset;
+        public short Length => _position.Length;
+        public IAccessInfo AccessInfo => this;
+        public AccessFlag Access { get; }
+        ISourcePosition IAccessInfo.Position => _position;
+        public CrossReferenceMatchType MatchType => CrossReferenceMatchType.FirstDecl;
+        public IVariable Variable { get; }
+        public string AccessText => Access.ToString();
+        public string AddressText => Name;
+        public bool Shadowed => false;
+        public string ShadowedOldText => null;
+        public string ShadowedNewText => null;
+        public override string ToString() => Name + " @" + Position + ":" + PositionOffset + " " + Access;
+    }
+}

@@ -1,0 +1,183 @@
+// Stand-in for the host platform: the syntax tree nodes the structured text parser of the language model builds.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public class SourcePosition : ISourcePosition
+    {
+        public SourcePosition(long lPosition, short sOffset, short sLength, Guid objectGuid)
+        {
+            Position = lPosition;
+            PositionOffset = sOffset;
+            Length = sLength;
+            ObjectGuid = objectGuid;
+        }
+
+        public long Position { get; }
+        public short PositionOffset { get; }
+        public short Length { get; }
+        public Guid ObjectGuid { get; }
+        public long PositionCombination => (Position << 16) | (ushort)PositionOffset;
+
+        /// <summary>The offset of the first character in the parsed source, without line id markers.</summary>
+        internal int DocumentOffset { get; set; }
+    }
+
+    public abstract class StNode : IExprement
+    {
+        public ISourcePosition Position { get; internal set; }
+
+        internal int Start => ((SourcePosition)Position)?.DocumentOffset ?? -1;
+
+        internal int End => Start + (Position?.Length ?? 0);
+
+        /// <summary>The nodes this node is made of.</summary>
+        internal virtual IEnumerable<StNode> Children => Enumerable.Empty<StNode>();
+    }
+
+    public class StVariableExpression : StNode, IVariableExpression
+    {
+        internal StVariableExpression(string stName) { Name = stName; }
+        public string Name { get; }
+        public override string ToString() => Name;
+    }
+
+    public class StLiteralExpression : StNode, IExpression
+    {
+        internal StLiteralExpression(string stText) { Text = stText; }
+        public string Text { get; }
+        public override string ToString() => Text;
+    }
+
+    public class StNullExpression : StNode, INullExpression
+    {
+        public override string ToString() => string.Empty;
+    }
+
+    public class StOperatorExpression : StNode, IExpression
+    {
+        internal StOperatorExpression(string stOperator, IExpression left, IExpression right) { OperatorText = stOperator; Left = left; Right = right; }
+        public string OperatorText { get; }
+        public IExpression Left { get; }
+        public IExpression Right { get; }
+        internal override IEnumerable<StNode> Children => new[] { Left, Right }.OfType<StNode>();
+        public override string ToString() => Left == null ? OperatorText + " " + Right : Left + " " + OperatorText + " " + Right;
+    }
+
+    public class StCompoAccessExpression : StNode, ICompoAccessExpression
+    {
+        internal StCompoAccessExpression(IExpression left, IExpression right) { Left = left; Right = right; }
+        public IExpression Left { get; }
+        public IExpression Right { get; }
+        internal override IEnumerable<StNode> Children => new[] { Left, Right }.OfType<StNode>();
+        public override string ToString() => Left + "." + Right;
+    }
+
+    /// <summary>
+    /// An assignment. In a call, "formal := value" has the formal parameter on the left; an output
+    /// "formal => target" is kept as an assignment into the target (kind ELK_ASSIGN_IN), with the formal parameter
+    /// on the right; a positional argument has a null expression on the left.
+    /// </summary>
+    public class StAssignmentExpression : StNode, IAssignmentExpression
+    {
+        internal StAssignmentExpression(IExpression lValue, IExpression rValue, ELementKind kind) { LValue = lValue; RValue = rValue; KindOf = kind; }
+        public IExpression LValue { get; }
+        public IExpression RValue { get; }
+        public ELementKind KindOf { get; }
+        internal override IEnumerable<StNode> Children => new[] { LValue, RValue }.OfType<StNode>();
+
+        public override string ToString()
+        {
+            if (KindOf == ELementKind.ELK_ASSIGN_IN)
+                return RValue + " => " + LValue;
+            return LValue is INullExpression ? RValue.ToString() : LValue + " := " + RValue;
+        }
+    }
+
+    public class StCallExpression : StNode, ICallExpression
+    {
+        internal StCallExpression(IExpression callee, IAssignmentExpression[] inputs, IAssignmentExpression[] outputs) { Callee = callee; InputAssigns = inputs; OutputAssigns = outputs; }
+        public IExpression Callee { get; }
+        public IExpression Condition => null;
+        public IAssignmentExpression[] InputAssigns { get; }
+        public IAssignmentExpression[] OutputAssigns { get; }
+        internal override IEnumerable<StNode> Children => new IExprement[] { Callee }.Concat(InputAssigns).Concat(OutputAssigns).OfType<StNode>();
+        public override string ToString() => Callee + "(" + string.Join(", ", InputAssigns.Concat(OutputAssigns).OrderBy(a => ((StNode)a).Start)) + ")";
+    }
+
+    public class StExpressionStatement : StNode, IExpressionStatement
+    {
+        internal StExpressionStatement(IExpression expr) { Expr = expr; }
+        public IExpression Expr { get; }
+        internal override IEnumerable<StNode> Children => new[] { (StNode)Expr };
+        public override string ToString() => Expr + ";";
+    }
+
+    public class StSequenceStatement : StNode, ISequenceStatement3
+    {
+        internal StSequenceStatement(IStatement[] statements) { Statements = statements; }
+        public IStatement[] Statements { get; }
+        public IEnumerable<IStatement> StatementList => Statements;
+        internal override IEnumerable<StNode> Children => Statements.OfType<StNode>();
+        public override string ToString() => string.Join(Environment.NewLine, (IEnumerable<IStatement>)Statements);
+    }
+
+    public class StElseIf : StNode, IElseIf
+    {
+        internal StElseIf(IExpression condition, IStatement controlled) { Condition = condition; Controlled = controlled; }
+        public IExpression Condition { get; }
+        public IStatement Controlled { get; }
+        internal override IEnumerable<StNode> Children => new IExprement[] { Condition, Controlled }.OfType<StNode>();
+    }
+
+    public class StIfStatement : StNode, IIfStatement
+    {
+        internal StIfStatement(IExpression condition, IStatement ifThen, IElseIf[] elseIf, IStatement ifElse) { Condition = condition; IfThen = ifThen; ElseIf = elseIf; IfElse = ifElse; }
+        public IExpression Condition { get; }
+        public IStatement IfThen { get; }
+        public IStatement IfElse { get; }
+        public IElseIf[] ElseIf { get; }
+        internal override IEnumerable<StNode> Children => new IExprement[] { Condition, IfThen }.Concat(ElseIf).Concat(new IExprement[] { IfElse }).OfType<StNode>();
+    }
+
+    public class StWhileStatement : StNode, IWhileStatement
+    {
+        internal StWhileStatement(IExpression condition, IStatement controlled) { Condition = condition; Controlled = controlled; }
+        public IExpression Condition { get; }
+        public IStatement Controlled { get; }
+        internal override IEnumerable<StNode> Children => new IExprement[] { Condition, Controlled }.OfType<StNode>();
+    }
+
+    public class StReturnStatement : StNode, IReturnStatement
+    {
+        public IExpression Condition => null;
+    }
+
+    public class StVariableDeclarationStatement : StNode, IVariableDeclarationStatement
+    {
+        internal StVariableDeclarationStatement(IExpression[] names, string stTypeName, IExpression typeExpression) { VariableNames = names; TypeName = stTypeName; TypeExpression = typeExpression; }
+        public IExpression[] VariableNames { get; }
+        public string TypeName { get; }
+        public IExpression TypeExpression { get; }
+        internal override IEnumerable<StNode> Children => VariableNames.OfType<StNode>();
+    }
+
+    public class StVariableDeclarationListStatement : StNode, IVariableDeclarationListStatement
+    {
+        internal StVariableDeclarationListStatement(VarFlag flags, IVariableDeclarationStatement[] declarations) { Flags = flags; Declarations = declarations; }
+        public VarFlag Flags { get; }
+        public IVariableDeclarationStatement[] Declarations { get; }
+        internal override IEnumerable<StNode> Children => Declarations.OfType<StNode>();
+    }
+
+    public class StPouDeclarationStatement : StNode, IPOUDeclarationStatement
+    {
+        internal StPouDeclarationStatement(string stName, IExpression nameExpression, IVariableDeclarationListStatement[] lists) { Name = stName; NameExpression = nameExpression; DeclarationLists = lists; }
+        public string Name { get; }
+        public IExpression NameExpression { get; }
+        public IVariableDeclarationListStatement[] DeclarationLists { get; }
+        internal override IEnumerable<StNode> Children => new[] { (StNode)NameExpression }.Concat(DeclarationLists.OfType<StNode>()).Where(c => c != null);
+    }
+}

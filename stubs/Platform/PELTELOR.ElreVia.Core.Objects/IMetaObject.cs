@@ -1,0 +1,34 @@
+// Stand-in for the host platform: objects of the object manager, their embedded parts and the manager's events.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IMetaObject
+    {
+        int ProjectHandle { get; }
+        Guid ObjectGuid { get; }
+        string Name { get; }
+        IObject Object { get; }
+    }
+
+    public interface IArchivable
+    {
+    }
+
+    public interface IUniqueIdGenerator
+    {
+        void Reset();
+        long GetNext(bool bMarkAsUsed);
+        void Use(long nId);
+        bool IsUsed(long nId);
+        void RestoreFromString(string st);
+        string StoreToString();
+    }
+
+    public interface IEmbeddedObject
+    {
+        IObject OwnerObject { get; }
+        string GetPositionText(long nPosition);
+        string GetContentString(ref long nPosition, ref int nLength, bool bWord);
+    }
+}

@@ -1,0 +1,104 @@
+// Stand-in for the host platform: refactoring operations, the cross-reference collection and line number mapping.
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
+namespace PELTELOR.ElreVia.Core.Refactoring
+{
+    public interface IRefactoringOperation
+    {
+        string Description { get; }
+    }
+
+    public interface IRefactoringRenameOperation : IRefactoringOperation
+    {
+        string OldName { get; }
+        string NewName { get; }
+        ISignature Signature { get; }
+    }
+
+    public interface IRefactoringRenameVariableOperation : IRefactoringRenameOperation
+    {
+    }
+
+    public interface IRefactoringRenamePropertyOperation : IRefactoringRenameOperation
+    {
+        Guid PropertyGuid { get; }
+    }
+
+    public interface IRefactoringRenameTransitionOperation : IRefactoringRenameOperation
+    {
+    }
+
+    public interface IRefactoringRenameSignatureOperation : IRefactoringRenameOperation
+    {
+    }
+
+    public interface IRefactoringRenameLanguageModelProvidingObjectOperation : IRefactoringRenameOperation
+    {
+    }
+
+    public interface IRefactoringRemoveVariableOperation : IRefactoringOperation
+    {
+        IVariable Variable { get; }
+    }
+
+    public interface IRefactoringAddVariableOperation : IRefactoringOperation
+    {
+        ISignature Signature { get; }
+
+        /// <summary>The index of the new variable in the signature.</summary>
+        int VariablePosition { get; }
+
+        /// <summary>The text that passes the new parameter in a call, such as "x := 0".</summary>
+        string ParameterAssignmentDeclaration { get; }
+    }
+
+    public interface IRefactoringReorderVariablesOperation2 : IRefactoringOperation
+    {
+        ISignature Signature { get; }
+        IList<IVariable> NewOrder { get; }
+
+        /// <summary>The index of the variable in the new order.</summary>
+        int NewIndexOf(IVariable variable);
+    }
+
+    public delegate IRefactoringOperation CrossRefNodeMapper(ICrossReferenceNode node);
+
+    /// <summary>The line of a position, or -1.</summary>
+    public delegate int LineNumberMapper(long position);
+
+    public interface ICrossRefCollection : IEnumerable<ICrossReferenceNode>
+    {
+        IRefactoringOperation this[ICrossReferenceNode node] { get; }
+        IRefactoringOperation GetOperationFor(ICrossReferenceNode node);
+    }
+
+    public interface ISupportRefactoring
+    {
+        bool Supports(Type operation);
+        bool Perform(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences);
+    }
+
+    public interface ISupportExternalLineNumberMapping
+    {
+        bool SupportsLineNumberMapping(IMetaObject mo);
+        LineNumberMapper CreateLineNumberMapper(IMetaObject mo);
+    }
+
+    public interface ISupportEmbeddedExternalLineNumberMapping
+    {
+        bool SupportsLineNumberMapping(IMetaObject mo, IEmbeddedObject embeddedObject);
+        LineNumberMapper CreateLineNumberMapper(IMetaObject mo, IEmbeddedObject embeddedObject);
+    }
+
+    public interface IRefactoringHelper3
+    {
+    }
+
+    public class RefactoringExecutionPerformerEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the host platform: the message service that names each message by a key.
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IMessageServiceWithKeys
+    {
+        void Warning(string stMessage, string stMessageKey, params object[] arguments);
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the host platform: the keyed message service; it hands the messages to the engine's message service.
+namespace PELTELOR.ElreVia.Core
+{
+    public class MessageServiceWithKeys : IMessageServiceWithKeys
+    {
+        public void Warning(string stMessage, string stMessageKey, params object[] arguments)
+        {
+            SystemInstances.MessageService?.Information(stMessage, stMessageKey);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the host platform: finds the focused user-interface element of a kind.
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.Utilities
+{
+    public static class UIHelper
+    {
+        /// <summary>The focused control or the first of its parents that is a T, or null.</summary>
+        public static T GetFirstFocusedUiElement<T>() where T : class
+        {
+            Control control = Form.ActiveForm;
+            while (control is ContainerControl container && container.ActiveControl != null)
+                control = container.ActiveControl;
+            for (; control != null; control = control.Parent)
+                if (control is T)
+                    return control as T;
+            return null;
+        }
+    }
+}
