@@ -115,6 +115,58 @@ namespace Tests.Parts
             Assert.True(Perform(s_lm.FindReferences(_scale, "Scale"), reorder, _prg, _prgImpl));
 
             Assert.Equal("fbScale(rFactor := 2.5, rIn := 3, rOut => rResult);", _prgImpl.GetLineText(0));
+            Assert.True(Perform(s_lm.FindReferences(_scale, "Scale"), reorder, _scale, _scaleDecl));
+            Assert.Equal(new[] { "    rFactor : REAL := 1.0;", "    rIn : REAL; // raw value" }, new[] { _scaleDecl.GetLineText(2), _scaleDecl.GetLineText(3) });
+        }
+
+        private class ContextControl : System.Windows.Forms.TextBox, IRefactoringCommandContext
+        {
+            public RefactoringContextType GetRefactoringContext(out Guid objectGuid, out string stName)
+            {
+                objectGuid = Guid.Empty;
+                stName = Text;
+                return RefactoringContextType.Variable;
+            }
+        }
+
+        private class VariableCommand : AbstractRefactoringCommand
+        {
+            public override string Name => "Rename";
+            public override string Description => Name;
+            public override string[] CreateBatchArguments() => new string[0];
+            public override System.Drawing.Icon SmallIcon => null;
+            protected override bool ContextIsGoodForOperation(RefactoringContextType contextType, Guid objectGuid, string stName) => contextType == RefactoringContextType.Variable && stName.Length > 0;
+            public override string[] BatchCommand => new string[0];
+            public override void ExecuteBatch(string[] arguments) { }
+        }
+
+        [Fact]
+        public void ARefactoringCommandIsEnabledOnAFittingContextWhileNothingIsOnline()
+        {
+            VariableCommand command = new VariableCommand();
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                ContextControl context = new ContextControl { Text = "rFactor" };
+                form.Controls.Add(context);
+                form.Show();
+                form.Activate();
+                context.Focus();
+                System.Windows.Forms.Application.DoEvents();
+                Assert.Equal(RefactoringCommandCategory.TYPEGUID, command.Category);
+                Assert.True(command.Enabled);
+                new PELTELOR.ElreVia.Core.Online.OnlineManager().SetApplicationOnline(_prg, true);
+                try
+                {
+                    Assert.False(command.Enabled);
+                    Assert.True(command.IsVisible(true));
+                }
+                finally
+                {
+                    new PELTELOR.ElreVia.Core.Online.OnlineManager().SetApplicationOnline(_prg, false);
+                }
+                context.Text = string.Empty;
+                Assert.False(command.IsVisible(true));
+            }
         }
 
         [Fact]
