@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace PELTELOR.ElreVia.Core.Components
@@ -84,8 +85,6 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public void CreateSystemInstances(CreateSystemInstancesCallback callback)
         {
-            if (SystemInstances.Engine == null)
-                SystemInstances.Engine = new SystemEngine();
             if (SystemInstances.MessageService == null)
                 SystemInstances.MessageService = new MessageService();
             int nCurrent = 0;
@@ -94,7 +93,7 @@ namespace PELTELOR.ElreVia.Core.Components
                 string stInterface = ((SystemInterfaceAttribute)Attribute.GetCustomAttribute(type, typeof(SystemInterfaceAttribute))).InterfaceName;
                 callback?.Invoke(new PlugInName(type.Assembly.GetName().Name), TypeGuidAttribute.FromType(type).Guid, ++nCurrent, _systemInterfaceTypes.Count);
                 if (!_systemInstances.ContainsKey(stInterface))
-                    _systemInstances[stInterface] = Activator.CreateInstance(type);
+                    _systemInstances[stInterface] = ExistingSystemInstance(type) ?? Activator.CreateInstance(type);
             }
             foreach (object instance in _systemInstances.Values)
                 (instance as ISystemInstanceRequiresInitialization)?.OnAllSystemInstancesAvailable();
@@ -113,6 +112,15 @@ namespace PELTELOR.ElreVia.Core.Components
         public void AddSystemInstance(string stInterfaceName, object instance)
         {
             _systemInstances[stInterfaceName] = instance;
+        }
+
+        /// <summary>
+        /// The host is one platform with two namespaces: a system instance the other namespace's component manager
+        /// has already created is the same instance here.
+        /// </summary>
+        private static object ExistingSystemInstance(Type type)
+        {
+            return _3S.ElreVia.Core.Components.ComponentManager.Singleton?.InstanceFactory.SystemInstances.FirstOrDefault(i => i.GetType() == type);
         }
 
         public object GetSystemInstance(string stInterfaceName)

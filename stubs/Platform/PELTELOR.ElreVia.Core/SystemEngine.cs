@@ -1,6 +1,5 @@
 // Stand-in for the host platform: the engine system instance; raises its state events as it starts and stops.
 using System;
-using System.Windows.Forms;
 
 namespace PELTELOR.ElreVia.Core
 {
@@ -8,12 +7,8 @@ namespace PELTELOR.ElreVia.Core
     {
         private readonly ResourceManager _resourceManager = new ResourceManager();
         private readonly CommandLine _commandLine = new CommandLine();
-        private readonly Control _primaryThread = new Control();
-
-        public SystemEngine()
-        {
-            _primaryThread.CreateControl();
-        }
+        private readonly int _nPrimaryThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+        private readonly System.Threading.SynchronizationContext _primaryContext = System.Threading.SynchronizationContext.Current;
 
         public event EngineStateHandler Initialized;
 
@@ -56,12 +51,14 @@ namespace PELTELOR.ElreVia.Core
 
         public object InvokeInPrimaryThread(Delegate method, object[] args, bool bSynchronous)
         {
-            if (!_primaryThread.InvokeRequired)
+            if (System.Threading.Thread.CurrentThread.ManagedThreadId == _nPrimaryThreadId || _primaryContext == null)
                 return method.DynamicInvoke(args);
+            object result = null;
             if (bSynchronous)
-                return _primaryThread.Invoke(method, args);
-            _primaryThread.BeginInvoke(method, args);
-            return null;
+                _primaryContext.Send(state => result = method.DynamicInvoke(args), null);
+            else
+                _primaryContext.Post(state => method.DynamicInvoke(args), null);
+            return result;
         }
     }
 }

@@ -3,7 +3,14 @@ namespace PELTELOR.ElreVia.Core
 {
     public static class SystemInstances
     {
-        public static IEngine Engine { get; set; }
+        private static IEngine s_engine;
+
+        /// <summary>The engine; one is made on first use where no program has set it.</summary>
+        public static IEngine Engine
+        {
+            get { return s_engine ?? (s_engine = new SystemEngine()); }
+            set { s_engine = value; }
+        }
 
         public static IMessageService MessageService { get; set; }
     }

@@ -30,6 +30,8 @@ namespace _3S.ElreVia.Core.Objects
         IObject Object { get; }
 
         bool IsToModify { get; }
+
+        void Save(bool bRemoveFromCache, object context);
     }
 
     public interface IObjectManager
@@ -53,7 +55,15 @@ namespace _3S.ElreVia.Core.Objects
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
     }
 
-    public interface IObjectManager8 : IObjectManager
+    public interface IObjectManager6 : IObjectManager5
+    {
+    }
+
+    public interface IObjectManager7 : IObjectManager6
+    {
+    }
+
+    public interface IObjectManager8 : IObjectManager7
     {
     }
 }

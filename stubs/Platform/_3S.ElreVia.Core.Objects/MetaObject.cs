@@ -22,5 +22,11 @@ namespace _3S.ElreVia.Core.Objects
         public bool IsToModify { get; }
 
         internal MetaObjectStub Stub { get; }
+
+        /// <summary>Stores the object taken for modification through the object manager.</summary>
+        public void Save(bool bRemoveFromCache, object context)
+        {
+            Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
+        }
     }
 }
