@@ -6,7 +6,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Diagnostics;
 
-namespace _3S.ElreVia.SQLite3
+namespace PELTELOR.ElreVia.SQLite3
 {
     /// <summary>
     /// This class provides additional information about the library
@@ -732,8 +732,7 @@ namespace _3S.ElreVia.SQLite3
         {
             int nResult = _command.ExecuteNonQuery();
 
-            _command.Connection.Close();
-            _command.Connection.Dispose();
+            _command.Dispose();
 
             return nResult;
         }
