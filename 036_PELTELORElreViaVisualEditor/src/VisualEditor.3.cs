@@ -42,10 +42,6 @@ namespace PELTELOR.ElreVia.VisualEditor
 	/// <summary>
 	/// VisualEditor
 	/// </summary>
-	[TypeGuid("{C37424E6-427E-4ac9-B51F-3F2E74B54CA3}")]
-	[AssociatedOnlineHelpTopic("core_Visualization.chm::/_visu_editor.htm")]
-	[AssociatedOnlineHelpTopic("core_Visualization.chm::/f_visualization_editor.htm")]
-	[AssociatedOnlineHelpTopic("ELREVIA.chm::/core_visualeditor_editor_home.htm")]
 	public partial class VisualEditor : UserControl, IVisualEditor3, Core.Views.IEditorView, PropertyView.IPropertyViewModelProvider4, OnlineUI.IHasOnlineMode2, ToolBox.IHasTagToolBoxItems, Core.IGenericInterfaceExtensionProvider, Core.Views.IKeyHandlingView, IVisualElemListProvider, Core.OnlineHelp.IHasAssociatedOnlineHelpTopic2, Core.Views.INotifyOnVisibilityChanged
 	{
                 #region Mouse handling

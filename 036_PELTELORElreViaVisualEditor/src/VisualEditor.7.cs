@@ -26,10 +26,6 @@ using PELTELOR.ElreVia.ObjectManagerUtilities;
 using Point = System.Drawing.Point;
 namespace PELTELOR.ElreVia.VisualEditor
 {
-  [TypeGuid("{C37424E6-427E-4ac9-B51F-3F2E74B54CA3}")]
-  [AssociatedOnlineHelpTopic("core_Visualization.chm::/_visu_editor.htm")]
-  [AssociatedOnlineHelpTopic("core_Visualization.chm::/f_visualization_editor.htm")]  
-  [AssociatedOnlineHelpTopic("ELREVIA.chm::/core_visualeditor_editor_home.htm")]
   public partial class VisualEditor : UserControl, IVisualEditor3, IVisualEditor2, IVisualEditor, IEditorView, IView, IEditor,
     IPropertyViewModelProvider4, IPropertyViewModelProvider3, IPropertyViewModelProvider2, IPropertyViewModelProvider,
     IHasOnlineMode2, IHasOnlineMode, IHasTagToolBoxItems, IHasToolBoxItems2, IHasToolBoxItems,

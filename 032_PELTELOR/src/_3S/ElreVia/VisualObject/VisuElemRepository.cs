@@ -18,16 +18,6 @@ namespace PELTELOR.ElreVia.VisualObject
 #region InnerInterfaces
 
 	/// <summary>
-	/// Lets library manager nodes be searched through their id, child nodes and managed library.
-	/// </summary>
-	internal interface ISearchLibManNode
-	{
-		long Id { get; }
-		IEnumerable<PELTELOR.ElreVia.LibManObject.ILibManNode> ChildNodes { get; }
-		PELTELOR.ElreVia.LibManObject.IManagedLibrary ManagedLibrary { get; }
-	}
-
-	/// <summary>
 	/// Supplies parser messages both as raw text and as language model statements built with the
 	/// given helper.
 	/// </summary>

@@ -52,45 +52,6 @@ namespace PELTELOR.ElreVia.VisualObject
     #region IGenericObject implementation
 
     /// <summary>
-    /// see contract <see cref="IGenericObject.ApplicationGuid"/>.
-    /// </summary>
-    public Guid ApplicationGuid
-    {
-      get
-      {
-        // @newfeature Task 3345: Archive Entries for Visu Elements did not work. If this main class specifies  the name of the parent application (= stored activeApplicationGuid) the child elements can read it, because there is absolutely no chance to specicy the parent application later by other means
-        System.Guid retVal = Guid.Empty;
-        // Only a direct parent that is an application counts. Any other parent, or none, gives
-        // Guid.Empty, and child elements rely on this value to find their application.
-        if (_metaObject.ParentObjectGuid != Guid.Empty)
-        {
-          IMetaObjectStub parent = APEnvironment.ObjectMgr.GetMetaObjectStub(_metaObject.ProjectHandle, _metaObject.ParentObjectGuid);
-          if (typeof(ApplicationObject.IApplicationObject).IsAssignableFrom(parent.ObjectType))
-          {
-            retVal = parent.ObjectGuid;
-          }
-        }
-        return retVal;
-      }
-    }
-
-    private Guid DeviceGuid
-    {
-      get
-      {
-        Guid retVal = Guid.Empty;
-        // The device is the owner object - let the object manager find that out
-        IMetaObjectStub metaObjectDevice = APEnvironment.ObjectManagerUtilities.FindOwningObject(_metaObject.ProjectHandle, _metaObject.ObjectGuid, typeof(IDeviceObject));
-        // Guid.Empty means no owning device was found.
-        if (metaObjectDevice != null)
-        {
-          retVal = metaObjectDevice.ObjectGuid;
-        }
-        return retVal;
-      }
-    }
-
-    /// <summary>
     /// see contract <see cref="IGenericObject.MetaObject"/>.
     /// </summary>
     public IMetaObject MetaObject

@@ -36,8 +36,6 @@ using PlotLib;
 namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>Implementierung des IVisualManagerObject-Interfaces. Stellt die Einstellungen für die Visualisierung des Applikation zur Verfügung.</summary>
-    [Core.Components.TypeGuid("{4D3FDB8F-AB50-4c35-9D3A-D4BB9BB9A628}")]
-    [Core.StorageVersion("3.3.0.0")]
     public partial class VisualManagerObject : GenericObject2, IVisualManagerObject10, IFindReplace
     {
         #region Members
@@ -473,17 +471,6 @@ namespace PELTELOR.ElreVia.VisualObject
             }
         }
 
-        /// <summary>Gibt an, ob die Visualisierung vom internen Editor aus verwendet wird.</summary>
-        /// <returns>True wenn der interne Editor benutzt wird.</returns>
-        public bool IsVisualizationUsedInInternalMode
-        {
-            set
-            {
-                // The value is only written here; this class does not read it back.
-                _bIsVisualizationUsedInInternalMode = value;
-            }
-        }
-
         /// <summary>Für OnlineDownload-Events</summary>
         /// <param name="e">Ein IOnlineEventArgs Objekt</param>
         public void OnDuringDownload(OnlineEventArgs e)
@@ -586,14 +573,6 @@ namespace PELTELOR.ElreVia.VisualObject
         public IHotkeysConfiguration Hotkeys
         {
             get { return _hotkeys; }
-        }
-
-        /// <summary>Grants backward compatible Access to type specific _viewSettings instance. (The Undo Mechanism demands typed access to this data...(</summary>
-        internal VisualManagerViewSettings _ViewSettings
-        {
-            // The cast assumes _viewSettings holds a VisualManagerViewSettings instance, as the
-            // constructor creates it; another implementation set here would make this throw.
-            get { return (VisualManagerViewSettings)_viewSettings; }
         }
 
         #region Generate
