@@ -3,12 +3,73 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using PELTELOR.ElreVia.SQLite3;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated;
 using Xunit;
 
 namespace Tests.Parts
 {
     public class VisualisationTests
     {
+        /// <summary>
+        /// The array table's element call, created by its type GUID as the visualisation runtime
+        /// finds it, hands the table's index range and array variable to the IEC element.
+        /// </summary>
+        [Fact]
+        public void ArrayTableCallPassesIndexRangeAndArrayToTheIecElement()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var call = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IComplexElementCall>(new Guid("{13E6DA2F-EB3C-43b0-9C84-D75D02C68711}"));
+            var iec = new IecElement();
+            var table = new TableElem
+            {
+                ["m_DataArrayType.iStartIndex"] = 1,
+                ["m_DataArrayType.iEndIndex"] = 10,
+                ["m_DataArrayVarName"] = "PLC_PRG.aValues",
+            };
+            ((IComplexElementCallInitialized)call).Initialize(new InitParams { VisualizationData = new VisuData(iec, table) });
+
+            Assert.True(call.ElementCall(iec, null, 0L, null));
+
+            Assert.Equal(1, iec.Values[3474540816L]);
+            Assert.Equal(10, iec.Values[48782508L]);
+            Assert.Equal("PLC_PRG.aValues", iec.Values[2700714660L]);
+        }
+
+        // The runtime's side of an element call: the generated IEC element, the visualisation's data
+        // and the element of the editor behind it.
+        private class IecElement : IVisualElementIECGenericAccess
+        {
+            public System.Collections.Hashtable Values;
+            public void SetValuesGeneric(System.Collections.Hashtable values) => Values = values;
+        }
+
+        private class TableElem : System.Collections.Generic.Dictionary<string, object>, IVisualElem5
+        {
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
+        }
+
+        private class Member : IVisualElemMember
+        {
+            public Member(object value) { Value = value; }
+            public object Value { get; }
+        }
+
+        private class VisuData : IVisualizationData
+        {
+            private readonly IVisualElementIEC _iec;
+            private readonly IVisualElem _elem;
+            public VisuData(IVisualElementIEC iec, IVisualElem elem) { _iec = iec; _elem = elem; }
+            public IVisualElem GetVisualElem(IVisualElementIEC visualElementIEC) => visualElementIEC == _iec ? _elem : null;
+        }
+
+        private class InitParams : IComplexElementCallInitializeParameters
+        {
+            public IVisualizationData VisualizationData { get; set; }
+            public IVisuMessageManager VisuMessageManager { get; set; }
+            public long SourcePosition { get; set; }
+        }
+
         /// <summary>
         /// The web-visu cache's own statements through the SQLite wrapper: tables made in a batch,
         /// the version row and a visualization's XML stored through prepared statements, read back.
