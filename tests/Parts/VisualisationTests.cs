@@ -36,6 +36,26 @@ namespace Tests.Parts
             Assert.Equal("PLC_PRG.aValues", iec.Values[2700714660L]);
         }
 
+        /// <summary>
+        /// The XY chart's string measuring, as the runtime calls it: the text up to its NUL is
+        /// measured and handed back NUL-terminated with its size and line count.
+        /// </summary>
+        [Fact]
+        public void XYChartMeasuringGivesTheSizeOfATerminatedText()
+        {
+            var measure = new PELTELOR.ElreVia.VisuElementImplementationExtensions.XYChart.XYChartStringApproxMeasure();
+            var length = new PELTELOR.ElreVia.ConvertedIECCode.ShortWrapper();
+            var height = new PELTELOR.ElreVia.ConvertedIECCode.ShortWrapper();
+            var lines = new PELTELOR.ElreVia.ConvertedIECCode.ShortWrapper();
+
+            char[] result = measure.XYChartMeasureStringApproximately(null, "Pressure\0\0\0".ToCharArray(), false, 80, "Arial", 12, 0, 400, length, height, lines, null);
+
+            Assert.Equal("Pressure\0", new string(result));
+            Assert.Equal(1, lines.value);
+            Assert.InRange(length.value, 1, 400);
+            Assert.True(height.value > 0);
+        }
+
         // The runtime's side of an element call: the generated IEC element, the visualisation's data
         // and the element of the editor behind it.
         private class IecElement : IVisualElementIECGenericAccess
