@@ -9,6 +9,17 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IVisualElem5 : IVisualElem
 	{
 		IVisualElemMember GetVisualElemMember(string stMemberId);
+
+		/// <summary>The elements nested in this one (a group's elements), or null.</summary>
+		IVisualElem[] NestedElements { get; }
+	}
+
+	/// <summary>The elements of a visualisation, in their order.</summary>
+	public interface IVisualElemList
+	{
+		int Count { get; }
+
+		IVisualElem this[int iIndex] { get; }
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

@@ -67,6 +67,7 @@ namespace Tests.Parts
         private class TableElem : System.Collections.Generic.Dictionary<string, object>, IVisualElem5
         {
             public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
+            public IVisualElem[] NestedElements => null;
         }
 
         private class Member : IVisualElemMember
