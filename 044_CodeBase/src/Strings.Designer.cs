@@ -52,5 +52,35 @@ namespace CodeBase {
                 return ResourceManager.GetString("RedundantProjectTasksVerifiers_Error", resourceCulture);
             }
         }
+
+        public static string DeviceAdapter_MissingParameter {
+            get {
+                return ResourceManager.GetString("DeviceAdapter_MissingParameter", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_InvalidText {
+            get {
+                return ResourceManager.GetString("CommonRoutines_InvalidText", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_UnknownType {
+            get {
+                return ResourceManager.GetString("CommonRoutines_UnknownType", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_NoDevice {
+            get {
+                return ResourceManager.GetString("CommonRoutines_NoDevice", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_InvalidValue {
+            get {
+                return ResourceManager.GetString("CommonRoutines_InvalidValue", resourceCulture);
+            }
+        }
     }
 }

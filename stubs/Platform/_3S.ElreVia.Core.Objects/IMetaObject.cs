@@ -27,6 +27,8 @@ namespace _3S.ElreVia.Core.Objects
 
         string Name { get; }
 
+        Guid ParentObjectGuid { get; }
+
         IObject Object { get; }
 
         bool IsToModify { get; }

@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
 
         public string Name => Stub.Name;
 
+        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
+
         public IObject Object => Stub.Object;
 
         public bool IsToModify { get; }

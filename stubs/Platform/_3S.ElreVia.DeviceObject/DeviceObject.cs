@@ -56,6 +56,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public ConnectorRole ConnectorRole { get; set; }
 
+        public string Interface { get; set; }
+
         public IParameterSet HostParameterSet => this;
 
         public int Count => _parameters.Count;
@@ -94,6 +96,10 @@ namespace _3S.ElreVia.DeviceObject
 
         public string Value { get; set; }
 
+        public string DefaultValue { get; set; }
+
+        public string Unit { get; set; }
+
         public bool HasSubElements => SubElements != null && SubElements.Count > 0;
 
         public IDataElementCollection SubElements { get; set; }
@@ -121,5 +127,49 @@ namespace _3S.ElreVia.DeviceObject
         public string GetTypeString() => BaseType;
 
         public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
+    }
+
+    /// <summary>A sub-element of a parameter.</summary>
+    public class DataElement : IDataElement
+    {
+        public string Identifier { get; set; }
+
+        public string VisibleName { get; set; }
+
+        public string Description { get; set; }
+
+        public string BaseType { get; set; }
+
+        public string Value { get; set; }
+
+        public string DefaultValue { get; set; }
+
+        public string Unit { get; set; }
+
+        public bool HasSubElements => SubElements != null && SubElements.Count > 0;
+
+        public IDataElementCollection SubElements { get; set; }
+
+        public bool IsEnumeration => EnumerationValue != null;
+
+        public IEnumerationValue EnumerationValue { get; set; }
+
+        public ICustomItemList CustomItems { get; set; }
+
+        public AccessRight OnlineAccess { get; set; }
+
+        public AccessRight OfflineAccess { get; set; }
+
+        public string GetTypeString() => BaseType;
+
+        public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
+    }
+
+    /// <summary>The sub-elements of a parameter or data element, in their order.</summary>
+    public class DataElementCollection : List<IDataElement>, IDataElementCollection
+    {
+        public IDataElement this[string stIdentifier] => this.FirstOrDefault(e => e.Identifier == stIdentifier);
+
+        public bool Contains(string stIdentifier) => this.Any(e => e.Identifier == stIdentifier);
     }
 }

@@ -11,6 +11,8 @@ namespace _3S.ElreVia.DeviceObject
 
         ConnectorRole ConnectorRole { get; }
 
+        string Interface { get; }
+
         IDeviceObject GetDeviceObject();
     }
 

@@ -15,6 +15,10 @@ namespace _3S.ElreVia.DeviceObject
 
         string Value { get; set; }
 
+        string DefaultValue { get; }
+
+        string Unit { get; }
+
         bool HasSubElements { get; }
 
         IDataElementCollection SubElements { get; }

@@ -1,0 +1,466 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using CodeBase.DeviceBinding.ParameterBinding;
+using CodeObject;
+
+namespace CodeBase.DeviceBinding
+{
+    /// <summary>
+    /// Reads the devices of a project into instances of the binding types added to it, and writes
+    /// such instances back into the devices' parameters. A binding type names its device
+    /// (<see cref="DeviceBindAttribute"/>), the device's connector (<see cref="ConnectorBindAttribute"/>)
+    /// and, for each bound property, the parameter (<see cref="ParameterBindAttribute"/>).
+    /// </summary>
+    public class DeviceAdapter
+    {
+        private const BindingFlags PropertyFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        private readonly List<Type> _deviceBindTypes = new List<Type>();
+
+        private readonly Dictionary<Type, ParametersListHeader> _headers = new Dictionary<Type, ParametersListHeader>();
+
+        private readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
+
+        public DeviceAdapter()
+        {
+        }
+
+        public DeviceAdapter(IEnumerable<Type> deviceBindTypes)
+        {
+            AddDeviceBindType(deviceBindTypes.ToArray());
+        }
+
+        /// <summary>
+        /// Adds binding types whose devices are loaded; a type added twice is kept once.
+        /// </summary>
+        public void AddDeviceBindType(params Type[] deviceBindTypes)
+        {
+            foreach (Type type in deviceBindTypes)
+            {
+                if (!_deviceBindTypes.Contains(type))
+                {
+                    _deviceBindTypes.Add(type);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the added binding types that apply to devices of the identification.
+        /// </summary>
+        public IEnumerable<Type> GetDeviceTypes(IDeviceIdentification deviceIdentification)
+        {
+            return _deviceBindTypes.Where(type => type.GetCustomAttributes(typeof(DeviceBindAttribute), true)
+                                                      .Cast<DeviceBindAttribute>()
+                                                      .Any(bind => bind.IsMatch(deviceIdentification)))
+                                   .ToList();
+        }
+
+        /// <summary>
+        /// Loads the bindings of all devices of the project.
+        /// </summary>
+        /// <param name="projectHandle">The project.</param>
+        /// <param name="toModify">True to load the objects for modification.</param>
+        /// <param name="ignoreErrors">True to leave out a device that lacks a bound parameter
+        /// instead of failing.</param>
+        public IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, bool toModify, bool ignoreErrors)
+        {
+            IObjectManager objectManager = SystemInstances.ObjectMgr;
+            return objectManager.GetAllObjects(projectHandle)
+                                .SelectMany(objectGuid => Load(GetObject(projectHandle, objectGuid, toModify), ignoreErrors))
+                                .ToList();
+        }
+
+        /// <summary>
+        /// Loads the bindings of one object and, if recursive, of all objects below it.
+        /// </summary>
+        public IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, Guid objectGuid, bool recursive = false)
+        {
+            return LoadDevices(projectHandle, new[] { objectGuid }, recursive);
+        }
+
+        /// <summary>
+        /// Loads the bindings of the objects and, if recursive, of all objects below them.
+        /// </summary>
+        public IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, IEnumerable<Guid> objectGuids, bool recursive = false)
+        {
+            var bindings = new List<IDeviceBinding>();
+            foreach (Guid objectGuid in objectGuids)
+            {
+                bindings.AddRange(Load(GetObject(projectHandle, objectGuid, false), false));
+                if (recursive)
+                {
+                    bindings.AddRange(LoadDevices(projectHandle, SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid).SubObjectGuids, true));
+                }
+            }
+
+            return bindings;
+        }
+
+        /// <summary>
+        /// Loads the bindings of one object, read or taken for modification as it is given.
+        /// </summary>
+        public IEnumerable<IDeviceBinding> LoadDevices(IMetaObject metaObject)
+        {
+            return Load(metaObject, false).ToList();
+        }
+
+        /// <summary>
+        /// Writes the binding's bound properties into its device.
+        /// </summary>
+        public void SaveDevice(IDeviceBinding deviceBinding)
+        {
+            SaveDevices(new[] { deviceBinding });
+        }
+
+        /// <summary>
+        /// Writes the bindings' bound properties into their devices, each device once. A binding
+        /// that fails a verifier which denies saving is not written.
+        /// </summary>
+        public void SaveDevices(IEnumerable<IDeviceBinding> deviceBindings)
+        {
+            foreach (var byObject in deviceBindings.Where(binding => FindDeniedSave(binding) == null)
+                                                   .GroupBy(binding => (binding.MetaObject.ProjectHandle, binding.MetaObject.ObjectGuid)))
+            {
+                IMetaObject metaObject = byObject.First().MetaObject;
+                if (!metaObject.IsToModify)
+                {
+                    metaObject = SystemInstances.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+                }
+
+                var device = (IDeviceObject)metaObject.Object;
+                foreach (IDeviceBinding binding in byObject)
+                {
+                    Write(binding, FindParameterSet(binding.GetType(), device));
+                }
+
+                SystemInstances.ObjectMgr.SetObject(metaObject, true, null);
+            }
+        }
+
+        /// <summary>
+        /// Returns the description of a bound property from the device it was last loaded from, or
+        /// null when no device of the type was loaded.
+        /// </summary>
+        public PropertyDescription GetPropertyDescription(Type deviceBindingType, string propertyName)
+        {
+            PropertyDescription description = null;
+            if (_descriptions.TryGetValue(deviceBindingType, out var descriptions))
+            {
+                descriptions.TryGetValue(propertyName, out description);
+            }
+
+            return description;
+        }
+
+        /// <summary>
+        /// Returns the header of the parameter list of the type, from the device it was last
+        /// loaded from, or null.
+        /// </summary>
+        public ParametersListHeader GetParametersListHeader(Type deviceBindingType)
+        {
+            _headers.TryGetValue(deviceBindingType, out ParametersListHeader header);
+            return header;
+        }
+
+        /// <summary>
+        /// Runs the verifiers of the binding class and of its properties. With addMessages, each
+        /// message of a failed verifier goes to the message storage, on the binding's object.
+        /// </summary>
+        /// <returns>True when every verifier passed.</returns>
+        public bool Verifier(IDeviceBinding deviceBinding, bool addMessages)
+        {
+            bool isValid = true;
+            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType()))
+            {
+                if (!verifier.Verifier(deviceBinding))
+                {
+                    isValid = false;
+                    if (addMessages)
+                    {
+                        var objectRef = new ObjectRef(deviceBinding.MetaObject.ProjectHandle, deviceBinding.MetaObject.ObjectGuid);
+                        do
+                        {
+                            CdsObjectsHelper.AP.Deps.CreateMessager().Add(objectRef, verifier.Severity, "{0}", verifier.FullMessage);
+                        }
+                        while (verifier is IMultipleMessagesVerifier multiple && multiple.MoveNext());
+                    }
+                }
+            }
+
+            return isValid;
+        }
+
+        /// <summary>
+        /// Runs the verifiers of one property and returns the first that fails, or null.
+        /// </summary>
+        public IDeviceVerifier Verifier(IDeviceBinding deviceBinding, string propertyName)
+        {
+            PropertyInfo property = deviceBinding.GetType().GetProperty(propertyName, PropertyFlags);
+            return property.GetCustomAttributes(true).OfType<IDeviceVerifier>().FirstOrDefault(verifier => !verifier.Verifier(deviceBinding));
+        }
+
+        /// <summary>
+        /// Returns the first verifier of the binding that fails and denies saving, or null.
+        /// </summary>
+        internal static IDeviceVerifier FindDeniedSave(IDeviceBinding deviceBinding)
+        {
+            return GetVerifiers(deviceBinding.GetType()).FirstOrDefault(verifier => !verifier.Verifier(deviceBinding) && verifier.IsDeniedSave);
+        }
+
+        internal static string ToText(object value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+
+            if (value is bool flag)
+            {
+                return flag ? "TRUE" : "FALSE";
+            }
+
+            if (value is Enum)
+            {
+                return Convert.ToInt64(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+            }
+
+            return TypeDescriptor.GetConverter(value.GetType()).ConvertToInvariantString(value);
+        }
+
+        internal static object FromText(Type type, string text)
+        {
+            type = Nullable.GetUnderlyingType(type) ?? type;
+            if (type == typeof(bool))
+            {
+                return string.Equals(text, "TRUE", StringComparison.OrdinalIgnoreCase) || text == "1";
+            }
+
+            if (type.IsEnum)
+            {
+                return long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out long number)
+                    ? Enum.ToObject(type, number)
+                    : Enum.Parse(type, text, true);
+            }
+
+            return TypeDescriptor.GetConverter(type).ConvertFromInvariantString(text);
+        }
+
+        /// <summary>
+        /// The properties that are read from and written to parameters: bound, with a value that
+        /// converts from and to text.
+        /// </summary>
+        internal static IEnumerable<(PropertyInfo Property, ParameterBindAttribute Bind)> GetBoundProperties(Type deviceBindingType)
+        {
+            foreach (PropertyInfo property in deviceBindingType.GetProperties(PropertyFlags))
+            {
+                var bind = (ParameterBindAttribute)property.GetCustomAttributes(typeof(ParameterBindAttribute), true).FirstOrDefault();
+                Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string))))
+                {
+                    yield return (property, bind);
+                }
+            }
+        }
+
+        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType)
+        {
+            return deviceBindingType.GetCustomAttributes(true).OfType<IDeviceVerifier>()
+                .Concat(deviceBindingType.GetProperties(PropertyFlags).SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
+        }
+
+        private static IMetaObject GetObject(int projectHandle, Guid objectGuid, bool toModify)
+        {
+            IObjectManager objectManager = SystemInstances.ObjectMgr;
+            return toModify ? objectManager.GetObjectToModify(projectHandle, objectGuid) : objectManager.GetObjectToRead(projectHandle, objectGuid);
+        }
+
+        private static IParameterSet FindParameterSet(Type deviceBindingType, IDeviceObject device)
+        {
+            var connectorBind = (ConnectorBindAttribute)deviceBindingType.GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null
+                ? connectorBind.FindConnector(device.Connectors)
+                : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            return connector?.HostParameterSet;
+        }
+
+        /// <summary>
+        /// Finds the data element a property is bound to: the parameter (for a list entry, the
+        /// entry's parameter), then each step of the path. Bit is the bit number of a "BitN" step.
+        /// </summary>
+        private static IDataElement Resolve(IParameterSet parameterSet, IDeviceBinding binding, ParametersListHeader header, string idOrPath, long id, out int bit)
+        {
+            bit = -1;
+            if (id < 0)
+            {
+                id = header.FirstParameterId + ((IDeviceIndexed)binding).Index;
+            }
+
+            IDataElement element = parameterSet.GetParameter(id);
+            foreach (string step in (idOrPath ?? "Value").Split('/'))
+            {
+                if (element == null || step == "Value")
+                {
+                    continue;
+                }
+
+                if (step.StartsWith("Bit", StringComparison.Ordinal) && int.TryParse(step.Substring(3), NumberStyles.None, CultureInfo.InvariantCulture, out int bitNumber))
+                {
+                    bit = bitNumber;
+                }
+                else
+                {
+                    element = element.HasSubElements && element.SubElements.Contains(step) ? element.SubElements[step] : null;
+                }
+            }
+
+            return element;
+        }
+
+        private IEnumerable<IDeviceBinding> Load(IMetaObject metaObject, bool ignoreErrors)
+        {
+            var device = metaObject.Object as IDeviceObject;
+            if (device == null)
+            {
+                yield break;
+            }
+
+            foreach (Type type in GetDeviceTypes(device.DeviceIdentification))
+            {
+                IParameterSet parameterSet = FindParameterSet(type, device);
+                if (parameterSet == null)
+                {
+                    continue;
+                }
+
+                var listHeader = (ParametersListHeaderAttribute)type.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
+                if (listHeader == null)
+                {
+                    IDeviceBinding binding = Read(type, metaObject, parameterSet, null, -1, ignoreErrors);
+                    if (binding != null)
+                    {
+                        yield return binding;
+                    }
+
+                    continue;
+                }
+
+                ParametersListHeader header = ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
+                if (header == null)
+                {
+                    continue;
+                }
+
+                _headers[type] = header;
+                for (int index = 0; index < header.MaxCount; index++)
+                {
+                    if (parameterSet.Contains(header.FirstParameterId + index))
+                    {
+                        IDeviceBinding binding = Read(type, metaObject, parameterSet, header, index, ignoreErrors);
+                        if (binding != null)
+                        {
+                            yield return binding;
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Creates a binding of the type and fills its bound properties from the parameter set;
+        /// null when a parameter is missing and errors are ignored.
+        /// </summary>
+        private IDeviceBinding Read(Type type, IMetaObject metaObject, IParameterSet parameterSet, ParametersListHeader header, int index, bool ignoreErrors)
+        {
+            var binding = (IDeviceBinding)Activator.CreateInstance(type, true);
+            binding.SetDeviceBinding(metaObject);
+            if (binding is IDeviceIndexed indexed)
+            {
+                indexed.Index = index;
+            }
+
+            if (!_descriptions.TryGetValue(type, out var descriptions))
+            {
+                descriptions = _descriptions[type] = new Dictionary<string, PropertyDescription>();
+            }
+
+            foreach (var (property, bind) in GetBoundProperties(type))
+            {
+                IDataElement element = Resolve(parameterSet, binding, header, bind.Path, bind.Id, out int bit);
+                if (element == null)
+                {
+                    if (bind.IgnoreWhenNonExistent)
+                    {
+                        continue;
+                    }
+
+                    if (ignoreErrors)
+                    {
+                        return null;
+                    }
+
+                    throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Strings.DeviceAdapter_MissingParameter, metaObject.Name, type.Name, property.Name));
+                }
+
+                descriptions[property.Name] = new PropertyDescription(property, element);
+                if (property.GetSetMethod(true) != null)
+                {
+                    string text = bit < 0 ? element.Value : ((long.Parse(element.Value, CultureInfo.InvariantCulture) >> bit) & 1).ToString(CultureInfo.InvariantCulture);
+                    property.SetValue(binding, FromText(property.PropertyType, text), null);
+                }
+            }
+
+            if (header != null)
+            {
+                foreach (PropertyInfo property in type.GetProperties(PropertyFlags))
+                {
+                    var description = (PropertyDescriptionAttribute)property.GetCustomAttributes(typeof(PropertyDescriptionAttribute), true).FirstOrDefault();
+                    IDataElement element = description == null ? null : Resolve(parameterSet, binding, header, description.ParameterSubElementName, -1, out _);
+                    if (element != null)
+                    {
+                        descriptions[property.Name] = new PropertyDescription(property, element);
+                    }
+                }
+            }
+
+            return binding;
+        }
+
+        private void Write(IDeviceBinding binding, IParameterSet parameterSet)
+        {
+            Type type = binding.GetType();
+            var listHeader = (ParametersListHeaderAttribute)type.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
+            ParametersListHeader header = listHeader == null ? null : ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
+            foreach (var (property, bind) in GetBoundProperties(type))
+            {
+                IDataElement element = Resolve(parameterSet, binding, header, bind.Path, bind.Id, out int bit);
+                if (element == null)
+                {
+                    if (bind.IgnoreWhenNonExistent)
+                    {
+                        continue;
+                    }
+
+                    throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Strings.DeviceAdapter_MissingParameter, binding.MetaObject.Name, type.Name, property.Name));
+                }
+
+                string text = ToText(property.GetValue(binding, null));
+                if (bit >= 0)
+                {
+                    long mask = 1L << bit;
+                    long value = long.Parse(element.Value, CultureInfo.InvariantCulture);
+                    text = (FromText(typeof(bool), text) is true ? value | mask : value & ~mask).ToString(CultureInfo.InvariantCulture);
+                }
+
+                element.Value = text;
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+
+namespace CodeBase.DeviceBinding
+{
+    /// <summary>
+    /// Names the parameters that hold a module's I/O channels: the first one's id and the number
+    /// (or last id) after it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    public sealed class IOMappingBindAttribute : Attribute
+    {
+        public IOMappingBindAttribute(long firstId, long range)
+        {
+            FirstId = firstId;
+            Range = range;
+        }
+
+        public long FirstId { get; }
+
+        public long Range { get; }
+    }
+
+    /// <summary>
+    /// Marks an I/O mapping binding whose bit sub-elements are not loaded as mappings of their own.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
+    public sealed class DontLoadBitSubelementMappingAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Reflection;
+using _3S.ElreVia.DeviceObject;
+
+namespace CodeBase.DeviceBinding
+{
+    /// <summary>
+    /// What the device description tells about a bound property: the name shown for it, its unit,
+    /// default value and, for an enumeration, its values. Taken from the parameter (or
+    /// sub-element) the property was last loaded from.
+    /// </summary>
+    public class PropertyDescription
+    {
+        internal PropertyDescription(PropertyInfo propertyInfo, IDataElement dataElement)
+        {
+            PropInfo = propertyInfo;
+            VisibleName = dataElement.VisibleName;
+            Unit = dataElement.Unit;
+            DefaultValue = dataElement.DefaultValue;
+            EnumerationValues = (dataElement as IEnumerationDataElement)?.EnumerationValues ?? new IEnumerationValue[0];
+        }
+
+        public PropertyInfo PropInfo { get; }
+
+        public string VisibleName { get; }
+
+        public string Unit { get; }
+
+        public string DefaultValue { get; }
+
+        public bool IsEnumerationType
+        {
+            get { return EnumerationValues.Length > 0; }
+        }
+
+        public IEnumerationValue[] EnumerationValues { get; }
+    }
+
+    /// <summary>
+    /// Names the sub-element of a parameter list entry that describes a property which is not
+    /// bound itself (see <see cref="PropertyDescription"/>).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
+    public sealed class PropertyDescriptionAttribute : Attribute
+    {
+        public string ParameterSubElementName { get; set; }
+    }
+}

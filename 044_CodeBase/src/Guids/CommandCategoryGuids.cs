@@ -1,0 +1,15 @@
+using System;
+
+namespace CodeBase.Guids
+{
+    /// <summary>
+    /// Identifiers of the host's command categories the product puts its commands in.
+    /// </summary>
+    public static class CommandCategoryGuids
+    {
+        /// <summary>
+        /// The host's device menu.
+        /// </summary>
+        public static readonly Guid DeviceCommandCategoryGuid = new Guid("{3b0d1a57-8c4e-4f2a-a6d9-5e7c1b2f9d60}");
+    }
+}

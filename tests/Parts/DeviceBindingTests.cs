@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using CodeBase.DeviceBinding;
+using ImportExport.Attributes;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class DeviceBindingTests
+    {
+        [Fact]
+        public void ARejectedValueIsReportedOnTheDeviceAndNotSaved()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = TestServerBinding.AddDevice(project, "Server", "502", "0", "0");
+            var adapter = new DeviceAdapter(new[] { typeof(TestServerBinding) });
+            var binding = (TestServerBinding)adapter.LoadDevices(project.Handle, device, false).Single();
+
+            binding.Port = 0;
+            Assert.False(adapter.Verifier(binding, true));
+            adapter.SaveDevice(binding);
+
+            var storage = CorePlatform.Get<IMessageStorage>();
+            Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Text == "Port 0 is out of range" && m.Severity == Severity.Error);
+            Assert.Equal("502", TestServerBinding.Parameter(project, device, 1).Value);
+        }
+
+        [Fact]
+        public void ABitPathWritesOnlyItsBit()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = TestServerBinding.AddDevice(project, "Server", "502", "5", "0");
+            var adapter = new DeviceAdapter(new[] { typeof(TestServerBinding) });
+            var binding = (TestServerBinding)adapter.LoadDevices(project.Handle, device, false).Single();
+
+            binding.Enabled = true;
+            adapter.SaveDevice(binding);
+
+            Assert.Equal("13", TestServerBinding.Parameter(project, device, 2).Value);
+        }
+    }
+
+    public enum TestMode
+    {
+        Rtu,
+        Tcp,
+        RtuOverTcp,
+    }
+
+    /// <summary>
+    /// A binding of the tests' own device type: a connector "Test.Server" with the port (1), flags
+    /// (2, bit 3 is Enabled) and mode (3).
+    /// </summary>
+    [DeviceBind("TEST 0001")]
+    [ConnectorBind("Test.Server")]
+    [DeviceExportable("TestServer")]
+    public class TestServerBinding : IDeviceBinding
+    {
+        public IMetaObject MetaObject { get; private set; }
+
+        [ParameterBind(1)]
+        [PortVerifier]
+        [Exportable]
+        public int Port { get; set; }
+
+        [ParameterBind(2, "Value/Bit3")]
+        [Exportable]
+        public bool Enabled { get; set; }
+
+        [ParameterBind(3)]
+        [Exportable]
+        public TestMode Mode { get; set; }
+
+        public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
+
+        internal static Guid AddDevice(TestProject project, string name, string port, string flags, string mode)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST 0001" } };
+            device.Connectors.Add(new Connector { Interface = "Test.Server" }.Add(1, port).Add(2, flags).Add(3, mode));
+            return CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, name, -1);
+        }
+
+        internal static IParameter Parameter(TestProject project, Guid device, long id)
+        {
+            var deviceObject = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
+            return deviceObject.Connectors[0].HostParameterSet.GetParameter(id);
+        }
+    }
+
+    [AttributeUsage(AttributeTargets.Property)]
+    public sealed class PortVerifierAttribute : Attribute, IDeviceVerifier
+    {
+        public string FullMessage { get; private set; }
+        public string ShortMessage { get; private set; }
+        public Severity Severity { get; private set; }
+        public bool IsDeniedSave { get; private set; }
+
+        public bool Verifier(IDeviceBinding deviceBinding)
+        {
+            int port = ((TestServerBinding)deviceBinding).Port;
+            if (port > 0 && port < 65536)
+            {
+                return true;
+            }
+
+            FullMessage = ShortMessage = "Port " + port + " is out of range";
+            Severity = Severity.Error;
+            IsDeniedSave = true;
+            return false;
+        }
+    }
+}
