@@ -82,5 +82,59 @@ namespace CodeBase {
                 return ResourceManager.GetString("CommonRoutines_InvalidValue", resourceCulture);
             }
         }
+
+        public static string DeviceDataGrid_DataTypeDoesNotMatch {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_DataTypeDoesNotMatch", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_CannotInsertEmptyValues {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_CannotInsertEmptyValues", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_CannotBeInserted {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_CannotBeInserted", resourceCulture);
+            }
+        }
+
+        public static string MultilineTextBoxCell_MaximumElementsError {
+            get {
+                return ResourceManager.GetString("MultilineTextBoxCell_MaximumElementsError", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_WantToRemoveDevice {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_WantToRemoveDevice", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_DataTypeEmptyValues {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_DataTypeEmptyValues", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_DataType {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_DataType", resourceCulture);
+            }
+        }
+
+        public static string MappingVariableNameVerifier_Empty {
+            get {
+                return ResourceManager.GetString("MappingVariableNameVerifier_Empty", resourceCulture);
+            }
+        }
+
+        public static string MappingVariableNameVerifier_Invalid {
+            get {
+                return ResourceManager.GetString("MappingVariableNameVerifier_Invalid", resourceCulture);
+            }
+        }
     }
 }

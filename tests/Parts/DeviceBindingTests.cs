@@ -1,10 +1,12 @@
 using System;
 using System.Linq;
+using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding;
+using CodeBase.Grid;
 using ImportExport.Attributes;
 using Xunit;
 
@@ -41,6 +43,26 @@ namespace Tests.Parts
             adapter.SaveDevice(binding);
 
             Assert.Equal("13", TestServerBinding.Parameter(project, device, 2).Value);
+        }
+
+        [Fact]
+        public void TheGridShowsOneRowPerListEntry()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = TestMappingBinding.AddDevice(project, ("Counter", "10"), ("Alarm", "12"));
+            var adapter = new DeviceAdapter(new[] { typeof(TestMappingBinding) });
+
+            using (var form = new Form())
+            using (var grid = new DeviceDataGrid())
+            {
+                form.Controls.Add(grid);
+                grid.Setup(adapter, project.Handle, device);
+                grid.Load();
+
+                var rows = grid.Rows.Cast<DataGridViewRow>().Where(row => !row.IsNewRow).Select(row => row.Cells[0].Value + "@" + row.Cells[1].Value);
+                Assert.Equal(new[] { "Counter@10", "Alarm@12" }, rows);
+                Assert.True(grid.AllowUserToAddRows);
+            }
         }
     }
 
@@ -111,6 +133,53 @@ namespace Tests.Parts
             Severity = Severity.Error;
             IsDeniedSave = true;
             return false;
+        }
+    }
+
+    /// <summary>
+    /// An entry of the tests' own parameter list: header 100 on the connector "Test.Server", the
+    /// entries from 102 on with the sub-elements VariableName and Address.
+    /// </summary>
+    [DeviceBind("TEST 0001")]
+    [ConnectorBind("Test.Server")]
+    [ParametersListHeader(100)]
+    public class TestMappingBinding : IDeviceBinding, IDeviceIndexed
+    {
+        public IMetaObject MetaObject { get; private set; }
+
+        public int Index { get; set; }
+
+        [ParameterBind("VariableName")]
+        [VisibleInGrid]
+        public string Variable { get; set; }
+
+        [ParameterBind("Address")]
+        [VisibleInGrid]
+        public int Address { get; set; }
+
+        public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
+
+        internal static Guid AddDevice(TestProject project, params (string Variable, string Address)[] entries)
+        {
+            var connector = new Connector { Interface = "Test.Server" };
+            connector.Add(100, null);
+            ((Parameter)connector.GetParameter(100)).SubElements = Elements(("FirstParameterId", "102"), ("MaxCount", "4"));
+            for (int i = 0; i < entries.Length; i++)
+            {
+                connector.Add(102 + i, null);
+                ((Parameter)connector.GetParameter(102 + i)).SubElements = Elements(("VariableName", entries[i].Variable), ("Address", entries[i].Address));
+            }
+
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST 0001" } };
+            device.Connectors.Add(connector);
+            return CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Mappings", -1);
+        }
+
+        private static DataElementCollection Elements(params (string Identifier, string Value)[] values)
+        {
+            var elements = new DataElementCollection();
+            elements.AddRange(values.Select(v => new DataElement { Identifier = v.Identifier, VisibleName = v.Identifier, Value = v.Value }));
+            return elements;
         }
     }
 }

@@ -208,6 +208,21 @@ namespace CodeBase.DeviceBinding
         }
 
         /// <summary>
+        /// Removes every entry of the type's parameter list from the device the editor modifies.
+        /// </summary>
+        public void CleanParametersList(Type deviceBindingType, DeviceEditorWrapper editor)
+        {
+            var device = (IDeviceObject)editor.Editor.GetObjectToModify().Object;
+            IParameterSet parameterSet = FindParameterSet(deviceBindingType, device);
+            var listHeader = (ParametersListHeaderAttribute)deviceBindingType.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
+            ParametersListHeader header = listHeader == null || parameterSet == null ? null : ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
+            for (int index = 0; header != null && index < header.MaxCount; index++)
+            {
+                parameterSet.RemoveParameter(header.FirstParameterId + index);
+            }
+        }
+
+        /// <summary>
         /// Returns the first verifier of the binding that fails and denies saving, or null.
         /// </summary>
         internal static IDeviceVerifier FindDeniedSave(IDeviceBinding deviceBinding)

@@ -15,7 +15,6 @@ namespace CodeBase.Grid
     using _3S.ElreVia.Core.Device;
     using _3S.ElreVia.Core.LanguageModel;
     using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.UnitSystem;
     using _3S.ElreVia.DeviceObject;
     using CodeBase.DeviceBinding;
     using CodeBase.Extensions;
@@ -24,7 +23,7 @@ namespace CodeBase.Grid
     using CodeBase.Mappings;
     using CodeBase.Mappings.Verifiers;
     using CodeBase.ThreeS.Utilities;
-    using Utility;
+    using _3S.ElreVia.Utility;
 
     /// <summary>
     /// A DataGridView control customized for device data.

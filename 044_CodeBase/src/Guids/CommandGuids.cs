@@ -11,5 +11,15 @@ namespace CodeBase.Guids
         /// The host's open command (the product's customized open command takes its place).
         /// </summary>
         public static readonly Guid OpenCommandGuid = new Guid("{9d09e965-6254-46fd-9c21-b27fd2e97b52}");
+
+        /// <summary>
+        /// The host's copy command.
+        /// </summary>
+        public static readonly Guid EditCopyCommandGuid = new Guid("{b1c6a2d4-3e5f-4a7b-8c9d-0e1f2a3b4c5d}");
+
+        /// <summary>
+        /// The host's paste command.
+        /// </summary>
+        public static readonly Guid PasteCommandGuid = new Guid("{c2d7b3e5-4f6a-4b8c-9d0e-1f2a3b4c5d6e}");
     }
 }

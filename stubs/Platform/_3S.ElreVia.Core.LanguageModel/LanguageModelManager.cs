@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     [TypeGuid("{53bd10e6-6755-46b8-a23e-2c0f8c93796d}")]
     [SystemInterface("_3S.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager
+    public class LanguageModelManager : ILanguageModelManager21
     {
         private static readonly string[] Keywords =
         {
@@ -24,6 +24,19 @@ namespace _3S.ElreVia.Core.LanguageModel
         public event CompileEventHandler BeforeCompile;
 
         public event CompileEventHandler AfterCompile;
+
+        public event CompileEventHandler BeforeLocation;
+
+        public event CompileEventHandler AfterLocation;
+
+        public event CompileEventHandler AfterGenerateCode;
+
+        /// <summary>Not raised: the stand-in holds no signatures.</summary>
+        public event SignatureChangedEventHandler SignatureInserted;
+
+        public event SignatureChangedEventHandler SignatureChanged;
+
+        public event SignatureChangedEventHandler SignatureDeleted;
 
         public void Compile(Guid applicationGuid)
         {

@@ -20,5 +20,7 @@ namespace _3S.ElreVia.Core
         public static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
         public static IWinFormWrapper FrameForm => Engine.Frame as IWinFormWrapper;
+
+        public static LanguageModel.ILanguageModelManager LanguageModelMgr => ComponentManager.Singleton.GetSystemInstance<LanguageModel.ILanguageModelManager>();
     }
 }

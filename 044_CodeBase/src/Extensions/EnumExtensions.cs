@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CodeBase.Grid;
+
+namespace CodeBase.Extensions
+{
+    public static class EnumExtensions
+    {
+        /// <summary>
+        /// Returns each value of the enumeration type with its text, in declaration order.
+        /// </summary>
+        public static List<KeyValuePair<object, string>> GetDescriptions(this Type enumType)
+        {
+            return Enum.GetValues(enumType).Cast<Enum>()
+                       .Select(value => new KeyValuePair<object, string>(value, DescriptionLocalizedAttribute.GetDescription(value)))
+                       .ToList();
+        }
+    }
+}
