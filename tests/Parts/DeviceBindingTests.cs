@@ -162,24 +162,21 @@ namespace Tests.Parts
         internal static Guid AddDevice(TestProject project, params (string Variable, string Address)[] entries)
         {
             var connector = new Connector { Interface = "Test.Server" };
-            connector.Add(100, null);
-            ((Parameter)connector.GetParameter(100)).SubElements = Elements(("FirstParameterId", "102"), ("MaxCount", "4"));
+            var header = new Parameter { Id = 100 };
+            header.AddSubElement("FirstParameterId", "DWORD", "102");
+            header.AddSubElement("MaxCount", "DWORD", "4");
+            connector.Add(header);
             for (int i = 0; i < entries.Length; i++)
             {
-                connector.Add(102 + i, null);
-                ((Parameter)connector.GetParameter(102 + i)).SubElements = Elements(("VariableName", entries[i].Variable), ("Address", entries[i].Address));
+                var entry = new Parameter { Id = 102 + i };
+                entry.AddSubElement("VariableName", "STRING", entries[i].Variable);
+                entry.AddSubElement("Address", "INT", entries[i].Address);
+                connector.Add(entry);
             }
 
             var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST 0001" } };
             device.Connectors.Add(connector);
             return CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Mappings", -1);
-        }
-
-        private static DataElementCollection Elements(params (string Identifier, string Value)[] values)
-        {
-            var elements = new DataElementCollection();
-            elements.AddRange(values.Select(v => new DataElement { Identifier = v.Identifier, VisibleName = v.Identifier, Value = v.Value }));
-            return elements;
         }
     }
 }

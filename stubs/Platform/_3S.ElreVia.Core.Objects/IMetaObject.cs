@@ -27,12 +27,11 @@ namespace _3S.ElreVia.Core.Objects
 
         string Name { get; }
 
-        Guid ParentObjectGuid { get; }
-
         IObject Object { get; }
 
         bool IsToModify { get; }
 
+        Guid ParentObjectGuid { get; }
         void Save(bool bRemoveFromCache, object context);
     }
 
@@ -55,6 +54,12 @@ namespace _3S.ElreVia.Core.Objects
         void GetAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
 
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
+
+        event ObjectEventHandler ObjectAdded;
+
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
+
+        IProjectStructure GetProjectStructure(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -17,9 +17,9 @@ namespace _3S.ElreVia.Core.Objects
 
         public string Name => Stub.Name;
 
-        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
-
         public IObject Object => Stub.Object;
+
+        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
 
         public bool IsToModify { get; }
 

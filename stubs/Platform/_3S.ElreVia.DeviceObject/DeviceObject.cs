@@ -1,16 +1,26 @@
 // Stand-in for the host platform: a device of the in-memory object manager, with its connectors,
 // their parameters, its identification, description and driver settings. Plain stored values.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
     public class DeviceObject : IDeviceObject2
     {
-        public IMetaObject MetaObject { get; set; }
+        private IMetaObject _metaObject;
+
+        /// <summary>The meta object it was given, else its entry in the object manager (null in none).</summary>
+        public IMetaObject MetaObject
+        {
+            get { return _metaObject ?? Find(); }
+            set { _metaObject = value; }
+        }
 
         public IDeviceIdentification DeviceIdentification { get; set; }
 
@@ -19,6 +29,26 @@ namespace _3S.ElreVia.DeviceObject
         public ConnectorCollection Connectors { get; } = new ConnectorCollection();
 
         public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
+
+        private IMetaObject Find()
+        {
+            var objects = ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<ObjectManager>().FirstOrDefault();
+            if (objects != null)
+            {
+                foreach (int handle in objects.ProjectHandles)
+                {
+                    foreach (Guid guid in objects.GetAllObjects(handle))
+                    {
+                        IMetaObject metaObject = objects.GetObjectToRead(handle, guid);
+                        if (metaObject.Object == this)
+                        {
+                            return metaObject;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
     }
 
     public class DeviceIdentification : IDeviceIdentification
@@ -46,7 +76,7 @@ namespace _3S.ElreVia.DeviceObject
         public bool EnableDiagnosis { get; set; }
     }
 
-    public class Connector : IConnector, IParameterSet
+    public class Connector : IConnector, IParameterSet2
     {
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
@@ -80,9 +110,50 @@ namespace _3S.ElreVia.DeviceObject
         public void RemoveParameter(long lParameterId) => _parameters.RemoveAll(p => p.Id == lParameterId);
 
         public IEnumerator GetEnumerator() => _parameters.GetEnumerator();
+
+        /// <summary>The adapters that hold the modules plugged at this connector.</summary>
+        public List<IAdapter> AdapterList { get; } = new List<IAdapter>();
+
+        public IEnumerable Adapters => AdapterList;
+
+        /// <summary>Adds the parameter, and returns the connector.</summary>
+        public Connector Add(Parameter parameter)
+        {
+            _parameters.Add(parameter);
+            return this;
+        }
+
+        public IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type)
+        {
+            var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type };
+            _parameters.Add(parameter);
+            return parameter;
+        }
+
+        public IStringTable StringTable { get; } = new StringTable();
+
+        private readonly List<IParameterSection2> _sections = new List<IParameterSection2>();
+
+        public IParameterSection2[] GetTopLevelSections() => _sections.ToArray();
+
+        public IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore)
+        {
+            var section = new ParameterSection(name.Default);
+            _sections.Insert(nBefore < 0 || nBefore > _sections.Count ? _sections.Count : nBefore, section);
+            return section;
+        }
+
+        public IParameter AddParameter(long lParameterId, IStringRef visibleName, IStringRef description, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType, IParameterSection section)
+        {
+            var parameter = (Parameter)AddParameter(lParameterId, visibleName.Identifier, onlineAccess, offlineAccess, channelType, stType);
+            parameter.VisibleName = visibleName.Default;
+            parameter.Description = description?.Default;
+            parameter.Section = section;
+            return parameter;
+        }
     }
 
-    public class Parameter : IParameter
+    public class Parameter : IParameter, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 
@@ -95,8 +166,6 @@ namespace _3S.ElreVia.DeviceObject
         public string BaseType { get; set; }
 
         public string Value { get; set; }
-
-        public string DefaultValue { get; set; }
 
         public string Unit { get; set; }
 
@@ -127,49 +196,27 @@ namespace _3S.ElreVia.DeviceObject
         public string GetTypeString() => BaseType;
 
         public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
-    }
-
-    /// <summary>A sub-element of a parameter.</summary>
-    public class DataElement : IDataElement
-    {
-        public string Identifier { get; set; }
-
-        public string VisibleName { get; set; }
-
-        public string Description { get; set; }
-
-        public string BaseType { get; set; }
-
-        public string Value { get; set; }
 
         public string DefaultValue { get; set; }
 
-        public string Unit { get; set; }
+        public IEnumerationValue[] EnumerationValues { get; set; } = new IEnumerationValue[0];
 
-        public bool HasSubElements => SubElements != null && SubElements.Count > 0;
+        public string GetValueForEnumeration(IEnumerationValue enumerationValue) => Convert.ToString(enumerationValue.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-        public IDataElementCollection SubElements { get; set; }
+        public bool CanWatch { get; set; }
 
-        public bool IsEnumeration => EnumerationValue != null;
+        public IOnlineVarRef CreateWatch() => new OnlineVarRef(Id);
 
-        public IEnumerationValue EnumerationValue { get; set; }
-
-        public ICustomItemList CustomItems { get; set; }
-
-        public AccessRight OnlineAccess { get; set; }
-
-        public AccessRight OfflineAccess { get; set; }
-
-        public string GetTypeString() => BaseType;
-
-        public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
-    }
-
-    /// <summary>The sub-elements of a parameter or data element, in their order.</summary>
-    public class DataElementCollection : List<IDataElement>, IDataElementCollection
-    {
-        public IDataElement this[string stIdentifier] => this.FirstOrDefault(e => e.Identifier == stIdentifier);
-
-        public bool Contains(string stIdentifier) => this.Any(e => e.Identifier == stIdentifier);
+        /// <summary>Adds a component of a structured parameter, and returns it.</summary>
+        public Parameter AddSubElement(string identifier, string type, string value)
+        {
+            var element = new Parameter { Id = Id, Identifier = identifier, VisibleName = identifier, BaseType = type, Value = value };
+            if (SubElements == null)
+            {
+                SubElements = new DataElementCollection();
+            }
+            ((DataElementCollection)SubElements).Add(element);
+            return element;
+        }
     }
 }

@@ -15,8 +15,6 @@ namespace _3S.ElreVia.DeviceObject
 
         string Value { get; set; }
 
-        string DefaultValue { get; }
-
         string Unit { get; }
 
         bool HasSubElements { get; }
@@ -32,15 +30,22 @@ namespace _3S.ElreVia.DeviceObject
         string GetTypeString();
 
         AccessRight GetAccessRight(bool bOnline);
+
+        string DefaultValue { get; }
     }
 
     public interface IDataElement2 : IDataElement
     {
+        bool CanWatch { get; }
+
+        _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
     }
 
     public interface IEnumerationDataElement : IDataElement
     {
         IEnumerationValue[] EnumerationValues { get; }
+
+        string GetValueForEnumeration(IEnumerationValue enumerationValue);
     }
 
     public interface IEnumerationValue
@@ -48,6 +53,10 @@ namespace _3S.ElreVia.DeviceObject
         string VisibleName { get; }
 
         object Value { get; }
+
+        string Identifier { get; }
+
+        string Description { get; }
     }
 
     public interface IDataElementCollection : IEnumerable<IDataElement>
