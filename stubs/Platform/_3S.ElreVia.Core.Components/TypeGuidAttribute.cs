@@ -12,5 +12,16 @@ namespace _3S.ElreVia.Core.Components
         }
 
         public Guid Guid { get; }
+
+        /// <summary>The attribute declared on the object's class, or null.</summary>
+        public static TypeGuidAttribute FromObject(object obj)
+        {
+            return obj == null ? null : FromType(obj.GetType());
+        }
+
+        public static TypeGuidAttribute FromType(Type type)
+        {
+            return (TypeGuidAttribute)GetCustomAttribute(type, typeof(TypeGuidAttribute), false);
+        }
     }
 }

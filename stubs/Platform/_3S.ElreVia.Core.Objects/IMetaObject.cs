@@ -23,6 +23,9 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager
     {
+        Guid[] GetAllObjects(int nProjectHandle);
+
+        IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
     }
 
     public interface IObjectManager8 : IObjectManager

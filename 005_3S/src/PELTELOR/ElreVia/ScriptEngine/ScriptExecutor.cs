@@ -5,7 +5,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
-using PELTELOR.ElreVia.Core;
+using _3S.ElreVia.Core;
 using IronPython;
 using IronPython.Runtime;
 using IronPython.Runtime.Operations;
@@ -13,7 +13,7 @@ using PELTELOR.ElreVia.ScriptEngine.OEMCustomization;
 using System.Globalization;
 using System.IO;
 using System.Text;
-using PELTELOR.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Messages;
 using System.Reflection;
 using System.Drawing;
 
@@ -27,12 +27,12 @@ using Microsoft.Scripting.Hosting.Providers;
 using Microsoft.Scripting.Utils;
 using System.Text.RegularExpressions;
 using IronPython.Modules;
-using PELTELOR.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Components;
 using Microsoft.Scripting.Runtime;
-using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Utilities;
 using IronPython.Runtime.Types;
-using Severity = PELTELOR.ElreVia.Core.Messages.Severity;
+using Severity = _3S.ElreVia.Core.Messages.Severity;
 #endregion
 
 namespace PELTELOR.ElreVia.ScriptEngine
@@ -336,7 +336,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
         private void AddExceptionInformation(Exception scriptException, Exception destination)
         {
             ExceptionOperations lvOperations = _engine.GetService<ExceptionOperations>();
-            destination.Data["PELTELOR.ElreVia.ScriptEngine.Formatted"] = lvOperations.FormatException(scriptException);
+            destination.Data["_3S.ElreVia.ScriptEngine.Formatted"] = lvOperations.FormatException(scriptException);
             destination.Data["PELTELOR.ElreVia.ScriptEngine.StackFrames"] = lvOperations.GetStackFrames(scriptException);
         }
 
@@ -1267,7 +1267,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
             { "WarnPy3k", ScriptingRuntimeHelpers.True },
             { "BytesWarning", ScriptingRuntimeHelpers.True },
             { "IndentationInconsistencySeverity", Microsoft.Scripting.Severity.Warning },
-            { "DivisionOptions", PythonDivisionOptions.Warn },
+            { "DivisionOptions", "Warn" },
             { "LightweightScopes", ScriptingRuntimeHelpers.True },
             { "Optimize", ScriptingRuntimeHelpers.False },
             { "Frames", ScriptingRuntimeHelpers.True },
@@ -1279,7 +1279,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
             { "WarnPy3k", ScriptingRuntimeHelpers.True },
             { "BytesWarning", ScriptingRuntimeHelpers.True },
             { "IndentationInconsistencySeverity", Microsoft.Scripting.Severity.Warning },
-            { "DivisionOptions", PythonDivisionOptions.Warn },
+            { "DivisionOptions", "Warn" },
             { "LightweightScopes", ScriptingRuntimeHelpers.True },
             { "Optimize", ScriptingRuntimeHelpers.False },
             { "WarningFilters", new string[] { "all" } },
@@ -1299,7 +1299,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
             { "WarnPy3k", ScriptingRuntimeHelpers.True },
             { "BytesWarning", ScriptingRuntimeHelpers.True },
             { "IndentationInconsistencySeverity", Microsoft.Scripting.Severity.Warning },
-            { "DivisionOptions", PythonDivisionOptions.Warn },
+            { "DivisionOptions", "Warn" },
             { "LightweightScopes", ScriptingRuntimeHelpers.True },
             { "Optimize", ScriptingRuntimeHelpers.False },
             { "WarningFilters", new string[] { "all" } },

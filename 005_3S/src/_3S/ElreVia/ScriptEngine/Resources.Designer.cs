@@ -1,4 +1,4 @@
-namespace _3S.ElreVia.ScriptEngine {
+namespace PELTELOR.ElreVia.ScriptEngine {
     using System;
     
     

@@ -12,7 +12,7 @@ using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Utilities;
 using Newtonsoft.Json;
 
-namespace _3S.ElreVia.ScriptEngine
+namespace PELTELOR.ElreVia.ScriptEngine
 {
   /// <summary>
   /// Abstract base class for <see cref="ICommand"/>s that execute all scripts in the <b>ScriptDir</b> subdirectory

@@ -1,0 +1,29 @@
+// Stand-in for the host platform: a command that shows a list of subcommands in its menu.
+using System.Drawing;
+
+namespace _3S.ElreVia.Core.Commands
+{
+    public interface IListCommand : ICommand
+    {
+        string[] Subcommands { get; }
+
+        Icon[] SubcommandIcons { get; }
+
+        int DefaultIndex { get; }
+
+        string[] CreateBatchArguments(int nIndex);
+    }
+
+    public interface IListCommand2 : IListCommand
+    {
+    }
+
+    public interface IListCommand3 : IListCommand2
+    {
+    }
+
+    public interface IListCommand4 : IListCommand3
+    {
+        string[] CreateBatchArguments(int nIndex, bool bInvokedByContextMenu);
+    }
+}

@@ -1,0 +1,65 @@
+// Stand-in for the host platform: the engine, the system instance that holds the frame, the message service, the commands and the projects.
+using System;
+using _3S.ElreVia.Core.Components;
+
+namespace _3S.ElreVia.Core
+{
+    [TypeGuid("{4C5D6B0E-2A7F-4E1B-9D3C-8F0A1B2C3D41}")]
+    [SystemInterface("_3S.ElreVia.Core.IEngine")]
+    public partial class Engine : IEngine8
+    {
+        private IFrame _frame;
+        private IMessageService _messageService = new MessageBoxMessageService();
+
+        public IFrame Frame
+        {
+            get { return _frame; }
+            set { _frame = value; }
+        }
+
+        public IMessageService MessageService => _messageService;
+
+        public ICommandManager CommandManager => ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ICommandManager>();
+
+        public IProjectManager Projects { get; } = new ProjectManager();
+
+        public bool Initialized { get; private set; }
+
+        public event EngineStateHandler UIReady;
+
+        public event EngineStateHandler ConsoleReady;
+
+        public event EngineStateHandler ShuttingDown;
+
+        public void Initialize()
+        {
+            Initialized = true;
+        }
+
+        public void SetMessageService(IMessageService messageService)
+        {
+            _messageService = messageService ?? throw new ArgumentNullException(nameof(messageService));
+        }
+
+        public void ReportConsoleReady()
+        {
+            ConsoleReady?.Invoke();
+        }
+
+        /// <summary>Called by the frame once its main window is shown.</summary>
+        internal void ReportUIReady()
+        {
+            UIReady?.Invoke();
+        }
+
+        public void Shutdown()
+        {
+            if (!Initialized)
+            {
+                return;
+            }
+            Initialized = false;
+            ShuttingDown?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// Stand-in for the host platform: the command manager that finds and runs the registered commands.
+using System;
+using _3S.ElreVia.Core.Commands;
+
+namespace _3S.ElreVia.Core
+{
+    public interface ICommandManager
+    {
+        ICommand GetCommand(Guid commandGuid);
+
+        ICommand GetBatchCommand(string[] tokens);
+
+        ICommand[] Commands { get; }
+    }
+
+    public interface ICommandManager2 : ICommandManager
+    {
+        void ExecuteCommand(Guid commandGuid, string[] arguments);
+    }
+}

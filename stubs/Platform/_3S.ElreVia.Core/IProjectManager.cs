@@ -1,0 +1,20 @@
+// Stand-in for the host platform: the open projects and which one is primary.
+namespace _3S.ElreVia.Core
+{
+    public delegate void PrimaryProjectSwitchedEventHandler(IProject oldProject, IProject newProject);
+
+    public interface IProjectManager
+    {
+        IProject PrimaryProject { get; }
+
+        IProject[] Projects { get; }
+
+        IProject GetProjectByHandle(int handle);
+
+        event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
+
+        event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
+
+        event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
+    }
+}

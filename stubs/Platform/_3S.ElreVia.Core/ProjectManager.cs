@@ -1,0 +1,40 @@
+// Stand-in for the host platform: the engine's list of open projects.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace _3S.ElreVia.Core
+{
+    public class ProjectManager : IProjectManager
+    {
+        private readonly List<IProject> _projects = new List<IProject>();
+
+        public IProject PrimaryProject { get; private set; }
+
+        public IProject[] Projects => _projects.ToArray();
+
+        public event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
+
+        public event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
+
+        public event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
+
+        public IProject GetProjectByHandle(int handle)
+        {
+            return _projects.FirstOrDefault(p => p.Handle == handle);
+        }
+
+        /// <summary>Adds an opened project; the first one, or one opened as primary, becomes the primary project.</summary>
+        public void Add(IProject project, bool primary)
+        {
+            _projects.Add(project);
+            if (primary || PrimaryProject == null)
+            {
+                IProject old = PrimaryProject;
+                BeforePrimaryProjectSwitched?.Invoke(old, project);
+                PrimaryProject = project;
+                PrimaryProjectSwitched?.Invoke(old, project);
+                AfterPrimaryProjectSwitched?.Invoke(old, project);
+            }
+        }
+    }
+}

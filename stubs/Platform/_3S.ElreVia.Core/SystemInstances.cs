@@ -1,0 +1,24 @@
+// Stand-in for the host platform: shortcuts to the system instances the component manager created.
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Options;
+using _3S.ElreVia.Core.Views;
+
+namespace _3S.ElreVia.Core
+{
+    public static partial class SystemInstances
+    {
+        public static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
+
+        public static IMessageStorage MessageStorage => ComponentManager.Singleton.GetSystemInstance<IMessageStorage>();
+
+        public static IMessageService MessageService => Engine.MessageService;
+
+        public static IOptionStorage OptionStorage => ComponentManager.Singleton.GetSystemInstance<IOptionStorage>();
+
+        public static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+
+        public static IWinFormWrapper FrameForm => Engine.Frame as IWinFormWrapper;
+    }
+}

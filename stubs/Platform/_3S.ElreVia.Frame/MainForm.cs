@@ -1,0 +1,199 @@
+// Stand-in for the host platform: the frame's main window.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.Frame
+{
+    public class MainForm : Form
+    {
+        private readonly MenuStrip _menu = new MenuStrip();
+        private readonly TreeView _projectTree = new TreeView { Dock = DockStyle.Fill };
+        private readonly ListView _messageList = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
+
+        public MainForm()
+        {
+            Size = new Size(1024, 700);
+            _messageList.Columns.Add("Category", 160);
+            _messageList.Columns.Add("Severity", 90);
+            _messageList.Columns.Add("Description", 700);
+            var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal, SplitterDistance = 450 };
+            split.Panel1.Controls.Add(_projectTree);
+            split.Panel2.Controls.Add(_messageList);
+            Controls.Add(split);
+            Controls.Add(_menu);
+            MainMenuStrip = _menu;
+            BuildMenu();
+            UpdateCaption();
+
+            Engine.Projects.PrimaryProjectSwitched += (oldProject, newProject) => { RefreshProjectTree(); UpdateCaption(); };
+            ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().MessageAdded += OnMessageAdded;
+            Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
+            RefreshProjectTree();
+        }
+
+        private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
+
+        public void UpdateCaption()
+        {
+            string project = Engine.Projects.PrimaryProject?.Path;
+            Text = string.IsNullOrEmpty(project) ? Application.ProductName : System.IO.Path.GetFileName(project) + " - " + Application.ProductName;
+        }
+
+        /// <summary>One menu per command category, one item per visible command, by name.</summary>
+        private void BuildMenu()
+        {
+            var commandManager = (CommandManager)Engine.CommandManager;
+            var menus = new Dictionary<Guid, ToolStripMenuItem>();
+            foreach (Guid commandGuid in commandManager.CommandGuids)
+            {
+                dynamic command;
+                string name;
+                Guid category;
+                try
+                {
+                    command = commandManager.GetCommandObject(commandGuid);
+                    if (!command.IsVisible(false))
+                    {
+                        continue;
+                    }
+                    name = command.Name;
+                    category = command.Category;
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("Command {0:B} is left out of the menu: {1}", commandGuid, e.Message);
+                    continue;
+                }
+                ToolStripMenuItem menu;
+                if (!menus.TryGetValue(category, out menu))
+                {
+                    menu = new ToolStripMenuItem(CategoryText(category));
+                    menu.DropDownOpening += OnMenuOpening;
+                    menus[category] = menu;
+                }
+                var item = new ToolStripMenuItem(string.IsNullOrEmpty(name) ? commandGuid.ToString("B") : name) { Tag = command };
+                item.Click += OnCommandClick;
+                menu.DropDownItems.Add(item);
+            }
+            foreach (ToolStripMenuItem menu in menus.Values.OrderBy(m => m.Text, StringComparer.CurrentCultureIgnoreCase))
+            {
+                var items = menu.DropDownItems.Cast<ToolStripItem>().OrderBy(i => i.Text, StringComparer.CurrentCultureIgnoreCase).ToArray();
+                menu.DropDownItems.Clear();
+                menu.DropDownItems.AddRange(items);
+                _menu.Items.Add(menu);
+            }
+            var help = new ToolStripMenuItem("?");
+            help.DropDownItems.Add("Plug-ins", null, (s, e) => ShowPlugIns());
+            _menu.Items.Add(help);
+        }
+
+        private static string CategoryText(Guid category)
+        {
+            try
+            {
+                dynamic instance = ComponentManager.Singleton.PlugInCache.GetType(category) != null
+                    ? ComponentManager.Singleton.CreateInstance(category)
+                    : null;
+                if (instance != null)
+                {
+                    return instance.Text;
+                }
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("Command category {0:B}: {1}", category, e.Message);
+            }
+            return category.ToString("B");
+        }
+
+        private static void OnMenuOpening(object sender, EventArgs e)
+        {
+            foreach (ToolStripMenuItem item in ((ToolStripMenuItem)sender).DropDownItems.OfType<ToolStripMenuItem>())
+            {
+                try
+                {
+                    item.Enabled = ((dynamic)item.Tag).Enabled;
+                }
+                catch (Exception)
+                {
+                    item.Enabled = false;
+                }
+            }
+        }
+
+        /// <summary>Runs the command as the host does: it makes its arguments, then executes with them.</summary>
+        private static void OnCommandClick(object sender, EventArgs e)
+        {
+            dynamic command = ((ToolStripMenuItem)sender).Tag;
+            try
+            {
+                string[] arguments = command.CreateBatchArguments();
+                if (arguments != null)
+                {
+                    command.ExecuteBatch(arguments);
+                }
+            }
+            catch (Exception ex)
+            {
+                Engine.MessageService.Error(ex.Message);
+            }
+        }
+
+        private void OnMessageAdded(IMessageCategory category, IMessage message)
+        {
+            if (InvokeRequired)
+            {
+                BeginInvoke(new MessageEventHandler(OnMessageAdded), category, message);
+                return;
+            }
+            _messageList.Items.Add(new ListViewItem(new[] { category.Text, message.Severity.ToString(), message.Text }));
+        }
+
+        /// <summary>Each open project with the objects the object manager holds for it.</summary>
+        public void RefreshProjectTree()
+        {
+            _projectTree.BeginUpdate();
+            _projectTree.Nodes.Clear();
+            IObjectManager objectManager;
+            ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out objectManager);
+            foreach (IProject project in Engine.Projects.Projects)
+            {
+                TreeNode node = _projectTree.Nodes.Add(System.IO.Path.GetFileNameWithoutExtension(project.Path));
+                if (objectManager != null)
+                {
+                    foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
+                    {
+                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
+                    }
+                }
+                node.Expand();
+            }
+            _projectTree.EndUpdate();
+        }
+
+        /// <summary>The plug-ins the component manager loaded and how many registered classes each has.</summary>
+        private void ShowPlugIns()
+        {
+            using (var dialog = new Form { Text = "Plug-ins", Size = new Size(600, 500), StartPosition = FormStartPosition.CenterParent })
+            {
+                var list = new ListView { Dock = DockStyle.Fill, View = View.Details, FullRowSelect = true };
+                list.Columns.Add("Plug-in", 300);
+                list.Columns.Add("Version", 120);
+                list.Columns.Add("Classes", 80);
+                foreach (PlugInInformation info in ComponentManager.Singleton.PlugInCache.PlugIns.OrderBy(p => p.Title))
+                {
+                    list.Items.Add(new ListViewItem(new[] { info.Title, info.Name.Version.ToString(), info.TypeGuids.Count.ToString() }));
+                }
+                dialog.Controls.Add(list);
+                dialog.ShowDialog(this);
+            }
+        }
+    }
+}
