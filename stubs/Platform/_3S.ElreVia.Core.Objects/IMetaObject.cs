@@ -26,6 +26,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] GetAllObjects(int nProjectHandle);
 
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
+
+        IObjectFactoryManager ObjectFactoryManager { get; }
     }
 
     public interface IObjectManager8 : IObjectManager

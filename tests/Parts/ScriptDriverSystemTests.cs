@@ -1,0 +1,41 @@
+using System.IO;
+using System.Linq;
+using _3S.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.ScriptEngine;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class ScriptDriverSystemTests
+    {
+        [Fact]
+        public void SystemWritesTextMessagesIntoTheScriptCategoryAndReadsThemBack()
+        {
+            Assert.Equal(0, ScriptHost.Run(
+                "from _3S.ElreVia.Core.Messages import Severity\n" +
+                "system.write_message(Severity.Text, 'to standard output', None, -1, 0)\n" +
+                "print(len(system.get_messages('')))\n"));
+            var message = ScriptHost.Storage.GetMessages(ScriptMessageCategory.SINGLETON).First();
+            Assert.Equal("to standard output", message.Text);
+            Assert.Equal(Severity.Text, message.Severity);
+            Assert.Contains("1", ScriptHost.ScriptMessages);
+        }
+
+        [Fact]
+        public void SystemRunsACommandByItsBatchName()
+        {
+            string inner = ScriptHost.WriteScript("print('inner ran')\n");
+            Assert.Equal(0, ScriptHost.Run(
+                "cmd = system.commands['script', 'executewithletter']\n" +
+                "cmd.execute(r'" + inner + "')\n" +
+                "print('outer done')\n"));
+            Assert.Equal(new[] { "inner ran", "outer done" }, ScriptHost.ScriptMessages);
+        }
+
+        [Fact]
+        public void AnUnknownPromptHandlingFlagIsRefused()
+        {
+            Assert.Equal(1, ScriptHost.Run("system.prompt_handling = 64\n"));
+        }
+    }
+}
