@@ -15,10 +15,7 @@ namespace Tests.Parts
                 "from _3S.ElreVia.Core.Messages import Severity\n" +
                 "system.write_message(Severity.Text, 'to standard output', None, -1, 0)\n" +
                 "print(len(system.get_messages('')))\n"));
-            var message = ScriptHost.Storage.GetMessages(ScriptMessageCategory.SINGLETON).First();
-            Assert.Equal("to standard output", message.Text);
-            Assert.Equal(Severity.Text, message.Severity);
-            Assert.Contains("1", ScriptHost.ScriptMessages);
+            Assert.Equal(new[] { "Text: to standard output", Severity.Information + ": 1" }, ScriptHost.Program.Messages);
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the engine's primary-thread calls, lengthy operations, product
-// customization and temporary folders (part 005, the script engine, uses them).
+// temporary folders (part 005, the script engine, uses them).
 using System;
 using System.Windows.Forms;
 using _3S.ElreVia.Utilities;
@@ -9,8 +9,6 @@ namespace _3S.ElreVia.Core
     public partial class Engine
     {
         private ITemporaryFileService _temporaryFileService;
-
-        public IOEMCustomization OEMCustomization { get; } = new EntryAssemblyOEMCustomization();
 
         public ITemporaryFileService TemporaryFileService
         {

@@ -2,6 +2,8 @@
 using System;
 using _3S.ElreVia.Utilities;
 
+using _3S.ElreVia.Core.Views;
+
 namespace _3S.ElreVia.Core
 {
     public delegate void EngineStateHandler();
@@ -18,7 +20,7 @@ namespace _3S.ElreVia.Core
 
         ICommandManager CommandManager { get; }
 
-        IProjectManager Projects { get; }
+        IProjects Projects { get; }
 
         /// <summary>Raised once the frame's main window is shown.</summary>
         event EngineStateHandler UIReady;
@@ -31,11 +33,6 @@ namespace _3S.ElreVia.Core
     public interface IEngine2 : IEngine
     {
         void SetMessageService(IMessageService messageService);
-    }
-
-    public interface IEngine3 : IEngine2
-    {
-        IOEMCustomization OEMCustomization { get; }
     }
 
     public interface IEngine4 : IEngine3
@@ -56,10 +53,5 @@ namespace _3S.ElreVia.Core
         void ReportConsoleReady();
 
         event EngineStateHandler ConsoleReady;
-    }
-
-    public interface IEngine8 : IEngine7
-    {
-        ITemporaryFileService TemporaryFileService { get; }
     }
 }

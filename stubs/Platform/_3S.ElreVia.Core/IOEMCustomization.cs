@@ -1,8 +1,10 @@
-// Stand-in for the host platform: the product customization the engine runs with.
+// Stand-in for the host platform: the OEM customization values by section and key.
 namespace _3S.ElreVia.Core
 {
     public interface IOEMCustomization
     {
+        object GetValue(string section, string key);
+
         string ProductPathComponent { get; }
     }
 }
