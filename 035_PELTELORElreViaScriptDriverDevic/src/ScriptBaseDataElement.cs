@@ -2,9 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using PELTELOR.ElreVia.Core.Online;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ScriptEngine;
 using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
 
@@ -249,7 +249,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
             // Online access needs IDataElement8 for CreateWatch, not just CanWatch.
             if (dataElement == null || !dataElement.CanWatch)
                 throw new InvalidOperationException("Online access not possible!");
-            IScriptObject deviceObject = this.parameter.device_object.BaseObject;
+            IScriptObject deviceObject = this.parameter.get_device_object().BaseObject;
             // The device must belong to the primary project; with no primary project open, online
             // access always fails.
             if (APEnvironment.Engine.Projects.PrimaryProject == null ||
@@ -291,7 +291,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
             var dataElement = this.DataElement as IDataElement8;
             if (dataElement == null || !dataElement.CanWatch)
                 throw new InvalidOperationException("Online access not possible!");
-            IScriptObject deviceObject = this.parameter.device_object.BaseObject;
+            IScriptObject deviceObject = this.parameter.get_device_object().BaseObject;
             if (APEnvironment.Engine.Projects.PrimaryProject == null ||
                 APEnvironment.Engine.Projects.PrimaryProject.Handle != deviceObject.handle)
                 throw new InvalidOperationException("Online access only in primary project!");

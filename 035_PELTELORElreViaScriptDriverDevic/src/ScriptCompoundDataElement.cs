@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
 
 namespace PELTELOR.ElreVia.ScriptDriverDeviceObject

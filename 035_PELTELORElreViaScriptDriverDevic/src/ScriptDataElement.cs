@@ -1,4 +1,4 @@
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
 
 namespace PELTELOR.ElreVia.ScriptDriverDeviceObject

@@ -1,10 +1,11 @@
-using PELTELOR.ElreVia.ApplicationObject;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.TargetSettings;
+using _3S.ElreVia.ApplicationObject;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using DeviceObject = _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.TargetSettings;
 using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
-using PELTELOR.ElreVia.TaskConfig;
+using _3S.ElreVia.TaskConfig;
 using System;
 using System.Collections.Generic;
 using System.Linq;

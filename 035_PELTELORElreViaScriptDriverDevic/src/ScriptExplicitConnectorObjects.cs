@@ -1,9 +1,10 @@
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.DeviceObject;
+using DeviceObject = _3S.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ScriptEngine;
 using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using System;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Device;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Device;
 using PELTELOR.ElreVia.ScriptEngine.BasicFunctionality;
 
 namespace PELTELOR.ElreVia.ScriptDriverDeviceObject

@@ -3,5 +3,10 @@ namespace _3S.ElreVia.Core.Device
 {
     public interface IDeviceIdentification
     {
+        int Type { get; }
+
+        string Id { get; }
+
+        string Version { get; }
     }
 }

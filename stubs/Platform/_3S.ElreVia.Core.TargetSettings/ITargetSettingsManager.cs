@@ -6,6 +6,8 @@ namespace _3S.ElreVia.Core.TargetSettings
     public interface ITargetSettings
     {
         int GetSettingValue(string stSettingName, int nDefault);
+
+        string GetStringValue(string stSettingName, string stDefault);
     }
 
     public interface ITargetSettingsRepository

@@ -1,5 +1,6 @@
 // Stand-in for the host platform: a connector of a device and its parameters.
 using System.Collections;
+using System.Collections.Generic;
 
 namespace _3S.ElreVia.DeviceObject
 {
@@ -12,7 +13,27 @@ namespace _3S.ElreVia.DeviceObject
     {
     }
 
-    public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject
+    public interface IConnector7 : IConnector
     {
+        IEnumerable<string> AdditionalInterfaces { get; }
+    }
+
+    public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject, IConnector
+    {
+        int ModuleType { get; }
+
+        string Interface { get; }
+
+        string VisibleInterfaceName { get; }
+
+        int ConnectorId { get; }
+
+        int HostPath { get; }
+
+        ConnectorRole ConnectorRole { get; }
+
+        bool IsExplicit { get; }
+
+        IEnumerable<string> GetPossibleInterfacesForInsert(int nIndex);
     }
 }

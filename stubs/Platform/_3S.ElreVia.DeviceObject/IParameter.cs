@@ -4,20 +4,50 @@ namespace _3S.ElreVia.DeviceObject
     public interface IIoMapping
     {
         string IecAddress { get; }
+
+        /// <summary>The variable mapped to the channel; empty if none.</summary>
+        string Variable { get; set; }
     }
 
-    public interface IParameter
+    /// <summary>A section (group) of parameters, inside its parent section.</summary>
+    public interface IParameterSection
+    {
+        string Name { get; }
+
+        IParameterSection Section { get; }
+    }
+
+    public interface IParameter : IDataElement
     {
         long Id { get; }
 
-        string Value { get; set; }
+        bool Download { get; }
 
-        IIoMapping IoMapping { get; }
+        ChannelType ChannelType { get; }
 
-        long GetBitSize();
+        IParameterSection Section { get; }
+
+        AccessRight GetAccessRight(bool bOnline);
+
+        string GetTypeString();
     }
 
-    public interface IParameter7 : IParameter
+    public interface IParameter2 : IParameter
     {
+        DiagType DiagType { get; }
+    }
+
+    public interface IParameter6 : IParameter2
+    {
+        string IecType { get; }
+    }
+
+    public interface IParameter7 : IParameter6
+    {
+    }
+
+    public interface IParameter10 : IParameter7
+    {
+        string ParamType { get; }
     }
 }

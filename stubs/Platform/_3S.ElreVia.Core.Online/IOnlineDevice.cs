@@ -1,0 +1,23 @@
+// Stand-in for the host platform: the online connection to a device, from the online manager.
+using System;
+
+namespace _3S.ElreVia.Core.Online
+{
+    public interface IOnlineManager
+    {
+        IOnlineDevice GetOnlineDevice(Guid deviceGuid);
+    }
+
+    public interface IOnlineDevice
+    {
+    }
+
+    public interface IOnlineDevice3 : IOnlineDevice
+    {
+        void SharedConnect(object oKey);
+
+        void SharedDisconnect(object oKey);
+
+        void WriteVariables(IOnlineVarRef[] varRefs);
+    }
+}
