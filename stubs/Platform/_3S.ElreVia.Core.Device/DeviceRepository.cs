@@ -1,0 +1,35 @@
+// Stand-in for the host platform: the device repository. The installed device descriptions are the
+// XML files of the Devices folder in the program's folder (see DeviceDescription).
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using _3S.ElreVia.Core.Components;
+
+namespace _3S.ElreVia.Core.Device
+{
+    [TypeGuid("{5E2B7C14-9A36-4F08-B1D2-7C6E5F4A3B29}")]
+    [SystemInterface("_3S.ElreVia.Core.Device.IDeviceRepository")]
+    public class DeviceRepository : IDeviceRepository
+    {
+        public string Folder
+        {
+            get { return Path.Combine(ComponentManager.Singleton.PlugInsFolder, "Devices"); }
+        }
+
+        /// <summary>Read from the folder on every call, so a description installed meanwhile is found.</summary>
+        public IDeviceDescription[] GetAllDevices()
+        {
+            if (!Directory.Exists(Folder))
+                return new IDeviceDescription[0];
+            return Directory.GetFiles(Folder, "*.xml")
+                .Select(f => (IDeviceDescription)new DeviceDescription(XElement.Load(f)))
+                .ToArray();
+        }
+
+        public IDeviceDescription GetDevice(IDeviceIdentification deviceIdentification)
+        {
+            return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Equals(deviceIdentification));
+        }
+    }
+}

@@ -1,0 +1,75 @@
+// Stand-in for the host platform: the command that adds a device to a project. Batch arguments:
+// project handle, parent object guid (empty guid: top level), index (-1: at the end), device type,
+// id, version, [module id,] name.
+using System;
+using System.Drawing;
+using System.Globalization;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    [TypeGuid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}")]
+    public class AddDeviceCommand : IStandardCommand
+    {
+        private static readonly string[] BATCH_COMMAND = { "device", "add" };
+
+        public Guid Category => Guid.Empty;
+
+        public string Name => "Add Device";
+
+        public string Description => "Adds a device to the project.";
+
+        public string ToolTipText => Name;
+
+        public Icon SmallIcon => null;
+
+        public Icon LargeIcon => null;
+
+        public bool Enabled => true;
+
+        public string[] BatchCommand => BATCH_COMMAND;
+
+        public string[] CreateBatchArguments()
+        {
+            return new string[0];
+        }
+
+        public void ExecuteBatch(string[] arguments)
+        {
+            if (arguments == null)
+                throw new ArgumentNullException(nameof(arguments));
+            if (arguments.Length < 7)
+                throw new BatchTooFewArgumentsException(BATCH_COMMAND, arguments.Length, 7);
+            if (arguments.Length > 8)
+                throw new BatchTooManyArgumentsException(BATCH_COMMAND, arguments.Length, 8);
+
+            int projectHandle = int.Parse(arguments[0], CultureInfo.InvariantCulture);
+            Guid parentGuid = new Guid(arguments[1]);
+            int index = int.Parse(arguments[2], CultureInfo.InvariantCulture);
+            var identification = new DeviceIdentification(int.Parse(arguments[3], CultureInfo.InvariantCulture), arguments[4], arguments[5]);
+            string name = arguments[arguments.Length - 1];
+
+            var repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+            var description = repository.GetDevice(identification) as DeviceDescription;
+            if (description == null)
+                throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
+            var objectManager = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), new DeviceObject(description), name, index);
+            (ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project)?.SetDirty();
+        }
+
+        public bool IsVisible(bool bContextMenu) => false;
+
+        public void AddedToUI()
+        {
+        }
+
+        public void RemovedFromUI()
+        {
+        }
+    }
+}

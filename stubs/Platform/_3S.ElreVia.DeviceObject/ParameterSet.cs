@@ -1,0 +1,31 @@
+// Stand-in for the host platform: the parameters of a device, by id.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public class ParameterSet : IParameterSet
+    {
+        private readonly List<IParameter> _parameters = new List<IParameter>();
+
+        public void Add(IParameter parameter)
+        {
+            _parameters.Add(parameter);
+        }
+
+        public bool Contains(long id)
+        {
+            return _parameters.Exists(p => p.Id == id);
+        }
+
+        public IParameter GetParameter(long id)
+        {
+            return _parameters.Find(p => p.Id == id);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return _parameters.GetEnumerator();
+        }
+    }
+}
