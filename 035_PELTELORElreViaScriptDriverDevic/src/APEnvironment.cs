@@ -57,14 +57,9 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
             get { return s_bag.Value.HiddenObjectAdornersProvider.Value; }
         }
 
-        public static IConverterToIEC ConverterToIec
+        public static ILanguageModelManager LanguageModelMgr
         {
-            get { return s_bag.Value.ConverterToIecProvider.Value; }
-        }
-
-        public static IConverterFromIEC ConverterFromIec
-        {
-            get { return s_bag.Value.ConverterFromIecProvider.Value; }
+            get { return s_bag.Value.LanguageModelMgrProvider.Value; }
         }
 
         static readonly Lazy<DependencyBag> s_bag = new Lazy<DependencyBag>(() => new DependencyBag());
@@ -108,10 +103,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
         [InjectMultipleInstances(Optional = true, Shared = true)]
         public ISharedMultipleInstancesProvider<IHiddenObjectAdorner> HiddenObjectAdornersProvider { get; private set; }
 
-        [InjectSingleInstance(Optional = true, Shared = true)]
-        public ISharedSingleInstanceProvider<IConverterToIEC> ConverterToIecProvider { get; private set; }
-
-        [InjectSingleInstance(Optional = true, Shared = true)]
-        public ISharedSingleInstanceProvider<IConverterFromIEC> ConverterFromIecProvider { get; private set; }
+        [InjectSingleInstance(Shared = true)]
+        public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelMgrProvider { get; private set; }
     }
 }

@@ -20,14 +20,15 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
         /// <summary>The list behind the read-only list members of data elements: every change throws.</summary>
         internal static readonly IList<IScriptDataElement> READONLY = new ReadOnlyCollection<IScriptDataElement>(new IScriptDataElement[0]);
 
+        /// <summary>Writes values as plain (untyped, decimal) IEC literals.</summary>
         internal static IConverterToIEC ConverterToIec
         {
-            get { return APEnvironment.ConverterToIec; }
+            get { return APEnvironment.LanguageModelMgr.GetConverterToIEC(false, false, DisplayMode.Decimal); }
         }
 
         internal static IConverterFromIEC ConverterFromIec
         {
-            get { return APEnvironment.ConverterFromIec; }
+            get { return APEnvironment.LanguageModelMgr.GetConverterFromIEC(); }
         }
 
         /// <summary>

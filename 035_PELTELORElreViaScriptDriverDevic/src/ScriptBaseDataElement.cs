@@ -300,7 +300,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
             TypeClass eType = default(TypeClass);
             // The literal is parsed before any connection is made, so text that cannot be parsed
             // fails without touching the device.
-            Common.ConverterFromIec.GetLiteralValue(valueToWrite, ref varExpression, ref eType);
+            Common.ConverterFromIec.GetLiteralValue(valueToWrite, out varExpression, out eType);
 
             IOnlineVarRef varRef = null;
             IOnlineDevice3 onlineDevice = null;

@@ -1,11 +1,16 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading;
 using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Printing;
+using _3S.ElreVia.LibManObject;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
+using Evsatro.Utilities.Print;
 using Xunit;
 
 namespace Tests.Parts
@@ -113,5 +118,83 @@ namespace Tests.Parts
             Assert.Equal(16, ConfigurationOptions.ModbusTaskPriority.Value);
             Assert.False(ConfigurationOptions.AllowAddSafetyCpu.Value);
         }
+
+        [Fact]
+        public void LibraryHelperAddsAPlaceholderLibraryToTheApplication()
+        {
+            var project = CorePlatform.CreateProject();
+            var libMan = new TestLibMan();
+            var guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), libMan, "Library Manager", -1);
+            libMan.MetaObject = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid);
+            var application = project.Stub(project.ActiveApplication);
+
+            Assert.True(LibraryHelper.AddLibraryFrom(application, "#Standard"));
+            Assert.Equal("Standard", Assert.Single(libMan.Items).Namespace);
+            Assert.False(LibraryHelper.AddLibraryFrom(application, "NotInstalled"));
+        }
+
+        [Fact]
+        public void ProjectCrcIsKeptInTheProjectsAuxiliaryFile()
+        {
+            CorePlatform.CreateProject();
+            Assert.Equal("0", CoDeSysProjectOption.GetApplicationCRCFromAuxiliaryFile());
+
+            CoDeSysProjectOption.SaveAuxiliaryCRCFile("9F3A77C1");
+            Assert.Equal("9F3A77C1", CoDeSysProjectOption.GetApplicationCRCFromAuxiliaryFile());
+
+            CoDeSysProjectOption.ProjectCompressionLevel = Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Most;
+            Assert.Equal(Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Most, CoDeSysProjectOption.ProjectCompressionLevel);
+        }
+
+        [Fact]
+        public void PrintJobSpreadsALongTableOverPages()
+        {
+            using (var bitmap = new Bitmap(400, 200))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                var page = new TestPrintContext { Graphics = graphics, ThisPageRect = new Rectangle(0, 0, 400, 200) };
+                var rows = Enumerable.Range(1, 40).Select(i => new[] { "Var" + i, "%MW" + (2 * i) });
+                var job = new PrintJob("Mappings", new IPrintableObject[] { new PrintText("Mappings", SystemFonts.DefaultFont, Brushes.Black, ContentAlignment.TopLeft), new PrintTable("Mappings", new[] { "Name", "Address" }, new[] { -1, 0 }, rows) });
+
+                var pages = 1;
+                while (job.PrintPage(page, out _))
+                {
+                    pages++;
+                }
+
+                Assert.InRange(pages, 2, 40);
+                var tooWide = new PrintJob("Wide", new IPrintableObject[] { new PrintTable("Wide", new[] { "A" }, new[] { 1000 }, rows) });
+                Assert.Throws<NotEngouhWidthException>(() => tooWide.PrintPage(page, out _));
+            }
+        }
+    }
+
+    internal sealed class TestLibMan : TestObject, ILibManObject3
+    {
+        public List<ILibManItem> Items { get; } = new List<ILibManItem>();
+
+        public ILibManItem[] GetAllLibraries(bool bRecursive) => Items.ToArray();
+
+        public ILibManItem CreateManagedLibManItem(string stDisplayName) => new Item(stDisplayName);
+
+        public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultLibrary) => new Item(stPlaceholderName);
+
+        public int IndexOf(ILibManItem item) => Items.IndexOf(item);
+
+        public void Add(ILibManItem item) => Items.Add(item);
+
+        private sealed class Item : ILibManItem
+        {
+            public Item(string name) => Namespace = name;
+
+            public string Namespace { get; }
+        }
+    }
+
+    internal sealed class TestPrintContext : IPrintContext
+    {
+        public Graphics Graphics { get; set; }
+
+        public Rectangle ThisPageRect { get; set; }
     }
 }

@@ -19,8 +19,12 @@ namespace _3S.ElreVia.Core.Device
         public DeviceDescription(XElement root)
         {
             XElement identification = root.Element("DeviceIdentification");
-            DeviceIdentification = new DeviceIdentification(
-                (int)identification.Element("Type"), (string)identification.Element("Id"), (string)identification.Element("Version"));
+            DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification
+            {
+                Type = (int)identification.Element("Type"),
+                Id = (string)identification.Element("Id"),
+                Version = (string)identification.Element("Version")
+            };
             Name = (string)root.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
             Parameters = root.Elements("Parameter").ToList();

@@ -29,7 +29,8 @@ namespace _3S.ElreVia.Core.Device
 
         public IDeviceDescription GetDevice(IDeviceIdentification deviceIdentification)
         {
-            return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Equals(deviceIdentification));
+            return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Type == deviceIdentification.Type
+                && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
         }
     }
 }

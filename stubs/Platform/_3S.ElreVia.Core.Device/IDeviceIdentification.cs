@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the identification of a device type.
+// Stand-in for the host platform: the identification of a device type (its type, id and version).
 namespace _3S.ElreVia.Core.Device
 {
     public interface IDeviceIdentification

@@ -1,13 +1,10 @@
-// Stand-in for the host platform: converts between values and IEC literal text.
+// Stand-in for the host platform: writes values as IEC literals.
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IConverterToIEC
     {
-        string GetLiteralText(object value, TypeClass typeClass);
-    }
+        string GetInteger(object value, TypeClass typeClass);
 
-    public interface IConverterFromIEC
-    {
-        void GetLiteralValue(string stLiteral, ref object value, ref TypeClass typeClass);
+        string GetLiteralText(object value, TypeClass typeClass);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the class of an IEC type.
+// Stand-in for the host platform: the class of an IEC data type.
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public enum TypeClass
@@ -19,12 +19,6 @@ namespace _3S.ElreVia.Core.LanguageModel
         ULInt,
         Real,
         LReal,
-        String,
-        WString,
-        Time,
-        Date,
-        DateAndTime,
-        TimeOfDay,
-        Userdef
+        String
     }
 }

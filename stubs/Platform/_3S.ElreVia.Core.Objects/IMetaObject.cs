@@ -30,6 +30,8 @@ namespace _3S.ElreVia.Core.Objects
         IObject Object { get; }
 
         bool IsToModify { get; }
+
+        void Save(bool bRemoveFromCache, object context);
     }
 
     public interface IObjectManager
@@ -55,7 +57,15 @@ namespace _3S.ElreVia.Core.Objects
         IObjectFactoryManager ObjectFactoryManager { get; }
     }
 
-    public interface IObjectManager8 : IObjectManager
+    public interface IObjectManager6 : IObjectManager5
+    {
+    }
+
+    public interface IObjectManager7 : IObjectManager6
+    {
+    }
+
+    public interface IObjectManager8 : IObjectManager7
     {
     }
 }

@@ -1,12 +1,6 @@
-// Stand-in for the host platform: the online connection to a device, from the online manager.
-using System;
-
+// Stand-in for the host platform: the online connection to a device.
 namespace _3S.ElreVia.Core.Online
 {
-    public interface IOnlineManager
-    {
-        IOnlineDevice GetOnlineDevice(Guid deviceGuid);
-    }
 
     public interface IOnlineDevice
     {

@@ -54,4 +54,21 @@ namespace _3S.ElreVia.Core
 
         event EngineStateHandler ConsoleReady;
     }
+
+    public interface IEngine8 : IEngine7
+    {
+        ITemporaryFileService TemporaryFileService { get; }
+    }
+
+    public interface IEngine9 : IEngine8
+    {
+    }
+
+    public interface IEngine10 : IEngine9
+    {
+    }
+
+    public interface IEngine11 : IEngine10
+    {
+    }
 }

@@ -1,10 +1,15 @@
-// Stand-in for the host platform: the access a parameter gives offline or online.
+// Stand-in for the host platform: the read/write access of a parameter.
+using System;
+
 namespace _3S.ElreVia.DeviceObject
 {
+    [Flags]
     public enum AccessRight
     {
         None = 0,
+        NoAccess = 0,
         Read = 1,
+        ReadOnly = 1,
         Write = 2,
         ReadWrite = 3
     }

@@ -50,7 +50,7 @@ namespace _3S.ElreVia.DeviceObject
             int projectHandle = int.Parse(arguments[0], CultureInfo.InvariantCulture);
             Guid parentGuid = new Guid(arguments[1]);
             int index = int.Parse(arguments[2], CultureInfo.InvariantCulture);
-            var identification = new DeviceIdentification(int.Parse(arguments[3], CultureInfo.InvariantCulture), arguments[4], arguments[5]);
+            var identification = new DeviceIdentification { Type = int.Parse(arguments[3], CultureInfo.InvariantCulture), Id = arguments[4], Version = arguments[5] };
             string name = arguments[arguments.Length - 1];
 
             var repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
@@ -58,7 +58,7 @@ namespace _3S.ElreVia.DeviceObject
             if (description == null)
                 throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
             var objectManager = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), new DeviceObject(description), name, index);
+            objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), DeviceObject.FromDescription(description), name, index);
             (ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project)?.SetDirty();
         }
 

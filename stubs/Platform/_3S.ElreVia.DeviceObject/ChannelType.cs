@@ -1,11 +1,11 @@
-// Stand-in for the host platform: the I/O channel a parameter is.
+// Stand-in for the host platform: whether a parameter is an I/O channel, and which direction.
 namespace _3S.ElreVia.DeviceObject
 {
     public enum ChannelType
     {
-        NoChannel = 0,
-        Input = 1,
-        Output = 2,
-        InputOutput = 3
+        None,
+        NoChannel = None,
+        Input,
+        Output
     }
 }

@@ -1,9 +1,9 @@
-// Stand-in for the host platform: whether a connector is the parent side or the child side.
+// Stand-in for the host platform: whether a connector leads to the parent or to the children of a device.
 namespace _3S.ElreVia.DeviceObject
 {
     public enum ConnectorRole
     {
-        Parent = 0,
-        Child = 1
+        Parent,
+        Child
     }
 }

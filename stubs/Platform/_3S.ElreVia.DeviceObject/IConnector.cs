@@ -7,10 +7,19 @@ namespace _3S.ElreVia.DeviceObject
     public interface IConnector
     {
         IParameterSet HostParameterSet { get; }
+
+        int ModuleType { get; }
+
+        ConnectorRole ConnectorRole { get; }
+
+        IDeviceObject GetDeviceObject();
     }
 
     public interface IConnectorCollection : IEnumerable
     {
+        int Count { get; }
+
+        IConnector this[int nIndex] { get; }
     }
 
     public interface IConnector7 : IConnector
@@ -20,8 +29,6 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject, IConnector
     {
-        int ModuleType { get; }
-
         string Interface { get; }
 
         string VisibleInterfaceName { get; }
@@ -29,8 +36,6 @@ namespace _3S.ElreVia.DeviceObject
         int ConnectorId { get; }
 
         int HostPath { get; }
-
-        ConnectorRole ConnectorRole { get; }
 
         bool IsExplicit { get; }
 

@@ -1,6 +1,5 @@
-// Stand-in for the host platform: a data element of a device parameter (the parameter itself, or
-// one of its sub-elements), and the collection of sub-elements.
-using System.Collections;
+// Stand-in for the host platform: a value element of a parameter (a parameter or one of its sub-elements).
+using System.Collections.Generic;
 using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
@@ -13,27 +12,35 @@ namespace _3S.ElreVia.DeviceObject
 
         string Description { get; }
 
+        string BaseType { get; }
+
+        string Value { get; set; }
+
+        bool HasSubElements { get; }
+
+        IDataElementCollection SubElements { get; }
+
+        bool IsEnumeration { get; }
+
+        IEnumerationValue EnumerationValue { get; set; }
+
+        ICustomItemList CustomItems { get; }
+
+        string GetTypeString();
+
+        AccessRight GetAccessRight(bool bOnline);
+
         string Unit { get; }
 
         string UserComment { get; set; }
 
-        bool HasSubElements { get; }
-
         bool IsRangeType { get; }
 
-        bool IsEnumeration { get; }
-
         IDataElement this[string stIdentifier] { get; }
-
-        IDataElementCollection SubElements { get; }
 
         IIoMapping IoMapping { get; }
 
         string DefaultValue { get; }
-
-        string Value { get; set; }
-
-        string BaseType { get; }
 
         string MinValue { get; }
 
@@ -57,12 +64,46 @@ namespace _3S.ElreVia.DeviceObject
         IOnlineVarRef CreateWatch(bool bClientControlled);
     }
 
-    public interface IDataElementCollection : IEnumerable
+    public interface IEnumerationDataElement : IDataElement
+    {
+        IEnumerationValue[] EnumerationValues { get; }
+
+        IEnumerationValue GetEnumerationValue(string stValue, out int nIndex);
+
+        string GetValueForEnumeration(IEnumerationValue value);
+
+        int GetValueEnumerationIndex();
+    }
+
+    public interface IEnumerationValue
+    {
+        string VisibleName { get; }
+
+        object Value { get; }
+    }
+
+    public interface IDataElementCollection : IEnumerable<IDataElement>
     {
         int Count { get; }
 
         IDataElement this[int nIndex] { get; }
 
+        IDataElement this[string stIdentifier] { get; }
+
         bool Contains(string stIdentifier);
+    }
+
+    public interface ICustomItem
+    {
+        string Name { get; }
+
+        string Data { get; }
+    }
+
+    public interface ICustomItemList
+    {
+        int Count { get; }
+
+        ICustomItem this[int nIndex] { get; }
     }
 }

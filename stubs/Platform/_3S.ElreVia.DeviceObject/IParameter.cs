@@ -3,33 +3,23 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IIoMapping
     {
-        string IecAddress { get; }
+        string IecAddress { get; set; }
+
+        bool AutomaticIecAddress { get; set; }
 
         /// <summary>The variable mapped to the channel; empty if none.</summary>
         string Variable { get; set; }
-    }
-
-    /// <summary>A section (group) of parameters, inside its parent section.</summary>
-    public interface IParameterSection
-    {
-        string Name { get; }
-
-        IParameterSection Section { get; }
     }
 
     public interface IParameter : IDataElement
     {
         long Id { get; }
 
-        bool Download { get; }
-
         ChannelType ChannelType { get; }
 
+        bool Download { get; }
+
         IParameterSection Section { get; }
-
-        AccessRight GetAccessRight(bool bOnline);
-
-        string GetTypeString();
     }
 
     public interface IParameter2 : IParameter
@@ -37,7 +27,19 @@ namespace _3S.ElreVia.DeviceObject
         DiagType DiagType { get; }
     }
 
-    public interface IParameter6 : IParameter2
+    public interface IParameter3 : IParameter2
+    {
+    }
+
+    public interface IParameter4 : IParameter3
+    {
+    }
+
+    public interface IParameter5 : IParameter4
+    {
+    }
+
+    public interface IParameter6 : IParameter5
     {
         string IecType { get; }
     }

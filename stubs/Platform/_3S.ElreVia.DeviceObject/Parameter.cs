@@ -1,83 +1,33 @@
-// Stand-in for the host platform: a device parameter made from its description: a plain value, a
-// range (min/max) or an enumeration (its choices), with an I/O mapping if it is an I/O channel.
+// Stand-in for the host platform: the rest of a device parameter: ranges (min/max), the choices of
+// an enumeration, the driver-facing details, and a parameter made from its device description.
 using System;
-using System.Collections;
 using System.Linq;
 using System.Xml.Linq;
 using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class Parameter : IParameter10, IDataElement8, IEnumerationDataElement
+    public partial class Parameter : IParameter10, IDataElement8, IEnumerationDataElement
     {
-        private readonly EnumerationValue[] _enumerationValues;
+        public string Unit { get; set; } = string.Empty;
 
-        public Parameter(XElement description)
-        {
-            Id = (long)description.Attribute("ParameterId");
-            Identifier = "Param" + Id;
-            VisibleName = (string)description.Element("Name") ?? Identifier;
-            Description = (string)description.Element("Description") ?? string.Empty;
-            Unit = (string)description.Element("Unit") ?? string.Empty;
-            BaseType = (string)description.Attribute("Type") ?? string.Empty;
-            DefaultValue = (string)description.Element("Default") ?? string.Empty;
-            MinValue = (string)description.Element("Min");
-            MaxValue = (string)description.Element("Max");
-            Value = DefaultValue;
-            UserComment = string.Empty;
-            ChannelType channel;
-            ChannelType = Enum.TryParse((string)description.Attribute("Channel"), out channel) ? channel : ChannelType.NoChannel;
-            if (ChannelType != ChannelType.NoChannel)
-                IoMapping = new ChannelMapping((string)description.Attribute("IecAddress") ?? string.Empty);
-            _enumerationValues = description.Elements("Enum").Select(e => new EnumerationValue((string)e.Attribute("Value"), e.Value)).ToArray();
-        }
+        public string UserComment { get; set; } = string.Empty;
 
-        public long Id { get; }
+        public string DefaultValue { get; set; }
 
-        public string Identifier { get; }
+        public string MinValue { get; set; }
 
-        public string VisibleName { get; }
-
-        public string Description { get; }
-
-        public string Unit { get; }
-
-        public string UserComment { get; set; }
-
-        public bool HasSubElements => false;
+        public string MaxValue { get; set; }
 
         public bool IsRangeType => MinValue != null || MaxValue != null;
 
-        public bool IsEnumeration => _enumerationValues.Length > 0;
-
-        public bool IsUnion => false;
-
-        public bool CanWatch => false;
-
-        public IDataElement this[string stIdentifier]
-        {
-            get { throw new ArgumentException("The parameter " + Identifier + " has no sub-element " + stIdentifier + "."); }
-        }
-
-        public IDataElementCollection SubElements { get; } = new DataElementCollection();
-
-        public IIoMapping IoMapping { get; }
-
-        public string DefaultValue { get; }
-
-        public string Value { get; set; }
-
-        public string BaseType { get; }
-
-        public string MinValue { get; }
-
-        public string MaxValue { get; }
+        public IEnumerationValue[] EnumerationValues { get; set; } = new IEnumerationValue[0];
 
         public bool Download => true;
 
-        public ChannelType ChannelType { get; }
+        public bool CanWatch => false;
 
-        public IParameterSection Section => null;
+        public bool IsUnion => false;
 
         public DiagType DiagType => DiagType.NoDiag;
 
@@ -85,27 +35,14 @@ namespace _3S.ElreVia.DeviceObject
 
         public string ParamType => BaseType;
 
-        public long GetBitSize()
+        public IDataElement this[string stIdentifier]
         {
-            switch (BaseType.ToUpperInvariant())
+            get
             {
-                case "BOOL": case "BIT": return 1;
-                case "BYTE": case "SINT": case "USINT": return 8;
-                case "WORD": case "INT": case "UINT": return 16;
-                case "DWORD": case "DINT": case "UDINT": case "REAL": return 32;
-                case "LWORD": case "LINT": case "ULINT": case "LREAL": return 64;
-                default: return 0;
+                if (SubElements == null || !SubElements.Contains(stIdentifier))
+                    throw new ArgumentException("The parameter " + Identifier + " has no sub-element " + stIdentifier + ".");
+                return SubElements[stIdentifier];
             }
-        }
-
-        public AccessRight GetAccessRight(bool bOnline)
-        {
-            return bOnline ? AccessRight.Read : AccessRight.ReadWrite;
-        }
-
-        public string GetTypeString()
-        {
-            return BaseType;
         }
 
         public IOnlineVarRef CreateWatch(bool bClientControlled)
@@ -113,18 +50,16 @@ namespace _3S.ElreVia.DeviceObject
             throw new InvalidOperationException("The parameter " + Identifier + " cannot be watched.");
         }
 
-        public IEnumerationValue[] EnumerationValues => _enumerationValues;
-
         /// <summary>The choice whose value is the given text; null and index -1 if none is.</summary>
         public IEnumerationValue GetEnumerationValue(string stValue, out int nIndex)
         {
-            nIndex = Array.FindIndex(_enumerationValues, e => e.Value == stValue);
-            return nIndex < 0 ? null : _enumerationValues[nIndex];
+            nIndex = Array.FindIndex(EnumerationValues, e => GetValueForEnumeration(e) == stValue);
+            return nIndex < 0 ? null : EnumerationValues[nIndex];
         }
 
         public string GetValueForEnumeration(IEnumerationValue value)
         {
-            return ((EnumerationValue)value).Value;
+            return Convert.ToString(value.Value);
         }
 
         public int GetValueEnumerationIndex()
@@ -133,41 +68,63 @@ namespace _3S.ElreVia.DeviceObject
             return nIndex;
         }
 
-        private sealed class EnumerationValue : IEnumerationValue
+        /// <summary>
+        /// A parameter as a device description's Parameter element gives it (see DeviceDescription):
+        /// its value starts as the default; an I/O channel gets an I/O mapping.
+        /// </summary>
+        public static Parameter FromDescription(XElement description)
         {
-            internal EnumerationValue(string value, string visibleName)
+            var parameter = new Parameter
+            {
+                Id = (long)description.Attribute("ParameterId"),
+                Description = (string)description.Element("Description") ?? string.Empty,
+                Unit = (string)description.Element("Unit") ?? string.Empty,
+                BaseType = (string)description.Attribute("Type") ?? string.Empty,
+                DefaultValue = (string)description.Element("Default") ?? string.Empty,
+                MinValue = (string)description.Element("Min"),
+                MaxValue = (string)description.Element("Max"),
+                OfflineAccess = AccessRight.ReadWrite,
+                OnlineAccess = AccessRight.Read,
+                EnumerationValues = description.Elements("Enum").Select(e => (IEnumerationValue)new EnumerationChoice((string)e.Attribute("Value"), e.Value)).ToArray()
+            };
+            parameter.Identifier = "Param" + parameter.Id;
+            parameter.VisibleName = (string)description.Element("Name") ?? parameter.Identifier;
+            parameter.Value = parameter.DefaultValue;
+            parameter.EnumerationValue = parameter.GetEnumerationValue(parameter.Value, out int _) ?? parameter.EnumerationValues.FirstOrDefault();
+            ChannelType channel;
+            parameter.ChannelType = Enum.TryParse((string)description.Attribute("Channel"), out channel) ? channel : ChannelType.None;
+            if (parameter.ChannelType != ChannelType.None)
+                parameter.IoMapping = new ChannelMapping { IecAddress = (string)description.Attribute("IecAddress") ?? string.Empty };
+            switch (parameter.BaseType.ToUpperInvariant())
+            {
+                case "BYTE": case "SINT": case "USINT": parameter.BitSize = 8; break;
+                case "WORD": case "INT": case "UINT": parameter.BitSize = 16; break;
+                case "DWORD": case "DINT": case "UDINT": case "REAL": parameter.BitSize = 32; break;
+                case "LWORD": case "LINT": case "ULINT": case "LREAL": parameter.BitSize = 64; break;
+            }
+            return parameter;
+        }
+
+        private sealed class EnumerationChoice : IEnumerationValue
+        {
+            internal EnumerationChoice(string value, string visibleName)
             {
                 Value = value;
                 VisibleName = visibleName;
             }
 
-            internal string Value { get; }
+            public object Value { get; }
 
             public string VisibleName { get; }
         }
 
         private sealed class ChannelMapping : IIoMapping
         {
-            internal ChannelMapping(string iecAddress)
-            {
-                IecAddress = iecAddress;
-                Variable = string.Empty;
-            }
+            public string IecAddress { get; set; }
 
-            public string IecAddress { get; }
+            public bool AutomaticIecAddress { get; set; }
 
-            public string Variable { get; set; }
-        }
-
-        private sealed class DataElementCollection : IDataElementCollection
-        {
-            public int Count => 0;
-
-            public IDataElement this[int nIndex] => throw new ArgumentOutOfRangeException(nameof(nIndex));
-
-            public bool Contains(string stIdentifier) => false;
-
-            public IEnumerator GetEnumerator() => new IDataElement[0].GetEnumerator();
+            public string Variable { get; set; } = string.Empty;
         }
     }
 }

@@ -23,6 +23,15 @@ namespace _3S.ElreVia.DeviceObject
             return _parameters.Find(p => p.Id == id);
         }
 
+        public int Count => _parameters.Count;
+
+        public object this[int nIndex] => _parameters[nIndex];
+
+        public void RemoveParameter(long lParameterId)
+        {
+            _parameters.RemoveAll(p => p.Id == lParameterId);
+        }
+
         public IEnumerator GetEnumerator()
         {
             return _parameters.GetEnumerator();

@@ -1,0 +1,18 @@
+// Stand-in for the host platform: a named section that groups parameters.
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IParameterSection
+    {
+        string Name { get; }
+
+        /// <summary>The section this one is in; null at the top level.</summary>
+        IParameterSection Section { get; }
+    }
+
+    public interface IParameterSection2 : IParameterSection
+    {
+        IParameterSection2[] SubSections { get; }
+
+        IParameterSection2 AddSubSection(IStringRef name, IStringRef description, int nBefore);
+    }
+}
