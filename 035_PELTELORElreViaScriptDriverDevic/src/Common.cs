@@ -59,13 +59,10 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
             ((ICommandManager2)APEnvironment.Engine.CommandManager).ExecuteCommand(commandGuid, arguments);
         }
 
-        /// <summary>The path of a parameter's section, outermost first, e.g. "Bus/Timing"; "" without a section.</summary>
+        /// <summary>The name of a parameter's section; "" without a section.</summary>
         internal static string MakeSectionString(IParameterSection section)
         {
-            var names = new List<string>();
-            for (IParameterSection s = section; s != null; s = s.Section)
-                names.Insert(0, s.Name);
-            return string.Join("/", names);
+            return section == null ? string.Empty : section.Name;
         }
 
         /// <summary>Waits, pumping the message loop, until the condition holds; throws after the time-out (ms).</summary>

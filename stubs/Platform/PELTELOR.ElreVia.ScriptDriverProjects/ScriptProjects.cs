@@ -1,4 +1,5 @@
 // Stand-in for the host platform: `projects` for scripts: the primary project, and a new one.
+using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using PELTELOR.ElreVia.ScriptEngine;
@@ -30,7 +31,7 @@ namespace PELTELOR.ElreVia.ScriptDriverProjects
         /// <summary>Opens a new, empty project at the path as the primary project.</summary>
         public IExtendedObject<IScriptProject> create(string path)
         {
-            var project = new Project(path);
+            var project = new Project(Engine.Projects.Projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1, path);
             ((ProjectManager)Engine.Projects).Add(project, true);
             return _driver.Extend<IScriptProject>(new ScriptProject(_driver, project));
         }

@@ -12,6 +12,9 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         event CompileEventHandler AfterCompile;
 
+        void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
         IConverterFromIEC GetConverterFromIEC();
 
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);

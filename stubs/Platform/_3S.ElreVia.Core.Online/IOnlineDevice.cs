@@ -1,17 +1,27 @@
-// Stand-in for the host platform: the online connection to a device.
+// Stand-in for the host platform: the connection to the device an application runs on.
+using System;
+using System.Collections.Generic;
+
 namespace _3S.ElreVia.Core.Online
 {
-
     public interface IOnlineDevice
     {
+        bool IsConnected { get; }
+
+        void Disconnect();
     }
 
-    public interface IOnlineDevice3 : IOnlineDevice
+    public interface IOnlineDevice2 : IOnlineDevice
+    {
+        IOnlineVarRef[] PreparedVarRefs { get; }
+
+        void WriteVariables(IOnlineVarRef[] varRefs);
+    }
+
+    public interface IOnlineDevice3 : IOnlineDevice2
     {
         void SharedConnect(object oKey);
 
         void SharedDisconnect(object oKey);
-
-        void WriteVariables(IOnlineVarRef[] varRefs);
     }
 }

@@ -1,30 +1,23 @@
-// Stand-in for the host platform: a watched variable of an online device.
-using _3S.ElreVia.Core.LanguageModel;
+// Stand-in for the host platform: a watched variable on the device and the value prepared for writing.
+using System;
+using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public enum VarRefState
-    {
-        PreparingInitialValue,
-        ReadingValue,
-        Good,
-        Error
-    }
-
     public interface IOnlineVarRef
     {
+        object PreparedValue { get; set; }
+
+        void Release();
+
         VarRefState State { get; }
 
         object Value { get; }
 
-        object PreparedValue { get; set; }
-
-        IExpression Expression { get; }
+        _3S.ElreVia.Core.LanguageModel.IExpression Expression { get; }
 
         void ResumeMonitoring();
 
         void SuspendMonitoring();
-
-        void Release();
     }
 }

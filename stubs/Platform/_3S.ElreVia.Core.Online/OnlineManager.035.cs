@@ -1,38 +1,18 @@
-// Stand-in for the host platform: the online devices. No device answers here: connecting to one
-// fails as for a device that is not reachable.
+// Stand-in for the host platform: the online device of each device object, one per device guid.
 using System;
+using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
     public partial class OnlineManager : IOnlineManager
     {
+        private readonly Dictionary<Guid, OnlineDevice> _devices = new Dictionary<Guid, OnlineDevice>();
+
         public IOnlineDevice GetOnlineDevice(Guid deviceGuid)
         {
-            return new OnlineDevice(deviceGuid);
-        }
-
-        private sealed class OnlineDevice : IOnlineDevice3
-        {
-            private readonly Guid _deviceGuid;
-
-            internal OnlineDevice(Guid deviceGuid)
-            {
-                _deviceGuid = deviceGuid;
-            }
-
-            public void SharedConnect(object oKey)
-            {
-                throw new DeviceNotConnectedException();
-            }
-
-            public void SharedDisconnect(object oKey)
-            {
-            }
-
-            public void WriteVariables(IOnlineVarRef[] varRefs)
-            {
-                throw new DeviceNotConnectedException();
-            }
+            if (!_devices.TryGetValue(deviceGuid, out OnlineDevice device))
+                _devices[deviceGuid] = device = new OnlineDevice();
+            return device;
         }
     }
 }

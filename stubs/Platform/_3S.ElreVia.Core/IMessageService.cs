@@ -12,8 +12,6 @@ namespace _3S.ElreVia.Core
 
         void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs);
 
-        void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments);
-
         void Warning(string stMessage);
 
         void Warning(string stMessage, string stMessageKey, params object[] messageArguments);
@@ -41,5 +39,6 @@ namespace _3S.ElreVia.Core
 
     public interface IMessageService5 : IMessageService4
     {
+        void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments);
     }
 }

@@ -1,39 +1,46 @@
-// Stand-in for the host platform: an open project, known by its handle and path.
+// Stand-in for the host platform: an open project: its handle, file path and active application.
 using System;
-using System.Threading;
+using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core
 {
     public class Project : IProject
     {
-        private static int s_lastHandle;
+        private Guid _activeApplication;
+        private bool _dirty;
 
-        public Project(string path)
+        public Project(int handle, string path)
         {
-            Handle = Interlocked.Increment(ref s_lastHandle);
+            Handle = handle;
             Path = path;
         }
 
         public int Handle { get; }
 
-        public Guid ActiveApplication { get; set; }
-
         public string Path { get; }
 
-        public bool Dirty { get; private set; }
+        public Guid ActiveApplication
+        {
+            get { return _activeApplication; }
+            set
+            {
+                _activeApplication = value;
+                ActiveApplicationChanged?.Invoke(this);
+            }
+        }
+
+        public bool Dirty
+        {
+            get { return _dirty; }
+            set
+            {
+                _dirty = value;
+                DirtyChanged?.Invoke(this);
+            }
+        }
 
         public event ProjectEventHandler DirtyChanged;
 
         public event ProjectEventHandler ActiveApplicationChanged;
-
-        /// <summary>Marks the project changed (once), as a change of one of its objects does.</summary>
-        public void SetDirty()
-        {
-            if (!Dirty)
-            {
-                Dirty = true;
-                DirtyChanged?.Invoke(this);
-            }
-        }
     }
 }

@@ -59,7 +59,9 @@ namespace _3S.ElreVia.DeviceObject
                 throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
             var objectManager = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), DeviceObject.FromDescription(description), name, index);
-            (ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project)?.SetDirty();
+            var project = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project;
+            if (project != null)
+                project.Dirty = true;
         }
 
         public bool IsVisible(bool bContextMenu) => false;

@@ -6,6 +6,8 @@ namespace _3S.ElreVia.DeviceObject
         None,
         NoChannel = None,
         Input,
-        Output
+        Output,
+        Read,
+        Write
     }
 }

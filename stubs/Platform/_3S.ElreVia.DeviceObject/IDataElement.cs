@@ -1,6 +1,5 @@
 // Stand-in for the host platform: a value element of a parameter (a parameter or one of its sub-elements).
 using System.Collections.Generic;
-using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
@@ -30,6 +29,8 @@ namespace _3S.ElreVia.DeviceObject
 
         AccessRight GetAccessRight(bool bOnline);
 
+        string DefaultValue { get; }
+
         string Unit { get; }
 
         string UserComment { get; set; }
@@ -39,8 +40,6 @@ namespace _3S.ElreVia.DeviceObject
         IDataElement this[string stIdentifier] { get; }
 
         IIoMapping IoMapping { get; }
-
-        string DefaultValue { get; }
 
         string MinValue { get; }
 
@@ -52,6 +51,8 @@ namespace _3S.ElreVia.DeviceObject
     public interface IDataElement2 : IDataElement
     {
         bool CanWatch { get; }
+
+        _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
     }
 
     public interface IDataElement5 : IDataElement2
@@ -61,16 +62,16 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IDataElement8 : IDataElement5
     {
-        IOnlineVarRef CreateWatch(bool bClientControlled);
+        _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch(bool bClientControlled);
     }
 
     public interface IEnumerationDataElement : IDataElement
     {
         IEnumerationValue[] EnumerationValues { get; }
 
-        IEnumerationValue GetEnumerationValue(string stValue, out int nIndex);
+        string GetValueForEnumeration(IEnumerationValue enumerationValue);
 
-        string GetValueForEnumeration(IEnumerationValue value);
+        IEnumerationValue GetEnumerationValue(string stValue, out int nIndex);
 
         int GetValueEnumerationIndex();
     }
@@ -80,6 +81,10 @@ namespace _3S.ElreVia.DeviceObject
         string VisibleName { get; }
 
         object Value { get; }
+
+        string Identifier { get; }
+
+        string Description { get; }
     }
 
     public interface IDataElementCollection : IEnumerable<IDataElement>

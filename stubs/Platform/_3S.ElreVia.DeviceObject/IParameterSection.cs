@@ -4,9 +4,6 @@ namespace _3S.ElreVia.DeviceObject
     public interface IParameterSection
     {
         string Name { get; }
-
-        /// <summary>The section this one is in; null at the top level.</summary>
-        IParameterSection Section { get; }
     }
 
     public interface IParameterSection2 : IParameterSection

@@ -7,13 +7,11 @@ using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public partial class Parameter : IParameter10, IDataElement8, IEnumerationDataElement
+    public partial class Parameter : IParameter10, IDataElement8
     {
         public string Unit { get; set; } = string.Empty;
 
         public string UserComment { get; set; } = string.Empty;
-
-        public string DefaultValue { get; set; }
 
         public string MinValue { get; set; }
 
@@ -21,11 +19,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool IsRangeType => MinValue != null || MaxValue != null;
 
-        public IEnumerationValue[] EnumerationValues { get; set; } = new IEnumerationValue[0];
-
         public bool Download => true;
-
-        public bool CanWatch => false;
 
         public bool IsUnion => false;
 
@@ -55,11 +49,6 @@ namespace _3S.ElreVia.DeviceObject
         {
             nIndex = Array.FindIndex(EnumerationValues, e => GetValueForEnumeration(e) == stValue);
             return nIndex < 0 ? null : EnumerationValues[nIndex];
-        }
-
-        public string GetValueForEnumeration(IEnumerationValue value)
-        {
-            return Convert.ToString(value.Value);
         }
 
         public int GetValueEnumerationIndex()
@@ -116,6 +105,10 @@ namespace _3S.ElreVia.DeviceObject
             public object Value { get; }
 
             public string VisibleName { get; }
+
+            public string Identifier => Convert.ToString(Value);
+
+            public string Description => VisibleName;
         }
 
         private sealed class ChannelMapping : IIoMapping

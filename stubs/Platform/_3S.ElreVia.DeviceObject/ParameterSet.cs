@@ -23,6 +23,13 @@ namespace _3S.ElreVia.DeviceObject
             return _parameters.Find(p => p.Id == id);
         }
 
+        public IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type)
+        {
+            var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type };
+            _parameters.Add(parameter);
+            return parameter;
+        }
+
         public int Count => _parameters.Count;
 
         public object this[int nIndex] => _parameters[nIndex];

@@ -1,30 +1,34 @@
-// Stand-in for the host platform: file access that the host checks against its file permissions.
-// Here it reads and writes the files directly.
+// Stand-in for the host platform: the host's file access wrapper (plain file access here).
 using System.IO;
-using System.Text;
 
 namespace _3S.ElreVia.Utilities
 {
     public static class AuthFile
     {
-        public static bool Exists(string stPath)
+        public static bool Exists(string path)
         {
-            return File.Exists(stPath);
+            return File.Exists(path);
         }
 
-        public static string ReadAllText(string stPath, Encoding encoding)
+        public static string ReadAllText(string path, System.Text.Encoding encoding)
         {
-            return File.ReadAllText(stPath, encoding);
+            return File.ReadAllText(path, encoding);
         }
 
-        public static void WriteAllText(string stPath, string stContents, Encoding encoding)
+        public static void WriteAllText(string path, string contents, System.Text.Encoding encoding)
         {
-            File.WriteAllText(stPath, stContents, encoding);
+            File.WriteAllText(path, contents, encoding);
         }
 
-        public static AuthFileStream OpenWrite(string stPath)
+        public static AuthFileStream OpenRead(string path)
         {
-            return new AuthFileStream(stPath, FileMode.Create, FileAccess.Write);
+            return new AuthFileStream(path, FileMode.Open, FileAccess.Read);
+        }
+
+        /// <summary>Opens the file for writing a new content: an existing file is emptied first.</summary>
+        public static AuthFileStream OpenWrite(string path)
+        {
+            return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
         }
     }
 }
