@@ -73,7 +73,11 @@ namespace _3S.ElreVia.Core
             CommandExecuting?.Invoke(this, new CommandExecutingEventArgs(commandGuid, typed, arguments));
             try
             {
-                command.ExecuteBatch(arguments);
+                // Through the interface where there is one, so internal command classes run too.
+                if (typed != null)
+                    typed.ExecuteBatch(arguments);
+                else
+                    command.ExecuteBatch(arguments);
             }
             catch (Exception e)
             {
