@@ -11,7 +11,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.Frame
 {
-    public class MainForm : Form
+    public partial class MainForm : Form
     {
         private readonly MenuStrip _menu = new MenuStrip();
         private readonly TreeView _projectTree = new TreeView { Dock = DockStyle.Fill };
@@ -53,18 +53,18 @@ namespace _3S.ElreVia.Frame
             var menus = new Dictionary<Guid, ToolStripMenuItem>();
             foreach (Guid commandGuid in commandManager.CommandGuids)
             {
-                dynamic command;
+                object command;
                 string name;
                 Guid category;
                 try
                 {
                     command = commandManager.GetCommandObject(commandGuid);
-                    if (!command.IsVisible(false))
+                    if (!Command(command).IsVisible(false))
                     {
                         continue;
                     }
-                    name = command.Name;
-                    category = command.Category;
+                    name = Command(command).Name;
+                    category = Command(command).Category;
                 }
                 catch (Exception e)
                 {
@@ -79,7 +79,10 @@ namespace _3S.ElreVia.Frame
                     menus[category] = menu;
                 }
                 var item = new ToolStripMenuItem(string.IsNullOrEmpty(name) ? commandGuid.ToString("B") : name) { Tag = commandGuid };
-                item.Click += OnCommandClick;
+                if (IsListCommand(command))
+                    AddSubcommands(item);
+                else
+                    item.Click += OnCommandClick;
                 menu.DropDownItems.Add(item);
             }
             foreach (ToolStripMenuItem menu in menus.Values.OrderBy(m => m.Text, StringComparer.CurrentCultureIgnoreCase))
@@ -119,7 +122,7 @@ namespace _3S.ElreVia.Frame
             {
                 try
                 {
-                    item.Enabled = ((dynamic)((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
+                    item.Enabled = Command(((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
                 }
                 catch (Exception)
                 {
@@ -133,10 +136,10 @@ namespace _3S.ElreVia.Frame
         {
             var commandGuid = (Guid)((ToolStripMenuItem)sender).Tag;
             var commandManager = (CommandManager)Engine.CommandManager;
-            dynamic command = commandManager.GetCommandObject(commandGuid);
+            object command = commandManager.GetCommandObject(commandGuid);
             try
             {
-                string[] arguments = command.CreateBatchArguments();
+                string[] arguments = Command(command).CreateBatchArguments();
                 if (arguments != null)
                 {
                     commandManager.Execute(commandGuid, command, arguments);
