@@ -30,6 +30,16 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void SystemDescribesTheScriptingApi()
+        {
+            Assert.Equal(0, ScriptHost.Run("print(system.dump_scripting_api())\n"));
+            string dump = string.Join("\n", ScriptHost.ScriptMessages);
+            Assert.Contains("system: PELTELOR.ElreVia.ScriptDriverSystem.SystemImpl", dump);
+            Assert.Contains("    write_message(", dump);
+            Assert.DoesNotContain("dump_scripting_api", dump);
+        }
+
+        [Fact]
         public void AnUnknownPromptHandlingFlagIsRefused()
         {
             Assert.Equal(1, ScriptHost.Run("system.prompt_handling = 64\n"));
