@@ -32,6 +32,11 @@ namespace _3S.ElreVia.Core.Messages
             return Find(category)?.ToArray();
         }
 
+        public IMessage[] GetMessages(IMessageCategory category, Severity severities)
+        {
+            return Find(category)?.Where(m => (m.Severity & severities) != 0).ToArray() ?? new IMessage[0];
+        }
+
         public void ClearMessages(IMessageCategory category)
         {
             Find(category)?.Clear();

@@ -3,5 +3,6 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineManager
     {
+        IOnlineDevice GetOnlineDevice(System.Guid deviceGuid);
     }
 }

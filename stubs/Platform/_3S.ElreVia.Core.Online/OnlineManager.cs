@@ -7,7 +7,7 @@ namespace _3S.ElreVia.Core.Online
 {
     [TypeGuid("{58994141-ffd6-4752-888a-b256e7c8cf55}")]
     [SystemInterface("_3S.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager8
+    public partial class OnlineManager : IOnlineManager8
     {
         private readonly Dictionary<Guid, OnlineApplication> _applications = new Dictionary<Guid, OnlineApplication>();
 

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineVarRef : IOnlineVarRef
+    public partial class OnlineVarRef : IOnlineVarRef
     {
         internal static readonly List<OnlineVarRef> Prepared = new List<OnlineVarRef>();
 

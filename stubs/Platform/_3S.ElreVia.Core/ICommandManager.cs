@@ -7,6 +7,10 @@ namespace _3S.ElreVia.Core
     public interface ICommandManager
     {
         ICommand GetCommand(Guid commandGuid);
+
+        ICommand GetBatchCommand(string[] tokens);
+
+        ICommand[] Commands { get; }
     }
 
     public interface ICommandManager2 : ICommandManager

@@ -4,6 +4,7 @@ namespace _3S.ElreVia.DeviceObject
     public enum ChannelType
     {
         None,
+        NoChannel = None,
         Input,
         Output,
         Read,

@@ -32,6 +32,22 @@ namespace _3S.ElreVia.DeviceObject
         AccessRight GetAccessRight(bool bOnline);
 
         string DefaultValue { get; }
+
+        string Unit { get; }
+
+        string UserComment { get; set; }
+
+        bool IsRangeType { get; }
+
+        IDataElement this[string stIdentifier] { get; }
+
+        IIoMapping IoMapping { get; }
+
+        string MinValue { get; }
+
+        string MaxValue { get; }
+
+        long GetBitSize();
     }
 
     public interface IDataElement2 : IDataElement
@@ -41,11 +57,25 @@ namespace _3S.ElreVia.DeviceObject
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
     }
 
+    public interface IDataElement5 : IDataElement2
+    {
+        bool IsUnion { get; }
+    }
+
+    public interface IDataElement8 : IDataElement5
+    {
+        _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch(bool bClientControlled);
+    }
+
     public interface IEnumerationDataElement : IDataElement
     {
         IEnumerationValue[] EnumerationValues { get; }
 
         string GetValueForEnumeration(IEnumerationValue enumerationValue);
+
+        IEnumerationValue GetEnumerationValue(string stValue, out int nIndex);
+
+        int GetValueEnumerationIndex();
     }
 
     public interface IEnumerationValue

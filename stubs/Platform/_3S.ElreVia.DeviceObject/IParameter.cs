@@ -6,23 +6,25 @@ namespace _3S.ElreVia.DeviceObject
         string IecAddress { get; set; }
 
         bool AutomaticIecAddress { get; set; }
+
+        /// <summary>The variable mapped to the channel; empty if none.</summary>
+        string Variable { get; set; }
     }
 
     public interface IParameter : IDataElement
     {
         long Id { get; }
 
-        IIoMapping IoMapping { get; }
-
-        long GetBitSize();
-
         ChannelType ChannelType { get; }
+
+        bool Download { get; }
 
         IParameterSection Section { get; }
     }
 
     public interface IParameter2 : IParameter
     {
+        DiagType DiagType { get; }
     }
 
     public interface IParameter3 : IParameter2
@@ -39,9 +41,15 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter6 : IParameter5
     {
+        string IecType { get; }
     }
 
     public interface IParameter7 : IParameter6
     {
+    }
+
+    public interface IParameter10 : IParameter7
+    {
+        string ParamType { get; }
     }
 }
