@@ -162,8 +162,6 @@ namespace _3S.ElreVia.DeviceObject
 
         public string Value { get; set; }
 
-        public string Unit { get; set; }
-
         public bool HasSubElements => SubElements != null && SubElements.Count > 0;
 
         public IDataElementCollection SubElements { get; set; }

@@ -15,8 +15,6 @@ namespace _3S.ElreVia.DeviceObject
 
         string Value { get; set; }
 
-        string Unit { get; }
-
         bool HasSubElements { get; }
 
         IDataElementCollection SubElements { get; }
