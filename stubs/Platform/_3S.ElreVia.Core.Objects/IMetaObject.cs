@@ -27,11 +27,12 @@ namespace _3S.ElreVia.Core.Objects
 
         string Name { get; }
 
+        Guid ParentObjectGuid { get; }
+
         IObject Object { get; }
 
         bool IsToModify { get; }
 
-        Guid ParentObjectGuid { get; }
         void Save(bool bRemoveFromCache, object context);
     }
 

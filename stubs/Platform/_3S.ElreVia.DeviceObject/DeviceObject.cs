@@ -86,6 +86,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public ConnectorRole ConnectorRole { get; set; }
 
+        public string Interface { get; set; }
+
         public IParameterSet HostParameterSet => this;
 
         public int Count => _parameters.Count;
@@ -165,6 +167,10 @@ namespace _3S.ElreVia.DeviceObject
 
         public string Value { get; set; }
 
+        public string DefaultValue { get; set; }
+
+        public string Unit { get; set; }
+
         public bool HasSubElements => SubElements != null && SubElements.Count > 0;
 
         public IDataElementCollection SubElements { get; set; }
@@ -193,8 +199,6 @@ namespace _3S.ElreVia.DeviceObject
 
         public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
 
-        public string DefaultValue { get; set; }
-
         public IEnumerationValue[] EnumerationValues { get; set; } = new IEnumerationValue[0];
 
         public string GetValueForEnumeration(IEnumerationValue enumerationValue) => Convert.ToString(enumerationValue.Value, System.Globalization.CultureInfo.InvariantCulture);
@@ -214,5 +218,41 @@ namespace _3S.ElreVia.DeviceObject
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }
+    }
+
+    /// <summary>A sub-element of a parameter.</summary>
+    public class DataElement : IDataElement
+    {
+        public string Identifier { get; set; }
+
+        public string VisibleName { get; set; }
+
+        public string Description { get; set; }
+
+        public string BaseType { get; set; }
+
+        public string Value { get; set; }
+
+        public string DefaultValue { get; set; }
+
+        public string Unit { get; set; }
+
+        public bool HasSubElements => SubElements != null && SubElements.Count > 0;
+
+        public IDataElementCollection SubElements { get; set; }
+
+        public bool IsEnumeration => EnumerationValue != null;
+
+        public IEnumerationValue EnumerationValue { get; set; }
+
+        public ICustomItemList CustomItems { get; set; }
+
+        public AccessRight OnlineAccess { get; set; }
+
+        public AccessRight OfflineAccess { get; set; }
+
+        public string GetTypeString() => BaseType;
+
+        public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
     }
 }

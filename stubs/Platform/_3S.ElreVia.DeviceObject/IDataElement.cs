@@ -15,6 +15,10 @@ namespace _3S.ElreVia.DeviceObject
 
         string Value { get; set; }
 
+        string DefaultValue { get; }
+
+        string Unit { get; }
+
         bool HasSubElements { get; }
 
         IDataElementCollection SubElements { get; }
@@ -28,8 +32,6 @@ namespace _3S.ElreVia.DeviceObject
         string GetTypeString();
 
         AccessRight GetAccessRight(bool bOnline);
-
-        string DefaultValue { get; }
     }
 
     public interface IDataElement2 : IDataElement
