@@ -167,8 +167,6 @@ namespace _3S.ElreVia.DeviceObject
 
         public string Value { get; set; }
 
-        public string DefaultValue { get; set; }
-
         public string Unit { get; set; }
 
         public bool HasSubElements => SubElements != null && SubElements.Count > 0;
@@ -199,6 +197,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
 
+        public string DefaultValue { get; set; }
+
         public IEnumerationValue[] EnumerationValues { get; set; } = new IEnumerationValue[0];
 
         public string GetValueForEnumeration(IEnumerationValue enumerationValue) => Convert.ToString(enumerationValue.Value, System.Globalization.CultureInfo.InvariantCulture);
@@ -218,41 +218,5 @@ namespace _3S.ElreVia.DeviceObject
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }
-    }
-
-    /// <summary>A sub-element of a parameter.</summary>
-    public class DataElement : IDataElement
-    {
-        public string Identifier { get; set; }
-
-        public string VisibleName { get; set; }
-
-        public string Description { get; set; }
-
-        public string BaseType { get; set; }
-
-        public string Value { get; set; }
-
-        public string DefaultValue { get; set; }
-
-        public string Unit { get; set; }
-
-        public bool HasSubElements => SubElements != null && SubElements.Count > 0;
-
-        public IDataElementCollection SubElements { get; set; }
-
-        public bool IsEnumeration => EnumerationValue != null;
-
-        public IEnumerationValue EnumerationValue { get; set; }
-
-        public ICustomItemList CustomItems { get; set; }
-
-        public AccessRight OnlineAccess { get; set; }
-
-        public AccessRight OfflineAccess { get; set; }
-
-        public string GetTypeString() => BaseType;
-
-        public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
     }
 }

@@ -15,8 +15,6 @@ namespace _3S.ElreVia.DeviceObject
 
         string Value { get; set; }
 
-        string DefaultValue { get; }
-
         string Unit { get; }
 
         bool HasSubElements { get; }
@@ -32,6 +30,8 @@ namespace _3S.ElreVia.DeviceObject
         string GetTypeString();
 
         AccessRight GetAccessRight(bool bOnline);
+
+        string DefaultValue { get; }
     }
 
     public interface IDataElement2 : IDataElement
