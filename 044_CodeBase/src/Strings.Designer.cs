@@ -52,5 +52,89 @@ namespace CodeBase {
                 return ResourceManager.GetString("RedundantProjectTasksVerifiers_Error", resourceCulture);
             }
         }
+
+        public static string DeviceAdapter_MissingParameter {
+            get {
+                return ResourceManager.GetString("DeviceAdapter_MissingParameter", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_InvalidText {
+            get {
+                return ResourceManager.GetString("CommonRoutines_InvalidText", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_UnknownType {
+            get {
+                return ResourceManager.GetString("CommonRoutines_UnknownType", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_NoDevice {
+            get {
+                return ResourceManager.GetString("CommonRoutines_NoDevice", resourceCulture);
+            }
+        }
+
+        public static string CommonRoutines_InvalidValue {
+            get {
+                return ResourceManager.GetString("CommonRoutines_InvalidValue", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_DataTypeDoesNotMatch {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_DataTypeDoesNotMatch", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_CannotInsertEmptyValues {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_CannotInsertEmptyValues", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_CannotBeInserted {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_CannotBeInserted", resourceCulture);
+            }
+        }
+
+        public static string MultilineTextBoxCell_MaximumElementsError {
+            get {
+                return ResourceManager.GetString("MultilineTextBoxCell_MaximumElementsError", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_WantToRemoveDevice {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_WantToRemoveDevice", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_DataTypeEmptyValues {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_DataTypeEmptyValues", resourceCulture);
+            }
+        }
+
+        public static string DeviceDataGrid_DataType {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_DataType", resourceCulture);
+            }
+        }
+
+        public static string MappingVariableNameVerifier_Empty {
+            get {
+                return ResourceManager.GetString("MappingVariableNameVerifier_Empty", resourceCulture);
+            }
+        }
+
+        public static string MappingVariableNameVerifier_Invalid {
+            get {
+                return ResourceManager.GetString("MappingVariableNameVerifier_Invalid", resourceCulture);
+            }
+        }
     }
 }

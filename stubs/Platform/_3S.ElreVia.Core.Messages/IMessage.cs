@@ -5,7 +5,6 @@ namespace _3S.ElreVia.Core.Messages
 {
     public interface IMessage
     {
-        ISourcePosition SourcePosition { get; }
 
         Severity Severity { get; }
 

@@ -32,6 +32,7 @@ namespace _3S.ElreVia.Core.Objects
         bool IsToModify { get; }
 
         Guid ParentObjectGuid { get; }
+
         void Save(bool bRemoveFromCache, object context);
     }
 
@@ -60,6 +61,8 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(IMetaObject metaObject);
 
         IProjectStructure GetProjectStructure(int projectHandle);
+
+        IObjectFactoryManager ObjectFactoryManager { get; }
     }
 
     public interface IObjectManager6 : IObjectManager5

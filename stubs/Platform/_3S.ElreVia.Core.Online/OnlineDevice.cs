@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineDevice : IOnlineDevice2
+    public partial class OnlineDevice : IOnlineDevice2
     {
         public bool IsConnected { get; set; }
 

@@ -5,6 +5,8 @@ namespace _3S.ElreVia.Core
     {
         object GetValue(string section, string key);
 
+        string ProductPathComponent { get; }
+
         bool HasValue(string section, string key);
     }
 }
