@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.Core.Objects;
 using VisuStylesRes = PELTELOR.ElreVia.VisualStyles.Resources.Strings;
 
 namespace PELTELOR.ElreVia.VisualStyles.Editor

@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
         public static ComponentModel Singleton { get; } = new ComponentModel();
 
         /// <summary>The frame's main window handed to [InjectFrameForm] providers.</summary>
-        public IWin32Window FrameForm { get; set; }
+        public Views.IWinFormWrapper FrameForm { get; set; }
 
         public void InjectDependencies(IDependencyInjectable target, Type type)
         {
@@ -59,6 +59,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
         internal object Resolve(Type valueType, Guid? typeGuid, bool bShared)
         {
             object instance = ComponentManager.Singleton?.GetSystemInstance(valueType);
+            if (instance == null && valueType.IsInstanceOfType(SystemInstances.Engine))
+                instance = SystemInstances.Engine;
             if (instance != null && !typeGuid.HasValue)
                 return instance;
             if (bShared && typeGuid.HasValue && _sharedByGuid.TryGetValue(typeGuid.Value, out instance))
@@ -114,7 +116,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 _model = model;
             }
 
-            public IWin32Window Value => _model.FrameForm;
+            public Views.IWinFormWrapper FrameForm => _model.FrameForm;
         }
     }
 }

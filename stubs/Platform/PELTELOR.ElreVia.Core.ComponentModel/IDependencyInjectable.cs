@@ -29,6 +29,6 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     /// <summary>The frame's main window, once there is one.</summary>
     public interface IWinFormWrapperProxy
     {
-        IWin32Window Value { get; }
+        Views.IWinFormWrapper FrameForm { get; }
     }
 }

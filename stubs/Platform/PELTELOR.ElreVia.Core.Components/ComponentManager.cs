@@ -80,7 +80,7 @@ namespace PELTELOR.ElreVia.Core.Components
             Type type = GetType(typeGuid);
             if (type == null)
                 throw new ArgumentException("No type registered under " + typeGuid, nameof(typeGuid));
-            return Activator.CreateInstance(type);
+            return Activator.CreateInstance(type, true);
         }
 
         public void CreateSystemInstances(CreateSystemInstancesCallback callback)

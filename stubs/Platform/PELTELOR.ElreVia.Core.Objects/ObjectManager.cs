@@ -1,16 +1,91 @@
-// Stand-in for the host platform: the object manager's change events. Each change is announced to the
-// handlers before it is made.
+// Stand-in for the host platform: the object manager. It holds the objects of the projects (one store for the
+// process) and announces each change to its handlers before making it.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public class ObjectManager : IObjectManager15
+    public interface IObjectManager8
     {
+        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
+        IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
+        void SetObject(IMetaObject mo, bool bDone, object tag);
+        IMetaObject[] GetAllObjects(int nProjectHandle);
+    }
+
+    public class MetaObject : IMetaObject
+    {
+        internal MetaObject(int nProjectHandle, Guid objectGuid, Guid parentGuid, string stName, IObject obj)
+        {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+            ParentObjectGuid = parentGuid;
+            Name = stName;
+            Object = obj;
+        }
+
+        public int ProjectHandle { get; }
+        public Guid ObjectGuid { get; }
+        public Guid ParentObjectGuid { get; }
+        public string Name { get; internal set; }
+        public IObject Object { get; }
+    }
+
+    public class ObjectManager : IObjectManager15, IObjectManager8
+    {
+        private static readonly List<MetaObject> s_objects = new List<MetaObject>();
+
         public event ObjectAddingEventHandler ObjectAdding;
         public event ObjectCancelEventHandler ObjectModificationRequested;
         public event ObjectPropertyModifyingEventHandler ObjectPropertyModifying;
         public event ObjectCancelEventHandler ObjectRemoving;
         public event ObjectRenamingEventHandler ObjectRenaming;
+
+        /// <summary>The object with the GUID in the project, or null.</summary>
+        public static IObject FindObject(int nProjectHandle, Guid objectGuid) => s_objects.FirstOrDefault(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid)?.Object;
+
+        /// <summary>Adds an object to a project under a parent (Guid.Empty for the top); the object learns its meta object.</summary>
+        public IMetaObject AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName)
+        {
+            RaiseAdding(nProjectHandle, objectGuid);
+            MetaObject mo = new MetaObject(nProjectHandle, objectGuid, parentGuid, stName, obj);
+            obj.GetType().GetProperty("MetaObject")?.GetSetMethod()?.Invoke(obj, new object[] { mo });
+            s_objects.Add(mo);
+            return mo;
+        }
+
+        public IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);
+
+        /// <summary>The object is changed in place; SetObject ends the change.</summary>
+        public IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid)
+        {
+            MetaObject mo = Find(nProjectHandle, objectGuid);
+            RaiseModificationRequested(nProjectHandle, objectGuid);
+            return mo;
+        }
+
+        public void SetObject(IMetaObject mo, bool bDone, object tag)
+        {
+            if (Find(mo.ProjectHandle, mo.ObjectGuid) == null)
+                throw new ArgumentException("The object is not in the project", nameof(mo));
+        }
+
+        public IMetaObject[] GetAllObjects(int nProjectHandle) => s_objects.Where(m => m.ProjectHandle == nProjectHandle).ToArray();
+
+        public void RemoveObject(int nProjectHandle, Guid objectGuid)
+        {
+            RaiseRemoving(nProjectHandle, objectGuid);
+            s_objects.Remove(Find(nProjectHandle, objectGuid));
+        }
+
+        private static MetaObject Find(int nProjectHandle, Guid objectGuid)
+        {
+            MetaObject mo = s_objects.FirstOrDefault(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid);
+            if (mo == null)
+                throw new ArgumentException("No object " + objectGuid + " in project " + nProjectHandle);
+            return mo;
+        }
 
         public void RaiseAdding(int nProjectHandle, Guid objectGuid) => ObjectAdding?.Invoke(this, new ObjectAddingEventArgs(nProjectHandle, objectGuid));
 

@@ -13,6 +13,10 @@ namespace PELTELOR.ElreVia.Core
 
         CommandLine CommandLineManager { get; }
 
+        Views.IFrame Frame { get; }
+
+        IProjectManager Projects { get; }
+
         void Initialize();
 
         void Shutdown();

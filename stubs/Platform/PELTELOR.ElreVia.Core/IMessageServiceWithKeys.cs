@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core
     public interface IMessageServiceWithKeys
     {
         void Warning(string stMessage, string stMessageKey, params object[] arguments);
+
+        PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey);
     }
 }

@@ -7,19 +7,19 @@ namespace PELTELOR.ElreVia.Core
     {
         public void Error(string stMessage, string stMessageKey)
         {
-            MessageBox.Show(stMessage, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            MessageBox.Show(stMessage, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public void Information(string stMessage, string stMessageKey)
         {
-            MessageBox.Show(stMessage, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBox.Show(stMessage, System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey)
         {
             MessageBoxButtons buttons = choice == PromptChoice.OKCancel ? MessageBoxButtons.OKCancel
                 : choice == PromptChoice.YesNo ? MessageBoxButtons.YesNo : MessageBoxButtons.YesNoCancel;
-            switch (MessageBox.Show(stMessage, Application.ProductName, buttons, MessageBoxIcon.Question))
+            switch (MessageBox.Show(stMessage, System.Windows.Forms.Application.ProductName, buttons, MessageBoxIcon.Question))
             {
                 case DialogResult.OK: return PromptResult.OK;
                 case DialogResult.Yes: return PromptResult.Yes;

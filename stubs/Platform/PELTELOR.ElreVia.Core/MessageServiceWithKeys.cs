@@ -7,5 +7,11 @@ namespace PELTELOR.ElreVia.Core
         {
             SystemInstances.MessageService?.Information(stMessage, stMessageKey);
         }
+
+        /// <summary>Without a message service the default answer stands.</summary>
+        public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey)
+        {
+            return SystemInstances.MessageService == null ? defaultResult : SystemInstances.MessageService.Prompt(stMessage, choice, defaultResult, stMessageKey);
+        }
     }
 }

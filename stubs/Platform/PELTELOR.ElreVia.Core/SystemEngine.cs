@@ -20,6 +20,10 @@ namespace PELTELOR.ElreVia.Core
 
         public CommandLine CommandLineManager => _commandLine;
 
+        public Views.IFrame Frame { get; } = new Views.Frame();
+
+        public IProjectManager Projects { get; } = new ProjectManager();
+
         public bool IsInitialized { get; private set; }
 
         public void SetMessageService(IMessageService messageService)

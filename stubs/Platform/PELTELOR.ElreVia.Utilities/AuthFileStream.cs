@@ -9,5 +9,10 @@ namespace PELTELOR.ElreVia.Utilities
             : base(path, mode, access)
         {
         }
+
+        public AuthFileStream(string path, FileMode mode, FileAccess access, FileShare share)
+            : base(path, mode, access, share)
+        {
+        }
     }
 }

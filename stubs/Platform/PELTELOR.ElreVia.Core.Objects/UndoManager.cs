@@ -1,8 +1,10 @@
 // Stand-in for the host platform: the undo manager the engine hands out.
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Components;
 
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Core.Objects
 {
+    [TypeGuid("{80b00ace-b8b1-454a-83f8-f96f29308ec6}")]
     public class UndoManager : IUndoManager
     {
         private readonly List<IUndoableAction> _actions = new List<IUndoableAction>();

@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the undo manager (history of undoable actions, compound actions, save point).
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IUndoManager
     {

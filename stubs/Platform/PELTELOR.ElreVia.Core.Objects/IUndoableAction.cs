@@ -1,5 +1,5 @@
 // Stand-in for the host platform: an action the undo manager can undo and redo.
-namespace PELTELOR.ElreVia.Core
+namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IUndoableAction
     {

@@ -1,0 +1,7 @@
+// Stand-in for the host platform.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface ILanguageModelManager9
+    {
+    }
+}

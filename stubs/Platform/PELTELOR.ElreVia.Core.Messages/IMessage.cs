@@ -1,0 +1,81 @@
+// Stand-in for the host platform: messages, their categories and the message storage the message view shows.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+
+namespace PELTELOR.ElreVia.Core.Messages
+{
+    public enum Severity
+    {
+        Information,
+        Warning,
+        Error,
+        FatalError
+    }
+
+    public interface IMessage
+    {
+        int ProjectHandle { get; }
+        Guid ObjectGuid { get; }
+        long Position { get; }
+        short PositionOffset { get; }
+        short Length { get; }
+        string Text { get; }
+        Severity Severity { get; }
+    }
+
+    public interface IMessageCategory
+    {
+        Icon Icon { get; }
+        string Text { get; }
+    }
+
+    public interface IMessageStorage
+    {
+        void AddMessage(IMessageCategory category, IMessage message);
+        void ClearMessages(IMessageCategory category);
+        IMessage[] GetMessages(IMessageCategory category);
+    }
+
+    /// <summary>A plain message without a place in a project.</summary>
+    public class Message : IMessage
+    {
+        public Message(string stText, Severity severity)
+        {
+            Text = stText;
+            Severity = severity;
+        }
+
+        public int ProjectHandle => -1;
+        public Guid ObjectGuid => Guid.Empty;
+        public long Position => 0;
+        public short PositionOffset => 0;
+        public short Length => 0;
+        public string Text { get; }
+        public Severity Severity { get; }
+        public override string ToString() => Severity + ": " + Text;
+    }
+
+    /// <summary>The messages by category, in the order they came; without a user interface they go to the console too.</summary>
+    public class MessageStorage : IMessageStorage
+    {
+        private static readonly Dictionary<IMessageCategory, List<IMessage>> s_messages = new Dictionary<IMessageCategory, List<IMessage>>();
+
+        public void AddMessage(IMessageCategory category, IMessage message)
+        {
+            List<IMessage> list;
+            if (!s_messages.TryGetValue(category, out list))
+                s_messages[category] = list = new List<IMessage>();
+            list.Add(message);
+        }
+
+        public void ClearMessages(IMessageCategory category) => s_messages.Remove(category);
+
+        public IMessage[] GetMessages(IMessageCategory category)
+        {
+            List<IMessage> list;
+            return s_messages.TryGetValue(category, out list) ? list.ToArray() : new IMessage[0];
+        }
+    }
+}

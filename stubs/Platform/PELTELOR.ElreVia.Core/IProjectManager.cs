@@ -1,0 +1,44 @@
+// Stand-in for the host platform: the projects the engine has open, one of them primary.
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.Core
+{
+    public interface IProject
+    {
+        int Handle { get; }
+        string Name { get; }
+    }
+
+    public interface IProjectManager
+    {
+        IProject PrimaryProject { get; }
+    }
+
+    public class Project : IProject
+    {
+        public Project(int nHandle, string stName)
+        {
+            Handle = nHandle;
+            Name = stName;
+        }
+
+        public int Handle { get; }
+        public string Name { get; }
+    }
+
+    public class ProjectManager : IProjectManager
+    {
+        private readonly List<IProject> _projects = new List<IProject>();
+
+        public IProject PrimaryProject { get; private set; }
+
+        public IEnumerable<IProject> Projects => _projects;
+
+        public void Add(IProject project, bool bPrimary)
+        {
+            _projects.Add(project);
+            if (bPrimary || PrimaryProject == null)
+                PrimaryProject = project;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform.
+namespace PELTELOR.ElreVia.InputAssistant
+{
+    public interface ISTImplementationKeywordsInputAssistantCategory
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform.
+namespace PELTELOR.ElreVia.ProjectCompare
+{
+    public interface IDiffGenericModificationsTable
+    {
+    }
+}
