@@ -5,6 +5,8 @@ namespace _3S.ElreVia.DeviceObject
     {
         None,
         Input,
-        Output
+        Output,
+        Read,
+        Write
     }
 }
