@@ -9,6 +9,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         Guid ObjectGuid { get; }
         string Name { get; }
         IObject Object { get; }
+        Guid ParentObjectGuid { get; }
+
+        /// <summary>Whether the object was taken for modification and not set back yet.</summary>
+        bool IsToModify { get; }
     }
 
     public interface IArchivable

@@ -8,13 +8,15 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager8
     {
+        IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
+        bool ExistsObject(int nProjectHandle, Guid objectGuid);
         IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
         void SetObject(IMetaObject mo, bool bDone, object tag);
         IMetaObject[] GetAllObjects(int nProjectHandle);
     }
 
-    public class MetaObject : IMetaObject
+    public class MetaObject : IMetaObject, IMetaObjectStub
     {
         internal MetaObject(int nProjectHandle, Guid objectGuid, Guid parentGuid, string stName, IObject obj)
         {
@@ -30,6 +32,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         public Guid ParentObjectGuid { get; }
         public string Name { get; internal set; }
         public IObject Object { get; }
+        public Type ObjectType => Object.GetType();
+        public bool IsToModify { get; internal set; }
     }
 
     public class ObjectManager : IObjectManager15, IObjectManager8
@@ -62,14 +66,20 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
             MetaObject mo = Find(nProjectHandle, objectGuid);
             RaiseModificationRequested(nProjectHandle, objectGuid);
+            mo.IsToModify = true;
             return mo;
         }
 
         public void SetObject(IMetaObject mo, bool bDone, object tag)
         {
-            if (Find(mo.ProjectHandle, mo.ObjectGuid) == null)
-                throw new ArgumentException("The object is not in the project", nameof(mo));
+            MetaObject stored = Find(mo.ProjectHandle, mo.ObjectGuid);
+            if (bDone)
+                stored.IsToModify = false;
         }
+
+        public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);
+
+        public bool ExistsObject(int nProjectHandle, Guid objectGuid) => s_objects.Any(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid);
 
         public IMetaObject[] GetAllObjects(int nProjectHandle) => s_objects.Where(m => m.ProjectHandle == nProjectHandle).ToArray();
 

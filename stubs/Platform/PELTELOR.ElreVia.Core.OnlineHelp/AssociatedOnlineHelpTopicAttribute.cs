@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.OnlineHelp
 {
-    [AttributeUsage(AttributeTargets.Class)]
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class AssociatedOnlineHelpTopicAttribute : Attribute
     {
         public AssociatedOnlineHelpTopicAttribute(string stTopic)

@@ -55,6 +55,45 @@ namespace PELTELOR.ElreVia.Core.Views
             return view;
         }
 
+        /// <summary>
+        /// The "add object" dialog's last step: the wizard page's input is validated, the factory makes the object and
+        /// the object manager takes it under the parent. Null with the message when the input is not valid.
+        /// </summary>
+        public Objects.IMetaObject AddObject(Objects.IObjectFactory factory, int nProjectHandle, Guid parentGuid, Control wizardPage, out string stMessage)
+        {
+            stMessage = null;
+            Control failed = null;
+            IValidateableControl validateable = wizardPage as IValidateableControl;
+            if (validateable != null && !validateable.Validate(ref stMessage, ref failed))
+                return null;
+            Objects.IObject obj = factory.CreateObject(wizardPage, nProjectHandle);
+            return new Objects.ObjectManager().AddObject(nProjectHandle, parentGuid, Guid.NewGuid(), obj, factory.GetObjectName(wizardPage));
+        }
+
+        /// <summary>The object's properties dialog: the page the factory makes, over an editor of the object.</summary>
+        public IPropertiesEditorView OpenProperties(IPropertiesEditorViewFactory factory, int nProjectHandle, Guid objectGuid)
+        {
+            Objects.ObjectManager om = new Objects.ObjectManager();
+            IPropertiesEditorView view = factory.Create(om.GetMetaObjectStub(nProjectHandle, objectGuid));
+            view.Initialize(new ObjectEditor(nProjectHandle, objectGuid));
+            view.Reload();
+            return view;
+        }
+
+        private class ObjectEditor : IEditor
+        {
+            public ObjectEditor(int nProjectHandle, Guid objectGuid)
+            {
+                ProjectHandle = nProjectHandle;
+                ObjectGuid = objectGuid;
+            }
+
+            public int ProjectHandle { get; }
+            public Guid ObjectGuid { get; }
+            public Objects.IMetaObject GetObjectToRead() => new Objects.ObjectManager().GetObjectToRead(ProjectHandle, ObjectGuid);
+            public Objects.IMetaObject GetObjectToModify() => new Objects.ObjectManager().GetObjectToModify(ProjectHandle, ObjectGuid);
+        }
+
         public void CloseEditor(IEditorView view)
         {
             if (EditorViewInFront == view)

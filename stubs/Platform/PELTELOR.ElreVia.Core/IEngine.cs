@@ -17,6 +17,11 @@ namespace PELTELOR.ElreVia.Core
 
         IProjectManager Projects { get; }
 
+        IMessageService MessageService { get; }
+
+        /// <summary>Null when the object may be used so; else the reason why not.</summary>
+        Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind permission);
+
         void Initialize();
 
         void Shutdown();

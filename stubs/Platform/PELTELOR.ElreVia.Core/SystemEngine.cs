@@ -24,6 +24,14 @@ namespace PELTELOR.ElreVia.Core
 
         public IProjectManager Projects { get; } = new ProjectManager();
 
+        public IMessageService MessageService => SystemInstances.MessageService;
+
+        /// <summary>Without user management every user may use every object there is.</summary>
+        public Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind permission)
+        {
+            return new Objects.ObjectManager().ExistsObject(nProjectHandle, objectGuid) ? null : new ArgumentException("No object " + objectGuid + " in project " + nProjectHandle);
+        }
+
         public bool IsInitialized { get; private set; }
 
         public void SetMessageService(IMessageService messageService)

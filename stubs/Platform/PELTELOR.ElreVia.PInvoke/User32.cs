@@ -16,6 +16,9 @@ namespace PELTELOR.ElreVia.PInvoke
         [DllImport("user32.dll", EntryPoint = "SendMessage")]
         private static extern IntPtr NativeSendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
 
+        [DllImport("user32.dll")]
+        public static extern bool DestroyIcon(IntPtr hIcon);
+
         public static IntPtr GetFocus()
         {
             if (s_bWindows)

@@ -10,6 +10,8 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(path, FileMode.Open, FileAccess.Read);
         }
 
+        public static bool Exists(string path) => File.Exists(path);
+
         public static AuthFileStream OpenWrite(string path)
         {
             return new AuthFileStream(path, FileMode.Create, FileAccess.Write);

@@ -1,0 +1,29 @@
+// Stand-in for the host platform: the light description of an object, folders and embedded files, and what a
+// user may do with an object.
+using System;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public interface IMetaObjectStub
+    {
+        int ProjectHandle { get; }
+        Guid ObjectGuid { get; }
+        Guid ParentObjectGuid { get; }
+        string Name { get; }
+        Type ObjectType { get; }
+    }
+
+    public interface IFolderObject : IObject
+    {
+    }
+
+    public interface IEmbeddedFileObject : IObject
+    {
+    }
+
+    public enum ObjectPermissionKind
+    {
+        OpenObjectToDisplay,
+        Modify
+    }
+}
