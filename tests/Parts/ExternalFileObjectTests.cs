@@ -37,7 +37,7 @@ namespace Tests.Parts
         {
         }
 
-        private class Device : PELTELOR.ElreVia.DeviceObject.IDeviceObject
+        private class Device : IObject
         {
             public IMetaObject MetaObject { get; set; }
         }

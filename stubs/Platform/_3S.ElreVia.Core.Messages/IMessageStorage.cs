@@ -9,6 +9,8 @@ namespace _3S.ElreVia.Core.Messages
 
         IMessage[] GetMessages(IMessageCategory category);
 
+        IMessage[] GetMessages(IMessageCategory category, Severity severities);
+
         void ClearMessages(IMessageCategory category);
 
         event MessageEventHandler MessageAdded;
