@@ -173,6 +173,12 @@ namespace PELTELOR.VisualStylesEditor
         internal static void AddRow(TableLayoutPanel table, string stLabel, Control field, Control button)
         {
             table.Controls.Add(new Label { Text = stLabel, AutoSize = true, Anchor = AnchorStyles.Left });
+            if (field is TextBox || field is ComboBox)
+            {
+                // single-line fields keep their height, centred in the row like their label
+                field.Dock = DockStyle.None;
+                field.Anchor = AnchorStyles.Left | AnchorStyles.Right;
+            }
             table.Controls.Add(field);
             table.Controls.Add(button ?? new Label());
         }
