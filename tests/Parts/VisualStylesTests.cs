@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests.Parts
 {
     /// <summary>Records what the program tells the user and answers prompts as the test sets.</summary>
-    internal class StylesRecordingMessageService : IMessageService
+    internal class StyleMessageRecorder : IMessageService
     {
         public List<string> Errors { get; } = new List<string>();
         public List<string> Infos { get; } = new List<string>();
@@ -30,7 +30,7 @@ namespace Tests.Parts
     /// </summary>
     internal static class VisualStylesHost
     {
-        internal static readonly StylesRecordingMessageService Messages = new StylesRecordingMessageService();
+        internal static readonly StyleMessageRecorder Messages = new StyleMessageRecorder();
         private static bool s_bStarted;
 
         internal static IVisualizationStylesRepository2 Start()

@@ -13,6 +13,15 @@ namespace PELTELOR.ElreVia.Core
 
         CommandLine CommandLineManager { get; }
 
+        Views.IFrame Frame { get; }
+
+        IProjectManager Projects { get; }
+
+        IMessageService MessageService { get; }
+
+        /// <summary>Null when the object may be used so; else the reason why not.</summary>
+        Exception CheckObjectAccess(int nProjectHandle, Guid objectGuid, Objects.ObjectPermissionKind permission);
+
         void Initialize();
 
         void Shutdown();
