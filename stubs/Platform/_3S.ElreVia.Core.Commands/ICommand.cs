@@ -22,8 +22,6 @@ namespace _3S.ElreVia.Core.Commands
 
         string[] BatchCommand { get; }
 
-        string[] CreateBatchArguments();
-
         void ExecuteBatch(string[] arguments);
 
         bool IsVisible(bool bContextMenu);
@@ -35,6 +33,7 @@ namespace _3S.ElreVia.Core.Commands
 
     public interface IStandardCommand : ICommand
     {
+        string[] CreateBatchArguments();
     }
 
     public interface ICommandCategory

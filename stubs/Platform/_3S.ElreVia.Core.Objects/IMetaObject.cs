@@ -66,6 +66,8 @@ namespace _3S.ElreVia.Core.Objects
 
         IProjectStructure GetProjectStructure(int projectHandle);
 
+        IObjectFactoryManager ObjectFactoryManager { get; }
+
         event ObjectCancelEventHandler ObjectModificationRequested;
 
         event ObjectModifiedEventHandler ObjectModified;

@@ -21,18 +21,17 @@ namespace _3S.ElreVia.Core.Online
         IServiceReader EndExecuteService(IAsyncResult result);
     }
 
-    public interface IOnlineDevice3 : IOnlineDevice2
-    {
-        /// <summary>Connects for the owner; the connection stays until every owner disconnected.</summary>
-        void SharedConnect(object owner);
-
-        void SharedDisconnect(object owner);
-    }
-
     public interface IOnlineDevice2 : IOnlineDevice
     {
         IOnlineVarRef[] PreparedVarRefs { get; }
 
         void WriteVariables(IOnlineVarRef[] varRefs);
+    }
+
+    public interface IOnlineDevice3 : IOnlineDevice2
+    {
+        void SharedConnect(object oKey);
+
+        void SharedDisconnect(object oKey);
     }
 }

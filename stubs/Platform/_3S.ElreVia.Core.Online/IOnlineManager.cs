@@ -6,6 +6,8 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineManager
     {
+        IOnlineDevice GetOnlineDevice(System.Guid deviceGuid);
+
         IOnlineApplication GetApplication(Guid applicationGuid);
 
         IOnlineDevice CreateOnlineDevice(Guid deviceGuid);

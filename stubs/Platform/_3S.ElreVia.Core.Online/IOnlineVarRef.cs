@@ -14,7 +14,11 @@ namespace _3S.ElreVia.Core.Online
 
         object Value { get; }
 
+        _3S.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+
         void ResumeMonitoring();
+
+        void SuspendMonitoring();
 
         event OnlineVarRefEventHandler Changed;
     }

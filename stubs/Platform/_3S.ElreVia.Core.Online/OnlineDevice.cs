@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineDevice : IOnlineDevice3
+    public partial class OnlineDevice : IOnlineDevice3
     {
         public bool IsConnected { get; set; }
 
@@ -18,8 +18,6 @@ namespace _3S.ElreVia.Core.Online
             IsConnected = false;
         }
 
-        private readonly List<object> _sharedOwners = new List<object>();
-
         /// <summary>The services the device knows, by service group and id, and how it answers them.</summary>
         public IDictionary<(ushort, ushort), Func<ServiceRequest, ServiceReply>> Services { get; } = new Dictionary<(ushort, ushort), Func<ServiceRequest, ServiceReply>>();
 
@@ -31,21 +29,6 @@ namespace _3S.ElreVia.Core.Online
         public void Connect()
         {
             IsConnected = true;
-        }
-
-        public void SharedConnect(object owner)
-        {
-            _sharedOwners.Add(owner);
-            IsConnected = true;
-        }
-
-        public void SharedDisconnect(object owner)
-        {
-            _sharedOwners.Remove(owner);
-            if (_sharedOwners.Count == 0)
-            {
-                IsConnected = false;
-            }
         }
 
         public ITaggedServiceWriter CreateService(ushort nServiceGroup, ushort nServiceId)

@@ -7,7 +7,7 @@ namespace _3S.ElreVia.Core.Online
 {
     [TypeGuid("{58994141-ffd6-4752-888a-b256e7c8cf55}")]
     [SystemInterface("_3S.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager8
+    public partial class OnlineManager : IOnlineManager8
     {
         private readonly Dictionary<Guid, OnlineApplication> _applications = new Dictionary<Guid, OnlineApplication>();
 
@@ -34,16 +34,10 @@ namespace _3S.ElreVia.Core.Online
 
         public event OperatingStateChangedEventHandler OperatingStateChanged;
 
-        private readonly Dictionary<Guid, OnlineDevice> _devices = new Dictionary<Guid, OnlineDevice>();
-
         /// <summary>The in-process device stand-in of a device object (one per device).</summary>
         public IOnlineDevice CreateOnlineDevice(Guid deviceGuid)
         {
-            if (!_devices.TryGetValue(deviceGuid, out OnlineDevice device))
-            {
-                _devices[deviceGuid] = device = new OnlineDevice();
-            }
-            return device;
+            return GetOnlineDevice(deviceGuid);
         }
 
         public IOnlineVarRef CreateWatch(LanguageModel.IVarRef varRef)

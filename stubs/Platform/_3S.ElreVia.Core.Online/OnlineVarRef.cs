@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineVarRef : IOnlineVarRef
+    public partial class OnlineVarRef : IOnlineVarRef
     {
         internal static readonly List<OnlineVarRef> Prepared = new List<OnlineVarRef>();
 
@@ -35,17 +35,6 @@ namespace _3S.ElreVia.Core.Online
             Prepared.Remove(this);
         }
 
-        /// <summary>Not monitored until monitoring is resumed; no device value has been read.</summary>
-        public VarRefState State { get; private set; } = VarRefState.NotMonitored;
-
-        public object Value { get; private set; }
-
         public event OnlineVarRefEventHandler Changed;
-
-        public void ResumeMonitoring()
-        {
-            State = VarRefState.Monitored;
-            Changed?.Invoke(this);
-        }
     }
 }

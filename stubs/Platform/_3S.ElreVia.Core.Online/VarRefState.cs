@@ -1,8 +1,12 @@
-// Stand-in for the host platform: the state of a watched variable.
+// Stand-in for the host platform: where a watched variable stands in reading its value.
 namespace _3S.ElreVia.Core.Online
 {
     public enum VarRefState
     {
+        PreparingInitialValue,
+        ReadingValue,
+        Good,
+        Error,
         noError,
         Valid,
         Monitored,

@@ -39,5 +39,6 @@ namespace _3S.ElreVia.Core
 
     public interface IMessageService5 : IMessageService4
     {
+        void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments);
     }
 }

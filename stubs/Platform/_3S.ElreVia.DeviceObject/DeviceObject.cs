@@ -11,7 +11,7 @@ using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class DeviceObject : IDeviceObject5
+    public partial class DeviceObject : IDeviceObject5
     {
         private IMetaObject _metaObject;
 
@@ -33,8 +33,6 @@ namespace _3S.ElreVia.DeviceObject
         public bool Disable { get; set; }
 
         public bool AllowsDirectCommunication { get; set; }
-
-        public IDeviceIdentification DeviceIdentificationNoSimulation => DeviceIdentification;
 
         private IMetaObject Find()
         {
@@ -77,15 +75,6 @@ namespace _3S.ElreVia.DeviceObject
         public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
     }
 
-    public class DriverInfo : IDriverInfo8
-    {
-        public bool EnableDiagnosis { get; set; }
-
-        public IRequiredLib[] RequiredLibs { get; set; } = new IRequiredLib[0];
-
-        public System.Guid IoApplication { get; set; }
-    }
-
     public class Connector : IConnector, IParameterSet2
     {
         public int ConnectorId { get; set; }
@@ -101,6 +90,8 @@ namespace _3S.ElreVia.DeviceObject
         public int ModuleType { get; set; }
 
         public ConnectorRole ConnectorRole { get; set; }
+
+        public string Interface { get; set; }
 
         public IParameterSet HostParameterSet => this;
 
@@ -167,7 +158,7 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-    public class Parameter : IParameter10, IEnumerationDataElement, IDataElement2
+    public partial class Parameter : IParameter10, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 
@@ -207,22 +198,10 @@ namespace _3S.ElreVia.DeviceObject
 
         public string GetTypeString() => BaseType;
 
-        public string ParamType => BaseType;
-
         public bool AlwaysMapping { get; set; }
-
-        public bool IsRangeType => MinValue != null || MaxValue != null;
-
-        public string MinValue { get; set; }
-
-        public string MaxValue { get; set; }
-
-        public bool Download { get; set; } = true;
 
         public void SetDownload(bool bDownload) => Download = bDownload;
 
-        /// <summary>The position of the current value among the enumeration values; -1 when it is none of them.</summary>
-        public int GetValueEnumerationIndex() => System.Array.FindIndex(EnumerationValues, e => GetValueForEnumeration(e) == Value);
 
         public void SetName(IStringRef name) => VisibleName = name.Default;
 
@@ -260,6 +239,8 @@ namespace _3S.ElreVia.DeviceObject
         public bool AutomaticIecAddress { get; set; } = true;
 
         public IVariableMappingCollection VariableMappings { get; } = new VariableMappingCollection();
+
+        public string Variable { get; set; } = string.Empty;
     }
 
     public class VariableMappingCollection : IVariableMappingCollection

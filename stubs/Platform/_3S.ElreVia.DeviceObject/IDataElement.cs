@@ -31,7 +31,15 @@ namespace _3S.ElreVia.DeviceObject
 
         string DefaultValue { get; }
 
+        string Unit { get; }
+
+        string UserComment { get; set; }
+
         bool IsRangeType { get; }
+
+        IDataElement this[string stIdentifier] { get; }
+
+        IIoMapping IoMapping { get; }
 
         string MinValue { get; }
 
@@ -49,14 +57,25 @@ namespace _3S.ElreVia.DeviceObject
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
     }
 
+    public interface IDataElement5 : IDataElement2
+    {
+        bool IsUnion { get; }
+    }
+
+    public interface IDataElement8 : IDataElement5
+    {
+        _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch(bool bClientControlled);
+    }
+
     public interface IEnumerationDataElement : IDataElement
     {
-        /// <summary>The position of the element's value among its enumeration values.</summary>
-        int GetValueEnumerationIndex();
-
         IEnumerationValue[] EnumerationValues { get; }
 
         string GetValueForEnumeration(IEnumerationValue enumerationValue);
+
+        IEnumerationValue GetEnumerationValue(string stValue, out int nIndex);
+
+        int GetValueEnumerationIndex();
     }
 
     public interface IEnumerationValue

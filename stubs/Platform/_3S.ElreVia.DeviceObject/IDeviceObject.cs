@@ -22,16 +22,4 @@ namespace _3S.ElreVia.DeviceObject
         IDriverInfo DriverInfo { get; }
     }
 
-    public interface IDeviceObject3 : IDeviceObject2
-    {
-    }
-
-    public interface IDeviceObject4 : IDeviceObject3
-    {
-    }
-
-    public interface IDeviceObject5 : IDeviceObject4
-    {
-        IDeviceIdentification DeviceIdentificationNoSimulation { get; }
-    }
 }

@@ -7,6 +7,9 @@ namespace _3S.ElreVia.DeviceObject
 
         bool AutomaticIecAddress { get; set; }
 
+        /// <summary>The variable mapped to the channel; empty if none.</summary>
+        string Variable { get; set; }
+
         IVariableMappingCollection VariableMappings { get; }
     }
 
@@ -31,22 +34,18 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter : IDataElement
     {
-        /// <summary>Whether the value is downloaded to the device.</summary>
-        bool Download { get; }
-
         long Id { get; }
 
-        IIoMapping IoMapping { get; }
-
-        long GetBitSize();
-
         ChannelType ChannelType { get; }
+
+        bool Download { get; }
 
         IParameterSection Section { get; }
     }
 
     public interface IParameter2 : IParameter
     {
+        DiagType DiagType { get; }
     }
 
     public interface IParameter3 : IParameter2
@@ -65,6 +64,7 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter6 : IParameter5
     {
+        string IecType { get; }
     }
 
     public interface IParameter7 : IParameter6

@@ -1,0 +1,30 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+	/// <summary>A visual element of a visualisation.</summary>
+	public interface IVisualElem
+	{
+	}
+
+	/// <summary>A visual element whose members are found by their member id.</summary>
+	public interface IVisualElem5 : IVisualElem
+	{
+		IVisualElemMember GetVisualElemMember(string stMemberId);
+
+		/// <summary>The elements nested in this one (a group's elements), or null.</summary>
+		IVisualElem[] NestedElements { get; }
+	}
+
+	/// <summary>The elements of a visualisation, in their order.</summary>
+	public interface IVisualElemList
+	{
+		int Count { get; }
+
+		IVisualElem this[int iIndex] { get; }
+	}
+
+	/// <summary>One member of a visual element and its value.</summary>
+	public interface IVisualElemMember
+	{
+		object Value { get; }
+	}
+}

@@ -1,0 +1,103 @@
+// Stand-in for the host platform: views, editor views and their factories, the frame and its main window.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace PELTELOR.ElreVia.Core.Views
+{
+    public interface IWinFormWrapper : IWin32Window
+    {
+    }
+
+    public interface IView
+    {
+        Control Control { get; }
+    }
+
+    public interface IEditorView : IView
+    {
+        int ProjectHandle { get; }
+        Guid ObjectGuid { get; }
+        void SetObject(int nProjectHandle, Guid objectGuid);
+    }
+
+    public interface IModelessEditorViewFactory
+    {
+        string Name { get; }
+        string Description { get; }
+        Icon SmallIcon { get; }
+        Icon LargeIcon { get; }
+        bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes);
+        IEditorView Create();
+    }
+
+    public interface IFrame
+    {
+        IEditorView EditorViewInFront { get; }
+        IView ActiveView { get; }
+    }
+
+    /// <summary>
+    /// The frame of the stand-in engine: it opens an object in the editor view a registered factory accepts, and
+    /// keeps the editor in front as the active view.
+    /// </summary>
+    public class Frame : IFrame
+    {
+        public IEditorView EditorViewInFront { get; private set; }
+
+        public IView ActiveView => EditorViewInFront;
+
+        public IEditorView OpenEditor(IModelessEditorViewFactory factory, int nProjectHandle, Guid objectGuid)
+        {
+            IEditorView view = factory.Create();
+            view.SetObject(nProjectHandle, objectGuid);
+            EditorViewInFront = view;
+            return view;
+        }
+
+        /// <summary>
+        /// The "add object" dialog's last step: the wizard page's input is validated, the factory makes the object and
+        /// the object manager takes it under the parent. Null with the message when the input is not valid.
+        /// </summary>
+        public Objects.IMetaObject AddObject(Objects.IObjectFactory factory, int nProjectHandle, Guid parentGuid, Control wizardPage, out string stMessage)
+        {
+            stMessage = null;
+            Control failed = null;
+            IValidateableControl validateable = wizardPage as IValidateableControl;
+            if (validateable != null && !validateable.Validate(ref stMessage, ref failed))
+                return null;
+            Objects.IObject obj = factory.CreateObject(wizardPage, nProjectHandle);
+            return new Objects.ObjectManager().AddObject(nProjectHandle, parentGuid, Guid.NewGuid(), obj, factory.GetObjectName(wizardPage));
+        }
+
+        /// <summary>The object's properties dialog: the page the factory makes, over an editor of the object.</summary>
+        public IPropertiesEditorView OpenProperties(IPropertiesEditorViewFactory factory, int nProjectHandle, Guid objectGuid)
+        {
+            Objects.ObjectManager om = new Objects.ObjectManager();
+            IPropertiesEditorView view = factory.Create(om.GetMetaObjectStub(nProjectHandle, objectGuid));
+            view.Initialize(new ObjectEditor(nProjectHandle, objectGuid));
+            view.Reload();
+            return view;
+        }
+
+        private class ObjectEditor : IEditor
+        {
+            public ObjectEditor(int nProjectHandle, Guid objectGuid)
+            {
+                ProjectHandle = nProjectHandle;
+                ObjectGuid = objectGuid;
+            }
+
+            public int ProjectHandle { get; }
+            public Guid ObjectGuid { get; }
+            public Objects.IMetaObject GetObjectToRead() => new Objects.ObjectManager().GetObjectToRead(ProjectHandle, ObjectGuid);
+            public Objects.IMetaObject GetObjectToModify() => new Objects.ObjectManager().GetObjectToModify(ProjectHandle, ObjectGuid);
+        }
+
+        public void CloseEditor(IEditorView view)
+        {
+            if (EditorViewInFront == view)
+                EditorViewInFront = null;
+        }
+    }
+}

@@ -1,0 +1,125 @@
+// Stand-in for the host platform: the rest of a device parameter: ranges (min/max), the choices of
+// an enumeration, the driver-facing details, and a parameter made from its device description.
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using _3S.ElreVia.Core.Online;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public partial class Parameter : IParameter10, IDataElement8
+    {
+        public string Unit { get; set; } = string.Empty;
+
+        public string UserComment { get; set; } = string.Empty;
+
+        public string MinValue { get; set; }
+
+        public string MaxValue { get; set; }
+
+        public bool IsRangeType => MinValue != null || MaxValue != null;
+
+        public bool Download { get; set; } = true;
+
+        public bool IsUnion => false;
+
+        public DiagType DiagType => DiagType.NoDiag;
+
+        public string IecType => BaseType;
+
+        public string ParamType => BaseType;
+
+        public IDataElement this[string stIdentifier]
+        {
+            get
+            {
+                if (SubElements == null || !SubElements.Contains(stIdentifier))
+                    throw new ArgumentException("The parameter " + Identifier + " has no sub-element " + stIdentifier + ".");
+                return SubElements[stIdentifier];
+            }
+        }
+
+        public IOnlineVarRef CreateWatch(bool bClientControlled)
+        {
+            throw new InvalidOperationException("The parameter " + Identifier + " cannot be watched.");
+        }
+
+        /// <summary>The choice whose value is the given text; null and index -1 if none is.</summary>
+        public IEnumerationValue GetEnumerationValue(string stValue, out int nIndex)
+        {
+            nIndex = Array.FindIndex(EnumerationValues, e => GetValueForEnumeration(e) == stValue);
+            return nIndex < 0 ? null : EnumerationValues[nIndex];
+        }
+
+        public int GetValueEnumerationIndex()
+        {
+            GetEnumerationValue(Value, out int nIndex);
+            return nIndex;
+        }
+
+        /// <summary>
+        /// A parameter as a device description's Parameter element gives it (see DeviceDescription):
+        /// its value starts as the default; an I/O channel gets an I/O mapping.
+        /// </summary>
+        public static Parameter FromDescription(XElement description)
+        {
+            var parameter = new Parameter
+            {
+                Id = (long)description.Attribute("ParameterId"),
+                Description = (string)description.Element("Description") ?? string.Empty,
+                Unit = (string)description.Element("Unit") ?? string.Empty,
+                BaseType = (string)description.Attribute("Type") ?? string.Empty,
+                DefaultValue = (string)description.Element("Default") ?? string.Empty,
+                MinValue = (string)description.Element("Min"),
+                MaxValue = (string)description.Element("Max"),
+                OfflineAccess = AccessRight.ReadWrite,
+                OnlineAccess = AccessRight.Read,
+                EnumerationValues = description.Elements("Enum").Select(e => (IEnumerationValue)new EnumerationChoice((string)e.Attribute("Value"), e.Value)).ToArray()
+            };
+            parameter.Identifier = "Param" + parameter.Id;
+            parameter.VisibleName = (string)description.Element("Name") ?? parameter.Identifier;
+            parameter.Value = parameter.DefaultValue;
+            parameter.EnumerationValue = parameter.GetEnumerationValue(parameter.Value, out int _) ?? parameter.EnumerationValues.FirstOrDefault();
+            ChannelType channel;
+            parameter.ChannelType = Enum.TryParse((string)description.Attribute("Channel"), out channel) ? channel : ChannelType.None;
+            if (parameter.ChannelType != ChannelType.None)
+                parameter.IoMapping = new ChannelMapping { IecAddress = (string)description.Attribute("IecAddress") ?? string.Empty };
+            switch (parameter.BaseType.ToUpperInvariant())
+            {
+                case "BYTE": case "SINT": case "USINT": parameter.BitSize = 8; break;
+                case "WORD": case "INT": case "UINT": parameter.BitSize = 16; break;
+                case "DWORD": case "DINT": case "UDINT": case "REAL": parameter.BitSize = 32; break;
+                case "LWORD": case "LINT": case "ULINT": case "LREAL": parameter.BitSize = 64; break;
+            }
+            return parameter;
+        }
+
+        private sealed class EnumerationChoice : IEnumerationValue
+        {
+            internal EnumerationChoice(string value, string visibleName)
+            {
+                Value = value;
+                VisibleName = visibleName;
+            }
+
+            public object Value { get; }
+
+            public string VisibleName { get; }
+
+            public string Identifier => Convert.ToString(Value);
+
+            public string Description => VisibleName;
+        }
+
+        private sealed class ChannelMapping : IIoMapping
+        {
+            public string IecAddress { get; set; }
+
+            public bool AutomaticIecAddress { get; set; }
+
+            public string Variable { get; set; } = string.Empty;
+
+            public IVariableMappingCollection VariableMappings { get; } = new VariableMappingCollection();
+        }
+    }
+}
