@@ -10,7 +10,6 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.DeviceEditor.ESI;
 
 using Evsatro.CYTATRO;
 

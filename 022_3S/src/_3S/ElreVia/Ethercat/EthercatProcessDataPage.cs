@@ -1130,7 +1130,7 @@ namespace _3S.ElreVia.Ethercat
 			{
 				return;
 			}
-			if (_lvPDOList.SelectedItems.Count > 0 && Deps.Engine.MessageService.Prompt(Strings.Delete_Query, PromptChoice.YesNo, PromptResult.Yes) == PromptResult.Yes)
+			if (_lvPDOList.SelectedItems.Count > 0 && Evsatro.CYTATRO.AP.Deps.Engine.MessageService.Prompt(Strings.Delete_Query, PromptChoice.YesNo, PromptResult.Yes) == PromptResult.Yes)
 			{
 				// A failure part way through stops deleting the rest; the lists are redrawn from
 				// whatever is left.
@@ -1281,7 +1281,7 @@ namespace _3S.ElreVia.Ethercat
 
 				if (pdoItem.bFixed)
 				{
-					Deps.Engine.MessageService.Error(Strings.PDO_Fixed);
+					Evsatro.CYTATRO.AP.Deps.Engine.MessageService.Error(Strings.PDO_Fixed);
 					return;
 				}
 
@@ -1370,7 +1370,7 @@ namespace _3S.ElreVia.Ethercat
 
 				if (pdoItem.bFixed)
 				{
-					Deps.Engine.MessageService.Error(Strings.PDO_Fixed);
+					Evsatro.CYTATRO.AP.Deps.Engine.MessageService.Error(Strings.PDO_Fixed);
 					return;
 				}
 
@@ -1495,7 +1495,7 @@ namespace _3S.ElreVia.Ethercat
 
 				if (pdoItem.bFixed)
 				{
-					Deps.Engine.MessageService.Error(Strings.PDO_Fixed);
+					Evsatro.CYTATRO.AP.Deps.Engine.MessageService.Error(Strings.PDO_Fixed);
 					return;
 				}
 
@@ -1505,7 +1505,7 @@ namespace _3S.ElreVia.Ethercat
 					return;
 				}
 
-				if (Deps.Engine.MessageService.Prompt(Strings.Delete_Query, PromptChoice.YesNo, PromptResult.Yes) == PromptResult.No)
+				if (Evsatro.CYTATRO.AP.Deps.Engine.MessageService.Prompt(Strings.Delete_Query, PromptChoice.YesNo, PromptResult.Yes) == PromptResult.No)
 				{
 					return; // NO
 				}
