@@ -1,6 +1,8 @@
 // Stand-in for the host platform: the component manager of the PELTELOR namespace. It loads the plug-in
 // assemblies of the active profile from the program's folder, indexes their classes by [TypeGuid] and
 // [SystemInterface], creates the system instances (the engine first) and creates instances by type GUID.
+// The host is one platform under two namespaces: where a program started the _3S component manager and made
+// none of this one, Singleton is this one joined to it (its plug-in cache and system instances).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +25,26 @@ namespace PELTELOR.ElreVia.Core.Components
             RegisterAssembly(typeof(ComponentManager).Assembly);
         }
 
-        public static ComponentManager Singleton { get; private set; }
+        private static ComponentManager s_singleton;
+
+        /// <summary>The _3S component manager this one is joined to, or null for one a program made itself.</summary>
+        public _3S.ElreVia.Core.Components.ComponentManager Host { get; }
+
+        private ComponentManager(_3S.ElreVia.Core.Components.ComponentManager host)
+        {
+            Host = host;
+        }
+
+        public static ComponentManager Singleton
+        {
+            get
+            {
+                if (s_singleton == null && _3S.ElreVia.Core.Components.ComponentManager.Singleton != null)
+                    s_singleton = new ComponentManager(_3S.ElreVia.Core.Components.ComponentManager.Singleton);
+                return s_singleton;
+            }
+            private set { s_singleton = value; }
+        }
 
         public string ActiveProfileName { get; private set; }
 
@@ -67,12 +88,12 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
-        public IEnumerable<Guid> GetTypeGuids() => _typesByGuid.Keys;
+        public IEnumerable<Guid> GetTypeGuids() => Host == null ? _typesByGuid.Keys : _typesByGuid.Keys.Union(Host.PlugInCache.GetAllTypesFast());
 
         public Type GetType(Guid typeGuid)
         {
             Type type;
-            return _typesByGuid.TryGetValue(typeGuid, out type) ? type : null;
+            return _typesByGuid.TryGetValue(typeGuid, out type) ? type : Host?.PlugInCache.GetType(typeGuid);
         }
 
         public object CreateInstance(Guid typeGuid)
@@ -88,14 +109,21 @@ namespace PELTELOR.ElreVia.Core.Components
             if (SystemInstances.MessageService == null)
                 SystemInstances.MessageService = new MessageService();
             int nCurrent = 0;
+            List<object> created = new List<object>();
             foreach (Type type in _systemInterfaceTypes)
             {
                 string stInterface = ((SystemInterfaceAttribute)Attribute.GetCustomAttribute(type, typeof(SystemInterfaceAttribute))).InterfaceName;
                 callback?.Invoke(new PlugInName(type.Assembly.GetName().Name), TypeGuidAttribute.FromType(type).Guid, ++nCurrent, _systemInterfaceTypes.Count);
                 if (!_systemInstances.ContainsKey(stInterface))
-                    _systemInstances[stInterface] = ExistingSystemInstance(type) ?? Activator.CreateInstance(type);
+                {
+                    object instance = ExistingSystemInstance(type);
+                    if (instance == null)
+                        created.Add(instance = Activator.CreateInstance(type));
+                    _systemInstances[stInterface] = instance;
+                }
             }
-            foreach (object instance in _systemInstances.Values)
+            // one the other namespace's component manager made was told there
+            foreach (object instance in created)
                 (instance as ISystemInstanceRequiresInitialization)?.OnAllSystemInstancesAvailable();
         }
 
@@ -105,7 +133,7 @@ namespace PELTELOR.ElreVia.Core.Components
             foreach (object instance in _systemInstances.Values)
                 if (interfaceType.IsInstanceOfType(instance))
                     return instance;
-            return null;
+            return Host?.InstanceFactory.SystemInstances.FirstOrDefault(interfaceType.IsInstanceOfType);
         }
 
         /// <summary>Registers an instance as the system instance of an interface (the engine's own services).</summary>
@@ -126,7 +154,10 @@ namespace PELTELOR.ElreVia.Core.Components
         public object GetSystemInstance(string stInterfaceName)
         {
             object instance;
-            return _systemInstances.TryGetValue(stInterfaceName, out instance) ? instance : null;
+            if (_systemInstances.TryGetValue(stInterfaceName, out instance))
+                return instance;
+            return Host?.PlugInCache.SystemInterfaces.Where(s => s.Key == stInterfaceName)
+                .Select(s => Host.InstanceFactory.SystemInstances.FirstOrDefault(i => i.GetType() == s.Value)).FirstOrDefault(i => i != null);
         }
     }
 }

@@ -25,7 +25,8 @@ namespace PELTELOR.ElreVia.Core.Messages
         Severity Severity { get; }
     }
 
-    public interface IMessageCategory
+    /// <summary>The same category as the _3S one: the one message list shows both.</summary>
+    public interface IMessageCategory : _3S.ElreVia.Core.Messages.IMessageCategory
     {
         Icon Icon { get; }
         string Text { get; }
@@ -57,10 +58,23 @@ namespace PELTELOR.ElreVia.Core.Messages
         public override string ToString() => Severity + ": " + Text;
     }
 
-    /// <summary>The messages by category, in the order they came; without a user interface they go to the console too.</summary>
+    /// <summary>
+    /// The messages by category, in the order they came; in a joined host (one platform under two namespaces) they
+    /// go to the _3S message storage too, which the frame's message list and the console show.
+    /// </summary>
     public class MessageStorage : IMessageStorage
     {
         private static readonly Dictionary<IMessageCategory, List<IMessage>> s_messages = new Dictionary<IMessageCategory, List<IMessage>>();
+
+        private static _3S.ElreVia.Core.Messages.IMessageStorage HostStorage
+        {
+            get
+            {
+                _3S.ElreVia.Core.Messages.IMessageStorage storage = null;
+                Components.ComponentManager.Singleton?.Host?.InstanceFactory.TryGetSystemInstance(out storage);
+                return storage;
+            }
+        }
 
         public void AddMessage(IMessageCategory category, IMessage message)
         {
@@ -68,9 +82,14 @@ namespace PELTELOR.ElreVia.Core.Messages
             if (!s_messages.TryGetValue(category, out list))
                 s_messages[category] = list = new List<IMessage>();
             list.Add(message);
+            HostStorage?.AddMessage(category, new HostMessage(message));
         }
 
-        public void ClearMessages(IMessageCategory category) => s_messages.Remove(category);
+        public void ClearMessages(IMessageCategory category)
+        {
+            s_messages.Remove(category);
+            HostStorage?.ClearMessages(category);
+        }
 
         public IMessage[] GetMessages(IMessageCategory category)
         {

@@ -30,14 +30,24 @@ namespace PELTELOR.ElreVia.Core
     {
         private readonly List<IProject> _projects = new List<IProject>();
 
-        public IProject PrimaryProject { get; private set; }
+        private IProject _primaryProject;
+
+        /// <summary>The one added as primary; else, in a joined host, the _3S engine's primary project.</summary>
+        public IProject PrimaryProject
+        {
+            get { return _primaryProject ?? HostPrimaryProject?.Invoke(); }
+            private set { _primaryProject = value; }
+        }
+
+        /// <summary>The _3S engine's primary project, where this is the joined host's project manager.</summary>
+        public System.Func<IProject> HostPrimaryProject { get; set; }
 
         public IEnumerable<IProject> Projects => _projects;
 
         public void Add(IProject project, bool bPrimary)
         {
             _projects.Add(project);
-            if (bPrimary || PrimaryProject == null)
+            if (bPrimary || _primaryProject == null)
                 PrimaryProject = project;
         }
     }

@@ -19,9 +19,12 @@ namespace _3S.ElreVia.Core.Components
             return obj == null ? null : FromType(obj.GetType());
         }
 
+        /// <summary>The host is one platform under two namespaces: a class registered under the other's attribute has its GUID here too.</summary>
         public static TypeGuidAttribute FromType(Type type)
         {
-            return (TypeGuidAttribute)GetCustomAttribute(type, typeof(TypeGuidAttribute), false);
+            var attribute = (TypeGuidAttribute)GetCustomAttribute(type, typeof(TypeGuidAttribute), false);
+            var other = attribute == null ? PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(type) : null;
+            return other == null ? attribute : new TypeGuidAttribute(other.Guid.ToString("B"));
         }
     }
 }

@@ -40,6 +40,7 @@ namespace _3S.ElreVia.Core
         public void Initialize()
         {
             Initialized = true;
+            _peltelor.Initialize();
         }
 
         public void SetMessageService(IMessageService messageService)

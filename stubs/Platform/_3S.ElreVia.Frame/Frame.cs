@@ -26,5 +26,27 @@ namespace _3S.ElreVia.Frame
         {
             Form.UpdateCaption();
         }
+
+        /// <summary>
+        /// What "add object" offers: the object factories of the object manager, then those of the platform's second
+        /// namespace (one host under two namespaces), one instance each.
+        /// </summary>
+        public object[] ObjectFactories
+        {
+            get
+            {
+                var factories = new System.Collections.Generic.List<object>();
+                Core.Objects.IObjectManager objectManager;
+                if (ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out objectManager))
+                    factories.AddRange(objectManager.ObjectFactoryManager.Factories);
+                foreach (Guid factoryGuid in ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(PELTELOR.ElreVia.Core.Objects.IObjectFactory).FullName))
+                {
+                    PELTELOR.ElreVia.Core.Objects.IObjectFactory factory;
+                    if (ComponentManager.Singleton.InstanceFactory.TryCreateInstance(factoryGuid, out factory))
+                        factories.Add(factory);
+                }
+                return factories.ToArray();
+            }
+        }
     }
 }

@@ -36,6 +36,7 @@ namespace _3S.ElreVia.Frame
             ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().MessageAdded += OnMessageAdded;
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
+            JoinSecondNamespace();
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -92,6 +93,7 @@ namespace _3S.ElreVia.Frame
                 menu.DropDownItems.AddRange(items);
                 _menu.Items.Add(menu);
             }
+            _menu.Items.Add(ObjectMenu());
             var help = new ToolStripMenuItem("?");
             help.DropDownItems.Add("Plug-ins", null, (s, e) => ShowPlugIns());
             _menu.Items.Add(help);
@@ -178,6 +180,7 @@ namespace _3S.ElreVia.Frame
                         node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
                     }
                 }
+                AddSecondNamespaceObjects(node, project.Handle);
                 node.Expand();
             }
             _projectTree.EndUpdate();

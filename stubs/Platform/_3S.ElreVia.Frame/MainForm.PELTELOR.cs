@@ -1,0 +1,183 @@
+// Stand-in for the host platform: the frame's main window for the platform's second namespace (one host under
+// two namespaces): its objects in the project tree, "add object" from the object factories of both namespaces,
+// opening an object through the editor view factories that accept it, and the context menus of the commands.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using PObjects = PELTELOR.ElreVia.Core.Objects;
+using PViews = PELTELOR.ElreVia.Core.Views;
+
+namespace _3S.ElreVia.Frame
+{
+    public partial class MainForm
+    {
+        private static PViews.Frame EditorFrame => (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+
+        private void JoinSecondNamespace()
+        {
+            _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
+            _projectTree.ContextMenuStrip = ContextCommands();
+        }
+
+        private ToolStripMenuItem ObjectMenu()
+        {
+            var menu = new ToolStripMenuItem("Project");
+            ToolStripItem add = menu.DropDownItems.Add("Add Object...", null, (s, e) => ShowAddObject());
+            menu.DropDownOpening += (s, e) => add.Enabled = Engine.Projects.PrimaryProject != null;
+            return menu;
+        }
+
+        /// <summary>The objects of the platform's second namespace in the project.</summary>
+        private static void AddSecondNamespaceObjects(TreeNode node, int projectHandle)
+        {
+            foreach (PObjects.IMetaObject mo in new PObjects.ObjectManager().GetAllObjects(projectHandle))
+            {
+                node.Nodes.Add(new TreeNode(mo.Name) { Tag = mo });
+            }
+        }
+
+        /// <summary>The commands shown in a context menu, read each time it opens.</summary>
+        private static ContextMenuStrip ContextCommands()
+        {
+            var menu = new ContextMenuStrip();
+            menu.Items.Add(new ToolStripMenuItem());
+            menu.Opening += (s, e) =>
+            {
+                menu.Items.Clear();
+                var commandManager = (CommandManager)Engine.CommandManager;
+                foreach (Guid commandGuid in commandManager.CommandGuids)
+                {
+                    try
+                    {
+                        object command = commandManager.GetCommandObject(commandGuid);
+                        if (!IsListCommand(command) && Command(command).IsVisible(true))
+                        {
+                            var item = new ToolStripMenuItem(Command(command).Name) { Tag = commandGuid, Enabled = Command(command).Enabled };
+                            item.Click += OnCommandClick;
+                            menu.Items.Add(item);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine("Command {0:B} is left out of the context menu: {1}", commandGuid, ex.Message);
+                    }
+                }
+                e.Cancel = menu.Items.Count == 0;
+            };
+            return menu;
+        }
+
+        /// <summary>Opens the object in the first editor view factory that accepts its type: in a window, or outside the frame.</summary>
+        private void OpenObject(object tag)
+        {
+            var mo = tag as PObjects.IMetaObject;
+            if (mo == null)
+            {
+                return;
+            }
+            try
+            {
+                PlugInCache cache = ComponentManager.Singleton.PlugInCache;
+                PViews.IEditorViewFactory external = cache.GetTypesFast(typeof(PViews.IExternalEditorViewFactory).FullName)
+                    .Select(g => ComponentManager.Singleton.CreateInstance<PViews.IExternalEditorViewFactory>(g))
+                    .FirstOrDefault(f => f.AcceptsObjectType(mo.Object.GetType(), new Type[0]));
+                PViews.IModelessEditorViewFactory modeless = cache.GetTypesFast(typeof(PViews.IModelessEditorViewFactory).FullName)
+                    .Select(g => ComponentManager.Singleton.CreateInstance<PViews.IModelessEditorViewFactory>(g))
+                    .FirstOrDefault(f => f.AcceptsObjectType(mo.Object.GetType(), new Type[0]));
+                if (modeless != null)
+                {
+                    PViews.IEditorView view = EditorFrame.OpenEditor(modeless, mo.ProjectHandle, mo.ObjectGuid);
+                    var window = new Form { Text = mo.Name, Size = new Size(800, 500), ContextMenuStrip = ContextCommands() };
+                    view.Control.Dock = DockStyle.Fill;
+                    window.Controls.Add(view.Control);
+                    window.FormClosed += (s, e) => EditorFrame.CloseEditor(view);
+                    window.Show(this);
+                }
+                else if (external != null)
+                {
+                    ((PViews.IExternalEditorViewFactory)external).Create((PObjects.IMetaObjectStub)mo);
+                }
+            }
+            catch (Exception ex)
+            {
+                Engine.MessageService.Error(ex.Message);
+            }
+        }
+
+        /// <summary>
+        /// The "add object" step: the object factories of both namespaces; a factory of the second one shows its
+        /// wizard page and makes the object in the primary project (the _3S factory interface has no step that
+        /// makes an object, so those are listed only).
+        /// </summary>
+        private void ShowAddObject()
+        {
+            IProject project = Engine.Projects.PrimaryProject;
+            using (var dialog = new Form { Text = "Add Object", Size = new Size(700, 450), StartPosition = FormStartPosition.CenterParent })
+            {
+                var factories = new ListBox { Dock = DockStyle.Left, Width = 220 };
+                var page = new Panel { Dock = DockStyle.Fill };
+                var ok = new Button { Text = "Add", Dock = DockStyle.Bottom, Enabled = false };
+                Control wizardPage = null;
+                foreach (object factory in ((Frame)Engine.Frame).ObjectFactories)
+                {
+                    factories.Items.Add(new FactoryItem(factory));
+                }
+                factories.SelectedIndexChanged += (s, e) =>
+                {
+                    page.Controls.Clear();
+                    var factory = (factories.SelectedItem as FactoryItem)?.Factory as PObjects.IObjectFactory;
+                    wizardPage = factory?.CreateWizardPage();
+                    if (wizardPage != null)
+                    {
+                        page.Controls.Add(wizardPage);
+                    }
+                    ok.Enabled = factory != null;
+                };
+                ok.Click += (s, e) =>
+                {
+                    try
+                    {
+                        string message;
+                        var factory = (PObjects.IObjectFactory)((FactoryItem)factories.SelectedItem).Factory;
+                        if (EditorFrame.AddObject(factory, project.Handle, Guid.Empty, wizardPage, out message) == null)
+                        {
+                            Engine.MessageService.Error(message);
+                            return;
+                        }
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                    catch (Exception ex)
+                    {
+                        Engine.MessageService.Error(ex.Message);
+                    }
+                };
+                dialog.Controls.Add(page);
+                dialog.Controls.Add(factories);
+                dialog.Controls.Add(ok);
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    RefreshProjectTree();
+                }
+            }
+        }
+
+        private sealed class FactoryItem
+        {
+            internal FactoryItem(object factory)
+            {
+                Factory = factory;
+            }
+
+            internal object Factory { get; }
+
+            public override string ToString()
+            {
+                return (Factory as PObjects.IObjectFactory)?.Name ?? (Factory as Core.Objects.IObjectFactory)?.Name;
+            }
+        }
+    }
+}
