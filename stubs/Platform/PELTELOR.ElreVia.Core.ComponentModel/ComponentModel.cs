@@ -17,8 +17,20 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
 
         public static ComponentModel Singleton { get; } = new ComponentModel();
 
-        /// <summary>The frame's main window handed to [InjectFrameForm] providers.</summary>
-        public Views.IWinFormWrapper FrameForm { get; set; }
+        private Views.IWinFormWrapper _frameForm;
+
+        /// <summary>The frame's main window handed to [InjectFrameForm] providers; in a joined host, the _3S engine's frame.</summary>
+        public Views.IWinFormWrapper FrameForm
+        {
+            get
+            {
+                _3S.ElreVia.Core.IEngine engine = null;
+                if (_frameForm == null)
+                    ComponentManager.Singleton?.Host?.InstanceFactory.TryGetSystemInstance(out engine);
+                return _frameForm ?? engine?.Frame as Views.IWinFormWrapper;
+            }
+            set { _frameForm = value; }
+        }
 
         public void InjectDependencies(IDependencyInjectable target, Type type)
         {
