@@ -1,3 +1,5 @@
+using _3S.ElreVia.Core;
+using Evsatro.Devices;
 using Evsatro.DiagramEditor;
 using Xunit;
 
@@ -11,6 +13,17 @@ namespace Tests.Parts
             var map = CorePlatform.Get<IMappingDeviceVersions>();
             Assert.Equal("3.32.300.00", map.GetOldSoftwareVersion("160E A003", "1.2.2.10"));
             Assert.Equal(string.Empty, map.GetOldSoftwareVersion("160E A003", "9.9.9.9"));
+        }
+
+        [Fact]
+        public void CategoryTreeWalksTheHostCategoriesAndGivesTheDeviceImage()
+        {
+            CorePlatform.Get<IEngine>();
+            Assert.Equal(new[] { DeviceCategories.ProfibusCategory, DeviceCategories.FieldbusDevicesCategory, DeviceCategories.DPSlaveCategory, DeviceCategories.ModulesCategory },
+                DeviceCategories.GetCategoryAncestors(DeviceCategories.DPSlaveDeviceCategory));
+            Assert.True(DeviceCategories.IsDescendetCategory(new[] { DeviceCategories.DPMasterCategory }, DeviceCategories.FieldbusDevicesCategory));
+            Assert.Equal(60, DeviceCategories.ToBitmap(DeviceCategories.DigitalIOInputCategory, 2, DeviceCategories.NextoFamilyId).Width);
+            Assert.Null(DeviceCategories.ToBitmap(DeviceCategories.CablesCategory, 1, DeviceCategories.NextoFamilyId));
         }
     }
 }
