@@ -149,6 +149,16 @@ namespace _3S.ElreVia.Core.LanguageModel
                 _mode = mode;
             }
 
+            /// <summary>Integers as GetInteger writes them, booleans as TRUE/FALSE, anything else as its invariant text.</summary>
+            public string GetLiteralText(object value, TypeClass typeClass)
+            {
+                if (typeClass >= TypeClass.Byte && typeClass <= TypeClass.ULInt)
+                    return GetInteger(value, typeClass);
+                if (value is bool b)
+                    return b ? "TRUE" : "FALSE";
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+
             public string GetInteger(object value, TypeClass typeClass)
             {
                 long number = Convert.ToInt64(value, CultureInfo.InvariantCulture);

@@ -10,6 +10,7 @@ namespace _3S.ElreVia.Core.Messages
         Error = 2,
         Warning = 4,
         Information = 8,
+        Info = Information,
         Text = 16,
         All = FatalError | Error | Warning | Information | Text
     }

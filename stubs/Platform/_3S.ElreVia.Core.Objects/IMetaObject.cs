@@ -61,6 +61,8 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(IMetaObject metaObject);
 
         IProjectStructure GetProjectStructure(int projectHandle);
+
+        IObjectFactoryManager ObjectFactoryManager { get; }
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -9,5 +9,15 @@ namespace _3S.ElreVia.Core.Online
         object PreparedValue { get; set; }
 
         void Release();
+
+        VarRefState State { get; }
+
+        object Value { get; }
+
+        _3S.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+
+        void ResumeMonitoring();
+
+        void SuspendMonitoring();
     }
 }

@@ -9,7 +9,7 @@ namespace _3S.ElreVia.Core
 {
     [TypeGuid("{8C2A5174-3D9E-4F40-ACB1-2E3F4A5B6C74}")]
     [SystemInterface("_3S.ElreVia.Core.ICommandManager")]
-    public class CommandManager : ICommandManager7
+    public partial class CommandManager : ICommandManager7
     {
         private readonly Dictionary<Guid, object> _commands = new Dictionary<Guid, object>();
 
@@ -73,7 +73,11 @@ namespace _3S.ElreVia.Core
             CommandExecuting?.Invoke(this, new CommandExecutingEventArgs(commandGuid, typed, arguments));
             try
             {
-                command.ExecuteBatch(arguments);
+                // Through the interface where there is one, so internal command classes run too.
+                if (typed != null)
+                    typed.ExecuteBatch(arguments);
+                else
+                    command.ExecuteBatch(arguments);
             }
             catch (Exception e)
             {

@@ -11,7 +11,7 @@ using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class DeviceObject : IDeviceObject2
+    public partial class DeviceObject : IDeviceObject2
     {
         private IMetaObject _metaObject;
 
@@ -69,11 +69,6 @@ namespace _3S.ElreVia.DeviceObject
         public string DefaultInstanceName { get; set; }
 
         public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
-    }
-
-    public class DriverInfo : IDriverInfo8
-    {
-        public bool EnableDiagnosis { get; set; }
     }
 
     public class Connector : IConnector, IParameterSet2
@@ -153,7 +148,7 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-    public class Parameter : IParameter, IEnumerationDataElement, IDataElement2
+    public partial class Parameter : IParameter, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 
@@ -166,8 +161,6 @@ namespace _3S.ElreVia.DeviceObject
         public string BaseType { get; set; }
 
         public string Value { get; set; }
-
-        public string Unit { get; set; }
 
         public bool HasSubElements => SubElements != null && SubElements.Count > 0;
 
