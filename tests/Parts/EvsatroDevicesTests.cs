@@ -1,4 +1,5 @@
 using _3S.ElreVia.Core;
+using CodeBase;
 using Evsatro.Devices;
 using Evsatro.DiagramEditor;
 using Xunit;
@@ -19,6 +20,8 @@ namespace Tests.Parts
         public void CategoryTreeWalksTheHostCategoriesAndGivesTheDeviceImage()
         {
             CorePlatform.Get<IEngine>();
+            // The categories read the OEM file of the program's folder, as the program sets it up.
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
             Assert.Equal(new[] { DeviceCategories.ProfibusCategory, DeviceCategories.FieldbusDevicesCategory, DeviceCategories.DPSlaveCategory, DeviceCategories.ModulesCategory },
                 DeviceCategories.GetCategoryAncestors(DeviceCategories.DPSlaveDeviceCategory));
             Assert.True(DeviceCategories.IsDescendetCategory(new[] { DeviceCategories.DPMasterCategory }, DeviceCategories.FieldbusDevicesCategory));

@@ -10,7 +10,7 @@ namespace _3S.ElreVia.Core.Device
 {
     [TypeGuid("{5E2B7C14-9A36-4F08-B1D2-7C6E5F4A3B29}")]
     [SystemInterface("_3S.ElreVia.Core.Device.IDeviceRepository")]
-    public class DeviceRepository : IDeviceRepository
+    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository
     {
         public string Folder
         {
@@ -31,6 +31,11 @@ namespace _3S.ElreVia.Core.Device
         {
             return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Type == deviceIdentification.Type
                 && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
+        }
+
+        public IDeviceIdentification CreateDeviceIdentification(int type, string id, string version)
+        {
+            return new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = type, Id = id, Version = version };
         }
     }
 }

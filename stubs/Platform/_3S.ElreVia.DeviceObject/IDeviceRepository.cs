@@ -1,0 +1,11 @@
+// Stand-in for the host platform: the installed device descriptions, as the device model names
+// them; the same repository as _3S.ElreVia.Core.Device.IDeviceRepository.
+using _3S.ElreVia.Core.Device;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface IDeviceRepository : _3S.ElreVia.Core.Device.IDeviceRepository
+    {
+        IDeviceIdentification CreateDeviceIdentification(int type, string id, string version);
+    }
+}
