@@ -1,0 +1,149 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using PELTELOR.ElreVia.SQLite3;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class VisualisationTests
+    {
+        /// <summary>
+        /// The array table's element call, created by its type GUID as the visualisation runtime
+        /// finds it, hands the table's index range and array variable to the IEC element.
+        /// </summary>
+        [Fact]
+        public void ArrayTableCallPassesIndexRangeAndArrayToTheIecElement()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var call = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IComplexElementCall>(new Guid("{13E6DA2F-EB3C-43b0-9C84-D75D02C68711}"));
+            var iec = new IecElement();
+            var table = new TableElem
+            {
+                ["m_DataArrayType.iStartIndex"] = 1,
+                ["m_DataArrayType.iEndIndex"] = 10,
+                ["m_DataArrayVarName"] = "PLC_PRG.aValues",
+            };
+            ((IComplexElementCallInitialized)call).Initialize(new InitParams { VisualizationData = new VisuData(iec, table) });
+
+            Assert.True(call.ElementCall(iec, null, 0L, null));
+
+            Assert.Equal(1, iec.Values[3474540816L]);
+            Assert.Equal(10, iec.Values[48782508L]);
+            Assert.Equal("PLC_PRG.aValues", iec.Values[2700714660L]);
+        }
+
+        /// <summary>
+        /// The XY chart's string measuring, as the runtime calls it: the text up to its NUL is
+        /// measured and handed back NUL-terminated with its size and line count.
+        /// </summary>
+        [Fact]
+        public void XYChartMeasuringGivesTheSizeOfATerminatedText()
+        {
+            var measure = new PELTELOR.ElreVia.VisuElementImplementationExtensions.XYChart.XYChartStringApproxMeasure();
+            var length = new PELTELOR.ElreVia.ConvertedIECCode.ShortWrapper();
+            var height = new PELTELOR.ElreVia.ConvertedIECCode.ShortWrapper();
+            var lines = new PELTELOR.ElreVia.ConvertedIECCode.ShortWrapper();
+
+            char[] result = measure.XYChartMeasureStringApproximately(null, "Pressure\0\0\0".ToCharArray(), false, 80, "Arial", 12, 0, 400, length, height, lines, null);
+
+            Assert.Equal("Pressure\0", new string(result));
+            Assert.Equal(1, lines.value);
+            Assert.InRange(length.value, 1, 400);
+            Assert.True(height.value > 0);
+        }
+
+        // The runtime's side of an element call: the generated IEC element, the visualisation's data
+        // and the element of the editor behind it.
+        private class IecElement : IVisualElementIECGenericAccess
+        {
+            public System.Collections.Hashtable Values;
+            public void SetValuesGeneric(System.Collections.Hashtable values) => Values = values;
+        }
+
+        private class TableElem : System.Collections.Generic.Dictionary<string, object>, IVisualElem5
+        {
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
+            public IVisualElem[] NestedElements => null;
+        }
+
+        private class Member : IVisualElemMember
+        {
+            public Member(object value) { Value = value; }
+            public object Value { get; }
+        }
+
+        private class VisuData : IVisualizationData
+        {
+            private readonly IVisualElementIEC _iec;
+            private readonly IVisualElem _elem;
+            public VisuData(IVisualElementIEC iec, IVisualElem elem) { _iec = iec; _elem = elem; }
+            public IVisualElem GetVisualElem(IVisualElementIEC visualElementIEC) => visualElementIEC == _iec ? _elem : null;
+        }
+
+        private class InitParams : IComplexElementCallInitializeParameters
+        {
+            public IVisualizationData VisualizationData { get; set; }
+            public IVisuMessageManager VisuMessageManager { get; set; }
+            public long SourcePosition { get; set; }
+        }
+
+        /// <summary>
+        /// The web-visu cache's own statements through the SQLite wrapper: tables made in a batch,
+        /// the version row and a visualization's XML stored through prepared statements, read back.
+        /// </summary>
+        [Fact]
+        public void WebVisuCacheTablesAreWrittenAndReadThroughTheSQLiteWrapper()
+        {
+            string stDbFile = Path.Combine(Path.GetTempPath(), "visu-" + Guid.NewGuid().ToString("N") + ".webvisu.dbf");
+            byte[] xml = Encoding.UTF8.GetBytes("<visualization name=\"Main\"/>");
+            using (var conn = new SQLiteConnection(stDbFile))
+            {
+                conn.ExecuteBatch("CREATE TABLE visualization (projectid VARCHAR NOT NULL, visualobjectguid VARCHAR NOT NULL, " +
+                    "visumgrguid VARCHAR NOT NULL, xmlfile BLOB, timestamp BIGINT, PRIMARY KEY (projectid, visualobjectguid, visumgrguid));");
+                conn.ExecuteBatch("CREATE TABLE version (id BIGINT NOT NULL);");
+                conn.PrepareStatement(string.Format("INSERT INTO version VALUES ({0})", 3)).Execute();
+                var stmt = conn.PrepareStatement(string.Format("INSERT INTO visualization VALUES ('{0}', '{1}', '{2}', ?, {3});", "", "v1", "m1", 42));
+                stmt.BindBlob(1, xml, () => { });
+                stmt.Execute();
+
+                using (ISQLiteResultSet rs = conn.ExecuteSql("SELECT id FROM version"))
+                    Assert.Equal(3, FirstRow(rs).GetLongValue(0));
+                using (ISQLiteResultSet rs = conn.ExecuteSql("SELECT xmlfile, timestamp FROM visualization WHERE projectid = '' AND visualobjectguid = 'v1' AND visumgrguid = 'm1'"))
+                {
+                    SQLiteResultRow row = FirstRow(rs);
+                    Assert.Equal(xml, row.GetBlobValue(0));
+                    Assert.Equal(42, row.GetLongValue(1));
+                }
+                using (ISQLiteResultSet rs = conn.ExecuteSql("SELECT id FROM version WHERE id = 4"))
+                    Assert.False(rs.HasRows);
+            }
+            File.Delete(stDbFile);
+        }
+
+        /// <summary>The first row, read while the result set stands on it (as the cache reads).</summary>
+        private static SQLiteResultRow FirstRow(ISQLiteResultSet rs)
+        {
+            var rows = rs.GetEnumerator();
+            Assert.True(rows.MoveNext());
+            return rows.Current;
+        }
+
+        [Fact]
+        public void ABatchWithAFailingStatementIsRolledBack()
+        {
+            string stDbFile = Path.Combine(Path.GetTempPath(), "visu-" + Guid.NewGuid().ToString("N") + ".webvisu.dbf");
+            using (var conn = new SQLiteConnection(stDbFile))
+            {
+                conn.ExecuteBatch("CREATE TABLE version (id BIGINT NOT NULL);");
+                Assert.ThrowsAny<Exception>(() => conn.ExecuteBatch("INSERT INTO version VALUES (1);INSERT INTO missing VALUES (2)"));
+                using (ISQLiteResultSet rs = conn.ExecuteSql("SELECT id FROM version"))
+                    Assert.False(rs.HasRows);
+            }
+            File.Delete(stDbFile);
+        }
+    }
+}
