@@ -11,6 +11,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.Core.Device
 {

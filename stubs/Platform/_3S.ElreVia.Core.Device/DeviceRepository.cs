@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.Core.Device
 {

@@ -1,13 +1,8 @@
 // Stand-in for the host platform: the installed device descriptions.
+using _3S.ElreVia.DeviceObject;
+
 namespace _3S.ElreVia.Core.Device
 {
-    public interface IDeviceDescription
-    {
-        IDeviceIdentification DeviceIdentification { get; }
-
-        string Name { get; }
-    }
-
     public interface IDeviceRepository
     {
         IDeviceDescription[] GetAllDevices();
