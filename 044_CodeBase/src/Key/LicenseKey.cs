@@ -52,5 +52,15 @@ namespace Key
         {
             defaultProduct = product;
         }
+
+        /// <summary>
+        /// Gets the software version the key is licensed for.
+        /// </summary>
+        public SoftwareVersion SoftwareVersion { get; }
+
+        /// <summary>
+        /// Gets the key's text.
+        /// </summary>
+        public string SoftwareKey { get; }
     }
 }

@@ -22,5 +22,15 @@ namespace Key
         {
             return string.Format(CultureInfo.InvariantCulture, "{0}.{1:00}.{2}.{3:00}", Version.Major, Version.Minor, Version.Build, Version.Revision);
         }
+
+        /// <summary>
+        /// Gets the version as it is shown with its stage, the long version string.
+        /// </summary>
+        public string StaggedLongVersion => ToLongVersionString();
+
+        /// <summary>
+        /// Gets the version as a licence names it.
+        /// </summary>
+        public string Text => ToLongVersionString();
     }
 }

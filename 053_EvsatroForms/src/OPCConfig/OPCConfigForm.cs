@@ -1,4 +1,3 @@
-using AP;
 using CodeBase.Helper;
 using iptb;
 using System;

@@ -5,7 +5,6 @@ namespace Evsatro.Forms.ProjectHistory
     using System.Linq;
     using System.Windows.Forms;
     using _3S.ElreVia.Core;
-    using AP.Deps;
     using Evsatro.Resources;
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace Evsatro.Forms.Util
     using System.Linq;
     using System.Windows.Forms;
     using _3S.ElreVia.DeviceObject;
-    using AP.Deps.Engine;
+    using static Evsatro.Forms.AP;
     using Evsatro.Devices;
     using Evsatro.Devices.Configurations.Helpers;
     using Evsatro.Forms.Controls;

@@ -14,7 +14,6 @@ using DeviceBinding.Extensions;
 using DeviceService;
 using Evsatro.Devices;
 using Evsatro.Devices.Wizard;
-using Evsatro.Forms.AP;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Forms.Controls;
 using Evsatro.Resources;

@@ -13,7 +13,6 @@ using NetExtensions;
 using Evsatro.DiagramEditor;
 using Evsatro.Devices;
 using Evsatro.Devices.Wizard;
-using Evsatro.Forms.AP;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Resources;
 

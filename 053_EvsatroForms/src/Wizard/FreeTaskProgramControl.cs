@@ -6,7 +6,6 @@ using CodeBase.Customization;
 using CodeBase.ProjectSystem.ProjectCreation;
 using CodeBase.ProjectSystem.ProjectUpdate;
 using _3S.ElreVia.ImplementationObject;
-using Evsatro.Forms.AP;
 using Evsatro.Forms.BaseForms.Wizard;
 
 namespace Evsatro.Forms.Wizard

@@ -17,8 +17,6 @@ using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.DiagramEditor.Wizard.IoConfiguration;
 using Evsatro.Devices.Wizard;
-using Evsatro.Forms.AP;
-using Evsatro.Forms.AP.Deps;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Forms.Controls;
 using Evsatro.Resources;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using CodeBase.Customization;
 using CodeBase.ProjectSystem.ProjectCreation;
 using _3S.ElreVia.ImplementationObject;
-using Evsatro.Forms.AP;
 using Evsatro.Forms.BaseForms.Wizard;
 
 namespace Evsatro.Forms.Wizard

@@ -13,7 +13,6 @@ namespace Evsatro.Forms.Wizard
     using CodeBase.Customization;
     using CodeBase.Customization.Helpers;
     using CodeObject;
-    using Evsatro.Forms.AP.Deps;
     using Evsatro.Forms.BaseForms.Wizard;
     using Evsatro.Forms.Controls.Util;
     using Evsatro.Forms.Wizard.Entries;

@@ -11,7 +11,6 @@ using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceUtilities;
 using _3S.ElreVia.UserManagement;
-using AP;
 using CodeBase;
 using CodeBase.Extensions;
 using Evsatro.Devices;

@@ -4,7 +4,6 @@ using _3S.ElreVia.DeviceObject;
 using Evsatro.Forms.Util;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Utilities;
-using AP.Deps;
 using CodeObject;
 using Evsatro.Devices.Configurations;
 using System.Globalization;

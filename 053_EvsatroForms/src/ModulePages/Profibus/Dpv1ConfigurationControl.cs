@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using AP.Deps;
 using CdsObjectsHelper.Editors;
 using CodeObject;
 using Evsatro.Devices;

@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using Evsatro.Forms.Util.ParamLoader.Interfaces;
 
 namespace Evsatro.Forms.Util.ParamLoader
 {

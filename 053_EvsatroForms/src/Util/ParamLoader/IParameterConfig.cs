@@ -1,3 +1,5 @@
+using Evsatro.Forms.Util.ParamLoader.Interfaces;
+
 namespace Evsatro.Forms.Util.ParamLoader
 {
     public interface IParameterConfig

@@ -5,7 +5,7 @@ namespace Evsatro.Forms.Util.ParamLoader
     using System.Globalization;
     using System.Windows.Forms;
     using _3S.ElreVia.DeviceObject;
-    using AP.Deps.Engine;
+    using static Evsatro.Forms.AP;
     using Evsatro.Forms.Controls;
     using Evsatro.Resources;
 

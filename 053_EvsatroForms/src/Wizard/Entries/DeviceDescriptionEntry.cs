@@ -7,7 +7,6 @@ namespace Evsatro.Forms.Wizard.Entries
     using Evsatro.Devices;
     using Evsatro.Devices.Configurations.Helpers;
     using Evsatro.Devices.DeviceData;
-    using Evsatro.Forms.AP.Deps;
 
     public class DeviceDescriptionEntry : AbstractDeviceEntry
     {

@@ -15,7 +15,6 @@ namespace Evsatro.Forms.Wizard.Entries
     using Evsatro.Devices.DeviceData;
     using Evsatro.Devices.DeviceData.DevicesBase;
     using Evsatro.Devices.ShapeControllers.DevicesBase;
-    using Evsatro.Forms.AP.Deps;
 
     internal static class EntryFactory
     {
