@@ -1,0 +1,46 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Evsatro.Forms.CRC;
+using Evsatro.Forms.Cluster;
+using Evsatro.Forms.ImportExportOnlineVariable;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class EvsatroFormsTests
+    {
+        private static T Find<T>(Control form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
+
+        [Fact]
+        public void CrcDialogMarksACpuCodeThatDiffersFromTheProjectsInRed()
+        {
+            using (var form = new CRCForm { CPCodeId = "1A2B", ProjectCodeId = "1A2C", ShowInTaskbar = false })
+            {
+                form.Show();
+                Assert.Equal("1A2B", Find<TextBox>(form, "tbCpCodeID").Text);
+                Assert.Equal(Color.Red, Find<Label>(form, "lblStatusCRC").ForeColor);
+            }
+        }
+
+        [Fact]
+        public void ClusterDialogKeepsTheSubnetOfTheOctetsGiven()
+        {
+            using (var form = new ClusterForm())
+            {
+                form.SetIpTbSubNet("192", "168", "15");
+                Assert.Equal(new byte[] { 192, 168, 15, 0 }, form.IPTbSubNet);
+            }
+        }
+
+        [Fact]
+        public void ImportErrorListShowsEachEndedLine()
+        {
+            using (var form = new ListOfDetails("Import errors", "first\r\nsecond\r\nunended"))
+            {
+                Assert.Equal(new[] { "first ", "second " }, Find<ListBox>(form, "lbDetails").Items.Cast<string>());
+                Assert.Equal("Import errors", form.Text);
+            }
+        }
+    }
+}
