@@ -1,0 +1,11 @@
+// Stand-in for the host platform: the device with its custom services (a request of a service group
+// and command, written by the caller, and the device's answer).
+namespace _3S.ElreVia.Core.Online
+{
+    public interface IOnlineDevice10 : IOnlineDevice3
+    {
+        ICustomServiceWriter CreateCustomService(long serviceGroup, int command, int protocolId);
+
+        IServiceReader ExecuteService(ICustomServiceWriter service);
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Online;
+using Evsatro.DiagramEditor.Communication;
+using Evsatro.DiagramEditor.IoMappings;
+using Evsatro.DiagramEditor.IoSimulator;
+using Evsatro.DiagramEditor.Services.Mastertool.Versions;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class DiagramEditorTests
+    {
+        private static OnlineDevice DeviceOfNewProject()
+        {
+            var project = CorePlatform.CreateProject();
+            return (OnlineDevice)CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication).OnlineDevice;
+        }
+
+        [Fact]
+        public void TheControllersChecksumIsReadFromTheDevice()
+        {
+            var device = DeviceOfNewProject();
+            device.ServiceValues[(0x10260007, 1)] = new byte[] { 0x12, 0x34, 0x56, 0x78 };
+
+            Assert.Equal("305419896", new GetCPUCRC().Execute(device));
+        }
+
+        [Fact]
+        public void TheDownloadHashIsWrittenToTheDeviceAndAMissingRedundancyAnswerIsAComError()
+        {
+            var device = DeviceOfNewProject();
+            new SetDownloadHashService(0x0102).Execute(device);
+
+            Assert.Equal(BitConverter.GetBytes(0x0102L), device.ServiceValues[(0x10260001, 2)]);
+            Assert.Equal(RedundantState.ComError, new GetRedundantState().Execute(device));
+        }
+
+        [Fact]
+        public void TheHostStartsTheIoModuleListAndTheIoSimulatorMappingStore()
+        {
+            CorePlatform.Get<IVersionConverter>();
+            var modules = ComponentManager.Singleton.GetSystemInstance<IIoModulesList>();
+            modules.AddIoModule("1000 0001");
+            var store = ComponentManager.Singleton.GetSystemInstance<IStoreIoSimulatorMapping>();
+            var mapping = new IoSimulatorMapping { Variable = "Application.GVL.di0" };
+            store.Add(mapping);
+            store.Add(mapping);
+
+            Assert.True(modules.Contains("1000 0001"));
+            Assert.Equal(new[] { mapping }, store.GetAllMappings());
+        }
+
+        [Fact]
+        public void VersionsAreFormattedAndLegacyFormsRead()
+        {
+            var converter = CorePlatform.Get<IVersionConverter>();
+
+            Assert.Equal("3.20 Beta 05", converter.GetLegacyVersionStage(new Version(3, 20, 105, 0)));
+            Assert.Equal(new Version(3, 30, 300, 0), converter.GetSemanticVersion("3.30"));
+        }
+    }
+}
