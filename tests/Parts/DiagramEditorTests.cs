@@ -4,7 +4,10 @@ using _3S.ElreVia.Core.Online;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.DiagramEditor.IoMappings;
 using Evsatro.DiagramEditor.IoSimulator;
+using Evsatro.DiagramEditor;
+using Evsatro.DiagramEditor.Base.Workaround;
 using Evsatro.DiagramEditor.Services.Mastertool.Versions;
+using Nevron.Diagram;
 using Xunit;
 
 namespace Tests.Parts
@@ -58,6 +61,23 @@ namespace Tests.Parts
 
             Assert.Equal("3.20 Beta 05", converter.GetLegacyVersionStage(new Version(3, 20, 105, 0)));
             Assert.Equal(new Version(3, 30, 300, 0), converter.GetSemanticVersion("3.30"));
+        }
+
+        [Fact]
+        public void AnInsertedDeviceShapeIsUndoneAndRedoneThroughTheHostsUndoAction()
+        {
+            var document = new WorkaroundDrawingDocument();
+            var shape = new NRectangleShape(0, 0, 60, 120);
+            document.StartTransaction(NDR.TransactionInsertElements);
+            document.ActiveLayer.AddChild(shape);
+            document.Commit();
+            var action = new NevronActionWrapper(document.HistoryService.UndoStack.Peek(), document.HistoryService);
+
+            action.Undo();
+            Assert.Null(document.GetElementFromUniqueId(shape.UniqueId));
+            action.Redo();
+            Assert.Same(shape, document.GetElementFromUniqueId(shape.UniqueId));
+            Assert.True(action.BelongsToDocument(document));
         }
     }
 }

@@ -1,0 +1,203 @@
+// Stand-in for the diagram library (Nevron.Diagram): ports and plugs of shapes, and the
+// connectors (cables) whose plugs are glued to ports.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Nevron.Dom;
+using Nevron.GraphicsCore;
+
+namespace Nevron.Diagram
+{
+    [Serializable]
+    public abstract class NConnectionPoint : NDiagramElement
+    {
+        /// <summary>The shape the point belongs to (its collection's owner).</summary>
+        public NShape Shape => ParentNode?.ParentNode as NShape;
+
+        /// <summary>The points connected to this one.</summary>
+        public NNodeList ConnectedPoints { get; } = new NNodeList();
+
+        /// <summary>Where the point is drawn: the owning shape's center, or the point's own offset from its corner.</summary>
+        public virtual NPointF Location
+        {
+            get
+            {
+                NShape shape = Shape;
+                return shape == null ? new NPointF() : new NPointF(shape.Location.X + Offset.X, shape.Location.Y + Offset.Y);
+            }
+        }
+
+        public PointF Offset { get; set; }
+
+        /// <summary>
+        /// Glues this (outward) point to an inward port. The document is asked first (Connecting,
+        /// which may cancel) and told afterwards (Connected).
+        /// </summary>
+        public bool Connect(NConnectionPoint inward)
+        {
+            NDocument document = Document ?? inward.Document;
+            if (document != null && !document.EventSinkService.OnConnecting(document, inward.UniqueId, UniqueId))
+            {
+                return false;
+            }
+            Link(inward);
+            document?.EventSinkService.OnConnected(document, inward.UniqueId, UniqueId);
+            return true;
+        }
+
+        /// <summary>Takes this point off every point it is connected to.</summary>
+        public void Disconnect()
+        {
+            foreach (NConnectionPoint other in ConnectedPoints.OfType<NConnectionPoint>().ToList())
+            {
+                NDocument document = Document ?? other.Document;
+                if (document != null && !document.EventSinkService.OnDisconnecting(document, other.UniqueId, UniqueId))
+                {
+                    continue;
+                }
+                Unlink(other);
+                document?.EventSinkService.OnDisconnected(document, other.UniqueId, UniqueId);
+            }
+        }
+
+        protected virtual void Link(NConnectionPoint inward)
+        {
+            ConnectedPoints.Add(inward);
+            inward.ConnectedPoints.Add(this);
+        }
+
+        protected virtual void Unlink(NConnectionPoint other)
+        {
+            ConnectedPoints.Remove(other);
+            other.ConnectedPoints.Remove(this);
+        }
+    }
+
+    [Serializable]
+    public class NPort : NConnectionPoint
+    {
+        /// <summary>True for a port that connects to other ports' inward side.</summary>
+        public bool IsOutward { get; set; }
+
+        /// <summary>The port this (outward) port is connected to.</summary>
+        public NPort InwardPort { get; private set; }
+
+        /// <summary>The outward ports and plugs connected to this port.</summary>
+        public NNodeList OutwardPorts => ConnectedPoints;
+
+        protected override void Link(NConnectionPoint inward)
+        {
+            base.Link(inward);
+            InwardPort = inward as NPort;
+        }
+
+        protected override void Unlink(NConnectionPoint other)
+        {
+            base.Unlink(other);
+            if (InwardPort == other)
+            {
+                InwardPort = null;
+            }
+        }
+    }
+
+    [Serializable]
+    public class NPointPort : NPort
+    {
+        public NPointPort()
+        {
+        }
+
+        public NPointPort(PointF offset)
+        {
+            Offset = offset;
+        }
+    }
+
+    [Serializable]
+    public class NPlug : NConnectionPoint
+    {
+        /// <summary>The port the plug is glued to.</summary>
+        public NPort InwardPort { get; private set; }
+
+        public override NPointF Location => InwardPort != null ? InwardPort.Location : base.Location;
+
+        protected override void Link(NConnectionPoint inward)
+        {
+            base.Link(inward);
+            InwardPort = inward as NPort;
+        }
+
+        protected override void Unlink(NConnectionPoint other)
+        {
+            base.Unlink(other);
+            if (InwardPort == other)
+            {
+                InwardPort = null;
+            }
+        }
+    }
+
+    [Serializable]
+    public class NStartPlug : NPlug
+    {
+    }
+
+    [Serializable]
+    public class NEndPlug : NPlug
+    {
+    }
+
+    public enum ConnectorType
+    {
+        Line,
+        DynamicHV
+    }
+
+    /// <summary>A cable: a line between its start and end plugs, through its points.</summary>
+    [Serializable]
+    public class NRoutableConnector : NShape
+    {
+        public NRoutableConnector()
+        {
+            StartPlug = new NStartPlug();
+            EndPlug = new NEndPlug();
+            Plugs.InsertChild(0, StartPlug);
+            Plugs.InsertChild(1, EndPlug);
+        }
+
+        public NStartPlug StartPlug { get; }
+
+        public NEndPlug EndPlug { get; }
+
+        public NPointF[] Points { get; set; } = new NPointF[0];
+
+        /// <summary>Lays the line again from plug to plug.</summary>
+        public void Reroute()
+        {
+            Points = new[] { StartPlug.Location, EndPlug.Location };
+        }
+
+        public override void Paint(Graphics graphics, bool selected)
+        {
+            PointF[] points = (StartPlug.InwardPort != null && EndPlug.InwardPort != null
+                ? new[] { StartPlug.Location, EndPlug.Location }
+                : Points).Select(p => (PointF)p).ToArray();
+            if (points.Length < 2)
+            {
+                return;
+            }
+            using (var pen = new Pen(selected ? Color.Blue : Color.Black, selected ? 3 : 2))
+            {
+                graphics.DrawLines(pen, points);
+            }
+        }
+    }
+
+    /// <summary>The outline a view shows while a shape is dragged onto a port.</summary>
+    [Serializable]
+    public class NConnectShapeMovePreview : NShape
+    {
+    }
+}

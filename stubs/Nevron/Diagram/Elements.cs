@@ -1,0 +1,310 @@
+// Stand-in for the diagram library (Nevron.Diagram): the elements of a drawing (shapes, groups,
+// ports, plugs, connectors) in a tree of element collections, each with a unique id.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Nevron.Dom;
+using Nevron.Filters;
+using Nevron.GraphicsCore;
+
+namespace Nevron.Diagram
+{
+    public interface INDiagramElement : INElement
+    {
+    }
+
+    [Serializable]
+    public abstract class NDiagramElement : INDiagramElement
+    {
+        public Guid UniqueId { get; set; } = Guid.NewGuid();
+
+        public string Name { get; set; }
+
+        public object Tag { get; set; }
+
+        public INNode ParentNode { get; internal set; }
+
+        /// <summary>The document the element stands in, if any.</summary>
+        public NDocument Document
+        {
+            get
+            {
+                INNode node = this;
+                while (node != null && !(node is NDocument))
+                {
+                    node = node.ParentNode;
+                }
+                return node as NDocument;
+            }
+        }
+
+        /// <summary>The elements under this one (child collections and their members).</summary>
+        protected internal virtual IEnumerable<NDiagramElement> Children => Enumerable.Empty<NDiagramElement>();
+
+        public INElement GetDescendantFromUniqueId(Guid uniqueId, int depth)
+        {
+            foreach (NDiagramElement child in Children)
+            {
+                if (child.UniqueId == uniqueId)
+                {
+                    return child;
+                }
+                if (depth != 0)
+                {
+                    INElement found = child.GetDescendantFromUniqueId(uniqueId, depth - 1);
+                    if (found != null)
+                    {
+                        return found;
+                    }
+                }
+            }
+            return null;
+        }
+
+        public NNodeList Descendants(INFilter filter, int depth)
+        {
+            var nodes = new NNodeList();
+            foreach (NDiagramElement child in Children)
+            {
+                if (filter == null || filter.Filter(child))
+                {
+                    nodes.Add(child);
+                }
+                if (depth != 0)
+                {
+                    nodes.AddRange(child.Descendants(filter, depth - 1));
+                }
+            }
+            return nodes;
+        }
+    }
+
+    /// <summary>A collection of elements that is itself an element (a layer, the ports of a shape).</summary>
+    [Serializable]
+    public class NDiagramElementCollection : NDiagramElement, IEnumerable
+    {
+        private readonly List<NDiagramElement> _items = new List<NDiagramElement>();
+
+        public int ChildrenCount => _items.Count;
+
+        protected internal override IEnumerable<NDiagramElement> Children => _items;
+
+        public INNode GetChildAt(int index) => _items[index];
+
+        public virtual void AddChild(INNode node)
+        {
+            var element = (NDiagramElement)node;
+            element.ParentNode = this;
+            _items.Add(element);
+            Document?.ElementInserted(this, element);
+        }
+
+        public virtual void RemoveChild(INNode node)
+        {
+            var element = (NDiagramElement)node;
+            int index = _items.IndexOf(element);
+            if (index < 0)
+            {
+                return;
+            }
+            _items.RemoveAt(index);
+            Document?.ElementRemoved(this, element, index);
+            element.ParentNode = null;
+        }
+
+        internal void InsertChild(int index, NDiagramElement element)
+        {
+            element.ParentNode = this;
+            _items.Insert(Math.Min(index, _items.Count), element);
+        }
+
+        internal void DetachChild(NDiagramElement element)
+        {
+            _items.Remove(element);
+            element.ParentNode = null;
+        }
+
+        public IEnumerator GetEnumerator() => _items.GetEnumerator();
+    }
+
+    [Serializable]
+    public class NLayer : NDiagramElementCollection
+    {
+    }
+
+    [Flags]
+    public enum AbilitiesMask
+    {
+        None = 0,
+        Select = 1,
+        Copy = 2,
+        Delete = 4,
+        MoveX = 8,
+        MoveY = 16,
+        InsertElements = 32,
+        All = Select | Copy | Delete | MoveX | MoveY | InsertElements
+    }
+
+    /// <summary>What the user may do with a shape; true blocks it.</summary>
+    [Serializable]
+    public struct NAbilities
+    {
+        public NAbilities(AbilitiesMask mask)
+        {
+            Copy = (mask & AbilitiesMask.Copy) != 0;
+            Delete = (mask & AbilitiesMask.Delete) != 0;
+            MoveX = (mask & AbilitiesMask.MoveX) != 0;
+            MoveY = (mask & AbilitiesMask.MoveY) != 0;
+            Select = (mask & AbilitiesMask.Select) != 0;
+            InsertElements = (mask & AbilitiesMask.InsertElements) != 0;
+        }
+
+        public bool Select { get; set; }
+
+        public bool InsertElements { get; set; }
+
+        /// <summary>Blocks (or frees) everything at once.</summary>
+        public bool All
+        {
+            get { return Copy && Delete && MoveX && MoveY && Select && InsertElements; }
+            set { Copy = Delete = MoveX = MoveY = Select = InsertElements = value; }
+        }
+
+        public bool Copy { get; set; }
+
+        public bool Delete { get; set; }
+
+        public bool MoveX { get; set; }
+
+        public bool MoveY { get; set; }
+    }
+
+    [Serializable]
+    public class NShape : NDiagramElement
+    {
+        private NPointF _location;
+
+        public NShape()
+        {
+            Ports = new NPortCollection { ParentNode = this };
+            Plugs = new NPlugCollection { ParentNode = this };
+        }
+
+        /// <summary>The top-left corner; a change is kept in the history and reported as moved bounds.</summary>
+        public NPointF Location
+        {
+            get { return _location; }
+            set
+            {
+                NPointF old = _location;
+                _location = value;
+                Document?.PropertyChanged(this, nameof(Location), old);
+            }
+        }
+
+        public float Width { get; set; }
+
+        public float Height { get; set; }
+
+        public NPointF Center
+        {
+            get { return new NPointF(Location.X + Width / 2, Location.Y + Height / 2); }
+            set { Location = new NPointF(value.X - Width / 2, value.Y - Height / 2); }
+        }
+
+        public RectangleF Bounds => new RectangleF(Location.X, Location.Y, Width, Height);
+
+        public string Text { get; set; }
+
+        public int ZOrder { get; set; }
+
+        public NAbilities Protection { get; set; }
+
+        public NPortCollection Ports { get; }
+
+        public NPlugCollection Plugs { get; }
+
+        protected internal override IEnumerable<NDiagramElement> Children => new NDiagramElement[] { Ports, Plugs };
+
+        /// <summary>Draws the shape as a plain outlined box with its text.</summary>
+        public virtual void Paint(Graphics graphics, bool selected)
+        {
+            RectangleF bounds = Bounds;
+            using (var pen = new Pen(selected ? Color.Blue : Color.Black, selected ? 2 : 1))
+            {
+                graphics.FillRectangle(Brushes.WhiteSmoke, bounds);
+                graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
+            }
+            string text = Text ?? Name;
+            if (!string.IsNullOrEmpty(text))
+            {
+                graphics.DrawString(text, SystemFonts.DefaultFont, Brushes.Black, bounds);
+            }
+            foreach (NPort port in Ports)
+            {
+                PointF at = port.Location;
+                graphics.FillRectangle(Brushes.DarkGray, at.X - 2, at.Y - 2, 4, 4);
+            }
+        }
+    }
+
+    [Serializable]
+    public class NRectangleShape : NShape
+    {
+        public NRectangleShape()
+        {
+        }
+
+        public NRectangleShape(float x, float y, float width, float height)
+        {
+            Location = new NPointF(x, y);
+            Width = width;
+            Height = height;
+        }
+    }
+
+    [Serializable]
+    public class NTextShape : NRectangleShape
+    {
+    }
+
+    /// <summary>A shape made of other shapes (a device with its parts).</summary>
+    [Serializable]
+    public class NGroup : NShape
+    {
+        public NGroup()
+        {
+            Shapes = new NShapeCollection { ParentNode = this };
+        }
+
+        public NShapeCollection Shapes { get; }
+
+        protected internal override IEnumerable<NDiagramElement> Children => base.Children.Concat(new NDiagramElement[] { Shapes });
+
+        public override void Paint(Graphics graphics, bool selected)
+        {
+            base.Paint(graphics, selected);
+            foreach (NShape shape in Shapes)
+            {
+                shape.Paint(graphics, false);
+            }
+        }
+    }
+
+    [Serializable]
+    public class NShapeCollection : NDiagramElementCollection
+    {
+    }
+
+    [Serializable]
+    public class NPortCollection : NDiagramElementCollection
+    {
+    }
+
+    [Serializable]
+    public class NPlugCollection : NDiagramElementCollection
+    {
+    }
+}
