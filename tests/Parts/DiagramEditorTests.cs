@@ -1,6 +1,8 @@
 using System;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
+using CdsObjectsHelper.Editors;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.DiagramEditor.IoMappings;
 using Evsatro.DiagramEditor.IoSimulator;
@@ -78,6 +80,18 @@ namespace Tests.Parts
             action.Redo();
             Assert.Same(shape, document.GetElementFromUniqueId(shape.UniqueId));
             Assert.True(action.BelongsToDocument(document));
+        }
+
+        [Fact]
+        public void TheVerifyContextsEditorGroupEditsEachObjectThroughOneEditor()
+        {
+            var project = CorePlatform.CreateProject();
+            var group = CorePlatform.Get<IGroupEditorsManager>().CreateGroup();
+            var editor = group.GetEditorDevice((project.Handle, project.Plc));
+
+            Assert.Same(editor, group.GetEditorDevice((project.Handle, project.Plc)));
+            Assert.IsAssignableFrom<IDeviceObject>(editor.GetObject(true));
+            group.SaveAllEditors(true);
         }
     }
 }
