@@ -104,16 +104,16 @@ namespace Tests.Parts
             try
             {
                 string stFolder = VisualStylesHost.NewFolder();
-                repository.InstallVisualizationStyle(source, VisualStylesHost.WriteStyle(stFolder, "Acme", "Derived", "Acme::Base::1.0.0.0", "<Entry Name=\"Color.Background\" Type=\"Int\" Value=\"5\" />"));
-                Assert.Null(repository.FindStyle("Acme::Derived::1.0.0.0"));
-                Assert.NotNull(repository.FindStyleUnchecked("Acme::Derived::1.0.0.0", source));
+                repository.InstallVisualizationStyle(source, VisualStylesHost.WriteStyle(stFolder, "Chain", "Derived", "Chain::Base::1.0.0.0", "<Entry Name=\"Color.Background\" Type=\"Int\" Value=\"5\" />"));
+                Assert.Null(repository.FindStyle("Chain::Derived::1.0.0.0"));
+                Assert.NotNull(repository.FindStyleUnchecked("Chain::Derived::1.0.0.0", source));
 
-                repository.InstallVisualizationStyle(source, VisualStylesHost.WriteStyle(stFolder, "Acme", "Base"));
-                IVisualizationStyle derived = repository.FindStyle("Acme::Derived::1.0.0.0");
+                repository.InstallVisualizationStyle(source, VisualStylesHost.WriteStyle(stFolder, "Chain", "Base"));
+                IVisualizationStyle derived = repository.FindStyle("Chain::Derived::1.0.0.0");
                 Assert.Equal(5, derived.GetEntry("Color.Background").Value);
                 Assert.Equal(-16777216, derived.GetEntry("Color.Foreground").Value);
 
-                repository.InstallVisualizationStyle(source, VisualStylesHost.WriteStyle(stFolder, "Acme", "Base", "Acme::Derived::1.0.0.0"));
+                repository.InstallVisualizationStyle(source, VisualStylesHost.WriteStyle(stFolder, "Chain", "Base", "Chain::Derived::1.0.0.0"));
                 Assert.DoesNotContain(repository.GetAllStyles(source), i => i.Name == "Derived" || i.Name == "Base");
             }
             finally
