@@ -1,4 +1,5 @@
-// Stand-in for the host platform: the reply of a device to a service request, as a tree of tags.
+// Stand-in for the host platform: the reply of a device to a service request: its content, and for a
+// tagged service the tree of tags it holds.
 using System.Collections;
 using System.Text;
 
@@ -6,6 +7,7 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IServiceReader : IEnumerable
     {
+        byte[] GetContent();
     }
 
     public interface IServiceTagReader : IEnumerable

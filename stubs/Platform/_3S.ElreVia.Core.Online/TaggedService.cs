@@ -24,6 +24,9 @@ namespace _3S.ElreVia.Core.Online
 
         public IList<ServiceTag> Children { get; } = new List<ServiceTag>();
 
+        /// <summary>All the data written into the tag.</summary>
+        public byte[] Data => _data.ToArray();
+
         public IComplexNodeWriter AddComplexTag(uint nTagId)
         {
             var tag = new ServiceTag(nTagId, false);
@@ -98,6 +101,20 @@ namespace _3S.ElreVia.Core.Online
     public class ServiceReply : IServiceReader
     {
         public IList<ServiceTag> Tags { get; } = new List<ServiceTag>();
+
+        /// <summary>The data of the reply's data tags, one after the other.</summary>
+        public byte[] GetContent()
+        {
+            var content = new List<byte>();
+            foreach (ServiceTag tag in Tags)
+            {
+                if (tag.IsDataTag)
+                {
+                    content.AddRange(tag.Data);
+                }
+            }
+            return content.ToArray();
+        }
 
         public IEnumerator GetEnumerator() => Tags.GetEnumerator();
     }

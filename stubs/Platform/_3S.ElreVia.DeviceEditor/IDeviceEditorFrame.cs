@@ -1,0 +1,22 @@
+// Stand-in for the host platform: the frame of the device editor that hands its pages the editor of
+// the device object they show.
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceEditor
+{
+    public interface IDeviceEditorFrame
+    {
+        IEditor Editor { get; }
+    }
+
+    public interface IConnectorEditorFrame : IDeviceEditorFrame
+    {
+        System.Windows.Forms.Control Control { get; }
+
+        _3S.ElreVia.DeviceObject.IConnector GetConnector(int nConnectorId, bool bToModify);
+
+        _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify);
+
+        event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
+    }
+}
