@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -64,6 +65,28 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AFileThatIsNoDeviceDescriptionIsReportedAndGivesNone()
+        {
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            IMessageService shown = engine.MessageService;
+            var errors = new Errors();
+            engine.SetMessageService(errors);
+            try
+            {
+                var converter = new EthercatDeviceDescriptionConverterFactory().Create();
+
+                converter.Import(new MemoryStream(Encoding.UTF8.GetBytes("<EtherCATConfig />")), "Config.xml");
+
+                Assert.Equal(0, converter.DeviceDescriptionCount);
+                Assert.Single(errors.Shown);
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
+        [Fact]
         public void DeviceUpdateKeepsThePdoAndSyncManagerSettingsOfASlave()
         {
             CorePlatform.Get<IEngine>();
@@ -93,6 +116,21 @@ namespace Tests.Parts
             var range = new IecVariableRange(new IecVariable("%QB10"), 4);
 
             Assert.Equal("%QB14", (range.End + 1).ToString());
+        }
+    
+        private sealed class Errors : IMessageService
+        {
+            public readonly List<string> Shown = new List<string>();
+
+            public void Error(string stMessage) => Shown.Add(stMessage);
+            public void Error(string stMessage, string stMessageKey, params object[] messageArguments) => Shown.Add(stMessage);
+            public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs) => Shown.Add(stMessage);
+            public void Warning(string stMessage) => Shown.Add(stMessage);
+            public void Warning(string stMessage, string stMessageKey, params object[] messageArguments) => Shown.Add(stMessage);
+            public void Information(string stMessage) => Shown.Add(stMessage);
+            public void Information(string stMessage, string stMessageKey, params object[] messageArguments) => Shown.Add(stMessage);
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult) => defaultResult;
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments) => defaultResult;
         }
     }
 }
