@@ -17,13 +17,13 @@ using Nevron.Serializers;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.ApplicationObject;
-using Evsatro.DiagramEditor.Plugin.Communication;
-using Evsatro.DiagramEditor.Helpers;
+using Evsatro.DiagramEditor.Communication;
+using Evsatro.DiagramEditor.Base.Helpers;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.DiagramEditor.Plugin.Communication.ResumeNetwork;
+using Evsatro.DiagramEditor.Communication.ResumeNetwork;
 using Evsatro.Resources;
 using System.Globalization;
 using Evsatro.Devices;
@@ -31,12 +31,12 @@ using CodeBase;
 using CodeBase.Helper;
 using System.IO;
 using Evsatro.DiagramEditor.Plugin.LicenseCheck;
-using Evsatro.DiagramEditor.Plugin.IoSimulator;
+using Evsatro.DiagramEditor.IoSimulator;
 using Evsatro.DiagramEditor.Plugin.Utilities;
 using Evsatro.Utilities;
 using _3S.ElreVia.Core.Device;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     // Class just to implement an alternate Login function to CoDeSys
     [TypeGuid("{299ff057-6428-41c2-a491-a5949233d8be}")]

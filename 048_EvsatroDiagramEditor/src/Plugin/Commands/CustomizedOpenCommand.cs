@@ -20,7 +20,7 @@ using Evsatro.Devices;
 using Evsatro.Utilities;
 using EvsatroResources = Evsatro.Resources;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Replaces the stock open command. It accepts only project or library files, rejects

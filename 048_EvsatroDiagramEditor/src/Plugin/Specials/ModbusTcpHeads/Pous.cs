@@ -2,7 +2,7 @@ using _3S.ElreVia.POUObject;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.ApplicationObject;
 
-namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
+namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 {
     public class Pous
     {
