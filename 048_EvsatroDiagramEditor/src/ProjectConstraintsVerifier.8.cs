@@ -15,8 +15,6 @@ using _3S.ElreVia.DeviceObject;
 
 namespace Evsatro.DiagramEditor
 {
-    [TypeGuid("{57b8c909-0cf8-4dc2-ae5b-3a6acb30b273}")]
-    [SystemInterface("ProjectConstraintsVerifier")]
     public partial class ProjectConstraintsVerifier : IVerifier, ISystemInstanceRequiresInitialization
     {
         private abstract partial class ConstraintMessageBase : IMessage
