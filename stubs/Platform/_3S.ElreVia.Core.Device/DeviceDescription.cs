@@ -27,6 +27,7 @@ namespace _3S.ElreVia.Core.Device
                 Version = (string)identification.Element("Version")
             };
             Name = (string)root.Element("Name");
+            DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = Name };
             HasDriverInfo = root.Element("DriverInfo") != null;
             Parameters = root.Elements("Parameter").ToList();
         }
@@ -39,5 +40,9 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>The Parameter elements, from which each new device builds its parameters.</summary>
         public IList<XElement> Parameters { get; }
+
+        public IDeviceInfo DeviceInfo { get; }
+
+        public IConnectorCollection Connectors { get; } = new ConnectorCollection();
     }
 }

@@ -6,6 +6,7 @@ namespace _3S.ElreVia.DeviceObject
         Parent,
         Child,
         Master,
-        Horizontal
+        Horizontal,
+        Vertical
     }
 }
