@@ -117,6 +117,33 @@ namespace Tests.Parts
 
             Assert.Equal("%QB14", (range.End + 1).ToString());
         }
+
+        [Fact]
+        public void ScannedSlaveIsNamedAfterTheInstalledDescriptionOfItsId()
+        {
+            CorePlatform.Get<IEngine>();
+            var repository = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDeviceRepository>();
+            string folder = ((_3S.ElreVia.Core.Device.DeviceRepository)repository).Folder;
+            string file = Path.Combine(folder, "ScanTestDIO8.xml");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(file, "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>0A1B 1001</Id>" +
+                "<Version>2</Version></DeviceIdentification><Name>Digital IO 8</Name></DeviceDescription>");
+            try
+            {
+                var scanner = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.DeviceScan.IDeviceScannerTree>(new Guid("{71fecf42-365a-4cab-a32d-f344341ed56c}"));
+                var found = new _3S.ElreVia.DeviceScan.ScannedDevice { DeviceType = ETCConstants.SLAVE_TYPE, DeviceTypeName = "0A1B 1001" };
+
+                var tree = scanner.ScanDevicesToTree(new List<_3S.ElreVia.DeviceScan.IScannedDevice> { found });
+
+                Assert.Same(found, tree.Single());
+                Assert.Equal("Digital_IO_8", found.DeviceName);
+                Assert.False(found.DeviceError);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     
         private sealed class Errors : IMessageService
         {
