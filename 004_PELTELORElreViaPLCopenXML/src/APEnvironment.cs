@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
     using CFCObjectNS = _3S.ElreVia.CFCObject;
     using ObjectsNS = _3S.ElreVia.Core.Objects;
     using SFCObjectNS = _3S.ElreVia.SFCObject;
-    using DUTObjectNS = _3S.ElreVia.DUTObject;
+    using DUTObjectNS = _3S.ElreVia.DutObject;
     using GVLObjectNS = _3S.ElreVia.GVLObject;
     using LibManObjectNS = _3S.ElreVia.LibManObject;
     using ActionObjectNS = _3S.ElreVia.ActionObject;

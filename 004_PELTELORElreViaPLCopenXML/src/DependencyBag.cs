@@ -1,4 +1,3 @@
-using _3S.ElreVia.Controls;
 using _3S.ElreVia.Core.ComponentModel;
 using _3S.ElreVia.DeviceObject;
 using System.Windows.Forms;
@@ -253,7 +252,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
         public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<_3S.ElreVia.MethodObject.IPOUMethodObject> POUMethodObjectProvider { get; private set; }
 
         [InjectSpecificInstance("{2db5746d-d284-4425-9f7f-2663a34b0ebc}")]
-        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<_3S.ElreVia.DUTObject.IDUTObject> DUTObjectProvider { get; private set; }
+        public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<_3S.ElreVia.DutObject.IDUTObject> DUTObjectProvider { get; private set; }
 
         [InjectSpecificInstance("{668066f2-6069-46b3-8962-8db8d13d7db2}")]
         public _3S.ElreVia.Core.ComponentModel.ISingleInstanceProvider<_3S.ElreVia.NWLObject.IFlags2> FlagsProvider { get; private set; }

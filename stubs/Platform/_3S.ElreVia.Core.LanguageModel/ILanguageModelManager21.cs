@@ -8,7 +8,7 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
     }
 
-    public interface ILanguageModelManager21 : ILanguageModelManager15
+    public interface ILanguageModelManager21 : ILanguageModelManager17
     {
         event SignatureChangedEventHandler SignatureInserted;
 

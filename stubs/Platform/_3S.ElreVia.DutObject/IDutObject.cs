@@ -4,4 +4,10 @@ namespace _3S.ElreVia.DutObject
     public interface IDutObject : _3S.ElreVia.Core.Objects.IObject
     {
     }
+
+    // The import's name for the same object (a file IDUTObject.cs would clash with this one where
+    // file names ignore case).
+    public interface IDUTObject : IDutObject
+    {
+    }
 }

@@ -12,7 +12,7 @@ using _3S.ElreVia.Core.LanguageModelPart3;
 using _3S.ElreVia.ApplicationObject;
 using _3S.ElreVia.ActionObject;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DUTObject;
+using _3S.ElreVia.DutObject;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.InterfaceObject;
 using _3S.ElreVia.LibManObject;

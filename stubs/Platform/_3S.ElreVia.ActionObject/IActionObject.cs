@@ -1,0 +1,7 @@
+// Stand-in for the host platform: an action of a POU.
+namespace _3S.ElreVia.ActionObject
+{
+    public interface IActionObject : _3S.ElreVia.Core.Objects.IObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: a page of a page-oriented CFC body.
+namespace _3S.ElreVia.CFCObject
+{
+    public interface ICFCPage
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: an interface object.
+namespace _3S.ElreVia.InterfaceObject
+{
+    public interface IInterfaceObject : _3S.ElreVia.Core.Objects.IObject
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: a transition of an SFC POU.
+namespace _3S.ElreVia.TransitionObject
+{
+    public interface ITransitionObject : _3S.ElreVia.Core.Objects.IObject
+    {
+    }
+}
