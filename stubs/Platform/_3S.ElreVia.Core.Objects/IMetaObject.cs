@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         Type ObjectType { get; }
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IMetaObject
@@ -34,6 +36,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid ParentObjectGuid { get; }
 
         void Save(bool bRemoveFromCache, object context);
+
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IObjectManager
@@ -63,6 +67,20 @@ namespace _3S.ElreVia.Core.Objects
         IProjectStructure GetProjectStructure(int projectHandle);
 
         IObjectFactoryManager ObjectFactoryManager { get; }
+
+        event ObjectCancelEventHandler ObjectModificationRequested;
+
+        event ObjectModifiedEventHandler ObjectModified;
+
+        event ObjectAddingEventHandler ObjectAdding;
+
+        event ObjectCancelEventHandler ObjectRemoving;
+
+        event ObjectRenamedEventHandler ObjectRenamed;
+
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+
+        _3S.ElreVia.Core.IUndoManager GetUndoManager(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

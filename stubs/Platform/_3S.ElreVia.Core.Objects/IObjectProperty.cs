@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a property attached to a project object.
+// Stand-in for the host platform: a property an object carries in its stub.
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IObjectProperty

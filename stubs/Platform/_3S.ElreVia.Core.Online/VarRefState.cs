@@ -6,6 +6,10 @@ namespace _3S.ElreVia.Core.Online
         PreparingInitialValue,
         ReadingValue,
         Good,
-        Error
+        Error,
+        noError,
+        Valid,
+        Monitored,
+        NotMonitored
     }
 }

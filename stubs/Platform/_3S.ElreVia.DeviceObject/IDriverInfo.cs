@@ -7,6 +7,28 @@ namespace _3S.ElreVia.DeviceObject
     public interface IDriverInfo
     {
         string BusCycleTask { get; set; }
+
+        IRequiredLib[] RequiredLibs { get; }
+    }
+
+    /// <summary>A library the driver needs, with the function block instances it creates.</summary>
+    public interface IRequiredLib
+    {
+        string LibName { get; }
+
+        IFbInstance[] FbInstances { get; }
+    }
+
+    public interface IFbInstance
+    {
+        string FbName { get; }
+
+        IFbInstanceVariable Instance { get; }
+    }
+
+    public interface IFbInstanceVariable
+    {
+        string Variable { get; }
     }
 
     public interface IDriverInfo2 : IDriverInfo

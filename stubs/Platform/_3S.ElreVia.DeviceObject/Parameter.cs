@@ -19,7 +19,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool IsRangeType => MinValue != null || MaxValue != null;
 
-        public bool Download => true;
+        public bool Download { get; set; } = true;
 
         public bool IsUnion => false;
 
@@ -118,6 +118,8 @@ namespace _3S.ElreVia.DeviceObject
             public bool AutomaticIecAddress { get; set; }
 
             public string Variable { get; set; } = string.Empty;
+
+            public IVariableMappingCollection VariableMappings { get; } = new VariableMappingCollection();
         }
     }
 }
