@@ -108,6 +108,8 @@ namespace _3S.ElreVia.Core.ComponentModel
                 return ComponentManager.Singleton.InstanceFactory.TryCreateInstance(typeGuid, out T instance) ? instance : default(T);
             }
 
+            Guid ISingleInstanceProvider<T>.TypeGuid => SingleGuid() ?? Guid.Empty;
+
             private Guid? SingleGuid()
             {
                 Guid? guid = _attribute is InjectSpecificInstanceAttribute specific

@@ -7,6 +7,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         Decimal,
         Hexadecimal,
         Hex = Hexadecimal,
-        Hexadezimal = Hexadecimal
+        Hexadezimal = Hexadecimal,
+        NumberDec = Decimal
     }
 }

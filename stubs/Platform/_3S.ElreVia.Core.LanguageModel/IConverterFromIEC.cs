@@ -10,3 +10,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         bool GetBoolean(string stLiteral);
     }
 }
+
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface IConverterFromIEC2 : IConverterFromIEC
+    {
+    }
+}

@@ -14,7 +14,7 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     [TypeGuid("{53bd10e6-6755-46b8-a23e-2c0f8c93796d}")]
     [SystemInterface("_3S.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager
+    public class LanguageModelManager : ILanguageModelManager6
     {
         private static readonly string[] Keywords =
         {
@@ -67,7 +67,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             return new Scanner(stText ?? string.Empty);
         }
 
-        private sealed class FromIec : IConverterFromIEC
+        private sealed class FromIec : IConverterFromIEC2
         {
             public void GetInteger(string stLiteral, out object value, out TypeClass typeClass)
             {

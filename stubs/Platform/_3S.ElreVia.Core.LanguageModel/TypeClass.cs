@@ -19,6 +19,26 @@ namespace _3S.ElreVia.Core.LanguageModel
         ULInt,
         Real,
         LReal,
-        String
+        String,
+        WString,
+        None,
+        cNone = None,
+        cBool = Bool,
+        cByte = Byte,
+        cWord = Word,
+        cDWord = DWord,
+        cLWord = LWord,
+        cSInt = SInt,
+        cInt = Int,
+        cDInt = DInt,
+        cLInt = LInt,
+        cUsInt = USInt,
+        cUInt = UInt,
+        cUDInt = UDInt,
+        cULInt = ULInt,
+        cReal = Real,
+        cLReal = LReal,
+        cString = String,
+        cWString = WString
     }
 }

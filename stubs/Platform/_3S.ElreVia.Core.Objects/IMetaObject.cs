@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         Type ObjectType { get; }
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IMetaObject
@@ -33,6 +35,8 @@ namespace _3S.ElreVia.Core.Objects
 
         Guid ParentObjectGuid { get; }
         void Save(bool bRemoveFromCache, object context);
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IObjectManager
@@ -72,5 +76,7 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager8 : IObjectManager7
     {
+
+        bool IsLoadProjectFinished(int nProjectHandle, out int nProgress);
     }
 }

@@ -30,5 +30,7 @@ namespace _3S.ElreVia.Core.Objects
         {
             Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
         }
+
+        public IObjectProperty[] Properties => Stub.Properties;
     }
 }

@@ -30,5 +30,10 @@ namespace _3S.ElreVia.Core.Objects
         internal IObject Object { get; set; }
 
         internal List<Guid> SubObjects { get; } = new List<Guid>();
+
+        /// <summary>The properties the object was given (a device's identification, ...).</summary>
+        public IObjectProperty[] Properties => PropertyList.ToArray();
+
+        public List<IObjectProperty> PropertyList { get; } = new List<IObjectProperty>();
     }
 }

@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.Objects
 {
     [TypeGuid("{d4349d80-f2a8-4ac3-82ee-972340d354bf}")]
     [SystemInterface("_3S.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager6
+    public class ObjectManager : IObjectManager8
     {
         private readonly Dictionary<(int, Guid), MetaObjectStub> _objects = new Dictionary<(int, Guid), MetaObjectStub>();
         private readonly Dictionary<(int, string), byte[]> _auxiliaryFileEntries = new Dictionary<(int, string), byte[]>();
@@ -100,6 +100,13 @@ namespace _3S.ElreVia.Core.Objects
                 throw new ArgumentException("Project " + projectHandle + " holds no object " + objectGuid + ".", nameof(objectGuid));
             }
             return stub;
+        }
+
+        /// <summary>The in-memory projects are loaded as soon as they are added.</summary>
+        public bool IsLoadProjectFinished(int nProjectHandle, out int nProgress)
+        {
+            nProgress = 100;
+            return true;
         }
     }
 }

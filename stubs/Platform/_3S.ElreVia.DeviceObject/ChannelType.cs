@@ -7,6 +7,7 @@ namespace _3S.ElreVia.DeviceObject
         Input,
         Output,
         Read,
-        Write
+        Write,
+        Undefined = None
     }
 }

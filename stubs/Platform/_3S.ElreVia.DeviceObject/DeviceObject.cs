@@ -151,7 +151,7 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-    public class Parameter : IParameter, IEnumerationDataElement, IDataElement2
+    public class Parameter : IParameter16, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 
@@ -214,5 +214,7 @@ namespace _3S.ElreVia.DeviceObject
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }
+
+        public string DriverSpecific { get; set; }
     }
 }

@@ -25,5 +25,6 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IExplicitConnector : _3S.ElreVia.Core.Objects.IObject
     {
+        IDeviceObject GetDeviceObject();
     }
 }

@@ -26,3 +26,12 @@ namespace _3S.ElreVia.DeviceObject
         Stream OpenFileStream();
     }
 }
+
+namespace _3S.ElreVia.DeviceObject
+{
+    /// <summary>A file reference of the device repository that knows the file's path.</summary>
+    public interface IRepositoryFileReference2 : IRepositoryFileReference
+    {
+        string GetFilePath { get; }
+    }
+}

@@ -9,4 +9,10 @@ namespace _3S.ElreVia.DeviceObject
     {
         bool EnableDiagnosis { get; set; }
     }
+
+    public interface IDriverInfo2 : IDriverInfo
+    {
+        /// <summary>The application that holds the I/O of the device's bus.</summary>
+        System.Guid IoApplication { get; }
+    }
 }

@@ -44,4 +44,10 @@ namespace _3S.ElreVia.DeviceObject
     public interface IParameter7 : IParameter6
     {
     }
+
+    public interface IParameter16 : IParameter7
+    {
+        /// <summary>Text the device's driver keeps with the parameter.</summary>
+        string DriverSpecific { get; }
+    }
 }

@@ -15,5 +15,10 @@ namespace _3S.ElreVia.Utilities
         {
             return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
         }
+
+        public static bool Exists(string stPath)
+        {
+            return File.Exists(stPath);
+        }
     }
 }

@@ -9,5 +9,11 @@ namespace _3S.ElreVia.Utilities
             : base(path, mode, access)
         {
         }
+    
+
+        public AuthFileStream(string path, FileMode mode)
+            : base(path, mode)
+        {
+        }
     }
 }

@@ -1,16 +1,16 @@
 using System;
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.ComponentModel;
-using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
-using PELTELOR.ElreVia.DeviceEditorCIP.Gateways;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.ComponentModel;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Views;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceEditorCIP.Gateways;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP {
+namespace _3S.ElreVia.DeviceEditorCIP {
 
   /// <summary>
   /// Static access point to the host tool's shared services. Each property reads its provider on

@@ -4,10 +4,10 @@ using System.Linq;
 using System.Text;
 using System.Globalization;
 
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorCIP.Extensions;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditorCIP.Extensions;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     /// <summary>
     /// represents an Assembly

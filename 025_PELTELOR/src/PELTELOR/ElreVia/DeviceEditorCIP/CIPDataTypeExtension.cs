@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.DeviceEditorCIP {
+namespace _3S.ElreVia.DeviceEditorCIP {
 
   /// <summary>
   /// Classifies network data types and maps them to bit sizes, display names and language-model

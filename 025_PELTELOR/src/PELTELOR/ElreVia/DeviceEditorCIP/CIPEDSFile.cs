@@ -5,19 +5,19 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.IniFiles;
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.DeviceEditorCIP.DeviceNet;
-using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.IniFiles;
+using _3S.ElreVia.Utilities;
+using _3S.ElreVia.DeviceEditorCIP.DeviceNet;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     public class CIPEDSFile
     {
         private Stream _stream;
         private bool _bFileMissing = false;
-        public PELTELOR.ElreVia.IniFiles.IniFile _iniFile = null;
+        public _3S.ElreVia.IniFiles.IniFile _iniFile = null;
         private bool _bHasEDSFile = false;
 
         public ConnectionManagerSection ConnectionManager { get; private set; }

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Collections.Generic;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	/// <summary>
 	/// CIP parameter group
@@ -617,7 +617,7 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
 
 			// Bit position inside the byte, e.g. offset 13 with 3 bits gives bits 5 to 7.
 			byte offset = (byte)(uiOffset % 8);
-			if (shortDSCypeName.GetTypeClass() == PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Bool)
+			if (shortDSCypeName.GetTypeClass() == _3S.ElreVia.Core.LanguageModel.TypeClass.Bool)
             {
 				dataTypeInfo = new DataType((CIPDataType)usDataType, offset, (offset + (int)uiBitSize) - 1);
 			}

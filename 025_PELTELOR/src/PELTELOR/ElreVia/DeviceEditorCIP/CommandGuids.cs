@@ -1,7 +1,7 @@
 using System;
-using PELTELOR.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceEditor;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     /// <summary>
     /// Fixed ids for the standard edit commands; other code matches commands by these values, so

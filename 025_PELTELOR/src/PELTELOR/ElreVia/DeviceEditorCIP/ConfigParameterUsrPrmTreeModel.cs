@@ -1,13 +1,13 @@
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	using System;
 	using System.Collections;
-	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.LanguageModel;
-	using PELTELOR.ElreVia.DeviceEditor;
+	using _3S.ElreVia.Core;
+	using _3S.ElreVia.Core.LanguageModel;
+	using _3S.ElreVia.DeviceEditor;
 	using DeviceEditorCIP.EtherNetIP;
-	using PELTELOR.ElreVia.Serialization;
-	using PELTELOR.ElreVia.Controls.Controls;
+	using _3S.ElreVia.Serialization;
+	using _3S.ElreVia.Controls.Controls;
 	using System.Windows.Forms;
 	using System.Collections.Generic;
 
@@ -684,10 +684,10 @@ namespace PELTELOR.ElreVia.DeviceEditorCIP
                 {
                     Controls.Controls.Range32CellTreeTableViewCellData data = (Controls.Controls.Range32CellTreeTableViewCellData)value;
 
-                    PELTELOR.ElreVia.Core.LanguageModel.IConverterFromIEC cfiec = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
+                    _3S.ElreVia.Core.LanguageModel.IConverterFromIEC cfiec = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
                     try
                     {
-                        PELTELOR.ElreVia.Core.LanguageModel.TypeClass baseType;
+                        _3S.ElreVia.Core.LanguageModel.TypeClass baseType;
                         object retVal;
                         cfiec.GetInteger(data.Value, out retVal, out baseType);
                         iVal = Convert.ToInt64(retVal);

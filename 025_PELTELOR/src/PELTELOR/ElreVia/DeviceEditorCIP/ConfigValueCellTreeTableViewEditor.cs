@@ -1,8 +1,8 @@
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     using System;
     using System.Windows.Forms;
-    using PELTELOR.ElreVia.Controls.Controls;
+    using _3S.ElreVia.Controls.Controls;
     internal class ConfigValueCellTreeTableViewEditor : GenericCellTreeTableViewEditor
     {
         internal static ConfigValueCellTreeTableViewEditor Editor = new ConfigValueCellTreeTableViewEditor();

@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.DeviceEditorCIP {
+namespace _3S.ElreVia.DeviceEditorCIP {
   /// <summary>
   /// Describes one value either by size or as a bitfield from a first to a last bit. An instance
   /// uses one form only: FirstBit and LastBit stay -1 unless built as a bitfield.

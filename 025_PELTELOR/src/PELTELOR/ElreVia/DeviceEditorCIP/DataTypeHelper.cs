@@ -1,10 +1,9 @@
 using System;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceScan;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.LanguageModel;
 using System.Windows.Forms;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     public static class DataTypeHelper
     {

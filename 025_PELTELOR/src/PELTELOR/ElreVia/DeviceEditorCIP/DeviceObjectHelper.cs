@@ -1,8 +1,8 @@
 using System;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.Objects;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     partial class DeviceObjectHelper
     {

@@ -1,9 +1,9 @@
 using System;
-using PELTELOR.ElreVia.Utilities;
+using _3S.ElreVia.Utilities;
 using System.IO;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceObject;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     public static class DeviceRepositoryHelper
     {

@@ -1,11 +1,11 @@
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
   public class EdsCache
   {

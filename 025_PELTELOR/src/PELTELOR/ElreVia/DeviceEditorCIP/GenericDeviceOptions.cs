@@ -2,10 +2,10 @@ using System.Linq;
 using System.Windows.Forms;
 using System;
 
-using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
 
-using PELTELOR.ElreVia.DeviceObject;
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+using _3S.ElreVia.DeviceObject;
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     /// <summary>
     /// Options of a generic device, read from the connector's parameter set.

@@ -1,13 +1,13 @@
 using System;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.Core.LanguageModel;
 
 
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     public static class Helper
     {

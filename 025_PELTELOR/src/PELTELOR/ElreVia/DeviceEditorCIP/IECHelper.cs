@@ -1,7 +1,7 @@
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
-	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.LanguageModel;
+	using _3S.ElreVia.Core;
+	using _3S.ElreVia.Core.LanguageModel;
 
 	internal class IECHelper
 	{

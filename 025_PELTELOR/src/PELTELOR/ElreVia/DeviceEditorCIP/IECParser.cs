@@ -1,7 +1,7 @@
 using System;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.LanguageModel;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     public static class IECParser
     {

@@ -1,10 +1,10 @@
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Controls.Controls;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Controls.Controls;
 using System.Windows.Forms;
 using System;
-using PELTELOR.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceEditorCIP;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	/// <summary>
 	/// Flat list model. Every ParamNNode is added as a root under Sentinel, so a node's row is its

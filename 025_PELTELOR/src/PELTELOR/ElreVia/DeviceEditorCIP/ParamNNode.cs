@@ -2,15 +2,15 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.DeviceObject;
-using PELTELOR.ElreVia.Core.ObjectManager;
-using PELTELOR.ElreVia.Core.Commands;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.Controls.Controls;
-using PELTELOR.ElreVia.DeviceEditorCIP.Extensions;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.DeviceObject;
+using _3S.ElreVia.Core.ObjectManager;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Controls.Controls;
+using _3S.ElreVia.DeviceEditorCIP.Extensions;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	/// <summary>
 	/// Leaf row for one editable parameter. It has no children, GetIndex always returns -1 and

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using PELTELOR.ElreVia.Controls.Controls;
+using _3S.ElreVia.Controls.Controls;
 using System.Windows.Forms;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	/// <summary>
 	/// Read-only tree model for picking parameters. Each row is a ParamSelectNode holding either a

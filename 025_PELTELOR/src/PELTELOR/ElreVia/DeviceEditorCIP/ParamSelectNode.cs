@@ -1,8 +1,8 @@
 using System;
-using PELTELOR.ElreVia.Controls.Controls;
+using _3S.ElreVia.Controls.Controls;
 using System.Collections;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	/// <summary>
 	/// A node holds either a group (_group set, _node null) or a parameter (_node set, _group

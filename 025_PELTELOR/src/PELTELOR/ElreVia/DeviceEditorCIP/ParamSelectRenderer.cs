@@ -1,7 +1,7 @@
-using PELTELOR.ElreVia.Controls.Controls;
+using _3S.ElreVia.Controls.Controls;
 using System.Drawing;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	public class ParamSelectRenderer : LabelTreeTableViewRenderer
 	{

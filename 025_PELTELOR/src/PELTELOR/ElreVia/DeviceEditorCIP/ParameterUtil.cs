@@ -1,8 +1,8 @@
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
 	using System;
-	using PELTELOR.ElreVia.Core;
-	using PELTELOR.ElreVia.Core.LanguageModel;
+	using _3S.ElreVia.Core;
+	using _3S.ElreVia.Core.LanguageModel;
 
 	/// <summary>
 	/// Integer text parsing through the language model scanner.

@@ -1,9 +1,8 @@
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceScan;
-using PELTELOR.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.LanguageModel;
 using System;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP
+namespace _3S.ElreVia.DeviceEditorCIP
 {
     abstract class PrmDataUtil
     {

@@ -8,7 +8,6 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceScan;
 
 namespace _3S.ElreVia.DeviceEditorCIP
 {

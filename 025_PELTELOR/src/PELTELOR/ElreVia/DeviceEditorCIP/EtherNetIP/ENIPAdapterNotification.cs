@@ -4,16 +4,16 @@ using System.Windows.Forms;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceEditorCIP;
-using PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
+namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 {
     /// <summary>
     /// Notifacation class for EtherNetIP Adapter; 

@@ -5,15 +5,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.Core;
-using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditor;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Utilities;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditor;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
+namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 {
     [TypeGuid("{DB09CFB5-5CB3-4928-84A5-41AAA307C744}")]
 	public class ENIPMessageCategory : IMessageCategory

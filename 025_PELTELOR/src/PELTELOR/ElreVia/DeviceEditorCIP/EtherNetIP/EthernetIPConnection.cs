@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
+namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 {
 	public class EthernetIPConnection
 	{

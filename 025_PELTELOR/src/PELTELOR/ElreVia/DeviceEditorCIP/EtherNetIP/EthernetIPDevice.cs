@@ -2,14 +2,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core.LanguageModel;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorCIP.Mapping;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditorCIP.Mapping;
 using System.IO;
 using System.Text;
-using PELTELOR.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceEditor;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP
+namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 {
     public class EthernetIPDevice : CIPDeviceBase
     {

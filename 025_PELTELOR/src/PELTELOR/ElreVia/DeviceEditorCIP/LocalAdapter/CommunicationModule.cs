@@ -6,20 +6,20 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.UtilitiesContrib;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.UtilitiesContrib;
 
-using PELTELOR.ElreVia.DeviceEditorCIP;
-using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
-using PELTELOR.ElreVia.DeviceEditorCIP.Parameters;
+using _3S.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceEditorCIP.Parameters;
 using System.Linq;
 
 #endregion
 
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter
+namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
 {
     /// <summary>
     /// Holds the adapter module description file and writes its connections and assemblies into the

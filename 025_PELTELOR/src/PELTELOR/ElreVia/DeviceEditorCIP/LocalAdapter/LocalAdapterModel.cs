@@ -4,17 +4,17 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 
-using PELTELOR.ElreVia.Controls;
-using PELTELOR.ElreVia.Core.Messages;
-using PELTELOR.ElreVia.Core.Objects;
-using PELTELOR.ElreVia.DeviceObject;
-using PELTELOR.ElreVia.DeviceEditorCIP;
-using PELTELOR.ElreVia.DeviceEditorCIP.Parameters;
-using PELTELOR.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.Controls;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceEditorCIP.Parameters;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
 
 #endregion
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.LocalAdapter
+namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
 {
     /// <summary>Data Model for CIP Settings.</summary>
     public class LocalAdapterModel : AbstractViewModel

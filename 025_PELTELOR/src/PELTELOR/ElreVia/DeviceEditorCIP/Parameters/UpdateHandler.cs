@@ -1,10 +1,10 @@
 using System;
 using System.ComponentModel;
 
-using PELTELOR.ElreVia.DeviceEditor;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceObject;
 
-namespace PELTELOR.ElreVia.DeviceEditorCIP.Parameters
+namespace _3S.ElreVia.DeviceEditorCIP.Parameters
 {
 	/// <summary>
 	/// Basic class for the parameter editor.

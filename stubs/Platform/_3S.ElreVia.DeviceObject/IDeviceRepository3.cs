@@ -1,0 +1,28 @@
+// Stand-in for the host platform: the device repository, which tells when device descriptions are
+using _3S.ElreVia.Core.Device;
+// installed, updated or uninstalled.
+using System;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public class DeviceRepositoryEventArgs : EventArgs
+    {
+        public DeviceRepositoryEventArgs(IDeviceIdentification deviceIdentification)
+        {
+            DeviceIdentification = deviceIdentification;
+        }
+
+        public IDeviceIdentification DeviceIdentification { get; }
+    }
+
+    public delegate void DescriptionEventHandler(object sender, DeviceRepositoryEventArgs e);
+
+    public interface IDeviceRepository3
+    {
+        event DescriptionEventHandler DescriptionInstalled;
+
+        event DescriptionEventHandler DescriptionUpdated;
+
+        event DescriptionEventHandler DescriptionUninstalled;
+    }
+}

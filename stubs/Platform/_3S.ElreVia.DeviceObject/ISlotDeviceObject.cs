@@ -1,0 +1,10 @@
+// Stand-in for the host platform: a slot of a device, which holds the device plugged into it.
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public interface ISlotDeviceObject : IObject
+    {
+        IDeviceObject GetDeviceObject();
+    }
+}

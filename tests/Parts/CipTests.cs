@@ -1,0 +1,79 @@
+using System.IO;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class CipTests
+    {
+        private const string EdsKey = "Common.File.EDS.NativeDescription";
+
+        [Fact]
+        public void AdapterDescriptionGivesItsConnectionsAssembliesAndParameters()
+        {
+            CIPEDSFile eds = EDSHelper.LoadEDSFile(Connector(Write("Adapter.eds")));
+
+            Assert.Equal("Test Adapter", eds.Device.ProductName);
+            Assert.Equal("10000", eds.GetParam("Param1").stDefault);
+            Assert.Equal("16#1F", eds.GetParam("Param2").stDefault);
+            Assert.Equal("TRUE", eds.GetParam("Param3").stDefault);
+            CIPAssembly inputs = eds.GetAssembly("Assem100");
+            Assert.Equal("Inputs", inputs.stName);
+            Assert.Equal(2, inputs.AssemblyParameters.Count);
+            var connection = Assert.Single(eds.ConnectionManager.Connections);
+            Assert.Equal("Exclusive Owner", connection.stConnectionName);
+            Assert.Same(eds.GetAssembly("Assem150"), connection.ConsumingAssembly);
+            Assert.Same(inputs, connection.ProducingAssembly);
+            Assert.Equal(10u, connection.uiOTRPI);
+            Assert.Equal(ChannelType.Output, eds.GetAssemblyChannelType(inputs));
+        }
+
+        [Fact]
+        public void ParsedDescriptionIsKeptUntilTheRepositoryChanges()
+        {
+            IConnector connector = Connector(Write("Adapter.eds"));
+            CIPEDSFile first = EDSHelper.LoadEDSFile(connector);
+
+            Assert.Same(first, EDSHelper.LoadEDSFile(connector));
+            ((DeviceRepository)CorePlatform.Get<IDeviceRepository3>()).Install(new DeviceIdentification());
+            Assert.NotSame(first, EDSHelper.LoadEDSFile(connector));
+        }
+
+        [Fact]
+        public void DeviceNetClassificationReadsTheIoInfoInsteadOfConnections()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("Class1 = EtherNetIP;", "Class1 = DeviceNet;")
+                + "\n[IO_Info]\n        Default = 0x0001;\n        PollInfo = 0x0001, 1, 1;\n        Input1 = 2, 0, 0x0001, \"Inputs\", 6, \"20 04 24 64 30 03\", \"\";\n");
+            var eds = new CIPEDSFile(path);
+
+            Assert.Null(eds.ConnectionManager);
+            var connection = Assert.Single(eds.IOInfo.aDefaultConnections);
+            Assert.Equal(2u, connection.DefaultInput.uiSize);
+        }
+
+        private static string Write(string name)
+        {
+            CorePlatform.Get<IEngine>();
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+            using (Stream resource = typeof(CipTests).Assembly.GetManifestResourceStream("Tests.Parts.Cip." + name))
+            using (Stream file = File.Create(path))
+            {
+                resource.CopyTo(file);
+            }
+            return path;
+        }
+
+        private static IConnector Connector(string edsPath)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPTARGET_TYPE }, DeviceInfo = new DeviceInfo() };
+            device.DeviceInfo.AdditionalFiles[EdsKey] = new RepositoryFileReference(edsPath);
+            var connector = new Connector { Device = device };
+            device.Connectors.Add(connector);
+            return connector;
+        }
+    }
+}
