@@ -55,6 +55,31 @@ namespace Tests.Parts
             Assert.Equal(2u, connection.DefaultInput.uiSize);
         }
 
+        [Fact]
+        public void DeviceUpdateKeepsTheValuesTheUserCanSet()
+        {
+            DeviceObject old = Target("10.0.0.9", "2");
+            TestProject project = CorePlatform.CreateProject(old);
+            DeviceObject updated = Target("0.0.0.0", "3");
+
+            ((DeviceManager)CorePlatform.Get<IDeviceManager>()).UpdateDevice(project.Handle, project.Plc, updated);
+
+            IParameterSet parameters = updated.Connectors[0].HostParameterSet;
+            Assert.Equal("10.0.0.9", parameters.GetParameter(256).Value);
+            Assert.Equal("3", parameters.GetParameter(257).Value);
+            Assert.Same(updated, CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object);
+        }
+
+        private static DeviceObject Target(string ip, string version)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPTARGET_TYPE } };
+            var connector = new Connector { Device = device };
+            connector.Add(256, ip).Add(257, version);
+            ((Parameter)connector.GetParameter(256)).OfflineAccess = AccessRight.ReadWrite | AccessRight.Settable;
+            device.Connectors.Add(connector);
+            return device;
+        }
+
         private static string Write(string name)
         {
             CorePlatform.Get<IEngine>();

@@ -11,6 +11,10 @@ namespace _3S.ElreVia.DeviceObject
         Read = 1,
         ReadOnly = 1,
         Write = 2,
-        ReadWrite = 3
+        ReadWrite = 3,
+
+        /// <summary>The user may set the value in the editor.</summary>
+        Settable = 4,
+        arReadWrite = ReadWrite
     }
 }

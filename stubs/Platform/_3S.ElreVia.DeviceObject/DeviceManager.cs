@@ -116,6 +116,53 @@ namespace _3S.ElreVia.DeviceObject
         return _messages.Where(m => m.Item1 == applicationGuid).Select(m => m.Item3).ToArray();
     }
 
+    public event DeviceEventHandler DeviceUpdated;
+
+    /// <summary>
+    /// "Update device": the device object at objectGuid is replaced by newDevice (the device of
+    /// the new description). For each pair of connectors, the first registered parameter update
+    /// factory that matches decides which old values the new parameters keep and which new
+    /// parameters stay; without one, the new parameters stand as they are. DeviceUpdated follows.
+    /// </summary>
+    public void UpdateDevice(int nProjectHandle, Guid objectGuid, IDeviceObject newDevice)
+    {
+        var meta = (MetaObject)ObjectMgr.GetObjectToModify(nProjectHandle, objectGuid);
+        var oldDevice = (IDeviceObject)meta.Object;
+        List<IUpdateDeviceParametersFactory> factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IUpdateDeviceParametersFactory).FullName)
+            .Select(g => ComponentManager.Singleton.InstanceFactory.CreateInstance<IUpdateDeviceParametersFactory>(g)).ToList();
+        for (int i = 0; i < newDevice.Connectors.Count && i < oldDevice.Connectors.Count; i++)
+        {
+            IConnector connector = newDevice.Connectors[i];
+            IUpdateDeviceParametersFactory factory = factories.FirstOrDefault(f => f.GetMatch(newDevice, connector));
+            if (factory == null)
+            {
+                continue;
+            }
+            IParameterSet oldSet = oldDevice.Connectors[i].HostParameterSet;
+            IParameterSet newSet = connector.HostParameterSet;
+            factory.StartUpdateParameters(newDevice, connector);
+            foreach (IParameter parameter in newSet.Cast<IParameter>().ToList())
+            {
+                if (oldSet.Contains(parameter.Id))
+                {
+                    IParameter oldParameter = oldSet.GetParameter(parameter.Id);
+                    if (factory.MergeParameter(newSet, oldParameter, parameter))
+                    {
+                        parameter.Value = oldParameter.Value;
+                    }
+                }
+                else if (!factory.AddParameter(newSet, parameter))
+                {
+                    newSet.RemoveParameter(parameter.Id);
+                }
+            }
+            factory.EndUpdateParameters(newDevice, connector);
+        }
+        meta.Stub.Object = newDevice;
+        ObjectMgr.SetObject(meta, true, null);
+        DeviceUpdated?.Invoke(this, new DeviceEventArgs(nProjectHandle, objectGuid));
+    }
+
     private static IEnumerable<Guid> Devices(int nProjectHandle)
         {
             return ObjectMgr.GetAllObjects(nProjectHandle).Where(g => typeof(IDeviceObject).IsAssignableFrom(ObjectMgr.GetMetaObjectStub(nProjectHandle, g).ObjectType));

@@ -22,5 +22,7 @@ namespace _3S.ElreVia.DeviceObject
         event DeviceEventHandler DevicePlugged;
 
         event DeviceCancelEventHandler DevicePlugging;
+
+        event DeviceEventHandler DeviceUpdated;
     }
 }
