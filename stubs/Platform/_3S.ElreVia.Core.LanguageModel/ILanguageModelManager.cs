@@ -3,7 +3,7 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModel
     {
-        ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+        IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
     }
 
     public interface ILanguageModelManager : ILanguageModel
@@ -18,5 +18,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         IConverterFromIEC GetConverterFromIEC();
 
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
+
+        IParser CreateParser(IScanner scanner);
     }
 }

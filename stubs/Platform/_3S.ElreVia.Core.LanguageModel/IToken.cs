@@ -1,14 +1,24 @@
 // Stand-in for the host platform: a token of the IEC scanner and its kind.
 namespace _3S.ElreVia.Core.LanguageModel
 {
+    /// <summary>A token's kind; a literal carries its literal kind with it (an integer is Literal | IntegerLiteral).</summary>
+    [System.Flags]
     public enum TokenType
     {
-        EndOfText,
-        Identifier,
-        Keyword,
-        DirectVariableToken,
-        Literal,
-        Operator
+        None = 0,
+        EndOfText = 0x1,
+        Null = EndOfText,
+        Identifier = 0x2,
+        Keyword = 0x4,
+        DirectVariableToken = 0x8,
+        Literal = 0x10,
+        Operator = 0x20,
+        IntegerLiteral = 0x40,
+        RealLiteral = 0x80,
+        KeBuL = 0x100,
+        String = 0x200,
+        Comma = 0x400,
+        Integer = Literal | IntegerLiteral
     }
 
     public interface IToken

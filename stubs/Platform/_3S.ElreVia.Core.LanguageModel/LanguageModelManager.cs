@@ -62,9 +62,15 @@ namespace _3S.ElreVia.Core.LanguageModel
             return new ToIec(bTyped, mode);
         }
 
-        public ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile)
+        public IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile)
         {
             return new Scanner(stText ?? string.Empty);
+        }
+
+        /// <summary>A parser over the text the scanner has not read yet.</summary>
+        public IParser CreateParser(IScanner scanner)
+        {
+            return new TypeParser(((Scanner)scanner).Rest);
         }
 
         private sealed class FromIec : IConverterFromIEC2
@@ -169,12 +175,12 @@ namespace _3S.ElreVia.Core.LanguageModel
             internal string Text { get; }
         }
 
-        private sealed class Scanner : ILanguageModelScanner
+        private sealed class Scanner : IScanner
         {
             private static readonly Regex Next = new Regex(
-                @"\G\s*(?:(?<dv>%[IQM][XBWDL]?\d+(?:\.\d+)*)|(?<id>[A-Za-z_][A-Za-z0-9_]*)|(?<lit>[0-9][0-9#_A-Fa-f.]*)|(?<op>\S))");
+                @"\G\s*(?:(?<dv>%[IQM][XBWDL]?\d+(?:\.\d+)*)|(?<typed>[A-Za-z_][A-Za-z0-9_]*#[-+]?[0-9A-Za-z_#.]+)|(?<id>[A-Za-z_][A-Za-z0-9_]*)|(?<lit>[0-9][0-9#_A-Fa-f.]*)|(?<str>'[^']*')|(?<op>\S))");
 
-            private readonly string _text;
+            private string _text;
             private int _position;
 
             internal Scanner(string text)
@@ -182,7 +188,68 @@ namespace _3S.ElreVia.Core.LanguageModel
                 _text = text;
             }
 
-            public int GetNext(out IToken token)
+            internal string Rest => _text.Substring(_position);
+
+            public void Initialize(string stText)
+            {
+                _text = stText ?? string.Empty;
+                _position = 0;
+            }
+
+            public void GetInteger(IToken token, out ulong ulValue, out bool bOverflow, out Operator op, out bool bError)
+            {
+                ulValue = 0;
+                bOverflow = false;
+                bError = false;
+                op = Operator.None;
+                try
+                {
+                    object value;
+                    TypeClass typeClass;
+                    new FromIec().GetInteger(((Token)token).Text, out value, out typeClass);
+                    ulValue = unchecked((ulong)Convert.ToInt64(value is ulong ? (long)(ulong)value : value, CultureInfo.InvariantCulture));
+                }
+                catch (OverflowException)
+                {
+                    bOverflow = true;
+                }
+                catch (Exception)
+                {
+                    bError = true;
+                }
+            }
+
+            public void GetReal(IToken token, out double dValue, out Operator op, out bool bError)
+            {
+                string text = ((Token)token).Text;
+                op = Operator.None;
+                bError = !double.TryParse(text.Substring(text.LastIndexOf('#') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
+            }
+
+            public bool GetBoolean(IToken token)
+            {
+                string text = ((Token)token).Text;
+                return new FromIec().GetBoolean(text.Substring(text.LastIndexOf('#') + 1));
+            }
+
+            public Operator GetOperator(IToken token)
+            {
+                switch (((Token)token).Text)
+                {
+                    case "+":
+                        return Operator.Plus;
+                    case "-":
+                        return Operator.Minus;
+                    case "*":
+                        return Operator.Mul;
+                    case "/":
+                        return Operator.Div;
+                    default:
+                        return Operator.None;
+                }
+            }
+
+        public int GetNext(out IToken token)
             {
                 Match m = Next.Match(_text, _position);
                 if (!m.Success)
@@ -191,10 +258,17 @@ namespace _3S.ElreVia.Core.LanguageModel
                     return 0;
                 }
                 _position = m.Index + m.Length;
+                string text = m.Value.Trim();
+                string value = text.Substring(text.IndexOf('#') + 1);
                 TokenType type = m.Groups["dv"].Success ? TokenType.DirectVariableToken
-                    : m.Groups["id"].Success ? (Array.IndexOf(Keywords, m.Value.Trim().ToUpperInvariant()) >= 0 ? TokenType.Keyword : TokenType.Identifier)
-                    : m.Groups["lit"].Success ? TokenType.Literal : TokenType.Operator;
-                token = new Token(type, m.Value.Trim());
+                    : m.Groups["typed"].Success ? (value == "TRUE" || value == "FALSE" ? TokenType.Keyword | TokenType.KeBuL
+                        : value.Contains(".") ? TokenType.Literal | TokenType.RealLiteral : TokenType.Integer)
+                    : m.Groups["id"].Success ? (text == "TRUE" || text == "FALSE" ? TokenType.Keyword | TokenType.KeBuL
+                        : Array.IndexOf(Keywords, text.ToUpperInvariant()) >= 0 ? TokenType.Keyword : TokenType.Identifier)
+                    : m.Groups["lit"].Success ? (text.Contains(".") ? TokenType.Literal | TokenType.RealLiteral : TokenType.Integer)
+                    : m.Groups["str"].Success ? TokenType.Literal | TokenType.String
+                    : text == "," ? TokenType.Operator | TokenType.Comma : TokenType.Operator;
+                token = new Token(type, text);
                 return m.Length;
             }
 

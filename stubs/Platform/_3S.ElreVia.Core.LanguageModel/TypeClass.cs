@@ -39,6 +39,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         cReal = Real,
         cLReal = LReal,
         cString = String,
-        cWString = WString
+        cWString = WString,
+        Array,
+        Userdef,
+        Float = Real,
+        Double = LReal
     }
 }

@@ -1,0 +1,38 @@
+// Stand-in for the host platform: a parsed IEC type, its size, base type and array dimensions.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface IType
+    {
+        TypeClass Class { get; }
+    }
+
+    public interface ICompiledType : IType
+    {
+        /// <summary>The element type of an array; an elementary type is its own base type.</summary>
+        ICompiledType BaseType { get; }
+
+        /// <summary>The size in bytes.</summary>
+        int Size(object scope);
+    }
+
+    public interface IArrayType : ICompiledType
+    {
+        IArrayDimension[] Dimensions { get; }
+    }
+
+    public interface IArrayDimension
+    {
+        IExpression LowerBorder { get; }
+
+        IExpression UpperBorder { get; }
+    }
+
+    public interface IExpression
+    {
+    }
+
+    public interface ILiteralExpression : IExpression
+    {
+        long LongValue { get; }
+    }
+}

@@ -1,0 +1,13 @@
+// Stand-in for the host platform: the IEC parser over a scanner's text.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface IParser
+    {
+    }
+
+    public interface IParser2 : IParser
+    {
+        /// <summary>Parses a type: an elementary type, STRING(n)/WSTRING(n), or ARRAY [a..b, ...] OF type.</summary>
+        ICompiledType ParseTypeDeclaration();
+    }
+}

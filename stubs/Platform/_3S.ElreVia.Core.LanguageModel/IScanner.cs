@@ -1,0 +1,18 @@
+// Stand-in for the host platform: the IEC scanner with the readers of literal tokens.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface IScanner : ILanguageModelScanner
+    {
+        /// <summary>Starts again on another text.</summary>
+        void Initialize(string stText);
+
+        /// <summary>An integer literal's value; overflow when it does not fit 64 bits, error when it is no integer.</summary>
+        void GetInteger(IToken token, out ulong ulValue, out bool bOverflow, out Operator op, out bool bError);
+
+        void GetReal(IToken token, out double dValue, out Operator op, out bool bError);
+
+        bool GetBoolean(IToken token);
+
+        Operator GetOperator(IToken token);
+    }
+}
