@@ -38,7 +38,7 @@ namespace Tests.Parts
             CIPEDSFile first = EDSHelper.LoadEDSFile(connector);
 
             Assert.Same(first, EDSHelper.LoadEDSFile(connector));
-            ((DeviceRepository)CorePlatform.Get<IDeviceRepository3>()).Install(new DeviceIdentification());
+            ((_3S.ElreVia.Core.Device.DeviceRepository)CorePlatform.Get<IDeviceRepository3>()).Install(new DeviceIdentification());
             Assert.NotSame(first, EDSHelper.LoadEDSFile(connector));
         }
 

@@ -6,15 +6,6 @@ namespace _3S.ElreVia.Core.LanguageModel
         TypeClass Class { get; }
     }
 
-    public interface ICompiledType : IType
-    {
-        /// <summary>The element type of an array; an elementary type is its own base type.</summary>
-        ICompiledType BaseType { get; }
-
-        /// <summary>The size in bytes.</summary>
-        int Size(object scope);
-    }
-
     public interface IArrayType : ICompiledType
     {
         IArrayDimension[] Dimensions { get; }
@@ -25,10 +16,6 @@ namespace _3S.ElreVia.Core.LanguageModel
         IExpression LowerBorder { get; }
 
         IExpression UpperBorder { get; }
-    }
-
-    public interface IExpression
-    {
     }
 
     public interface ILiteralExpression : IExpression

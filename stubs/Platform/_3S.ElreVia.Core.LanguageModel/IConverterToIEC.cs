@@ -4,5 +4,7 @@ namespace _3S.ElreVia.Core.LanguageModel
     public interface IConverterToIEC
     {
         string GetInteger(object value, TypeClass typeClass);
+
+        string GetLiteralText(object value, TypeClass typeClass);
     }
 }

@@ -130,6 +130,8 @@ namespace _3S.ElreVia.Core.LanguageModel
             }
 
             public long LongValue { get; }
+
+            public ICompiledType Type => new ElementaryType("LINT", TypeClass.LInt, 8);
         }
     }
 }

@@ -1,13 +1,8 @@
-// Stand-in for the host platform: hides objects of the project tree that are not of a hidden type.
+// Stand-in for the host platform: decides for other objects whether the project tree hides them.
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IHiddenObjectAdorner
     {
         bool ShouldBeHidden(IMetaObjectStub metaObjectStub);
-    }
-
-    /// <summary>Marks an object type that the project tree does not show.</summary>
-    public interface IHiddenObject
-    {
     }
 }

@@ -34,6 +34,7 @@ namespace _3S.ElreVia.Core.Objects
         bool IsToModify { get; }
 
         Guid ParentObjectGuid { get; }
+
         void Save(bool bRemoveFromCache, object context);
 
         IObjectProperty[] Properties { get; }
@@ -64,6 +65,8 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(IMetaObject metaObject);
 
         IProjectStructure GetProjectStructure(int projectHandle);
+
+        IObjectFactoryManager ObjectFactoryManager { get; }
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -17,4 +17,11 @@ namespace _3S.ElreVia.Core.Online
 
         void WriteVariables(IOnlineVarRef[] varRefs);
     }
+
+    public interface IOnlineDevice3 : IOnlineDevice2
+    {
+        void SharedConnect(object oKey);
+
+        void SharedDisconnect(object oKey);
+    }
 }

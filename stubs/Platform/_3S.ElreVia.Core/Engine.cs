@@ -8,7 +8,7 @@ namespace _3S.ElreVia.Core
 {
     [TypeGuid("{4C5D6B0E-2A7F-4E1B-9D3C-8F0A1B2C3D41}")]
     [SystemInterface("_3S.ElreVia.Core.IEngine")]
-    public class Engine : IEngine11
+    public partial class Engine : IEngine11
     {
         private IFrame _frame;
         private IMessageService _messageService = new MessageBoxMessageService();
@@ -24,6 +24,8 @@ namespace _3S.ElreVia.Core
         public ICommandManager CommandManager => ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ICommandManager>();
 
         public IProjects Projects { get; } = new ProjectManager();
+
+        public IEditorManager EditorManager { get; } = new EditorManager();
 
         public IOEMCustomization OEMCustomization { get; } = new EngineOEMCustomization();
 

@@ -1,4 +1,6 @@
 // Stand-in for the host platform: the engine that holds the system instances.
+using System;
+using _3S.ElreVia.Utilities;
 
 using _3S.ElreVia.Core.Views;
 
@@ -20,8 +22,14 @@ namespace _3S.ElreVia.Core
 
         IProjects Projects { get; }
 
+        IEditorManager EditorManager { get; }
+
         /// <summary>Raised once the frame's main window is shown.</summary>
         event EngineStateHandler UIReady;
+
+        object InvokeInPrimaryThread(Delegate method, object[] args, bool bAsync);
+
+        IProgressCallback StartLengthyOperation();
     }
 
     public interface IEngine2 : IEngine
@@ -51,6 +59,7 @@ namespace _3S.ElreVia.Core
 
     public interface IEngine8 : IEngine7
     {
+        ITemporaryFileService TemporaryFileService { get; }
     }
 
     public interface IEngine9 : IEngine8

@@ -11,7 +11,7 @@ using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class DeviceObject : IDeviceObject2
+    public partial class DeviceObject : IDeviceObject2
     {
         private IMetaObject _metaObject;
 
@@ -71,11 +71,6 @@ namespace _3S.ElreVia.DeviceObject
         public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
     }
 
-    public class DriverInfo : IDriverInfo8
-    {
-        public bool EnableDiagnosis { get; set; }
-    }
-
     public class Connector : IConnector, IParameterSet2
     {
         private readonly List<Parameter> _parameters = new List<Parameter>();
@@ -85,6 +80,8 @@ namespace _3S.ElreVia.DeviceObject
         public int ModuleType { get; set; }
 
         public ConnectorRole ConnectorRole { get; set; }
+
+        public string Interface { get; set; }
 
         public IParameterSet HostParameterSet => this;
 
@@ -151,7 +148,7 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-    public class Parameter : IParameter16, IEnumerationDataElement, IDataElement2
+    public partial class Parameter : IParameter16, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 

@@ -17,7 +17,7 @@ namespace _3S.ElreVia.DeviceObject
 
     public delegate void DescriptionEventHandler(object sender, DeviceRepositoryEventArgs e);
 
-    public interface IDeviceRepository3
+    public interface IDeviceRepository3 : IDeviceRepository
     {
         event DescriptionEventHandler DescriptionInstalled;
 

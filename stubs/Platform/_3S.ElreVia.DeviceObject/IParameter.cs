@@ -6,23 +6,25 @@ namespace _3S.ElreVia.DeviceObject
         string IecAddress { get; set; }
 
         bool AutomaticIecAddress { get; set; }
+
+        /// <summary>The variable mapped to the channel; empty if none.</summary>
+        string Variable { get; set; }
     }
 
     public interface IParameter : IDataElement
     {
         long Id { get; }
 
-        IIoMapping IoMapping { get; }
-
-        long GetBitSize();
-
         ChannelType ChannelType { get; }
+
+        bool Download { get; }
 
         IParameterSection Section { get; }
     }
 
     public interface IParameter2 : IParameter
     {
+        DiagType DiagType { get; }
     }
 
     public interface IParameter3 : IParameter2
@@ -39,6 +41,7 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter6 : IParameter5
     {
+        string IecType { get; }
     }
 
     public interface IParameter7 : IParameter6
@@ -48,6 +51,11 @@ namespace _3S.ElreVia.DeviceObject
     public interface IParameter16 : IParameter7
     {
         /// <summary>Text the device's driver keeps with the parameter.</summary>
-        string DriverSpecific { get; }
+        string DriverSpecific { get; set; }
+    }
+
+    public interface IParameter10 : IParameter7
+    {
+        string ParamType { get; }
     }
 }

@@ -5,6 +5,21 @@ namespace _3S.ElreVia.Utilities
 {
     public static class AuthFile
     {
+        public static bool Exists(string path)
+        {
+            return File.Exists(path);
+        }
+
+        public static string ReadAllText(string path, System.Text.Encoding encoding)
+        {
+            return File.ReadAllText(path, encoding);
+        }
+
+        public static void WriteAllText(string path, string contents, System.Text.Encoding encoding)
+        {
+            File.WriteAllText(path, contents, encoding);
+        }
+
         public static AuthFileStream OpenRead(string path)
         {
             return new AuthFileStream(path, FileMode.Open, FileAccess.Read);
@@ -14,11 +29,6 @@ namespace _3S.ElreVia.Utilities
         public static AuthFileStream OpenWrite(string path)
         {
             return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
-        }
-
-        public static bool Exists(string stPath)
-        {
-            return File.Exists(stPath);
         }
     }
 }

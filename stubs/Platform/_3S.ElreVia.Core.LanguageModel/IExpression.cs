@@ -1,0 +1,17 @@
+// Stand-in for the host platform: an expression of the language model and its type.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface ICompiledType : IType
+    {
+        /// <summary>The element type of an array; an elementary type is its own base type.</summary>
+        ICompiledType BaseType { get; }
+
+        /// <summary>The size in bytes.</summary>
+        int Size(object scope);
+    }
+
+    public interface IExpression
+    {
+        ICompiledType Type { get; }
+    }
+}
