@@ -1,7 +1,12 @@
+using System;
 using System.IO;
+using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
@@ -78,6 +83,34 @@ namespace Tests.Parts
             ((Parameter)connector.GetParameter(256)).OfflineAccess = AccessRight.ReadWrite | AccessRight.Settable;
             device.Connectors.Add(connector);
             return device;
+        }
+
+        [Fact]
+        public void CompileReportsTwoRemoteDevicesWithOneAddressInTheEnipCategory()
+        {
+            var plc = new DeviceObject();
+            TestProject project = CorePlatform.CreateProject(plc);
+            ((DriverInfo)plc.DriverInfo).IoApplication = project.ActiveApplication;
+            var scanner = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPSCANNER_TYPE } };
+            scanner.Connectors.Add(new Connector { Device = scanner, ModuleType = CIPConstants.ETHERNETIPSCANNER_TYPE, ConnectorRole = ConnectorRole.Parent });
+            Guid scannerGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), scanner, "Scanner", -1);
+            Guid first = AddRemoteDevice(project, scannerGuid, "[192,168,0,10]");
+            Guid second = AddRemoteDevice(project, scannerGuid, "[192,168,0,10]");
+            AddRemoteDevice(project, scannerGuid, "[192,168,0,11]");
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            IMessage[] messages = CorePlatform.Get<IMessageStorage>().GetMessages(ENIPMessageCategory.Instance);
+            Assert.Equal(new[] { first, second }, messages.Cast<ENIPMessage>().Select(m => m.ObjectGuid));
+            Assert.All(messages, m => Assert.Equal(Severity.Warning, m.Severity));
+        }
+
+        private static Guid AddRemoteDevice(TestProject project, Guid scanner, string ip)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPTARGET_TYPE } };
+            var connector = new Connector { Device = device, ModuleType = CIPConstants.ETHERNETIPTARGET_TYPE, ConnectorRole = ConnectorRole.Child };
+            device.Connectors.Add(connector.Add(256, ip));
+            return CorePlatform.ObjectMgr.AddObject(project.Handle, scanner, Guid.NewGuid(), device, "Device", -1);
         }
 
         private static string Write(string name)

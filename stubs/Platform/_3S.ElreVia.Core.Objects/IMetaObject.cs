@@ -38,6 +38,14 @@ namespace _3S.ElreVia.Core.Objects
         void Save(bool bRemoveFromCache, object context);
 
         IObjectProperty[] Properties { get; }
+
+        Guid[] SubObjectGuids { get; }
+    }
+
+    public interface IMetaObject2 : IMetaObject
+    {
+        /// <summary>Puts another object in the place of the one taken for modification.</summary>
+        void ReplaceObject(IObject obj);
     }
 
     public interface IObjectManager
@@ -53,6 +61,8 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
         void SetObject(IMetaObject metaObject, bool commit, object hint);
+
+        void SetObject(IMetaObject metaObject, bool commit);
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
 

@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject
+    public class MetaObject : IMetaObject2
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
@@ -32,5 +32,16 @@ namespace _3S.ElreVia.Core.Objects
         }
 
         public IObjectProperty[] Properties => Stub.Properties;
+
+        public Guid[] SubObjectGuids => Stub.SubObjectGuids;
+
+        public void ReplaceObject(IObject obj)
+        {
+            if (!IsToModify)
+            {
+                throw new InvalidOperationException("The object " + Name + " was not taken for modification.");
+            }
+            Stub.Object = obj;
+        }
     }
 }

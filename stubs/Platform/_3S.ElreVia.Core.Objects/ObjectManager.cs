@@ -46,6 +46,8 @@ namespace _3S.ElreVia.Core.Objects
 
         public IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid) => new MetaObject(Get(projectHandle, objectGuid), true);
 
+        public void SetObject(IMetaObject metaObject, bool commit) => SetObject(metaObject, commit, null);
+
         public void SetObject(IMetaObject metaObject, bool commit, object hint)
         {
             if (!metaObject.IsToModify)

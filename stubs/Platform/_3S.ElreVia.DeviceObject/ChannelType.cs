@@ -9,6 +9,8 @@ namespace _3S.ElreVia.DeviceObject
         Output,
         Read,
         Write,
-        Undefined = None
+        Undefined = None,
+        ChannelRead = Read,
+        ChannelWrite = Write
     }
 }

@@ -71,7 +71,7 @@ namespace _3S.ElreVia.DeviceObject
         public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
     }
 
-    public class Connector : IConnector, IParameterSet2
+    public partial class Connector : IConnector, IParameterSet2
     {
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
@@ -87,7 +87,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public int Count => _parameters.Count;
 
-        public object this[int nIndex] => _parameters[nIndex];
+        public IParameter this[int nIndex] => _parameters[nIndex];
 
         public IDeviceObject GetDeviceObject() => Device;
 
@@ -133,7 +133,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore)
         {
-            var section = new ParameterSection(name.Default);
+            var section = new ParameterSection(name.Default, description?.Default);
             _sections.Insert(nBefore < 0 || nBefore > _sections.Count ? _sections.Count : nBefore, section);
             return section;
         }

@@ -45,4 +45,14 @@ namespace _3S.ElreVia.DeviceObject
 
         IEnumerable<string> GetPossibleInterfacesForInsert(int nIndex);
     }
+
+    public interface IConnector9 : IConnector7
+    {
+        /// <summary>Walks the modules plugged below the connector's device.</summary>
+        IIoModuleIterator CreateModuleIterator();
+    }
+
+    public interface IConnector10 : IConnector9
+    {
+    }
 }

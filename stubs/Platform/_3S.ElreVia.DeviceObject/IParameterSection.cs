@@ -4,6 +4,8 @@ namespace _3S.ElreVia.DeviceObject
     public interface IParameterSection
     {
         string Name { get; }
+
+        string Description { get; }
     }
 
     public interface IParameterSection2 : IParameterSection
@@ -11,5 +13,7 @@ namespace _3S.ElreVia.DeviceObject
         IParameterSection2[] SubSections { get; }
 
         IParameterSection2 AddSubSection(IStringRef name, IStringRef description, int nBefore);
+
+        void RemoveSubSection(IParameterSection section);
     }
 }

@@ -11,7 +11,7 @@ namespace _3S.ElreVia.DeviceObject
 
         int Count { get; }
 
-        object this[int nIndex] { get; }
+        IParameter this[int nIndex] { get; }
 
         void RemoveParameter(long lParameterId);
 

@@ -13,15 +13,28 @@ namespace _3S.ElreVia.DeviceObject
             Name = name;
         }
 
+        public ParameterSection(string name, string description)
+            : this(name)
+        {
+            Description = description;
+        }
+
         public string Name { get; }
+
+        public string Description { get; }
 
         public IParameterSection2[] SubSections => _subSections.ToArray();
 
         public IParameterSection2 AddSubSection(IStringRef name, IStringRef description, int nBefore)
         {
-            var section = new ParameterSection(name.Default);
+            var section = new ParameterSection(name.Default, description?.Default);
             _subSections.Insert(nBefore < 0 || nBefore > _subSections.Count ? _subSections.Count : nBefore, section);
             return section;
+        }
+
+        public void RemoveSubSection(IParameterSection section)
+        {
+            _subSections.Remove((IParameterSection2)section);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public int Count => _parameters.Count;
 
-        public object this[int nIndex] => _parameters[nIndex];
+        public IParameter this[int nIndex] => _parameters[nIndex];
 
         public void RemoveParameter(long lParameterId)
         {

@@ -377,7 +377,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
                                     // Each element is an IEC literal such as 16#ff and is parsed
                                     // by the language model converter; a value that fails to parse
                                     // or does not fit a byte leaves that byte 0.
-                                    iecconv.GetInteger(value, ref lRes, ref typClass);
+                                    iecconv.GetInteger(value, out lRes, out typClass);
                                     data[index] = Convert.ToByte(lRes);
                                 }
                                 catch { }

@@ -1,7 +1,5 @@
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.DocumentEventArgs;
-using _3S.ElreVia.Core.UndoRedo.Commands;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Utilities;
 using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
