@@ -27,7 +27,9 @@ namespace CodeBase.DeviceBinding
 
         private readonly Dictionary<Type, ParametersListHeader> _headers = new Dictionary<Type, ParametersListHeader>();
 
-        private readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
+        // Shared by all adapters: a binding's range (Min/MaxIndex) asks a new adapter for the
+        // description a loaded device gave its type.
+        private static readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
 
         public DeviceAdapter()
         {

@@ -18,6 +18,8 @@ namespace CodeBase.DeviceBinding
             Unit = dataElement.Unit;
             DefaultValue = dataElement.DefaultValue;
             EnumerationValues = (dataElement as IEnumerationDataElement)?.EnumerationValues ?? new IEnumerationValue[0];
+            MinValue = dataElement.MinValue;
+            MaxValue = dataElement.MaxValue;
         }
 
         public PropertyInfo PropInfo { get; }
@@ -34,6 +36,12 @@ namespace CodeBase.DeviceBinding
         }
 
         public IEnumerationValue[] EnumerationValues { get; }
+
+        /// <summary>The lowest value the description allows (null when it sets none).</summary>
+        public string MinValue { get; }
+
+        /// <summary>The highest value the description allows (null when it sets none).</summary>
+        public string MaxValue { get; }
     }
 
     /// <summary>

@@ -1,0 +1,103 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using CodeBase.DeviceBinding;
+using Iec104.Common;
+using Protocols.AdjustingMappings;
+using Protocols.Categories;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class ProtocolsTests
+    {
+        [Fact]
+        public void Iec104CategoriesHangBelowEachOtherInTheCatalogue()
+        {
+            CorePlatform.Get<IObjectManager>();
+            IDeviceCategory client = ComponentManager.Singleton.CreateInstance<IDeviceCategory>(Iec104EthernetClientCategory.CategoryGuid);
+            IDeviceCategory ethernet = ComponentManager.Singleton.CreateInstance<IDeviceCategory>(client.ParentDeviceCategory);
+            IDeviceCategory iec104 = ComponentManager.Singleton.CreateInstance<IDeviceCategory>(ethernet.ParentDeviceCategory);
+
+            Assert.Equal(new[] { 43415, 43410, 43400 }, new[] { client.Category, ethernet.Category, iec104.Category });
+            Assert.Equal(Guid.Empty, iec104.ParentDeviceCategory);
+            Assert.Equal("Iec104 ethernet client", client.Name);
+        }
+
+        [Fact]
+        public void AdjusterServiceFormatsTheArgumentsOfEachMapping()
+        {
+            CorePlatform.Get<IObjectManager>();
+            Guid serviceGuid = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IMappingAdjusterService).FullName).Single();
+            var service = ComponentManager.Singleton.CreateInstance<IMappingAdjusterService>(serviceGuid);
+
+            IMappingAdjustArgs args = service.CreateArguments(AdjustingOptions.InitAtStart, new[] { "(Id := 1)", "(Id := 2)" }, "pMapping := ADR({0})");
+
+            Assert.Equal(2, args.MappingCount);
+            Assert.Equal("pMapping := ADR(MAP[1])", args.GetMappingArguments("MAP[1]"));
+        }
+
+        [Fact]
+        public void AdjusterArgumentsNeedABaseTemplate()
+        {
+            Assert.ThrowsAny<ArgumentException>(() => new MappingAdjustArgs(AdjustingOptions.None, new string[0], " "));
+        }
+
+        [Fact]
+        public void Iec104RangeTakesTheAddressLimitsOfTheDescription()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = TestIec104Mapping.AddDevice(project, "100", "200");
+            var adapter = new DeviceAdapter(new[] { typeof(TestIec104Mapping) });
+            var second = (TestIec104Mapping)adapter.LoadDevices(project.Handle, device, false).ElementAt(1);
+
+            var range = new Iec104AddressMapRange(second);
+
+            Assert.Equal(new[] { 200, 1, 1, 16777215 }, new[] { range.Index, range.RowOffset, range.MinIndex, range.MaxIndex });
+            Assert.Equal(Iec104.Client.Iec104ClientCommon.AllClientTypes.OrderBy(t => t), range.Grouping.OrderBy(t => t));
+        }
+    }
+
+    /// <summary>An IEC 104 mapping row of the tests' own device: list header 100, entries from 102 on.</summary>
+    [DeviceBind("TEST 0104")]
+    [ConnectorBind("Test.Iec104")]
+    [ParametersListHeader(100)]
+    public class TestIec104Mapping : IDeviceBinding, IDeviceIndexed, IIec104MappingBinding
+    {
+        public IMetaObject MetaObject { get; private set; }
+
+        public int Index { get; set; }
+
+        [ParameterBind("ObjectAddress")]
+        public int ObjectAddress { get; set; }
+
+        public int Size => 1;
+
+        public string Range => ObjectAddress.ToString();
+
+        public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
+
+        internal static Guid AddDevice(TestProject project, params string[] addresses)
+        {
+            var connector = new Connector { Interface = "Test.Iec104" };
+            var header = new Parameter { Id = 100 };
+            header.AddSubElement("FirstParameterId", "DWORD", "102");
+            header.AddSubElement("MaxCount", "DWORD", "8");
+            connector.Add(header);
+            for (int i = 0; i < addresses.Length; i++)
+            {
+                var entry = new Parameter { Id = 102 + i };
+                Parameter address = entry.AddSubElement("ObjectAddress", "UDINT", addresses[i]);
+                address.MinValue = "1";
+                address.MaxValue = "16777215";
+                connector.Add(entry);
+            }
+
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST 0104" } };
+            device.Connectors.Add(connector);
+            return CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Iec104", -1);
+        }
+    }
+}
