@@ -136,5 +136,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("MappingVariableNameVerifier_Invalid", resourceCulture);
             }
         }
+
+        public static string MetaObjectExtension_PermissionNotGrantedException {
+            get {
+                return ResourceManager.GetString("MetaObjectExtension_PermissionNotGrantedException", resourceCulture);
+            }
+        }
     }
 }

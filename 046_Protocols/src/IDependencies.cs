@@ -9,6 +9,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Options;
 using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.TargetSettings;
 using CdsObjectsHelper.Editors;
 using Protocols.Diagnostic;

@@ -1,12 +1,18 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding;
+using CodeBase.Gvl;
+using _3S.ElreVia.VarDeclObject;
 using Iec104.Common;
 using Protocols.AdjustingMappings;
 using Protocols.Categories;
+using Protocols.Diagnostic;
+using Protocols.PreventModification;
+using DependencyInjection.Services;
 using Xunit;
 
 namespace Tests.Parts
@@ -57,6 +63,87 @@ namespace Tests.Parts
 
             Assert.Equal(new[] { 200, 1, 1, 16777215 }, new[] { range.Index, range.RowOffset, range.MinIndex, range.MaxIndex });
             Assert.Equal(Iec104.Client.Iec104ClientCommon.AllClientTypes.OrderBy(t => t), range.Grouping.OrderBy(t => t));
+        }
+
+        [Fact]
+        public void SavingRewritesTheDiagnosticListsOfTheController()
+        {
+            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = "TEST 0DIA", Version = "1.0.0.0" } };
+            TestProject project = CorePlatform.CreateProject(plc);
+            TestDiagnosticSettings.ProjectHandle = project.Handle;
+            var store = CorePlatform.Get<IStoreDiagnosticVariable>();
+            store.Add(new TestDiagnosticVariable(project.Plc));
+
+            CorePlatform.ObjectMgr.SaveProject(project.Handle);
+            string diagnostics = GvlText(project, "Diagnostics");
+            store.SetIsSeparateDiagnosticVariablesToProject(true);
+            try
+            {
+                CorePlatform.ObjectMgr.SaveProject(project.Handle);
+                Assert.Contains("DG_Pump", GvlText(project, "System_Diagnostics"));
+            }
+            finally
+            {
+                store.SetIsSeparateDiagnosticVariablesToProject(false);
+            }
+
+            Assert.Contains("DG_Pump : T_DIAG_PUMP;", diagnostics);
+        }
+
+        [Fact]
+        public void TheServicesContainerHandsOutTheGuardAndTheStore()
+        {
+            var (guard, store) = CorePlatform.Get<IRunScope>().Execute(services => (services.GetService<IPreventObjectModification>(), services.GetService<IStoreDiagnosticVariable>()));
+
+            Assert.Same(CorePlatform.Get<IPreventObjectModification>(), guard);
+            Assert.Same(CorePlatform.Get<IStoreDiagnosticVariable>(), store);
+        }
+
+        [Fact]
+        public void TheGuardResumesAfterTheOutermostSuspension()
+        {
+            var guard = new PreventObjectModification();
+            Guid gvl = Guid.NewGuid();
+
+            guard.Suspend(gvl);
+            guard.Suspend(gvl);
+            guard.Resume(gvl);
+            Assert.True(guard.IsSuspended(gvl));
+            guard.Resume(gvl);
+            Assert.False(guard.IsSuspended(gvl));
+        }
+
+        private static string GvlText(TestProject project, string name)
+        {
+            IMetaObjectStub gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), name);
+            return ((ITextVarDeclObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, gvl.ObjectGuid).Object).TextDocument.Text;
+        }
+    }
+
+    /// <summary>Claims the diagnostic lists of the test's project only.</summary>
+    [TypeGuid("{4B1E7C20-5D93-4A6F-B8E2-0C7D9F3A6E15}")]
+    public class TestDiagnosticSettings : IDiagnosticVariableSettings
+    {
+        internal static int ProjectHandle = -1;
+
+        public bool IsSupported => true;
+
+        public bool IsMatch(int projectHandle) => projectHandle == ProjectHandle;
+    }
+
+    /// <summary>A system diagnostic variable of the test's controller.</summary>
+    public class TestDiagnosticVariable : IDiagnosticVariable
+    {
+        private readonly Guid _plc;
+
+        public TestDiagnosticVariable(Guid plc) => _plc = plc;
+
+        public IEnumerable<IVarDeclaration> GetVariables(IMetaObjectStub targetStub, DiagnosticKind diagnosticKind, string gvlName)
+        {
+            if (targetStub.ObjectGuid == _plc && diagnosticKind == DiagnosticKind.System)
+            {
+                yield return new GvlVarDeclaration(gvlName + ".DG_Pump", "T_DIAG_PUMP");
+            }
         }
     }
 

@@ -125,6 +125,12 @@ namespace CodeObject
             return Stubber.ToStub(project.Handle, project.ActiveApplication);
         }
 
+        /// <summary>The active application of the primary project; none without either.</summary>
+        public static IMetaObjectStub GetActiveApplication()
+        {
+            return GetActiveApplication(CdsObjectsHelper.AP.Deps.Engine.Projects.PrimaryProject);
+        }
+
         private static IMetaObjectStub GetNamedChild<TObject>(IMetaObjectStub applicationStub, string name)
         {
             return applicationStub?.GetChildren<TObject>(stub => stub.Name == name).FirstOrDefault();

@@ -25,6 +25,13 @@ namespace NetExtensions
             return dictionary.GetValueOrCreate(key, () => create(key));
         }
 
+        /// <summary>The value of the key, first storing a new one when the key is missing.</summary>
+        public static TValue GetValueOrNew<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+            where TValue : new()
+        {
+            return dictionary.GetValueOrCreate(key, () => new TValue());
+        }
+
         public static ReadOnlyCollection<T> ToReadOnlyCollection<T>(this IEnumerable<T> items)
         {
             return new ReadOnlyCollection<T>(items.ToList());

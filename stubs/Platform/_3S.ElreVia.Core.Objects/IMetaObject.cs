@@ -50,6 +50,10 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager
     {
+        Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
+
+        event ProjectSavingEventHandler ProjectSaving;
+
         bool ExistsObject(int projectHandle, Guid objectGuid);
 
         IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);

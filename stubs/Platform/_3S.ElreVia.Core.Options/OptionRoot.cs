@@ -6,6 +6,7 @@ namespace _3S.ElreVia.Core.Options
         UserApplication,
         User,
         Machine,
-        Project
+        Project,
+        CurrentUser = User
     }
 }

@@ -1,0 +1,12 @@
+namespace CdsObjectsHelper.Editors
+{
+    /// <summary>Makes the wrappers through which the device bindings reach an opened device editor.</summary>
+    public interface IDeviceEditorWrapperFactory
+    {
+    }
+
+    /// <summary>Keeps the editors opened together as one group.</summary>
+    public interface IGroupEditorsManager
+    {
+    }
+}

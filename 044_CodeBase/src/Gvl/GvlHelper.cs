@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.GVLObject;
+using _3S.ElreVia.VarDeclObject;
+
+namespace CodeBase.Gvl
+{
+    /// <summary>Creates global variable lists and writes their declaration text.</summary>
+    public static class GvlHelper
+    {
+        /// <summary>Adds a new, empty GVL of the registered GVL object class below the parent object.</summary>
+        public static IGVLObject CreateGvl(int projectHandle, Guid parentGuid, string name)
+        {
+            Guid gvlType = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IGVLObject).FullName).First();
+            var gvl = ComponentManager.Singleton.InstanceFactory.CreateInstance<IGVLObject>(gvlType);
+            var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            Guid gvlGuid = objectMgr.AddObject(projectHandle, parentGuid, Guid.NewGuid(), gvl, name, -1);
+            return (IGVLObject)objectMgr.GetObjectToRead(projectHandle, gvlGuid).Object;
+        }
+
+        /// <summary>
+        /// Writes the declaration text of the GVL when it differs; beforeUpdate and afterUpdate run
+        /// around the write (afterUpdate also when it fails).
+        /// </summary>
+        public static void UpdateGvlContent(int projectHandle, Guid objectGuid, string content, Action beforeUpdate, Action afterUpdate)
+        {
+            var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            if (((ITextVarDeclObject)objectMgr.GetObjectToRead(projectHandle, objectGuid).Object).TextDocument.Text == content)
+            {
+                return;
+            }
+            beforeUpdate?.Invoke();
+            IMetaObject metaObject = null;
+            try
+            {
+                metaObject = objectMgr.GetObjectToModify(projectHandle, objectGuid);
+                ((ITextVarDeclObject)metaObject.Object).TextDocument.Text = content;
+            }
+            finally
+            {
+                if (metaObject != null)
+                {
+                    objectMgr.SetObject(metaObject, true, null);
+                }
+                afterUpdate?.Invoke();
+            }
+        }
+    }
+}

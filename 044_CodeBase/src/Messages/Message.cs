@@ -1,0 +1,29 @@
+using System;
+using _3S.ElreVia.Core.Messages;
+
+namespace CodeBase.Messages
+{
+    /// <summary>A compile message on an object of a project, with its severity and text.</summary>
+    public class Message : IMessage
+    {
+        public Message(int projectHandle, Guid objectGuid, string text, Severity severity, bool isPrecompile)
+        {
+            ProjectHandle = projectHandle;
+            ObjectGuid = objectGuid;
+            Text = text;
+            Severity = severity;
+            IsPrecompile = isPrecompile;
+        }
+
+        public int ProjectHandle { get; }
+
+        public Guid ObjectGuid { get; }
+
+        public string Text { get; }
+
+        public Severity Severity { get; }
+
+        /// <summary>Whether the message comes before the compile proper.</summary>
+        public bool IsPrecompile { get; }
+    }
+}

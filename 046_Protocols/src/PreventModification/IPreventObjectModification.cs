@@ -1,0 +1,26 @@
+using System;
+
+namespace Protocols.PreventModification
+{
+    /// <summary>
+    /// Guards objects the product writes itself against the user's modification; the product
+    /// suspends the guard of an object while it writes it.
+    /// </summary>
+    public interface IPreventObjectModification
+    {
+        void Suspend(Guid objectGuid);
+
+        void Resume(Guid objectGuid);
+    }
+
+    /// <summary>A plug-in's override of the modification an object allows.</summary>
+    public interface IOverridePreventModification
+    {
+    }
+
+    /// <summary>The former form of <see cref="IOverridePreventModification"/>, kept to open old projects.</summary>
+    [Obsolete("Legacy code. It was kept only to allow opening of old projects.")]
+    public interface IOverridePreventModificationProperty
+    {
+    }
+}

@@ -1,0 +1,44 @@
+// Stand-in for the host platform: the target settings of each device type, as the device
+// descriptions set them; a setting no description sets gives the caller's default.
+using System.Collections.Generic;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+
+namespace _3S.ElreVia.Core.TargetSettings
+{
+    [TypeGuid("{2E9B4C61-7A0D-4F35-9C18-6D3E2B5A0F47}")]
+    [SystemInterface("_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager")]
+    public class TargetSettingsManager : ITargetSettingsManager2, ITargetSettingsRepository
+    {
+        private readonly Dictionary<string, TargetSettings> _settings = new Dictionary<string, TargetSettings>();
+
+        public ITargetSettingsRepository Settings => this;
+
+        public ITargetSettings GetTargetSettingsById(IDeviceIdentification deviceIdentification)
+        {
+            string key = deviceIdentification.Type + "/" + deviceIdentification.Id + "/" + deviceIdentification.Version;
+            if (!_settings.TryGetValue(key, out TargetSettings settings))
+            {
+                settings = new TargetSettings();
+                _settings[key] = settings;
+            }
+            return settings;
+        }
+
+        /// <summary>The settings of one device type; a description sets its values by name.</summary>
+        public class TargetSettings : ITargetSettings
+        {
+            public Dictionary<string, string> Values { get; } = new Dictionary<string, string>();
+
+            public int GetSettingValue(string stSettingName, int nDefault)
+            {
+                return Values.TryGetValue(stSettingName, out string value) ? int.Parse(value) : nDefault;
+            }
+
+            public string GetStringValue(string stSettingName, string stDefault)
+            {
+                return Values.TryGetValue(stSettingName, out string value) ? value : stDefault;
+            }
+        }
+    }
+}
