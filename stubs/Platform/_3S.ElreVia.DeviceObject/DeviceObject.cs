@@ -22,7 +22,8 @@ namespace _3S.ElreVia.DeviceObject
             set { _metaObject = value; }
         }
 
-        public IDeviceIdentification DeviceIdentification { get; set; }
+        /// <summary>Every device has an identification; an empty one until a description gives it.</summary>
+        public IDeviceIdentification DeviceIdentification { get; set; } = new DeviceIdentification();
 
         public IDeviceInfo DeviceInfo { get; set; }
 
