@@ -7,6 +7,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceEditorCIP;
 using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
@@ -111,6 +112,26 @@ namespace Tests.Parts
             var connector = new Connector { Device = device, ModuleType = CIPConstants.ETHERNETIPTARGET_TYPE, ConnectorRole = ConnectorRole.Child };
             device.Connectors.Add(connector.Add(256, ip));
             return CorePlatform.ObjectMgr.AddObject(project.Handle, scanner, Guid.NewGuid(), device, "Device", -1);
+        }
+
+        [Fact]
+        public void LocalAdapterExportsItsDescriptionThatReadsBack()
+        {
+            var adapter = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPADAPTER_TYPE }, DeviceInfo = new DeviceInfo() };
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Chassis"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Module"] = new RepositoryFileReference(Write("Adapter.eds"));
+            var connector = new Connector { Device = adapter, ModuleType = CIPConstants.ETHERNETIPADAPTER_TYPE, ConnectorRole = ConnectorRole.Parent };
+            adapter.Connectors.Add(connector);
+            string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+
+            Assert.True(new EdsExport(connector).Export(exported));
+
+            var eds = new CIPEDSFile(exported);
+            Assert.Equal("Test Adapter", eds.Device.ProductName);
+            var connection = Assert.Single(eds.ConnectionManager.Connections);
+            Assert.Equal("Exclusive Owner", connection.stConnectionName);
+            Assert.Same(eds.GetAssembly("Assem100"), connection.ProducingAssembly);
+            Assert.Equal(2, eds.GetAssembly("Assem100").AssemblyParameters.Count);
         }
 
         private static string Write(string name)

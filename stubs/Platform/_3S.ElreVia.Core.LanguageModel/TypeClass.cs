@@ -42,6 +42,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         cWString = WString,
         Array,
         Userdef,
+        Enum,
         Float = Real,
         Double = LReal
     }

@@ -1,5 +1,5 @@
-// Stand-in for the host platform: the module tree below a connector: the child connectors of the
-// devices plugged below the connector's device in the object manager.
+// Stand-in for the host platform: the module tree below a connector (the child connectors of the
+// devices plugged below the connector's device in the object manager), and batched updates.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,11 +8,22 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public partial class Connector : IConnector10
+    public partial class Connector : IConnector10, IParameterSet5, IIoProvider
     {
         public IEnumerable<string> AdditionalInterfaces { get; } = new List<string>();
 
-        public IIoModuleIterator CreateModuleIterator()
+        private int _updateDepth;
+
+        public void BeginUpdate() => _updateDepth++;
+
+        public void EndUpdate() => _updateDepth--;
+
+        /// <summary>The child connectors of the devices plugged below this connector's device.</summary>
+        public System.Collections.IEnumerable Children => ChildConnectors();
+
+        public IIoModuleIterator CreateModuleIterator() => new ModuleIterator(ChildConnectors());
+
+        private List<IConnector> ChildConnectors()
         {
             var modules = new List<IConnector>();
             IMetaObject meta = Device?.MetaObject;
@@ -27,7 +38,7 @@ namespace _3S.ElreVia.DeviceObject
                     }
                 }
             }
-            return new ModuleIterator(modules);
+            return modules;
         }
 
         private sealed class ModuleIterator : IIoModuleIterator

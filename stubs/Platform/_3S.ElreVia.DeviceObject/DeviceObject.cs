@@ -69,7 +69,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public string DefaultInstanceName { get; set; }
 
-        public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
+        public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
     }
 
     public partial class Connector : IConnector, IParameterSet2
@@ -171,7 +171,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IEnumerationValue EnumerationValue { get; set; }
 
-        public ICustomItemList CustomItems { get; set; }
+        public ICustomItemList CustomItems { get; set; } = new CustomItemList();
 
         public IIoMapping IoMapping { get; set; }
 

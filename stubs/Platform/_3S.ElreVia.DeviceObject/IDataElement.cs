@@ -111,4 +111,10 @@ namespace _3S.ElreVia.DeviceObject
 
         ICustomItem this[int nIndex] { get; }
     }
+
+    public interface ICustomItemList2 : ICustomItemList
+    {
+        /// <summary>Adds the item given as XML (its element name is the item's name) at the index, -1 for the end.</summary>
+        void Add(string stXml, int nIndex);
+    }
 }

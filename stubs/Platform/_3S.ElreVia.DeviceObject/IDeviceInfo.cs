@@ -10,7 +10,7 @@ namespace _3S.ElreVia.DeviceObject
 
         string Vendor { get; }
 
-        IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; }
+        IRepositoryFileReferenceCollection AdditionalFiles { get; }
     }
 
     public interface IDeviceInfo2 : IDeviceInfo
@@ -33,5 +33,13 @@ namespace _3S.ElreVia.DeviceObject
     public interface IRepositoryFileReference2 : IRepositoryFileReference
     {
         string GetFilePath { get; }
+    }
+
+    /// <summary>The additional files of a device description by key; a missing key gives null.</summary>
+    public interface IRepositoryFileReferenceCollection : IDictionary<string, IRepositoryFileReference>
+    {
+        string[] FileRefKeys { get; }
+
+        new IRepositoryFileReference this[string stKey] { get; set; }
     }
 }

@@ -9,6 +9,23 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The variable mapped to the channel; empty if none.</summary>
         string Variable { get; set; }
+
+        IVariableMappingCollection VariableMappings { get; }
+    }
+
+    /// <summary>The variables mapped to a channel.</summary>
+    public interface IVariableMappingCollection : System.Collections.IEnumerable
+    {
+        int Count { get; }
+
+        void AddMapping(string stVariable, bool bCreateVariable);
+    }
+
+    public interface IVariableMapping2
+    {
+        string Variable { get; }
+
+        bool CreateVariable { get; }
     }
 
     public interface IParameter : IDataElement
@@ -57,5 +74,11 @@ namespace _3S.ElreVia.DeviceObject
     public interface IParameter10 : IParameter7
     {
         string ParamType { get; }
+    }
+
+    public interface IParameter15 : IParameter10
+    {
+        /// <summary>Whether the channel is updated even when no variable is mapped to it.</summary>
+        bool AlwaysMapping { get; set; }
     }
 }

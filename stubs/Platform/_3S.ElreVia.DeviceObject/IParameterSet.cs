@@ -28,4 +28,12 @@ namespace _3S.ElreVia.DeviceObject
 
         IParameter AddParameter(long lParameterId, IStringRef visibleName, IStringRef description, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType, IParameterSection section);
     }
+
+    public interface IParameterSet5 : IParameterSet2
+    {
+        /// <summary>Starts a batch of changes; the listeners hear of them when the outermost batch ends.</summary>
+        void BeginUpdate();
+
+        void EndUpdate();
+    }
 }

@@ -118,6 +118,8 @@ namespace _3S.ElreVia.DeviceObject
             public bool AutomaticIecAddress { get; set; }
 
             public string Variable { get; set; } = string.Empty;
+
+            public IVariableMappingCollection VariableMappings { get; } = new VariableMappingList();
         }
     }
 }

@@ -30,5 +30,20 @@ namespace _3S.ElreVia.Utilities
         {
             return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
         }
+
+        public static string[] ReadAllLines(string stPath)
+        {
+            return File.ReadAllLines(stPath);
+        }
+
+        public static void WriteAllLines(string stPath, System.Collections.Generic.IEnumerable<string> lines)
+        {
+            File.WriteAllLines(stPath, lines);
+        }
+
+        public static void Delete(string stPath)
+        {
+            File.Delete(stPath);
+        }
     }
 }

@@ -29,16 +29,16 @@ namespace _3S.ElreVia.DeviceEditorCIP
     }
 
     /// <summary>
-    /// The keyword of an [Assembly] key ("Assem", "ProxyAssem", "ProxiedAssem"). Normal is an
-    /// assembly that is neither proxy nor proxied; StandAssem one that stands alone.
+    /// The keyword of an [Assembly] key ("Assem", "ProxyAssem", "ProxiedAssem"). Normal and
+    /// StandAssem are other names of a plain assembly (Assem), neither proxy nor proxied.
     /// </summary>
     public enum AssemblyType
     {
         Assem,
         ProxyAssem,
         ProxiedAssem,
-        Normal,
-        StandAssem
+        Normal = Assem,
+        StandAssem = Assem
     }
 
     /// <summary>The keyword of a [Params] key ("Param", "ProxyParam", "ProxiedParam").</summary>

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.UtilitiesContrib;
 
 using _3S.ElreVia.DeviceEditorCIP;
 using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 
-using _3S.ElreVia.Controls;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;

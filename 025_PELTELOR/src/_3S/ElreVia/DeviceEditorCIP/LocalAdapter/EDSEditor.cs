@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using _3S.ElreVia.Controls;
 using _3S.ElreVia.Utilities;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;

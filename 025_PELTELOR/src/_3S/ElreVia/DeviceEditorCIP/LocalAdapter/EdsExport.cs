@@ -4,7 +4,6 @@ using System.Linq;
 
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Controls.DeviceParameterEditor;
 using _3S.ElreVia.DeviceObject;
 using System.IO;
 using System.Reflection;

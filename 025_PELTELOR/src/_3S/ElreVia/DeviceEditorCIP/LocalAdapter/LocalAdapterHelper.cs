@@ -1,4 +1,3 @@
-using _3S.ElreVia.Controls.PropertyGridView;
 using System;
 using _3S.ElreVia.DeviceObject;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using _3S.ElreVia;
 using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Properties;
 using _3S.ElreVia.DeviceEditorCIP.Parameters;
 using _3S.ElreVia.DeviceObject;
 
