@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Options;

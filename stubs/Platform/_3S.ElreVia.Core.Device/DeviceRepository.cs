@@ -5,12 +5,13 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.Core.Device
 {
     [TypeGuid("{5E2B7C14-9A36-4F08-B1D2-7C6E5F4A3B29}")]
     [SystemInterface("_3S.ElreVia.Core.Device.IDeviceRepository")]
-    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3
+    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3
     {
         public string Folder
         {
@@ -55,6 +56,11 @@ namespace _3S.ElreVia.Core.Device
         public void Uninstall(IDeviceIdentification deviceIdentification)
         {
             DescriptionUninstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+        }
+
+        public IDeviceIdentification CreateDeviceIdentification(int type, string id, string version)
+        {
+            return new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = type, Id = id, Version = version };
         }
     }
 }

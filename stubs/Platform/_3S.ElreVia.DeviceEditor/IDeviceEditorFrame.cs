@@ -1,12 +1,18 @@
-// Stand-in for the host platform: the editor frame of an opened device, which holds the device
-// object being edited.
+// Stand-in for the host platform: the frame of the device editor that hands its pages the editor of
+// the device object they show, and the device object being edited.
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.DeviceEditor
 {
-    public interface IDeviceEditorFrame : IEditor
+    public interface IDeviceEditorFrame
     {
+        IEditor Editor { get; }
+
         IDeviceObject GetDeviceObject(bool bToModify);
+    }
+
+    public interface IConnectorEditorFrame : IDeviceEditorFrame
+    {
     }
 }
