@@ -117,11 +117,7 @@ namespace Tests.Parts
         [Fact]
         public void LocalAdapterExportsItsDescriptionThatReadsBack()
         {
-            var adapter = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPADAPTER_TYPE }, DeviceInfo = new DeviceInfo() };
-            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Chassis"] = new RepositoryFileReference(Write("Adapter.eds"));
-            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Module"] = new RepositoryFileReference(Write("Adapter.eds"));
-            var connector = new Connector { Device = adapter, ModuleType = CIPConstants.ETHERNETIPADAPTER_TYPE, ConnectorRole = ConnectorRole.Parent };
-            adapter.Connectors.Add(connector);
+            IConnector connector = Adapter().Connectors[0];
             string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
 
             Assert.True(new EdsExport(connector).Export(exported));
@@ -132,6 +128,28 @@ namespace Tests.Parts
             Assert.Equal("Exclusive Owner", connection.stConnectionName);
             Assert.Same(eds.GetAssembly("Assem100"), connection.ProducingAssembly);
             Assert.Equal(2, eds.GetAssembly("Assem100").AssemblyParameters.Count);
+        }
+
+        [Fact]
+        public void AnAddedAdapterGetsTheParametersOfItsDescription()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            DeviceObject adapter = Adapter();
+            IConnector connector = adapter.Connectors[0];
+
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), adapter, "Adapter", -1);
+
+            Assert.Equal("3", connector.HostParameterSet.GetParameter(11).Value);
+            Assert.Equal("[16#20,16#04,16#24,16#01,16#2C,16#96,16#2C,16#64]", connector.HostParameterSet.GetParameter(2000).Value.Replace(" ", ""));
+        }
+
+        private static DeviceObject Adapter()
+        {
+            var adapter = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPADAPTER_TYPE }, DeviceInfo = new DeviceInfo() };
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Chassis"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Module"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.Connectors.Add(new Connector { Device = adapter, ModuleType = CIPConstants.ETHERNETIPADAPTER_TYPE, ConnectorRole = ConnectorRole.Parent });
+            return adapter;
         }
 
         private static string Write(string name)

@@ -43,8 +43,17 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public void Compile(Guid applicationGuid)
         {
-            var e = new CompileEventArgs(applicationGuid);
+            var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
+            if (e.Messages.Any())
+            {
+                var storage = ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>();
+                var category = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First();
+                foreach (var message in e.Messages)
+                {
+                    storage.AddMessage(category, message);
+                }
+            }
             AfterCompile?.Invoke(this, e);
         }
 

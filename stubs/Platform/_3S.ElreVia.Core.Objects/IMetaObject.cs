@@ -40,6 +40,9 @@ namespace _3S.ElreVia.Core.Objects
         IObjectProperty[] Properties { get; }
 
         Guid[] SubObjectGuids { get; }
+
+        /// <summary>A detached copy of the meta object with a copy of its object.</summary>
+        object Clone();
     }
 
     public interface IMetaObject2 : IMetaObject

@@ -43,5 +43,17 @@ namespace _3S.ElreVia.Core.Objects
             }
             Stub.Object = obj;
         }
+
+        /// <summary>The copy holds a copy of the object when the object can be copied, else the object itself.</summary>
+        public object Clone()
+        {
+            IObject copy = Object is ICloneable cloneable ? (IObject)cloneable.Clone() : Object;
+            var clone = new MetaObject(new MetaObjectStub(ProjectHandle, ObjectGuid, ParentObjectGuid, Name, copy), IsToModify);
+            if (copy is DeviceObject.DeviceObject device)
+            {
+                device.MetaObject = clone;
+            }
+            return clone;
+        }
     }
 }

@@ -12,6 +12,17 @@ namespace _3S.ElreVia.DeviceObject
     {
         public IEnumerable<string> AdditionalInterfaces { get; } = new List<string>();
 
+        /// <summary>A copy for the copy of the device, with copies of the parameters.</summary>
+        internal Connector CloneFor(IDeviceObject device)
+        {
+            var copy = new Connector { Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface };
+            foreach (Parameter parameter in _parameters)
+            {
+                copy.Add(parameter.CloneParameter());
+            }
+            return copy;
+        }
+
         private int _updateDepth;
 
         public void BeginUpdate() => _updateDepth++;

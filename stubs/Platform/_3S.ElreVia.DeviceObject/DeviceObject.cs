@@ -27,7 +27,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IDeviceInfo DeviceInfo { get; set; }
 
-        public ConnectorCollection Connectors { get; } = new ConnectorCollection();
+        public ConnectorCollection Connectors { get; private set; } = new ConnectorCollection();
 
         public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
 

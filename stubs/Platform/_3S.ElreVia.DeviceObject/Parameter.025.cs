@@ -9,6 +9,22 @@ namespace _3S.ElreVia.DeviceObject
     {
         public bool AlwaysMapping { get; set; }
 
+        /// <summary>A copy with copies of the sub-elements.</summary>
+        internal Parameter CloneParameter()
+        {
+            var copy = (Parameter)MemberwiseClone();
+            if (SubElements is DataElementCollection elements)
+            {
+                var copies = new DataElementCollection();
+                foreach (IDataElement element in elements)
+                {
+                    copies.Add(element is Parameter own ? own.CloneParameter() : element);
+                }
+                copy.SubElements = copies;
+            }
+            return copy;
+        }
+
         private sealed class VariableMappingList : IVariableMappingCollection
         {
             private readonly List<VariableMapping> _mappings = new List<VariableMapping>();
