@@ -152,6 +152,17 @@ namespace Tests.Parts
             return adapter;
         }
 
+        [Fact]
+        public void AParameterInAConnectionPathStandsForItsDefault()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("\"20 04 24 01 2C 96 2C 64\"", "\"20 04 24 [Param2] 2C 96 2C 64\""));
+
+            var connection = new CIPEDSFile(path).ConnectionManager.Connections.Single();
+
+            Assert.Equal("20 04 24 1F 2C 96 2C 64", connection.ConnectionPath.ToString());
+        }
+
         private static string Write(string name)
         {
             CorePlatform.Get<IEngine>();
