@@ -113,6 +113,24 @@ namespace Tests.Parts
             Assert.False(guard.IsSuspended(gvl));
         }
 
+        [Fact]
+        public void PluginDevicesGetTheirDiagnosticVariableInTheList()
+        {
+            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = "TEST 0DIB", Version = "1.0.0.0" } };
+            TestProject project = CorePlatform.CreateProject(plc);
+            TestDiagnosticSettings.ProjectHandle = project.Handle;
+            var drive = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST 0D1A" } };
+            var connector = new Connector { Interface = "Test.Diag" }.Add(1, "''");
+            ((ICustomItemList2)connector.CustomItems).Add("<DiagnosticVarType>T_DIAG_DRIVE</DiagnosticVarType>", -1);
+            drive.Connectors.Add(connector);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), drive, "Drive", -1);
+
+            CorePlatform.ObjectMgr.SaveProject(project.Handle);
+
+            Assert.Contains("DG_Drive : T_DIAG_DRIVE;", GvlText(project, "Diagnostics"));
+            Assert.Contains("Diagnostics.DG_Drive", connector.GetParameter(1).Value);
+        }
+
         private static string GvlText(TestProject project, string name)
         {
             IMetaObjectStub gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), name);
@@ -129,6 +147,26 @@ namespace Tests.Parts
         public bool IsSupported => true;
 
         public bool IsMatch(int projectHandle) => projectHandle == ProjectHandle;
+    }
+
+    /// <summary>The tests' plug-in whose device bindings with diagnostics get a system diagnostic variable.</summary>
+    [TypeGuid("{7E3A9C15-2B64-4D08-9F1E-6C5B0A2D8E47}")]
+    public class TestDiagnosticPlugin : IDiagnosticVariableFormPluginProvider
+    {
+        public DiagnosticKind DiagnosticKind => DiagnosticKind.System;
+    }
+
+    /// <summary>A drive of the tests' own device type with its diagnostic variable (parameter 1 of "Test.Diag").</summary>
+    [DeviceBind("TEST 0D1A")]
+    [ConnectorBind("Test.Diag")]
+    public class TestDiagnosticDrive : DeviceBinding.IDeviceDiagnostic
+    {
+        public IMetaObject MetaObject { get; private set; }
+
+        [ParameterBind(1)]
+        public string DiagnosticVariable { get; set; }
+
+        public void SetDeviceBinding(IMetaObject metaObject) => MetaObject = metaObject;
     }
 
     /// <summary>A system diagnostic variable of the test's controller.</summary>

@@ -19,7 +19,7 @@ namespace CodeBase.DeviceBinding
     /// (<see cref="DeviceBindAttribute"/>), the device's connector (<see cref="ConnectorBindAttribute"/>)
     /// and, for each bound property, the parameter (<see cref="ParameterBindAttribute"/>).
     /// </summary>
-    public class DeviceAdapter
+    public class DeviceAdapter : global::DeviceBinding.IDeviceAdapter
     {
         private const BindingFlags PropertyFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -478,6 +478,39 @@ namespace CodeBase.DeviceBinding
 
                 element.Value = text;
             }
+        }
+
+        /// <summary>Whether the stub is a device that one of the binding types binds.</summary>
+        public bool IsValidDevice(IMetaObjectStub stub)
+        {
+            return typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType)
+                && GetDeviceTypes(((IDeviceObject)GetObject(stub.ProjectHandle, stub.ObjectGuid, false).Object).DeviceIdentification).Any();
+        }
+
+        /// <summary>The bindings of the devices at and below the stub (a PLC's devices).</summary>
+        public IEnumerable<IDeviceBinding> LoadDevicesFrom(IMetaObjectStub targetStub)
+        {
+            return LoadDevices(targetStub.ProjectHandle, targetStub.ObjectGuid, true);
+        }
+
+        /// <summary>
+        /// The text of the custom item of that name that the device description gives the
+        /// binding's connector; empty when there is none.
+        /// </summary>
+        public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
+        {
+            IDeviceObject device = DeviceBindHelper.GetDeviceObject(deviceBinding.MetaObject);
+            var connectorBind = (ConnectorBindAttribute)deviceBinding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            for (int i = 0; connector != null && i < connector.CustomItems.Count; i++)
+            {
+                if (connector.CustomItems[i].Name == tagName)
+                {
+                    return connector.CustomItems[i].Data.Trim();
+                }
+            }
+
+            return string.Empty;
         }
     }
 }

@@ -12,10 +12,12 @@ namespace _3S.ElreVia.DeviceObject
     {
         public IEnumerable<string> AdditionalInterfaces { get; } = new List<string>();
 
+        public ICustomItemList CustomItems { get; private set; } = new CustomItemList();
+
         /// <summary>A copy for the copy of the device, with copies of the parameters.</summary>
         internal Connector CloneFor(IDeviceObject device)
         {
-            var copy = new Connector { Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface };
+            var copy = new Connector { Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems };
             foreach (Parameter parameter in _parameters)
             {
                 copy.Add(parameter.CloneParameter());

@@ -17,6 +17,9 @@ namespace _3S.ElreVia.DeviceObject
         string Interface { get; }
 
         IDeviceObject GetDeviceObject();
+
+        /// <summary>The custom items the device description gives the connector.</summary>
+        ICustomItemList CustomItems { get; }
     }
 
     public interface IConnectorCollection : IEnumerable

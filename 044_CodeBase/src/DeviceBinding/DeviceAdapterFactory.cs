@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using _3S.ElreVia.Core.Components;
+
+namespace CodeBase.DeviceBinding
+{
+    /// <summary>Makes device adapters over binding types, and finds the binding types of an assembly.</summary>
+    [TypeGuid("{9D2F6A41-3B7E-4C85-A0D1-5E8C2B7F4A63}")]
+    [SystemInterface("DeviceBinding.IDeviceAdapterFactory")]
+    public class DeviceAdapterFactory : global::DeviceBinding.IDeviceAdapterFactory
+    {
+        public global::DeviceBinding.IDeviceAdapter Create(IEnumerable<Type> deviceBindingTypes)
+        {
+            return new DeviceAdapter(deviceBindingTypes);
+        }
+
+        /// <summary>The classes of the assembly that bind a device (they carry a DeviceBind attribute).</summary>
+        public IEnumerable<Type> ScanTypesFromAssembly(Assembly assembly)
+        {
+            return assembly.GetTypes().Where(type => type.IsClass && !type.IsAbstract && typeof(IDeviceBinding).IsAssignableFrom(type)
+                                                     && type.GetCustomAttributes(typeof(DeviceBindAttribute), true).Length > 0);
+        }
+    }
+}
