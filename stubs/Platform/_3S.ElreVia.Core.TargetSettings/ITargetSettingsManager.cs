@@ -8,6 +8,8 @@ namespace _3S.ElreVia.Core.TargetSettings
         int GetSettingValue(string stSettingName, int nDefault);
 
         string GetStringValue(string stSettingName, string stDefault);
+
+        bool GetBoolValue(string stSettingName, bool bDefault);
     }
 
     public interface ITargetSettingsRepository

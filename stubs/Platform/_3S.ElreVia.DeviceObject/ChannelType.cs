@@ -7,10 +7,12 @@ namespace _3S.ElreVia.DeviceObject
         NoChannel = None,
         Input,
         Output,
+        Value,
         Read,
         Write,
         Undefined = None,
         ChannelRead = Read,
-        ChannelWrite = Write
+        ChannelWrite = Write,
+        Standard
     }
 }

@@ -14,6 +14,13 @@ namespace _3S.ElreVia.DeviceObject
 
         public ICustomItemList CustomItems { get; private set; } = new CustomItemList();
 
+        public IDriverInfo DriverInfo => (Device as IDeviceObject2)?.DriverInfo;
+
+        public IDeviceObject GetHost() => Device;
+
+        /// <summary>The editor pages the description allows; none unless set.</summary>
+        public string[] AllowedPages { get; set; } = new string[0];
+
         /// <summary>A copy for the copy of the device, with copies of the parameters.</summary>
         internal Connector CloneFor(IDeviceObject device)
         {

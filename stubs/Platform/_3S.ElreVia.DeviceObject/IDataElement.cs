@@ -50,6 +50,8 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IDataElement2 : IDataElement
     {
+        bool HasBaseType { get; }
+
         bool CanWatch { get; }
 
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();

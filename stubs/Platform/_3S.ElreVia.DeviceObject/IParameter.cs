@@ -13,19 +13,27 @@ namespace _3S.ElreVia.DeviceObject
         IVariableMappingCollection VariableMappings { get; }
     }
 
-    /// <summary>The variables mapped to a channel.</summary>
+    /// <summary>The IEC variables an I/O channel is mapped to.</summary>
     public interface IVariableMappingCollection : System.Collections.IEnumerable
     {
         int Count { get; }
 
-        void AddMapping(string stVariable, bool bCreateVariable);
+        IVariableMapping this[int nIndex] { get; }
+
+        IVariableMapping AddMapping(string stVariable, bool bCreateVariable);
+
+        void RemoveAt(int nIndex);
     }
 
-    public interface IVariableMapping2
+    public interface IVariableMapping
     {
-        string Variable { get; }
+        string Variable { get; set; }
 
-        bool CreateVariable { get; }
+        bool CreateVariable { get; set; }
+    }
+
+    public interface IVariableMapping2 : IVariableMapping
+    {
     }
 
     public interface IParameter : IDataElement
@@ -50,6 +58,8 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter4 : IParameter3
     {
+        void SetDownload(bool bDownload);
+
     }
 
     public interface IParameter5 : IParameter4
@@ -71,9 +81,21 @@ namespace _3S.ElreVia.DeviceObject
         string DriverSpecific { get; set; }
     }
 
-    public interface IParameter10 : IParameter7
+    public interface IParameter8 : IParameter7
+    {
+    }
+
+    public interface IParameter9 : IParameter8
+    {
+    }
+
+    public interface IParameter10 : IParameter9
     {
         string ParamType { get; }
+
+        bool AlwaysMapping { get; set; }
+
+        void SetName(IStringRef name);
     }
 
     public interface IParameter15 : IParameter10

@@ -1,5 +1,4 @@
-// Stand-in for the host platform: the always-mapping flag of a channel, and the variables mapped
-// to a channel.
+// Stand-in for the host platform: a channel parameter is an IParameter15, and a parameter can be copied.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -7,8 +6,6 @@ namespace _3S.ElreVia.DeviceObject
 {
     public partial class Parameter : IParameter15
     {
-        public bool AlwaysMapping { get; set; }
-
         /// <summary>A copy with copies of the sub-elements.</summary>
         internal Parameter CloneParameter()
         {
@@ -23,33 +20,6 @@ namespace _3S.ElreVia.DeviceObject
                 copy.SubElements = copies;
             }
             return copy;
-        }
-
-        private sealed class VariableMappingList : IVariableMappingCollection
-        {
-            private readonly List<VariableMapping> _mappings = new List<VariableMapping>();
-
-            public int Count => _mappings.Count;
-
-            public void AddMapping(string stVariable, bool bCreateVariable)
-            {
-                _mappings.Add(new VariableMapping(stVariable, bCreateVariable));
-            }
-
-            public IEnumerator GetEnumerator() => _mappings.GetEnumerator();
-        }
-
-        private sealed class VariableMapping : IVariableMapping2
-        {
-            internal VariableMapping(string variable, bool createVariable)
-            {
-                Variable = variable;
-                CreateVariable = createVariable;
-            }
-
-            public string Variable { get; }
-
-            public bool CreateVariable { get; }
         }
     }
 }
