@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.Device
 {
     [TypeGuid("{5E2B7C14-9A36-4F08-B1D2-7C6E5F4A3B29}")]
     [SystemInterface("_3S.ElreVia.Core.Device.IDeviceRepository")]
-    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository
+    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3
     {
         public string Folder
         {
@@ -32,6 +32,30 @@ namespace _3S.ElreVia.Core.Device
         {
             return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Type == deviceIdentification.Type
                 && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
+        }
+
+        public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionInstalled;
+
+        public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionUpdated;
+
+        public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionUninstalled;
+
+        /// <summary>Tells the listeners that a description was installed.</summary>
+        public void Install(IDeviceIdentification deviceIdentification)
+        {
+            DescriptionInstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+        }
+
+        /// <summary>Tells the listeners that a description was updated.</summary>
+        public void Update(IDeviceIdentification deviceIdentification)
+        {
+            DescriptionUpdated?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+        }
+
+        /// <summary>Tells the listeners that a description was uninstalled.</summary>
+        public void Uninstall(IDeviceIdentification deviceIdentification)
+        {
+            DescriptionUninstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
         }
 
         public IDeviceIdentification CreateDeviceIdentification(int type, string id, string version)

@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject
+    public class MetaObject : IMetaObject2
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
@@ -31,6 +31,30 @@ namespace _3S.ElreVia.Core.Objects
         public void Save(bool bRemoveFromCache, object context)
         {
             Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
+        }
+
+        public IObjectProperty[] Properties => Stub.Properties;
+
+
+        public void ReplaceObject(IObject obj)
+        {
+            if (!IsToModify)
+            {
+                throw new InvalidOperationException("The object " + Name + " was not taken for modification.");
+            }
+            Stub.Object = obj;
+        }
+
+        /// <summary>The copy holds a copy of the object when the object can be copied, else the object itself.</summary>
+        public object Clone()
+        {
+            IObject copy = Object is ICloneable cloneable ? (IObject)cloneable.Clone() : Object;
+            var clone = new MetaObject(new MetaObjectStub(ProjectHandle, ObjectGuid, ParentObjectGuid, Name, copy), IsToModify);
+            if (copy is DeviceObject.DeviceObject device)
+            {
+                device.MetaObject = clone;
+            }
+            return clone;
         }
     }
 }

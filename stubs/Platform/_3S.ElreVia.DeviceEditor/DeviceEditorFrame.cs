@@ -43,6 +43,12 @@ namespace _3S.ElreVia.DeviceEditor
             return null;
         }
 
+        /// <summary>The device object the editor shows.</summary>
+        public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
+        {
+            return GetAssociatedDeviceObject(bToModify);
+        }
+
         private class ObjectEditor : IEditor
         {
             public ObjectEditor(int nProjectHandle, Guid objectGuid)

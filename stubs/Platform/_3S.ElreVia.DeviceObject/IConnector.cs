@@ -18,6 +18,9 @@ namespace _3S.ElreVia.DeviceObject
 
         IDeviceObject GetDeviceObject();
 
+        /// <summary>The custom items the device description gives the connector.</summary>
+        ICustomItemList CustomItems { get; }
+
         int ConnectorId { get; }
 
         int HostPath { get; }
@@ -75,5 +78,15 @@ namespace _3S.ElreVia.DeviceObject
         bool IsExplicit { get; }
 
         IEnumerable<string> GetPossibleInterfacesForInsert(int nIndex);
+    }
+
+    public interface IConnector9 : IConnector7
+    {
+        /// <summary>Walks the modules plugged below the connector's device.</summary>
+        IIoModuleIterator CreateModuleIterator();
+    }
+
+    public interface IConnector10 : IConnector9
+    {
     }
 }
