@@ -8,5 +8,7 @@ namespace OEMSettings
     public interface IOEMSettingsBuilder
     {
         void AddDefaultSettings(IReadOnlyDictionary<string, object> settings);
+
+        void AddTargetSettings(DeviceService.MatchDeviceCriteria criteria, IReadOnlyDictionary<string, object> settings);
     }
 }

@@ -37,5 +37,25 @@ namespace OEMSettings
                 return default(T);
             return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
         }
+
+        private readonly List<(DeviceService.MatchDeviceCriteria Criteria, IReadOnlyDictionary<string, object> Settings)> targetSettings = new List<(DeviceService.MatchDeviceCriteria, IReadOnlyDictionary<string, object>)>();
+
+        public void AddTargetSettings(DeviceService.MatchDeviceCriteria criteria, IReadOnlyDictionary<string, object> settings)
+        {
+            targetSettings.Add((criteria, settings));
+        }
+
+        public T GetTargetValue<T>(_3S.ElreVia.Core.Device.IDeviceIdentification deviceIdentification, string path)
+        {
+            _ = loaded.Value;
+            foreach (var (criteria, settings) in targetSettings)
+            {
+                if (criteria.Match(deviceIdentification) && settings.TryGetValue(path, out var value) && value != null)
+                    return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
+            }
+            return default(T);
+        }
+
+        public T GetLocalizableDefaultValue<T>(string path) => GetDefaultValue<T>(path);
     }
 }

@@ -94,7 +94,7 @@ namespace Tests.Parts
 
     internal sealed class TestApplication : TestObject, IApplicationObject { }
     internal sealed class TestTaskConfig : TestObject, ITaskConfigObject { }
-    internal sealed class TestTask : TestObject, ITaskObject { }
+    internal sealed class TestTask : TaskObject { }
 
     internal sealed class TestPou : TestObject, IPOUObject
     {

@@ -134,5 +134,7 @@ namespace CdsObjectsHelper.Objects
         private TField GetField<TField>(ref TField field, Func<IMetaObjectStub, TField> initField)
             where TField: class
             => GetField(ref field, () => initField(ReferenceStub));
+
+        public CodeObject.ObjectRef PlcDeviceRef => CodeObject.ObjectRef.ToObjectRef(PlcDeviceStub);
     }
 }

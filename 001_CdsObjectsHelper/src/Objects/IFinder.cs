@@ -37,5 +37,7 @@ namespace CdsObjectsHelper.Objects
         IEnumerable<IMetaObjectStub> GetAllDevicesAndConnectors();
         IEnumerable<IMetaObjectStub> GetAllPlcsDevices();
         IEnumerable<IMetaObjectStub> GetPlcObjects();
+
+        CodeObject.ObjectRef PlcDeviceRef { get; }
     }
 }

@@ -34,5 +34,17 @@ namespace NetExtensions
         {
             return !string.IsNullOrEmpty(text);
         }
+
+        public static TValue GetValueOrNew<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+            where TValue : new()
+        {
+            return dictionary.GetValueOrCreate(key, () => new TValue());
+        }
+
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                collection.Add(item);
+        }
     }
 }

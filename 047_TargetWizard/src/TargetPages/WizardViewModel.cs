@@ -9,6 +9,7 @@ using System.Windows.Input;
 using CommunityToolkit.Diagnostics;
 using TargetWizard.TargetPages.Interfaces;
 using TargetWizard.TargetPages.SelectTargetPage;
+using TargetWizard.TargetPages.SelectTargetPage.TargetEntries;
 using TargetWizard.TargetPages.PageService;
 using System.Collections.Generic;
 using System.Windows.Controls;

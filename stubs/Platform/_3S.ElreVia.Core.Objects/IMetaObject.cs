@@ -63,6 +63,8 @@ namespace _3S.ElreVia.Core.Objects
         IProjectStructure GetProjectStructure(int projectHandle);
 
         IObjectFactoryManager ObjectFactoryManager { get; }
+
+        PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -16,5 +16,7 @@ namespace _3S.ElreVia.Core
         event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
 
         event PrimaryProjectSwitchedEventHandler AfterPrimaryProjectSwitched;
+
+        IProject CreateProject(string location, string fileName, params System.Guid[] attributes);
     }
 }

@@ -36,5 +36,17 @@ namespace _3S.ElreVia.Core
                 AfterPrimaryProjectSwitched?.Invoke(old, project);
             }
         }
+
+        /// <summary>
+        /// Makes the project's folder and opens a new empty project there; the Primary attribute
+        /// makes it the primary project.
+        /// </summary>
+        public IProject CreateProject(string location, string fileName, params System.Guid[] attributes)
+        {
+            System.IO.Directory.CreateDirectory(location);
+            var project = new Project(_projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
+            Add(project, attributes.Contains(ProjectAttributes.Primary));
+            return project;
+        }
     }
 }

@@ -32,7 +32,7 @@ namespace TargetWizard.TargetPages.PageService
             Guard.IsNotNull(pageId, nameof(pageId));
 
             var changed = false;
-            var newValues = values?.ToReadOnlyCollection() ?? Array.Empty<TValue>();
+            var newValues = values?.ToReadOnlyCollection() ?? (IList<TValue>)Array.Empty<TValue>();
 
             // Null or empty values clear the page, and Changed fires only if an entry was removed.
             // Storing values always fires Changed, even for identical values.

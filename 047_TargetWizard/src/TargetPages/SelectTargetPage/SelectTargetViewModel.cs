@@ -15,7 +15,7 @@ using TargetWizard.Properties;
 using TargetWizard.TargetPages.Interfaces;
 using TargetWizard.TargetPages.SelectTargetPage.Factories;
 using TargetWizard.TargetPages.SelectTargetPage.TargetEntries;
-using UtilityBase.UI;
+// using UtilityBase.UI; -- nothing of it is used here and no part holds it.
 using Utility.Xml;
 
 namespace TargetWizard.TargetPages.SelectTargetPage;
@@ -242,7 +242,7 @@ public class SelectTargetViewModel :
 
     private void SearchBox_DownArrowClick(KeyEventArgs args)
     {
-        if (args.Key == Key.Down)
+        if (args.Key == System.Windows.Input.Key.Down)
         {
             ((SelectTargetPage)Control).TargetFamilyListView.Focus();
             // Becomes null when no family passes the filter or the first family has no targets.

@@ -1,0 +1,6 @@
+namespace TargetWizard.Fieldbuses
+{
+    public interface IWizardFieldbusInterface : IWizardFieldbusDevice
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace TargetWizard.Fieldbuses
+{
+    public interface IWizardFieldbusMaster : IWizardFieldbusDevice
+    {
+        int? MaxSlavesCount { get; }
+
+        IReadOnlyList<IWizardFieldbusSlave> Slaves { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TargetWizard.Fieldbuses
+{
+    public interface IWizardFieldbusSlave : IWizardFieldbusDevice
+    {
+        int? MaxCount { get; }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using TargetWizard.TargetModels;
+
+namespace TargetWizard.Programs.Services
+{
+    public interface IGetProgramGroups
+    {
+        IList<IProgramGroup> Execute(ITargetModel targetModel);
+    }
+}

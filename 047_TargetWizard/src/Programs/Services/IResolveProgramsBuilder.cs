@@ -1,0 +1,9 @@
+using _3S.ElreVia.Core.Device;
+
+namespace TargetWizard.Programs.Services
+{
+    public interface IResolveProgramsBuilder
+    {
+        IProgramsBuilder Execute(IDeviceIdentification targetIdentification);
+    }
+}

@@ -1,0 +1,7 @@
+namespace TargetWizard.TargetPages.PageService
+{
+    public interface IWizardPageValueStoreFactory
+    {
+        IWizardPageValueStore<TValue> Create<TValue>();
+    }
+}
