@@ -69,6 +69,7 @@ namespace CdsObjectsHelper
             /// </summary>
             public IEnumerable<IOnAfterCompileVerifier> TryCreateAfterCompilerVerifiers() => LazyBag.Value.AfterCompilerVerifiersProvider.Create();
             public IEnumerable<IOnBeforeCompileVerifier> TryCreateBeforeCompilerVerifiers() => LazyBag.Value.BeforeCompilerVerifiersProvider.Create();
+            public _3S.ElreVia.Core.Device.IDeviceRepository DeviceRepository => LazyBag.Value.DeviceRepositoryProvider.Value;
         }
 
         /// <summary>
@@ -109,6 +110,7 @@ namespace CdsObjectsHelper
             [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<ISourcePositionFactory> SourcePositionFactoryProvider { get; private set; }
             [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<IStubber> StubberProvider { get; private set; }
             [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<IValueParser> ValueParserProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Device.IDeviceRepository> DeviceRepositoryProvider { get; private set; }
 
             /// <summary>
             /// Nothing to do after injection; the providers are used directly as injected.

@@ -47,5 +47,6 @@ namespace CdsObjectsHelper
         /// </summary>
         IEnumerable<IOnAfterCompileVerifier> TryCreateAfterCompilerVerifiers();
         IEnumerable<IOnBeforeCompileVerifier> TryCreateBeforeCompilerVerifiers();
+        _3S.ElreVia.Core.Device.IDeviceRepository DeviceRepository { get; }
     }
 }

@@ -43,6 +43,11 @@ namespace TargetWizard
             public IEnumerable<TargetWizard.TargetModels.ITargetWizardModelsInitializer> TryCreateTargetWizardModelsInitializers() => LazyBag.Value.TargetWizardModelsInitializersProvider?.Create() ?? Enumerable.Empty<TargetWizard.TargetModels.ITargetWizardModelsInitializer>();
             public IEnumerable<TargetWizard.Fieldbuses.IWizardFieldbusProvider> TryCreateWizardFieldbusProviders() => LazyBag.Value.WizardFieldbusProvidersProvider?.Create() ?? Enumerable.Empty<TargetWizard.Fieldbuses.IWizardFieldbusProvider>();
             public IEnumerable<TargetWizard.TargetPages.IWizardPagesProvider> TryCreateWizardPagesProviders() => LazyBag.Value.WizardPagesProvidersProvider?.Create() ?? Enumerable.Empty<TargetWizard.TargetPages.IWizardPagesProvider>();
+            public CdsObjectsHelper.Objects.IFinderFactory FinderFactory => LazyBag.Value.FinderFactoryProvider.Value;
+            public CdsObjectsHelper.Editors.IGroupEditorsManager GroupEditorsManager => LazyBag.Value.GroupEditorsManagerProvider.Value;
+            public CdsObjectsHelper.Pous.Services.IAddNewPouToProject AddNewPouToProject => LazyBag.Value.AddNewPouToProjectProvider.Value;
+            public CdsObjectsHelper.Tasks.Service.IAddNewTaskConfigToProject AddNewTaskConfigToProject => LazyBag.Value.AddNewTaskConfigToProjectProvider.Value;
+            public CdsObjectsHelper.Tasks.Service.IAddNewTaskToProject AddNewTaskToProject => LazyBag.Value.AddNewTaskToProjectProvider.Value;
             public IWinFormWrapper FrameForm => LazyBag.Value.FrameFormProxy.FrameForm;
         }
 
@@ -75,6 +80,11 @@ namespace TargetWizard
             [InjectMultipleInstances(Shared = false, Optional = true)] public IMultipleInstancesProvider<TargetWizard.TargetModels.ITargetWizardModelsInitializer> TargetWizardModelsInitializersProvider { get; private set; }
             [InjectMultipleInstances(Shared = false, Optional = true)] public IMultipleInstancesProvider<TargetWizard.Fieldbuses.IWizardFieldbusProvider> WizardFieldbusProvidersProvider { get; private set; }
             [InjectMultipleInstances(Shared = false, Optional = true)] public IMultipleInstancesProvider<TargetWizard.TargetPages.IWizardPagesProvider> WizardPagesProvidersProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<CdsObjectsHelper.Objects.IFinderFactory> FinderFactoryProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<CdsObjectsHelper.Editors.IGroupEditorsManager> GroupEditorsManagerProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<CdsObjectsHelper.Pous.Services.IAddNewPouToProject> AddNewPouToProjectProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<CdsObjectsHelper.Tasks.Service.IAddNewTaskConfigToProject> AddNewTaskConfigToProjectProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<CdsObjectsHelper.Tasks.Service.IAddNewTaskToProject> AddNewTaskToProjectProvider { get; private set; }
             [InjectFrameForm] public IWinFormWrapperProxy FrameFormProxy { get; private set; }
 
             public void InjectionComplete()

@@ -33,6 +33,11 @@ namespace TargetWizard
         IEnumerable<TargetWizard.TargetModels.ITargetWizardModelsInitializer> TryCreateTargetWizardModelsInitializers();
         IEnumerable<TargetWizard.Fieldbuses.IWizardFieldbusProvider> TryCreateWizardFieldbusProviders();
         IEnumerable<TargetWizard.TargetPages.IWizardPagesProvider> TryCreateWizardPagesProviders();
+        CdsObjectsHelper.Objects.IFinderFactory FinderFactory { get; }
+        CdsObjectsHelper.Editors.IGroupEditorsManager GroupEditorsManager { get; }
+        CdsObjectsHelper.Pous.Services.IAddNewPouToProject AddNewPouToProject { get; }
+        CdsObjectsHelper.Tasks.Service.IAddNewTaskConfigToProject AddNewTaskConfigToProject { get; }
+        CdsObjectsHelper.Tasks.Service.IAddNewTaskToProject AddNewTaskToProject { get; }
         IWinFormWrapper FrameForm { get; }
     }
 }

@@ -31,11 +31,18 @@ namespace TargetWizard
                 .Add<IResolveProgramGroups, ResolveProgramGroups>()
                 .Add<IResolveProgramsBuilder, ResolveProgramsBuilder>()
                 .Add<IProgramsFactory, ProgramsFactory>()
-                .Add<IIecLanguages, IecLanguages>();
+                .Add<IIecLanguages, IecLanguages>()
+                .Add(_ => AP.Deps.AddNewDeviceToProject)
+                .Add(_ => AP.Deps.CreateMatchDeviceCriteria)
+                .Add(_ => AP.Deps.AddNewPouToProject)
+                .Add(_ => AP.Deps.AddNewTaskConfigToProject)
+                .Add(_ => AP.Deps.AddNewTaskToProject);
             builder.ScopedServices
                 .Add<ITargetWizardXmlProvider, TargetWizardXmlProvider>()
                 .Add<ITargetWizardModelProvider, TargetWizardModelProvider>()
-                .Add<IResolvedPrograms, ResolvedPrograms>();
+                .Add<IResolvedPrograms, ResolvedPrograms>()
+                .Add(services => AP.Deps.FinderFactory.CreateFrom(services.GetService<CodeObject.ObjectRef>()))
+                .Add(_ => AP.Deps.GroupEditorsManager.CreateGroup());
         }
     }
 }

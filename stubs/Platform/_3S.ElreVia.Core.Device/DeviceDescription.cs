@@ -28,6 +28,7 @@ namespace _3S.ElreVia.Core.Device
             };
             Name = (string)root.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
+            HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
         }
 
@@ -39,5 +40,10 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>The Parameter elements, from which each new device builds its parameters.</summary>
         public IList<XElement> Parameters { get; }
+
+        /// <summary>
+        /// A PLC whose description holds an Application element gets an application when it is added.
+        /// </summary>
+        public bool HasApplication { get; }
     }
 }

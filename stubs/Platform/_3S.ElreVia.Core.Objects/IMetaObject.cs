@@ -65,6 +65,8 @@ namespace _3S.ElreVia.Core.Objects
         IObjectFactoryManager ObjectFactoryManager { get; }
 
         PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int projectHandle);
+
+        Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -58,8 +58,14 @@ namespace _3S.ElreVia.DeviceObject
             if (description == null)
                 throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
             var objectManager = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), DeviceObject.FromDescription(description), name, index);
+            Guid deviceGuid = objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), DeviceObject.FromDescription(description), name, index);
             var project = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project;
+            if (description.HasApplication)
+            {
+                Guid application = objectManager.AddObject(projectHandle, deviceGuid, Guid.NewGuid(), new ApplicationObject.ApplicationObject(), "Application", -1);
+                if (project != null && project.ActiveApplication == Guid.Empty)
+                    project.ActiveApplication = application;
+            }
             if (project != null)
                 project.Dirty = true;
         }

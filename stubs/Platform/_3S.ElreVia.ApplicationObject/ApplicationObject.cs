@@ -1,0 +1,10 @@
+// Stand-in for the host platform: the application a PLC device holds.
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.ApplicationObject
+{
+    public class ApplicationObject : IApplicationObject
+    {
+        public IMetaObject MetaObject { get; set; }
+    }
+}
