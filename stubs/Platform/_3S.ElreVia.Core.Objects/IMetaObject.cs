@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         Type ObjectType { get; }
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IMetaObject
@@ -34,6 +36,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid ParentObjectGuid { get; }
 
         void Save(bool bRemoveFromCache, object context);
+
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IObjectManager
@@ -64,7 +68,19 @@ namespace _3S.ElreVia.Core.Objects
 
         IObjectFactoryManager ObjectFactoryManager { get; }
 
-        PELTELOR.ElreVia.Core.Objects.IUndoManager GetUndoManager(int projectHandle);
+        event ObjectCancelEventHandler ObjectModificationRequested;
+
+        event ObjectModifiedEventHandler ObjectModified;
+
+        event ObjectAddingEventHandler ObjectAdding;
+
+        event ObjectCancelEventHandler ObjectRemoving;
+
+        event ObjectRenamedEventHandler ObjectRenamed;
+
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+
+        _3S.ElreVia.Core.IUndoManager GetUndoManager(int projectHandle);
 
         Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
     }

@@ -7,7 +7,9 @@ namespace _3S.ElreVia.DeviceObject
         NoChannel = None,
         Input,
         Output,
+        Value,
         Read,
-        Write
+        Write,
+        Standard
     }
 }

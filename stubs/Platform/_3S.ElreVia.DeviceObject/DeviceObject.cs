@@ -11,7 +11,7 @@ using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public partial class DeviceObject : IDeviceObject2
+    public partial class DeviceObject : IDeviceObject5
     {
         private IMetaObject _metaObject;
 
@@ -29,6 +29,10 @@ namespace _3S.ElreVia.DeviceObject
         public ConnectorCollection Connectors { get; } = new ConnectorCollection();
 
         public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
+
+        public bool Disable { get; set; }
+
+        public bool AllowsDirectCommunication { get; set; }
 
         private IMetaObject Find()
         {
@@ -73,6 +77,12 @@ namespace _3S.ElreVia.DeviceObject
 
     public class Connector : IConnector, IParameterSet2
     {
+        public int ConnectorId { get; set; }
+
+        public int HostPath { get; set; } = -1;
+
+        public bool IsExplicit { get; set; }
+
         private readonly List<Parameter> _parameters = new List<Parameter>();
 
         public IDeviceObject Device { get; set; }
@@ -148,7 +158,7 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-    public partial class Parameter : IParameter, IEnumerationDataElement, IDataElement2
+    public partial class Parameter : IParameter10, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 
@@ -188,6 +198,15 @@ namespace _3S.ElreVia.DeviceObject
 
         public string GetTypeString() => BaseType;
 
+        public bool AlwaysMapping { get; set; }
+
+        public void SetDownload(bool bDownload) => Download = bDownload;
+
+
+        public void SetName(IStringRef name) => VisibleName = name.Default;
+
+        public bool HasBaseType => BaseType != null;
+
         public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
 
         public string DefaultValue { get; set; }
@@ -211,5 +230,41 @@ namespace _3S.ElreVia.DeviceObject
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }
+    }
+
+    public class IoMapping : IIoMapping
+    {
+        public string IecAddress { get; set; }
+
+        public bool AutomaticIecAddress { get; set; } = true;
+
+        public IVariableMappingCollection VariableMappings { get; } = new VariableMappingCollection();
+
+        public string Variable { get; set; } = string.Empty;
+    }
+
+    public class VariableMappingCollection : IVariableMappingCollection
+    {
+        private readonly List<VariableMapping> _mappings = new List<VariableMapping>();
+
+        public int Count => _mappings.Count;
+
+        public IVariableMapping this[int nIndex] => _mappings[nIndex];
+
+        public IVariableMapping AddMapping(string stVariable, bool bCreateVariable)
+        {
+            var mapping = new VariableMapping { Variable = stVariable, CreateVariable = bCreateVariable };
+            _mappings.Add(mapping);
+            return mapping;
+        }
+
+        public void RemoveAt(int nIndex) => _mappings.RemoveAt(nIndex);
+    }
+
+    public class VariableMapping : IVariableMapping
+    {
+        public string Variable { get; set; }
+
+        public bool CreateVariable { get; set; }
     }
 }
