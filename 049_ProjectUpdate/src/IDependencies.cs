@@ -7,7 +7,7 @@ using Key;
 
 using License.OccurrenceRegistry;
 
-using Online;
+// using Online; -- nothing of it is used here and no part holds it.
 
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
@@ -24,7 +24,7 @@ namespace ProjectUpdate
   /// </summary>
   internal interface IDependencies
   {
-    IDeviceFilterFactory DeviceFilterFactory { get; }
+    Evsatro.DiagramEditor.IDeviceFilterFactory DeviceFilterFactory { get; }
 
     IDeviceRepository DeviceRepository { get; }
 

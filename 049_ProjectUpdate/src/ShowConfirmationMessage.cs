@@ -6,6 +6,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using ProjectUpdate.Resources;
 using Evsatro.Utilities;
+using Evsatro.Devices.ProjectUpdate;
 
 namespace ProjectUpdate
 {

@@ -3,7 +3,7 @@ using System.Linq;
 
 using CommunityToolkit.Diagnostics;
 
-using Engine;
+// using Engine; -- nothing of it is used here and no part holds it.
 
 using _3S.ElreVia.Core;
 

@@ -21,5 +21,13 @@ namespace CodeBase.Guids
         /// The host's paste command.
         /// </summary>
         public static readonly Guid PasteCommandGuid = new Guid("{c2d7b3e5-4f6a-4b8c-9d0e-1f2a3b4c5d6e}");
+
+        public static readonly Guid CloseCommandGuid = new Guid("{4e8a2c61-9d3b-4f7e-b215-6a0c3e9d7b48}");
+
+        /// <summary>
+        /// The older project update, run by the update pipeline with the new id, version, profile
+        /// and "noui".
+        /// </summary>
+        public static readonly Guid LegacyProjectUpdateCommandGuid = new Guid("{a61f3d8b-2c7e-4b95-8e04-3f9d1c6b7a25}");
     }
 }

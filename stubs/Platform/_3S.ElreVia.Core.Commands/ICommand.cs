@@ -22,7 +22,7 @@ namespace _3S.ElreVia.Core.Commands
 
         string[] BatchCommand { get; }
 
-        void ExecuteBatch(string[] arguments);
+        void ExecuteBatch(params string[] arguments);
 
         bool IsVisible(bool bContextMenu);
 

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace _3S.ElreVia.Core.Components
 {
-    public class Profile
+    public class Profile : _3S.ElreVia.Core.ComponentModel.IProfileInformation
     {
         private readonly Dictionary<Guid, VersionConstraint> _constraints = new Dictionary<Guid, VersionConstraint>();
 
@@ -46,5 +46,7 @@ namespace _3S.ElreVia.Core.Components
             VersionConstraint constraint;
             return _constraints.TryGetValue(plugInGuid, out constraint) ? constraint : null;
         }
+
+        public string ProfileName => Name;
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject
+    public class MetaObject : IMetaObject, ICloneable
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
@@ -17,7 +17,7 @@ namespace _3S.ElreVia.Core.Objects
 
         public string Name => Stub.Name;
 
-        public IObject Object => Stub.Object;
+        public IObject Object => _clonedObject ?? Stub.Object;
 
         public Guid ParentObjectGuid => Stub.ParentObjectGuid;
 
@@ -32,5 +32,10 @@ namespace _3S.ElreVia.Core.Objects
         {
             Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
         }
+
+        private IObject _clonedObject;
+
+        /// <summary>A read-only copy that keeps the object the stub holds now, even after it is replaced.</summary>
+        public object Clone() => new MetaObject(Stub, false) { _clonedObject = Stub.Object };
     }
 }

@@ -11,5 +11,8 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>Sets the main window's caption again from the product and the primary project.</summary>
         void UpdateCaption();
+
+        /// <summary>The message service the window shows its messages with.</summary>
+        _3S.ElreVia.Core.IMessageService MessageService { get; }
     }
 }

@@ -15,7 +15,7 @@ namespace _3S.ElreVia.Core
 
     public interface ICommandManager2 : ICommandManager
     {
-        void ExecuteCommand(Guid commandGuid, string[] arguments);
+        void ExecuteCommand(Guid commandGuid, params string[] arguments);
     }
 
     public interface ICommandManager7 : ICommandManager2

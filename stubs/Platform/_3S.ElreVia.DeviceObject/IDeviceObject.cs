@@ -15,6 +15,8 @@ namespace _3S.ElreVia.DeviceObject
         bool Disable { get; }
 
         bool AllowsDirectCommunication { get; }
+
+        System.Collections.Specialized.NameValueCollection Attributes { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject

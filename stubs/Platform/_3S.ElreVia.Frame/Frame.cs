@@ -48,5 +48,8 @@ namespace _3S.ElreVia.Frame
                 return factories.ToArray();
             }
         }
+
+        /// <summary>The engine's message service is the one the window shows.</summary>
+        public IMessageService MessageService => ComponentManager.Singleton.GetSystemInstance<IEngine>().MessageService;
     }
 }
