@@ -75,7 +75,7 @@ namespace Tests.Parts
             Assert.Contains(messages, m => m.Severity == Severity.Error && m.Text == error.Message);
         }
 
-        private static void InstallDevices()
+        internal static void InstallDevices()
         {
             string folder = Path.Combine(Path.GetDirectoryName(typeof(TargetWizardTests).Assembly.Location), "Devices");
             Directory.CreateDirectory(folder);

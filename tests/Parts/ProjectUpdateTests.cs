@@ -1,0 +1,60 @@
+using System;
+using System.IO;
+using System.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
+using License.OccurrenceRegistry;
+using ProjectUpdate;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class ProjectUpdateTests
+    {
+        [Fact]
+        public void TheBatchArgumentsGiveTheUpdateContextWithTheDevicesBeforeTheUpdate()
+        {
+            var project = Start();
+            var io = new DeviceObject();
+            var ioGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), io, "IO", -1);
+
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic", "NoUI" }).Create();
+
+            Assert.True(context.IsNoUI);
+            Assert.Equal("1.0.0.0", context.NewPlcDescription.DeviceIdentification.Version);
+            Assert.Equal("Basic", context.NewProfileName);
+            Assert.Same(io, context.CacheManager.GetObject(ioGuid).Object);
+        }
+
+        [Fact]
+        public void TheRegisteredUpdateActionRecordsTheUpdateOfTheController()
+        {
+            var project = Start();
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }).Create();
+
+            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{1D0ABC26-8E59-44E6-A7EE-FF8E7D1146FE}"));
+            Assert.Equal(UpdateControl.Continue, action.Execute(context));
+
+            var occurrence = CorePlatform.Get<IOccurrenceRegistryService>().LoadOrCreate(project.Handle).Occurrences.Last();
+            Assert.Equal(OccurrenceActionEnum.UpdateDevice, occurrence.Action);
+            Assert.Equal(project.Plc, occurrence.TargetGuid);
+        }
+
+        /// <summary>
+        /// A primary project with an older controller; the program runs with a profile.
+        /// </summary>
+        private static TestProject Start()
+        {
+            TargetWizardTests.InstallDevices();
+            var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = "4700 0001", Version = "0.9.0.0" } });
+            if (ComponentManager.Singleton.ActiveProfile == null)
+            {
+                var profiles = Path.Combine(ComponentManager.Singleton.PlugInsFolder, "Profiles");
+                Directory.CreateDirectory(profiles);
+                File.WriteAllText(Path.Combine(profiles, "Basic.profile"), string.Empty);
+                ComponentManager.Singleton.SetActiveProfile("Basic");
+            }
+            return project;
+        }
+    }
+}
