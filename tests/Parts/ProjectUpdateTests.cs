@@ -23,7 +23,7 @@ namespace Tests.Parts
             Assert.True(context.IsNoUI);
             Assert.Equal("1.0.0.0", context.NewPlcDescription.DeviceIdentification.Version);
             Assert.Equal("Basic", context.NewProfileName);
-            Assert.Same(io, context.CacheManager.GetObject(ioGuid).Object);
+            Assert.IsType<DeviceObject>(context.CacheManager.GetObject(ioGuid).Object);
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: what a plug-in learns of the profile the program runs with.
+// Stand-in for the host platform: what a plug-in learns about the active profile.
 namespace _3S.ElreVia.Core.ComponentModel
 {
     public interface IProfileInformation

@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject, ICloneable
+    public class MetaObject : IMetaObject2, ICloneable
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
@@ -17,7 +17,7 @@ namespace _3S.ElreVia.Core.Objects
 
         public string Name => Stub.Name;
 
-        public IObject Object => _clonedObject ?? Stub.Object;
+        public IObject Object => Stub.Object;
 
         public Guid ParentObjectGuid => Stub.ParentObjectGuid;
 
@@ -33,9 +33,28 @@ namespace _3S.ElreVia.Core.Objects
             Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
         }
 
-        private IObject _clonedObject;
+        public IObjectProperty[] Properties => Stub.Properties;
 
-        /// <summary>A read-only copy that keeps the object the stub holds now, even after it is replaced.</summary>
-        public object Clone() => new MetaObject(Stub, false) { _clonedObject = Stub.Object };
+
+        public void ReplaceObject(IObject obj)
+        {
+            if (!IsToModify)
+            {
+                throw new InvalidOperationException("The object " + Name + " was not taken for modification.");
+            }
+            Stub.Object = obj;
+        }
+
+        /// <summary>The copy holds a copy of the object when the object can be copied, else the object itself.</summary>
+        public object Clone()
+        {
+            IObject copy = Object is ICloneable cloneable ? (IObject)cloneable.Clone() : Object;
+            var clone = new MetaObject(new MetaObjectStub(ProjectHandle, ObjectGuid, ParentObjectGuid, Name, copy), IsToModify);
+            if (copy is DeviceObject.DeviceObject device)
+            {
+                device.MetaObject = clone;
+            }
+            return clone;
+        }
     }
 }

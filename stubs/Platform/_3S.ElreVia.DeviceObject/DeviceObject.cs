@@ -22,11 +22,12 @@ namespace _3S.ElreVia.DeviceObject
             set { _metaObject = value; }
         }
 
-        public IDeviceIdentification DeviceIdentification { get; set; }
+        /// <summary>Every device has an identification; an empty one until a description gives it.</summary>
+        public IDeviceIdentification DeviceIdentification { get; set; } = new DeviceIdentification();
 
         public IDeviceInfo DeviceInfo { get; set; }
 
-        public ConnectorCollection Connectors { get; } = new ConnectorCollection();
+        public ConnectorCollection Connectors { get; private set; } = new ConnectorCollection();
 
         public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
 
@@ -72,10 +73,10 @@ namespace _3S.ElreVia.DeviceObject
 
         public string DefaultInstanceName { get; set; }
 
-        public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
+        public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
     }
 
-    public class Connector : IConnector, IParameterSet2
+    public partial class Connector : IConnector, IParameterSet2
     {
         public int ConnectorId { get; set; }
 
@@ -97,7 +98,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public int Count => _parameters.Count;
 
-        public object this[int nIndex] => _parameters[nIndex];
+        public IParameter this[int nIndex] => _parameters[nIndex];
 
         public IDeviceObject GetDeviceObject() => Device;
 
@@ -143,7 +144,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore)
         {
-            var section = new ParameterSection(name.Default);
+            var section = new ParameterSection(name.Default, description?.Default);
             _sections.Insert(nBefore < 0 || nBefore > _sections.Count ? _sections.Count : nBefore, section);
             return section;
         }
@@ -158,7 +159,7 @@ namespace _3S.ElreVia.DeviceObject
         }
     }
 
-    public partial class Parameter : IParameter10, IEnumerationDataElement, IDataElement2
+    public partial class Parameter : IParameter16, IParameter10, IEnumerationDataElement, IDataElement2
     {
         public long Id { get; set; }
 
@@ -180,7 +181,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IEnumerationValue EnumerationValue { get; set; }
 
-        public ICustomItemList CustomItems { get; set; }
+        public ICustomItemList CustomItems { get; set; } = new CustomItemList();
 
         public IIoMapping IoMapping { get; set; }
 
@@ -230,6 +231,8 @@ namespace _3S.ElreVia.DeviceObject
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }
+
+        public string DriverSpecific { get; set; }
     }
 
     public class IoMapping : IIoMapping
@@ -259,9 +262,11 @@ namespace _3S.ElreVia.DeviceObject
         }
 
         public void RemoveAt(int nIndex) => _mappings.RemoveAt(nIndex);
+
+        public IEnumerator GetEnumerator() => _mappings.GetEnumerator();
     }
 
-    public class VariableMapping : IVariableMapping
+    public class VariableMapping : IVariableMapping2
     {
         public string Variable { get; set; }
 

@@ -14,7 +14,7 @@ namespace _3S.ElreVia.DeviceObject
     }
 
     /// <summary>The IEC variables an I/O channel is mapped to.</summary>
-    public interface IVariableMappingCollection
+    public interface IVariableMappingCollection : System.Collections.IEnumerable
     {
         int Count { get; }
 
@@ -30,6 +30,10 @@ namespace _3S.ElreVia.DeviceObject
         string Variable { get; set; }
 
         bool CreateVariable { get; set; }
+    }
+
+    public interface IVariableMapping2 : IVariableMapping
+    {
     }
 
     public interface IParameter : IDataElement
@@ -71,6 +75,12 @@ namespace _3S.ElreVia.DeviceObject
     {
     }
 
+    public interface IParameter16 : IParameter7
+    {
+        /// <summary>Text the device's driver keeps with the parameter.</summary>
+        string DriverSpecific { get; set; }
+    }
+
     public interface IParameter8 : IParameter7
     {
     }
@@ -86,5 +96,11 @@ namespace _3S.ElreVia.DeviceObject
         bool AlwaysMapping { get; set; }
 
         void SetName(IStringRef name);
+    }
+
+    public interface IParameter15 : IParameter10
+    {
+        /// <summary>Whether the channel is updated even when no variable is mapped to it.</summary>
+        bool AlwaysMapping { get; set; }
     }
 }

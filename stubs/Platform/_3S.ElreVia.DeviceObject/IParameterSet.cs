@@ -11,7 +11,7 @@ namespace _3S.ElreVia.DeviceObject
 
         int Count { get; }
 
-        object this[int nIndex] { get; }
+        IParameter this[int nIndex] { get; }
 
         void RemoveParameter(long lParameterId);
 
@@ -27,5 +27,13 @@ namespace _3S.ElreVia.DeviceObject
         IParameterSection2 AddParameterSection(IStringRef name, IStringRef description, int nBefore);
 
         IParameter AddParameter(long lParameterId, IStringRef visibleName, IStringRef description, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string stType, IParameterSection section);
+    }
+
+    public interface IParameterSet5 : IParameterSet2
+    {
+        /// <summary>Starts a batch of changes; the listeners hear of them when the outermost batch ends.</summary>
+        void BeginUpdate();
+
+        void EndUpdate();
     }
 }
