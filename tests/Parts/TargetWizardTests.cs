@@ -75,6 +75,28 @@ namespace Tests.Parts
             Assert.Contains(messages, m => m.Severity == Severity.Error && m.Text == error.Message);
         }
 
+        [Fact]
+        public void WithTheFolderOptionOnTheProjectGetsAFolderOfItsOwn()
+        {
+            InstallDevices();
+            var options = CorePlatform.Get<TargetWizard.Options.ITargetWizardOptions>();
+            var folder = Path.Combine(Path.GetTempPath(), "wizard", Guid.NewGuid().ToString("N"));
+            var wizardXml = XDocument.Parse("<Wizard><Target Name='Device' Type='4096' Id='4700 0001' Version='1.0.0.0' /></Wizard>");
+
+            options.SetCreateDirectoryForProject(true);
+            try
+            {
+                var project = CorePlatform.Get<ICreateProject>().Execute(Path.Combine(folder, "Plant.project"), wizardXml);
+
+                Assert.True(options.CreateDirectoryForProject);
+                Assert.Equal(Path.Combine(folder, "Plant", "Plant.project"), project.Path);
+            }
+            finally
+            {
+                options.SetCreateDirectoryForProject(false);
+            }
+        }
+
         internal static void InstallDevices()
         {
             string folder = Path.Combine(Path.GetDirectoryName(typeof(TargetWizardTests).Assembly.Location), "Devices");
