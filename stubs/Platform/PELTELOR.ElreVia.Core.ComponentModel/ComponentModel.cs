@@ -42,6 +42,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 object provider;
                 if (inject is InjectFrameFormAttribute)
                     provider = new FrameFormProxy(this);
+                else if (inject is InjectActiveProfileAttribute)
+                    provider = new ProfileInformation();
                 else
                 {
                     Type valueType = property.PropertyType.GetGenericArguments()[0];
@@ -101,7 +103,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             }
         }
 
-        private class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>, ISharedMultipleInstancesProvider<T>
+        private class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>, ISharedMultipleInstancesProvider<T>, IAnyInstanceProvider<T>
         {
             private readonly ComponentModel _model;
             private readonly Guid? _typeGuid;
@@ -117,6 +119,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             public T Create() => (T)_model.Resolve(typeof(T), _typeGuid, false);
 
             public IEnumerable<T> Values => _model.ResolveAll(typeof(T)).Cast<T>().ToList();
+
+            public T TryCreate(Guid typeGuid) => _model.Resolve(typeof(T), typeGuid, false) is T instance ? instance : default(T);
         }
 
         private class FrameFormProxy : IWinFormWrapperProxy
@@ -129,6 +133,12 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             }
 
             public Views.IWinFormWrapper FrameForm => _model.FrameForm;
+        }
+    
+        /// <summary>The active profile of the component manager, read when asked.</summary>
+        private class ProfileInformation : IProfileInformation
+        {
+            public string ProfileName => ComponentManager.Singleton?.ActiveProfileName;
         }
     }
 }

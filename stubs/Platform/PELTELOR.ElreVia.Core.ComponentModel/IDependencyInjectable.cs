@@ -31,4 +31,16 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     {
         Views.IWinFormWrapper FrameForm { get; }
     }
+
+    /// <summary>A new instance of the class registered under the type GUID, if it has the provider's type; else null.</summary>
+    public interface IAnyInstanceProvider<T>
+    {
+        T TryCreate(System.Guid typeGuid);
+    }
+
+    /// <summary>The profile the program runs with.</summary>
+    public interface IProfileInformation
+    {
+        string ProfileName { get; }
+    }
 }

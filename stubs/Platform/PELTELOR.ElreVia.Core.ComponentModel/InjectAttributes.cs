@@ -35,4 +35,14 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     public sealed class InjectFrameFormAttribute : InjectAttribute
     {
     }
+
+    /// <summary>The instance of any registered class of the property's type, chosen by type GUID when asked.</summary>
+    public sealed class InjectAnyInstanceAttribute : InjectAttribute
+    {
+    }
+
+    /// <summary>The profile the program runs with.</summary>
+    public sealed class InjectActiveProfileAttribute : InjectAttribute
+    {
+    }
 }

@@ -33,6 +33,9 @@ using PELTELOR.ElreVia.TrendRecordingObjects;
 using PELTELOR.ElreVia.VisualPaintCommands;
 using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.OnlineExpressionInterpreter;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VisualPaintCommands.Shapes;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
