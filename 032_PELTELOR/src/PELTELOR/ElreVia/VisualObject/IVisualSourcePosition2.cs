@@ -1,6 +1,0 @@
-namespace PELTELOR.ElreVia.VisualObject
-{
-    public interface IVisualSourcePosition2
-    {
-    }
-}
