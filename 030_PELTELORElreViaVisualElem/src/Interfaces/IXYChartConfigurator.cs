@@ -1,6 +1,6 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
-    public interface IFlatVisualElementList
+    public interface IXYChartConfigurator
     {
     }
 }

@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.VisualElem
+namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IAvailableHotkeysProvider
     {
