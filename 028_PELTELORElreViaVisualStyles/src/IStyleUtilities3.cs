@@ -1,6 +1,6 @@
 namespace PELTELOR.ElreVia.VisualStyles
 {
-    public interface IStyleUtilities3
+    public interface IStyleUtilities3 : IStyleUtilities2
     {
     }
 }

@@ -30,7 +30,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
         /// The cast is unchecked. If the driver info does not implement TDriverInfo, an
         /// InvalidCastException reaches the script instead of a default value.
         /// </summary>
-        internal TDriverInfo GetReadable<TDriverInfo>() where TDriverInfo : DeviceObject.IDriverInfo
+        internal TDriverInfo GetReadable<TDriverInfo>() where TDriverInfo : _3S.ElreVia.DeviceObject.IDriverInfo
         {
             return (TDriverInfo)_scriptDeviceObject.GetReadable().DriverInfo;
         }
@@ -39,7 +39,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
         /// All changes go through a writeable copy of the whole device, so each setter is a
         /// separate modification of the device object.
         /// </summary>
-        internal void PerformWithWriteableCopy<TDriverInfo>(Action<TDriverInfo> action) where TDriverInfo : DeviceObject.IDriverInfo
+        internal void PerformWithWriteableCopy<TDriverInfo>(Action<TDriverInfo> action) where TDriverInfo : _3S.ElreVia.DeviceObject.IDriverInfo
         {
             _scriptDeviceObject.PerformWithWriteableCopy(device =>
             {

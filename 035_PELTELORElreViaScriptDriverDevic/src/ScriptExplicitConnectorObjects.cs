@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
     /// Script view of an explicit connector. It also serves as the parameter-set container for its
     /// host parameters.
     /// </summary>
-    class ScriptExplicitConnectorObjects : ScriptCommonBaseGeneric<DeviceObject.IExplicitConnector>, IScriptExplicitConnectorObject2, IParameterSetContainer
+    class ScriptExplicitConnectorObjects : ScriptCommonBaseGeneric<_3S.ElreVia.DeviceObject.IExplicitConnector>, IScriptExplicitConnectorObject2, IParameterSetContainer
     {
         public ScriptExplicitConnectorObjects(IScriptObject baseObject)
             : base(baseObject)
@@ -43,12 +43,12 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
         /// </summary>
         public IScriptDeviceParameterSet host_parameters { get { return new ScriptMappableDeviceParameterSet(this); } }
 
-        public DeviceObject.IParameterSet ParameterSet
+        public _3S.ElreVia.DeviceObject.IParameterSet ParameterSet
         {
             get { return GetReadable().HostParameterSet; }
         }
 
-        void IParameterSetContainer.PerformWithWriteableCopy(Action<DeviceObject.IParameterSet> action)
+        void IParameterSetContainer.PerformWithWriteableCopy(Action<_3S.ElreVia.DeviceObject.IParameterSet> action)
         {
             PerformWithWriteableCopy(connector => { action(connector.HostParameterSet); });
         }

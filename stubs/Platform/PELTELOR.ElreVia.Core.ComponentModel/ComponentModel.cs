@@ -44,6 +44,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                     provider = new FrameFormProxy(this);
                 else if (inject is InjectActiveProfileAttribute)
                     provider = new ProfileInformation();
+                else if (inject is InjectSpecificTypeInformationAttribute info)
+                    provider = new SpecificTypeInformation(info.TypeGuid);
                 else
                 {
                     Type valueType = property.PropertyType.GetGenericArguments()[0];
@@ -92,6 +94,11 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             return instance;
         }
 
+        internal IEnumerable<object> CreateAll(Type valueType)
+        {
+            return Candidates(valueType, null).Select(Activator.CreateInstance);
+        }
+
         internal IEnumerable<object> ResolveAll(Type valueType)
         {
             foreach (Type type in Candidates(valueType, null))
@@ -103,7 +110,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             }
         }
 
-        private class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>, ISharedMultipleInstancesProvider<T>, IAnyInstanceProvider<T>
+        private class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>, ISharedMultipleInstancesProvider<T>, IAnyInstanceProvider<T>, IMultipleInstancesProvider<T>
         {
             private readonly ComponentModel _model;
             private readonly Guid? _typeGuid;
@@ -119,6 +126,8 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             public T Create() => (T)_model.Resolve(typeof(T), _typeGuid, false);
 
             public IEnumerable<T> Values => _model.ResolveAll(typeof(T)).Cast<T>().ToList();
+
+            IEnumerable<T> IMultipleInstancesProvider<T>.Create() => _model.CreateAll(typeof(T)).Cast<T>().ToList();
 
             public T TryCreate(Guid typeGuid) => _model.Resolve(typeof(T), typeGuid, false) is T instance ? instance : default(T);
         }
@@ -139,6 +148,19 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
         private class ProfileInformation : IProfileInformation
         {
             public string ProfileName => ComponentManager.Singleton?.ActiveProfileName;
+        }
+    
+        /// <summary>The type registered under the GUID, looked up when read.</summary>
+        private class SpecificTypeInformation : ISpecificTypeInformation
+        {
+            public SpecificTypeInformation(Guid typeGuid)
+            {
+                TypeGuid = typeGuid;
+            }
+
+            public Guid TypeGuid { get; }
+
+            public Type Type => ComponentManager.Singleton?.GetType(TypeGuid);
         }
     }
 }

@@ -43,4 +43,18 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     {
         string ProfileName { get; }
     }
+
+    /// <summary>A new instance of each registered class of the provider's type, on each call.</summary>
+    public interface IMultipleInstancesProvider<T>
+    {
+        IEnumerable<T> Create();
+    }
+
+    /// <summary>The type registered under a type GUID, without an instance.</summary>
+    public interface ISpecificTypeInformation
+    {
+        System.Guid TypeGuid { get; }
+
+        System.Type Type { get; }
+    }
 }

@@ -45,4 +45,15 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     public sealed class InjectActiveProfileAttribute : InjectAttribute
     {
     }
+
+    /// <summary>The type registered under the type GUID, without an instance.</summary>
+    public sealed class InjectSpecificTypeInformationAttribute : InjectAttribute
+    {
+        public InjectSpecificTypeInformationAttribute(string stTypeGuid)
+        {
+            TypeGuid = new Guid(stTypeGuid);
+        }
+
+        public Guid TypeGuid { get; }
+    }
 }

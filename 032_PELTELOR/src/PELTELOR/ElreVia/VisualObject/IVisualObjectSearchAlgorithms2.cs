@@ -1,6 +1,6 @@
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualObjectSearchAlgorithms2
+    public interface IVisualObjectSearchAlgorithms2 : IVisualObjectSearchAlgorithms
     {
     }
 }

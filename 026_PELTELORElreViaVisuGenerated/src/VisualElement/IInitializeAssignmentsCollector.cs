@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisuGenerated.VisualElement
+{
+    public interface IInitializeAssignmentsCollector
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisualStyles
+{
+    public interface IStyleUtilities2
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.VisualEditor
+{
+    /// <summary>
+    /// Static access point of the editor plug-in to the environment's services. Every member goes
+    /// through the lazily built DependencyBag, so the first access performs the injection for all
+    /// of them.
+    /// </summary>
+    static class APEnvironment
+    {
+        public static ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
+
+        static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
+    }
+}

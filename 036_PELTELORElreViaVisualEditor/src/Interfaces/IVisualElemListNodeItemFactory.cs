@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisualEditor
+{
+    public interface IVisualElemListNodeItemFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisualEditor.VisuNavigator
+{
+    public interface IVisuNavigator
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisualPaintCommands
+{
+    public interface IVisualPaintCommandFactoryEx2
+    {
+    }
+}
