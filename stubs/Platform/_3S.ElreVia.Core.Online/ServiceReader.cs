@@ -11,5 +11,8 @@ namespace _3S.ElreVia.Core.Online
         }
 
         public byte[] GetContent() => _content;
+
+        /// <summary>A custom service answers with plain content, without tags.</summary>
+        public System.Collections.IEnumerator GetEnumerator() => new object[0].GetEnumerator();
     }
 }

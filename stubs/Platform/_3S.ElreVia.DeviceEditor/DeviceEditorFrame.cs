@@ -14,6 +14,35 @@ namespace _3S.ElreVia.DeviceEditor
 
         public IEditor Editor { get; }
 
+        /// <summary>The frame's own panel, where the pages are shown.</summary>
+        public System.Windows.Forms.Control Control { get; } = new System.Windows.Forms.Panel();
+
+        public event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
+
+        /// <summary>The device object the frame shows, read or taken for modification.</summary>
+        public _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify)
+        {
+            IMetaObject metaObject = bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead();
+            return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+        }
+
+        /// <summary>The connector of the device with the id, or null.</summary>
+        public _3S.ElreVia.DeviceObject.IConnector GetConnector(int nConnectorId, bool bToModify)
+        {
+            _3S.ElreVia.DeviceObject.IDeviceObject device = GetAssociatedDeviceObject(bToModify);
+            if (device != null)
+            {
+                foreach (_3S.ElreVia.DeviceObject.IConnector connector in device.Connectors)
+                {
+                    if (connector.ConnectorId == nConnectorId)
+                    {
+                        return connector;
+                    }
+                }
+            }
+            return null;
+        }
+
         private class ObjectEditor : IEditor
         {
             public ObjectEditor(int nProjectHandle, Guid objectGuid)

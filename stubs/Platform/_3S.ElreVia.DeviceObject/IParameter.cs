@@ -9,6 +9,27 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The variable mapped to the channel; empty if none.</summary>
         string Variable { get; set; }
+
+        IVariableMappingCollection VariableMappings { get; }
+    }
+
+    /// <summary>The IEC variables an I/O channel is mapped to.</summary>
+    public interface IVariableMappingCollection
+    {
+        int Count { get; }
+
+        IVariableMapping this[int nIndex] { get; }
+
+        IVariableMapping AddMapping(string stVariable, bool bCreateVariable);
+
+        void RemoveAt(int nIndex);
+    }
+
+    public interface IVariableMapping
+    {
+        string Variable { get; set; }
+
+        bool CreateVariable { get; set; }
     }
 
     public interface IParameter : IDataElement
@@ -33,6 +54,8 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter4 : IParameter3
     {
+        void SetDownload(bool bDownload);
+
     }
 
     public interface IParameter5 : IParameter4
@@ -48,8 +71,20 @@ namespace _3S.ElreVia.DeviceObject
     {
     }
 
-    public interface IParameter10 : IParameter7
+    public interface IParameter8 : IParameter7
+    {
+    }
+
+    public interface IParameter9 : IParameter8
+    {
+    }
+
+    public interface IParameter10 : IParameter9
     {
         string ParamType { get; }
+
+        bool AlwaysMapping { get; set; }
+
+        void SetName(IStringRef name);
     }
 }
