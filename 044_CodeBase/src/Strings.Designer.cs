@@ -136,5 +136,37 @@ namespace CodeBase {
                 return ResourceManager.GetString("MappingVariableNameVerifier_Invalid", resourceCulture);
             }
         }
+    
+
+        public static string MappingVariable_NotDeclared {
+            get {
+                return ResourceManager.GetString("MappingVariable_NotDeclared", resourceCulture);
+            }
+        }
+
+        public static string OverlapIndexVerifier_Overlap {
+            get {
+                return ResourceManager.GetString("OverlapIndexVerifier_Overlap", resourceCulture);
+            }
+        }
+
+        public static string MaxRangeVerifier_OutOfRange {
+            get {
+                return ResourceManager.GetString("MaxRangeVerifier_OutOfRange", resourceCulture);
+            }
+        }
+    
+
+        public static string MaxRangeVerifier_FullMessage {
+            get {
+                return ResourceManager.GetString("MaxRangeVerifier_FullMessage", resourceCulture);
+            }
+        }
+
+        public static string MaxRangeVerifier_ShortMessage {
+            get {
+                return ResourceManager.GetString("MaxRangeVerifier_ShortMessage", resourceCulture);
+            }
+        }
     }
 }

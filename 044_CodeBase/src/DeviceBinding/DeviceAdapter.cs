@@ -27,7 +27,8 @@ namespace CodeBase.DeviceBinding
 
         private readonly Dictionary<Type, ParametersListHeader> _headers = new Dictionary<Type, ParametersListHeader>();
 
-        private readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
+        // Shared by all adapters: a binding type's descriptions come from its device description.
+        private static readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
 
         public DeviceAdapter()
         {
@@ -278,11 +279,16 @@ namespace CodeBase.DeviceBinding
             {
                 var bind = (ParameterBindAttribute)property.GetCustomAttributes(typeof(ParameterBindAttribute), true).FirstOrDefault();
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string))))
+                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string)) || AccessProvider(property) != null))
                 {
                     yield return (property, bind);
                 }
             }
+        }
+
+        private static IParameterAccessProvider AccessProvider(PropertyInfo property)
+        {
+            return property.GetCustomAttributes(true).OfType<IParameterAccessProvider>().FirstOrDefault();
         }
 
         private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType)
@@ -425,7 +431,11 @@ namespace CodeBase.DeviceBinding
                 }
 
                 descriptions[property.Name] = new PropertyDescription(property, element);
-                if (property.GetSetMethod(true) != null)
+                if (AccessProvider(property) is IParameterAccessProvider provider)
+                {
+                    provider.SetText(property.GetValue(binding, null), element.Value);
+                }
+                else if (property.GetSetMethod(true) != null)
                 {
                     string text = bit < 0 ? element.Value : ((long.Parse(element.Value, CultureInfo.InvariantCulture) >> bit) & 1).ToString(CultureInfo.InvariantCulture);
                     property.SetValue(binding, FromText(property.PropertyType, text), null);
@@ -466,7 +476,7 @@ namespace CodeBase.DeviceBinding
                     throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Strings.DeviceAdapter_MissingParameter, binding.MetaObject.Name, type.Name, property.Name));
                 }
 
-                string text = ToText(property.GetValue(binding, null));
+                string text = AccessProvider(property) is IParameterAccessProvider provider ? provider.GetText(property.GetValue(binding, null)) : ToText(property.GetValue(binding, null));
                 if (bit >= 0)
                 {
                     long mask = 1L << bit;

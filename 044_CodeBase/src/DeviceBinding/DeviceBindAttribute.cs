@@ -63,7 +63,9 @@ namespace CodeBase.DeviceBinding
 
         public bool IsMatch(IDeviceIdentification deviceIdentification)
         {
-            return deviceIdentification != null && string.Equals(deviceIdentification.Id, DeviceId, StringComparison.OrdinalIgnoreCase);
+            // A module id binds the modules of that id; an empty one, the device itself.
+            return deviceIdentification != null && string.Equals(deviceIdentification.Id, DeviceId, StringComparison.OrdinalIgnoreCase)
+                && (ModuleId == null || ModuleId == ((deviceIdentification as IModuleIdentification)?.ModuleId ?? string.Empty));
         }
     }
 }

@@ -17,6 +17,8 @@ namespace CodeBase.DeviceBinding
             VisibleName = dataElement.VisibleName;
             Unit = dataElement.Unit;
             DefaultValue = dataElement.DefaultValue;
+            MinValue = dataElement.MinValue;
+            MaxValue = dataElement.MaxValue;
             EnumerationValues = (dataElement as IEnumerationDataElement)?.EnumerationValues ?? new IEnumerationValue[0];
         }
 
@@ -34,6 +36,10 @@ namespace CodeBase.DeviceBinding
         }
 
         public IEnumerationValue[] EnumerationValues { get; }
+
+        public string MinValue { get; }
+
+        public string MaxValue { get; }
     }
 
     /// <summary>

@@ -6,5 +6,6 @@ namespace _3S.ElreVia.Core.Device
 {
     public interface IModuleIdentification : IDeviceIdentification
     {
+        string ModuleId { get; }
     }
 }

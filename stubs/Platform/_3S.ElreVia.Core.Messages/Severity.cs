@@ -12,6 +12,7 @@ namespace _3S.ElreVia.Core.Messages
         Information = 8,
         Info = Information,
         Text = 16,
+        HighImportance = 32,
         All = FatalError | Error | Warning | Information | Text
     }
 }

@@ -7,5 +7,6 @@ namespace _3S.ElreVia.DeviceObject
 {
     public class ModuleIdentification : DeviceIdentification, IModuleIdentification
     {
+        public string ModuleId { get; set; }
     }
 }

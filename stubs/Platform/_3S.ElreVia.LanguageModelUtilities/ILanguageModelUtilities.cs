@@ -3,5 +3,6 @@ namespace _3S.ElreVia.LanguageModelUtilities
 {
     public interface ILanguageModelUtilities
     {
+        IPreCompileUtilities PreCompileUtils { get; }
     }
 }
