@@ -12,7 +12,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.OnlineHelp;
 using PELTELOR.ElreVia.Core.Options;
 using PELTELOR.ElreVia.Core.Views;
-using PELTELOR.ElreVia.DeviceObject;
+using _3S.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.PInvoke;
 using PELTELOR.ElreVia.RevisionControlHooks;
 using PELTELOR.ElreVia.Utilities;
@@ -933,7 +933,7 @@ namespace PELTELOR.ElreVia.ExternalFileObject
 							if (child_objectType == null)
 								continue;
 							if (typeof(PELTELOR.ElreVia.Core.Objects.IFolderObject).IsAssignableFrom(child_objectType)
-								|| typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(child_objectType) // Device has RemovableStorage subnode
+								|| typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(child_objectType) // Device has RemovableStorage subnode
 								|| typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(child_objectType) // Application has ExternalFile subnodes
 								|| typeof(PELTELOR.ElreVia.PlcLogicObject.IPlcLogicObject).IsAssignableFrom(child_objectType)) // PLCLogic has symconf subnodes
 							{

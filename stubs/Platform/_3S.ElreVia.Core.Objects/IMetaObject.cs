@@ -32,6 +32,7 @@ namespace _3S.ElreVia.Core.Objects
         bool IsToModify { get; }
 
         Guid ParentObjectGuid { get; }
+
         void Save(bool bRemoveFromCache, object context);
     }
 
