@@ -17,9 +17,9 @@ namespace CodeBase.DeviceBinding
             VisibleName = dataElement.VisibleName;
             Unit = dataElement.Unit;
             DefaultValue = dataElement.DefaultValue;
+            EnumerationValues = (dataElement as IEnumerationDataElement)?.EnumerationValues ?? new IEnumerationValue[0];
             MinValue = dataElement.MinValue;
             MaxValue = dataElement.MaxValue;
-            EnumerationValues = (dataElement as IEnumerationDataElement)?.EnumerationValues ?? new IEnumerationValue[0];
         }
 
         public PropertyInfo PropInfo { get; }
@@ -37,8 +37,10 @@ namespace CodeBase.DeviceBinding
 
         public IEnumerationValue[] EnumerationValues { get; }
 
+        /// <summary>The lowest value the description allows (null when it sets none).</summary>
         public string MinValue { get; }
 
+        /// <summary>The highest value the description allows (null when it sets none).</summary>
         public string MaxValue { get; }
     }
 

@@ -1,37 +1,31 @@
 namespace CodeBase.Mappings
 {
     /// <summary>
-    /// The address range a mapping takes in its table: mappings of a group in
-    /// <see cref="GroupOverlapping"/> may not overlap one of that group (<see cref="Grouping"/>).
+    /// The address range a mapping row takes in its device's mapping grid: the groups whose
+    /// addresses it is compared with, its first address (Index), its size and range text, the row
+    /// it stands in, and the lowest and highest address its description allows.
     /// </summary>
-    public class MapRange
+    public abstract class MapRange
     {
-        public int[] Grouping { get; set; }
+        public int[] Grouping { get; protected set; }
 
-        /// <summary>
-        /// Gets or sets the groups this range may not overlap; when not set, its own groups.
-        /// </summary>
-        public int[] GroupOverlapping { get; set; }
+        /// <summary>Further groups the row must not overlap with; none unless a binding sets them.</summary>
+        public int[] GroupOverlapping { get; protected set; } = new int[0];
 
-        public int Index { get; set; }
+        public int Index { get; protected set; }
 
-        public int Size { get; set; }
+        public int Size { get; protected set; }
 
-        public string Range { get; set; }
+        public string Range { get; protected set; }
 
-        /// <summary>
-        /// Gets or sets the row of the mapping in its parameter list.
-        /// </summary>
-        public int RowOffset { get; set; }
+        public int RowOffset { get; protected set; }
 
-        public int MinIndex { get; set; }
+        public int MinIndex { get; protected set; }
 
-        public int MaxIndex { get; set; }
+        public int MaxIndex { get; protected set; }
     }
 
-    /// <summary>
-    /// A binding whose values take an address range.
-    /// </summary>
+    /// <summary>A mapping binding that takes an address range (see <see cref="MapRange"/>).</summary>
     public interface IMapRangeable
     {
         MapRange MapRangeInformations { get; }

@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         Type ObjectType { get; }
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IMetaObject
@@ -34,6 +36,16 @@ namespace _3S.ElreVia.Core.Objects
         Guid ParentObjectGuid { get; }
 
         void Save(bool bRemoveFromCache, object context);
+
+        IObjectProperty[] Properties { get; }
+
+        Guid[] SubObjectGuids { get; }
+    }
+
+    public interface IMetaObject2 : IMetaObject
+    {
+        /// <summary>Puts another object in the place of the one taken for modification.</summary>
+        void ReplaceObject(IObject obj);
     }
 
     public interface IObjectManager
@@ -49,6 +61,8 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
         void SetObject(IMetaObject metaObject, bool commit, object hint);
+
+        void SetObject(IMetaObject metaObject, bool commit);
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
 
@@ -75,5 +89,7 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager8 : IObjectManager7
     {
+
+        bool IsLoadProjectFinished(int nProjectHandle, out int nProgress);
     }
 }

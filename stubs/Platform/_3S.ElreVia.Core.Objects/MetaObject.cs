@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject
+    public class MetaObject : IMetaObject2
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
@@ -29,6 +29,19 @@ namespace _3S.ElreVia.Core.Objects
         public void Save(bool bRemoveFromCache, object context)
         {
             Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
+        }
+
+        public IObjectProperty[] Properties => Stub.Properties;
+
+        public Guid[] SubObjectGuids => Stub.SubObjectGuids;
+
+        public void ReplaceObject(IObject obj)
+        {
+            if (!IsToModify)
+            {
+                throw new InvalidOperationException("The object " + Name + " was not taken for modification.");
+            }
+            Stub.Object = obj;
         }
     }
 }

@@ -8,6 +8,9 @@ namespace _3S.ElreVia.DeviceObject
         Input,
         Output,
         Read,
-        Write
+        Write,
+        Undefined = None,
+        ChannelRead = Read,
+        ChannelWrite = Write
     }
 }

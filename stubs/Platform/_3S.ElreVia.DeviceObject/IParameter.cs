@@ -48,6 +48,12 @@ namespace _3S.ElreVia.DeviceObject
     {
     }
 
+    public interface IParameter16 : IParameter7
+    {
+        /// <summary>Text the device's driver keeps with the parameter.</summary>
+        string DriverSpecific { get; set; }
+    }
+
     public interface IParameter10 : IParameter7
     {
         string ParamType { get; }

@@ -87,8 +87,9 @@ namespace CodeBase.Mappings.Verifiers
 
         private static bool Overlaps(MapRange first, MapRange second)
         {
-            bool sameGroup = (second.GroupOverlapping ?? second.Grouping).Intersect(first.Grouping).Any()
-                             || (first.GroupOverlapping ?? first.Grouping).Intersect(second.Grouping).Any();
+            bool sameGroup = first.Grouping.Intersect(second.Grouping).Any()
+                             || second.GroupOverlapping.Intersect(first.Grouping).Any()
+                             || first.GroupOverlapping.Intersect(second.Grouping).Any();
             return sameGroup && first.Index <= second.Index + second.Size - 1 && second.Index <= first.Index + first.Size - 1;
         }
     }
