@@ -32,5 +32,13 @@ namespace Modbus.Server
 		/// </summary>
 		[DescriptionLocalized(typeof(Strings), "ModbusDataType_InputRegister")]
 		InputRegister,
+
+		// The names 008 and 048 give the same tables.
+		BinaryOutput = Coil,
+		BinaryInput = InputStatus,
+		Input = InputStatus,
+		HoldingRegisters = HoldingRegister,
+		Holding = HoldingRegister,
+		InputRegisters = InputRegister,
 	}
 }

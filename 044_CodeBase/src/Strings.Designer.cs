@@ -168,5 +168,12 @@ namespace CodeBase {
                 return ResourceManager.GetString("MaxRangeVerifier_ShortMessage", resourceCulture);
             }
         }
+    
+
+        public static string IPAddressVerifier_Invalid {
+            get {
+                return ResourceManager.GetString("IPAddressVerifier_Invalid", resourceCulture);
+            }
+        }
     }
 }

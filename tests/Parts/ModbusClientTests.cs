@@ -29,6 +29,57 @@ namespace Tests.Parts
             mapping.DataType = ModbusDataType.HoldingRegister;
             Assert.Null(adapter.Verifier(mapping, nameof(BaseMappingBinding.DataType)));
         }
+
+        [Fact]
+        public void AWrongIpAddressOfAClientDeviceIsRejectedAndNotSaved()
+        {
+            var project = CorePlatform.CreateProject();
+            var connector = new Connector { Interface = "Pelrito.MB_CLIENT" }.Add(0, "1").Add(3, "192.168.17.300").Add(4, "502").Add(5, "4").Add(1, "1000").Add(7, "0").Add(6, "60");
+            var device = new DeviceObject { DeviceIdentification = new ModuleIdentification { Id = "1026 F012", ModuleId = "0" } };
+            device.Connectors.Add(connector);
+            var guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Client device", -1);
+            var adapter = new DeviceAdapter(new[] { typeof(ModbusClientDeviceBinding) });
+            var client = (ModbusClientDeviceBinding)adapter.LoadDevices(project.Handle, guid).Single();
+
+            var verifier = adapter.Verifier(client, nameof(ModbusClientDeviceBinding.IPAddress));
+            Assert.IsType<CodeBase.Verifiers.IPAddressVerifierAttribute>(verifier);
+            Assert.True(verifier.IsDeniedSave);
+
+            client.TcpPort = 503;
+            adapter.SaveDevice(client);
+            Assert.Equal("502", connector.GetParameter(4).Value);
+        }
+
+        [Fact]
+        public void AddingASlaveRecomputesTheMastersTaskCycleFromItsPolling()
+        {
+            var project = CorePlatform.CreateProject();
+            var rootConnector = new Connector { Interface = "Pelrito.MB_MASTER" }
+                .Add(new Parameter { Id = 1, Value = "50", DefaultValue = "50", MinValue = "5", MaxValue = "100" })
+                .Add(2147483670L, string.Empty).Add(4, "0").Add(5, "3.5");
+            var root = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "1026 F014" } };
+            root.Connectors.Add(rootConnector);
+            var rootGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), root, "Master", -1);
+
+            var slaveConnector = new Connector { Interface = "Pelrito.MB_MASTER" }.Add(0, "1").Add(1, "1000").Add(3, "2");
+            var header = new Parameter { Id = 40000 };
+            header.AddSubElement("FirstParameterId", "DWORD", "40002");
+            header.AddSubElement("MaxCount", "DWORD", "32");
+            slaveConnector.Add(header);
+            var request = new Parameter { Id = 40002 };
+            foreach (var (name, value) in new[] { ("ModbusFunction", "3"), ("Polling", "100"), ("ReadDataStart", "0"), ("ReadDataSize", "4"), ("WriteDataStart", "0"), ("WriteDataSize", "0"), ("Diagnostic", ""), ("DisableVariableName", "") })
+            {
+                request.AddSubElement(name, "INT", value);
+            }
+
+            slaveConnector.Add(request);
+            var slave = new DeviceObject { DeviceIdentification = new ModuleIdentification { Id = "1026 F014", ModuleId = "0" } };
+            slave.Connectors.Add(slaveConnector);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, rootGuid, Guid.NewGuid(), slave, "Slave", -1);
+
+            // A master's task cycle is its slaves' lowest polling divided by five.
+            Assert.Equal("20", rootConnector.GetParameter(1).Value);
+        }
     }
 
     /// <summary>

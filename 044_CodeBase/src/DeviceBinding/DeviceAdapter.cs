@@ -66,6 +66,17 @@ namespace CodeBase.DeviceBinding
         }
 
         /// <summary>
+        /// Returns whether the object is a device that one of the added binding types binds.
+        /// </summary>
+        public bool IsValidDevice(IMetaObjectStub metaObjectStub)
+        {
+            var device = typeof(IDeviceObject).IsAssignableFrom(metaObjectStub.ObjectType)
+                ? SystemInstances.ObjectMgr.GetObjectToRead(metaObjectStub.ProjectHandle, metaObjectStub.ObjectGuid).Object as IDeviceObject
+                : null;
+            return device != null && GetDeviceTypes(device.DeviceIdentification).Any();
+        }
+
+        /// <summary>
         /// Loads the bindings of all devices of the project.
         /// </summary>
         /// <param name="projectHandle">The project.</param>
@@ -434,7 +445,12 @@ namespace CodeBase.DeviceBinding
                 descriptions[property.Name] = new PropertyDescription(property, element);
                 if (AccessProvider(property) is IParameterAccessProvider provider)
                 {
-                    provider.SetText(property.GetValue(binding, null), element.Value);
+                    object current = property.GetValue(binding, null);
+                    object value = provider.Read(element, current);
+                    if (!ReferenceEquals(value, current))
+                    {
+                        property.SetValue(binding, value, null);
+                    }
                 }
                 else if (property.GetSetMethod(true) != null)
                 {
@@ -477,7 +493,13 @@ namespace CodeBase.DeviceBinding
                     throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Strings.DeviceAdapter_MissingParameter, binding.MetaObject.Name, type.Name, property.Name));
                 }
 
-                string text = AccessProvider(property) is IParameterAccessProvider provider ? provider.GetText(property.GetValue(binding, null)) : ToText(property.GetValue(binding, null));
+                if (AccessProvider(property) is IParameterAccessProvider provider)
+                {
+                    provider.Write(element, property.GetValue(binding, null));
+                    continue;
+                }
+
+                string text = ToText(property.GetValue(binding, null));
                 if (bit >= 0)
                 {
                     long mask = 1L << bit;

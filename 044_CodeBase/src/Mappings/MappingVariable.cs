@@ -239,14 +239,15 @@ namespace CodeBase.Mappings
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = false, Inherited = true)]
     public sealed class MappingVariableAccessProviderAttribute : Attribute, CodeBase.DeviceBinding.IParameterAccessProvider
     {
-        public void SetText(object bindingValue, string text)
+        public object Read(_3S.ElreVia.DeviceObject.IDataElement element, object current)
         {
-            ((MappingVariable)bindingValue).VariableName = text;
+            ((MappingVariable)current).VariableName = element.Value;
+            return current;
         }
 
-        public string GetText(object bindingValue)
+        public void Write(_3S.ElreVia.DeviceObject.IDataElement element, object value)
         {
-            return ((MappingVariable)bindingValue).VariableName ?? string.Empty;
+            element.Value = ((MappingVariable)value).VariableName ?? string.Empty;
         }
     }
 }

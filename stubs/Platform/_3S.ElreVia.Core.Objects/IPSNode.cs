@@ -12,5 +12,9 @@ namespace _3S.ElreVia.Core.Objects
         Type ObjectType { get; }
 
         IObject GetObject(bool bToModify);
+
+        IPSNode ParentNode { get; }
+
+        bool IsFolder { get; }
     }
 }

@@ -10,7 +10,9 @@ namespace _3S.ElreVia.Core.Objects
         Insert,
         Remove,
         Replace,
-        Modify
+        Modify,
+        Modified = Modify,
+        Moved
     }
 
     [Flags]

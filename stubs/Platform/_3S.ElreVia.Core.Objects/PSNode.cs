@@ -27,6 +27,17 @@ namespace _3S.ElreVia.Core.Objects
         }
 
         /// <summary>The GUIDs of the objects above this node, the parent first.</summary>
+        public IPSNode ParentNode
+        {
+            get
+            {
+                Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid;
+                return parent == Guid.Empty ? null : new PSNode(_objects, ProjectHandle, parent);
+            }
+        }
+
+        public bool IsFolder => typeof(IFolderObject).IsAssignableFrom(ObjectType);
+
         public IEnumerable<Guid> Ancestors()
         {
             for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;

@@ -4,13 +4,18 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class ProjectStructure : IProjectStructure
+    public class ProjectStructure : IProjectStructure4
     {
         public event EventHandler<PSChangedEventArgs> Changed;
 
+        // Each change of the in-memory object manager is a transaction of its own.
+        public event EventHandler<PSChangedEventArgs> TransactionCompleted;
+
         internal void OnChanged(IPSChange change)
         {
-            Changed?.Invoke(this, new PSChangedEventArgs(new[] { change }));
+            var args = new PSChangedEventArgs(new[] { change });
+            Changed?.Invoke(this, args);
+            TransactionCompleted?.Invoke(this, args);
         }
 
         internal sealed class Change : IPSChange
