@@ -4,6 +4,7 @@ using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.GVLObject;
 using CodeBase.DeviceBinding;
+using CodeBase.Mappings.Verifiers;
 using Modbus.Client;
 using Modbus.Client.Bindings;
 using Modbus.Client.Bindings.Verifiers;
@@ -28,6 +29,21 @@ namespace Tests.Parts
 
             mapping.DataType = ModbusDataType.HoldingRegister;
             Assert.Null(adapter.Verifier(mapping, nameof(BaseMappingBinding.DataType)));
+        }
+
+        [Fact]
+        public void OverlappingMappingRangesOfASlaveAreReported()
+        {
+            var project = CorePlatform.CreateProject();
+            var slave = ModbusProject.AddMasterSlave(project, ("counter", ModbusDataType.HoldingRegister, 10), ("level", ModbusDataType.HoldingRegister, 9));
+            var adapter = new DeviceAdapter(new[] { typeof(ModbusMasterDeviceBinding) });
+            var device = adapter.LoadDevices(project.Handle, slave).Single();
+            var overlap = typeof(ModbusMasterDeviceBinding).GetCustomAttributes(typeof(OverlapIndexVerifierAttribute), true).Cast<OverlapIndexVerifierAttribute>().Single();
+
+            Assert.False(overlap.Verifier(device));
+            Assert.Equal("The range 9..10 overlaps the range 10..10.", overlap.FullMessage);
+            Assert.Equal(10003, overlap.Position);
+            Assert.False(overlap.MoveNext());
         }
 
         [Fact]
@@ -93,7 +109,7 @@ namespace Tests.Parts
         public static Guid AddMasterSlave(TestProject project, params (string Variable, ModbusDataType Type, int Start)[] mappings)
         {
             AddDeclarations(project);
-            var connector = new Connector { Interface = "Pelrito.MB_MASTER" };
+            var connector = new Connector { Interface = "Pelrito.MB_MASTER" }.Add(0, "1").Add(1, "1000").Add(3, "2");
             AddList(connector, mappings.Select(m => (m.Variable, ((int)m.Type).ToString(), m.Start)).ToArray());
             var device = new DeviceObject { DeviceIdentification = new ModuleIdentification { Id = "1026 F014", ModuleId = "0" } };
             device.Connectors.Add(connector);
@@ -121,7 +137,9 @@ namespace Tests.Parts
                 var entry = new Parameter { Id = 10002 + i };
                 entry.AddSubElement("VariableName", "STRING", mappings[i].Variable);
                 entry.AddSubElement("DataType", "INT", mappings[i].Type);
-                entry.AddSubElement("StartAddress", "INT", mappings[i].Start.ToString());
+                var start = entry.AddSubElement("StartAddress", "INT", mappings[i].Start.ToString());
+                start.MinValue = "0";
+                start.MaxValue = "65535";
                 entry.AddSubElement("Size", "INT", "0");
                 entry.AddSubElement("QualityVariableName", "STRING", string.Empty);
                 connector.Add(entry);

@@ -439,8 +439,8 @@ namespace Modbus.Client.Bindings
                 RowOffset = mapping.Index;
 
                 var devAdapter = new DeviceAdapter();
-                devAdapter.AddDeviceBindType(typeof(ModbusClientDeviceMappingBinding));
-                var propDesc = devAdapter.GetPropertyDescription(typeof(ModbusClientDeviceMappingBinding), "DataStartAddress");
+                devAdapter.AddDeviceBindType(mapping.GetType());
+                var propDesc = devAdapter.GetPropertyDescription(mapping.GetType(), "DataStartAddress");
                 // The index limits come from the DataStartAddress property description and are
                 // parsed with the invariant culture; a missing or non-numeric limit makes
                 // int.Parse throw.

@@ -225,7 +225,15 @@ namespace CodeBase.DeviceBinding
         /// </summary>
         public void CleanParametersList(Type deviceBindingType, DeviceEditorWrapper editor)
         {
-            var device = (IDeviceObject)editor.Editor.GetObjectToModify().Object;
+            CleanParametersList(deviceBindingType, editor.Editor.GetObjectToModify());
+        }
+
+        /// <summary>
+        /// Removes every entry of the type's parameter list from the device of the object.
+        /// </summary>
+        public void CleanParametersList(Type deviceBindingType, IMetaObject metaObject)
+        {
+            var device = (IDeviceObject)metaObject.Object;
             IParameterSet parameterSet = FindParameterSet(deviceBindingType, device);
             var listHeader = (ParametersListHeaderAttribute)deviceBindingType.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
             ParametersListHeader header = listHeader == null || parameterSet == null ? null : ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
