@@ -175,5 +175,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("IPAddressVerifier_Invalid", resourceCulture);
             }
         }
+
+        public static string MetaObjectExtension_PermissionNotGrantedException {
+            get {
+                return ResourceManager.GetString("MetaObjectExtension_PermissionNotGrantedException", resourceCulture);
+            }
+        }
     }
 }
