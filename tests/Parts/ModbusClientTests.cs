@@ -3,6 +3,7 @@ using System.Linq;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.GVLObject;
+using _3S.ElreVia.VarDeclObject;
 using CodeBase.DeviceBinding;
 using CodeBase.Mappings.Verifiers;
 using Modbus.Client;
@@ -95,6 +96,26 @@ namespace Tests.Parts
 
             // A master's task cycle is its slaves' lowest polling divided by five.
             Assert.Equal("20", rootConnector.GetParameter(1).Value);
+        }
+
+        [Fact]
+        public void SavingGivesTheMasterItsDiagnosticVariable()
+        {
+            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = "TEST 0DIA", Version = "1.0.0.0" } };
+            var project = CorePlatform.CreateProject(plc);
+            TestDiagnosticSettings.ProjectHandle = project.Handle;
+            var connector = new Connector { Interface = "Pelrito.MB_MASTER" }.Add(1, "50").Add(2147483670L, string.Empty).Add(4, "0").Add(5, "3.5");
+            connector.CustomItems.Add("DiagnosticVarType", "<DiagnosticVarType>T_DIAG_MODBUS_RTU_MASTER</DiagnosticVarType>");
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "1026 F014" } };
+            master.Connectors.Add(connector);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), master, "Master", -1);
+
+            CorePlatform.ObjectMgr.SaveProject(project.Handle);
+
+            var gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), "Diagnostics");
+            string text = ((ITextVarDeclObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, gvl.ObjectGuid).Object).TextDocument.Text;
+            Assert.Contains("DG_Master : T_DIAG_MODBUS_RTU_MASTER;", text);
+            Assert.Equal("Diagnostics.DG_Master", connector.GetParameter(2147483670L).Value);
         }
     }
 

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
@@ -63,6 +64,28 @@ namespace CodeBase.DeviceBinding
                                                       .Cast<DeviceBindAttribute>()
                                                       .Any(bind => bind.IsMatch(deviceIdentification)))
                                    .ToList();
+        }
+
+        /// <summary>
+        /// Returns the text of the binding's connector's custom item of the name (between its
+        /// element tags), or empty.
+        /// </summary>
+        public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
+        {
+            var device = (IDeviceObject)deviceBinding.MetaObject.Object;
+            var connectorBind = (ConnectorBindAttribute)deviceBinding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            ICustomItemList items = connector?.CustomItems;
+            for (int index = 0; items != null && index < items.Count; index++)
+            {
+                if (items[index].Name == tagName)
+                {
+                    Match match = Regex.Match(items[index].Data, ">(.*)<", RegexOptions.Singleline);
+                    return match.Success ? match.Groups[1].Value.Trim(' ', '\r', '\n') : items[index].Data;
+                }
+            }
+
+            return string.Empty;
         }
 
         /// <summary>

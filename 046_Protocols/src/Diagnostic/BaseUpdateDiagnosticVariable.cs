@@ -17,7 +17,27 @@ namespace Protocols.Diagnostic
             get { return AP.Deps.StoreDiagnosticVariable; }
         }
 
-        public abstract IEnumerable<IVarDeclaration> GetVariables(IMetaObjectStub targetStub, DiagnosticKind diagnosticKind, string gvlName);
+        /// <summary>
+        /// The variables of the list; the plug-ins that give their system and module lists
+        /// (<see cref="GetSystemVariables"/>, <see cref="GetModuleVariables"/>) are asked for the
+        /// list of that kind.
+        /// </summary>
+        public virtual IEnumerable<IVarDeclaration> GetVariables(IMetaObjectStub targetStub, DiagnosticKind diagnosticKind, string gvlName)
+        {
+            return diagnosticKind == DiagnosticKind.System ? GetSystemVariables()
+                 : diagnosticKind == DiagnosticKind.Module ? GetModuleVariables()
+                 : new IVarDeclaration[0];
+        }
+
+        public virtual IEnumerable<IVarDeclaration> GetSystemVariables()
+        {
+            return new IVarDeclaration[0];
+        }
+
+        public virtual IEnumerable<IVarDeclaration> GetModuleVariables()
+        {
+            return new IVarDeclaration[0];
+        }
 
         /// <summary>Whether the object is a device whose diagnostic variable this instance keeps.</summary>
         public abstract bool IsUpdateDiagnosticVariable(int projectHandle, Guid objectGuid);

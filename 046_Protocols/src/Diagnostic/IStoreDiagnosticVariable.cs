@@ -27,5 +27,9 @@ namespace Protocols.Diagnostic
 
         [Obsolete("MULTI-TARGET.")]
         void SetIsSeparateDiagnosticVariablesToProject(bool value);
+
+        /// <summary>Whether the primary project's active application keeps the system diagnostics apart.</summary>
+        [Obsolete("MULTI-TARGET.")]
+        bool IsSeparateDiagnosticVariables { get; }
     }
 }

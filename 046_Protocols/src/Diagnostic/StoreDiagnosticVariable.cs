@@ -256,6 +256,16 @@ namespace Protocols.Diagnostic
             optionKey[SeparateDiagnosticVariablesValueName] = value;
         }
 
+        [Obsolete("MULTI-TARGET.")]
+        public bool IsSeparateDiagnosticVariables
+        {
+            get
+            {
+                var project = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject;
+                return this.IsSeparateDiagnosticVariablesFrom(_3S.ElreVia.Core.SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, project.ActiveApplication));
+            }
+        }
+
         private bool IsSystemDiagnostic(IMetaObjectStub targetStub, DiagnosticKind diagnosticKind)
         {
             switch (diagnosticKind)

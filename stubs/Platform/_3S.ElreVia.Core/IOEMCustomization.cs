@@ -8,5 +8,7 @@ namespace _3S.ElreVia.Core
         string ProductPathComponent { get; }
 
         bool HasValue(string section, string key);
+
+        bool GetBoolValue(string section, string key);
     }
 }

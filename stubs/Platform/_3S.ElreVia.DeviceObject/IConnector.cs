@@ -17,6 +17,8 @@ namespace _3S.ElreVia.DeviceObject
         string Interface { get; }
 
         IDeviceObject GetDeviceObject();
+
+        ICustomItemList CustomItems { get; }
     }
 
     public interface IConnectorCollection : IEnumerable
