@@ -229,11 +229,10 @@ namespace Modbus.Server.Bindings
                 RowOffset = mapping.Index;
 
                 CodeBase.DeviceBinding.DeviceAdapter bindMapping = new CodeBase.DeviceBinding.DeviceAdapter();
-                bindMapping.AddDeviceBindType(typeof(ModbusServerMappingBinding));
-                // The allowed address limits are always read from the server mapping's description
-                // of DataStartAddress, even for slave mappings, and are parsed with the invariant
-                // culture.
-                var descr = bindMapping.GetPropertyDescription(typeof(ModbusServerMappingBinding), "DataStartAddress");
+                bindMapping.AddDeviceBindType(mapping.GetType());
+                // The allowed address limits are read from the mapping type's own description of
+                // DataStartAddress and are parsed with the invariant culture.
+                var descr = bindMapping.GetPropertyDescription(mapping.GetType(), "DataStartAddress");
                 MinIndex = int.Parse(descr.MinValue, System.Globalization.CultureInfo.InvariantCulture);
                 MaxIndex = int.Parse(descr.MaxValue, System.Globalization.CultureInfo.InvariantCulture);
             }
