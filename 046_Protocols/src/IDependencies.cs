@@ -5,6 +5,7 @@ using Protocols.PreventModification;
 using DeviceBinding;
 using DeviceBinding.Mappings;
 using _3S.ElreVia.Core;
+using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Options;

@@ -4,9 +4,4 @@ namespace CdsObjectsHelper.Editors
     public interface IDeviceEditorWrapperFactory
     {
     }
-
-    /// <summary>Keeps the editors opened together as one group.</summary>
-    public interface IGroupEditorsManager
-    {
-    }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.Core.Device
 {
@@ -55,6 +56,11 @@ namespace _3S.ElreVia.Core.Device
         public void Uninstall(IDeviceIdentification deviceIdentification)
         {
             DescriptionUninstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+        }
+
+        public IDeviceIdentification CreateDeviceIdentification(int type, string id, string version)
+        {
+            return new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = type, Id = id, Version = version };
         }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the host platform: a category of the device catalogue; the catalogue finds the
-// categories by their type guid and hangs each below its parent category.
+// Stand-in for the host platform: a category of the device catalogue, created by its type GUID.
 using System;
 using System.Drawing;
 
@@ -7,16 +6,16 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IDeviceCategory
     {
-        string Name { get; }
-
         int Category { get; }
 
+        string Name { get; }
+
         string Description { get; }
+
+        Guid ParentDeviceCategory { get; }
 
         Icon LargeIcon { get; }
 
         Icon SmallIcon { get; }
-
-        Guid ParentDeviceCategory { get; }
     }
 }
