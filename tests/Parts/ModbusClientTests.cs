@@ -33,6 +33,18 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AMappingPastTheLastAddressIsRejectedByTheRangeVerifier()
+        {
+            var project = CorePlatform.CreateProject();
+            var slave = ModbusProject.AddMasterSlave(project, ("level", ModbusDataType.HoldingRegister, 65535));
+            var adapter = new DeviceAdapter(new[] { typeof(ModbusMasterDeviceMappingBinding) });
+            var mapping = (BaseMappingBinding)adapter.LoadDevices(project.Handle, slave).Single();
+
+            var verifier = adapter.Verifier(mapping, nameof(BaseMappingBinding.DataStartAddress));
+            Assert.Equal("The range 65535..65536 is outside the limits 0..65535.", verifier.FullMessage);
+        }
+
+        [Fact]
         public void OverlappingMappingRangesOfASlaveAreReported()
         {
             var project = CorePlatform.CreateProject();
