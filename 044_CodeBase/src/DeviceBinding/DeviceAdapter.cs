@@ -214,7 +214,7 @@ namespace CodeBase.DeviceBinding
         public bool Verifier(IDeviceBinding deviceBinding, bool addMessages)
         {
             bool isValid = true;
-            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType()))
+            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType(), deviceBinding as CodeUtil.IAllowVerifier))
             {
                 if (!verifier.Verifier(deviceBinding))
                 {
@@ -334,10 +334,14 @@ namespace CodeBase.DeviceBinding
             return property.GetCustomAttributes(true).OfType<IParameterAccessProvider>().FirstOrDefault();
         }
 
-        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType)
+        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType, CodeUtil.IAllowVerifier allow = null)
         {
+            // A binding that allows verification only of some properties leaves the others out.
             return deviceBindingType.GetCustomAttributes(true).OfType<IDeviceVerifier>()
-                .Concat(deviceBindingType.GetProperties(PropertyFlags).SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
+                .Concat(deviceBindingType.GetProperties(PropertyFlags)
+                                         .Where(property => allow == null || !_descriptions.TryGetValue(deviceBindingType, out var descriptions)
+                                                            || !descriptions.TryGetValue(property.Name, out var description) || allow.AllowVerify(description))
+                                         .SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
         }
 
         private static IMetaObject GetObject(int projectHandle, Guid objectGuid, bool toModify)
