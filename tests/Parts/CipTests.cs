@@ -7,6 +7,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceEditorCIP;
 using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
@@ -111,6 +112,55 @@ namespace Tests.Parts
             var connector = new Connector { Device = device, ModuleType = CIPConstants.ETHERNETIPTARGET_TYPE, ConnectorRole = ConnectorRole.Child };
             device.Connectors.Add(connector.Add(256, ip));
             return CorePlatform.ObjectMgr.AddObject(project.Handle, scanner, Guid.NewGuid(), device, "Device", -1);
+        }
+
+        [Fact]
+        public void LocalAdapterExportsItsDescriptionThatReadsBack()
+        {
+            IConnector connector = Adapter().Connectors[0];
+            string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+
+            Assert.True(new EdsExport(connector).Export(exported));
+
+            var eds = new CIPEDSFile(exported);
+            Assert.Equal("Test Adapter", eds.Device.ProductName);
+            var connection = Assert.Single(eds.ConnectionManager.Connections);
+            Assert.Equal("Exclusive Owner", connection.stConnectionName);
+            Assert.Same(eds.GetAssembly("Assem100"), connection.ProducingAssembly);
+            Assert.Equal(2, eds.GetAssembly("Assem100").AssemblyParameters.Count);
+        }
+
+        [Fact]
+        public void AnAddedAdapterGetsTheParametersOfItsDescription()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            DeviceObject adapter = Adapter();
+            IConnector connector = adapter.Connectors[0];
+
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), adapter, "Adapter", -1);
+
+            Assert.Equal("3", connector.HostParameterSet.GetParameter(11).Value);
+            Assert.Equal("[16#20,16#04,16#24,16#01,16#2C,16#96,16#2C,16#64]", connector.HostParameterSet.GetParameter(2000).Value.Replace(" ", ""));
+        }
+
+        private static DeviceObject Adapter()
+        {
+            var adapter = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPADAPTER_TYPE }, DeviceInfo = new DeviceInfo() };
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Chassis"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Module"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.Connectors.Add(new Connector { Device = adapter, ModuleType = CIPConstants.ETHERNETIPADAPTER_TYPE, ConnectorRole = ConnectorRole.Parent });
+            return adapter;
+        }
+
+        [Fact]
+        public void AParameterInAConnectionPathStandsForItsDefault()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("\"20 04 24 01 2C 96 2C 64\"", "\"20 04 24 [Param2] 2C 96 2C 64\""));
+
+            var connection = new CIPEDSFile(path).ConnectionManager.Connections.Single();
+
+            Assert.Equal("20 04 24 1F 2C 96 2C 64", connection.ConnectionPath.ToString());
         }
 
         private static string Write(string name)

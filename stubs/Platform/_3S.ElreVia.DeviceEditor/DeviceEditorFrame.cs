@@ -14,9 +14,10 @@ namespace _3S.ElreVia.DeviceEditor
 
         public IEditor Editor { get; }
 
-        public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
+        /// <summary>The device object the editor shows.</summary>
+        public DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
         {
-            return (_3S.ElreVia.DeviceObject.IDeviceObject)(bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead()).Object;
+            return (bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead()).Object as DeviceObject.IDeviceObject;
         }
 
         private class ObjectEditor : IEditor

@@ -1,22 +1,35 @@
-// Stand-in for the host platform: the custom items a device description gives an element or a
-// connector (a name and its XML data).
+// Stand-in for the host platform: the custom items of a parameter (XML elements of its description).
 using System.Collections.Generic;
+using System.Xml.Linq;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class CustomItemList : List<ICustomItem>, ICustomItemList
+    public class CustomItemList : ICustomItemList2
     {
-        public CustomItemList Add(string name, string data)
+        private readonly List<ICustomItem> _items = new List<ICustomItem>();
+
+        public int Count => _items.Count;
+
+        public ICustomItem this[int nIndex] => _items[nIndex];
+
+        public void Add(string stXml, int nIndex)
         {
-            Add(new CustomItem { Name = name, Data = data });
-            return this;
+            XElement element = XElement.Parse(stXml);
+            var item = new CustomItem(element.Name.LocalName, string.Concat(element.Nodes()));
+            _items.Insert(nIndex < 0 || nIndex > _items.Count ? _items.Count : nIndex, item);
         }
-    }
 
-    public class CustomItem : ICustomItem
-    {
-        public string Name { get; set; }
+        private sealed class CustomItem : ICustomItem
+        {
+            internal CustomItem(string name, string data)
+            {
+                Name = name;
+                Data = data;
+            }
 
-        public string Data { get; set; }
+            public string Name { get; }
+
+            public string Data { get; }
+        }
     }
 }

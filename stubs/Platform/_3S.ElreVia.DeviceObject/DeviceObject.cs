@@ -22,11 +22,12 @@ namespace _3S.ElreVia.DeviceObject
             set { _metaObject = value; }
         }
 
-        public IDeviceIdentification DeviceIdentification { get; set; }
+        /// <summary>Every device has an identification; an empty one until a description gives it.</summary>
+        public IDeviceIdentification DeviceIdentification { get; set; } = new DeviceIdentification();
 
         public IDeviceInfo DeviceInfo { get; set; }
 
-        public ConnectorCollection Connectors { get; } = new ConnectorCollection();
+        public ConnectorCollection Connectors { get; private set; } = new ConnectorCollection();
 
         public IDriverInfo DriverInfo { get; set; } = new DriverInfo();
 
@@ -68,7 +69,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public string DefaultInstanceName { get; set; }
 
-        public IDictionary<string, IRepositoryFileReference> AdditionalFiles { get; } = new Dictionary<string, IRepositoryFileReference>();
+        public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
     }
 
     public partial class Connector : IConnector, IParameterSet2
@@ -170,7 +171,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IEnumerationValue EnumerationValue { get; set; }
 
-        public ICustomItemList CustomItems { get; set; }
+        public ICustomItemList CustomItems { get; set; } = new CustomItemList();
 
         public IIoMapping IoMapping { get; set; }
 
