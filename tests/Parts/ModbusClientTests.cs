@@ -117,7 +117,7 @@ namespace Tests.Parts
             var project = CorePlatform.CreateProject(plc);
             TestDiagnosticSettings.ProjectHandle = project.Handle;
             var connector = new Connector { Interface = "Pelrito.MB_MASTER" }.Add(1, "50").Add(2147483670L, string.Empty).Add(4, "0").Add(5, "3.5");
-            connector.CustomItems.Add("<DiagnosticVarType>T_DIAG_MODBUS_RTU_MASTER</DiagnosticVarType>", -1);
+            ((CustomItemList)connector.CustomItems).Add("<DiagnosticVarType>T_DIAG_MODBUS_RTU_MASTER</DiagnosticVarType>", -1);
             var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "1026 F014" } };
             master.Connectors.Add(connector);
             CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), master, "Master", -1);

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
@@ -20,7 +19,7 @@ namespace CodeBase.DeviceBinding
     /// (<see cref="DeviceBindAttribute"/>), the device's connector (<see cref="ConnectorBindAttribute"/>)
     /// and, for each bound property, the parameter (<see cref="ParameterBindAttribute"/>).
     /// </summary>
-    public class DeviceAdapter
+    public class DeviceAdapter : global::DeviceBinding.IDeviceAdapter
     {
         private const BindingFlags PropertyFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -64,39 +63,6 @@ namespace CodeBase.DeviceBinding
                                                       .Cast<DeviceBindAttribute>()
                                                       .Any(bind => bind.IsMatch(deviceIdentification)))
                                    .ToList();
-        }
-
-        /// <summary>
-        /// Returns the text of the binding's connector's custom item of the name (between its
-        /// element tags), or empty.
-        /// </summary>
-        public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
-        {
-            var device = (IDeviceObject)deviceBinding.MetaObject.Object;
-            var connectorBind = (ConnectorBindAttribute)deviceBinding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
-            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
-            ICustomItemList items = connector?.CustomItems;
-            for (int index = 0; items != null && index < items.Count; index++)
-            {
-                if (items[index].Name == tagName)
-                {
-                    Match match = Regex.Match(items[index].Data, ">(.*)<", RegexOptions.Singleline);
-                    return match.Success ? match.Groups[1].Value.Trim(' ', '\r', '\n') : items[index].Data;
-                }
-            }
-
-            return string.Empty;
-        }
-
-        /// <summary>
-        /// Returns whether the object is a device that one of the added binding types binds.
-        /// </summary>
-        public bool IsValidDevice(IMetaObjectStub metaObjectStub)
-        {
-            var device = typeof(IDeviceObject).IsAssignableFrom(metaObjectStub.ObjectType)
-                ? SystemInstances.ObjectMgr.GetObjectToRead(metaObjectStub.ProjectHandle, metaObjectStub.ObjectGuid).Object as IDeviceObject
-                : null;
-            return device != null && GetDeviceTypes(device.DeviceIdentification).Any();
         }
 
         /// <summary>
@@ -544,6 +510,39 @@ namespace CodeBase.DeviceBinding
 
                 element.Value = text;
             }
+        }
+
+        /// <summary>Whether the stub is a device that one of the binding types binds.</summary>
+        public bool IsValidDevice(IMetaObjectStub stub)
+        {
+            return typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType)
+                && GetDeviceTypes(((IDeviceObject)GetObject(stub.ProjectHandle, stub.ObjectGuid, false).Object).DeviceIdentification).Any();
+        }
+
+        /// <summary>The bindings of the devices at and below the stub (a PLC's devices).</summary>
+        public IEnumerable<IDeviceBinding> LoadDevicesFrom(IMetaObjectStub targetStub)
+        {
+            return LoadDevices(targetStub.ProjectHandle, targetStub.ObjectGuid, true);
+        }
+
+        /// <summary>
+        /// The text of the custom item of that name that the device description gives the
+        /// binding's connector; empty when there is none.
+        /// </summary>
+        public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
+        {
+            IDeviceObject device = DeviceBindHelper.GetDeviceObject(deviceBinding.MetaObject);
+            var connectorBind = (ConnectorBindAttribute)deviceBinding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            for (int i = 0; connector != null && i < connector.CustomItems.Count; i++)
+            {
+                if (connector.CustomItems[i].Name == tagName)
+                {
+                    return connector.CustomItems[i].Data.Trim();
+                }
+            }
+
+            return string.Empty;
         }
     }
 }

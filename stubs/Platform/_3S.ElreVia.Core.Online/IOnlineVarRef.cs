@@ -19,5 +19,7 @@ namespace _3S.ElreVia.Core.Online
         void ResumeMonitoring();
 
         void SuspendMonitoring();
+
+        event OnlineVarRefEventHandler Changed;
     }
 }

@@ -34,5 +34,7 @@ namespace _3S.ElreVia.Core.Online
         {
             Prepared.Remove(this);
         }
+
+        public event OnlineVarRefEventHandler Changed;
     }
 }

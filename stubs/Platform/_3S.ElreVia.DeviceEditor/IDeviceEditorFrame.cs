@@ -14,5 +14,12 @@ namespace _3S.ElreVia.DeviceEditor
 
     public interface IConnectorEditorFrame : IDeviceEditorFrame
     {
+        System.Windows.Forms.Control Control { get; }
+
+        _3S.ElreVia.DeviceObject.IConnector GetConnector(int nConnectorId, bool bToModify);
+
+        _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify);
+
+        event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
     }
 }
