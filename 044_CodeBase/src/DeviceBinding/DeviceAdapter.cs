@@ -19,7 +19,7 @@ namespace CodeBase.DeviceBinding
     /// (<see cref="DeviceBindAttribute"/>), the device's connector (<see cref="ConnectorBindAttribute"/>)
     /// and, for each bound property, the parameter (<see cref="ParameterBindAttribute"/>).
     /// </summary>
-    public class DeviceAdapter
+    public class DeviceAdapter : global::DeviceBinding.IDeviceAdapter
     {
         private const BindingFlags PropertyFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -27,7 +27,9 @@ namespace CodeBase.DeviceBinding
 
         private readonly Dictionary<Type, ParametersListHeader> _headers = new Dictionary<Type, ParametersListHeader>();
 
-        private readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
+        // Shared by all adapters: a binding's range (Min/MaxIndex) asks a new adapter for the
+        // description a loaded device gave its type.
+        private static readonly Dictionary<Type, Dictionary<string, PropertyDescription>> _descriptions = new Dictionary<Type, Dictionary<string, PropertyDescription>>();
 
         public DeviceAdapter()
         {
@@ -178,7 +180,7 @@ namespace CodeBase.DeviceBinding
         public bool Verifier(IDeviceBinding deviceBinding, bool addMessages)
         {
             bool isValid = true;
-            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType()))
+            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType(), deviceBinding as CodeUtil.IAllowVerifier))
             {
                 if (!verifier.Verifier(deviceBinding))
                 {
@@ -212,7 +214,15 @@ namespace CodeBase.DeviceBinding
         /// </summary>
         public void CleanParametersList(Type deviceBindingType, DeviceEditorWrapper editor)
         {
-            var device = (IDeviceObject)editor.Editor.GetObjectToModify().Object;
+            CleanParametersList(deviceBindingType, editor.Editor.GetObjectToModify());
+        }
+
+        /// <summary>
+        /// Removes every entry of the type's parameter list from the device of the object.
+        /// </summary>
+        public void CleanParametersList(Type deviceBindingType, IMetaObject metaObject)
+        {
+            var device = (IDeviceObject)metaObject.Object;
             IParameterSet parameterSet = FindParameterSet(deviceBindingType, device);
             var listHeader = (ParametersListHeaderAttribute)deviceBindingType.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
             ParametersListHeader header = listHeader == null || parameterSet == null ? null : ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
@@ -278,17 +288,26 @@ namespace CodeBase.DeviceBinding
             {
                 var bind = (ParameterBindAttribute)property.GetCustomAttributes(typeof(ParameterBindAttribute), true).FirstOrDefault();
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string))))
+                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string)) || AccessProvider(property) != null))
                 {
                     yield return (property, bind);
                 }
             }
         }
 
-        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType)
+        private static IParameterAccessProvider AccessProvider(PropertyInfo property)
         {
+            return property.GetCustomAttributes(true).OfType<IParameterAccessProvider>().FirstOrDefault();
+        }
+
+        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType, CodeUtil.IAllowVerifier allow = null)
+        {
+            // A binding that allows verification only of some properties leaves the others out.
             return deviceBindingType.GetCustomAttributes(true).OfType<IDeviceVerifier>()
-                .Concat(deviceBindingType.GetProperties(PropertyFlags).SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
+                .Concat(deviceBindingType.GetProperties(PropertyFlags)
+                                         .Where(property => allow == null || !_descriptions.TryGetValue(deviceBindingType, out var descriptions)
+                                                            || !descriptions.TryGetValue(property.Name, out var description) || allow.AllowVerify(description))
+                                         .SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
         }
 
         private static IMetaObject GetObject(int projectHandle, Guid objectGuid, bool toModify)
@@ -425,7 +444,16 @@ namespace CodeBase.DeviceBinding
                 }
 
                 descriptions[property.Name] = new PropertyDescription(property, element);
-                if (property.GetSetMethod(true) != null)
+                if (AccessProvider(property) is IParameterAccessProvider provider)
+                {
+                    object current = property.GetValue(binding, null);
+                    object value = provider.Read(element, current);
+                    if (!ReferenceEquals(value, current))
+                    {
+                        property.SetValue(binding, value, null);
+                    }
+                }
+                else if (property.GetSetMethod(true) != null)
                 {
                     string text = bit < 0 ? element.Value : ((long.Parse(element.Value, CultureInfo.InvariantCulture) >> bit) & 1).ToString(CultureInfo.InvariantCulture);
                     property.SetValue(binding, FromText(property.PropertyType, text), null);
@@ -466,6 +494,12 @@ namespace CodeBase.DeviceBinding
                     throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Strings.DeviceAdapter_MissingParameter, binding.MetaObject.Name, type.Name, property.Name));
                 }
 
+                if (AccessProvider(property) is IParameterAccessProvider provider)
+                {
+                    provider.Write(element, property.GetValue(binding, null));
+                    continue;
+                }
+
                 string text = ToText(property.GetValue(binding, null));
                 if (bit >= 0)
                 {
@@ -476,6 +510,39 @@ namespace CodeBase.DeviceBinding
 
                 element.Value = text;
             }
+        }
+
+        /// <summary>Whether the stub is a device that one of the binding types binds.</summary>
+        public bool IsValidDevice(IMetaObjectStub stub)
+        {
+            return typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType)
+                && GetDeviceTypes(((IDeviceObject)GetObject(stub.ProjectHandle, stub.ObjectGuid, false).Object).DeviceIdentification).Any();
+        }
+
+        /// <summary>The bindings of the devices at and below the stub (a PLC's devices).</summary>
+        public IEnumerable<IDeviceBinding> LoadDevicesFrom(IMetaObjectStub targetStub)
+        {
+            return LoadDevices(targetStub.ProjectHandle, targetStub.ObjectGuid, true);
+        }
+
+        /// <summary>
+        /// The text of the custom item of that name that the device description gives the
+        /// binding's connector; empty when there is none.
+        /// </summary>
+        public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
+        {
+            IDeviceObject device = DeviceBindHelper.GetDeviceObject(deviceBinding.MetaObject);
+            var connectorBind = (ConnectorBindAttribute)deviceBinding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            for (int i = 0; connector != null && i < connector.CustomItems.Count; i++)
+            {
+                if (connector.CustomItems[i].Name == tagName)
+                {
+                    return connector.CustomItems[i].Data.Trim();
+                }
+            }
+
+            return string.Empty;
         }
     }
 }

@@ -31,4 +31,30 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     {
         Views.IWinFormWrapper FrameForm { get; }
     }
+
+    /// <summary>A new instance of the class registered under the type GUID, if it has the provider's type; else null.</summary>
+    public interface IAnyInstanceProvider<T>
+    {
+        T TryCreate(System.Guid typeGuid);
+    }
+
+    /// <summary>The profile the program runs with.</summary>
+    public interface IProfileInformation
+    {
+        string ProfileName { get; }
+    }
+
+    /// <summary>A new instance of each registered class of the provider's type, on each call.</summary>
+    public interface IMultipleInstancesProvider<T>
+    {
+        IEnumerable<T> Create();
+    }
+
+    /// <summary>The type registered under a type GUID, without an instance.</summary>
+    public interface ISpecificTypeInformation
+    {
+        System.Guid TypeGuid { get; }
+
+        System.Type Type { get; }
+    }
 }

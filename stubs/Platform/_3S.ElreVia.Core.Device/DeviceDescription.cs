@@ -29,6 +29,7 @@ namespace _3S.ElreVia.Core.Device
             Name = (string)root.Element("Name");
             DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = Name };
             HasDriverInfo = root.Element("DriverInfo") != null;
+            HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
         }
 
@@ -44,5 +45,10 @@ namespace _3S.ElreVia.Core.Device
         public IDeviceInfo DeviceInfo { get; }
 
         public IConnectorCollection Connectors { get; } = new ConnectorCollection();
+
+        /// <summary>
+        /// A PLC whose description holds an Application element gets an application when it is added.
+        /// </summary>
+        public bool HasApplication { get; }
     }
 }

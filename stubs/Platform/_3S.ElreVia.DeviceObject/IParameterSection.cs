@@ -16,5 +16,7 @@ namespace _3S.ElreVia.DeviceObject
         IParameterSection2[] SubSections { get; }
 
         IParameterSection2 AddSubSection(IStringRef name, IStringRef description, int nBefore);
+
+        void RemoveSubSection(IParameterSection section);
     }
 }

@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.DeviceEditorCIP;
+using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
+using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
+using _3S.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class CipTests
+    {
+        private const string EdsKey = "Common.File.EDS.NativeDescription";
+
+        [Fact]
+        public void AdapterDescriptionGivesItsConnectionsAssembliesAndParameters()
+        {
+            CIPEDSFile eds = EDSHelper.LoadEDSFile(Connector(Write("Adapter.eds")));
+
+            Assert.Equal("Test Adapter", eds.Device.ProductName);
+            Assert.Equal("10000", eds.GetParam("Param1").stDefault);
+            Assert.Equal("16#1F", eds.GetParam("Param2").stDefault);
+            Assert.Equal("TRUE", eds.GetParam("Param3").stDefault);
+            CIPAssembly inputs = eds.GetAssembly("Assem100");
+            Assert.Equal("Inputs", inputs.stName);
+            Assert.Equal(2, inputs.AssemblyParameters.Count);
+            var connection = Assert.Single(eds.ConnectionManager.Connections);
+            Assert.Equal("Exclusive Owner", connection.stConnectionName);
+            Assert.Same(eds.GetAssembly("Assem150"), connection.ConsumingAssembly);
+            Assert.Same(inputs, connection.ProducingAssembly);
+            Assert.Equal(10u, connection.uiOTRPI);
+            Assert.Equal(ChannelType.Output, eds.GetAssemblyChannelType(inputs));
+        }
+
+        [Fact]
+        public void ParsedDescriptionIsKeptUntilTheRepositoryChanges()
+        {
+            IConnector connector = Connector(Write("Adapter.eds"));
+            CIPEDSFile first = EDSHelper.LoadEDSFile(connector);
+
+            Assert.Same(first, EDSHelper.LoadEDSFile(connector));
+            ((_3S.ElreVia.Core.Device.DeviceRepository)CorePlatform.Get<IDeviceRepository3>()).Install(new DeviceIdentification());
+            Assert.NotSame(first, EDSHelper.LoadEDSFile(connector));
+        }
+
+        [Fact]
+        public void DeviceNetClassificationReadsTheIoInfoInsteadOfConnections()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("Class1 = EtherNetIP;", "Class1 = DeviceNet;")
+                + "\n[IO_Info]\n        Default = 0x0001;\n        PollInfo = 0x0001, 1, 1;\n        Input1 = 2, 0, 0x0001, \"Inputs\", 6, \"20 04 24 64 30 03\", \"\";\n");
+            var eds = new CIPEDSFile(path);
+
+            Assert.Null(eds.ConnectionManager);
+            var connection = Assert.Single(eds.IOInfo.aDefaultConnections);
+            Assert.Equal(2u, connection.DefaultInput.uiSize);
+        }
+
+        [Fact]
+        public void DeviceUpdateKeepsTheValuesTheUserCanSet()
+        {
+            DeviceObject old = Target("10.0.0.9", "2");
+            TestProject project = CorePlatform.CreateProject(old);
+            DeviceObject updated = Target("0.0.0.0", "3");
+
+            ((DeviceManager)CorePlatform.Get<IDeviceManager>()).UpdateDevice(project.Handle, project.Plc, updated);
+
+            IParameterSet parameters = updated.Connectors[0].HostParameterSet;
+            Assert.Equal("10.0.0.9", parameters.GetParameter(256).Value);
+            Assert.Equal("3", parameters.GetParameter(257).Value);
+            Assert.Same(updated, CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object);
+        }
+
+        private static DeviceObject Target(string ip, string version)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPTARGET_TYPE } };
+            var connector = new Connector { Device = device };
+            connector.Add(256, ip).Add(257, version);
+            ((Parameter)connector.GetParameter(256)).OfflineAccess = AccessRight.ReadWrite | AccessRight.Settable;
+            device.Connectors.Add(connector);
+            return device;
+        }
+
+        [Fact]
+        public void CompileReportsTwoRemoteDevicesWithOneAddressInTheEnipCategory()
+        {
+            var plc = new DeviceObject();
+            TestProject project = CorePlatform.CreateProject(plc);
+            ((DriverInfo)plc.DriverInfo).IoApplication = project.ActiveApplication;
+            var scanner = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPSCANNER_TYPE } };
+            scanner.Connectors.Add(new Connector { Device = scanner, ModuleType = CIPConstants.ETHERNETIPSCANNER_TYPE, ConnectorRole = ConnectorRole.Parent });
+            Guid scannerGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), scanner, "Scanner", -1);
+            Guid first = AddRemoteDevice(project, scannerGuid, "[192,168,0,10]");
+            Guid second = AddRemoteDevice(project, scannerGuid, "[192,168,0,10]");
+            AddRemoteDevice(project, scannerGuid, "[192,168,0,11]");
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            IMessage[] messages = CorePlatform.Get<IMessageStorage>().GetMessages(ENIPMessageCategory.Instance);
+            Assert.Equal(new[] { first, second }, messages.Cast<ENIPMessage>().Select(m => m.ObjectGuid));
+            Assert.All(messages, m => Assert.Equal(Severity.Warning, m.Severity));
+        }
+
+        private static Guid AddRemoteDevice(TestProject project, Guid scanner, string ip)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPTARGET_TYPE } };
+            var connector = new Connector { Device = device, ModuleType = CIPConstants.ETHERNETIPTARGET_TYPE, ConnectorRole = ConnectorRole.Child };
+            device.Connectors.Add(connector.Add(256, ip));
+            return CorePlatform.ObjectMgr.AddObject(project.Handle, scanner, Guid.NewGuid(), device, "Device", -1);
+        }
+
+        [Fact]
+        public void LocalAdapterExportsItsDescriptionThatReadsBack()
+        {
+            IConnector connector = Adapter().Connectors[0];
+            string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+
+            Assert.True(new EdsExport(connector).Export(exported));
+
+            var eds = new CIPEDSFile(exported);
+            Assert.Equal("Test Adapter", eds.Device.ProductName);
+            var connection = Assert.Single(eds.ConnectionManager.Connections);
+            Assert.Equal("Exclusive Owner", connection.stConnectionName);
+            Assert.Same(eds.GetAssembly("Assem100"), connection.ProducingAssembly);
+            Assert.Equal(2, eds.GetAssembly("Assem100").AssemblyParameters.Count);
+        }
+
+        [Fact]
+        public void AnAddedAdapterGetsTheParametersOfItsDescription()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            DeviceObject adapter = Adapter();
+            IConnector connector = adapter.Connectors[0];
+
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), adapter, "Adapter", -1);
+
+            Assert.Equal("3", connector.HostParameterSet.GetParameter(11).Value);
+            Assert.Equal("[16#20,16#04,16#24,16#01,16#2C,16#96,16#2C,16#64]", connector.HostParameterSet.GetParameter(2000).Value.Replace(" ", ""));
+        }
+
+        private static DeviceObject Adapter()
+        {
+            var adapter = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPADAPTER_TYPE }, DeviceInfo = new DeviceInfo() };
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Chassis"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.DeviceInfo.AdditionalFiles["Common.File.EDS.Adapter.Module"] = new RepositoryFileReference(Write("Adapter.eds"));
+            adapter.Connectors.Add(new Connector { Device = adapter, ModuleType = CIPConstants.ETHERNETIPADAPTER_TYPE, ConnectorRole = ConnectorRole.Parent });
+            return adapter;
+        }
+
+        [Fact]
+        public void AParameterInAConnectionPathStandsForItsDefault()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("\"20 04 24 01 2C 96 2C 64\"", "\"20 04 24 [Param2] 2C 96 2C 64\""));
+
+            var connection = new CIPEDSFile(path).ConnectionManager.Connections.Single();
+
+            Assert.Equal("20 04 24 1F 2C 96 2C 64", connection.ConnectionPath.ToString());
+        }
+
+        private static string Write(string name)
+        {
+            CorePlatform.Get<IEngine>();
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+            using (Stream resource = typeof(CipTests).Assembly.GetManifestResourceStream("Tests.Parts.Cip." + name))
+            using (Stream file = File.Create(path))
+            {
+                resource.CopyTo(file);
+            }
+            return path;
+        }
+
+        private static IConnector Connector(string edsPath)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = CIPConstants.ETHERNETIPTARGET_TYPE }, DeviceInfo = new DeviceInfo() };
+            device.DeviceInfo.AdditionalFiles[EdsKey] = new RepositoryFileReference(edsPath);
+            var connector = new Connector { Device = device };
+            device.Connectors.Add(connector);
+            return connector;
+        }
+    }
+}
