@@ -17,7 +17,7 @@ namespace _3S.ElreVia.DeviceObject
         private static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
         /// <summary>The buffer reads the devices of the primary project that pass the filter each time it is asked.</summary>
-        public IDeviceManagerBuffer CreateDeviceBuffer(DeviceManagerBufferFilter filter)
+        public IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> filter)
         {
             return new DeviceManagerBuffer(() =>
             {

@@ -9,7 +9,7 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IDeviceManager
     {
-        IDeviceManagerBuffer CreateDeviceBuffer(DeviceManagerBufferFilter filter);
+        IDeviceManagerBuffer CreateDeviceBuffer(Predicate<IDeviceManagerInfo> filter);
 
         IDeviceManagerInfo CreateInfo(IDeviceObject device);
 

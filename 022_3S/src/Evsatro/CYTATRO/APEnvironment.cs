@@ -1,0 +1,27 @@
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Online;
+
+namespace Evsatro.CYTATRO
+{
+    /// <summary>
+    /// The host services under the names the editor pages and the online services use; each is
+    /// read through <see cref="AP.Deps"/>.
+    /// </summary>
+    internal static class APEnvironment
+    {
+        public static IEngine3 Engine => AP.Deps.Engine;
+
+        public static ILanguageModelManager LanguageModelMgr => AP.Deps.LanguageModelMgr;
+
+        public static IMessageService MessageService => AP.Deps.Engine.MessageService;
+
+        public static IMessageStorage MessageStorage => AP.Deps.MessageStorage;
+
+        public static IObjectManager6 ObjectMgr => AP.Deps.ObjectMgr;
+
+        public static IOnlineManager OnlineMgr => AP.Deps.OnlineMgr;
+    }
+}
