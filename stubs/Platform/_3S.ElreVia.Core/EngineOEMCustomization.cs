@@ -43,5 +43,12 @@ namespace _3S.ElreVia.Core
         {
             return System.Convert.ToBoolean(GetValue(section, key), System.Globalization.CultureInfo.InvariantCulture);
         }
+
+        /// <summary>The value, or the default where none is set.</summary>
+        public bool GetBoolValue(string section, string key, bool bDefault)
+        {
+            object value = GetValue(section, key);
+            return value == null ? bDefault : System.Convert.ToBoolean(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -10,5 +10,7 @@ namespace _3S.ElreVia.Core
         bool HasValue(string section, string key);
 
         bool GetBoolValue(string section, string key);
+
+        bool GetBoolValue(string section, string key, bool bDefault);
     }
 }

@@ -84,6 +84,13 @@ namespace _3S.ElreVia.DeviceObject
                 return ++_index < _modules.Count;
             }
 
+            /// <summary>Back to the connector the walk began at (the modules form one level below it).</summary>
+            public bool MoveToParent()
+            {
+                _index = -1;
+                return true;
+            }
+
             public void Dispose()
             {
             }

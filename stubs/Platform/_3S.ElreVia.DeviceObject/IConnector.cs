@@ -45,6 +45,8 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IConnector5 : IConnector4
     {
+        /// <summary>Walks the modules plugged below the connector's device.</summary>
+        IIoModuleIterator CreateModuleIterator();
     }
 
     public interface IConnector6 : IConnector5
@@ -82,8 +84,6 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IConnector9 : IConnector7
     {
-        /// <summary>Walks the modules plugged below the connector's device.</summary>
-        IIoModuleIterator CreateModuleIterator();
     }
 
     public interface IConnector10 : IConnector9

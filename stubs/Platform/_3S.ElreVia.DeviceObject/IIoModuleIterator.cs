@@ -11,6 +11,8 @@ namespace _3S.ElreVia.DeviceObject
         bool MoveToFirstChild();
 
         bool MoveToNextSibling();
+
+        bool MoveToParent();
     }
 
     public interface IIoModule

@@ -13,8 +13,12 @@ namespace _3S.ElreVia.TaskConfig
 
         string IntervalUnit { get; set; }
 
-        IList<ITaskPou> POUs { get; }
+        IList<IPouObject> POUs { get; }
 
-        ITaskPou CreatePOU(string name);
+        IPouObject CreatePOU(string name);
+
+        string Name { get; }
+
+        ITaskWatchdog Watchdog { get; }
     }
 }

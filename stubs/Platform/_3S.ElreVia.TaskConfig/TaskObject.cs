@@ -16,13 +16,25 @@ namespace _3S.ElreVia.TaskConfig
 
         public string IntervalUnit { get; set; }
 
-        public IList<ITaskPou> POUs { get; } = new List<ITaskPou>();
+        public IList<IPouObject> POUs { get; } = new List<IPouObject>();
 
-        public ITaskPou CreatePOU(string name) => new TaskPou { Name = name };
+        public IPouObject CreatePOU(string name) => new TaskPou { Name = name };
 
-        private class TaskPou : ITaskPou
+        /// <summary>The name the task stands under in the object manager.</summary>
+        public string Name => MetaObject?.Name;
+
+        public ITaskWatchdog Watchdog { get; } = new TaskWatchdog();
+
+        private class TaskWatchdog : ITaskWatchdog
+        {
+            public bool Enabled { get; set; }
+        }
+
+        private class TaskPou : IPouObject
         {
             public string Name { get; set; }
+
+            public string Comment { get; set; }
         }
     }
 }

@@ -1,0 +1,8 @@
+// Stand-in for the host platform: the watchdog of a task.
+namespace _3S.ElreVia.TaskConfig
+{
+    public interface ITaskWatchdog
+    {
+        bool Enabled { get; set; }
+    }
+}
