@@ -83,6 +83,7 @@ namespace Tests.Parts
         public Guid Pou { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
+        public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
     }

@@ -188,6 +188,8 @@ namespace Tests.Parts
             public Item(string name) => Namespace = name;
 
             public string Namespace { get; }
+
+            public string DisplayName => Namespace;
         }
     }
 

@@ -42,5 +42,30 @@ namespace _3S.ElreVia.Controls.Controls
         {
             StructureChanged?.Invoke(this, e);
         }
+
+        /// <summary>Orders the children of the node (the root nodes for null) by the comparer, and their children too if asked.</summary>
+        public void Sort(ITreeTableNode node, bool bRecursive, System.Collections.IComparer comparer)
+        {
+            SortChildren(node ?? Sentinel, bRecursive, comparer);
+            RaiseStructureChanged(new TreeTableModelEventArgs(null, -1, null));
+        }
+
+        private static void SortChildren(ITreeTableNode node, bool bRecursive, System.Collections.IComparer comparer)
+        {
+            for (int i = 1; i < node.ChildCount; i++)
+            {
+                for (int j = i; j > 0 && comparer.Compare(node.GetChild(j - 1), node.GetChild(j)) > 0; j--)
+                {
+                    node.SwapChildren(j - 1, j);
+                }
+            }
+            if (bRecursive)
+            {
+                for (int i = 0; i < node.ChildCount; i++)
+                {
+                    SortChildren(node.GetChild(i), true, comparer);
+                }
+            }
+        }
     }
 }

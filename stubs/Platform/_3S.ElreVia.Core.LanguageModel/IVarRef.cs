@@ -9,5 +9,13 @@ namespace _3S.ElreVia.Core.LanguageModel
     public interface ICompileContext
     {
         System.Guid ApplicationGuid { get; }
+
+        ICodeGenerator Codegenerator { get; }
+    }
+
+    /// <summary>The code generator of a compiled application.</summary>
+    public interface ICodeGenerator
+    {
+        bool MotorolaByteOrder { get; }
     }
 }

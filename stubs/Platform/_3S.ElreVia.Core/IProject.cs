@@ -15,6 +15,8 @@ namespace _3S.ElreVia.Core
 
         bool Dirty { get; }
 
+        void Save();
+
         event ProjectEventHandler DirtyChanged;
 
         event ProjectEventHandler ActiveApplicationChanged;

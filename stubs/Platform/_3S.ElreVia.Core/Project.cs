@@ -39,6 +39,12 @@ namespace _3S.ElreVia.Core
             }
         }
 
+        /// <summary>The objects stay in the object manager; the project counts as saved.</summary>
+        public void Save()
+        {
+            Dirty = false;
+        }
+
         public event ProjectEventHandler DirtyChanged;
 
         public event ProjectEventHandler ActiveApplicationChanged;

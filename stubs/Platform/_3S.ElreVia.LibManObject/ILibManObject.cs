@@ -7,6 +7,8 @@ namespace _3S.ElreVia.LibManObject
     public interface ILibManItem
     {
         string Namespace { get; }
+
+        string DisplayName { get; }
     }
 
     public interface ILibManObject : IObject

@@ -3,6 +3,8 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.LibManObject;
 
 namespace Evsatro.CYTATRO
 {
@@ -23,5 +25,7 @@ namespace Evsatro.CYTATRO
         public static IObjectManager6 ObjectMgr => AP.Deps.ObjectMgr;
 
         public static IOnlineManager OnlineMgr => AP.Deps.OnlineMgr;
+
+        public static ILibraryLoader8 LibraryLoader => (ILibraryLoader8)ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ILibraryLoader>();
     }
 }
