@@ -1165,5 +1165,46 @@ namespace _3S.ElreVia.Ethercat
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Reads a list written by the export (InitCmds/InitCmd) and appends its entries to the list.
+		/// </summary>
+		private void importXmlListToolStripMenuItem_Click(object sender, EventArgs e)
+		{
+			OpenFileDialog ofd = new OpenFileDialog();
+			ofd.DefaultExt = ".xml";
+			ofd.Filter = "xml files (*.xml)|*.xml";
+			if (ofd.ShowDialog() != DialogResult.OK)
+				return;
+
+			XmlDocument doc = new XmlDocument();
+			doc.Load(ofd.FileName);
+			foreach (XmlNode cmd in doc.SelectNodes("InitCmds/InitCmd"))
+			{
+				SDOITEM item = new SDOITEM();
+				item.sTransition = cmd.SelectSingleNode("Transition")?.InnerText;
+				item.sComment = cmd.SelectSingleNode("Comment")?.InnerText;
+				XmlNode index = cmd.SelectSingleNode("Index") ?? cmd.SelectSingleNode("IDN");
+				if (index != null)
+					item.uiIndex = uint.Parse(index.InnerText);
+				if (cmd.SelectSingleNode("SubIndex") != null)
+					item.usSubIndex = ushort.Parse(cmd.SelectSingleNode("SubIndex").InnerText);
+				if (cmd.SelectSingleNode("DriveNo") != null)
+					item.iSercosChannel = int.Parse(cmd.SelectSingleNode("DriveNo").InnerText);
+
+				// Data holds the value's bytes, least significant first.
+				string data = cmd.SelectSingleNode("Data")?.InnerText ?? string.Empty;
+				ulong val = 0;
+				for (int i = data.Length / 2 - 1; i >= 0; i--)
+					val = (val << 8) | Convert.ToByte(data.Substring(i * 2, 2), 16);
+				item.uiSize = (uint)(data.Length / 2 * 8);
+				item.sValue = val.ToString();
+
+				item.uiLine = (uint)GetNodeCount() + 1;
+				_model.AddSDONode(item);
+			}
+			ChangeLineNumbers();
+			SetProjectChange(sender, e);
+		}
 	}
 }
