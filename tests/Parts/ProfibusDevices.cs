@@ -20,7 +20,7 @@ namespace Tests.Parts
 
         public static DeviceObject Dev(IDeviceIdentification identification, params Connector[] connectors)
         {
-            var device = new DeviceObject { DeviceIdentification = identification };
+            var device = new DeviceObject { DeviceIdentification = identification ?? new DeviceIdentification() };
             foreach (Connector connector in connectors)
             {
                 connector.Device = device;

@@ -63,6 +63,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
             string languageModel = provider.GetLanguageModel();
+            // A provider with nothing to publish gives an empty model.
+            if (string.IsNullOrEmpty(languageModel))
+                return;
             foreach (XElement pou in XElement.Parse(languageModel).Elements("pou"))
             {
                 LanguageModels[new Guid((string)pou.Attribute("id"))] = languageModel;

@@ -4,6 +4,10 @@ namespace _3S.ElreVia.DeviceEditorEthercat
     public enum ETCOnlineServiceType
     {
         OnlServWriteAliasAddress,
-        OnlServSetSlaveOpMode
+        OnlServSetSlaveOpMode,
+        OnlServFoEDownload,
+        OnlServFoEUpload,
+        OnlServEEpromWrite,
+        OnlServEEpromRead
     }
 }

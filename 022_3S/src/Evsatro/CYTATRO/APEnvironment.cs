@@ -26,6 +26,9 @@ namespace Evsatro.CYTATRO
 
         public static IOnlineManager OnlineMgr => AP.Deps.OnlineMgr;
 
+        /// <summary>The slave state, file (FoE) and EEPROM services of the EtherCAT plug-in.</summary>
+        public static _3S.ElreVia.Ethercat.EthercatService EthercatService { get; } = new _3S.ElreVia.Ethercat.EthercatService();
+
         public static ILibraryLoader8 LibraryLoader => (ILibraryLoader8)ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ILibraryLoader>();
     }
 }

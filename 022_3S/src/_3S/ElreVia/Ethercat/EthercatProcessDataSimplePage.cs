@@ -1209,5 +1209,14 @@ namespace _3S.ElreVia.Ethercat
         }
 
         #endregion
+
+        /// <summary>
+        /// The end of the Modbus address area: the address allocation keeps an address below it
+        /// (051's ModbusHelper holds the same value).
+        /// </summary>
+        internal static decimal ModbusEndAddress
+        {
+            get { return 81920; }
+        }
     }
 }

@@ -39,6 +39,23 @@ namespace _3S.ElreVia.Ethercat.ModularDevice
         /// True when the device has a connector that takes modules (the slot connector the
         /// description converter writes for a slave with slots).
         /// </summary>
+        /// <summary>
+        /// Runs the update the slave editor deferred after the modules of a modular slave changed:
+        /// the process data addresses of its master are calculated again.
+        /// </summary>
+        internal void PerformPendingUpdate(IDeviceObject device)
+        {
+            if (!CheckModularDevice(device) || device.MetaObject == null)
+            {
+                return;
+            }
+            IConnector master = ETCHelper.GetConnectorMaster(device.MetaObject.ObjectGuid, device.MetaObject.ProjectHandle);
+            if (master != null)
+            {
+                ETCHelper.CalcManualConfig(master.GetDeviceObject().MetaObject, true);
+            }
+        }
+
         internal bool CheckModularDevice(IDeviceObject device)
         {
             if (device == null)
