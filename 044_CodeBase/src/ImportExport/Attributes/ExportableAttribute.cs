@@ -23,5 +23,22 @@ namespace ImportExport.Attributes
         }
 
         public string ExportImportSchemaId { get; }
+
+        /// <summary>
+        /// Marks a binding of a device on the controller's own bus (the controller's interfaces and
+        /// parameters, the modules in its racks), as against one behind a fieldbus head.
+        /// </summary>
+        public DeviceExportableAttribute(string exportImportSchemaId, bool isLocalBusDevice)
+            : this(exportImportSchemaId)
+        {
+            IsLocalBusDevice = isLocalBusDevice;
+        }
+
+        public bool IsLocalBusDevice { get; }
+
+        /// <summary>
+        /// The type of the extra data (an IDeviceExportableExtraData) exported beside the bound values.
+        /// </summary>
+        public Type ExtraDataType { get; set; }
     }
 }

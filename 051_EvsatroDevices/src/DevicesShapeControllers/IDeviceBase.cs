@@ -1,0 +1,28 @@
+namespace DevicesShapeControllers.DevicesBase
+{
+    using System;
+
+    /// <summary>
+    /// A device model of the catalogue and the diagram (a controller, module, rack, cable or accessory).
+    /// </summary>
+    public interface IDeviceBase
+    {
+        /// <summary>
+        /// Gets the name of the device.
+        /// </summary>
+        string Name { get; }
+
+        /// <summary>
+        /// Gets the id of the device description the device stands for.
+        /// </summary>
+        string DeviceId { get; }
+    }
+
+    /// <summary>
+    /// A module: a device that sits in a rack slot and belongs to a family.
+    /// </summary>
+    public interface IModuleBase : IDeviceBase
+    {
+        Guid Family { get; }
+    }
+}
