@@ -32,6 +32,17 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheEnginesAdapterFactoryLoadsTheBindingsOfADevice()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = TestServerBinding.AddDevice(project, "Server", "502", "0", "0");
+            var adapter = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>().Create(new[] { typeof(TestServerBinding) });
+
+            Assert.True(adapter.IsValidDevice(project.Stub(device)));
+            Assert.Equal(502, ((TestServerBinding)adapter.LoadDevicesFrom(project.Stub(device)).Single()).Port);
+        }
+
+        [Fact]
         public void ABitPathWritesOnlyItsBit()
         {
             var project = CorePlatform.CreateProject();

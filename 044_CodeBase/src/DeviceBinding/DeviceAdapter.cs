@@ -19,7 +19,7 @@ namespace CodeBase.DeviceBinding
     /// (<see cref="DeviceBindAttribute"/>), the device's connector (<see cref="ConnectorBindAttribute"/>)
     /// and, for each bound property, the parameter (<see cref="ParameterBindAttribute"/>).
     /// </summary>
-    public class DeviceAdapter
+    public class DeviceAdapter : global::DeviceBinding.IDeviceAdapter
     {
         private const BindingFlags PropertyFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -478,6 +478,44 @@ namespace CodeBase.DeviceBinding
 
                 element.Value = text;
             }
+        }
+        /// <summary>
+        /// Tells whether an added binding type applies to the device the stub stands for.
+        /// </summary>
+        public bool IsValidDevice(IMetaObjectStub stub)
+        {
+            var device = SystemInstances.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as IDeviceObject;
+            return device != null && GetDeviceTypes(device.DeviceIdentification).Any();
+        }
+
+        /// <summary>
+        /// Loads the bindings of the object the stub stands for.
+        /// </summary>
+        public IEnumerable<IDeviceBinding> LoadDevicesFrom(IMetaObjectStub targetStub)
+        {
+            return LoadDevices(targetStub.ProjectHandle, targetStub.ObjectGuid);
+        }
+
+        /// <summary>
+        /// Returns the data of the custom item of that name that the device description gives a
+        /// parameter of the binding's connector, or null when none has it.
+        /// </summary>
+        public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
+        {
+            var device = deviceBinding.MetaObject.Object as IDeviceObject;
+            IParameterSet parameterSet = device == null ? null : FindParameterSet(deviceBinding.GetType(), device);
+            foreach (IParameter parameter in parameterSet?.Cast<IParameter>() ?? Enumerable.Empty<IParameter>())
+            {
+                for (int i = 0; i < parameter.CustomItems.Count; i++)
+                {
+                    if (parameter.CustomItems[i].Name == tagName)
+                    {
+                        return parameter.CustomItems[i].Data;
+                    }
+                }
+            }
+
+            return null;
         }
     }
 }
