@@ -479,43 +479,38 @@ namespace CodeBase.DeviceBinding
                 element.Value = text;
             }
         }
-        /// <summary>
-        /// Tells whether an added binding type applies to the device the stub stands for.
-        /// </summary>
+
+        /// <summary>Whether the stub is a device that one of the binding types binds.</summary>
         public bool IsValidDevice(IMetaObjectStub stub)
         {
-            var device = SystemInstances.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as IDeviceObject;
-            return device != null && GetDeviceTypes(device.DeviceIdentification).Any();
+            return typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType)
+                && GetDeviceTypes(((IDeviceObject)GetObject(stub.ProjectHandle, stub.ObjectGuid, false).Object).DeviceIdentification).Any();
         }
 
-        /// <summary>
-        /// Loads the bindings of the object the stub stands for.
-        /// </summary>
+        /// <summary>The bindings of the devices at and below the stub (a PLC's devices).</summary>
         public IEnumerable<IDeviceBinding> LoadDevicesFrom(IMetaObjectStub targetStub)
         {
-            return LoadDevices(targetStub.ProjectHandle, targetStub.ObjectGuid);
+            return LoadDevices(targetStub.ProjectHandle, targetStub.ObjectGuid, true);
         }
 
         /// <summary>
-        /// Returns the data of the custom item of that name that the device description gives a
-        /// parameter of the binding's connector, or null when none has it.
+        /// The text of the custom item of that name that the device description gives the
+        /// binding's connector; empty when there is none.
         /// </summary>
         public string GetCustomTag(IDeviceBinding deviceBinding, string tagName)
         {
-            var device = deviceBinding.MetaObject.Object as IDeviceObject;
-            IParameterSet parameterSet = device == null ? null : FindParameterSet(deviceBinding.GetType(), device);
-            foreach (IParameter parameter in parameterSet?.Cast<IParameter>() ?? Enumerable.Empty<IParameter>())
+            IDeviceObject device = DeviceBindHelper.GetDeviceObject(deviceBinding.MetaObject);
+            var connectorBind = (ConnectorBindAttribute)deviceBinding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            for (int i = 0; connector != null && i < connector.CustomItems.Count; i++)
             {
-                for (int i = 0; i < parameter.CustomItems.Count; i++)
+                if (connector.CustomItems[i].Name == tagName)
                 {
-                    if (parameter.CustomItems[i].Name == tagName)
-                    {
-                        return parameter.CustomItems[i].Data;
-                    }
+                    return connector.CustomItems[i].Data.Trim();
                 }
             }
 
-            return null;
+            return string.Empty;
         }
     }
 }

@@ -6,11 +6,8 @@ using _3S.ElreVia.Core.Components;
 
 namespace CodeBase.DeviceBinding
 {
-    /// <summary>
-    /// The system instance that makes the device adapters of the plug-ins, each over the binding
-    /// types it is given.
-    /// </summary>
-    [TypeGuid("{3f0c8a52-7d14-4b6e-a9c1-5e2b7d9f4a63}")]
+    /// <summary>Makes device adapters over binding types, and finds the binding types of an assembly.</summary>
+    [TypeGuid("{9D2F6A41-3B7E-4C85-A0D1-5E8C2B7F4A63}")]
     [SystemInterface("DeviceBinding.IDeviceAdapterFactory")]
     public class DeviceAdapterFactory : global::DeviceBinding.IDeviceAdapterFactory
     {
@@ -19,16 +16,11 @@ namespace CodeBase.DeviceBinding
             return new DeviceAdapter(deviceBindingTypes);
         }
 
-        /// <summary>
-        /// Returns the binding types of the assembly: the concrete device bindings that name their
-        /// device.
-        /// </summary>
+        /// <summary>The classes of the assembly that bind a device (they carry a DeviceBind attribute).</summary>
         public IEnumerable<Type> ScanTypesFromAssembly(Assembly assembly)
         {
-            return assembly.GetTypes()
-                           .Where(type => !type.IsAbstract && typeof(IDeviceBinding).IsAssignableFrom(type)
-                                          && type.GetCustomAttributes(typeof(DeviceBindAttribute), true).Length != 0)
-                           .ToList();
+            return assembly.GetTypes().Where(type => type.IsClass && !type.IsAbstract && typeof(IDeviceBinding).IsAssignableFrom(type)
+                                                     && type.GetCustomAttributes(typeof(DeviceBindAttribute), true).Length > 0);
         }
     }
 }

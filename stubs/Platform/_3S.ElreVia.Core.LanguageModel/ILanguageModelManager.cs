@@ -20,5 +20,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
 
         IParser CreateParser(IScanner scanner);
+
+        ICompileContext GetCompileContext(System.Guid applicationGuid);
+
+        IVarRef GetVarReference(System.Guid applicationGuid, string stExpression);
     }
 }

@@ -25,6 +25,8 @@ namespace _3S.ElreVia.Core.Objects
 
         internal MetaObjectStub Stub { get; }
 
+        public Guid[] SubObjectGuids => Stub.SubObjectGuids;
+
         /// <summary>Stores the object taken for modification through the object manager.</summary>
         public void Save(bool bRemoveFromCache, object context)
         {
@@ -33,7 +35,6 @@ namespace _3S.ElreVia.Core.Objects
 
         public IObjectProperty[] Properties => Stub.Properties;
 
-        public Guid[] SubObjectGuids => Stub.SubObjectGuids;
 
         public void ReplaceObject(IObject obj)
         {

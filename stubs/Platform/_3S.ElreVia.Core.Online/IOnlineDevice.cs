@@ -9,6 +9,16 @@ namespace _3S.ElreVia.Core.Online
         bool IsConnected { get; }
 
         void Disconnect();
+
+        void Connect();
+
+        ITaggedServiceWriter CreateService(ushort nServiceGroup, ushort nServiceId);
+
+        IServiceReader ExecuteService(ITaggedServiceWriter service);
+
+        IAsyncResult BeginExecuteService(ITaggedServiceWriter service, AsyncCallback callback, object state);
+
+        IServiceReader EndExecuteService(IAsyncResult result);
     }
 
     public interface IOnlineDevice2 : IOnlineDevice

@@ -35,6 +35,11 @@ namespace _3S.ElreVia.Core.TargetSettings
                 return Values.TryGetValue(stSettingName, out string value) ? int.Parse(value) : nDefault;
             }
 
+            public bool GetBoolValue(string stSettingName, bool bDefault)
+            {
+                return Values.TryGetValue(stSettingName, out string value) ? bool.Parse(value) : bDefault;
+            }
+
             public string GetStringValue(string stSettingName, string stDefault)
             {
                 return Values.TryGetValue(stSettingName, out string value) ? value : stDefault;

@@ -14,10 +14,39 @@ namespace _3S.ElreVia.DeviceEditor
 
         public IEditor Editor { get; }
 
-        /// <summary>The device object the editor shows.</summary>
-        public DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
+        /// <summary>The frame's own panel, where the pages are shown.</summary>
+        public System.Windows.Forms.Control Control { get; } = new System.Windows.Forms.Panel();
+
+        public event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
+
+        /// <summary>The device object the frame shows, read or taken for modification.</summary>
+        public _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify)
         {
-            return (bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead()).Object as DeviceObject.IDeviceObject;
+            IMetaObject metaObject = bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead();
+            return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+        }
+
+        /// <summary>The connector of the device with the id, or null.</summary>
+        public _3S.ElreVia.DeviceObject.IConnector GetConnector(int nConnectorId, bool bToModify)
+        {
+            _3S.ElreVia.DeviceObject.IDeviceObject device = GetAssociatedDeviceObject(bToModify);
+            if (device != null)
+            {
+                foreach (_3S.ElreVia.DeviceObject.IConnector connector in device.Connectors)
+                {
+                    if (connector.ConnectorId == nConnectorId)
+                    {
+                        return connector;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The device object the editor shows.</summary>
+        public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
+        {
+            return GetAssociatedDeviceObject(bToModify);
         }
 
         private class ObjectEditor : IEditor

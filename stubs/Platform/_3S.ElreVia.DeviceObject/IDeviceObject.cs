@@ -11,10 +11,15 @@ namespace _3S.ElreVia.DeviceObject
         IDeviceInfo DeviceInfo { get; }
 
         ConnectorCollection Connectors { get; }
+
+        bool Disable { get; }
+
+        bool AllowsDirectCommunication { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject
     {
         IDriverInfo DriverInfo { get; }
     }
+
 }
