@@ -28,5 +28,15 @@ namespace Tests.Parts
             Assert.Equal(60, DeviceCategories.ToBitmap(DeviceCategories.DigitalIOInputCategory, 2, DeviceCategories.NextoFamilyId).Width);
             Assert.Null(DeviceCategories.ToBitmap(DeviceCategories.CablesCategory, 1, DeviceCategories.NextoFamilyId));
         }
+
+        [Fact]
+        public void ConvertHelperReadsAnIecLiteralAndRefusesOneOutOfRange()
+        {
+            CorePlatform.Get<IEngine>();
+            var converter = Evsatro.Devices.Configurations.Helpers.ConvertHelper.ConverterFromIec;
+            Assert.True(Evsatro.Devices.Configurations.Helpers.ConvertHelper.ConvertToUInt16(converter, "16#FFFF", out ushort value));
+            Assert.Equal(65535, value);
+            Assert.False(Evsatro.Devices.Configurations.Helpers.ConvertHelper.ConvertToUInt16(converter, "16#10000", out value));
+        }
     }
 }

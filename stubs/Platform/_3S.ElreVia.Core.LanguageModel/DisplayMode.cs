@@ -8,6 +8,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         Hexadecimal,
         Hex = Hexadecimal,
         Hexadezimal = Hexadecimal,
-        NumberDec = Decimal
+        NumberDec = Decimal,
+        /// <summary>The mode the user's options give; the stand-in's converter writes it in decimal.</summary>
+        SystemDefault
     }
 }
