@@ -41,5 +41,11 @@ namespace NetExtensions
         {
             return !string.IsNullOrEmpty(text);
         }
+
+        public static void AddRange<T>(this ICollection<T> collection, IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                collection.Add(item);
+        }
     }
 }

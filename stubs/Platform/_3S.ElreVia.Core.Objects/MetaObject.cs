@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject2
+    public class MetaObject : IMetaObject2, ICloneable
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
