@@ -4,6 +4,8 @@ using System.Windows.Forms;
 using Evsatro.Forms.CRC;
 using Evsatro.Forms.Cluster;
 using Evsatro.Forms.ImportExportOnlineVariable;
+using Evsatro.Forms.ProjectHistory;
+using License.OccurrenceRegistry;
 using Xunit;
 
 namespace Tests.Parts
@@ -40,6 +42,23 @@ namespace Tests.Parts
             {
                 Assert.Equal(new[] { "first ", "second " }, Find<ListBox>(form, "lbDetails").Items.Cast<string>());
                 Assert.Equal("Import errors", form.Text);
+            }
+        }
+
+        [Fact]
+        public void ProjectHistoryDialogListsTheSavedOccurrencesOfThePrimaryProject()
+        {
+            var project = CorePlatform.CreateProject();
+            var service = CorePlatform.Get<IOccurrenceRegistryService>();
+            var registry = service.LoadOrCreate(project.Handle);
+            registry.AddOccurrence(OccurrenceActionEnum.Created, "Profile", "1000 0001", "1.0.0.0", System.Guid.Empty);
+            service.Save(project.Handle, registry);
+
+            using (var form = new ProjectHistoryForm())
+            {
+                var row = Find<ListView>(form, "HistoryList").Items.Cast<ListViewItem>().Single();
+                Assert.Equal("Profile", row.SubItems[2].Text);
+                Assert.Equal("1000 0001", row.SubItems[3].Text);
             }
         }
     }
