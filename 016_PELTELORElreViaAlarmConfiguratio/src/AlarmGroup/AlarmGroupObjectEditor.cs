@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.TableModels;
 using PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Textlist;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
 using PELTELOR.ElreVia.Controls.Controls;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.TextList;
@@ -281,5 +282,24 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup
 			if (--_iUpdate == 0)
 				_alarms.EndUpdate();
 		}
+	}
+
+	/// <summary>
+	/// Editor view factory for alarm group objects: the frame opens the alarm group editor through it.
+	/// </summary>
+	[TypeGuid("{181F0390-3C96-4BF9-BE5C-F0A32E490934}")]
+	internal sealed class AlarmGroupObjectViewFactory : IModelessEditorViewFactory
+	{
+		public IEditorView Create() => new AlarmGroupObjectEditorView();
+
+		public bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes) => typeof(IAlarmGroupObject).IsAssignableFrom(objectType);
+
+		public System.Drawing.Icon LargeIcon => SmallIcon;
+
+		public string Description => "Editor for alarm groups";
+
+		public string Name => "Alarm group";
+
+		public System.Drawing.Icon SmallIcon => APEnvironment.Engine.ResourceManager.GetIcon(GetType(), "PELTELOR.ElreVia.AlarmConfigurationObjects.Resources.AlarmSmall.ico");
 	}
 }
