@@ -58,20 +58,15 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>The editor view factory the frame opens the alarm group in: the registered one that accepts its type.</summary>
+        private static IModelessEditorViewFactory GroupFactory() => ComponentManager.Singleton.GetTypeGuids()
+            .Where(g => typeof(IModelessEditorViewFactory).IsAssignableFrom(ComponentManager.Singleton.GetType(g)))
+            .Select(g => (IModelessEditorViewFactory)ComponentManager.Singleton.CreateInstance(g))
+            .Single(f => f.AcceptsObjectType(typeof(AlarmGroupObject), new Type[0]));
+
         private AlarmGroupObjectEditorController OpenGroup()
         {
-            IModelessEditorViewFactory factory = new GroupFactory();
-            return (AlarmGroupObjectEditorController)((AlarmGroupObjectEditorView)_frame.OpenEditor(factory, _project, _group.ObjectGuid)).GetController();
-        }
-
-        private class GroupFactory : IModelessEditorViewFactory
-        {
-            public string Name => "Alarm group";
-            public string Description => Name;
-            public System.Drawing.Icon SmallIcon => null;
-            public System.Drawing.Icon LargeIcon => null;
-            public bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes) => typeof(IAlarmGroupObject).IsAssignableFrom(objectType);
-            public IEditorView Create() => new AlarmGroupObjectEditorView();
+            return (AlarmGroupObjectEditorController)((AlarmGroupObjectEditorView)_frame.OpenEditor(GroupFactory(), _project, _group.ObjectGuid)).GetController();
         }
 
         private static string[] MessagesOf(IMessageCategory category) => new MessageStorage().GetMessages(category).Select(m => m.Text).ToArray();
@@ -161,6 +156,14 @@ namespace Tests.Parts
             Assert.Equal(2, controller.AlarmTreeTableModel.RowCount);
             controller.UndoManager.Redo();
             Assert.Equal("bMaintenance", controller.AlarmGroupObjectToRead.Deactivation);
+        }
+
+        [Fact]
+        public void TheFrameOpensTheGroupInItsEditorWhoseContextMenuOffersCsvExportAndImport()
+        {
+            Assert.IsType<AlarmGroupObjectEditorView>(_frame.OpenEditor(GroupFactory(), _project, _group.ObjectGuid));
+            Assert.True(new ExportAlarmsCommand().IsVisible(true));
+            Assert.True(new ImportAlarmsCommand().IsVisible(true));
         }
 
         [Fact]
