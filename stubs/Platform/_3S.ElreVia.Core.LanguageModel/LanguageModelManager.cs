@@ -14,7 +14,7 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     [TypeGuid("{53bd10e6-6755-46b8-a23e-2c0f8c93796d}")]
     [SystemInterface("_3S.ElreVia.Core.LanguageModel.ILanguageModelManager")]
-    public class LanguageModelManager : ILanguageModelManager21
+    public class LanguageModelManager : ILanguageModelManager21, ILanguageModelManager6
     {
         private static readonly string[] Keywords =
         {
@@ -43,8 +43,17 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public void Compile(Guid applicationGuid)
         {
-            var e = new CompileEventArgs(applicationGuid);
+            var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
+            if (e.Messages.Any())
+            {
+                var storage = ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>();
+                var category = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First();
+                foreach (var message in e.Messages)
+                {
+                    storage.AddMessage(category, message);
+                }
+            }
             AfterCompile?.Invoke(this, e);
         }
 
@@ -87,12 +96,18 @@ namespace _3S.ElreVia.Core.LanguageModel
             return new ToIec(bTyped, mode);
         }
 
-        public ILanguageModelScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile)
+        public IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile)
         {
             return new Scanner(stText ?? string.Empty);
         }
 
-        private sealed class FromIec : IConverterFromIEC
+        /// <summary>A parser over the text the scanner has not read yet.</summary>
+        public IParser CreateParser(IScanner scanner)
+        {
+            return new TypeParser(((Scanner)scanner).Rest);
+        }
+
+        private sealed class FromIec : IConverterFromIEC2
         {
             public void GetInteger(string stLiteral, out object value, out TypeClass typeClass)
             {
@@ -204,12 +219,12 @@ namespace _3S.ElreVia.Core.LanguageModel
             internal string Text { get; }
         }
 
-        private sealed class Scanner : ILanguageModelScanner
+        private sealed class Scanner : IScanner
         {
             private static readonly Regex Next = new Regex(
-                @"\G\s*(?:(?<dv>%[IQM][XBWDL]?\d+(?:\.\d+)*)|(?<id>[A-Za-z_][A-Za-z0-9_]*)|(?<lit>[0-9][0-9#_A-Fa-f.]*)|(?<op>\S))");
+                @"\G\s*(?:(?<dv>%[IQM][XBWDL]?\d+(?:\.\d+)*)|(?<typed>[A-Za-z_][A-Za-z0-9_]*#[-+]?[0-9A-Za-z_#.]+)|(?<id>[A-Za-z_][A-Za-z0-9_]*)|(?<lit>[0-9][0-9#_A-Fa-f.]*)|(?<str>'[^']*')|(?<op>\S))");
 
-            private readonly string _text;
+            private string _text;
             private int _position;
 
             internal Scanner(string text)
@@ -217,7 +232,68 @@ namespace _3S.ElreVia.Core.LanguageModel
                 _text = text;
             }
 
-            public int GetNext(out IToken token)
+            internal string Rest => _text.Substring(_position);
+
+            public void Initialize(string stText)
+            {
+                _text = stText ?? string.Empty;
+                _position = 0;
+            }
+
+            public void GetInteger(IToken token, out ulong ulValue, out bool bOverflow, out Operator op, out bool bError)
+            {
+                ulValue = 0;
+                bOverflow = false;
+                bError = false;
+                op = Operator.None;
+                try
+                {
+                    object value;
+                    TypeClass typeClass;
+                    new FromIec().GetInteger(((Token)token).Text, out value, out typeClass);
+                    ulValue = unchecked((ulong)Convert.ToInt64(value is ulong ? (long)(ulong)value : value, CultureInfo.InvariantCulture));
+                }
+                catch (OverflowException)
+                {
+                    bOverflow = true;
+                }
+                catch (Exception)
+                {
+                    bError = true;
+                }
+            }
+
+            public void GetReal(IToken token, out double dValue, out Operator op, out bool bError)
+            {
+                string text = ((Token)token).Text;
+                op = Operator.None;
+                bError = !double.TryParse(text.Substring(text.LastIndexOf('#') + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
+            }
+
+            public bool GetBoolean(IToken token)
+            {
+                string text = ((Token)token).Text;
+                return new FromIec().GetBoolean(text.Substring(text.LastIndexOf('#') + 1));
+            }
+
+            public Operator GetOperator(IToken token)
+            {
+                switch (((Token)token).Text)
+                {
+                    case "+":
+                        return Operator.Plus;
+                    case "-":
+                        return Operator.Minus;
+                    case "*":
+                        return Operator.Mul;
+                    case "/":
+                        return Operator.Div;
+                    default:
+                        return Operator.None;
+                }
+            }
+
+        public int GetNext(out IToken token)
             {
                 Match m = Next.Match(_text, _position);
                 if (!m.Success)
@@ -226,10 +302,17 @@ namespace _3S.ElreVia.Core.LanguageModel
                     return 0;
                 }
                 _position = m.Index + m.Length;
+                string text = m.Value.Trim();
+                string value = text.Substring(text.IndexOf('#') + 1);
                 TokenType type = m.Groups["dv"].Success ? TokenType.DirectVariableToken
-                    : m.Groups["id"].Success ? (Array.IndexOf(Keywords, m.Value.Trim().ToUpperInvariant()) >= 0 ? TokenType.Keyword : TokenType.Identifier)
-                    : m.Groups["lit"].Success ? TokenType.Literal : TokenType.Operator;
-                token = new Token(type, m.Value.Trim());
+                    : m.Groups["typed"].Success ? (value == "TRUE" || value == "FALSE" ? TokenType.Keyword | TokenType.KeBuL
+                        : value.Contains(".") ? TokenType.Literal | TokenType.RealLiteral : TokenType.Integer)
+                    : m.Groups["id"].Success ? (text == "TRUE" || text == "FALSE" ? TokenType.Keyword | TokenType.KeBuL
+                        : Array.IndexOf(Keywords, text.ToUpperInvariant()) >= 0 ? TokenType.Keyword : TokenType.Identifier)
+                    : m.Groups["lit"].Success ? (text.Contains(".") ? TokenType.Literal | TokenType.RealLiteral : TokenType.Integer)
+                    : m.Groups["str"].Success ? TokenType.Literal | TokenType.String
+                    : text == "," ? TokenType.Operator | TokenType.Comma : TokenType.Operator;
+                token = new Token(type, text);
                 return m.Length;
             }
 

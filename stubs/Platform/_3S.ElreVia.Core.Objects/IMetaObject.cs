@@ -37,11 +37,26 @@ namespace _3S.ElreVia.Core.Objects
 
         void Save(bool bRemoveFromCache, object context);
 
+        IObjectProperty[] Properties { get; }
+
         Guid[] SubObjectGuids { get; }
+
+        /// <summary>A detached copy of the meta object with a copy of its object.</summary>
+        object Clone();
+    }
+
+    public interface IMetaObject2 : IMetaObject
+    {
+        /// <summary>Puts another object in the place of the one taken for modification.</summary>
+        void ReplaceObject(IObject obj);
     }
 
     public interface IObjectManager
     {
+        Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
+
+        event ProjectSavingEventHandler ProjectSaving;
+
         bool ExistsObject(int projectHandle, Guid objectGuid);
 
         IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
@@ -53,6 +68,8 @@ namespace _3S.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
         void SetObject(IMetaObject metaObject, bool commit, object hint);
+
+        void SetObject(IMetaObject metaObject, bool commit);
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
 
@@ -93,5 +110,7 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager8 : IObjectManager7
     {
+
+        bool IsLoadProjectFinished(int nProjectHandle, out int nProgress);
     }
 }

@@ -1,12 +1,15 @@
 // Stand-in for the host platform: the frame of the device editor that hands its pages the editor of
-// the device object they show.
+// the device object they show, and the device object being edited.
 using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.DeviceEditor
 {
     public interface IDeviceEditorFrame
     {
         IEditor Editor { get; }
+
+        IDeviceObject GetDeviceObject(bool bToModify);
     }
 
     public interface IConnectorEditorFrame : IDeviceEditorFrame

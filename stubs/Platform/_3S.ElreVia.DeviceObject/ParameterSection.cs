@@ -13,6 +13,12 @@ namespace _3S.ElreVia.DeviceObject
             Name = name;
         }
 
+        public ParameterSection(string name, string description)
+            : this(name)
+        {
+            Description = description;
+        }
+
         public string Name { get; }
 
         public string Description { get; set; }
@@ -26,6 +32,11 @@ namespace _3S.ElreVia.DeviceObject
             var section = new ParameterSection(name.Default) { Description = description?.Default, Section = this };
             _subSections.Insert(nBefore < 0 || nBefore > _subSections.Count ? _subSections.Count : nBefore, section);
             return section;
+        }
+
+        public void RemoveSubSection(IParameterSection section)
+        {
+            _subSections.Remove((IParameterSection2)section);
         }
     }
 }
