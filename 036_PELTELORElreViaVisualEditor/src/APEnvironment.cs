@@ -1,4 +1,6 @@
+using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 
 namespace PELTELOR.ElreVia.VisualEditor
 {
@@ -10,6 +12,10 @@ namespace PELTELOR.ElreVia.VisualEditor
     static class APEnvironment
     {
         public static ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
+
+        public static IEngine9 Engine { get { return s_bag.Value.EngineProvider.Value; } }
+
+        public static IVisualizationProfileManager5 VisualProfileMgr { get { return s_bag.Value.VisualProfileMgrProvider.Value; } }
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
     }

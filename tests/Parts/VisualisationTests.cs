@@ -145,5 +145,33 @@ namespace Tests.Parts
             }
             File.Delete(stDbFile);
         }
+
+        /// <summary>
+        /// The editor loads the visualisation assembly generated for a profile from the file its
+        /// repository profile names.
+        /// </summary>
+        [Fact]
+        public void GeneratedAssemblyOfAProfileIsLoadedFromItsContentFile()
+        {
+            string stFile = typeof(PELTELOR.ElreVia.Core.IEngine).Assembly.Location;
+            var profile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile 1",
+                new PELTELOR.ElreVia.VisualElemRepository.RepositoryProfile(new PELTELOR.ElreVia.VisualElemRepository.RepositoryContent(stFile)));
+
+            System.Reflection.Assembly assembly = PELTELOR.ElreVia.VisualEditor.VisualizationGeneratedAssemblyLoader.Singleton.LoadGeneratedAssembly(profile);
+
+            Assert.Equal(stFile, assembly.Location);
+        }
+
+        /// <summary>A profile whose repository names no generated assembly is reported as failed loading.</summary>
+        [Fact]
+        public void AProfileWithoutGeneratedAssemblyFailsToLoad()
+        {
+            var profile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Old profile",
+                new PELTELOR.ElreVia.VisualElemRepository.RepositoryProfile(new PELTELOR.ElreVia.VisualElemRepository.RepositoryContent(null)));
+
+            var ex = Assert.Throws<PELTELOR.ElreVia.VisualEditor.GeneratedAssemblyLoadingFailedException>(() => PELTELOR.ElreVia.VisualEditor.VisualizationGeneratedAssemblyLoader.Singleton.LoadGeneratedAssembly(profile));
+
+            Assert.IsType<PELTELOR.ElreVia.VisualEditor.GeneratedAssemblyNotLoadedDueToOldProfileException>(ex.InnerException);
+        }
     }
 }

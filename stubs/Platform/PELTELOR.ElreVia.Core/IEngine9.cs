@@ -1,7 +1,8 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the engine as the visualisation plug-ins see it, with the temporary file service.
 namespace PELTELOR.ElreVia.Core
 {
     public interface IEngine9 : IEngine7
     {
+        ITemporaryFileService TemporaryFileService { get; }
     }
 }

@@ -16,5 +16,7 @@ namespace PELTELOR.ElreVia.Utilities
         {
             return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
         }
+
+        public static void Copy(string sourceFileName, string destFileName, bool overwrite) => File.Copy(sourceFileName, destFileName, overwrite);
     }
 }

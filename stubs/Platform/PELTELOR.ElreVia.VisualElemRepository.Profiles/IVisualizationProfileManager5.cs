@@ -1,7 +1,9 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the visualisation profiles, one of them active.
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 {
     public interface IVisualizationProfileManager5
     {
+        /// <summary>The profile the project's visualisations are built with, or null.</summary>
+        IVisualizationProfile ActiveProfile { get; }
     }
 }

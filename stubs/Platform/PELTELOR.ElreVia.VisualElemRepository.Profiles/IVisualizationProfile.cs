@@ -1,0 +1,33 @@
+// Stand-in for the host platform: a visualisation profile (the set of element versions a project uses) and the
+// repository profile that holds its element code.
+namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
+{
+    public interface IVisualizationProfile
+    {
+        string Name { get; }
+    }
+
+    public interface IVisualizationProfile2 : IVisualizationProfile
+    {
+        IRepositoryProfile RepositoryProfile { get; }
+    }
+
+    /// <summary>A profile that extends another one with further elements.</summary>
+    public interface IVisualizationExtension : IVisualizationProfile
+    {
+    }
+
+    /// <summary>A profile as the stand-in holds it: its name and its repository profile.</summary>
+    public class VisualizationProfile : IVisualizationProfile2
+    {
+        public VisualizationProfile(string stName, IRepositoryProfile repositoryProfile)
+        {
+            Name = stName;
+            RepositoryProfile = repositoryProfile;
+        }
+
+        public string Name { get; }
+
+        public IRepositoryProfile RepositoryProfile { get; }
+    }
+}
