@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Windows.Forms;
+// No part declares this namespace; nothing of it is used here.
+// using _3S.ElreVia.Windows.Forms;
 
 namespace Evsatro.Forms
 {
