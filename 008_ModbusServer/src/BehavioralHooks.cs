@@ -1,7 +1,5 @@
 using System;
 using _3S.ElreVia.Core.Components;
-using CodeBase.DeviceBinding.Compatibility;
-using CodeBase.DeviceBinding.Operations;
 using Modbus.Server.Bindings;
 using Protocols.DataLocation;
 

@@ -44,6 +44,29 @@ namespace Tests.Parts
             Assert.False(overlap.MoveNext());
         }
 
+        [Fact]
+        public void MappingsAreAddedReadAndClearedThroughTheService()
+        {
+            var project = CorePlatform.CreateProject();
+            ModbusProject.AddDeclarations(project);
+            var connector = new Connector { Interface = "Nexto.MB_SERVER" }.Add(0, "502").Add(4, "0").Add(2, "50").Add(3, "10")
+                .Add(5, "0.0.0.0").Add(6, "0.0.0.0").Add(7, "0.0.0.0").Add(8, "0.0.0.0").Add(2147483670L, string.Empty);
+            ModbusProject.AddList(connector, ("counter", ((int)ModbusServerDataType.HoldingRegister).ToString(), 0), ("flags", ((int)ModbusServerDataType.Coil).ToString(), 0));
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "1026 G001" } };
+            device.Connectors.Add(connector);
+            var server = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Server", -1);
+            var service = CorePlatform.Get<IModbusServerService>();
+            Assert.Equal(new[] { "counter", "flags" }, service.GetMappings(server).Select(m => m.VarName));
+
+            service.AddMappings(server, new[] { new ModbusMapping { Index = 1, VarName = "level", ModbusDataType = ModbusServerDataType.HoldingRegister, StartAddress = 4, Size = 2 } });
+            var added = service.GetMappings(server).Last();
+            Assert.Equal(("level", ModbusServerDataType.HoldingRegister, 4, 2), (added.VarName, added.ModbusDataType, added.StartAddress, added.Size));
+
+            // With no mapping left the service reads no binding of the server, and says so with a null.
+            service.AddMappings(server, new ModbusMapping[0]);
+            Assert.Null(service.GetMappings(server).Single());
+        }
+
         /// <summary>
         /// A serial Modbus slave with its mappings (list header 10000, entries from 10002 on) and
         /// the project's variable list.
