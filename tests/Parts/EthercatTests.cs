@@ -144,6 +144,40 @@ namespace Tests.Parts
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void MasterConnectorGetsTheMasterEditorPage()
+        {
+            var project = CorePlatform.CreateProject();
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.MASTER_TYPE, Id = "Master" } };
+            var connector = new Connector { ConnectorId = 1, ModuleType = ETCConstants.MASTER_TYPE, Device = master }
+                .Add(ETCConstants.ETC_PIMAGEINADR, "0").Add(ETCConstants.ETC_PIMAGEOUTADR, "0")
+                .Add(ETCConstants.ETC_AUTOCONFIG, "1").Add(ETCConstants.ETC_MASTER_CYCLETIME, "4000")
+                .Add(ETCConstants.ETC_MASTER_ENABLETASKMESSAGE, "0").Add(ETCConstants.ETC_MASTER_SLAVEAUTORESTART, "0")
+                .Add(ETCConstants.ETC_MASTER_USELRW, "0").Add(ETCConstants.ETC_MASTER_SELECTNETWORKBYNAME, "0")
+                .Add(ETCConstants.ETC_MASTER_NETWORKNAME, "''");
+            master.Connectors.Add(connector);
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), master, "EtherCAT_Master", -1);
+            var factory = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.DeviceEditor.IConnectorEditorFactory>(new Guid("{6886aefa-d93a-4694-9062-e3b0360b2998}"));
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            IMessageService shown = engine.MessageService;
+            var errors = new Errors();
+            engine.SetMessageService(errors);
+            try
+            {
+                var editor = factory.Create(master, connector, null);
+                editor.ConnectorEditorFrame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, guid);
+                editor.ConnectorId = 1;
+                editor.Reload();
+
+            Assert.Empty(errors.Shown);
+                Assert.IsType<EthercatMasterEditorPage>(editor.Pages.Single());
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
     
         private sealed class Errors : IMessageService
         {

@@ -61,9 +61,9 @@ namespace _3S.ElreVia.DeviceEditor
 
             public Guid ObjectGuid { get; }
 
-            public IMetaObject GetObjectToRead() => new ObjectManager().GetObjectToRead(ProjectHandle, ObjectGuid);
+            public IMetaObject GetObjectToRead() => _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetObjectToRead(ProjectHandle, ObjectGuid);
 
-            public IMetaObject GetObjectToModify() => new ObjectManager().GetObjectToModify(ProjectHandle, ObjectGuid);
+            public IMetaObject GetObjectToModify() => _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetObjectToModify(ProjectHandle, ObjectGuid);
 
             // The in-memory object manager holds the object itself: there is nothing to reload or write back.
             public void Reload()
