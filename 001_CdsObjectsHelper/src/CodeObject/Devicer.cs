@@ -14,5 +14,24 @@ namespace CodeObject
         {
             return stub.To<IDeviceObject>()?.DeviceIdentification;
         }
+
+        /// <summary>The device type of the host's programmable controllers.</summary>
+        private const int PlcDeviceType = 4096;
+
+        /// <summary>Whether the identification is of a programmable controller.</summary>
+        public static bool IsPlcDevice(IDeviceIdentification deviceIdentification)
+        {
+            return deviceIdentification != null && deviceIdentification.Type == PlcDeviceType;
+        }
+
+        public static bool IsPlcDevice(IDeviceObject device)
+        {
+            return IsPlcDevice(device?.DeviceIdentification);
+        }
+
+        public static bool IsPlcDevice(IMetaObjectStub stub)
+        {
+            return IsPlcDevice(stub?.GetDeviceIdentification());
+        }
     }
 }

@@ -14,12 +14,18 @@ namespace CodeObject
         /// <summary>
         /// Null when the project holds no object with that GUID.
         /// </summary>
-        public static IMetaObjectStub ToStub(int projectHandle, Guid objectGuid)
+        public static IMetaObjectStub ToStub(this int projectHandle, Guid objectGuid)
         {
             var objectMgr = AP.Deps.ObjectMgr;
             return objectMgr.ExistsObject(projectHandle, objectGuid) ? objectMgr.GetMetaObjectStub(projectHandle, objectGuid) : null;
         }
 
         public static IMetaObjectStub ToStub(IPSNode node) => ToStub(node.ProjectHandle, node.ObjectGuid);
+
+        /// <summary>The stub of the object's meta object; null for an object outside the object manager.</summary>
+        public static IMetaObjectStub ToStub(this IObject obj) => obj?.MetaObject == null ? null : ToStub(obj.MetaObject.ProjectHandle, obj.MetaObject.ObjectGuid);
+
+        /// <summary>A fresh stub of the same object, as the object manager holds it now.</summary>
+        public static IMetaObjectStub ToStub(this IMetaObjectStub stub) => ToStub(stub.ProjectHandle, stub.ObjectGuid);
     }
 }

@@ -2,6 +2,8 @@
 //   <DeviceDescription>
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>
+//     <Category>4096</Category> ...        (the catalogue categories)
+//     <Connector ModuleType="4096" Role="Child" /> ...
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
@@ -30,7 +32,18 @@ namespace _3S.ElreVia.Core.Device
             HasDriverInfo = root.Element("DriverInfo") != null;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
+            DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
+            foreach (XElement connector in root.Elements("Connector"))
+            {
+                Connectors.Add(new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") });
+            }
         }
+
+        public IDeviceInfo DeviceInfo { get; }
+
+        public ConnectorCollection Connectors { get; } = new ConnectorCollection();
+
+        IConnectorCollection IDeviceDescription.Connectors => Connectors;
 
         public IDeviceIdentification DeviceIdentification { get; }
 

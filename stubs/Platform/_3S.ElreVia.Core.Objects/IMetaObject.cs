@@ -19,6 +19,9 @@ namespace _3S.ElreVia.Core.Objects
         Type ObjectType { get; }
 
         IObjectProperty[] Properties { get; }
+
+        /// <summary>The position of the object among its parent's children.</summary>
+        int Index { get; }
     }
 
     public interface IMetaObject

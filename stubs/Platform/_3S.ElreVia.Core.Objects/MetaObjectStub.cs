@@ -48,5 +48,9 @@ namespace _3S.ElreVia.Core.Objects
         }
 
         internal List<Guid> SubObjects { get; } = new List<Guid>();
+
+        internal MetaObjectStub Parent { get; set; }
+
+        public int Index => Parent == null ? -1 : Parent.SubObjects.IndexOf(ObjectGuid);
     }
 }

@@ -71,6 +71,7 @@ namespace _3S.ElreVia.Core.Objects
             _objects.Add((projectHandle, objectGuid), stub);
             if (parentGuid != Guid.Empty)
             {
+                stub.Parent = _objects[(projectHandle, parentGuid)];
                 var siblings = _objects[(projectHandle, parentGuid)].SubObjects;
                 siblings.Insert(index < 0 ? siblings.Count : index, objectGuid);
             }

@@ -5,5 +5,6 @@ namespace _3S.ElreVia.DeviceObject
 {
     public class ConnectorCollection : List<IConnector>, IConnectorCollection
     {
+        public IConnector GetConnector(int nModuleType) => Find(c => c.ModuleType == nModuleType);
     }
 }

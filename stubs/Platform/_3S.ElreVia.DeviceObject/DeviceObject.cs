@@ -74,6 +74,8 @@ namespace _3S.ElreVia.DeviceObject
         public string DefaultInstanceName { get; set; }
 
         public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
+
+        public int[] Categories { get; set; } = new int[0];
     }
 
     public partial class Connector : IConnector, IParameterSet2
@@ -105,7 +107,7 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>Adds a parameter with the id and value, and returns the connector.</summary>
         public Connector Add(long id, string value)
         {
-            _parameters.Add(new Parameter { Id = id, Value = value });
+            _parameters.Add(new Parameter { Id = id, Value = value, GetAssociatedConnector = this });
             return this;
         }
 
@@ -125,13 +127,14 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>Adds the parameter, and returns the connector.</summary>
         public Connector Add(Parameter parameter)
         {
+            parameter.GetAssociatedConnector = this;
             _parameters.Add(parameter);
             return this;
         }
 
         public IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type)
         {
-            var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type };
+            var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type, GetAssociatedConnector = this };
             _parameters.Add(parameter);
             return parameter;
         }
@@ -233,6 +236,21 @@ namespace _3S.ElreVia.DeviceObject
         }
 
         public string DriverSpecific { get; set; }
+
+        /// <summary>The connector that holds the parameter (set when the connector adds it).</summary>
+        public IConnector GetAssociatedConnector { get; set; }
+
+        public void SetAccessRight(bool bOnline, AccessRight access)
+        {
+            if (bOnline)
+            {
+                OnlineAccess = access;
+            }
+            else
+            {
+                OfflineAccess = access;
+            }
+        }
     }
 
     public class IoMapping : IIoMapping

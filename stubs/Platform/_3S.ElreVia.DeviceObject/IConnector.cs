@@ -58,6 +58,9 @@ namespace _3S.ElreVia.DeviceObject
         int Count { get; }
 
         IConnector this[int nIndex] { get; }
+
+        /// <summary>The first connector of the module type, or null.</summary>
+        IConnector GetConnector(int nModuleType);
     }
 
     public interface IConnector7 : IConnector6

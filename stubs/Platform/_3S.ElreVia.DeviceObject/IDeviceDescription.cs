@@ -8,5 +8,9 @@ namespace _3S.ElreVia.DeviceObject
         IDeviceIdentification DeviceIdentification { get; }
 
         string Name { get; }
+
+        IDeviceInfo DeviceInfo { get; }
+
+        IConnectorCollection Connectors { get; }
     }
 }

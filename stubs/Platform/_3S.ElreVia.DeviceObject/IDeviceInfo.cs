@@ -11,6 +11,9 @@ namespace _3S.ElreVia.DeviceObject
         string Vendor { get; }
 
         IRepositoryFileReferenceCollection AdditionalFiles { get; }
+
+        /// <summary>The catalogue categories the device belongs to.</summary>
+        int[] Categories { get; }
     }
 
     public interface IDeviceInfo2 : IDeviceInfo

@@ -83,6 +83,10 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IParameter8 : IParameter7
     {
+        /// <summary>The connector the parameter belongs to.</summary>
+        IConnector GetAssociatedConnector { get; }
+
+        void SetAccessRight(bool bOnline, AccessRight access);
     }
 
     public interface IParameter9 : IParameter8
