@@ -15,7 +15,7 @@ namespace CodeBase.Mappings
     /// declarations of the device's project, which give its type, its array dimensions and its
     /// size in elements.
     /// </summary>
-    public class MappingVariable
+    public class MappingVariable : global::DeviceBinding.Mappings.IMappingVariable
     {
         private static readonly Regex DeclarationBlock = new Regex(@"\bVAR_GLOBAL\b(?<constant>\s+CONSTANT\b)?(?<body>.*?)\bEND_VAR\b", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 
@@ -212,6 +212,9 @@ namespace CodeBase.Mappings
                 }
             }
         }
+
+        /// <summary>The object whose project the name is looked up in.</summary>
+        public IMetaObject MetaObject => _metaObject;
     }
 
     /// <summary>

@@ -43,5 +43,20 @@ namespace DeviceBinding.Mappings
     /// <summary>Makes the mapping variables of the device bindings.</summary>
     public interface IMappingVariableFactory
     {
+        IMappingVariable Create(bool option1, bool option2, bool option3, bool option4, bool option5, bool option6, bool option7, bool option8);
+    }
+
+    /// <summary>An IEC variable a device parameter refers to by name, looked up in the project of its object.</summary>
+    public interface IMappingVariable
+    {
+        string VariableName { get; set; }
+
+        string AccessName { get; set; }
+
+        string ErrorText { get; }
+
+        _3S.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+
+        void SetMetaObject(_3S.ElreVia.Core.Objects.IMetaObject metaObject);
     }
 }
