@@ -38,5 +38,36 @@ namespace Tests.Parts
             Assert.Equal(65535, value);
             Assert.False(Evsatro.Devices.Configurations.Helpers.ConvertHelper.ConvertToUInt16(converter, "16#10000", out value));
         }
+
+        [Fact]
+        public void PontoMigrationCachesASlaveWithItsNameAndConnectorParameters()
+        {
+            var project = CorePlatform.CreateProject();
+            var slave = new _3S.ElreVia.DeviceObject.DeviceObject();
+            slave.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ModuleType = 7 }.Add(100, "3"));
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), slave, "Slave", -1);
+
+            var cache = new Evsatro.Devices.ProjectUpdate.Profibus.ProfibusPonto.DeviceCache(slave, 7);
+
+            Assert.Equal("Slave", cache.Name);
+            Assert.Equal("3", cache.Parameters.GetParameter(100).Value);
+        }
+
+        [Fact]
+        public void DeviceEditorWrapperWritesAParameterOfAProjectDevice()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = new _3S.ElreVia.DeviceObject.DeviceObject();
+            device.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 2, ModuleType = 7 }.Add(2147488000L, "FALSE"));
+            var guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), device, "Module", -1);
+
+            var wrapper = CorePlatform.Get<CdsObjectsHelper.Editors.IDeviceEditorWrapperFactory>().Create(project.Handle, guid);
+            wrapper.SetDataElementValue("TRUE", new DeviceBinding.ParameterReference(2, 2147488000L));
+            wrapper.Save(true);
+
+            var stored = (_3S.ElreVia.DeviceObject.IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
+            Assert.Equal("TRUE", stored.Connectors[0].HostParameterSet.GetParameter(2147488000L).Value);
+            Assert.False(wrapper.ContainsDataElement(new DeviceBinding.ParameterReference(2, 1L)));
+        }
     }
 }
