@@ -1,7 +1,7 @@
 namespace Evsatro.Devices
 {
     using _3S.ElreVia.Core.LanguageModel;
-    using AP;
+    using static AP;
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;

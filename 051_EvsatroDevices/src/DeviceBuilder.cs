@@ -6,7 +6,7 @@ namespace Evsatro.Devices
   using System.Diagnostics.CodeAnalysis;
   using System.Linq;
   using System.Reflection;
-  using AP.Deps;
+  using static AP;
   using CodeObject;
   using NetExtensions;
   using ShapeMakerManager.Wrappers;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AP;
+using static Evsatro.Devices.AP;
 using CdsObjectsHelper;
 using CdsObjectsHelper.Editors;
 using CodeBase;

@@ -14,7 +14,7 @@ using CdsObjectsHelper.Devices.Configurations;
 using CdsObjectsHelper.Devices.Values;
 using CdsObjectsHelper.Editors;
 using CodeBase.Customization.Devices;
-using CodeBase.Customization.Oem;
+using static CodeBase.Customization.Oem;
 using CodeBase.Enuns;
 using CodeBase.Extensions;
 using CodeBase.Messages;

@@ -1,6 +1,6 @@
 using DeviceBinding;
 using DeviceBinding.Mappings;
-using Evsatro.Devices.AP;
+using static Evsatro.Devices.AP;
 using _3S.ElreVia.Core.Measuring;
 
 namespace Evsatro.Devices.ModuleBindings

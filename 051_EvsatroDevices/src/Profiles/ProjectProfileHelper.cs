@@ -4,7 +4,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Device;
 using CodeBase.Customization;
 using CodeBase;
-using CodeBase.Customization.Oem;
+using static CodeBase.Customization.Oem;
 
 namespace Evsatro.Devices.Profiles
 {

@@ -109,6 +109,11 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager7 : IObjectManager6
     {
+        /// <summary>Removes the object and everything below it from the project.</summary>
+        void RemoveObject(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>Raised after a property of an object has changed.</summary>
+        event ObjectPropertyEventHandler ObjectPropertyModified;
     }
 
     public interface IObjectManager8 : IObjectManager7

@@ -16,6 +16,17 @@ namespace _3S.ElreVia.Core.Objects
         public Guid ObjectGuid { get; }
     }
 
+    public delegate void ObjectPropertyEventHandler(object sender, ObjectPropertyEventArgs e);
+
+    /// <summary>A property of the object has changed.</summary>
+    public class ObjectPropertyEventArgs : ObjectEventArgs
+    {
+        public ObjectPropertyEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+    }
+
     public class ObjectModifiedEventArgs : ObjectEventArgs
     {
         public ObjectModifiedEventArgs(int projectHandle, Guid objectGuid)

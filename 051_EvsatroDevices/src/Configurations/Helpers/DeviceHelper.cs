@@ -17,7 +17,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.TaskConfig;
-using AP.Deps;
+using static Evsatro.Devices.AP;
 using CodeBase.Extensions;
 using CodeObject;
 

@@ -6,7 +6,7 @@ using _3S.ElreVia.DeviceObject;
 using CodeBase.Enuns;
 using CodeObject;
 using Evsatro.DeviceObject;
-using Evsatro.Devices.AP;
+using static Evsatro.Devices.AP;
 using Evsatro.Devices.Configurations.Helpers.Workbench;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;

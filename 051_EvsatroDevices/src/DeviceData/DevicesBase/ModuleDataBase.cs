@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Xml.Serialization;
-using AP.Deps;
+using static Evsatro.Devices.AP;
 using CdsObjectsHelper.Editors;
 using CdsObjectsHelper.Editors.ObjectModels.Devices;
 using CodeObject;

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Xml.Serialization;
 using _3S.ElreVia.Core.Views;
-using AP.Deps;
+using static Evsatro.Devices.AP;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.DeviceUpdate;

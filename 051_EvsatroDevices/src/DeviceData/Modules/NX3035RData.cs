@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceObject;
 using AP.Core.ULIDs;
-using AP.Deps;
+using static Evsatro.Devices.AP;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.DeviceRedundancyHelper;

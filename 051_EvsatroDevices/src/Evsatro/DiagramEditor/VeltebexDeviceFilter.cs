@@ -1,7 +1,7 @@
 using System;
 using _3S.ElreVia.DeviceObject;
 using CodeObject;
-using Evsatro.Devices.AP;
+using static Evsatro.Devices.AP;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Utilities;
 

@@ -1,6 +1,6 @@
 using System;
 using CodeBase.Customization;
-using CodeBase.Customization.Oem;
+using static CodeBase.Customization.Oem;
 using NextoSet;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 

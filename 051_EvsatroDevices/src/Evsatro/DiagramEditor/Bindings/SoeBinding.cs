@@ -2,7 +2,7 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
 using DeviceBinding.Mappings;
-using Evsatro.Devices.AP;
+using static Evsatro.Devices.AP;
 
 namespace Evsatro.DiagramEditor.Bindings
 {

@@ -1,6 +1,6 @@
 using _3S.ElreVia.Core.Device;
 using CodeBase.Customization;
-using CodeBase.Customization.Oem;
+using static CodeBase.Customization.Oem;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 
 namespace Evsatro.Devices.ShapeControllers.Modules.CPUs
