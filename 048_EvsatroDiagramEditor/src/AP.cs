@@ -192,7 +192,7 @@ namespace Evsatro.DiagramEditor
 
 			public DeviceService.IDeviceConstraintsFactory DeviceConstraintsFactory => AP.LazyBag.Value.DeviceConstraintsFactoryProvider.Value;
 
-			public DeviceBinding.IDeviceEditorWrapperFactory DeviceEditorWrapperFactory => AP.LazyBag.Value.DeviceEditorWrapperFactoryProvider.Value;
+			public CdsObjectsHelper.Editors.IDeviceEditorWrapperFactory DeviceEditorWrapperFactory => AP.LazyBag.Value.DeviceEditorWrapperFactoryProvider.Value;
 
 			public CdsObjectsHelper.Devices.IDeviceHelper DeviceHelper => AP.LazyBag.Value.DeviceHelperProvider.Value;
 
@@ -531,7 +531,7 @@ namespace Evsatro.DiagramEditor
 			{ get; private set; } = default!;
 
 			[InjectSingleInstance(Shared = true)]
-			public ISharedSingleInstanceProvider<DeviceBinding.IDeviceEditorWrapperFactory> DeviceEditorWrapperFactoryProvider
+			public ISharedSingleInstanceProvider<CdsObjectsHelper.Editors.IDeviceEditorWrapperFactory> DeviceEditorWrapperFactoryProvider
 			{ get; private set; } = default!;
 
 			[InjectSingleInstance(Shared = true)]

@@ -67,7 +67,7 @@ namespace Evsatro.DiagramEditor
         /// </summary>
         DeviceService.Services.ICreateMatchDeviceCriteria CreateMatchDeviceCriteria { get; }
         DeviceBinding.IDeviceAdapterFactory DeviceAdapterFactory { get; }
-        DeviceBinding.IDeviceEditorWrapperFactory DeviceEditorWrapperFactory { get; }
+        CdsObjectsHelper.Editors.IDeviceEditorWrapperFactory DeviceEditorWrapperFactory { get; }
         CdsObjectsHelper.Devices.IDeviceHelper DeviceHelper { get; }
         CdsObjectsHelper.Devices.IDevicer Devicer { get; }
 

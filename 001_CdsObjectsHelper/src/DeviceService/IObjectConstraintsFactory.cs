@@ -1,0 +1,6 @@
+namespace DeviceService
+{
+    public interface IObjectConstraintsFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CdsObjectsHelper.Devices
+{
+    public interface IMatchDeviceFactory
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CdsObjectsHelper.Devices.Services
+{
+    public interface IGetNewestDeviceDescription
+    {
+    }
+}

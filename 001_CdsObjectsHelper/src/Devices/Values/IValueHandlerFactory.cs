@@ -1,0 +1,6 @@
+namespace CdsObjectsHelper.Devices.Values
+{
+    public interface IValueHandlerFactory
+    {
+    }
+}

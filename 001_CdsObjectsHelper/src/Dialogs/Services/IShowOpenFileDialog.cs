@@ -1,0 +1,6 @@
+namespace CdsObjectsHelper.Dialogs.Services
+{
+    public interface IShowOpenFileDialog
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace CdsObjectsHelper.Pous
+{
+    public interface IIecLanguageResolver
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace DeviceBinding.Mappings.Services
+{
+    public interface IUpdateMappingVariables
+    {
+    }
+}

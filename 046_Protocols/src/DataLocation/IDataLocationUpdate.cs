@@ -1,0 +1,6 @@
+namespace Protocols.DataLocation
+{
+    public interface IDataLocationUpdate
+    {
+    }
+}

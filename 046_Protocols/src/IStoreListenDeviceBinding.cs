@@ -1,0 +1,6 @@
+namespace Protocols
+{
+    public interface IStoreListenDeviceBinding
+    {
+    }
+}

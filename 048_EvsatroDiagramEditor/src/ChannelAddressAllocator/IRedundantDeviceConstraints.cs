@@ -1,0 +1,6 @@
+namespace ChannelAddressAllocator
+{
+    public interface IRedundantDeviceConstraints
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NextoSystem.CpuConnectors.Services
+{
+    public interface IGetNextoCpuConnectorFrom
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NextoSystem.Services
+{
+    public interface IIsFromNextoSystemTarget
+    {
+    }
+}

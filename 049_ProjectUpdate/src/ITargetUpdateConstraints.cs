@@ -1,0 +1,6 @@
+namespace ProjectUpdate
+{
+    public interface ITargetUpdateConstraints
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: the object manager also answers as the version 048 resolves.
+namespace _3S.ElreVia.Core.Objects
+{
+    public partial class ObjectManager : IObjectManager12
+    {
+    }
+}
