@@ -29,7 +29,6 @@ namespace _3S.ElreVia.Core.Device
                 Version = (string)identification.Element("Version")
             };
             Name = (string)root.Element("Name");
-            DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = Name };
             HasDriverInfo = root.Element("DriverInfo") != null;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
@@ -54,10 +53,6 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>The Parameter elements, from which each new device builds its parameters.</summary>
         public IList<XElement> Parameters { get; }
-
-        public IDeviceInfo DeviceInfo { get; }
-
-        public IConnectorCollection Connectors { get; } = new ConnectorCollection();
 
         /// <summary>
         /// A PLC whose description holds an Application element gets an application when it is added.
