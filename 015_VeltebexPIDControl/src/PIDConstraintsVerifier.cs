@@ -173,7 +173,7 @@ namespace Veltebex.PIDControl
 					&& !oem.GetBoolValue("PIDControl", "EnableAutomaticTaskAssociation")
 					&& pid.AutomaticTask)
 				{
-					NotifyError(pid.MetaObject.ObjectGuid, string.Format(System.Globalization.CultureInfo.InvariantCulture, Strings.PIDConstraintsVerifier_RedundantProjectAutomaticTaskAssociation, pid.MetaObject.Name));
+					NotifyError(pid.MetaObject.ObjectGuid, string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.Strings.PIDConstraintsVerifier_RedundantProjectAutomaticTaskAssociation, pid.MetaObject.Name));
 				}
 				else if (pid.AutomaticTask || task != null)
 				{
@@ -339,7 +339,7 @@ namespace Veltebex.PIDControl
 			{
 				// Only user tasks of the application that holds the renamed object are touched;
 				// PID tasks are rebuilt from sample times on the next compile or login.
-				if (taskObject.ContainsPou(oldName))
+				if (PIDControlTaskMgr.ContainsPou(taskObject, oldName))
 				{
 					RenamePouFromTask(taskObject, oldName, newName);
 				}

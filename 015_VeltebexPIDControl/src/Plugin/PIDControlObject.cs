@@ -17,14 +17,11 @@ using _3S.ElreVia.PlcLogicObject;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.VarDeclObject;
 using _3S.ElreVia.STObject;
-using _3S.ElreVia.WorkspaceObject;
-using _3S.ElreVia.CodeBase;
 using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.UserManagement;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.TaskConfig;
 
-namespace Veltebex.PIDControl.Plugin
+namespace Veltebex.PIDControl
 {
     /// <summary>
     /// Summary description for PIDControlObject class.
@@ -958,5 +955,18 @@ namespace Veltebex.PIDControl.Plugin
             return _numPIDControl;
         }
         #endregion
+
+        /// <summary>
+        /// Watchdog time, in milliseconds, of the PID task the object's sample time maps to.
+        /// </summary>
+        private int _watchDogTime = DefaultPIDParameters.WatchDogTime;
+        [DefaultSerialization("WatchDogTime")]
+        [DefaultDuplication(DuplicationMethod.Copy)]
+        [StorageVersion("1.21.101.010")]
+        public int WatchDogTime
+        {
+            get { return _watchDogTime; }
+            set { _watchDogTime = value; }
+        }
     }
 }

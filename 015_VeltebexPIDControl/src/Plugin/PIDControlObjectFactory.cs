@@ -9,16 +9,14 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineUI;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.WorkspaceObjects;
+using static _3S.ElreVia.Core.SystemInstances;
 using _3S.ElreVia.ImplementationObject;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.VarDeclObject;
 using _3S.ElreVia.TextDocument;
 
-namespace Veltebex.PIDControl.Plugin {
+namespace Veltebex.PIDControl {
 	/// <summary>
 	/// Wraps the POU object factory: a PID control is created as a POU with a declaration and
 	/// implementation, plus a shared retained GVL holding per-controller scaling limits.
@@ -53,7 +51,7 @@ namespace Veltebex.PIDControl.Plugin {
 			// read the name from.
 			_objectBaseName = ObjectBaseName;
 
-			_preventModificationObject = new Classes.Helper.PreventModificationObject();
+			_preventModificationObject = (Classes.Helper.PreventModificationObject)AP.Deps.PreventObjectModification;
 
 			// Get the pou object factory that we are wrapping
 			if(_pouObjectFactory == null)
@@ -100,13 +98,13 @@ namespace Veltebex.PIDControl.Plugin {
 		/// change.
 		/// </summary>
 		public static void UpdatePidRetainGVL() {
-			foreach(IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach(IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if(item != null) {
 					if(item.MetaObject.Name.Contains(_pidRetainGvlName)) {
 						Classes.Helper.PreventModificationObject pmo = _preventModificationObject;
 						if (pmo != null) {
 							pmo.Suspend(item.MetaObject.ObjectGuid);
-							IMetaObject modifMO = ObjectMgr.GetObjectToModify(Engine.Projects.PrimaryProject.Handle, item.MetaObject.ObjectGuid);
+							IMetaObject modifMO = ObjectMgr.GetObjectToModify(SystemInstances.Engine.Projects.PrimaryProject.Handle, item.MetaObject.ObjectGuid);
 							((modifMO.Object as IGVLObject).Interface as ITextVarDeclObject).TextDocument.Text = GetDeclarationArray();
 							ObjectMgr.SetObject(modifMO, true, null);
 							pmo.Resume(modifMO.ObjectGuid);
@@ -124,7 +122,7 @@ namespace Veltebex.PIDControl.Plugin {
 
 		public static int PIDControlCounter() {
 			int numPids = 0;
-			foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if (item != null) {
 					numPids++;
 				}
@@ -141,7 +139,7 @@ namespace Veltebex.PIDControl.Plugin {
 		public static bool HasPidAdded() {
 			bool hasPid = false;
 			int pidIndex = 0;
-			foreach (IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach (IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if (item != null) {
 					if (item.MetaObject.Name.Contains(_pidRetainGvlName)) {
 						hasPid = true;
@@ -150,7 +148,7 @@ namespace Veltebex.PIDControl.Plugin {
 			}
 
 			if (hasPid) {
-				foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+				foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 					if (item != null) {
 						if (item.PidIndex > pidIndex) {
 							pidIndex = item.PidIndex;
@@ -185,9 +183,9 @@ namespace Veltebex.PIDControl.Plugin {
 
 				IGVLObject gvl = ComponentManager.Singleton.CreateInstance<IGVLObject>(GVLObjectGuid);
 				(gvl.Interface as ITextVarDeclObject).TextDocument.Text = GetDeclarationArray();
-				IApplicationObject app = ObjectMgrHelper.FindObject<IApplicationObject>(Engine.Projects.PrimaryProject.Handle, null);
+				IApplicationObject app = ObjectMgrHelper.FindObject<IApplicationObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null);
 
-				ObjectMgr.AddObject(Engine.Projects.PrimaryProject.Handle, app.ApplicationGuid, Guid.NewGuid(), gvl, _pidRetainGvlName, -1);
+				ObjectMgr.AddObject(SystemInstances.Engine.Projects.PrimaryProject.Handle, app.ApplicationGuid, Guid.NewGuid(), gvl, _pidRetainGvlName, -1);
 				
 				if (!int.TryParse(stBatchArguments[4], NumberStyles.Integer, CultureInfo.InvariantCulture, out level)) {
 					throw new BatchWrongArgumentTypeException(new string[0], 4, "int");
@@ -328,7 +326,7 @@ namespace Veltebex.PIDControl.Plugin {
 		}
 
 		private static PIDControlObject FindPidByIndex(int index) {
-			foreach (PIDControlObject item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach (PIDControlObject item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if (item.PidIndex == index)
 					return item;
 			}
@@ -341,10 +339,10 @@ namespace Veltebex.PIDControl.Plugin {
 		/// </summary>
 		private void OnObjectRemoved(object sender, ObjectRemovedEventArgs e) {
 			if (e.MetaObject.Object is PIDControlObject) {
-				foreach (IEditor editor in Engine.EditorManager.GetEditors()) {
+				foreach (IEditor editor in SystemInstances.Engine.EditorManager.GetEditors()) {
 					if (editor is PIDControlEditor pidEditor) {						
 						if (e.MetaObject.ObjectGuid == pidEditor.ObjectGuid) {
-							Engine.EditorManager.CloseEditor(pidEditor);
+							SystemInstances.Engine.EditorManager.CloseEditor(pidEditor);
 						}
 					}
 				}
@@ -352,7 +350,7 @@ namespace Veltebex.PIDControl.Plugin {
 				// Find if there are any more PIDs
 				int pidCount = PIDControlCounter();
 				IGVLObject gvlpidRetain = null;
-				foreach (var item in ObjectMgrHelper.FindAllObjects<IGVLObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+				foreach (var item in ObjectMgrHelper.FindAllObjects<IGVLObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 					if (item != null) {
 						if (item.MetaObject.Name.Contains(_pidRetainGvlName)) {
 							gvlpidRetain = item;
@@ -365,7 +363,7 @@ namespace Veltebex.PIDControl.Plugin {
 
 					// If no PIDs remain, remove the PidRetainGVL
 					if(pidCount == 0) {
-						ObjectMgr.RemoveObject(Engine.Projects.PrimaryProject.Handle, gvlpidRetain.MetaObject.ObjectGuid);
+						ObjectMgr.RemoveObject(SystemInstances.Engine.Projects.PrimaryProject.Handle, gvlpidRetain.MetaObject.ObjectGuid);
 					}
 				}
 
