@@ -201,7 +201,7 @@ namespace PELTELOR.ElreVia.ScriptDriverSystem
             set
             {
                 // Pruefung auf ungueltige Flags
-                if (((int)value & ~(int)VALID_FLAGS) != (int)value)
+                if (((int)value & ~(int)VALID_FLAGS) != 0)
                     throw new ArgumentException(string.Format(Resource1.UnknownEnumValueX0ForSimplePromptHandling, value), "value");
 
                 this.MessageServiceHandler.PromptHandling = value;

@@ -4,10 +4,12 @@
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Connector ModuleType="4096" Role="Child" /> ...
+//       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
 //       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
+//       <Component Identifier="hsa" Type="BYTE"><Default>5</Default></Component> ... (of a structure)
 //     </Parameter>
 //   </DeviceDescription>
 using System.Collections.Generic;
@@ -35,7 +37,16 @@ namespace _3S.ElreVia.Core.Device
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
             foreach (XElement connector in root.Elements("Connector"))
             {
-                Connectors.Add(new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") });
+                var made = new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") };
+                foreach (XElement parameter in connector.Elements("Parameter"))
+                {
+                    made.Add(Parameter.FromDescription(parameter));
+                }
+                if (connector.Element("Slot") != null)
+                {
+                    made.AdapterList.Add(new SlotAdapter(System.Guid.Empty));
+                }
+                Connectors.Add(made);
             }
         }
 

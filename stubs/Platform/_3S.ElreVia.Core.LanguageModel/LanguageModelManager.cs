@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the language model manager. It builds no code: a compile
-// tells the before- and after-compile listeners of the application, nothing more. It parses and
+// tells the before- and after-compile listeners of the application and reports the error pragmas
+// of the application's language models, nothing more. It parses and
 // writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
 // identifiers and direct addresses.
 using System;
@@ -45,6 +46,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         {
             var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
+            foreach (string error in ErrorPragmas(applicationGuid))
+            {
+                e.AddMessage(new CompileMessage(error));
+            }
             if (e.Messages.Any())
             {
                 var storage = ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>();
@@ -55,6 +60,27 @@ namespace _3S.ElreVia.Core.LanguageModel
                 }
             }
             AfterCompile?.Invoke(this, e);
+        }
+
+        /// <summary>The texts of the {error '...'} pragmas in the bodies of the application's language models.</summary>
+        private IEnumerable<string> ErrorPragmas(Guid applicationGuid)
+        {
+            return LanguageModels.Values.Distinct().Select(XElement.Parse)
+                .Where(lm => (string)lm.Attribute("application-id") == applicationGuid.ToString())
+                .SelectMany(lm => lm.Elements("pou").Elements("body"))
+                .SelectMany(body => Regex.Matches(body.Value, @"\{error '([^']*)'").Cast<Match>().Select(m => m.Groups[1].Value));
+        }
+
+        private sealed class CompileMessage : Messages.IMessage
+        {
+            internal CompileMessage(string text)
+            {
+                Text = text;
+            }
+
+            public Messages.Severity Severity => Messages.Severity.Error;
+
+            public string Text { get; }
         }
 
         /// <summary>The language models the providers put, by the id of each POU they hold.</summary>

@@ -1,9 +1,11 @@
 // Stand-in for the host platform: the command that adds a device to a project. Batch arguments:
 // project handle, parent object guid (empty guid: top level), index (-1: at the end), device type,
-// id, version, [module id,] name.
+// id, version, [module id (the device is a module),] name. A device plugged below a parent has itself in the slots of its
+// child connectors.
 using System;
 using System.Drawing;
 using System.Globalization;
+using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
@@ -58,7 +60,20 @@ namespace _3S.ElreVia.DeviceObject
             if (description == null)
                 throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
             var objectManager = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            Guid deviceGuid = objectManager.AddObject(projectHandle, parentGuid, Guid.NewGuid(), DeviceObject.FromDescription(description), name, index);
+            DeviceObject device = DeviceObject.FromDescription(description);
+            if (arguments.Length == 8)
+                device.DeviceIdentification = new ModuleIdentification { Type = identification.Type, Id = identification.Id, Version = identification.Version, ModuleId = arguments[6] };
+            Guid deviceGuid = Guid.NewGuid();
+            if (parentGuid != Guid.Empty)
+            {
+                // Plugged below a parent: the slot of each child connector holds the device.
+                foreach (Connector connector in device.Connectors.OfType<Connector>().Where(c => c.ConnectorRole == ConnectorRole.Child))
+                {
+                    foreach (SlotAdapter slot in connector.AdapterList.OfType<SlotAdapter>())
+                        slot.Modules = new[] { deviceGuid };
+                }
+            }
+            deviceGuid = objectManager.AddObject(projectHandle, parentGuid, deviceGuid, device, name, index);
             var project = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project;
             if (description.HasApplication)
             {

@@ -21,13 +21,17 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The editor pages the description allows; none unless set.</summary>
         public string[] AllowedPages { get; set; } = new string[0];
 
-        /// <summary>A copy for the copy of the device, with copies of the parameters.</summary>
+        /// <summary>A copy for the copy of the device, with copies of the parameters and slots.</summary>
         internal Connector CloneFor(IDeviceObject device)
         {
             var copy = new Connector { Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems };
             foreach (Parameter parameter in _parameters)
             {
                 copy.Add(parameter.CloneParameter());
+            }
+            foreach (IAdapter adapter in AdapterList)
+            {
+                copy.AdapterList.Add(adapter is SlotAdapter slot ? new SlotAdapter((Guid[])slot.Modules.Clone()) : adapter);
             }
             return copy;
         }

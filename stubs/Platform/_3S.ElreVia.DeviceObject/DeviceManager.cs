@@ -109,6 +109,8 @@ namespace _3S.ElreVia.DeviceObject
     public void AddMessage(Guid applicationGuid, Guid objectGuid, Guid ownerTypeGuid, IMessage message)
     {
         _messages.Add(Tuple.Create(applicationGuid, ownerTypeGuid, message));
+        // The message list shows them with the compile messages.
+        ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().AddMessage(ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<CompileMessageCategory>().First(), message);
     }
 
     public IMessage[] GetMessages(Guid applicationGuid)

@@ -84,14 +84,35 @@ namespace _3S.ElreVia.DeviceObject
             parameter.ChannelType = Enum.TryParse((string)description.Attribute("Channel"), out channel) ? channel : ChannelType.None;
             if (parameter.ChannelType != ChannelType.None)
                 parameter.IoMapping = new ChannelMapping { IecAddress = (string)description.Attribute("IecAddress") ?? string.Empty };
-            switch (parameter.BaseType.ToUpperInvariant())
+            parameter.BitSize = BitSizeOf(parameter.BaseType);
+            AccessRight online;
+            if (Enum.TryParse((string)description.Attribute("OnlineAccess"), out online))
             {
-                case "BYTE": case "SINT": case "USINT": parameter.BitSize = 8; break;
-                case "WORD": case "INT": case "UINT": parameter.BitSize = 16; break;
-                case "DWORD": case "DINT": case "UDINT": case "REAL": parameter.BitSize = 32; break;
-                case "LWORD": case "LINT": case "ULINT": case "LREAL": parameter.BitSize = 64; break;
+                parameter.OnlineAccess = online;
+                parameter.CanWatch = online != AccessRight.None;
+            }
+            foreach (XElement component in description.Elements("Component"))
+            {
+                string value = (string)component.Element("Default") ?? string.Empty;
+                parameter.AddSubElement((string)component.Attribute("Identifier"), (string)component.Attribute("Type") ?? string.Empty, value).DefaultValue = value;
             }
             return parameter;
+        }
+
+        /// <summary>The bits of an elementary type ("std:" prefix or not), or of an array "ARRAY [a..b] OF type"; 1 for others.</summary>
+        private static long BitSizeOf(string type)
+        {
+            var array = System.Text.RegularExpressions.Regex.Match(type, @"^ARRAY\s*\[\s*(-?\d+)\s*\.\.\s*(-?\d+)\s*\]\s*OF\s+(.+)$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            if (array.Success)
+                return (long.Parse(array.Groups[2].Value) - long.Parse(array.Groups[1].Value) + 1) * BitSizeOf(array.Groups[3].Value.Trim());
+            switch (type.Substring(type.IndexOf(':') + 1).ToUpperInvariant())
+            {
+                case "BYTE": case "SINT": case "USINT": return 8;
+                case "WORD": case "INT": case "UINT": return 16;
+                case "DWORD": case "DINT": case "UDINT": case "REAL": return 32;
+                case "LWORD": case "LINT": case "ULINT": case "LREAL": return 64;
+                default: return 1;
+            }
         }
 
         private sealed class EnumerationChoice : IEnumerationValue
