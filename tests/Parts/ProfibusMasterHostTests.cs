@@ -1,181 +1,88 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
-using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
 namespace Tests.Parts
 {
-    // Runs 040's controller as the host does, on the platform of the test folder: a project with a
-    // DP master (station 1, hsa 5) below its PLC, slaves added, compiled, downloaded.
+    // Runs 040's controller as the host does: devices added with the device-add command below a DP
+    // master (station 1, hsa 2), compiled with the build command, downloaded from a script.
     public class ProfibusMasterHostTests
     {
         [Fact]
         public void CompileReportsSlavesWhoseAddressIsTakenOrAboveHsa()
         {
-            Assert.Equal("Error station address in use S2 1|Error station address above hsa S3 7 Master 5", new Host().Run("compile"));
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            Guid master = ProfibusDevices.Add(project, project.Plc, 4097, "PB 0002", "Master");
+            ProfibusDevices.Add(project, master, ProfibusDevices.Slave, "PB 0003", "S1");
+            IParameter address = ProfibusDevices.Connector(project, ProfibusDevices.Add(project, master, ProfibusDevices.Slave, "PB 0003", "S2"), 34).HostParameterSet.GetParameter(327681);
+            Assert.Empty(ProfibusSlaveHostTests.Build());
+
+            address.Value = "2";
+            Assert.Equal(new[] { "Error station address in use S2 2" }, ProfibusSlaveHostTests.Build());
+            address.Value = "7";
+            Assert.Equal(new[] { "Error station address above hsa S2 7 Master 3" }, ProfibusSlaveHostTests.Build());
         }
 
         [Fact]
-        public void NewSlaveGetsAFreeAddressTheMasterWatchdogAndRaisesHsa()
+        public void NewSlavesGetFreeAddressesAndAPluggedModuleSetsTheStructureBit()
         {
-            // The master is at 1 and S1 at 2, hsa 2: the new slave at 1 gets 3, and hsa becomes 3.
-            Assert.Equal("3 200 TRUE|3", new Host().Run("insert"));
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            Guid master = ProfibusDevices.Add(project, project.Plc, 4097, "PB 0002", "Master");
+            Guid s1 = ProfibusDevices.Add(project, master, ProfibusDevices.Slave, "PB 0003", "S1");
+            Guid s2 = ProfibusDevices.Add(project, master, ProfibusDevices.Slave, "PB 0003", "S2");
+            IParameterSet slave = ProfibusDevices.Connector(project, s1, 34).HostParameterSet;
+            IDataElement userPrmData = slave.GetParameter(327680).SubElements["userPrmData"];
+
+            Assert.Equal("2 3 200 TRUE [0, 0, 0]", slave.GetParameter(327681).Value + " " + ProfibusDevices.Connector(project, s2, 34).HostParameterSet.GetParameter(327681).Value
+                + " " + slave.GetParameter(327682).SubElements["watchdogTime"].Value + " " + slave.GetParameter(327683).Value + " " + userPrmData.Value);
+            Assert.Equal("3", ProfibusDevices.Connector(project, master, 32).HostParameterSet.GetParameter(327690).SubElements["hsa"].Value);
+
+            ProfibusDevices.Add(project, s1, ProfibusDevices.Slave, "PB 0004", "M1", "IN10");
+            Assert.Equal("[0, 0, 8]", userPrmData.Value);
         }
 
-        [Fact]
-        public void PluggedModuleWithParametersSetsTheSlaveStructureBit()
-        {
-            Assert.Equal("[0, 0, 8]", new Host().Run("plug"));
-        }
+        // The script builds the project as a user's script does and answers the prompts by key.
+        private const string Project =
+            "from _3S.ElreVia.Core import PromptResult\n" +
+            "from _3S.ElreVia.Core.Components import ComponentManager\n" +
+            "from _3S.ElreVia.Core.Online import OnlineManager, ResetOption\n" +
+            "from PELTELOR.ElreVia.ScriptEngine import PromptHandling\n" +
+            "proj = projects.create('pbdownload.project')\n" +
+            "def plug(parent, type, id, name, module=None):\n" +
+            "    system.commands['device', 'add'].execute(*([str(proj.handle), str(parent.guid if parent else '00000000-0000-0000-0000-000000000000'), '-1', str(type), id, '1.0.0.0'] + ([module] if module else []) + [name]))\n" +
+            "    return proj.find(name)[0]\n" +
+            "master = plug(plug(None, 4096, 'PB 0001', 'PLC'), 4097, 'PB 0002', 'Master')\n" +
+            "slave = plug(master, 33, 'PB 0003', 'S1')\n" +
+            "app = ComponentManager.Singleton.GetSystemInstance[OnlineManager]().GetApplication(proj.find('Application')[0].guid)\n" +
+            "system.prompt_handling = PromptHandling.SEND_ANSWER\n" +
+            "system.prompt_answers['ConfirmBusInit'] = PromptResult.Yes\n" +
+            "system.prompt_answers['ConfirmBusInit_ConfigChanged'] = PromptResult.No\n" +
+            "system.commands['online', 'download'].execute()\n";
 
         [Fact]
-        public void DownloadAsksForBusInitAndWritesTheAnswer()
+        public void DownloadAsksForBusInitWritesTheAnswerAndSaysWhenTheConfigChanged()
         {
-            Assert.Equal("Comfirm bus init Master=True|Config changed Master=False|none", new Host().Run("download"));
+            ProfibusDevices.Install();
+            Assert.Equal(0, ScriptHost.Run(Project +
+                "print('written', app.OnlineDevice.Values[2147483651])\n" +
+                "plug(slave, 33, 'PB 0004', 'M1', 'IN10')\n" +
+                "system.commands['online', 'download'].execute()\n" +
+                "print('written', app.OnlineDevice.Values[2147483651])\n"));
+            Assert.Equal(new[] { "Comfirm bus init Master Yes", "written True", "Config changed Master No", "written False" }, ScriptHost.ScriptMessages);
         }
 
         [Fact]
         public void OnlyAResetOtherThanOriginalAsksForBusInit()
         {
-            Assert.Equal("0|1", new Host().Run("reset"));
-        }
-
-        private sealed class Host
-        {
-            private ObjectManager _objects;
-            private int _handle;
-            private Guid _master;
-
-            public string Run(string scenario)
-            {
-                var engine = (Engine)CorePlatform.Get<IEngine>();
-                IMessageService shown = engine.MessageService;
-                var answers = new Answers();
-                engine.SetMessageService(answers);
-                try
-                {
-                    return Run(scenario, answers);
-                }
-                finally
-                {
-                    engine.SetMessageService(shown);
-                }
-            }
-
-            private string Run(string scenario, Answers answers)
-            {
-                TestProject project = CorePlatform.CreateProject();
-                _handle = project.Handle;
-                _objects = CorePlatform.ObjectMgr;
-                var devices = (DeviceManager)CorePlatform.Get<IDeviceManager>();
-                Guid plc = project.Plc;
-                Guid application = project.ActiveApplication;
-                var masterPrm = ProfibusDevices.P(327690, "MasterPrmSet", "TMasterPrmSet", null);
-                masterPrm.AddSubElement("stationAddress", "std:BYTE", "1");
-                masterPrm.AddSubElement("hsa", "std:BYTE", "5");
-                masterPrm.AddSubElement("watchdogTime", "std:UINT", "200");
-                var answer = ProfibusDevices.P(2147483651, "BusInitAnswer", "std:BOOL", "FALSE");
-                answer.CanWatch = true;
-                Connector masterConnector = ProfibusDevices.Con(32, ConnectorRole.Master,
-                    masterPrm, ProfibusDevices.P(2147483650, "ConfirmBusInit", "std:BOOL", "TRUE"), answer);
-                _master = _objects.AddObject(_handle, plc, Guid.NewGuid(),
-                    ProfibusDevices.Dev(new DeviceIdentification { Type = 4097, Id = "Master" }, masterConnector), "Master", -1);
-                Connector s1 = Slave("S1", 2, true);
-
-                switch (scenario)
-                {
-                    case "compile":
-                        Slave("S2", 1, true);
-                        Slave("S3", 7, true);
-                        ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(application);
-                        return string.Join("|", devices.GetMessages(application).Select(m => m.Text));
-                    case "insert":
-                        masterPrm.SubElements["hsa"].Value = "2";
-                        Connector s2 = Slave("S2", 1, false);
-                        string first = s2.HostParameterSet.GetParameter(327681).Value + " "
-                            + s2.HostParameterSet.GetParameter(327682).SubElements["watchdogTime"].Value + " "
-                            + s2.HostParameterSet.GetParameter(327683).Value;
-                        return first + "|" + masterPrm.SubElements["hsa"].Value;
-                    case "plug":
-                        Connector moduleConnector = ProfibusDevices.Con(37, ConnectorRole.Child, ProfibusDevices.P(327681, "ExtPrmData", "TUsrPrmData", "[1, 2]"));
-                        devices.PlugDevice(_handle, _slaves["S1"], ProfibusDevices.Dev(new ModuleIdentification { Type = 33, Id = "Module" }, moduleConnector), "Module");
-                        return s1.HostParameterSet.GetParameter(327680).SubElements["userPrmData"].Value;
-                    case "reset":
-                        var onlineManager = (OnlineManager)CorePlatform.Get<IOnlineManager8>();
-                        var app = (OnlineApplication)onlineManager.GetApplication(application);
-                        onlineManager.Login(application);
-                        app.Reset(ResetOption.Original);
-                        int afterOriginal = answers.Prompts.Count;
-                        app.Reset(ResetOption.Warm);
-                        onlineManager.Logout(application);
-                        return afterOriginal + "|" + answers.Prompts.Count;
-                    default:
-                        var online = (OnlineManager)CorePlatform.Get<IOnlineManager8>();
-                        var device = (OnlineDevice)online.GetApplication(application).OnlineDevice;
-                        online.Login(application);
-                        answers.Next.Enqueue(PromptResult.Yes);
-                        online.Download(application, KindOfDownloadCommand.DownloadApplication);
-                        string result = answers.Prompts.Last() + "=" + device.Values[2147483651];
-                        s1.HostParameterSet.GetParameter(327681).Value = "4";
-                        answers.Next.Enqueue(PromptResult.No);
-                        online.Download(application, KindOfDownloadCommand.DownloadApplication);
-                        result += "|" + answers.Prompts.Last() + "=" + device.Values[2147483651];
-                        int prompts = answers.Prompts.Count;
-                        online.Download(application, KindOfDownloadCommand.OnlineChange);
-                        return result + "|" + (answers.Prompts.Count == prompts ? "none" : "asked");
-                }
-            }
-
-            private readonly Dictionary<string, Guid> _slaves = new Dictionary<string, Guid>();
-
-            // A DP slave below the master: its address, watchdog, user parameter data (default with
-            // the structure bit), the structure flag, and a module connector.
-            private Connector Slave(string name, int address, bool initialized)
-            {
-                var prmSet = ProfibusDevices.P(327682, "SlaveParams", "TSlavePrmSet", null);
-                prmSet.AddSubElement("slFlag", "std:BYTE", "4");
-                prmSet.AddSubElement("watchdogTime", "std:UINT", "0");
-                var prmData = ProfibusDevices.P(327680, "SlavePrmData", "TSlavePrmData", null);
-                prmData.AddSubElement("userPrmData", "TUsrPrmData", "[0, 0, 0]").DefaultValue = "[0, 0, 8]";
-                Connector connector = ProfibusDevices.Con(34, ConnectorRole.Child,
-                    ProfibusDevices.P(327681, "StationAddress", "std:BYTE", address.ToString()), prmSet, prmData);
-                if (initialized)
-                {
-                    connector.Add(ProfibusDevices.P(327683, "Initialized", "std:BOOL", "TRUE"));
-                }
-                _slaves[name] = _objects.AddObject(_handle, _master, Guid.NewGuid(),
-                    ProfibusDevices.Dev(new DeviceIdentification { Type = 33, Id = name }, connector, ProfibusDevices.Con(37, ConnectorRole.Master)), name, -1);
-                return connector;
-            }
-        }
-
-        // Answers the prompts from a queue and keeps their texts.
-        private sealed class Answers : IMessageService
-        {
-            public readonly Queue<PromptResult> Next = new Queue<PromptResult>();
-            public readonly List<string> Prompts = new List<string>();
-
-            public void Error(string stMessage) => Prompts.Add(stMessage);
-            public void Error(string stMessage, string stMessageKey, params object[] messageArguments) => Prompts.Add(stMessage);
-            public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs) => Prompts.Add(stMessage);
-            public void Warning(string stMessage) => Prompts.Add(stMessage);
-            public void Warning(string stMessage, string stMessageKey, params object[] messageArguments) => Prompts.Add(stMessage);
-            public void Information(string stMessage) => Prompts.Add(stMessage);
-            public void Information(string stMessage, string stMessageKey, params object[] messageArguments) => Prompts.Add(stMessage);
-            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult) => Prompt(stMessage, choice, defaultResult, null);
-
-            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments)
-            {
-                Prompts.Add(stMessage);
-                return Next.Count > 0 ? Next.Dequeue() : defaultResult;
-            }
+            ProfibusDevices.Install();
+            Assert.Equal(0, ScriptHost.Run(Project +
+                "print('original')\n" +
+                "app.Reset(ResetOption.Original)\n" +
+                "print('warm')\n" +
+                "app.Reset(ResetOption.Warm)\n"));
+            Assert.Equal(new[] { "Comfirm bus init Master Yes", "original", "warm", "Comfirm bus init Master Yes" }, ScriptHost.ScriptMessages);
         }
     }
 }

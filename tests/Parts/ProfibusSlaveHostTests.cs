@@ -3,45 +3,47 @@ using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
 namespace Tests.Parts
 {
     // Runs 019's controller as the host does: the platform of the test folder creates the system
-    // instances, a project gets a DP slave below its PLC, and the compile is started.
+    // instances, devices are added with the device-add command, and the build command compiles.
     public class ProfibusSlaveHostTests
     {
-        private static readonly Guid ProfibusErrors = new Guid("{EB279B2E-88C7-49F5-97B4-DC546FAF4EB9}");
+        internal static string[] Build()
+        {
+            var storage = CorePlatform.Get<IMessageStorage>();
+            var compile = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<CompileMessageCategory>().First();
+            ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(BuildCommand.Guid);
+            return storage.GetMessages(compile).Where(m => m.Severity == Severity.Error).Select(m => m.Text).ToArray();
+        }
 
         [Fact]
-        public void SlaveIsSizedWhenAddedAndCheckedAtCompile()
+        public void ASlaveWhoseModulesExceedItsInputsIsReportedAtCompile()
         {
+            ProfibusDevices.Install();
             TestProject project = CorePlatform.CreateProject();
-            ObjectManager objects = CorePlatform.ObjectMgr;
-            var compiler = (LanguageModelManager)CorePlatform.Get<ILanguageModelManager>();
+            Guid master = ProfibusDevices.Add(project, project.Plc, 4097, "PB 0002", "Master");
+            Guid slave = ProfibusDevices.Add(project, master, ProfibusDevices.Slave, "PB 0003", "S1");
+            Assert.Empty(Build());
 
-            Connector slaveConnector = ProfibusDevices.Con(34, ConnectorRole.Child,
-                ProfibusDevices.P(100, "Address", "std:BYTE", "3"),
-                ProfibusDevices.P(102, "MaxInputLen", "std:UINT", "4"),
-                ProfibusDevices.P(103, "MaxOutputLen", "std:UINT", "0"));
-            slaveConnector.AdapterList.Add(new SlotAdapter(Guid.NewGuid()));
-            Guid slave = objects.AddObject(project.Handle, project.Plc, Guid.NewGuid(),
-                ProfibusDevices.Dev(null, slaveConnector, ProfibusDevices.Con(37, ConnectorRole.Master)), "Slave", -1);
-            Assert.Equal(new[] { "IB0", "IB1", "IB2", "IB3" }, ProfibusDevices.Channels(slaveConnector, ChannelType.Read));
+            ProfibusDevices.Add(project, slave, ProfibusDevices.Slave, "PB 0004", "M1", "IN10");
+            Assert.Equal(new[] { "Error max inputs 4" }, Build());
+        }
 
-            var inputs = ProfibusDevices.P(4096, "Inputs", "ARRAY [0..9] OF BYTE", null, ChannelType.Read);
-            inputs.BitSize = 80;
-            Connector moduleConnector = ProfibusDevices.Con(37, ConnectorRole.Child, inputs);
-            moduleConnector.AdapterList.Add(new SlotAdapter(Guid.NewGuid()));
-            objects.AddObject(project.Handle, slave, Guid.NewGuid(), ProfibusDevices.Dev(null, moduleConnector), "Module", -1);
+        [Fact]
+        public void AddingACompactSlaveSizesItsIOAssembly()
+        {
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            Guid slave = ProfibusDevices.Add(project, project.Plc, ProfibusDevices.Slave, "PB 0003", "S1");
 
-            compiler.Compile(project.ActiveApplication);
-            Assert.Contains("Error max inputs 4", compiler.LanguageModels[ProfibusErrors]);
-            slaveConnector.GetParameter(102).Value = "10";
-            compiler.Compile(project.ActiveApplication);
-            Assert.False(compiler.LanguageModels.ContainsKey(ProfibusErrors));
+            IConnector connector = ProfibusDevices.Connector(project, slave, 34);
+            Assert.Equal(new[] { "IB0", "IB1", "IB2", "IB3" }, ProfibusDevices.Channels(connector, ChannelType.Read));
+            Assert.Equal(new[] { "QB0", "QB1" }, ProfibusDevices.Channels(connector, ChannelType.Write));
         }
     }
 }

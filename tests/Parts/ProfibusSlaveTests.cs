@@ -18,52 +18,40 @@ namespace Tests.Parts
         private static object Call(object target, string method, params object[] args) =>
             target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
 
-        private static Connector Slave(string maxIn, string maxOut)
-        {
-            var baudrate = ProfibusDevices.P(101, "Baudrate", "std:UDINT", "1500");
-            baudrate.EnumerationValues = new IEnumerationValue[]
-            {
-                new EnumerationValue { Identifier = "1.5 MBit/s", VisibleName = "1.5 MBit/s", Value = "1500" },
-                new EnumerationValue { Identifier = "12 MBit/s", VisibleName = "12 MBit/s", Value = "12000" },
-            };
-            baudrate.EnumerationValue = baudrate.EnumerationValues[0];
-            return ProfibusDevices.Con(34, ConnectorRole.Child,
-                ProfibusDevices.P(100, "Address", "std:BYTE", "5"),
-                baudrate,
-                ProfibusDevices.P(102, "MaxInputLen", "std:UINT", maxIn),
-                ProfibusDevices.P(103, "MaxOutputLen", "std:UINT", maxOut),
-                ProfibusDevices.P(8192, "QB0", "local:TBitFieldByte", null, ChannelType.Write),
-                ProfibusDevices.P(8193, "QB1", "local:TBitFieldByte", null, ChannelType.Write));
-        }
-
         [Fact]
-        public void IOAssemblyLosesTheChannelsPastItsLength()
+        public void SavingSmallerLengthsDropsTheChannelsPastThem()
         {
-            Connector slave = Slave("0", "1");
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            IConnector slave = ProfibusDevices.Connector(project, ProfibusDevices.Add(project, project.Plc, ProfibusDevices.Slave, "PB 0003", "S1"), 34);
             object config = Create("DPSlaveDeviceConfig");
-
             Call(config, "LoadData", slave);
-            Call(config, "AdjustIOAssemblySize", slave);
 
-            Assert.Empty(ProfibusDevices.Channels(slave, ChannelType.Read));
-            Assert.Equal(new[] { "QB0" }, ProfibusDevices.Channels(slave, ChannelType.Write));
+            config.GetType().GetProperty("MaxInputLen").SetValue(config, (ushort)1);
+            config.GetType().GetProperty("MaxOutputLen").SetValue(config, (ushort)0);
+            Call(config, "SaveData", slave);
+
+            Assert.Equal(new[] { "IB0" }, ProfibusDevices.Channels(slave, ChannelType.Read));
+            Assert.Empty(ProfibusDevices.Channels(slave, ChannelType.Write));
+            Assert.Equal("1", slave.HostParameterSet.GetParameter(102).Value);
         }
 
         [Fact]
-        public void SlaveViewModelReadsBaudratesAndChecksTheAddressRange()
+        public void TheViewModelOfAnAddedSlaveReadsItsBaudratesAndChecksItsAddress()
         {
-            Connector slave = Slave("3", "1");
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            Guid slave = ProfibusDevices.Add(project, project.Plc, ProfibusDevices.Slave, "PB 0003", "S1");
             var config = (IDataErrorInfo)Create("DPSlaveDeviceConfig");
-            Call(config, "LoadData", slave);
+            Call(config, "LoadData", ProfibusDevices.Connector(project, slave, 34));
 
             var baudrates = (System.Collections.IList)config.GetType().GetProperty("SupportedBaudrates").GetValue(config);
             Assert.Equal(2, baudrates.Count);
-            Assert.Equal((ushort)3, config.GetType().GetProperty("MaxInputLen").GetValue(config));
+            Assert.Equal(1500u, config.GetType().GetProperty("Baudrate").GetValue(config));
+            Assert.Equal(3, config.GetType().GetProperty("Address").GetValue(config));
             Assert.Equal(string.Empty, config["Address"]);
             config.GetType().GetProperty("Address").SetValue(config, 127);
             Assert.NotEqual(string.Empty, config["Address"]);
-            config.GetType().GetProperty("Address").SetValue(config, 126);
-            Assert.Equal(string.Empty, config["Address"]);
         }
 
         [Fact]

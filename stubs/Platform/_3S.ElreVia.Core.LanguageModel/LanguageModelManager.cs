@@ -44,6 +44,9 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public void Compile(Guid applicationGuid)
         {
+            // A build starts with an empty list of compile messages.
+            ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>().ClearMessages(
+                ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First());
             var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
             foreach (string error in ErrorPragmas(applicationGuid))
