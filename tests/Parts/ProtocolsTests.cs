@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeBase.DeviceBinding;
@@ -131,6 +133,21 @@ namespace Tests.Parts
             Assert.Contains("Diagnostics.DG_Drive", connector.GetParameter(1).Value);
         }
 
+        [Fact]
+        public void BuildPutsTheMappingTableOfEachAdjustedDevice()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            var head = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = TestMappingAdjusterFactory.DeviceId } };
+            Guid headGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), head, "Head", -1);
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            string gvl = "GVL_MAP_" + headGuid.ToString().Replace('-', '_');
+            string model = ComponentManager.Singleton.GetSystemInstance<LanguageModelManager>().LanguageModels.Values.Distinct().Single(m => m.Contains(gvl));
+            Assert.Contains("MAP : ARRAY [0..1] OF IoDrvPelritoModbus.SYMBOLIC_MAPPING_SETTINGS := [\n(Id := 1),\n(Id := 2)", model);
+            Assert.Contains("FOR count := 0 TO 1 BY 1 DO\nAdjust(ADR(" + gvl + ".MAP[count]))", model);
+        }
+
         private static string GvlText(TestProject project, string name)
         {
             IMetaObjectStub gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), name);
@@ -182,6 +199,21 @@ namespace Tests.Parts
             {
                 yield return new GvlVarDeclaration(gvlName + ".DG_Pump", "T_DIAG_PUMP");
             }
+        }
+    }
+
+    /// <summary>The tests' adjuster factory: two mappings for each device of its own type.</summary>
+    [TypeGuid("{C3D5E7F9-1A2B-4C6D-8E0F-A1B2C3D4E5F6}")]
+    public class TestMappingAdjusterFactory : IMappingAdjusterFactory, IMappingAdjuster
+    {
+        internal const string DeviceId = "TEST 0ADJ";
+
+        public IMappingAdjuster CreateFromReference(IMetaObjectStub plcStub) => this;
+
+        public IMappingAdjustArgs CreatesMappingAdjustArguments(IMetaObjectStub deviceStub)
+        {
+            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(deviceStub.ProjectHandle, deviceStub.ObjectGuid).Object;
+            return device.DeviceIdentification?.Id == DeviceId ? new MappingAdjustArgs(AdjustingOptions.InitAtStart, new[] { "(Id := 1)", "(Id := 2)" }, "Adjust(ADR({0}))") : null;
         }
     }
 

@@ -27,5 +27,8 @@ namespace CodeObject
 
         /// <summary>A fresh stub of the same object, as the object manager holds it now.</summary>
         public static IMetaObjectStub ToStub(this IMetaObjectStub stub) => ToStub(stub.ProjectHandle, stub.ObjectGuid);
+
+        /// <summary>The stub of an object of the project; null when the project holds no object with that GUID.</summary>
+        public static IMetaObjectStub ToStub(this _3S.ElreVia.Core.IProject project, Guid objectGuid) => ToStub(project.Handle, objectGuid);
     }
 }

@@ -4,6 +4,10 @@ namespace _3S.ElreVia.Core.LanguageModel
     public interface ILanguageModel
     {
         IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+
+        void AddPou(ILMPOU pou);
+
+        void AddGlobalVariableList(ILMGlobVarlist gvl);
     }
 
     public interface ILanguageModelManager : ILanguageModel

@@ -15,5 +15,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         event SignatureChangedEventHandler SignatureChanged;
 
         event SignatureChangedEventHandler SignatureDeleted;
+
+        IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
     }
 }

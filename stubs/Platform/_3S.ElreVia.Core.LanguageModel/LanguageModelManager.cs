@@ -91,11 +91,18 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
+            // A structured provider builds its model with the manager's builder.
+            if (provider is IStructuredLanguageModelProvider structured)
+            {
+                provider = structured.GetStructuredLanguageModel(new LanguageModelBuilder()) as ILanguageModelProvider;
+                if (provider == null)
+                    return;
+            }
             string languageModel = provider.GetLanguageModel();
             // A provider with nothing to publish gives an empty model.
             if (string.IsNullOrEmpty(languageModel))
                 return;
-            foreach (XElement pou in XElement.Parse(languageModel).Elements("pou"))
+            foreach (XElement pou in XElement.Parse(languageModel).Elements().Where(e => e.Name == "pou" || e.Name == "global-interface"))
             {
                 LanguageModels[new Guid((string)pou.Attribute("id"))] = languageModel;
             }
@@ -364,6 +371,64 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 return ((Token)token).Text;
             }
+        }
+
+        private readonly LanguageModelBuilder.Model _ownModel = new LanguageModelBuilder.Model(Guid.Empty);
+
+        /// <summary>A POU added to the manager itself is kept like a provider's, in a model of no application.</summary>
+        public void AddPou(ILMPOU pou)
+        {
+            _ownModel.AddPou(pou);
+            PutLanguageModel(_ownModel, true);
+        }
+
+        public void AddGlobalVariableList(ILMGlobVarlist gvl)
+        {
+            _ownModel.AddGlobalVariableList(gvl);
+            PutLanguageModel(_ownModel, true);
+        }
+
+        /// <summary>The application's global variable lists as the object manager holds them, in its folders too.</summary>
+        public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            int handle = objects.ProjectHandles.FirstOrDefault(h => objects.ExistsObject(h, applicationGuid));
+            if (!objects.ExistsObject(handle, applicationGuid))
+                return null;
+            var signatures = new List<ISignature>();
+            var pending = new Queue<Guid>(objects.GetMetaObjectStub(handle, applicationGuid).SubObjectGuids);
+            while (pending.Count > 0)
+            {
+                var stub = objects.GetMetaObjectStub(handle, pending.Dequeue());
+                if (typeof(GVLObject.IGVLObject).IsAssignableFrom(stub.ObjectType))
+                    signatures.Add(new Signature(stub.ObjectGuid, stub.Name));
+                foreach (Guid child in stub.SubObjectGuids)
+                    pending.Enqueue(child);
+            }
+            return new PreCompileContext(signatures.ToArray());
+        }
+
+        private sealed class PreCompileContext : IPreCompileContext12
+        {
+            internal PreCompileContext(ISignature[] gvlSignatures)
+            {
+                GVLSignatures = gvlSignatures;
+            }
+
+            public ISignature[] GVLSignatures { get; }
+        }
+
+        private sealed class Signature : ISignature
+        {
+            internal Signature(Guid objectGuid, string name)
+            {
+                ObjectGuid = objectGuid;
+                Name = name;
+            }
+
+            public Guid ObjectGuid { get; }
+
+            public string Name { get; }
         }
     }
 }

@@ -1,0 +1,47 @@
+// Stand-in for the host platform: the builder of structured language models (a model of one
+// application with its POUs and global variable lists, their interfaces and bodies as snippets).
+using System;
+
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public interface ILanguageModelBuilder
+    {
+    }
+
+    public interface ILanguageModelBuilder5 : ILanguageModelBuilder
+    {
+        ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid, Guid objectGuid, string name);
+
+        ILMPOU CreatePou(string name, Guid objectGuid);
+
+        ILMGlobVarlist CreateGlobVarlist(string name, Guid objectGuid);
+
+        IStatement ParseInterfaceSnippet(string text, bool isImplicit);
+
+        ISequenceStatement ParseSTSnippet(string text, bool isImplicit);
+    }
+
+    /// <summary>A POU of a structured language model.</summary>
+    public interface ILMPOU
+    {
+        IStatement Interface { get; set; }
+
+        ISequenceStatement Body { get; set; }
+    }
+
+    /// <summary>A global variable list of a structured language model.</summary>
+    public interface ILMGlobVarlist
+    {
+        IStatement Interface { get; set; }
+    }
+
+    /// <summary>Code of a language model: the text it was parsed from.</summary>
+    public interface IStatement
+    {
+        string Text { get; }
+    }
+
+    public interface ISequenceStatement : IStatement
+    {
+    }
+}
