@@ -136,16 +136,32 @@ namespace Tests.Parts
         [Fact]
         public void BuildPutsTheMappingTableOfEachAdjustedDevice()
         {
-            TestProject project = CorePlatform.CreateProject();
-            var head = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = TestMappingAdjusterFactory.DeviceId } };
-            Guid headGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), head, "Head", -1);
+            string gvl = BuildAdjusted(false);
 
-            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
-
-            string gvl = "GVL_MAP_" + headGuid.ToString().Replace('-', '_');
             string model = ComponentManager.Singleton.GetSystemInstance<LanguageModelManager>().LanguageModels.Values.Distinct().Single(m => m.Contains(gvl));
             Assert.Contains("MAP : ARRAY [0..1] OF IoDrvPelritoModbus.SYMBOLIC_MAPPING_SETTINGS := [\n(Id := 1),\n(Id := 2)", model);
             Assert.Contains("FOR count := 0 TO 1 BY 1 DO\nAdjust(ADR(" + gvl + ".MAP[count]))", model);
+        }
+
+        [Fact]
+        public void AUserListOfTheTableNameKeepsTheAdjusterOut()
+        {
+            string gvl = BuildAdjusted(true);
+
+            Assert.DoesNotContain(ComponentManager.Singleton.GetSystemInstance<LanguageModelManager>().LanguageModels.Values, m => m.Contains(gvl));
+        }
+
+        /// <summary>Builds a project with a device the test adjuster adjusts, its table's name taken by a list of the application or not.</summary>
+        private static string BuildAdjusted(bool userList)
+        {
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            Guid head = ProfibusDevices.Add(project, project.Plc, ProfibusDevices.Slave, "PB 0003", TestMappingAdjusterFactory.DeviceName);
+            string gvl = "GVL_MAP_" + head.ToString().Replace('-', '_');
+            if (userList)
+                CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.GVLObject.GVLObject(), gvl.ToLowerInvariant(), -1);
+            ProfibusSlaveHostTests.Build();
+            return gvl;
         }
 
         private static string GvlText(TestProject project, string name)
@@ -202,18 +218,17 @@ namespace Tests.Parts
         }
     }
 
-    /// <summary>The tests' adjuster factory: two mappings for each device of its own type.</summary>
+    /// <summary>The tests' adjuster factory: two mappings for each device of its name.</summary>
     [TypeGuid("{C3D5E7F9-1A2B-4C6D-8E0F-A1B2C3D4E5F6}")]
     public class TestMappingAdjusterFactory : IMappingAdjusterFactory, IMappingAdjuster
     {
-        internal const string DeviceId = "TEST 0ADJ";
+        internal const string DeviceName = "Adjusted head";
 
         public IMappingAdjuster CreateFromReference(IMetaObjectStub plcStub) => this;
 
         public IMappingAdjustArgs CreatesMappingAdjustArguments(IMetaObjectStub deviceStub)
         {
-            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(deviceStub.ProjectHandle, deviceStub.ObjectGuid).Object;
-            return device.DeviceIdentification?.Id == DeviceId ? new MappingAdjustArgs(AdjustingOptions.InitAtStart, new[] { "(Id := 1)", "(Id := 2)" }, "Adjust(ADR({0}))") : null;
+            return deviceStub.Name == DeviceName ? new MappingAdjustArgs(AdjustingOptions.InitAtStart, new[] { "(Id := 1)", "(Id := 2)" }, "Adjust(ADR({0}))") : null;
         }
     }
 

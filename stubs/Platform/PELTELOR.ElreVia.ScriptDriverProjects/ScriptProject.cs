@@ -48,6 +48,12 @@ namespace PELTELOR.ElreVia.ScriptDriverProjects
                 .Where(g => ObjectMgr.GetMetaObjectStub(handle, g).Name == name)
                 .Select(g => (object)_driver.CreateScriptObject(this, g)).ToList();
         }
+
+        /// <summary>Saves the project.</summary>
+        public void save()
+        {
+            _project.Save();
+        }
     }
 
     public class ScriptObject : IScriptObject

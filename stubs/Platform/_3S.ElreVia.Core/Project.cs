@@ -1,6 +1,7 @@
 // Stand-in for the host platform: an open project: its handle, file path and active application.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace _3S.ElreVia.Core
 {
@@ -39,9 +40,10 @@ namespace _3S.ElreVia.Core
             }
         }
 
-        /// <summary>The objects stay in the object manager; the project counts as saved.</summary>
+        /// <summary>The objects stay in the object manager, which tells its saving listeners; the project counts as saved.</summary>
         public void Save()
         {
+            Components.ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<Objects.ObjectManager>().FirstOrDefault()?.SaveProject(Handle);
             Dirty = false;
         }
 
