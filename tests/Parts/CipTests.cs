@@ -8,6 +8,8 @@ using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceEditorCIP;
 using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
 using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
@@ -161,6 +163,38 @@ namespace Tests.Parts
             var connection = new CIPEDSFile(path).ConnectionManager.Connections.Single();
 
             Assert.Equal("20 04 24 1F 2C 96 2C 64", connection.ConnectionPath.ToString());
+        }
+
+        [Fact]
+        public void TargetEditorPagesAddAConnectionAndChangeItsAssembly()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            var connector = (Connector)Connector(Write("Adapter.eds"));
+            connector.ModuleType = CIPConstants.ETHERNETIPTARGET_TYPE;
+            connector.Add(256, "[0,0,0,0]").Add(268435456L, "0").Add(CIPConstants.ETHERNETIP_CONFIG_VERSION, "'1.0.0.0'");
+            var device = (DeviceObject)connector.Device;
+            device.TypeDefinitions.Types["localTypes:CIPParamN"] = device.TypeDefinitions.Types["localTypes:CIPBaseParamN"] = string.Empty;
+            device.TypeDefinitions.Types["localTypes:StructEthernetIPConnection"] = "STRUCT ConnectionNumber : UINT; RPI : UDINT; END_STRUCT";
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Target", -1);
+            var editor = (EthernetIPTargetEditor)ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IConnectorEditorFactory).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(g))
+                .Single(f => f.GetMatch(device, connector) > 0).Create(device, connector, null);
+            editor.ConnectorEditorFrame = new DeviceEditorFrame(project.Handle, guid);
+            editor.ConnectorId = connector.ConnectorId;
+            editor.Reload();
+
+            editor.TargetModel.AddConnection("Exclusive Owner", 20);
+            editor.TargetModel.IPAddress = "192.168.0.20";
+            editor.Save(true);
+            var assemblies = (EthernetIPAssembliesPage)editor.Pages[1];
+            assemblies.Fill();
+            assemblies.ParameterModel.GetNode(0).SetValue((int)ParamNColumnIndex.Name, "Setpoint");
+            editor.Reload();
+
+            var connection = Assert.Single(editor.TargetModel.Connections);
+            Assert.Equal(20u, connection.uiRPI);
+            Assert.Equal("192.168.0.20", editor.TargetModel.IPAddress);
+            Assert.Contains(connector.HostParameterSet.Cast<IParameter>(), p => p.ChannelType != ChannelType.None && p.VisibleName == "Setpoint");
         }
 
         private static string Write(string name)

@@ -7,6 +7,7 @@ namespace _3S.ElreVia.Controls.Controls
         {
             UnderlyingModel.NodesInserted += (sender, e) => RaiseInserted(e);
             UnderlyingModel.NodesRemoved += (sender, e) => RaiseRemoved(e);
+            UnderlyingModel.StructureChanged += (sender, e) => RaiseStructureChanged(e);
         }
 
         public DefaultTreeTableModel UnderlyingModel { get; } = new DefaultTreeTableModel();

@@ -14,6 +14,8 @@ namespace _3S.ElreVia.Controls.Controls
 
         public event TreeTableModelEventHandler NodesRemoved;
 
+        public event TreeTableModelEventHandler StructureChanged;
+
         public IList<TreeTableColumn> Columns => _columns;
 
         public int ColumnCount => _columns.Count;
@@ -52,6 +54,12 @@ namespace _3S.ElreVia.Controls.Controls
             {
                 RemoveRootNode(_sentinel.Children.Count - 1);
             }
+        }
+
+        /// <summary>Tells the listeners that the rows from the event's node on are to be read again.</summary>
+        public void RaiseStructureChanged(TreeTableModelEventArgs e)
+        {
+            StructureChanged?.Invoke(this, e);
         }
 
         private sealed class SentinelNode : ITreeTableNode

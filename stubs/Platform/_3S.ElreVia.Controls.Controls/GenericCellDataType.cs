@@ -5,6 +5,8 @@ namespace _3S.ElreVia.Controls.Controls
     {
         FixedChoice,
         Range32,
-        Real
+        Real,
+        /// <summary>The name some callers give the whole-number cell.</summary>
+        Numeric32 = Range32
     }
 }

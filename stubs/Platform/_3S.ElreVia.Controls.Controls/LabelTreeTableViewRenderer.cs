@@ -19,8 +19,9 @@ namespace _3S.ElreVia.Controls.Controls
         {
             object value = node.CellValues[nColumnIndex];
             using (Brush brush = GetForeColorBrush(node, nColumnIndex))
+            using (Font font = new Font(node.View.Font, GetFontStyle(node, nColumnIndex)))
             {
-                g.DrawString(value?.ToString() ?? string.Empty, node.View.Font, brush, node.GetBounds(nColumnIndex, CellBoundsPortion.Content));
+                g.DrawString(value?.ToString() ?? string.Empty, font, brush, node.GetBounds(nColumnIndex, CellBoundsPortion.Content));
             }
         }
 
@@ -28,6 +29,12 @@ namespace _3S.ElreVia.Controls.Controls
         protected virtual Brush GetForeColorBrush(TreeTableViewNode node, int nColumnIndex)
         {
             return new SolidBrush(node.View.ForeColor);
+        }
+
+        /// <summary>The style of the cell's text: the view font's own.</summary>
+        protected virtual FontStyle GetFontStyle(TreeTableViewNode node, int nColumnIndex)
+        {
+            return node.View.Font.Style;
         }
     }
 }

@@ -3,15 +3,21 @@ namespace _3S.ElreVia.Controls.Controls
 {
     public class Range32CellTreeTableViewCellData : GenericCellTreeTableViewCellData
     {
-        public delegate long RangeConverter(string stValue, bool bSigned);
+        public delegate long Range32ValueConverter(string stValue, bool bSigned);
 
-        public Range32CellTreeTableViewCellData(string stValue, long lMin, long lMax, bool bSigned, RangeConverter converter)
+        public Range32CellTreeTableViewCellData(string stValue, long lMin, long lMax, bool bSigned, Range32ValueConverter converter)
         {
             Value = stValue;
             Min = lMin;
             Max = lMax;
             Signed = bSigned;
             Converter = converter;
+        }
+
+        /// <summary>A value with no limits but those of a whole number, read as a plain decimal number.</summary>
+        public Range32CellTreeTableViewCellData(string stValue, bool bSigned)
+            : this(stValue, long.MinValue, long.MaxValue, bSigned, (stText, bSignedText) => long.Parse(stText, System.Globalization.CultureInfo.InvariantCulture))
+        {
         }
 
         public override GenericCellDataType Type => GenericCellDataType.Range32;
@@ -24,7 +30,7 @@ namespace _3S.ElreVia.Controls.Controls
 
         public bool Signed { get; }
 
-        public RangeConverter Converter { get; }
+        public Range32ValueConverter Converter { get; }
 
         /// <summary>True when the text converts to a number within the limits.</summary>
         public bool Validate(string stValue)

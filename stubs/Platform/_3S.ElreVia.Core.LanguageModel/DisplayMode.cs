@@ -10,6 +10,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         Hexadezimal = Hexadecimal,
         NumberDec = Decimal,
         /// <summary>The mode the user's options give; the stand-in's converter writes it in decimal.</summary>
-        SystemDefault
+        SystemDefault,
+        /// <summary>The literal forms of the extended IL; the stand-in's converter writes it in decimal.</summary>
+        ExtenedIl
     }
 }

@@ -115,5 +115,23 @@ namespace _3S.ElreVia.DeviceObject
             {
             }
         }
+
+        /// <summary>
+        /// A parameter of a structured type that the device declares (TypeDefinitions, the declaration
+        /// "STRUCT name : type; ... END_STRUCT") gets one component per member, of value 0.
+        /// </summary>
+        private void AddTypeMembers(Parameter parameter, string type)
+        {
+            string declaration;
+            var types = (Device as IDeviceObject14)?.TypeDefinitions;
+            if (type == null || types == null || !types.Types.TryGetValue(type, out declaration) || declaration == null)
+                return;
+            foreach (string member in declaration.Replace("END_STRUCT", string.Empty).Replace("STRUCT", string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = member.Split(':');
+                if (parts.Length == 2)
+                    parameter.AddSubElement(parts[0].Trim(), parts[1].Trim(), "0");
+            }
+        }
     }
 }

@@ -136,6 +136,7 @@ namespace _3S.ElreVia.DeviceObject
         {
             var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type, GetAssociatedConnector = this };
             _parameters.Add(parameter);
+            AddTypeMembers(parameter, type);
             return parameter;
         }
 

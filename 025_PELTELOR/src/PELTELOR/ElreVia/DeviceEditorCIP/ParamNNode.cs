@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.DeviceObject;
-using _3S.ElreVia.Core.ObjectManager;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Controls.Controls;

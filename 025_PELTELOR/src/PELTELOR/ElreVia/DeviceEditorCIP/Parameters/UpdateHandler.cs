@@ -44,7 +44,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.Parameters
 
 		public void OnParameterChanged(object sender, ParameterChangedEventArgs e)
 		{
-			int param = e.Parameter.Id;
+			long param = e.Parameter.Id;
 			// Changes caused by our own save are ignored so that saving does not reload the model.
 			if (!_bSaving && _model.CheckReload(sender, e))
 				LoadData();
