@@ -8,8 +8,6 @@ using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.DeviceEditorCIP;
 using _3S.ElreVia.DeviceEditorCIP.EtherNetIP;
 using _3S.ElreVia.DeviceEditorCIP.LocalAdapter;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using Xunit;
 
@@ -176,11 +174,7 @@ namespace Tests.Parts
             device.TypeDefinitions.Types["localTypes:CIPParamN"] = device.TypeDefinitions.Types["localTypes:CIPBaseParamN"] = string.Empty;
             device.TypeDefinitions.Types["localTypes:StructEthernetIPConnection"] = "STRUCT ConnectionNumber : UINT; RPI : UDINT; END_STRUCT";
             Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Target", -1);
-            var editor = (EthernetIPTargetEditor)ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IConnectorEditorFactory).FullName)
-                .Select(g => ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(g))
-                .Single(f => f.GetMatch(device, connector) > 0).Create(device, connector, null);
-            editor.ConnectorEditorFrame = new DeviceEditorFrame(project.Handle, guid);
-            editor.ConnectorId = connector.ConnectorId;
+            var editor = (EthernetIPTargetEditor)_3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, guid, device).Single();
             editor.Reload();
 
             editor.TargetModel.AddConnection("Exclusive Owner", 20);

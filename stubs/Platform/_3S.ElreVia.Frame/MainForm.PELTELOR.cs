@@ -75,6 +75,10 @@ namespace _3S.ElreVia.Frame
         private void OpenObject(object tag)
         {
             var mo = tag as PObjects.IMetaObject;
+            if (OpenDevice(tag as Core.Objects.IMetaObjectStub))
+            {
+                return;
+            }
             if (mo == null)
             {
                 return;

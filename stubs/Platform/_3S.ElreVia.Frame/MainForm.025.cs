@@ -1,0 +1,70 @@
+// Stand-in for the host platform: the frame's device editor: a device object of the project tree opens
+// in a window with the pages of its connectors' editors, each made by the connector editor factory
+// that fits the connector best.
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceObject;
+
+namespace _3S.ElreVia.Frame
+{
+    public partial class MainForm
+    {
+        /// <summary>Opens the device object's editor; false when the object is no device.</summary>
+        private bool OpenDevice(IMetaObjectStub stub)
+        {
+            var device = stub == null ? null : ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid)?.Object as IDeviceObject;
+            if (device == null)
+            {
+                return false;
+            }
+            try
+            {
+                var tabs = new TabControl { Dock = DockStyle.Fill };
+                foreach (IConnectorEditor editor in CreateConnectorEditors(stub.ProjectHandle, stub.ObjectGuid, device))
+                {
+                    foreach (IEditorPage page in editor.Pages)
+                    {
+                        var tab = new TabPage(page.PageName);
+                        page.Control.Dock = DockStyle.Fill;
+                        tab.Controls.Add(page.Control);
+                        tabs.TabPages.Add(tab);
+                    }
+                    editor.Reload();
+                }
+                var window = new Form { Text = stub.Name, Size = new System.Drawing.Size(800, 500) };
+                window.Controls.Add(tabs);
+                window.Show(this);
+            }
+            catch (Exception ex)
+            {
+                Engine.MessageService.Error(ex.Message);
+            }
+            return true;
+        }
+
+        /// <summary>For each connector of the device, the editor of the factory that fits it best (none when no factory fits).</summary>
+        public static IConnectorEditor[] CreateConnectorEditors(int nProjectHandle, Guid objectGuid, IDeviceObject device)
+        {
+            var factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IConnectorEditorFactory).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(g)).ToList();
+            var editors = new System.Collections.Generic.List<IConnectorEditor>();
+            foreach (IConnector connector in device.Connectors)
+            {
+                IConnectorEditorFactory factory = factories.Where(f => f.GetMatch(device, connector) > 0).OrderByDescending(f => f.GetMatch(device, connector)).FirstOrDefault();
+                if (factory == null)
+                {
+                    continue;
+                }
+                IConnectorEditor editor = factory.Create(device, connector, null);
+                editor.ConnectorEditorFrame = new DeviceEditorFrame(nProjectHandle, objectGuid);
+                editor.ConnectorId = connector.ConnectorId;
+                editors.Add(editor);
+            }
+            return editors.ToArray();
+        }
+    }
+}
