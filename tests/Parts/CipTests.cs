@@ -117,10 +117,12 @@ namespace Tests.Parts
         [Fact]
         public void LocalAdapterExportsItsDescriptionThatReadsBack()
         {
-            IConnector connector = Adapter().Connectors[0];
+            TestProject project = CorePlatform.CreateProject();
+            Guid adapter = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), Adapter(), "Adapter", -1);
             string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
 
-            Assert.True(new EdsExport(connector).Export(exported));
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{8C2B6E1F-3D47-4A95-B0E2-6F1D9C7A4B83}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), adapter.ToString(), exported });
 
             var eds = new CIPEDSFile(exported);
             Assert.Equal("Test Adapter", eds.Device.ProductName);

@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceEditor;
@@ -13,18 +14,55 @@ namespace _3S.ElreVia.Frame
 {
     public partial class MainForm
     {
-        /// <summary>Opens the device object's editor; false when the object is no device.</summary>
-        private bool OpenDevice(IMetaObjectStub stub)
+        private void JoinDeviceEditor()
         {
-            var device = stub == null ? null : ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid)?.Object as IDeviceObject;
+            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node);
+        }
+
+        /// <summary>
+        /// Opens the editor of the device object the node of the project tree shows (its tag tells the
+        /// project handle and object guid; an untagged node below a project stands at the index of its
+        /// object among the project's objects); false when the object is no device.
+        /// </summary>
+        private bool OpenDevice(TreeNode node)
+        {
+            int nProjectHandle;
+            Guid objectGuid;
+            var objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            if (node.Tag != null)
+            {
+                try
+                {
+                    dynamic tag = node.Tag;
+                    nProjectHandle = tag.ProjectHandle;
+                    objectGuid = tag.ObjectGuid;
+                }
+                catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException)
+                {
+                    return false;
+                }
+            }
+            else
+            {
+                IProject project = node.Parent == null ? null : Engine.Projects.Projects.ElementAtOrDefault(node.Parent.Index);
+                Guid[] objects = project == null ? new Guid[0] : objectManager.GetAllObjects(project.Handle).ToArray();
+                if (node.Index >= objects.Length)
+                {
+                    return false;
+                }
+                nProjectHandle = project.Handle;
+                objectGuid = objects[node.Index];
+            }
+            var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
             if (device == null)
             {
                 return false;
             }
+            string stName = node.Text;
             try
             {
                 var tabs = new TabControl { Dock = DockStyle.Fill };
-                foreach (IConnectorEditor editor in CreateConnectorEditors(stub.ProjectHandle, stub.ObjectGuid, device))
+                foreach (IConnectorEditor editor in CreateConnectorEditors(nProjectHandle, objectGuid, device))
                 {
                     foreach (IEditorPage page in editor.Pages)
                     {
@@ -35,7 +73,7 @@ namespace _3S.ElreVia.Frame
                     }
                     editor.Reload();
                 }
-                var window = new Form { Text = stub.Name, Size = new System.Drawing.Size(800, 500) };
+                var window = new Form { Text = stName, Size = new System.Drawing.Size(800, 500) };
                 window.Controls.Add(tabs);
                 window.Show(this);
             }

@@ -21,6 +21,7 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
+            JoinDeviceEditor();
         }
 
         private ToolStripMenuItem ObjectMenu()
@@ -75,10 +76,6 @@ namespace _3S.ElreVia.Frame
         private void OpenObject(object tag)
         {
             var mo = tag as PObjects.IMetaObject;
-            if (OpenDevice(tag as Core.Objects.IMetaObjectStub))
-            {
-                return;
-            }
             if (mo == null)
             {
                 return;

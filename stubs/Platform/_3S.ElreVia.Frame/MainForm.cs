@@ -177,8 +177,7 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
-                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
+                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
