@@ -4,11 +4,14 @@
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Connector ModuleType="4096" Role="Child" /> ...
+//       (a connector may hold Parameter elements)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
 //       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
 //     </Parameter>
+//     <AdditionalFile Key="Common.File.EDS.NativeDescription">Adapter.eds</AdditionalFile> ... (beside the description)
+//     <Type Name="localTypes:Pair">STRUCT First : INT; Second : INT; END_STRUCT</Type> ... (the local types)
 //   </DeviceDescription>
 using System.Collections.Generic;
 using System.Linq;
@@ -35,7 +38,21 @@ namespace _3S.ElreVia.Core.Device
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
             foreach (XElement connector in root.Elements("Connector"))
             {
-                Connectors.Add(new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") });
+                var made = new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") };
+                foreach (XElement parameter in connector.Elements("Parameter"))
+                {
+                    made.Add(Parameter.FromDescription(parameter));
+                }
+                Connectors.Add(made);
+            }
+            string folder = System.IO.Path.Combine(_3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInsFolder, "Devices");
+            foreach (XElement file in root.Elements("AdditionalFile"))
+            {
+                DeviceInfo.AdditionalFiles[(string)file.Attribute("Key")] = new RepositoryFileReference(System.IO.Path.Combine(folder, file.Value.Trim()));
+            }
+            foreach (XElement type in root.Elements("Type"))
+            {
+                Types[(string)type.Attribute("Name")] = type.Value;
             }
         }
 
@@ -58,5 +75,8 @@ namespace _3S.ElreVia.Core.Device
         /// A PLC whose description holds an Application element gets an application when it is added.
         /// </summary>
         public bool HasApplication { get; }
+
+        /// <summary>The local types the description declares, by name.</summary>
+        public IDictionary<string, string> Types { get; } = new Dictionary<string, string>();
     }
 }

@@ -65,6 +65,9 @@ namespace _3S.ElreVia.DeviceObject
                 Guid application = objectManager.AddObject(projectHandle, deviceGuid, Guid.NewGuid(), new ApplicationObject.ApplicationObject(), "Application", -1);
                 if (project != null && project.ActiveApplication == Guid.Empty)
                     project.ActiveApplication = application;
+                // The PLC's application is the one its I/O configuration belongs to.
+                if (objectManager.GetObjectToRead(projectHandle, deviceGuid).Object is IDeviceObject2 plc && plc.DriverInfo is DriverInfo driverInfo && driverInfo.IoApplication == Guid.Empty)
+                    driverInfo.IoApplication = application;
             }
             if (project != null)
                 project.Dirty = true;

@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device parameters of a device, and a device made from an
 // installed device description (the device-add command makes them).
+using System.Collections.Generic;
 using _3S.ElreVia.Core.Device;
 
 namespace _3S.ElreVia.DeviceObject
@@ -15,12 +16,18 @@ namespace _3S.ElreVia.DeviceObject
             var parameters = new ParameterSet();
             foreach (var element in description.Parameters)
                 parameters.Add(Parameter.FromDescription(element));
-            return new DeviceObject
+            var device = new DeviceObject
             {
                 DeviceIdentification = description.DeviceIdentification,
                 DeviceParameterSet = parameters,
                 DriverInfo = description.HasDriverInfo ? new DriverInfo() : null
             };
+            foreach (Connector connector in description.Connectors)
+                device.Connectors.Add(connector.CloneFor(device));
+            device.DeviceInfo = description.DeviceInfo;
+            foreach (KeyValuePair<string, string> type in description.Types)
+                device.TypeDefinitions.Types[type.Key] = type.Value;
+            return device;
         }
     }
 }
