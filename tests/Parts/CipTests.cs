@@ -174,7 +174,7 @@ namespace Tests.Parts
             connector.Add(256, "[0,0,0,0]").Add(268435456L, "0").Add(CIPConstants.ETHERNETIP_CONFIG_VERSION, "'1.0.0.0'");
             var device = (DeviceObject)connector.Device;
             device.TypeDefinitions.Types["localTypes:CIPParamN"] = device.TypeDefinitions.Types["localTypes:CIPBaseParamN"] = string.Empty;
-            device.TypeDefinitions.Types["localTypes:StructEthernetIPConnection"] = "STRUCT ConnectionNumber : UINT; RPI : UDINT; END_STRUCT";
+            device.TypeDefinitions.Types["localTypes:StructEthernetIPConnection"] = "STRUCT ConnectionNumber : UINT; RPI : UDINT; TimeoutMultiplier : USINT; OTConnectionParams : UINT; TOConnectionParams : UINT; TransportType : USINT; TransmissionInhibitTimeScanner : UDINT; TransmissionInhibitTimeTarget : USINT; ConnectionFlags : UINT; ConnectionPathSize : UDINT; Config1Size : UDINT; Config2Size : UDINT; END_STRUCT";
             Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Target", -1);
             var editor = (EthernetIPTargetEditor)_3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, guid, device).Single();
             editor.Reload();
@@ -190,6 +190,7 @@ namespace Tests.Parts
             var connection = Assert.Single(editor.TargetModel.Connections);
             Assert.Equal(20u, connection.uiRPI);
             Assert.Equal("192.168.0.20", editor.TargetModel.IPAddress);
+            Assert.Equal(1, ((EthernetIPParametersPage)editor.Pages[2]).RowCount);
             Assert.Contains(connector.HostParameterSet.Cast<IParameter>(), p => p.ChannelType != ChannelType.None && p.VisibleName == "Setpoint");
         }
 

@@ -5,7 +5,7 @@ using _3S.ElreVia.DeviceObject;
 
 namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 {
-    /// <summary>The connector editor of an EtherNet/IP target: its connections and assemblies pages.</summary>
+    /// <summary>The connector editor of an EtherNet/IP target: its connections, assemblies and parameters pages.</summary>
     public class EthernetIPTargetEditor : CIPTargetEditorBase
     {
         private readonly EthernetIPTargetModel _model = new EthernetIPTargetModel();
@@ -26,7 +26,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
             get
             {
                 if (_pages == null)
-                    _pages = new IEditorPage[] { new EthernetIPConnectionsPage(this), new EthernetIPAssembliesPage(this) };
+                    _pages = new IEditorPage[] { new EthernetIPConnectionsPage(this), new EthernetIPAssembliesPage(this), new EthernetIPParametersPage(this) };
                 return _pages;
             }
         }

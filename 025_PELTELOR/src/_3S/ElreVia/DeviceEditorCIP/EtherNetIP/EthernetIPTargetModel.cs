@@ -30,6 +30,12 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
             get { return _connections; }
         }
 
+        /// <summary>The device's EDS; null without one.</summary>
+        public CIPEDSFile EDSFile
+        {
+            get { return _edsFile; }
+        }
+
         /// <summary>The connections of the device's EDS that can be added.</summary>
         public List<EthernetIPConnection> EdsConnections
         {

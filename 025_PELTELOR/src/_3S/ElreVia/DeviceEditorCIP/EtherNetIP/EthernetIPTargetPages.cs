@@ -170,4 +170,73 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
             }
         }
     }
+
+    /// <summary>
+    /// The parameters page of the EtherNet/IP target editor: the parameters of the device's EDS that
+    /// a path addresses (class, instance, attribute), by their groups.
+    /// </summary>
+    public class EthernetIPParametersPage : UserControl, IEditorPage
+    {
+        private readonly EthernetIPTargetEditor _editor;
+        private readonly TreeTableView _parameters = new TreeTableView { Dock = DockStyle.Fill };
+        private readonly ParamSelectModel _parameterModel;
+
+        public EthernetIPParametersPage(EthernetIPTargetEditor editor)
+        {
+            _editor = editor;
+            _parameterModel = new ParamSelectModel(_parameters);
+            _parameters.Model = _parameterModel;
+            Controls.Add(_parameters);
+            _editor.TargetModel.PropertyChanged += (s, e) => Fill();
+        }
+
+        public string PageName
+        {
+            get { return "Parameters"; }
+        }
+
+        public Icon Icon
+        {
+            get { return null; }
+        }
+
+        public Control Control
+        {
+            get { return this; }
+        }
+
+        /// <summary>The number of rows at the top level (groups and parameters in no group).</summary>
+        public int RowCount
+        {
+            get { return _parameterModel.Sentinel.ChildCount; }
+        }
+
+        public void Fill()
+        {
+            _parameterModel.UnderlyingModel.ClearRootNodes();
+            CIPEDSFile eds = _editor.TargetModel.EDSFile;
+            if (eds == null || eds.Parameters == null)
+                return;
+            var grouped = new List<CIPParameter>();
+            if (eds.ParamGroups != null)
+            {
+                foreach (CIPParameterGroup group in eds.ParamGroups)
+                {
+                    List<CIPParameter> members = eds.GetParameterOfGroup(group).FindAll(HasPath);
+                    grouped.AddRange(members);
+                    _parameterModel.AddParameterGroup(group, members);
+                }
+            }
+            foreach (CIPParameter parameter in eds.Parameters.Values)
+            {
+                if (HasPath(parameter) && !grouped.Contains(parameter))
+                    _parameterModel.AddParameterNode(parameter);
+            }
+        }
+
+        private static bool HasPath(CIPParameter parameter)
+        {
+            return parameter.LinkPath != null && parameter.LinkPath.GetCIPObjects().Length > 0;
+        }
+    }
 }
