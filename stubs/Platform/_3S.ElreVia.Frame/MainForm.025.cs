@@ -17,6 +17,14 @@ namespace _3S.ElreVia.Frame
         private void JoinDeviceEditor()
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node);
+            // A device added (from a script, a command or a plug-in) shows in the tree at once.
+            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) =>
+            {
+                if (InvokeRequired)
+                    BeginInvoke(new Action(RefreshProjectTree));
+                else
+                    RefreshProjectTree();
+            };
         }
 
         /// <summary>
