@@ -125,7 +125,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
 
             IBuildProperty bp = GetBuildProperty(RootElement, true, reporter);
 
-            DUTObject.IDUTObject dut = APEnvironment.CreateDUTObject();
+            _3S.ElreVia.DutObject.IDUTObject dut = APEnvironment.CreateDUTObject();
             ((ITextVarDeclObject)dut.Interface).TextDocument.Text = stPPXTextInterface;
             ReadCustomerAddData(RootElement["addData"], dut, PLCopenXMLObjectType.DataType, reporter);
             // The build property is the only object property passed when the object is added.

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
     /// </summary>
     public interface IPLCopenXMLAddDataProvider
     {
+        /// <summary>The entries to write into the addData of an LD body element (stElement is its kind).</summary>
+        IData[] GetAddDataObjectLDBody(string stElement, int nProjectHandle, System.Guid objectGuid, string stItem, IPLCopenXMLExportReporter reporter);
     }
 }

@@ -98,7 +98,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
         public override Guid Import(int nProjectHandle, Guid parentObjectGuid, IPLCopenXMLImportReporter reporter)
         {
             //      Create IPOUObject
-            POUObject.IPOUObject obj = CreatePOUObject;
+            _3S.ElreVia.POUObject.IPOUObject obj = CreatePOUObject;
 
             // Build property
             IBuildProperty buildprop = null;

@@ -49,7 +49,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
 
             IBuildProperty bp = GetBuildProperty(RootElement, true, reporter);
 
-            DUTObject.IDUTObject dut = APEnvironment.CreateDUTObject();
+            _3S.ElreVia.DutObject.IDUTObject dut = APEnvironment.CreateDUTObject();
             ((ITextVarDeclObject)dut.Interface).TextDocument.Text = stPPXTextInterface;
             ReadCustomerAddData(RootElement["addData"], dut, PLCopenXMLObjectType.Union, reporter);
             return AddObject(nProjectHandle, parentObjectGuid, Name, dut, new IObjectProperty[] { bp }, reporter);

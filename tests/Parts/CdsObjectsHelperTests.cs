@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using _3S.ElreVia.STObject;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.LanguageModel;
@@ -134,7 +135,7 @@ namespace Tests.Parts
             Assert.True(pouHelper.UpdateST(project.Stub(project.Pou), "PROGRAM MainPrg", "x := 1;"));
             Assert.False(pouHelper.UpdateST(project.Stub(project.Pou), "PROGRAM MainPrg", "x := 1;"));
             var pou = (TestPou)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Pou).Object;
-            Assert.Equal("x := 1;", ((TestPou.Body)pou.Implementation).TextDocument.Text);
+            Assert.Equal("x := 1;", ((ISTImplementationObject)pou.Implementation).TextDocument.Text);
         }
 
     }

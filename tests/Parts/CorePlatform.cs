@@ -99,11 +99,7 @@ namespace Tests.Parts
 
     internal sealed class TestPou : TestObject, IPOUObject
     {
-        public IObject Interface { get; } = new Declaration();
-        public IObject Implementation { get; } = new Body();
-
-        internal sealed class Declaration : TestObject, ITextVarDeclObject { public ITextDocument TextDocument { get; } = new TextDoc(); }
-        internal sealed class Body : TestObject, ISTImplementationObject { public ITextDocument TextDocument { get; } = new TextDoc(); }
-        internal sealed class TextDoc : ITextDocument { public string Text { get; set; } = string.Empty; }
+        public IObject Interface { get; } = new TextVarDeclObject();
+        public IObject Implementation { get; set; } = new STImplementationObject();
     }
 }

@@ -123,13 +123,13 @@ namespace Tests.Parts
         public void LibraryHelperAddsAPlaceholderLibraryToTheApplication()
         {
             var project = CorePlatform.CreateProject();
-            var libMan = new TestLibMan();
+            var libMan = new LibManObject();
             var guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), libMan, "Library Manager", -1);
             libMan.MetaObject = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid);
             var application = project.Stub(project.ActiveApplication);
 
             Assert.True(LibraryHelper.AddLibraryFrom(application, "#Standard"));
-            Assert.Equal("Standard", Assert.Single(libMan.Items).Namespace);
+            Assert.Equal("Standard", Assert.Single(libMan.GetAllLibraries(false)).Namespace);
             Assert.False(LibraryHelper.AddLibraryFrom(application, "NotInstalled"));
         }
 
@@ -166,30 +166,6 @@ namespace Tests.Parts
                 var tooWide = new PrintJob("Wide", new IPrintableObject[] { new PrintTable("Wide", new[] { "A" }, new[] { 1000 }, rows) });
                 Assert.Throws<NotEngouhWidthException>(() => tooWide.PrintPage(page, out _));
             }
-        }
-    }
-
-    internal sealed class TestLibMan : TestObject, ILibManObject3
-    {
-        public List<ILibManItem> Items { get; } = new List<ILibManItem>();
-
-        public ILibManItem[] GetAllLibraries(bool bRecursive) => Items.ToArray();
-
-        public ILibManItem CreateManagedLibManItem(string stDisplayName) => new Item(stDisplayName);
-
-        public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultLibrary) => new Item(stPlaceholderName);
-
-        public int IndexOf(ILibManItem item) => Items.IndexOf(item);
-
-        public void Add(ILibManItem item) => Items.Add(item);
-
-        private sealed class Item : ILibManItem
-        {
-            public Item(string name) => Namespace = name;
-
-            public string Namespace { get; }
-
-            public string DisplayName => Namespace;
         }
     }
 

@@ -3,5 +3,11 @@ namespace _3S.ElreVia.ActionObject
 {
     public interface IActionObject : _3S.ElreVia.Core.Objects.IObject
     {
+        _3S.ElreVia.Core.Objects.IObject Implementation { get; }
+    }
+
+    public interface IActionObject2 : IActionObject
+    {
+        void SetImplementation(_3S.ElreVia.ImplementationObject.IImplementationObject implementation);
     }
 }

@@ -1,8 +1,10 @@
 // Stand-in for the host platform: the application a PLC device holds.
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.ApplicationObject
 {
+    [TypeGuid("{639b491f-5557-464c-af91-1471bac9f549}")]
     public class ApplicationObject : IApplicationObject
     {
         public IMetaObject MetaObject { get; set; }

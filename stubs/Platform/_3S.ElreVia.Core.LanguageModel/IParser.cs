@@ -3,6 +3,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IParser
     {
+        /// <summary>Parses one operand: a literal or a variable.</summary>
+        IExpression ParseOperand();
     }
 
     public interface IParser2 : IParser

@@ -7,6 +7,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         Plus,
         Minus,
         Mul,
-        Div
+        Div,
+        PersistentVarsListOpen
     }
 }

@@ -133,5 +133,22 @@ namespace _3S.ElreVia.Core.LanguageModel
 
             public ICompiledType Type => new ElementaryType("LINT", TypeClass.LInt, 8);
         }
+   
+        /// <summary>An integer or boolean literal is a literal expression; anything else an operand of no known type.</summary>
+        public IExpression ParseOperand()
+        {
+            string text = _text.Trim();
+            long value;
+            if (long.TryParse(text.Substring(text.LastIndexOf('#') + 1).Replace("_", string.Empty), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out value))
+                return new Literal(value);
+            if (string.Equals(text, "TRUE", System.StringComparison.OrdinalIgnoreCase) || string.Equals(text, "FALSE", System.StringComparison.OrdinalIgnoreCase))
+                return new Literal(string.Equals(text, "TRUE", System.StringComparison.OrdinalIgnoreCase) ? 1 : 0);
+            return new Operand();
+        }
+
+        private sealed class Operand : IExpression
+        {
+            public ICompiledType Type => null;
+        }
     }
 }

@@ -14,5 +14,13 @@ namespace _3S.ElreVia.Core.Objects
         event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
 
         event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
+
+        /// <summary>The name itself when no object of the namespace below the parent has it, else a free
+        /// variant of it; the object holding the name is handed back.</summary>
+        string GetUniqueName(int nProjectHandle, Guid parentObjectGuid, Guid objectNamespace, string stName, ref Guid conflictingObjectGuid);
+
+        IObjectRelationshipChecker ObjectRelationshipChecker { get; }
+
+        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
     }
 }

@@ -43,11 +43,15 @@ namespace _3S.ElreVia.Core.Objects
                 {
                     properties.Add(new DeviceObject.ExplicitConProperty(connector.ModuleType));
                 }
+                properties.AddRange(AddedProperties);
                 return properties.ToArray();
             }
         }
 
         internal List<Guid> SubObjects { get; } = new List<Guid>();
+
+        /// <summary>The properties added to the object (build, SFC settings and the like).</summary>
+        internal List<IObjectProperty> AddedProperties { get; } = new List<IObjectProperty>();
 
         internal MetaObjectStub Parent { get; set; }
 

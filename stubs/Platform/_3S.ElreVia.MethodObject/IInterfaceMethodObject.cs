@@ -3,5 +3,6 @@ namespace _3S.ElreVia.MethodObject
 {
     public interface IInterfaceMethodObject : _3S.ElreVia.Core.Objects.IObject
     {
+        _3S.ElreVia.Core.Objects.IObject Interface { get; }
     }
 }

@@ -1,7 +1,16 @@
-// Stand-in for the host platform: a node of a network's box tree.
+// Stand-in for the host platform: an assignment of a network (a coil in LD): the value tree goes to
+// the target, negated, set or reset.
 namespace _3S.ElreVia.NWLObject
 {
-    public interface IBoxTreeAssign
+    public interface IBoxTreeAssign : IBoxTree
     {
+        IOperand Target { get; set; }
+
+        IBoxTree Value { get; set; }
+
+        bool Negated { get; set; }
+
+        /// <summary>"set", "reset" or "none".</summary>
+        string Storage { get; set; }
     }
 }

@@ -1,7 +1,14 @@
-// Stand-in for the host platform: a node of a network's box tree.
+// Stand-in for the host platform: the end of a network that leaves it: a jump to a label or a
+// return, taken when the condition tree is true (always without one).
 namespace _3S.ElreVia.NWLObject
 {
-    public interface IBoxTreeTerminator
+    public interface IBoxTreeTerminator : IBoxTree
     {
+        /// <summary>"JMP" or "RET".</summary>
+        string Kind { get; set; }
+
+        string Label { get; set; }
+
+        IBoxTree Condition { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace _3S.ElreVia.POUObject
     {
         _3S.ElreVia.Core.Objects.IObject Interface { get; }
 
-        _3S.ElreVia.Core.Objects.IObject Implementation { get; }
+        _3S.ElreVia.Core.Objects.IObject Implementation { get; set; }
     }
 }

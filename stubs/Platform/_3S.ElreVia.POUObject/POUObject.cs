@@ -1,10 +1,18 @@
 // Stand-in for the host platform: a POU with its textual declaration and its implementation.
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.POUObject
 {
+    [TypeGuid("{6f9dac99-8de1-4efc-8465-68ac443b7d08}")]
     public class POUObject : IPOUObject
     {
+        /// <summary>An empty POU with an ST implementation, as the host's factory makes one.</summary>
+        public POUObject()
+            : this(string.Empty, new _3S.ElreVia.STObject.STImplementationObject())
+        {
+        }
+
         public POUObject(string interfaceText, IObject implementation)
         {
             var declaration = new _3S.ElreVia.VarDeclObject.TextVarDeclObject();
@@ -17,6 +25,6 @@ namespace _3S.ElreVia.POUObject
 
         public IObject Interface { get; }
 
-        public IObject Implementation { get; }
+        public IObject Implementation { get; set; }
     }
 }

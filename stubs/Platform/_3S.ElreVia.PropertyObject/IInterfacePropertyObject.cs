@@ -3,5 +3,6 @@ namespace _3S.ElreVia.PropertyObject
 {
     public interface IInterfacePropertyObject : _3S.ElreVia.Core.Objects.IObject
     {
+        _3S.ElreVia.Core.Objects.IObject Interface { get; }
     }
 }

@@ -3,5 +3,8 @@ namespace _3S.ElreVia.PropertyObject
 {
     public interface IPropertyAccessorObject : _3S.ElreVia.Core.Objects.IObject
     {
+        _3S.ElreVia.Core.Objects.IObject Interface { get; }
+
+        _3S.ElreVia.Core.Objects.IObject Implementation { get; set; }
     }
 }

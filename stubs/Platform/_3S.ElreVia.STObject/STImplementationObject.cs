@@ -1,12 +1,44 @@
 // Stand-in for the host platform: the structured-text implementation of a POU.
+using System;
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.STObject
 {
+    [TypeGuid("{3b83b776-fb25-43b8-99f2-3c507c9143fc}")]
     public class STImplementationObject : ISTImplementationObject
     {
         public IMetaObject MetaObject { get; set; }
 
         public _3S.ElreVia.TextDocument.ITextDocument TextDocument { get; } = new _3S.ElreVia.TextDocument.TextDocument();
+
+        public IObject OwnerObject { get; set; }
+
+        /// <summary>The text at a character position (the whole word there when bWord is set).</summary>
+        public string GetContentString(ref long nPosition, ref int nLength, bool bWord)
+        {
+            string text = TextDocument.Text ?? string.Empty;
+            int start = (int)Math.Max(0, Math.Min(nPosition, text.Length));
+            int end = Math.Min(text.Length, start + Math.Max(0, nLength));
+            if (bWord)
+            {
+                while (start > 0 && (char.IsLetterOrDigit(text[start - 1]) || text[start - 1] == '_')) start--;
+                while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_')) end++;
+            }
+            nPosition = start;
+            nLength = end - start;
+            return text.Substring(start, end - start);
+        }
+
+        /// <summary>The line of a character position, counted from 1.</summary>
+        public string GetPositionText(long nPosition)
+        {
+            string text = TextDocument.Text ?? string.Empty;
+            int end = (int)Math.Max(0, Math.Min(nPosition, text.Length));
+            int line = 1;
+            for (int i = 0; i < end; i++)
+                if (text[i] == '\n') line++;
+            return "Line " + line;
+        }
     }
 }

@@ -5,9 +5,22 @@ using System.Linq;
 
 namespace _3S.ElreVia.Utilities
 {
-    public class LDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>
+    public class LDictionary<TKey, TValue> : IEnumerable<KeyValuePair<TKey, TValue>>, IDictionary<TKey, TValue>
     {
         private readonly List<KeyValuePair<TKey, TValue>> _items = new List<KeyValuePair<TKey, TValue>>();
+
+        private readonly IEqualityComparer<TKey> _comparer = EqualityComparer<TKey>.Default;
+
+        public LDictionary()
+        {
+        }
+
+        public LDictionary(IEqualityComparer<TKey> comparer)
+        {
+            _comparer = comparer ?? EqualityComparer<TKey>.Default;
+        }
+
+        private bool Equals(TKey a, TKey b) => _comparer.Equals(a, b);
 
         public int Count => _items.Count;
 
@@ -46,5 +59,26 @@ namespace _3S.ElreVia.Utilities
         public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator() => _items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+        public bool TryGetValue(TKey key, out TValue value)
+        {
+            int index = _items.FindIndex(i => Equals(i.Key, key));
+            value = index < 0 ? default(TValue) : _items[index].Value;
+            return index >= 0;
+        }
+
+        public ICollection<TKey> Keys => _items.Select(i => i.Key).ToList();
+
+        public ICollection<TValue> Values => _items.Select(i => i.Value).ToList();
+
+        public bool IsReadOnly => false;
+
+        public void Add(KeyValuePair<TKey, TValue> item) => Add(item.Key, item.Value);
+
+        public bool Contains(KeyValuePair<TKey, TValue> item) => _items.Any(i => Equals(i.Key, item.Key) && object.Equals(i.Value, item.Value));
+
+        public void CopyTo(KeyValuePair<TKey, TValue>[] array, int arrayIndex) => _items.CopyTo(array, arrayIndex);
+
+        public bool Remove(KeyValuePair<TKey, TValue> item) => Contains(item) && Remove(item.Key);
     }
 }

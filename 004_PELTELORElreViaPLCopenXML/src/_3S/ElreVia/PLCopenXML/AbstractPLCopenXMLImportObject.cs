@@ -8,7 +8,6 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Utilities;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.LanguageModelPart3;
 using _3S.ElreVia.ApplicationObject;
 using _3S.ElreVia.ActionObject;
 using _3S.ElreVia.DeviceObject;
@@ -351,7 +350,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
 				IScanner scanner = APEnvironment.LanguageModelMgr.CreateScanner(interfaceAsPlainText, false, false, false, false);
 				IToken token;
 				TokenType tt;
-				while ((tt = scanner.GetNext(out token)) != TokenType.Eof)
+				while (scanner.GetNext(out token) > 0 && (tt = token.Type) != TokenType.EndOfText)
 				{
 					if (tt == TokenType.Operator && scanner.GetOperator(token) == Operator.PersistentVarsListOpen)
 					{

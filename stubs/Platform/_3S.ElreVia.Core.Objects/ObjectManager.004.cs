@@ -1,0 +1,85 @@
+// Stand-in for the host platform: the object manager as the PLCopen XML import uses it: unique
+// names within a namespace below a parent, the parent relationship check, the structured view
+// over the project tree and the typed object events.
+using System;
+using System.Linq;
+
+namespace _3S.ElreVia.Core.Objects
+{
+    public partial class ObjectManager : IObjectManager13, IObjectRelationshipChecker
+    {
+        private EventHandler<ObjectEventArgs> _added13;
+        private EventHandler<ObjectModifiedEventArgs> _modified13;
+        private EventHandler<ObjectMovedEventArgs> _moved13;
+        private EventHandler<ObjectRemovedEventArgs> _removed13;
+        private EventHandler<ObjectRenamedEventArgs> _renamed13;
+
+        event EventHandler<ObjectEventArgs> IObjectManager13.ObjectAdded { add { _added13 += value; } remove { _added13 -= value; } }
+
+        event EventHandler<ObjectModifiedEventArgs> IObjectManager13.ObjectModified { add { _modified13 += value; } remove { _modified13 -= value; } }
+
+        event EventHandler<ObjectMovedEventArgs> IObjectManager13.ObjectMoved { add { _moved13 += value; } remove { _moved13 -= value; } }
+
+        event EventHandler<ObjectRemovedEventArgs> IObjectManager13.ObjectRemoved { add { _removed13 += value; } remove { _removed13 -= value; } }
+
+        event EventHandler<ObjectRenamedEventArgs> IObjectManager13.ObjectRenamed { add { _renamed13 += value; } remove { _renamed13 -= value; } }
+
+        public string GetUniqueName(int nProjectHandle, Guid parentObjectGuid, Guid objectNamespace, string stName, ref Guid conflictingObjectGuid)
+        {
+            var siblings = _objects.Values.Where(o => o.ProjectHandle == nProjectHandle && o.ParentObjectGuid == parentObjectGuid && o.Object.Namespace == objectNamespace).ToList();
+            MetaObjectStub conflicting = siblings.FirstOrDefault(o => string.Equals(o.Name, stName, StringComparison.OrdinalIgnoreCase));
+            if (conflicting == null)
+                return stName;
+            conflictingObjectGuid = conflicting.ObjectGuid;
+            string stUnique;
+            for (int i = 1; ; i++)
+            {
+                stUnique = stName + "_" + i;
+                if (!siblings.Any(o => string.Equals(o.Name, stUnique, StringComparison.OrdinalIgnoreCase)))
+                    return stUnique;
+            }
+        }
+
+        public IObjectRelationshipChecker ObjectRelationshipChecker => this;
+
+        public bool AcceptsParentObject(int nProjectHandle, IObjectFactory factory, IObject parentObject) => factory.AcceptsParentObject(parentObject);
+
+        /// <summary>One view, the project tree, whatever view guid is asked for.</summary>
+        public IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid) => new StructuredView(this, nProjectHandle);
+
+        private sealed class StructuredView : IStructuredView
+        {
+            private readonly ObjectManager _manager;
+            private readonly int _projectHandle;
+
+            internal StructuredView(ObjectManager manager, int projectHandle)
+            {
+                _manager = manager;
+                _projectHandle = projectHandle;
+            }
+
+            public ISVNode GetNode(Guid objectGuid) => _manager.ExistsObject(_projectHandle, objectGuid) ? new Node(this, objectGuid) : null;
+
+            private sealed class Node : ISVNode
+            {
+                private readonly StructuredView _view;
+
+                internal Node(StructuredView view, Guid objectGuid)
+                {
+                    _view = view;
+                    ObjectGuid = objectGuid;
+                }
+
+                public Guid ObjectGuid { get; }
+
+                public bool IsFolder => GetObjectToRead().Object is IFolderObject;
+
+                public ISVNode Parent => _view.GetNode(_view._manager.GetMetaObjectStub(_view._projectHandle, ObjectGuid).ParentObjectGuid);
+
+                public IMetaObject GetObjectToRead() => _view._manager.GetObjectToRead(_view._projectHandle, ObjectGuid);
+
+                public void AddObject(Guid objectGuid, IObject obj, string stName, int nIndex) => _view._manager.AddObject(_view._projectHandle, ObjectGuid, objectGuid, obj, stName, nIndex);
+            }
+        }
+    }
+}
