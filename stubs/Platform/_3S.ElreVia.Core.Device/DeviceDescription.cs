@@ -4,11 +4,12 @@
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Connector ModuleType="4096" Role="Child" /> ...
-//       (a connector may hold Parameter elements)
+//       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
 //       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
+//       <Component Identifier="hsa" Type="BYTE"><Default>5</Default></Component> ... (of a structure)
 //     </Parameter>
 //     <AdditionalFile Key="Common.File.EDS.NativeDescription">Adapter.eds</AdditionalFile> ... (beside the description)
 //     <Type Name="localTypes:Pair">STRUCT First : INT; Second : INT; END_STRUCT</Type> ... (the local types)
@@ -42,6 +43,10 @@ namespace _3S.ElreVia.Core.Device
                 foreach (XElement parameter in connector.Elements("Parameter"))
                 {
                     made.Add(Parameter.FromDescription(parameter));
+                }
+                if (connector.Element("Slot") != null)
+                {
+                    made.AdapterList.Add(new SlotAdapter(System.Guid.Empty));
                 }
                 Connectors.Add(made);
             }
