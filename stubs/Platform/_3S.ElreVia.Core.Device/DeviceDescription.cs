@@ -7,6 +7,7 @@
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
+//       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
 //       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
 //       <Component Identifier="hsa" Type="BYTE"><Default>5</Default></Component> ... (of a structure)

@@ -85,6 +85,9 @@ namespace _3S.ElreVia.DeviceObject
             if (parameter.ChannelType != ChannelType.None)
                 parameter.IoMapping = new ChannelMapping { IecAddress = (string)description.Attribute("IecAddress") ?? string.Empty };
             parameter.BitSize = BitSizeOf(parameter.BaseType);
+            AccessRight offline;
+            if (Enum.TryParse((string)description.Attribute("OfflineAccess"), out offline))
+                parameter.OfflineAccess = offline;
             AccessRight online;
             if (Enum.TryParse((string)description.Attribute("OnlineAccess"), out online))
             {
