@@ -33,6 +33,12 @@ namespace PELTELOR.ElreVia.Refactoring
 
 		internal static IEnumerable<ISupportEmbeddedExternalRefactoring> SupportEmbeddedExternalRefactorings => s_bag.Value.SupportEmbeddedExternalRefactoringsProvider.Values;
 
+		internal static ICrossReferenceService4 CrossReferenceService => s_bag.Value.CrossReferenceServiceProvider.Value;
+
+		internal static IEngine10 Engine => s_bag.Value.EngineProvider.Value;
+
+		internal static RefactoringService RefactoringService => s_bag.Value.RefactoringServiceProvider.Value;
+
 		/// <summary>A new, empty text document of the host.</summary>
 		internal static ITextDocument2 CreateTextDocument() => s_bag.Value.TextDocumentProvider.Create();
 	}

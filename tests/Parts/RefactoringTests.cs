@@ -3,13 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Commands;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Refactoring;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VarDeclObject;
 using Xunit;
 
 namespace Tests.Parts
@@ -17,57 +21,58 @@ namespace Tests.Parts
     [Collection("VisualStyles")]
     public class RefactoringTests
     {
-        private static readonly LanguageModelManager s_lm = new LanguageModelManager();
+        private static readonly Guid RENAME = new Guid("{3E7A1C52-94D0-4B6F-8E21-6A0C5D9B7F13}");
+        private static readonly Guid REMOVE = new Guid("{8B4D2F61-0C3E-4A97-B5D8-2E1F6C7A9043}");
+        private static readonly Guid ADD = new Guid("{D16C9E84-5A2B-4F70-93E6-7B0A4C1D8F25}");
+        private static readonly Guid REORDER = new Guid("{61F0B3D7-2C85-4E1A-A947-5D3E8B2C0A76}");
         private readonly RefactoringHelper _helper = new RefactoringHelper();
         private readonly Guid _scale = Guid.NewGuid();
         private readonly Guid _prg = Guid.NewGuid();
-        private readonly TextDocument _scaleDecl;
-        private readonly TextDocument _scaleImpl;
-        private readonly TextDocument _prgImpl;
+        private readonly int _nProject;
+        private readonly ITextDocument _scaleDecl;
+        private readonly ITextDocument _scaleImpl;
+        private readonly ITextDocument _prgImpl;
 
+        /// <summary>A project of the started platform with the function block Scale and the program calling it.</summary>
         public RefactoringTests()
         {
-            VisualStylesHost.Start();
+            _nProject = CorePlatform.CreateProject().Handle;
             ComponentManager.Singleton.RegisterAssembly(typeof(RefactoringHelper).Assembly);
-            _scaleDecl = Document(1, "FUNCTION_BLOCK Scale", "VAR_INPUT", "    rIn : REAL; // raw value", "    rFactor : REAL := 1.0;", "END_VAR", "VAR_OUTPUT", "    rOut : REAL;", "END_VAR");
-            _scaleImpl = Document(100, "rOut := rIn * rFactor; (* scaled *)");
-            _prgImpl = Document(200, "fbScale(rIn := 3, rFactor := 2.5, rOut => rResult);", "rResult := rResult + 1;");
-            Compile();
+            IEngine10 engine = Get<IEngine10>();
+            if (engine.Projects.PrimaryProject?.Handle != _nProject)
+                ((ProjectManager)engine.Projects).Add(new Project(_nProject, "Refactoring"), true);
+            POUObject scale = new POUObject("FUNCTION_BLOCK Scale\nVAR_INPUT\n    rIn : REAL; // raw value\n    rFactor : REAL := 1.0;\nEND_VAR\nVAR_OUTPUT\n    rOut : REAL;\nEND_VAR", "rOut := rIn * rFactor; (* scaled *)");
+            POUObject prg = new POUObject("PROGRAM PLC_PRG\nVAR\n    fbScale : Scale;\n    rResult : REAL;\nEND_VAR", "fbScale(rIn := 3, rFactor := 2.5, rOut => rResult);\nrResult := rResult + 1;");
+            new ObjectManager().AddObject(_nProject, Guid.Empty, _scale, scale, "Scale");
+            new ObjectManager().AddObject(_nProject, Guid.Empty, _prg, prg, "PLC_PRG");
+            _scaleDecl = ((ITextVarDeclObject)scale.Interface).TextDocument;
+            _scaleImpl = ((ISTImplementationObject)scale.Implementation).TextDocument;
+            _prgImpl = ((ISTImplementationObject)prg.Implementation).TextDocument;
         }
 
-        private static TextDocument Document(long lFirstId, params string[] lines)
+        /// <summary>A service through the platform's injection, as the plug-ins get theirs.</summary>
+        private static T Get<T>()
         {
-            TextDocument document = new TextDocument();
-            for (int i = 0; i < lines.Length; i++)
-            {
-                document.AppendEmptyLine(lFirstId + i);
-                document.Insert(document.Length - 1, lines[i]);
-            }
-            return document;
+            Injected<T> bag = new Injected<T>();
+            ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
+            return bag.Provider.Value;
         }
 
-        private void Compile()
+        private sealed class Injected<T> : IDependencyInjectable
         {
-            s_lm.Compile(_scale, _scaleDecl, _scaleImpl);
-            s_lm.Compile(_prg, Document(300, "PROGRAM PLC_PRG", "VAR", "    fbScale : Scale;", "    rResult : REAL;", "END_VAR"), _prgImpl);
+            [InjectSingleInstance(Shared = true)]
+            public ISharedSingleInstanceProvider<T> Provider { get; private set; }
+
+            public void InjectionComplete() { }
         }
 
-        /// <summary>Hands the references in a document to the helper, last first, as the refactoring service does.</summary>
-        private bool Perform(IEnumerable<ICrossReferenceNode> nodes, IRefactoringOperation operation, Guid objectGuid, ITextDocument document)
-        {
-            List<ICrossReferenceNode> inDocument = nodes.Where(n => n.AccessInfo.Position.ObjectGuid == objectGuid && document.FindLineById(n.Position) >= 0)
-                .OrderByDescending(n => document.FindLineById(n.Position)).ThenByDescending(n => n.PositionOffset).ToList();
-            return _helper.PerformStandardOperationForTextDocument(null, _helper.CreateCrossRefCollection(inDocument, operation), objectGuid, document);
-        }
+        /// <summary>Runs a command as the frame's menu and the scripts do.</summary>
+        private static void Execute(Guid command, params string[] arguments) => ((_3S.ElreVia.Core.ICommandManager2)CorePlatform.Get<_3S.ElreVia.Core.ICommandManager>()).ExecuteCommand(command, arguments);
 
         [Fact]
         public void RenameChangesTheDeclarationTheUsesAndTheCallsOnly()
         {
-            IList<ICrossReferenceNode> nodes = s_lm.FindReferences(_scale, "rFactor");
-            RenameVariableOperation rename = new RenameVariableOperation(s_lm.GetPrecompileContextOfSignature(null).GetSignature(_scale), "rFactor", "rGain");
-            Assert.True(Perform(nodes, rename, _scale, _scaleDecl));
-            Assert.True(Perform(nodes, rename, _scale, _scaleImpl));
-            Assert.True(Perform(nodes, rename, _prg, _prgImpl));
+            Execute(RENAME, _scale.ToString(), "rFactor", "rGain");
 
             Assert.Equal("    rGain : REAL := 1.0;", _scaleDecl.GetLineText(3));
             Assert.Equal("rOut := rIn * rGain; (* scaled *)", _scaleImpl.GetLineText(0));
@@ -77,7 +82,7 @@ namespace Tests.Parts
         [Fact]
         public void ReplaceTextLeavesAPositionWhoseTextDiffers()
         {
-            ICrossReferenceNode node = s_lm.FindReferences(_scale, "rFactor").Single(n => n.Position == 100);
+            ICrossReferenceNode node = Get<ICrossReferenceService4>().FindReferences(_scale, "rFactor").Single(n => n.Position == _scaleImpl.GetLineId(0));
             _scaleImpl.Insert(0, "  ");
             Assert.False(_helper.ReplaceText("rFactor", "rGain", _scaleImpl, node));
             Assert.Equal("  rOut := rIn * rFactor; (* scaled *)", _scaleImpl.GetLineText(0));
@@ -86,10 +91,7 @@ namespace Tests.Parts
         [Fact]
         public void RemovingAParameterDropsItFromTheCallAndMarksItsUse()
         {
-            IList<ICrossReferenceNode> nodes = s_lm.FindReferences(_scale, "rFactor");
-            RemoveVariableOperation remove = new RemoveVariableOperation(nodes[0].Variable);
-            Assert.True(Perform(nodes, remove, _prg, _prgImpl));
-            Assert.True(Perform(nodes, remove, _scale, _scaleImpl));
+            Execute(REMOVE, _scale.ToString(), "rFactor");
 
             Assert.Equal("fbScale(rIn := 3, rOut => rResult);", _prgImpl.GetLineText(0));
             Assert.Equal("rOut := rIn * _REFACTOR_; (* scaled *)", _scaleImpl.GetLineText(0));
@@ -99,23 +101,17 @@ namespace Tests.Parts
         public void AddingAParameterPutsItAfterThePrecedingOneInTheCall()
         {
             _scaleDecl.Insert(_scaleDecl.GetLineEndOffset(3), "\n    rOffset : REAL;");
-            s_lm.Compile(_scale, _scaleDecl, _scaleImpl);
-            ISignature signature = s_lm.GetPrecompileContextOfSignature(null).GetSignature(_scale);
-            AddVariableOperation add = new AddVariableOperation(signature, 2, "rOffset := 0");
-            Assert.True(Perform(s_lm.FindReferences(_scale, "Scale"), add, _prg, _prgImpl));
+            Execute(ADD, _scale.ToString(), "rOffset", "rOffset := 0");
 
             Assert.Equal("fbScale(rIn := 3, rFactor := 2.5, rOffset := 0, rOut => rResult);", _prgImpl.GetLineText(0));
         }
 
         [Fact]
-        public void ReorderingSwapsTheParametersOfTheCall()
+        public void ReorderingSwapsTheParametersOfTheCallAndTheDeclarations()
         {
-            ISignature signature = s_lm.GetPrecompileContextOfSignature(null).GetSignature(_scale);
-            ReorderVariablesOperation reorder = new ReorderVariablesOperation(signature, new[] { signature["rFactor"], signature["rIn"], signature["rOut"] });
-            Assert.True(Perform(s_lm.FindReferences(_scale, "Scale"), reorder, _prg, _prgImpl));
+            Execute(REORDER, _scale.ToString(), "rFactor", "rIn", "rOut");
 
             Assert.Equal("fbScale(rFactor := 2.5, rIn := 3, rOut => rResult);", _prgImpl.GetLineText(0));
-            Assert.True(Perform(s_lm.FindReferences(_scale, "Scale"), reorder, _scale, _scaleDecl));
             Assert.Equal(new[] { "    rFactor : REAL := 1.0;", "    rIn : REAL; // raw value" }, new[] { _scaleDecl.GetLineText(2), _scaleDecl.GetLineText(3) });
         }
 
@@ -129,21 +125,10 @@ namespace Tests.Parts
             }
         }
 
-        private class VariableCommand : AbstractRefactoringCommand
-        {
-            public override string Name => "Rename";
-            public override string Description => Name;
-            public override string[] CreateBatchArguments() => new string[0];
-            public override System.Drawing.Icon SmallIcon => null;
-            protected override bool ContextIsGoodForOperation(RefactoringContextType contextType, Guid objectGuid, string stName) => contextType == RefactoringContextType.Variable && stName.Length > 0;
-            public override string[] BatchCommand => new string[0];
-            public override void ExecuteBatch(string[] arguments) { }
-        }
-
         [Fact]
         public void ARefactoringCommandIsEnabledOnAFittingContextWhileNothingIsOnline()
         {
-            VariableCommand command = new VariableCommand();
+            _3S.ElreVia.Core.Commands.ICommand command = CorePlatform.Get<_3S.ElreVia.Core.ICommandManager>().GetCommand(RENAME);
             using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
             {
                 ContextControl context = new ContextControl { Text = "rFactor" };
@@ -152,7 +137,6 @@ namespace Tests.Parts
                 form.Activate();
                 context.Focus();
                 System.Windows.Forms.Application.DoEvents();
-                Assert.Equal(RefactoringCommandCategory.TYPEGUID, command.Category);
                 Assert.True(command.Enabled);
                 new PELTELOR.ElreVia.Core.Online.OnlineManager().SetApplicationOnline(_prg, true);
                 try
@@ -170,26 +154,38 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void AConcurrentChangeOfTheSourceProjectIsWarnedOnce()
+        public void AChangeOfTheSourceProjectDuringARefactoringIsWarnedOnce()
         {
-            ObjectManager objectManager = new ObjectManager();
-            ComponentManager.Singleton.AddSystemInstance("PELTELOR.ElreVia.Core.Objects.IObjectManager", objectManager);
-            using (new SourceProjectLock(1))
+            IObjectManager15 objectManager = Get<IObjectManager15>();
+            IMessageService messages = SystemInstances.MessageService;
+            SystemInstances.MessageService = VisualStylesHost.Messages;
+            VisualStylesHost.Messages.Infos.Clear();
+            EventHandler<RefactoringExecutionEventArgs> concurrent = (sender, e) =>
             {
-                objectManager.RaiseRenaming(2, Guid.NewGuid(), "Other");
-                Assert.Empty(VisualStylesHost.Messages.Infos);
-                objectManager.RaiseRenaming(1, _scale, "Scale2");
-                objectManager.RaiseRemoving(1, _prg);
+                ((ObjectManager)objectManager).RaiseRenaming(_nProject, _prg, "Main");
+                ((ObjectManager)objectManager).RaiseRemoving(_nProject, _prg);
+            };
+            Get<IRefactoringService>().RefactoringPerforming += concurrent;
+            try
+            {
+                Execute(RENAME, _scale.ToString(), "rFactor", "rGain");
             }
-            objectManager.RaiseRemoving(1, _prg);
+            finally
+            {
+                Get<IRefactoringService>().RefactoringPerforming -= concurrent;
+                SystemInstances.MessageService = messages;
+            }
             Assert.Single(VisualStylesHost.Messages.Infos);
+            Assert.Equal("    rGain : REAL := 1.0;", _scaleDecl.GetLineText(3));
         }
 
         [Fact]
-        public void TheRefactoringCategoryIsFoundByItsTypeGuid()
+        public void TheFrameFindsTheRefactoringCommandsUnderTheirCategory()
         {
-            ICommandCategory category = (ICommandCategory)ComponentManager.Singleton.CreateInstance(new Guid("{B0461969-9735-498F-B05D-4520385BEDE5}"));
-            Assert.Equal("Command refactoring category name", category.Text);
+            _3S.ElreVia.Core.CommandManager commands = (_3S.ElreVia.Core.CommandManager)CorePlatform.Get<_3S.ElreVia.Core.ICommandManager>();
+            Guid category = new Guid("{B0461969-9735-498F-B05D-4520385BEDE5}");
+            Assert.Equal(new[] { ADD, REMOVE, RENAME, REORDER }.OrderBy(g => g), commands.CommandGuids.Where(g => commands.GetCommand(g)?.Category == category).OrderBy(g => g));
+            Assert.Equal("Command refactoring category name", ((ICommandCategory)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(category)).Text);
         }
     }
 }

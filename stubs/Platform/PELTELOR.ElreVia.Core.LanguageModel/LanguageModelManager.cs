@@ -5,6 +5,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.VarDeclObject;
 using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.TextDocument;
 
@@ -97,6 +101,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// </summary>
         public IList<ICrossReferenceNode> FindReferences(Guid objectGuid, string stVariableName)
         {
+            CompileProjectOf(objectGuid);
             CompiledPou target = s_pous[objectGuid];
             List<ICrossReferenceNode> nodes = new List<ICrossReferenceNode>();
             bool bPou = string.Equals(stVariableName, target.Name, StringComparison.OrdinalIgnoreCase);
@@ -132,12 +137,28 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return nodes;
         }
 
+        /// <summary>Compiles the ST POUs of the object manager's project that holds the object anew, from their current text.</summary>
+        private static void CompileProjectOf(Guid objectGuid)
+        {
+            IMetaObject owner = ObjectManager.FindMetaObject(objectGuid);
+            if (owner == null)
+                return;
+            foreach (IMetaObject mo in new ObjectManager().GetAllObjects(owner.ProjectHandle))
+            {
+                IPOUObject pou = mo.Object as IPOUObject;
+                ITextVarDeclObject declaration = pou?.Interface as ITextVarDeclObject;
+                if (declaration != null)
+                    new LanguageModelManager().Compile(mo.ObjectGuid, declaration.TextDocument, (pou.Implementation as ISTImplementationObject)?.TextDocument);
+            }
+        }
+
         private static bool IsWritten(StNode body, StVariableExpression use) => Walk(body).OfType<StAssignmentExpression>().Any(a => a.KindOf == ELementKind.ELK_ASSIGN && a.LValue == use);
 
         private class PreCompileContext : IPreCompileContext9
         {
             public ISignature GetSignature(Guid objectGuid)
             {
+                CompileProjectOf(objectGuid);
                 CompiledPou pou;
                 return s_pous.TryGetValue(objectGuid, out pou) ? pou.Signature : null;
             }

@@ -106,5 +106,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         public void RaiseRemoving(int nProjectHandle, Guid objectGuid) => ObjectRemoving?.Invoke(this, new ObjectCancelEventArgs(nProjectHandle, objectGuid));
 
         public void RaiseRenaming(int nProjectHandle, Guid objectGuid, string stNewName) => ObjectRenaming?.Invoke(this, new ObjectRenamingEventArgs(nProjectHandle, objectGuid, stNewName));
+
+        /// <summary>The object with the GUID in any project, or null.</summary>
+        public static IMetaObject FindMetaObject(Guid objectGuid) => s_objects.FirstOrDefault(m => m.ObjectGuid == objectGuid);
     }
 }

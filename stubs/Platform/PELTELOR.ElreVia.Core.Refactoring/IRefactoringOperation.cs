@@ -94,11 +94,26 @@ namespace PELTELOR.ElreVia.Core.Refactoring
         LineNumberMapper CreateLineNumberMapper(IMetaObject mo, IEmbeddedObject embeddedObject);
     }
 
-    public interface IRefactoringHelper3
+    public interface IRefactoringHelper
+    {
+    }
+
+    public interface IRefactoringHelper3 : IRefactoringHelper
     {
     }
 
     public class RefactoringExecutionPerformerEventArgs : EventArgs
     {
+    }
+
+    /// <summary>A refactoring about to be performed.</summary>
+    public class RefactoringExecutionEventArgs : EventArgs
+    {
+        public RefactoringExecutionEventArgs(IRefactoringOperation operation)
+        {
+            Operation = operation;
+        }
+
+        public IRefactoringOperation Operation { get; }
     }
 }

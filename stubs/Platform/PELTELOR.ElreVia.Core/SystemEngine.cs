@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.Core
 {
-    public class SystemEngine : IEngine7
+    public class SystemEngine : IEngine7, IEngine10
     {
         private readonly ResourceManager _resourceManager = new ResourceManager();
         private readonly CommandLine _commandLine = new CommandLine();

@@ -1,7 +1,14 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the refactoring service; it hands on the text helper that performs the
+// standard operations, and tells before it performs one.
+using System;
+using PELTELOR.ElreVia.Core.Refactoring;
+
 namespace PELTELOR.ElreVia.Refactoring
 {
     public interface IRefactoringService
     {
+        IRefactoringHelper Helper { get; }
+
+        event EventHandler<RefactoringExecutionEventArgs> RefactoringPerforming;
     }
 }

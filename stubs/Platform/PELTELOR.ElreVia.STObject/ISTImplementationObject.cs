@@ -1,7 +1,11 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: an implementation written in structured text.
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.TextDocument;
+
 namespace PELTELOR.ElreVia.STObject
 {
-    public interface ISTImplementationObject
+    public interface ISTImplementationObject : IObject
     {
+        ITextDocument TextDocument { get; }
     }
 }
