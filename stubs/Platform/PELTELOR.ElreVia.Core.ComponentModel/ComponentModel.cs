@@ -86,11 +86,13 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
             Type type = Candidates(valueType, typeGuid).FirstOrDefault();
             if (type == null)
                 return null;
-            instance = Activator.CreateInstance(type);
+            // a shared instance is one per class, whichever of its interfaces is asked for
+            if (!bShared || typeGuid.HasValue || !_shared.TryGetValue(type, out instance))
+                instance = Activator.CreateInstance(type);
             if (bShared && typeGuid.HasValue)
                 _sharedByGuid[typeGuid.Value] = instance;
             else if (bShared)
-                _shared[valueType] = instance;
+                _shared[valueType] = _shared[type] = instance;
             return instance;
         }
 
