@@ -37,6 +37,7 @@ namespace Tests.Parts
         public RefactoringTests()
         {
             _nProject = CorePlatform.CreateProject().Handle;
+            // where the style editor's tests ran first, the PELTELOR component manager and engine are their own, not joined
             ComponentManager.Singleton.RegisterAssembly(typeof(RefactoringHelper).Assembly);
             IEngine10 engine = Get<IEngine10>();
             if (engine.Projects.PrimaryProject?.Handle != _nProject)
