@@ -1,3 +1,5 @@
+using _3S.ElreVia.VarDeclObject;
+
 namespace CodeBase.Gvl
 {
     /// <summary>A declaration of a global variable list, without address or comment unless set.</summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using CodeBase.Gvl;
+using _3S.ElreVia.VarDeclObject;
 
 namespace Protocols.Diagnostic
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Objects;
 using CodeBase.Gvl;
+using _3S.ElreVia.VarDeclObject;
 
 namespace Protocols.Diagnostic
 {

@@ -8,16 +8,11 @@ namespace Evsatro.Devices.DeviceData
   using System.Globalization;
   using System.Linq;
   using System.Xml.Serialization;
-  using _3S.ElreVia.Configurations.COM.Commands;
   using _3S.ElreVia.Core;
   using _3S.ElreVia.Core.Device;
   using _3S.ElreVia.Core.LanguageModel;
   using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.Core.Progress;
-  using _3S.ElreVia.CoreViews.CoDeSys.EventArguments;
   using _3S.ElreVia.DeviceObject;
-  using _3S.ElreVia.DiagramEditor;
-  using _3S.ElreVia.Key;
   using _3S.ElreVia.Redundancy;
   using _3S.ElreVia.TaskConfig;
   using CodeObject;

@@ -24,5 +24,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         ICompileContext GetCompileContext(System.Guid applicationGuid);
 
         IVarRef GetVarReference(System.Guid applicationGuid, string stExpression);
+        IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
+        IScope CreateScope(ISignature signature, System.Guid applicationGuid);
     }
 }

@@ -89,6 +89,18 @@ namespace _3S.ElreVia.Core.LanguageModel
             return null;
         }
 
+        /// <summary>No code is built, so no application has a precompile context.</summary>
+        public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
+        /// <summary>No code is built, so no signature has a scope.</summary>
+        public IScope CreateScope(ISignature signature, Guid applicationGuid)
+        {
+            return null;
+        }
+
         public IConverterFromIEC GetConverterFromIEC()
         {
             return new FromIec();

@@ -41,6 +41,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         cString = String,
         cWString = WString,
         Array,
+        T_ARRAY = Array,
         Userdef,
         Enum,
         Float = Real,

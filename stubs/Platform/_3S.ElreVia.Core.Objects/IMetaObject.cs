@@ -114,6 +114,9 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Raised after a property of an object has changed.</summary>
         event ObjectPropertyEventHandler ObjectPropertyModified;
+
+        /// <summary>Raised before an object is renamed; a listener may cancel it.</summary>
+        event ObjectRenamingEventHandler ObjectRenaming;
     }
 
     public interface IObjectManager8 : IObjectManager7

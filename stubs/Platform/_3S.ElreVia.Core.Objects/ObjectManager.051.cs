@@ -8,6 +8,9 @@ namespace _3S.ElreVia.Core.Objects
     {
         public event ObjectPropertyEventHandler ObjectPropertyModified;
 
+        /// <summary>The stand-in renames no objects, so it is never raised.</summary>
+        public event ObjectRenamingEventHandler ObjectRenaming;
+
         public void RemoveObject(int nProjectHandle, Guid objectGuid)
         {
             MetaObjectStub stub = _objects[(nProjectHandle, objectGuid)];

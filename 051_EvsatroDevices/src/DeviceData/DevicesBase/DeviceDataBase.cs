@@ -17,7 +17,6 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     using Configurations.Helpers;
     using DeviceBinding;
     using DeviceBinding.Mappings;
-    using DeviceIdentification;
 
     using Devices;
     using Resources;

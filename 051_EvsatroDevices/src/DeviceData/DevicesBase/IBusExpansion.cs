@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.Configurations.Modules.NX1000.ContextMenu.Commands;
 
 namespace Evsatro.Devices.DeviceData.DevicesBase
 {

@@ -5,18 +5,15 @@ using System.Globalization;
 using System.Xml.Serialization;
 using static Evsatro.Devices.AP;
 using CdsObjectsHelper.Editors;
-using CdsObjectsHelper.Editors.ObjectModels.Devices;
 using CodeObject;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Utilities.IecVar;
 using Evsatro.Utilities.Verification;
-using Evsatro.Utilities.Interfaces;
+using IVerifier = Evsatro.DiagramEditor.Verifications.IVerifier;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.DeviceObject;
-using _3S.CdsObjectsHelper.Editors.ObjectModels.Devices;
-using Evsatro.Devices.Helpers;
 
 namespace Evsatro.Devices.DeviceData.DevicesBase
 {

@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Xml.Serialization;
 using Evsatro.Devices.Configurations.Helpers;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Devices.Helpers;
 
 namespace Evsatro.Devices.DeviceData.DevicesBase
 {

@@ -10,7 +10,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 	using _3S.ElreVia.Core;
 	using _3S.ElreVia.Core.Objects;
 	using _3S.ElreVia.DeviceObject;
-	using Evsatro.CodeBase.Helper;
+
 	using Evsatro.DiagramEditor.Verifications;
 	using Evsatro.Devices.Configurations.Helpers;
 	using Evsatro.Devices.DeviceData.Modules;

@@ -11,7 +11,6 @@ namespace Evsatro.Devices.DeviceData.Modules
     using System.Xml.Serialization;
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.DeviceObject.Helper;
     using Evsatro.Devices.Configurations.Helpers;
     using Evsatro.Devices.DeviceData.DevicesBase;
     using Evsatro.Devices.Verification;
