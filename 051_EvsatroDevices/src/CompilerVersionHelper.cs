@@ -3,7 +3,6 @@ using System.Linq;
 using System.IO;
 using _3S.ElreVia.Core;
 using CodeBase.Helper;
-using _3S.ElreVia.WorkspaceObject;
 
 namespace Evsatro.Devices
 {

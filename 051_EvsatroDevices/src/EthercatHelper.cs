@@ -2,7 +2,6 @@ using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeBase.Extensions;
-using CodeBus.Ethercat;
 using CodeObject;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.RedundancyObject;
 using CodeObject;
 using CodeBase.Extensions;
 using System;

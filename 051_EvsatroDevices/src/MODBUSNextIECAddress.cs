@@ -3,8 +3,6 @@ using _3S.ElreVia.DeviceObject;
 
 using Evsatro.Utilities.IecVar;
 using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.Common;
-using Evsatro.Devices.DeviceData.DevicesInstance;
 
 namespace Evsatro.Devices
 {

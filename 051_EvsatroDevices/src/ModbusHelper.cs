@@ -14,7 +14,6 @@ namespace Evsatro.Devices
     using CodeBase.Extensions;
     using CodeBase.Helper;
     using CodeObject;
-    using DeviceObject;
     using Evsatro.Devices.DeviceData.DevicesBase;
     using Evsatro.Devices.Modbus;
     using System.Runtime.InteropServices;

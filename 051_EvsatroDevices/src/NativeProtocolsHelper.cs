@@ -6,7 +6,6 @@ namespace Evsatro.Devices
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
     using CodeObject;
-    using DeviceObject;
 
     public static class NativeProtocolsHelper
     {

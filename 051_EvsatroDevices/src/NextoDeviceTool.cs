@@ -5,7 +5,6 @@ using static Evsatro.Devices.AP;
 using CdsObjectsHelper;
 using CdsObjectsHelper.Editors;
 using CodeBase;
-using CodeBase.Devices;
 using CodeBase.Extensions;
 using CodeObject;
 using _3S.ElreVia.DeviceObject;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
@@ -32,6 +34,24 @@ namespace CodeObject
         public static bool IsPlcDevice(IMetaObjectStub stub)
         {
             return IsPlcDevice(stub?.GetDeviceIdentification());
+        }
+
+        /// <summary>Whether the identification is of the type and, when ids are given, of one of them (ids compare without regard to case).</summary>
+        public static bool IsDevice(IDeviceIdentification deviceIdentification, int type, params string[] ids)
+        {
+            return deviceIdentification != null && deviceIdentification.Type == type
+                && (ids == null || ids.Length == 0 || ids.Any(id => string.Equals(id, deviceIdentification.Id, System.StringComparison.OrdinalIgnoreCase)));
+        }
+
+        public static bool IsDevice(IMetaObjectStub stub, int type, params string[] ids)
+        {
+            return IsDevice(stub?.GetDeviceIdentification(), type, ids);
+        }
+
+        /// <summary>Whether the identification is of one of the types.</summary>
+        public static bool IsDevice(IDeviceIdentification deviceIdentification, IEnumerable<int> types)
+        {
+            return deviceIdentification != null && types.Contains(deviceIdentification.Type);
         }
     }
 }

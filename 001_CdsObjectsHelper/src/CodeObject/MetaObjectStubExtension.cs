@@ -14,11 +14,11 @@ namespace CodeObject
         /// <summary>
         /// The stub's object as T, read-only or for modification; null when it is not a T.
         /// </summary>
-        public static T To<T>(this IMetaObjectStub stub, bool writable = false)
+        public static T To<T>(this IMetaObjectStub stub, bool isToModify = false)
             where T : class
         {
             var objectMgr = AP.Deps.ObjectMgr;
-            var metaObject = writable
+            var metaObject = isToModify
                 ? objectMgr.GetObjectToModify(stub.ProjectHandle, stub.ObjectGuid)
                 : objectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid);
             return metaObject?.Object as T;
@@ -45,6 +45,23 @@ namespace CodeObject
         /// <summary>
         /// Every object below the stub, depth first.
         /// </summary>
+        /// <summary>IEC names compare without regard to case.</summary>
+        public static StringComparison DefaultNameComparison => StringComparison.OrdinalIgnoreCase;
+
+        /// <summary>Whether the stub still names an object of its project.</summary>
+        public static bool Exists(this IMetaObjectStub stub) => stub != null && AP.Deps.ObjectMgr.ExistsObject(stub.ProjectHandle, stub.ObjectGuid);
+
+        public static IEnumerable<IMetaObjectStub> GetChildren(this IMetaObjectStub stub) => stub.GetChildren<object>();
+
+        public static IObject ToObject(this IMetaObjectStub stub) => stub.To<IObject>();
+
+        public static IEnumerable<IObject> ToObjects(this IEnumerable<IMetaObjectStub> stubs) => stubs.Select(ToObject);
+
+        public static bool IsMatch(this IMetaObjectStub stub, Func<IMetaObjectStub, bool> match) => stub != null && match(stub);
+
+        /// <summary>The stub of the given name among the stubs; null if none has it.</summary>
+        public static IMetaObjectStub GetStub(this IEnumerable<IMetaObjectStub> stubs, string name) => stubs.FirstOrDefault(stub => string.Equals(stub.Name, name, DefaultNameComparison));
+
         public static IEnumerable<IMetaObjectStub> GetDescendants(this IMetaObjectStub stub)
         {
             foreach (var child in stub.GetChildren<IObject>())

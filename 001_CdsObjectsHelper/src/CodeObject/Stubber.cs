@@ -27,5 +27,7 @@ namespace CodeObject
 
         /// <summary>A fresh stub of the same object, as the object manager holds it now.</summary>
         public static IMetaObjectStub ToStub(this IMetaObjectStub stub) => ToStub(stub.ProjectHandle, stub.ObjectGuid);
+
+        public static IMetaObjectStub ToStub(this IMetaObject metaObject) => metaObject == null ? null : ToStub(metaObject.ProjectHandle, metaObject.ObjectGuid);
     }
 }

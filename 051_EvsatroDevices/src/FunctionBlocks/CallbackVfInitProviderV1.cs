@@ -8,7 +8,6 @@ namespace Evsatro.Devices.FunctionBlocks
 
     using CodeBase;
 
-    using Evsatro.Devices.Configurations.PouBodyAndIntfContainers;
 
     /// <summary>
     /// Builds a global variable list and the Callback_vfInit_FB function block with its methods,

@@ -9,9 +9,7 @@ namespace Evsatro.Devices.FunctionBlocks
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
 
-    using Evsatro.Devices.CoDeSysDeviceExtensions;
     using Evsatro.Devices.Configurations.Helpers;
-    using Evsatro.Devices.DeviceHelpers;
 
     /// <summary>
     /// Language model provider for FB_Execute_All_VFinit and its global variable list.

@@ -10,7 +10,6 @@ namespace Evsatro.Devices.FunctionBlocks
     using CodeBase;
 
     using Evsatro.Devices.Configurations.Helpers;
-    using Evsatro.Devices.Configurations.PouBodyAndIntfContainers;
 
     /// <summary>
     /// Generates GvlVFInit, which holds a hidden instance of FB_Execute_All_VFinit, together with

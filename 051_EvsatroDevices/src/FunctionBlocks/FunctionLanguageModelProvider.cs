@@ -8,7 +8,6 @@ using _3S.ElreVia.DeviceObject;
 using CdsObjectsHelper;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Resources;
-using Evsatro.Utilities.ST_Helpers;
 
 namespace Evsatro.Devices.FunctionBlocks
 {

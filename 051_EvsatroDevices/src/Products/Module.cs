@@ -3,7 +3,6 @@ namespace Evsatro.Devices.Products
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
-    using _3S.ElreVia.Common;
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
     using CdsObjectsHelper.Devices;

@@ -12,6 +12,9 @@ namespace Evsatro.Utilities.IecVar
     {
         Read = 0,
         Write = 1,
+
+        // The newer device model's name for a range that is only reserved (neither read nor written).
+        None = Read,
     }
 
     /// <summary>
@@ -30,6 +33,15 @@ namespace Evsatro.Utilities.IecVar
         NotAllowed = 0,
         AllowedWithWarning = 1,
         Allowed = 2,
+
+        // The names the device data of the newer device model gives the same three rules.
+        None = NotAllowed,
+        Deny = NotAllowed,
+        Exclusive = NotAllowed,
+        ReadOnly = AllowedWithWarning,
+        ReadWrite = Allowed,
+        Shared = Allowed,
+        Everyone = Allowed,
     }
 
     /// <summary>

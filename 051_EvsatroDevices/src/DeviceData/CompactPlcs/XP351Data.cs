@@ -1,6 +1,5 @@
 namespace Evsatro.Devices.DeviceData.CompactPlcs
 {
-    using CodeBase.Data;
     using System;
 
     /// <summary>

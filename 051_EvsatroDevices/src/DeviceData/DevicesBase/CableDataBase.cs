@@ -8,7 +8,6 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
   using System.Xml.Serialization;
 
   using _3S.ElreVia.DeviceObject;
-  using Evsatro.Utilities.IecAddress;
   using Evsatro.Utilities.IecVar;
   using Evsatro.Devices.Configurations.Helpers;
 

@@ -16,14 +16,9 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     using CodeBase.Enuns;
     using CodeBase.Extensions;
     using Configurations;
-    using Configurations.Events;
     using Configurations.Helpers;
     using DiagramEditor;
     using DiagramEditor.Verifications;
-    using DoubleClick;
-    using Nexto.CoDeSys.Application;
-    using Nexto.CoDeSys.ExpertManagement.AppObjects;
-    using ProjectUpdate.Engine;
     using Protocols;
     using ShapeControllers;
     using ShapeControllers.DevicesBase;

@@ -8,10 +8,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
   using _3S.ElreVia.DeviceObject;
   using _3S.ElreVia.Core.Objects;
   using NetExtensions;
-  using Evsatro.Utilities.IecAddress;
   using Evsatro.Utilities.IecVar;
   using Evsatro.Resources;
-  using Evsatro.DiagramEditor.Utilities;
   using Evsatro.Utilities;
   using CodeBase.Utils;
   using System.Linq;

@@ -5,7 +5,6 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 	using System.Xml;
 	using _3S.ElreVia.Core;
 	using _3S.ElreVia.DeviceObject;
-	using Evsatro.CodeBase.Helper;
 	using Evsatro.Devices.Configurations.Helpers;
 	using Evsatro.Resources;
 

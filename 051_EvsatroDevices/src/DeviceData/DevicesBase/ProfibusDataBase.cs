@@ -216,7 +216,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         /// Not serialized. DiagInfoAddress is the persisted form of this value.
         /// </summary>
         [XmlIgnore]
-        public override IecVar.IecVariableRange DiagInfo
+        public override Evsatro.Utilities.IecVar.IecVariableRange DiagInfo
         {
             get
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using AP.Core.ULIDs;
 using Evsatro.Devices.DeviceData.DevicesBase;
 
 namespace Evsatro.Devices.DeviceData.Modules

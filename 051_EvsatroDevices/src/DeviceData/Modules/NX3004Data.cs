@@ -25,7 +25,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         public NX3004Data() { }
 
-        public NX3004Data(Guid uniqueId, Device.Configuration configuration)
+        public NX3004Data(Guid uniqueId, Configuration configuration)
             : base(uniqueId, configuration)
         { }
 

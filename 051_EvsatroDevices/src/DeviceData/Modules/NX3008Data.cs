@@ -8,10 +8,7 @@ namespace Evsatro.Devices.DeviceData.Modules
   using System.Xml.Serialization;
   using _3S.ElreVia;
   using _3S.ElreVia.Core.Objects;
-  using _3S.ElreVia.CoreViews.CoDeSys.EventArguments;
   using _3S.ElreVia.DeviceObject;
-  using _3S.ElreVia.DiagramEditor;
-  using _3S.ElreVia.Key;
   using Evsatro.DiagramEditor.Verifications;
   using Evsatro.Devices.Configurations.Helpers;
   using Evsatro.Devices.DeviceData.DevicesBase;

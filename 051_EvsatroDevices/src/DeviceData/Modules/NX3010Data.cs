@@ -7,7 +7,6 @@ using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Resources;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceObject;
-using AP.Utils.Data;
 
 namespace Evsatro.Devices.DeviceData.Modules
 {
@@ -24,7 +23,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         public NX3010Data() { }
 
-        public NX3010Data(Guid uniqueId, Device.Configuration configuration)
+        public NX3010Data(Guid uniqueId, Configuration configuration)
             : base(uniqueId, configuration)
         { }
 

@@ -22,7 +22,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         public NX3020Data() { }
 
-        public NX3020Data(Guid uniqueId, Device.Configuration configuration)
+        public NX3020Data(Guid uniqueId, Configuration configuration)
             : base(uniqueId, configuration)
         { }
 

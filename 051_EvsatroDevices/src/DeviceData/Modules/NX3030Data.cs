@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Serialization;
-using AP.Utils.Helpers;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.Redundancy;
@@ -36,7 +35,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         public NX3030Data() { }
 
-        public NX3030Data(Guid uniqueId, Device.Configuration configuration)
+        public NX3030Data(Guid uniqueId, Configuration configuration)
             : base(uniqueId, configuration)
         { }
 

@@ -5,15 +5,12 @@ using System.Linq;
 using System.Xml.Serialization;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceObject;
-using AP.Core.ULIDs;
 using static Evsatro.Devices.AP;
 
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.DeviceUpdate;
 using Evsatro.Devices.Redundancy;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
-using Evsatro.Devices.ShapeControllers.Models;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.Devices.Verification;
 using Evsatro.DiagramEditor.Verifications;

@@ -17,7 +17,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         public NX3810Data() { }
 
-        public NX3810Data(Guid uniqueId, Device.Configuration configuration)
+        public NX3810Data(Guid uniqueId, Configuration configuration)
             : base(uniqueId, configuration)
         { }
 

@@ -5,7 +5,6 @@ using _3S.ElreVia.Core.Views;
 using static Evsatro.Devices.AP;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.DeviceUpdate;
 using Evsatro.Devices.Verification;
 using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Utilities;

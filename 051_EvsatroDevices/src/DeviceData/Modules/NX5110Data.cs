@@ -24,7 +24,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         public NX5110Data() { }
 
-        public NX5110Data(Guid uniqueId, Device.Configuration configuration)
+        public NX5110Data(Guid uniqueId, Configuration configuration)
             : base(uniqueId, configuration)
         { }
 

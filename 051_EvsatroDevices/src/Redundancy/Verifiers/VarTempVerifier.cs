@@ -4,7 +4,6 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Compiler;
 using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Resources;
 

@@ -357,5 +357,15 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
 
             return sameFamily || connectedToNextoJetRack;
         }
+
+        /// <summary>
+        /// Connector type (the part of a port name before the first underscore, after the colon).
+        /// </summary>
+        protected internal enum ConnectorType : byte
+        {
+            In = 0,
+            Out = 1,
+            InOut = 2,
+        }
     }
 }

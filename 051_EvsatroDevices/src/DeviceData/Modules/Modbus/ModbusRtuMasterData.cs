@@ -8,7 +8,6 @@ using Evsatro.Devices.Configurations;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.Verification;
-using Evsatro.Devices.Verifications.Helpers.Modbus;
 using Evsatro.Utilities.IecVar;
 
 namespace Evsatro.Devices.DeviceData.Modules.Modbus

@@ -10,15 +10,12 @@ namespace Evsatro.Devices.DeviceData.Modules.Modbus
   using _3S.ElreVia.VarDeclObject;
   using CodeBase.Helper;
   using CodeObject;
-  using Evsatro.DiagramEditor.Utilities;
   using Evsatro.DiagramEditor.Verifications;
   using Evsatro.Devices.DeviceData.DevicesBase;
   using Evsatro.Resources;
   using Evsatro.Utilities;
-  using Evsatro.Utilities.IecAddress;
   using Evsatro.Utilities.IecVar;
   using Evsatro.Devices.Configurations.Helpers;
-  using Evsatro.Devices.DeviceCodeGeneration;
 
   /// <summary>
   /// Entity data for Modbus TCP Client.

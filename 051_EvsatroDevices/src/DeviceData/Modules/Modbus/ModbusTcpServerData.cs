@@ -5,9 +5,7 @@ namespace Evsatro.Devices.DeviceData.Modules.Modbus
   using System.Xml.Serialization;
   using _3S.ElreVia.Core.Objects;
   using _3S.ElreVia.DeviceObject;
-  using Evsatro.Devices.DeviceCodeGeneration;
 using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Utilities.IecAddress;
 using Evsatro.Utilities.IecVar;
 
   /// <summary>

@@ -1,0 +1,14 @@
+namespace NextoSet {
+  /// <summary>
+  /// What a CPU of a target offers: standalone or redundant operation and the checks it needs.
+  /// </summary>
+  [System.Flags]
+  public enum TargetCpuFeatures {
+    Any = 0,
+    Standalone = 1,
+    CheckOuterUpdates = 2,
+    SupportRedundancy = 4,
+    RedundancyCapability = 8,
+    ClusterRedundancy = 16,
+  }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace CodeBase.Guids
+{
+    /// <summary>
+    /// Type identifiers of the object and view factories the product creates objects and views with.
+    /// </summary>
+    public static class ObjectGuids
+    {
+        /// <summary>The diagram editor's view factory (048 DiagramEditorFactory).</summary>
+        public static readonly Guid DiagramEditorFactoryGuid = new Guid("{8E927087-D548-48F8-81BC-417408A2380B}");
+
+        /// <summary>The library browser's view factory (048 LibraryBrowserFactory).</summary>
+        public static readonly Guid LibraryBrowserFactoryGuid = new Guid("{31E0B495-7BA4-459C-A577-4BE60052EBF7}");
+
+        /// <summary>The host's factory of device objects.</summary>
+        public static readonly Guid DeviceObjectFactoryGuid = new Guid("{29813afc-1488-472d-93a8-5aa2229664f7}");
+
+        /// <summary>The host's factory of task objects.</summary>
+        public static readonly Guid TaskObjectFactoryGuid = new Guid("{92f182d0-762c-4387-ae7f-afbcab879802}");
+    }
+}
