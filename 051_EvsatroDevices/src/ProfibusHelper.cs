@@ -29,7 +29,6 @@ using Evsatro.Devices.ShapeControllers.Racks;
 using Evsatro.Resources;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
-using EditorHelper = Evsatro.Devices.Configurations.Helpers.EditorHelper;
 using ParameterHelper = Evsatro.Devices.Configurations.Helpers.ParameterHelper;
 
 namespace Evsatro.Devices;

@@ -76,6 +76,10 @@ namespace _3S.ElreVia.DeviceObject
         public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
 
         public int[] Categories { get; set; } = new int[0];
+
+        public string OrderNumber { get; set; }
+
+        public string Description { get; set; }
     }
 
     public partial class Connector : IConnector, IParameterSet2

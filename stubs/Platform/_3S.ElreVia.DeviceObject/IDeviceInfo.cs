@@ -14,6 +14,10 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The catalogue categories the device belongs to.</summary>
         int[] Categories { get; }
+
+        string OrderNumber { get; }
+
+        string Description { get; }
     }
 
     public interface IDeviceInfo2 : IDeviceInfo

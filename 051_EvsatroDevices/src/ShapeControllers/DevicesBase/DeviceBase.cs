@@ -201,6 +201,10 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
                 // Empty by default; devices that have an identification code override this.
                 return string.Empty;
             }
+
+            set
+            {
+            }
         }
 
         /// <summary>
