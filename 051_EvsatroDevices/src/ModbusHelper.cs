@@ -11,6 +11,7 @@ namespace Evsatro.Devices
     using _3S.ElreVia.Core.Device;
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
+    using IDeviceRepository = _3S.ElreVia.DeviceObject.IDeviceRepository;
     using CodeBase.Extensions;
     using CodeBase.Helper;
     using CodeObject;

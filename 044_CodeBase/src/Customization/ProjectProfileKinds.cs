@@ -13,5 +13,9 @@ namespace CodeBase.Customization
         Machine = 2,
         Rtu = 4,
         Plc = 8,
+        Safety = 16,
+        Redundancy = 32,
+        ModbusTcpHead = 64,
+        User = 128,
     }
 }

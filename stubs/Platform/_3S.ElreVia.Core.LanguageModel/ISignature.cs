@@ -31,7 +31,14 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         Guid ObjectGuid { get; }
 
+        string Name { get; }
+
         IVariable[] All { get; }
+
+        /// <summary>The constant variables of the POU.</summary>
+        IVariable[] Constant { get; }
+
+        bool HasAttribute(string stAttribute);
     }
 
     public interface IScope

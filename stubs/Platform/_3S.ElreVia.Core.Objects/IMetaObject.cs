@@ -117,11 +117,26 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Raised before an object is renamed; a listener may cancel it.</summary>
         event ObjectRenamingEventHandler ObjectRenaming;
+
+        /// <summary>Raised after an object has left its project.</summary>
+        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
+
+        /// <summary>Renames the object; a listener of ObjectRenaming may refuse it.</summary>
+        void RenameObject(int nProjectHandle, Guid objectGuid, string stNewName);
+
+        /// <summary>The guids of the project's objects of the name (compared without regard to case).</summary>
+        Guid[] GetAllObjects(int nProjectHandle, string stName);
+
+        /// <summary>The names of the project's auxiliary file entries.</summary>
+        string[] GetAuxiliaryFileEntries(int nProjectHandle);
     }
 
     public interface IObjectManager8 : IObjectManager7
     {
 
         bool IsLoadProjectFinished(int nProjectHandle, out int nProgress);
+
+        /// <summary>Whether the handle names a project that holds objects.</summary>
+        bool ExistsProject(int nProjectHandle);
     }
 }

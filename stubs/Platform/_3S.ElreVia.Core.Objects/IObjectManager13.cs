@@ -11,8 +11,6 @@ namespace _3S.ElreVia.Core.Objects
 
         event EventHandler<ObjectMovedEventArgs> ObjectMoved;
 
-        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
-
         event EventHandler<ObjectRenamedEventArgs> ObjectRenamed;
     }
 }

@@ -10,6 +10,35 @@ namespace _3S.ElreVia.Core.TargetSettings
         string GetStringValue(string stSettingName, string stDefault);
 
         bool GetBoolValue(string stSettingName, bool bDefault);
+
+        int GetIntValue(string stPath, int nDefault);
+
+        /// <summary>The settings by section ("section/setting", "section/subsection/setting").</summary>
+        ITargetSectionCollection Sections { get; }
+    }
+
+    public interface ITargetSectionCollection
+    {
+        /// <summary>The section of the name; null if no setting lies in it.</summary>
+        ITargetSection this[string stName] { get; }
+    }
+
+    public interface ITargetSection
+    {
+        ITargetSettingCollection Settings { get; }
+
+        ITargetSectionCollection SubSections { get; }
+    }
+
+    public interface ITargetSettingCollection
+    {
+        /// <summary>The setting of the name; null if the section has none.</summary>
+        ITargetSetting this[string stName] { get; }
+    }
+
+    public interface ITargetSetting
+    {
+        object DefaultValue { get; }
     }
 
     public interface ITargetSettingsRepository

@@ -44,6 +44,54 @@ namespace _3S.ElreVia.Core.TargetSettings
             {
                 return Values.TryGetValue(stSettingName, out string value) ? value : stDefault;
             }
+
+            public int GetIntValue(string stPath, int nDefault) => GetSettingValue(stPath, nDefault);
+
+            public ITargetSectionCollection Sections => new Section(this, string.Empty);
+
+            /// <summary>A view of the values whose names start with the section's path.</summary>
+            private sealed class Section : ITargetSectionCollection, ITargetSection, ITargetSettingCollection
+            {
+                private readonly TargetSettings _settings;
+                private readonly string _path;
+
+                public Section(TargetSettings settings, string path)
+                {
+                    _settings = settings;
+                    _path = path;
+                }
+
+                ITargetSection ITargetSectionCollection.this[string stName]
+                {
+                    get
+                    {
+                        string path = _path + stName + "/";
+                        foreach (string key in _settings.Values.Keys)
+                        {
+                            if (key.StartsWith(path, System.StringComparison.Ordinal))
+                                return new Section(_settings, path);
+                        }
+                        return null;
+                    }
+                }
+
+                public ITargetSettingCollection Settings => this;
+
+                public ITargetSectionCollection SubSections => this;
+
+                ITargetSetting ITargetSettingCollection.this[string stName] =>
+                    _settings.Values.TryGetValue(_path + stName, out string value) ? new Setting(value) : null;
+            }
+
+            private sealed class Setting : ITargetSetting
+            {
+                public Setting(string value)
+                {
+                    DefaultValue = value;
+                }
+
+                public object DefaultValue { get; }
+            }
         }
     }
 }

@@ -13,6 +13,8 @@ namespace _3S.ElreVia.DeviceObject
         Undefined = None,
         ChannelRead = Read,
         ChannelWrite = Write,
-        Standard
+        Standard,
+        InputChannel = Input,
+        OutputChannel = Output
     }
 }

@@ -4,5 +4,9 @@ namespace _3S.ElreVia.TaskConfig
     public interface ITaskWatchdog
     {
         bool Enabled { get; set; }
+
+        string Time { get; set; }
+
+        string TimeUnit { get; set; }
     }
 }

@@ -5,6 +5,7 @@ namespace _3S.ElreVia.TaskConfig
     {
         Cyclic,
         Freewheeling,
-        ExternalEvent
+        ExternalEvent,
+        cyclic = Cyclic
     }
 }

@@ -28,6 +28,10 @@ namespace _3S.ElreVia.TaskConfig
         private class TaskWatchdog : ITaskWatchdog
         {
             public bool Enabled { get; set; }
+
+            public string Time { get; set; }
+
+            public string TimeUnit { get; set; }
         }
 
         private class TaskPou : IPouObject

@@ -248,7 +248,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// Verify the Interval time of the task.
         /// </summary>
         /// <param name="redundant"> The CI5000 connector setting. </param>
-        public static void VerifyIntervalTaskConfiguration(bool redundant)
+        public static void VerifyIntervalTaskConfiguration(bool redundant = false)
         {
             // Without an open project, or without a Nexto PLC in the active application, there is
             // no task interval to adapt.

@@ -15,6 +15,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     using CodeBase.Utils;
     using Configurations;
     using Configurations.Helpers;
+    using ConvertHelper = Configurations.Helpers.ConvertHelper;
     using DeviceBinding;
     using DeviceBinding.Mappings;
 

@@ -19,6 +19,7 @@ using Evsatro.Devices.DeviceData.Modules.Modbus;
 using Evsatro.Devices.Modbus;
 using Evsatro.Devices.Verification;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
 

@@ -16,6 +16,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     using _3S.ElreVia.Core.Device;
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
+    using IDeviceRepository = _3S.ElreVia.DeviceObject.IDeviceRepository;
     using _3S.ElreVia.VarDeclObject;
     using CodeObject;
     using Evsatro.Devices.Configurations.Helpers;
