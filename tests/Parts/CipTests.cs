@@ -117,10 +117,12 @@ namespace Tests.Parts
         [Fact]
         public void LocalAdapterExportsItsDescriptionThatReadsBack()
         {
-            IConnector connector = Adapter().Connectors[0];
+            TestProject project = CorePlatform.CreateProject();
+            Guid adapter = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), Adapter(), "Adapter", -1);
             string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
 
-            Assert.True(new EdsExport(connector).Export(exported));
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{8C2B6E1F-3D47-4A95-B0E2-6F1D9C7A4B83}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), adapter.ToString(), exported });
 
             var eds = new CIPEDSFile(exported);
             Assert.Equal("Test Adapter", eds.Device.ProductName);
@@ -161,6 +163,35 @@ namespace Tests.Parts
             var connection = new CIPEDSFile(path).ConnectionManager.Connections.Single();
 
             Assert.Equal("20 04 24 1F 2C 96 2C 64", connection.ConnectionPath.ToString());
+        }
+
+        [Fact]
+        public void TargetEditorPagesAddAConnectionAndChangeItsAssembly()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            var connector = (Connector)Connector(Write("Adapter.eds"));
+            connector.ModuleType = CIPConstants.ETHERNETIPTARGET_TYPE;
+            connector.Add(256, "[0,0,0,0]").Add(268435456L, "0").Add(CIPConstants.ETHERNETIP_CONFIG_VERSION, "'1.0.0.0'");
+            var device = (DeviceObject)connector.Device;
+            device.TypeDefinitions.Types["localTypes:CIPParamN"] = device.TypeDefinitions.Types["localTypes:CIPBaseParamN"] = string.Empty;
+            device.TypeDefinitions.Types["localTypes:StructEthernetIPConnection"] = "STRUCT ConnectionNumber : UINT; RPI : UDINT; TimeoutMultiplier : USINT; OTConnectionParams : UINT; TOConnectionParams : UINT; TransportType : USINT; TransmissionInhibitTimeScanner : UDINT; TransmissionInhibitTimeTarget : USINT; ConnectionFlags : UINT; ConnectionPathSize : UDINT; Config1Size : UDINT; Config2Size : UDINT; END_STRUCT";
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Target", -1);
+            var editor = (EthernetIPTargetEditor)_3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, guid, device).Single();
+            editor.Reload();
+
+            editor.TargetModel.AddConnection("Exclusive Owner", 20);
+            editor.TargetModel.IPAddress = "192.168.0.20";
+            editor.Save(true);
+            var assemblies = (EthernetIPAssembliesPage)editor.Pages[1];
+            assemblies.Fill();
+            assemblies.ParameterModel.GetNode(0).SetValue((int)ParamNColumnIndex.Name, "Setpoint");
+            editor.Reload();
+
+            var connection = Assert.Single(editor.TargetModel.Connections);
+            Assert.Equal(20u, connection.uiRPI);
+            Assert.Equal("192.168.0.20", editor.TargetModel.IPAddress);
+            Assert.Equal(1, ((EthernetIPParametersPage)editor.Pages[2]).RowCount);
+            Assert.Contains(connector.HostParameterSet.Cast<IParameter>(), p => p.ChannelType != ChannelType.None && p.VisibleName == "Setpoint");
         }
 
         private static string Write(string name)

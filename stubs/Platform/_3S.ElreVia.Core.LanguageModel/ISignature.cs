@@ -1,5 +1,5 @@
-// Stand-in for the host platform: the precompiled declarations of an application (signatures of
-// its POUs with their variables) and the scope a type size is read in.
+// Stand-in for the host platform: the variables of the precompiled declarations (see
+// IPreCompileContext.cs for the signatures) and the scope a type size is read in.
 using System;
 
 namespace _3S.ElreVia.Core.LanguageModel
@@ -27,26 +27,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         bool HasFlag(VarFlag flag);
     }
 
-    public interface ISignature
-    {
-        Guid ObjectGuid { get; }
-
-        string Name { get; }
-
-        IVariable[] All { get; }
-
-        /// <summary>The constant variables of the POU.</summary>
-        IVariable[] Constant { get; }
-
-        bool HasAttribute(string stAttribute);
-    }
-
     public interface IScope
     {
-    }
-
-    public interface IPreCompileContext
-    {
-        ISignature[] AllSignatures { get; }
     }
 }

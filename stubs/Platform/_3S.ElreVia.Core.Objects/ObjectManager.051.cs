@@ -22,7 +22,9 @@ namespace _3S.ElreVia.Core.Objects
 
             stub.Parent?.SubObjects.Remove(objectGuid);
             _objects.Remove((nProjectHandle, objectGuid));
-            ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(new MetaObject(stub, false)));
+            var removed = new ObjectRemovedEventArgs(new MetaObject(stub, false));
+            ObjectRemoved?.Invoke(this, removed);
+            _removed13?.Invoke(this, removed);
         }
 
         public event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;

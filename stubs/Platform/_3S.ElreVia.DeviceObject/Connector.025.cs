@@ -21,13 +21,17 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The editor pages the description allows; none unless set.</summary>
         public string[] AllowedPages { get; set; } = new string[0];
 
-        /// <summary>A copy for the copy of the device, with copies of the parameters.</summary>
+        /// <summary>A copy for the copy of the device, with copies of the parameters and slots.</summary>
         internal Connector CloneFor(IDeviceObject device)
         {
             var copy = new Connector { Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems };
             foreach (Parameter parameter in _parameters)
             {
                 copy.Add(parameter.CloneParameter());
+            }
+            foreach (IAdapter adapter in AdapterList)
+            {
+                copy.AdapterList.Add(adapter is SlotAdapter slot ? new SlotAdapter((Guid[])slot.Modules.Clone()) : adapter);
             }
             return copy;
         }
@@ -113,6 +117,24 @@ namespace _3S.ElreVia.DeviceObject
 
             public void Dispose()
             {
+            }
+        }
+
+        /// <summary>
+        /// A parameter of a structured type that the device declares (TypeDefinitions, the declaration
+        /// "STRUCT name : type; ... END_STRUCT") gets one component per member, of value 0.
+        /// </summary>
+        private void AddTypeMembers(Parameter parameter, string type)
+        {
+            string declaration;
+            var types = (Device as IDeviceObject14)?.TypeDefinitions;
+            if (type == null || types == null || !types.Types.TryGetValue(type, out declaration) || declaration == null)
+                return;
+            foreach (string member in declaration.Replace("END_STRUCT", string.Empty).Replace("STRUCT", string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = member.Split(':');
+                if (parts.Length == 2)
+                    parameter.AddSubElement(parts[0].Trim(), parts[1].Trim(), "0");
             }
         }
     }
