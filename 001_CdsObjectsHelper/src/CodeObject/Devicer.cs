@@ -48,6 +48,17 @@ namespace CodeObject
             return IsDevice(stub?.GetDeviceIdentification(), type, ids);
         }
 
+        /// <summary>The stubs of the device's explicit connectors (its connector objects).</summary>
+        public static IEnumerable<IMetaObjectStub> GetExplicitConnectors(IMetaObjectStub deviceStub)
+        {
+            return deviceStub.GetChildren<IExplicitConnector>();
+        }
+
+        public static IEnumerable<IMetaObjectStub> GetExplicitConnectors(IMetaObjectStub deviceStub, int moduleType)
+        {
+            return GetExplicitConnectors(deviceStub).Where(stub => stub.To<IExplicitConnector>()?.ModuleType == moduleType);
+        }
+
         /// <summary>Whether the identification is of one of the types.</summary>
         public static bool IsDevice(IDeviceIdentification deviceIdentification, IEnumerable<int> types)
         {

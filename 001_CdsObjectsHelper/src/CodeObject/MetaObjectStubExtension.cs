@@ -53,11 +53,18 @@ namespace CodeObject
 
         public static IEnumerable<IMetaObjectStub> GetChildren(this IMetaObjectStub stub) => stub.GetChildren<object>();
 
-        public static IObject ToObject(this IMetaObjectStub stub) => stub.To<IObject>();
+        public static TObject ToObject<TObject>(this IMetaObjectStub stub, bool isToModify = false)
+            where TObject : class => stub.To<TObject>(isToModify);
 
-        public static IEnumerable<IObject> ToObjects(this IEnumerable<IMetaObjectStub> stubs) => stubs.Select(ToObject);
+        public static IEnumerable<TObject> ToObjects<TObject>(this IEnumerable<IMetaObjectStub> stubs, bool isToModify = false)
+            where TObject : class => stubs.Select(stub => stub.To<TObject>(isToModify));
 
         public static bool IsMatch(this IMetaObjectStub stub, Func<IMetaObjectStub, bool> match) => stub != null && match(stub);
+
+        public static IEnumerable<IMetaObjectStub> WhereMatch(this IEnumerable<IMetaObjectStub> stubs, Func<IMetaObjectStub, bool> match) => stubs.Where(stub => stub.IsMatch(match));
+
+        /// <summary>The stubs of objects of the type that match.</summary>
+        public static IEnumerable<IMetaObjectStub> WhereMatch<TObject>(this IEnumerable<IMetaObjectStub> stubs, Func<IMetaObjectStub, bool> match) => stubs.Where(stub => stub.Is<TObject>() && match(stub));
 
         /// <summary>The stub of the given name among the stubs; null if none has it.</summary>
         public static IMetaObjectStub GetStub(this IEnumerable<IMetaObjectStub> stubs, string name) => stubs.FirstOrDefault(stub => string.Equals(stub.Name, name, DefaultNameComparison));

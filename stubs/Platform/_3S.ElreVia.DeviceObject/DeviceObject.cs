@@ -245,6 +245,8 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The connector that holds the parameter (set when the connector adds it).</summary>
         public IConnector GetAssociatedConnector { get; set; }
 
+        public IDeviceObject GetAssociatedDeviceObject => GetAssociatedConnector?.GetDeviceObject();
+
         public void SetAccessRight(bool bOnline, AccessRight access)
         {
             if (bOnline)

@@ -86,6 +86,9 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The connector the parameter belongs to.</summary>
         IConnector GetAssociatedConnector { get; }
 
+        /// <summary>The device object of the connector the parameter belongs to.</summary>
+        IDeviceObject GetAssociatedDeviceObject { get; }
+
         void SetAccessRight(bool bOnline, AccessRight access);
     }
 

@@ -1070,7 +1070,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// <returns>
         /// The connector.
         /// </returns>
-        public static IConnector GetMasterToolConnector(IDeviceObject device)
+        public static IConnector GetMasterToolConnector(this IDeviceObject device)
         {
             if (device != null)
             {
