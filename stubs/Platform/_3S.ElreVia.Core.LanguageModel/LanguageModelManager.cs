@@ -125,6 +125,12 @@ namespace _3S.ElreVia.Core.LanguageModel
             return null;
         }
 
+        /// <summary>No code is built, so no signature has a scope.</summary>
+        public IScope CreateScope(ISignature signature, Guid applicationGuid)
+        {
+            return null;
+        }
+
         public IConverterFromIEC GetConverterFromIEC()
         {
             return new FromIec();
@@ -416,6 +422,8 @@ namespace _3S.ElreVia.Core.LanguageModel
             }
 
             public ISignature[] GVLSignatures { get; }
+
+            public ISignature[] AllSignatures => GVLSignatures;
         }
 
         private sealed class Signature : ISignature
@@ -429,6 +437,13 @@ namespace _3S.ElreVia.Core.LanguageModel
             public Guid ObjectGuid { get; }
 
             public string Name { get; }
+
+            /// <summary>The stand-in reads no declarations, so a signature holds no variables and no attributes.</summary>
+            public IVariable[] All { get; } = new IVariable[0];
+
+            public IVariable[] Constant => All;
+
+            public bool HasAttribute(string stAttribute) => false;
         }
     }
 }

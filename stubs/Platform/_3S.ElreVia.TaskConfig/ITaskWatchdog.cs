@@ -7,6 +7,8 @@ namespace _3S.ElreVia.TaskConfig
 
         string Time { get; set; }
 
+        string TimeUnit { get; set; }
+
         string Sensitivity { get; set; }
     }
 }

@@ -31,6 +31,8 @@ namespace _3S.ElreVia.TaskConfig
 
             public string Time { get; set; }
 
+            public string TimeUnit { get; set; }
+
             public string Sensitivity { get; set; }
         }
 
