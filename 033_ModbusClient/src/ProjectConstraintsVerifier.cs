@@ -1,7 +1,6 @@
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using CodeBase;
-using CodeBase.AtomicMapping;
 using CodeBase.Messages;
 using Modbus.Client.Bindings;
 using Protocols.Verifiers;
@@ -10,7 +9,6 @@ using System.Linq;
 using System.Globalization;
 using _3S.ElreVia.Core.LanguageModel;
 using ImportExport;
-using _3S.ElreVia.Core.Model.Objects;
 using _3S.ElreVia.Core.Objects;
 
 namespace Modbus.Client

@@ -19,11 +19,11 @@ namespace Modbus.Client.ModulePages
         private ModbusDeviceMappingsControl _control;
 
         [System.Diagnostics.CodeAnalysis.SuppressMessage("StyleCop.CSharp.DocumentationRules", "SA1611:ElementParametersMustBeDocumented", Justification = "TODO: Fix and remove this when possible.")]
-        public ModbusDeviceMappingsPage(IDeviceEditorFrame deviceEditorFrame, bool isNX5100IOModule = false, bool isNX5100 = false)
+        public ModbusDeviceMappingsPage(IDeviceEditorFrame deviceEditorFrame, bool isBusCoupler = false, bool isControllerClient = false)
         {
             // Both flags pass straight through, so the rules for which bindings and grid options
             // are used live in the control.
-            this._control = new ModbusDeviceMappingsControl(deviceEditorFrame, isNX5100IOModule, isNX5100);
+            this._control = new ModbusDeviceMappingsControl(deviceEditorFrame, isBusCoupler, isControllerClient);
         }
 
         public Control Control

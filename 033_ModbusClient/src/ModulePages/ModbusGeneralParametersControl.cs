@@ -11,15 +11,10 @@ using _3S.ElreVia.Core;
 using CodeBase.ObjectBinding;
 using _3S.ElreVia.Core.OnlineHelp;
 using Utility;
-using Utility.DeviceBinding;
-using _3S.ElreVia.Core.BinaryStorage;
 using CodeBaseUI.Loader;
 using _3S.ElreVia.VarDeclObject;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
-using _3S.ElreVia.Core.Device.Methods;
-using _3S.ElreVia.Core.Device.Methods.MethodArgs;
-using _3S.ElreVia.ModuleLog;
 using UtilityUI;
 
 #pragma warning disable SA1636,SA1611,SA1604

@@ -8,14 +8,9 @@ using CodeBase.DeviceBinding;
 using _3S.ElreVia.Core;
 using CodeBase.ObjectBinding;
 using _3S.ElreVia.Core.OnlineHelp;
-using Utility.DeviceBinding;
-using _3S.ElreVia.Core.BinaryStorage;
 using CodeBaseUI.Loader;
 using _3S.ElreVia.VarDeclObject;
 using System.Diagnostics.CodeAnalysis;
-using _3S.ElreVia.Core.Device.Methods;
-using _3S.ElreVia.Core.Device.Methods.MethodArgs;
-using _3S.ElreVia.ModuleLog;
 using _3S.ElreVia.Core.Components;
 using CodeBaseUI.DeviceEditor;
 

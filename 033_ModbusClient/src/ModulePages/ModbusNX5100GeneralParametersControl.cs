@@ -3,14 +3,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.SystemInstances;
+using static _3S.ElreVia.Core.SystemInstances;
 using _3S.ElreVia.DeviceEditor;
 using CodeBase.DeviceBinding;
 using CodeBaseUI.Loader;
 using Modbus.Client.Bindings;
 using System.Linq;
-using CodeBase.Utilities;
-using DeviceEditor.Controls;
 
 namespace Modbus.Client.ModulePages
 {

@@ -544,5 +544,34 @@ namespace CodeBase.DeviceBinding
 
             return string.Empty;
         }
+
+        /// <summary>
+        /// The text of the custom item of that name that the device description gives the
+        /// connector of the binding type in the device; empty when there is none.
+        /// </summary>
+        public string GetCustomTag(Type deviceBindingType, IDeviceObject device, string tagName)
+        {
+            var connectorBind = (ConnectorBindAttribute)deviceBindingType.GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            IConnector connector = connectorBind != null ? connectorBind.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
+            for (int i = 0; connector != null && i < connector.CustomItems.Count; i++)
+            {
+                if (connector.CustomItems[i].Name == tagName)
+                {
+                    return connector.CustomItems[i].Data.Trim();
+                }
+            }
+
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// Writes the binding into its device. The in-memory object manager keeps no dirty state of
+        /// its own, so <see cref="SaveMode.DoNotModifyDirty"/> writes as <see cref="SaveDevice(IDeviceBinding)"/>
+        /// does; the binding names its object, so the editor adds nothing.
+        /// </summary>
+        public void SaveDevice(IDeviceBinding deviceBinding, SaveMode saveMode, DeviceEditorWrapper editor)
+        {
+            SaveDevice(deviceBinding);
+        }
     }
 }

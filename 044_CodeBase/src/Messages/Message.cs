@@ -25,5 +25,11 @@ namespace CodeBase.Messages
 
         /// <summary>Whether the message comes before the compile proper.</summary>
         public bool IsPrecompile { get; }
+
+        /// <summary>A message of the checks before the compile proper.</summary>
+        public Message(int projectHandle, Guid objectGuid, string text, Severity severity)
+            : this(projectHandle, objectGuid, text, severity, false)
+        {
+        }
     }
 }

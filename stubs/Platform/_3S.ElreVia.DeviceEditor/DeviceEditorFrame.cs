@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device editor's frame over one object of the in-memory object
-// manager; its editor reads and modifies that object.
+// manager; its editor reads and modifies that object. It opens a device's editor through the
+// registered device editor factories.
 using System;
 using _3S.ElreVia.Core.Objects;
 
@@ -47,6 +48,37 @@ namespace _3S.ElreVia.DeviceEditor
         public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
         {
             return GetAssociatedDeviceObject(bToModify);
+        }
+
+        /// <summary>
+        /// Opens the editor of the device object as the host does: of the registered device editor
+        /// factories the one that matches the device best (a match above 0) creates the editor, which
+        /// gets a frame over the object. Null when no factory matches.
+        /// </summary>
+        public static IDeviceEditor OpenDeviceEditor(int nProjectHandle, Guid objectGuid)
+        {
+            var components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
+            var frame = new DeviceEditorFrame(nProjectHandle, objectGuid);
+            _3S.ElreVia.DeviceObject.IDeviceObject device = frame.GetDeviceObject(false);
+            IDeviceEditorFactory best = null;
+            int bestMatch = 0;
+            foreach (Guid typeGuid in components.PlugInCache.GetTypesFast(typeof(IDeviceEditorFactory).FullName))
+            {
+                var factory = components.CreateInstance<IDeviceEditorFactory>(typeGuid);
+                int match = factory.GetMatch(device);
+                if (match > bestMatch)
+                {
+                    best = factory;
+                    bestMatch = match;
+                }
+            }
+            if (best == null)
+            {
+                return null;
+            }
+            IDeviceEditor editor = best.Create(device, null);
+            editor.DeviceEditorFrame = frame;
+            return editor;
         }
 
         private class ObjectEditor : IEditor

@@ -37,6 +37,7 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
+            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -177,7 +178,8 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
+                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
+                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);

@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using _3S.ElreVia.Core.Objects;
+using CodeBase.DeviceBinding;
+
+namespace CodeBaseUI.Loader
+{
+    /// <summary>
+    /// Ties the controls of a page or dialog to the properties of the device binding of the edited
+    /// object: each control shows its property (its label the parameter's name, a numeric control
+    /// the parameter's range, a combo box its values), a change goes into the binding and is checked
+    /// by the property's verifiers, and <see cref="Save"/> writes the changed values into the device.
+    /// </summary>
+    public class FormParameterLoader
+    {
+        private readonly List<Entry> _entries = new List<Entry>();
+
+        private readonly DeviceAdapter _adapter;
+
+        private readonly ErrorProvider _errorProvider;
+
+        private readonly int? _group;
+
+        private readonly bool _readOnly;
+
+        private bool _isLoading;
+
+        private bool _isChanged;
+
+        /// <param name="deviceAdapter">The binding types of the devices the loader edits.</param>
+        /// <param name="editor">The editor of the device object.</param>
+        /// <param name="errorProvider">Shows a verifier's message at its control, or null.</param>
+        /// <param name="group">The parameter group (<see cref="ParameterBindAttribute.Group"/>) the
+        /// loader writes besides its controls' properties; null: its controls' properties only.</param>
+        /// <param name="advanced">True for an advanced-settings dialog.</param>
+        /// <param name="readOnly">True to show the values without letting them change.</param>
+        public FormParameterLoader(DeviceAdapter deviceAdapter, IEditor editor, ErrorProvider errorProvider, int? group = null, bool advanced = false, bool readOnly = false)
+        {
+            _adapter = deviceAdapter;
+            Editor = editor;
+            _errorProvider = errorProvider;
+            _group = group;
+            IsAdvanced = advanced;
+            _readOnly = readOnly;
+            DeviceBinding = LoadBinding();
+        }
+
+        public IEditor Editor { get; }
+
+        public bool IsAdvanced { get; }
+
+        /// <summary>The binding of the edited object, as last loaded and changed by the controls.</summary>
+        public IDeviceBinding DeviceBinding { get; private set; }
+
+        public Type DeviceBindingType
+        {
+            get { return DeviceBinding?.GetType(); }
+        }
+
+        /// <summary>
+        /// Shows the property in the control and its parameter's name in the label (may be null). A
+        /// page serves several binding types: where the binding has no such property, the control and
+        /// its label are hidden.
+        /// </summary>
+        public void LoadControl(string propertyName, Control control, Label label)
+        {
+            PropertyInfo property = DeviceBindingType?.GetProperty(propertyName);
+            if (property == null)
+            {
+                control.Visible = false;
+                if (label != null)
+                {
+                    label.Visible = false;
+                }
+
+                return;
+            }
+
+            PropertyDescription description = _adapter.GetPropertyDescription(DeviceBindingType, propertyName);
+            var entry = new Entry { Property = property, Control = control };
+            _entries.Add(entry);
+            if (label != null && !string.IsNullOrEmpty(description?.VisibleName))
+            {
+                label.Text = description.VisibleName;
+            }
+
+            if (control is NumericUpDown numeric && description != null)
+            {
+                numeric.Minimum = ToDecimal(description.MinValue, numeric.Minimum);
+                numeric.Maximum = ToDecimal(description.MaxValue, numeric.Maximum);
+            }
+            else if (control is ComboBox combo)
+            {
+                combo.DropDownStyle = ComboBoxStyle.DropDownList;
+                combo.DisplayMember = nameof(Item.Text);
+                combo.ValueMember = nameof(Item.Value);
+                combo.DataSource = Items(property.PropertyType, description);
+            }
+
+            control.Enabled = !_readOnly;
+            Show(entry);
+            EventHandler changed = (sender, e) => OnControlChanged(entry);
+            switch (control)
+            {
+                case NumericUpDown numericControl:
+                    numericControl.ValueChanged += changed;
+                    break;
+                case ComboBox comboControl:
+                    comboControl.SelectedIndexChanged += changed;
+                    break;
+                case CheckBox checkControl:
+                    checkControl.CheckedChanged += changed;
+                    break;
+                default:
+                    control.TextChanged += changed;
+                    break;
+            }
+        }
+
+        /// <summary>Reads the binding from the device again and shows its values; pending changes are dropped.</summary>
+        public void Reload()
+        {
+            DeviceBinding = LoadBinding();
+            foreach (Entry entry in _entries)
+            {
+                Show(entry);
+                _errorProvider?.SetError(entry.Control, string.Empty);
+            }
+
+            _isChanged = false;
+        }
+
+        /// <summary>
+        /// Writes the values changed through the controls (with force, also when none changed) into
+        /// the device, leaving its other parameters as they are in it now.
+        /// </summary>
+        /// <param name="commit">True to have the editor save the object as well.</param>
+        /// <param name="force">True when the binding was changed besides the controls.</param>
+        public void Save(bool commit, bool force)
+        {
+            if (DeviceBinding == null || (!_isChanged && !force))
+            {
+                return;
+            }
+
+            IDeviceBinding target = LoadBinding();
+            foreach (PropertyInfo property in SavedProperties())
+            {
+                property.SetValue(target, property.GetValue(DeviceBinding));
+            }
+
+            _adapter.SaveDevice(target);
+            if (commit)
+            {
+                Editor.Save(true);
+            }
+
+            _isChanged = false;
+        }
+
+        /// <summary>True when a control of the loader shows the parameter at the position.</summary>
+        public bool CanSelect(long position)
+        {
+            return Find(position) != null;
+        }
+
+        public void Select(long position)
+        {
+            Find(position)?.Control.Focus();
+        }
+
+        private static decimal ToDecimal(string text, decimal fallback)
+        {
+            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value) ? value : fallback;
+        }
+
+        /// <summary>The values of a combo box: the parameter's enumeration, else the property's enum.</summary>
+        private static List<Item> Items(Type type, PropertyDescription description)
+        {
+            if (description != null && description.IsEnumerationType)
+            {
+                return description.EnumerationValues.Select(value => new Item { Text = value.VisibleName, Value = Convert.ToInt32(value.Value, CultureInfo.InvariantCulture) }).ToList();
+            }
+
+            return Enum.GetValues(type).Cast<object>().Select(value => new Item { Text = value.ToString(), Value = Convert.ToInt32(value, CultureInfo.InvariantCulture) }).ToList();
+        }
+
+        private IDeviceBinding LoadBinding()
+        {
+            return _adapter.LoadDevices(Editor.GetObjectToRead()).FirstOrDefault();
+        }
+
+        private Entry Find(long position)
+        {
+            return _entries.FirstOrDefault(entry => entry.Property.GetCustomAttributes(typeof(PositionIdAttribute), true)
+                                                                  .Cast<PositionIdAttribute>()
+                                                                  .Any(positionId => positionId.ParameterId == position));
+        }
+
+        private IEnumerable<PropertyInfo> SavedProperties()
+        {
+            IEnumerable<PropertyInfo> properties = _entries.Select(entry => entry.Property);
+            if (_group.HasValue)
+            {
+                properties = properties.Concat(DeviceBindingType.GetProperties().Where(property => property.CanWrite
+                    && property.GetSetMethod() != null
+                    && (property.PropertyType.IsValueType || property.PropertyType == typeof(string))
+                    && property.GetCustomAttributes(typeof(ParameterBindAttribute), true).Cast<ParameterBindAttribute>().Any(bind => bind.Group == _group.Value)));
+            }
+
+            return properties.Distinct();
+        }
+
+        private void Show(Entry entry)
+        {
+            _isLoading = true;
+            try
+            {
+                object value = DeviceBinding == null ? null : entry.Property.GetValue(DeviceBinding);
+                switch (entry.Control)
+                {
+                    case NumericUpDown numeric:
+                        numeric.Value = Math.Min(numeric.Maximum, Math.Max(numeric.Minimum, Convert.ToDecimal(value ?? 0, CultureInfo.InvariantCulture)));
+                        break;
+                    case ComboBox combo:
+                        combo.SelectedValue = Convert.ToInt32(value ?? 0, CultureInfo.InvariantCulture);
+                        break;
+                    case CheckBox check:
+                        check.Checked = Convert.ToBoolean(value ?? false, CultureInfo.InvariantCulture);
+                        break;
+                    default:
+                        entry.Control.Text = Convert.ToString(value, CultureInfo.InvariantCulture);
+                        break;
+                }
+            }
+            finally
+            {
+                _isLoading = false;
+            }
+        }
+
+        private void OnControlChanged(Entry entry)
+        {
+            if (_isLoading || DeviceBinding == null)
+            {
+                return;
+            }
+
+            Type type = entry.Property.PropertyType;
+            object value;
+            switch (entry.Control)
+            {
+                case NumericUpDown numeric:
+                    value = Convert.ChangeType(numeric.Value, type, CultureInfo.InvariantCulture);
+                    break;
+                case ComboBox combo:
+                    if (combo.SelectedValue == null)
+                    {
+                        return;
+                    }
+
+                    value = type.IsEnum ? Enum.ToObject(type, combo.SelectedValue) : Convert.ChangeType(combo.SelectedValue, type, CultureInfo.InvariantCulture);
+                    break;
+                case CheckBox check:
+                    value = check.Checked;
+                    break;
+                default:
+                    try
+                    {
+                        value = Convert.ChangeType(entry.Control.Text, type, CultureInfo.InvariantCulture);
+                    }
+                    catch (FormatException e)
+                    {
+                        _errorProvider?.SetError(entry.Control, e.Message);
+                        return;
+                    }
+
+                    break;
+            }
+
+            entry.Property.SetValue(DeviceBinding, value);
+            _isChanged = true;
+            IDeviceVerifier verifier = _adapter.Verifier(DeviceBinding, entry.Property.Name);
+            _errorProvider?.SetError(entry.Control, verifier?.FullMessage ?? string.Empty);
+        }
+
+        private sealed class Entry
+        {
+            public PropertyInfo Property { get; set; }
+
+            public Control Control { get; set; }
+        }
+
+        private sealed class Item
+        {
+            public string Text { get; set; }
+
+            public int Value { get; set; }
+        }
+    }
+}

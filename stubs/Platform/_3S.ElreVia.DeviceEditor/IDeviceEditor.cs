@@ -1,0 +1,14 @@
+// Stand-in for the host platform: the editor of a device, shown as pages in the device editor frame.
+namespace _3S.ElreVia.DeviceEditor
+{
+    public interface IDeviceEditor
+    {
+        IDeviceEditorFrame DeviceEditorFrame { get; set; }
+
+        IEditorPage[] Pages { get; }
+
+        void Reload();
+
+        void Save(bool bCommit);
+    }
+}
