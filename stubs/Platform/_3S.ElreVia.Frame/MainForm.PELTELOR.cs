@@ -21,6 +21,7 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
+            JoinDeviceEditor();
         }
 
         private ToolStripMenuItem ObjectMenu()
