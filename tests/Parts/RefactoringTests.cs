@@ -188,5 +188,34 @@ namespace Tests.Parts
             Assert.Equal(new[] { ADD, REMOVE, RENAME, REORDER }.OrderBy(g => g), commands.CommandGuids.Where(g => commands.GetCommand(g)?.Category == category).OrderBy(g => g));
             Assert.Equal("Command refactoring category name", ((ICommandCategory)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(category)).Text);
         }
+
+        [Fact]
+        public void TheVariableAtTheCaretOfAnOpenedPouEditorIsRenamedThere()
+        {
+            // the frame opens the POU in the editor of the registered factory that accepts it
+            _3S.ElreVia.Core.Components.ComponentManager components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
+            PELTELOR.ElreVia.Core.Views.IModelessEditorViewFactory factory = components.PlugInCache.GetTypesFast(typeof(PELTELOR.ElreVia.Core.Views.IModelessEditorViewFactory).FullName)
+                .Select(g => components.CreateInstance<PELTELOR.ElreVia.Core.Views.IModelessEditorViewFactory>(g)).Single(f => f.AcceptsObjectType(typeof(POUObject), new Type[0]));
+            PELTELOR.ElreVia.Core.Views.IEditorView view = new PELTELOR.ElreVia.Core.Views.Frame().OpenEditor(factory, _nProject, _scale);
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                form.Controls.Add(view.Control);
+                form.Show();
+                System.Windows.Forms.TextBox body = view.Control.Controls.OfType<System.Windows.Forms.TextBox>().Single(b => b.Text.StartsWith("rOut"));
+                body.Focus();
+                body.SelectionStart = body.Text.IndexOf("rFactor") + 2;
+                System.Windows.Forms.Application.DoEvents();
+                Assert.True(CorePlatform.Get<_3S.ElreVia.Core.ICommandManager>().GetCommand(RENAME).Enabled);
+
+                Guid objectGuid;
+                string stName;
+                ((IRefactoringCommandContext)view).GetRefactoringContext(out objectGuid, out stName);
+                Execute(RENAME, objectGuid.ToString(), stName, "rGain");
+                System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
+
+                Assert.Equal("rOut := rIn * rGain; (* scaled *)", body.Text);
+                Assert.Equal("fbScale(rIn := 3, rGain := 2.5, rOut => rResult);", _prgImpl.GetLineText(0));
+            }
+        }
     }
 }

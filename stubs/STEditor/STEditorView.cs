@@ -1,0 +1,110 @@
+// Stand-in for the host platform: the POU editor. Its declaration and its structured-text implementation stand in
+// two text boxes; what is typed goes to the POU's text documents, and a change of the documents from elsewhere
+// (a refactoring) shows when the application is idle. As the host's text editors do, it tells the refactoring
+// commands what the caret is on: a variable the POU declares (the name at the caret, or the selected one), else
+// the POU itself.
+using System;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
+using PELTELOR.ElreVia.POUObject;
+using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.STObject;
+using PELTELOR.ElreVia.TextDocument;
+using PELTELOR.ElreVia.VarDeclObject;
+
+namespace PELTELOR.ElreVia.STEditor
+{
+    public class STEditorView : UserControl, IEditorView, IRefactoringCommandContext
+    {
+        private readonly TextBox _declaration = new TextBox { Multiline = true, AcceptsTab = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Top, Height = 160 };
+        private readonly TextBox _implementation = new TextBox { Multiline = true, AcceptsTab = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill };
+        private TextBox _focused;
+        private bool _bLoading;
+
+        public STEditorView()
+        {
+            Controls.Add(_implementation);
+            Controls.Add(new Splitter { Dock = DockStyle.Top });
+            Controls.Add(_declaration);
+            foreach (TextBox box in new[] { _declaration, _implementation })
+            {
+                box.Enter += (s, e) => _focused = (TextBox)s;
+                box.TextChanged += (s, e) => Store((TextBox)s);
+            }
+            Application.Idle += OnIdle;
+            Disposed += (s, e) => Application.Idle -= OnIdle;
+        }
+
+        public Control Control => this;
+        public int ProjectHandle { get; private set; }
+        public Guid ObjectGuid { get; private set; }
+
+        public void SetObject(int nProjectHandle, Guid objectGuid)
+        {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+            Reload();
+        }
+
+        public RefactoringContextType GetRefactoringContext(out Guid objectGuid, out string stName)
+        {
+            objectGuid = ObjectGuid;
+            ISignature signature = new LanguageModelManager().GetPrecompileContextOfSignature(null).GetSignature(ObjectGuid);
+            stName = _focused == null ? null : NameAt(_focused);
+            if (stName != null && signature?[stName] != null)
+                return RefactoringContextType.Variable;
+            stName = signature?.Name;
+            return RefactoringContextType.Object;
+        }
+
+        /// <summary>The selected name, or the name the caret is in or at the end of; null on no name.</summary>
+        private static string NameAt(TextBox box)
+        {
+            if (box.SelectionLength > 0)
+                return box.SelectedText.Trim();
+            string stText = box.Text;
+            int nStart = Math.Min(box.SelectionStart, stText.Length);
+            int nEnd = nStart;
+            while (nStart > 0 && IsNameChar(stText[nStart - 1]))
+                nStart--;
+            while (nEnd < stText.Length && IsNameChar(stText[nEnd]))
+                nEnd++;
+            return nEnd > nStart ? stText.Substring(nStart, nEnd - nStart) : null;
+        }
+
+        private static bool IsNameChar(char c) => char.IsLetterOrDigit(c) || c == '_';
+
+        private ITextDocument Document(TextBox box)
+        {
+            IPOUObject pou = ObjectGuid == Guid.Empty ? null : ObjectManager.FindObject(ProjectHandle, ObjectGuid) as IPOUObject;
+            return box == _declaration ? (pou?.Interface as ITextVarDeclObject)?.TextDocument : (pou?.Implementation as ISTImplementationObject)?.TextDocument;
+        }
+
+        private void Store(TextBox box)
+        {
+            ITextDocument document = Document(box);
+            if (!_bLoading && document != null)
+                document.Text = box.Text.Replace("\r\n", "\n");
+        }
+
+        private void OnIdle(object sender, EventArgs e) => Reload();
+
+        /// <summary>Shows the documents' texts where they differ from the boxes'; the caret stays where it was.</summary>
+        private void Reload()
+        {
+            foreach (TextBox box in new[] { _declaration, _implementation })
+            {
+                string stText = Document(box)?.Text;
+                if (stText == null || stText == box.Text.Replace("\r\n", "\n"))
+                    continue;
+                int nCaret = box.SelectionStart;
+                _bLoading = true;
+                box.Text = stText.Replace("\n", "\r\n");
+                box.SelectionStart = Math.Min(nCaret, box.TextLength);
+                _bLoading = false;
+            }
+        }
+    }
+}
