@@ -6,6 +6,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IPreCompileContext
     {
+        /// <summary>The signatures of all the application's POUs and variable lists.</summary>
+        ISignature[] AllSignatures { get; }
     }
 
     public interface IPreCompileContext12 : IPreCompileContext
@@ -18,5 +20,12 @@ namespace _3S.ElreVia.Core.LanguageModel
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        IVariable[] All { get; }
+
+        /// <summary>The constant variables of the POU.</summary>
+        IVariable[] Constant { get; }
+
+        bool HasAttribute(string stAttribute);
     }
 }

@@ -1,0 +1,33 @@
+// Stand-in for the host platform: the variables of the precompiled declarations (see
+// IPreCompileContext.cs for the signatures) and the scope a type size is read in.
+using System;
+
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    [Flags]
+    public enum VarFlag
+    {
+        None = 0,
+        RETAIN = 1,
+        PERSISTENT = 2
+    }
+
+    public interface IVariable
+    {
+        string OrgName { get; }
+
+        IType Type { get; }
+
+        ICompiledType OriginalType { get; }
+
+        IDirectVariable Address { get; }
+
+        ISourcePosition SourcePosition { get; }
+
+        bool HasFlag(VarFlag flag);
+    }
+
+    public interface IScope
+    {
+    }
+}
