@@ -125,6 +125,12 @@ namespace CodeObject
             return Stubber.ToStub(project.Handle, project.ActiveApplication);
         }
 
+        /// <summary>The active application of the project of the handle; none without either.</summary>
+        public static IMetaObjectStub GetActiveApplication(int projectHandle)
+        {
+            return GetActiveApplication(CdsObjectsHelper.AP.Deps.Engine.Projects.GetProjectByHandle(projectHandle));
+        }
+
         /// <summary>The active application of the primary project; none without either.</summary>
         public static IMetaObjectStub GetActiveApplication()
         {

@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using CodeObject;
+
+namespace CodeBase
+{
+    /// <summary>
+    /// Finds the programmable controller of a project, and the newest description of a device in
+    /// the device repository.
+    /// </summary>
+    public static class DeviceHelper
+    {
+        /// <summary>The stub of the project's first programmable controller; null if it has none.</summary>
+        public static IMetaObjectStub GetPlcDeviceStub(int projectHandle)
+        {
+            var objectMgr = CdsObjectsHelper.AP.Deps.ObjectMgr;
+            return objectMgr.GetAllObjects(projectHandle)
+                .Select(guid => objectMgr.GetMetaObjectStub(projectHandle, guid))
+                .FirstOrDefault(Devicer.IsPlcDevice);
+        }
+
+        public static IDeviceObject GetPlcDevice(int projectHandle, bool isToModify)
+        {
+            return GetPlcDeviceStub(projectHandle)?.To<IDeviceObject>(isToModify);
+        }
+
+        public static bool HasPlcDevice(int projectHandle)
+        {
+            return GetPlcDeviceStub(projectHandle) != null;
+        }
+
+        public static IDeviceIdentification GetDeviceIdentification(IMetaObjectStub stub)
+        {
+            return stub?.GetDeviceIdentification();
+        }
+
+        /// <summary>Of the repository's descriptions that match, the one of the highest version; null if none matches.</summary>
+        public static IDeviceDescription GetNewestDeviceDescription(Func<IDeviceIdentification, bool> matchDevice)
+        {
+            return CdsObjectsHelper.AP.Deps.DeviceRepository.GetAllDevices()
+                .Where(description => matchDevice(description.DeviceIdentification))
+                .OrderByDescending(description => ParseVersion(description.DeviceIdentification.Version))
+                .FirstOrDefault();
+        }
+
+        /// <summary>The newest description of the device id (and module id, if one is given).</summary>
+        public static IDeviceDescription GetNewestDeviceDescription(string deviceId, string moduleId)
+        {
+            return GetNewestDeviceDescription(identification =>
+                string.Equals(identification.Id, deviceId, StringComparison.OrdinalIgnoreCase)
+                && (moduleId == null || string.Equals((identification as IModuleIdentification)?.ModuleId, moduleId, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        private static Version ParseVersion(string version)
+        {
+            return Version.TryParse(version, out Version parsed) ? parsed : new Version(0, 0);
+        }
+    }
+}
