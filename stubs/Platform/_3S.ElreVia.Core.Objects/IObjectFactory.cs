@@ -12,5 +12,13 @@ namespace _3S.ElreVia.Core.Objects
         string Name { get; }
 
         string Description { get; }
+
+        IObject Create();
+
+        /// <summary>Creates an object from batch arguments (for devices: type, id, version, module id).</summary>
+        IObject Create(string[] stBatchArguments);
+
+        /// <summary>Told once the created object has been added to the project.</summary>
+        void ObjectCreated(int nProjectHandle, Guid guidObject);
     }
 }

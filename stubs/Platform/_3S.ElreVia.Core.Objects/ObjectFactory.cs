@@ -23,6 +23,16 @@ namespace _3S.ElreVia.Core.Objects
 
         public string Description => Name;
 
+        /// <summary>A new object of the factory's type.</summary>
+        public virtual IObject Create() => (IObject)Activator.CreateInstance(ObjectType, true);
+
+        public virtual IObject Create(string[] stBatchArguments) => Create();
+
+        /// <summary>The host's own factories need nothing more once the object is in the project.</summary>
+        public virtual void ObjectCreated(int nProjectHandle, Guid guidObject)
+        {
+        }
+
         /// <summary>Objects go below an object of one of the parent types (or at the top with no types).</summary>
         public bool AcceptsParentObject(IObject parentObject)
         {

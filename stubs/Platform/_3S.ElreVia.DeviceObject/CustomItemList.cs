@@ -12,6 +12,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public ICustomItem this[int nIndex] => _items[nIndex];
 
+        public System.Collections.IEnumerator GetEnumerator() => _items.GetEnumerator();
+
         public void Add(string stXml, int nIndex)
         {
             XElement element = XElement.Parse(stXml);

@@ -107,7 +107,7 @@ namespace _3S.ElreVia.DeviceObject
         string Data { get; }
     }
 
-    public interface ICustomItemList
+    public interface ICustomItemList : System.Collections.IEnumerable
     {
         int Count { get; }
 

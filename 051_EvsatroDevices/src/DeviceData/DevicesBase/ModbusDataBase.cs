@@ -20,6 +20,7 @@ using Evsatro.Devices.Modbus;
 using Evsatro.Devices.Verification;
 using Evsatro.Resources;
 using Strings = Evsatro.Resources.Strings;
+using DeviceHelper = Evsatro.Devices.Configurations.Helpers.DeviceHelper;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
 
