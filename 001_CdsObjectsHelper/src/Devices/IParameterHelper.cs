@@ -12,5 +12,11 @@ namespace CdsObjectsHelper.Devices
         /// missing or the value is no bool.
         /// </summary>
         bool GetBoolValue(IConnector connector, long parameterId, bool defaultValue);
+
+        /// <summary>The connector's parameter of the id; null without connector or parameter.</summary>
+        IParameter GetParameter(IConnector connector, long parameterId);
+
+        /// <summary>Sets the parameter's value; false without connector or parameter.</summary>
+        bool TrySetValue(string value, IConnector connector, long parameterId);
     }
 }

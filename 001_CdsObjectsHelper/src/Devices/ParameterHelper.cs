@@ -13,5 +13,21 @@ namespace CdsObjectsHelper.Devices
             var value = connector.HostParameterSet.GetParameter(parameterId).Value;
             return AP.Deps.ValueParser.TryParseBool(value, out var result) ? result : defaultValue;
         }
+
+        public IParameter GetParameter(IConnector connector, long parameterId)
+        {
+            if (connector == null || !connector.HostParameterSet.Contains(parameterId))
+                return null;
+            return connector.HostParameterSet.GetParameter(parameterId);
+        }
+
+        public bool TrySetValue(string value, IConnector connector, long parameterId)
+        {
+            var parameter = GetParameter(connector, parameterId);
+            if (parameter == null)
+                return false;
+            parameter.Value = value;
+            return true;
+        }
     }
 }
