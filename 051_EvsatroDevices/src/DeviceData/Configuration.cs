@@ -609,7 +609,7 @@ namespace Evsatro.Devices.DeviceData
       List<DeviceDataBase> devices = new List<DeviceDataBase>();
       foreach (DeviceDataBase device in ActiveDevices)
       {
-        DeviceObject deviceObject = device.DeviceObject;
+        var deviceObject = device.DeviceObject;
         if (deviceObject != null)
         {
           // Devices with a device object are matched by their declared categories. Devices without

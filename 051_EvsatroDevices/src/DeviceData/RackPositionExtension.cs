@@ -1,4 +1,5 @@
 using Evsatro.Devices.DeviceData.DevicesBase;
+using NetExtensions;
 
 namespace Evsatro.Devices.DeviceData
 {

@@ -6,6 +6,15 @@ namespace ShapeMakerManager.Wrappers
     public interface IShapeWrapped
     {
         string Name { get; }
+
+        /// <summary>The id that ties the shape to its device's saved data.</summary>
+        System.Guid UniqueId { get; set; }
+
+        /// <summary>The plugs of the shape (cables have two, at their ends).</summary>
+        Nevron.Diagram.NPlugCollection Plugs { get; }
+
+        /// <summary>A new wrapped copy of the shape, for another instance of the device.</summary>
+        IShapeWrapped Rewrap();
     }
 
     /// <summary>

@@ -9,6 +9,9 @@ namespace _3S.ElreVia.Core.Views
     {
         IView[] GetViews();
 
+        /// <summary>The open views the view factory of the guid made.</summary>
+        IView[] GetViews(System.Guid factoryGuid);
+
         /// <summary>Sets the main window's caption again from the product and the primary project.</summary>
         void UpdateCaption();
 

@@ -22,6 +22,11 @@ namespace _3S.ElreVia.Frame
             return new IView[0];
         }
 
+        public IView[] GetViews(Guid factoryGuid)
+        {
+            return new IView[0];
+        }
+
         public void UpdateCaption()
         {
             Form.UpdateCaption();

@@ -482,5 +482,46 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
             dev.DeviceVersion = device.DeviceVersion;
             return dev;
         }
+
+        /// <summary>
+        /// Determines whether this device can be connected to the provided external port.
+        /// </summary>
+        /// <param name="portBeingConnected">Inward port being connected.</param>
+        /// <param name="externalPort">External port being connected.</param>
+        /// <returns><b>true</b> if can be connected; otherwise, <b>false</b>.</returns>
+        public virtual bool CanConnect(InwardConnector portBeingConnected, OutwardConnector externalPort)
+        {
+            if (externalPort == null || portBeingConnected == null)
+            {
+                return false;
+            }
+
+            // A port cannot connect to another port on the same device.
+            if (portBeingConnected.Parent.Equals(externalPort.Parent))
+            {
+                return false;
+            }
+
+            // An inward port that already has outward ports attached is treated as occupied.
+            if (portBeingConnected.Port.OutwardPorts != null && portBeingConnected.Port.OutwardPorts.Count > 0)
+            {
+                return false;
+            }
+
+            // If the device has data then we will restrict connections accordingly.
+            if (this.Data != null)
+            {
+                // NX4000 parents and parents whose name contains "HX8320" accept any connection.
+                if (portBeingConnected.Parent is NX4000 || portBeingConnected.Parent.Name.Contains("HX8320"))
+                {
+                    return true;
+                }
+
+                return this.Data.CanConnect(portBeingConnected.Parent.Data);
+            }
+
+            // If the device has no data, then we can always add it to the model.
+            return true;
+        }
     }
 }

@@ -367,5 +367,17 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
             Out = 1,
             InOut = 2,
         }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ModuleBase"/> class in the modules category.
+        /// </summary>
+        /// <param name="name">The device name.</param>
+        /// <param name="description">The device description.</param>
+        /// <param name="slots">The number of slots this module occupies.</param>
+        /// <param name="family">The Module family.</param>
+        protected ModuleBase(string name, string description, uint slots, Guid family)
+            : this(new int[] { DeviceCategories.ModulesCategory }, name, description, slots, family)
+        {
+        }
     }
 }
