@@ -15,11 +15,14 @@ namespace CodeBase
 
         public event CompileEventHandler AfterCompile;
 
+        public event AddLanguageModelEventHandler AddLateLanguageModel;
+
         public void OnAllSystemInstancesAvailable()
         {
             var languageModelMgr = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ILanguageModelManager>();
             languageModelMgr.BeforeCompile += (sender, e) => BeforeCompile?.Invoke(this, e);
             languageModelMgr.AfterCompile += (sender, e) => AfterCompile?.Invoke(this, e);
+            languageModelMgr.AddLateLanguageModel += (sender, e) => AddLateLanguageModel?.Invoke(this, e);
         }
     }
 }

@@ -10,5 +10,8 @@ namespace CodeBase.CommonInterfaces
         event CompileEventHandler BeforeCompile;
 
         event CompileEventHandler AfterCompile;
+
+        /// <summary>Raised when the host adds the late language models of a compile.</summary>
+        event AddLanguageModelEventHandler AddLateLanguageModel;
     }
 }

@@ -15,6 +15,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         event CompileEventHandler BeforeCompile;
 
         event CompileEventHandler AfterCompile;
+        /// <summary>Raised during a compile, after the regular language models, for the late ones.</summary>
+        event AddLanguageModelEventHandler AddLateLanguageModel;
 
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
 

@@ -29,6 +29,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public event CompileEventHandler AfterCompile;
 
+        public event AddLanguageModelEventHandler AddLateLanguageModel;
+
         public event CompileEventHandler BeforeLocation;
 
         public event CompileEventHandler AfterLocation;
@@ -49,6 +51,7 @@ namespace _3S.ElreVia.Core.LanguageModel
                 ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First());
             var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
+            AddLateLanguageModel?.Invoke(this, new AddLanguageModelEventArgs(applicationGuid));
             foreach (string error in ErrorPragmas(applicationGuid))
             {
                 e.AddMessage(new CompileMessage(error));
