@@ -73,6 +73,18 @@ namespace Evsatro.Devices
             get { return Deps.Engine.Projects.PrimaryProject; }
         }
 
+        // Shortcuts to the dependencies that the files importing AP statically read by name (as the
+        // older copy of AP offered them).
+        public static IEditorHelper EditorHelper { get { return Deps.EditorHelper; } }
+
+        public static IEngine3 Engine { get { return Deps.Engine; } }
+
+        public static ILicenseFeatures LicenseFeatures { get { return Deps.LicenseFeatures; } }
+
+        public static INextoDiagnosticManager NextoDiagnosticManager { get { return Deps.NextoDiagnosticManager; } }
+
+        public static INextoModuleDescriptionService NextoModuleDescriptionService { get { return Deps.NextoModuleDescriptionService; } }
+
         /// <summary>
         /// The explicit cast throws InvalidCastException if the manager returns a structure that
         /// does not implement IProjectStructure2. A null result passes through as null.
