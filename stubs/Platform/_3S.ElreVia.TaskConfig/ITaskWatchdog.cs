@@ -8,5 +8,7 @@ namespace _3S.ElreVia.TaskConfig
         string Time { get; set; }
 
         string TimeUnit { get; set; }
+
+        string Sensitivity { get; set; }
     }
 }
