@@ -19,7 +19,20 @@ namespace CdsObjectsHelper.Editors
 
         public void TryModifyAndSaveDevice(IMetaObjectStub deviceStub, Action<IEditorDevice> modify)
         {
-            modify(new EditorDevice(deviceStub.ProjectHandle, deviceStub.ObjectGuid));
+            TryModifyAndSaveDevice(CodeObject.ObjectRef.ToObjectRef(deviceStub), modify);
+        }
+
+        /// <summary>What the action changes on the device is written back to the project.</summary>
+        public void TryModifyAndSaveDevice(CodeObject.ObjectRef deviceRef, Action<IEditorDevice> modify)
+        {
+            var editor = new EditorDevice(deviceRef.ProjectHandle, deviceRef.ObjectGuid);
+            modify(editor);
+            editor.Save(true);
+        }
+
+        public IEditorDevice CreateEditorDevice(IMetaObjectStub deviceStub)
+        {
+            return deviceStub == null ? null : new EditorDevice(deviceStub.ProjectHandle, deviceStub.ObjectGuid);
         }
     }
 }

@@ -61,5 +61,7 @@ namespace CdsObjectsHelper.Editors
             : base(projectHandle, objectGuid)
         {
         }
+
+        public IEditorConnector CreateEditorConnector(int connectorId) => new EditorConnector(this, connectorId);
     }
 }

@@ -7,5 +7,7 @@ namespace CdsObjectsHelper.Editors
     /// </summary>
     public interface IEditorDevice : IEditorObject<IDeviceObject>
     {
+        /// <summary>The editor of the device's connector of the id.</summary>
+        IEditorConnector CreateEditorConnector(int connectorId);
     }
 }

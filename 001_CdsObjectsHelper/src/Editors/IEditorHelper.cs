@@ -18,5 +18,10 @@ namespace CdsObjectsHelper.Editors
         /// Hands the device's editor to modify, which saves what it changes.
         /// </summary>
         void TryModifyAndSaveDevice(IMetaObjectStub deviceStub, Action<IEditorDevice> modify);
+
+        void TryModifyAndSaveDevice(CodeObject.ObjectRef deviceRef, Action<IEditorDevice> modify);
+
+        /// <summary>An editor of the device; null if the stub is none.</summary>
+        IEditorDevice CreateEditorDevice(IMetaObjectStub deviceStub);
     }
 }
