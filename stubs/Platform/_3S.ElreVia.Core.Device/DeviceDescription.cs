@@ -3,7 +3,7 @@
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
-//     <Connector ModuleType="4096" Role="Child" /> ...
+//     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
@@ -40,7 +40,7 @@ namespace _3S.ElreVia.Core.Device
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
             foreach (XElement connector in root.Elements("Connector"))
             {
-                var made = new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") };
+                var made = new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child"), Interface = (string)connector.Attribute("Interface") };
                 foreach (XElement parameter in connector.Elements("Parameter"))
                 {
                     made.Add(Parameter.FromDescription(parameter));

@@ -1,6 +1,6 @@
 // Stand-in for the host platform: the frame's device editor: a device object of the project tree opens
 // in a window with the pages of its connectors' editors, each made by the connector editor factory
-// that fits the connector best.
+// that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs).
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -69,6 +69,10 @@ namespace _3S.ElreVia.Frame
             string stName = node.Text;
             try
             {
+                if (OpenDeviceEditor(nProjectHandle, objectGuid, stName))
+                {
+                    return true;
+                }
                 var tabs = new TabControl { Dock = DockStyle.Fill };
                 foreach (IConnectorEditor editor in CreateConnectorEditors(nProjectHandle, objectGuid, device))
                 {

@@ -37,7 +37,6 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -178,8 +177,7 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
-                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
+                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);

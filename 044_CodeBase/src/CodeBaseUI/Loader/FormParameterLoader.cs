@@ -101,7 +101,11 @@ namespace CodeBaseUI.Loader
                 combo.DataSource = Items(property.PropertyType, description);
             }
 
-            control.Enabled = !_readOnly;
+            if (_readOnly)
+            {
+                control.Enabled = false;
+            }
+
             Show(entry);
             EventHandler changed = (sender, e) => OnControlChanged(entry);
             switch (control)
