@@ -58,6 +58,32 @@ namespace Tests.Parts
             Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Text == "Max simultaneous requests Client 200 128" && m.Severity == Severity.Error);
         }
 
+        [Fact]
+        public void TheRequestsPageDeclaresADisableVariableForARequestWithoutOne()
+        {
+            var project = CorePlatform.CreateProject();
+            var (slave, connector) = AddSlave(project, AddClient(project), 4);
+            var header = new Parameter { Id = 40000 };
+            header.AddSubElement("FirstParameterId", "DWORD", "40002");
+            header.AddSubElement("MaxCount", "DWORD", "32");
+            var request = new Parameter { Id = 40002 };
+            foreach (var (name, value) in new[] { ("ModbusFunction", "3"), ("Polling", "100"), ("ReadDataStart", "0"), ("ReadDataSize", "4"), ("WriteDataStart", "0"), ("WriteDataSize", "0"), ("Diagnostic", ""), ("DisableVariableName", "") })
+            {
+                var element = request.AddSubElement(name, "INT", value);
+                element.MinValue = "0";
+                element.MaxValue = "125";
+            }
+
+            connector.Add(header).Add(request);
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, slave);
+
+            Find<Button>(editor.Pages[1].Control, "btnGenDisableVar").PerformClick();
+
+            Assert.Equal("Disables.DISABLE_Slave_0", request.SubElements["DisableVariableName"].Value);
+            var gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), "Disables");
+            Assert.Contains("DISABLE_Slave_0 : BOOL;", ((_3S.ElreVia.VarDeclObject.ITextVarDeclObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, gvl.ObjectGuid).Object).TextDocument.Text);
+        }
+
         private static Guid AddClient(TestProject project)
         {
             var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "1026 F012" } };
