@@ -36,7 +36,8 @@ namespace CodeBaseUI.Loader
         /// <param name="errorProvider">Shows a verifier's message at its control, or null.</param>
         /// <param name="group">The parameter group (<see cref="ParameterBindAttribute.Group"/>) the
         /// loader writes besides its controls' properties; null: its controls' properties only.</param>
-        /// <param name="advanced">True for an advanced-settings dialog.</param>
+        /// <param name="advanced">True for an advanced-settings dialog; its loader works as a page's
+        /// does (it reads the device at once, and writes its group on Save).</param>
         /// <param name="readOnly">True to show the values without letting them change.</param>
         public FormParameterLoader(DeviceAdapter deviceAdapter, IEditor editor, ErrorProvider errorProvider, int? group = null, bool advanced = false, bool readOnly = false)
         {
@@ -44,14 +45,11 @@ namespace CodeBaseUI.Loader
             Editor = editor;
             _errorProvider = errorProvider;
             _group = group;
-            IsAdvanced = advanced;
             _readOnly = readOnly;
             DeviceBinding = LoadBinding();
         }
 
         public IEditor Editor { get; }
-
-        public bool IsAdvanced { get; }
 
         /// <summary>The binding of the edited object, as last loaded and changed by the controls.</summary>
         public IDeviceBinding DeviceBinding { get; private set; }
