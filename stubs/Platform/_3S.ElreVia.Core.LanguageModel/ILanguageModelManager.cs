@@ -4,6 +4,10 @@ namespace _3S.ElreVia.Core.LanguageModel
     public interface ILanguageModel
     {
         IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+
+        void AddPou(ILMPOU pou);
+
+        void AddGlobalVariableList(ILMGlobVarlist gvl);
     }
 
     public interface ILanguageModelManager : ILanguageModel
@@ -24,5 +28,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         ICompileContext GetCompileContext(System.Guid applicationGuid);
 
         IVarRef GetVarReference(System.Guid applicationGuid, string stExpression);
+        IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
+        IScope CreateScope(ISignature signature, System.Guid applicationGuid);
     }
 }
