@@ -29,5 +29,26 @@ namespace CodeBase.Guids
         /// and "noui".
         /// </summary>
         public static readonly Guid LegacyProjectUpdateCommandGuid = new Guid("{a61f3d8b-2c7e-4b95-8e04-3f9d1c6b7a25}");
+
+        /// <summary>
+        /// The host's PLCopenXML import command (004's ImportPLCopenXMLCommand); the product's
+        /// customized import takes its place.
+        /// </summary>
+        public static readonly Guid ImportPLCopenXMLCommandGuid = new Guid("{d1a7f3c2-84e5-4b9a-a06f-3c52e8b1d947}");
+
+        /// <summary>
+        /// The host's add-device command.
+        /// </summary>
+        public static readonly Guid AddDeviceCommandGuid = new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}");
+
+        /// <summary>
+        /// The host's extract-archive command.
+        /// </summary>
+        public static readonly Guid ExtractArchiveCommandGuid = new Guid("{82CFEC92-88B8-4c43-803D-839D2905E589}");
+
+        /// <summary>
+        /// The host's document (print documentation) command.
+        /// </summary>
+        public static readonly Guid DocumentCommandGuid = new Guid("{06af8574-32ba-4ef2-a9fa-da024e0a9311}");
     }
 }

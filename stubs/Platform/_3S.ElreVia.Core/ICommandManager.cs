@@ -18,12 +18,15 @@ namespace _3S.ElreVia.Core
         void ExecuteCommand(Guid commandGuid, params string[] arguments);
     }
 
-    public interface ICommandManager7 : ICommandManager2
+    public interface ICommandManager3 : ICommandManager2
     {
         event EventHandler<CommandExecutingEventArgs> CommandExecuting;
 
         event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+    }
 
+    public interface ICommandManager7 : ICommandManager3
+    {
         event EventHandler<CommandExceptionEventArgs> CommandRaisedException;
     }
 }
