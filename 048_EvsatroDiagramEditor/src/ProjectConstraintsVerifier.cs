@@ -39,6 +39,7 @@ using Evsatro.Resources;
 using Evsatro.Utilities.Verification;
 using Message = _3S.ElreVia.Core.Messages.Message;
 using Objects = _3S.ElreVia.ObjectsWin;
+using IVerifier = Evsatro.DiagramEditor.Verifications.IVerifier;
 
 namespace Evsatro.DiagramEditor
 {
