@@ -6,7 +6,7 @@ namespace Evsatro.DiagramEditor
     using System;
     using System.Collections.Generic;
     using System.Runtime.CompilerServices;
-    using Guids = global::CodeBase.Guids;
+    using CodeBaseGuids = global::CodeBase.Guids;
 
     [TypeGuid("5f7cf72f-41b5-41b1-9c83-03002aed0c3d")]
     [SystemInterface("Evsatro.DiagramEditor.CommandMonitor")]
@@ -19,17 +19,17 @@ namespace Evsatro.DiagramEditor
         private readonly Dictionary<Guid, int> _commandsCounter = [];
 
         public bool IsLoginActiveApplicationExecuting =>
-            IsCommandExecuting(Guids.CommandGuids.LoginActiveApplicationCommandGuid);
+            IsCommandExecuting(CodeBaseGuids.CommandGuids.LoginActiveApplicationCommandGuid);
 
-        public bool IsAddDeviceExecuting => IsCommandExecuting(Guids.CommandGuids.AddDeviceCommandGuid);
+        public bool IsAddDeviceExecuting => IsCommandExecuting(CodeBaseGuids.CommandGuids.AddDeviceCommandGuid);
 
         public bool IsLogoutActiveApplicationExecuting =>
-            IsCommandExecuting(Guids.CommandGuids.LogoutActiveApplicationCommandGuid);
+            IsCommandExecuting(CodeBaseGuids.CommandGuids.LogoutActiveApplicationCommandGuid);
 
         public bool IsExtractArchiveExecuting =>
-            IsCommandExecuting(Guids.CommandGuids.ExtractArchiveCommandGuid);
+            IsCommandExecuting(CodeBaseGuids.CommandGuids.ExtractArchiveCommandGuid);
 
-        public bool IsDocumentExecuting => IsCommandExecuting(Guids.CommandGuids.DocumentCommandGuid);
+        public bool IsDocumentExecuting => IsCommandExecuting(CodeBaseGuids.CommandGuids.DocumentCommandGuid);
 
         /// <summary>
         /// Hooks the command manager once every system instance exists. Both the completed and the

@@ -50,5 +50,15 @@ namespace CodeBase.Guids
         /// The host's document (print documentation) command.
         /// </summary>
         public static readonly Guid DocumentCommandGuid = new Guid("{06af8574-32ba-4ef2-a9fa-da024e0a9311}");
+
+        /// <summary>
+        /// The host's login to the active application.
+        /// </summary>
+        public static readonly Guid LoginActiveApplicationCommandGuid = new Guid("{ce3cd393-bba1-444f-9e41-7852b811b067}");
+
+        /// <summary>
+        /// The host's logout from the active application.
+        /// </summary>
+        public static readonly Guid LogoutActiveApplicationCommandGuid = new Guid("{c9a9ff7d-593f-4bb8-8259-ab9a27ebd58e}");
     }
 }

@@ -1,0 +1,10 @@
+using NextoSet;
+
+namespace NextoVickie {
+  /// <summary>
+  /// Tags a device family whose set is defined by the bus master it sits under (NX, XP, data
+  /// logger, ...).
+  /// </summary>
+  public interface INextoVickieTag : INextoTag {
+  }
+}
