@@ -617,7 +617,7 @@ namespace Evsatro.Devices
 		}
 
 		#region Diagnostics
-		public static string GetVarTypeName(IConnector connector)
+		public static string GetVarTypeName(this IConnector connector)
 		{
 			// Items with this name whose data has no tagged text are skipped, and the search goes
 			// on.
@@ -652,7 +652,7 @@ namespace Evsatro.Devices
 			return string.Empty;
 		}
 
-		public static string GetVarTypeName(ICustomItem custom)
+		public static string GetVarTypeName(this ICustomItem custom)
 		{
 			var match = TypeNameRegex.Match(custom.Data);
 			if (match.Success)
@@ -667,7 +667,7 @@ namespace Evsatro.Devices
 		/// Returns the size in bytes of the diagnostic variable type named on the connector; for
 		/// example, "DWORD" gives 4. Any other name, or no name at all, gives 0.
 		/// </summary>
-		public static int GetVarSize(IConnector connector)
+		public static int GetVarSize(this IConnector connector)
 		{
 			return GetVarTypeName(connector) switch
 			{

@@ -370,7 +370,7 @@ public static class ProfibusHelper
 
     public static bool IsProfibusSafeModule(IDeviceObject device)
     {
-        return device.DeviceIdentification.Type == DeviceObjectTypeConstants.Profibus && device.DeviceInfo.Categories.Contains(DeviceCategories.SafetySecondaryNode);
+        return device.DeviceIdentification.Type == DeviceObjectTypeConstants.Profibus && device.DeviceInfo.Categories.Contains(DeviceCategories.FModuleCategory);
     }
 
     public static bool IsProfibusPonto(string deviceId)
@@ -1935,7 +1935,7 @@ public static class ProfibusHelper
         // Modules and safety nodes read the DPSlaves XML from their slave, and other devices from
         // their own first connector. Without the item, an empty document is returned and lookups
         // find nothing.
-        if (IsProfibusModule(device.DeviceInfo.Categories) || device.DeviceInfo.Categories.Contains(DeviceCategories.SafetySecondaryNode))
+        if (IsProfibusModule(device.DeviceInfo.Categories) || device.DeviceInfo.Categories.Contains(DeviceCategories.FModuleCategory))
         {
             IDeviceObject deviceSlave = GetProfibusParentDevice(device, DeviceObjectTypeConstants.Profibus);
             for (int i = 0; i < deviceSlave.Connectors[0].CustomItems.Count; i++)

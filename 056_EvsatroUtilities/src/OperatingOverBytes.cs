@@ -63,7 +63,7 @@ namespace Evsatro.Utilities
         /// <param name="startBit">Start bit.</param>
         /// <param name="stopBit">Stop bit.</param>
         /// <returns>value found at the informed start bit until the stop bit.</returns>
-        public static int GetValueFromByte(byte data, int startBit, int stopBit)
+        public static int GetValueFromByte(this byte data, int startBit, int stopBit)
         {
             // The same bit range rule applies as in SetValueToByte.
             if (startBit > stopBit || stopBit > 7 || startBit < 0)

@@ -31,5 +31,21 @@ namespace CodeBase.Messages
             : this(projectHandle, objectGuid, text, severity, false)
         {
         }
+
+        /// <summary>A message at a position of the object (its position id, offset and length).</summary>
+        public Message(int projectHandle, Guid objectGuid, string text, Severity severity, bool isPrecompile, long positionId, short positionOffset = 0, short length = 0)
+            : this(projectHandle, objectGuid, text, severity, isPrecompile)
+        {
+            PositionId = positionId;
+            PositionOffset = positionOffset;
+            Length = length;
+        }
+
+        /// <summary>The position in the object the message points at; -1 for none.</summary>
+        public long PositionId { get; }
+
+        public short PositionOffset { get; }
+
+        public short Length { get; }
     }
 }

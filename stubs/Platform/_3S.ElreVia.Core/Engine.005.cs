@@ -6,7 +6,7 @@ using _3S.ElreVia.Utilities;
 
 namespace _3S.ElreVia.Core
 {
-    public partial class Engine
+    internal partial class Engine
     {
         private ITemporaryFileService _temporaryFileService;
 

@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the engine is also the PELTELOR engine the refactoring plug-in asks for.
 namespace _3S.ElreVia.Core
 {
-    public partial class Engine : PELTELOR.ElreVia.Core.IEngine10
+    internal partial class Engine : PELTELOR.ElreVia.Core.IEngine10
     {
     }
 }

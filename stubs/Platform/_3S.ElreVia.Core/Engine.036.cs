@@ -2,7 +2,7 @@
 // session's temporary file service.
 namespace _3S.ElreVia.Core
 {
-    public partial class Engine : PELTELOR.ElreVia.Core.IEngine9
+    internal partial class Engine : PELTELOR.ElreVia.Core.IEngine9
     {
         private readonly PELTELOR.ElreVia.Core.TemporaryFileService _peltelorTemporaryFileService = new PELTELOR.ElreVia.Core.TemporaryFileService();
 

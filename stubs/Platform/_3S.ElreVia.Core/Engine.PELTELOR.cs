@@ -6,7 +6,7 @@ using PELTELOR.ElreVia.Core;
 
 namespace _3S.ElreVia.Core
 {
-    public partial class Engine : PELTELOR.ElreVia.Core.IEngine7
+    internal partial class Engine : PELTELOR.ElreVia.Core.IEngine7
     {
         private readonly SystemEngine _peltelor = new SystemEngine();
 

@@ -8,7 +8,7 @@ namespace _3S.ElreVia.Core
 {
     [TypeGuid("{4C5D6B0E-2A7F-4E1B-9D3C-8F0A1B2C3D41}")]
     [SystemInterface("_3S.ElreVia.Core.IEngine")]
-    public partial class Engine : IEngine11
+    internal partial class Engine : IEngine11
     {
         private IFrame _frame;
         private IMessageService _messageService = new MessageBoxMessageService();

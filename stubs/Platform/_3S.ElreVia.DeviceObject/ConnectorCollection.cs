@@ -6,5 +6,7 @@ namespace _3S.ElreVia.DeviceObject
     public class ConnectorCollection : List<IConnector>, IConnectorCollection
     {
         public IConnector GetConnector(int nModuleType) => Find(c => c.ModuleType == nModuleType);
+
+        public IConnector GetConnector(string stInterface) => Find(c => c.Interface == stInterface);
     }
 }

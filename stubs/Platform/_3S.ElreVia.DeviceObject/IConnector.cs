@@ -63,6 +63,9 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The first connector of the module type, or null.</summary>
         IConnector GetConnector(int nModuleType);
+
+        /// <summary>The first connector of the interface, or null.</summary>
+        IConnector GetConnector(string stInterface);
     }
 
     public interface IConnector7 : IConnector6

@@ -829,7 +829,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// <param name="deviceObject">DeviceObject with the connector which is searched for.</param>
         /// <param name="moduleType">The module type of the connector which is searched for.</param>
         /// <returns>Returns the very first with the module type as an associated connector.</returns>
-        public static IConnector GetConnector(IDeviceObject deviceObject, int moduleType)
+        public static IConnector GetConnector(this IDeviceObject deviceObject, int moduleType)
         {
             // A null device and a device without a matching connector both give null. The first
             // match in collection order wins.
@@ -1369,7 +1369,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// </summary>
         /// <param name="bytes">The string.</param>
         /// <returns>A byte[].</returns>
-        public static byte[] ConvertStringParamToByteArray(string bytes)
+        public static byte[] ConvertStringParamToByteArray(this string bytes)
         {
             // At least one number is required, so "[]" is rejected with ArgumentException. A null
             // string throws from Regex.IsMatch itself.
@@ -1437,6 +1437,15 @@ namespace Evsatro.Devices.Configurations.Helpers
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// The connector's parameter with the given identifier, called on the connector; see
+        /// <see cref="GetConnectorParameter(long, IConnector)"/>.
+        /// </summary>
+        public static IParameter8 GetConnectorParameter(this IConnector connector, long parameterId)
+        {
+            return GetConnectorParameter(parameterId, connector);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// Matching is an exact, case-sensitive comparison; the first match wins and null means not
         /// found.
         /// </summary>
-        public static IParameterSection2 FindSection(IParameterSection2[] sections, string name)
+        public static IParameterSection2 FindSection(this IParameterSection2[] sections, string name)
         {
             foreach (var section in sections)
             {

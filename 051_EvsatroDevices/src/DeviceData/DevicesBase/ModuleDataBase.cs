@@ -159,7 +159,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
             // 0 when the id resolves to no ModuleBase.
             get
             {
-                var moduleBase = this.DeviceBuilder.FindDeviceById(this.DeviceObject.DeviceIdentification.Id) as ModuleBase;
+                var moduleBase = DeviceBuilder.FindDeviceById(this.DeviceObject.DeviceIdentification.Id) as ModuleBase;
                 if (moduleBase != null)
                 {
                     return (int)moduleBase.Slots;
