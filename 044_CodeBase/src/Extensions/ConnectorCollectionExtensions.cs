@@ -12,5 +12,13 @@ namespace CodeBase.Extensions
         {
             return connectors.Cast<IConnector>().FirstOrDefault();
         }
+
+        /// <summary>
+        /// The first connector of the module type and role; null when there is none.
+        /// </summary>
+        public static IConnector GetConnector(this IConnectorCollection connectors, int moduleType, ConnectorRole connectorRole)
+        {
+            return connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == moduleType && c.ConnectorRole == connectorRole);
+        }
     }
 }

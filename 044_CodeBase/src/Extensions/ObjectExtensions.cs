@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.TaskConfig;
 
 namespace CodeBase.Extensions
 {
@@ -34,6 +37,24 @@ namespace CodeBase.Extensions
                 editor.Reload();
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Gets a copy of the object, opened for modifying; saving its meta object writes it back.
+        /// </summary>
+        public static T GetModifyCopy<T>(this T obj)
+            where T : class, IObject
+        {
+            return SystemInstances.ObjectMgr.GetObjectToModify(obj.MetaObject.ProjectHandle, obj.MetaObject.ObjectGuid).Object as T;
+        }
+
+        /// <summary>
+        /// Gets the task's cycle time, the interval as a whole number; null when the interval is
+        /// not one.
+        /// </summary>
+        public static int? GetTaskCycleTime(this ITaskObject task)
+        {
+            return int.TryParse(task.Interval, NumberStyles.Integer, CultureInfo.InvariantCulture, out int cycleTime) ? cycleTime : (int?)null;
         }
     }
 }

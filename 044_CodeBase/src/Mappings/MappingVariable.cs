@@ -252,5 +252,54 @@ namespace CodeBase.Mappings
         {
             element.Value = ((MappingVariable)value).VariableName ?? string.Empty;
         }
+
+        /// <summary>
+        /// The sub-element of a data-location parameter that holds the address expression, as
+        /// ADR(expression).
+        /// </summary>
+        private const string AddressSubElement = "Address";
+
+        /// <summary>
+        /// Reads the expression a data-location parameter points at.
+        /// </summary>
+        public object GetValue(global::DeviceBinding.IDeviceEditorWrapper wrapper, global::DeviceBinding.ParameterReference reference)
+        {
+            return ExtractExpression(wrapper.GetDataElementValue(ToAddress(reference)));
+        }
+
+        /// <summary>
+        /// Points a data-location parameter at the expression (an empty one clears it); with save,
+        /// the editor is saved.
+        /// </summary>
+        public void SetValue(global::DeviceBinding.IDeviceEditorWrapper wrapper, global::DeviceBinding.ParameterReference reference, object value, bool save)
+        {
+            string expression = value as string;
+            wrapper.SetDataElementValue(string.IsNullOrEmpty(expression) ? string.Empty : "ADR(" + expression + ")", ToAddress(reference));
+            if (save)
+            {
+                wrapper.Save(true);
+            }
+        }
+
+        /// <summary>
+        /// The expression of an address value: the text inside ADR( ); a value without it is
+        /// returned as it is.
+        /// </summary>
+        public static string ExtractExpression(string address)
+        {
+            if (string.IsNullOrEmpty(address))
+            {
+                return string.Empty;
+            }
+
+            int open = address.IndexOf('(');
+            int close = address.LastIndexOf(')');
+            return open >= 0 && close > open ? address.Substring(open + 1, close - open - 1).Trim() : address.Trim();
+        }
+
+        private static global::DeviceBinding.ParameterReference ToAddress(global::DeviceBinding.ParameterReference reference)
+        {
+            return new global::DeviceBinding.ParameterReference(reference.ConnectorId, reference.ParameterId, AddressSubElement);
+        }
     }
 }

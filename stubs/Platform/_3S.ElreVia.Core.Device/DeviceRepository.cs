@@ -34,6 +34,12 @@ namespace _3S.ElreVia.Core.Device
                 && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
         }
 
+        /// <summary>The one place: the Devices folder.</summary>
+        public IRepositorySource[] Sources
+        {
+            get { return new IRepositorySource[] { new RepositorySource(new Uri(Path.GetFullPath(Folder)).AbsoluteUri) }; }
+        }
+
         public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionInstalled;
 
         public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionUpdated;
@@ -43,19 +49,19 @@ namespace _3S.ElreVia.Core.Device
         /// <summary>Tells the listeners that a description was installed.</summary>
         public void Install(IDeviceIdentification deviceIdentification)
         {
-            DescriptionInstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+            DescriptionInstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification, Sources[0]));
         }
 
         /// <summary>Tells the listeners that a description was updated.</summary>
         public void Update(IDeviceIdentification deviceIdentification)
         {
-            DescriptionUpdated?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+            DescriptionUpdated?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification, Sources[0]));
         }
 
         /// <summary>Tells the listeners that a description was uninstalled.</summary>
         public void Uninstall(IDeviceIdentification deviceIdentification)
         {
-            DescriptionUninstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
+            DescriptionUninstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification, Sources[0]));
         }
 
         public IDeviceIdentification CreateDeviceIdentification(int type, string id, string version)

@@ -4,7 +4,14 @@ using System;
 
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public interface IPreCompileContext
+    /// <summary>What every compile context offers: the signatures by object.</summary>
+    public interface ICompileContextCommon
+    {
+        /// <summary>The signature of the POU or variable list; null when the context has none.</summary>
+        ISignature GetSignature(Guid objectGuid);
+    }
+
+    public interface IPreCompileContext : ICompileContextCommon
     {
         /// <summary>The signatures of all the application's POUs and variable lists.</summary>
         ISignature[] AllSignatures { get; }

@@ -9,7 +9,9 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         None = 0,
         RETAIN = 1,
-        PERSISTENT = 2
+        PERSISTENT = 2,
+        /// <summary>Declared in a VAR_TEMP section.</summary>
+        Temp = 4
     }
 
     public interface IVariable

@@ -427,6 +427,8 @@ namespace _3S.ElreVia.Core.LanguageModel
             public ISignature[] GVLSignatures { get; }
 
             public ISignature[] AllSignatures => GVLSignatures;
+
+            public ISignature GetSignature(Guid objectGuid) => AllSignatures.FirstOrDefault(s => s.ObjectGuid == objectGuid);
         }
 
         private sealed class Signature : ISignature

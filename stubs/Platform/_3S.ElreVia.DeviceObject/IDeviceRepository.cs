@@ -7,5 +7,8 @@ namespace _3S.ElreVia.DeviceObject
     public interface IDeviceRepository : _3S.ElreVia.Core.Device.IDeviceRepository
     {
         IDeviceIdentification CreateDeviceIdentification(int type, string id, string version);
+
+        /// <summary>The places the descriptions are installed in.</summary>
+        IRepositorySource[] Sources { get; }
     }
 }

@@ -13,6 +13,15 @@ namespace _3S.ElreVia.DeviceObject
         }
 
         public IDeviceIdentification DeviceIdentification { get; }
+
+        public DeviceRepositoryEventArgs(IDeviceIdentification deviceIdentification, IRepositorySource repositorySource)
+            : this(deviceIdentification)
+        {
+            RepositorySource = repositorySource;
+        }
+
+        /// <summary>The place the description is installed in.</summary>
+        public IRepositorySource RepositorySource { get; }
     }
 
     public delegate void DescriptionEventHandler(object sender, DeviceRepositoryEventArgs e);

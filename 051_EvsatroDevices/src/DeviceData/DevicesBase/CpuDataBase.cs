@@ -979,7 +979,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                         return;
                     }
 
-                    string[] rackSupportedInsideCpu = ConnectorCollectionExtension
+                    string[] rackSupportedInsideCpu = ConnectorCollectionExtensions
                         .GetConnector(idmDescription.Connectors, 0x9C81, ConnectorRole.Child)
                         .HostParameterSet.GetParameter(2231369728)
                         .CustomItems.Cast<ICustomItem>()

@@ -311,7 +311,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     // holds a quoted string literal.
                     if (string.Equals(wp.GetParameterType(reference), "localTypes:TYPE_DATA_LOCATION"))
                     {
-                        return new MappingVariableAccessProviderAttribute().GetValue(wp, reference) as string;
+                        return new CodeBase.Mappings.MappingVariableAccessProviderAttribute().GetValue(wp, reference) as string;
                     }
 
                     // This strips every single quote, not only the enclosing pair. For example,
@@ -336,7 +336,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                 {
                     if (string.Equals(wp.GetParameterType(reference), "localTypes:TYPE_DATA_LOCATION"))
                     {
-                        new MappingVariableAccessProviderAttribute().SetValue(wp, reference, value, false);
+                        new CodeBase.Mappings.MappingVariableAccessProviderAttribute().SetValue(wp, reference, value, false);
                     }
                     else
                     {

@@ -1,0 +1,9 @@
+// Stand-in for the host platform: a command the menu shows with a check mark.
+namespace _3S.ElreVia.Core.Commands
+{
+    public interface IToggleCommand : ICommand
+    {
+        /// <summary>Whether the command's check mark is on.</summary>
+        bool Checked { get; }
+    }
+}
