@@ -69,5 +69,22 @@ namespace Tests.Parts
             Assert.Equal("TRUE", stored.Connectors[0].HostParameterSet.GetParameter(2147488000L).Value);
             Assert.False(wrapper.ContainsDataElement(new DeviceBinding.ParameterReference(2, 1L)));
         }
+
+        [Fact]
+        public void EthernetDataKeepsTheErrorOfAFieldThatFailsItsCheckAndDropsAPassedOne()
+        {
+            var ethData = new Evsatro.Devices.Configurations.Helpers.EthernetData(Evsatro.Devices.Configurations.Helpers.IpMethodEnum.FixedIP, false);
+            ethData.AddField(Evsatro.Devices.Configurations.Helpers.EthernetFieldsEnum.IpAActive, "IP", "192.168.0.300");
+            ethData.AddField(Evsatro.Devices.Configurations.Helpers.EthernetFieldsEnum.SubnetMask, "Mask", "255.255.255.0");
+            CodeBase.Helper.ErrorMessage error = null;
+            System.Net.IPAddress address = null;
+            Assert.False(CodeBase.Helper.NetworkHelper.CheckValidIPAddress(ethData.GetFieldValue(Evsatro.Devices.Configurations.Helpers.EthernetFieldsEnum.IpAActive), "IP", ref address, ref error));
+            ethData.AddFieldErrorMessages(Evsatro.Devices.Configurations.Helpers.EthernetFieldsEnum.IpAActive, error);
+            Assert.True(CodeBase.Helper.NetworkHelper.CheckValidSubnetMask(ethData.GetFieldValue(Evsatro.Devices.Configurations.Helpers.EthernetFieldsEnum.SubnetMask), ref address, ref error));
+            ethData.AddFieldErrorMessages(Evsatro.Devices.Configurations.Helpers.EthernetFieldsEnum.SubnetMask, error);
+            var errors = ethData.GetAllErrorMessages;
+            Assert.Single(errors);
+            Assert.StartsWith("IP: ", errors[0].Value.FullMessage);
+        }
     }
 }

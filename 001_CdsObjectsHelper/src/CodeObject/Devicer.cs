@@ -64,5 +64,11 @@ namespace CodeObject
         {
             return deviceIdentification != null && types.Contains(deviceIdentification.Type);
         }
+
+        /// <summary>Whether the stub is of an explicit connector (a connector object) of the module type.</summary>
+        public static bool IsExplicitConnector(IMetaObjectStub stub, int moduleType)
+        {
+            return stub?.To<IExplicitConnector>()?.ModuleType == moduleType;
+        }
     }
 }

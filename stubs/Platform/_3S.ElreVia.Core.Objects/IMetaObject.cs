@@ -40,6 +40,9 @@ namespace _3S.ElreVia.Core.Objects
 
         void Save(bool bRemoveFromCache, object context);
 
+        /// <summary>Stores the object taken for modification, with no context.</summary>
+        void Save(bool bRemoveFromCache);
+
         IObjectProperty[] Properties { get; }
 
         Guid[] SubObjectGuids { get; }

@@ -33,6 +33,8 @@ namespace _3S.ElreVia.Core.Objects
             Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(this, true, context);
         }
 
+        public void Save(bool bRemoveFromCache) => Save(bRemoveFromCache, null);
+
         public IObjectProperty[] Properties => Stub.Properties;
 
 

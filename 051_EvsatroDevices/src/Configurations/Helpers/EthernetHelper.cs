@@ -522,13 +522,13 @@ namespace Evsatro.Devices.Configurations.Helpers
             if(redundancyInfo == RedundancyInfoEnum.RedundancyBackup || redundancyInfo == RedundancyInfoEnum.RedundancyBoth)
             {
                 // IF: NX5000 in any IpMethod but Manual, NX3030 in IpMethod.Simultaneous
-                if(isNx5000Data && ethData.IpMethod != IpMethodEnum.ManualIp || !isNx5000Data && ethData.IpMethod == IpMethodEnum.SimultaneousIp)
+                if(isNx5000Data && ethData.IpMethod != IpMethodEnum.FixedIP || !isNx5000Data && ethData.IpMethod == IpMethodEnum.SimultaneousIp)
                     ValidateAdressField(ethData, EthernetFieldsEnum.IpANonActive, subnetMask, gateway, ipAdressesToCheckConflict);
 
                 if(isNx5000Data)
                 {
                     // IF: NX5000 in IpMethod.Manual, NX5000 in IpMethod.MultipleIp
-                    if(ethData.IpMethod == IpMethodEnum.ManualIp || ethData.IpMethod == IpMethodEnum.MultipleIp)
+                    if(ethData.IpMethod == IpMethodEnum.FixedIP || ethData.IpMethod == IpMethodEnum.MultipleIp)
                     {
                         ValidateAdressField(ethData, EthernetFieldsEnum.IpBActive, subnetMask, gateway, ipAdressesToCheckConflict);
                     }
@@ -754,7 +754,7 @@ namespace Evsatro.Devices.Configurations.Helpers
                             return Oem.GetString("Ethernet_IPBNonActive");
                     }
                 }
-                else if(ipMethod == IpMethodEnum.ManualIp)
+                else if(ipMethod == IpMethodEnum.FixedIP)
                 {
                     switch(field)
                     {

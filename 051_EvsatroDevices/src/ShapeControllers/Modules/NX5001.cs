@@ -47,5 +47,21 @@ namespace Evsatro.Devices.ShapeControllers.Modules
                 return typeof(DeviceData.Modules.NX5001Data);
             }
         }
+
+        /// <summary>
+        /// The part of the device identification that every NX5001 version carries.
+        /// </summary>
+        public const string ModuleTypeSubstring = "5001";
+
+        /// <summary>
+        /// A buffer of the project devices whose identification contains the text; the device
+        /// manager keeps it current.
+        /// </summary>
+        public static _3S.ElreVia.DeviceObject.IDeviceManagerBuffer IDeviceManagerBufferForModuleType(string moduleTypeSubstring)
+        {
+            return AP.Deps.DeviceManager.CreateDeviceBuffer(info => info.IsDevice
+                && info.Object is _3S.ElreVia.DeviceObject.IDeviceObject device
+                && device.DeviceIdentification.Id.Contains(moduleTypeSubstring));
+        }
     }
 }
