@@ -78,5 +78,11 @@ namespace CodeObject
                     yield return descendant;
             }
         }
+
+        /// <summary>
+        /// An editor of the stub's object, whatever its kind; saving it writes the modified object
+        /// back.
+        /// </summary>
+        public static IEditor ToGenericEditor(this IMetaObjectStub stub) => new CdsObjectsHelper.Editors.EditorObject<object>(stub.ProjectHandle, stub.ObjectGuid);
     }
 }

@@ -56,5 +56,14 @@ namespace CodeBase.Extensions
         {
             return int.TryParse(task.Interval, NumberStyles.Integer, CultureInfo.InvariantCulture, out int cycleTime) ? cycleTime : (int?)null;
         }
+
+        /// <summary>
+        /// Gets the editor's object as <typeparamref name="T"/>, for modifying or for reading.
+        /// </summary>
+        public static T GetObject<T>(this IEditor editor, bool writable)
+            where T : class
+        {
+            return (writable ? editor.GetObjectToModify() : editor.GetObjectToRead()).Object as T;
+        }
     }
 }

@@ -40,6 +40,12 @@ namespace _3S.ElreVia.Core.Device
             get { return new IRepositorySource[] { new RepositorySource(new Uri(Path.GetFullPath(Folder)).AbsoluteUri) }; }
         }
 
+        public IDeviceDescription[] GetAllDevices(IDeviceIdentification deviceIdentification)
+        {
+            return GetAllDevices().Where(d => d.DeviceIdentification.Type == deviceIdentification.Type
+                && d.DeviceIdentification.Id == deviceIdentification.Id).ToArray();
+        }
+
         public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionInstalled;
 
         public event _3S.ElreVia.DeviceObject.DescriptionEventHandler DescriptionUpdated;

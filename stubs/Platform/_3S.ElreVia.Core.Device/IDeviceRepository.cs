@@ -8,5 +8,8 @@ namespace _3S.ElreVia.Core.Device
         IDeviceDescription[] GetAllDevices();
 
         IDeviceDescription GetDevice(IDeviceIdentification deviceIdentification);
+
+        /// <summary>The descriptions of the device's type and id, in every version and module variant.</summary>
+        IDeviceDescription[] GetAllDevices(IDeviceIdentification deviceIdentification);
     }
 }

@@ -23,7 +23,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
         IConverterFromIEC GetConverterFromIEC();
 
-        IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
 
         IParser CreateParser(IScanner scanner);
 

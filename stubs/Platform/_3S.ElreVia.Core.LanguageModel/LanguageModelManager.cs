@@ -139,9 +139,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             return new FromIec();
         }
 
-        public IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode)
+        public IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode)
         {
-            return new ToIec(bTyped, mode);
+            return new ToIec(fConvert, eDisplayMode);
         }
 
         public IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile)

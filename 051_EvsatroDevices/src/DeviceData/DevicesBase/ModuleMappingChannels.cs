@@ -213,7 +213,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 		[Obsolete("MULTI-TARGET.")]
 		private void BuildTagAndDescriptionValue(int projectHandle, IVariableMappingCollection variableMappings, string description, ref int number)
 		{
-			string applicationName = ProjectHelper.GetApplicationName(projectHandle);
+			string applicationName = CodeBase.Helper.ProjectHelper.GetApplicationName(projectHandle);
 			// Only the first variable mapping is used; with no mapping the tag is empty.
 			string tagValue = variableMappings.Count > 0 ? variableMappings[0].Variable : string.Empty;
 

@@ -685,7 +685,7 @@ namespace Evsatro.Devices.DeviceData.Modules.Modbus
 
             // The scan and the allocation start both come from the active application, so mappings
             // in other applications never affect the result.
-            IMetaObjectStub app = this.CodeObject.Finder.GetActiveApplication();
+            IMetaObjectStub app = global::CodeObject.Finder.GetActiveApplication();
             // The search starts at the target's allocation start, or 4096 when the target does not
             // set one. A project with no matching mappings therefore gets exactly that address.
             int nextIecAddress = this.GetModbusStartAddressFrom(app);
@@ -790,7 +790,7 @@ namespace Evsatro.Devices.DeviceData.Modules.Modbus
             }
 
             #region Analyzing allocated Modbus mappings
-            var plcDevices = this.CodeObject.Finder.GetPlcDevicesFrom(app);
+            var plcDevices = global::CodeObject.Finder.GetPlcDevicesFrom(app);
             foreach (IMetaObjectStub plcDevice in plcDevices)
             {
                 IDeviceObject deviceObj = plcDevice.To<IDeviceObject>(false);
