@@ -25,12 +25,16 @@ namespace NextoSystem {
         AP.LazyBag.Value.NextoSetRepoProvider.Value;
       public IParameterHelper ParameterHelper =>
         AP.LazyBag.Value.ParameterHelperProvider.Value;
+      public System.Collections.Generic.IEnumerable<NextoVickie.IVickieSetDefinitionInitializer> VickieSetDefinitionInitializers =>
+        AP.LazyBag.Value.VickieSetDefinitionInitializersProvider.Create();
     }
     private class DependencyBag : IDependencyInjectable {
       [InjectSingleInstance(Shared = true, Optional = false)]
       public ISharedSingleInstanceProvider<INextoSetRepository> NextoSetRepoProvider { get; private set; }
       [InjectSingleInstance(Shared = true, Optional = false)]
       public ISharedSingleInstanceProvider<IParameterHelper> ParameterHelperProvider { get; private set; }
+      [InjectMultipleInstances(Shared = false, Optional = true)]
+      public IMultipleInstancesProvider<NextoVickie.IVickieSetDefinitionInitializer> VickieSetDefinitionInitializersProvider { get; private set; }
       /// <summary>
       /// Injection runs in the constructor; both providers are non-optional, so a missing service
       /// fails here rather than at first use.

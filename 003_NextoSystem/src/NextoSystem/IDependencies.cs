@@ -9,5 +9,6 @@ namespace NextoSystem {
   interface IDependencies {
     INextoSetRepository NextoSetRepo { get; }
     IParameterHelper ParameterHelper { get; }
+    System.Collections.Generic.IEnumerable<NextoVickie.IVickieSetDefinitionInitializer> VickieSetDefinitionInitializers { get; }
   }
 }
