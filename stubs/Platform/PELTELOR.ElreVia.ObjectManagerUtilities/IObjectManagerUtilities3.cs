@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ObjectManagerUtilities
 {
-    public interface IObjectManagerUtilities3
+    public interface IObjectManagerUtilities3 : IObjectManagerUtilities
     {
         /// <summary>The objects of the project that are of the type.</summary>
         IList<IObject> GetAllObjects(int nProjectHandle, Type objectType);

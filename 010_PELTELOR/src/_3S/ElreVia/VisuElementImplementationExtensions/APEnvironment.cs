@@ -23,6 +23,7 @@ using PELTELOR.ElreVia.TextList;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VisuInterfaceExtensions.XYChart;
 using PELTELOR.ElreVia.TrendRecordingObjects;
+using ITraceMgrVariable = PELTELOR.ElreVia.Core.Online.ITraceMgrVariable;
 
 #region Plugin
 

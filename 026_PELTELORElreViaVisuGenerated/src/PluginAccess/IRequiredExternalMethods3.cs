@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisuGenerated
+{
+    public interface IRequiredExternalMethods3
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+    public interface ITableComplexElementDelegate4
+    {
+    }
+}

@@ -1,0 +1,16 @@
+// Stand-in for the host platform: an application on a device, and the connection to that device.
+namespace PELTELOR.ElreVia.Core.Online
+{
+    public interface IOnlineApplication
+    {
+        IOnlineDevice OnlineDevice { get; }
+    }
+
+    public interface IOnlineDevice
+    {
+    }
+
+    public interface IOnlineDevice9 : IOnlineDevice
+    {
+    }
+}
