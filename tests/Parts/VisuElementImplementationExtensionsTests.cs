@@ -1,4 +1,6 @@
+using PELTELOR.ElreVia._PlotLib;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.Trace;
 using PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace;
 using Xunit;
 
@@ -45,6 +47,27 @@ namespace Tests.Parts
             Assert.Equal("Trace too many variables error", errors.GetFirstError(null));
             Assert.Equal("Trace invalid filename load error trace.txt", errors.GetNextError(null));
             Assert.Equal(string.Empty, errors.GetNextError(null));
+        }
+
+        /// <summary>
+        /// The old trace's plot library, created through the part's dependency bag by its type GUID,
+        /// hands the runtime the axes and subdivisions of the plot settings it is initialized with.
+        /// </summary>
+        [Fact]
+        public void PlotlibFromTheDependencyBagGivesTheAxesOfItsSettings()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            IPlotLib plot = PELTELOR.ElreVia.VisuElementImplementationExtensions.APEnvironment.CreatePlotlib();
+            var axis = new AxisSystemConfigClass { stDescriptionXText = "t/s", psubX = new[] { new SubDivisionConfigClass { fDistance = 10, bGrid = true } } };
+
+            plot.Initialize(new System.Collections.Hashtable { ["BindAllXAxis"] = true, ["Axis"] = new[] { axis } });
+
+            Assert.True(plot.GetBindAllXAxis());
+            IAxisSystemConfigClass properties = Assert.Single(plot.GetAxis()).GetProperties();
+            Assert.Equal("t/s", properties.GetDescriptionXText());
+            ISubDivisionConfigClass subdivision = Assert.Single(properties.GetPsubX());
+            Assert.Equal(10f, subdivision.GetDistance());
+            Assert.True(subdivision.GetGrid());
         }
     }
 }
