@@ -57,6 +57,9 @@ namespace Tests.Parts
         public void PlotlibFromTheDependencyBagGivesTheAxesOfItsSettings()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            // another program's tests (the styles editor) may have made their own PELTELOR component
+            // manager, whose profile lacks this plug-in
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(PELTELOR.ElreVia.VisuElementImplementationExtensions.APEnvironment).Assembly);
             IPlotLib plot = PELTELOR.ElreVia.VisuElementImplementationExtensions.APEnvironment.CreatePlotlib();
             var axis = new AxisSystemConfigClass { stDescriptionXText = "t/s", psubX = new[] { new SubDivisionConfigClass { fDistance = 10, bGrid = true } } };
 
