@@ -7,7 +7,7 @@ using _3S.ElreVia.SfcObject;
 using WeifenLuo.WinFormsUI.ThemeVS2012Light;
 using WeifenLuo.WinFormsUI.ThemeVS2015;
 
-namespace Veltebex.PIDControl.Plugin
+namespace Veltebex.PIDControl
 {
     using System;
     using System.Diagnostics.CodeAnalysis;

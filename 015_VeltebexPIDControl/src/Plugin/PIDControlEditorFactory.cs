@@ -3,7 +3,7 @@ using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.SystemInstances;
 
-namespace Veltebex.PIDControl.Plugin {
+namespace Veltebex.PIDControl {
 	/// <summary>
 	/// Editor for PID control objects; AcceptsObjectType limits it to PIDControlObject and its
 	/// subclasses, whatever the embedded object types.

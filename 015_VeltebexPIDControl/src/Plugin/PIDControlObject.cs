@@ -24,7 +24,7 @@ using _3S.ElreVia.UserManagement;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.TaskConfig;
 
-namespace Veltebex.PIDControl.Plugin
+namespace Veltebex.PIDControl
 {
     /// <summary>
     /// Summary description for PIDControlObject class.

@@ -18,7 +18,7 @@ using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.VarDeclObject;
 using _3S.ElreVia.TextDocument;
 
-namespace Veltebex.PIDControl.Plugin {
+namespace Veltebex.PIDControl {
 	/// <summary>
 	/// Wraps the POU object factory: a PID control is created as a POU with a declaration and
 	/// implementation, plus a shared retained GVL holding per-controller scaling limits.

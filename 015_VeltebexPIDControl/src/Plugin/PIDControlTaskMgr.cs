@@ -4,7 +4,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.SystemInstances;
 using _3S.ElreVia.TaskConfig;
 
-namespace Veltebex.PIDControl.Plugin {	
+namespace Veltebex.PIDControl {	
 	[TypeGuid("{c89ff164-2ad7-4941-9104-ff276924c12e}")]
 	[SystemInterfaceAttribute("PIDControlTaskMgr")]
 	public class PIDControlTaskMgr {

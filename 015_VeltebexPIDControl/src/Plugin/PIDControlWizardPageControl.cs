@@ -4,7 +4,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.ImplementationObject;
 using _3S.ElreVia.POUObject;
 
-namespace Veltebex.PIDControl.Plugin {
+namespace Veltebex.PIDControl {
 	public class PIDControlWizardPageControl : UserControl {
 		/// <summary>
 		/// Factory GUID handed to the POU factory for the new object's implementation.
