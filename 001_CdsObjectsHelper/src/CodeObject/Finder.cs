@@ -115,6 +115,16 @@ namespace CodeObject
                 .ToList();
         }
 
+        /// <summary>
+        /// The active application of a project; none without project or active application.
+        /// </summary>
+        public static IMetaObjectStub GetActiveApplication(_3S.ElreVia.Core.IProject project)
+        {
+            if (project == null || project.ActiveApplication == Guid.Empty)
+                return null;
+            return Stubber.ToStub(project.Handle, project.ActiveApplication);
+        }
+
         private static IMetaObjectStub GetNamedChild<TObject>(IMetaObjectStub applicationStub, string name)
         {
             return applicationStub?.GetChildren<TObject>(stub => stub.Name == name).FirstOrDefault();

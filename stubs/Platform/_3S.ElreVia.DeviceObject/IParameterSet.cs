@@ -9,11 +9,4 @@ namespace _3S.ElreVia.DeviceObject
 
         IParameter GetParameter(long id);
     }
-
-    public interface IParameter
-    {
-        long Id { get; }
-
-        string Value { get; set; }
-    }
 }
