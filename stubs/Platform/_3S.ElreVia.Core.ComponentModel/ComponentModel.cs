@@ -1,93 +1,142 @@
-// Stand-in for the host platform: fills a bag's provider properties with the registered classes\n// ([TypeGuid]) that implement each provider's type.
+// Stand-in for the host platform: fills a dependency bag's provider properties from the component manager's index.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Views;
 
 namespace _3S.ElreVia.Core.ComponentModel
 {
     public class ComponentModel
     {
+        private readonly Dictionary<Guid, object> _sharedInstances = new Dictionary<Guid, object>();
+
         public static ComponentModel Singleton { get; } = new ComponentModel();
 
+        /// <summary>
+        /// Sets each property of the type that carries an Inject attribute, then calls
+        /// InjectionComplete. Providers look their classes up when read, so a missing class that
+        /// is not optional fails where it is asked for.
+        /// </summary>
         public void InjectDependencies(object target, Type type)
         {
-            foreach (var property in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
             {
-                var single = property.GetCustomAttribute<InjectSingleInstanceAttribute>();
-                var multiple = property.GetCustomAttribute<InjectMultipleInstancesAttribute>();
-                if (single == null && multiple == null)
-                    continue;
-                var serviceType = property.PropertyType.GetGenericArguments()[0];
-                var implementations = FindImplementations(serviceType);
-                if (implementations.Count == 0 && !(single?.Optional ?? multiple.Optional))
-                    throw new InvalidOperationException("No class implements " + serviceType.FullName + ", which " + type.FullName + "." + property.Name + " needs.");
-                var providerType = multiple != null ? typeof(MultipleInstancesProvider<>) : single.Shared ? typeof(SharedSingleInstanceProvider<>) : typeof(SingleInstanceProvider<>);
-                var provider = Activator.CreateInstance(providerType.MakeGenericType(serviceType), new object[] { implementations });
-                property.SetValue(target, provider);
+                foreach (PropertyInfo property in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var attribute = property.GetCustomAttribute<InjectAttribute>();
+                    if (attribute != null)
+                    {
+                        property.SetValue(target, CreateProvider(property.PropertyType, attribute));
+                    }
+                }
             }
             (target as IDependencyInjectable)?.InjectionComplete();
         }
 
-        /// <summary>
-        /// Each registered class that implements the type.
-        /// </summary>
-        private static List<Func<object>> FindImplementations(Type serviceType)
+        private object CreateProvider(Type propertyType, InjectAttribute attribute)
         {
-            return AppDomain.CurrentDomain.GetAssemblies()
-                .SelectMany(GetTypes)
-                .Where(t => t.IsClass && !t.IsAbstract && serviceType.IsAssignableFrom(t) && t.GetCustomAttribute<TypeGuidAttribute>() != null)
-                .Select(t => (Func<object>)(() => Activator.CreateInstance(t, true)))
-                .ToList();
+            switch (attribute)
+            {
+                case InjectFrameFormAttribute _:
+                    return new FrameFormProxy();
+                case InjectActiveProfileAttribute _:
+                    return ComponentManager.Singleton?.ActiveProfile;
+                case InjectSpecificTypeInformationAttribute info:
+                    return new SpecificTypeInformation(info.TypeGuid);
+            }
+            Type item = propertyType.GetGenericArguments()[0];
+            Type providerType = typeof(Provider<>).MakeGenericType(item);
+            return Activator.CreateInstance(providerType, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { this, attribute }, null);
         }
 
-        private static IEnumerable<Type> GetTypes(Assembly assembly)
+        private static PlugInCache Cache => ComponentManager.Singleton.PlugInCache;
+
+        private object Shared(Guid typeGuid)
         {
-            try
+            object instance;
+            if (!_sharedInstances.TryGetValue(typeGuid, out instance))
             {
-                return assembly.GetTypes();
+                Type type = Cache.GetType(typeGuid);
+                instance = ComponentManager.Singleton.InstanceFactory.SystemInstances.FirstOrDefault(s => s.GetType() == type)
+                    ?? ComponentManager.Singleton.InstanceFactory.CreateInstance(typeGuid);
+                _sharedInstances[typeGuid] = instance;
             }
-            catch (ReflectionTypeLoadException e)
+            return instance;
+        }
+
+        private sealed class Provider<T> : ISharedSingleInstanceProvider<T>, ISingleInstanceProvider<T>,
+            ISharedMultipleInstancesProvider<T>, IMultipleInstancesProvider<T>, IAnyInstanceProvider<T>
+        {
+            private readonly ComponentModel _model;
+            private readonly InjectAttribute _attribute;
+
+            internal Provider(ComponentModel model, InjectAttribute attribute)
             {
-                return e.Types.Where(t => t != null);
+                _model = model;
+                _attribute = attribute;
+            }
+
+            public IEnumerable<Guid> TypeGuids => Cache.GetTypesFast(typeof(T).FullName);
+
+            T ISharedSingleInstanceProvider<T>.Value
+            {
+                get
+                {
+                    if (_attribute is InjectSingleInstanceAttribute && ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out T system))
+                    {
+                        return system;
+                    }
+                    Guid? guid = SingleGuid();
+                    return guid == null ? default(T) : (T)_model.Shared(guid.Value);
+                }
+            }
+
+            T ISingleInstanceProvider<T>.Create()
+            {
+                Guid? guid = SingleGuid();
+                return guid == null ? default(T) : (T)ComponentManager.Singleton.InstanceFactory.CreateInstance(guid.Value);
+            }
+
+            IEnumerable<T> ISharedMultipleInstancesProvider<T>.Value => TypeGuids.Select(g => (T)_model.Shared(g)).ToList();
+
+            IEnumerable<T> IMultipleInstancesProvider<T>.Create() => TypeGuids.Select(g => (T)ComponentManager.Singleton.InstanceFactory.CreateInstance(g)).ToList();
+
+            public T TryCreate(Guid typeGuid)
+            {
+                return ComponentManager.Singleton.InstanceFactory.TryCreateInstance(typeGuid, out T instance) ? instance : default(T);
+            }
+
+            private Guid? SingleGuid()
+            {
+                Guid? guid = _attribute is InjectSpecificInstanceAttribute specific
+                    ? (Cache.GetType(specific.TypeGuid) != null ? specific.TypeGuid : (Guid?)null)
+                    : TypeGuids.Select(g => (Guid?)g).FirstOrDefault();
+                if (guid == null && !_attribute.Optional)
+                {
+                    throw new InvalidOperationException("No registered class provides " + typeof(T).FullName + ".");
+                }
+                return guid;
             }
         }
 
-        private class SharedSingleInstanceProvider<T> : ISharedSingleInstanceProvider<T>
+        private sealed class SpecificTypeInformation : ISpecificTypeInformation
         {
-            private readonly Lazy<T> value;
-
-            public SharedSingleInstanceProvider(List<Func<object>> implementations)
+            internal SpecificTypeInformation(Guid typeGuid)
             {
-                value = new Lazy<T>(() => implementations.Count == 0 ? default(T) : (T)implementations[0]());
+                TypeGuid = typeGuid;
             }
 
-            public T Value => value.Value;
+            public Guid TypeGuid { get; }
+
+            public Type Type => Cache.GetType(TypeGuid);
         }
 
-        private class SingleInstanceProvider<T> : ISingleInstanceProvider<T>
+        private sealed class FrameFormProxy : IWinFormWrapperProxy
         {
-            private readonly List<Func<object>> implementations;
-
-            public SingleInstanceProvider(List<Func<object>> implementations)
-            {
-                this.implementations = implementations;
-            }
-
-            public T Create() => implementations.Count == 0 ? default(T) : (T)implementations[0]();
-        }
-
-        private class MultipleInstancesProvider<T> : IMultipleInstancesProvider<T>
-        {
-            private readonly List<Func<object>> implementations;
-
-            public MultipleInstancesProvider(List<Func<object>> implementations)
-            {
-                this.implementations = implementations;
-            }
-
-            public IEnumerable<T> Create() => implementations.Select(create => (T)create()).ToList();
+            public IWinFormWrapper FrameForm =>
+                ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out IEngine engine) ? engine.Frame as IWinFormWrapper : null;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a bag whose provider properties the component model fills.
+// Stand-in for the host platform: a bag of providers that the component model fills.
 namespace _3S.ElreVia.Core.ComponentModel
 {
     public interface IDependencyInjectable

@@ -1,13 +1,7 @@
-// Stand-in for the host platform: asks for the one class that implements the provider's type.
-using System;
-
+// Stand-in for the host platform: asks for the one class that implements the provider's type (a system instance if there is one).
 namespace _3S.ElreVia.Core.ComponentModel
 {
-    [AttributeUsage(AttributeTargets.Property)]
-    public sealed class InjectSingleInstanceAttribute : Attribute
+    public sealed class InjectSingleInstanceAttribute : InjectAttribute
     {
-        public bool Shared { get; set; }
-
-        public bool Optional { get; set; }
     }
 }

@@ -3,5 +3,6 @@ namespace _3S.ElreVia.Core.Messages
 {
     public interface IMessageCategory
     {
+        string Text { get; }
     }
 }

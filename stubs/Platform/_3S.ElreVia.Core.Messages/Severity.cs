@@ -1,6 +1,9 @@
 // Stand-in for the host platform: the severity of a message.
+using System;
+
 namespace _3S.ElreVia.Core.Messages
 {
+    [Flags]
     public enum Severity
     {
         FatalError = 1,
@@ -8,5 +11,6 @@ namespace _3S.ElreVia.Core.Messages
         Warning = 4,
         Information = 8,
         Text = 16,
+        All = FatalError | Error | Warning | Information | Text
     }
 }

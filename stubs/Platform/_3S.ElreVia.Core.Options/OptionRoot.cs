@@ -3,6 +3,9 @@ namespace _3S.ElreVia.Core.Options
 {
     public enum OptionRoot
     {
-        UserApplication
+        UserApplication,
+        User,
+        Machine,
+        Project
     }
 }

@@ -8,5 +8,8 @@ namespace _3S.ElreVia.Core.Views
     public interface IFrame
     {
         IView[] GetViews();
+
+        /// <summary>Sets the main window's caption again from the product and the primary project.</summary>
+        void UpdateCaption();
     }
 }

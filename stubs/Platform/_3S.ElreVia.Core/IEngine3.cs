@@ -1,16 +1,8 @@
-// Stand-in for the host platform: the engine with the OEM customization, the message service,
-// the open projects and the frame.
-using _3S.ElreVia.Core.Views;
-
+// Stand-in for the host platform: the engine with the OEM customization.
 namespace _3S.ElreVia.Core
 {
-    public interface IEngine3 : IEngine
+    public interface IEngine3 : IEngine2
     {
         IOEMCustomization OEMCustomization { get; }
-
-        IMessageService MessageService { get; }
-
-
-        IFrame Frame { get; }
     }
 }
