@@ -1,5 +1,4 @@
 using Veltebex.PIDControl.Logs;
-using Veltebex.PIDControl.RunTime;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -21,7 +21,7 @@ namespace Veltebex.PIDControl
         public void CheckPermissionToModify(object editor, MetaObjectCancelEventArgs args)
         {
             if (PIDControlObjectFactory.IsPidRetainGVL(Stubber.ToStub(args.ProjectHandle, args.ObjectGuid)))
-                args.Cancel(new System.ApplicationException(Resources.PreventModificationObject_Modify));
+                args.Cancel(new System.ApplicationException(Properties.Resources.PreventModificationObject_Modify));
         }
     }
 }

@@ -5,7 +5,6 @@ using _3S.ElreVia.Core.Options;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.WorkspaceObject;
 using CodeBase.Guids;
-using _3S.ElreVia.Core.Application;
 using Veltebex.PIDControl.Properties;
 
 namespace Veltebex.PIDControl
@@ -41,7 +40,7 @@ public static class OptionStorageHelper
       string keyName = keyId.ToString();
       IOptionKey root = AP.Deps.OptionStorage.GetRootKey(OptionRoot.Project);
       if (!root.HasSubKey(keyName))
-         throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Resources.KeyNotFoundException_Text, keyName), "keyId");
+         throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, Properties.Resources.KeyNotFoundException_Text, keyName), "keyId");
       return root.OpenSubKey(keyName);
    }
 

@@ -173,7 +173,7 @@ namespace Veltebex.PIDControl
 					&& !oem.GetBoolValue("PIDControl", "EnableAutomaticTaskAssociation")
 					&& pid.AutomaticTask)
 				{
-					NotifyError(pid.MetaObject.ObjectGuid, string.Format(System.Globalization.CultureInfo.InvariantCulture, Strings.PIDConstraintsVerifier_RedundantProjectAutomaticTaskAssociation, pid.MetaObject.Name));
+					NotifyError(pid.MetaObject.ObjectGuid, string.Format(System.Globalization.CultureInfo.InvariantCulture, Resources.Strings.PIDConstraintsVerifier_RedundantProjectAutomaticTaskAssociation, pid.MetaObject.Name));
 				}
 				else if (pid.AutomaticTask || task != null)
 				{

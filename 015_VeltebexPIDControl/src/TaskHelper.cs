@@ -3,7 +3,6 @@ using System.Globalization;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.TaskConfig;
-using CodeBase.Compiler;
 using CodeBase.Guids;
 
 namespace Veltebex.PIDControl

@@ -1,10 +1,5 @@
 using System.Collections.Generic;
-using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.DeviceObject;
-using _3S.ElreVia.DeviceBinding;
-using _3S.ElreVia.ApplicationObject;
 using System.Windows.Forms;
-using Veltebex.PIDControl.RedundantProtocol;
 using Veltebex.PIDControl.Properties;
 using System.IO.Ports;
 

@@ -1,5 +1,3 @@
-using _3S.ElreVia.Engine;
-using _3S.ElreVia.DeviceBinding;
 using System;
 
 namespace Veltebex.PIDControl.Logs

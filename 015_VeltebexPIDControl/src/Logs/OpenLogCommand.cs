@@ -8,6 +8,9 @@ using _3S.ElreVia.Core.Components;
 
 namespace Veltebex.PIDControl.Logs
 {
+    // Resources here is Properties.Resources, not the namespace Veltebex.PIDControl.Resources.
+    using Resources = Veltebex.PIDControl.Properties.Resources;
+
     #region OpenLogCommand
     /// <summary>
     /// The IDE identifies this command by this GUID; changing it breaks menu and batch bindings.

@@ -1,11 +1,6 @@
-using _3S.ElreVia.Core.Compile;
 using _3S.ElreVia.ApplicationObject;
 using Veltebex.PIDControl;
-using _3S.ElreVia.Core.DeviceObject;
 using _3S.ElreVia.STObject;
-using _3S.ElreVia.OnlineUI;
-using _3S.ElreVia.DeviceBinding;
-using _3S.ElreVia.ImplementationObject;
 using Veltebex.PIDControl.Logs;
 using _3S.ElreVia.TaskConfig;
 

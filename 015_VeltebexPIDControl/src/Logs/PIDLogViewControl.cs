@@ -9,20 +9,11 @@ using System.Xml.Serialization;
 
 using _3S.ElreVia;
 using _3S.ElreVia.Core;
-using _3S.ElreVia.LangModelUtilities;
-using _3S.ElreVia.Persistence;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.LogicObject;
-using _3S.ElreVia.TaskConfigurationObject;
-using _3S.ElreVia.OnlineUI;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Editor;
-using _3S.ElreVia.Core.CallStack;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Symbols;
-using _3S.ElreVia.Core.Breakpoints;
 
 namespace Veltebex.PIDControl.Logs
 {

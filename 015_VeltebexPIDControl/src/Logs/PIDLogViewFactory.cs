@@ -5,6 +5,9 @@ using _3S.ElreVia.Core.Components;
 
 namespace Veltebex.PIDControl.Logs
 {
+    // Resources here is Properties.Resources, not the namespace Veltebex.PIDControl.Resources.
+    using Resources = Veltebex.PIDControl.Properties.Resources;
+
     /// <summary>
     /// The type GUID identifies this factory to the CODESYS component model and must stay stable.
     /// </summary>

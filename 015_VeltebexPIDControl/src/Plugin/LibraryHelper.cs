@@ -1,11 +1,4 @@
 using System.IO;
-using _3S.ElreVia.CmpSettings;
-using _3S.ElreVia.Core.ProjectSettingsDef;
-using _3S.ElreVia.OEM;
-using _3S.ElreVia.PouIterator;
-using _3S.ElreVia.SfcObject;
-using WeifenLuo.WinFormsUI.ThemeVS2012Light;
-using WeifenLuo.WinFormsUI.ThemeVS2015;
 
 namespace Veltebex.PIDControl
 {

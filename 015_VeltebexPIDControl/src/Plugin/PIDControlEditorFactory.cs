@@ -1,7 +1,7 @@
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.SystemInstances;
+using static _3S.ElreVia.Core.SystemInstances;
 
 namespace Veltebex.PIDControl {
 	/// <summary>

@@ -17,10 +17,7 @@ using _3S.ElreVia.PlcLogicObject;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.VarDeclObject;
 using _3S.ElreVia.STObject;
-using _3S.ElreVia.WorkspaceObject;
-using _3S.ElreVia.CodeBase;
 using _3S.ElreVia.TextDocument;
-using _3S.ElreVia.UserManagement;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.TaskConfig;
 

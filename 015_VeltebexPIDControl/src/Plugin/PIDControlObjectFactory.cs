@@ -9,9 +9,7 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.OnlineUI;
-using _3S.ElreVia.Core.SystemInstances;
-using _3S.ElreVia.Core.WorkspaceObjects;
+using static _3S.ElreVia.Core.SystemInstances;
 using _3S.ElreVia.ImplementationObject;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.GVLObject;
@@ -53,7 +51,7 @@ namespace Veltebex.PIDControl {
 			// read the name from.
 			_objectBaseName = ObjectBaseName;
 
-			_preventModificationObject = new Classes.Helper.PreventModificationObject();
+			_preventModificationObject = (Classes.Helper.PreventModificationObject)AP.Deps.PreventObjectModification;
 
 			// Get the pou object factory that we are wrapping
 			if(_pouObjectFactory == null)

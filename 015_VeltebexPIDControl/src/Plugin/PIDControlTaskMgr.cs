@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemInstances;
+using static _3S.ElreVia.Core.SystemInstances;
 using _3S.ElreVia.TaskConfig;
 
 namespace Veltebex.PIDControl {	

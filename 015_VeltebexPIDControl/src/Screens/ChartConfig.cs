@@ -4,6 +4,9 @@ using Veltebex.PIDControl.Properties;
 
 namespace Veltebex.PIDControl.Screens
 {
+    // Resources here is Properties.Resources, not the namespace Veltebex.PIDControl.Resources.
+    using Resources = Veltebex.PIDControl.Properties.Resources;
+
     public partial class ChartConfig : Form
     {
         private PIDControlEditorControl _pidControlForm;

@@ -18,5 +18,39 @@ namespace _3S.ElreVia.Core.LanguageModel
             BeforeCompile?.Invoke(this, e);
             AfterCompile?.Invoke(this, e);
         }
+
+        public IScanner CreateScanner(string stText, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespace, bool bIncludeEndOfLine)
+        {
+            return new Scanner(stText);
+        }
+
+        /// <summary>A reference to the expression in the application; the device stand-in resolves it.</summary>
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return new VarRef(applicationGuid, stExpression);
+        }
+
+        /// <summary>No code is compiled here, so no instance path holds variables.</summary>
+        public IVarRef[] GetAllVarReferences(string stInstancePath, string[] filter)
+        {
+            return new IVarRef[0];
+        }
+
+        private sealed class VarRef : IVarRef, IExpression
+        {
+            private readonly string _expression;
+
+            internal VarRef(Guid applicationGuid, string expression)
+            {
+                ApplicationGuid = applicationGuid;
+                _expression = expression;
+            }
+
+            public Guid ApplicationGuid { get; }
+
+            public IExpression WatchExpression => this;
+
+            public override string ToString() => _expression;
+        }
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public interface IOnlineManager8
+    public interface IOnlineManager8 : IOnlineManager
     {
         IOnlineApplication GetApplication(Guid applicationGuid);
     }

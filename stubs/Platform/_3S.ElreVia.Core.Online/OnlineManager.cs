@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
 
 namespace _3S.ElreVia.Core.Online
 {
@@ -11,13 +12,44 @@ namespace _3S.ElreVia.Core.Online
     {
         private readonly Dictionary<Guid, OnlineApplication> _applications = new Dictionary<Guid, OnlineApplication>();
 
+        public event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
+
+        public event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        public event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
+
+        public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
         public IOnlineApplication GetApplication(Guid applicationGuid)
         {
             if (!_applications.TryGetValue(applicationGuid, out OnlineApplication application))
             {
-                _applications[applicationGuid] = application = new OnlineApplication();
+                _applications[applicationGuid] = application = new OnlineApplication(this, applicationGuid);
             }
             return application;
         }
+
+        /// <summary>A watch of the variable in the application the reference names.</summary>
+        public IOnlineVarRef CreateWatch(IVarRef varRef)
+        {
+            return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression.ToString());
+        }
+
+        /// <summary>Raises the before-login event; a handler's cancel exception is thrown.</summary>
+        internal void OnLoggingIn(Guid applicationGuid)
+        {
+            var e = new OnlineCancelEventArgs(applicationGuid);
+            BeforeApplicationLogin?.Invoke(this, e);
+            if (e.Exception != null)
+            {
+                throw e.Exception;
+            }
+        }
+
+        internal void OnLoggedIn(Guid applicationGuid) => AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
+
+        internal void OnLoggingOut(Guid applicationGuid) => BeforeApplicationLogout?.Invoke(this, new OnlineCancelEventArgs(applicationGuid));
+
+        internal void OnLoggedOut(Guid applicationGuid) => AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
     }
 }

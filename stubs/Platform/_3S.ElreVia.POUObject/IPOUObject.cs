@@ -3,8 +3,8 @@ namespace _3S.ElreVia.POUObject
 {
     public interface IPOUObject : _3S.ElreVia.Core.Objects.IObject
     {
-        _3S.ElreVia.Core.Objects.IObject Interface { get; }
+        _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
 
-        _3S.ElreVia.Core.Objects.IObject Implementation { get; }
+        _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; }
     }
 }

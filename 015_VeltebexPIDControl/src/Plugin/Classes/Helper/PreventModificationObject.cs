@@ -4,25 +4,22 @@ using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.GVLObject;
-using Veltebex.PIDControl.Plugin.Properties;
+using _3S.ElreVia.Core.Components;
+using Protocols.PreventModification;
+using Veltebex.PIDControl.Properties;
 
-namespace Veltebex.PIDControl.Plugin.Classes.Helper {
-    /// <summary>
-    /// Bit flags; All is Modify | Rename | Remove.
-    /// </summary>
-    [Flags]
-    public enum PreventOptions {
-        None = 0x00,
-        Modify = 0x01,
-        Rename = 0x02,
-        Remove = 0x04,
-        All = 0x07
-    }
+namespace Veltebex.PIDControl.Classes.Helper {
+    // Resources here is Properties.Resources, not the namespace Veltebex.PIDControl.Resources.
+    using Resources = Veltebex.PIDControl.Properties.Resources;
+
+    // PreventOptions: the copy in src\Classes\Helper\PreventOptions.cs is built.
 
     /// <summary>
     /// Classe que gerencia o uso de tipos de objetos no projeto.
     /// </summary>
-    public class PreventModificationObject {
+    [TypeGuid("{0F6D2A53-7C1E-4B8A-9E35-5A2D8C41B7E0}")]
+    [SystemInterface("Protocols.PreventModification.IPreventObjectModification")]
+    public class PreventModificationObject : IPreventObjectModification {
 
         /// <summary>
         /// Contrutor da classe

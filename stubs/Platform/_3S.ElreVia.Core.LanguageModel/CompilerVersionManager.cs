@@ -1,0 +1,15 @@
+// Stand-in for the host platform: the project's compiler version, a setting; new projects use the newest.
+using System;
+using _3S.ElreVia.Core.Components;
+
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    [TypeGuid("{6E3A1F52-94B7-4C0D-8A21-3F5B7C9D2E64}")]
+    [SystemInterface("_3S.ElreVia.Core.LanguageModel.ICompilerVersionManager")]
+    public class CompilerVersionManager : ICompilerVersionManager
+    {
+        public Version Version { get; set; } = new Version(3, 5, 0, 0);
+
+        public Version CompilerVersionToUse() => Version;
+    }
+}

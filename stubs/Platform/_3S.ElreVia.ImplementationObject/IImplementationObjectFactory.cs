@@ -1,0 +1,8 @@
+// Stand-in for the host platform: creates the implementation of one language.
+namespace _3S.ElreVia.ImplementationObject
+{
+    public interface IImplementationObjectFactory
+    {
+        IImplementationObject Create();
+    }
+}
