@@ -1,0 +1,139 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Veltebex.PIDControl;
+using Veltebex.PIDControl.Logs;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class PidControlTests
+    {
+        /// <summary>
+        /// One sample a second: PV 10 up to sample 32, then a ramp PV = i - 22 up to sample 99.
+        /// The MV step of 10 follows sample 30. By hand: Gs = (mean of the last 30 PVs - 10) / 10
+        /// = 52.5 / 10 = 5.25; PV first passes 10 at sample 33, so Tde = t34 - t30 = 4 s; the
+        /// 63.2 % level is 10 + 0.632 * 52.5 = 43.18.
+        /// </summary>
+        private static List<SamplePoint> StepResponse()
+        {
+            var points = new List<SamplePoint>();
+            for (int i = 0; i < 100; i++)
+                points.Add(new SamplePoint(i, i <= 32 ? 10 : i - 22));
+            return points;
+        }
+
+        [Fact]
+        public void PurestatTuningGivesProcessAndPidParameters()
+        {
+            var tuning = new Tuning(StepResponse(), 0, 30, 10, 3);
+
+            tuning.ControllerParameters(1, 1000, TuningMethod.PURESTAT);
+
+            // PV first passes 43.18 at sample 66, so Tc = t67 - t34 = 33 s;
+            // Gp = 33 / (5.25 * (1 + 4 + 0.5)) = 8/7, Ti = Tc, Td = (4 + 0.5) / 2.
+            Assert.Equal(5.25, tuning.GetGs, 9);
+            Assert.Equal(4, tuning.GetTde, 9);
+            Assert.Equal(33, tuning.GetTc, 9);
+            Assert.Equal(8.0 / 7.0, tuning.GetGp, 9);
+            Assert.Equal(33, tuning.GetTi, 9);
+            Assert.Equal(2.25, tuning.GetTd, 9);
+        }
+
+        [Fact]
+        public void PolystatTuningTakesTheTimeConstantFromTheFittedCurve()
+        {
+            var tuning = new Tuning(StepResponse(), 0, 30, 10, 3);
+
+            // A first-order fit from sample 34 on is the ramp itself; it first passes 43.18 at
+            // sample 66 (local index 32), so Tc = t66 - t34 = 32 s and Gp = 32 / 28.875.
+            tuning.ControllerParameters(1, 1000, TuningMethod.POLYSTAT, 1);
+
+            Assert.Equal(32, tuning.GetTc, 6);
+            Assert.Equal(32 / 28.875, tuning.GetGp, 6);
+        }
+
+        private static Type LogFileHelper => typeof(ChartSamplePacket).Assembly.GetType("Veltebex.PIDControl.Classes.Helper.LogFileHelper");
+
+        private static string LogPath(string pidId)
+        {
+            string folder = (string)LogFileHelper.GetMethod("MyDocumentsPath").Invoke(null, null);
+            return folder + "\\" + pidId + ".pidlog";
+        }
+
+        /// <summary>A .pidlog as the controller writes it: 56-byte header, then 16-byte records (dt, pad, SP, PV, MV).</summary>
+        private static void WriteLog(string path, DateTime first, DateTime end, uint next, params (ushort dt, float sp, float pv, float mv)[] records)
+        {
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(new byte[16]);
+                foreach (DateTime d in new[] { end, first })
+                {
+                    foreach (int v in new[] { d.Year, d.Month, d.Day, d.Hour, d.Minute, d.Second, d.Millisecond, 0, d.DayOfYear })
+                        w.Write((ushort)v);
+                }
+                w.Write(next);
+                foreach (var r in records)
+                {
+                    w.Write(r.dt);
+                    w.Write((ushort)0);
+                    w.Write(r.sp);
+                    w.Write(r.pv);
+                    w.Write(r.mv);
+                }
+            }
+        }
+
+        private static List<ChartSamplePacket> ReadLog(string pidId, uint maxSize)
+        {
+            return (List<ChartSamplePacket>)LogFileHelper.GetMethod("ReadLogFile").Invoke(null, new object[] { pidId, maxSize });
+        }
+
+        [Fact]
+        public void PidLogFileIsReadIntoChartSamples()
+        {
+            string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
+            var at = new DateTime(2024, 3, 1, 10, 0, 0);
+            WriteLog(LogPath(id), at, at.AddSeconds(1), 56 + 3 * 16, (0, 50, 40, 10), (100, 50, 41, 11), (200, 50, 42, 12));
+
+            List<ChartSamplePacket> samples = ReadLog(id, 4096);
+
+            Assert.Equal(new ulong[] { 0, 100, 300 }, samples.ConvertAll(s => s.Ms));
+            Assert.Equal(new double[] { 40, 41, 42 }, samples.ConvertAll(s => s.Pv));
+            Assert.Equal(new double[] { 10, 11, 12 }, samples.ConvertAll(s => s.Mv));
+            Assert.All(samples, s => Assert.Equal(50, s.Sp));
+            Assert.False(File.Exists(LogPath(id)));
+        }
+
+        [Fact]
+        public void FullPidLogIsReadInRingOrderWithTimesFromTheHeader()
+        {
+            string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
+            var at = new DateTime(2024, 3, 1, 10, 0, 0);
+            // The file is full and Next points at the second record, the oldest one.
+            WriteLog(LogPath(id), at, at.AddSeconds(1), 56 + 16, (100, 1, 3, 0), (5, 1, 1, 0), (100, 1, 2, 0));
+
+            List<ChartSamplePacket> samples = ReadLog(id, 56 + 3 * 16);
+
+            // 1000 ms between the header's dates, less the 200 ms the later records span.
+            Assert.Equal(new double[] { 1, 2, 3 }, samples.ConvertAll(s => s.Pv));
+            Assert.Equal(new ulong[] { 800, 900, 1000 }, samples.ConvertAll(s => s.Ms));
+        }
+
+        [Fact]
+        public void PidLogShorterThanOneRecordIsNotRead()
+        {
+            string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
+            WriteLog(LogPath(id), DateTime.Today, DateTime.Today, 56);
+            try
+            {
+                Assert.Null(ReadLog(id, 4096));
+            }
+            finally
+            {
+                File.Delete(LogPath(id));
+            }
+        }
+    }
+}
