@@ -1,15 +1,22 @@
-// Stand-in for the host platform: the language model manager that compiles applications.
+// Stand-in for the host platform: the language model manager that compiles applications, scans IEC text and converts IEC literals.
 using System;
 
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public interface ILanguageModelManager
+    public interface ILanguageModel
+    {
+        IScanner CreateScanner(string stText, bool bVerbatimPragmas, bool bVerbatimComments, bool bVerbatimWhitespaces, bool bEnableIncrementalCompile);
+    }
+
+    public interface ILanguageModelManager : ILanguageModel
     {
         event CompileEventHandler BeforeCompile;
 
         event CompileEventHandler AfterCompile;
 
-        IScanner CreateScanner(string stText, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespace, bool bIncludeEndOfLine);
+        IConverterFromIEC GetConverterFromIEC();
+
+        IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
 
         IVarRef GetVarReference(Guid applicationGuid, string stExpression);
 

@@ -1,31 +1,17 @@
-// Stand-in for the host platform: the lexical scanner of structured text, its tokens and their kinds.
+// Stand-in for the host platform: the scanner of structured text with its older token reading,
+// where keywords come as operators.
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public enum TokenType
-    {
-        Eof,
-        Identifier,
-        Operator,
-        Literal
-    }
-
     public enum Operator
     {
         None,
         Program,
         Function,
         FunctionBlock,
-        Type,
-        Var,
-        EndVar
+        Type
     }
 
-    public interface IToken
-    {
-        TokenType Type { get; }
-    }
-
-    public interface IScanner
+    public interface IScanner : ILanguageModelScanner
     {
         TokenType GetNext(ref IToken token);
 

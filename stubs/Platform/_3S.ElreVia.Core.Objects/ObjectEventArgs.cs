@@ -1,4 +1,4 @@
-// Stand-in for the host platform: tells which object an object manager event is about.
+// Stand-in for the host platform: the object manager's events about one object.
 using System;
 
 namespace _3S.ElreVia.Core.Objects
@@ -14,5 +14,50 @@ namespace _3S.ElreVia.Core.Objects
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
+    }
+
+    public class ObjectModifiedEventArgs : ObjectEventArgs
+    {
+        public ObjectModifiedEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+    }
+
+    public class ObjectMovedEventArgs : ObjectEventArgs
+    {
+        public ObjectMovedEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+    }
+
+    public class ObjectRenamedEventArgs : ObjectEventArgs
+    {
+        public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid)
+            : base(projectHandle, objectGuid)
+        {
+        }
+
+        public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid, string oldName, string newName)
+            : base(projectHandle, objectGuid)
+        {
+            OldName = oldName;
+            NewName = newName;
+        }
+
+        public string OldName { get; }
+
+        public string NewName { get; }
+    }
+
+    public class ObjectRemovedEventArgs : EventArgs
+    {
+        public ObjectRemovedEventArgs(IMetaObject metaObject)
+        {
+            MetaObject = metaObject;
+        }
+
+        public IMetaObject MetaObject { get; }
     }
 }

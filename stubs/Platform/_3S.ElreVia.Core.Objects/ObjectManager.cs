@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.Objects
 {
     [TypeGuid("{d4349d80-f2a8-4ac3-82ee-972340d354bf}")]
     [SystemInterface("_3S.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager
+    public class ObjectManager : IObjectManager6
     {
         private readonly Dictionary<(int, Guid), MetaObjectStub> _objects = new Dictionary<(int, Guid), MetaObjectStub>();
         private readonly Dictionary<(int, string), byte[]> _auxiliaryFileEntries = new Dictionary<(int, string), byte[]>();
@@ -66,6 +66,13 @@ namespace _3S.ElreVia.Core.Objects
             stream.CopyTo(content);
             _auxiliaryFileEntries[(projectHandle, name)] = content.ToArray();
         }
+
+        public void SetProjectCompressionLevel(int nProjectHandle, ProjectCompressionLevel level)
+        {
+            _compressionLevels[nProjectHandle] = level;
+        }
+
+        private readonly Dictionary<int, ProjectCompressionLevel> _compressionLevels = new Dictionary<int, ProjectCompressionLevel>();
 
         private MetaObjectStub Get(int projectHandle, Guid objectGuid)
         {

@@ -8,7 +8,9 @@ namespace _3S.ElreVia.DeviceObject
     {
         IDeviceIdentification DeviceIdentification { get; }
 
-        IConnectorCollection Connectors { get; }
+        IDeviceInfo DeviceInfo { get; }
+
+        ConnectorCollection Connectors { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject

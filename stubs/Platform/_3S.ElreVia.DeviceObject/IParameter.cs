@@ -3,21 +3,45 @@ namespace _3S.ElreVia.DeviceObject
 {
     public interface IIoMapping
     {
-        string IecAddress { get; }
+        string IecAddress { get; set; }
+
+        bool AutomaticIecAddress { get; set; }
     }
 
-    public interface IParameter
+    public interface IParameter : IDataElement
     {
         long Id { get; }
-
-        string Value { get; set; }
 
         IIoMapping IoMapping { get; }
 
         long GetBitSize();
+
+        ChannelType ChannelType { get; }
+
+        IParameterSection Section { get; }
     }
 
-    public interface IParameter7 : IParameter
+    public interface IParameter2 : IParameter
+    {
+    }
+
+    public interface IParameter3 : IParameter2
+    {
+    }
+
+    public interface IParameter4 : IParameter3
+    {
+    }
+
+    public interface IParameter5 : IParameter4
+    {
+    }
+
+    public interface IParameter6 : IParameter5
+    {
+    }
+
+    public interface IParameter7 : IParameter6
     {
     }
 }
