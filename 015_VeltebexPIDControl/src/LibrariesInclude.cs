@@ -42,7 +42,7 @@ namespace Veltebex.PIDControl
       /// </summary>
       private static void AddLibrariesForPidControl(IMetaObjectStub stub)
       {
-         if (stub.IsType<PIDControlObject>())
+         if (stub.Is<PIDControlObject>())
          {
             IMetaObjectStub libMan = Finder.GetLibManFrom(stub);
             libMan.To<ILibManObject>(false);

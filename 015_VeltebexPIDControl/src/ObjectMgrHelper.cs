@@ -90,5 +90,15 @@ public static class ObjectMgrHelper
         }
         return null;
     }
+
+    /// <summary>
+    /// The first object of the type the predicate matches (a null predicate matches any), or null.
+    /// </summary>
+    public static T FindObject<T>(int projectHandle, Predicate<T> match) where T : class, IObject
+    {
+        foreach (T obj in FindAllObjects(projectHandle, match))
+            return obj;
+        return null;
+    }
 }
 }

@@ -339,7 +339,7 @@ namespace Veltebex.PIDControl
 			{
 				// Only user tasks of the application that holds the renamed object are touched;
 				// PID tasks are rebuilt from sample times on the next compile or login.
-				if (taskObject.ContainsPou(oldName))
+				if (PIDControlTaskMgr.ContainsPou(taskObject, oldName))
 				{
 					RenamePouFromTask(taskObject, oldName, newName);
 				}

@@ -83,6 +83,8 @@ namespace Tests.Parts
         public Guid Pou { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
+        public bool Library => false;
+        public string Id => Path;
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
     }
@@ -92,9 +94,9 @@ namespace Tests.Parts
         public IMetaObject MetaObject { get; set; }
     }
 
-    internal sealed class TestApplication : TestObject, IApplicationObject { }
+    internal sealed class TestApplication : TestObject, IApplicationObject { public Guid ApplicationGuid => MetaObject.ObjectGuid; }
     internal sealed class TestTaskConfig : TestObject, ITaskConfigObject { }
-    internal sealed class TestTask : TestObject, ITaskObject { }
+    internal sealed class TestTask : _3S.ElreVia.TaskConfig.TaskObject { }
 
     internal sealed class TestPou : TestObject, IPOUObject
     {

@@ -21,5 +21,9 @@ namespace CodeObject
         }
 
         public static IMetaObjectStub ToStub(IPSNode node) => ToStub(node.ProjectHandle, node.ObjectGuid);
+
+        public static IMetaObjectStub ToStub(_3S.ElreVia.Core.IProject project, Guid objectGuid) => ToStub(project.Handle, objectGuid);
+
+        public static IMetaObjectStub ToStub(this IObject obj) => ToStub(obj.MetaObject.ProjectHandle, obj.MetaObject.ObjectGuid);
     }
 }

@@ -955,5 +955,18 @@ namespace Veltebex.PIDControl
             return _numPIDControl;
         }
         #endregion
+
+        /// <summary>
+        /// Watchdog time, in milliseconds, of the PID task the object's sample time maps to.
+        /// </summary>
+        private int _watchDogTime = DefaultPIDParameters.WatchDogTime;
+        [DefaultSerialization("WatchDogTime")]
+        [DefaultDuplication(DuplicationMethod.Copy)]
+        [StorageVersion("1.21.101.010")]
+        public int WatchDogTime
+        {
+            get { return _watchDogTime; }
+            set { _watchDogTime = value; }
+        }
     }
 }

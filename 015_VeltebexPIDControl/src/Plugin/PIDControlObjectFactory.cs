@@ -98,13 +98,13 @@ namespace Veltebex.PIDControl {
 		/// change.
 		/// </summary>
 		public static void UpdatePidRetainGVL() {
-			foreach(IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach(IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if(item != null) {
 					if(item.MetaObject.Name.Contains(_pidRetainGvlName)) {
 						Classes.Helper.PreventModificationObject pmo = _preventModificationObject;
 						if (pmo != null) {
 							pmo.Suspend(item.MetaObject.ObjectGuid);
-							IMetaObject modifMO = ObjectMgr.GetObjectToModify(Engine.Projects.PrimaryProject.Handle, item.MetaObject.ObjectGuid);
+							IMetaObject modifMO = ObjectMgr.GetObjectToModify(SystemInstances.Engine.Projects.PrimaryProject.Handle, item.MetaObject.ObjectGuid);
 							((modifMO.Object as IGVLObject).Interface as ITextVarDeclObject).TextDocument.Text = GetDeclarationArray();
 							ObjectMgr.SetObject(modifMO, true, null);
 							pmo.Resume(modifMO.ObjectGuid);
@@ -122,7 +122,7 @@ namespace Veltebex.PIDControl {
 
 		public static int PIDControlCounter() {
 			int numPids = 0;
-			foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if (item != null) {
 					numPids++;
 				}
@@ -139,7 +139,7 @@ namespace Veltebex.PIDControl {
 		public static bool HasPidAdded() {
 			bool hasPid = false;
 			int pidIndex = 0;
-			foreach (IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach (IGVLObject item in ObjectMgrHelper.FindAllObjects<IGVLObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if (item != null) {
 					if (item.MetaObject.Name.Contains(_pidRetainGvlName)) {
 						hasPid = true;
@@ -148,7 +148,7 @@ namespace Veltebex.PIDControl {
 			}
 
 			if (hasPid) {
-				foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+				foreach (var item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 					if (item != null) {
 						if (item.PidIndex > pidIndex) {
 							pidIndex = item.PidIndex;
@@ -183,9 +183,9 @@ namespace Veltebex.PIDControl {
 
 				IGVLObject gvl = ComponentManager.Singleton.CreateInstance<IGVLObject>(GVLObjectGuid);
 				(gvl.Interface as ITextVarDeclObject).TextDocument.Text = GetDeclarationArray();
-				IApplicationObject app = ObjectMgrHelper.FindObject<IApplicationObject>(Engine.Projects.PrimaryProject.Handle, null);
+				IApplicationObject app = ObjectMgrHelper.FindObject<IApplicationObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null);
 
-				ObjectMgr.AddObject(Engine.Projects.PrimaryProject.Handle, app.ApplicationGuid, Guid.NewGuid(), gvl, _pidRetainGvlName, -1);
+				ObjectMgr.AddObject(SystemInstances.Engine.Projects.PrimaryProject.Handle, app.ApplicationGuid, Guid.NewGuid(), gvl, _pidRetainGvlName, -1);
 				
 				if (!int.TryParse(stBatchArguments[4], NumberStyles.Integer, CultureInfo.InvariantCulture, out level)) {
 					throw new BatchWrongArgumentTypeException(new string[0], 4, "int");
@@ -326,7 +326,7 @@ namespace Veltebex.PIDControl {
 		}
 
 		private static PIDControlObject FindPidByIndex(int index) {
-			foreach (PIDControlObject item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+			foreach (PIDControlObject item in ObjectMgrHelper.FindAllObjects<PIDControlObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 				if (item.PidIndex == index)
 					return item;
 			}
@@ -339,10 +339,10 @@ namespace Veltebex.PIDControl {
 		/// </summary>
 		private void OnObjectRemoved(object sender, ObjectRemovedEventArgs e) {
 			if (e.MetaObject.Object is PIDControlObject) {
-				foreach (IEditor editor in Engine.EditorManager.GetEditors()) {
+				foreach (IEditor editor in SystemInstances.Engine.EditorManager.GetEditors()) {
 					if (editor is PIDControlEditor pidEditor) {						
 						if (e.MetaObject.ObjectGuid == pidEditor.ObjectGuid) {
-							Engine.EditorManager.CloseEditor(pidEditor);
+							SystemInstances.Engine.EditorManager.CloseEditor(pidEditor);
 						}
 					}
 				}
@@ -350,7 +350,7 @@ namespace Veltebex.PIDControl {
 				// Find if there are any more PIDs
 				int pidCount = PIDControlCounter();
 				IGVLObject gvlpidRetain = null;
-				foreach (var item in ObjectMgrHelper.FindAllObjects<IGVLObject>(Engine.Projects.PrimaryProject.Handle, null)) {
+				foreach (var item in ObjectMgrHelper.FindAllObjects<IGVLObject>(SystemInstances.Engine.Projects.PrimaryProject.Handle, null)) {
 					if (item != null) {
 						if (item.MetaObject.Name.Contains(_pidRetainGvlName)) {
 							gvlpidRetain = item;
@@ -363,7 +363,7 @@ namespace Veltebex.PIDControl {
 
 					// If no PIDs remain, remove the PidRetainGVL
 					if(pidCount == 0) {
-						ObjectMgr.RemoveObject(Engine.Projects.PrimaryProject.Handle, gvlpidRetain.MetaObject.ObjectGuid);
+						ObjectMgr.RemoveObject(SystemInstances.Engine.Projects.PrimaryProject.Handle, gvlpidRetain.MetaObject.ObjectGuid);
 					}
 				}
 

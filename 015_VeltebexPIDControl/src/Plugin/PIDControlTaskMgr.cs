@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 using static _3S.ElreVia.Core.SystemInstances;
 using _3S.ElreVia.TaskConfig;
 
@@ -103,6 +104,18 @@ namespace Veltebex.PIDControl {
 				}
 			}
 			return false;
+		}
+
+		/// <summary>
+		/// The tasks without the PID prefix that belong to the given application.
+		/// </summary>
+		public static IEnumerable<ITaskObject> FindAllNotPidTasksFrom(IMetaObjectStub application) {
+			foreach (ITaskObject task in FindAllNotPidTasks(application.ProjectHandle)) {
+				IMetaObjectStub taskApplication = CodeObject.Finder.GetApplicationFrom(CodeObject.Stubber.ToStub(task));
+				if (taskApplication != null && taskApplication.ObjectGuid == application.ObjectGuid) {
+					yield return task;
+				}
+			}
 		}
 	}
 }

@@ -35,5 +35,14 @@ namespace CodeBase.Extensions
                 return false;
             }
         }
+
+        /// <summary>
+        /// Gets the editor's object as <typeparamref name="T"/>, for modifying when writable.
+        /// </summary>
+        public static T GetObject<T>(this IEditor editor, bool writable)
+            where T : class
+        {
+            return (writable ? editor.GetObjectToModify() : editor.GetObjectToRead()).Object as T;
+        }
     }
 }

@@ -3,5 +3,6 @@ namespace _3S.ElreVia.ApplicationObject
 {
     public interface IApplicationObject : _3S.ElreVia.Core.Objects.IObject
     {
+        System.Guid ApplicationGuid { get; }
     }
 }

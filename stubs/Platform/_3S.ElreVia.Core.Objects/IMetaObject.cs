@@ -31,6 +31,10 @@ namespace _3S.ElreVia.Core.Objects
 
         bool IsToModify { get; }
 
+        Guid ParentObjectGuid { get; }
+
+        Guid[] SubObjectGuids { get; }
+
         void Save(bool bRemoveFromCache, object context);
     }
 
@@ -46,7 +50,27 @@ namespace _3S.ElreVia.Core.Objects
 
         IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
-        void SetObject(IMetaObject metaObject, bool commit, object hint);
+        void SetObject(IMetaObject metaObject, bool commit, object hint = null);
+
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
+
+        Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
+
+        void RemoveObject(int projectHandle, Guid objectGuid);
+
+        void RenameObject(int projectHandle, Guid objectGuid, string newName);
+
+        event ObjectEventHandler ObjectAdded;
+
+        event ObjectCancelEventHandler ObjectModificationRequested;
+
+        event ObjectCancelEventHandler ObjectRemoving;
+
+        event ObjectRemovedEventHandler ObjectRemoved;
+
+        event ObjectRenamingEventHandler ObjectRenaming;
+
+        event ObjectRenamedEventHandler ObjectRenamed;
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
 

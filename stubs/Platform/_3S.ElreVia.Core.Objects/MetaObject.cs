@@ -21,6 +21,10 @@ namespace _3S.ElreVia.Core.Objects
 
         public bool IsToModify { get; }
 
+        public Guid ParentObjectGuid => Stub.ParentObjectGuid;
+
+        public Guid[] SubObjectGuids => Stub.SubObjectGuids;
+
         internal MetaObjectStub Stub { get; }
 
         /// <summary>Stores the object taken for modification through the object manager.</summary>

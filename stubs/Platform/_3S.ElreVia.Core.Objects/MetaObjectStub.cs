@@ -21,7 +21,7 @@ namespace _3S.ElreVia.Core.Objects
 
         public Guid ParentObjectGuid { get; }
 
-        public string Name { get; }
+        public string Name { get; internal set; }
 
         public Guid[] SubObjectGuids => SubObjects.ToArray();
 

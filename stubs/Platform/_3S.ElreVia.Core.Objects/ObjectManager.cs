@@ -1,6 +1,8 @@
 // Stand-in for the host platform: the object manager, holding each project's objects and
 // auxiliary file entries in memory. Objects are not copied: one taken for modification is the
-// stored object itself, and SetObject tells that it was saved.
+// stored object itself, and SetObject tells that it was saved. Adding, removing, renaming and
+// taking an object for modification raise the events the parts listen to; a handler (or a
+// registered generated-object protector) that cancels makes the request throw its exception.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,7 +13,7 @@ namespace _3S.ElreVia.Core.Objects
 {
     [TypeGuid("{d4349d80-f2a8-4ac3-82ee-972340d354bf}")]
     [SystemInterface("_3S.ElreVia.Core.Objects.IObjectManager")]
-    public class ObjectManager : IObjectManager6
+    public class ObjectManager : IObjectManager8
     {
         private readonly Dictionary<(int, Guid), MetaObjectStub> _objects = new Dictionary<(int, Guid), MetaObjectStub>();
         private readonly Dictionary<(int, string), byte[]> _auxiliaryFileEntries = new Dictionary<(int, string), byte[]>();
@@ -28,6 +30,13 @@ namespace _3S.ElreVia.Core.Objects
                 var siblings = _objects[(projectHandle, parentGuid)].SubObjects;
                 siblings.Insert(index < 0 ? siblings.Count : index, objectGuid);
             }
+            // The object is handed its meta object where it takes one.
+            var metaObjectProperty = obj.GetType().GetProperty("MetaObject");
+            if (metaObjectProperty != null && metaObjectProperty.CanWrite && metaObjectProperty.GetSetMethod() != null)
+            {
+                metaObjectProperty.SetValue(obj, new MetaObject(stub, false));
+            }
+            ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
             return objectGuid;
         }
 
@@ -39,9 +48,78 @@ namespace _3S.ElreVia.Core.Objects
 
         public IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid) => new MetaObject(Get(projectHandle, objectGuid), false);
 
-        public IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid) => new MetaObject(Get(projectHandle, objectGuid), true);
+        public IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid)
+        {
+            MetaObjectStub stub = Get(projectHandle, objectGuid);
+            var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
+            ObjectModificationRequested?.Invoke(this, request);
+            ThrowIfCancelled(request);
+            PlugInCache cache = ComponentManager.Singleton?.PlugInCache;
+            if (cache != null)
+            {
+                foreach (Guid protectorGuid in cache.GetTypesFast(typeof(IGeneratedObjectProtector).FullName))
+                {
+                    var args = new MetaObjectCancelEventArgs(projectHandle, objectGuid);
+                    ((IGeneratedObjectProtector)ComponentManager.Singleton.InstanceFactory.CreateInstance(protectorGuid)).CheckPermissionToModify(null, args);
+                    ThrowIfCancelled(args);
+                }
+            }
+            return new MetaObject(stub, true);
+        }
 
-        public void SetObject(IMetaObject metaObject, bool commit, object hint)
+        public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+
+        /// <summary>Removes the object and everything below it.</summary>
+        public void RemoveObject(int projectHandle, Guid objectGuid)
+        {
+            MetaObjectStub stub = Get(projectHandle, objectGuid);
+            var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
+            ObjectRemoving?.Invoke(this, request);
+            ThrowIfCancelled(request);
+            foreach (Guid child in stub.SubObjectGuids)
+            {
+                RemoveObject(projectHandle, child);
+            }
+            if (stub.ParentObjectGuid != Guid.Empty && _objects.TryGetValue((projectHandle, stub.ParentObjectGuid), out MetaObjectStub parent))
+            {
+                parent.SubObjects.Remove(objectGuid);
+            }
+            _objects.Remove((projectHandle, objectGuid));
+            ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(new MetaObject(stub, false)));
+        }
+
+        public void RenameObject(int projectHandle, Guid objectGuid, string newName)
+        {
+            MetaObjectStub stub = Get(projectHandle, objectGuid);
+            var request = new ObjectRenamingEventArgs(projectHandle, objectGuid, newName);
+            ObjectRenaming?.Invoke(this, request);
+            ThrowIfCancelled(request);
+            string oldName = stub.Name;
+            stub.Name = newName;
+            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(projectHandle, objectGuid, oldName, newName));
+        }
+
+        public event ObjectEventHandler ObjectAdded;
+
+        public event ObjectCancelEventHandler ObjectModificationRequested;
+
+        public event ObjectCancelEventHandler ObjectRemoving;
+
+        public event ObjectRemovedEventHandler ObjectRemoved;
+
+        public event ObjectRenamingEventHandler ObjectRenaming;
+
+        public event ObjectRenamedEventHandler ObjectRenamed;
+
+        private static void ThrowIfCancelled(ObjectCancelEventArgs request)
+        {
+            if (request.Exception != null)
+            {
+                throw request.Exception;
+            }
+        }
+
+        public void SetObject(IMetaObject metaObject, bool commit, object hint = null)
         {
             if (!metaObject.IsToModify)
             {

@@ -44,8 +44,30 @@ namespace _3S.ElreVia.Core.Options
             }
         }
 
+        /// <summary>Writes the root's keys and values in the form Import reads.</summary>
+        public void Save(OptionRoot root, Stream stream)
+        {
+            var options = new XElement("Options");
+            ((OptionKey)GetRootKey(root)).Save(options, root, string.Empty);
+            new XDocument(options).Save(stream);
+        }
+
         private sealed class OptionKey : IOptionKey
         {
+            internal void Save(XElement options, OptionRoot root, string path)
+            {
+                var key = new XElement("Key", new XAttribute("Root", root), new XAttribute("Path", path));
+                foreach (KeyValuePair<string, object> value in _values)
+                {
+                    key.Add(new XElement("Value", new XAttribute("Name", value.Key), Convert.ToString(value.Value, System.Globalization.CultureInfo.InvariantCulture)));
+                }
+                options.Add(key);
+                foreach (KeyValuePair<string, OptionKey> subKey in _subKeys)
+                {
+                    subKey.Value.Save(options, root, path.Length == 0 ? subKey.Key : path + "/" + subKey.Key);
+                }
+            }
+
             private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
             private readonly Dictionary<string, OptionKey> _subKeys = new Dictionary<string, OptionKey>();
 

@@ -1,8 +1,13 @@
 // Stand-in for the host platform: the main window with its open views.
+using System;
+
 namespace _3S.ElreVia.Core.Views
 {
     public interface IView
     {
+        string Caption { get; }
+
+        System.Windows.Forms.Control Control { get; }
     }
 
     public interface IFrame
@@ -11,5 +16,13 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>Sets the main window's caption again from the product and the primary project.</summary>
         void UpdateCaption();
+
+        /// <summary>Sets an open view's caption again.</summary>
+        void UpdateCaption(IView view);
+
+        /// <summary>Creates a view through the view factory registered under the GUID and shows it.</summary>
+        IView OpenView(Guid viewFactoryGuid, string parameter);
+
+        event ViewEventHandler ViewClosed;
     }
 }

@@ -25,6 +25,8 @@ namespace _3S.ElreVia.Core
 
         public IProjects Projects { get; } = new ProjectManager();
 
+        public IEditorManager EditorManager { get; } = new EditorManager();
+
         public IOEMCustomization OEMCustomization { get; } = new EngineOEMCustomization();
 
         public bool Initialized { get; private set; }

@@ -26,5 +26,10 @@ namespace _3S.ElreVia.Core
         {
             return _values.ContainsKey(section + "/" + key);
         }
+
+        public bool GetBoolValue(string section, string key)
+        {
+            return System.Convert.ToBoolean(GetValue(section, key), System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -20,6 +20,8 @@ namespace _3S.ElreVia.Core
 
         IProjects Projects { get; }
 
+        IEditorManager EditorManager { get; }
+
         /// <summary>Raised once the frame's main window is shown.</summary>
         event EngineStateHandler UIReady;
     }

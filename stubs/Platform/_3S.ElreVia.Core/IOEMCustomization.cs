@@ -6,5 +6,7 @@ namespace _3S.ElreVia.Core
         object GetValue(string section, string key);
 
         bool HasValue(string section, string key);
+
+        bool GetBoolValue(string section, string key);
     }
 }

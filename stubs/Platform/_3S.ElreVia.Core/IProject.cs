@@ -11,6 +11,12 @@ namespace _3S.ElreVia.Core
 
         Guid ActiveApplication { get; }
 
+        /// <summary>True for a library project.</summary>
+        bool Library { get; }
+
+        /// <summary>The project's identifier as its file names it.</summary>
+        string Id { get; }
+
         string Path { get; }
 
         bool Dirty { get; }

@@ -16,15 +16,44 @@ namespace _3S.ElreVia.Frame
 
         public IntPtr Handle => Form.Handle;
 
-        /// <summary>The frame opens no views of its own.</summary>
+        private readonly System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form> _views = new System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form>();
+
+        /// <summary>The views opened through OpenView and not closed yet.</summary>
         public IView[] GetViews()
         {
-            return new IView[0];
+            return new System.Collections.Generic.List<IView>(_views.Keys).ToArray();
         }
 
         public void UpdateCaption()
         {
             Form.UpdateCaption();
+        }
+
+        public void UpdateCaption(IView view)
+        {
+            if (_views.TryGetValue(view, out System.Windows.Forms.Form window))
+            {
+                window.Text = view.Caption;
+            }
+        }
+
+        public event ViewEventHandler ViewClosed;
+
+        /// <summary>Each view is shown in a window of its own beside the main window; closing it closes the view.</summary>
+        public IView OpenView(Guid viewFactoryGuid, string parameter)
+        {
+            IView view = ComponentManager.Singleton.InstanceFactory.CreateInstance<IViewFactory>(viewFactoryGuid).Create();
+            var window = new System.Windows.Forms.Form { Text = view.Caption, Size = new System.Drawing.Size(800, 400) };
+            view.Control.Dock = System.Windows.Forms.DockStyle.Fill;
+            window.Controls.Add(view.Control);
+            window.FormClosed += (sender, e) =>
+            {
+                _views.Remove(view);
+                ViewClosed?.Invoke(this, new ViewEventArgs(view));
+            };
+            _views[view] = window;
+            window.Show();
+            return view;
         }
     }
 }

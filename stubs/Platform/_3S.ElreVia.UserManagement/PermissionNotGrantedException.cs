@@ -1,12 +1,12 @@
-// Stand-in for the host platform: the exception thrown when the user management denies an action.
+// Stand-in for the host platform: the user may not do what was asked.
 using System;
 
 namespace _3S.ElreVia.UserManagement
 {
     public class PermissionNotGrantedException : Exception
     {
-        public PermissionNotGrantedException()
-            : base("The permission is not granted.")
+        public PermissionNotGrantedException(string message)
+            : base(message)
         {
         }
     }

@@ -1,0 +1,13 @@
+// Stand-in for the host platform: the handlers of the object manager's events.
+namespace _3S.ElreVia.Core.Objects
+{
+    public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
+
+    public delegate void ObjectCancelEventHandler(object sender, ObjectCancelEventArgs e);
+
+    public delegate void ObjectRemovedEventHandler(object sender, ObjectRemovedEventArgs e);
+
+    public delegate void ObjectRenamingEventHandler(object sender, ObjectRenamingEventArgs e);
+
+    public delegate void ObjectRenamedEventHandler(object sender, ObjectRenamedEventArgs e);
+}
