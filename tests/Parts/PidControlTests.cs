@@ -2,6 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.GVLObject;
+using _3S.ElreVia.LibManObject;
+using _3S.ElreVia.TaskConfig;
+using _3S.ElreVia.VarDeclObject;
+using CodeObject;
 using Veltebex.PIDControl;
 using Veltebex.PIDControl.Logs;
 using Xunit;
@@ -134,6 +145,130 @@ namespace Tests.Parts
             {
                 File.Delete(LogPath(id));
             }
+        }
+
+        private static readonly Guid PidFactoryGuid = new Guid("65080a04-205e-4174-ac7b-aa218b8762ce");
+
+        /// <summary>A PID object added below the project's application as the frame's add-object does it.</summary>
+        private static TestProject CreateProject()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new LibManObject(), "Library Manager", -1);
+            return project;
+        }
+
+        private static PIDControlObject AddPid(TestProject project, string name)
+        {
+            var factory = ComponentManager.Singleton.CreateInstance<IObjectFactory>(PidFactoryGuid);
+            IObject pid = factory.Create();
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), pid, name, -1);
+            factory.ObjectCreated(project.Handle, guid);
+            return (PIDControlObject)pid;
+        }
+
+        private static IMetaObjectStub RetainList(TestProject project)
+        {
+            foreach (Guid guid in CorePlatform.ObjectMgr.GetAllObjects(project.Handle))
+            {
+                IMetaObjectStub stub = project.Stub(guid);
+                if (stub.Name == "PidRetainGVL")
+                    return stub;
+            }
+            return null;
+        }
+
+        [Fact]
+        public void PidObjectAddedFromItsFactoryGeneratesItsCode()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject pid = AddPid(project, "PID_1");
+
+            string model = pid.GetLanguageModel();
+
+            Assert.Equal(1, pid.PidIndex);
+            Assert.Contains("application-id=\"" + project.ActiveApplication + "\"", model);
+            Assert.Contains("name=\"PID_1\"", model);
+            Assert.Contains("PROGRAM PID_1", model);
+            Assert.Contains("SP := SP[1];", model);
+            Assert.Contains("SAMPLE_TIME := 0.1", model);
+            var gvl = (IGVLObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, RetainList(project).ObjectGuid).Object;
+            Assert.Contains("PIDControl_MaxMV : ARRAY[1..1] OF REAL := [30000];", ((ITextVarDeclObject)gvl.Interface).TextDocument.Text);
+        }
+
+        [Fact]
+        public void GuardCancelsEditsOfTheGeneratedVariableList()
+        {
+            TestProject project = CreateProject();
+            AddPid(project, "PID_1");
+            var guard = ComponentManager.Singleton.CreateInstance<IGeneratedObjectProtector>(new Guid("87AD83B6-EFDF-4AD0-ABFE-A86CDC68402E"));
+
+            var onList = new MetaObjectCancelEventArgs(project.Handle, RetainList(project).ObjectGuid);
+            var onPou = new MetaObjectCancelEventArgs(project.Handle, project.Pou);
+            guard.CheckPermissionToModify(null, onList);
+            guard.CheckPermissionToModify(null, onPou);
+
+            Assert.IsType<ApplicationException>(onList.Exception);
+            Assert.Null(onPou.Exception);
+        }
+
+        [Fact]
+        public void AddingAPidObjectIncludesItsLibraries()
+        {
+            TestProject project = CreateProject();
+            var libMan = (LibManObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, Finder.GetLibManFrom(project.Stub(project.ActiveApplication)).ObjectGuid).Object;
+
+            AddPid(project, "PID_1");
+
+            Assert.Equal(new[] { "#NextoPID", "#SysTime", "#CAA Types", "#CAA ResMan", "#CAA MemBlockMan", "#CAA Callback", "#CAA File" },
+                Array.ConvertAll(libMan.GetAllLibraries(false), item => ((LibManObject.LibManItem)item).PlaceholderName));
+        }
+
+        private static ITaskObject[] PidTasks(TestProject project)
+        {
+            return new List<ITaskObject>(PIDControlTaskMgr.FindAllPidTasks(project.Handle)).ToArray();
+        }
+
+        [Fact]
+        public void CompileGivesThePidItsTask()
+        {
+            TestProject project = CreateProject();
+            AddPid(project, "PID_1");
+
+            ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(project.ActiveApplication);
+
+            ITaskObject task = Assert.Single(PidTasks(project));
+            Assert.Equal("PID_1", Assert.Single(task.POUs).Name);
+            Assert.Equal(KindOfTask.Cyclic, task.KindOf);
+        }
+
+        [Fact]
+        public void EmptyPidTaskWhileLoggedInIsReportedAtCompile()
+        {
+            TestProject project = CreateProject();
+            AddPid(project, "PID_1");
+            ((OnlineApplication)CorePlatform.Get<IOnlineManager>().GetApplication(project.ActiveApplication)).Login(false);
+            Guid taskConfig = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Task).ParentObjectGuid;
+            CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TaskObject(), "ATPid11efa6fa_Stale", -1);
+            var storage = CorePlatform.Get<IMessageStorage>();
+            int before = storage.GetMessages(new CompileMessageCategory())?.Length ?? 0;
+
+            ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(project.ActiveApplication);
+
+            IMessage message = storage.GetMessages(new CompileMessageCategory())[before];
+            Assert.Equal(Severity.Error, message.Severity);
+            Assert.Equal(project.ActiveApplication, message.SourcePosition.ObjectGuid);
+            Assert.Equal(2, PidTasks(project).Length);
+        }
+
+        [Fact]
+        public void OpenPidLogTakesExactlyOneBatchArgument()
+        {
+            CorePlatform.Get<IObjectManager>();
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(new Guid("{11096100-3085-4b5e-8f67-7dbfa4d28c2c}"));
+
+            Assert.Equal(new[] { "online", "openpidlogview" }, command.BatchCommand);
+            Assert.Throws<BatchTooFewArgumentsException>(() => command.ExecuteBatch(new string[0]));
+            Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "a", "b" }));
         }
     }
 }

@@ -44,14 +44,18 @@ namespace CodeObject
             return GetPlcDeviceFrom(referenceStub)?.GetDescendants().FirstOrDefault(stub => stub.Is<IApplicationObject>());
         }
 
+        /// <summary>
+        /// A child of the application the reference stub is in (the application itself, or an
+        /// object below it).
+        /// </summary>
         public static IMetaObjectStub GetApplicationChildFrom(this IMetaObjectStub applicationStub, Func<IMetaObjectStub, bool> match)
         {
-            return applicationStub?.GetChildren<IObject>(match).FirstOrDefault();
+            return GetApplicationFrom(applicationStub)?.GetChildren<IObject>(match).FirstOrDefault();
         }
 
         public static IMetaObjectStub GetApplicationChildFrom<TObject>(this IMetaObjectStub applicationStub)
         {
-            return applicationStub?.GetChildren<TObject>().FirstOrDefault();
+            return GetApplicationFrom(applicationStub)?.GetChildren<TObject>().FirstOrDefault();
         }
 
         public static IMetaObjectStub GetLibManFrom(this IMetaObjectStub applicationStub) => GetApplicationChildFrom<ILibManObject>(applicationStub);

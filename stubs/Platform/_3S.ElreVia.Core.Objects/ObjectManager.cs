@@ -1,8 +1,8 @@
 // Stand-in for the host platform: the object manager, holding each project's objects and
 // auxiliary file entries in memory. Objects are not copied: one taken for modification is the
 // stored object itself, and SetObject tells that it was saved. Adding, removing, renaming and
-// taking an object for modification raise the events the parts listen to; a handler (or a
-// registered generated-object protector) that cancels makes the request throw its exception.
+// taking an object for modification raise the events the parts listen to; a handler that
+// cancels makes the request throw its exception.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,16 +54,6 @@ namespace _3S.ElreVia.Core.Objects
             var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
             ObjectModificationRequested?.Invoke(this, request);
             ThrowIfCancelled(request);
-            PlugInCache cache = ComponentManager.Singleton?.PlugInCache;
-            if (cache != null)
-            {
-                foreach (Guid protectorGuid in cache.GetTypesFast(typeof(IGeneratedObjectProtector).FullName))
-                {
-                    var args = new MetaObjectCancelEventArgs(projectHandle, objectGuid);
-                    ((IGeneratedObjectProtector)ComponentManager.Singleton.InstanceFactory.CreateInstance(protectorGuid)).CheckPermissionToModify(null, args);
-                    ThrowIfCancelled(args);
-                }
-            }
             return new MetaObject(stub, true);
         }
 

@@ -1,0 +1,39 @@
+// Stand-in for the host platform: the library manager of an application: the libraries and placeholders it lists.
+using System.Collections.Generic;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.LibManObject
+{
+    public class LibManObject : ILibManObject3
+    {
+        private readonly List<ILibManItem> _items = new List<ILibManItem>();
+
+        public IMetaObject MetaObject { get; set; }
+
+        public ILibManItem[] GetAllLibraries(bool bRecursive) => _items.ToArray();
+
+        /// <summary>A managed library: its namespace is its display name up to the first comma.</summary>
+        public ILibManItem CreateManagedLibManItem(string stDisplayName) => new LibManItem(stDisplayName.Split(',')[0].Trim(), null);
+
+        /// <summary>A placeholder: it names a library only through its default library, which may be null.</summary>
+        public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultLibrary) =>
+            new LibManItem(stDefaultLibrary?.Split(',')[0].Trim(), stPlaceholderName);
+
+        public int IndexOf(ILibManItem item) => _items.IndexOf(item);
+
+        public void Add(ILibManItem item) => _items.Add(item);
+
+        public class LibManItem : ILibManItem
+        {
+            internal LibManItem(string ns, string placeholderName)
+            {
+                Namespace = ns;
+                PlaceholderName = placeholderName;
+            }
+
+            public string Namespace { get; }
+
+            public string PlaceholderName { get; }
+        }
+    }
+}
