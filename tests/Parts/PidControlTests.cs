@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms.DataVisualization.Charting;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.LanguageModel;
@@ -269,6 +270,41 @@ namespace Tests.Parts
             Assert.Equal(new[] { "online", "openpidlogview" }, command.BatchCommand);
             Assert.Throws<BatchTooFewArgumentsException>(() => command.ExecuteBatch(new string[0]));
             Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "a", "b" }));
+        }
+
+        private static Chart NewChart()
+        {
+            var chart = new Chart();
+            chart.ChartAreas.Add(new ChartArea());
+            for (int i = 0; i < 3; i++)
+                chart.Series.Add(new Series());
+            return chart;
+        }
+
+        [Fact]
+        public void TrendChartLoadsSavedPoints()
+        {
+            Chart chart = NewChart();
+            var control = new ChartControl(chart);
+            control.InitializeChart(true, 50, 5);
+
+            bool loaded = control.NewLoadPoints(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(
+                "[#@#PID#@#]-LOOP.CSV Chart File\n0;0;50;40;10;\n1;0.1;50;41;11;"))));
+
+            Assert.True(loaded);
+            Assert.Equal(2, control.SampleCounter);
+            Assert.Equal(new[] { 40.0, 41.0 }, new[] { chart.Series[1].Points[0].YValues[0], chart.Series[1].Points[1].YValues[0] });
+            Assert.Equal(11.0, chart.Series[2].Points[1].YValues[0]);
+        }
+
+        [Fact]
+        public void TrendChartRefusesAFileWithoutItsMarker()
+        {
+            var control = new ChartControl(NewChart());
+            control.InitializeChart(true, 50, 5);
+
+            Assert.False(control.NewLoadPoints(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("0;0;50;40;10;")))));
+            Assert.Equal(0, control.SampleCounter);
         }
     }
 }
