@@ -3,6 +3,9 @@
 // writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
 // identifiers and direct addresses.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using _3S.ElreVia.Core.Components;
@@ -30,6 +33,23 @@ namespace _3S.ElreVia.Core.LanguageModel
             var e = new CompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
             AfterCompile?.Invoke(this, e);
+        }
+
+        /// <summary>The language models the providers put, by the id of each POU they hold.</summary>
+        public IDictionary<Guid, string> LanguageModels { get; } = new Dictionary<Guid, string>();
+
+        public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
+        {
+            string languageModel = provider.GetLanguageModel();
+            foreach (XElement pou in XElement.Parse(languageModel).Elements("pou"))
+            {
+                LanguageModels[new Guid((string)pou.Attribute("id"))] = languageModel;
+            }
+        }
+
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
+        {
+            LanguageModels.Remove(objectGuid);
         }
 
         public IConverterFromIEC GetConverterFromIEC()

@@ -77,6 +77,8 @@ namespace _3S.ElreVia.Core.Objects
         void GetAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
 
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
+
+        IProjectStructure GetProjectStructure(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

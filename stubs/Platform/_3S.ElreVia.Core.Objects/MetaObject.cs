@@ -19,9 +19,9 @@ namespace _3S.ElreVia.Core.Objects
 
         public IObject Object => Stub.Object;
 
-        public bool IsToModify { get; }
-
         public Guid ParentObjectGuid => Stub.ParentObjectGuid;
+
+        public bool IsToModify { get; }
 
         public Guid[] SubObjectGuids => Stub.SubObjectGuids;
 

@@ -1,8 +1,6 @@
 // Stand-in for the host platform: the handlers of the object manager's events.
 namespace _3S.ElreVia.Core.Objects
 {
-    public delegate void ObjectEventHandler(object sender, ObjectEventArgs e);
-
     public delegate void ObjectCancelEventHandler(object sender, ObjectCancelEventArgs e);
 
     public delegate void ObjectRemovedEventHandler(object sender, ObjectRemovedEventArgs e);

@@ -1,13 +1,9 @@
-// Stand-in for the host platform: the device an online application runs on, and its file directory service.
+// Stand-in for the host platform: the device with its file directory service.
 using System;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public interface IOnlineDevice
-    {
-    }
-
-    public interface IOnlineDevice10 : IOnlineDevice
+    public interface IOnlineDevice10 : IOnlineDevice2
     {
         IDirectoryFunctionService CreateDirFunctionService();
     }

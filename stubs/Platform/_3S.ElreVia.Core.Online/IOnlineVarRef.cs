@@ -1,4 +1,8 @@
-// Stand-in for the host platform: a watched variable of an online application: its value, a value prepared for writing, and a change event.
+// Stand-in for the host platform: a watched variable (or device parameter) on the device, its value
+// and state, the value prepared for writing, and a change event.
+using System;
+using System.Collections.Generic;
+
 namespace _3S.ElreVia.Core.Online
 {
     public delegate void OnlineVarRefEventHandler(IOnlineVarRef varRef);
@@ -9,12 +13,15 @@ namespace _3S.ElreVia.Core.Online
 
         VarRefState State { get; }
 
+        object PreparedValue { get; set; }
+
         event OnlineVarRefEventHandler Changed;
+
+        void Release();
     }
 
     public interface IOnlineVarRef2 : IOnlineVarRef
     {
-        object PreparedValue { get; set; }
     }
 
     public interface IOnlineVarRef6 : IOnlineVarRef2

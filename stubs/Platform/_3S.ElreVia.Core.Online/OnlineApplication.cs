@@ -1,31 +1,35 @@
-// Stand-in for the host platform: an application on a device as the online manager sees it. The
-// device answers in-process: its variables are values held here by expression, written through
-// WriteVariables, and its files are held by the online device.
+// Stand-in for the host platform: an application on a device as the online manager sees it; the
+// device is the in-process OnlineDevice, connected by Login. The application's variables are
+// values held here by expression, written through WriteVariables (device parameters go to the
+// device).
 using System;
 using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineApplication : IOnlineApplication13
+    public class OnlineApplication : IOnlineApplication9, IOnlineApplication13
     {
         private readonly OnlineManager _manager;
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private readonly List<OnlineVarRef> _watches = new List<OnlineVarRef>();
         private ApplicationState _state = ApplicationState.none;
 
-        public OnlineApplication()
+        public OnlineApplication(Guid applicationGuid)
         {
-        }
-
-        internal OnlineApplication(OnlineManager manager, Guid applicationGuid)
-        {
-            _manager = manager;
             ApplicationGuid = applicationGuid;
         }
 
-        public bool IsLoggedIn { get; private set; }
+        internal OnlineApplication(OnlineManager manager, Guid applicationGuid)
+            : this(applicationGuid)
+        {
+            _manager = manager;
+        }
 
         public Guid ApplicationGuid { get; }
+
+        public bool IsLoggedIn { get; private set; }
+
+        public IOnlineDevice OnlineDevice { get; } = new OnlineDevice();
 
         public ApplicationState ApplicationState
         {
@@ -37,16 +41,17 @@ namespace _3S.ElreVia.Core.Online
             }
         }
 
-        public IOnlineDevice OnlineDevice { get; } = new OnlineDevice();
+        public event AfterApplicationResetEventHandler AfterApplicationReset;
 
         public event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
         public void Login() => Login(false);
 
+        /// <summary>Tells the manager's listeners before and after; a listener's cancel exception is thrown.</summary>
         public bool Login(bool bDownload)
         {
             _manager?.OnLoggingIn(ApplicationGuid);
-            IsLoggedIn = true;
+            IsLoggedIn = ((OnlineDevice)OnlineDevice).IsConnected = true;
             ApplicationState = ApplicationState.stop;
             _manager?.OnLoggedIn(ApplicationGuid);
             return true;
@@ -60,12 +65,20 @@ namespace _3S.ElreVia.Core.Online
             _manager?.OnLoggedOut(ApplicationGuid);
         }
 
-        /// <summary>Each reference's prepared value becomes the variable's value; its watches are told.</summary>
+        public void Reset(ResetOption option)
+        {
+            AfterApplicationReset?.Invoke(this, new OnlineResetEventArgs(ApplicationGuid, option));
+        }
+
+        /// <summary>Each variable's prepared value becomes its value, and its watches are told; device parameters go to the device.</summary>
         public void WriteVariables(IOnlineVarRef[] varRefs)
         {
             foreach (OnlineVarRef varRef in varRefs)
             {
-                SetValue(varRef.Expression, varRef.PreparedValue);
+                if (varRef.Expression != null)
+                    SetValue(varRef.Expression, varRef.PreparedValue);
+                else
+                    ((OnlineDevice)OnlineDevice).WriteVariables(new IOnlineVarRef[] { varRef });
             }
         }
 

@@ -1,5 +1,6 @@
-// Stand-in for the host platform: the device an online application runs on. Its file directory is
-// held in memory: files are put here and listed through the directory service.
+// Stand-in for the host platform: the device an application runs on; it answers in-process, keeps
+// the values written to it by parameter id, and holds its file directory in memory (files are put
+// here and listed through the directory service).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +11,25 @@ namespace _3S.ElreVia.Core.Online
     public class OnlineDevice : IOnlineDevice10
     {
         private readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
+
+        public bool IsConnected { get; set; }
+
+        public IDictionary<long, object> Values { get; } = new Dictionary<long, object>();
+
+        public IOnlineVarRef[] PreparedVarRefs => OnlineVarRef.Prepared.ToArray();
+
+        public void Disconnect()
+        {
+            IsConnected = false;
+        }
+
+        public void WriteVariables(IOnlineVarRef[] varRefs)
+        {
+            foreach (OnlineVarRef varRef in varRefs)
+            {
+                Values[varRef.ParameterId] = varRef.PreparedValue;
+            }
+        }
 
         public void PutFile(string name, byte[] content) => _files[name] = content;
 

@@ -1,21 +1,21 @@
-// Stand-in for the host platform: tells which application an online event is about, and the handlers of those events.
+// Stand-in for the host platform: arguments of an online-manager event about one application, and
+// the handlers of those events.
 using System;
+using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
     public class OnlineEventArgs : EventArgs
     {
-        public OnlineEventArgs(Guid applicationGuid)
+        public OnlineEventArgs(Guid guidObject)
         {
-            ApplicationGuid = applicationGuid;
+            GuidObject = guidObject;
         }
 
-        public Guid ApplicationGuid { get; }
+        public Guid GuidObject { get; }
+
+        public Guid ApplicationGuid => GuidObject;
     }
-
-    public delegate void AfterApplicationLoginEventHandler(object sender, OnlineEventArgs e);
-
-    public delegate void AfterApplicationLogoutEventHandler(object sender, OnlineEventArgs e);
 
     public delegate void ApplicationStateChangedEventHandler(object sender, OnlineEventArgs e);
 }

@@ -12,6 +12,17 @@ namespace _3S.ElreVia.Core.Online
     {
         private readonly Dictionary<Guid, OnlineApplication> _applications = new Dictionary<Guid, OnlineApplication>();
 
+        public IOnlineApplication GetApplication(Guid applicationGuid)
+        {
+            if (!_applications.TryGetValue(applicationGuid, out OnlineApplication application))
+            {
+                _applications[applicationGuid] = application = new OnlineApplication(this, applicationGuid);
+            }
+            return application;
+        }
+
+        public event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
+
         public event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
         public event AfterApplicationLoginEventHandler AfterApplicationLogin;
@@ -20,13 +31,20 @@ namespace _3S.ElreVia.Core.Online
 
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
-        public IOnlineApplication GetApplication(Guid applicationGuid)
+        public void Login(Guid applicationGuid)
         {
-            if (!_applications.TryGetValue(applicationGuid, out OnlineApplication application))
-            {
-                _applications[applicationGuid] = application = new OnlineApplication(this, applicationGuid);
-            }
-            return application;
+            ((OnlineApplication)GetApplication(applicationGuid)).Login();
+        }
+
+        public void Logout(Guid applicationGuid)
+        {
+            ((OnlineApplication)GetApplication(applicationGuid)).Logout();
+        }
+
+        /// <summary>Downloads to the device stand-in, which takes any application; then tells the listeners.</summary>
+        public void Download(Guid applicationGuid, KindOfDownloadCommand kindOf)
+        {
+            AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
         }
 
         /// <summary>A watch of the variable in the application the reference names.</summary>

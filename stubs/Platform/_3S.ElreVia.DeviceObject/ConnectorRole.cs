@@ -4,6 +4,7 @@ namespace _3S.ElreVia.DeviceObject
     public enum ConnectorRole
     {
         Parent,
-        Child
+        Child,
+        Master
     }
 }
