@@ -306,5 +306,49 @@ namespace Tests.Parts
             Assert.False(control.NewLoadPoints(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("0;0;50;40;10;")))));
             Assert.Equal(0, control.SampleCounter);
         }
+
+        [Fact]
+        public void TuningDialogRunsAStepTestOnTheEditorsChart()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject pid = AddPid(project, "PID_1");
+            pid.ChartSampleTime = 1;
+            var editor = (PIDControlEditor)ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Views.IModelessEditorViewFactory>(new Guid("97435d38-dea7-4be0-97c3-c4b312f8a7c8")).Create();
+            editor.SetObject(project.Handle, pid.MetaObject.ObjectGuid);
+            var control = (PIDControlEditorControl)editor.Control;
+            control.Reload();
+            var app = (OnlineApplication)CorePlatform.Get<IOnlineManager>().GetApplication(project.ActiveApplication);
+            app.Login(false);
+            app.SetValue("PID_1.PV", 10.0);
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            editor.OnlineState = new _3S.ElreVia.OnlineUI.OnlineState(project.ActiveApplication);
+
+            using (var form = new System.Windows.Forms.Form())
+            using (var tuning = new Veltebex.PIDControl.Screens.TuningForm(control))
+            {
+                form.Controls.Add(control);
+                form.Show();
+                tuning.Show();
+                tuning.startButton_Click(null, EventArgs.Empty);
+                // The plant: PV holds 10 until sample 32, then ramps as in the calculation tests.
+                while (control.ContTuning < 100)
+                {
+                    System.Windows.Forms.Application.DoEvents();
+                    app.SetValue("PID_1.PV", control.ContTuning <= 32 ? 10.0 : control.ContTuning - 22.0);
+                }
+                tuning.startButton_Click(null, EventArgs.Empty);
+
+                // The MV stepped by the dialog's step, a percentage of the raw MV span, after the baseline.
+                Assert.True(control.DeltaMV > 0);
+                Assert.Equal(control.AntManualMV + control.DeltaMV, control.VarManualMV, 6);
+                var expected = new Tuning(control.ListTuning, 0, control.EndPointMV + 1, control.DeltaMV, 3);
+                expected.ControllerParameters(1, control.ChartSampleTime, TuningMethod.PURESTAT);
+                Assert.Equal(expected.GetGp, tuning.Gp, 9);
+                Assert.Equal(expected.GetTi, tuning.Ti, 9);
+                Assert.Equal(expected.GetTd, tuning.Td, 9);
+                Assert.False(control.ExecutingTuning);
+            }
+        }
     }
 }
