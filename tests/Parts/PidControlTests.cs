@@ -307,16 +307,66 @@ namespace Tests.Parts
             Assert.Equal(0, control.SampleCounter);
         }
 
+        /// <summary>The PID's editor from its registered editor factory, as the frame opens it.</summary>
+        private static PIDControlEditor OpenEditor(TestProject project, PIDControlObject pid)
+        {
+            var editor = (PIDControlEditor)ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Views.IModelessEditorViewFactory>(new Guid("97435d38-dea7-4be0-97c3-c4b312f8a7c8")).Create();
+            editor.SetObject(project.Handle, pid.MetaObject.ObjectGuid);
+            ((PIDControlEditorControl)editor.Control).Reload();
+            return editor;
+        }
+
+        private static T Find<T>(System.Windows.Forms.Control parent, string name) where T : System.Windows.Forms.Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        [Fact]
+        public void ChartSettingsDialogStoresTheSettingsInThePid()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject pid = AddPid(project, "PID_1");
+            PIDControlEditor editor = OpenEditor(project, pid);
+
+            using (var dialog = new Veltebex.PIDControl.Screens.ChartConfig((PIDControlEditorControl)editor.Control))
+            {
+                dialog.Show();
+                Find<System.Windows.Forms.NumericUpDown>(dialog, "pointsOnChartNum").Value = 80;
+                Find<System.Windows.Forms.NumericUpDown>(dialog, "storedPointsNum").Value = 2000;
+                Find<System.Windows.Forms.Button>(dialog, "okButton").PerformClick();
+            }
+
+            var saved = (PIDControlObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, pid.MetaObject.ObjectGuid).Object;
+            Assert.Equal(80, saved.PointsOnChartArea);
+            Assert.Equal(2000, saved.MaxStoredPoints);
+        }
+
+        [Fact]
+        public void OpenPidLogCommandOpensTheLogViewListingThePids()
+        {
+            TestProject project = CreateProject();
+            AddPid(project, "PID_1");
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            var command = ComponentManager.Singleton.CreateInstance<IStandardCommand>(new Guid("{11096100-3085-4b5e-8f67-7dbfa4d28c2c}"));
+
+            command.ExecuteBatch(new[] { "arguments" });
+
+            var view = Assert.IsType<PIDLogView>(engine.Frame.GetViews()[engine.Frame.GetViews().Length - 1]);
+            System.Windows.Forms.Application.DoEvents();
+            var grid = Find<System.Windows.Forms.DataGridView>(view.Control, "logPIDControllersDataGrid");
+            Assert.Equal("PID_1", grid.Rows[0].Cells[0].Value);
+            view.Control.FindForm().Hide();
+        }
+
         [Fact]
         public void TuningDialogRunsAStepTestOnTheEditorsChart()
         {
             TestProject project = CreateProject();
             PIDControlObject pid = AddPid(project, "PID_1");
             pid.ChartSampleTime = 1;
-            var editor = (PIDControlEditor)ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Views.IModelessEditorViewFactory>(new Guid("97435d38-dea7-4be0-97c3-c4b312f8a7c8")).Create();
-            editor.SetObject(project.Handle, pid.MetaObject.ObjectGuid);
+            PIDControlEditor editor = OpenEditor(project, pid);
             var control = (PIDControlEditorControl)editor.Control;
-            control.Reload();
             var app = (OnlineApplication)CorePlatform.Get<IOnlineManager>().GetApplication(project.ActiveApplication);
             app.Login(false);
             app.SetValue("PID_1.PV", 10.0);
