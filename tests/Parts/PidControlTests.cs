@@ -134,6 +134,24 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void PidLogIsSavedAsAUserFile()
+        {
+            string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
+            string csv = Path.Combine(Path.GetTempPath(), id + ".csv");
+            var at = new DateTime(2024, 3, 1, 10, 0, 0);
+            WriteLog(LogPath(id), at, at.AddSeconds(1), 56 + 2 * 16, (0, 50, 40, 10), (250, 50, 41, 11));
+
+            LogFileHelper.GetMethod("SaveLogFile").Invoke(null, new object[] { csv, id, 100u, "PID_1" });
+
+            string[] lines = File.ReadAllLines(csv);
+            File.Delete(csv);
+            Assert.Equal("[#@#PID#@#]-PID_1 Log File", lines[0]);
+            Assert.Equal(4, lines.Length);
+            Assert.StartsWith("1;250;", lines[3]);
+            Assert.False(File.Exists(LogPath(id)));
+        }
+
+        [Fact]
         public void PidLogShorterThanOneRecordIsNotRead()
         {
             string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
