@@ -275,7 +275,7 @@ namespace Tests.Parts
 
             IMessage message = storage.GetMessages(new CompileMessageCategory())[before];
             Assert.Equal(Severity.Error, message.Severity);
-            Assert.Equal(project.ActiveApplication, message.SourcePosition.ObjectGuid);
+            Assert.Equal(project.ActiveApplication, ((CodeBase.Messages.Message)message).ObjectGuid);
             Assert.Equal(2, PidTasks(project).Length);
         }
 

@@ -9,8 +9,4 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         IExpression WatchExpression { get; }
     }
-
-    public interface IExpression
-    {
-    }
 }

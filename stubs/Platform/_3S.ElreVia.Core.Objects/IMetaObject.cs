@@ -79,6 +79,8 @@ namespace _3S.ElreVia.Core.Objects
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
 
         IProjectStructure GetProjectStructure(int projectHandle);
+
+        IObjectFactoryManager ObjectFactoryManager { get; }
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -1,10 +1,15 @@
-// Stand-in for the host platform: the device with its file directory service.
+// Stand-in for the host platform: the device with its custom services (a request of a service group
+// and command, written by the caller, and the device's answer) and its file directory service.
 using System;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public interface IOnlineDevice10 : IOnlineDevice2
+    public interface IOnlineDevice10 : IOnlineDevice3
     {
+        ICustomServiceWriter CreateCustomService(long serviceGroup, int command, int protocolId);
+
+        IServiceReader ExecuteService(ICustomServiceWriter service);
+
         IDirectoryFunctionService CreateDirFunctionService();
     }
 

@@ -17,5 +17,7 @@ namespace _3S.ElreVia.Core.Online
         IOnlineApplication GetApplication(Guid applicationGuid);
 
         IOnlineVarRef CreateWatch(IVarRef varRef);
+
+        IOnlineDevice GetOnlineDevice(System.Guid deviceGuid);
     }
 }

@@ -9,15 +9,21 @@ namespace _3S.ElreVia.Core.Online
 
     public interface IOnlineVarRef
     {
-        object Value { get; }
+        object PreparedValue { get; set; }
+
+        void Release();
 
         VarRefState State { get; }
 
-        object PreparedValue { get; set; }
+        object Value { get; }
+
+        _3S.ElreVia.Core.LanguageModel.IExpression Expression { get; }
+
+        void ResumeMonitoring();
+
+        void SuspendMonitoring();
 
         event OnlineVarRefEventHandler Changed;
-
-        void Release();
     }
 
     public interface IOnlineVarRef2 : IOnlineVarRef

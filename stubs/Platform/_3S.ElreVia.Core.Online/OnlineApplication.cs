@@ -75,8 +75,8 @@ namespace _3S.ElreVia.Core.Online
         {
             foreach (OnlineVarRef varRef in varRefs)
             {
-                if (varRef.Expression != null)
-                    SetValue(varRef.Expression, varRef.PreparedValue);
+                if (varRef.ExpressionText != null)
+                    SetValue(varRef.ExpressionText, varRef.PreparedValue);
                 else
                     ((OnlineDevice)OnlineDevice).WriteVariables(new IOnlineVarRef[] { varRef });
             }
@@ -88,14 +88,14 @@ namespace _3S.ElreVia.Core.Online
             _values[expression] = value;
             foreach (OnlineVarRef watch in _watches.ToArray())
             {
-                if (string.Equals(watch.Expression, expression, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(watch.ExpressionText, expression, StringComparison.OrdinalIgnoreCase))
                 {
                     watch.RaiseChanged();
                 }
             }
         }
 
-        internal OnlineVarRef Watch(string expression)
+        internal OnlineVarRef Watch(_3S.ElreVia.Core.LanguageModel.IExpression expression)
         {
             var watch = new OnlineVarRef(this, expression);
             _watches.Add(watch);

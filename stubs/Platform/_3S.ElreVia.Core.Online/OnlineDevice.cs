@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineDevice : IOnlineDevice10
+    public partial class OnlineDevice : IOnlineDevice10
     {
         private readonly Dictionary<string, byte[]> _files = new Dictionary<string, byte[]>();
 

@@ -8,7 +8,7 @@ namespace _3S.ElreVia.Core.Online
 {
     [TypeGuid("{58994141-ffd6-4752-888a-b256e7c8cf55}")]
     [SystemInterface("_3S.ElreVia.Core.Online.IOnlineManager")]
-    public class OnlineManager : IOnlineManager8
+    public partial class OnlineManager : IOnlineManager8
     {
         private readonly Dictionary<Guid, OnlineApplication> _applications = new Dictionary<Guid, OnlineApplication>();
 
@@ -50,7 +50,7 @@ namespace _3S.ElreVia.Core.Online
         /// <summary>A watch of the variable in the application the reference names.</summary>
         public IOnlineVarRef CreateWatch(IVarRef varRef)
         {
-            return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression.ToString());
+            return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
         }
 
         /// <summary>Raises the before-login event; a handler's cancel exception is thrown.</summary>

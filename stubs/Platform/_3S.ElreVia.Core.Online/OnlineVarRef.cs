@@ -2,14 +2,16 @@
 // online application (by expression); a prepared value waits for the next write.
 using System;
 using System.Collections.Generic;
+using _3S.ElreVia.Core.LanguageModel;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineVarRef : IOnlineVarRef6
+    public partial class OnlineVarRef : IOnlineVarRef6
     {
         internal static readonly List<OnlineVarRef> Prepared = new List<OnlineVarRef>();
 
         private readonly OnlineApplication _application;
+        private readonly IExpression _expression;
         private object _preparedValue;
 
         public OnlineVarRef(long parameterId)
@@ -17,16 +19,16 @@ namespace _3S.ElreVia.Core.Online
             ParameterId = parameterId;
         }
 
-        internal OnlineVarRef(OnlineApplication application, string expression)
+        internal OnlineVarRef(OnlineApplication application, IExpression expression)
         {
             _application = application;
-            Expression = expression;
+            _expression = expression;
         }
 
         public long ParameterId { get; }
 
-        /// <summary>The watched variable's expression; null for a device parameter.</summary>
-        public string Expression { get; }
+        /// <summary>The watched variable's expression as text; null for a device parameter.</summary>
+        internal string ExpressionText => _expression?.ToString();
 
         public object PreparedValue
         {
@@ -40,12 +42,6 @@ namespace _3S.ElreVia.Core.Online
                 }
             }
         }
-
-        /// <summary>The variable's value; null until the application is logged in and the variable has one.</summary>
-        public object Value => _application != null && _application.IsLoggedIn && _application.TryGetValue(Expression, out object value) ? value : null;
-
-        public VarRefState State => _application == null || !_application.IsLoggedIn ? VarRefState.NotLoggedIn
-            : _application.TryGetValue(Expression, out object _) ? VarRefState.Good : VarRefState.Unknown;
 
         public event OnlineVarRefEventHandler Changed;
 

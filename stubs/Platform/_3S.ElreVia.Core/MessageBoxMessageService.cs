@@ -45,6 +45,11 @@ namespace _3S.ElreVia.Core
             Error(stMessage);
         }
 
+        public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments)
+        {
+            Error(stMessage);
+        }
+
         public void Warning(string stMessage, string stMessageKey, params object[] messageArguments)
         {
             Warning(stMessage);

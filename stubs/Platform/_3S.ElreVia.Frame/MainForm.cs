@@ -11,7 +11,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.Frame
 {
-    public class MainForm : Form
+    public partial class MainForm : Form
     {
         private readonly MenuStrip _menu = new MenuStrip();
         private readonly TreeView _projectTree = new TreeView { Dock = DockStyle.Fill };
@@ -36,6 +36,7 @@ namespace _3S.ElreVia.Frame
             ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().MessageAdded += OnMessageAdded;
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
+            JoinSecondNamespace();
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -53,18 +54,18 @@ namespace _3S.ElreVia.Frame
             var menus = new Dictionary<Guid, ToolStripMenuItem>();
             foreach (Guid commandGuid in commandManager.CommandGuids)
             {
-                dynamic command;
+                object command;
                 string name;
                 Guid category;
                 try
                 {
                     command = commandManager.GetCommandObject(commandGuid);
-                    if (!command.IsVisible(false))
+                    if (!Command(command).IsVisible(false))
                     {
                         continue;
                     }
-                    name = command.Name;
-                    category = command.Category;
+                    name = Command(command).Name;
+                    category = Command(command).Category;
                 }
                 catch (Exception e)
                 {
@@ -79,7 +80,10 @@ namespace _3S.ElreVia.Frame
                     menus[category] = menu;
                 }
                 var item = new ToolStripMenuItem(string.IsNullOrEmpty(name) ? commandGuid.ToString("B") : name) { Tag = commandGuid };
-                item.Click += OnCommandClick;
+                if (IsListCommand(command))
+                    AddSubcommands(item);
+                else
+                    item.Click += OnCommandClick;
                 menu.DropDownItems.Add(item);
             }
             foreach (ToolStripMenuItem menu in menus.Values.OrderBy(m => m.Text, StringComparer.CurrentCultureIgnoreCase))
@@ -89,6 +93,7 @@ namespace _3S.ElreVia.Frame
                 menu.DropDownItems.AddRange(items);
                 _menu.Items.Add(menu);
             }
+            _menu.Items.Add(ObjectMenu());
             var help = new ToolStripMenuItem("?");
             help.DropDownItems.Add("Plug-ins", null, (s, e) => ShowPlugIns());
             _menu.Items.Add(help);
@@ -119,7 +124,7 @@ namespace _3S.ElreVia.Frame
             {
                 try
                 {
-                    item.Enabled = ((dynamic)((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
+                    item.Enabled = Command(((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
                 }
                 catch (Exception)
                 {
@@ -133,10 +138,10 @@ namespace _3S.ElreVia.Frame
         {
             var commandGuid = (Guid)((ToolStripMenuItem)sender).Tag;
             var commandManager = (CommandManager)Engine.CommandManager;
-            dynamic command = commandManager.GetCommandObject(commandGuid);
+            object command = commandManager.GetCommandObject(commandGuid);
             try
             {
-                string[] arguments = command.CreateBatchArguments();
+                string[] arguments = Command(command).CreateBatchArguments();
                 if (arguments != null)
                 {
                     commandManager.Execute(commandGuid, command, arguments);
@@ -175,6 +180,7 @@ namespace _3S.ElreVia.Frame
                         node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
                     }
                 }
+                AddSecondNamespaceObjects(node, project.Handle);
                 node.Expand();
             }
             _projectTree.EndUpdate();

@@ -1,0 +1,12 @@
+// Stand-in for the host platform: the installed device descriptions.
+using _3S.ElreVia.DeviceObject;
+
+namespace _3S.ElreVia.Core.Device
+{
+    public interface IDeviceRepository
+    {
+        IDeviceDescription[] GetAllDevices();
+
+        IDeviceDescription GetDevice(IDeviceIdentification deviceIdentification);
+    }
+}
