@@ -1,16 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Ethercat;
+using Evsatro.CYTATRO;
 using Xunit;
 
 namespace Tests.Parts
 {
     public class EthercatTests
     {
+        private const string Esi =
+            "<EtherCATInfo><Vendor><Id>#x00000A1B</Id><Name>Test Vendor</Name></Vendor>" +
+            "<Descriptions><Groups><Group><Type>IO</Type><Name>IO</Name></Group></Groups><Devices>" +
+            "<Device Physics=\"YY\"><Type ProductCode=\"#x00001001\" RevisionNo=\"#x00000002\">DIO8</Type>" +
+            "<Name>Digital IO 8</Name><GroupType>IO</GroupType>" +
+            "<Sm StartAddress=\"#x1000\" ControlByte=\"#x24\" Enable=\"1\">Outputs</Sm>" +
+            "<Sm StartAddress=\"#x1100\" ControlByte=\"#x20\" Enable=\"1\">Inputs</Sm>" +
+            "<RxPdo Fixed=\"1\" Sm=\"0\"><Index>#x1600</Index><Name>Outputs</Name>" +
+            "<Entry><Index>#x7000</Index><SubIndex>1</SubIndex><BitLen>8</BitLen><Name>Out</Name><DataType>USINT</DataType></Entry></RxPdo>" +
+            "<TxPdo Fixed=\"1\" Sm=\"1\"><Index>#x1A00</Index><Name>Inputs</Name>" +
+            "<Entry><Index>#x6000</Index><SubIndex>1</SubIndex><BitLen>8</BitLen><Name>In</Name><DataType>USINT</DataType></Entry></TxPdo>" +
+            "</Device></Devices></Descriptions></EtherCATInfo>";
+
+        [Fact]
+        public void InstalledDescriptionGivesOneSlaveDevice()
+        {
+            CorePlatform.Get<IEngine>();
+            var plugIns = ComponentManager.Singleton.PlugInCache;
+            var factory = plugIns.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<IDeviceDescriptionConverterFactory>(g))
+                .Single(f => f is EthercatDeviceDescriptionConverterFactory);
+
+            var converter = factory.Create();
+            converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(Esi)), "DIO8.xml");
+            var description = new MemoryStream();
+            converter.GetDeviceDescription(0, description);
+
+            Assert.Equal(1, converter.DeviceDescriptionCount);
+            description.Position = 0;
+            var id = XDocument.Load(description).Descendants("DeviceIdentification").Single();
+            Assert.Equal("40065", id.Element("Type").Value);
+        }
+
+        [Fact]
+        public void HiddenRevisionOfADeviceComesAsAHiddenDescriptionBeforeIt()
+        {
+            var converter = new EthercatDeviceDescriptionConverterFactory().Create();
+            string esi = Esi.Replace("<Name>Digital IO 8</Name>", "<HideType ProductCode=\"#x00001001\" RevisionNo=\"#x00000001\" /><Name>Digital IO 8</Name>");
+            CorePlatform.Get<IEngine>();
+
+            converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(esi)), "DIO8.xml");
+            var hidden = new MemoryStream();
+            converter.GetDeviceDescription(0, hidden);
+            hidden.Position = 0;
+
+            Assert.Equal(2, converter.DeviceDescriptionCount);
+            Assert.Equal("true", XDocument.Load(hidden).Root.Element("Device").Attribute("hideInCatalogue").Value);
+        }
+
+        [Fact]
+        public void AFileThatIsNoDeviceDescriptionIsReportedAndGivesNone()
+        {
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            IMessageService shown = engine.MessageService;
+            var errors = new Errors();
+            engine.SetMessageService(errors);
+            try
+            {
+                var converter = new EthercatDeviceDescriptionConverterFactory().Create();
+
+                converter.Import(new MemoryStream(Encoding.UTF8.GetBytes("<EtherCATConfig />")), "Config.xml");
+
+                Assert.Equal(0, converter.DeviceDescriptionCount);
+                Assert.Single(errors.Shown);
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
+        [Fact]
+        public void DeviceUpdateKeepsThePdoAndSyncManagerSettingsOfASlave()
+        {
+            CorePlatform.Get<IEngine>();
+            var factory = ComponentManager.Singleton.CreateInstance<IUpdateDeviceParametersFactory2>(new Guid("{99d149e6-839d-4b7f-811d-fb1430289fd3}"));
+            var slave = new Connector { ModuleType = ETCConstants.SLAVE_TYPE }
+                .Add(ETCConstants.ETC_SYNCMANPARAADR, "16#1000")
+                .Add(ETCConstants.ETC_PRODUCTCODESLAVE, "16#1001");
+
+            Assert.True(factory.GetMatch(null, slave));
+            Assert.False(factory.MergeParameter(slave, slave.GetParameter(ETCConstants.ETC_SYNCMANPARAADR), null));
+            Assert.True(factory.MergeParameter(slave, slave.GetParameter(ETCConstants.ETC_PRODUCTCODESLAVE), null));
+        }
+
+        [Fact]
+        public void BatchSavingIsTheSystemInstanceOfItsInterface()
+        {
+            var manager = CorePlatform.Get<IObjectsModifyingManager>();
+
+            Assert.IsType<ObjectsModifyingManager>(manager);
+            manager.ActiveManager();
+            manager.SaveAllObjectsInCache();
+        }
+
         [Fact]
         public void NextFreeAddressFollowsTheRangeOfAChannel()
         {
             var range = new IecVariableRange(new IecVariable("%QB10"), 4);
 
             Assert.Equal("%QB14", (range.End + 1).ToString());
+        }
+    
+        private sealed class Errors : IMessageService
+        {
+            public readonly List<string> Shown = new List<string>();
+
+            public void Error(string stMessage) => Shown.Add(stMessage);
+            public void Error(string stMessage, string stMessageKey, params object[] messageArguments) => Shown.Add(stMessage);
+            public void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs) => Shown.Add(stMessage);
+            public void Warning(string stMessage) => Shown.Add(stMessage);
+            public void Warning(string stMessage, string stMessageKey, params object[] messageArguments) => Shown.Add(stMessage);
+            public void Information(string stMessage) => Shown.Add(stMessage);
+            public void Information(string stMessage, string stMessageKey, params object[] messageArguments) => Shown.Add(stMessage);
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult) => defaultResult;
+            public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey, params object[] messageArguments) => defaultResult;
         }
     }
 }

@@ -21,6 +21,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
 
+        ICompileContext GetCompileContext(System.Guid applicationGuid);
+
         IVarRef GetVarReference(Guid applicationGuid, string stExpression);
 
         IVarRef[] GetAllVarReferences(string stInstancePath, string[] filter);

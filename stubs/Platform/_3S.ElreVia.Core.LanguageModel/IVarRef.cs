@@ -1,4 +1,5 @@
-// Stand-in for the host platform: a reference to a variable of an application, by its watch expression.
+// Stand-in for the host platform: the reference to a variable of an application, by its watch
+// expression, and the compile context it comes from.
 using System;
 
 namespace _3S.ElreVia.Core.LanguageModel
@@ -8,5 +9,12 @@ namespace _3S.ElreVia.Core.LanguageModel
         Guid ApplicationGuid { get; }
 
         IExpression WatchExpression { get; }
+
+        string Expression { get; }
+    }
+
+    public interface ICompileContext
+    {
+        System.Guid ApplicationGuid { get; }
     }
 }

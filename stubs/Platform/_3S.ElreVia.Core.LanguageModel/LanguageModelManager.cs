@@ -65,6 +65,12 @@ namespace _3S.ElreVia.Core.LanguageModel
             LanguageModels.Remove(objectGuid);
         }
 
+        /// <summary>No code is built, so no application has a compile context.</summary>
+        public ICompileContext GetCompileContext(Guid applicationGuid)
+        {
+            return null;
+        }
+
         public IConverterFromIEC GetConverterFromIEC()
         {
             return new FromIec();
@@ -284,6 +290,8 @@ namespace _3S.ElreVia.Core.LanguageModel
             public Guid ApplicationGuid { get; }
 
             public IExpression WatchExpression => this;
+
+            public string Expression => _expression;
 
             /// <summary>No code is compiled here, so the expression has no compiled type.</summary>
             public ICompiledType Type => null;

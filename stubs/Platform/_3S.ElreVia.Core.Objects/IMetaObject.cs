@@ -17,6 +17,8 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         Type ObjectType { get; }
+
+        IObjectProperty[] Properties { get; }
     }
 
     public interface IMetaObject
@@ -36,6 +38,7 @@ namespace _3S.ElreVia.Core.Objects
         Guid[] SubObjectGuids { get; }
 
         void Save(bool bRemoveFromCache, object context);
+
     }
 
     public interface IObjectManager
@@ -81,6 +84,14 @@ namespace _3S.ElreVia.Core.Objects
         IProjectStructure GetProjectStructure(int projectHandle);
 
         IObjectFactoryManager ObjectFactoryManager { get; }
+
+        event ObjectModifiedEventHandler ObjectModified;
+
+        event ObjectAddingEventHandler ObjectAdding;
+
+        event ProjectLoadFinishedEventHandler ProjectLoadFinished;
+
+        _3S.ElreVia.Core.IUndoManager GetUndoManager(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

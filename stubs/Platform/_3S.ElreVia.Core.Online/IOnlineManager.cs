@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the online manager: logins to applications on devices and watches of their variables.
+// Stand-in for the host platform: the online manager (applications, devices, watches) and its events.
 using System;
 using _3S.ElreVia.Core.LanguageModel;
 
@@ -19,5 +19,15 @@ namespace _3S.ElreVia.Core.Online
         IOnlineVarRef CreateWatch(IVarRef varRef);
 
         IOnlineDevice GetOnlineDevice(System.Guid deviceGuid);
+
+        IOnlineDevice CreateOnlineDevice(Guid deviceGuid);
+
+        event AfterDeviceLoginEventHandler AfterDeviceLogin;
+
+        event AfterDeviceLogoutEventHandler AfterDeviceLogout;
+
+        event ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        event OperatingStateChangedEventHandler OperatingStateChanged;
     }
 }

@@ -19,5 +19,7 @@ namespace _3S.ElreVia.Core.Online
         bool IsLoggedIn { get; }
 
         IOnlineDevice OnlineDevice { get; }
+
+        ApplicationState ApplicationState { get; }
     }
 }

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public delegate void OnlineVarRefEventHandler(IOnlineVarRef varRef);
-
     public interface IOnlineVarRef
     {
         object PreparedValue { get; set; }

@@ -52,7 +52,8 @@ namespace _3S.ElreVia.Core.Online
         {
             _manager?.OnLoggingIn(ApplicationGuid);
             IsLoggedIn = ((OnlineDevice)OnlineDevice).IsConnected = true;
-            ApplicationState = ApplicationState.stop;
+            // A logged-in application runs.
+            ApplicationState = ApplicationState.run;
             _manager?.OnLoggedIn(ApplicationGuid);
             return true;
         }

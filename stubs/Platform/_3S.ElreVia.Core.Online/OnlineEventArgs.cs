@@ -1,5 +1,4 @@
-// Stand-in for the host platform: arguments of an online-manager event about one application, and
-// the handlers of those events.
+// Stand-in for the host platform: arguments of an online-manager event about one application.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +15,4 @@ namespace _3S.ElreVia.Core.Online
 
         public Guid ApplicationGuid => GuidObject;
     }
-
-    public delegate void ApplicationStateChangedEventHandler(object sender, OnlineEventArgs e);
 }

@@ -31,14 +31,34 @@ namespace _3S.ElreVia.Core.Online
 
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
+        public event AfterDeviceLoginEventHandler AfterDeviceLogin;
+
+        public event AfterDeviceLogoutEventHandler AfterDeviceLogout;
+
+        public event ApplicationStateChangedEventHandler ApplicationStateChanged;
+
+        public event OperatingStateChangedEventHandler OperatingStateChanged;
+
+        /// <summary>The in-process device stand-in of a device object (one per device).</summary>
+        public IOnlineDevice CreateOnlineDevice(Guid deviceGuid)
+        {
+            return GetOnlineDevice(deviceGuid);
+        }
+
         public void Login(Guid applicationGuid)
         {
             ((OnlineApplication)GetApplication(applicationGuid)).Login();
+            AfterDeviceLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
         }
 
         public void Logout(Guid applicationGuid)
         {
             ((OnlineApplication)GetApplication(applicationGuid)).Logout();
+            AfterDeviceLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
+            OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
         }
 
         /// <summary>Downloads to the device stand-in, which takes any application; then tells the listeners.</summary>

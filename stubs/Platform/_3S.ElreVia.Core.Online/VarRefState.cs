@@ -9,6 +9,10 @@ namespace _3S.ElreVia.Core.Online
         Error,
         Ok = Good,
         NotLoggedIn,
-        Unknown
+        Unknown,
+        noError,
+        Valid,
+        Monitored,
+        NotMonitored
     }
 }

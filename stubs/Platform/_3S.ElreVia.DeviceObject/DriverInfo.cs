@@ -30,5 +30,7 @@ namespace _3S.ElreVia.DeviceObject
         public bool PlcCreateWarningsAsErros { get; set; }
 
         public DiagnosisCheckboxEnum DiagnosisCheckboxMode => DiagnosisCheckboxEnum.Enable;
+
+        public IRequiredLib[] RequiredLibs { get; set; } = new IRequiredLib[0];
     }
 }

@@ -17,6 +17,37 @@ namespace _3S.ElreVia.DeviceObject
         string Interface { get; }
 
         IDeviceObject GetDeviceObject();
+
+        int ConnectorId { get; }
+
+        int HostPath { get; }
+
+        bool IsExplicit { get; }
+    }
+
+    public interface IConnector2 : IConnector
+    {
+        IDriverInfo DriverInfo { get; }
+    }
+
+    public interface IConnector3 : IConnector2
+    {
+        /// <summary>The device the connector belongs to.</summary>
+        IDeviceObject GetHost();
+    }
+
+    public interface IConnector4 : IConnector3
+    {
+    }
+
+    public interface IConnector5 : IConnector4
+    {
+    }
+
+    public interface IConnector6 : IConnector5
+    {
+        /// <summary>The identifiers of the editor pages the device description allows.</summary>
+        string[] AllowedPages { get; }
     }
 
     public interface IConnectorCollection : IEnumerable
@@ -26,7 +57,7 @@ namespace _3S.ElreVia.DeviceObject
         IConnector this[int nIndex] { get; }
     }
 
-    public interface IConnector7 : IConnector
+    public interface IConnector7 : IConnector6
     {
         IEnumerable<string> AdditionalInterfaces { get; }
     }
