@@ -1,21 +1,23 @@
 using System;
-using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Messages;
 
 namespace CodeBase.Messages
 {
-    /// <summary>
-    /// A message about one object of a project (or the whole project when the object is
-    /// Guid.Empty), as the verifiers post it to the compile messages.
-    /// </summary>
-    public class Message : IMessage, ISourcePosition
+    /// <summary>A compile message on an object of a project, with its severity and text.</summary>
+    public class Message : IMessage
     {
-        public Message(int projectHandle, Guid objectGuid, string text, Severity severity)
+        public Message(int projectHandle, Guid objectGuid, string text, Severity severity, bool isPrecompile)
         {
             ProjectHandle = projectHandle;
             ObjectGuid = objectGuid;
             Text = text;
             Severity = severity;
+            IsPrecompile = isPrecompile;
+        }
+
+        public Message(int projectHandle, Guid objectGuid, string text, Severity severity)
+            : this(projectHandle, objectGuid, text, severity, false)
+        {
         }
 
         public int ProjectHandle { get; }
@@ -26,14 +28,7 @@ namespace CodeBase.Messages
 
         public Severity Severity { get; }
 
-        public ISourcePosition SourcePosition => this;
-
-        public long Position => -1;
-
-        public short PositionOffset => 0;
-
-        public short Length => 0;
-
-        public override string ToString() => Text;
+        /// <summary>Whether the message comes before the compile proper.</summary>
+        public bool IsPrecompile { get; }
     }
 }

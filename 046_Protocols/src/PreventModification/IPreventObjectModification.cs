@@ -1,10 +1,10 @@
+using System;
+
 namespace Protocols.PreventModification
 {
-    using System;
-
     /// <summary>
-    /// The system instance that guards generated objects against user edits. Suspend lifts the
-    /// guard for one object until Resume (or ResumeAll) puts it back.
+    /// Guards objects the product writes itself against the user's modification; the product
+    /// suspends the guard of an object while it writes it.
     /// </summary>
     public interface IPreventObjectModification
     {
@@ -13,5 +13,16 @@ namespace Protocols.PreventModification
         void Resume(Guid objectGuid);
 
         void ResumeAll();
+    }
+
+    /// <summary>A plug-in's override of the modification an object allows.</summary>
+    public interface IOverridePreventModification
+    {
+    }
+
+    /// <summary>The former form of <see cref="IOverridePreventModification"/>, kept to open old projects.</summary>
+    [Obsolete("Legacy code. It was kept only to allow opening of old projects.")]
+    public interface IOverridePreventModificationProperty
+    {
     }
 }

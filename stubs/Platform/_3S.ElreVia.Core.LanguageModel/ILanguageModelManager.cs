@@ -21,6 +21,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         IConverterToIEC GetConverterToIEC(bool bTyped, bool bPrefix, DisplayMode mode);
 
+        IParser CreateParser(IScanner scanner);
+
         ICompileContext GetCompileContext(System.Guid applicationGuid);
 
         IVarRef GetVarReference(Guid applicationGuid, string stExpression);

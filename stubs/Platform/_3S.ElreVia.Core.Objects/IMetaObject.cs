@@ -35,14 +35,28 @@ namespace _3S.ElreVia.Core.Objects
 
         Guid ParentObjectGuid { get; }
 
-        Guid[] SubObjectGuids { get; }
-
         void Save(bool bRemoveFromCache, object context);
 
+        IObjectProperty[] Properties { get; }
+
+        Guid[] SubObjectGuids { get; }
+
+        /// <summary>A detached copy of the meta object with a copy of its object.</summary>
+        object Clone();
+    }
+
+    public interface IMetaObject2 : IMetaObject
+    {
+        /// <summary>Puts another object in the place of the one taken for modification.</summary>
+        void ReplaceObject(IObject obj);
     }
 
     public interface IObjectManager
     {
+        Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
+
+        event ProjectSavingEventHandler ProjectSaving;
+
         bool ExistsObject(int projectHandle, Guid objectGuid);
 
         IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid);
@@ -53,11 +67,9 @@ namespace _3S.ElreVia.Core.Objects
 
         IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid);
 
-        void SetObject(IMetaObject metaObject, bool commit, object hint = null);
+        void SetObject(IMetaObject metaObject, bool commit, object hint);
 
         IMetaObject GetObjectToModify(IMetaObject metaObject);
-
-        Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
 
         void RemoveObject(int projectHandle, Guid objectGuid);
 
@@ -74,6 +86,8 @@ namespace _3S.ElreVia.Core.Objects
         event ObjectRenamingEventHandler ObjectRenaming;
 
         event ObjectRenamedEventHandler ObjectRenamed;
+
+        void SetObject(IMetaObject metaObject, bool commit);
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
 
@@ -104,5 +118,7 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager8 : IObjectManager7
     {
+
+        bool IsLoadProjectFinished(int nProjectHandle, out int nProgress);
     }
 }

@@ -149,7 +149,9 @@ namespace _3S.ElreVia.Core.Objects
             }
         }
 
-        public void SetObject(IMetaObject metaObject, bool commit, object hint = null)
+        public void SetObject(IMetaObject metaObject, bool commit) => SetObject(metaObject, commit, null);
+
+        public void SetObject(IMetaObject metaObject, bool commit, object hint)
         {
             if (!metaObject.IsToModify)
             {
@@ -203,6 +205,13 @@ namespace _3S.ElreVia.Core.Objects
                 throw new ArgumentException("Project " + projectHandle + " holds no object " + objectGuid + ".", nameof(objectGuid));
             }
             return stub;
+        }
+
+        /// <summary>The in-memory projects are loaded as soon as they are added.</summary>
+        public bool IsLoadProjectFinished(int nProjectHandle, out int nProgress)
+        {
+            nProgress = 100;
+            return true;
         }
     }
 }

@@ -10,6 +10,9 @@ namespace _3S.ElreVia.DeviceObject
         Value,
         Read,
         Write,
+        Undefined = None,
+        ChannelRead = Read,
+        ChannelWrite = Write,
         Standard
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a text document, the text of a textual declaration or implementation.
+// Stand-in for the host platform: a text document holding its text.
 namespace _3S.ElreVia.TextDocument
 {
     public class TextDocument : ITextDocument

@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using _3S.ElreVia.Core.Components;
+
+namespace Protocols.PreventModification
+{
+    /// <summary>
+    /// A guard that counts the suspensions of each object, so nested writes resume it only when the
+    /// outermost one ends. The registered guard is 015's PreventModificationObject, which also
+    /// cancels the guarded modifications; one system instance serves the interface.
+    /// </summary>
+    public class PreventObjectModification : IPreventObjectModification
+    {
+        private readonly Dictionary<Guid, int> _suspended = new Dictionary<Guid, int>();
+
+        public void Suspend(Guid objectGuid)
+        {
+            _suspended.TryGetValue(objectGuid, out int count);
+            _suspended[objectGuid] = count + 1;
+        }
+
+        public void Resume(Guid objectGuid)
+        {
+            if (_suspended.TryGetValue(objectGuid, out int count))
+            {
+                if (count > 1)
+                {
+                    _suspended[objectGuid] = count - 1;
+                }
+                else
+                {
+                    _suspended.Remove(objectGuid);
+                }
+            }
+        }
+
+        public void ResumeAll()
+        {
+            _suspended.Clear();
+        }
+
+        public bool IsSuspended(Guid objectGuid)
+        {
+            return _suspended.ContainsKey(objectGuid);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the host platform: the operators of IEC expressions the scanner reads, and the
+// declaration keywords its older token reading gives as operators.
+namespace _3S.ElreVia.Core.LanguageModel
+{
+    public enum Operator
+    {
+        None,
+        Plus,
+        Minus,
+        Mul,
+        Div,
+        Program,
+        Function,
+        FunctionBlock,
+        Type
+    }
+}

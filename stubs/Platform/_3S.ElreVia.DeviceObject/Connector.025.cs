@@ -1,0 +1,112 @@
+// Stand-in for the host platform: the module tree below a connector (the child connectors of the
+// devices plugged below the connector's device in the object manager), and batched updates.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    public partial class Connector : IConnector10, IParameterSet5, IIoProvider
+    {
+        public IEnumerable<string> AdditionalInterfaces { get; } = new List<string>();
+
+        public ICustomItemList CustomItems { get; private set; } = new CustomItemList();
+
+        public IDriverInfo DriverInfo => (Device as IDeviceObject2)?.DriverInfo;
+
+        public IDeviceObject GetHost() => Device;
+
+        /// <summary>The editor pages the description allows; none unless set.</summary>
+        public string[] AllowedPages { get; set; } = new string[0];
+
+        /// <summary>A copy for the copy of the device, with copies of the parameters.</summary>
+        internal Connector CloneFor(IDeviceObject device)
+        {
+            var copy = new Connector { Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems };
+            foreach (Parameter parameter in _parameters)
+            {
+                copy.Add(parameter.CloneParameter());
+            }
+            return copy;
+        }
+
+        private int _updateDepth;
+
+        public void BeginUpdate() => _updateDepth++;
+
+        public void EndUpdate() => _updateDepth--;
+
+        /// <summary>The child connectors of the devices plugged below this connector's device.</summary>
+        public System.Collections.IEnumerable Children => ChildConnectors();
+
+        public IIoModuleIterator CreateModuleIterator() => new ModuleIterator(ChildConnectors());
+
+        private List<IConnector> ChildConnectors()
+        {
+            var modules = new List<IConnector>();
+            IMetaObject meta = Device?.MetaObject;
+            if (meta != null)
+            {
+                var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+                foreach (Guid guid in meta.SubObjectGuids)
+                {
+                    if (objects.GetObjectToRead(meta.ProjectHandle, guid).Object is IDeviceObject device)
+                    {
+                        modules.AddRange(device.Connectors.Cast<IConnector>().Where(c => c.ConnectorRole == ConnectorRole.Child));
+                    }
+                }
+            }
+            return modules;
+        }
+
+        private sealed class ModuleIterator : IIoModuleIterator
+        {
+            private readonly List<IConnector> _modules;
+            private int _index = -1;
+
+            internal ModuleIterator(List<IConnector> modules)
+            {
+                _modules = modules;
+            }
+
+            public IIoModule Current => _index >= 0 && _index < _modules.Count ? new Module(_modules[_index]) : null;
+
+            public bool MoveToFirstChild()
+            {
+                _index = 0;
+                return _modules.Count > 0;
+            }
+
+            public bool MoveToNextSibling()
+            {
+                return ++_index < _modules.Count;
+            }
+
+            public void Dispose()
+            {
+            }
+        }
+
+        private sealed class Module : IIoModule, IIoModuleEditorHelper
+        {
+            private readonly IConnector _connector;
+
+            internal Module(IConnector connector)
+            {
+                _connector = connector;
+            }
+
+            public bool IsConnector => true;
+
+            public IIoModuleEditorHelper CreateEditorHelper() => this;
+
+            public IConnector GetConnector(bool bToModify) => _connector;
+
+            public void Dispose()
+            {
+            }
+        }
+    }
+}
