@@ -85,6 +85,7 @@ namespace Tests.Parts
         public bool Dirty => false;
         public bool Library => false;
         public string Id => Path;
+        public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
     }
@@ -96,7 +97,7 @@ namespace Tests.Parts
 
     internal sealed class TestApplication : TestObject, IApplicationObject { public Guid ApplicationGuid => MetaObject.ObjectGuid; }
     internal sealed class TestTaskConfig : TestObject, ITaskConfigObject { }
-    internal sealed class TestTask : _3S.ElreVia.TaskConfig.TaskObject { }
+    internal sealed class TestTask : TaskObject { }
 
     internal sealed class TestPou : TestObject, IPOUObject
     {

@@ -374,7 +374,7 @@ namespace Tests.Parts
             System.Windows.Forms.Application.DoEvents();
             var grid = Find<System.Windows.Forms.DataGridView>(view.Control, "logPIDControllersDataGrid");
             Assert.Equal("PID_1", grid.Rows[0].Cells[0].Value);
-            view.Control.FindForm().Hide();
+            view.Control.FindForm().Close();
         }
 
         [Fact]
@@ -390,7 +390,7 @@ namespace Tests.Parts
             app.SetValue("PID_1.PV", 10.0);
             var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
-            editor.OnlineState = new _3S.ElreVia.OnlineUI.OnlineState(project.ActiveApplication);
+            editor.OnlineState = new _3S.ElreVia.OnlineUI.OnlineState { OnlineApplication = project.ActiveApplication };
 
             using (var form = new System.Windows.Forms.Form())
             using (var tuning = new Veltebex.PIDControl.Screens.TuningForm(control))

@@ -180,7 +180,7 @@ namespace CodeBase.DeviceBinding
         public bool Verifier(IDeviceBinding deviceBinding, bool addMessages)
         {
             bool isValid = true;
-            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType()))
+            foreach (IDeviceVerifier verifier in GetVerifiers(deviceBinding.GetType(), deviceBinding as CodeUtil.IAllowVerifier))
             {
                 if (!verifier.Verifier(deviceBinding))
                 {
@@ -214,7 +214,15 @@ namespace CodeBase.DeviceBinding
         /// </summary>
         public void CleanParametersList(Type deviceBindingType, DeviceEditorWrapper editor)
         {
-            var device = (IDeviceObject)editor.Editor.GetObjectToModify().Object;
+            CleanParametersList(deviceBindingType, editor.Editor.GetObjectToModify());
+        }
+
+        /// <summary>
+        /// Removes every entry of the type's parameter list from the device of the object.
+        /// </summary>
+        public void CleanParametersList(Type deviceBindingType, IMetaObject metaObject)
+        {
+            var device = (IDeviceObject)metaObject.Object;
             IParameterSet parameterSet = FindParameterSet(deviceBindingType, device);
             var listHeader = (ParametersListHeaderAttribute)deviceBindingType.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
             ParametersListHeader header = listHeader == null || parameterSet == null ? null : ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
@@ -280,17 +288,26 @@ namespace CodeBase.DeviceBinding
             {
                 var bind = (ParameterBindAttribute)property.GetCustomAttributes(typeof(ParameterBindAttribute), true).FirstOrDefault();
                 Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
-                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string))))
+                if (bind != null && (type.IsEnum || TypeDescriptor.GetConverter(type).CanConvertFrom(typeof(string)) || AccessProvider(property) != null))
                 {
                     yield return (property, bind);
                 }
             }
         }
 
-        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType)
+        private static IParameterAccessProvider AccessProvider(PropertyInfo property)
         {
+            return property.GetCustomAttributes(true).OfType<IParameterAccessProvider>().FirstOrDefault();
+        }
+
+        private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType, CodeUtil.IAllowVerifier allow = null)
+        {
+            // A binding that allows verification only of some properties leaves the others out.
             return deviceBindingType.GetCustomAttributes(true).OfType<IDeviceVerifier>()
-                .Concat(deviceBindingType.GetProperties(PropertyFlags).SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
+                .Concat(deviceBindingType.GetProperties(PropertyFlags)
+                                         .Where(property => allow == null || !_descriptions.TryGetValue(deviceBindingType, out var descriptions)
+                                                            || !descriptions.TryGetValue(property.Name, out var description) || allow.AllowVerify(description))
+                                         .SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
         }
 
         private static IMetaObject GetObject(int projectHandle, Guid objectGuid, bool toModify)
@@ -427,7 +444,16 @@ namespace CodeBase.DeviceBinding
                 }
 
                 descriptions[property.Name] = new PropertyDescription(property, element);
-                if (property.GetSetMethod(true) != null)
+                if (AccessProvider(property) is IParameterAccessProvider provider)
+                {
+                    object current = property.GetValue(binding, null);
+                    object value = provider.Read(element, current);
+                    if (!ReferenceEquals(value, current))
+                    {
+                        property.SetValue(binding, value, null);
+                    }
+                }
+                else if (property.GetSetMethod(true) != null)
                 {
                     string text = bit < 0 ? element.Value : ((long.Parse(element.Value, CultureInfo.InvariantCulture) >> bit) & 1).ToString(CultureInfo.InvariantCulture);
                     property.SetValue(binding, FromText(property.PropertyType, text), null);
@@ -466,6 +492,12 @@ namespace CodeBase.DeviceBinding
                     }
 
                     throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture, Strings.DeviceAdapter_MissingParameter, binding.MetaObject.Name, type.Name, property.Name));
+                }
+
+                if (AccessProvider(property) is IParameterAccessProvider provider)
+                {
+                    provider.Write(element, property.GetValue(binding, null));
+                    continue;
                 }
 
                 string text = ToText(property.GetValue(binding, null));

@@ -35,4 +35,25 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
     public sealed class InjectFrameFormAttribute : InjectAttribute
     {
     }
+
+    /// <summary>The instance of any registered class of the property's type, chosen by type GUID when asked.</summary>
+    public sealed class InjectAnyInstanceAttribute : InjectAttribute
+    {
+    }
+
+    /// <summary>The profile the program runs with.</summary>
+    public sealed class InjectActiveProfileAttribute : InjectAttribute
+    {
+    }
+
+    /// <summary>The type registered under the type GUID, without an instance.</summary>
+    public sealed class InjectSpecificTypeInformationAttribute : InjectAttribute
+    {
+        public InjectSpecificTypeInformationAttribute(string stTypeGuid)
+        {
+            TypeGuid = new Guid(stTypeGuid);
+        }
+
+        public Guid TypeGuid { get; }
+    }
 }

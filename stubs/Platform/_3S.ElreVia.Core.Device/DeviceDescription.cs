@@ -2,6 +2,8 @@
 //   <DeviceDescription>
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>
+//     <Category>4096</Category> ...        (the catalogue categories)
+//     <Connector ModuleType="4096" Role="Child" /> ...
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
@@ -28,8 +30,20 @@ namespace _3S.ElreVia.Core.Device
             };
             Name = (string)root.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
+            HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
+            DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
+            foreach (XElement connector in root.Elements("Connector"))
+            {
+                Connectors.Add(new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") });
+            }
         }
+
+        public IDeviceInfo DeviceInfo { get; }
+
+        public ConnectorCollection Connectors { get; } = new ConnectorCollection();
+
+        IConnectorCollection IDeviceDescription.Connectors => Connectors;
 
         public IDeviceIdentification DeviceIdentification { get; }
 
@@ -39,5 +53,10 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>The Parameter elements, from which each new device builds its parameters.</summary>
         public IList<XElement> Parameters { get; }
+
+        /// <summary>
+        /// A PLC whose description holds an Application element gets an application when it is added.
+        /// </summary>
+        public bool HasApplication { get; }
     }
 }

@@ -19,6 +19,9 @@ namespace _3S.ElreVia.Core.Objects
         Type ObjectType { get; }
 
         IObjectProperty[] Properties { get; }
+
+        /// <summary>The position of the object among its parent's children.</summary>
+        int Index { get; }
     }
 
     public interface IMetaObject
@@ -114,6 +117,11 @@ namespace _3S.ElreVia.Core.Objects
 
     public interface IObjectManager7 : IObjectManager6
     {
+        /// <summary>Removes the object and everything below it from the project.</summary>
+        void RemoveObject(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>Raised after a property of an object has changed.</summary>
+        event ObjectPropertyEventHandler ObjectPropertyModified;
     }
 
     public interface IObjectManager8 : IObjectManager7

@@ -1,12 +1,12 @@
-// Stand-in for the host platform: the login found no valid online configuration.
+// Stand-in for the host platform: the exception an online operation throws when the online configuration is not valid.
 using System;
 
 namespace _3S.ElreVia.Core.Online
 {
     public class InvalidOnlineConfigException : Exception
     {
-        public InvalidOnlineConfigException(string message)
-            : base(message)
+        public InvalidOnlineConfigException(string stMessage)
+            : base(stMessage)
         {
         }
     }

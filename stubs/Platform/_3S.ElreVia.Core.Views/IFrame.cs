@@ -24,5 +24,8 @@ namespace _3S.ElreVia.Core.Views
         IView OpenView(Guid viewFactoryGuid, string parameter);
 
         event ViewEventHandler ViewClosed;
+
+        /// <summary>The message service the window shows its messages with.</summary>
+        _3S.ElreVia.Core.IMessageService MessageService { get; }
     }
 }

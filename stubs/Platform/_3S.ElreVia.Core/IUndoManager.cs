@@ -16,6 +16,10 @@ namespace _3S.ElreVia.Core
         bool InUndo { get; }
 
         bool InRedo { get; }
+
+        void BeginCompoundAction(string description);
+
+        void EndCompoundAction();
     }
 
     public interface IUndoManager2 : IUndoManager

@@ -45,6 +45,8 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IConnector5 : IConnector4
     {
+        /// <summary>Walks the modules plugged below the connector's device.</summary>
+        IIoModuleIterator CreateModuleIterator();
     }
 
     public interface IConnector6 : IConnector5
@@ -58,6 +60,9 @@ namespace _3S.ElreVia.DeviceObject
         int Count { get; }
 
         IConnector this[int nIndex] { get; }
+
+        /// <summary>The first connector of the module type, or null.</summary>
+        IConnector GetConnector(int nModuleType);
     }
 
     public interface IConnector7 : IConnector6
@@ -82,8 +87,6 @@ namespace _3S.ElreVia.DeviceObject
 
     public interface IConnector9 : IConnector7
     {
-        /// <summary>Walks the modules plugged below the connector's device.</summary>
-        IIoModuleIterator CreateModuleIterator();
     }
 
     public interface IConnector10 : IConnector9

@@ -13,11 +13,11 @@ namespace _3S.ElreVia.LibManObject
         public ILibManItem[] GetAllLibraries(bool bRecursive) => _items.ToArray();
 
         /// <summary>A managed library: its namespace is its display name up to the first comma.</summary>
-        public ILibManItem CreateManagedLibManItem(string stDisplayName) => new LibManItem(stDisplayName.Split(',')[0].Trim(), null);
+        public ILibManItem CreateManagedLibManItem(string stDisplayName) => new LibManItem(stDisplayName, null);
 
-        /// <summary>A placeholder: it names a library only through its default library, which may be null.</summary>
+        /// <summary>A placeholder: it names a library only through its default library, which may be null (then it shows as "#name").</summary>
         public ILibManItem CreatePlaceholderLibManItem(string stPlaceholderName, string stDefaultLibrary) =>
-            new LibManItem(stDefaultLibrary?.Split(',')[0].Trim(), stPlaceholderName);
+            new LibManItem(stDefaultLibrary, stPlaceholderName);
 
         public int IndexOf(ILibManItem item) => _items.IndexOf(item);
 
@@ -25,15 +25,18 @@ namespace _3S.ElreVia.LibManObject
 
         public class LibManItem : ILibManItem
         {
-            internal LibManItem(string ns, string placeholderName)
+            internal LibManItem(string displayName, string placeholderName)
             {
-                Namespace = ns;
+                DisplayName = displayName ?? "#" + placeholderName;
+                Namespace = displayName?.Split(',')[0].Trim();
                 PlaceholderName = placeholderName;
             }
 
             public string Namespace { get; }
 
             public string PlaceholderName { get; }
+
+            public string DisplayName { get; }
         }
     }
 }

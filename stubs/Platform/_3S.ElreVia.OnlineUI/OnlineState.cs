@@ -1,15 +1,11 @@
-// Stand-in for the host platform: the online application an editor shows.
+// Stand-in for the host platform: the online state an editor works in (the logged-in application, if any).
 using System;
 
 namespace _3S.ElreVia.OnlineUI
 {
     public struct OnlineState
     {
-        public OnlineState(Guid onlineApplication)
-        {
-            OnlineApplication = onlineApplication;
-        }
-
-        public Guid OnlineApplication { get; }
+        public Guid OnlineApplication;
+        public string InstancePath;
     }
 }

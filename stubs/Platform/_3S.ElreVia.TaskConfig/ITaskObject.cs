@@ -5,30 +5,20 @@ namespace _3S.ElreVia.TaskConfig
 {
     public interface ITaskObject : _3S.ElreVia.Core.Objects.IObject
     {
-        string Name { get; }
-
         KindOfTask KindOf { get; set; }
 
         string Priority { get; set; }
 
         string Interval { get; set; }
 
-        IWatchdog Watchdog { get; }
+        string IntervalUnit { get; set; }
 
         IList<IPouObject> POUs { get; }
 
         IPouObject CreatePOU(string name);
-    }
 
-    public interface IPouObject
-    {
-        string Name { get; set; }
-    }
+        string Name { get; }
 
-    public interface IWatchdog
-    {
-        bool Enabled { get; set; }
-
-        string Time { get; set; }
+        ITaskWatchdog Watchdog { get; }
     }
 }

@@ -10,30 +10,35 @@ namespace _3S.ElreVia.TaskConfig
     {
         public IMetaObject MetaObject { get; set; }
 
-        public string Name => MetaObject?.Name;
-
         public KindOfTask KindOf { get; set; }
 
         public string Priority { get; set; }
 
         public string Interval { get; set; }
 
-        public IWatchdog Watchdog { get; } = new TaskWatchdog();
+        public string IntervalUnit { get; set; }
 
         public IList<IPouObject> POUs { get; } = new List<IPouObject>();
 
         public IPouObject CreatePOU(string name) => new TaskPou { Name = name };
 
-        private sealed class TaskWatchdog : IWatchdog
+        /// <summary>The name the task stands under in the object manager.</summary>
+        public string Name => MetaObject?.Name;
+
+        public ITaskWatchdog Watchdog { get; } = new TaskWatchdog();
+
+        private class TaskWatchdog : ITaskWatchdog
         {
             public bool Enabled { get; set; }
 
             public string Time { get; set; }
         }
 
-        private sealed class TaskPou : IPouObject
+        private class TaskPou : IPouObject
         {
             public string Name { get; set; }
+
+            public string Comment { get; set; }
         }
     }
 }

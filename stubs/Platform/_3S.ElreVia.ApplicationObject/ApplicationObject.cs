@@ -1,0 +1,13 @@
+// Stand-in for the host platform: the application a PLC device holds.
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.ApplicationObject
+{
+    public class ApplicationObject : IApplicationObject
+    {
+        public IMetaObject MetaObject { get; set; }
+
+        /// <summary>The application is the object itself.</summary>
+        public System.Guid ApplicationGuid => MetaObject.ObjectGuid;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the host platform: the watchdog of a task.
+namespace _3S.ElreVia.TaskConfig
+{
+    public interface ITaskWatchdog
+    {
+        bool Enabled { get; set; }
+
+        string Time { get; set; }
+    }
+}
