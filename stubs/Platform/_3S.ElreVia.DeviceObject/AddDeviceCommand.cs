@@ -1,6 +1,6 @@
 // Stand-in for the host platform: the command that adds a device to a project. Batch arguments:
 // project handle, parent object guid (empty guid: top level), index (-1: at the end), device type,
-// id, version, [module id,] name.
+// id, version, [module id,] name. A new application comes with its library manager.
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -63,6 +63,7 @@ namespace _3S.ElreVia.DeviceObject
             if (description.HasApplication)
             {
                 Guid application = objectManager.AddObject(projectHandle, deviceGuid, Guid.NewGuid(), new ApplicationObject.ApplicationObject(), "Application", -1);
+                objectManager.AddObject(projectHandle, application, Guid.NewGuid(), new LibManObject.LibManObject(), "Library Manager", -1);
                 if (project != null && project.ActiveApplication == Guid.Empty)
                     project.ActiveApplication = application;
             }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the frame's main window for the platform's second namespace (one host under
 // two namespaces): its objects in the project tree, "add object" from the object factories of both namespaces,
-// opening an object through the editor view factories that accept it, and the context menus of the commands.
+// opening an object of either namespace through the editor view factories that accept it, and the context menus
+// of the commands.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -74,6 +75,11 @@ namespace _3S.ElreVia.Frame
         /// <summary>Opens the object in the first editor view factory that accepts its type: in a window, or outside the frame.</summary>
         private void OpenObject(object tag)
         {
+            if (tag is Core.Objects.IMetaObjectStub stub)
+            {
+                OpenObject(stub);
+                return;
+            }
             var mo = tag as PObjects.IMetaObject;
             if (mo == null)
             {
@@ -108,10 +114,51 @@ namespace _3S.ElreVia.Frame
             }
         }
 
+        /// <summary>Opens a _3S object the same way: in a window with the first modeless editor view factory that accepts it.</summary>
+        private void OpenObject(Core.Objects.IMetaObjectStub stub)
+        {
+            try
+            {
+                Core.Views.IModelessEditorViewFactory factory = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(Core.Views.IModelessEditorViewFactory).FullName)
+                    .Select(g => ComponentManager.Singleton.CreateInstance<Core.Views.IModelessEditorViewFactory>(g))
+                    .FirstOrDefault(f => f.AcceptsObjectType(stub.ObjectType, new Type[0]));
+                if (factory == null)
+                {
+                    return;
+                }
+                Core.Views.IEditorView view = factory.Create();
+                view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
+                view.Reload();
+                ((EditorManager)Engine.EditorManager).OpenEditor(view);
+                var window = new Form { Text = stub.Name, Size = new Size(800, 500), ContextMenuStrip = ContextCommands() };
+                view.Control.Dock = DockStyle.Fill;
+                window.Controls.Add(view.Control);
+                window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(view);
+                window.Show(this);
+            }
+            catch (Exception ex)
+            {
+                Engine.MessageService.Error(ex.Message);
+            }
+        }
+
         /// <summary>
-        /// The "add object" step: the object factories of both namespaces; a factory of the second one shows its
-        /// wizard page and makes the object in the primary project (the _3S factory interface has no step that
-        /// makes an object, so those are listed only).
+        /// The _3S factories' step: the factory makes the object, which goes under the first object of the project
+        /// that the factory accepts as parent (the project itself when it accepts none), named by the factory's name
+        /// control or else its base name; then the factory is told it was created.
+        /// </summary>
+        private static void AddObject(Core.Objects.IObjectFactory factory, int projectHandle)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
+            Guid parent = objects.GetAllObjects(projectHandle).FirstOrDefault(g => factory.AcceptsParentObject(objects.GetObjectToRead(projectHandle, g).Object));
+            string name = factory.ObjectNameControl?.Text;
+            Guid guid = objects.AddObject(projectHandle, parent, Guid.NewGuid(), factory.Create(), string.IsNullOrEmpty(name) ? factory.ObjectBaseName : name, -1);
+            factory.ObjectCreated(projectHandle, guid);
+        }
+
+        /// <summary>
+        /// The "add object" step: the object factories of both namespaces; the factory shows its wizard page and
+        /// makes the object in the primary project.
         /// </summary>
         private void ShowAddObject()
         {
@@ -129,19 +176,26 @@ namespace _3S.ElreVia.Frame
                 factories.SelectedIndexChanged += (s, e) =>
                 {
                     page.Controls.Clear();
-                    var factory = (factories.SelectedItem as FactoryItem)?.Factory as PObjects.IObjectFactory;
-                    wizardPage = factory?.CreateWizardPage();
+                    object selected = (factories.SelectedItem as FactoryItem)?.Factory;
+                    var factory = selected as PObjects.IObjectFactory;
+                    wizardPage = factory?.CreateWizardPage() ?? (selected as Core.Objects.IObjectFactory)?.WizardPage;
                     if (wizardPage != null)
                     {
                         page.Controls.Add(wizardPage);
                     }
-                    ok.Enabled = factory != null;
+                    ok.Enabled = selected != null;
                 };
                 ok.Click += (s, e) =>
                 {
                     try
                     {
                         string message;
+                        if (((FactoryItem)factories.SelectedItem).Factory is Core.Objects.IObjectFactory factory3S)
+                        {
+                            AddObject(factory3S, project.Handle);
+                            dialog.DialogResult = DialogResult.OK;
+                            return;
+                        }
                         var factory = (PObjects.IObjectFactory)((FactoryItem)factories.SelectedItem).Factory;
                         if (EditorFrame.AddObject(factory, project.Handle, Guid.Empty, wizardPage, out message) == null)
                         {
@@ -161,6 +215,11 @@ namespace _3S.ElreVia.Frame
                 if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
                     RefreshProjectTree();
+                }
+                // A _3S factory keeps its wizard page for the next time, so the dialog does not dispose it.
+                if ((factories.SelectedItem as FactoryItem)?.Factory is Core.Objects.IObjectFactory)
+                {
+                    page.Controls.Clear();
                 }
             }
         }

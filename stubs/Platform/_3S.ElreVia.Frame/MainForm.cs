@@ -177,7 +177,8 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
+                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
+                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
