@@ -101,19 +101,7 @@ namespace Tests.Parts
 
     internal sealed class TestPou : TestObject, IPOUObject
     {
-        public _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; } = new Declaration();
-        public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; } = new Body();
-
-        internal abstract class Embedded : TestObject, IEmbeddedObject
-        {
-            public IObject OwnerObject { get; set; }
-            public string GetContentString(ref long nPosition, ref int nLength, bool bWord) => null;
-            public string GetPositionText(long nPosition) => null;
-            public void HandleRenamed() { }
-        }
-
-        internal sealed class Declaration : Embedded, ITextVarDeclObject { public ITextDocument TextDocument { get; } = new TextDoc(); }
-        internal sealed class Body : Embedded, ISTImplementationObject { public ITextDocument TextDocument { get; } = new TextDoc(); }
-        internal sealed class TextDoc : ITextDocument { public string Text { get; set; } = string.Empty; }
+        public IVarDeclObject Interface { get; } = new TextVarDeclObject();
+        public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; } = new STImplementationObject();
     }
 }

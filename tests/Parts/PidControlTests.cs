@@ -239,7 +239,7 @@ namespace Tests.Parts
             AddPid(project, "PID_1");
 
             Assert.Equal(new[] { "#NextoPID", "#SysTime", "#CAA Types", "#CAA ResMan", "#CAA MemBlockMan", "#CAA Callback", "#CAA File" },
-                Array.ConvertAll(libMan.GetAllLibraries(false), item => ((LibManObject.LibManItem)item).PlaceholderName));
+                Array.ConvertAll(libMan.GetAllLibraries(false), item => ((IPlaceholderLibManItem)item).PlaceholderName));
         }
 
         private static ITaskObject[] PidTasks(TestProject project)
@@ -269,13 +269,12 @@ namespace Tests.Parts
             Guid taskConfig = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Task).ParentObjectGuid;
             CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TaskObject(), "ATPid11efa6fa_Stale", -1);
             var storage = CorePlatform.Get<IMessageStorage>();
-            int before = storage.GetMessages(new CompileMessageCategory())?.Length ?? 0;
 
             ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(project.ActiveApplication);
 
-            IMessage message = storage.GetMessages(new CompileMessageCategory())[before];
+            var message = Assert.Single(System.Linq.Enumerable.OfType<CodeBase.Messages.Message>(storage.GetMessages(new CompileMessageCategory())));
             Assert.Equal(Severity.Error, message.Severity);
-            Assert.Equal(project.ActiveApplication, ((CodeBase.Messages.Message)message).ObjectGuid);
+            Assert.Equal(project.ActiveApplication, message.ObjectGuid);
             Assert.Equal(2, PidTasks(project).Length);
         }
 

@@ -22,12 +22,14 @@ namespace CodeObject
 
         public static IMetaObjectStub ToStub(IPSNode node) => ToStub(node.ProjectHandle, node.ObjectGuid);
 
-        public static IMetaObjectStub ToStub(_3S.ElreVia.Core.IProject project, Guid objectGuid) => ToStub(project.Handle, objectGuid);
-
         /// <summary>The stub of the object's meta object; null for an object outside the object manager.</summary>
         public static IMetaObjectStub ToStub(this IObject obj) => obj?.MetaObject == null ? null : ToStub(obj.MetaObject.ProjectHandle, obj.MetaObject.ObjectGuid);
 
         /// <summary>A fresh stub of the same object, as the object manager holds it now.</summary>
         public static IMetaObjectStub ToStub(this IMetaObjectStub stub) => ToStub(stub.ProjectHandle, stub.ObjectGuid);
+
+        public static IMetaObjectStub ToStub(this IMetaObject metaObject) => metaObject == null ? null : ToStub(metaObject.ProjectHandle, metaObject.ObjectGuid);
+        /// <summary>The stub of an object of the project; null when the project holds no object with that GUID.</summary>
+        public static IMetaObjectStub ToStub(this _3S.ElreVia.Core.IProject project, Guid objectGuid) => ToStub(project.Handle, objectGuid);
     }
 }

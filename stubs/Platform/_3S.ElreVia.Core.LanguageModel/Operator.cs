@@ -12,6 +12,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         Program,
         Function,
         FunctionBlock,
-        Type
+        Type,
+        PersistentVarsListOpen
     }
 }

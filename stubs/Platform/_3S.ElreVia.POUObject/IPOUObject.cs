@@ -5,6 +5,6 @@ namespace _3S.ElreVia.POUObject
     {
         _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
 
-        _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; }
+        _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
     }
 }

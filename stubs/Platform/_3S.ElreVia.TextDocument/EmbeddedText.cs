@@ -12,36 +12,30 @@ namespace _3S.ElreVia.TextDocument
 
         public ITextDocument TextDocument { get; } = new TextDocument();
 
-        /// <summary>The text from the position on, nLength characters, or the word there when bWord; null outside the text.</summary>
+        /// <summary>The text at a character position (the whole word there when bWord is set).</summary>
         public string GetContentString(ref long nPosition, ref int nLength, bool bWord)
         {
-            string text = TextDocument.Text;
-            if (nPosition < 0 || nPosition >= text.Length)
-                return null;
-            int start = (int)nPosition;
+            string text = TextDocument.Text ?? string.Empty;
+            int start = (int)Math.Max(0, Math.Min(nPosition, text.Length));
+            int end = Math.Min(text.Length, start + Math.Max(0, nLength));
             if (bWord)
             {
-                int end = start;
-                while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_'))
-                    end++;
-                nLength = end - start;
+                while (start > 0 && (char.IsLetterOrDigit(text[start - 1]) || text[start - 1] == '_')) start--;
+                while (end < text.Length && (char.IsLetterOrDigit(text[end]) || text[end] == '_')) end++;
             }
-            nLength = Math.Min(nLength, text.Length - start);
-            return text.Substring(start, nLength);
+            nPosition = start;
+            nLength = end - start;
+            return text.Substring(start, end - start);
         }
 
-        /// <summary>"Line n" of the position, null outside the text.</summary>
+        /// <summary>The line of a character position, counted from 1.</summary>
         public string GetPositionText(long nPosition)
         {
-            string text = TextDocument.Text;
-            if (nPosition < 0 || nPosition > text.Length)
-                return null;
+            string text = TextDocument.Text ?? string.Empty;
+            int end = (int)Math.Max(0, Math.Min(nPosition, text.Length));
             int line = 1;
-            for (int i = 0; i < nPosition; i++)
-            {
-                if (text[i] == '\n')
-                    line++;
-            }
+            for (int i = 0; i < end; i++)
+                if (text[i] == '\n') line++;
             return "Line " + line;
         }
     }
