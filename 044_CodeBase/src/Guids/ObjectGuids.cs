@@ -3,13 +3,23 @@ using System;
 namespace CodeBase.Guids
 {
     /// <summary>
-    /// Fixed identifiers of platform objects: the workspace object every project holds, and the
-    /// factory that creates tasks.
+    /// Type identifiers of the object and view factories the product creates objects and views with, and
+    /// the workspace object every project holds.
     /// </summary>
     public static class ObjectGuids
     {
         public static readonly Guid WorkspaceObjectGuid = new Guid("{3c5e8b2a-61f4-4d7e-9a0b-2f1c7d4e8a95}");
 
-        public static readonly Guid TaskObjectFactoryGuid = new Guid("{b1f4a7c2-5d3e-4f86-a9b0-7c2d1e3f4a68}");
+        /// <summary>The diagram editor's view factory (048 DiagramEditorFactory).</summary>
+        public static readonly Guid DiagramEditorFactoryGuid = new Guid("{8E927087-D548-48F8-81BC-417408A2380B}");
+
+        /// <summary>The library browser's view factory (048 LibraryBrowserFactory).</summary>
+        public static readonly Guid LibraryBrowserFactoryGuid = new Guid("{31E0B495-7BA4-459C-A577-4BE60052EBF7}");
+
+        /// <summary>The host's factory of device objects.</summary>
+        public static readonly Guid DeviceObjectFactoryGuid = new Guid("{29813afc-1488-472d-93a8-5aa2229664f7}");
+
+        /// <summary>The host's factory of task objects.</summary>
+        public static readonly Guid TaskObjectFactoryGuid = new Guid("{92f182d0-762c-4387-ae7f-afbcab879802}");
     }
 }

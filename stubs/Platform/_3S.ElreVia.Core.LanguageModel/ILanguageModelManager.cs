@@ -32,5 +32,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         IVarRef GetVarReference(Guid applicationGuid, string stExpression);
 
         IVarRef[] GetAllVarReferences(string stInstancePath, string[] filter);
+        IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
+        IScope CreateScope(ISignature signature, System.Guid applicationGuid);
     }
 }

@@ -122,11 +122,20 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Raised after a property of an object has changed.</summary>
         event ObjectPropertyEventHandler ObjectPropertyModified;
+
+        /// <summary>The guids of the project's objects of the name (compared without regard to case).</summary>
+        Guid[] GetAllObjects(int nProjectHandle, string stName);
+
+        /// <summary>The names of the project's auxiliary file entries.</summary>
+        string[] GetAuxiliaryFileEntries(int nProjectHandle);
     }
 
     public interface IObjectManager8 : IObjectManager7
     {
 
         bool IsLoadProjectFinished(int nProjectHandle, out int nProgress);
+
+        /// <summary>Whether the handle names a project that holds objects.</summary>
+        bool ExistsProject(int nProjectHandle);
     }
 }

@@ -123,7 +123,9 @@ namespace _3S.ElreVia.Core.Objects
                 parent.SubObjects.Remove(objectGuid);
             }
             _objects.Remove((projectHandle, objectGuid));
-            ObjectRemoved?.Invoke(this, new ObjectRemovedEventArgs(new MetaObject(stub, false)));
+            var removed = new ObjectRemovedEventArgs(new MetaObject(stub, false));
+            ObjectRemoved?.Invoke(this, removed);
+            _removed13?.Invoke(this, removed);
         }
 
         public void RenameObject(int projectHandle, Guid objectGuid, string newName)

@@ -6,5 +6,9 @@ namespace _3S.ElreVia.TaskConfig
         bool Enabled { get; set; }
 
         string Time { get; set; }
+
+        string TimeUnit { get; set; }
+
+        string Sensitivity { get; set; }
     }
 }

@@ -32,6 +32,10 @@ namespace _3S.ElreVia.TaskConfig
             public bool Enabled { get; set; }
 
             public string Time { get; set; }
+
+            public string TimeUnit { get; set; }
+
+            public string Sensitivity { get; set; }
         }
 
         private class TaskPou : IPouObject

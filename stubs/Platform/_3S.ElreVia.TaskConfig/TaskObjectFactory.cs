@@ -7,7 +7,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.TaskConfig
 {
-    [TypeGuid("{b1f4a7c2-5d3e-4f86-a9b0-7c2d1e3f4a68}")]
+    [TypeGuid("{92f182d0-762c-4387-ae7f-afbcab879802}")]
     public class TaskObjectFactory : IObjectFactory
     {
         public string Name => "Task";
