@@ -24,6 +24,11 @@ namespace _3S.ElreVia.Frame
             return new System.Collections.Generic.List<IView>(_views.Keys).ToArray();
         }
 
+        public IView[] GetViews(Guid factoryGuid)
+        {
+            return new IView[0];
+        }
+
         public void UpdateCaption()
         {
             Form.UpdateCaption();
