@@ -3,7 +3,9 @@ using System.IO;
 using System.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
 using ImportExport;
+using Modbus.Server.Bindings;
 using Xunit;
 
 namespace Tests.Parts
@@ -33,6 +35,56 @@ namespace Tests.Parts
             Assert.Equal("502", TestServerBinding.Parameter(project, first, 1).Value);
             Assert.Equal("8", TestServerBinding.Parameter(project, first, 2).Value);
             Assert.Equal("2", TestServerBinding.Parameter(project, second, 3).Value);
+        }
+
+        [Fact]
+        public void TheEntriesOfAParameterListComeBackByIndex()
+        {
+            var commands = (ICommandManager2)CorePlatform.Get<IEngine>().CommandManager;
+            var store = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IStoreExportableDeviceBinding>();
+            store.Add(typeof(ModbusServerBinding));
+            store.Add(typeof(ModbusServerMappingBinding));
+            var project = CorePlatform.CreateProject();
+            var first = AddModbusServer(project, "Server A");
+            var second = AddModbusServer(project, "Server B");
+            StartAddress(project, first, 1).Value = "10";
+            StartAddress(project, second, 1).Value = "20";
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+
+            commands.ExecuteCommand(ExportCommand, new[] { file });
+            StartAddress(project, first, 1).Value = "1";
+            StartAddress(project, second, 1).Value = "2";
+            commands.ExecuteCommand(ImportCommand, new[] { file });
+            File.Delete(file);
+
+            Assert.Equal(new[] { "0", "10", "0", "20" }, new[] { first, second }.SelectMany(device => new[] { StartAddress(project, device, 0).Value, StartAddress(project, device, 1).Value }));
+        }
+
+        /// <summary>
+        /// A Modbus server from an installed description, its mapping list with two entries whose
+        /// start address lies in 0..65535.
+        /// </summary>
+        private static Guid AddModbusServer(TestProject project, string name)
+        {
+            string entry = "<Component Identifier='VariableName' Type='std:STRING' /><Component Identifier='DataType' Type='std:INT'><Default>3</Default></Component>"
+                + "<Component Identifier='StartAddress' Type='std:INT'><Default>0</Default><Min>0</Min><Max>65535</Max></Component><Component Identifier='Size' Type='std:INT'><Default>0</Default></Component>";
+            Install("mbserver", "1026 G001", "<Connector ModuleType='40' Role='Child' Interface='Nexto.MB_SERVER'>"
+                + string.Concat(new long[] { 0, 2, 3, 4, 5, 6, 7, 8, 2147483670L }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>0</Default></Parameter>"))
+                + "<Parameter ParameterId='10000' Type='THeader'><Component Identifier='FirstParameterId' Type='std:DWORD'><Default>10002</Default></Component>"
+                + "<Component Identifier='MaxCount' Type='std:DWORD'><Default>4</Default></Component></Parameter>"
+                + "<Parameter ParameterId='10002' Type='TMapping'>" + entry + "</Parameter><Parameter ParameterId='10003' Type='TMapping'>" + entry + "</Parameter></Connector>");
+            return ProfibusDevices.Add(project, project.Plc, 4098, "1026 G001", name);
+        }
+
+        private static IDataElement StartAddress(TestProject project, Guid device, int entry) =>
+            TestServerBinding.Parameter(project, device, 10002 + entry).SubElements["StartAddress"];
+
+        private static void Install(string file, string id, string connector)
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(ImportExportCommandsTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + id + "</Id><Version>1.0.0.0</Version></DeviceIdentification>"
+                + "<Name>" + file + "</Name>" + connector + "</DeviceDescription>");
         }
 
         [Fact]
@@ -66,12 +118,9 @@ namespace Tests.Parts
         /// </summary>
         private static Guid AddServer(TestProject project, string name)
         {
-            string folder = Path.Combine(Path.GetDirectoryName(typeof(ImportExportCommandsTests).Assembly.Location), "Devices");
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "testserver.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>TEST 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>"
-                + "<Name>Test Server</Name><Connector ModuleType='40' Role='Child' Interface='Test.Server'>"
+            Install("testserver", "TEST 0001", "<Connector ModuleType='40' Role='Child' Interface='Test.Server'>"
                 + "<Parameter ParameterId='1' Type='std:UINT'><Default>502</Default></Parameter><Parameter ParameterId='2' Type='std:BYTE'><Default>0</Default></Parameter>"
-                + "<Parameter ParameterId='3' Type='std:INT'><Default>0</Default></Parameter></Connector></DeviceDescription>");
+                + "<Parameter ParameterId='3' Type='std:INT'><Default>0</Default></Parameter></Connector>");
             return ProfibusDevices.Add(project, project.Plc, 4098, "TEST 0001", name);
         }
     }

@@ -9,7 +9,7 @@
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
 //       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
-//       <Component Identifier="hsa" Type="BYTE"><Default>5</Default></Component> ... (of a structure)
+//       <Component Identifier="hsa" Type="BYTE"><Default>5</Default><Min>0</Min></Component> ... (of a structure)
 //     </Parameter>
 //     <AdditionalFile Key="Common.File.EDS.NativeDescription">Adapter.eds</AdditionalFile> ... (beside the description)
 //     <Type Name="localTypes:Pair">STRUCT First : INT; Second : INT; END_STRUCT</Type> ... (the local types)

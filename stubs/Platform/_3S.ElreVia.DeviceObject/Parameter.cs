@@ -94,7 +94,10 @@ namespace _3S.ElreVia.DeviceObject
             foreach (XElement component in description.Elements("Component"))
             {
                 string value = (string)component.Element("Default") ?? string.Empty;
-                parameter.AddSubElement((string)component.Attribute("Identifier"), (string)component.Attribute("Type") ?? string.Empty, value).DefaultValue = value;
+                Parameter element = parameter.AddSubElement((string)component.Attribute("Identifier"), (string)component.Attribute("Type") ?? string.Empty, value);
+                element.DefaultValue = value;
+                element.MinValue = (string)component.Element("Min");
+                element.MaxValue = (string)component.Element("Max");
             }
             return parameter;
         }
