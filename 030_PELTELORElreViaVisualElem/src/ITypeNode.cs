@@ -16,11 +16,35 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The nodes of this one's subtree that carry the attribute.</summary>
 		ITypeNode[] FindTypeNodesByAttribute(string stAttribute);
+
+		/// <summary>The member's name.</summary>
+		string Name { get; }
+
+		/// <summary>The dotted path of the member from the element's root.</summary>
+		string CompletePath { get; }
+
+		/// <summary>The node's number in its tree (a generated position names it).</summary>
+		short IdNumber { get; }
+
+		/// <summary>The node's number derived from its path, the same in every copy of the element.</summary>
+		long CRCIdNumber { get; }
+
+		/// <summary>The member's attributes.</summary>
+		AttributeCollection Attributes { get; }
+
+		/// <summary>The member's type; its name is the IEC type name.</summary>
+		PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+
+		int ChildCount { get; }
+
+		ITypeNode GetChild(int iIndex);
 	}
 
 	/// <summary>A type node that stands for a visualisation referenced by the element (a frame's).</summary>
 	public interface IVisualizationNode : ITypeNode
 	{
+		/// <summary>The name of the referenced visualisation.</summary>
+		string ReferencedVisualization { get; }
 	}
 
 	/// <summary>The type description of an element: the tree of its type nodes.</summary>
@@ -28,15 +52,29 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		/// <summary>The nodes of the whole tree that carry the attribute.</summary>
 		ITypeNode[] FindTypeNodesByAttribute(string stAttribute);
+
+		/// <summary>All nodes of the tree.</summary>
+		ITypeNode[] TypeNodes { get; }
 	}
 
 	/// <summary>A type node of a basic type, whose value is set directly.</summary>
 	public interface IBasicTypeNode : ITypeNode
 	{
+		new object Value { get; set; }
 	}
 
 	/// <summary>A type node of a structure, whose values are its children's.</summary>
 	public interface IStructuredTypeNode : ITypeNode
+	{
+	}
+
+	/// <summary>A type node of a pointer; code generation declares an instance it points to.</summary>
+	public interface IPointerTypeNode : ITypeNode
+	{
+	}
+
+	/// <summary>A type node of an array whose length is its number of children.</summary>
+	public interface IDynamicArrayNode : ITypeNode
 	{
 	}
 }

@@ -3,6 +3,14 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A visual element of a visualisation.</summary>
 	public interface IVisualElem
 	{
+		/// <summary>The element's identity, kept over copies and saves.</summary>
+		System.Guid Identification { get; }
+
+		/// <summary>The name of the element's type.</summary>
+		string TypeName { get; }
+
+		/// <summary>The element's type description.</summary>
+		ITypeNodeTree DescriptionTree { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>

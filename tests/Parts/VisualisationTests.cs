@@ -68,6 +68,9 @@ namespace Tests.Parts
         {
             public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
             public IVisualElem[] NestedElements => null;
+            public System.Guid Identification => System.Guid.Empty;
+            public string TypeName => "Table";
+            public ITypeNodeTree DescriptionTree => null;
         }
 
         private class Member : IVisualElemMember
@@ -172,6 +175,20 @@ namespace Tests.Parts
             var ex = Assert.Throws<PELTELOR.ElreVia.VisualEditor.GeneratedAssemblyLoadingFailedException>(() => PELTELOR.ElreVia.VisualEditor.VisualizationGeneratedAssemblyLoader.Singleton.LoadGeneratedAssembly(profile));
 
             Assert.IsType<PELTELOR.ElreVia.VisualEditor.GeneratedAssemblyNotLoadedDueToOldProfileException>(ex.InnerException);
+        }
+
+        /// <summary>
+        /// A compile message on a line of the visualisation's input definition names that line,
+        /// counted from one, in the plug-in's text reached through its injected engine.
+        /// </summary>
+        [Fact]
+        public void ACompilePositionOfAnInputLineNamesTheLineFromOne()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+
+            var position = PELTELOR.ElreVia.VisualObject.VisualSourcePosition.GetCompilePositionForInputLine(4);
+
+            Assert.Equal("Visualization input 5", position.ToString());
         }
     }
 }

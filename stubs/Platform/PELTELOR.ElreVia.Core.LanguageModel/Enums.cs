@@ -84,6 +84,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         LeftBracket,
         RightBracket,
         Range,
-        Dereference
+        Dereference,
+        ModeIn
     }
 }

@@ -5,6 +5,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IType
     {
+        string Name { get; }
     }
 
     public interface IUserdefType2 : IType

@@ -208,7 +208,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             NameExpression = name;
             _flags = flags;
             TypeName = stTypeName;
-            Type = new StType(typeExpression);
+            Type = new StType(typeExpression) { Name = stTypeName };
         }
 
         public string Name => NameExpression.Name;
@@ -224,6 +224,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         {
             internal StType(IExpression nameExpression) { NameExpression = nameExpression; }
             public IExpression NameExpression { get; }
+            public string Name { get; internal set; }
         }
     }
 

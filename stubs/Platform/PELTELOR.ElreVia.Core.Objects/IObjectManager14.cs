@@ -1,7 +1,14 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the object manager as the visualisation plug-ins are handed it.
+using System;
+
 namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IObjectManager14 : IObjectManager8
     {
+        /// <summary>The GUIDs of all objects of the project.</summary>
+        new Guid[] GetAllObjects(int nProjectHandle);
+
+        /// <summary>Whether the project has finished loading; the flags tell its load state.</summary>
+        bool IsLoadProjectFinished(int nProjectHandle, out int nLoadStateFlags);
     }
 }

@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         public bool IsToModify { get; internal set; }
     }
 
-    public class ObjectManager : IObjectManager15, IObjectManager8
+    public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14
     {
         private static readonly List<MetaObject> s_objects = new List<MetaObject>();
 
@@ -109,5 +109,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The object with the GUID in any project, or null.</summary>
         public static IMetaObject FindMetaObject(Guid objectGuid) => s_objects.FirstOrDefault(m => m.ObjectGuid == objectGuid);
+
+        Guid[] IObjectManager14.GetAllObjects(int nProjectHandle) => GetAllObjects(nProjectHandle).Select(m => m.ObjectGuid).ToArray();
+
+        /// <summary>A project is held in memory whole, so it has finished loading once it is there.</summary>
+        public bool IsLoadProjectFinished(int nProjectHandle, out int nLoadStateFlags)
+        {
+            nLoadStateFlags = 0;
+            return true;
+        }
     }
 }

@@ -12,6 +12,8 @@ namespace PELTELOR.ElreVia.Core
     public interface IProjectManager
     {
         IProject PrimaryProject { get; }
+
+        IEnumerable<IProject> Projects { get; }
     }
 
     public class Project : IProject

@@ -1,7 +1,12 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the library loader, which adds libraries to and removes them from an application's library manager.
+using System;
+
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface ILibraryLoader8
     {
+        void LoadLibrary(string stDisplayName, int nProjectHandle, Guid applicationGuid, bool bSystemLibrary);
+
+        void UnloadSystemLibrary(string stDisplayName, int nProjectHandle, Guid applicationGuid);
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the managed library manager over the installed library repositories.
 namespace PELTELOR.ElreVia.LibManObject
 {
     public interface IManagedLibraryManager
     {
+        /// <summary>The libraries of all repositories.</summary>
+        IManagedLibrary[] GetAllLibraries(bool bAllRepositories);
     }
 }

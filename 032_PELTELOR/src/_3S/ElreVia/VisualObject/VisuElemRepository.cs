@@ -4,12 +4,9 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
-using PELTELOR.ElreVia.Core.Dependency;
 using PELTELOR.ElreVia.Core.Refactoring;
-using PELTELOR.ElreVia.VisualObject.PropertyPages;
 using System.Windows.Forms;
 using System.Collections;
-using PELTELOR.ElreVia.Core.VisualEditor;
 using PELTELOR.ElreVia.Controls;
 using PELTELOR.ElreVia.Core.LanguageModel;
 

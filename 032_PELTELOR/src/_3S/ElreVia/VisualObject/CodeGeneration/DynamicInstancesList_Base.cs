@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using System.Text;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualElement;
 using System.Diagnostics;
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {

@@ -1,0 +1,23 @@
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+{
+	/// <summary>
+	/// What one code generation run of a visualisation shares among its helpers: the visualisation
+	/// object, the library identifiers, the factory of the per-run helper objects, the namespace
+	/// map of the function block types and the name generator.
+	/// </summary>
+	internal class CodeGenContext
+	{
+		public IObject VisualObject { get; set; }
+
+		public ILibraryIdentifiers Identifiers { get; set; }
+
+		public ICodegenerationObjectFactory ObjectFactory { get; set; }
+
+		/// <summary>The namespace map of the function block types, or null where none is used.</summary>
+		public ILocalCodegenTypesMap OptionalTypesMap { get; set; }
+
+		public UniqueIdentifierGenerator IdentifierGenerator { get; } = new UniqueIdentifierGenerator();
+	}
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+{
+	/// <summary>
+	/// One variable that code generation declares: its name, IEC type, declaration section,
+	/// initial value, source position and attributes.
+	/// </summary>
+	public class VarInfo
+	{
+		public string name;
+		public string type;
+		public Operator vartype;
+		public VisualSourcePosition sourceposition;
+
+		/// <summary>The initial value as IEC text, or null for none.</summary>
+		public string InitValueString { get; set; }
+
+		/// <summary>
+		/// A new declaration in the form the project's compiler takes: before 3.5.1 its attributes
+		/// are kept in no order (VarInfoBefore351), from then on in the order they were added.
+		/// </summary>
+		public static VarInfo Create()
+		{
+			if (CompilerVersions.GE_V35_1)
+				return new VarInfo();
+			return new Obsolete.VarInfoBefore351();
+		}
+
+		/// <summary>Adds an attribute that has no value.</summary>
+		public void AddAttribute(string attr)
+		{
+			AddAttribute(attr, (string)null);
+		}
+
+		/// <summary>Adding an existing name overwrites its value, in its place.</summary>
+		public virtual void AddAttribute(string attr, string attrValue)
+		{
+			if (attr == null)
+				throw new ArgumentNullException("attr");
+			int iIndex = _attributes.FindIndex(a => string.Equals(a.Key, attr, StringComparison.OrdinalIgnoreCase));
+			if (iIndex >= 0)
+				_attributes[iIndex] = new KeyValuePair<string, string>(attr, attrValue);
+			else
+				_attributes.Add(new KeyValuePair<string, string>(attr, attrValue));
+		}
+
+		/// <summary>The attribute's value; null for an unknown attribute or one without value.</summary>
+		public virtual string GetAttributeValue(string attr)
+		{
+			foreach (KeyValuePair<string, string> a in _attributes)
+			{
+				if (string.Equals(a.Key, attr, StringComparison.OrdinalIgnoreCase))
+					return a.Value;
+			}
+			return null;
+		}
+
+		public virtual IEnumerable<KeyValuePair<string, string>> AttributesEnumeration
+		{
+			get { return _attributes; }
+		}
+
+		readonly List<KeyValuePair<string, string>> _attributes = new List<KeyValuePair<string, string>>();
+	}
+}
