@@ -188,7 +188,21 @@ namespace Tests.Parts
 
             var position = PELTELOR.ElreVia.VisualObject.VisualSourcePosition.GetCompilePositionForInputLine(4);
 
-            Assert.Equal("Visualization input 5", position.ToString());
+            Assert.Equal("Visual source position visualization input pattern 5", position.ToString());
+        }
+
+        /// <summary>
+        /// The category of the visualisations' conversion messages, created by its type GUID as the
+        /// message list finds it, is named by the plug-in's text.
+        /// </summary>
+        [Fact]
+        public void TheConversionMessageCategoryIsFoundByItsTypeGuidAndNamed()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+
+            var category = (PELTELOR.ElreVia.Core.Messages.IMessageCategory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{43B2A435-15ED-43D5-9569-9D75337E96EE}"));
+
+            Assert.Equal("Visual object conversion message category text", category.Text);
         }
     }
 }
