@@ -76,6 +76,10 @@ namespace _3S.ElreVia.DeviceObject
         public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
 
         public int[] Categories { get; set; } = new int[0];
+
+        public string OrderNumber { get; set; }
+
+        public string Description { get; set; }
     }
 
     public partial class Connector : IConnector, IParameterSet2
@@ -240,6 +244,8 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The connector that holds the parameter (set when the connector adds it).</summary>
         public IConnector GetAssociatedConnector { get; set; }
+
+        public IDeviceObject GetAssociatedDeviceObject => GetAssociatedConnector?.GetDeviceObject();
 
         public void SetAccessRight(bool bOnline, AccessRight access)
         {

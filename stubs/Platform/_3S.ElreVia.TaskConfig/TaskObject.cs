@@ -28,6 +28,12 @@ namespace _3S.ElreVia.TaskConfig
         private class TaskWatchdog : ITaskWatchdog
         {
             public bool Enabled { get; set; }
+
+            public string Time { get; set; }
+
+            public string TimeUnit { get; set; }
+
+            public string Sensitivity { get; set; }
         }
 
         private class TaskPou : IPouObject

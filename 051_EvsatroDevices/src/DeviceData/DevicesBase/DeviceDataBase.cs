@@ -15,9 +15,9 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     using CodeBase.Utils;
     using Configurations;
     using Configurations.Helpers;
+    using ConvertHelper = Configurations.Helpers.ConvertHelper;
     using DeviceBinding;
     using DeviceBinding.Mappings;
-    using DeviceIdentification;
 
     using Devices;
     using Resources;
