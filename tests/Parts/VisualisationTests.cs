@@ -200,7 +200,7 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
 
-            var category = (PELTELOR.ElreVia.Core.Messages.IMessageCategory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{43B2A435-15ED-43D5-9569-9D75337E96EE}"));
+            var category = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Messages.IMessageCategory>(new Guid("{43B2A435-15ED-43D5-9569-9D75337E96EE}"));
 
             Assert.Equal("Visual object conversion message category text", category.Text);
         }
