@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static IVisualizationProfileManager5 VisualProfileMgr { get { return s_bag.Value.VisualProfileMgrProvider.Value; } }
 
+        public static PELTELOR.ElreVia.Core.Messages.IMessageStorage MessageStorage { get { return s_bag.Value.MessageStorageProvider.Value; } }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
     }
 }

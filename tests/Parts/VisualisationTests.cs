@@ -204,5 +204,22 @@ namespace Tests.Parts
 
             Assert.Equal("Visual object conversion message category text", category.Text);
         }
+
+        /// <summary>
+        /// An element type that is not installed is reported once per name in the visualisation's
+        /// message category, however often the editor meets it.
+        /// </summary>
+        [Fact]
+        public void AMissingElementIsReportedOnceInTheVisualisationMessages()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var reporting = new PELTELOR.ElreVia.VisualEditor.NotInstalledElementsReporting();
+
+            reporting.ReportMissing("Gauge42", 7, Guid.NewGuid(), PELTELOR.ElreVia.Core.Messages.Severity.Warning);
+            reporting.ReportMissing("Gauge42", 7, Guid.NewGuid(), PELTELOR.ElreVia.Core.Messages.Severity.Warning);
+
+            var messages = PELTELOR.ElreVia.VisualEditor.APEnvironment.MessageStorage.GetMessages(new PELTELOR.ElreVia.VisualEditor.VisualMessageCategory());
+            Assert.Single(messages, m => m.Text == "Pattern Gauge42" && m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning);
+        }
     }
 }

@@ -1,9 +1,9 @@
 using PELTELOR.ElreVia.VisualElem;
 
-namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+namespace PELTELOR.ElreVia.VisualObject
 {
 	/// <summary>
-	/// Helpers of code generation around type nodes.
+	/// Helpers of the visualisation object and its code generation.
 	/// </summary>
 	internal static class Utilities
 	{
