@@ -49,6 +49,8 @@ namespace Tests.Parts
         public static TestProject CreateProject(DeviceObject plc = null)
         {
             var om = ObjectMgr;
+            // A handle no open project holds: other tests open projects through the engine too.
+            nextHandle = Math.Max(nextHandle, Get<IEngine>().Projects.Projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1);
             var project = new TestProject(nextHandle++);
             project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new DeviceObject(), "PLC", -1);
             project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
@@ -83,6 +85,8 @@ namespace Tests.Parts
         public Guid Pou { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
+        public bool Library => false;
+        public string Id => Path;
         public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
@@ -93,13 +97,13 @@ namespace Tests.Parts
         public IMetaObject MetaObject { get; set; }
     }
 
-    internal sealed class TestApplication : TestObject, IApplicationObject { }
+    internal sealed class TestApplication : TestObject, IApplicationObject { public Guid ApplicationGuid => MetaObject.ObjectGuid; }
     internal sealed class TestTaskConfig : TestObject, ITaskConfigObject { }
     internal sealed class TestTask : TaskObject { }
 
     internal sealed class TestPou : TestObject, IPOUObject
     {
-        public IObject Interface { get; } = new TextVarDeclObject();
-        public IObject Implementation { get; set; } = new STImplementationObject();
+        public IVarDeclObject Interface { get; } = new TextVarDeclObject();
+        public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; } = new STImplementationObject();
     }
 }

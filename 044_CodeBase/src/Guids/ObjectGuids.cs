@@ -3,10 +3,13 @@ using System;
 namespace CodeBase.Guids
 {
     /// <summary>
-    /// Type identifiers of the object and view factories the product creates objects and views with.
+    /// Type identifiers of the object and view factories the product creates objects and views with, and
+    /// the workspace object every project holds.
     /// </summary>
     public static class ObjectGuids
     {
+        public static readonly Guid WorkspaceObjectGuid = new Guid("{3c5e8b2a-61f4-4d7e-9a0b-2f1c7d4e8a95}");
+
         /// <summary>The diagram editor's view factory (048 DiagramEditorFactory).</summary>
         public static readonly Guid DiagramEditorFactoryGuid = new Guid("{8E927087-D548-48F8-81BC-417408A2380B}");
 

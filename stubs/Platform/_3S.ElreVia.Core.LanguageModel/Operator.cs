@@ -1,4 +1,5 @@
-// Stand-in for the host platform: the operators of IEC expressions the scanner reads.
+// Stand-in for the host platform: the operators of IEC expressions the scanner reads, and the
+// declaration keywords its older token reading gives as operators.
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public enum Operator
@@ -8,6 +9,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         Minus,
         Mul,
         Div,
+        Program,
+        Function,
+        FunctionBlock,
+        Type,
         PersistentVarsListOpen
     }
 }

@@ -72,6 +72,24 @@ namespace _3S.ElreVia.Core.Objects
 
         void SetObject(IMetaObject metaObject, bool commit, object hint);
 
+        IMetaObject GetObjectToModify(IMetaObject metaObject);
+
+        void RemoveObject(int projectHandle, Guid objectGuid);
+
+        void RenameObject(int projectHandle, Guid objectGuid, string newName);
+
+        event ObjectEventHandler ObjectAdded;
+
+        event ObjectCancelEventHandler ObjectModificationRequested;
+
+        event ObjectCancelEventHandler ObjectRemoving;
+
+        event ObjectRemovedEventHandler ObjectRemoved;
+
+        event ObjectRenamingEventHandler ObjectRenaming;
+
+        event ObjectRenamedEventHandler ObjectRenamed;
+
         void SetObject(IMetaObject metaObject, bool commit);
 
         bool ExistsAuxiliaryFileEntry(int projectHandle, string name);
@@ -80,23 +98,13 @@ namespace _3S.ElreVia.Core.Objects
 
         void PutAuxiliaryFileEntry(int projectHandle, string name, Stream stream);
 
-        event ObjectEventHandler ObjectAdded;
-
-        IMetaObject GetObjectToModify(IMetaObject metaObject);
-
         IProjectStructure GetProjectStructure(int projectHandle);
 
         IObjectFactoryManager ObjectFactoryManager { get; }
 
-        event ObjectCancelEventHandler ObjectModificationRequested;
-
         event ObjectModifiedEventHandler ObjectModified;
 
         event ObjectAddingEventHandler ObjectAdding;
-
-        event ObjectCancelEventHandler ObjectRemoving;
-
-        event ObjectRenamedEventHandler ObjectRenamed;
 
         event ProjectLoadFinishedEventHandler ProjectLoadFinished;
 
@@ -114,15 +122,6 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Raised after a property of an object has changed.</summary>
         event ObjectPropertyEventHandler ObjectPropertyModified;
-
-        /// <summary>Raised before an object is renamed; a listener may cancel it.</summary>
-        event ObjectRenamingEventHandler ObjectRenaming;
-
-        /// <summary>Raised after an object has left its project.</summary>
-        event EventHandler<ObjectRemovedEventArgs> ObjectRemoved;
-
-        /// <summary>Renames the object; a listener of ObjectRenaming may refuse it.</summary>
-        void RenameObject(int nProjectHandle, Guid objectGuid, string stNewName);
 
         /// <summary>The guids of the project's objects of the name (compared without regard to case).</summary>
         Guid[] GetAllObjects(int nProjectHandle, string stName);

@@ -49,6 +49,17 @@ namespace _3S.ElreVia.Core.Objects
             : base(projectHandle, objectGuid)
         {
         }
+
+        public ObjectRenamedEventArgs(int projectHandle, Guid objectGuid, string oldName, string newName)
+            : base(projectHandle, objectGuid)
+        {
+            OldName = oldName;
+            NewName = newName;
+        }
+
+        public string OldName { get; }
+
+        public string NewName { get; }
     }
 
     public class ObjectRemovedEventArgs : EventArgs

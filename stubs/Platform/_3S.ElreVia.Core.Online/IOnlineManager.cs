@@ -6,17 +6,21 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineManager
     {
-        IOnlineDevice GetOnlineDevice(System.Guid deviceGuid);
-
-        IOnlineApplication GetApplication(Guid applicationGuid);
-
-        IOnlineDevice CreateOnlineDevice(Guid deviceGuid);
-
-        IOnlineVarRef CreateWatch(IVarRef varRef);
+        event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
         event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
+        event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
+
         event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
+        IOnlineApplication GetApplication(Guid applicationGuid);
+
+        IOnlineVarRef CreateWatch(IVarRef varRef);
+
+        IOnlineDevice GetOnlineDevice(System.Guid deviceGuid);
+
+        IOnlineDevice CreateOnlineDevice(Guid deviceGuid);
 
         event AfterDeviceLoginEventHandler AfterDeviceLogin;
 

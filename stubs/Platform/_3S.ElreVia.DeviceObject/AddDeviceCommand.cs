@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the command that adds a device to a project. Batch arguments:
 // project handle, parent object guid (empty guid: top level), index (-1: at the end), device type,
 // id, version, [module id (the device is a module),] name. A device plugged below a parent has itself in the slots of its
-// child connectors.
+// child connectors. A new application comes with its library manager.
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -78,6 +78,7 @@ namespace _3S.ElreVia.DeviceObject
             if (description.HasApplication)
             {
                 Guid application = objectManager.AddObject(projectHandle, deviceGuid, Guid.NewGuid(), new ApplicationObject.ApplicationObject(), "Application", -1);
+                objectManager.AddObject(projectHandle, application, Guid.NewGuid(), new LibManObject.LibManObject(), "Library Manager", -1);
                 if (project != null && project.ActiveApplication == Guid.Empty)
                     project.ActiveApplication = application;
                 // The PLC's application is the one its I/O configuration belongs to.

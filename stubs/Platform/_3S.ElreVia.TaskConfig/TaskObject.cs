@@ -1,9 +1,11 @@
-// Stand-in for the host platform: a task object: how it is triggered and the programs it calls.
+// Stand-in for the host platform: a task of the task configuration: its kind, priority, interval, watchdog and the POUs it calls. Its name is the object's name.
 using System.Collections.Generic;
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.TaskConfig
 {
+    [TypeGuid("{98a2708a-9b18-4f31-82ed-a1465b24fa2d}")]
     public class TaskObject : ITaskObject
     {
         public IMetaObject MetaObject { get; set; }
