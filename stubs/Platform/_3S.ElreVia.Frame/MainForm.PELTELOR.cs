@@ -27,7 +27,8 @@ namespace _3S.ElreVia.Frame
 
         private ToolStripMenuItem ObjectMenu()
         {
-            var menu = new ToolStripMenuItem("Project");
+            // the Project menu of the command category, if one is there, takes the item
+            var menu = _menu.Items.OfType<ToolStripMenuItem>().FirstOrDefault(m => m.Text == "Project") ?? new ToolStripMenuItem("Project");
             ToolStripItem add = menu.DropDownItems.Add("Add Object...", null, (s, e) => ShowAddObject());
             menu.DropDownOpening += (s, e) => add.Enabled = Engine.Projects.PrimaryProject != null;
             return menu;
