@@ -186,7 +186,7 @@ namespace Tests.Parts
             _3S.ElreVia.Core.CommandManager commands = (_3S.ElreVia.Core.CommandManager)CorePlatform.Get<_3S.ElreVia.Core.ICommandManager>();
             Guid category = new Guid("{B0461969-9735-498F-B05D-4520385BEDE5}");
             Assert.Equal(new[] { ADD, REMOVE, RENAME, REORDER }.OrderBy(g => g), commands.CommandGuids.Where(g => commands.GetCommand(g)?.Category == category).OrderBy(g => g));
-            Assert.Equal("Command refactoring category name", ((ICommandCategory)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(category)).Text);
+            Assert.Equal("Refactoring", ((ICommandCategory)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(category)).Text);
         }
 
         [Fact]
