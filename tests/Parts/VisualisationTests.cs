@@ -68,6 +68,9 @@ namespace Tests.Parts
         {
             public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
             public IVisualElem[] NestedElements => null;
+            public System.Guid Identification => System.Guid.Empty;
+            public string TypeName => "Table";
+            public ITypeNodeTree DescriptionTree => null;
         }
 
         private class Member : IVisualElemMember
@@ -172,6 +175,51 @@ namespace Tests.Parts
             var ex = Assert.Throws<PELTELOR.ElreVia.VisualEditor.GeneratedAssemblyLoadingFailedException>(() => PELTELOR.ElreVia.VisualEditor.VisualizationGeneratedAssemblyLoader.Singleton.LoadGeneratedAssembly(profile));
 
             Assert.IsType<PELTELOR.ElreVia.VisualEditor.GeneratedAssemblyNotLoadedDueToOldProfileException>(ex.InnerException);
+        }
+
+        /// <summary>
+        /// A compile message on a line of the visualisation's input definition names that line,
+        /// counted from one, in the plug-in's text reached through its injected engine.
+        /// </summary>
+        [Fact]
+        public void ACompilePositionOfAnInputLineNamesTheLineFromOne()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+
+            var position = PELTELOR.ElreVia.VisualObject.VisualSourcePosition.GetCompilePositionForInputLine(4);
+
+            Assert.Equal("Visual source position visualization input pattern 5", position.ToString());
+        }
+
+        /// <summary>
+        /// The category of the visualisations' conversion messages, created by its type GUID as the
+        /// message list finds it, is named by the plug-in's text.
+        /// </summary>
+        [Fact]
+        public void TheConversionMessageCategoryIsFoundByItsTypeGuidAndNamed()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+
+            var category = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Messages.IMessageCategory>(new Guid("{43B2A435-15ED-43D5-9569-9D75337E96EE}"));
+
+            Assert.Equal("Visual object conversion message category text", category.Text);
+        }
+
+        /// <summary>
+        /// An element type that is not installed is reported once per name in the visualisation's
+        /// message category, however often the editor meets it.
+        /// </summary>
+        [Fact]
+        public void AMissingElementIsReportedOnceInTheVisualisationMessages()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var reporting = new PELTELOR.ElreVia.VisualEditor.NotInstalledElementsReporting();
+
+            reporting.ReportMissing("Gauge42", 7, Guid.NewGuid(), PELTELOR.ElreVia.Core.Messages.Severity.Warning);
+            reporting.ReportMissing("Gauge42", 7, Guid.NewGuid(), PELTELOR.ElreVia.Core.Messages.Severity.Warning);
+
+            var messages = PELTELOR.ElreVia.VisualEditor.APEnvironment.MessageStorage.GetMessages(new PELTELOR.ElreVia.VisualEditor.VisualMessageCategory());
+            Assert.Single(messages, m => m.Text == "Pattern Gauge42" && m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning);
         }
     }
 }

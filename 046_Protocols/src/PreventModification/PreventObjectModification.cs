@@ -5,11 +5,10 @@ using _3S.ElreVia.Core.Components;
 namespace Protocols.PreventModification
 {
     /// <summary>
-    /// The object-modification guard: it counts the suspensions of each object, so nested writes
-    /// resume the guard only when the outermost one ends.
+    /// A guard that counts the suspensions of each object, so nested writes resume it only when the
+    /// outermost one ends. The registered guard is 015's PreventModificationObject, which also
+    /// cancels the guarded modifications; one system instance serves the interface.
     /// </summary>
-    [TypeGuid("{3C7D1E52-9A4B-4F61-8E2D-5B0C6A7F1D39}")]
-    [SystemInterface("Protocols.PreventModification.IPreventObjectModification")]
     public class PreventObjectModification : IPreventObjectModification
     {
         private readonly Dictionary<Guid, int> _suspended = new Dictionary<Guid, int>();
@@ -33,6 +32,11 @@ namespace Protocols.PreventModification
                     _suspended.Remove(objectGuid);
                 }
             }
+        }
+
+        public void ResumeAll()
+        {
+            _suspended.Clear();
         }
 
         public bool IsSuspended(Guid objectGuid)

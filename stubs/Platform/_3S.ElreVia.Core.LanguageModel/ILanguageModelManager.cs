@@ -1,4 +1,6 @@
 // Stand-in for the host platform: the language model manager that compiles applications, scans IEC text and converts IEC literals.
+using System;
+
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModel
@@ -29,7 +31,9 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         ICompileContext GetCompileContext(System.Guid applicationGuid);
 
-        IVarRef GetVarReference(System.Guid applicationGuid, string stExpression);
+        IVarRef GetVarReference(Guid applicationGuid, string stExpression);
+
+        IVarRef[] GetAllVarReferences(string stInstancePath, string[] filter);
         IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
         IScope CreateScope(ISignature signature, System.Guid applicationGuid);
     }

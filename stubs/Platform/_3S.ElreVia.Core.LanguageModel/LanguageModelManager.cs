@@ -122,12 +122,6 @@ namespace _3S.ElreVia.Core.LanguageModel
             return null;
         }
 
-        /// <summary>No code is built, so no variable can be referenced.</summary>
-        public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
-        {
-            return null;
-        }
-
         /// <summary>No code is built, so no signature has a scope.</summary>
         public IScope CreateScope(ISignature signature, Guid applicationGuid)
         {
@@ -337,7 +331,20 @@ namespace _3S.ElreVia.Core.LanguageModel
                     case "/":
                         return Operator.Div;
                     default:
-                        return Operator.None;
+                        // The declaration keywords, which the older token reading gives as operators.
+                        switch (((Token)token).Text.ToUpperInvariant())
+                        {
+                            case "PROGRAM":
+                                return Operator.Program;
+                            case "FUNCTION":
+                                return Operator.Function;
+                            case "FUNCTION_BLOCK":
+                                return Operator.FunctionBlock;
+                            case "TYPE":
+                                return Operator.Type;
+                            default:
+                                return Operator.None;
+                        }
                 }
             }
 
@@ -380,6 +387,54 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 return ((Token)token).Text;
             }
+
+            /// <summary>The older form of GetNext: keywords come as operators, named by GetOperator.</summary>
+            TokenType IScanner.GetNext(ref IToken token)
+            {
+                GetNext(out token);
+                TokenType type = token.Type == TokenType.Keyword ? TokenType.Operator : token.Type;
+                token = new Token(type, ((Token)token).Text);
+                return type;
+            }
+
+            public string GetIdentifier(IToken token)
+            {
+                return ((Token)token).Text;
+            }
+        }
+
+        /// <summary>A reference to the expression in the application; the device stand-in resolves it.</summary>
+        public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return new VarRef(applicationGuid, stExpression);
+        }
+
+        /// <summary>No code is compiled here, so no instance path holds variables.</summary>
+        public IVarRef[] GetAllVarReferences(string stInstancePath, string[] filter)
+        {
+            return new IVarRef[0];
+        }
+
+        private sealed class VarRef : IVarRef, IExpression
+        {
+            private readonly string _expression;
+
+            internal VarRef(Guid applicationGuid, string expression)
+            {
+                ApplicationGuid = applicationGuid;
+                _expression = expression;
+            }
+
+            public Guid ApplicationGuid { get; }
+
+            public IExpression WatchExpression => this;
+
+            public string Expression => _expression;
+
+            /// <summary>No code is compiled here, so the expression has no compiled type.</summary>
+            public ICompiledType Type => null;
+
+            public override string ToString() => _expression;
         }
 
         private readonly LanguageModelBuilder.Model _ownModel = new LanguageModelBuilder.Model(Guid.Empty);

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the object manager's events that a listener can refuse (adding, removing, modifying an object), and the end of a project load.
+// Stand-in for the host platform: the object manager's events that a listener can refuse (adding, removing, modifying an object; an object manager request is cancelled with an exception), and the end of a project load.
 using System;
 
 namespace _3S.ElreVia.Core.Objects
@@ -20,7 +20,13 @@ namespace _3S.ElreVia.Core.Objects
         {
         }
 
-        public bool Cancel { get; set; }
+        /// <summary>The exception a handler cancelled with, or null.</summary>
+        public Exception Exception { get; private set; }
+
+        public void Cancel(Exception exception)
+        {
+            Exception = exception;
+        }
     }
 
     public class ObjectAddingEventArgs : EventArgs

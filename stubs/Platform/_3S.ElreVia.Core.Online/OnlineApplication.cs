@@ -1,34 +1,108 @@
 // Stand-in for the host platform: an application on a device as the online manager sees it; the
-// device is the in-process OnlineDevice, connected by Login.
+// device is the in-process OnlineDevice, connected by Login. The application's variables are
+// values held here by expression, written through WriteVariables (device parameters go to the
+// device).
 using System;
+using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineApplication : IOnlineApplication9
+    public class OnlineApplication : IOnlineApplication9, IOnlineApplication13
     {
+        private readonly OnlineManager _manager;
+        private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private readonly List<OnlineVarRef> _watches = new List<OnlineVarRef>();
+        private ApplicationState _state = ApplicationState.none;
+
         public OnlineApplication(Guid applicationGuid)
         {
             ApplicationGuid = applicationGuid;
+        }
+
+        internal OnlineApplication(OnlineManager manager, Guid applicationGuid)
+            : this(applicationGuid)
+        {
+            _manager = manager;
         }
 
         public Guid ApplicationGuid { get; }
 
         public bool IsLoggedIn { get; private set; }
 
-        /// <summary>Nothing runs before a login; a logged-in application runs.</summary>
-        public ApplicationState ApplicationState => IsLoggedIn ? ApplicationState.run : ApplicationState.none;
-
         public IOnlineDevice OnlineDevice { get; } = new OnlineDevice();
+
+        public ApplicationState ApplicationState
+        {
+            get { return _state; }
+            set
+            {
+                _state = value;
+                ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(ApplicationGuid));
+            }
+        }
 
         public event AfterApplicationResetEventHandler AfterApplicationReset;
 
-        public void Login() => IsLoggedIn = ((OnlineDevice)OnlineDevice).IsConnected = true;
+        public event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
-        public void Logout() => IsLoggedIn = false;
+        public void Login() => Login(false);
+
+        /// <summary>Tells the manager's listeners before and after; a listener's cancel exception is thrown.</summary>
+        public bool Login(bool bDownload)
+        {
+            _manager?.OnLoggingIn(ApplicationGuid);
+            IsLoggedIn = ((OnlineDevice)OnlineDevice).IsConnected = true;
+            // A logged-in application runs.
+            ApplicationState = ApplicationState.run;
+            _manager?.OnLoggedIn(ApplicationGuid);
+            return true;
+        }
+
+        public void Logout()
+        {
+            _manager?.OnLoggingOut(ApplicationGuid);
+            IsLoggedIn = false;
+            ApplicationState = ApplicationState.none;
+            _manager?.OnLoggedOut(ApplicationGuid);
+        }
 
         public void Reset(ResetOption option)
         {
             AfterApplicationReset?.Invoke(this, new OnlineResetEventArgs(ApplicationGuid, option));
         }
+
+        /// <summary>Each variable's prepared value becomes its value, and its watches are told; device parameters go to the device.</summary>
+        public void WriteVariables(IOnlineVarRef[] varRefs)
+        {
+            foreach (OnlineVarRef varRef in varRefs)
+            {
+                if (varRef.ExpressionText != null)
+                    SetValue(varRef.ExpressionText, varRef.PreparedValue);
+                else
+                    ((OnlineDevice)OnlineDevice).WriteVariables(new IOnlineVarRef[] { varRef });
+            }
+        }
+
+        /// <summary>Sets a variable as the running application would, and tells its watches.</summary>
+        public void SetValue(string expression, object value)
+        {
+            _values[expression] = value;
+            foreach (OnlineVarRef watch in _watches.ToArray())
+            {
+                if (string.Equals(watch.ExpressionText, expression, StringComparison.OrdinalIgnoreCase))
+                {
+                    watch.RaiseChanged();
+                }
+            }
+        }
+
+        internal OnlineVarRef Watch(_3S.ElreVia.Core.LanguageModel.IExpression expression)
+        {
+            var watch = new OnlineVarRef(this, expression);
+            _watches.Add(watch);
+            return watch;
+        }
+
+        internal bool TryGetValue(string expression, out object value) => _values.TryGetValue(expression, out value);
     }
 }

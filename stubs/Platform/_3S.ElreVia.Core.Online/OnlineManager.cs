@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
 
 namespace _3S.ElreVia.Core.Online
 {
@@ -15,14 +16,18 @@ namespace _3S.ElreVia.Core.Online
         {
             if (!_applications.TryGetValue(applicationGuid, out OnlineApplication application))
             {
-                _applications[applicationGuid] = application = new OnlineApplication(applicationGuid);
+                _applications[applicationGuid] = application = new OnlineApplication(this, applicationGuid);
             }
             return application;
         }
 
         public event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
 
+        public event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
+
         public event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        public event BeforeApplicationLogoutEventHandler BeforeApplicationLogout;
 
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
@@ -40,15 +45,9 @@ namespace _3S.ElreVia.Core.Online
             return GetOnlineDevice(deviceGuid);
         }
 
-        public IOnlineVarRef CreateWatch(LanguageModel.IVarRef varRef)
-        {
-            return new OnlineVarRef(0);
-        }
-
         public void Login(Guid applicationGuid)
         {
             ((OnlineApplication)GetApplication(applicationGuid)).Login();
-            AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
             AfterDeviceLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
             ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
             OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
@@ -57,7 +56,6 @@ namespace _3S.ElreVia.Core.Online
         public void Logout(Guid applicationGuid)
         {
             ((OnlineApplication)GetApplication(applicationGuid)).Logout();
-            AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
             AfterDeviceLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
             ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
             OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
@@ -68,5 +66,28 @@ namespace _3S.ElreVia.Core.Online
         {
             AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
         }
+
+        /// <summary>A watch of the variable in the application the reference names.</summary>
+        public IOnlineVarRef CreateWatch(IVarRef varRef)
+        {
+            return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
+        }
+
+        /// <summary>Raises the before-login event; a handler's cancel exception is thrown.</summary>
+        internal void OnLoggingIn(Guid applicationGuid)
+        {
+            var e = new OnlineCancelEventArgs(applicationGuid);
+            BeforeApplicationLogin?.Invoke(this, e);
+            if (e.Exception != null)
+            {
+                throw e.Exception;
+            }
+        }
+
+        internal void OnLoggedIn(Guid applicationGuid) => AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
+
+        internal void OnLoggingOut(Guid applicationGuid) => BeforeApplicationLogout?.Invoke(this, new OnlineCancelEventArgs(applicationGuid));
+
+        internal void OnLoggedOut(Guid applicationGuid) => AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(applicationGuid));
     }
 }

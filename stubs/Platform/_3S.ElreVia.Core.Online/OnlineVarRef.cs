@@ -1,13 +1,17 @@
-// Stand-in for the host platform: a watch on a device parameter; a prepared value waits for the next write.
+// Stand-in for the host platform: a watch on a device parameter (by id) or on a variable of an
+// online application (by expression); a prepared value waits for the next write.
 using System;
 using System.Collections.Generic;
+using _3S.ElreVia.Core.LanguageModel;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public partial class OnlineVarRef : IOnlineVarRef
+    public partial class OnlineVarRef : IOnlineVarRef6
     {
         internal static readonly List<OnlineVarRef> Prepared = new List<OnlineVarRef>();
 
+        private readonly OnlineApplication _application;
+        private readonly IExpression _expression;
         private object _preparedValue;
 
         public OnlineVarRef(long parameterId)
@@ -15,7 +19,16 @@ namespace _3S.ElreVia.Core.Online
             ParameterId = parameterId;
         }
 
+        internal OnlineVarRef(OnlineApplication application, IExpression expression)
+        {
+            _application = application;
+            _expression = expression;
+        }
+
         public long ParameterId { get; }
+
+        /// <summary>The watched variable's expression as text; null for a device parameter.</summary>
+        internal string ExpressionText => _expression?.ToString();
 
         public object PreparedValue
         {
@@ -30,11 +43,13 @@ namespace _3S.ElreVia.Core.Online
             }
         }
 
+        public event OnlineVarRefEventHandler Changed;
+
         public void Release()
         {
             Prepared.Remove(this);
         }
 
-        public event OnlineVarRefEventHandler Changed;
+        internal void RaiseChanged() => Changed?.Invoke(this);
     }
 }
