@@ -72,5 +72,26 @@ namespace Tests.Parts
             Assert.Equal(10f, subdivision.GetDistance());
             Assert.True(subdivision.GetGrid());
         }
+
+        /// <summary>
+        /// An element's font handed to the trace as the runtime reads it: its style becomes the
+        /// paint commands' font flags.
+        /// </summary>
+        [Fact]
+        public void TraceFontOfAnElementGivesTheFontFlagsOfItsStyle()
+        {
+            IFontDesc font = new FontDescBasedOnFontDescription(new Font { Name = "Arial", Size = 12, Style = System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Underline });
+
+            Assert.Equal("Arial", font.GetName(null));
+            Assert.Equal(12, font.GetSize(null));
+            Assert.Equal((long)(PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_BOLD | PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_UNDERLINE), font.GetFlags(null));
+        }
+
+        private class Font : PELTELOR.ElreVia.VisualElem.IFontDescription
+        {
+            public string Name { get; set; }
+            public float Size { get; set; }
+            public System.Drawing.FontStyle Style { get; set; }
+        }
     }
 }

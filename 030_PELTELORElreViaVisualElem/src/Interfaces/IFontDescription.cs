@@ -1,0 +1,31 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>A font of an element: its name, size and style.</summary>
+    public interface IFontDescription
+    {
+        string Name { get; }
+
+        float Size { get; }
+
+        System.Drawing.FontStyle Style { get; }
+    }
+
+    /// <summary>A font of the visualisation's style, an entry known there by its name.</summary>
+    public interface INamedFontDescription
+    {
+    }
+
+    /// <summary>A font as the element's settings hold it.</summary>
+    public interface IFontDesc
+    {
+        string Name { get; }
+
+        float Size { get; }
+    }
+
+    /// <summary>A font with its style given as the paint commands' font flags.</summary>
+    public interface IFontDesc2 : IFontDesc
+    {
+        uint Flags { get; }
+    }
+}
