@@ -86,6 +86,7 @@ namespace Tests.Parts
         public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
+        public _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes => new _3S.ElreVia.Core.Objects.ISVNode[0];
     }
 
     internal abstract class TestObject : IObject

@@ -60,5 +60,10 @@ namespace CodeBase.Guids
         /// The host's logout from the active application.
         /// </summary>
         public static readonly Guid LogoutActiveApplicationCommandGuid = new Guid("{c9a9ff7d-593f-4bb8-8259-ab9a27ebd58e}");
+
+        /// <summary>
+        /// The host's new-project command.
+        /// </summary>
+        public static readonly Guid NewCommandGuid = new Guid("{142063ff-039a-46ff-afd8-16c0c4afaacd}");
     }
 }

@@ -36,6 +36,11 @@ namespace _3S.ElreVia.Core.Commands
         string[] CreateBatchArguments();
     }
 
+    public interface IStandardCommand2 : IStandardCommand
+    {
+        string[] CreateBatchArguments(bool bInvokedByContextMenu);
+    }
+
     public interface ICommandCategory
     {
         string Text { get; }

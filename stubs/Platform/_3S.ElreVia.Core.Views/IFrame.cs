@@ -17,5 +17,8 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>The message service the window shows its messages with.</summary>
         _3S.ElreVia.Core.IMessageService MessageService { get; }
+
+        /// <summary>The view that has the focus; null when none is open.</summary>
+        IView ActiveView { get; }
     }
 }

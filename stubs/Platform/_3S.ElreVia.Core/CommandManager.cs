@@ -74,7 +74,10 @@ namespace _3S.ElreVia.Core
             try
             {
                 // Through the interface where there is one, so internal command classes run too.
-                if (typed != null)
+                // A customization of the command runs in its place, handed the original.
+                if (GetCustomizedCommand(commandGuid) is ICustomizedStandardCommand customized)
+                    customized.ExecuteBatch(arguments, typed);
+                else if (typed != null)
                     typed.ExecuteBatch(arguments);
                 else
                     command.ExecuteBatch(arguments);

@@ -20,5 +20,8 @@ namespace _3S.ElreVia.Core
         event ProjectEventHandler DirtyChanged;
 
         event ProjectEventHandler ActiveApplicationChanged;
+
+        /// <summary>The nodes selected in the project tree (none: an empty array).</summary>
+        _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; }
     }
 }

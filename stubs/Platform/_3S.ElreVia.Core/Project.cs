@@ -50,5 +50,8 @@ namespace _3S.ElreVia.Core
         public event ProjectEventHandler DirtyChanged;
 
         public event ProjectEventHandler ActiveApplicationChanged;
+
+        /// <summary>Set by the frame when the selection in its project tree changes.</summary>
+        public _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; set; } = new _3S.ElreVia.Core.Objects.ISVNode[0];
     }
 }

@@ -27,6 +27,9 @@ namespace _3S.ElreVia.Frame
             return new IView[0];
         }
 
+        /// <summary>As the frame opens no views, none has the focus.</summary>
+        public IView ActiveView => null;
+
         public void UpdateCaption()
         {
             Form.UpdateCaption();

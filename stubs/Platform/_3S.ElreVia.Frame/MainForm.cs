@@ -38,6 +38,7 @@ namespace _3S.ElreVia.Frame
             RefreshProjectTree();
             JoinSecondNamespace();
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag);
+            _projectTree.AfterSelect += (s, e) => SelectNode(e.Node.Tag);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
