@@ -1,6 +1,8 @@
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.LanguageModel;
+using CdsObjectsHelper.Editors;
 using CodeBase.CommonInterfaces;
+using CodeBase.Compiler.CompileHandling;
 
 namespace CodeBase
 {
@@ -15,14 +17,27 @@ namespace CodeBase
 
         public event CompileEventHandler AfterCompile;
 
+        public event ExtendedCompileEventHandler BeforeCompileExtended;
+
         public event AddLanguageModelEventHandler AddLateLanguageModel;
 
         public void OnAllSystemInstancesAvailable()
         {
             var languageModelMgr = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ILanguageModelManager>();
             languageModelMgr.BeforeCompile += (sender, e) => BeforeCompile?.Invoke(this, e);
+            languageModelMgr.BeforeCompile += (sender, e) => RaiseBeforeCompileExtended(e.ApplicationGuid);
             languageModelMgr.AfterCompile += (sender, e) => AfterCompile?.Invoke(this, e);
             languageModelMgr.AddLateLanguageModel += (sender, e) => AddLateLanguageModel?.Invoke(this, e);
+        }
+
+        private void RaiseBeforeCompileExtended(System.Guid applicationGuid)
+        {
+            var handler = BeforeCompileExtended;
+            if (handler == null)
+                return;
+            IGroupEditors editors = new GroupEditors();
+            handler(this, new ExtendedCompileEventArgs(applicationGuid, editors));
+            editors.SaveAllEditors(true);
         }
     }
 }

@@ -75,6 +75,27 @@ namespace Tests.Parts
             var errors = storage.Categories.SelectMany(storage.GetMessages).Where(m => m.Severity == Severity.Error && m.Text.StartsWith("Error ")).Select(m => m.Text);
             Assert.Equal(new[] { "Error Other" }, errors);
         }
+
+        [Fact]
+        public void CompileHandsTheExtendedListenersTheApplicationAndSharedEditors()
+        {
+            var project = CorePlatform.CreateProject();
+            var events = CorePlatform.Get<CodeBase.CommonInterfaces.IEventManager>();
+            var seen = new List<CodeBase.Compiler.CompileHandling.IExtendedCompileEventArgs>();
+            CodeBase.Compiler.CompileHandling.ExtendedCompileEventHandler handler = (sender, e) => seen.Add(e);
+            events.BeforeCompileExtended += handler;
+            try
+            {
+                ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(project.ActiveApplication);
+            }
+            finally
+            {
+                events.BeforeCompileExtended -= handler;
+            }
+
+            Assert.Equal(project.ActiveApplication, Assert.Single(seen).ApplicationGuid);
+            Assert.NotNull(seen[0].Editors);
+        }
     }
 
     /// <summary>

@@ -11,6 +11,9 @@ namespace CodeBase.CommonInterfaces
 
         event CompileEventHandler AfterCompile;
 
+        /// <summary>Raised after BeforeCompile, with editors the listeners share.</summary>
+        event CodeBase.Compiler.CompileHandling.ExtendedCompileEventHandler BeforeCompileExtended;
+
         /// <summary>Raised when the host adds the late language models of a compile.</summary>
         event AddLanguageModelEventHandler AddLateLanguageModel;
     }
