@@ -27,5 +27,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         IVariable[] Constant { get; }
 
         bool HasAttribute(string stAttribute);
+
+        /// <summary>The kind of POU the signature declares (program, function block, ...).</summary>
+        Operator POUType { get; }
     }
 }

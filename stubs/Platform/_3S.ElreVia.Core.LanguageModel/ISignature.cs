@@ -9,7 +9,8 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         None = 0,
         RETAIN = 1,
-        PERSISTENT = 2
+        PERSISTENT = 2,
+        VAR_CONFIG = 4
     }
 
     public interface IVariable

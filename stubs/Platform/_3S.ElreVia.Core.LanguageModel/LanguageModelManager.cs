@@ -447,6 +447,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             public IVariable[] Constant => All;
 
             public bool HasAttribute(string stAttribute) => false;
+
+            /// <summary>The stand-in's signatures are global variable lists, which declare no POU.</summary>
+            public Operator POUType => Operator.None;
         }
     }
 }

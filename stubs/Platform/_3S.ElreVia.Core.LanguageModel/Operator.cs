@@ -8,6 +8,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         Minus,
         Mul,
         Div,
-        PersistentVarsListOpen
+        PersistentVarsListOpen,
+        POU_PROGRAM,
+        POU_FUNCTION_BLOCK,
+        POU_FUNCTION,
+        POU_METHOD
     }
 }

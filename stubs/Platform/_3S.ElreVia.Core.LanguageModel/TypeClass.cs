@@ -45,6 +45,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         Userdef,
         Enum,
         Float = Real,
-        Double = LReal
+        Double = LReal,
+        TYPE_REFERENCE = Enum + 1
     }
 }

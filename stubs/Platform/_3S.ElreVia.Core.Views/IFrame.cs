@@ -20,5 +20,8 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>The view that has the focus; null when none is open.</summary>
         IView ActiveView { get; }
+
+        /// <summary>The editor view in front; null when none is open.</summary>
+        IEditorView EditorViewInFront { get; }
     }
 }

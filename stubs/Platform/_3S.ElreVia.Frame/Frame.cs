@@ -30,6 +30,9 @@ namespace _3S.ElreVia.Frame
         /// <summary>As the frame opens no views, none has the focus.</summary>
         public IView ActiveView => null;
 
+        /// <summary>Nor is an editor view in front.</summary>
+        public IEditorView EditorViewInFront => null;
+
         public void UpdateCaption()
         {
             Form.UpdateCaption();
