@@ -28,6 +28,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         bool HasFlag(VarFlag flag);
     }
 
+    public interface IVariable3 : IVariable
+    {
+    }
+
     public interface IScope
     {
     }

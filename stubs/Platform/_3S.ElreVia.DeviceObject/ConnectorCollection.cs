@@ -3,8 +3,10 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.DeviceObject
 {
-    public class ConnectorCollection : List<IConnector>, IConnectorCollection
+    public class ConnectorCollection : List<IConnector>, IConnectorCollection2
     {
         public IConnector GetConnector(int nModuleType) => Find(c => c.ModuleType == nModuleType);
+
+        public IConnector GetById(int nConnectorId) => Find(c => c.ConnectorId == nConnectorId);
     }
 }

@@ -65,6 +65,12 @@ namespace _3S.ElreVia.DeviceObject
         IConnector GetConnector(int nModuleType);
     }
 
+    public interface IConnectorCollection2 : IConnectorCollection
+    {
+        /// <summary>The connector with the id, or null.</summary>
+        IConnector GetById(int nConnectorId);
+    }
+
     public interface IConnector7 : IConnector6
     {
         IEnumerable<string> AdditionalInterfaces { get; }
