@@ -511,6 +511,17 @@ namespace Veltebex.PIDControl.Logs
                 _logThread.Abort();
                 _logThread = null;
             }
+            // Closing this view ends what its constructor subscribed to, so no later login starts its poll again.
+            if (e.View != null && e.View.Control == this)
+            {
+                AP.Deps.Engine.Frame.ViewClosed -= new ViewEventHandler(OnFrameViewClosed);
+                AP.Deps.OnlineMgr.AfterApplicationLogin -= new AfterApplicationLoginEventHandler(OnAfterApplicationLogin);
+                AP.Deps.OnlineMgr.BeforeApplicationLogout -= new BeforeApplicationLogoutEventHandler(OnBeforeApplicationLogout);
+                AP.Deps.OnlineMgr.AfterApplicationLogout -= new AfterApplicationLogoutEventHandler(OnAfterApplicationLogout);
+                AP.Deps.ObjectMgr.ObjectAdded -= new ObjectEventHandler(OnObjectAdded);
+                AP.Deps.ObjectMgr.ObjectRenamed -= new ObjectRenamedEventHandler(OnObjectRenamed);
+                AP.Deps.ObjectMgr.ObjectRemoved -= new ObjectRemovedEventHandler(OnObjectRemoved);
+            }
         }
        
         #endregion

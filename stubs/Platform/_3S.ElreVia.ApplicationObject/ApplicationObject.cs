@@ -8,5 +8,8 @@ namespace _3S.ElreVia.ApplicationObject
     public class ApplicationObject : IApplicationObject
     {
         public IMetaObject MetaObject { get; set; }
+
+        /// <summary>The application is the object itself.</summary>
+        public System.Guid ApplicationGuid => MetaObject.ObjectGuid;
     }
 }

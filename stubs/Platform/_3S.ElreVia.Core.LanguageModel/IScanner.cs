@@ -14,5 +14,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         bool GetBoolean(IToken token);
 
         Operator GetOperator(IToken token);
+
+        /// <summary>The older form of GetNext: keywords come as operators, named by GetOperator.</summary>
+        TokenType GetNext(ref IToken token);
+
+        string GetIdentifier(IToken token);
     }
 }

@@ -1,6 +1,8 @@
 // Stand-in for the host platform: the object manager, holding each project's objects and
 // auxiliary file entries in memory. Objects are not copied: one taken for modification is the
-// stored object itself, and SetObject tells that it was saved.
+// stored object itself, and SetObject tells that it was saved. Adding, removing, renaming and
+// taking an object for modification raise the events the parts listen to; a handler that
+// cancels makes the request throw its exception.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,6 +77,12 @@ namespace _3S.ElreVia.Core.Objects
                 var siblings = _objects[(projectHandle, parentGuid)].SubObjects;
                 siblings.Insert(index < 0 ? siblings.Count : index, objectGuid);
             }
+            // The object is handed its meta object where it takes one.
+            var metaObjectProperty = obj.GetType().GetProperty("MetaObject");
+            if (metaObjectProperty != null && metaObjectProperty.CanWrite && metaObjectProperty.GetSetMethod() != null)
+            {
+                metaObjectProperty.SetValue(obj, new MetaObject(stub, false));
+            }
             ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
             ((ProjectStructure)GetProjectStructure(projectHandle)).OnChanged(new ProjectStructure.Change(PSChangeAction.Insert, new PSNode(this, projectHandle, objectGuid)));
             return objectGuid;
@@ -88,7 +96,61 @@ namespace _3S.ElreVia.Core.Objects
 
         public IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid) => new MetaObject(Get(projectHandle, objectGuid), false);
 
-        public IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid) => new MetaObject(Get(projectHandle, objectGuid), true);
+        public IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid)
+        {
+            MetaObjectStub stub = Get(projectHandle, objectGuid);
+            var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
+            ObjectModificationRequested?.Invoke(this, request);
+            ThrowIfCancelled(request);
+            return new MetaObject(stub, true);
+        }
+
+        public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+
+        /// <summary>Removes the object and everything below it.</summary>
+        public void RemoveObject(int projectHandle, Guid objectGuid)
+        {
+            MetaObjectStub stub = Get(projectHandle, objectGuid);
+            var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
+            ObjectRemoving?.Invoke(this, request);
+            ThrowIfCancelled(request);
+            foreach (Guid child in stub.SubObjectGuids)
+            {
+                RemoveObject(projectHandle, child);
+            }
+            if (stub.ParentObjectGuid != Guid.Empty && _objects.TryGetValue((projectHandle, stub.ParentObjectGuid), out MetaObjectStub parent))
+            {
+                parent.SubObjects.Remove(objectGuid);
+            }
+            _objects.Remove((projectHandle, objectGuid));
+            var removed = new ObjectRemovedEventArgs(new MetaObject(stub, false));
+            ObjectRemoved?.Invoke(this, removed);
+            _removed13?.Invoke(this, removed);
+        }
+
+        public void RenameObject(int projectHandle, Guid objectGuid, string newName)
+        {
+            MetaObjectStub stub = Get(projectHandle, objectGuid);
+            var request = new ObjectRenamingEventArgs(projectHandle, objectGuid, newName);
+            ObjectRenaming?.Invoke(this, request);
+            ThrowIfCancelled(request);
+            string oldName = stub.Name;
+            stub.Name = newName;
+            ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(projectHandle, objectGuid, oldName, newName));
+        }
+
+
+        public event ObjectRemovedEventHandler ObjectRemoved;
+
+        public event ObjectRenamingEventHandler ObjectRenaming;
+
+        private static void ThrowIfCancelled(ObjectCancelEventArgs request)
+        {
+            if (request.Exception != null)
+            {
+                throw request.Exception;
+            }
+        }
 
         public void SetObject(IMetaObject metaObject, bool commit) => SetObject(metaObject, commit, null);
 
@@ -122,7 +184,6 @@ namespace _3S.ElreVia.Core.Objects
         /// <summary>The handles of the projects that hold objects.</summary>
         public IEnumerable<int> ProjectHandles => _objects.Keys.Select(k => k.Item1).Distinct().ToList();
 
-        public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
 
         public IProjectStructure GetProjectStructure(int projectHandle)
         {

@@ -20,6 +20,12 @@ namespace _3S.ElreVia.Core
 
         public string Path { get; }
 
+        /// <summary>Set for a library project.</summary>
+        public bool Library { get; set; }
+
+        /// <summary>The project's file name without its extension.</summary>
+        public string Id => System.IO.Path.GetFileNameWithoutExtension(Path);
+
         public Guid ActiveApplication
         {
             get { return _activeApplication; }

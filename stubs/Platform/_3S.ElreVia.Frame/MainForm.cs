@@ -37,7 +37,6 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag);
             _projectTree.AfterSelect += (s, e) => SelectNode(e.Node.Tag);
         }
 
@@ -179,8 +178,7 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
-                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
+                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);

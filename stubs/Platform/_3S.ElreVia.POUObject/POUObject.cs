@@ -18,13 +18,13 @@ namespace _3S.ElreVia.POUObject
             var declaration = new _3S.ElreVia.VarDeclObject.TextVarDeclObject();
             declaration.TextDocument.Text = interfaceText;
             Interface = declaration;
-            Implementation = implementation;
+            Implementation = (_3S.ElreVia.ImplementationObject.IImplementationObject)implementation;
         }
 
         public IMetaObject MetaObject { get; set; }
 
-        public IObject Interface { get; }
+        public _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
 
-        public IObject Implementation { get; set; }
+        public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
     }
 }
