@@ -54,12 +54,12 @@ namespace CodeBase.Guids
         /// <summary>
         /// The host's login to the active application.
         /// </summary>
-        public static readonly Guid LoginActiveApplicationCommandGuid = new Guid("{ce3cd393-bba1-444f-9e41-7852b811b067}");
+        public static readonly Guid LoginActiveApplicationCommandGuid = new Guid("{5b3f0d72-9c41-4e8a-b6d2-17e8a4c39f05}");
 
         /// <summary>
         /// The host's logout from the active application.
         /// </summary>
-        public static readonly Guid LogoutActiveApplicationCommandGuid = new Guid("{c9a9ff7d-593f-4bb8-8259-ab9a27ebd58e}");
+        public static readonly Guid LogoutActiveApplicationCommandGuid = new Guid("{a7c2e815-4f6b-4d39-8e01-6b5d9f2c7a48}");
 
         /// <summary>
         /// The host's new-project command.
