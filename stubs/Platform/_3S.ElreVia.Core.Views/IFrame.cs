@@ -30,5 +30,11 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>The message service the window shows its messages with.</summary>
         _3S.ElreVia.Core.IMessageService MessageService { get; }
+
+        /// <summary>The view that has the focus; null when none is open.</summary>
+        IView ActiveView { get; }
+
+        /// <summary>The editor view in front; null when none is open.</summary>
+        IEditorView EditorViewInFront { get; }
     }
 }

@@ -37,6 +37,7 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
+            _projectTree.AfterSelect += (s, e) => SelectNode(e.Node.Tag);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
