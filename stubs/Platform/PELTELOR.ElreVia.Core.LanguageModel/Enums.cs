@@ -55,7 +55,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         NewLine,
         LineBreak = NewLine,
         File,
-        EOF = File
+        EOF = File,
+        Eot = File
     }
 
     public enum Operator
@@ -70,6 +71,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Assign,
         OutputAssign,
         Dot,
+        Period = Dot,
         Colon,
         Plus,
         Minus,
@@ -85,6 +87,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         RightBracket,
         Range,
         Dereference,
-        ModeIn
+        ModeIn,
+        Not
     }
 }

@@ -6,6 +6,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         TokenType Type { get; }
         int SourceOffset { get; }
         int Length { get; }
+        /// <summary>The token's offset in the scanned source.</summary>
+        int PositionOffset { get; }
     }
 
     public interface IScanner
@@ -18,6 +20,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         void Initialize(string stSource);
         TokenType GetNext(ref IToken token);
         Operator GetOperator(IToken token);
+        string GetTokenText(IToken token);
     }
 
     public interface IScanner2 : IScanner

@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The offset in the source without the line id markers.</summary>
         public int DocumentOffset { get; internal set; }
         public int LineOffset { get; internal set; }
+        public int PositionOffset => SourceOffset;
     }
 
     public class StScanner : IScanner2
@@ -98,6 +99,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
 
         public Operator GetOperator(IToken token) => (token as StToken)?.Operator ?? Operator.None;
+
+        public string GetTokenText(IToken token) => (token as StToken)?.Text;
 
         private void StartLine()
         {
