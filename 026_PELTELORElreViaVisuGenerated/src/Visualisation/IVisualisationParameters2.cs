@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.VisuGenerated.IEC
+namespace PELTELOR.ElreVia.VisuGenerated
 {
 	/// <summary>
 	/// The parameter list of a visualisation referenced in a frame or opened as a dialog.
