@@ -83,6 +83,7 @@ namespace Tests.Parts
         public Guid Pou { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
+        public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }

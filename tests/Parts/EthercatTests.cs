@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Ethercat;
 using Evsatro.CYTATRO;
@@ -178,7 +179,36 @@ namespace Tests.Parts
                 engine.SetMessageService(shown);
             }
         }
-    
+
+        [Fact]
+        public void TheSelectedMastersNetworkIsExportedByTheBatchCommandAndReadBack()
+        {
+            var project = CorePlatform.CreateProject();
+            var om = CorePlatform.ObjectMgr;
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.MASTER_TYPE, Id = "Master" } };
+            master.Connectors.Add(new Connector { ConnectorId = 1, ModuleType = ETCConstants.MASTER_TYPE, ConnectorRole = ConnectorRole.Parent, Device = master }
+                .Add(ETCConstants.ETC_AUTOCONFIG, "1"));
+            Guid masterGuid = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), master, "EtherCAT_Master", -1);
+            foreach (string name in new[] { "DIO8_1", "DIO8_2" })
+            {
+                var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 1001" } };
+                slave.Connectors.Add(new Connector { ConnectorId = 1, ModuleType = ETCConstants.SLAVE_TYPE, ConnectorRole = ConnectorRole.Child, Device = slave }
+                    .Add(ETCConstants.ETC_VENDORIDSLAVE, "16#A1B").Add(ETCConstants.ETC_PRODUCTCODESLAVE, "4097"));
+                om.AddObject(project.Handle, masterGuid, Guid.NewGuid(), slave, name, -1);
+            }
+            project.SelectedSVNodes = new ISVNode[] { new SVNode(project.Handle, masterGuid) };
+            var command = ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).GetBatchCommand(new[] { "export", "xml" });
+            string file = Path.Combine(Path.GetTempPath(), "EtherCAT_Master.xml");
+
+            Assert.True(command.Enabled);
+            command.ExecuteBatch(new[] { file });
+
+            var config = XDocument.Load(file).Root.Element("Config");
+            Assert.Equal("EtherCAT_Master", config.Element("Master").Element("Info").Element("Name").Value);
+            Assert.Equal(new[] { "DIO8_1:1001:2587", "DIO8_2:1002:2587" }, config.Elements("Slave").Select(
+                s => s.Element("Info").Element("Name").Value + ":" + s.Element("Info").Element("PhysAddr").Value + ":" + s.Element("Info").Element("VendorId").Value));
+        }
+
         private sealed class Errors : IMessageService
         {
             public readonly List<string> Shown = new List<string>();

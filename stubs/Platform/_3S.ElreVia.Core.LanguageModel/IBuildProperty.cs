@@ -3,5 +3,6 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IBuildProperty : _3S.ElreVia.Core.Objects.IObjectProperty
     {
+        bool ExcludeFromBuild { get; }
     }
 }

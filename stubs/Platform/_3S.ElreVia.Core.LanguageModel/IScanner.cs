@@ -14,5 +14,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         bool GetBoolean(IToken token);
 
         Operator GetOperator(IToken token);
+
+        /// <summary>A direct address token's area, size and numbers (%IX3.2 gives Input, Bit, {3, 2}); incomplete when it is none.</summary>
+        void GetDirectVariable(IToken token, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool bIncomplete);
     }
 }

@@ -335,6 +335,16 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 return ((Token)token).Text;
             }
+
+            public void GetDirectVariable(IToken token, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool bIncomplete)
+            {
+                Match m = Regex.Match(((Token)token).Text, @"^%(?<l>[IQM])(?<s>[XBWDL]?)(?<n>\d+(?:\.\d+)*)$");
+                bIncomplete = !m.Success;
+                location = !m.Success || m.Groups["l"].Value == "I" ? DirectVariableLocation.Input
+                    : m.Groups["l"].Value == "Q" ? DirectVariableLocation.Output : DirectVariableLocation.Memory;
+                size = (DirectVariableSize)Math.Max(0, "XBWDL".IndexOf(m.Groups["s"].Value.Length == 0 ? "X" : m.Groups["s"].Value, StringComparison.Ordinal));
+                indices = m.Success ? m.Groups["n"].Value.Split('.').Select(n => int.Parse(n, CultureInfo.InvariantCulture)).ToArray() : new int[0];
+            }
         }
     }
 }

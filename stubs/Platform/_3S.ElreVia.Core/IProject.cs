@@ -15,6 +15,9 @@ namespace _3S.ElreVia.Core
 
         bool Dirty { get; }
 
+        /// <summary>The nodes selected in the project's tree (none when nothing is selected).</summary>
+        Objects.ISVNode[] SelectedSVNodes { get; }
+
         void Save();
 
         event ProjectEventHandler DirtyChanged;

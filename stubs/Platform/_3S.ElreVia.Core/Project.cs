@@ -45,6 +45,8 @@ namespace _3S.ElreVia.Core
             Dirty = false;
         }
 
+        public Objects.ISVNode[] SelectedSVNodes { get; set; } = new Objects.ISVNode[0];
+
         public event ProjectEventHandler DirtyChanged;
 
         public event ProjectEventHandler ActiveApplicationChanged;

@@ -41,12 +41,14 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The child connectors of the devices plugged below this connector's device.</summary>
         public System.Collections.IEnumerable Children => ChildConnectors();
 
-        public IIoModuleIterator CreateModuleIterator() => new ModuleIterator(ChildConnectors());
+        public IIoModuleIterator CreateModuleIterator() => new ModuleIterator(this);
 
-        private List<IConnector> ChildConnectors()
+        private List<IConnector> ChildConnectors() => ChildConnectors(Device);
+
+        private static List<IConnector> ChildConnectors(IDeviceObject parent)
         {
             var modules = new List<IConnector>();
-            IMetaObject meta = Device?.MetaObject;
+            IMetaObject meta = parent?.MetaObject;
             if (meta != null)
             {
                 var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
@@ -61,33 +63,55 @@ namespace _3S.ElreVia.DeviceObject
             return modules;
         }
 
+        /// <summary>
+        /// Walks the module tree depth first: it starts at the connector itself; a module's children
+        /// are the child connectors of the devices plugged below its device.
+        /// </summary>
         private sealed class ModuleIterator : IIoModuleIterator
         {
-            private readonly List<IConnector> _modules;
-            private int _index = -1;
+            private readonly IConnector _root;
+            private readonly Stack<List<IConnector>> _levels = new Stack<List<IConnector>>();
+            private readonly Stack<int> _indices = new Stack<int>();
 
-            internal ModuleIterator(List<IConnector> modules)
+            internal ModuleIterator(IConnector root)
             {
-                _modules = modules;
+                _root = root;
             }
 
-            public IIoModule Current => _index >= 0 && _index < _modules.Count ? new Module(_modules[_index]) : null;
+            private IConnector At => _levels.Count == 0 ? _root : _levels.Peek()[_indices.Peek()];
+
+            public IIoModule Current => new Module(At);
 
             public bool MoveToFirstChild()
             {
-                _index = 0;
-                return _modules.Count > 0;
+                List<IConnector> children = ChildConnectors(At.GetDeviceObject());
+                if (children.Count == 0)
+                {
+                    return false;
+                }
+                _levels.Push(children);
+                _indices.Push(0);
+                return true;
             }
 
             public bool MoveToNextSibling()
             {
-                return ++_index < _modules.Count;
+                if (_levels.Count == 0 || _indices.Peek() + 1 >= _levels.Peek().Count)
+                {
+                    return false;
+                }
+                _indices.Push(_indices.Pop() + 1);
+                return true;
             }
 
-            /// <summary>Back to the connector the walk began at (the modules form one level below it).</summary>
             public bool MoveToParent()
             {
-                _index = -1;
+                if (_levels.Count == 0)
+                {
+                    return false;
+                }
+                _levels.Pop();
+                _indices.Pop();
                 return true;
             }
 

@@ -33,6 +33,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool Disable { get; set; }
 
+        public bool Exclude { get; set; }
+
         public bool AllowsDirectCommunication { get; set; }
 
         private IMetaObject Find()

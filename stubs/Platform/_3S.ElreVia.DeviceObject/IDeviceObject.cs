@@ -14,6 +14,9 @@ namespace _3S.ElreVia.DeviceObject
 
         bool Disable { get; }
 
+        /// <summary>The device is left out of the configuration.</summary>
+        bool Exclude { get; }
+
         bool AllowsDirectCommunication { get; }
 
         System.Collections.Specialized.NameValueCollection Attributes { get; }

@@ -37,6 +37,8 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
+            _projectTree.NodeMouseClick += (s, e) => _projectTree.SelectedNode = e.Node;
+            _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as ISVNode);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -177,7 +179,7 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
+                        node.Nodes.Add(new TreeNode(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name) { Tag = new SVNode(project.Handle, objectGuid) });
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
