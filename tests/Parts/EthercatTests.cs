@@ -180,14 +180,13 @@ namespace Tests.Parts
             }
         }
 
-        [Fact]
-        public void TheSelectedMastersNetworkIsExportedByTheBatchCommandAndReadBack()
+        /// <summary>A master below the PLC with two slaves below it; gives the master's guid.</summary>
+        private static Guid AddNetwork(TestProject project)
         {
-            var project = CorePlatform.CreateProject();
             var om = CorePlatform.ObjectMgr;
-            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.MASTER_TYPE, Id = "Master" } };
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.MASTER_TYPE, Id = "Master" }, DeviceInfo = new DeviceInfo { Name = "EtherCAT Master" } };
             master.Connectors.Add(new Connector { ConnectorId = 1, ModuleType = ETCConstants.MASTER_TYPE, ConnectorRole = ConnectorRole.Parent, Device = master }
-                .Add(ETCConstants.ETC_AUTOCONFIG, "1"));
+                .Add(ETCConstants.ETC_AUTOCONFIG, "1").Add(ETCConstants.ETC_MASTER_CYCLETIME, "4000").Add(ETCConstants.ETC_MASTER_USELRW, "false"));
             Guid masterGuid = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), master, "EtherCAT_Master", -1);
             foreach (string name in new[] { "DIO8_1", "DIO8_2" })
             {
@@ -196,6 +195,14 @@ namespace Tests.Parts
                     .Add(ETCConstants.ETC_VENDORIDSLAVE, "16#A1B").Add(ETCConstants.ETC_PRODUCTCODESLAVE, "4097"));
                 om.AddObject(project.Handle, masterGuid, Guid.NewGuid(), slave, name, -1);
             }
+            return masterGuid;
+        }
+
+        [Fact]
+        public void TheSelectedMastersNetworkIsExportedByTheBatchCommandAndReadBack()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid masterGuid = AddNetwork(project);
             project.SelectedSVNodes = new ISVNode[] { new SVNode(project.Handle, masterGuid) };
             var command = ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).GetBatchCommand(new[] { "export", "xml" });
             string file = Path.Combine(Path.GetTempPath(), "EtherCAT_Master.xml");
@@ -207,6 +214,44 @@ namespace Tests.Parts
             Assert.Equal("EtherCAT_Master", config.Element("Master").Element("Info").Element("Name").Value);
             Assert.Equal(new[] { "DIO8_1:1001:2587", "DIO8_2:1002:2587" }, config.Elements("Slave").Select(
                 s => s.Element("Info").Element("Name").Value + ":" + s.Element("Info").Element("PhysAddr").Value + ":" + s.Element("Info").Element("VendorId").Value));
+        }
+
+        [Fact]
+        public void AnAddedMasterGetsItsCyclicTaskAndACompilePublishesTheBusConstants()
+        {
+            var project = CorePlatform.CreateProject();
+            var om = CorePlatform.ObjectMgr;
+            Guid logic = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new FolderObject(), "Plc Logic", -1);
+            Guid application = om.AddObject(project.Handle, logic, Guid.NewGuid(), new _3S.ElreVia.ApplicationObject.ApplicationObject(), "Application", -1);
+            Guid taskConfig = om.AddObject(project.Handle, application, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskConfigObject(), "Task Configuration", -1);
+            om.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskObject(), "MainTask", -1);
+            project.ActiveApplication = application;
+            var libMan = new TestLibMan();
+            libMan.Add(libMan.CreateManagedLibManItem("IoDrvEtherCAT, 4.0.0.0 (3S)"));
+            om.AddObject(project.Handle, application, Guid.NewGuid(), libMan, "Library Manager", -1);
+
+            AddNetwork(project);
+            var languageModels = (_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>();
+            languageModels.Compile(application);
+
+            var task = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Select(g => CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, g).Object)
+                .OfType<_3S.ElreVia.TaskConfig.ITaskObject>().Single(t => t.Name == "EtherCAT_Master");
+            Assert.Equal("EtherCAT_Master.EtherCAT_Task", task.POUs.Single().Name);
+            Assert.Contains("_ETC_NUMBER_OF_SLAVES : INT := 2;", languageModels.LanguageModels[new Guid("{1D193657-FB10-4b01-99B9-7709D11D06F7}")]);
+        }
+
+        [Fact]
+        public void AChangedMasterThatSelectsNoAdapterIsReported()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid masterGuid = AddNetwork(project);
+            var om = CorePlatform.ObjectMgr;
+
+            om.SetObject(om.GetObjectToModify(project.Handle, masterGuid), true, null);
+
+            var message = Assert.Single(CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>().GetMessages(EtherCATMessageCategory.Instance));
+            Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, message.Severity);
+            Assert.StartsWith("EtherCAT Master : ", message.Text);
         }
 
         private sealed class Errors : IMessageService

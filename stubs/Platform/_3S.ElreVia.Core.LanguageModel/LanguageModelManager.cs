@@ -57,7 +57,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             AfterCompile?.Invoke(this, e);
         }
 
-        /// <summary>The language models the providers put, by the id of each POU they hold.</summary>
+        /// <summary>The language models the providers put, by the id of each POU and global variable list they hold.</summary>
         public IDictionary<Guid, string> LanguageModels { get; } = new Dictionary<Guid, string>();
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
@@ -66,7 +66,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             // A provider with nothing to publish gives an empty model.
             if (string.IsNullOrEmpty(languageModel))
                 return;
-            foreach (XElement pou in XElement.Parse(languageModel).Elements("pou"))
+            foreach (XElement pou in XElement.Parse(languageModel).Elements("pou").Concat(XElement.Parse(languageModel).Elements("global-interface")))
             {
                 LanguageModels[new Guid((string)pou.Attribute("id"))] = languageModel;
             }
