@@ -30,23 +30,24 @@ namespace Tests.Parts
             "</Device></Devices></Descriptions></EtherCATInfo>";
 
         [Fact]
-        public void InstalledDescriptionGivesOneSlaveDevice()
+        public void AnInstalledDescriptionFileGivesItsSlaveInTheRepository()
         {
             CorePlatform.Get<IEngine>();
-            var plugIns = ComponentManager.Singleton.PlugInCache;
-            var factory = plugIns.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
-                .Select(g => ComponentManager.Singleton.CreateInstance<IDeviceDescriptionConverterFactory>(g))
-                .Single(f => f is EthercatDeviceDescriptionConverterFactory);
+            var repository = (_3S.ElreVia.Core.Device.DeviceRepository)ComponentManager.Singleton.InstanceFactory.GetSystemInstance<_3S.ElreVia.Core.Device.IDeviceRepository>();
+            string file = Path.Combine(Path.GetTempPath(), "DIO8.xml");
+            File.WriteAllText(file, Esi);
 
-            var converter = factory.Create();
-            converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(Esi)), "DIO8.xml");
-            var description = new MemoryStream();
-            converter.GetDeviceDescription(0, description);
-
-            Assert.Equal(1, converter.DeviceDescriptionCount);
-            description.Position = 0;
-            var id = XDocument.Load(description).Descendants("DeviceIdentification").Single();
-            Assert.Equal("40065", id.Element("Type").Value);
+            var installed = repository.InstallFile(file);
+            try
+            {
+                var device = repository.GetAllDevices().Single(d => d.DeviceIdentification.Id == installed.Single().Id);
+                Assert.Equal(ETCConstants.SLAVE_TYPE, device.DeviceIdentification.Type);
+                Assert.Equal("Digital IO 8", ((_3S.ElreVia.Core.Device.DeviceDescription)device).Name);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(repository.Folder, "DIO8_0.xml"));
+            }
         }
 
         [Fact]

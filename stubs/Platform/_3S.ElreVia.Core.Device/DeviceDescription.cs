@@ -21,21 +21,23 @@ namespace _3S.ElreVia.Core.Device
     {
         public DeviceDescription(XElement root)
         {
-            XElement identification = root.Element("DeviceIdentification");
+            // A description a converter built holds the device in a Device element, its name in the device info.
+            XElement device = root.Element("Device") ?? root;
+            XElement identification = device.Element("DeviceIdentification");
             DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification
             {
                 Type = (int)identification.Element("Type"),
                 Id = (string)identification.Element("Id"),
                 Version = (string)identification.Element("Version")
             };
-            Name = (string)root.Element("Name");
+            Name = (string)root.Element("Name") ?? (string)device.Element("DeviceInfo")?.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
-            foreach (XElement connector in root.Elements("Connector"))
+            foreach (XElement connector in device.Elements("Connector"))
             {
-                Connectors.Add(new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child") });
+                Connectors.Add(new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true) });
             }
         }
 

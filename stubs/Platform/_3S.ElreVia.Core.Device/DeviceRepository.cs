@@ -58,6 +58,57 @@ namespace _3S.ElreVia.Core.Device
             DescriptionUninstalled?.Invoke(this, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(deviceIdentification));
         }
 
+        /// <summary>
+        /// Installs a description file: a device description is copied into the folder; another file goes to the
+        /// first registered converter whose file filter takes its name, and each description it makes is written
+        /// there. Gives the identifications installed (none when no converter takes the file).
+        /// </summary>
+        public IDeviceIdentification[] InstallFile(string stFile)
+        {
+            Directory.CreateDirectory(Folder);
+            string name = Path.GetFileNameWithoutExtension(stFile);
+            var installed = new System.Collections.Generic.List<string>();
+            if (XElement.Load(stFile).Name == "DeviceDescription")
+            {
+                installed.Add(Path.Combine(Folder, Path.GetFileName(stFile)));
+                File.Copy(stFile, installed[0], true);
+            }
+            else
+            {
+                PlugInCache cache = ComponentManager.Singleton.PlugInCache;
+                IDeviceDescriptionConverterFactory factory = cache.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
+                    .Select(g => ComponentManager.Singleton.CreateInstance<IDeviceDescriptionConverterFactory>(g))
+                    .FirstOrDefault(f => Takes(f.FileFilter, Path.GetFileName(stFile)));
+                IDeviceDescriptionConverter converter = factory?.Create();
+                using (Stream stream = File.OpenRead(stFile))
+                {
+                    if (converter != null && converter.Import(stream, Path.GetFileName(stFile)))
+                    {
+                        for (int i = 0; i < converter.DeviceDescriptionCount; i++)
+                        {
+                            installed.Add(Path.Combine(Folder, name + "_" + i + ".xml"));
+                            using (Stream description = File.Create(installed[i]))
+                                converter.GetDeviceDescription(i, description);
+                        }
+                    }
+                }
+            }
+            IDeviceIdentification[] identifications = installed.Select(f => new DeviceDescription(XElement.Load(f)).DeviceIdentification).ToArray();
+            foreach (IDeviceIdentification identification in identifications)
+            {
+                Install(identification);
+            }
+            return identifications;
+        }
+
+        /// <summary>Whether a file dialog filter ("Text|*.a;*.b|...") takes the file name.</summary>
+        private static bool Takes(string stFilter, string stFileName)
+        {
+            string[] parts = (stFilter ?? string.Empty).Split('|');
+            return Enumerable.Range(0, parts.Length / 2).SelectMany(i => parts[2 * i + 1].Split(';'))
+                .Any(p => System.Text.RegularExpressions.Regex.IsMatch(stFileName, "^" + System.Text.RegularExpressions.Regex.Escape(p.Trim()).Replace("\\*", ".*").Replace("\\?", ".") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
+        }
+
         public IDeviceIdentification CreateDeviceIdentification(int type, string id, string version)
         {
             return new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = type, Id = id, Version = version };

@@ -39,6 +39,7 @@ namespace _3S.ElreVia.Frame
             JoinSecondNamespace();
             _projectTree.NodeMouseClick += (s, e) => _projectTree.SelectedNode = e.Node;
             _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as ISVNode);
+            _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
