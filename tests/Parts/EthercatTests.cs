@@ -255,6 +255,33 @@ namespace Tests.Parts
             Assert.StartsWith("EtherCAT Master : ", message.Text);
         }
 
+        [Fact]
+        public void ASlaveThatFindsNoAutoConfiguringMasterGetsItsGeneralSyncManagerAndStartupPages()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid slaveGuid = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, AddNetwork(project)).SubObjectGuids[0];
+            var slave = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, slaveGuid).Object;
+            var factory = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.DeviceEditor.IConnectorEditorFactory>(new Guid("{6886aefa-d93a-4694-9062-e3b0360b2998}"));
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            IMessageService shown = engine.MessageService;
+            var errors = new Errors();
+            engine.SetMessageService(errors);
+            try
+            {
+                var editor = factory.Create(slave, slave.Connectors[0], null);
+                editor.ConnectorEditorFrame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, slaveGuid);
+                editor.ConnectorId = 1;
+                editor.Reload();
+
+                Assert.Empty(errors.Shown);
+                Assert.Equal(new[] { typeof(EthercatSlaveEditorPage), typeof(EthercatFmmuSyncEditorPage), typeof(EtherCATSDOPage) }, editor.Pages.Select(p => p.GetType()));
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
         private sealed class Errors : IMessageService
         {
             public readonly List<string> Shown = new List<string>();

@@ -5,7 +5,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.DeviceEditor
 {
-    public class DeviceEditorFrame : IConnectorEditorFrame
+    public class DeviceEditorFrame : IParameterSetEditorFrame2
     {
         public DeviceEditorFrame(int nProjectHandle, Guid objectGuid)
         {
@@ -48,6 +48,28 @@ namespace _3S.ElreVia.DeviceEditor
         {
             return GetAssociatedDeviceObject(bToModify);
         }
+
+        /// <summary>The pages the frame shows, one tab each.</summary>
+        public System.Windows.Forms.TabControl Tabs { get; } = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
+
+        /// <summary>Shows the pages of the connector editors (the one given asks again for its pages).</summary>
+        public void UpdatePages(IConnectorEditor editor)
+        {
+            Tabs.TabPages.Clear();
+            foreach (IConnectorEditor each in Editors)
+            {
+                foreach (IEditorPage page in each.Pages)
+                {
+                    var tab = new System.Windows.Forms.TabPage(page.PageName);
+                    page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
+                    tab.Controls.Add(page.Control);
+                    Tabs.TabPages.Add(tab);
+                }
+            }
+        }
+
+        /// <summary>The connector editors shown in the frame.</summary>
+        public System.Collections.Generic.List<IConnectorEditor> Editors { get; } = new System.Collections.Generic.List<IConnectorEditor>();
 
         private class ObjectEditor : IEditor
         {

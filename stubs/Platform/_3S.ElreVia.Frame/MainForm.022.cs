@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the frame's main window: the node selected in the project tree is
-// the selection of its project (the commands read it from there); the device repository's window lists
-// the installed devices and installs a description file.
+// the selection of its project (the commands read it from there); a device opens (double-click) in the device
+// editor with the pages of its connector editors; the device repository's window lists the installed devices and
+// installs a description file.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -63,6 +64,45 @@ namespace _3S.ElreVia.Frame
                 dialog.Controls.Add(list);
                 dialog.Controls.Add(install);
                 dialog.ShowDialog();
+            }
+        }
+
+        /// <summary>
+        /// Opens a device in the device editor: each connector gets the editor of the registered connector editor
+        /// factory that matches it best; their pages are the editor's tabs. Closing the window saves them.
+        /// </summary>
+        private void OpenDevice(ISVNode node)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            var device = node == null ? null : objects.GetObjectToRead(node.ProjectHandle, node.ObjectGuid).Object as DeviceObject.IDeviceObject;
+            if (device == null)
+                return;
+            try
+            {
+                var frame = new DeviceEditor.DeviceEditorFrame(node.ProjectHandle, node.ObjectGuid);
+                var factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(DeviceEditor.IConnectorEditorFactory).FullName)
+                    .Select(g => ComponentManager.Singleton.CreateInstance<DeviceEditor.IConnectorEditorFactory>(g)).ToList();
+                foreach (DeviceObject.IConnector connector in device.Connectors)
+                {
+                    DeviceEditor.IConnectorEditorFactory factory = factories.OrderByDescending(f => f.GetMatch(device, connector)).FirstOrDefault(f => f.GetMatch(device, connector) >= 0);
+                    DeviceEditor.IConnectorEditor editor = factory?.Create(device, connector, null);
+                    if (editor != null)
+                    {
+                        editor.ConnectorEditorFrame = frame;
+                        editor.ConnectorId = connector.ConnectorId;
+                        editor.Reload();
+                        frame.Editors.Add(editor);
+                    }
+                }
+                frame.UpdatePages(null);
+                var window = new Form { Text = objects.GetMetaObjectStub(node.ProjectHandle, node.ObjectGuid).Name, Size = new Size(800, 600) };
+                window.Controls.Add(frame.Tabs);
+                window.FormClosing += (s, e) => frame.Editors.ForEach(editor => editor.Save(true));
+                window.Show(this);
+            }
+            catch (Exception ex)
+            {
+                Engine.MessageService.Error(ex.Message);
             }
         }
 

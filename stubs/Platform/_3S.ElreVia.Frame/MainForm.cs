@@ -40,6 +40,7 @@ namespace _3S.ElreVia.Frame
             _projectTree.NodeMouseClick += (s, e) => _projectTree.SelectedNode = e.Node;
             _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as ISVNode);
             _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
+            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag as ISVNode);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
