@@ -3,7 +3,8 @@
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
-//     <Connector ModuleType="4096" Role="Child" /> ...
+//     <Connector ModuleType="4096" Role="Child" /> ...   (ids 1, 2, ... in order; Parameter elements inside
+//                                                    are the connector's parameters)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
@@ -37,7 +38,12 @@ namespace _3S.ElreVia.Core.Device
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
             foreach (XElement connector in device.Elements("Connector"))
             {
-                Connectors.Add(new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true) });
+                var built = new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true), ConnectorId = Connectors.Count + 1 };
+                foreach (XElement parameter in connector.Elements("Parameter"))
+                {
+                    built.Add(Parameter.FromDescription(parameter));
+                }
+                Connectors.Add(built);
             }
         }
 

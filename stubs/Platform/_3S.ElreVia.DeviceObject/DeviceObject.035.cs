@@ -15,12 +15,16 @@ namespace _3S.ElreVia.DeviceObject
             var parameters = new ParameterSet();
             foreach (var element in description.Parameters)
                 parameters.Add(Parameter.FromDescription(element));
-            return new DeviceObject
+            var device = new DeviceObject
             {
                 DeviceIdentification = description.DeviceIdentification,
+                DeviceInfo = description.DeviceInfo,
                 DeviceParameterSet = parameters,
                 DriverInfo = description.HasDriverInfo ? new DriverInfo() : null
             };
+            foreach (Connector connector in description.Connectors)
+                device.Connectors.Add(connector.CloneFor(device));
+            return device;
         }
     }
 }

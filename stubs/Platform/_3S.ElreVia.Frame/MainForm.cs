@@ -37,10 +37,11 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
-            _projectTree.NodeMouseClick += (s, e) => _projectTree.SelectedNode = e.Node;
+            _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
             _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as ISVNode);
             _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag as ISVNode);
+            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) => BeginInvoke(new Action(RefreshProjectTree));
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
