@@ -204,7 +204,7 @@ namespace Tests.Parts
         {
             var project = CorePlatform.CreateProject();
             Guid masterGuid = AddNetwork(project);
-            project.SelectedSVNodes = new ISVNode[] { new SVNode(project.Handle, masterGuid) };
+            project.SelectedSVNodes = new[] { CorePlatform.ObjectMgr.GetStructuredView(project.Handle, Guid.Empty).GetNode(masterGuid) };
             var command = ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).GetBatchCommand(new[] { "export", "xml" });
             string file = Path.Combine(Path.GetTempPath(), "EtherCAT_Master.xml");
 
@@ -227,7 +227,7 @@ namespace Tests.Parts
             Guid taskConfig = om.AddObject(project.Handle, application, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskConfigObject(), "Task Configuration", -1);
             om.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskObject(), "MainTask", -1);
             project.ActiveApplication = application;
-            var libMan = new TestLibMan();
+            var libMan = new _3S.ElreVia.LibManObject.LibManObject();
             libMan.Add(libMan.CreateManagedLibManItem("IoDrvEtherCAT, 4.0.0.0 (3S)"));
             om.AddObject(project.Handle, application, Guid.NewGuid(), libMan, "Library Manager", -1);
 

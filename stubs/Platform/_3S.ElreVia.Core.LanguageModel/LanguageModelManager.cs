@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the language model manager. It builds no code: a compile
-// tells the before- and after-compile listeners of the application, nothing more. It parses and
+// tells the before- and after-compile listeners of the application and reports the error pragmas
+// of the application's language models, nothing more. It parses and
 // writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
 // identifiers and direct addresses.
 using System;
@@ -43,8 +44,15 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public void Compile(Guid applicationGuid)
         {
+            // A build starts with an empty list of compile messages.
+            ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>().ClearMessages(
+                ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First());
             var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
+            foreach (string error in ErrorPragmas(applicationGuid))
+            {
+                e.AddMessage(new CompileMessage(error));
+            }
             if (e.Messages.Any())
             {
                 var storage = ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>();
@@ -57,16 +65,44 @@ namespace _3S.ElreVia.Core.LanguageModel
             AfterCompile?.Invoke(this, e);
         }
 
+        /// <summary>The texts of the {error '...'} pragmas in the bodies of the application's language models.</summary>
+        private IEnumerable<string> ErrorPragmas(Guid applicationGuid)
+        {
+            return LanguageModels.Values.Distinct().Select(XElement.Parse)
+                .Where(lm => (string)lm.Attribute("application-id") == applicationGuid.ToString())
+                .SelectMany(lm => lm.Elements("pou").Elements("body"))
+                .SelectMany(body => Regex.Matches(body.Value, @"\{error '([^']*)'").Cast<Match>().Select(m => m.Groups[1].Value));
+        }
+
+        private sealed class CompileMessage : Messages.IMessage
+        {
+            internal CompileMessage(string text)
+            {
+                Text = text;
+            }
+
+            public Messages.Severity Severity => Messages.Severity.Error;
+
+            public string Text { get; }
+        }
+
         /// <summary>The language models the providers put, by the id of each POU and global variable list they hold.</summary>
         public IDictionary<Guid, string> LanguageModels { get; } = new Dictionary<Guid, string>();
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
+            // A structured provider builds its model with the manager's builder.
+            if (provider is IStructuredLanguageModelProvider structured)
+            {
+                provider = structured.GetStructuredLanguageModel(new LanguageModelBuilder()) as ILanguageModelProvider;
+                if (provider == null)
+                    return;
+            }
             string languageModel = provider.GetLanguageModel();
             // A provider with nothing to publish gives an empty model.
             if (string.IsNullOrEmpty(languageModel))
                 return;
-            foreach (XElement pou in XElement.Parse(languageModel).Elements("pou").Concat(XElement.Parse(languageModel).Elements("global-interface")))
+            foreach (XElement pou in XElement.Parse(languageModel).Elements().Where(e => e.Name == "pou" || e.Name == "global-interface"))
             {
                 LanguageModels[new Guid((string)pou.Attribute("id"))] = languageModel;
             }
@@ -85,6 +121,12 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>No code is built, so no variable can be referenced.</summary>
         public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
+        {
+            return null;
+        }
+
+        /// <summary>No code is built, so no signature has a scope.</summary>
+        public IScope CreateScope(ISignature signature, Guid applicationGuid)
         {
             return null;
         }
@@ -345,6 +387,73 @@ namespace _3S.ElreVia.Core.LanguageModel
                 size = (DirectVariableSize)Math.Max(0, "XBWDL".IndexOf(m.Groups["s"].Value.Length == 0 ? "X" : m.Groups["s"].Value, StringComparison.Ordinal));
                 indices = m.Success ? m.Groups["n"].Value.Split('.').Select(n => int.Parse(n, CultureInfo.InvariantCulture)).ToArray() : new int[0];
             }
+        }
+
+        private readonly LanguageModelBuilder.Model _ownModel = new LanguageModelBuilder.Model(Guid.Empty);
+
+        /// <summary>A POU added to the manager itself is kept like a provider's, in a model of no application.</summary>
+        public void AddPou(ILMPOU pou)
+        {
+            _ownModel.AddPou(pou);
+            PutLanguageModel(_ownModel, true);
+        }
+
+        public void AddGlobalVariableList(ILMGlobVarlist gvl)
+        {
+            _ownModel.AddGlobalVariableList(gvl);
+            PutLanguageModel(_ownModel, true);
+        }
+
+        /// <summary>The application's global variable lists as the object manager holds them, in its folders too.</summary>
+        public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            int handle = objects.ProjectHandles.FirstOrDefault(h => objects.ExistsObject(h, applicationGuid));
+            if (!objects.ExistsObject(handle, applicationGuid))
+                return null;
+            var signatures = new List<ISignature>();
+            var pending = new Queue<Guid>(objects.GetMetaObjectStub(handle, applicationGuid).SubObjectGuids);
+            while (pending.Count > 0)
+            {
+                var stub = objects.GetMetaObjectStub(handle, pending.Dequeue());
+                if (typeof(GVLObject.IGVLObject).IsAssignableFrom(stub.ObjectType))
+                    signatures.Add(new Signature(stub.ObjectGuid, stub.Name));
+                foreach (Guid child in stub.SubObjectGuids)
+                    pending.Enqueue(child);
+            }
+            return new PreCompileContext(signatures.ToArray());
+        }
+
+        private sealed class PreCompileContext : IPreCompileContext12
+        {
+            internal PreCompileContext(ISignature[] gvlSignatures)
+            {
+                GVLSignatures = gvlSignatures;
+            }
+
+            public ISignature[] GVLSignatures { get; }
+
+            public ISignature[] AllSignatures => GVLSignatures;
+        }
+
+        private sealed class Signature : ISignature
+        {
+            internal Signature(Guid objectGuid, string name)
+            {
+                ObjectGuid = objectGuid;
+                Name = name;
+            }
+
+            public Guid ObjectGuid { get; }
+
+            public string Name { get; }
+
+            /// <summary>The stand-in reads no declarations, so a signature holds no variables and no attributes.</summary>
+            public IVariable[] All { get; } = new IVariable[0];
+
+            public IVariable[] Constant => All;
+
+            public bool HasAttribute(string stAttribute) => false;
         }
     }
 }

@@ -5,5 +5,7 @@ namespace _3S.ElreVia.Core.Objects
     public class FolderObject : IFolderObject
     {
         public IMetaObject MetaObject { get; set; }
+
+        public System.Guid StructuredViewGuid { get; set; }
     }
 }

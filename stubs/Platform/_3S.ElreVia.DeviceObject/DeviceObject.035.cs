@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device parameters of a device, and a device made from an
 // installed device description (the device-add command makes them).
+using System.Collections.Generic;
 using _3S.ElreVia.Core.Device;
 
 namespace _3S.ElreVia.DeviceObject
@@ -18,12 +19,14 @@ namespace _3S.ElreVia.DeviceObject
             var device = new DeviceObject
             {
                 DeviceIdentification = description.DeviceIdentification,
-                DeviceInfo = description.DeviceInfo,
                 DeviceParameterSet = parameters,
                 DriverInfo = description.HasDriverInfo ? new DriverInfo() : null
             };
             foreach (Connector connector in description.Connectors)
                 device.Connectors.Add(connector.CloneFor(device));
+            device.DeviceInfo = description.DeviceInfo;
+            foreach (KeyValuePair<string, string> type in description.Types)
+                device.TypeDefinitions.Types[type.Key] = type.Value;
             return device;
         }
     }

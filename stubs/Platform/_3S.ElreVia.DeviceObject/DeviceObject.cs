@@ -78,6 +78,10 @@ namespace _3S.ElreVia.DeviceObject
         public IRepositoryFileReferenceCollection AdditionalFiles { get; } = new RepositoryFileReferenceCollection();
 
         public int[] Categories { get; set; } = new int[0];
+
+        public string OrderNumber { get; set; }
+
+        public string Description { get; set; }
     }
 
     public partial class Connector : IConnector, IParameterSet2
@@ -138,6 +142,7 @@ namespace _3S.ElreVia.DeviceObject
         {
             var parameter = new Parameter { Id = id, Identifier = name, VisibleName = name, OnlineAccess = onlineAccess, OfflineAccess = offlineAccess, ChannelType = channelType, BaseType = type, GetAssociatedConnector = this };
             _parameters.Add(parameter);
+            AddTypeMembers(parameter, type);
             return parameter;
         }
 
@@ -241,6 +246,8 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The connector that holds the parameter (set when the connector adds it).</summary>
         public IConnector GetAssociatedConnector { get; set; }
+
+        public IDeviceObject GetAssociatedDeviceObject => GetAssociatedConnector?.GetDeviceObject();
 
         public void SetAccessRight(bool bOnline, AccessRight access)
         {

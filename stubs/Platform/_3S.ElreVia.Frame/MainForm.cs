@@ -182,7 +182,7 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        node.Nodes.Add(new TreeNode(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name) { Tag = new SVNode(project.Handle, objectGuid) });
+                        node.Nodes.Add(new TreeNode(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name) { Tag = ((ObjectManager)objectManager).GetStructuredView(project.Handle, Guid.Empty).GetNode(objectGuid) });
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);

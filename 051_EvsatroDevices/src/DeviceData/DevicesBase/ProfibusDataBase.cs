@@ -16,6 +16,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     using _3S.ElreVia.Core.Device;
     using _3S.ElreVia.Core.Objects;
     using _3S.ElreVia.DeviceObject;
+    using IDeviceRepository = _3S.ElreVia.DeviceObject.IDeviceRepository;
     using _3S.ElreVia.VarDeclObject;
     using CodeObject;
     using Evsatro.Devices.Configurations.Helpers;
@@ -216,7 +217,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         /// Not serialized. DiagInfoAddress is the persisted form of this value.
         /// </summary>
         [XmlIgnore]
-        public override IecVar.IecVariableRange DiagInfo
+        public override Evsatro.Utilities.IecVar.IecVariableRange DiagInfo
         {
             get
             {

@@ -1,0 +1,116 @@
+// Stand-in for the host platform: the frame's device editor: a device object of the project tree opens
+// in a window with the pages of its connectors' editors, each made by the connector editor factory
+// that fits the connector best.
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceObject;
+
+namespace _3S.ElreVia.Frame
+{
+    public partial class MainForm
+    {
+        private void JoinDeviceEditor()
+        {
+            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node);
+            // A device added (from a script, a command or a plug-in) shows in the tree at once.
+            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) =>
+            {
+                if (InvokeRequired)
+                    BeginInvoke(new Action(RefreshProjectTree));
+                else
+                    RefreshProjectTree();
+            };
+        }
+
+        /// <summary>
+        /// Opens the editor of the device object the node of the project tree shows (its tag tells the
+        /// project handle and object guid; an untagged node below a project stands at the index of its
+        /// object among the project's objects); false when the object is no device.
+        /// </summary>
+        private bool OpenDevice(TreeNode node)
+        {
+            int nProjectHandle;
+            Guid objectGuid;
+            var objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            if (node.Tag != null)
+            {
+                try
+                {
+                    dynamic tag = node.Tag;
+                    nProjectHandle = tag.ProjectHandle;
+                    objectGuid = tag.ObjectGuid;
+                }
+                catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException)
+                {
+                    return false;
+                }
+            }
+            else
+            {
+                IProject project = node.Parent == null ? null : Engine.Projects.Projects.ElementAtOrDefault(node.Parent.Index);
+                Guid[] objects = project == null ? new Guid[0] : objectManager.GetAllObjects(project.Handle).ToArray();
+                if (node.Index >= objects.Length)
+                {
+                    return false;
+                }
+                nProjectHandle = project.Handle;
+                objectGuid = objects[node.Index];
+            }
+            var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
+            if (device == null)
+            {
+                return false;
+            }
+            string stName = node.Text;
+            try
+            {
+                var tabs = new TabControl { Dock = DockStyle.Fill };
+                foreach (IConnectorEditor editor in CreateConnectorEditors(nProjectHandle, objectGuid, device))
+                {
+                    foreach (IEditorPage page in editor.Pages)
+                    {
+                        var tab = new TabPage(page.PageName);
+                        page.Control.Dock = DockStyle.Fill;
+                        tab.Controls.Add(page.Control);
+                        tabs.TabPages.Add(tab);
+                    }
+                    editor.Reload();
+                }
+                var window = new Form { Text = stName, Size = new System.Drawing.Size(800, 500) };
+                window.Controls.Add(tabs);
+                window.Show(this);
+            }
+            catch (Exception ex)
+            {
+                Engine.MessageService.Error(ex.Message);
+            }
+            return true;
+        }
+
+        /// <summary>For each connector of the device, the editor of the factory that fits it best (none when no factory fits).</summary>
+        public static IConnectorEditor[] CreateConnectorEditors(int nProjectHandle, Guid objectGuid, IDeviceObject device)
+        {
+            var factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IConnectorEditorFactory).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<IConnectorEditorFactory>(g)).ToList();
+            var editors = new System.Collections.Generic.List<IConnectorEditor>();
+            foreach (IConnector connector in device.Connectors)
+            {
+                IConnectorEditorFactory factory = factories.Where(f => f.GetMatch(device, connector) > 0).OrderByDescending(f => f.GetMatch(device, connector)).FirstOrDefault();
+                if (factory == null)
+                {
+                    continue;
+                }
+                IConnectorEditor editor = factory.Create(device, connector, null);
+                editor.ConnectorEditorFrame = new DeviceEditorFrame(nProjectHandle, objectGuid);
+                editor.ConnectorId = connector.ConnectorId;
+                editors.Add(editor);
+            }
+            return editors.ToArray();
+        }
+    }
+}
