@@ -121,6 +121,26 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AnAddedSlavesAutomaticInputMovesToTheNextFreeAddressAfterTheFixedOnes()
+        {
+            var project = CorePlatform.CreateProject();
+            var om = CorePlatform.ObjectMgr;
+            Guid masterGuid = AddNetwork(project);
+            var fixedSlave = (DeviceObject)om.GetObjectToRead(project.Handle, om.GetMetaObjectStub(project.Handle, masterGuid).SubObjectGuids[0]).Object;
+            ((Connector)fixedSlave.Connectors[0]).Add(new Parameter { Id = ETCConstants.ETC_INP + 1L, ChannelType = ChannelType.Input, BitSize = 16, IoMapping = new IoMapping { IecAddress = "%IB10", AutomaticIecAddress = false } });
+            var input = new Parameter { Id = ETCConstants.ETC_INP + 1L, ChannelType = ChannelType.Input, BitSize = 8, IoMapping = new IoMapping { IecAddress = "%IB0" } };
+            var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 1001" } };
+            var connector = new Connector { ConnectorId = 1, ModuleType = ETCConstants.SLAVE_TYPE, ConnectorRole = ConnectorRole.Child, Device = slave }.Add(input);
+            slave.Connectors.Add(connector);
+            om.AddObject(project.Handle, masterGuid, Guid.NewGuid(), slave, "DIO8_3", -1);
+
+            AllocationChannel.OnObjectAdded(input, connector, new IecVariable("%IB0"), AllocationChannel.GetNextIECAddress(project.Handle).Input);
+
+            Assert.Equal("%IB12", input.IoMapping.IecAddress);
+            Assert.False(input.IoMapping.AutomaticIecAddress);
+        }
+
+        [Fact]
         public void ScannedSlaveIsNamedAfterTheInstalledDescriptionOfItsId()
         {
             CorePlatform.Get<IEngine>();
