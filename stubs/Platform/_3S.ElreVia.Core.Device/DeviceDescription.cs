@@ -3,7 +3,7 @@
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
-//     <Connector ModuleType="4096" Role="Child" /> ...   (ids 1, 2, ... in order)
+//     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
@@ -42,7 +42,7 @@ namespace _3S.ElreVia.Core.Device
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
             foreach (XElement connector in device.Elements("Connector"))
             {
-                var made = new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true), ConnectorId = Connectors.Count + 1 };
+                var made = new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true), Interface = (string)(connector.Attribute("Interface") ?? connector.Attribute("interface")), ConnectorId = Connectors.Count + 1 };
                 foreach (XElement parameter in connector.Elements("Parameter"))
                 {
                     made.Add(Parameter.FromDescription(parameter));

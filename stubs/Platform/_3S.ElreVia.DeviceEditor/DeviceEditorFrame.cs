@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device editor's frame over one object of the in-memory object
-// manager; its editor reads and modifies that object.
+// manager; its editor reads and modifies that object. It opens a device's editor through the
+// registered device editor factories.
 using System;
 using _3S.ElreVia.Core.Objects;
 
@@ -49,27 +50,44 @@ namespace _3S.ElreVia.DeviceEditor
             return GetAssociatedDeviceObject(bToModify);
         }
 
-        /// <summary>The pages the frame shows, one tab each.</summary>
-        public System.Windows.Forms.TabControl Tabs { get; } = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
+        /// <summary>The pages the editor gave when it last asked the frame to show them again.</summary>
+        public IEditorPage[] UpdatedPages { get; private set; } = new IEditorPage[0];
 
-        /// <summary>Shows the pages of the connector editors (the one given asks again for its pages).</summary>
         public void UpdatePages(IConnectorEditor editor)
         {
-            Tabs.TabPages.Clear();
-            foreach (IConnectorEditor each in Editors)
-            {
-                foreach (IEditorPage page in each.Pages)
-                {
-                    var tab = new System.Windows.Forms.TabPage(page.PageName);
-                    page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
-                    tab.Controls.Add(page.Control);
-                    Tabs.TabPages.Add(tab);
-                }
-            }
+            UpdatedPages = editor.Pages;
         }
 
-        /// <summary>The connector editors shown in the frame.</summary>
-        public System.Collections.Generic.List<IConnectorEditor> Editors { get; } = new System.Collections.Generic.List<IConnectorEditor>();
+        /// <summary>
+        /// Opens the editor of the device object as the host does: of the registered device editor
+        /// factories the one that matches the device best (a match above 0) creates the editor, which
+        /// gets a frame over the object. Null when no factory matches.
+        /// </summary>
+        public static IDeviceEditor OpenDeviceEditor(int nProjectHandle, Guid objectGuid)
+        {
+            var components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
+            var frame = new DeviceEditorFrame(nProjectHandle, objectGuid);
+            _3S.ElreVia.DeviceObject.IDeviceObject device = frame.GetDeviceObject(false);
+            IDeviceEditorFactory best = null;
+            int bestMatch = 0;
+            foreach (Guid typeGuid in components.PlugInCache.GetTypesFast(typeof(IDeviceEditorFactory).FullName))
+            {
+                var factory = components.CreateInstance<IDeviceEditorFactory>(typeGuid);
+                int match = factory.GetMatch(device);
+                if (match > bestMatch)
+                {
+                    best = factory;
+                    bestMatch = match;
+                }
+            }
+            if (best == null)
+            {
+                return null;
+            }
+            IDeviceEditor editor = best.Create(device, null);
+            editor.DeviceEditorFrame = frame;
+            return editor;
+        }
 
         private class ObjectEditor : IEditor
         {

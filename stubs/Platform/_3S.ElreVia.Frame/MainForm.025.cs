@@ -72,6 +72,8 @@ namespace _3S.ElreVia.Frame
                 var tabs = new TabControl { Dock = DockStyle.Fill };
                 foreach (IConnectorEditor editor in CreateConnectorEditors(nProjectHandle, objectGuid, device))
                 {
+                    // The editor makes its pages when it is loaded.
+                    editor.Reload();
                     foreach (IEditorPage page in editor.Pages)
                     {
                         var tab = new TabPage(page.PageName);
@@ -79,7 +81,6 @@ namespace _3S.ElreVia.Frame
                         tab.Controls.Add(page.Control);
                         tabs.TabPages.Add(tab);
                     }
-                    editor.Reload();
                 }
                 var window = new Form { Text = stName, Size = new System.Drawing.Size(800, 500) };
                 window.Controls.Add(tabs);

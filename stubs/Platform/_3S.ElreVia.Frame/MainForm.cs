@@ -38,10 +38,9 @@ namespace _3S.ElreVia.Frame
             RefreshProjectTree();
             JoinSecondNamespace();
             _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
-            _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as ISVNode);
+            _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as IMetaObjectStub);
             _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag as ISVNode);
-            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) => BeginInvoke(new Action(RefreshProjectTree));
+            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -182,7 +181,8 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        node.Nodes.Add(new TreeNode(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name) { Tag = ((ObjectManager)objectManager).GetStructuredView(project.Handle, Guid.Empty).GetNode(objectGuid) });
+                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
+                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
