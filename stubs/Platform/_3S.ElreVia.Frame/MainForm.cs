@@ -40,7 +40,6 @@ namespace _3S.ElreVia.Frame
             _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
             _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as IMetaObjectStub);
             _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node.Tag);
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -181,8 +180,7 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
-                        node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
+                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
