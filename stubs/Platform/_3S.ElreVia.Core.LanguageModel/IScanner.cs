@@ -15,6 +15,11 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         Operator GetOperator(IToken token);
 
+        /// <summary>The older form of GetNext: keywords come as operators, named by GetOperator.</summary>
+        TokenType GetNext(ref IToken token);
+
+        string GetIdentifier(IToken token);
+
         /// <summary>A direct address token's area, size and numbers (%IX3.2 gives Input, Bit, {3, 2}); incomplete when it is none.</summary>
         void GetDirectVariable(IToken token, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool bIncomplete);
     }

@@ -8,6 +8,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         None = 0,
         EndOfText = 0x1,
         Null = EndOfText,
+        Eof = EndOfText,
+        EOF = EndOfText,
         Identifier = 0x2,
         Keyword = 0x4,
         DirectVariableToken = 0x8,

@@ -1,8 +1,15 @@
-// Stand-in for the host platform: the reference to a variable of a compiled application, and the compile context it comes from.
+// Stand-in for the host platform: the reference to a variable of an application, by its watch
+// expression, and the compile context it comes from.
+using System;
+
 namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface IVarRef
     {
+        Guid ApplicationGuid { get; }
+
+        IExpression WatchExpression { get; }
+
         string Expression { get; }
     }
 

@@ -1,5 +1,7 @@
 // Stand-in for the host platform: the device with its custom services (a request of a service group
-// and command, written by the caller, and the device's answer).
+// and command, written by the caller, and the device's answer) and its file directory service.
+using System;
+
 namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineDevice10 : IOnlineDevice3
@@ -7,5 +9,21 @@ namespace _3S.ElreVia.Core.Online
         ICustomServiceWriter CreateCustomService(long serviceGroup, int command, int protocolId);
 
         IServiceReader ExecuteService(ICustomServiceWriter service);
+
+        IDirectoryFunctionService CreateDirFunctionService();
+    }
+
+    public interface IDirectoryFunctionService
+    {
+        IAsyncResult BeginGetDirectoryInfos(AsyncCallback callback, object state, string path, bool bRecursive);
+
+        IDirInfo[] EndGetDirectoryInfo(IAsyncResult result);
+    }
+
+    public interface IDirInfo
+    {
+        string Name { get; }
+
+        string GetFileSize();
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for the host platform: a watched variable on the device and the value prepared for writing.
+// Stand-in for the host platform: a watched variable (or device parameter) on the device, its value
+// and state, the value prepared for writing, and a change event.
 using System;
 using System.Collections.Generic;
 
@@ -21,5 +22,13 @@ namespace _3S.ElreVia.Core.Online
         void SuspendMonitoring();
 
         event OnlineVarRefEventHandler Changed;
+    }
+
+    public interface IOnlineVarRef2 : IOnlineVarRef
+    {
+    }
+
+    public interface IOnlineVarRef6 : IOnlineVarRef2
+    {
     }
 }

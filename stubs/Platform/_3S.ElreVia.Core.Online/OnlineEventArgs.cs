@@ -12,5 +12,7 @@ namespace _3S.ElreVia.Core.Online
         }
 
         public Guid GuidObject { get; }
+
+        public Guid ApplicationGuid => GuidObject;
     }
 }

@@ -11,6 +11,8 @@ namespace _3S.ElreVia.Core
         IEditor[] GetEditors();
 
         IEditor GetCurrentEditor(int nProjectHandle, Guid objectGuid);
+
+        void CloseEditor(IEditor editor);
     }
 
     /// <summary>Holds the editors opened through it, the latest last.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a global variable list object with its declaration text.
+// Stand-in for the host platform: a global variable list object; it is its own textual declaration.
 using System.Linq;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
@@ -7,19 +7,25 @@ using _3S.ElreVia.VarDeclObject;
 
 namespace _3S.ElreVia.GVLObject
 {
-    [TypeGuid("{6A3D1F08-2C5B-4E97-A1D4-8F0B3C2E5A71}")]
-    public class GVLObject : IGVLObject, ITextVarDeclObject
+    [TypeGuid("{ffbfa93a-b94d-45fc-a329-229860183b1d}")]
+    public class GVLObject : EmbeddedText, IGVLObject, ITextVarDeclObject
     {
         private IMetaObject _metaObject;
 
         /// <summary>The meta object it was given, else its entry in the object manager (null in none).</summary>
-        public IMetaObject MetaObject
+        public new IMetaObject MetaObject
         {
             get { return _metaObject ?? Find(); }
             set { _metaObject = value; }
         }
 
-        public ITextDocument TextDocument { get; } = new TextDocument.TextDocument();
+        /// <summary>The list's declaration is the list itself.</summary>
+        public IVarDeclObject Interface => this;
+
+        /// <summary>The text names no owner, so a rename changes nothing in it.</summary>
+        public void HandleRenamed()
+        {
+        }
 
         private IMetaObject Find()
         {
