@@ -66,10 +66,16 @@ namespace _3S.ElreVia.Frame
             }
         }
 
-        /// <summary>The object's node becomes the selection of its project; other projects keep none.</summary>
-        private static void SelectSVNode(IMetaObjectStub stub)
+        /// <summary>
+        /// The object's node becomes the selection of its project (a node below a project stands at the index of
+        /// its object among the project's objects); other projects keep none.
+        /// </summary>
+        private static void SelectSVNode(TreeNode treeNode)
         {
-            ISVNode node = stub == null ? null : ((ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>()).GetStructuredView(stub.ProjectHandle, Guid.Empty).GetNode(stub.ObjectGuid);
+            var objects = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            IProject owner = treeNode.Parent == null ? null : Engine.Projects.Projects.ElementAtOrDefault(treeNode.Parent.Index);
+            Guid[] guids = owner == null ? new Guid[0] : objects.GetAllObjects(owner.Handle);
+            ISVNode node = treeNode.Index < guids.Length ? objects.GetStructuredView(owner.Handle, Guid.Empty).GetNode(guids[treeNode.Index]) : null;
             foreach (Project project in Engine.Projects.Projects.OfType<Project>())
             {
                 project.SelectedSVNodes = node != null && node.ProjectHandle == project.Handle ? new[] { node } : new ISVNode[0];

@@ -38,7 +38,7 @@ namespace _3S.ElreVia.Frame
             RefreshProjectTree();
             JoinSecondNamespace();
             _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
-            _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node.Tag as IMetaObjectStub);
+            _projectTree.AfterSelect += (s, e) => SelectSVNode(e.Node);
             _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
         }
 
