@@ -13,6 +13,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         Function,
         FunctionBlock,
         Type,
-        PersistentVarsListOpen
+        PersistentVarsListOpen,
+        POU_PROGRAM = Program,
+        POU_FUNCTION_BLOCK = FunctionBlock,
+        POU_FUNCTION = Function,
+        POU_METHOD
     }
 }

@@ -13,6 +13,8 @@ namespace _3S.ElreVia.Core.Views
         Bottom = 8,
         Document = 16,
         Floating = 32,
-        Docked = Left | Right | Top | Bottom
+        Docked = Left | Right | Top | Bottom,
+        Unknown = None,
+        All = Docked | Floating | Document
     }
 }

@@ -13,5 +13,14 @@ namespace _3S.ElreVia.Core.Views
         public IView View { get; }
     }
 
+    public class ViewCancelEventArgs : ViewEventArgs
+    {
+        public ViewCancelEventArgs(IView view) : base(view)
+        {
+        }
+
+        public bool Cancel { get; set; }
+    }
+
     public delegate void ViewEventHandler(object sender, ViewEventArgs e);
 }

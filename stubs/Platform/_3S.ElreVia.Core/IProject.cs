@@ -21,13 +21,13 @@ namespace _3S.ElreVia.Core
 
         bool Dirty { get; }
 
-        /// <summary>The nodes selected in the project's tree (none when nothing is selected).</summary>
-        Objects.ISVNode[] SelectedSVNodes { get; }
-
         void Save();
 
         event ProjectEventHandler DirtyChanged;
 
         event ProjectEventHandler ActiveApplicationChanged;
+
+        /// <summary>The nodes selected in the project tree (none: an empty array).</summary>
+        _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; }
     }
 }

@@ -1,5 +1,4 @@
-// Stand-in for the host platform: the frame's main window: the node selected in the project tree is
-// the selection of its project (the commands read it from there); the device repository's window lists the
+// Stand-in for the host platform: the frame's main window: the device repository's window lists the
 // installed devices and installs a description file.
 using System;
 using System.Drawing;
@@ -63,22 +62,6 @@ namespace _3S.ElreVia.Frame
                 dialog.Controls.Add(list);
                 dialog.Controls.Add(install);
                 dialog.ShowDialog();
-            }
-        }
-
-        /// <summary>
-        /// The object's node becomes the selection of its project (a node below a project stands at the index of
-        /// its object among the project's objects); other projects keep none.
-        /// </summary>
-        private static void SelectSVNode(TreeNode treeNode)
-        {
-            var objects = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            IProject owner = treeNode.Parent == null ? null : Engine.Projects.Projects.ElementAtOrDefault(treeNode.Parent.Index);
-            Guid[] guids = owner == null ? new Guid[0] : objects.GetAllObjects(owner.Handle);
-            ISVNode node = treeNode.Index < guids.Length ? objects.GetStructuredView(owner.Handle, Guid.Empty).GetNode(guids[treeNode.Index]) : null;
-            foreach (Project project in Engine.Projects.Projects.OfType<Project>())
-            {
-                project.SelectedSVNodes = node != null && node.ProjectHandle == project.Handle ? new[] { node } : new ISVNode[0];
             }
         }
     }
