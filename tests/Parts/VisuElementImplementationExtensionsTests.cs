@@ -1,4 +1,6 @@
+using PELTELOR.ElreVia._PlotLib;
 using PELTELOR.ElreVia.Core.Online;
+using PELTELOR.ElreVia.VisuInterfaceExtensions.Trace;
 using PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace;
 using Xunit;
 
@@ -45,6 +47,51 @@ namespace Tests.Parts
             Assert.Equal("Trace too many variables error", errors.GetFirstError(null));
             Assert.Equal("Trace invalid filename load error trace.txt", errors.GetNextError(null));
             Assert.Equal(string.Empty, errors.GetNextError(null));
+        }
+
+        /// <summary>
+        /// The old trace's plot library, created through the part's dependency bag by its type GUID,
+        /// hands the runtime the axes and subdivisions of the plot settings it is initialized with.
+        /// </summary>
+        [Fact]
+        public void PlotlibFromTheDependencyBagGivesTheAxesOfItsSettings()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            // another program's tests (the styles editor) may have made their own PELTELOR component
+            // manager, whose profile lacks this plug-in
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(PELTELOR.ElreVia.VisuElementImplementationExtensions.APEnvironment).Assembly);
+            IPlotLib plot = PELTELOR.ElreVia.VisuElementImplementationExtensions.APEnvironment.CreatePlotlib();
+            var axis = new AxisSystemConfigClass { stDescriptionXText = "t/s", psubX = new[] { new SubDivisionConfigClass { fDistance = 10, bGrid = true } } };
+
+            plot.Initialize(new System.Collections.Hashtable { ["BindAllXAxis"] = true, ["Axis"] = new[] { axis } });
+
+            Assert.True(plot.GetBindAllXAxis());
+            IAxisSystemConfigClass properties = Assert.Single(plot.GetAxis()).GetProperties();
+            Assert.Equal("t/s", properties.GetDescriptionXText());
+            ISubDivisionConfigClass subdivision = Assert.Single(properties.GetPsubX());
+            Assert.Equal(10f, subdivision.GetDistance());
+            Assert.True(subdivision.GetGrid());
+        }
+
+        /// <summary>
+        /// An element's font handed to the trace as the runtime reads it: its style becomes the
+        /// paint commands' font flags.
+        /// </summary>
+        [Fact]
+        public void TraceFontOfAnElementGivesTheFontFlagsOfItsStyle()
+        {
+            IFontDesc font = new FontDescBasedOnFontDescription(new Font { Name = "Arial", Size = 12, Style = System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Underline });
+
+            Assert.Equal("Arial", font.GetName(null));
+            Assert.Equal(12, font.GetSize(null));
+            Assert.Equal((long)(PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_BOLD | PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_UNDERLINE), font.GetFlags(null));
+        }
+
+        private class Font : PELTELOR.ElreVia.VisualElem.IFontDescription
+        {
+            public string Name { get; set; }
+            public float Size { get; set; }
+            public System.Drawing.FontStyle Style { get; set; }
         }
     }
 }
