@@ -6,6 +6,7 @@ using System.Text;
 using System.Xml.Linq;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Ethercat;
 using Evsatro.CYTATRO;
@@ -29,23 +30,24 @@ namespace Tests.Parts
             "</Device></Devices></Descriptions></EtherCATInfo>";
 
         [Fact]
-        public void InstalledDescriptionGivesOneSlaveDevice()
+        public void AnInstalledDescriptionFileGivesItsSlaveInTheRepository()
         {
             CorePlatform.Get<IEngine>();
-            var plugIns = ComponentManager.Singleton.PlugInCache;
-            var factory = plugIns.GetTypesFast(typeof(IDeviceDescriptionConverterFactory).FullName)
-                .Select(g => ComponentManager.Singleton.CreateInstance<IDeviceDescriptionConverterFactory>(g))
-                .Single(f => f is EthercatDeviceDescriptionConverterFactory);
+            var repository = (_3S.ElreVia.Core.Device.DeviceRepository)ComponentManager.Singleton.InstanceFactory.GetSystemInstance<_3S.ElreVia.Core.Device.IDeviceRepository>();
+            string file = Path.Combine(Path.GetTempPath(), "DIO8.xml");
+            File.WriteAllText(file, Esi);
 
-            var converter = factory.Create();
-            converter.Import(new MemoryStream(Encoding.UTF8.GetBytes(Esi)), "DIO8.xml");
-            var description = new MemoryStream();
-            converter.GetDeviceDescription(0, description);
-
-            Assert.Equal(1, converter.DeviceDescriptionCount);
-            description.Position = 0;
-            var id = XDocument.Load(description).Descendants("DeviceIdentification").Single();
-            Assert.Equal("40065", id.Element("Type").Value);
+            var installed = repository.InstallFile(file);
+            try
+            {
+                var device = repository.GetAllDevices().Single(d => d.DeviceIdentification.Id == installed.Single().Id);
+                Assert.Equal(ETCConstants.SLAVE_TYPE, device.DeviceIdentification.Type);
+                Assert.Equal("Digital IO 8", ((_3S.ElreVia.Core.Device.DeviceDescription)device).Name);
+            }
+            finally
+            {
+                File.Delete(Path.Combine(repository.Folder, "DIO8_0.xml"));
+            }
         }
 
         [Fact]
@@ -119,6 +121,26 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AnAddedSlavesAutomaticInputMovesToTheNextFreeAddressAfterTheFixedOnes()
+        {
+            var project = CorePlatform.CreateProject();
+            var om = CorePlatform.ObjectMgr;
+            Guid masterGuid = AddNetwork(project);
+            var fixedSlave = (DeviceObject)om.GetObjectToRead(project.Handle, om.GetMetaObjectStub(project.Handle, masterGuid).SubObjectGuids[0]).Object;
+            ((Connector)fixedSlave.Connectors[0]).Add(new Parameter { Id = ETCConstants.ETC_INP + 1L, ChannelType = ChannelType.Input, BitSize = 16, IoMapping = new IoMapping { IecAddress = "%IB10", AutomaticIecAddress = false } });
+            var input = new Parameter { Id = ETCConstants.ETC_INP + 1L, ChannelType = ChannelType.Input, BitSize = 8, IoMapping = new IoMapping { IecAddress = "%IB0" } };
+            var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 1001" } };
+            var connector = new Connector { ConnectorId = 1, ModuleType = ETCConstants.SLAVE_TYPE, ConnectorRole = ConnectorRole.Child, Device = slave }.Add(input);
+            slave.Connectors.Add(connector);
+            om.AddObject(project.Handle, masterGuid, Guid.NewGuid(), slave, "DIO8_3", -1);
+
+            AllocationChannel.OnObjectAdded(input, connector, new IecVariable("%IB0"), AllocationChannel.GetNextIECAddress(project.Handle).Input);
+
+            Assert.Equal("%IB12", input.IoMapping.IecAddress);
+            Assert.False(input.IoMapping.AutomaticIecAddress);
+        }
+
+        [Fact]
         public void ScannedSlaveIsNamedAfterTheInstalledDescriptionOfItsId()
         {
             CorePlatform.Get<IEngine>();
@@ -178,7 +200,108 @@ namespace Tests.Parts
                 engine.SetMessageService(shown);
             }
         }
-    
+
+        /// <summary>A master below the PLC with two slaves below it; gives the master's guid.</summary>
+        private static Guid AddNetwork(TestProject project)
+        {
+            var om = CorePlatform.ObjectMgr;
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.MASTER_TYPE, Id = "Master" }, DeviceInfo = new DeviceInfo { Name = "EtherCAT Master" } };
+            master.Connectors.Add(new Connector { ConnectorId = 1, ModuleType = ETCConstants.MASTER_TYPE, ConnectorRole = ConnectorRole.Parent, Device = master }
+                .Add(ETCConstants.ETC_AUTOCONFIG, "1").Add(ETCConstants.ETC_MASTER_CYCLETIME, "4000").Add(ETCConstants.ETC_MASTER_USELRW, "false"));
+            Guid masterGuid = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), master, "EtherCAT_Master", -1);
+            foreach (string name in new[] { "DIO8_1", "DIO8_2" })
+            {
+                var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 1001" } };
+                slave.Connectors.Add(new Connector { ConnectorId = 1, ModuleType = ETCConstants.SLAVE_TYPE, ConnectorRole = ConnectorRole.Child, Device = slave }
+                    .Add(ETCConstants.ETC_VENDORIDSLAVE, "16#A1B").Add(ETCConstants.ETC_PRODUCTCODESLAVE, "4097"));
+                om.AddObject(project.Handle, masterGuid, Guid.NewGuid(), slave, name, -1);
+            }
+            return masterGuid;
+        }
+
+        [Fact]
+        public void TheSelectedMastersNetworkIsExportedByTheBatchCommandAndReadBack()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid masterGuid = AddNetwork(project);
+            project.SelectedSVNodes = new[] { CorePlatform.ObjectMgr.GetStructuredView(project.Handle, Guid.Empty).GetNode(masterGuid) };
+            var command = ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).GetBatchCommand(new[] { "export", "xml" });
+            string file = Path.Combine(Path.GetTempPath(), "EtherCAT_Master.xml");
+
+            Assert.True(command.Enabled);
+            command.ExecuteBatch(new[] { file });
+
+            var config = XDocument.Load(file).Root.Element("Config");
+            Assert.Equal("EtherCAT_Master", config.Element("Master").Element("Info").Element("Name").Value);
+            Assert.Equal(new[] { "DIO8_1:1001:2587", "DIO8_2:1002:2587" }, config.Elements("Slave").Select(
+                s => s.Element("Info").Element("Name").Value + ":" + s.Element("Info").Element("PhysAddr").Value + ":" + s.Element("Info").Element("VendorId").Value));
+        }
+
+        [Fact]
+        public void AnAddedMasterGetsItsCyclicTaskAndACompilePublishesTheBusConstants()
+        {
+            var project = CorePlatform.CreateProject();
+            var om = CorePlatform.ObjectMgr;
+            Guid logic = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new FolderObject(), "Plc Logic", -1);
+            Guid application = om.AddObject(project.Handle, logic, Guid.NewGuid(), new _3S.ElreVia.ApplicationObject.ApplicationObject(), "Application", -1);
+            Guid taskConfig = om.AddObject(project.Handle, application, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskConfigObject(), "Task Configuration", -1);
+            om.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskObject(), "MainTask", -1);
+            project.ActiveApplication = application;
+            var libMan = new _3S.ElreVia.LibManObject.LibManObject();
+            libMan.Add(libMan.CreateManagedLibManItem("IoDrvEtherCAT, 4.0.0.0 (3S)"));
+            om.AddObject(project.Handle, application, Guid.NewGuid(), libMan, "Library Manager", -1);
+
+            AddNetwork(project);
+            var languageModels = (_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>();
+            languageModels.Compile(application);
+
+            var task = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Select(g => CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, g).Object)
+                .OfType<_3S.ElreVia.TaskConfig.ITaskObject>().Single(t => t.Name == "EtherCAT_Master");
+            Assert.Equal("EtherCAT_Master.EtherCAT_Task", task.POUs.Single().Name);
+            Assert.Contains("_ETC_NUMBER_OF_SLAVES : INT := 2;", languageModels.LanguageModels[new Guid("{1D193657-FB10-4b01-99B9-7709D11D06F7}")]);
+        }
+
+        [Fact]
+        public void AChangedMasterThatSelectsNoAdapterIsReported()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid masterGuid = AddNetwork(project);
+            var om = CorePlatform.ObjectMgr;
+
+            om.SetObject(om.GetObjectToModify(project.Handle, masterGuid), true, null);
+
+            var message = Assert.Single(CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>().GetMessages(EtherCATMessageCategory.Instance));
+            Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, message.Severity);
+            Assert.StartsWith("EtherCAT Master : ", message.Text);
+        }
+
+        [Fact]
+        public void ASlaveThatFindsNoAutoConfiguringMasterGetsItsGeneralSyncManagerAndStartupPages()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid slaveGuid = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, AddNetwork(project)).SubObjectGuids[0];
+            var slave = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, slaveGuid).Object;
+            var factory = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.DeviceEditor.IConnectorEditorFactory>(new Guid("{6886aefa-d93a-4694-9062-e3b0360b2998}"));
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            IMessageService shown = engine.MessageService;
+            var errors = new Errors();
+            engine.SetMessageService(errors);
+            try
+            {
+                var editor = factory.Create(slave, slave.Connectors[0], null);
+                editor.ConnectorEditorFrame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, slaveGuid);
+                editor.ConnectorId = 1;
+                editor.Reload();
+
+                Assert.Empty(errors.Shown);
+                Assert.Equal(new[] { typeof(EthercatSlaveEditorPage), typeof(EthercatFmmuSyncEditorPage), typeof(EtherCATSDOPage) }, editor.Pages.Select(p => p.GetType()));
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
         private sealed class Errors : IMessageService
         {
             public readonly List<string> Shown = new List<string>();
