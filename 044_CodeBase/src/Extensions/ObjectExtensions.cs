@@ -58,7 +58,7 @@ namespace CodeBase.Extensions
         }
 
         /// <summary>
-        /// Gets the editor's object as <typeparamref name="T"/>, for modifying or for reading.
+        /// Gets the editor's object as <typeparamref name="T"/>, for modifying when writable.
         /// </summary>
         public static T GetObject<T>(this IEditor editor, bool writable)
             where T : class

@@ -11,6 +11,8 @@ namespace Protocols.PreventModification
         void Suspend(Guid objectGuid);
 
         void Resume(Guid objectGuid);
+
+        void ResumeAll();
     }
 
     /// <summary>A plug-in's override of the modification an object allows.</summary>

@@ -55,7 +55,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         NewLine,
         LineBreak = NewLine,
         File,
-        EOF = File
+        EOF = File,
+        Eot = File
     }
 
     public enum Operator
@@ -70,6 +71,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Assign,
         OutputAssign,
         Dot,
+        Period = Dot,
         Colon,
         Plus,
         Minus,
@@ -84,6 +86,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         LeftBracket,
         RightBracket,
         Range,
-        Dereference
+        Dereference,
+        ModeIn,
+        Not
     }
 }

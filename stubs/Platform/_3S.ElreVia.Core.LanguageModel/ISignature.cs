@@ -10,8 +10,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         None = 0,
         RETAIN = 1,
         PERSISTENT = 2,
+        VAR_CONFIG = 4,
         /// <summary>Declared in a VAR_TEMP section.</summary>
-        Temp = 4
+        Temp = 8
     }
 
     public interface IVariable
@@ -27,6 +28,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         ISourcePosition SourcePosition { get; }
 
         bool HasFlag(VarFlag flag);
+    }
+
+    public interface IVariable3 : IVariable
+    {
     }
 
     public interface IScope

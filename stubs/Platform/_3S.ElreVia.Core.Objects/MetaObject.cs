@@ -23,9 +23,9 @@ namespace _3S.ElreVia.Core.Objects
 
         public bool IsToModify { get; }
 
-        internal MetaObjectStub Stub { get; }
-
         public Guid[] SubObjectGuids => Stub.SubObjectGuids;
+
+        internal MetaObjectStub Stub { get; }
 
         /// <summary>Stores the object taken for modification through the object manager.</summary>
         public void Save(bool bRemoveFromCache, object context)

@@ -40,5 +40,18 @@ namespace _3S.ElreVia.Core.Objects
                 return parentObject == null;
             return parentObject != null && Array.Exists(_parentTypes, t => t.IsInstanceOfType(parentObject));
         }
+
+        public string ObjectBaseName => Name.Replace(" ", "");
+
+        public System.Drawing.Icon SmallIcon => null;
+
+        public System.Drawing.Icon LargeIcon => null;
+
+        public Type[] EmbeddedObjectTypes => new Type[0];
+
+        /// <summary>The host's own kinds take only a name, so they show no wizard page.</summary>
+        public System.Windows.Forms.Control WizardPage => null;
+
+        public System.Windows.Forms.Control ObjectNameControl => null;
     }
 }

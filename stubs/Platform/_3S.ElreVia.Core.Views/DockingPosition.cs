@@ -1,4 +1,4 @@
-// Stand-in for the host platform: where a view may dock in the main window.
+// Stand-in for the host platform: where a view docks.
 using System;
 
 namespace _3S.ElreVia.Core.Views
@@ -6,14 +6,15 @@ namespace _3S.ElreVia.Core.Views
     [Flags]
     public enum DockingPosition
     {
-        Unknown = 0,
+        None = 0,
         Left = 1,
         Right = 2,
         Top = 4,
         Bottom = 8,
-        Floating = 16,
-        Document = 32,
+        Document = 16,
+        Floating = 32,
         Docked = Left | Right | Top | Bottom,
+        Unknown = None,
         All = Docked | Floating | Document
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a view the frame opens or closes; the cancel form lets a handler stop it.
+// Stand-in for the host platform: tells which view a frame event is about.
 using System;
 
 namespace _3S.ElreVia.Core.Views
@@ -21,4 +21,6 @@ namespace _3S.ElreVia.Core.Views
 
         public bool Cancel { get; set; }
     }
+
+    public delegate void ViewEventHandler(object sender, ViewEventArgs e);
 }

@@ -20,6 +20,12 @@ namespace _3S.ElreVia.Core
 
         public string Path { get; }
 
+        /// <summary>Set for a library project.</summary>
+        public bool Library { get; set; }
+
+        /// <summary>The project's file name without its extension.</summary>
+        public string Id => System.IO.Path.GetFileNameWithoutExtension(Path);
+
         public Guid ActiveApplication
         {
             get { return _activeApplication; }
@@ -50,5 +56,8 @@ namespace _3S.ElreVia.Core
         public event ProjectEventHandler DirtyChanged;
 
         public event ProjectEventHandler ActiveApplicationChanged;
+
+        /// <summary>Set by the frame when the selection in its project tree changes.</summary>
+        public _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; set; } = new _3S.ElreVia.Core.Objects.ISVNode[0];
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: a task of the task configuration.
+// Stand-in for the host platform: a task of the task configuration, with the POUs it calls.
 using System.Collections.Generic;
 
 namespace _3S.ElreVia.TaskConfig

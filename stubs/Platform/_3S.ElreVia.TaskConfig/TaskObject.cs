@@ -1,9 +1,11 @@
-// Stand-in for the host platform: a task object: how it is triggered and the programs it calls.
+// Stand-in for the host platform: a task of the task configuration: its kind, priority, interval, watchdog and the POUs it calls. Its name is the object's name.
 using System.Collections.Generic;
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.TaskConfig
 {
+    [TypeGuid("{98a2708a-9b18-4f31-82ed-a1465b24fa2d}")]
     public class TaskObject : ITaskObject
     {
         public IMetaObject MetaObject { get; set; }
@@ -21,7 +23,24 @@ namespace _3S.ElreVia.TaskConfig
         public IPouObject CreatePOU(string name) => new TaskPou { Name = name };
 
         /// <summary>The name the task stands under in the object manager.</summary>
-        public string Name => MetaObject?.Name;
+        public string Name => MetaObject?.Name ?? Find()?.Name;
+
+        /// <summary>The object manager's entry that holds this task (null in none).</summary>
+        private IMetaObjectStub Find()
+        {
+            var objects = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<ObjectManager>(_3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.SystemInstances));
+            foreach (int handle in objects?.ProjectHandles ?? new int[0])
+            {
+                foreach (System.Guid guid in objects.GetAllObjects(handle))
+                {
+                    if (objects.GetObjectToRead(handle, guid).Object == this)
+                    {
+                        return objects.GetMetaObjectStub(handle, guid);
+                    }
+                }
+            }
+            return null;
+        }
 
         public ITaskWatchdog Watchdog { get; } = new TaskWatchdog();
 
