@@ -312,13 +312,13 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
             // The update runs as a callback inside the modify-and-save call, so the device is
             // changed only through its editor.
             var objectRef = this.GetObjectRef();
-            EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateInstanceId);
+            AP.EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateInstanceId);
         }
 
         public void UpdateEthercatAddressAndSave()
         {
             var objectRef = this.GetObjectRef();
-            EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateEthercatAddress);
+            AP.EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateEthercatAddress);
         }
 
         /// <summary>
