@@ -78,5 +78,15 @@ namespace CodeObject
                     yield return descendant;
             }
         }
+
+        /// <summary>
+        /// The meta object's object as T, as it is or taken again for modification; null when it
+        /// is not a T.
+        /// </summary>
+        public static T To<T>(this IMetaObject metaObject, bool isToModify = false)
+            where T : class
+        {
+            return (isToModify ? AP.Deps.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid) : metaObject)?.Object as T;
+        }
     }
 }

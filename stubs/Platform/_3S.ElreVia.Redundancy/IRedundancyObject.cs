@@ -18,6 +18,12 @@ namespace _3S.ElreVia.Redundancy
         INonRedundantArea[] NonRedundantAreas { get; }
 
         INonRedundantArea[] DefaultNonRedundantAreas { get; }
+
+        /// <summary>The memory areas under redundancy by default, in the order registered.</summary>
+        System.Collections.Generic.IList<IRedundantArea> DefaultRedundantAreas { get; set; }
+
+        /// <summary>Adds a memory area to the default redundant areas.</summary>
+        void RegisterDefaultRedundantArea(string start, long size);
     }
 
     public interface INonRedundantArea
