@@ -86,5 +86,13 @@ namespace Tests.Parts
             Assert.Single(errors);
             Assert.StartsWith("IP: ", errors[0].Value.FullMessage);
         }
+
+        [Fact]
+        public void APlcNoNextoSetDefinesIsANonNextoPlcAndAModuleIsNoPlc()
+        {
+            CorePlatform.Get<IEngine>();
+            Assert.True(NonNextoDeviceHelper.IsNonNextoPlcDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "0000 0099", Version = "1.0.0.0" }));
+            Assert.False(NonNextoDeviceHelper.IsNonNextoPlcDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 40065, Id = "0000 0099", Version = "1.0.0.0" }));
+        }
     }
 }
