@@ -1,19 +1,22 @@
 // Stand-in for the host platform: the base of objects the host archive stores, and the attributes that say
-// which properties are stored and how they are duplicated.
+// which properties are stored and how they are duplicated. They stand in Core.Objects, where every caller looks
+// (the archive objects' files import Core.Storage next to it).
 using System;
 using System.Linq;
 using System.Reflection;
 
-namespace PELTELOR.ElreVia.Core.Storage
+namespace PELTELOR.ElreVia.Core.Objects
 {
     public enum DuplicationMethod
     {
         Shallow,
-        Deep
+        Deep,
+        Clone,
+        NoCopy
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class StorageVersionAttribute : Attribute
+    public sealed class StorageVersionAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
     {
         public StorageVersionAttribute(string stVersion)
         {
@@ -24,7 +27,7 @@ namespace PELTELOR.ElreVia.Core.Storage
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class DefaultSerializationAttribute : Attribute
+    public sealed class DefaultSerializationAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
     {
         public DefaultSerializationAttribute(string stKeyword)
         {
@@ -35,7 +38,7 @@ namespace PELTELOR.ElreVia.Core.Storage
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class DefaultDuplicationAttribute : Attribute
+    public sealed class DefaultDuplicationAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
     {
         public DefaultDuplicationAttribute(DuplicationMethod method)
         {
@@ -43,6 +46,18 @@ namespace PELTELOR.ElreVia.Core.Storage
         }
 
         public DuplicationMethod Method { get; }
+    }
+
+    /// <summary>The value a stored member has when the archive holds none.</summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class StorageDefaultValueAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
+    {
+        public StorageDefaultValueAttribute(object value)
+        {
+            Value = value;
+        }
+
+        public object Value { get; }
     }
 
     /// <summary>
@@ -61,11 +76,24 @@ namespace PELTELOR.ElreVia.Core.Storage
             {
                 object value = property.GetValue(this);
                 DefaultDuplicationAttribute duplication = (DefaultDuplicationAttribute)property.GetCustomAttribute(typeof(DefaultDuplicationAttribute), true);
-                if (duplication != null && duplication.Method == DuplicationMethod.Deep)
+                if (duplication != null && duplication.Method == DuplicationMethod.NoCopy)
+                    continue;
+                if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone))
                     value = DeepCopy(value);
                 property.SetValue(clone, value);
             }
+            clone.AfterClone();
             return clone;
+        }
+
+        /// <summary>Called on the copy once Clone has filled it.</summary>
+        public virtual void AfterClone()
+        {
+        }
+
+        /// <summary>Called once the archive has filled the object.</summary>
+        public virtual void AfterDeserialize()
+        {
         }
 
         private static object DeepCopy(object value)
