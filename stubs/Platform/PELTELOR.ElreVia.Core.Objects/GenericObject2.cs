@@ -12,7 +12,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         Shallow,
         Deep,
         Clone,
-        NoCopy
+        NoCopy,
+        Copy,
+        Complex
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
@@ -78,7 +80,7 @@ namespace PELTELOR.ElreVia.Core.Objects
                 DefaultDuplicationAttribute duplication = (DefaultDuplicationAttribute)property.GetCustomAttribute(typeof(DefaultDuplicationAttribute), true);
                 if (duplication != null && duplication.Method == DuplicationMethod.NoCopy)
                     continue;
-                if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone))
+                if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone || duplication.Method == DuplicationMethod.Complex))
                     value = DeepCopy(value);
                 property.SetValue(clone, value);
             }

@@ -1,0 +1,16 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+    /// <summary>
+    /// What a visualization is used as (its properties page: visualization, dialog or numeric keypad).
+    /// Visu and Visualization name the same plain use.
+    /// </summary>
+    public enum VisualUsageType
+    {
+        Visu = 0,
+        Visualization = Visu,
+        Dialog = 1,
+        NumKeyPad = 2,
+        DialogBackground = 3,
+        Form = 4
+    }
+}
