@@ -1,6 +1,6 @@
 // Stand-in for the host platform: the base of objects the host archive stores, and the attributes that say
 // which properties are stored and how they are duplicated. They stand in Core.Objects, where every caller looks
-// (the archive objects' files import Core.Storage next to it).
+// (the archive objects' files import Core.Storage next to it, which holds nothing they call).
 using System;
 using System.Linq;
 using System.Reflection;
@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class StorageVersionAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
+    public sealed class StorageVersionAttribute : Attribute
     {
         public StorageVersionAttribute(string stVersion)
         {
@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class DefaultSerializationAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
+    public sealed class DefaultSerializationAttribute : Attribute
     {
         public DefaultSerializationAttribute(string stKeyword)
         {
@@ -40,7 +40,7 @@ namespace PELTELOR.ElreVia.Core.Objects
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class DefaultDuplicationAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
+    public sealed class DefaultDuplicationAttribute : Attribute
     {
         public DefaultDuplicationAttribute(DuplicationMethod method)
         {
@@ -52,7 +52,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
     /// <summary>The value a stored member has when the archive holds none.</summary>
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
-    public sealed class StorageDefaultValueAttribute : PELTELOR.ElreVia.Core.Storage.StorageAttribute
+    public sealed class StorageDefaultValueAttribute : Attribute
     {
         public StorageDefaultValueAttribute(object value)
         {

@@ -13,6 +13,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Whether the object was taken for modification and not set back yet.</summary>
         bool IsToModify { get; }
+
+        /// <summary>The properties the object carries, each found by its TypeGuid.</summary>
+        IObjectProperty[] Properties { get; }
+        IObjectProperty GetProperty(Guid propertyGuid);
+        void AddProperty(IObjectProperty property);
     }
 
     public interface IArchivable

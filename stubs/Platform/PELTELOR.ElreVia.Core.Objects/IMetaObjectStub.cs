@@ -11,6 +11,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         Guid ParentObjectGuid { get; }
         string Name { get; }
         Type ObjectType { get; }
+
+        /// <summary>The properties the object carries, each found by its TypeGuid.</summary>
+        IObjectProperty[] Properties { get; }
+        IObjectProperty GetProperty(Guid propertyGuid);
     }
 
     public interface IFolderObject : IObject

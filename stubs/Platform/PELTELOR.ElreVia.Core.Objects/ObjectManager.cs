@@ -34,6 +34,25 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IObject Object { get; }
         public Type ObjectType => Object.GetType();
         public bool IsToModify { get; internal set; }
+
+        private readonly System.Collections.Generic.List<IObjectProperty> _properties = new System.Collections.Generic.List<IObjectProperty>();
+
+        public IObjectProperty[] Properties => _properties.ToArray();
+
+        public IObjectProperty GetProperty(Guid propertyGuid) => _properties.FirstOrDefault(p => TypeGuidOf(p) == propertyGuid);
+
+        /// <summary>Adds the property, in place of one of the same TypeGuid.</summary>
+        public void AddProperty(IObjectProperty property)
+        {
+            _properties.RemoveAll(p => TypeGuidOf(p) == TypeGuidOf(property));
+            _properties.Add(property);
+        }
+
+        private static Guid TypeGuidOf(IObjectProperty property)
+        {
+            object[] attributes = property.GetType().GetCustomAttributes(typeof(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute), true);
+            return attributes.Length > 0 ? ((PELTELOR.ElreVia.Core.Components.TypeGuidAttribute)attributes[0]).Guid : Guid.Empty;
+        }
     }
 
     public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14

@@ -1,9 +1,10 @@
 using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>The visualization's properties as its users read them (the property {477D844B} of its meta object).</summary>
-    public interface IVisualProperty
+    public interface IVisualProperty : IObjectProperty
     {
         VisualUsageType UsageType { get; set; }
     }

@@ -1,3 +1,4 @@
+using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualObject
@@ -22,6 +23,37 @@ namespace PELTELOR.ElreVia.VisualObject
 		public static ITypeNode[] FindTypeNodesByAttribute(ITypeNodeTree tree, string stAttribute)
 		{
 			return tree.FindTypeNodesByAttribute(stAttribute);
+		}
+
+		/// <summary>What the visualization is used as, by its visual property; one without the property is a plain visualization.</summary>
+		public static VisualUsageType DeriveUsageType(IMetaObject mo)
+		{
+			bool bDialogIsOpaque;
+			return DeriveUsageType(mo, out bDialogIsOpaque);
+		}
+
+		/// <summary>
+		/// What the visualization is used as, and whether it is shown as an opaque dialog: as set in its properties, and
+		/// for a numeric keypad whose opacity was never set, opaque.
+		/// </summary>
+		public static VisualUsageType DeriveUsageType(IMetaObject mo, out bool bDialogIsOpaque)
+		{
+			IVisualProperty property = mo != null ? mo.GetProperty(VisualProperty.Guid) as IVisualProperty : null;
+			VisualUsageType usage = property != null ? property.UsageType : VisualUsageType.Visu;
+			IVisualProperty4 property4 = property as IVisualProperty4;
+			bDialogIsOpaque = property4 != null && property4.DialogIsOpaqueIsSet ? property4.DialogIsOpaque : usage == VisualUsageType.NumKeyPad;
+			return usage;
+		}
+
+		/// <summary>Every use other than a plain visualization is a dialog.</summary>
+		public static bool IsDialogVisualization(VisualUsageType usage)
+		{
+			return usage != VisualUsageType.Visu;
+		}
+
+		public static bool IsDialogVisualization(IMetaObject mo)
+		{
+			return IsDialogVisualization(DeriveUsageType(mo));
 		}
 	}
 }

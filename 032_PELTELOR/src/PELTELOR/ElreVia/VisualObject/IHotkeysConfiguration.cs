@@ -1,0 +1,15 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+    /// <summary>
+    /// The hotkeys configured for a visualization. Their texts sit in the visualization's range of source
+    /// positions, which Initialize gives.
+    /// </summary>
+    public interface IHotkeysConfiguration
+    {
+        void Initialize(long lStartPosition, long lEndPosition);
+
+        string GetPositionText(long nPosition);
+
+        string GetContentString(ref long nPosition, ref int nLength, bool bWord);
+    }
+}
