@@ -221,5 +221,40 @@ namespace Tests.Parts
             var messages = PELTELOR.ElreVia.VisualEditor.APEnvironment.MessageStorage.GetMessages(new PELTELOR.ElreVia.VisualEditor.VisualMessageCategory());
             Assert.Single(messages, m => m.Text == "Pattern Gauge42" && m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning);
         }
+
+        /// <summary>
+        /// The web-visu cache beside the project hands a visualisation's stored XML back while the
+        /// object is unchanged, and asks for an update once the object manager has stored it again.
+        /// </summary>
+        [Fact]
+        public void TheWebVisuCacheKeepsAVisualisationsXmlUntilItsObjectIsStoredAgain()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            string stFolder = Path.Combine(Path.GetTempPath(), "visu-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(stFolder);
+            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
+            projects.Add(new PELTELOR.ElreVia.Core.Project(950, Path.Combine(stFolder, "Plant.project"), false), true);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            // the object the visualisation stands for (the visualisation object is not in the build yet)
+            var mo = om.AddObject(950, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM MainVisu", ""), "MainVisu");
+            var visu = new PELTELOR.ElreVia.VisualObject.VisuRegistrationObject(mo, PELTELOR.ElreVia.VisualObject.VisualUsageType.Visu, Guid.NewGuid());
+            Guid gdVisuMgr = Guid.NewGuid();
+            byte[] xml = Encoding.UTF8.GetBytes("<visualization name=\"MainVisu\"/>");
+            byte[] cached;
+            long lTimestamp;
+
+            using (var cache = new PELTELOR.ElreVia.VisualObject.WebVisualization.WebVisuXmlCache())
+            {
+                Assert.Equal(PELTELOR.ElreVia.VisualObject.WebVisualization.UpToDateResult.NotFound, cache.IsUpToDate(visu, gdVisuMgr, out cached, out lTimestamp));
+                cache.InsertVisualization(visu, gdVisuMgr, xml, lTimestamp);
+                Assert.Equal(PELTELOR.ElreVia.VisualObject.WebVisualization.UpToDateResult.UpToDate, cache.IsUpToDate(visu, gdVisuMgr, out cached, out lTimestamp));
+                Assert.Equal(xml, cached);
+
+                om.SetObject(om.GetObjectToModify(950, mo.ObjectGuid), true, null);
+                Assert.Equal(PELTELOR.ElreVia.VisualObject.WebVisualization.UpToDateResult.UpdateRequired, cache.IsUpToDate(visu, gdVisuMgr, out cached, out lTimestamp));
+            }
+            Assert.True(File.Exists(Path.Combine(stFolder, "Plant.webvisu.dbf")));
+            Directory.Delete(stFolder, true);
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         IMetaObject[] GetAllObjects(int nProjectHandle);
     }
 
-    public class MetaObject : IMetaObject, IMetaObjectStub
+    public class MetaObject : IMetaObject3, IMetaObjectStub
     {
         internal MetaObject(int nProjectHandle, Guid objectGuid, Guid parentGuid, string stName, IObject obj)
         {
@@ -25,6 +25,7 @@ namespace PELTELOR.ElreVia.Core.Objects
             ParentObjectGuid = parentGuid;
             Name = stName;
             Object = obj;
+            TimeStamp = DateTime.UtcNow.Ticks;
         }
 
         public int ProjectHandle { get; }
@@ -34,6 +35,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IObject Object { get; }
         public Type ObjectType => Object.GetType();
         public bool IsToModify { get; internal set; }
+
+        public long TimeStamp { get; internal set; }
 
         private readonly System.Collections.Generic.List<IObjectProperty> _properties = new System.Collections.Generic.List<IObjectProperty>();
 
@@ -94,6 +97,7 @@ namespace PELTELOR.ElreVia.Core.Objects
             MetaObject stored = Find(mo.ProjectHandle, mo.ObjectGuid);
             if (bDone)
                 stored.IsToModify = false;
+            stored.TimeStamp = Math.Max(DateTime.UtcNow.Ticks, stored.TimeStamp + 1);
         }
 
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);

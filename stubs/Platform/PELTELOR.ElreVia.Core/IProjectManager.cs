@@ -7,6 +7,14 @@ namespace PELTELOR.ElreVia.Core
     {
         int Handle { get; }
         string Name { get; }
+
+        /// <summary>The project's file.</summary>
+        string Path { get; }
+
+        bool Library { get; }
+
+        /// <summary>The project's file name without its extension.</summary>
+        string Id { get; }
     }
 
     public interface IProjectManager
@@ -14,6 +22,9 @@ namespace PELTELOR.ElreVia.Core
         IProject PrimaryProject { get; }
 
         IEnumerable<IProject> Projects { get; }
+
+        /// <summary>The open project of that handle, or null.</summary>
+        IProject GetProjectByHandle(int nHandle);
     }
 
     public class Project : IProject
@@ -24,8 +35,19 @@ namespace PELTELOR.ElreVia.Core
             Name = stName;
         }
 
+        /// <summary>A project from its file: its name is the file name without extension.</summary>
+        public Project(int nHandle, string stPath, bool bLibrary)
+            : this(nHandle, System.IO.Path.GetFileNameWithoutExtension(stPath))
+        {
+            Path = stPath;
+            Library = bLibrary;
+        }
+
         public int Handle { get; }
         public string Name { get; }
+        public string Path { get; }
+        public bool Library { get; }
+        public string Id => Path == null ? Name : System.IO.Path.GetFileNameWithoutExtension(Path);
     }
 
     public class ProjectManager : IProjectManager
@@ -45,6 +67,15 @@ namespace PELTELOR.ElreVia.Core
         public System.Func<IProject> HostPrimaryProject { get; set; }
 
         public IEnumerable<IProject> Projects => _projects;
+
+        public IProject GetProjectByHandle(int nHandle)
+        {
+            foreach (IProject project in _projects)
+                if (project.Handle == nHandle)
+                    return project;
+            IProject primary = PrimaryProject;
+            return primary != null && primary.Handle == nHandle ? primary : null;
+        }
 
         public void Add(IProject project, bool bPrimary)
         {
