@@ -85,6 +85,7 @@ namespace Tests.Parts
         public Guid Pou { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
+        public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public bool Library => false;
         public string Id => Path;
         public void Save() { }

@@ -9,7 +9,8 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         None = 0,
         RETAIN = 1,
-        PERSISTENT = 2
+        PERSISTENT = 2,
+        VAR_CONFIG = 4
     }
 
     public interface IVariable
@@ -25,6 +26,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         ISourcePosition SourcePosition { get; }
 
         bool HasFlag(VarFlag flag);
+    }
+
+    public interface IVariable3 : IVariable
+    {
     }
 
     public interface IScope

@@ -89,7 +89,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             public string Text { get; }
         }
 
-        /// <summary>The language models the providers put, by the id of each POU they hold.</summary>
+        /// <summary>The language models the providers put, by the id of each POU and global variable list they hold.</summary>
         public IDictionary<Guid, string> LanguageModels { get; } = new Dictionary<Guid, string>();
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
@@ -388,6 +388,16 @@ namespace _3S.ElreVia.Core.LanguageModel
                 return ((Token)token).Text;
             }
 
+            public void GetDirectVariable(IToken token, out DirectVariableLocation location, out DirectVariableSize size, out int[] indices, out bool bIncomplete)
+            {
+                Match m = Regex.Match(((Token)token).Text, @"^%(?<l>[IQM])(?<s>[XBWDL]?)(?<n>\d+(?:\.\d+)*)$");
+                bIncomplete = !m.Success;
+                location = !m.Success || m.Groups["l"].Value == "I" ? DirectVariableLocation.Input
+                    : m.Groups["l"].Value == "Q" ? DirectVariableLocation.Output : DirectVariableLocation.Memory;
+                size = (DirectVariableSize)Math.Max(0, "XBWDL".IndexOf(m.Groups["s"].Value.Length == 0 ? "X" : m.Groups["s"].Value, StringComparison.Ordinal));
+                indices = m.Success ? m.Groups["n"].Value.Split('.').Select(n => int.Parse(n, CultureInfo.InvariantCulture)).ToArray() : new int[0];
+            }
+
             /// <summary>The older form of GetNext: keywords come as operators, named by GetOperator.</summary>
             TokenType IScanner.GetNext(ref IToken token)
             {
@@ -502,6 +512,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             public IVariable[] Constant => All;
 
             public bool HasAttribute(string stAttribute) => false;
+
+            /// <summary>The stand-in's signatures are global variable lists, which declare no POU.</summary>
+            public Operator POUType => Operator.None;
         }
     }
 }

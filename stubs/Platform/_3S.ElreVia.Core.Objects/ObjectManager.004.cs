@@ -72,6 +72,8 @@ namespace _3S.ElreVia.Core.Objects
 
                 public Guid ObjectGuid { get; }
 
+                public int ProjectHandle => _view._projectHandle;
+
                 public bool IsFolder => GetObjectToRead().Object is IFolderObject;
 
                 public ISVNode Parent => _view.GetNode(_view._manager.GetMetaObjectStub(_view._projectHandle, ObjectGuid).ParentObjectGuid);

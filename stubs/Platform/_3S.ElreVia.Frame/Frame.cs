@@ -29,6 +29,14 @@ namespace _3S.ElreVia.Frame
             return new IView[0];
         }
 
+        private IView _activeView;
+
+        /// <summary>The open view whose window was activated last; null when none is open.</summary>
+        public IView ActiveView => _activeView;
+
+        /// <summary>That view when it is an editor view.</summary>
+        public IEditorView EditorViewInFront => _activeView as IEditorView;
+
         public void UpdateCaption()
         {
             Form.UpdateCaption();
@@ -51,9 +59,12 @@ namespace _3S.ElreVia.Frame
             var window = new System.Windows.Forms.Form { Text = view.Caption, Size = new System.Drawing.Size(800, 400) };
             view.Control.Dock = System.Windows.Forms.DockStyle.Fill;
             window.Controls.Add(view.Control);
+            window.Activated += (sender, e) => _activeView = view;
             window.FormClosed += (sender, e) =>
             {
                 _views.Remove(view);
+                if (_activeView == view)
+                    _activeView = null;
                 ViewClosed?.Invoke(this, new ViewEventArgs(view));
             };
             _views[view] = window;

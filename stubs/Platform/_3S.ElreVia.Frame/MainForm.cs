@@ -37,6 +37,9 @@ namespace _3S.ElreVia.Frame
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             RefreshProjectTree();
             JoinSecondNamespace();
+            _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
+            _projectTree.AfterSelect += (s, e) => SelectNode(e.Node);
+            _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
