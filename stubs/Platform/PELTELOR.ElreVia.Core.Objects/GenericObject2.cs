@@ -14,7 +14,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         Clone,
         NoCopy,
         Copy,
-        Complex
+        Complex,
+        Reference
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
