@@ -128,13 +128,12 @@ namespace Tests.Parts
             Guid masterGuid = AddNetwork(project);
             var fixedSlave = (DeviceObject)om.GetObjectToRead(project.Handle, om.GetMetaObjectStub(project.Handle, masterGuid).SubObjectGuids[0]).Object;
             ((Connector)fixedSlave.Connectors[0]).Add(new Parameter { Id = ETCConstants.ETC_INP + 1L, ChannelType = ChannelType.Input, BitSize = 16, IoMapping = new IoMapping { IecAddress = "%IB10", AutomaticIecAddress = false } });
-            var input = new Parameter { Id = ETCConstants.ETC_INP + 1L, ChannelType = ChannelType.Input, BitSize = 8, IoMapping = new IoMapping { IecAddress = "%IB0" } };
-            var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 1001" } };
-            var connector = new Connector { ConnectorId = 1, ModuleType = ETCConstants.SLAVE_TYPE, ConnectorRole = ConnectorRole.Child, Device = slave }.Add(input);
-            slave.Connectors.Add(connector);
-            om.AddObject(project.Handle, masterGuid, Guid.NewGuid(), slave, "DIO8_3", -1);
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(EthercatTests).Assembly.Location), "Devices")).FullName;
+            File.WriteAllText(Path.Combine(folder, "etcslave.xml"), "<DeviceDescription><DeviceIdentification><Type>40065</Type>" +
+                "<Id>0A1B 1002</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>DIO8</Name><Connector ModuleType='40065' Role='Child'>" +
+                "<Parameter ParameterId='" + (ETCConstants.ETC_INP + 1L) + "' Type='std:USINT' Channel='Input' IecAddress='%IB0'><Name>In</Name></Parameter></Connector></DeviceDescription>");
 
-            AllocationChannel.OnObjectAdded(input, connector, new IecVariable("%IB0"), AllocationChannel.GetNextIECAddress(project.Handle).Input);
+            var input = ProfibusDevices.Connector(project, ProfibusDevices.Add(project, masterGuid, ETCConstants.SLAVE_TYPE, "0A1B 1002", "DIO8_3"), ETCConstants.SLAVE_TYPE).HostParameterSet.Cast<IParameter>().Single();
 
             Assert.Equal("%IB12", input.IoMapping.IecAddress);
             Assert.False(input.IoMapping.AutomaticIecAddress);

@@ -74,6 +74,22 @@ namespace _3S.ElreVia.DeviceObject
                 }
             }
             deviceGuid = objectManager.AddObject(projectHandle, parentGuid, deviceGuid, device, name, index);
+            // The class registered under the system interface "_3S.ElreVia.Ethercat.AllocationChannel"
+            // places the new device's I/O channels one by one: handed the channel's address so far and
+            // the next free address of its kind in the project.
+            Type allocation = ComponentManager.Singleton.PlugInCache.SystemInterfaces.FirstOrDefault(s => s.Key == "_3S.ElreVia.Ethercat.AllocationChannel").Value;
+            if (allocation != null)
+            {
+                foreach (Connector connector in device.Connectors.OfType<Connector>())
+                {
+                    foreach (IParameter channel in connector.HostParameterSet.Cast<IParameter>().Where(p => (p.ChannelType == ChannelType.Input || p.ChannelType == ChannelType.Output) && !string.IsNullOrEmpty(p.IoMapping.IecAddress)))
+                    {
+                        object next = allocation.GetMethod("GetNextIECAddress").Invoke(null, new object[] { projectHandle });
+                        object newBase = next.GetType().GetProperty(channel.ChannelType == ChannelType.Input ? "Input" : "Output").GetValue(next);
+                        allocation.GetMethod("OnObjectAdded").Invoke(null, new[] { channel, connector, Activator.CreateInstance(newBase.GetType(), channel.IoMapping.IecAddress), newBase });
+                    }
+                }
+            }
             var project = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.GetProjectByHandle(projectHandle) as Project;
             if (description.HasApplication)
             {

@@ -59,7 +59,7 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>
         /// A parameter as a device description's Parameter element gives it (see DeviceDescription):
-        /// its value starts as the default; an I/O channel gets an I/O mapping.
+        /// its value starts as the default; an I/O channel gets an I/O mapping (its address automatic).
         /// </summary>
         public static Parameter FromDescription(XElement description)
         {
@@ -142,7 +142,7 @@ namespace _3S.ElreVia.DeviceObject
         {
             public string IecAddress { get; set; }
 
-            public bool AutomaticIecAddress { get; set; }
+            public bool AutomaticIecAddress { get; set; } = true;
 
             public string Variable { get; set; } = string.Empty;
 
