@@ -35,7 +35,7 @@ namespace Evsatro.Devices
 		}
 
 		[Obsolete("Use INextoSet.")]
-		public static bool IsNextoCpuModule(IDeviceIdentification deviceIdentification)
+		public static bool IsNextoCpuModule(this IDeviceIdentification deviceIdentification)
 		{
 			return AP.NextoSystem.Looks.Cpu.IsDevice(deviceIdentification);
 		}
@@ -46,7 +46,7 @@ namespace Evsatro.Devices
 			return IsNextoCpuModule( Devicer.GetDeviceIdentification(stub) );
 		}
 
-		public static bool IsNextoEthModule(IDeviceIdentification deviceIdentification)
+		public static bool IsNextoEthModule(this IDeviceIdentification deviceIdentification)
         {
 			// A CPU module counts as an Ethernet module, as does NX5000.
 			if (IsNextoCpuModule(deviceIdentification)) return true;
@@ -107,7 +107,7 @@ namespace Evsatro.Devices
 		}
 
 		[Obsolete("Use INextoSet.")]
-		public static IMetaObjectStub GetNextoCpuDeviceFrom( IMetaObjectStub referenceStub )
+		public static IMetaObjectStub GetNextoCpuDeviceFrom( this IMetaObjectStub referenceStub )
 		{
 			return AP.NextoSystem.GetCpuDeviceFrom(referenceStub);
 		}

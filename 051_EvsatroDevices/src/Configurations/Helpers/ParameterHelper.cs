@@ -675,7 +675,7 @@ namespace Evsatro.Devices.Configurations.Helpers
             SetParameter(value, editor, param.Id, moduleType, subElementName, null);
         }
 
-        public static bool IsInterfaceConnector(IDeviceObject deviceObj, int moduleType, string interfaceName)
+        public static bool IsInterfaceConnector(this IDeviceObject deviceObj, int moduleType, string interfaceName)
         {
             var connector = GetConnector(deviceObj, moduleType);
             if (connector == null)
