@@ -333,13 +333,9 @@ namespace MasterTool
 
             VeltebexMessageBox.ProductName = ProductOEMCustomization.Name;
 
-#if ABOUT_FORM
-            // 053's AboutForm is not in the build yet (it needs 051's SdcConfiguration); the
-            // 018 project defines ABOUT_FORM once it is.
             AboutForm.ProductNameAbout = ProductOEMCustomization.Name;
             AboutForm.ProductLogoIcon = ProductOEMCustomization.FormIcon;
             AboutForm.ProductLogoImage = ProductOEMCustomization.CompanyLogo;
-#endif
 
             ProductLibraryOEMCustomization.CategoriesToShow = new int[]
             {

@@ -181,5 +181,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("MetaObjectExtension_PermissionNotGrantedException", resourceCulture);
             }
         }
+
+        public static string EthernetHelper_SameIpAddress_FullMessage {
+            get {
+                return ResourceManager.GetString("EthernetHelper_SameIpAddress_FullMessage", resourceCulture);
+            }
+        }
     }
 }

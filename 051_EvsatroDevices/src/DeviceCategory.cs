@@ -14,5 +14,9 @@ namespace Evsatro.Devices
 
         /// <summary>CPU modules.</summary>
         public const int Cpu = 43000;
+
+        /// <summary>Devices with an optical-fibre link (the NX3035R). No file gives its number: it
+        /// takes one that clashes with none of the categories here or in DeviceCategories.</summary>
+        public const int OpticalFiber = 43200;
     }
 }

@@ -26,5 +26,9 @@ namespace Evsatro.Devices
 
         /// <summary>EtherNet/IP adapter, local or remote.</summary>
         AdapterLocalRemote = 120,
+
+        /// <summary>EtherNet/IP interface: the number DeviceCategories gives its category, which
+        /// EthernetHelper.EthernetChildrenTypesToFlat lists among the interface device types.</summary>
+        Interface = DeviceCategories.EthernetIPInterfaceCategory,
     }
 }

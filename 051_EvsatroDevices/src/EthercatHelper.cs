@@ -329,5 +329,14 @@ namespace Evsatro.Devices
             }
         }
         #endregion
+
+        /// <summary>
+        /// Verifies if an ethercat master is among the connector's children (the older copy's form,
+        /// which the explicit-connector overload calls).
+        /// </summary>
+        public static bool VerifyEthercatExistsInConnector(IMetaObjectStub connectorStub)
+        {
+            return connectorStub.GetChildren().Any(EthercatMaster.DeviceLook.IsDevice);
+        }
     }
 }

@@ -1961,4 +1961,9 @@ public static class ProfibusHelper
 
         return doc;
     }
+
+    public static IEnumerable<IConnector> GetConnectors(this IDeviceObject device, int moduleType)
+    {
+        return GetConnectors(device, c => c.ModuleType == moduleType);
+    }
 }

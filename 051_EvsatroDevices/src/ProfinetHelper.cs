@@ -27,6 +27,7 @@ namespace Evsatro.Devices
     #endregion
 
     using Rack = Evsatro.Devices.Products.Rack;
+    using Strings = Evsatro.Resources.Strings;
 
     /// <summary>
     ///     The PROFINET helper class
@@ -915,5 +916,51 @@ namespace Evsatro.Devices
             }
         }
 
+        /// <summary>
+        /// The Profinet device type of a head: the number DeviceCategories gives a Profinet slave.
+        /// </summary>
+        private enum DeviceType
+        {
+            TypeProfinetDevice = DeviceCategories.ProfinetSlave,
+        }
+
+        /// <summary>
+        /// The Profinet module types: the heads' module connectors (a Profinet module) and the
+        /// Profinet interface (DeviceCategories' interface number, which
+        /// EthernetHelper.EthernetChildrenTypesToFlat lists among the interface device types).
+        /// </summary>
+        private enum ModuleType
+        {
+            TypeProfinetDevice = DeviceCategories.ProfinetModule,
+            TypeProfinetInterface = DeviceCategories.ProfinetInterfaceCategory,
+        }
+
+        /// <summary>
+        /// The Nexto rack connectors of a Profinet head (left) and of its modules (right). No file
+        /// gives their module types: they take numbers that clash with none of the connector
+        /// module types the files name.
+        /// </summary>
+        private enum ConnectorType
+        {
+            TypeNexto_RackPnConnectorLeft = 40070,
+            TypeNexto_RackPnConnectorRight = 40071,
+        }
+
+        /// <summary>
+        /// Whether the identification has the device id, and the version too unless it is empty.
+        /// </summary>
+        private static bool IsMatch(this IDeviceIdentification identification, string deviceId, string version)
+        {
+            return identification.Id == deviceId && (string.IsNullOrEmpty(version) || identification.Version == version);
+        }
+
+        /// <summary>
+        /// The installed descriptions of the same device whose module id is the one given.
+        /// </summary>
+        private static IEnumerable<IDeviceDescription> GetDeviceDescriptions(this IModuleIdentification identification, string moduleId)
+        {
+            return AP.Deps.DeviceRepository.GetAllDevices(identification)
+                .Where(description => (description.DeviceIdentification as IModuleIdentification)?.ModuleId == moduleId);
+        }
     }
 }

@@ -7,4 +7,10 @@ namespace _3S.ElreVia.DeviceObject
     {
         IDeviceObject GetDeviceObject();
     }
+
+    public interface ISlotDeviceObject2 : ISlotDeviceObject
+    {
+        /// <summary>Whether a device is plugged into the slot.</summary>
+        bool HasDevice { get; }
+    }
 }

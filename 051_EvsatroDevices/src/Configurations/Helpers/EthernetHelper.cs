@@ -21,7 +21,7 @@ using IP = System.Net.IPAddress;
 
 namespace Evsatro.Devices.Configurations.Helpers
 {
-    public class EthernetHelper : NetworkHelper
+    public static class EthernetHelper // static, so its connector checks can be called as extensions (EthernetSelector, EthercatHelper); NetworkHelper's checks are called by name
     {
         /// <summary>
         /// Device types whose children GetEthernetFlattenChildren lifts to the connector level.
@@ -53,7 +53,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         public static bool IsEthernetConnector(IMetaObjectStub connectorStub) =>
             Devicer.IsExplicitConnector(connectorStub, ConnectorModuleType);
 
-        public static bool IsEthernetConnector(IConnector connector) => 
+        public static bool IsEthernetConnector(this IConnector connector) => 
             connector.IsExplicit && connector.ModuleType == ConnectorModuleType;
 
         /// <summary>
@@ -268,7 +268,7 @@ namespace Evsatro.Devices.Configurations.Helpers
                 yield return con;
         }
 
-        public static IEnumerable<IMetaObjectStub> GetEthernetConnectors(IMetaObjectStub stub) =>
+        public static IEnumerable<IMetaObjectStub> GetEthernetConnectors(this IMetaObjectStub stub) =>
             Devicer.GetExplicitConnectors(stub, ConnectorModuleType);
 
         public static IExplicitConnector? GetNeighborConnector(IExplicitConnector connector, int offset)

@@ -19,5 +19,8 @@ namespace Evsatro.Devices.Configurations.Helpers
         public const long SupportsIpEth = 19;
         public const long ObterIPAutomatic = 20;
         public const long DhcpClient = 20;
+        // The NX5000's operation mode (read from its first connector); no file gives its number, so
+        // it takes one that clashes with none of the Ethernet parameter ids above.
+        public const long OperationMode = 21;
     }
 }

@@ -1,0 +1,17 @@
+using System.Linq;
+using CodeObject;
+using Evsatro.Devices.Configurations.Helpers;
+
+namespace Evsatro.Devices
+{
+    /// <summary>
+    /// The EtherCAT soft-motion master device (Master type, EthercatHelper.EthercatMasterSoftMotionId), looked for among the children of the
+    /// Ethernet interfaces of the CPU holding the reference object.
+    /// </summary>
+    public static class EthercatMasterMotion
+    {
+        public static DeviceLook DeviceLook { get; } = new DeviceLook(
+            identification => Devicer.IsDevice(identification, (int)DeviceTypes.Master, EthercatHelper.EthercatMasterSoftMotionId),
+            stub => AP.NextoSystem.GetCpuDeviceFrom(stub)?.GetEthernetConnectors().SelectMany(ethStub => ethStub.GetChildren()));
+    }
+}
