@@ -31,7 +31,7 @@ namespace Tests.Parts
             {
                 // The plug-ins are the assemblies beside the tests, wherever the runner's base
                 // directory is.
-                var manager = ComponentManager.Singleton ?? new ComponentManager(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location));
+                var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };
                 manager.InitializePlugInCache(null, null, out _);
                 manager.CreateSystemInstances(null);
             }

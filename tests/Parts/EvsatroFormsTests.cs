@@ -61,5 +61,31 @@ namespace Tests.Parts
                 Assert.Equal("1000 0001", row.SubItems[3].Text);
             }
         }
+
+        [Fact]
+        public void AboutDialogShowsTheProductTheOemCustomizationNames()
+        {
+            // As the program starts: its component manager with its profile, the product set up in
+            // its folder, its version, then its OEM customization.
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            string folder = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location));
+            CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", folder);
+            Key.SoftwareInformation.Setup(new System.Version("3.75.300.00"));
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            try
+            {
+                using (var form = new Evsatro.Forms.AboutForm { ShowInTaskbar = false })
+                {
+                    form.Show();
+                    Assert.Equal("About " + Evsatro.Utilities.ProductOEMCustomization.Name, form.Text);
+                }
+            }
+            finally
+            {
+                // The customization's default product and the dialog's key stay with the process.
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
     }
 }

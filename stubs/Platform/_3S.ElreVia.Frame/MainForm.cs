@@ -97,7 +97,12 @@ namespace _3S.ElreVia.Frame
                 _menu.Items.Add(menu);
             }
             _menu.Items.Add(ObjectMenu());
-            var help = new ToolStripMenuItem("?");
+            // The host's "?" category (its About command) also holds the plug-in list, and comes last.
+            ToolStripMenuItem help;
+            if (menus.TryGetValue(new Guid("{7acdd5db-aca4-49b6-be10-b544ee7203fb}"), out help))
+                _menu.Items.Remove(help);
+            else
+                help = new ToolStripMenuItem("?");
             help.DropDownItems.Add("Plug-ins", null, (s, e) => ShowPlugIns());
             _menu.Items.Add(help);
         }
@@ -123,7 +128,7 @@ namespace _3S.ElreVia.Frame
 
         private static void OnMenuOpening(object sender, EventArgs e)
         {
-            foreach (ToolStripMenuItem item in ((ToolStripMenuItem)sender).DropDownItems.OfType<ToolStripMenuItem>())
+            foreach (ToolStripMenuItem item in ((ToolStripMenuItem)sender).DropDownItems.OfType<ToolStripMenuItem>().Where(i => i.Tag is Guid))
             {
                 try
                 {
