@@ -77,4 +77,32 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IDynamicArrayNode : ITypeNode
 	{
 	}
+
+	/// <summary>A type node of an array; its children are the array's elements.</summary>
+	public interface IArrayTypeNode : ITypeNode
+	{
+	}
+
+	/// <summary>A type node whose name can be shown in the user's language, from the texts of the library that declares it.</summary>
+	public interface ITypeNode3 : ITypeNode
+	{
+		/// <summary>Whether the name is looked up in the library's texts.</summary>
+		bool IsLocalizable { get; }
+
+		/// <summary>The library whose texts hold the node's name and description.</summary>
+		string LibraryId { get; }
+
+		/// <summary>The id of the node's name among the library's texts.</summary>
+		string DisplayTextId { get; }
+	}
+
+	/// <summary>A type node with a description shown beside its name.</summary>
+	public interface INodeWithDescription
+	{
+		/// <summary>Whether the node shows its parent's description instead of its own.</summary>
+		bool UseParentDescription { get; }
+
+		/// <summary>The id of the description among the library's texts.</summary>
+		string DescriptionTextId { get; }
+	}
 }

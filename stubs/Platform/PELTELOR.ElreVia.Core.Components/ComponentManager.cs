@@ -54,6 +54,16 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public CultureInfo SpecificStartupCulture => CultureInfo.CurrentUICulture;
 
+        /// <summary>The culture the program's texts are shown in: the joined host's, else the OS's.</summary>
+        public CultureInfo EffectiveCulture => Host != null ? Host.EffectiveCulture : CultureInfo.CurrentUICulture;
+
+        /// <summary>Raised when the joined host's culture changes; one a program made itself keeps the OS's.</summary>
+        public event EventHandler EffectiveCultureChanged
+        {
+            add { if (Host != null) Host.EffectiveCultureChanged += value; }
+            remove { if (Host != null) Host.EffectiveCultureChanged -= value; }
+        }
+
         public string PlugInFolder { get; set; } = AppDomain.CurrentDomain.BaseDirectory;
 
         /// <summary>The plug-in cache is the program's folder itself; it never needs a restart.</summary>

@@ -25,7 +25,12 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The open project of that handle, or null.</summary>
         IProject GetProjectByHandle(int nHandle);
+
+        /// <summary>Raised before another project becomes the primary one.</summary>
+        event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
     }
+
+    public delegate void PrimaryProjectSwitchedEventHandler(IProject oldProject, IProject newProject);
 
     public class Project : IProject
     {
@@ -81,7 +86,12 @@ namespace PELTELOR.ElreVia.Core
         {
             _projects.Add(project);
             if (bPrimary || _primaryProject == null)
+            {
+                BeforePrimaryProjectSwitched?.Invoke(_primaryProject, project);
                 PrimaryProject = project;
+            }
         }
+
+        public event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
     }
 }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
         /// <summary>The profile the project's visualisations are built with, or null.</summary>
         IVisualizationProfile ActiveProfile { get; }
+
+        /// <summary>Raised after another profile became active.</summary>
+        event VisualizationProfileChangedEventHandler AfterActiveProfileChanged;
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the texts of a library in the languages it is localized to (the helper the
+// active profile creates).
 namespace PELTELOR.ElreVia.VisualElemRepository
 {
-    public interface IVisualizationTextsLocalization2
+    public interface IVisualizationTextsLocalization2 : IVisualizationTextsLocalization
     {
     }
 }

@@ -1,0 +1,23 @@
+using PELTELOR.ElreVia.Core;
+using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>
+    /// Static access point of the element plug-in to the environment's services. The visualisation
+    /// plug-ins build as one assembly, so the members go through the editor's lazily built
+    /// DependencyBag, which injects these services.
+    /// </summary>
+    static class APEnvironment
+    {
+        public static IEngine9 Engine { get { return s_bag.Value.EngineProvider.Value; } }
+
+        public static IVisualizationProfileManager5 VisualProfileMgr { get { return s_bag.Value.VisualProfileMgrProvider.Value; } }
+
+        /// <summary>A new helper reading the texts of one library in the active profile.</summary>
+        public static IVisualizationTextsLocalization CreateActiveProfileLocalizationHelper() { return s_bag.Value.TextLocalizationHelperProvider.Create(); }
+
+        static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
+    }
+}
