@@ -92,6 +92,7 @@ namespace Tests.Parts
             public string Name { get; set; }
             public float Size { get; set; }
             public System.Drawing.FontStyle Style { get; set; }
+            public object Color { get; set; }
         }
     }
 }

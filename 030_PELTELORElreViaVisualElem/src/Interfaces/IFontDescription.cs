@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.VisualElem
         float Size { get; }
 
         System.Drawing.FontStyle Style { get; }
+
+        /// <summary>The font's color: a System.Drawing.Color, or an INamedStyleColor of the style.</summary>
+        object Color { get; }
     }
 
     /// <summary>A font of the visualisation's style, an entry known there by its name.</summary>

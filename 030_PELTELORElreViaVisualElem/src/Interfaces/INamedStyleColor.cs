@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>A color of the visualisation's style, an entry known there by its name.</summary>
+    public interface INamedStyleColor
+    {
+        /// <summary>The color the entry stood for when it was chosen.</summary>
+        System.Drawing.Color OriginalColor { get; }
+    }
+}
