@@ -39,5 +39,31 @@ namespace Tests.Parts
             Assert.Equal(("Arial", 12f, System.Drawing.FontStyle.Bold), (back.Name, back.Size, back.Style));
             Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((System.Drawing.Color)back.Color).ToArgb());
         }
+    
+
+        /// <summary>
+        /// The execute-command input action's table shows one row per command of the list, in its
+        /// order, under the plug-in's column titles; a changed parameter is reported once.
+        /// </summary>
+        [Fact]
+        public void ExecuteCommandTableShowsTheCommandListAndReportsAChangedParameter()
+        {
+            var list = new ExecuteCommandList();
+            list.Add(new ExecuteCommandItem { Command = "OPENFILE", Parameter1 = "a.txt" });
+            list.Add(new ExecuteCommandItem { Command = "PRINT", Parameter1 = "x", Parameter2 = "y" });
+            var model = new ExecuteCommandModel();
+            int nChanges = 0;
+            model.CommandValueChanged += (sender, e) => nChanges++;
+
+            model.Load(list);
+            model.Sentinel.GetChild(1).SetValue(2, "z");
+            model.Sentinel.GetChild(1).SetValue(2, "z");
+
+            Assert.Equal(new[] { "Command", "First parameter", "Second parameter" }, System.Linq.Enumerable.Select(model.UnderlyingModel.Columns, c => c.Text));
+            Assert.Equal(2, model.Sentinel.ChildCount);
+            Assert.Equal(("OPENFILE", "a.txt", ""), ((string)model.Sentinel.GetChild(0).GetValue(0), (string)model.Sentinel.GetChild(0).GetValue(1), (string)model.Sentinel.GetChild(0).GetValue(2)));
+            Assert.Equal("z", ((ExecuteCommandNode)model.Sentinel.GetChild(1)).Param2);
+            Assert.Equal(1, nChanges);
+        }
     }
 }

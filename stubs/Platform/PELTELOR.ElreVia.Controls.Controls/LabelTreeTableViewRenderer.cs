@@ -43,5 +43,8 @@ namespace PELTELOR.ElreVia.Controls.Controls
         }
 
         public virtual bool NeedsTooltip(TreeTableViewNode node, int nColumnIndex) => false;
+
+        /// <summary>The renderer of plain text cells.</summary>
+        public static LabelTreeTableViewRenderer NormalString { get; } = new LabelTreeTableViewRenderer(false);
     }
 }
