@@ -38,6 +38,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		int ChildCount { get; }
 
 		ITypeNode GetChild(int iIndex);
+
+		/// <summary>Calls the visitor's visit for this node's kind.</summary>
+		void Accept(ITypeNodeVisitor visitor);
 	}
 
 	/// <summary>A type node that stands for a visualisation referenced by the element (a frame's).</summary>
@@ -55,6 +58,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>All nodes of the tree.</summary>
 		ITypeNode[] TypeNodes { get; }
+
+		/// <summary>Lets the visitor visit the tree's root nodes.</summary>
+		void Accept(ITypeNodeVisitor visitor);
 	}
 
 	/// <summary>A type node of a basic type, whose value is set directly.</summary>
@@ -104,5 +110,21 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The id of the description among the library's texts.</summary>
 		string DescriptionTextId { get; }
+	}
+
+	/// <summary>Visits the type nodes of an element, one visit per kind of node.</summary>
+	public interface ITypeNodeVisitor
+	{
+		void visit(IStructuredTypeNode node);
+
+		void visit(IArrayTypeNode node);
+
+		void visit(IPointerTypeNode node);
+
+		void visit(IBasicTypeNode node);
+
+		void visit(IDynamicArrayNode node);
+
+		void visit(IVisualizationNode node);
 	}
 }
