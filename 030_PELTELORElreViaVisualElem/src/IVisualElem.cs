@@ -11,6 +11,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's type description.</summary>
 		ITypeNodeTree DescriptionTree { get; }
+
+		/// <summary>Whether the element is a frame that shows other visualisations.</summary>
+		bool IsFrame { get; }
+
+		/// <summary>The name of the element's instance in the generated code.</summary>
+		string InstanceName { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>

@@ -71,6 +71,8 @@ namespace Tests.Parts
             public System.Guid Identification => System.Guid.Empty;
             public string TypeName => "Table";
             public ITypeNodeTree DescriptionTree => null;
+            public bool IsFrame => false;
+            public string InstanceName => "GenElemInst_1";
         }
 
         private class Member : IVisualElemMember
@@ -255,6 +257,37 @@ namespace Tests.Parts
             }
             Assert.True(File.Exists(Path.Combine(stFolder, "Plant.webvisu.dbf")));
             Directory.Delete(stFolder, true);
+        }
+
+        /// <summary>
+        /// The code generated for a visualisation's frames: each frame gets its slot in the global
+        /// array of maximal element counts, in the order they are added; another element counts as one.
+        /// </summary>
+        [Fact]
+        public void EachFrameGetsItsSlotOfTheMaximalElementCounts()
+        {
+            var rectangle = new Elem("Rectangle", "GenElemInst_1", false);
+            var frame1 = new Elem("Frame", "GenElemInst_2", true);
+            var frame2 = new Elem("Frame", "GenElemInst_3", true);
+            var lmHelp = new PELTELOR.ElreVia.VisualObject.CodeGeneration.LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 950);
+            var counts = new PELTELOR.ElreVia.VisualObject.CodeGeneration.FramesMaximalElementCounterHelp("FrameMaxElems", lmHelp);
+            foreach (IVisualElem elem in new[] { rectangle, frame1, frame2 })
+                counts.AddElement(elem);
+
+            Assert.True(counts.Necessary());
+            Assert.Equal("ARRAY[0..1] OF INT", counts.GetDeclaration().type);
+            Assert.Equal("FrameMaxElems[1]", counts.GetMaxElementCount(frame2).ToString());
+            Assert.Equal("1", counts.GetMaxElementCount(rectangle).ToString());
+        }
+
+        private class Elem : IVisualElem
+        {
+            public Elem(string typeName, string instanceName, bool isFrame) { TypeName = typeName; InstanceName = instanceName; IsFrame = isFrame; }
+            public Guid Identification => Guid.Empty;
+            public string TypeName { get; }
+            public ITypeNodeTree DescriptionTree => null;
+            public bool IsFrame { get; }
+            public string InstanceName { get; }
         }
     }
 }

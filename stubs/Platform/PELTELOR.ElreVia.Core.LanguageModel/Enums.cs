@@ -88,6 +88,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Range,
         Dereference,
         ModeIn,
-        Not
+        Not,
+        varGlobalInit
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
 	/// <summary>
@@ -5,5 +8,47 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// </summary>
 	internal class LanguageModelHelper
 	{
+		private readonly Guid _applicationGuid;
+		private readonly Guid _objectGuid;
+		private readonly int _projectHandle;
+
+		internal LanguageModelHelper(ILanguageModelBuilder3 builder, Guid applicationGuid, Guid objectGuid, int projectHandle)
+		{
+			if (builder == null)
+				throw new ArgumentNullException("builder");
+			Builder = builder;
+			_applicationGuid = applicationGuid;
+			_objectGuid = objectGuid;
+			_projectHandle = projectHandle;
+		}
+
+		internal ILanguageModelBuilder3 Builder { get; }
+
+		/// <summary>The literal 1.</summary>
+		internal IExpression Value_1_Literal
+		{
+			get { return Builder.CreateLiteralExpression(null, 1L); }
+		}
+
+		/// <summary>A sequence holding the given statements in their order.</summary>
+		internal ISequenceStatement2 CreateSequenceStatement(params IStatement[] statements)
+		{
+			ISequenceStatement2 seq = Builder.CreateSequenceStatement(null);
+			foreach (IStatement s in statements)
+				seq.AddStatement(s);
+			return seq;
+		}
+
+		/// <summary>A call of the function of the given name with the given arguments.</summary>
+		internal IExpression CreateFunctionCallExpression(string functionName, params IExpression[] arguments)
+		{
+			return Builder.CreateCallExpression(null, Builder.CreateVariableExpression(null, functionName), arguments);
+		}
+
+		/// <summary>The access to the entry of an array variable at a literal index.</summary>
+		internal IExpression CreateLiteralArrayAccess(string arrayName, int index)
+		{
+			return Builder.CreateIndexAccessExpression(null, Builder.CreateVariableExpression(null, arrayName), Builder.CreateLiteralExpression(null, (long)index));
+		}
 	}
 }

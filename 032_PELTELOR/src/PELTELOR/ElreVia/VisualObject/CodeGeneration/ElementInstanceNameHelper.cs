@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+{
+	/// <summary>
+	/// Places the element instances of a visualisation in arrays, one array per element type, and
+	/// gives for an element's instance name the array entry that stands for it.
+	/// </summary>
+	internal class ElementInstanceNameHelper
+	{
+		private readonly LanguageModelHelper _lmHelp;
+		/// <summary>Instance name (IEC names ignore case) to its array and index.</summary>
+		private readonly Dictionary<string, KeyValuePair<string, int>> _entries = new Dictionary<string, KeyValuePair<string, int>>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, int> _countPerArray = new Dictionary<string, int>();
+
+		internal ElementInstanceNameHelper(LanguageModelHelper lmHelp, FlatVisualElementList elements)
+		{
+			if (lmHelp == null)
+				throw new ArgumentNullException("lmHelp");
+			if (elements == null)
+				throw new ArgumentNullException("elements");
+			_lmHelp = lmHelp;
+			// Indices follow the flat element order, counted per element type from 0.
+			foreach (IVisualElem elem in elements.FlatElements)
+			{
+				string arrayName = elem.TypeName + "_Instances";
+				int index;
+				_countPerArray.TryGetValue(arrayName, out index);
+				_countPerArray[arrayName] = index + 1;
+				_entries[elem.InstanceName] = new KeyValuePair<string, int>(arrayName, index);
+			}
+		}
+
+		/// <summary>The array entry of the instance, as an expression.</summary>
+		internal IExpression GetArrayInstanceNameExpr(string instanceName)
+		{
+			KeyValuePair<string, int> entry = _entries[instanceName];
+			return _lmHelp.CreateLiteralArrayAccess(entry.Key, entry.Value);
+		}
+	}
+}

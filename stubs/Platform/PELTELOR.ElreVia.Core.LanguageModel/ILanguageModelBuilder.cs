@@ -1,0 +1,30 @@
+// Stand-in for the host platform: the builder of structured language models (statements and
+// expressions of generated code) and the sequence a caller adds statements to.
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public interface ILanguageModelBuilder
+    {
+        ISequenceStatement2 CreateSequenceStatement(ISourcePosition position);
+
+        IVariableExpression CreateVariableExpression(ISourcePosition position, string name);
+
+        IExpression CreateLiteralExpression(ISourcePosition position, long value);
+
+        IExpression CreateIndexAccessExpression(ISourcePosition position, IExpression array, IExpression index);
+
+        IExpression CreateCallExpression(ISourcePosition position, IExpression callee, IExpression[] arguments);
+
+        IExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression);
+
+        IStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue);
+    }
+
+    public interface ILanguageModelBuilder3 : ILanguageModelBuilder
+    {
+    }
+
+    public interface ISequenceStatement2 : ISequenceStatement
+    {
+        void AddStatement(IStatement statement);
+    }
+}

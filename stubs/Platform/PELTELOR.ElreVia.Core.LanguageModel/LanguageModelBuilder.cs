@@ -1,0 +1,108 @@
+// Stand-in for the host platform: the structured language model builder. It builds the syntax
+// tree of generated code; each node writes itself as its structured text (ToString).
+using System.Collections.Generic;
+using System.Linq;
+
+namespace PELTELOR.ElreVia.Core.LanguageModel
+{
+    public class LanguageModelBuilder : ILanguageModelBuilder3
+    {
+        public ISequenceStatement2 CreateSequenceStatement(ISourcePosition position)
+        {
+            return new Sequence(position);
+        }
+
+        public IVariableExpression CreateVariableExpression(ISourcePosition position, string name)
+        {
+            return new Variable(position, name);
+        }
+
+        public IExpression CreateLiteralExpression(ISourcePosition position, long value)
+        {
+            return new Text(position, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        public IExpression CreateIndexAccessExpression(ISourcePosition position, IExpression array, IExpression index)
+        {
+            return new Text(position, array + "[" + index + "]");
+        }
+
+        public IExpression CreateCallExpression(ISourcePosition position, IExpression callee, IExpression[] arguments)
+        {
+            return new Text(position, callee + "(" + string.Join(", ", arguments.Select(a => a.ToString())) + ")");
+        }
+
+        public IExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression)
+        {
+            return new Conversion(position, from.ToString().ToUpperInvariant() + "_TO_" + to.ToString().ToUpperInvariant() + "(" + expression + ")", expression);
+        }
+
+        public IStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue)
+        {
+            return new Text(position, lvalue + " := " + rvalue + ";");
+        }
+
+        /// <summary>A node written as the text it was built from.</summary>
+        private class Text : IExpression, IStatement
+        {
+            private readonly string _text;
+
+            internal Text(ISourcePosition position, string text)
+            {
+                Position = position;
+                _text = text;
+            }
+
+            public ISourcePosition Position { get; }
+
+            public override string ToString()
+            {
+                return _text;
+            }
+        }
+
+        private sealed class Variable : Text, IVariableExpression
+        {
+            internal Variable(ISourcePosition position, string name) : base(position, name)
+            {
+                Name = name;
+            }
+
+            public string Name { get; }
+        }
+
+        private sealed class Conversion : Text, IConversionExpression
+        {
+            internal Conversion(ISourcePosition position, string text, IExpression exp) : base(position, text)
+            {
+                Exp = exp;
+            }
+
+            public IExpression Exp { get; }
+        }
+
+        private sealed class Sequence : ISequenceStatement2
+        {
+            private readonly List<IStatement> _statements = new List<IStatement>();
+
+            internal Sequence(ISourcePosition position)
+            {
+                Position = position;
+            }
+
+            public ISourcePosition Position { get; }
+
+            public IStatement[] Statements => _statements.ToArray();
+
+            public void AddStatement(IStatement statement)
+            {
+                _statements.Add(statement);
+            }
+
+            public override string ToString()
+            {
+                return string.Join("\n", _statements.Select(s => s.ToString()));
+            }
+        }
+    }
+}
