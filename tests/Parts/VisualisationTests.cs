@@ -283,11 +283,39 @@ namespace Tests.Parts
         private class Elem : IVisualElem
         {
             public Elem(string typeName, string instanceName, bool isFrame) { TypeName = typeName; InstanceName = instanceName; IsFrame = isFrame; }
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; } = Guid.NewGuid();
             public string TypeName { get; }
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame { get; }
             public string InstanceName { get; }
+        }
+
+        /// <summary>
+        /// The complex inputs of a visualisation's elements: the instances of one input function
+        /// block stand in one array, each element in its own entry, declared as large as needed.
+        /// </summary>
+        [Fact]
+        public void ComplexInputsOfOneFunctionBlockShareOneArray()
+        {
+            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext();
+            context.LMHelp = new PELTELOR.ElreVia.VisualObject.CodeGeneration.LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 950);
+            var instances = new PELTELOR.ElreVia.VisualObject.CodeGeneration.ComplexInputInstances(context);
+            var tap = new ComplexInput { ImplementationName = "Visu_TapInput" };
+            var button1 = new Elem("Button", "GenElemInst_1", false);
+            var button2 = new Elem("Button", "GenElemInst_2", false);
+
+            Assert.Equal("GEN_CI_VisuFbInputTap_0[0]", instances.AddInstance(button1, "VisuFbInputTap", tap).ToString());
+            Assert.Equal("GEN_CI_VisuFbInputTap_0[1]", instances.AddInstance(button2, "VisuFbInputTap", tap).ToString());
+
+            var declaration = instances.Declarations.Single();
+            Assert.Equal("GEN_CI_VisuFbInputTap_0", declaration.name);
+            Assert.Equal("ARRAY[0..1] OF Visu_TapInput", declaration.type);
+            Assert.Equal("Inputs.GEN_CI_VisuFbInputTap_0[1]", instances.CreateInstanceAccess(context.LMHelp.CreateVarExpr("Inputs"), button2.Identification, "Visu_TapInput").ToString());
+        }
+
+        private class ComplexInput : IComplexInput
+        {
+            public string ImplementationName { get; set; }
         }
     }
 }

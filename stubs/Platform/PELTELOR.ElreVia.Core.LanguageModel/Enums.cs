@@ -89,6 +89,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Dereference,
         ModeIn,
         Not,
-        varGlobalInit
+        varGlobalInit,
+        VarInput
     }
 }

@@ -33,6 +33,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         string Name { get; }
     }
 
+    public interface IVariableExpression2 : IVariableExpression
+    {
+    }
+
     public interface INullExpression : IExpression
     {
     }

@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression);
 
         IStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue);
+
+        IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right);
     }
 
     public interface ILanguageModelBuilder3 : ILanguageModelBuilder

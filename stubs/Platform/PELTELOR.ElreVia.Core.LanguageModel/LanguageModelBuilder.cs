@@ -42,6 +42,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new Text(position, lvalue + " := " + rvalue + ";");
         }
 
+        public IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right)
+        {
+            return new CompoAccess(position, left, right);
+        }
+
         /// <summary>A node written as the text it was built from.</summary>
         private class Text : IExpression, IStatement
         {
@@ -61,7 +66,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
         }
 
-        private sealed class Variable : Text, IVariableExpression
+        private sealed class Variable : Text, IVariableExpression2
         {
             internal Variable(ISourcePosition position, string name) : base(position, name)
             {
@@ -79,6 +84,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
 
             public IExpression Exp { get; }
+        }
+
+        private sealed class CompoAccess : Text, ICompoAccessExpression
+        {
+            internal CompoAccess(ISourcePosition position, IExpression left, IExpression right) : base(position, left + "." + right)
+            {
+                Left = left;
+                Right = right;
+            }
+
+            public IExpression Left { get; }
+
+            public IExpression Right { get; }
         }
 
         private sealed class Sequence : ISequenceStatement2

@@ -19,5 +19,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		public ILocalCodegenTypesMap OptionalTypesMap { get; set; }
 
 		public UniqueIdentifierGenerator IdentifierGenerator { get; } = new UniqueIdentifierGenerator();
+
+		/// <summary>The builder of the run's language model statements and expressions.</summary>
+		public LanguageModelHelper LMHelp { get; set; }
 	}
 }

@@ -45,6 +45,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return Builder.CreateCallExpression(null, Builder.CreateVariableExpression(null, functionName), arguments);
 		}
 
+		/// <summary>The variable of the given name, as an expression.</summary>
+		internal IVariableExpression2 CreateVarExpr(string name)
+		{
+			return (IVariableExpression2)Builder.CreateVariableExpression(null, name);
+		}
+
 		/// <summary>The access to the entry of an array variable at a literal index.</summary>
 		internal IExpression CreateLiteralArrayAccess(string arrayName, int index)
 		{
