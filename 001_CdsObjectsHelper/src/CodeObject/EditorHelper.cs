@@ -12,7 +12,7 @@ namespace CodeObject
     public static class EditorHelper
     {
         /// <summary>An editor of the stub's object that reads it, takes it for modification and saves it.</summary>
-        public static IEditor ToGenericEditor(IMetaObjectStub stub) => new EditorObject<IObject>(stub.ProjectHandle, stub.ObjectGuid);
+        public static IEditor ToGenericEditor(this IMetaObjectStub stub) => new EditorObject<IObject>(stub.ProjectHandle, stub.ObjectGuid);
 
         /// <summary>Runs the modification on an editor of the stub's object and saves it; false when it throws.</summary>
         public static bool TryModifyAndSaveObject(IMetaObjectStub stub, Action<IEditor> modify) => ToGenericEditor(stub).TryModifyAndSaveObject(modify);

@@ -159,7 +159,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
             // 0 when the id resolves to no ModuleBase.
             get
             {
-                var moduleBase = this.DeviceBuilder.FindDeviceById(this.DeviceObject.DeviceIdentification.Id) as ModuleBase;
+                var moduleBase = DeviceBuilder.FindDeviceById(this.DeviceObject.DeviceIdentification.Id) as ModuleBase;
                 if (moduleBase != null)
                 {
                     return (int)moduleBase.Slots;
@@ -312,13 +312,13 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
             // The update runs as a callback inside the modify-and-save call, so the device is
             // changed only through its editor.
             var objectRef = this.GetObjectRef();
-            EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateInstanceId);
+            AP.EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateInstanceId);
         }
 
         public void UpdateEthercatAddressAndSave()
         {
             var objectRef = this.GetObjectRef();
-            EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateEthercatAddress);
+            AP.EditorHelper.TryModifyAndSaveDevice(objectRef, this.UpdateEthercatAddress);
         }
 
         /// <summary>
