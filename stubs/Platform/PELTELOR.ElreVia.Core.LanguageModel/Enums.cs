@@ -88,6 +88,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Range,
         Dereference,
         ModeIn,
-        Not
+        Not,
+        varGlobalInit,
+        VarInput
     }
 }

@@ -10,7 +10,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         None = 0,
         RETAIN = 1,
         PERSISTENT = 2,
-        VAR_CONFIG = 4
+        VAR_CONFIG = 4,
+        /// <summary>Declared in a VAR_TEMP section.</summary>
+        Temp = 8
     }
 
     public interface IVariable

@@ -7,6 +7,7 @@ namespace _3S.ElreVia.DeviceObject
     {
         public IConnector GetConnector(int nModuleType) => Find(c => c.ModuleType == nModuleType);
 
+        public IConnector GetConnector(string stInterface) => Find(c => c.Interface == stInterface);
         public IConnector GetById(int nConnectorId) => Find(c => c.ConnectorId == nConnectorId);
     }
 }
