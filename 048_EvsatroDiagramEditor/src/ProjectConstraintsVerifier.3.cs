@@ -6,32 +6,21 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
-using AP.Utilities;
-using Evsatro.CodeObject;
 using Evsatro.DiagramEditor.Components;
 using Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers;
 using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Devices;
-using Evsatro.Devices.CoDeSysDeviceObject;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.DeviceData.Modules;
-using Evsatro.Devices.DeviceData.Rack;
-using Evsatro.Devices.Equipment;
 using Evsatro.Devices.Products;
-using Evsatro.Devices.Modbus.Common;
 using Evsatro.Devices.Configurations;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.DeviceData.Helpers;
 using Evsatro.Devices.ShapeControllers;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
-using Evsatro.Engine;
-using Evsatro.POUObject.Constants;
-using Evsatro.TaskConfig;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;
 using Evsatro.Resources;
-using Evsatro.CommonUI;
 
 namespace Evsatro.DiagramEditor
 {

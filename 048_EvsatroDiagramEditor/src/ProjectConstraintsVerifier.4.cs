@@ -12,8 +12,6 @@ using Evsatro.Devices.DeviceData.Modules;
 using Evsatro.Devices.DeviceData.Modules.Modbus;
 using Evsatro.Devices.Modbus;
 using Evsatro.Devices.Redundancy;
-using Evsatro.Diagram;
-using Evsatro.Diagram.Engine;
 using Evsatro.Resources;
 using Evsatro.Utilities;
 using Evsatro.Utilities.IecVar;

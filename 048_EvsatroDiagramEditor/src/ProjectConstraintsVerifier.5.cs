@@ -1,23 +1,16 @@
 namespace Evsatro.DiagramEditor
 {
     using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.DocumentHolder;
     using _3S.ElreVia.Core.LanguageModel;
     using _3S.ElreVia.Core.Messages;
-    using _3S.ElreVia.Core.MessageStorage;
     using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.References;
-    using _3S.ElreVia.Core.Settings;
     using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Structured;
     using CdsObjectsHelper;
     using CdsObjectsHelper.Editors;
     using CdsObjectsHelper.Objects;
     using CodeBase.CommonInterfaces;
     using CodeObject;
-    using EngineInternals;
     using Nevron.Diagram;
-    using RedundancyObject;
     using SafetySupport;
     using System;
     using System.Globalization;

@@ -3,14 +3,11 @@ using System.Runtime.InteropServices;
 using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.Services;
 using Evsatro.Utilities;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Types;
-using _3S.ElreVia.Core.Utilities;
 using _3S.ElreVia.DeviceObject;
 
 namespace Evsatro.DiagramEditor

@@ -95,7 +95,7 @@ namespace _3S.ElreVia.DeviceObject
             return Guid.Empty;
         }
         ((ObjectManager)ObjectMgr).AddObject(nProjectHandle, parentGuid, plugging.ObjectGuid, device, name, -1);
-        DevicePlugged?.Invoke(this, new DeviceEventArgs(nProjectHandle, plugging.ObjectGuid));
+        DevicePlugged?.Invoke(this, new DeviceEventArgs(nProjectHandle, plugging.ObjectGuid, device.DeviceIdentification));
         return plugging.ObjectGuid;
     }
 
@@ -162,7 +162,7 @@ namespace _3S.ElreVia.DeviceObject
         }
         meta.Stub.Object = newDevice;
         ObjectMgr.SetObject(meta, true, null);
-        DeviceUpdated?.Invoke(this, new DeviceEventArgs(nProjectHandle, objectGuid));
+        DeviceUpdated?.Invoke(this, new DeviceEventArgs(nProjectHandle, objectGuid, newDevice.DeviceIdentification));
     }
 
     private static IEnumerable<Guid> Devices(int nProjectHandle)

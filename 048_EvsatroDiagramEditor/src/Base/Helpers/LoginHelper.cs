@@ -1,8 +1,6 @@
 #region namespaces
 
-using Evsatro.DiagramEditor.Base.DeviceModul;
 using _3S.ElreVia.Core;
-using Evsatro.ModularDevices.ShapeMakers;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 
 #endregion

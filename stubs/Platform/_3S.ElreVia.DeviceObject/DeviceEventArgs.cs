@@ -1,8 +1,10 @@
-// Stand-in for the host platform: a device that is or was plugged.
+// Stand-in for the host platform: a device that is or was plugged or updated, with the device's
+// identification where the device manager knows it.
 using System;
 using System.Collections.Generic;
+using _3S.ElreVia.Core.Device;
 
-namespace _3S.ElreVia.Core.Device
+namespace _3S.ElreVia.DeviceObject
 {
     public delegate void DeviceEventHandler(object sender, DeviceEventArgs e);
 
@@ -10,15 +12,18 @@ namespace _3S.ElreVia.Core.Device
 
     public class DeviceEventArgs : EventArgs
     {
-        public DeviceEventArgs(int nProjectHandle, Guid objectGuid)
+        public DeviceEventArgs(int nProjectHandle, Guid objectGuid, IDeviceIdentification deviceIdentification = null)
         {
             ProjectHandle = nProjectHandle;
             ObjectGuid = objectGuid;
+            DeviceIdentification = deviceIdentification;
         }
 
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
+
+        public IDeviceIdentification DeviceIdentification { get; }
     }
 
     public class DeviceCancelEventArgs : DeviceEventArgs
@@ -29,7 +34,7 @@ namespace _3S.ElreVia.Core.Device
             DeviceIdentification = deviceIdentification;
         }
 
-        public string DeviceIdentification { get; }
+        public new string DeviceIdentification { get; }
 
         public bool Cancel { get; set; }
     }
