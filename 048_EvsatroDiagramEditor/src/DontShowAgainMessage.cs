@@ -3,22 +3,11 @@ using System.Windows.Forms;
 using _3S.ElreVia;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Extensibility;
-using _3S.ElreVia.DeviceIdentification;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.Core.ObjectReferences;
 using Evsatro.Devices;
 using _3S.ElreVia.Core.Options;
-using Evsatro.DiagramEditor.Online;
-using _3S.ElreVia.Online;
-using _3S.ElreVia.DeviceObjectWin;
-using _3S.ElreVia.FieldbusManager;
-using _3S.ElreVia.UndoRedo;
-using _3S.ElreVia.MessageService;
 using CodeBase;
-using _3S.ElreVia.Core.Printing.PrintsGeneric;
-using _3S.ElreVia.NextoHardwareSupport;
 using Evsatro.Forms;
 
 namespace Evsatro.DiagramEditor

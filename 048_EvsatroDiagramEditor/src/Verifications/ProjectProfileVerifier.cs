@@ -15,7 +15,7 @@ namespace Evsatro.DiagramEditor.Verifications
 
     using CodeObject;
 
-    using AP;
+    using static Evsatro.DiagramEditor.AP;
 
     using Evsatro.DiagramEditor.Wizard.TargetProfile;
     using Evsatro.Devices;

@@ -7,6 +7,8 @@ namespace _3S.ElreVia.Core.Options
         User,
         Machine,
         Project,
-        CurrentUser = User
+        CurrentUser = User,
+        Local = Project + 1,
+        ProjectStorage = Project + 2
     }
 }

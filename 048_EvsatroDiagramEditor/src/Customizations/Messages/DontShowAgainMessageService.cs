@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.Message;
 using _3S.ElreVia.Core.Options;
 
 namespace Evsatro.DiagramEditor.Customizations.Messages {
