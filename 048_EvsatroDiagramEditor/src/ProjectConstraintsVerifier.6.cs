@@ -30,6 +30,8 @@ using Evsatro.Devices.Verification;
 using Evsatro.Forms;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using Strings = Evsatro.Resources.Strings;
+using DeviceHelper = Evsatro.Devices.Configurations.Helpers.DeviceHelper;
 
 namespace Evsatro.DiagramEditor
 {
@@ -169,7 +171,7 @@ namespace Evsatro.DiagramEditor
 
             // When the primary redundant CPU check returns true, every later verification is
             // skipped for this compile.
-            if (this.VerifyPrimaryRedundantCpu(project.Handle))
+            if (VerifyPrimaryRedundantCpu(project.Handle))
             {
                 return;
             }

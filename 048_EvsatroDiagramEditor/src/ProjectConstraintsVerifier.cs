@@ -500,7 +500,7 @@ namespace Evsatro.DiagramEditor
         /// Passing a configuration limits the scan to it. Passing null scans every configuration of
         /// the project. The result is lazy, so it is evaluated each time it is enumerated.
         /// </summary>
-        private static IEnumerable GetVerifiableDevices(int projectHandle, Type interfaceType, Configuration configuration)
+        private static IEnumerable GetVerifiableDevices(int projectHandle, Type interfaceType, Configuration configuration = null)
         {
             IEnumerable<Configuration> configurations;
             if (configuration != null)

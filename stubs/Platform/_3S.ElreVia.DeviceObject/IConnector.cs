@@ -26,6 +26,9 @@ namespace _3S.ElreVia.DeviceObject
         int HostPath { get; }
 
         bool IsExplicit { get; }
+
+        /// <summary>The interface's name as the user sees it.</summary>
+        string VisibleInterfaceName { get; }
     }
 
     public interface IConnector2 : IConnector
