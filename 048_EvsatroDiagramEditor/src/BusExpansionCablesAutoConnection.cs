@@ -19,6 +19,7 @@ using Evsatro.Devices.ShapeControllers.Cables;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using DeviceEventArgs = Evsatro.DiagramEditor.Base.DeviceEventArgs;
 
 namespace Evsatro.DiagramEditor
 {
