@@ -85,12 +85,12 @@ namespace Tests.Parts
         public Guid Pou { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
+        public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public bool Library => false;
         public string Id => Path;
         public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
-        public _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes => new _3S.ElreVia.Core.Objects.ISVNode[0];
     }
 
     internal abstract class TestObject : IObject

@@ -40,15 +40,6 @@ namespace CodeBase.Extensions
         }
 
         /// <summary>
-        /// Gets the editor's object as <typeparamref name="T"/>, for modifying when writable.
-        /// </summary>
-        public static T GetObject<T>(this IEditor editor, bool writable)
-            where T : class
-        {
-            return (writable ? editor.GetObjectToModify() : editor.GetObjectToRead()).Object as T;
-        }
-
-        /// <summary>
         /// Gets a copy of the object, opened for modifying; saving its meta object writes it back.
         /// </summary>
         public static T GetModifyCopy<T>(this T obj)
@@ -64,6 +55,15 @@ namespace CodeBase.Extensions
         public static int? GetTaskCycleTime(this ITaskObject task)
         {
             return int.TryParse(task.Interval, NumberStyles.Integer, CultureInfo.InvariantCulture, out int cycleTime) ? cycleTime : (int?)null;
+        }
+
+        /// <summary>
+        /// Gets the editor's object as <typeparamref name="T"/>, for modifying when writable.
+        /// </summary>
+        public static T GetObject<T>(this IEditor editor, bool writable)
+            where T : class
+        {
+            return (writable ? editor.GetObjectToModify() : editor.GetObjectToRead()).Object as T;
         }
     }
 }

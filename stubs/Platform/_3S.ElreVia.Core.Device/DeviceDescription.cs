@@ -3,7 +3,7 @@
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
-//     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...
+//     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
@@ -26,21 +26,23 @@ namespace _3S.ElreVia.Core.Device
     {
         public DeviceDescription(XElement root)
         {
-            XElement identification = root.Element("DeviceIdentification");
+            // A description a converter built holds the device in a Device element, its name in the device info.
+            XElement device = root.Element("Device") ?? root;
+            XElement identification = device.Element("DeviceIdentification");
             DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification
             {
                 Type = (int)identification.Element("Type"),
                 Id = (string)identification.Element("Id"),
                 Version = (string)identification.Element("Version")
             };
-            Name = (string)root.Element("Name");
+            Name = (string)root.Element("Name") ?? (string)device.Element("DeviceInfo")?.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
-            foreach (XElement connector in root.Elements("Connector"))
+            foreach (XElement connector in device.Elements("Connector"))
             {
-                var made = new Connector { ModuleType = (int)connector.Attribute("ModuleType"), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)connector.Attribute("Role") ?? "Child"), Interface = (string)connector.Attribute("Interface") };
+                var made = new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true), Interface = (string)(connector.Attribute("Interface") ?? connector.Attribute("interface")), ConnectorId = Connectors.Count + 1 };
                 foreach (XElement parameter in connector.Elements("Parameter"))
                 {
                     made.Add(Parameter.FromDescription(parameter));

@@ -12,6 +12,8 @@ namespace _3S.ElreVia.Core.Objects
     {
         Guid ObjectGuid { get; }
 
+        int ProjectHandle { get; }
+
         bool IsFolder { get; }
 
         ISVNode Parent { get; }

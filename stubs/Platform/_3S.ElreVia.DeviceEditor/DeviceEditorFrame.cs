@@ -6,7 +6,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.DeviceEditor
 {
-    public class DeviceEditorFrame : IConnectorEditorFrame
+    public class DeviceEditorFrame : IParameterSetEditorFrame2
     {
         public DeviceEditorFrame(int nProjectHandle, Guid objectGuid)
         {
@@ -48,6 +48,14 @@ namespace _3S.ElreVia.DeviceEditor
         public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
         {
             return GetAssociatedDeviceObject(bToModify);
+        }
+
+        /// <summary>The pages the editor gave when it last asked the frame to show them again.</summary>
+        public IEditorPage[] UpdatedPages { get; private set; } = new IEditorPage[0];
+
+        public void UpdatePages(IConnectorEditor editor)
+        {
+            UpdatedPages = editor.Pages;
         }
 
         /// <summary>
