@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         IMetaObject[] GetAllObjects(int nProjectHandle);
     }
 
-    public class MetaObject : IMetaObject, IMetaObjectStub
+    public class MetaObject : IMetaObject3, IMetaObjectStub
     {
         internal MetaObject(int nProjectHandle, Guid objectGuid, Guid parentGuid, string stName, IObject obj)
         {
@@ -25,6 +25,7 @@ namespace PELTELOR.ElreVia.Core.Objects
             ParentObjectGuid = parentGuid;
             Name = stName;
             Object = obj;
+            TimeStamp = DateTime.UtcNow.Ticks;
         }
 
         public int ProjectHandle { get; }
@@ -34,6 +35,27 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IObject Object { get; }
         public Type ObjectType => Object.GetType();
         public bool IsToModify { get; internal set; }
+
+        public long TimeStamp { get; internal set; }
+
+        private readonly System.Collections.Generic.List<IObjectProperty> _properties = new System.Collections.Generic.List<IObjectProperty>();
+
+        public IObjectProperty[] Properties => _properties.ToArray();
+
+        public IObjectProperty GetProperty(Guid propertyGuid) => _properties.FirstOrDefault(p => TypeGuidOf(p) == propertyGuid);
+
+        /// <summary>Adds the property, in place of one of the same TypeGuid.</summary>
+        public void AddProperty(IObjectProperty property)
+        {
+            _properties.RemoveAll(p => TypeGuidOf(p) == TypeGuidOf(property));
+            _properties.Add(property);
+        }
+
+        private static Guid TypeGuidOf(IObjectProperty property)
+        {
+            object[] attributes = property.GetType().GetCustomAttributes(typeof(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute), true);
+            return attributes.Length > 0 ? ((PELTELOR.ElreVia.Core.Components.TypeGuidAttribute)attributes[0]).Guid : Guid.Empty;
+        }
     }
 
     public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14
@@ -75,6 +97,7 @@ namespace PELTELOR.ElreVia.Core.Objects
             MetaObject stored = Find(mo.ProjectHandle, mo.ObjectGuid);
             if (bDone)
                 stored.IsToModify = false;
+            stored.TimeStamp = Math.Max(DateTime.UtcNow.Ticks, stored.TimeStamp + 1);
         }
 
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);

@@ -1,15 +1,21 @@
 // Stand-in for the host platform: the base of objects the host archive stores, and the attributes that say
-// which properties are stored and how they are duplicated.
+// which properties are stored and how they are duplicated. They stand in Core.Objects, where every caller looks
+// (the archive objects' files import Core.Storage next to it, which holds nothing they call).
 using System;
 using System.Linq;
 using System.Reflection;
 
-namespace PELTELOR.ElreVia.Core.Storage
+namespace PELTELOR.ElreVia.Core.Objects
 {
     public enum DuplicationMethod
     {
         Shallow,
-        Deep
+        Deep,
+        Clone,
+        NoCopy,
+        Copy,
+        Complex,
+        Reference
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
@@ -45,6 +51,18 @@ namespace PELTELOR.ElreVia.Core.Storage
         public DuplicationMethod Method { get; }
     }
 
+    /// <summary>The value a stored member has when the archive holds none.</summary>
+    [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
+    public sealed class StorageDefaultValueAttribute : Attribute
+    {
+        public StorageDefaultValueAttribute(object value)
+        {
+            Value = value;
+        }
+
+        public object Value { get; }
+    }
+
     /// <summary>
     /// An object whose [DefaultSerialization] properties are its stored content. Clone copies them, deep where the
     /// property says so (cloneable values are cloned).
@@ -61,11 +79,24 @@ namespace PELTELOR.ElreVia.Core.Storage
             {
                 object value = property.GetValue(this);
                 DefaultDuplicationAttribute duplication = (DefaultDuplicationAttribute)property.GetCustomAttribute(typeof(DefaultDuplicationAttribute), true);
-                if (duplication != null && duplication.Method == DuplicationMethod.Deep)
+                if (duplication != null && duplication.Method == DuplicationMethod.NoCopy)
+                    continue;
+                if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone || duplication.Method == DuplicationMethod.Complex))
                     value = DeepCopy(value);
                 property.SetValue(clone, value);
             }
+            clone.AfterClone();
             return clone;
+        }
+
+        /// <summary>Called on the copy once Clone has filled it.</summary>
+        public virtual void AfterClone()
+        {
+        }
+
+        /// <summary>Called once the archive has filled the object.</summary>
+        public virtual void AfterDeserialize()
+        {
         }
 
         private static object DeepCopy(object value)
