@@ -28,6 +28,7 @@ using Evsatro.Devices.Products;
 using CodeObject;
 using _3S.ElreVia.DeviceEditor;
 using System.Globalization;
+using Customization = CodeBase.Customization;
 
 namespace Evsatro.DiagramEditor
 {
