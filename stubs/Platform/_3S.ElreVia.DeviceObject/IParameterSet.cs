@@ -16,6 +16,9 @@ namespace _3S.ElreVia.DeviceObject
         void RemoveParameter(long lParameterId);
 
         IParameter AddParameter(long id, string name, AccessRight onlineAccess, AccessRight offlineAccess, ChannelType channelType, string type);
+
+        /// <summary>The parameter whose id, written as text, is stId.</summary>
+        IParameter this[string stId] { get; }
     }
 
     public interface IParameterSet2 : IParameterSet

@@ -34,6 +34,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public IParameter this[int nIndex] => _parameters[nIndex];
 
+        public IParameter this[string stId] => _parameters.Find(p => p.Id.ToString(System.Globalization.CultureInfo.InvariantCulture) == stId);
+
         public void RemoveParameter(long lParameterId)
         {
             _parameters.RemoveAll(p => p.Id == lParameterId);
