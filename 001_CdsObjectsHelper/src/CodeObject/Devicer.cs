@@ -70,5 +70,11 @@ namespace CodeObject
         {
             return stub?.To<IExplicitConnector>()?.ModuleType == moduleType;
         }
+
+        /// <summary>Whether a device of one of the types stands below the stub (at any depth).</summary>
+        public static bool HasDevice(IMetaObjectStub stub, params int[] types)
+        {
+            return stub != null && stub.GetDescendants().Any(child => IsDevice(child.GetDeviceIdentification(), types));
+        }
     }
 }
