@@ -71,6 +71,11 @@ namespace CodeObject
             return stub?.To<IExplicitConnector>()?.ModuleType == moduleType;
         }
 
+        public static bool IsDevice(IMetaObjectStub stub, IEnumerable<int> types)
+        {
+            return IsDevice(stub?.GetDeviceIdentification(), types);
+        }
+
         /// <summary>Whether a device of one of the types stands below the stub (at any depth).</summary>
         public static bool HasDevice(IMetaObjectStub stub, params int[] types)
         {
