@@ -5,25 +5,17 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia;
-using _3S.ElreVia.Commands;
-using _3S.ElreVia.Commands.Definition;
-using _3S.ElreVia.Compiler;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DiagramEditor;
-using _3S.ElreVia.Engine;
 using _3S.ElreVia.NavigatorControl;
-using _3S.ElreVia.ObjectsWin;
 using ChannelAddressAllocator;
-using CodeBase.Components;
 using CodeBase.Guids;
 using CodeBase.Utils;
 using DeviceBinding;
-using EngineWin;
 using Protocols.DataLocation;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
@@ -37,8 +29,6 @@ using Evsatro.DiagramEditor.Specials.ModbusTcpHeads;
 using Evsatro.DiagramEditor.Verifications;
 using Evsatro.Resources;
 using Evsatro.Utilities.Verification;
-using Message = _3S.ElreVia.Core.Messages.Message;
-using Objects = _3S.ElreVia.ObjectsWin;
 using IVerifier = Evsatro.DiagramEditor.Verifications.IVerifier;
 
 namespace Evsatro.DiagramEditor
@@ -510,7 +500,7 @@ namespace Evsatro.DiagramEditor
         /// Passing a configuration limits the scan to it. Passing null scans every configuration of
         /// the project. The result is lazy, so it is evaluated each time it is enumerated.
         /// </summary>
-        private static IEnumerable GetVerifiableDevices(int projectHandle, Type interfaceType, Configuration configuration)
+        private static IEnumerable GetVerifiableDevices(int projectHandle, Type interfaceType, Configuration configuration = null)
         {
             IEnumerable<Configuration> configurations;
             if (configuration != null)
