@@ -58,5 +58,13 @@ namespace CodeBase
         {
             return Version.TryParse(version, out Version parsed) ? parsed : new Version(0, 0);
         }
+
+        /// <summary>The newest description of the type and id whose version is the given one or lies within it ("1.2" holds "1.2.0.5").</summary>
+        public static IDeviceDescription GetNewestDeviceDescriptionByVersionRange(int type, string deviceId, string version)
+        {
+            return GetNewestDeviceDescription(identification =>
+                Devicer.IsDevice(identification, type, deviceId)
+                && (identification.Version == version || identification.Version.StartsWith(version + ".", StringComparison.Ordinal)));
+        }
     }
 }

@@ -10,12 +10,14 @@ using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeBase;
+using CodeBase.Helper;
 using CodeBase.Customization;
 using CodeBase.Customization.Helpers;
-using CodeBase.Customization.Oem;
+using static CodeBase.Customization.Oem;
 using CodeObject;
 using Key;
 using ProjectUpdate.Resources;
+using Strings = ProjectUpdate.Resources.Strings;
 using Evsatro.Utilities;
 
 public class ProjectUpdateForm : Form

@@ -42,5 +42,10 @@ namespace CodeObject
         {
             return GetDevicesFrom(referenceStub).Any();
         }
+
+        public bool IsDevice(_3S.ElreVia.DeviceObject.IDeviceObject deviceObject)
+        {
+            return IsDevice(deviceObject?.DeviceIdentification);
+        }
     }
 }

@@ -122,7 +122,7 @@ namespace CodeObject
         /// <summary>
         /// The active application of a project; none without project or active application.
         /// </summary>
-        public static IMetaObjectStub GetActiveApplication(_3S.ElreVia.Core.IProject project)
+        public static IMetaObjectStub GetActiveApplication(this _3S.ElreVia.Core.IProject project)
         {
             if (project == null || project.ActiveApplication == Guid.Empty)
                 return null;

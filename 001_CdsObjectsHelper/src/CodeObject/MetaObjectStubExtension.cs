@@ -88,5 +88,8 @@ namespace CodeObject
         {
             return (isToModify ? AP.Deps.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid) : metaObject)?.Object as T;
         }
+
+        /// <summary>The project the stub's object stands in.</summary>
+        public static _3S.ElreVia.Core.IProject GetProject(this IMetaObjectStub stub) => AP.Deps.Engine.Projects.GetProjectByHandle(stub.ProjectHandle);
     }
 }

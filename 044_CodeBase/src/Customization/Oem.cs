@@ -57,5 +57,13 @@ namespace CodeBase.Customization
                 ?? texts.FirstOrDefault(t => string.IsNullOrEmpty(t.Language));
             return text?.Value ?? name;
         }
+
+        /// <summary>
+        /// Gets the controllers the OEM customization file allows, each with its runtime systems.
+        /// </summary>
+        public static OemPlc[] AllowedPlcs
+        {
+            get { return OemDeserialized.AllowedPlcs ?? new OemPlc[0]; }
+        }
     }
 }

@@ -47,5 +47,15 @@ namespace CodeBase.Helper
 
             return string.Format(CultureInfo.InvariantCulture, "{0}.{1:D2} {2} {3:D2}", version.Major, version.Minor, stage, stageBuildNumber);
         }
+
+        /// <summary>
+        /// Gets the version stage of a version given as text.
+        /// </summary>
+        /// <param name="version">The version, as "3.77.300.0".</param>
+        /// <returns>The version stage.</returns>
+        public static string GetVersionStage(string version)
+        {
+            return GetVersionStage(new Version(version));
+        }
     }
 }

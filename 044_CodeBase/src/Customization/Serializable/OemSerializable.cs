@@ -14,6 +14,9 @@ namespace CodeBase.Customization.Serializable
         [XmlArrayItem("String")]
         public OemString[] Strings { get; set; }
 
+        [XmlArrayItem("Plc")]
+        public OemPlc[] AllowedPlcs { get; set; }
+
         /// <summary>
         /// Reads an OEM customization file.
         /// </summary>
