@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using License.OccurrenceRegistry;
@@ -38,6 +39,33 @@ namespace Tests.Parts
             var occurrence = CorePlatform.Get<IOccurrenceRegistryService>().LoadOrCreate(project.Handle).Occurrences.Last();
             Assert.Equal(OccurrenceActionEnum.UpdateDevice, occurrence.Action);
             Assert.Equal(project.Plc, occurrence.TargetGuid);
+        }
+
+        [Fact]
+        public void TheUpdateCommandIsTheBatchCommandProjectUpdateAndIsGreyedOutInSimulation()
+        {
+            var project = Start();
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
+
+            Assert.Equal(new[] { "project", "update" }, command.BatchCommand);
+            Assert.True(command.Enabled);
+            ((DeviceObject)CorePlatform.ObjectMgr.GetObjectToModify(project.Handle, project.Plc).Object).SimulationMode = true;
+            Assert.False(command.Enabled);
+        }
+
+        [Fact]
+        public void TheBatchRunStopsAtAFirstPhaseActionThatIsNotRegisteredAndTheStatusServiceShowsNoUpdateRunning()
+        {
+            Start();
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
+            var status = (IUpdateStatus)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
+
+            // ShowConfirmationMessage, the first of the first phase, is not in the build yet.
+            var error = Assert.Throws<ArgumentException>(() => command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }));
+
+            Assert.Contains("8C831D0B", error.Message, StringComparison.OrdinalIgnoreCase);
+            Assert.False(status.IsExecuting);
+            Assert.False(status.IsNoUiExecuting);
         }
 
         /// <summary>
