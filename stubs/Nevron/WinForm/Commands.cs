@@ -1,5 +1,5 @@
 // Stand-in for the diagram library (Nevron.Diagram.WinForm.Commands): the commander that runs the
-// view's commands by id. The stand-in holds no commands of its own: ids it does not hold give null.
+// view's commands by id. It holds the view toggles and zoom of DiagramCommand; other ids give null.
 using System;
 using System.Collections.Generic;
 
@@ -51,10 +51,36 @@ namespace Nevron.Diagram.WinForm.Commands
         public NDiagramCommander()
         {
             Commands = new NDiagramCommandCollection();
+            Add(DiagramCommand.ToggleGridVisible, view => view.GridVisible = !view.GridVisible);
+            Add(DiagramCommand.ToggleRulersVisible, view => view.RulersVisible = !view.RulersVisible);
+            Add(DiagramCommand.ToggleShowPorts, view => view.GlobalVisibility.ShowPorts = !view.GlobalVisibility.ShowPorts);
+            Add(DiagramCommand.ToggleShowArrowHeads, view => view.GlobalVisibility.ShowArrowheads = !view.GlobalVisibility.ShowArrowheads);
+            Add(DiagramCommand.ToggleShowShadows, view => view.GlobalVisibility.ShowShadows = !view.GlobalVisibility.ShowShadows);
+            Add(DiagramCommand.ZoomIn, view => view.Zoom *= 1.25f);
+            Add(DiagramCommand.ZoomOut, view => view.Zoom /= 1.25f);
+            Add(DiagramCommand.ToggleSnapTo, view => view.SnapToGrid = !view.SnapToGrid);
+        }
+
+        private void Add(DiagramCommand id, Action<NView> action)
+        {
+            Commands.Add(new NDiagramButtonCommand((int)id, action) { Commander = this });
         }
 
         public NView View { get; set; }
 
         public NDiagramCommandCollection Commands { get; }
+    }
+
+    /// <summary>The ids of the view's standard commands.</summary>
+    public enum DiagramCommand
+    {
+        ToggleGridVisible = 1,
+        ToggleRulersVisible,
+        ToggleShowPorts,
+        ToggleShowArrowHeads,
+        ToggleShowShadows,
+        ZoomIn,
+        ZoomOut,
+        ToggleSnapTo
     }
 }

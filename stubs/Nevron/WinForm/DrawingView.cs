@@ -137,6 +137,15 @@ namespace Nevron.Diagram.WinForm
 
         public bool ShowMessages { get; set; }
 
+        public bool GridVisible { get; set; }
+
+        public bool RulersVisible { get; set; }
+
+        public bool SnapToGrid { get; set; }
+
+        /// <summary>The scale the document is drawn at.</summary>
+        public float Zoom { get; set; } = 1f;
+
         public NBinaryState DesignTimeState { get; set; }
 
         public BuildContextMenuDelegate DelegateBuildContextMenu { get; set; }
@@ -225,7 +234,7 @@ namespace Nevron.Diagram.WinForm
 
         private NShape ShapeAt(Point point)
         {
-            var at = new PointF(point.X - _scroll.X, point.Y - _scroll.Y);
+            var at = new PointF((point.X - _scroll.X) / Zoom, (point.Y - _scroll.Y) / Zoom);
             return Shapes.Where(s => !(s is NRoutableConnector)).OrderByDescending(s => s.ZOrder).FirstOrDefault(s => s.Bounds.Contains(at));
         }
 
@@ -233,6 +242,7 @@ namespace Nevron.Diagram.WinForm
         {
             base.OnPaint(e);
             e.Graphics.TranslateTransform(_scroll.X, _scroll.Y);
+            e.Graphics.ScaleTransform(Zoom, Zoom);
             foreach (NShape shape in Shapes.OrderBy(s => s is NRoutableConnector).ThenBy(s => s.ZOrder))
             {
                 shape.Paint(e.Graphics, Selection.Nodes.Contains(shape));
@@ -286,8 +296,8 @@ namespace Nevron.Diagram.WinForm
             base.OnMouseUp(e);
             if (_dragged != null && e.Location != _dragStart)
             {
-                float dx = _dragged.Protection.MoveX ? 0 : e.X - _dragStart.X;
-                float dy = _dragged.Protection.MoveY ? 0 : e.Y - _dragStart.Y;
+                float dx = _dragged.Protection.MoveX ? 0 : (e.X - _dragStart.X) / Zoom;
+                float dy = _dragged.Protection.MoveY ? 0 : (e.Y - _dragStart.Y) / Zoom;
                 if (dx != 0 || dy != 0)
                 {
                     _dragged.Location = new NPointF(_dragOrigin.X + dx, _dragOrigin.Y + dy);
