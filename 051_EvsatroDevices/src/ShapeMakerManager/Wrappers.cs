@@ -15,6 +15,9 @@ namespace ShapeMakerManager.Wrappers
 
         /// <summary>A new wrapped copy of the shape, for another instance of the device.</summary>
         IShapeWrapped Rewrap();
+
+        /// <summary>The diagram's own shape object.</summary>
+        object ShapeObject { get; }
     }
 
     /// <summary>
@@ -23,6 +26,9 @@ namespace ShapeMakerManager.Wrappers
     public interface IDeviceShapeWrapper
     {
         IShapeWrapped ShapeWrapped { get; }
+
+        /// <summary>The shape maker that draws the device.</summary>
+        object ShapeMakerObject { get; }
 
         /// <summary>
         /// Shows the device's current name on its shape.
