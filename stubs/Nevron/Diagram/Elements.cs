@@ -144,6 +144,7 @@ namespace Nevron.Diagram
         MoveX = 8,
         MoveY = 16,
         InsertElements = 32,
+        ShowTracker = 64,
         All = Select | Copy | Delete | MoveX | MoveY | InsertElements
     }
 
@@ -301,6 +302,17 @@ namespace Nevron.Diagram
     [Serializable]
     public class NPortCollection : NDiagramElementCollection
     {
+        /// <summary>The id of the default outward port; Guid.Empty takes the first outward port.</summary>
+        public Guid DefaultOutwardPortUniqueId { get; set; }
+
+        public NPort DefaultOutwardPort
+        {
+            get
+            {
+                NPort[] outward = this.OfType<NPort>().Where(p => p.IsOutward).ToArray();
+                return outward.FirstOrDefault(p => p.UniqueId == DefaultOutwardPortUniqueId) ?? outward.FirstOrDefault();
+            }
+        }
     }
 
     [Serializable]
