@@ -1,12 +1,13 @@
 namespace ProjectUpdate
 {
   /// <summary>
-  /// What the pipeline does after an action: go on, or stop the whole update (Cancel).
+  /// What the pipeline does after an action: go on, or stop the whole update (Cancel; the
+  /// confirmation calls it Break).
   /// </summary>
   public enum UpdateControl
   {
     Continue,
-    Break,
     Cancel,
+    Break = Cancel,
   }
 }
