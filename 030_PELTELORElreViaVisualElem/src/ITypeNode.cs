@@ -38,6 +38,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		int ChildCount { get; }
 
 		ITypeNode GetChild(int iIndex);
+
+		/// <summary>Calls the visitor's visit for this node's kind.</summary>
+		void Accept(ITypeNodeVisitor visitor);
 	}
 
 	/// <summary>A type node that stands for a visualisation referenced by the element (a frame's).</summary>
@@ -55,6 +58,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>All nodes of the tree.</summary>
 		ITypeNode[] TypeNodes { get; }
+
+		/// <summary>Lets the visitor visit the tree's root nodes.</summary>
+		void Accept(ITypeNodeVisitor visitor);
 	}
 
 	/// <summary>A type node of a basic type, whose value is set directly.</summary>
@@ -76,5 +82,49 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A type node of an array whose length is its number of children.</summary>
 	public interface IDynamicArrayNode : ITypeNode
 	{
+	}
+
+	/// <summary>A type node of an array; its children are the array's elements.</summary>
+	public interface IArrayTypeNode : ITypeNode
+	{
+	}
+
+	/// <summary>A type node whose name can be shown in the user's language, from the texts of the library that declares it.</summary>
+	public interface ITypeNode3 : ITypeNode
+	{
+		/// <summary>Whether the name is looked up in the library's texts.</summary>
+		bool IsLocalizable { get; }
+
+		/// <summary>The library whose texts hold the node's name and description.</summary>
+		string LibraryId { get; }
+
+		/// <summary>The id of the node's name among the library's texts.</summary>
+		string DisplayTextId { get; }
+	}
+
+	/// <summary>A type node with a description shown beside its name.</summary>
+	public interface INodeWithDescription
+	{
+		/// <summary>Whether the node shows its parent's description instead of its own.</summary>
+		bool UseParentDescription { get; }
+
+		/// <summary>The id of the description among the library's texts.</summary>
+		string DescriptionTextId { get; }
+	}
+
+	/// <summary>Visits the type nodes of an element, one visit per kind of node.</summary>
+	public interface ITypeNodeVisitor
+	{
+		void visit(IStructuredTypeNode node);
+
+		void visit(IArrayTypeNode node);
+
+		void visit(IPointerTypeNode node);
+
+		void visit(IBasicTypeNode node);
+
+		void visit(IDynamicArrayNode node);
+
+		void visit(IVisualizationNode node);
 	}
 }

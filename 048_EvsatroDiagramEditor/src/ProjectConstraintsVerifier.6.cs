@@ -3,9 +3,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.ObjectsWin;
 using _3S.ElreVia.Core.LanguageModel;
-using _3S.ElreVia.Core.Settings;
 using _3S.ElreVia.DeviceObject;
 using CodeBase;
 using CodeBase.CommonInterfaces;
@@ -13,9 +11,7 @@ using CodeBase.Compiler.CompileHandling;
 using CodeBase.Customization;
 using CodeBase.Messages;
 using CodeObject;
-using CodeObject.Compile.CompilerHelpers;
 using Key;
-using ObjectsWin;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -29,13 +25,13 @@ using Evsatro.Devices.Configurations;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.Objects;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
-using Evsatro.Devices.ShapeControllers.Modules.Ethernet;
 using Evsatro.Devices.Verification;
 using Evsatro.Forms;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using Strings = Evsatro.Resources.Strings;
+using DeviceHelper = Evsatro.Devices.Configurations.Helpers.DeviceHelper;
 
 namespace Evsatro.DiagramEditor
 {
@@ -175,7 +171,7 @@ namespace Evsatro.DiagramEditor
 
             // When the primary redundant CPU check returns true, every later verification is
             // skipped for this compile.
-            if (this.VerifyPrimaryRedundantCpu(project.Handle))
+            if (VerifyPrimaryRedundantCpu(project.Handle))
             {
                 return;
             }

@@ -1,0 +1,69 @@
+using System;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class VisualElementsTests
+    {
+        /// <summary>
+        /// The localized property names service, a system instance of the element plug-in, reads a
+        /// name from the texts of its library in the program's language; a text the library lacks
+        /// gives null.
+        /// </summary>
+        [Fact]
+        public void LocalizedPropertiesGiveTheLibrarysTextInTheProgramsLanguage()
+        {
+            var names = CorePlatform.Get<LocalizedProperties>();
+            string stLanguage = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.EffectiveCulture.TwoLetterISOLanguageName;
+            VisualizationTextsLocalization.AddText("TestVisuElems, 1.0.0.0 (Test)", "TextId_Color", stLanguage, "Colour of the frame");
+
+            Assert.Equal("Colour of the frame", names.GetLocalizedName("TestVisuElems, 1.0.0.0 (Test)", "TextId_Color"));
+            Assert.Null(names.GetLocalizedName("TestVisuElems, 1.0.0.0 (Test)", "TextId_Unknown"));
+        }
+
+        /// <summary>
+        /// The font property's editor stores a font as the list the configuration holds (name, size,
+        /// style flags, a zero byte, the ARGB color as uint) and reads the font back from it.
+        /// </summary>
+        [Fact]
+        public void FontPropertyIsStoredAsListAndReadBack()
+        {
+            var font = new FontDescription("Arial", 12, System.Drawing.FontStyle.Bold, System.Drawing.Color.Red, PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_NORMAL);
+
+            var list = FontArrayListHelper.CreateArrayListFont(font);
+            var back = FontArrayListHelper.CreateFontDescription(list);
+
+            Assert.Equal(new object[] { "Arial", 12f, (uint)PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_BOLD, (byte)0, 0xFFFF0000u }, list.ToArray());
+            Assert.Equal(("Arial", 12f, System.Drawing.FontStyle.Bold), (back.Name, back.Size, back.Style));
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((System.Drawing.Color)back.Color).ToArgb());
+        }
+    
+
+        /// <summary>
+        /// The execute-command input action's table shows one row per command of the list, in its
+        /// order, under the plug-in's column titles; a changed parameter is reported once.
+        /// </summary>
+        [Fact]
+        public void ExecuteCommandTableShowsTheCommandListAndReportsAChangedParameter()
+        {
+            var list = new ExecuteCommandList();
+            list.Add(new ExecuteCommandItem { Command = "OPENFILE", Parameter1 = "a.txt" });
+            list.Add(new ExecuteCommandItem { Command = "PRINT", Parameter1 = "x", Parameter2 = "y" });
+            var model = new ExecuteCommandModel();
+            int nChanges = 0;
+            model.CommandValueChanged += (sender, e) => nChanges++;
+
+            model.Load(list);
+            model.Sentinel.GetChild(1).SetValue(2, "z");
+            model.Sentinel.GetChild(1).SetValue(2, "z");
+
+            Assert.Equal(new[] { "Command", "First parameter", "Second parameter" }, System.Linq.Enumerable.Select(model.UnderlyingModel.Columns, c => c.Text));
+            Assert.Equal(2, model.Sentinel.ChildCount);
+            Assert.Equal(("OPENFILE", "a.txt", ""), ((string)model.Sentinel.GetChild(0).GetValue(0), (string)model.Sentinel.GetChild(0).GetValue(1), (string)model.Sentinel.GetChild(0).GetValue(2)));
+            Assert.Equal("z", ((ExecuteCommandNode)model.Sentinel.GetChild(1)).Param2);
+            Assert.Equal(1, nChanges);
+        }
+    }
+}
