@@ -195,7 +195,7 @@ namespace Evsatro.Forms.ModulePages.CPU
 					var device = CoDeSysDeviceHelper.GetCpuDevice(primaryProjectHandle);
 					this._net1ChannelGuid = ((IObject)EthernetHelper.GetEthernetConnector(
 						device,
-						EthernetChannelId.Ethernet1))
+						EthernetChannelId.Channel1))
 						.MetaObject.ObjectGuid;
 				}
 
@@ -230,7 +230,7 @@ namespace Evsatro.Forms.ModulePages.CPU
 			{
 				var ethernetConnector = EthernetHelper.GetEthernetConnector(
 					CoDeSysDeviceHelper.GetCpuDevice(primaryProject.Handle),
-					EthernetChannelId.Ethernet1);
+					EthernetChannelId.Channel1);
 
 				var redundancyConnectorParam = ParameterHelper.GetConnectorParameter(
 					6L,

@@ -84,7 +84,7 @@ namespace Evsatro.Forms.ModulePages.Modbus
 
 
             // returns true if device supports ModbusBinding
-            if (ModbusBindingControlProvider.IsModbusBindingControlAcceptedByDevice(Stubber.ToStub(deviceObject)))
+            if (AP.Deps.ModbusBindingControlProvider.IsModbusBindingControlAcceptedByDevice(Stubber.ToStub(deviceObject)))
             {
                 var dontBindToNet = ParameterHelper.GetConnectorParameter(ParameterNoBindToNet, connector);
                 allowCommunicationThroughInterfaces.Visible = true;
