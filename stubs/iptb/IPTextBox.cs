@@ -39,5 +39,14 @@ namespace iptb
             int last = Text.LastIndexOf('.');
             return last < 0 ? Text : Text.Substring(0, last + 1) + octet;
         }
+
+        /// <summary>Raised when the address text changes.</summary>
+        public event EventHandler ValueChanged;
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            ValueChanged?.Invoke(this, e);
+        }
     }
 }

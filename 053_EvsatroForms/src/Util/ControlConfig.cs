@@ -558,7 +558,7 @@ namespace Evsatro.Forms.Util
         /// <param name="parameter">The parameter.</param>
         /// <param name="subElementName">The parameter sub element name.</param>
         /// <param name="maximumOffset">The maximum offset.</param>
-        public void SetNumericUpDown(Label label, NumericUpDown nud, IParameter parameter, string subElementName, decimal? maximumOffset)
+        public void SetNumericUpDown(Label label, NumericUpDown nud, IParameter parameter, string subElementName, decimal? maximumOffset = null)
         {
             IDataElement dataElement = parameter.SubElements[subElementName];
             SetLabel(label, dataElement);
