@@ -368,7 +368,7 @@ namespace Evsatro.Forms.ModulePages.Modbus
         {
             IPAddress ipAddress = null;
             ErrorMessage ipConversionError = null;
-            if (!NetworkHelper.CheckValidIPAddress(iptb.Text, labelName, out ipAddress, out ipConversionError))
+            if (!NetworkHelper.CheckValidIPAddress(iptb.Text, labelName, ref ipAddress, ref ipConversionError))
             {
                 errorInstanceName.SetError(iptb, ipConversionError.ShortMessage);
                 return false;
