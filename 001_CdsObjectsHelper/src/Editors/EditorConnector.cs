@@ -48,6 +48,17 @@ namespace CdsObjectsHelper.Editors
                 throw new ArgumentException("The connector " + connectorId + " has no parameter " + parameterId + ".", nameof(parameterId));
         }
 
+        public IDataElement GetDataElement(long parameterId, string path, bool isToModify)
+        {
+            var connector = GetConnector(isToModify);
+            if (connector == null || !connector.HostParameterSet.Contains(parameterId))
+                return null;
+            IDataElement element = connector.HostParameterSet.GetParameter(parameterId);
+            foreach (var name in path.Split('/'))
+                element = element?.SubElements[name];
+            return element;
+        }
+
         private IParameter GetParameter(long parameterId)
         {
             var connector = GetConnector(true);

@@ -16,5 +16,8 @@ namespace CdsObjectsHelper.Editors
 
         /// <summary>Sets the parameter's value text as it is given; the parameter must exist.</summary>
         void UpdateRawValue(string value, long parameterId);
+
+        /// <summary>The parameter's data element at the path of sub-element names joined by "/"; null if it is missing.</summary>
+        IDataElement GetDataElement(long parameterId, string path, bool isToModify);
     }
 }

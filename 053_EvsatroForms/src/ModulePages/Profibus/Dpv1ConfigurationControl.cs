@@ -57,7 +57,7 @@ namespace Evsatro.Forms.ModulePages.Profibus
 
         private void SetDpv1Status(IDeviceObject device, bool enable)
         {
-            EditorHelper.TryModifyAndSaveDevice(ObjectRef.ToObjectRef(device), editor =>
+            AP.Deps.EditorHelper.TryModifyAndSaveDevice(ObjectRef.ToObjectRef(device.ToStub()), editor =>
             {
                 var connector = ParameterHelper.GetConnector(device, 33);
                 var path = string.Join("/", "userPrmData", "userParameter");
