@@ -81,7 +81,7 @@ namespace Evsatro.DiagramEditor
                 if (!CoDeSysDeviceHelper.IsNoUI)
                 {
                     DiagramEditorWrapper wrapper = AP.Deps.Engine.Frame.EditorViewInFront as DiagramEditorWrapper;
-                    CommonEventsValidation(wrapper, new CommonObjectEventArgs(CommonEventType.ObjectChanged, e.ProjectHandle, e.ObjectGuid, null));
+                    CommonEventsValidation(wrapper, new CommonObjectEventArgs(CommonEventType.Updated, e.ProjectHandle, e.ObjectGuid, null));
                 }
             }
         }

@@ -502,7 +502,7 @@ namespace Evsatro.Devices
 		/// parsed as an int with the invariant culture. Text that is not a number, or data with no
 		/// tagged text, makes the conversion throw FormatException.
 		/// </summary>
-		public static int GetInternalDiagnosticsSize(IDeviceObject device)
+		public static int GetInternalDiagnosticsSize(this IDeviceObject device)
 		{
 			device.RequireArgNotNull(nameof(device));
 
@@ -517,7 +517,7 @@ namespace Evsatro.Devices
 			return 0;
 		}
 
-		public static IEnumerable<IDeviceObject> GetConnectedSubModules(IDeviceObject device)
+		public static IEnumerable<IDeviceObject> GetConnectedSubModules(this IDeviceObject device)
 		{
 			// Only children that are devices with a module identification are yielded; other
 			// children are skipped. The sequence is lazy, so objects are read while it is
@@ -811,7 +811,7 @@ namespace Evsatro.Devices
 			});
 		}
 
-		public static IEnumerable GetDevices<T>(Configuration configuration) where T : class
+		public static IEnumerable<T> GetDevices<T>(Configuration configuration = null) where T : class
 		{
 			IEnumerable<Configuration> availableCfgs;
 			var primaryProj = AP.Deps.Engine.Projects.PrimaryProject;
@@ -825,9 +825,9 @@ namespace Evsatro.Devices
 				{
 					foreach (var device in availableCfg)
 					{
-						if (device is T)
+						if (device is T found)
 						{
-							yield return device;
+							yield return found;
 						}
 					}
 				}

@@ -27,7 +27,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
     /// </param>
     /// <returns>List of all IueVariables of the <paramref name="deviceObject"/>.</returns>
     public static IEnumerable<IecVariableRef> GetAllIecVariables(
-      IDeviceObject deviceObject)
+      this IDeviceObject deviceObject)
     {
       // A null device yields an empty sequence instead of throwing.
       if (deviceObject == null)
