@@ -6,6 +6,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
+using CodeObject;
 using Evsatro.DiagramEditor.Components;
 using Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers;
 using Evsatro.DiagramEditor.Verifications;

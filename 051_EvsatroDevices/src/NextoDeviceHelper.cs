@@ -191,7 +191,7 @@ namespace Evsatro.Devices
 			return GetExplicitConnectorsFrom(referenceStub).SelectMany(explicitConnStub => explicitConnStub.GetChildren());
 		}
 
-		public static IEnumerable<IMetaObjectStub> GetEthConnectorsFrom(IMetaObjectStub referenceStub)
+		public static IEnumerable<IMetaObjectStub> GetEthConnectorsFrom(this IMetaObjectStub referenceStub)
         {
 			return GetExplicitConnectorsFrom(referenceStub).Where(EthernetHelper.IsEthernetConnector);
 		}

@@ -311,7 +311,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         public static IExplicitConnector? GetSecondaryConnector(IExplicitConnector connector) =>
             GetConnectorPair(connector).secondaryConnector;
 
-        public static IEnumerable<IMetaObjectStub> GetEthernetFlattenChildren(IMetaObjectStub connectorStub)
+        public static IEnumerable<IMetaObjectStub> GetEthernetFlattenChildren(this IMetaObjectStub connectorStub)
         {
             foreach(var child in connectorStub.GetChildren())
             {
