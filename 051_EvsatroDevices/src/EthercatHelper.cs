@@ -338,5 +338,18 @@ namespace Evsatro.Devices
         {
             return connectorStub.GetChildren().Any(EthercatMaster.DeviceLook.IsDevice);
         }
+
+        /// <summary>Gets the EtherCAT master (or master motion) under the given Ethernet connector, or null when it holds none.</summary>
+        public static IMetaObject GetEthercatMO(IConnector connector)
+        {
+            IMetaObject connectorObject = (connector as IObject)?.MetaObject;
+            if (connectorObject == null)
+            {
+                return null;
+            }
+            IMetaObjectStub masterStub = AP.Deps.ObjectMgr.GetMetaObjectStub(connectorObject.ProjectHandle, connectorObject.ObjectGuid).GetChildren()
+                .FirstOrDefault(child => EthercatMaster.DeviceLook.IsDevice(child) || EthercatMasterMotion.DeviceLook.IsDevice(child));
+            return masterStub == null ? null : AP.Deps.ObjectMgr.GetObjectToRead(masterStub.ProjectHandle, masterStub.ObjectGuid);
+        }
     }
 }
