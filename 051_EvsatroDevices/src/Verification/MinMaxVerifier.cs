@@ -33,7 +33,7 @@ namespace Evsatro.Devices.Verification
         /// <param name="projectHandle">The project handle.</param>
         /// <param name="objectId">The object id.</param>
         /// <param name="ident">The ident.</param>
-        public CommonObjectEventArgs(CommonEventType type, int projectHandle, Guid objectId, IDeviceIdentification ident)
+        public CommonObjectEventArgs(CommonEventType type, int projectHandle, Guid objectId, IDeviceIdentification ident = null)
         {
             _type = type;
             _projectHandle = projectHandle;
