@@ -8,17 +8,13 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.OnlineHelp;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.Core.Device;
-using Evsatro.DiagramEditor.Base.Controls.Model;
 
 using ObjGuids = CodeBase.Guids.ObjectGuids;
 using EventHandler = System.EventHandler;
 
 using Resources = Evsatro.Resources;
 
-using BackgroundTextHandler = Evsatro.DiagramEditor.Base.Controls.LibraryBrowser.BackgroundTextHandler;
-using GetIconHandler = Evsatro.DiagramEditor.Base.Controls.LibraryBrowser.GetIconHandler;
 
-using Evsatro.DiagramEditor.Model;
 using Evsatro.DiagramEditor.Properties;
 using Evsatro.Devices;
 

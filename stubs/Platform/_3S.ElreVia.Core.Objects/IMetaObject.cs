@@ -111,7 +111,7 @@ namespace _3S.ElreVia.Core.Objects
 
         event ProjectLoadFinishedEventHandler ProjectLoadFinished;
 
-        _3S.ElreVia.Core.IUndoManager GetUndoManager(int projectHandle);
+        IUndoManager GetUndoManager(int projectHandle);
     }
 
     public interface IObjectManager6 : IObjectManager5

@@ -22,12 +22,5 @@ namespace _3S.ElreVia.Core
         void EndCompoundAction();
     }
 
-    public interface IUndoManager2 : IUndoManager
-    {
-        event EventHandler AfterEndCompoundAction;
-
-        event UndoEventHandler ActionUndone;
-
-        event UndoEventHandler ActionRedone;
-    }
+    // IUndoManager2 stands in _3S.ElreVia.Core.Objects, where its callers name it.
 }
