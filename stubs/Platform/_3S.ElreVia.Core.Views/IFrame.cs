@@ -36,5 +36,8 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>The editor view in front; null when none is open.</summary>
         IEditorView EditorViewInFront { get; }
+
+        /// <summary>Closes an open view.</summary>
+        void CloseView(IView view);
     }
 }

@@ -23,4 +23,6 @@ namespace _3S.ElreVia.Core.Views
     }
 
     public delegate void ViewEventHandler(object sender, ViewEventArgs e);
+
+    public delegate void ViewCancelEventHandler(object sender, ViewCancelEventArgs e);
 }

@@ -95,5 +95,12 @@ namespace _3S.ElreVia.Frame
 
         /// <summary>The engine's message service is the one the window shows.</summary>
         public IMessageService MessageService => ComponentManager.Singleton.GetSystemInstance<IEngine>().MessageService;
+
+        /// <summary>Closes the view's window, which tells that the view is closed.</summary>
+        public void CloseView(IView view)
+        {
+            if (_views.TryGetValue(view, out System.Windows.Forms.Form window))
+                window.Close();
+        }
     }
 }
