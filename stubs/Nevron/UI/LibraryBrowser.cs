@@ -53,6 +53,21 @@ namespace Nevron.UI.WinForm.Controls
         public Image SmallImage { get; set; }
 
         public bool ShowCaptionImage { get; set; } = true;
+
+        private bool _isVisible = true;
+
+        /// <summary>Whether the band is offered in the browser (its caption button shown).</summary>
+        public bool IsVisible
+        {
+            get { return _isVisible; }
+            set
+            {
+                _isVisible = value;
+                IsVisibleChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public event EventHandler IsVisibleChanged;
     }
 
     /// <summary>A device shape offered by a library group, with its icon and tooltip.</summary>
@@ -222,6 +237,7 @@ namespace Nevron.UI.WinForm.Controls
             group.BringToFront();
             var button = new Button { Text = text, Width = 200, Height = ButtonSize.Height };
             button.Click += (s, e) => ActiveBand = group;
+            group.IsVisibleChanged += (s, e) => button.Visible = group.IsVisible;
             _buttons.Controls.Add(button);
             if (_activeBand == null)
             {
@@ -238,8 +254,9 @@ namespace Nevron.UI.WinForm.Controls
                 _buttons.Controls.Clear();
                 foreach (NNavigationPaneBand rest in _bands)
                 {
-                    var button = new Button { Text = rest.Text, Width = 200, Height = ButtonSize.Height };
+                    var button = new Button { Text = rest.Text, Width = 200, Height = ButtonSize.Height, Visible = rest.IsVisible };
                     button.Click += (s, a) => ActiveBand = rest;
+                    rest.IsVisibleChanged += (s, a) => button.Visible = rest.IsVisible;
                     _buttons.Controls.Add(button);
                 }
                 if (_activeBand == band)

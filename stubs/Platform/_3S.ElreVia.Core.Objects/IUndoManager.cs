@@ -15,6 +15,8 @@ namespace _3S.ElreVia.Core.Objects
         void Undo();
 
         void Redo();
+
+        void Clear();
     }
 
     public interface IUndoManager2 : IUndoManager

@@ -77,5 +77,12 @@ namespace _3S.ElreVia.Core
             _undoActionStack.Push(action);
             ActionRedone?.Invoke(this, new UndoEventArgs());
         }
+
+        /// <summary>Forgets every action that could be undone or redone.</summary>
+        public void Clear()
+        {
+            _undoActionStack.Clear();
+            _redoActionStack.Clear();
+        }
     }
 }
