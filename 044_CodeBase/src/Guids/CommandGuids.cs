@@ -15,12 +15,12 @@ namespace CodeBase.Guids
         /// <summary>
         /// The host's copy command.
         /// </summary>
-        public static readonly Guid EditCopyCommandGuid = new Guid("{b1c6a2d4-3e5f-4a7b-8c9d-0e1f2a3b4c5d}");
+        public static readonly Guid EditCopyCommandGuid = new Guid("{E76B8E0B-9247-41e7-93D5-80FE36AF9449}");
 
         /// <summary>
         /// The host's paste command.
         /// </summary>
-        public static readonly Guid PasteCommandGuid = new Guid("{c2d7b3e5-4f6a-4b8c-9d0e-1f2a3b4c5d6e}");
+        public static readonly Guid PasteCommandGuid = new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
 
         public static readonly Guid CloseCommandGuid = new Guid("{4e8a2c61-9d3b-4f7e-b215-6a0c3e9d7b48}");
 
@@ -65,5 +65,25 @@ namespace CodeBase.Guids
         /// The host's new-project command.
         /// </summary>
         public static readonly Guid NewCommandGuid = new Guid("{142063ff-039a-46ff-afd8-16c0c4afaacd}");
+
+        /// <summary>
+        /// The host's undo command.
+        /// </summary>
+        public static readonly Guid EditUndoCommandGuid = new Guid("{9ECCAF22-3293-4165-943E-88C2C40B4A58}");
+
+        /// <summary>
+        /// The host's redo command.
+        /// </summary>
+        public static readonly Guid EditRedoCommandGuid = new Guid("{871B29A1-9E9F-47f9-A5CE-D56C40976743}");
+
+        /// <summary>
+        /// The host's cut command.
+        /// </summary>
+        public static readonly Guid EditCutCommandGuid = new Guid("{586FB001-60CA-4dd1-A2F9-F9319EE13C95}");
+
+        /// <summary>
+        /// The host's delete command.
+        /// </summary>
+        public static readonly Guid DeleteCommandGuid = new Guid("{C5AAECF0-F55A-4864-871E-4584D1CCC9AF}");
     }
 }
