@@ -28,6 +28,9 @@ namespace _3S.ElreVia.Core.Views
 
         event ViewEventHandler ViewClosed;
 
+        /// <summary>Told before a view made by OpenView is shown; a handler may cancel the opening.</summary>
+        event ViewCancelEventHandler ViewOpening;
+
         /// <summary>The message service the window shows its messages with.</summary>
         _3S.ElreVia.Core.IMessageService MessageService { get; }
 

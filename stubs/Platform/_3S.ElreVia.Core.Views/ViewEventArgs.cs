@@ -13,13 +13,15 @@ namespace _3S.ElreVia.Core.Views
         public IView View { get; }
     }
 
-    public class ViewCancelEventArgs : ViewEventArgs
+    /// <summary>Tells which view is about to open or close; a handler may cancel that.</summary>
+    public class ViewCancelEventArgs : System.ComponentModel.CancelEventArgs
     {
-        public ViewCancelEventArgs(IView view) : base(view)
+        public ViewCancelEventArgs(IView view)
         {
+            View = view;
         }
 
-        public bool Cancel { get; set; }
+        public IView View { get; }
     }
 
     public delegate void ViewEventHandler(object sender, ViewEventArgs e);

@@ -52,14 +52,28 @@ namespace _3S.ElreVia.Frame
 
         public event ViewEventHandler ViewClosed;
 
+        public event ViewCancelEventHandler ViewOpening;
+
+        public event ViewCancelEventHandler ViewClosing;
+
         /// <summary>Each view is shown in a window of its own beside the main window; closing it closes the view.</summary>
         public IView OpenView(Guid viewFactoryGuid, string parameter)
         {
             IView view = ComponentManager.Singleton.InstanceFactory.CreateInstance<IViewFactory>(viewFactoryGuid).Create();
+            var opening = new ViewCancelEventArgs(view);
+            ViewOpening?.Invoke(this, opening);
+            if (opening.Cancel)
+                return null;
             var window = new System.Windows.Forms.Form { Text = view.Caption, Size = new System.Drawing.Size(800, 400) };
             view.Control.Dock = System.Windows.Forms.DockStyle.Fill;
             window.Controls.Add(view.Control);
             window.Activated += (sender, e) => _activeView = view;
+            window.FormClosing += (sender, e) =>
+            {
+                var closing = new ViewCancelEventArgs(view);
+                ViewClosing?.Invoke(this, closing);
+                e.Cancel = closing.Cancel;
+            };
             window.FormClosed += (sender, e) =>
             {
                 _views.Remove(view);
