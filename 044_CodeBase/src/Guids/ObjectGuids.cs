@@ -21,5 +21,8 @@ namespace CodeBase.Guids
 
         /// <summary>The host's factory of task objects.</summary>
         public static readonly Guid TaskObjectFactoryGuid = new Guid("{92f182d0-762c-4387-ae7f-afbcab879802}");
+
+        /// <summary>The host's factory of structured-text implementations.</summary>
+        public static readonly Guid STImplementationObjectFactoryGuid = new Guid("{cc393387-a21c-4f68-a3e3-84c36951965d}");
     }
 }

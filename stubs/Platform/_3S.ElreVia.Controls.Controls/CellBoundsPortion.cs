@@ -5,6 +5,9 @@ namespace _3S.ElreVia.Controls.Controls
     {
         All,
         Content,
-        EditorBounds
+        EditorBounds,
+
+        /// <summary>The value part of the cell (053's GeneralParameters editors place their control on it).</summary>
+        Value = Content
     }
 }

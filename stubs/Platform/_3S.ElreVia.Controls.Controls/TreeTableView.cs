@@ -253,5 +253,9 @@ namespace _3S.ElreVia.Controls.Controls
                 }
             }
         }
+
+        public bool ForceFocusOnClick { get; set; }
+
+        public bool ToggleOnDblClk { get; set; }
     }
 }

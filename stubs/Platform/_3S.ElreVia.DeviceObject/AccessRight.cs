@@ -15,6 +15,7 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The user may set the value in the editor.</summary>
         Settable = 4,
-        arReadWrite = ReadWrite
+        arReadWrite = ReadWrite,
+        readonly_ = ReadOnly
     }
 }

@@ -4,5 +4,8 @@ namespace _3S.ElreVia.ImplementationObject
     public interface IImplementationObjectFactory
     {
         IImplementationObject Create();
+
+        /// <summary>The language's name, as the wizard lists it.</summary>
+        string Name { get; }
     }
 }

@@ -8,5 +8,7 @@ namespace _3S.ElreVia.STObject
     public class STImplementationObjectFactory : IImplementationObjectFactory
     {
         public IImplementationObject Create() => new STImplementationObject();
+
+        public string Name => "Structured Text (ST)";
     }
 }

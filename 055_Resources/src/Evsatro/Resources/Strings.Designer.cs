@@ -4276,5 +4276,17 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("XtormMainPrgRedundancyIFSimulation", resourceCulture);
             }
         }
+
+        public static string WizardForm_DotNotCreate {
+            get {
+                return ResourceManager.GetString("WizardForm_DotNotCreate", resourceCulture);
+            }
+        }
+
+        public static string CommonTaskProgramsControl_ProgramLabel {
+            get {
+                return ResourceManager.GetString("CommonTaskProgramsControl_ProgramLabel", resourceCulture);
+            }
+        }
     }
 }
