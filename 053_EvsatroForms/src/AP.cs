@@ -150,6 +150,14 @@ namespace Evsatro.Forms
                     return LazyBag.Value.LanguageModelMgrProvider.Value;
                 }
             }
+
+            public OEMSettings.IOEMSettingsManager OEMSettingsMgr
+            {
+                get
+                {
+                    return LazyBag.Value.OEMSettingsMgrProvider.Value;
+                }
+            }
         }
 
         /// <summary>
@@ -210,6 +218,12 @@ namespace Evsatro.Forms
             }
             [InjectSingleInstance(Shared = true, Optional = false)]
             public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelMgrProvider
+            {
+                get; private set;
+            }
+
+            [InjectSingleInstance(Shared = true, Optional = false)]
+            public ISharedSingleInstanceProvider<OEMSettings.IOEMSettingsManager> OEMSettingsMgrProvider
             {
                 get; private set;
             }

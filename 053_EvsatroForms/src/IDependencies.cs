@@ -70,5 +70,10 @@ namespace Evsatro.Forms
         {
             get;
         }
+
+        OEMSettings.IOEMSettingsManager OEMSettingsMgr
+        {
+            get;
+        }
     }
 }

@@ -39,6 +39,9 @@ namespace _3S.ElreVia.Core.TargetSettings
     public interface ITargetSetting
     {
         object DefaultValue { get; }
+
+        /// <summary>The setting's value in a device's settings; empty where they do not set it.</summary>
+        string GetStringValue(ITargetSettings settings);
     }
 
     public interface ITargetSettingsRepository

@@ -1,8 +1,9 @@
 // Stand-in for the host platform: the target settings provider the forms look up through the
-// component manager; no member of it is called by the code in the build yet.
+// component manager; it hands out a setting by its path, to be read in a device's settings.
 namespace _3S.ElreVia.Core.TargetSettings
 {
     public interface ITargetSettingsProvider2
     {
+        ITargetSetting GetSetting(string stPath);
     }
 }

@@ -8,7 +8,7 @@ namespace _3S.ElreVia.Core.TargetSettings
 {
     [TypeGuid("{2E9B4C61-7A0D-4F35-9C18-6D3E2B5A0F47}")]
     [SystemInterface("_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager")]
-    public class TargetSettingsManager : ITargetSettingsManager2, ITargetSettingsRepository
+    public class TargetSettingsManager : ITargetSettingsManager2, ITargetSettingsRepository, ITargetSettingsProvider2
     {
         private readonly Dictionary<string, TargetSettings> _settings = new Dictionary<string, TargetSettings>();
 
@@ -80,18 +80,26 @@ namespace _3S.ElreVia.Core.TargetSettings
                 public ITargetSectionCollection SubSections => this;
 
                 ITargetSetting ITargetSettingCollection.this[string stName] =>
-                    _settings.Values.TryGetValue(_path + stName, out string value) ? new Setting(value) : null;
+                    _settings.Values.TryGetValue(_path + stName, out string value) ? new Setting(_path + stName, value) : null;
             }
 
-            private sealed class Setting : ITargetSetting
+            internal sealed class Setting : ITargetSetting
             {
-                public Setting(string value)
+                private readonly string _path;
+
+                public Setting(string path, object value)
                 {
+                    _path = path;
                     DefaultValue = value;
                 }
 
                 public object DefaultValue { get; }
+
+                public string GetStringValue(ITargetSettings settings) => settings.GetStringValue(_path, string.Empty);
             }
         }
+
+        /// <summary>A setting by its path, read in a device's settings; no default is known here.</summary>
+        public ITargetSetting GetSetting(string stPath) => new TargetSettings.Setting(stPath, null);
     }
 }
