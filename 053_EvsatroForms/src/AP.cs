@@ -158,6 +158,14 @@ namespace Evsatro.Forms
                     return LazyBag.Value.OEMSettingsMgrProvider.Value;
                 }
             }
+
+            public _3S.ElreVia.DeviceObject.IDeviceRepository DeviceRepository
+            {
+                get
+                {
+                    return LazyBag.Value.DeviceRepositoryProvider.Value;
+                }
+            }
         }
 
         /// <summary>
@@ -224,6 +232,12 @@ namespace Evsatro.Forms
 
             [InjectSingleInstance(Shared = true, Optional = false)]
             public ISharedSingleInstanceProvider<OEMSettings.IOEMSettingsManager> OEMSettingsMgrProvider
+            {
+                get; private set;
+            }
+
+            [InjectSingleInstance(Shared = true, Optional = false)]
+            public ISharedSingleInstanceProvider<_3S.ElreVia.DeviceObject.IDeviceRepository> DeviceRepositoryProvider
             {
                 get; private set;
             }

@@ -75,5 +75,10 @@ namespace Evsatro.Forms
         {
             get;
         }
+
+        _3S.ElreVia.DeviceObject.IDeviceRepository DeviceRepository
+        {
+            get;
+        }
     }
 }

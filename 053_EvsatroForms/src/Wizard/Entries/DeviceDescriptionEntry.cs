@@ -49,7 +49,7 @@ namespace Evsatro.Forms.Wizard.Entries
         {
             // Type 4096 identifies the device through its CPU, so the connector is read from the
             // CPU device found for this identification instead of from this description.
-            var connector = this.DeviceIdentification.Type == 4096 ? ParameterHelper.GetMasterToolConnector(DeviceRepository.GetDevice(CoDeSysDeviceHelper.GetCpuIdentificationByPlc(this.DeviceIdentification, false))) : ParameterHelper.GetMasterToolConnector(this.DeviceDescription);
+            var connector = this.DeviceIdentification.Type == 4096 ? ParameterHelper.GetMasterToolConnector(AP.Deps.DeviceRepository.GetDevice(CoDeSysDeviceHelper.GetCpuIdentificationByPlc(this.DeviceIdentification, false))) : ParameterHelper.GetMasterToolConnector(this.DeviceDescription);
             // Without a connector, or without the slot parameter, a module takes one slot.
             var slotSize = 1;
             if (connector != null)
