@@ -150,6 +150,22 @@ namespace Evsatro.Forms
                     return LazyBag.Value.LanguageModelMgrProvider.Value;
                 }
             }
+
+            public OEMSettings.IOEMSettingsManager OEMSettingsMgr
+            {
+                get
+                {
+                    return LazyBag.Value.OEMSettingsMgrProvider.Value;
+                }
+            }
+
+            public _3S.ElreVia.DeviceObject.IDeviceRepository DeviceRepository
+            {
+                get
+                {
+                    return LazyBag.Value.DeviceRepositoryProvider.Value;
+                }
+            }
         }
 
         /// <summary>
@@ -210,6 +226,18 @@ namespace Evsatro.Forms
             }
             [InjectSingleInstance(Shared = true, Optional = false)]
             public ISharedSingleInstanceProvider<ILanguageModelManager> LanguageModelMgrProvider
+            {
+                get; private set;
+            }
+
+            [InjectSingleInstance(Shared = true, Optional = false)]
+            public ISharedSingleInstanceProvider<OEMSettings.IOEMSettingsManager> OEMSettingsMgrProvider
+            {
+                get; private set;
+            }
+
+            [InjectSingleInstance(Shared = true, Optional = false)]
+            public ISharedSingleInstanceProvider<_3S.ElreVia.DeviceObject.IDeviceRepository> DeviceRepositoryProvider
             {
                 get; private set;
             }

@@ -70,5 +70,15 @@ namespace Evsatro.Forms
         {
             get;
         }
+
+        OEMSettings.IOEMSettingsManager OEMSettingsMgr
+        {
+            get;
+        }
+
+        _3S.ElreVia.DeviceObject.IDeviceRepository DeviceRepository
+        {
+            get;
+        }
     }
 }
