@@ -43,6 +43,10 @@ namespace _3S.ElreVia.Core
 
     public interface IEngine5 : IEngine4
     {
+        /// <summary>Holds back language model updates until the matching End call (the calls nest).</summary>
+        void BeginSuppressUpdateLanguageModel();
+
+        void EndSuppressUpdateLanguageModel();
     }
 
     public interface IEngine6 : IEngine5
