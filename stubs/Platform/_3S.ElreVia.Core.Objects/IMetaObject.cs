@@ -112,6 +112,10 @@ namespace _3S.ElreVia.Core.Objects
         event ProjectLoadFinishedEventHandler ProjectLoadFinished;
 
         IUndoManager GetUndoManager(int projectHandle);
+
+        event ProjectClosingEventHandler ProjectClosing;
+
+        event ProjectClosedEventHandler ProjectClosed;
     }
 
     public interface IObjectManager6 : IObjectManager5

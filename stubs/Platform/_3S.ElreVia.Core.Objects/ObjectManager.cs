@@ -60,6 +60,22 @@ namespace _3S.ElreVia.Core.Objects
             ProjectLoadFinished?.Invoke(this, new ProjectLoadFinishedEventArgs(projectHandle));
         }
 
+        public event ProjectClosingEventHandler ProjectClosing;
+
+        public event ProjectClosedEventHandler ProjectClosed;
+
+        /// <summary>Tells that the project is about to close.</summary>
+        public void ReportProjectClosing(int projectHandle)
+        {
+            ProjectClosing?.Invoke(this, new ProjectClosingEventArgs(projectHandle));
+        }
+
+        /// <summary>Tells that the project has closed.</summary>
+        public void ReportProjectClosed(int projectHandle)
+        {
+            ProjectClosed?.Invoke(this, new ProjectClosedEventArgs(projectHandle));
+        }
+
         /// <summary>Adds an object below parentGuid (Guid.Empty for the top level) at index (-1 for the end).</summary>
         public Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index)
         {
