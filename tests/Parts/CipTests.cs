@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using _3S.ElreVia.Core;
@@ -13,8 +14,17 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class CipTests
+    public class CipTests : IDisposable
     {
+        /// <summary>The EDS files a test wrote into the temporary folder, deleted after it.</summary>
+        private static readonly List<string> s_written = new List<string>();
+
+        public void Dispose()
+        {
+            s_written.ForEach(File.Delete);
+            s_written.Clear();
+        }
+
         private const string EdsKey = "Common.File.EDS.NativeDescription";
 
         [Fact]
@@ -120,6 +130,7 @@ namespace Tests.Parts
             TestProject project = CorePlatform.CreateProject();
             Guid adapter = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), Adapter(), "Adapter", -1);
             string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+            s_written.Add(exported);
 
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{8C2B6E1F-3D47-4A95-B0E2-6F1D9C7A4B83}"))
                 .ExecuteBatch(new[] { project.Handle.ToString(), adapter.ToString(), exported });
@@ -203,6 +214,7 @@ namespace Tests.Parts
             {
                 resource.CopyTo(file);
             }
+            s_written.Add(path);
             return path;
         }
 

@@ -47,6 +47,7 @@ namespace Tests.Parts
             finally
             {
                 File.Delete(Path.Combine(repository.Folder, "DIO8_0.xml"));
+                File.Delete(file);
             }
         }
 
@@ -231,6 +232,7 @@ namespace Tests.Parts
             command.ExecuteBatch(new[] { file });
 
             var config = XDocument.Load(file).Root.Element("Config");
+            File.Delete(file);
             Assert.Equal("EtherCAT_Master", config.Element("Master").Element("Info").Element("Name").Value);
             Assert.Equal(new[] { "DIO8_1:1001:2587", "DIO8_2:1002:2587" }, config.Elements("Slave").Select(
                 s => s.Element("Info").Element("Name").Value + ":" + s.Element("Info").Element("PhysAddr").Value + ":" + s.Element("Info").Element("VendorId").Value));
