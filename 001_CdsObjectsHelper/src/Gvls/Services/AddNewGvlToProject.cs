@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using _3S.ElreVia.Core.Components;
 using CodeBase.Gvl;
 
@@ -15,7 +16,7 @@ namespace CdsObjectsHelper.Gvls.Services
         {
             var parent = AP.Deps.FinderFactory.CreateFromActiveApplication().ApplicationStub;
             foreach (var folder in (path ?? string.Empty).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
-                parent = CodeObject.Finder.GetApplicationChildFrom(parent, stub => stub.Name == folder)
+                parent = CodeObject.MetaObjectStubExtension.GetChildren<_3S.ElreVia.Core.Objects.IObject>(parent, stub => stub.Name == folder).FirstOrDefault()
                     ?? throw new ArgumentException("The application has no folder " + path + ".", nameof(path));
             GvlHelper.CreateGvl(parent.ProjectHandle, parent.ObjectGuid, name);
         }
