@@ -1,10 +1,11 @@
 namespace Evsatro.Devices
 {
     using Evsatro.Utilities;
+    using ParameterHelper = Evsatro.Devices.Configurations.Helpers.ParameterHelper;
 
-    // The parameter and device-type identifiers ProfibusHelper reads by name. The numbers are the
-    // ones the older ProfibusHelper (ProfibusHelper.2.cs) and ParameterHelper spell out for the
-    // same parameters.
+    // The parameter and device-type identifiers ProfibusHelper reads by name: ParameterHelper's
+    // constants where it names the parameter, else the numbers the older ProfibusHelper
+    // (ProfibusHelper.2.cs) spells out.
 
     /// <summary>
     /// The PROFIBUS parameters of a master, slave or module connector.
@@ -13,11 +14,11 @@ namespace Evsatro.Devices
     {
         public static class Common
         {
-            public const long Address = 1074855936; // ParameterHelper.ParameterEtherCatAddress
-            public const long Identification = 2147483657; // ParameterHelper.ParameterMasterIdentification
+            public const long Address = ParameterHelper.ParameterEtherCatAddress;
+            public const long Identification = ParameterHelper.ParameterMasterIdentification;
             public const long Redundancy = 2147483654;
             public const long NetworkRedundancy = 2147483658;
-            public const long FailureMode = 2147483655; // ParameterHelper.ParameterFailureMode
+            public const long FailureMode = ParameterHelper.ParameterFailureMode;
             public const long InputModuleArea = 16777218;
             public const long OutputModuleArea = 33554434;
             public const long RackEthernetBeEthernetNode = 327681;
@@ -31,8 +32,8 @@ namespace Evsatro.Devices
 
         public static class ExpansionBus
         {
-            public const long SegmentId = 2231369850; // ParameterHelper.ParameterProfibusPontoExpansionCable
-            public const long RemoteModuleType = 2231369851; // ParameterHelper.ParameterProfibusPontoConnectionModule
+            public const long SegmentId = ParameterHelper.ParameterProfibusPontoExpansionCable;
+            public const long RemoteModuleType = ParameterHelper.ParameterProfibusPontoConnectionModule;
         }
 
         public static class Ports
@@ -40,7 +41,7 @@ namespace Evsatro.Devices
             public const long NX5001_R = 2147483653;
             public const long P7000_RackTypeOnSecondaryService = 2231369729;
             public const long P7002_RackTopologyOnSecondaryService = 2231369728;
-            public const long P15032_DeviceList = 2147487760; // ParameterHelper.ParameterModulesInfo
+            public const long P15032_DeviceList = ParameterHelper.ParameterModulesInfo;
         }
 
         public static class SubParameters
@@ -69,8 +70,8 @@ namespace Evsatro.Devices
     /// </summary>
     public static class DEV_REDUNDANCY
     {
-        public const long NETWORK_REDUNDANCY = 2147483658;
-        public const long MAX_DEVICE_INPUT = 2147483671; // ParameterHelper.ParameterUseSpecificDiagnosticsToSlaves
+        public const long NETWORK_REDUNDANCY = ProfibusParameters.Common.NetworkRedundancy;
+        public const long MAX_DEVICE_INPUT = ParameterHelper.ParameterUseSpecificDiagnosticsToSlaves;
     }
 
     /// <summary>
@@ -86,7 +87,7 @@ namespace Evsatro.Devices
     /// </summary>
     public static class DiagSizeSlavesList
     {
-        public const long DiagSlaveVector = 2231369888; // ParameterHelper.ParameterSlaveMaxDiagDataLen
+        public const long DiagSlaveVector = ParameterHelper.ParameterSlaveMaxDiagDataLen;
     }
 
     /// <summary>
@@ -94,7 +95,7 @@ namespace Evsatro.Devices
     /// </summary>
     public static class GetPrmDataPropertyId
     {
-        public const long P0 = 327681; // ParameterHelper.ParameterDpParametersProfibusSlaveModule
+        public const long P0 = ParameterHelper.ParameterDpParametersProfibusSlaveModule;
     }
 
     /// <summary>
@@ -104,7 +105,7 @@ namespace Evsatro.Devices
     {
         public static class Common
         {
-            public const long ExportVisualElements = 2147484932; // ParameterHelper.ParameterRedundancyWithoutPanel
+            public const long ExportVisualElements = ParameterHelper.ParameterRedundancyWithoutPanel;
         }
     }
 

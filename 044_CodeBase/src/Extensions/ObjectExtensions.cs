@@ -17,7 +17,7 @@ namespace CodeBase.Extensions
         public static T GetObject<T>(this IEditor editor)
             where T : class
         {
-            return editor.GetObjectToModify().Object as T;
+            return editor.GetObject<T>(true);
         }
 
         /// <summary>
