@@ -15,8 +15,6 @@ namespace PELTELOR.ElreVia.PLCopenXML
     {
         internal static readonly IMessageCategory Category = new ImportMessageCategory();
 
-        internal List<IMessage> Messages { get; } = new List<IMessage>();
-
         public void ReportError(string stMessage)
         {
             Add(Severity.Error, stMessage);
@@ -63,9 +61,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
 
         private void Add(Severity severity, string stText)
         {
-            var message = new ImportMessage(severity, stText);
-            Messages.Add(message);
-            APEnvironment.MessageStorage.AddMessage(Category, message);
+            APEnvironment.MessageStorage.AddMessage(Category, new ImportMessage(severity, stText));
         }
 
         private sealed class ImportMessageCategory : IMessageCategory

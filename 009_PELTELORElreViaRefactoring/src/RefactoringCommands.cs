@@ -122,7 +122,6 @@ namespace PELTELOR.ElreVia.Refactoring
 			Guid objectGuid;
 			string stName;
 			GetRefactoringContext(out objectGuid, out stName);
-			APEnvironment.CrossReferenceService.FindReferences(objectGuid, stName);
 			string stOrder = RefactoringCommands.Prompt(Resources.PromptVariableOrder, string.Join(", ", RefactoringCommands.Signature(objectGuid).All.Select(v => v.Name)));
 			return stOrder == null ? null : new[] { objectGuid.ToString() }.Concat(stOrder.Split(',').Select(s => s.Trim())).ToArray();
 		}
