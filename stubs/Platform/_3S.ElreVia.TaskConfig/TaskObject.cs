@@ -23,24 +23,7 @@ namespace _3S.ElreVia.TaskConfig
         public IPouObject CreatePOU(string name) => new TaskPou { Name = name };
 
         /// <summary>The name the task stands under in the object manager.</summary>
-        public string Name => MetaObject?.Name ?? Find()?.Name;
-
-        /// <summary>The object manager's entry that holds this task (null in none).</summary>
-        private IMetaObjectStub Find()
-        {
-            var objects = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<ObjectManager>(_3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.SystemInstances));
-            foreach (int handle in objects?.ProjectHandles ?? new int[0])
-            {
-                foreach (System.Guid guid in objects.GetAllObjects(handle))
-                {
-                    if (objects.GetObjectToRead(handle, guid).Object == this)
-                    {
-                        return objects.GetMetaObjectStub(handle, guid);
-                    }
-                }
-            }
-            return null;
-        }
+        public string Name => MetaObject?.Name;
 
         public ITaskWatchdog Watchdog { get; } = new TaskWatchdog();
 
