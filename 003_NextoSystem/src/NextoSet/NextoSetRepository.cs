@@ -43,7 +43,11 @@ namespace NextoSet {
         if (plc == null) {
           return Enumerable.Empty<IMetaObjectStub>();
         }
-        return plc.GetPlcDevicesFrom().Where(stub => !Looks.Target.IsDevice(stub) && !Looks.Cpu.IsDevice(stub) && !Looks.Bus.IsDevice(stub));
+        // each device's identification is read once for the three looks
+        return plc.GetPlcDevicesFrom().Where(stub => {
+          var identification = stub.GetDeviceIdentification();
+          return !Looks.Target.IsDevice(identification) && !Looks.Cpu.IsDevice(identification) && !Looks.Bus.IsDevice(identification);
+        });
       }
 
       public IMetaObjectStub GetTargetDeviceFrom(IMetaObjectStub referenceStub) {
