@@ -73,22 +73,8 @@ namespace _3S.ElreVia.Frame
                 {
                     return true;
                 }
-                var tabs = new TabControl { Dock = DockStyle.Fill };
-                foreach (IConnectorEditor editor in CreateConnectorEditors(nProjectHandle, objectGuid, device))
-                {
-                    // The editor makes its pages when it is loaded.
-                    editor.Reload();
-                    foreach (IEditorPage page in editor.Pages)
-                    {
-                        var tab = new TabPage(page.PageName);
-                        page.Control.Dock = DockStyle.Fill;
-                        tab.Controls.Add(page.Control);
-                        tabs.TabPages.Add(tab);
-                    }
-                }
-                var window = new Form { Text = stName, Size = new System.Drawing.Size(800, 500) };
-                window.Controls.Add(tabs);
-                window.Show(this);
+                // Each editor makes its pages when it is loaded.
+                ShowPages(stName, CreateConnectorEditors(nProjectHandle, objectGuid, device).SelectMany(editor => { editor.Reload(); return editor.Pages; }));
             }
             catch (Exception ex)
             {

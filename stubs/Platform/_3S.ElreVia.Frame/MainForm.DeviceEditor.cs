@@ -2,6 +2,7 @@
 // factory's editor (a window with a tab per editor page; the editor saves its pages into the device
 // when the window closes); other devices open with their connectors' editors.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using _3S.ElreVia.DeviceEditor;
@@ -18,9 +19,16 @@ namespace _3S.ElreVia.Frame
             {
                 return false;
             }
+            ShowPages(stName, editor.Pages).FormClosing += (s, e) => editor.Save(true);
+            return true;
+        }
+
+        /// <summary>Shows the pages in a window of their own, a tab per page.</summary>
+        private Form ShowPages(string stName, IEnumerable<IEditorPage> pages)
+        {
             var window = new Form { Text = stName, Size = new Size(800, 500) };
             var tabs = new TabControl { Dock = DockStyle.Fill };
-            foreach (IEditorPage page in editor.Pages)
+            foreach (IEditorPage page in pages)
             {
                 var tab = new TabPage(page.PageName);
                 page.Control.Dock = DockStyle.Fill;
@@ -28,9 +36,8 @@ namespace _3S.ElreVia.Frame
                 tabs.TabPages.Add(tab);
             }
             window.Controls.Add(tabs);
-            window.FormClosing += (s, e) => editor.Save(true);
             window.Show(this);
-            return true;
+            return window;
         }
     }
 }
