@@ -47,8 +47,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         public void Compile(Guid applicationGuid)
         {
             // A build starts with an empty list of compile messages.
-            ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>().ClearMessages(
-                ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First());
+            var storage = ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>();
+            var category = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First();
+            storage.ClearMessages(category);
             var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
             AddLateLanguageModel?.Invoke(this, new AddLanguageModelEventArgs(applicationGuid));
@@ -56,14 +57,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 e.AddMessage(new CompileMessage(error));
             }
-            if (e.Messages.Any())
+            foreach (var message in e.Messages)
             {
-                var storage = ComponentManager.Singleton.GetSystemInstance<Messages.IMessageStorage>();
-                var category = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First();
-                foreach (var message in e.Messages)
-                {
-                    storage.AddMessage(category, message);
-                }
+                storage.AddMessage(category, message);
             }
             AfterCompile?.Invoke(this, e);
         }
