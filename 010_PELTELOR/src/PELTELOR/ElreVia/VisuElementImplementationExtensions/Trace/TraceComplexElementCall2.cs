@@ -1,5 +1,4 @@
 using System.Drawing;
-using PELTELOR.ElreVia.VisualPaintCommands;
 
 namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
 {
@@ -9,18 +8,6 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
 	/// </summary>
 	internal class TraceComplexElementCall2
 	{
-		internal static long GetFontFlags(FontStyle style)
-		{
-			FontStyleFlags flags = FontStyleFlags.FS_NORMAL;
-			if ((style & FontStyle.Bold) != 0)
-				flags |= FontStyleFlags.FS_BOLD;
-			if ((style & FontStyle.Italic) != 0)
-				flags |= FontStyleFlags.FS_ITALIC;
-			if ((style & FontStyle.Underline) != 0)
-				flags |= FontStyleFlags.FS_UNDERLINE;
-			if ((style & FontStyle.Strikeout) != 0)
-				flags |= FontStyleFlags.FS_STRIKEOUT;
-			return (long)flags;
-		}
+		internal static long GetFontFlags(FontStyle style) => (long)VisualElem.FontFlagUtilities.FontStyleFlagsFromFontStyle(style);
 	}
 }
