@@ -57,7 +57,8 @@ namespace PELTELOR.ElreVia.Refactoring
 		/// </summary>
 		public bool Perform(int nProjectHandle, IRefactoringOperation operation, IList<ICrossReferenceNode> references)
 		{
-			List<Tuple<Guid, ITextDocument, ITextDocument2>> changes = new List<Tuple<Guid, ITextDocument, ITextDocument2>>();
+			// the object, whether the change is in its declaration (else in its body), and the changed text
+			List<Tuple<Guid, bool, ITextDocument2>> changes = new List<Tuple<Guid, bool, ITextDocument2>>();
 			using (new SourceProjectLock(nProjectHandle))
 			{
 				RefactoringPerforming?.Invoke(this, new RefactoringExecutionEventArgs(operation));
@@ -66,26 +67,36 @@ namespace PELTELOR.ElreVia.Refactoring
 					IPOUObject pou = mo.Object as IPOUObject;
 					if (pou == null)
 						continue;
-					foreach (ITextDocument document in new[] { (pou.Interface as ITextVarDeclObject)?.TextDocument, (pou.Implementation as ISTImplementationObject)?.TextDocument })
+					foreach (bool bInterface in new[] { true, false })
 					{
-						List<ICrossReferenceNode> nodes = references.Where(n => document != null && n.AccessInfo.Position.ObjectGuid == mo.ObjectGuid && document.FindLineById(n.Position) >= 0)
-							.OrderByDescending(n => document.FindLineById(n.Position)).ThenByDescending(n => n.PositionOffset).ToList();
+						ITextDocument document = TextDocument(pou, bInterface);
+						if (document == null)
+							continue;
+						List<ICrossReferenceNode> nodes = references.Where(n => n.AccessInfo.Position.ObjectGuid == mo.ObjectGuid)
+							.Select(n => new { Node = n, Line = document.FindLineById(n.Position) }).Where(n => n.Line >= 0)
+							.OrderByDescending(n => n.Line).ThenByDescending(n => n.Node.PositionOffset).Select(n => n.Node).ToList();
 						if (nodes.Count == 0)
 							continue;
 						ITextDocument2 copy = APEnvironment.CreateTextDocument();
 						CopyText(document, copy);
 						if (_helper.PerformStandardOperationForTextDocument(null, _helper.CreateCrossRefCollection(nodes, operation), mo.ObjectGuid, copy))
-							changes.Add(Tuple.Create(mo.ObjectGuid, document, copy));
+							changes.Add(Tuple.Create(mo.ObjectGuid, bInterface, copy));
 					}
 				}
 			}
-			foreach (Tuple<Guid, ITextDocument, ITextDocument2> change in changes)
+			foreach (Tuple<Guid, bool, ITextDocument2> change in changes)
 			{
 				IMetaObject mo = ((IObjectManager8)APEnvironment.ObjectMgr).GetObjectToModify(nProjectHandle, change.Item1);
-				CopyText(change.Item3, (ITextDocument2)change.Item2);
+				CopyText(change.Item3, (ITextDocument2)TextDocument((IPOUObject)mo.Object, change.Item2));
 				((IObjectManager8)APEnvironment.ObjectMgr).SetObject(mo, true, null);
 			}
 			return changes.Count > 0;
+		}
+
+		/// <summary>The POU's declaration or body text; null when it is no text.</summary>
+		private static ITextDocument TextDocument(IPOUObject pou, bool bInterface)
+		{
+			return bInterface ? (pou.Interface as ITextVarDeclObject)?.TextDocument : (pou.Implementation as ISTImplementationObject)?.TextDocument;
 		}
 
 		/// <summary>The text with the ids of its lines.</summary>
