@@ -1,3 +1,4 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -28,7 +29,7 @@ namespace Evsatro.DiagramEditor.ModulePages
         protected BaseConfigurationEditor()
             : base()
         {
-            AP.Frame.ViewClosing += OnViewClosing;
+            ((_3S.ElreVia.Core.Views.IFrame4)AP.Deps.Engine.Frame).ViewClosing += OnViewClosing;
         }
         #endregion
 
@@ -160,7 +161,7 @@ namespace Evsatro.DiagramEditor.ModulePages
                 }
             }
             //now we can unlatch our handler
-            AP.Frame.ViewClosing -= OnViewClosing;
+            ((_3S.ElreVia.Core.Views.IFrame4)AP.Deps.Engine.Frame).ViewClosing -= OnViewClosing;
         }
         #endregion
     }

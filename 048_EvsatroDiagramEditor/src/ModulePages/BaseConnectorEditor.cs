@@ -1,3 +1,4 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System.Collections.Generic;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.DeviceEditor;
@@ -55,7 +56,7 @@ public abstract class BaseConnectorEditor : BaseConfigurationEditor, IConnectorE
     /// </summary>
     public override void Reload()
     {
-        var objectManager = AP.ObjectManager;
+        var objectManager = (_3S.ElreVia.Core.Objects.IObjectManager8)AP.Deps.ObjectMgr;
         // Nothing is reloaded before a frame is set or after its project has been closed.
         if (_frame == null || !objectManager.ExistsProject(_frame.Editor.ProjectHandle))
             return;

@@ -1,4 +1,5 @@
 #region ***** Imports *****
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Globalization;
 using System.Collections.Generic;

@@ -428,7 +428,7 @@ namespace Evsatro.Devices.DeviceData
 
       return null;
     }
-    public static IEnumerable<Configuration> FindConfigurationsForDevice(Guid deviceId, int projectHandle, Configuration ignoredConfiguration)
+    public static IEnumerable<Configuration> FindConfigurationsForDevice(Guid deviceId, int projectHandle, Configuration ignoredConfiguration = null)
     {
       {
         foreach (Configuration configuration in GetAvailableConfigurations(projectHandle))

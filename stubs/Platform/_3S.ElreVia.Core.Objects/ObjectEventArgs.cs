@@ -33,6 +33,15 @@ namespace _3S.ElreVia.Core.Objects
             : base(projectHandle, objectGuid)
         {
         }
+
+        public ObjectModifiedEventArgs(int projectHandle, Guid objectGuid, IEditor editor)
+            : base(projectHandle, objectGuid)
+        {
+            Editor = editor;
+        }
+
+        /// <summary>The editor the change was made through; null for a change from elsewhere.</summary>
+        public IEditor Editor { get; }
     }
 
     public class ObjectMovedEventArgs : ObjectEventArgs

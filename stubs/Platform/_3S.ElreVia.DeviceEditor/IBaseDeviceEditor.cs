@@ -3,5 +3,10 @@ namespace _3S.ElreVia.DeviceEditor
 {
     public interface IBaseDeviceEditor
     {
+        IEditorPage[] Pages { get; }
+    }
+
+    public interface IBaseDeviceEditor2 : IBaseDeviceEditor
+    {
     }
 }

@@ -9,7 +9,7 @@ namespace _3S.ElreVia.DeviceEditor
     {
         IEditor Editor { get; }
 
-        IDeviceObject GetDeviceObject(bool bToModify);
+        IDeviceObject GetDeviceObject(bool doModify);
     }
 
     public interface IConnectorEditorFrame : IDeviceEditorFrame

@@ -19,5 +19,7 @@ namespace _3S.ElreVia.DeviceEditor
 
     public interface IEditorPage3 : IEditorPage2
     {
+        /// <summary>Selects the text at the position (a search result found in the page).</summary>
+        void Select(long nPosition, int nLength);
     }
 }

@@ -126,9 +126,9 @@ namespace _3S.ElreVia.DeviceObject
         public IEnumerator GetEnumerator() => _parameters.GetEnumerator();
 
         /// <summary>The adapters that hold the modules plugged at this connector.</summary>
-        public List<IAdapter> AdapterList { get; } = new List<IAdapter>();
+        public AdapterCollection AdapterList { get; } = new AdapterCollection();
 
-        public IEnumerable Adapters => AdapterList;
+        public IAdapterList Adapters => AdapterList;
 
         /// <summary>Adds the parameter, and returns the connector.</summary>
         public Connector Add(Parameter parameter)

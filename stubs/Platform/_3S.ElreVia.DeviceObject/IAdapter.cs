@@ -15,4 +15,17 @@ namespace _3S.ElreVia.DeviceObject
     public interface IFixedAdapter : IAdapter
     {
     }
+
+    /// <summary>The adapters of a connector, by index.</summary>
+    public interface IAdapterList : System.Collections.IEnumerable
+    {
+        int Count { get; }
+
+        IAdapter this[int nIndex] { get; }
+    }
+
+    /// <summary>A connector's adapters as a list that can be added to.</summary>
+    public class AdapterCollection : List<IAdapter>, IAdapterList
+    {
+    }
 }

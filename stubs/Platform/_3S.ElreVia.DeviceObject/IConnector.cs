@@ -8,7 +8,7 @@ namespace _3S.ElreVia.DeviceObject
     {
         IParameterSet HostParameterSet { get; }
 
-        IEnumerable Adapters { get; }
+        IAdapterList Adapters { get; }
 
         int ModuleType { get; }
 

@@ -16,6 +16,9 @@ namespace CodeBaseUI.DeviceEditor
 
         public IDeviceEditorFrame DeviceEditorFrame { get; set; }
 
+        /// <summary>True when only the editor's own pages are shown, without the host's generic device pages.</summary>
+        public virtual bool HideGenericEditor => true;
+
         public IEditorPage[] Pages
         {
             get

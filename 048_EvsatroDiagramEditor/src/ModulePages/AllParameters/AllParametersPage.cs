@@ -1,7 +1,7 @@
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.DiagramEditor.ModulePages.GeneralParameters;
+using Evsatro.Forms.ModulePages.GeneralParameters; // 053's control is the copy built
 using Evsatro.Resources;
 using Evsatro.Utilities;
 using System;

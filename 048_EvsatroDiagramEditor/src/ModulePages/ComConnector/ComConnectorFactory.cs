@@ -1,4 +1,4 @@
-using _3S.ElreVia.Device;
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.Core.Components;

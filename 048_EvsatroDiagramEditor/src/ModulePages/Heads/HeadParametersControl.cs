@@ -1,3 +1,4 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -10,7 +11,6 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.Base;
 using Evsatro.Devices.ModuleBindings.CPUs;
 using DeviceBinding;
 

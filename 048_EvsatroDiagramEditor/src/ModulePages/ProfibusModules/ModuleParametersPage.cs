@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using Evsatro.DiagramEditor.ModulePages.GeneralParameters;
+using Evsatro.Forms.ModulePages.GeneralParameters; // 053's control is the copy built
 using Evsatro.Resources;
 using Evsatro.Utilities;
 
