@@ -95,7 +95,7 @@ namespace Evsatro.Devices
     /// </summary>
     public static class GetPrmDataPropertyId
     {
-        public const long P0 = ParameterHelper.ParameterDpParametersProfibusSlaveModule;
+        public const long P0 = ParameterHelper.ParameterDpParametersProfibus;
     }
 
     /// <summary>

@@ -4,13 +4,15 @@
 //     <Name>A PLC</Name>
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
-//       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent)
+//       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
+//        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
 //       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
-//       <Component Identifier="hsa" Type="BYTE"><Default>5</Default><Min>0</Min></Component> ... (of a structure)
+//       <Component Identifier="hsa" Type="BYTE"><Default>5</Default><Min>0</Min></Component> ... (of a structure;
+//        a component of a structured type holds its own components)
 //     </Parameter>
 //     <AdditionalFile Key="Common.File.EDS.NativeDescription">Adapter.eds</AdditionalFile> ... (beside the description)
 //     <Type Name="localTypes:Pair">STRUCT First : INT; Second : INT; END_STRUCT</Type> ... (the local types)
@@ -47,6 +49,7 @@ namespace _3S.ElreVia.Core.Device
                 {
                     made.Add(Parameter.FromDescription(parameter));
                 }
+                made.AllowedPages = connector.Elements("AllowedPage").Select(page => page.Value.Trim()).ToArray();
                 if (connector.Element("Slot") != null)
                 {
                     made.AdapterList.Add(new SlotAdapter(System.Guid.Empty));

@@ -61,7 +61,7 @@ namespace _3S.ElreVia.DeviceEditor
         /// <summary>
         /// Opens the editor of the device object as the host does: of the registered device editor
         /// factories the one that matches the device best (a match above 0) creates the editor, which
-        /// gets a frame over the object. Null when no factory matches.
+        /// gets a frame over the object and is loaded. Null when no factory matches.
         /// </summary>
         public static IDeviceEditor OpenDeviceEditor(int nProjectHandle, Guid objectGuid)
         {
@@ -86,6 +86,8 @@ namespace _3S.ElreVia.DeviceEditor
             }
             IDeviceEditor editor = best.Create(device, null);
             editor.DeviceEditorFrame = frame;
+            // The editor makes its pages when it is loaded.
+            editor.Reload();
             return editor;
         }
 

@@ -24,7 +24,7 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>A copy for the copy of the device, with copies of the parameters and slots.</summary>
         internal Connector CloneFor(IDeviceObject device)
         {
-            var copy = new Connector { ConnectorId = ConnectorId, Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems };
+            var copy = new Connector { ConnectorId = ConnectorId, Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems, AllowedPages = AllowedPages };
             foreach (Parameter parameter in _parameters)
             {
                 copy.Add(parameter.CloneParameter());

@@ -185,7 +185,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool HasSubElements => SubElements != null && SubElements.Count > 0;
 
-        public IDataElementCollection SubElements { get; set; }
+        /// <summary>The sub-elements; none (an empty collection) for an elementary parameter.</summary>
+        public IDataElementCollection SubElements { get; set; } = new DataElementCollection();
 
         public bool IsEnumeration => EnumerationValue != null;
 

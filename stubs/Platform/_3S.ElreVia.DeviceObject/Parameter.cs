@@ -94,15 +94,22 @@ namespace _3S.ElreVia.DeviceObject
                 parameter.OnlineAccess = online;
                 parameter.CanWatch = online != AccessRight.None;
             }
+            AddComponents(parameter, description);
+            return parameter;
+        }
+
+        /// <summary>The Component elements of the description as sub-elements, each with its own components.</summary>
+        private static void AddComponents(Parameter parent, XElement description)
+        {
             foreach (XElement component in description.Elements("Component"))
             {
                 string value = (string)component.Element("Default") ?? string.Empty;
-                Parameter element = parameter.AddSubElement((string)component.Attribute("Identifier"), (string)component.Attribute("Type") ?? string.Empty, value);
+                Parameter element = parent.AddSubElement((string)component.Attribute("Identifier"), (string)component.Attribute("Type") ?? string.Empty, value);
                 element.DefaultValue = value;
                 element.MinValue = (string)component.Element("Min");
                 element.MaxValue = (string)component.Element("Max");
+                AddComponents(element, component);
             }
-            return parameter;
         }
 
         /// <summary>The bits of an elementary type ("std:" prefix or not), or of an array "ARRAY [a..b] OF type"; 1 for others.</summary>
