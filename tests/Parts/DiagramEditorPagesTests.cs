@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.DiagramEditor.ModulePages.AllParameters;
+using Evsatro.DiagramEditor.ModulePages.ComConnector;
 using Evsatro.DiagramEditor.ModulePages.Profibus.Dpv1;
 using Evsatro.DiagramEditor.ModulePages.ProfibusModules;
 using Xunit;
@@ -30,7 +31,16 @@ namespace Tests.Parts
             Write(folder, "dpv1head", ProfibusDevices.Slave, "0BB0 5065", "<Connector ModuleType='33' Role='Child'>"
                 + "<Parameter ParameterId='327680' Type='TSlavePrmData'><Name>SlavePrmData</Name><Component Identifier='userPrmData' Type='TUsrPrmData'>"
                 + "<Component Identifier='userParameter' Type='std:BYTE'><Default>[192, 5]</Default></Component></Component></Parameter></Connector>");
+            // A CPU module of the Nexto set with an explicit serial (COM) connector.
+            Write(folder, "comcpu", 42, Evsatro.Devices.ShapeControllers.Modules.NX5110.DeviceIdentificationId, "<Connector ModuleType='60002' Role='Parent' Explicit='true'><Adapter />"
+                + string.Concat(new[] { 0, 6, 10, 12, 13 }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:DINT'><Name>P" + id + "</Name><Default>0</Default></Parameter>"))
+                + Choice(1, "Type", "0", "RS-232", "1", "RS-485") + Choice(2, "Baudrate", "9600", "9600", "115200", "115200") + Choice(3, "Parity", "0", "None", "1", "Even")
+                + Choice(4, "DataBits", "8", "8", "7", "7") + Choice(5, "StopBits", "1", "1", "2", "2") + Choice(7, "Mode", "0", "Normal", "1", "Extended") + "</Connector>");
         }
+
+        private static string Choice(int id, string name, string first, string firstText, string second, string secondText) =>
+            "<Parameter ParameterId='" + id + "' Type='std:DINT'><Name>" + name + "</Name><Default>" + first + "</Default><Enum Value='" + first + "'>" + firstText
+            + "</Enum><Enum Value='" + second + "'>" + secondText + "</Enum></Parameter>";
 
         private static void Write(string folder, string file, int type, string id, string content) =>
             File.WriteAllText(Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>" + type + "</Type><Id>" + id
@@ -38,10 +48,10 @@ namespace Tests.Parts
 
         private static (TestProject, Guid) AddDevice(int type, string id, string name)
         {
-            Install();
             // The program's start gives the engine its frame (the editors watch its views closing).
             var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             engine.Frame = engine.Frame ?? _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+            Install();
             var project = CorePlatform.CreateProject();
             return (project, ProfibusDevices.Add(project, project.Plc, type, id, name));
         }
@@ -82,6 +92,20 @@ namespace Tests.Parts
 
             var read = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
             Assert.False(Evsatro.Devices.ProfibusHelper.GetProfibusDpv1Status(read));
+        }
+
+        [Fact]
+        public void TheSerialConnectorOfANextoCpuOpensInTheComPageAndSavesTheChosenBaudRate()
+        {
+            var (project, device) = AddDevice(42, Evsatro.Devices.ShapeControllers.Modules.NX5110.DeviceIdentificationId, "Cpu");
+            var cpu = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
+            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, device, cpu).OfType<ComConnectorEditor>().Single();
+            editor.Reload();
+            var baudrate = (ComboBox)editor.Pages.Single().Control.Controls.Find("cmbBaudrate", true).Single();
+            baudrate.SelectedIndex = 1;
+            editor.Save(true);
+
+            Assert.Equal("115200", ProfibusDevices.Connector(project, device, 60002).HostParameterSet.GetParameter(2).Value);
         }
     }
 }

@@ -5,7 +5,6 @@ using Evsatro.Devices.VickieDevices;
 using NextoSet;
 using System.Linq;
 using Evsatro.Devices.ShapeControllers.Modules;
-using static Evsatro.Devices.DeviceCategories;
 using static Evsatro.Devices.DeviceFamilies;
 
 namespace Evsatro.DiagramEditor.VickieDevices

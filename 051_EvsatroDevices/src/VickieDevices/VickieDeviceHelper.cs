@@ -85,7 +85,7 @@ namespace Evsatro.Devices.VickieDevices
         /// </summary>
         /// <param name="cpu">The cpu.</param>
         /// <returns>A <see cref="TargetCpuPair" /> for the provided <paramref name="cpu" />.</returns>
-        public static TargetCpuPair ToTargetCpuPair(ICpuBase cpu)
+        public static TargetCpuPair ToTargetCpuPair(this ICpuBase cpu)
         {
             // Throws before any property of the cpu is read.
             cpu.RequireArgNotNull(nameof(cpu));

@@ -5,7 +5,8 @@
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
-//        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows)
+//        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows; Explicit="true" makes it an
+//        object of its own below the device, an <Adapter /> holds the devices plugged below it)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
@@ -50,6 +51,11 @@ namespace _3S.ElreVia.Core.Device
                     made.Add(Parameter.FromDescription(parameter));
                 }
                 made.AllowedPages = connector.Elements("AllowedPage").Select(page => page.Value.Trim()).ToArray();
+                made.IsExplicit = (bool?)connector.Attribute("Explicit") ?? false;
+                if (connector.Element("Adapter") != null)
+                {
+                    made.AdapterList.Add(new SlotAdapter());
+                }
                 if (connector.Element("Slot") != null)
                 {
                     made.AdapterList.Add(new SlotAdapter(System.Guid.Empty));

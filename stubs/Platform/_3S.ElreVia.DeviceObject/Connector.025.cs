@@ -21,10 +21,18 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>The editor pages the description allows; none unless set.</summary>
         public string[] AllowedPages { get; set; } = new string[0];
 
-        /// <summary>A copy for the copy of the device, with copies of the parameters and slots.</summary>
+        /// <summary>A copy for the copy of the device, with copies of the parameters and slots (an explicit one of an explicit connector).</summary>
         internal Connector CloneFor(IDeviceObject device)
         {
-            var copy = new Connector { ConnectorId = ConnectorId, Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems, AllowedPages = AllowedPages };
+            Connector copy = IsExplicit ? new ExplicitConnector() : new Connector();
+            copy.ConnectorId = ConnectorId;
+            copy.Device = device;
+            copy.ModuleType = ModuleType;
+            copy.ConnectorRole = ConnectorRole;
+            copy.Interface = Interface;
+            copy.CustomItems = CustomItems;
+            copy.AllowedPages = AllowedPages;
+            copy.IsExplicit = IsExplicit;
             foreach (Parameter parameter in _parameters)
             {
                 copy.Add(parameter.CloneParameter());
