@@ -15,6 +15,8 @@ namespace Nevron.GraphicsCore
 
         public float Y { get; set; }
 
+        public PointF ToPointF() => new PointF(X, Y);
+
         public static implicit operator PointF(NPointF point) => new PointF(point.X, point.Y);
 
         public static implicit operator NPointF(PointF point) => new NPointF(point.X, point.Y);

@@ -21,7 +21,7 @@ namespace Evsatro.Devices.ProjectUpdate
                 // The first mapping that returns a non-empty string wins. If none does, the result
                 // is null.
                 var availableSoftwareVersion =
-                    AP.Deps.MappingDeviceVersions.Select(
+                    Evsatro.Devices.AP.Deps.MappingDeviceVersions.Select(
                         v => v.GetOldSoftwareVersion(deviceId, deviceVersion)).FirstOrDefault(
                         constraint => !string.IsNullOrEmpty(constraint));
 

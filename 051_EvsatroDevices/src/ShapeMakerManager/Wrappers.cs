@@ -18,6 +18,18 @@ namespace ShapeMakerManager.Wrappers
 
         /// <summary>The diagram's own shape object.</summary>
         object ShapeObject { get; }
+
+        /// <summary>The top-left corner of the shape in the diagram.</summary>
+        System.Drawing.PointF Location { get; set; }
+
+        float Width { get; }
+
+        float Height { get; }
+
+        /// <summary>The drawing order: a shape with a lower ZOrder is drawn under one with a higher.</summary>
+        int ZOrder { get; set; }
+
+        object Tag { get; set; }
     }
 
     /// <summary>

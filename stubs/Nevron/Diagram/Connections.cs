@@ -61,16 +61,24 @@ namespace Nevron.Diagram
             }
         }
 
+        /// <summary>The port this (outward) point is glued to.</summary>
+        public NPort InwardPort { get; private set; }
+
         protected virtual void Link(NConnectionPoint inward)
         {
             ConnectedPoints.Add(inward);
             inward.ConnectedPoints.Add(this);
+            InwardPort = inward as NPort;
         }
 
         protected virtual void Unlink(NConnectionPoint other)
         {
             ConnectedPoints.Remove(other);
             other.ConnectedPoints.Remove(this);
+            if (InwardPort == other)
+            {
+                InwardPort = null;
+            }
         }
     }
 
@@ -80,26 +88,8 @@ namespace Nevron.Diagram
         /// <summary>True for a port that connects to other ports' inward side.</summary>
         public bool IsOutward { get; set; }
 
-        /// <summary>The port this (outward) port is connected to.</summary>
-        public NPort InwardPort { get; private set; }
-
         /// <summary>The outward ports and plugs connected to this port.</summary>
         public NNodeList OutwardPorts => ConnectedPoints;
-
-        protected override void Link(NConnectionPoint inward)
-        {
-            base.Link(inward);
-            InwardPort = inward as NPort;
-        }
-
-        protected override void Unlink(NConnectionPoint other)
-        {
-            base.Unlink(other);
-            if (InwardPort == other)
-            {
-                InwardPort = null;
-            }
-        }
     }
 
     [Serializable]
@@ -118,25 +108,7 @@ namespace Nevron.Diagram
     [Serializable]
     public class NPlug : NConnectionPoint
     {
-        /// <summary>The port the plug is glued to.</summary>
-        public NPort InwardPort { get; private set; }
-
         public override NPointF Location => InwardPort != null ? InwardPort.Location : base.Location;
-
-        protected override void Link(NConnectionPoint inward)
-        {
-            base.Link(inward);
-            InwardPort = inward as NPort;
-        }
-
-        protected override void Unlink(NConnectionPoint other)
-        {
-            base.Unlink(other);
-            if (InwardPort == other)
-            {
-                InwardPort = null;
-            }
-        }
     }
 
     [Serializable]

@@ -95,7 +95,16 @@ namespace Nevron.Diagram
 
         public NDocumentSettings Settings { get; } = new NDocumentSettings();
 
+        /// <summary>Which way the drawing's bounds follow its content.</summary>
+        public AutoBoundsMode AutoBoundsMode { get; set; }
+
         protected internal override IEnumerable<NDiagramElement> Children => new NDiagramElement[] { ActiveLayer };
+    }
+
+    public enum AutoBoundsMode
+    {
+        None,
+        Both
     }
 
     /// <summary>The document's history: operations on its elements, undone and redone against it.</summary>

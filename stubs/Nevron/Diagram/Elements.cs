@@ -132,6 +132,8 @@ namespace Nevron.Diagram
     [Serializable]
     public class NLayer : NDiagramElementCollection
     {
+        /// <summary>The direct child with the given id, or null.</summary>
+        public INElement GetChildFromUniqueId(Guid uniqueId) => Children.FirstOrDefault(c => c.UniqueId == uniqueId);
     }
 
     [Flags]
@@ -226,6 +228,12 @@ namespace Nevron.Diagram
         public NPortCollection Ports { get; }
 
         public NPlugCollection Plugs { get; }
+
+        /// <summary>The shape's outward port that is glued to another shape's port, or null.</summary>
+        public NPort ConnectedOutwardPort => Ports.OfType<NPort>().FirstOrDefault(p => p.IsOutward && p.InwardPort != null);
+
+        /// <summary>The history of the document the shape stands in.</summary>
+        public NDocumentHistoryService HistoryService => Document?.HistoryService;
 
         protected internal override IEnumerable<NDiagramElement> Children => new NDiagramElement[] { Ports, Plugs };
 

@@ -13,6 +13,8 @@ namespace Nevron.Diagram
         }
 
         public bool Processed { get; set; }
+
+        public bool Handled { get; set; }
     }
 
     public class NNodeKeyEventArgs : NNodeEventArgs
@@ -26,7 +28,15 @@ namespace Nevron.Diagram
 
         public Keys KeyCode => KeyEventArgs.KeyCode;
 
+        public bool Alt => KeyEventArgs.Alt;
+
+        public bool Control => KeyEventArgs.Control;
+
+        public bool Shift => KeyEventArgs.Shift;
+
         public bool Processed { get; set; }
+
+        public bool Handled { get; set; }
     }
 
     public class NConnectionEventArgs : EventArgs

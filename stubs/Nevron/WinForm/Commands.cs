@@ -51,14 +51,14 @@ namespace Nevron.Diagram.WinForm.Commands
         public NDiagramCommander()
         {
             Commands = new NDiagramCommandCollection();
-            Add(DiagramCommand.ToggleGridVisible, view => view.GridVisible = !view.GridVisible);
-            Add(DiagramCommand.ToggleRulersVisible, view => view.RulersVisible = !view.RulersVisible);
+            Add(DiagramCommand.ToggleGridVisible, view => view.Grid.Visible = !view.Grid.Visible);
+            Add(DiagramCommand.ToggleRulersVisible, view => view.HorizontalRuler.Visible = view.VerticalRuler.Visible = !view.HorizontalRuler.Visible);
             Add(DiagramCommand.ToggleShowPorts, view => view.GlobalVisibility.ShowPorts = !view.GlobalVisibility.ShowPorts);
             Add(DiagramCommand.ToggleShowArrowHeads, view => view.GlobalVisibility.ShowArrowheads = !view.GlobalVisibility.ShowArrowheads);
             Add(DiagramCommand.ToggleShowShadows, view => view.GlobalVisibility.ShowShadows = !view.GlobalVisibility.ShowShadows);
-            Add(DiagramCommand.ZoomIn, view => view.Zoom *= 1.25f);
-            Add(DiagramCommand.ZoomOut, view => view.Zoom /= 1.25f);
-            Add(DiagramCommand.ToggleSnapTo, view => view.SnapToGrid = !view.SnapToGrid);
+            Add(DiagramCommand.ZoomIn, view => view.Zoom(view.ScaleX * 1.25f));
+            Add(DiagramCommand.ZoomOut, view => view.Zoom(view.ScaleX / 1.25f));
+            Add(DiagramCommand.ToggleSnapTo, view => view.SnapManager.SnapTo.Grid = !view.SnapManager.SnapTo.Grid);
         }
 
         private void Add(DiagramCommand id, Action<NView> action)

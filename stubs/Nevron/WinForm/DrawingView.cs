@@ -31,7 +31,17 @@ namespace Nevron.Diagram.WinForm
 
         public INNode FirstNode => Nodes.OfType<INNode>().FirstOrDefault();
 
-        public bool MultiSelect { get; set; } = true;
+        /// <summary>Selects the given nodes (and only them).</summary>
+        public void MultiSelect(NNodeList nodes)
+        {
+            DeselectAll();
+            foreach (INNode node in nodes)
+            {
+                Nodes.Add(node);
+                _view.EventSinkService.OnNodeSelected(node);
+            }
+            _view.Invalidate();
+        }
 
         public void SingleSelect(INNode node)
         {
@@ -137,14 +147,32 @@ namespace Nevron.Diagram.WinForm
 
         public bool ShowMessages { get; set; }
 
-        public bool GridVisible { get; set; }
+        public NVisibleElement Grid { get; } = new NVisibleElement();
 
-        public bool RulersVisible { get; set; }
+        public NVisibleElement HorizontalRuler { get; } = new NVisibleElement();
 
-        public bool SnapToGrid { get; set; }
+        public NVisibleElement VerticalRuler { get; } = new NVisibleElement();
+
+        public NSnapManager SnapManager { get; } = new NSnapManager();
+
+        public NTrackersManager TrackersManager { get; } = new NTrackersManager();
 
         /// <summary>The scale the document is drawn at.</summary>
-        public float Zoom { get; set; } = 1f;
+        public float ScaleX { get; private set; } = 1f;
+
+        /// <summary>Draws the document at the given scale.</summary>
+        public void Zoom(float scale)
+        {
+            ScaleX = scale;
+            Invalidate();
+        }
+
+        /// <summary>Raised (through the view's event sink) when a node leaves the selection.</summary>
+        public event NodeEventHandler NodeDeselected
+        {
+            add { EventSinkService.NodeDeselected += value; }
+            remove { EventSinkService.NodeDeselected -= value; }
+        }
 
         public NBinaryState DesignTimeState { get; set; }
 
@@ -234,7 +262,7 @@ namespace Nevron.Diagram.WinForm
 
         private NShape ShapeAt(Point point)
         {
-            var at = new PointF((point.X - _scroll.X) / Zoom, (point.Y - _scroll.Y) / Zoom);
+            var at = new PointF((point.X - _scroll.X) / ScaleX, (point.Y - _scroll.Y) / ScaleX);
             return Shapes.Where(s => !(s is NRoutableConnector)).OrderByDescending(s => s.ZOrder).FirstOrDefault(s => s.Bounds.Contains(at));
         }
 
@@ -242,7 +270,7 @@ namespace Nevron.Diagram.WinForm
         {
             base.OnPaint(e);
             e.Graphics.TranslateTransform(_scroll.X, _scroll.Y);
-            e.Graphics.ScaleTransform(Zoom, Zoom);
+            e.Graphics.ScaleTransform(ScaleX, ScaleX);
             foreach (NShape shape in Shapes.OrderBy(s => s is NRoutableConnector).ThenBy(s => s.ZOrder))
             {
                 shape.Paint(e.Graphics, Selection.Nodes.Contains(shape));
@@ -296,8 +324,8 @@ namespace Nevron.Diagram.WinForm
             base.OnMouseUp(e);
             if (_dragged != null && e.Location != _dragStart)
             {
-                float dx = _dragged.Protection.MoveX ? 0 : (e.X - _dragStart.X) / Zoom;
-                float dy = _dragged.Protection.MoveY ? 0 : (e.Y - _dragStart.Y) / Zoom;
+                float dx = _dragged.Protection.MoveX ? 0 : (e.X - _dragStart.X) / ScaleX;
+                float dy = _dragged.Protection.MoveY ? 0 : (e.Y - _dragStart.Y) / ScaleX;
                 if (dx != 0 || dy != 0)
                 {
                     _dragged.Location = new NPointF(_dragOrigin.X + dx, _dragOrigin.Y + dy);
@@ -321,6 +349,31 @@ namespace Nevron.Diagram.WinForm
             base.OnKeyUp(e);
             Document?.EventSinkService.OnNodeKeyUp(Selection.FirstNode, e);
         }
+    }
+
+    public class NVisibleElement
+    {
+        public bool Visible { get; set; }
+    }
+
+    public class NSnapTo
+    {
+        public bool Grid { get; set; }
+    }
+
+    public class NSnapManager
+    {
+        public NSnapTo SnapTo { get; } = new NSnapTo();
+    }
+
+    /// <summary>Which trackers the view shows around a selected shape.</summary>
+    public class NTrackersManager
+    {
+        public bool ShowRotatatedBoundsTrackers { get; set; } = true;
+
+        public bool ShowRotationTrackers { get; set; } = true;
+
+        public bool ShowPinPointTrackers { get; set; } = true;
     }
 
     /// <summary>The view's controller with its tools.</summary>

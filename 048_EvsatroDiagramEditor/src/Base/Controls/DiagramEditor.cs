@@ -211,7 +211,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 if (device.DeviceObject != null)
                 {
                     var categories = DeviceCategories.GetCategoryAncestors(device.DeviceObject.DeviceInfo.Categories[0]);
-                    if (DeviceCategories.HasCategory(categories, DeviceCategories.Category41000_IOModule))
+                    if (DeviceCategories.HasCategory(categories, DeviceCategories.IOModulesCategory))
                     {
                         totalOfIOModules++;
                     }
@@ -256,7 +256,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 if (device.DeviceObject != null)
                 {
                     var categories = DeviceCategories.GetCategoryAncestors(device.DeviceObject.DeviceInfo.Categories[0]);
-                    if (DeviceCategories.HasCategory(categories, DeviceCategories.Category41000_IOModule))
+                    if (DeviceCategories.HasCategory(categories, DeviceCategories.IOModulesCategory))
                     {
                         numberIoModules++;
                     }
@@ -385,7 +385,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 if (device.DeviceObject != null)
                 {
                     var categories = DeviceCategories.GetCategoryAncestors(device.DeviceObject.DeviceInfo.Categories[0]);
-                    if (DeviceCategories.HasCategory(categories, DeviceCategories.Category41000_IOModule))
+                    if (DeviceCategories.HasCategory(categories, DeviceCategories.IOModulesCategory))
                     {
                         numberIoModules++;
                     }
@@ -516,7 +516,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 if (device != null)
                 {
                     var categories = DeviceCategories.GetCategoryAncestors(device.DeviceObject.DeviceInfo.Categories[0]);
-                    if (DeviceCategories.HasCategory(categories, DeviceCategories.Category41000_IOModule))
+                    if (DeviceCategories.HasCategory(categories, DeviceCategories.IOModulesCategory))
                     {
                         numberIoModules++;
                     }
@@ -1119,7 +1119,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
         /// </summary>
         private static void RemoveDeleteProtection(DeviceBase device)
         {
-            device.Data.Attributes &= ~DeviceAttributes.LockedForDeletion;
+            device.Data.Attributes &= ~DeviceAttributes.PreventDeletion;
         }
 
         /// <summary>
@@ -1149,7 +1149,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
             Pause();
             foreach (DeviceDataBase configItem in _configuration)
             {
-                if ((configItem.Attributes & DeviceAttributes.PlaceholderDevice) == DeviceAttributes.PlaceholderDevice)
+                if ((configItem.Attributes & DeviceAttributes.NoDeviceShape) == DeviceAttributes.NoDeviceShape)
                 {
                     continue;
                 }
@@ -1237,7 +1237,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 else
                 {
                     // A placeholder device without a stored position stays where it is.
-                    if ((device.Data.Attributes & DeviceAttributes.PlaceholderDevice) != DeviceAttributes.PlaceholderDevice)
+                    if ((device.Data.Attributes & DeviceAttributes.NoDeviceShape) != DeviceAttributes.NoDeviceShape)
                     {
                         orphanedElements.Add(device.GetShape());
                     }
@@ -1358,7 +1358,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
         {
             foreach (var device in ToDevicesDatas(nodes))
             {
-                if ((device.Attributes & DeviceAttributes.LockedForDeletion) == DeviceAttributes.LockedForDeletion)
+                if ((device.Attributes & DeviceAttributes.PreventDeletion) == DeviceAttributes.PreventDeletion)
                 {
                     return true;
                 }
@@ -1556,7 +1556,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
         {
             // A device with no outward connector that is not a CPU returns before the reverse
             // call.
-            if (device.ToShapeMaker().OutwardConnector == null && !device.GetIsCategory(DeviceCategories.Category49200_Cpu))
+            if (device.ToShapeMaker().OutwardConnector == null && !device.GetIsCategory(DeviceCategories.CablesCategory))
             {
                 return;
             }
@@ -2135,7 +2135,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 var deviceData = Configuration.GetDevice(node.UniqueId);
                 if (deviceData != null)
                 {
-                    args.Cancel |= ((deviceData.Attributes & DeviceAttributes.PreventUnplug) > 0);
+                    args.Cancel |= ((deviceData.Attributes & DeviceAttributes.PreventDisconnection) > 0);
                 }
             }
         }
@@ -2671,7 +2671,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
 
             var positions = new List<DeviceBase>(AllDevices);
 
-            if (device.GetIsCategory(DeviceCategories.Category49000_Backplane))
+            if (device.GetIsCategory(DeviceCategories.RacksCategory))
             {
                 // A backplane only ever moves back to 0, never forward.
                 if (device.Shape.ZOrder > 0)
@@ -2682,21 +2682,21 @@ namespace Evsatro.DiagramEditor.Base.Controls
             else
             {
                 int zorder;
-                if (device.GetIsCategory(DeviceCategories.Category40000_Module))
+                if (device.GetIsCategory(DeviceCategories.ModulesCategory))
                 {
-                    zorder = GetMinZOrder(positions, DeviceCategories.Category49100_Head);
+                    zorder = GetMinZOrder(positions, DeviceCategories.AccessoriesCategory);
                     if (zorder == -1)
                     {
-                        zorder = GetMinZOrder(positions, DeviceCategories.Category49200_Cpu);
+                        zorder = GetMinZOrder(positions, DeviceCategories.CablesCategory);
                     }
                     if (zorder != -1)
                     {
                         device.Shape.ZOrder = zorder;
                     }
                 }
-                else if (device.GetIsCategory(DeviceCategories.Category49100_Head))
+                else if (device.GetIsCategory(DeviceCategories.AccessoriesCategory))
                 {
-                    zorder = GetMinZOrder(positions, DeviceCategories.Category49200_Cpu);
+                    zorder = GetMinZOrder(positions, DeviceCategories.CablesCategory);
                     if (zorder != -1)
                     {
                         device.Shape.ZOrder = zorder;
@@ -2710,5 +2710,20 @@ namespace Evsatro.DiagramEditor.Base.Controls
             }
         }
         #endregion
+
+        /// <summary>
+        /// Gives the device with this id the name and shows it on its shape; an id the
+        /// configuration does not hold is ignored.
+        /// </summary>
+        protected void RenameDevice(Guid uniqueId, string name)
+        {
+            var data = _configuration?.GetDevice(uniqueId, false);
+            if (data == null)
+            {
+                return;
+            }
+            data.DeviceName = name;
+            GetDevice(FindShape(uniqueId))?.UpdateName();
+        }
     }
 }
