@@ -11,7 +11,6 @@ using CodeBase;
 using CodeBase.Customization;
 using CodeBase.Guids;
 using CodeBase.Messages;
-using CdsObjectsHelper.Common;
 using License.OccurrenceRegistry;
 using Protocols.PreventModification;
 using Evsatro.Devices.DeviceData.DevicesBase;

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Text;
 using CodeBase;
 using CodeBase.Customization;
-using Navigator.Components;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.Resources;
 

@@ -5,7 +5,6 @@ namespace Evsatro.DiagramEditor.Verifications
 	using System.Linq;
 
 	using _3S.ElreVia.Core.Device;
-	using _3S.ElreVia.Core.Engine;
 	using _3S.ElreVia.Core.Objects;
 	using _3S.ElreVia.DeviceObject;
 

@@ -39,4 +39,12 @@ namespace _3S.ElreVia.Core.Commands
 
         void ExecuteBatch(string[] arguments, ICommand originalCommand);
     }
+
+    /// <summary>A customization of a list command: it gives the subcommands and the batch arguments of an entry.</summary>
+    public interface ICustomizedListCommand : ICustomizedCommand
+    {
+        string[] GetSubcommands(IListCommand originalCommand);
+
+        string[] CreateBatchArguments(int index, bool invokedByContextMenu, IListCommand originalCommand);
+    }
 }

@@ -16,6 +16,7 @@ namespace _3S.ElreVia.Core.Commands
 
     public interface IListCommand2 : IListCommand
     {
+        string[] CreateBatchArguments(int nIndex, bool bInvokedByContextMenu);
     }
 
     public interface IListCommand3 : IListCommand2
@@ -24,6 +25,5 @@ namespace _3S.ElreVia.Core.Commands
 
     public interface IListCommand4 : IListCommand3
     {
-        string[] CreateBatchArguments(int nIndex, bool bInvokedByContextMenu);
     }
 }

@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.Device
 {
     [TypeGuid("{5E2B7C14-9A36-4F08-B1D2-7C6E5F4A3B29}")]
     [SystemInterface("_3S.ElreVia.Core.Device.IDeviceRepository")]
-    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3
+    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3, _3S.ElreVia.DeviceObject.IDeviceRepository7
     {
         public string Folder
         {

@@ -4,6 +4,7 @@ namespace _3S.ElreVia.Core.Objects
     public enum DuplicationMethod
     {
         Copy,
-        Clone
+        Clone,
+        Deep
     }
 }

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineApplication : IOnlineApplication9, IOnlineApplication13
+    public class OnlineApplication : IOnlineApplication9, IOnlineApplication13, IOnlineApplication16
     {
         private readonly OnlineManager _manager;
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);

@@ -1,7 +1,8 @@
-// Stand-in for the host platform: a service 048 (Evsatro.DiagramEditor) resolves through its AP; no member of it is called yet.
+// Stand-in for the host platform: the service that watches online operations and reports each one.
 namespace _3S.ElreVia.OnlineCommands
 {
     public interface IOnlineScout
     {
+        event System.EventHandler<_3S.ElreVia.Core.Online.OnlineEventArgs2> OperationDetected;
     }
 }

@@ -1,5 +1,3 @@
-extern alias Redundancy;
-
 using System;
 using System.Globalization;
 using System.IO;
@@ -13,9 +11,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.PlcLogicObject;
-using _3S.ElreVia.VisualObject;
 using _3S.ElreVia.POUObject;
-using Redundancy::_3S.ElreVia.RedundancyObject;
 using Evsatro.Devices;
 using Evsatro.Utilities;
 using EvsatroResources = Evsatro.Resources;
