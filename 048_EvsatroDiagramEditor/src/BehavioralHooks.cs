@@ -53,6 +53,7 @@ using _3S.ElreVia.LibManObject;
 using _3S.ElreVia.Redundancy;
 using _3S.ElreVia.TaskConfig;
 using _3S.ElreVia.ApplicationObject;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor
 {

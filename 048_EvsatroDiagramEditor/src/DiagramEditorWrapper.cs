@@ -734,7 +734,7 @@ namespace Evsatro.DiagramEditor {
                 foreach (System.Type type in exportableBinding.GetTypes()) {
                     adapter.AddDeviceBindType(new System.Type[] {type});
                 }
-                foreach (DeviceBinding.IDeviceBinding binding in adapter.LoadDevices(projectHandle, objectGuid, false)) {
+                foreach (CodeBase.DeviceBinding.IDeviceBinding binding in adapter.LoadDevices(projectHandle, objectGuid, false)) {
                     if (((object)binding).GetType().GetCustomAttributes(typeof(ImportExport.Attributes.DeviceExportableAttribute), true).Length!=0)
                      {
                         return true;
@@ -1236,7 +1236,7 @@ namespace Evsatro.DiagramEditor {
                 _3S.ElreVia.DeviceObject.IDeviceObject cpuDevice = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(stub.ProjectHandle);
                 int cpuProjectHandle = ((_3S.ElreVia.Core.Objects.IObject)cpuDevice).MetaObject.ProjectHandle;
                 bool hasRedundancy = Evsatro.Devices.Configurations.Helpers.RedundancyHelper.HasCpuRedundancyParameter(((_3S.ElreVia.Core.Objects.IObject)cpuDevice).MetaObject);
-                if (((object)deviceObject!=null && Evsatro.Devices.DeviceCategories.HasCategory(deviceObject.DeviceInfo.Categories, 43000)) & hasRedundancy && Evsatro.Devices.Configurations.Helpers.RedundancyHelper.GetRedundancyInfo(cpuProjectHandle)==CodeBase.Enuns.RedundancyInfoEnum.Redundancy)
+                if (((object)deviceObject!=null && Evsatro.Devices.DeviceCategories.HasCategory(deviceObject.DeviceInfo.Categories, 43000)) & hasRedundancy && Evsatro.Devices.Configurations.Helpers.RedundancyHelper.GetRedundancyInfo(cpuProjectHandle)==CodeBase.Enuns.RedundancyInfoEnum.NxosRedundancy)
                  {
                     stub = Evsatro.Devices.Configurations.Helpers.RedundancyHelper.GetPrimaryCpu(stub.ProjectHandle);
                 }

@@ -91,6 +91,8 @@ namespace Tests.Parts
         public void Save() { }
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
+        public void SetDirty() { }
+        public void SelectSVNode(ISVNode node, bool addToSelection) { }
     }
 
     internal abstract class TestObject : IObject

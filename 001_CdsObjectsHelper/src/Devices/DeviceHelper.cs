@@ -22,5 +22,15 @@ namespace CdsObjectsHelper.Devices
         {
             return CreateDevice(new ModuleIdentification { Type = type, Id = id, Version = version, ModuleId = moduleId });
         }
+
+        public void SetDisable(CodeObject.ObjectRef deviceRef, bool disable)
+        {
+            AP.Deps.EditorHelper.TryModifyAndSaveDevice(deviceRef, editor => SetDisable(editor, disable));
+        }
+
+        public void SetDisable(Editors.IEditorDevice editor, bool disable)
+        {
+            editor.GetObject(true).Disable = disable;
+        }
     }
 }

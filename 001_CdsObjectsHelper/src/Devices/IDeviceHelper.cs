@@ -16,5 +16,11 @@ namespace CdsObjectsHelper.Devices
 
         /// <summary>A new module of the device and module id.</summary>
         IDeviceObject CreateModule(int type, string id, string version, string moduleId);
+
+        /// <summary>Disables (or enables) the device and saves it.</summary>
+        void SetDisable(CodeObject.ObjectRef deviceRef, bool disable);
+
+        /// <summary>Disables (or enables) the device the editor has open for modifying.</summary>
+        void SetDisable(Editors.IEditorDevice editor, bool disable);
     }
 }

@@ -16,6 +16,11 @@ namespace CodeBase.DeviceBinding
             return new DeviceAdapter(deviceBindingTypes);
         }
 
+        public global::DeviceBinding.IDeviceAdapter Create()
+        {
+            return new DeviceAdapter();
+        }
+
         /// <summary>The classes of the assembly that bind a device (they carry a DeviceBind attribute).</summary>
         public IEnumerable<Type> ScanTypesFromAssembly(Assembly assembly)
         {

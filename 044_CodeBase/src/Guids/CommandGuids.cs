@@ -85,5 +85,10 @@ namespace CodeBase.Guids
         /// The host's delete command.
         /// </summary>
         public static readonly Guid DeleteCommandGuid = new Guid("{C5AAECF0-F55A-4864-871E-4584D1CCC9AF}");
+
+        /// <summary>
+        /// The host's command that runs a script file.
+        /// </summary>
+        public static readonly Guid ExecuteScriptCommand = new Guid("{b95b86c1-e203-4b01-9cdc-745bc26ff0a0}");
     }
 }

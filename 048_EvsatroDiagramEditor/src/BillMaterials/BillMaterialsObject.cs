@@ -3,7 +3,6 @@
 using System;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.StructureView;
 using CodeBase.Enuns;
 using Evsatro.Utilities;
 

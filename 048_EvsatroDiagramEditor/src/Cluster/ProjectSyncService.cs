@@ -7,6 +7,7 @@ using CodeBase;
 using CodeBase.Customization;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 
 #endregion
 

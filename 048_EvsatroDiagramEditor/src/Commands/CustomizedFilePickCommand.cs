@@ -6,10 +6,9 @@ using _3S.ElreVia.Core.Views;
 using CodeBase;
 using SafetySupport;
 using Evsatro.Devices;
-using Evsatro.DiagramEditor.Devices.Common;
-using Evsatro.DiagramEditor.Devices.V91;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor.Commands
 {

@@ -22,6 +22,9 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>The position of the object among its parent's children.</summary>
         int Index { get; }
+
+        /// <summary>The types of the objects embedded in the object (a POU's declaration and implementation).</summary>
+        Type[] EmbeddedObjectTypes { get; }
     }
 
     public interface IMetaObject
@@ -60,6 +63,9 @@ namespace _3S.ElreVia.Core.Objects
     public interface IObjectManager
     {
         Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index);
+
+        /// <summary>The project tree as a structured view (one view, whatever its guid).</summary>
+        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
 
         event ProjectSavingEventHandler ProjectSaving;
 

@@ -20,7 +20,5 @@ namespace _3S.ElreVia.Core.Objects
         string GetUniqueName(int nProjectHandle, Guid parentObjectGuid, Guid objectNamespace, string stName, ref Guid conflictingObjectGuid);
 
         IObjectRelationshipChecker ObjectRelationshipChecker { get; }
-
-        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
     }
 }

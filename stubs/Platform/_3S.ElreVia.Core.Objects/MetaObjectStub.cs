@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the stub of an object the in-memory object manager holds.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace _3S.ElreVia.Core.Objects
 {
@@ -56,5 +57,10 @@ namespace _3S.ElreVia.Core.Objects
         internal MetaObjectStub Parent { get; set; }
 
         public int Index => Parent == null ? -1 : Parent.SubObjects.IndexOf(ObjectGuid);
+
+        /// <summary>The types of the embedded objects the object's properties hold.</summary>
+        public Type[] EmbeddedObjectTypes => Object.GetType().GetProperties()
+            .Where(p => typeof(IEmbeddedObject).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0)
+            .Select(p => p.GetValue(Object)).OfType<IEmbeddedObject>().Select(e => e.GetType()).ToArray();
     }
 }

@@ -42,5 +42,10 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>Closes an open view.</summary>
         void CloseView(IView view);
+
+        IViewFactoryManager ViewFactoryManager { get; }
+
+        /// <summary>Opens the object in an editor view made by the editor view factory of the guid and shows it.</summary>
+        IEditorView OpenEditorView(_3S.ElreVia.Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter);
     }
 }

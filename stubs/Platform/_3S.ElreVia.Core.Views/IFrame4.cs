@@ -5,5 +5,8 @@ namespace _3S.ElreVia.Core.Views
     {
         /// <summary>Told before an open view closes; a handler may keep it open.</summary>
         event ViewCancelEventHandler ViewClosing;
+
+        /// <summary>Told when a view has been opened.</summary>
+        event ViewEventHandler ViewOpened;
     }
 }

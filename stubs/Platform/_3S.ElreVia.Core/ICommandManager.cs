@@ -16,6 +16,9 @@ namespace _3S.ElreVia.Core
     public interface ICommandManager2 : ICommandManager
     {
         void ExecuteCommand(Guid commandGuid, params string[] arguments);
+
+        /// <summary>Runs a standard command with the batch arguments it builds itself.</summary>
+        void ExecuteStandardCommand(Guid commandGuid, bool invokedByContextMenu);
     }
 
     public interface ICommandManager3 : ICommandManager2
@@ -23,6 +26,9 @@ namespace _3S.ElreVia.Core
         event EventHandler<CommandExecutingEventArgs> CommandExecuting;
 
         event EventHandler<CommandExecutedEventArgs> CommandExecuted;
+
+        /// <summary>Whether the registered command is shown, and no listener hides it.</summary>
+        bool IsCommandVisible(Guid commandGuid, bool contextMenu);
     }
 
     public interface ICommandManager7 : ICommandManager3

@@ -9,7 +9,7 @@ namespace _3S.ElreVia.Core
     {
         int Handle { get; }
 
-        Guid ActiveApplication { get; }
+        Guid ActiveApplication { get; set; }
 
         /// <summary>True for a library project.</summary>
         bool Library { get; }
@@ -29,5 +29,11 @@ namespace _3S.ElreVia.Core
 
         /// <summary>The nodes selected in the project tree (none: an empty array).</summary>
         _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; }
+
+        /// <summary>Marks the project as changed.</summary>
+        void SetDirty();
+
+        /// <summary>Selects the node in the project tree (added to the selection, or in its place).</summary>
+        void SelectSVNode(_3S.ElreVia.Core.Objects.ISVNode node, bool addToSelection);
     }
 }

@@ -59,5 +59,12 @@ namespace _3S.ElreVia.Core
 
         /// <summary>Set by the frame when the selection in its project tree changes.</summary>
         public _3S.ElreVia.Core.Objects.ISVNode[] SelectedSVNodes { get; set; } = new _3S.ElreVia.Core.Objects.ISVNode[0];
+
+        public void SetDirty() => Dirty = true;
+
+        public void SelectSVNode(_3S.ElreVia.Core.Objects.ISVNode node, bool addToSelection)
+        {
+            SelectedSVNodes = addToSelection ? SelectedSVNodes.Concat(new[] { node }).ToArray() : new[] { node };
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace _3S.ElreVia.DeviceObject
 
         ConnectorCollection Connectors { get; }
 
-        bool Disable { get; }
+        bool Disable { get; set; }
 
         /// <summary>The device is left out of the configuration.</summary>
         bool Exclude { get; }

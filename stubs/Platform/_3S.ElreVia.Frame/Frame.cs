@@ -83,6 +83,20 @@ namespace _3S.ElreVia.Frame
             };
             _views[view] = window;
             window.Show();
+            ViewOpened?.Invoke(this, new ViewEventArgs(view));
+            return view;
+        }
+
+        public event ViewEventHandler ViewOpened;
+
+        public IViewFactoryManager ViewFactoryManager { get; } = new ViewFactoryManager();
+
+        /// <summary>The editor view is shown in a window of its own, as the project tree opens objects.</summary>
+        public IEditorView OpenEditorView(Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter)
+        {
+            IEditorView view = ComponentManager.Singleton.CreateInstance<IModelessEditorViewFactory>(editorViewFactoryGuid).Create();
+            Form.ShowEditorView(view, stub);
+            ViewOpened?.Invoke(this, new ViewEventArgs(view));
             return view;
         }
         /// <summary>

@@ -116,32 +116,35 @@ namespace _3S.ElreVia.Frame
             }
         }
 
-        /// <summary>Opens a _3S object the same way: in a window with the first modeless editor view factory that accepts it.</summary>
+        /// <summary>Opens a _3S object the same way: in a window with the default editor view factory that accepts it.</summary>
         private void OpenObject(Core.Objects.IMetaObjectStub stub)
         {
             try
             {
-                Core.Views.IModelessEditorViewFactory factory = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(Core.Views.IModelessEditorViewFactory).FullName)
-                    .Select(g => ComponentManager.Singleton.CreateInstance<Core.Views.IModelessEditorViewFactory>(g))
-                    .FirstOrDefault(f => f.AcceptsObjectType(stub.ObjectType, new Type[0]));
-                if (factory == null)
+                Guid factory = Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
+                if (factory == Guid.Empty)
                 {
                     return;
                 }
-                Core.Views.IEditorView view = factory.Create();
-                view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
-                view.Reload();
-                ((EditorManager)Engine.EditorManager).OpenEditor(view);
-                var window = new Form { Text = stub.Name, Size = new Size(800, 500), ContextMenuStrip = ContextCommands() };
-                view.Control.Dock = DockStyle.Fill;
-                window.Controls.Add(view.Control);
-                window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(view);
-                window.Show(this);
+                Engine.Frame.OpenEditorView(stub, factory, null);
             }
             catch (Exception ex)
             {
                 Engine.MessageService.Error(ex.Message);
             }
+        }
+
+        /// <summary>Shows an editor view of the object in a window of its own; closing the window closes the editor.</summary>
+        internal void ShowEditorView(Core.Views.IEditorView view, Core.Objects.IMetaObjectStub stub)
+        {
+            view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
+            view.Reload();
+            ((EditorManager)Engine.EditorManager).OpenEditor(view);
+            var window = new Form { Text = stub.Name, Size = new Size(800, 500), ContextMenuStrip = ContextCommands() };
+            view.Control.Dock = DockStyle.Fill;
+            window.Controls.Add(view.Control);
+            window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(view);
+            window.Show(this);
         }
 
         /// <summary>

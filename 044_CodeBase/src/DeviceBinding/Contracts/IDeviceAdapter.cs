@@ -16,12 +16,19 @@ namespace DeviceBinding
         string GetCustomTag(IDeviceBinding deviceBinding, string tagName);
 
         void SaveDevice(IDeviceBinding deviceBinding);
+
+        void AddDeviceBindType(params Type[] deviceBindTypes);
+
+        IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, Guid objectGuid, bool recursive = false);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>
     public interface IDeviceAdapterFactory
     {
         IDeviceAdapter Create(IEnumerable<Type> deviceBindingTypes);
+
+        /// <summary>An adapter with no binding types yet (they are added with AddDeviceBindType).</summary>
+        IDeviceAdapter Create();
 
         IEnumerable<Type> ScanTypesFromAssembly(Assembly assembly);
     }
