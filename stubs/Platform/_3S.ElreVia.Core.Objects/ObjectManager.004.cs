@@ -60,69 +60,6 @@ namespace _3S.ElreVia.Core.Objects
 
             public ISVNode GetNode(Guid objectGuid) => _manager.ExistsObject(_projectHandle, objectGuid) ? new Node(this, objectGuid) : null;
 
-            /// <summary>
-            /// Copies the nodes' objects with everything below them; the stream holds the key of the copies (kept in
-            /// this process, as the clipboard of one program). Cut removes the originals.
-            /// </summary>
-            public void CopyToStream(ISVNode[] nodes, System.IO.Stream stream, bool bCut)
-            {
-                Guid key = Guid.NewGuid();
-                Copies[key] = nodes.Select(n => Copy(_manager.Get(_projectHandle, n.ObjectGuid))).ToList();
-                new System.IO.BinaryWriter(stream).Write(key.ToByteArray());
-                if (bCut)
-                    foreach (ISVNode node in nodes)
-                        _manager.RemoveObject(_projectHandle, node.ObjectGuid);
-            }
-
-            /// <summary>
-            /// Adds new copies of what the stream holds below the parent, each object with a new guid. A name already
-            /// taken below the parent gets a free variant, and the handler is told of it.
-            /// </summary>
-            public void PasteFromStream(ISVNode parent, System.IO.Stream stream, ISVNode nodeBefore, EventHandler<StructuredViewPasteConflictEventArgs> conflictHandler)
-            {
-                var key = new Guid(new System.IO.BinaryReader(stream).ReadBytes(16));
-                int index = nodeBefore == null ? -1 : _manager.Get(_projectHandle, nodeBefore.ObjectGuid).Index;
-                foreach (CopiedObject copy in Copies[key])
-                {
-                    Guid conflicting = Guid.Empty;
-                    IObject obj = copy.Clone();
-                    string name = _manager.GetUniqueName(_projectHandle, parent.ObjectGuid, obj.Namespace, copy.Name, ref conflicting);
-                    Guid newGuid = Paste(parent.ObjectGuid, copy, obj, name, index);
-                    if (conflicting != Guid.Empty)
-                        conflictHandler?.Invoke(this, new StructuredViewPasteConflictEventArgs(new[] { new StructuredViewPasteConflict(copy.ObjectGuid, newGuid, copy.Name, name) }));
-                }
-            }
-
-            private static readonly System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<CopiedObject>> Copies =
-                new System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<CopiedObject>>();
-
-            private CopiedObject Copy(MetaObjectStub stub) => new CopiedObject
-            {
-                ObjectGuid = stub.ObjectGuid,
-                Name = stub.Name,
-                Object = stub.Object,
-                Children = stub.SubObjects.Select(g => Copy(_manager.Get(_projectHandle, g))).ToList()
-            };
-
-            private Guid Paste(Guid parentGuid, CopiedObject copy, IObject obj, string name, int index)
-            {
-                Guid newGuid = _manager.AddObject(_projectHandle, parentGuid, Guid.NewGuid(), obj, name, index);
-                foreach (CopiedObject child in copy.Children)
-                    Paste(newGuid, child, child.Clone(), child.Name, -1);
-                return newGuid;
-            }
-
-            private sealed class CopiedObject
-            {
-                public Guid ObjectGuid;
-                public string Name;
-                public IObject Object;
-                public System.Collections.Generic.List<CopiedObject> Children;
-
-                /// <summary>A new instance of the object where it can be cloned, else the object itself.</summary>
-                public IObject Clone() => Object is ICloneable cloneable ? (IObject)cloneable.Clone() : Object;
-            }
-
             private sealed class Node : ISVNode
             {
                 private readonly StructuredView _view;
