@@ -4,7 +4,6 @@ using _3S.ElreVia;
 using CodeBase.DeviceBinding;
 using _3S.ElreVia.Core.Objects;
 using CodeBaseUI.Loader;
-using CodeBaseUI.Controls;
 using System.Globalization;
 using _3S.ElreVia.Core.OnlineHelp;
 

@@ -573,5 +573,35 @@ namespace CodeBase.DeviceBinding
         {
             SaveDevice(deviceBinding);
         }
+
+        /// <summary>
+        /// Returns the descriptions of the type's bound properties from the device it was last
+        /// loaded from; none when no device of the type was loaded.
+        /// </summary>
+        public IEnumerable<PropertyDescription> GetPropertyDescriptions(Type deviceBindingType)
+        {
+            return _descriptions.TryGetValue(deviceBindingType, out var descriptions) ? descriptions.Values.ToArray() : new PropertyDescription[0];
+        }
+
+        /// <summary>
+        /// Returns where the bound properties that match sit in each device of the project that the
+        /// binding types bind: the connector, the parameter and its sub element, and the object.
+        /// </summary>
+        public IEnumerable<global::DeviceBinding.ParameterReference> GetParametersReferences(int projectHandle, Func<PropertyInfo, bool> match)
+        {
+            foreach (IDeviceBinding binding in LoadDevices(projectHandle, false, true))
+            {
+                var connectorBind = (ConnectorBindAttribute)binding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+                var connectors = ((IDeviceObject)binding.MetaObject.Object).Connectors;
+                IConnector connector = connectorBind != null ? connectorBind.FindConnector(connectors) : connectors.Cast<IConnector>().FirstOrDefault();
+                foreach (var (property, bind) in GetBoundProperties(binding.GetType()).Where(bound => bound.Bind.Id >= 0 && match(bound.Property)))
+                {
+                    yield return new global::DeviceBinding.ParameterReference(connector.ConnectorId, bind.Id, bind.Path == "Value" ? null : bind.Path)
+                    {
+                        ObjectGuid = binding.MetaObject.ObjectGuid,
+                    };
+                }
+            }
+        }
     }
 }

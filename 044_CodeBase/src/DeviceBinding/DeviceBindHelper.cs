@@ -63,7 +63,14 @@ namespace CodeBase.DeviceBinding
 
         private IDataElement GetDataElement(global::DeviceBinding.ParameterReference reference)
         {
-            IConnector connector = GetDeviceObject(true)?.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ConnectorId == reference.ConnectorId);
+            return GetDataElement(reference, true);
+        }
+
+        /// <summary>The data element the reference names in the editor's device, read or taken for modification; null if it has none.</summary>
+        public IDataElement GetDataElement(global::DeviceBinding.ParameterReference reference, bool isToModify)
+        {
+            IDeviceObject device = isToModify || Editor == null ? GetDeviceObject(true) : DeviceBindHelper.GetDeviceObject(Editor.GetObjectToRead());
+            IConnector connector = device?.Connectors.Cast<IConnector>().FirstOrDefault(c => c.ConnectorId == reference.ConnectorId);
             if (connector == null || !connector.HostParameterSet.Contains(reference.ParameterId))
             {
                 return null;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using _3S.ElreVia.DeviceObject;
 
@@ -42,6 +43,19 @@ namespace CodeBase.DeviceBinding
 
         /// <summary>The highest value the description allows (null when it sets none).</summary>
         public string MaxValue { get; }
+
+        /// <summary>The name of the bound property.</summary>
+        public string PropertyName => PropInfo.Name;
+
+        /// <summary>The id of the parameter the property is bound to; null for an entry of a parameter list.</summary>
+        public long? ParameterId
+        {
+            get
+            {
+                var bind = (ParameterBindAttribute)PropInfo.GetCustomAttributes(typeof(ParameterBindAttribute), true).FirstOrDefault();
+                return bind != null && bind.Id >= 0 ? bind.Id : (long?)null;
+            }
+        }
     }
 
     /// <summary>

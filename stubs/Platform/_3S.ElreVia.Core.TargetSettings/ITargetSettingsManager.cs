@@ -7,6 +7,8 @@ namespace _3S.ElreVia.Core.TargetSettings
     {
         int GetSettingValue(string stSettingName, int nDefault);
 
+        bool GetSettingValue(string stSettingName, bool bDefault);
+
         string GetStringValue(string stSettingName, string stDefault);
 
         bool GetBoolValue(string stSettingName, bool bDefault);

@@ -35,6 +35,8 @@ namespace _3S.ElreVia.Core.TargetSettings
                 return Values.TryGetValue(stSettingName, out string value) ? int.Parse(value) : nDefault;
             }
 
+            public bool GetSettingValue(string stSettingName, bool bDefault) => GetBoolValue(stSettingName, bDefault);
+
             public bool GetBoolValue(string stSettingName, bool bDefault)
             {
                 return Values.TryGetValue(stSettingName, out string value) ? bool.Parse(value) : bDefault;

@@ -22,5 +22,7 @@ namespace _3S.ElreVia.Core
         public static IWinFormWrapper FrameForm => Engine.Frame as IWinFormWrapper;
 
         public static LanguageModel.ILanguageModelManager LanguageModelMgr => ComponentManager.Singleton.GetSystemInstance<LanguageModel.ILanguageModelManager>();
+
+        public static TargetSettings.ITargetSettingsManager TargetSettingsMgr => ComponentManager.Singleton.GetSystemInstance<TargetSettings.ITargetSettingsManager>();
     }
 }

@@ -17,6 +17,9 @@ namespace DeviceBinding
         public long ParameterId { get; }
 
         public string SubElement { get; }
+
+        /// <summary>The object of the device the parameter belongs to.</summary>
+        public System.Guid ObjectGuid { get; set; }
     }
 
     /// <summary>Reads and writes the parameters of a device taken for modification, and saves it.</summary>
