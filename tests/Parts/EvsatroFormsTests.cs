@@ -87,5 +87,38 @@ namespace Tests.Parts
                 Key.SoftwareInformation.Instance.License = null;
             }
         }
+
+        [Fact]
+        public void WizardNetworkPageGivesTheWizardModelOneModulePerSingleEthernetNetwork()
+        {
+            var plc = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "1000 0053", Version = "1.0.0.0" };
+            var settings = (_3S.ElreVia.Core.TargetSettings.TargetSettingsManager.TargetSettings)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager>().Settings.GetTargetSettingsById(plc);
+            settings.Values["mastertool_configuration/ethernet_extension_interface_config/max_interfaces"] = "2";
+
+            using (var page = new Evsatro.Forms.Wizard.NetworkChoices.NetworkChoice(Evsatro.Forms.Wizard.NetworkChoices.NetworkName.EthNetwork))
+            {
+                page.UpdateControls(plc, false);
+                page.NetworkNumber = 1;
+                var options = new Evsatro.Devices.Wizard.WizardOptions
+                {
+                    NewModules = page.NetworkTypes.Select(type => new Evsatro.DiagramEditor.Wizard.WizardModule(null, type)).ToList()
+                };
+
+                Assert.Equal(2, page.MaximumNetworkNumber);
+                Assert.Equal(Evsatro.DiagramEditor.Wizard.NetworkType.SingleFailureDisable, options.NewModules.Single().NetworkType);
+            }
+        }
+
+        [Fact]
+        public void ConsumptionPromptClosesAtOnceOnceNotToBeShownAgain()
+        {
+            using (var prompt = new Evsatro.Forms.PromptBox { ShowInTaskbar = false })
+            {
+                prompt.dontShowAgainCheckBoxCurrentConsumption.Checked = true;
+                Assert.True(prompt.DontShowAgainCheckBoxCurrentConsumption);
+
+                Assert.Equal(DialogResult.Cancel, prompt.ShowDialog());
+            }
+        }
     }
 }

@@ -6,6 +6,7 @@ using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.ImplementationObject;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Devices.Wizard.NetworkChoices;
+using Evsatro.DiagramEditor.Wizard;
 
 namespace Evsatro.Devices.Wizard
 {

@@ -12,6 +12,8 @@ using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.Devices.Wizard;
 using Evsatro.Devices.Wizard.NetworkChoices;
+using Evsatro.DiagramEditor.Wizard;
+using NetworkType = Evsatro.DiagramEditor.Wizard.NetworkType;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Forms.Wizard.NetworkChoices;
 using Strings=Evsatro.Resources.Strings;

@@ -1,5 +1,6 @@
 using CodeBase.Customization;
 using Evsatro.Devices.Wizard;
+using Evsatro.DiagramEditor.Wizard;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

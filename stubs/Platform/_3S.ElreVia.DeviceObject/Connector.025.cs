@@ -139,6 +139,15 @@ namespace _3S.ElreVia.DeviceObject
 
             public IConnector GetConnector(bool bToModify) => _connector;
 
+            public void Save(bool commit, _3S.ElreVia.Core.Objects.IEditor editor)
+            {
+                IMetaObject meta = _connector.GetDeviceObject()?.MetaObject;
+                if (meta != null)
+                {
+                    ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(meta, commit, editor);
+                }
+            }
+
             public void Dispose()
             {
             }

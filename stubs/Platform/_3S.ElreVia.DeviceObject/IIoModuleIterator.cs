@@ -25,5 +25,8 @@ namespace _3S.ElreVia.DeviceObject
     public interface IIoModuleEditorHelper : IDisposable
     {
         IConnector GetConnector(bool bToModify);
+
+        /// <summary>Stores the module's changed parameters in its object (commit: for good).</summary>
+        void Save(bool commit, _3S.ElreVia.Core.Objects.IEditor editor);
     }
 }

@@ -6,16 +6,16 @@ using System.Windows.Forms;
 using _3S.ElreVia;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.OnlineHelp;
-using _3S.ElreVia.Core.Properties;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceUtilities;
 using _3S.ElreVia.UserManagement;
 using CodeBase;
 using CodeBase.Extensions;
 using Evsatro.Devices;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using static Evsatro.Forms.AP;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.Forms.ModulePages.CPU
 {

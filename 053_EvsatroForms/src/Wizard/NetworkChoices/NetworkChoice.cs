@@ -4,6 +4,8 @@ using System.ComponentModel;
 using System.Linq;
 using Evsatro.Devices;
 using Evsatro.Devices.Wizard.NetworkChoices;
+using DeviceData = Evsatro.Devices.DeviceData;
+using NetworkType = Evsatro.DiagramEditor.Wizard.NetworkType;
 using Evsatro.Resources;
 using _3S.ElreVia.Core.Device;
 

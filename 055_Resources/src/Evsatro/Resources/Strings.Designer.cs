@@ -4288,5 +4288,59 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("CommonTaskProgramsControl_ProgramLabel", resourceCulture);
             }
         }
+
+        public static string CpuNetOption_Blank {
+            get {
+                return ResourceManager.GetString("CpuNetOption_Blank", resourceCulture);
+            }
+        }
+
+        public static string CpuNetOption_Disable {
+            get {
+                return ResourceManager.GetString("CpuNetOption_Disable", resourceCulture);
+            }
+        }
+
+        public static string CpuNetOption_Single {
+            get {
+                return ResourceManager.GetString("CpuNetOption_Single", resourceCulture);
+            }
+        }
+
+        public static string CpuNetOption_Redundant {
+            get {
+                return ResourceManager.GetString("CpuNetOption_Redundant", resourceCulture);
+            }
+        }
+
+        public static string CpuNetOption_Switch {
+            get {
+                return ResourceManager.GetString("CpuNetOption_Switch", resourceCulture);
+            }
+        }
+
+        public static string CpuNetOption_AlreadyDefined {
+            get {
+                return ResourceManager.GetString("CpuNetOption_AlreadyDefined", resourceCulture);
+            }
+        }
+
+        public static string CpuNetOption_FailureMode {
+            get {
+                return ResourceManager.GetString("CpuNetOption_FailureMode", resourceCulture);
+            }
+        }
+
+        public static string CpuNetName {
+            get {
+                return ResourceManager.GetString("CpuNetName", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_None {
+            get {
+                return ResourceManager.GetString("WizardForm_None", resourceCulture);
+            }
+        }
     }
 }
