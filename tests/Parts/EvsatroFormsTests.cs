@@ -120,5 +120,29 @@ namespace Tests.Parts
                 Assert.Equal(DialogResult.Cancel, prompt.ShowDialog());
             }
         }
+
+        [Fact]
+        public void WizardFreeTaskPageHandsTheWizardEachProgramWithTheLanguageChosen()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var st = new System.Guid("cc393387-a21c-4f68-a3e3-84c36951965d");
+            var pou = new CodeBase.Customization.Pou(new CodeBase.Customization.Serializable.OemPou
+            {
+                ProgramName = "FreePrg",
+                GroupString = "Free task",
+                IncludedLanguages = new[] { new CodeBase.Customization.Serializable.OemIncludedLanguage { Value = st.ToString() } },
+                ExcludedLanguages = new CodeBase.Customization.Serializable.OemExcludedLanguage[0]
+            });
+            var programs = new System.Collections.Generic.Dictionary<CodeBase.Customization.IWizardObject, _3S.ElreVia.ImplementationObject.IImplementationObjectFactory>();
+
+            using (var page = new Evsatro.Forms.Wizard.FreeTaskProgramControl())
+            {
+                page.LoadObjects(new[] { pou }, false, false);
+                page.SetDefaultLanguage(st, false, false);
+                page.AddProgramsToList(programs);
+            }
+
+            Assert.IsType<_3S.ElreVia.STObject.STImplementationObjectFactory>(programs[pou]);
+        }
     }
 }

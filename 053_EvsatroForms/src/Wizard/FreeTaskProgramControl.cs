@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CodeBase.Customization;
-using CodeBase.ProjectSystem.ProjectCreation;
-using CodeBase.ProjectSystem.ProjectUpdate;
 using _3S.ElreVia.ImplementationObject;
 using Evsatro.Forms.BaseForms.Wizard;
 

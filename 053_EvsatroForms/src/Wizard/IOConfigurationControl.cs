@@ -17,6 +17,7 @@ using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.DiagramEditor.Wizard.IoConfiguration;
 using Evsatro.Devices.Wizard;
+using Evsatro.DiagramEditor.Wizard;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Forms.Controls;
 using Evsatro.Resources;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using CodeBase.Customization;
-using CodeBase.ProjectSystem.ProjectCreation;
 using _3S.ElreVia.ImplementationObject;
 using Evsatro.Forms.BaseForms.Wizard;
 

@@ -14,7 +14,6 @@ namespace Evsatro.Forms.Wizard
     using CodeBase.Customization.Helpers;
     using CodeObject;
     using Evsatro.Forms.BaseForms.Wizard;
-    using Evsatro.Forms.Controls.Util;
     using Evsatro.Forms.Wizard.Entries;
     using Evsatro.Resources;
     using Evsatro.Utilities;
@@ -340,7 +339,7 @@ namespace Evsatro.Forms.Wizard
         /// the PLC in 2 and the redundant CPU in 3. Power-supply redundancy alone gives 0, 1 and 2.
         /// Otherwise no slot is passed. Both power-supply slots use the same identification.
         /// </summary>
-        public void AddModules(List<Devices.Wizard.WizardModule> newModules)
+        public void AddModules(List<DiagramEditor.Wizard.WizardModule> newModules)
         {
             // A hidden page adds no modules.
             if (this.IsHiddenPage)
@@ -363,13 +362,13 @@ namespace Evsatro.Forms.Wizard
                 AddModules(newModules, 40065, this.PowerSupplyIdentification, 0);
                 AddModules(newModules, 40065, this.PowerSupplyIdentification, 1);
                 AddModules(newModules, 4096, this.PlcIdentification, 2);
-                newModules.Add(new Devices.Wizard.WizardModule(redundantCpu, 3));
+                newModules.Add(new DiagramEditor.Wizard.WizardModule(redundantCpu, 3));
             }
             else if (this.IsCpuRedundancyEnabled && redundantCpu != null)
             {
                 AddModules(newModules, 40065, this.PowerSupplyIdentification, 1);
                 AddModules(newModules, 4096, this.PlcIdentification, 2);
-                newModules.Add(new Devices.Wizard.WizardModule(redundantCpu, 3));
+                newModules.Add(new DiagramEditor.Wizard.WizardModule(redundantCpu, 3));
             }
             else if (this.IsPowerSupplyRedundancyEnabled)
             {
@@ -567,14 +566,14 @@ namespace Evsatro.Forms.Wizard
         /// Nothing is added when the identification is null or no description is found. Without a
         /// slot argument the module gets -1.
         /// </summary>
-        private static void AddModules(List<Devices.Wizard.WizardModule> newModules, int type, IDeviceIdentification deviceId, int slot = -1)
+        private static void AddModules(List<DiagramEditor.Wizard.WizardModule> newModules, int type, IDeviceIdentification deviceId, int slot = -1)
         {
             if (deviceId != null)
             {
                 var description = Devices.CoDeSysDeviceHelper.GetNewestDeviceDescription(type, deviceId.Id);
                 if (description != null)
                 {
-                    newModules.Add(new Devices.Wizard.WizardModule(description, slot));
+                    newModules.Add(new DiagramEditor.Wizard.WizardModule(description, slot));
                 }
             }
         }

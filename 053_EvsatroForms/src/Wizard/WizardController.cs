@@ -7,6 +7,7 @@ using System.Linq;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices;
 using Evsatro.Devices.Wizard;
+using Evsatro.DiagramEditor.Wizard;
 using Evsatro.Forms.Wizard.Entries;
 
 namespace Evsatro.Forms.Wizard
