@@ -30,5 +30,11 @@ namespace PELTELOR.ElreVia.VisualElem
 		}
 
 		readonly Dictionary<string, string> _values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>The attributes' names with their values.</summary>
+		public IEnumerable<KeyValuePair<string, string>> Entries
+		{
+			get { return _values; }
+		}
 	}
 }

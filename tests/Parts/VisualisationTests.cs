@@ -317,5 +317,63 @@ namespace Tests.Parts
         {
             public string ImplementationName { get; set; }
         }
+
+        /// <summary>
+        /// The registration code of a visualisation: a function block that declares an instance of
+        /// the visualisation's type, registers it with the dialog manager in FB_Init (and makes it the
+        /// start visualisation) and unregisters it in FB_Exit, with the ids its description gives, and
+        /// a global list holding the block's instance.
+        /// </summary>
+        [Fact]
+        public void TheRegistrationCodeRegistersAndUnregistersTheVisualisation()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            var mo = om.AddObject(951, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Alarms", ""), "Alarms");
+            var visu = new PELTELOR.ElreVia.VisualObject.VisuRegistrationObject(mo, PELTELOR.ElreVia.VisualObject.VisualUsageType.Dialog, Guid.NewGuid());
+            var desc = new PELTELOR.ElreVia.VisualObject.CodeGeneration.GenericFbDescription { FbGuid = Guid.NewGuid() };
+            Guid gdInit = Guid.NewGuid();
+            desc.AddMethod("FB_Init", gdInit);
+            desc.AddMethod("FB_Exit", Guid.NewGuid());
+            Guid gdGvl = Guid.NewGuid();
+            var generation = new PELTELOR.ElreVia.VisualObject.CodeGeneration.VisuRegistrationCodeGeneration(desc, gdGvl,
+                new System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.VisuRegistrationObject> { visu }, "", true,
+                null, null, null, false, Identifiers.Create(), -1);
+
+            var lm = System.Xml.Linq.XElement.Parse("<language-model>" + generation.LanguageModelEntry + "</language-model>");
+
+            var pou = lm.Element("pou");
+            Assert.Equal(desc.FbGuid.ToString(), (string)pou.Attribute("id"));
+            Assert.Contains("__VisuInstance_Alarms__vis : Alarms__vis;", (string)pou.Element("interface"));
+            var init = pou.Elements("method").Single(m => (string)m.Attribute("name") == "FB_Init");
+            Assert.Equal(gdInit.ToString(), (string)init.Attribute("id"));
+            Assert.Contains("dialogManager.RegisterDialog(__VisuInstance_Alarms__vis);", (string)init.Element("body"));
+            Assert.Contains("g_VisuManager.SetStartVisu(__VisuInstance_Alarms__vis);", (string)init.Element("body"));
+            var exit = pou.Elements("method").Single(m => (string)m.Attribute("name") == "FB_Exit");
+            Assert.Contains("dialogManager.UnregisterDialog(__VisuInstance_Alarms__vis);", (string)exit.Element("body"));
+            var gvl = lm.Element("global-interface");
+            Assert.Equal(gdGvl.ToString(), (string)gvl.Attribute("id"));
+            Assert.Contains((string)pou.Attribute("name"), (string)gvl.Element("interface"));
+        }
+
+        // The library's identifiers as the code generation asks for them: each is its own name,
+        // the visu manager's instance is g_VisuManager.
+        private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private Identifiers(Type type) : base(type) { }
+
+            public static PELTELOR.ElreVia.VisualObject.CodeGeneration.ILibraryIdentifiers Create()
+                => (PELTELOR.ElreVia.VisualObject.CodeGeneration.ILibraryIdentifiers)new Identifiers(typeof(PELTELOR.ElreVia.VisualObject.CodeGeneration.ILibraryIdentifiers)).GetTransparentProxy();
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                var method = (System.Reflection.MethodInfo)call.MethodBase;
+                string name = method.Name.Substring("get_".Length);
+                object value = method.ReturnType == typeof(string) ? (name == "VisuManagerInst" ? "g_VisuManager" : name)
+                    : new Identifiers(method.ReturnType).GetTransparentProxy();
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
+        }
     }
 }

@@ -4,5 +4,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public static class CompileAttributes
     {
         public const string ATTRIBUTE_NO_COPY = "no_copy";
+
+        public const string ATTRIBUTE_SIGNATURE_FLAG = "signature_flag";
+
+        public const string ATTRIBUTE_POU_FLAG = "pou_flag";
     }
 }

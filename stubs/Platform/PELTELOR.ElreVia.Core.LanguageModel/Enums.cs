@@ -90,6 +90,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ModeIn,
         Not,
         varGlobalInit,
-        VarInput
+        VarInput,
+        VarInOut,
+        NoOp,
+        FbInstance,
+        Integer
     }
 }

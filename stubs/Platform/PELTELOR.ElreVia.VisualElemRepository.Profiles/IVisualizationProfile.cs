@@ -12,13 +12,19 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         IRepositoryProfile RepositoryProfile { get; }
     }
 
+    /// <summary>A profile with the version of the visualisation elements it holds.</summary>
+    public interface IVisualizationProfile3 : IVisualizationProfile2
+    {
+        System.Version Version { get; }
+    }
+
     /// <summary>A profile that extends another one with further elements.</summary>
     public interface IVisualizationExtension : IVisualizationProfile
     {
     }
 
-    /// <summary>A profile as the stand-in holds it: its name and its repository profile.</summary>
-    public class VisualizationProfile : IVisualizationProfile2
+    /// <summary>A profile as the stand-in holds it: its name, its repository profile and its version.</summary>
+    public class VisualizationProfile : IVisualizationProfile3
     {
         public VisualizationProfile(string stName, IRepositoryProfile repositoryProfile)
         {
@@ -29,5 +35,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         public string Name { get; }
 
         public IRepositoryProfile RepositoryProfile { get; }
+
+        public System.Version Version { get; set; }
     }
 }

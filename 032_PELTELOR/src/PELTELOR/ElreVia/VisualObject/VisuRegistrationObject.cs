@@ -8,12 +8,13 @@ namespace PELTELOR.ElreVia.VisualObject
     /// used as. The registration code, the visualization manager and the web-visu cache key their entries
     /// by it.
     /// </summary>
-    internal class VisuRegistrationObject
+    public class VisuRegistrationObject
     {
         public VisuRegistrationObject(IMetaObject mo, VisualUsageType usage, Guid applicationGuid)
         {
             ProjectHandle = mo.ProjectHandle;
             ObjectGuid = mo.ObjectGuid;
+            PouName = Common.GetVisuTypename(mo.Name);
             Usage = usage;
             ApplicationGuid = applicationGuid;
         }
@@ -25,5 +26,17 @@ namespace PELTELOR.ElreVia.VisualObject
         public VisualUsageType Usage { get; }
 
         public Guid ApplicationGuid { get; }
+
+        /// <summary>The name of the visualisation's function block type.</summary>
+        public string PouName { get; }
+
+        /// <summary>The name of the instance the registration declares of the type (dots of a qualified name as underscores).</summary>
+        public string InstanceName
+        {
+            get { return "__VisuInstance_" + PouName.Replace('.', '_'); }
+        }
+
+        /// <summary>How many instances of the visualisation are registered.</summary>
+        public int NumberOfInstances { get; } = 1;
     }
 }

@@ -11,6 +11,10 @@ namespace PELTELOR.ElreVia.VisualObject
         Dialog = 1,
         NumKeyPad = 2,
         DialogBackground = 3,
-        Form = 4
+        Form = 4,
+        /// <summary>Shown only inside other visualizations (frames); registered without the dialog manager.</summary>
+        Embedded = 5,
+        /// <summary>A message box, registered with the dialog manager as a dialog is.</summary>
+        Message = 6
     }
 }

@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 	using PELTELOR.ElreVia.Core ;
 	using PELTELOR.ElreVia.Core.LanguageModel ;
 	using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete ;
+	using PELTELOR.ElreVia.VisualElem ;
 
 	/// <summary>
 	/// Class for generation of language model snippet for registration for one visu type.

@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
+{
+	/// <summary>
+	/// The variable declarations of a generated function block, method or global variable list,
+	/// written as IEC text: inputs and in-outs in their own sections, every other variable in the
+	/// owner's section (VAR, the method's VAR_INPUT, VAR_GLOBAL), constants in a CONSTANT section.
+	/// Variables keep the order they were added; neighbours of one section share it.
+	/// </summary>
+	public class DeclarationHelper : IStGeneratorElement
+	{
+		private readonly string _stDefaultSection;
+		private readonly List<Entry> _entries = new List<Entry>();
+
+		/// <summary>The declarations of a global variable list (bGlobal), or of a function block.</summary>
+		public DeclarationHelper(bool bGlobal)
+			: this(bGlobal ? "VAR_GLOBAL" : "VAR")
+		{
+		}
+
+		internal DeclarationHelper(string stDefaultSection)
+		{
+			_stDefaultSection = stDefaultSection;
+		}
+
+		public void AddVariable(string stType, string stName)
+		{
+			AddVariable(Operator.None, stType, stName, null, false);
+		}
+
+		public void AddVariable(Operator varKind, string stType, string stName)
+		{
+			AddVariable(varKind, stType, stName, null, false);
+		}
+
+		public void AddVariable(Operator varKind, string stType, string stName, string stInitValue, bool bConstant)
+		{
+			if (stType == null)
+				throw new ArgumentNullException("stType");
+			if (stName == null)
+				throw new ArgumentNullException("stName");
+			string stSection = varKind == Operator.VarInput ? "VAR_INPUT"
+				: varKind == Operator.VarInOut ? "VAR_IN_OUT"
+				: _stDefaultSection;
+			if (bConstant)
+				stSection += " CONSTANT";
+			_entries.Add(new Entry { Kind = varKind, Section = stSection, Type = stType, Name = stName, InitValue = stInitValue });
+		}
+
+		/// <summary>The declared variables.</summary>
+		public IEnumerable<VarInfo> GetLocalVars()
+		{
+			foreach (Entry e in _entries)
+			{
+				VarInfo vi = new VarInfo();
+				vi.name = e.Name;
+				vi.type = e.Type;
+				vi.vartype = e.Kind;
+				vi.InitValueString = e.InitValue;
+				yield return vi;
+			}
+		}
+
+		/// <summary>The declarations as IEC text, one section block per run of variables of one section.</summary>
+		public string DeclarationText
+		{
+			get
+			{
+				StringBuilder sb = new StringBuilder();
+				string stOpen = null;
+				foreach (Entry e in _entries)
+				{
+					if (e.Section != stOpen)
+					{
+						if (stOpen != null)
+							sb.Append("END_VAR\r\n");
+						sb.Append(e.Section).Append("\r\n");
+						stOpen = e.Section;
+					}
+					sb.Append('\t').Append(e.Name).Append(" : ").Append(e.Type);
+					if (!string.IsNullOrEmpty(e.InitValue))
+						sb.Append(" := ").Append(e.InitValue);
+					sb.Append(";\r\n");
+				}
+				if (stOpen != null)
+					sb.Append("END_VAR\r\n");
+				return sb.ToString();
+			}
+		}
+
+		public void Generate(IStGeneratorVisitor visitor)
+		{
+			visitor.visit(this);
+		}
+
+		private class Entry
+		{
+			internal Operator Kind;
+			internal string Section;
+			internal string Type;
+			internal string Name;
+			internal string InitValue;
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using System;
+using System.Text;
+using System.Xml;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+{
+	/// <summary>Writes parts of the textual language model (language model XML) of visualisation code.</summary>
+	internal static class TextualLanguageModelUtils
+	{
+		/// <summary>
+		/// Writes a global variable list: a "global-interface" element with its id, name and, when
+		/// given, its online change slot; its interface holds the message pragma, the visu
+		/// signature flags as an attribute and the declarations.
+		/// </summary>
+		internal static void WriteGlobalVarList(XmlWriter writer, Guid guidGvl, string stName, DeclarationHelper declarations,
+			string stMessageGuidPragma, string stOnlineChangeSlot, VisuSignatureFlag flags)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			if (declarations == null)
+				throw new ArgumentNullException("declarations");
+			writer.WriteStartElement("global-interface");
+			writer.WriteAttributeString("id", guidGvl.ToString());
+			writer.WriteAttributeString("name", stName);
+			if (!string.IsNullOrEmpty(stOnlineChangeSlot))
+				writer.WriteAttributeString("online_change_slot", stOnlineChangeSlot);
+			StringBuilder sb = new StringBuilder();
+			if (!string.IsNullOrEmpty(stMessageGuidPragma))
+				sb.Append(stMessageGuidPragma).Append("\r\n");
+			if (flags != VisuSignatureFlag.None)
+				sb.Append(AttributePragma("visu_signature_flags", ((int)flags).ToString())).Append("\r\n");
+			sb.Append(declarations.DeclarationText);
+			writer.WriteElementString("interface", sb.ToString());
+			writer.WriteEndElement();
+		}
+
+		/// <summary>
+		/// The compile error a registration gives when the visualisation was made with another
+		/// visualisation profile than the active one; empty when its profile is not known
+		/// (negative id) or is the active one.
+		/// </summary>
+		internal static string GetProfileCompatibilityError(string stPouName, long lProfileCompatibilityId)
+		{
+			if (lProfileCompatibilityId < 0 || lProfileCompatibilityId == VisualizationProfileVersions.VersionId)
+				return string.Empty;
+			return string.Format("{{error '{0}: {1}' show_compile}}", Common.GetVisuName(stPouName),
+				((PELTELOR.ElreVia.Core.IEngine)APEnvironment.Engine).ResourceManager.GetString(typeof(Strings), "CannotInsertVisualizationDueToIncompatibleProfile"));
+		}
+
+		/// <summary>An attribute pragma: {attribute 'name'} or {attribute 'name' := 'value'}.</summary>
+		internal static string AttributePragma(string stName, string stValue)
+		{
+			if (stValue == null)
+				return string.Format("{{attribute '{0}'}}", stName);
+			return string.Format("{{attribute '{0}' := '{1}'}}", stName, stValue);
+		}
+	}
+}
