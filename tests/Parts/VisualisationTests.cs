@@ -356,6 +356,35 @@ namespace Tests.Parts
             Assert.Contains((string)pou.Attribute("name"), (string)gvl.Element("interface"));
         }
 
+        /// <summary>
+        /// The visualisation settings block: one getter per kind of setting that has settings, each
+        /// answering its keys and the caller's default for any other key; no getter for a kind
+        /// without settings.
+        /// </summary>
+        [Fact]
+        public void TheSettingsBlockAnswersEachKeyAndTheDefaultForOthers()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var settings = new PELTELOR.ElreVia.VisualObject.CodeGeneration.VisuSettingsHelper();
+            settings.AddDintSetting("MaxClients", 4);
+            settings.AddBooleanSetting("UseUnicode", true);
+            var desc = new PELTELOR.ElreVia.VisualObject.CodeGeneration.GenericFbDescription { FbGuid = Guid.NewGuid() };
+            Guid gdDint = Guid.NewGuid();
+            desc.AddMethod("GetDintValue", gdDint);
+
+            var lm = System.Xml.Linq.XElement.Parse("<language-model>" + settings.GenerateLanguageModelSnippet(desc, "VisuSettings", Identifiers.Create(), "") + "</language-model>");
+
+            var pou = lm.Element("pou");
+            Assert.StartsWith("{implicit on}", (string)pou.Element("interface"));
+            Assert.Contains("FUNCTION_BLOCK VisuSettings EXTENDS Visu_FbSettingsMgr_Base", (string)pou.Element("interface"));
+            Assert.Equal(new[] { "GetBoolValue", "GetDintValue", "FB_Init", "FB_Reinit" }, pou.Elements("method").Select(m => (string)m.Attribute("name")));
+            var getDint = pou.Elements("method").Single(m => (string)m.Attribute("name") == "GetDintValue");
+            Assert.Equal(gdDint.ToString(), (string)getDint.Attribute("id"));
+            Assert.Contains("stKey : STRING;", (string)getDint.Element("interface"));
+            string body = ((string)getDint.Element("body")).Replace("\r", "");
+            Assert.Contains("IF stKey = 'MaxClients' THEN\n\tGetDintValue :=  4 ;\nELSE\n\tGetDintValue := diDefault;\nEND_IF", body);
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy

@@ -12,5 +12,12 @@ namespace PELTELOR.ElreVia.Utilities
                 n++;
             return n;
         }
+
+        public static bool IsEmpty(IEnumerable items)
+        {
+            foreach (object item in items)
+                return false;
+            return true;
+        }
     }
 }
