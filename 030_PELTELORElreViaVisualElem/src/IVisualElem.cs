@@ -17,6 +17,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's instance in the generated code.</summary>
 		string InstanceName { get; }
+
+		/// <summary>The element's input configuration.</summary>
+		IInputConfiguration InputConfiguration { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>

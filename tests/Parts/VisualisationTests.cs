@@ -73,6 +73,7 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName => "GenElemInst_1";
+            public IInputConfiguration InputConfiguration => null;
         }
 
         private class Member : IVisualElemMember
@@ -288,6 +289,7 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame { get; }
             public string InstanceName { get; }
+            public IInputConfiguration InputConfiguration => null;
         }
 
         /// <summary>
