@@ -20,13 +20,14 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's input configuration.</summary>
 		IInputConfiguration InputConfiguration { get; }
+
+		/// <summary>The element's member at the path, with its value.</summary>
+		IVisualElemMember GetVisualElemMember(string stMemberId);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
 	public interface IVisualElem5 : IVisualElem
 	{
-		IVisualElemMember GetVisualElemMember(string stMemberId);
-
 		/// <summary>The elements nested in this one (a group's elements), or null.</summary>
 		IVisualElem[] NestedElements { get; }
 	}

@@ -13,7 +13,7 @@ namespace Tests.Parts
         {
             stTaskName = stTask,
             uiBufferEntries = 1000,
-            Variables = new ITraceMgrVariable[] { new PELTELOR.ElreVia.Core.Online.TraceMgrVariable { stVariableName = "PLC_PRG.rTemp", nGraphColor = 255 } },
+            Variables = new PELTELOR.ElreVia.Core.Online.ITraceMgrVariable[] { new PELTELOR.ElreVia.Core.Online.TraceMgrVariable { stVariableName = "PLC_PRG.rTemp", nGraphColor = 255 } },
         };
 
         /// <summary>
@@ -93,6 +93,58 @@ namespace Tests.Parts
             public float Size { get; set; }
             public System.Drawing.FontStyle Style { get; set; }
             public object Color { get; set; }
+        }
+
+        /// <summary>
+        /// A trace axis as the runtime reads it: its grid color and font are entries of the style the
+        /// visualisation runs with; a color the style lacks falls back to the axis's own, and a
+        /// range-only axis runs from zero to its range.
+        /// </summary>
+        [Fact]
+        public void TraceAxisTakesItsGridColorAndFontFromTheStyle()
+        {
+            var doc = new System.Xml.XmlDocument();
+            doc.LoadXml("<VisualizationStyle><General><StyleInfo><Name>Plain</Name><Company>Test</Company><Version>1.0.0.0</Version></StyleInfo></General>"
+                + "<Entries><Entry Name=\"Trace-Grid\" Type=\"Int\" Value=\"255\"/><Entry Name=\"Trace-Font\" Type=\"Font\" Value=\"Arial,12,Bold\"/></Entries></VisualizationStyle>");
+            var call = new TraceComplexElementCall2(PELTELOR.ElreVia.VisualStyles.StylesParser.Parse(doc, null));
+            var settings = new Axis { Mode = PELTELOR.ElreVia.VisualElem.EAxisScaleMode.OnlyRange, Range = 60, GridColor = System.Drawing.Color.Red, GridStyleColor = new StyleEntry("Trace-Grid"), StyleFont = new StyleEntry("Trace-Font") };
+
+            IAxisSettings4 axis = new AxisSettings(settings, call);
+
+            Assert.Equal(0f, axis.GetMinVal(null));
+            Assert.Equal(60f, axis.GetMaxVal(null));
+            Assert.Equal(255, axis.GetGridColor(null));
+            IFontDesc font = axis.GetFont(null);
+            Assert.Equal("Arial", font.GetName(null));
+            Assert.Equal(12, font.GetSize(null));
+            Assert.Equal((long)PELTELOR.ElreVia.VisualPaintCommands.FontStyleFlags.FS_BOLD, font.GetFlags(null));
+
+            settings.GridStyleColor = new StyleEntry("Not-In-Style");
+            Assert.Equal(System.Drawing.Color.Red.ToArgb(), axis.GetGridColor(null));
+        }
+
+        private class StyleEntry : PELTELOR.ElreVia.VisualElem.INamedStyleColor, PELTELOR.ElreVia.VisualElem.INamedFontDescription
+        {
+            public StyleEntry(string stName) { CanonicalName = stName; }
+            public System.Drawing.Color OriginalColor => System.Drawing.Color.Empty;
+            public string CanonicalName { get; }
+            public string Identifier => CanonicalName;
+        }
+
+        private class Axis : PELTELOR.ElreVia.VisualElem.IAxisSettings3
+        {
+            public double MinVal { get; set; }
+            public double MaxVal { get; set; }
+            public double Range { get; set; }
+            public PELTELOR.ElreVia.VisualElem.EAxisScaleMode Mode { get; set; }
+            public string Description { get; set; }
+            public bool DrawDescription { get; set; }
+            public System.Drawing.Color Color { get; set; }
+            public System.Drawing.Color GridColor { get; set; }
+            public bool DrawGrid { get; set; }
+            public PELTELOR.ElreVia.VisualElem.IFontDesc Font { get; set; }
+            public PELTELOR.ElreVia.VisualElem.INamedStyleColor GridStyleColor { get; set; }
+            public PELTELOR.ElreVia.VisualElem.INamedFontDescription StyleFont { get; set; }
         }
     }
 }

@@ -95,6 +95,10 @@ namespace Tests.Parts
             public IVisualizationData VisualizationData { get; set; }
             public IVisuMessageManager VisuMessageManager { get; set; }
             public long SourcePosition { get; set; }
+            public ITypeNodeCollector TypeNodeCollector => null;
+            public int TopLevelPosition => 0;
+            public IVisuOnlineManager VisuOnlineManager => null;
+            public IVisualizationInstance VisualizationInstance => null;
         }
 
         /// <summary>
@@ -290,6 +294,7 @@ namespace Tests.Parts
             public bool IsFrame { get; }
             public string InstanceName { get; }
             public IInputConfiguration InputConfiguration => null;
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
         }
 
         /// <summary>

@@ -28,6 +28,26 @@ namespace PELTELOR.ElreVia.VisuGenerated
 		IVisuMessageManager VisuMessageManager { get; }
 
 		long SourcePosition { get; }
+
+		/// <summary>The collector of the element's assignments.</summary>
+		ITypeNodeCollector TypeNodeCollector { get; }
+
+		/// <summary>The element's position among the visualisation's top-level elements.</summary>
+		int TopLevelPosition { get; }
+
+		/// <summary>Monitors the variables the element reads.</summary>
+		IVisuOnlineManager VisuOnlineManager { get; }
+
+		/// <summary>The running visualisation the element belongs to.</summary>
+		IVisualizationInstance VisualizationInstance { get; }
+	}
+
+	/// <summary>A running visualisation: its data and the global context its calls get.</summary>
+	public interface IVisualizationInstance
+	{
+		IVisualizationData VisualizationData { get; }
+
+		ConvertedIECCode.IGlobalContext GlobalContext { get; }
 	}
 
 	/// <summary>The data of a running visualisation: the editor element behind each IEC element.</summary>

@@ -16,6 +16,8 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>A font of the visualisation's style, an entry known there by its name.</summary>
     public interface INamedFontDescription
     {
+        /// <summary>The entry's name in the style.</summary>
+        string Identifier { get; }
     }
 
     /// <summary>A font as the element's settings hold it.</summary>

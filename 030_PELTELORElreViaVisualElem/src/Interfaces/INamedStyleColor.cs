@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         /// <summary>The color the entry stood for when it was chosen.</summary>
         System.Drawing.Color OriginalColor { get; }
+
+        /// <summary>The entry's name in the style.</summary>
+        string CanonicalName { get; }
     }
 }

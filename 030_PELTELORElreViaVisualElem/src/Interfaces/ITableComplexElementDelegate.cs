@@ -1,6 +1,15 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
+    /// <summary>The table element's helper: its members' values and ids, and its column templates.</summary>
     public interface ITableComplexElementDelegate
     {
+        /// <summary>The integer value of the element's member, or the default when it cannot be read.</summary>
+        int GetVisualElemMemberIntValue(string stMemberPath, int iDefault);
+
+        /// <summary>The CRC id of a member path of the element.</summary>
+        long CalculateCRCId(string stMemberPath);
+
+        /// <summary>The template node a column is shown with: its own template or the table's column template.</summary>
+        ITypeNode GetTemplateNode(ITypeNode columnTypeNode);
     }
 }

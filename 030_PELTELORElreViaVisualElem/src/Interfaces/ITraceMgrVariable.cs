@@ -1,6 +1,131 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
+    /// <summary>One variable of a trace element's configuration and how its graph is drawn.</summary>
     public interface ITraceMgrVariable
     {
+        string VariableName { get; set; }
+
+        /// <summary>The graph's color as an ARGB value.</summary>
+        int GraphColor { get; set; }
+
+        EGraphType GraphType { get; set; }
+
+        float MaxWarningArea { get; set; }
+
+        bool ActivateMaxWarning { get; set; }
+
+        int MaxColor { get; set; }
+
+        float MinWarningArea { get; set; }
+
+        bool ActivateMinWarning { get; set; }
+
+        int MinColor { get; set; }
+    }
+
+    /// <summary>A trace variable whose colors may be entries of the visualisation's style.</summary>
+    public interface ITraceMgrVariable2 : ITraceMgrVariable
+    {
+        INamedStyleColor GraphStyleColor { get; }
+
+        INamedStyleColor MaxStyleColor { get; }
+
+        INamedStyleColor MinStyleColor { get; }
+    }
+
+    /// <summary>A trace variable shown only while its visibility variable is set.</summary>
+    public interface ITraceMgrVariable3 : ITraceMgrVariable
+    {
+        string VisibilityVariableName { get; set; }
+    }
+
+    /// <summary>The fourth version of a trace variable.</summary>
+    public interface ITraceMgrVariable4 : ITraceMgrVariable
+    {
+    }
+
+    /// <summary>A trace variable with its own line style and width.</summary>
+    public interface ITraceMgrVariable5 : ITraceMgrVariable
+    {
+        EPenStyle LineStyle { get; set; }
+
+        byte LineWidth { get; set; }
+    }
+
+    /// <summary>How a trace variable's graph is drawn; the number is the runtime's graph type.</summary>
+    public enum EGraphType
+    {
+    }
+
+    /// <summary>The line style of a trace variable's graph.</summary>
+    public enum EPenStyle : short
+    {
+        Solid = 0
+    }
+
+    /// <summary>One axis of a trace diagram: its range, look and grid.</summary>
+    public interface IAxisSettings
+    {
+        double MinVal { get; set; }
+
+        double MaxVal { get; set; }
+
+        double Range { get; set; }
+
+        EAxisScaleMode Mode { get; set; }
+
+        string Description { get; set; }
+
+        bool DrawDescription { get; set; }
+
+        System.Drawing.Color Color { get; set; }
+
+        System.Drawing.Color GridColor { get; }
+
+        bool DrawGrid { get; set; }
+
+        IFontDesc Font { get; }
+    }
+
+    /// <summary>An axis with tick marks at a fixed distance.</summary>
+    public interface IAxisSettings2 : IAxisSettings
+    {
+        bool TickMarkFixedSpacing { get; }
+
+        double TickMarkFixedDistance { get; }
+
+        uint TickMarkFixedSubdivisions { get; }
+    }
+
+    /// <summary>An axis whose grid color and font may be entries of the visualisation's style.</summary>
+    public interface IAxisSettings3 : IAxisSettings
+    {
+        INamedStyleColor GridStyleColor { get; }
+
+        INamedFontDescription StyleFont { get; }
+    }
+
+    /// <summary>How an axis's range is chosen; with OnlyRange the axis shows a range from zero.</summary>
+    public enum EAxisScaleMode
+    {
+        StaticRange,
+        DynamicRange,
+        FixedRange,
+        OnlyRange
+    }
+
+    /// <summary>A trend diagram's settings: each variable's own settings.</summary>
+    public interface IDiagramSettings5
+    {
+        System.Collections.Generic.IList<IDiagramVariableSettings> VariableSettings { get; }
+    }
+
+    /// <summary>The settings of one variable of a trend diagram.</summary>
+    public interface IDiagramVariableSettings
+    {
+        string VariableName { get; }
+
+        /// <summary>The expression that makes the variable visible, or empty.</summary>
+        string VisibilityValue { get; }
     }
 }

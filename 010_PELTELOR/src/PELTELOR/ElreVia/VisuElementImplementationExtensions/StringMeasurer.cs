@@ -246,7 +246,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 			return stString.ToCharArray();
 		}
 
-		private static string ToIecString(string stString)
+		internal static string ToIecString(string stString)
 		{
 			if (!stString.EndsWith(NULL_CHAR))
 			{
