@@ -73,6 +73,7 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName => "GenElemInst_1";
+            public IInputConfiguration InputConfiguration => null;
         }
 
         private class Member : IVisualElemMember
@@ -94,6 +95,10 @@ namespace Tests.Parts
             public IVisualizationData VisualizationData { get; set; }
             public IVisuMessageManager VisuMessageManager { get; set; }
             public long SourcePosition { get; set; }
+            public ITypeNodeCollector TypeNodeCollector => null;
+            public int TopLevelPosition => 0;
+            public IVisuOnlineManager VisuOnlineManager => null;
+            public IVisualizationInstance VisualizationInstance => null;
         }
 
         /// <summary>
@@ -288,6 +293,8 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame { get; }
             public string InstanceName { get; }
+            public IInputConfiguration InputConfiguration => null;
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
         }
 
         /// <summary>
