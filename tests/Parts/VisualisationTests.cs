@@ -73,6 +73,7 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName => "GenElemInst_1";
+            public IInputConfiguration InputConfiguration => null;
         }
 
         private class Member : IVisualElemMember
@@ -94,6 +95,10 @@ namespace Tests.Parts
             public IVisualizationData VisualizationData { get; set; }
             public IVisuMessageManager VisuMessageManager { get; set; }
             public long SourcePosition { get; set; }
+            public ITypeNodeCollector TypeNodeCollector => null;
+            public int TopLevelPosition => 0;
+            public IVisuOnlineManager VisuOnlineManager => null;
+            public IVisualizationInstance VisualizationInstance => null;
         }
 
         /// <summary>
@@ -288,6 +293,8 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame { get; }
             public string InstanceName { get; }
+            public IInputConfiguration InputConfiguration => null;
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
         }
 
         /// <summary>
@@ -316,6 +323,93 @@ namespace Tests.Parts
         private class ComplexInput : IComplexInput
         {
             public string ImplementationName { get; set; }
+        }
+
+        /// <summary>
+        /// The registration code of a visualisation: a function block that declares an instance of
+        /// the visualisation's type, registers it with the dialog manager in FB_Init (and makes it the
+        /// start visualisation) and unregisters it in FB_Exit, with the ids its description gives, and
+        /// a global list holding the block's instance.
+        /// </summary>
+        [Fact]
+        public void TheRegistrationCodeRegistersAndUnregistersTheVisualisation()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            var mo = om.AddObject(951, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Alarms", ""), "Alarms");
+            var visu = new PELTELOR.ElreVia.VisualObject.VisuRegistrationObject(mo, PELTELOR.ElreVia.VisualObject.VisualUsageType.Dialog, Guid.NewGuid());
+            var desc = new PELTELOR.ElreVia.VisualObject.CodeGeneration.GenericFbDescription { FbGuid = Guid.NewGuid() };
+            Guid gdInit = Guid.NewGuid();
+            desc.AddMethod("FB_Init", gdInit);
+            desc.AddMethod("FB_Exit", Guid.NewGuid());
+            Guid gdGvl = Guid.NewGuid();
+            var generation = new PELTELOR.ElreVia.VisualObject.CodeGeneration.VisuRegistrationCodeGeneration(desc, gdGvl,
+                new System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.VisuRegistrationObject> { visu }, "", true,
+                null, null, null, false, Identifiers.Create(), -1);
+
+            var lm = System.Xml.Linq.XElement.Parse("<language-model>" + generation.LanguageModelEntry + "</language-model>");
+
+            var pou = lm.Element("pou");
+            Assert.Equal(desc.FbGuid.ToString(), (string)pou.Attribute("id"));
+            Assert.Contains("__VisuInstance_Alarms__vis : Alarms__vis;", (string)pou.Element("interface"));
+            var init = pou.Elements("method").Single(m => (string)m.Attribute("name") == "FB_Init");
+            Assert.Equal(gdInit.ToString(), (string)init.Attribute("id"));
+            Assert.Contains("dialogManager.RegisterDialog(__VisuInstance_Alarms__vis);", (string)init.Element("body"));
+            Assert.Contains("g_VisuManager.SetStartVisu(__VisuInstance_Alarms__vis);", (string)init.Element("body"));
+            var exit = pou.Elements("method").Single(m => (string)m.Attribute("name") == "FB_Exit");
+            Assert.Contains("dialogManager.UnregisterDialog(__VisuInstance_Alarms__vis);", (string)exit.Element("body"));
+            var gvl = lm.Element("global-interface");
+            Assert.Equal(gdGvl.ToString(), (string)gvl.Attribute("id"));
+            Assert.Contains((string)pou.Attribute("name"), (string)gvl.Element("interface"));
+        }
+
+        /// <summary>
+        /// The visualisation settings block: one getter per kind of setting that has settings, each
+        /// answering its keys and the caller's default for any other key; no getter for a kind
+        /// without settings.
+        /// </summary>
+        [Fact]
+        public void TheSettingsBlockAnswersEachKeyAndTheDefaultForOthers()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var settings = new PELTELOR.ElreVia.VisualObject.CodeGeneration.VisuSettingsHelper();
+            settings.AddDintSetting("MaxClients", 4);
+            settings.AddBooleanSetting("UseUnicode", true);
+            var desc = new PELTELOR.ElreVia.VisualObject.CodeGeneration.GenericFbDescription { FbGuid = Guid.NewGuid() };
+            Guid gdDint = Guid.NewGuid();
+            desc.AddMethod("GetDintValue", gdDint);
+
+            var lm = System.Xml.Linq.XElement.Parse("<language-model>" + settings.GenerateLanguageModelSnippet(desc, "VisuSettings", Identifiers.Create(), "") + "</language-model>");
+
+            var pou = lm.Element("pou");
+            Assert.StartsWith("{implicit on}", (string)pou.Element("interface"));
+            Assert.Contains("FUNCTION_BLOCK VisuSettings EXTENDS Visu_FbSettingsMgr_Base", (string)pou.Element("interface"));
+            Assert.Equal(new[] { "GetBoolValue", "GetDintValue", "FB_Init", "FB_Reinit" }, pou.Elements("method").Select(m => (string)m.Attribute("name")));
+            var getDint = pou.Elements("method").Single(m => (string)m.Attribute("name") == "GetDintValue");
+            Assert.Equal(gdDint.ToString(), (string)getDint.Attribute("id"));
+            Assert.Contains("stKey : STRING;", (string)getDint.Element("interface"));
+            string body = ((string)getDint.Element("body")).Replace("\r", "");
+            Assert.Contains("IF stKey = 'MaxClients' THEN\n\tGetDintValue :=  4 ;\nELSE\n\tGetDintValue := diDefault;\nEND_IF", body);
+        }
+
+        // The library's identifiers as the code generation asks for them: each is its own name,
+        // the visu manager's instance is g_VisuManager.
+        private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            private Identifiers(Type type) : base(type) { }
+
+            public static PELTELOR.ElreVia.VisualObject.CodeGeneration.ILibraryIdentifiers Create()
+                => (PELTELOR.ElreVia.VisualObject.CodeGeneration.ILibraryIdentifiers)new Identifiers(typeof(PELTELOR.ElreVia.VisualObject.CodeGeneration.ILibraryIdentifiers)).GetTransparentProxy();
+
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                var method = (System.Reflection.MethodInfo)call.MethodBase;
+                string name = method.Name.Substring("get_".Length);
+                object value = method.ReturnType == typeof(string) ? (name == "VisuManagerInst" ? "g_VisuManager" : name)
+                    : new Identifiers(method.ReturnType).GetTransparentProxy();
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(value, null, 0, call.LogicalCallContext, call);
+            }
         }
     }
 }
