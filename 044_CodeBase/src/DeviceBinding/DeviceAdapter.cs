@@ -61,7 +61,10 @@ namespace CodeBase.DeviceBinding
         {
             return _deviceBindTypes.Where(type => type.GetCustomAttributes(typeof(DeviceBindAttribute), true)
                                                       .Cast<DeviceBindAttribute>()
-                                                      .Any(bind => bind.IsMatch(deviceIdentification)))
+                                                      .Any(bind => bind.IsMatch(deviceIdentification))
+                                                  || type.GetCustomAttributes(typeof(DeviceMatchAttribute), true)
+                                                      .Cast<DeviceMatchAttribute>()
+                                                      .Any(match => match.IsMatch(deviceIdentification)))
                                    .ToList();
         }
 
@@ -319,9 +322,10 @@ namespace CodeBase.DeviceBinding
         private static IParameterSet FindParameterSet(Type deviceBindingType, IDeviceObject device)
         {
             var connectorBind = (ConnectorBindAttribute)deviceBindingType.GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            var match = (DeviceMatchAttribute)deviceBindingType.GetCustomAttributes(typeof(DeviceMatchAttribute), true).FirstOrDefault();
             IConnector connector = connectorBind != null
                 ? connectorBind.FindConnector(device.Connectors)
-                : device.Connectors.Cast<IConnector>().FirstOrDefault();
+                : match != null ? match.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
             return connector?.HostParameterSet;
         }
 

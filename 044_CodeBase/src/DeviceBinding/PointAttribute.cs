@@ -9,6 +9,14 @@ namespace CodeBase.DeviceBinding
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
     public sealed class PointAttribute : Attribute
     {
+        /// <summary>
+        /// Names only the first parameter of the entries; offset and columns stay 0.
+        /// </summary>
+        public PointAttribute(long firstParameterId)
+        {
+            FirstParameterId = firstParameterId;
+        }
+
         public PointAttribute(long firstParameterId, short variableOffset, short columns)
         {
             FirstParameterId = firstParameterId;

@@ -1,7 +1,7 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Mappings;
 using static Evsatro.Devices.AP;
-using _3S.ElreVia.Core.Measuring;
 
 namespace Evsatro.Devices.ModuleBindings
 {

@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the instance factory's creation that gives null when no class of
-// the type is registered (used by 051).
+// the type is registered, and the creation with arguments (used by 051).
 using System;
 
 namespace _3S.ElreVia.Core.Components
@@ -16,6 +16,21 @@ namespace _3S.ElreVia.Core.Components
                 return null;
             }
             return (T)(args == null ? Activator.CreateInstance(type, true) : Activator.CreateInstance(type, args));
+        }
+
+        /// <summary>A new instance of the class registered under the guid, made with the arguments (none when null).</summary>
+        public T CreateInstance<T>(Guid typeGuid, object[] args)
+        {
+            if (args == null)
+            {
+                return CreateInstance<T>(typeGuid);
+            }
+            Type type = _componentManager.PlugInCache.GetType(typeGuid);
+            if (type == null)
+            {
+                throw new ArgumentException("No class is registered under type GUID " + typeGuid.ToString("B") + ".", nameof(typeGuid));
+            }
+            return (T)Activator.CreateInstance(type, args);
         }
     }
 }

@@ -57,7 +57,11 @@ namespace _3S.ElreVia.DeviceObject
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
     }
 
-    public interface IDataElement5 : IDataElement2
+    public interface IDataElement4 : IDataElement2
+    {
+    }
+
+    public interface IDataElement5 : IDataElement4
     {
         bool IsUnion { get; }
     }

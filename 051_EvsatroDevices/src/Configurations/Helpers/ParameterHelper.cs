@@ -590,7 +590,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// </summary>
         /// <param name="devDescAddress">The given IP address in the semantics [192, 168, 1, 1].</param>
         /// <returns>The same address formatted as 192.168.1.1</returns>
-        public static string ToIPAddress(string devDescAddress)
+        public static string ToIPAddress(this string devDescAddress)
         {
             return devDescAddress.Trim('[', ']').Replace(", ", ".").Replace(",", ".");
         }
@@ -600,7 +600,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// </summary>
         /// <param name="address">The given IP address expressed by our internal format, as 192.168.1.1.</param>
         /// <returns>A string formatted as IP address semantics expected on device address field ([192, 168, 1, 1]).</returns>
-        public static string FromIPAddress(string address)
+        public static string FromIPAddress(this string address)
         {
             return string.Format(CultureInfo.InvariantCulture, "[{0}]", address.Replace(".", ", "));
         }

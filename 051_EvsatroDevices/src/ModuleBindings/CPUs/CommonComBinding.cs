@@ -1,6 +1,5 @@
 using System.Diagnostics.CodeAnalysis;
 using _3S.ElreVia.Core.Objects;
-using CodeBase.Attributes;
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Enums;

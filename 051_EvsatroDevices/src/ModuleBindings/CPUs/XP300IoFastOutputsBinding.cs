@@ -2,6 +2,8 @@
 
 using DeviceBinding;
 
+using CodeBase.DeviceBinding;
+
 #endregion // Using Directives
 
 

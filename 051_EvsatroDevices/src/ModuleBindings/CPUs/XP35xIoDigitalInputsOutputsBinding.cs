@@ -2,6 +2,8 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Core.Objects;
 
 using DeviceBinding;
+
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
 using Evsatro.Devices.ModuleBindings.Enums;
 

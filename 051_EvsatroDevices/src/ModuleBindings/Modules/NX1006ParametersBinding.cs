@@ -2,6 +2,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
 {
     using _3S.ElreVia.Core.Objects;
     using DeviceBinding;
+    using CodeBase.DeviceBinding;
 
     using Evsatro.Devices.ShapeControllers.Modules;
 

@@ -1,7 +1,9 @@
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Mappings;
+using MappingVariableAccessProviderAttribute = CodeBase.Mappings.MappingVariableAccessProviderAttribute;
 using static Evsatro.Devices.AP;
 
 namespace Evsatro.DiagramEditor.Bindings

@@ -1,6 +1,7 @@
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
 using System.Linq;
 

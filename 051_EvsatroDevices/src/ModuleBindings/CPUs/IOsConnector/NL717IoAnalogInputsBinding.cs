@@ -1,6 +1,6 @@
 using _3S.ElreVia.Core.Objects;
-using IBinding = DeviceBinding.IDeviceBinding;
-using BindingAttribute = DeviceBinding.DeviceBindAttribute;
+using IBinding = CodeBase.DeviceBinding.IDeviceBinding;
+using BindingAttribute = CodeBase.DeviceBinding.DeviceBindAttribute;
 using Evsatro.Devices.ModuleBindings.Enums;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
@@ -10,8 +10,8 @@ namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
     /// FirstChannelsBaseId and AI05–AI07 at LastChannelsBaseId. In each block type and filter are
     /// interleaved, and the open-circuit values follow ten ids after the block base.
     /// </summary>
-    [DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
-    [DeviceBinding.DeviceBindAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
+    [CodeBase.DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
+    [CodeBase.DeviceBinding.DeviceBindAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
     public class NL717IoAnalogInputsBinding : IBinding
     {
         /// <summary>
@@ -87,146 +87,146 @@ namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
         /// <summary>
         /// AI00 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel0 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel0 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI00 { get; set; }
 
         /// <summary>
         /// AI00 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel0 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel0 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI00 { get; set; }
 
         /// <summary>
         /// AI00 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel0, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel0, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI00 { get; set; }
 
         /// <summary>
         /// AI01 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel1 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel1 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI01 { get; set; }
 
         /// <summary>
         /// AI01 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel1 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel1 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI01 { get; set; }
 
         /// <summary>
         /// AI01 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel1, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel1, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI01 { get; set; }
 
         /// <summary>
         /// AI02 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel2 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel2 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI02 { get; set; }
 
         /// <summary>
         /// AI02 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel2 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel2 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI02 { get; set; }
 
         /// <summary>
         /// AI02 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel2, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel2, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI02 { get; set; }
 
         /// <summary>
         /// AI03 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel3 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel3 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI03 { get; set; }
 
         /// <summary>
         /// AI03 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel3 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel3 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI03 { get; set; }
 
         /// <summary>
         /// AI03 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel3, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel3, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI03 { get; set; }
 
         /// <summary>
         /// AI04 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel4 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + TypeOffset + (Channel4 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI04 { get; set; }
 
         /// <summary>
         /// AI04 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel4 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + FilterOffset + (Channel4 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI04 { get; set; }
 
         /// <summary>
         /// AI04 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel4, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(FirstChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel4, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI04 { get; set; }
 
         /// <summary>
         /// AI05 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + TypeOffset + (Channel5 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + TypeOffset + (Channel5 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI05 { get; set; }
 
         /// <summary>
         /// AI05 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + FilterOffset + (Channel5 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + FilterOffset + (Channel5 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI05 { get; set; }
 
 
         /// <summary>
         /// AI05 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel5, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel5, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI05 { get; set; }
 
         /// <summary>
         /// AI06 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + TypeOffset + (Channel6 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + TypeOffset + (Channel6 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI06 { get; set; }
 
         /// <summary>
         /// AI06 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + FilterOffset + (Channel6 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + FilterOffset + (Channel6 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI06 { get; set; }
     
         /// <summary>
         /// AI06 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel6, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel6, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI06 { get; set; }
 
         /// <summary>
         /// AI07 Input type
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + TypeOffset + (Channel7 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + TypeOffset + (Channel7 * ChannelsOffsetOfFirstTwoProprieties))]
         public InputTypeEnumNextoXpress InputTypeAI07 { get; set; }
 
         /// <summary>
         /// AI07 Filter
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + FilterOffset + (Channel7 * ChannelsOffsetOfFirstTwoProprieties))]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + FilterOffset + (Channel7 * ChannelsOffsetOfFirstTwoProprieties))]
         public DigitalFilterEnum InputFilterAI07 { get; set; }
 
         /// <summary>
         /// AI07 Open Circuit Value
         /// </summary>
-        [DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel7, IgnoreWhenNonExistent = true)]
+        [CodeBase.DeviceBinding.ParameterBindAttribute(LastChannelsBaseId + OpenCircuitOffset + OpenCircuitChannel7, IgnoreWhenNonExistent = true)]
         public OpenCircuitEnum InputOpenCircuitValueAI07 { get; set; }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.DiagramEditor.Bindings;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs.SOE

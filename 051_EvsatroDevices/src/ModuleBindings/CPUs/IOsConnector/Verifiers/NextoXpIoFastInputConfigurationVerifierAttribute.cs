@@ -1,6 +1,7 @@
 using System;
 using _3S.ElreVia.Core.Messages;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Verifiers;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers
