@@ -187,5 +187,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("EthernetHelper_SameIpAddress_FullMessage", resourceCulture);
             }
         }
+
+        public static string EthernetHelper_InvalidIpOnField_ShortMessage {
+            get {
+                return ResourceManager.GetString("EthernetHelper_InvalidIpOnField_ShortMessage", resourceCulture);
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Resources;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs

@@ -5,7 +5,6 @@ using CodeBase.DeviceBinding;
 
 using ImportExport.Attributes;
 
-using Utilities;
 
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;

@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs

@@ -7,8 +7,8 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
     using System.Globalization;
     using System.Reflection;
     using System.Text.RegularExpressions;
-    using Evsatro.Devices.DeviceBinding;
-    using Evsatro.Devices.DeviceBinding.Verifiers;
+    using CodeBase.DeviceBinding;
+    using DeviceBinding.Verifiers;
     
     /// <summary>
     /// Checks the string property named in the constructor, which is read by reflection. The value
