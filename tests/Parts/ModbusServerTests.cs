@@ -67,6 +67,26 @@ namespace Tests.Parts
             Assert.Null(service.GetMappings(server).Single());
         }
 
+        [Fact]
+        public void SavingPutsTheServersDiagnosticVariableInTheListAndRegisteredTheMappingsAtStart()
+        {
+            var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = "TEST 0MBD", Version = "1.0.0.0" } });
+            TestDiagnosticSettings.ProjectHandle = project.Handle;
+            var connector = new Connector { Interface = "Nexto.MB_SERVER" }.Add(0, "502").Add(4, "0").Add(2, "50").Add(3, "10")
+                .Add(5, "0.0.0.0").Add(6, "0.0.0.0").Add(7, "0.0.0.0").Add(8, "0.0.0.0").Add(2147483670L, string.Empty);
+            ((ICustomItemList2)connector.CustomItems).Add("<DiagnosticVarType>T_DIAG_MODBUS_ETH_SERVER</DiagnosticVarType>", -1);
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "1026 G001" } };
+            device.Connectors.Add(connector);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Server", -1);
+
+            CorePlatform.ObjectMgr.SaveProject(project.Handle);
+
+            var gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), "Diagnostics");
+            Assert.Contains("DG_Server : T_DIAG_MODBUS_ETH_SERVER;", ((_3S.ElreVia.VarDeclObject.ITextVarDeclObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, gvl.ObjectGuid).Object).TextDocument.Text);
+            Assert.Equal("Diagnostics.DG_Server", connector.GetParameter(2147483670L).Value);
+            Assert.Contains(typeof(ModbusServerMappingBinding), CorePlatform.Get<Protocols.Verifiers.IStoreMappingDeviceBinding>().GetTypes());
+        }
+
         /// <summary>
         /// A serial Modbus slave with its mappings (list header 10000, entries from 10002 on) and
         /// the project's variable list.
