@@ -98,11 +98,14 @@ namespace CodeBase.Grid
         }
 
         /// <summary>
-        /// Returns the text of the enumeration value, or its name when it has none.
+        /// Returns the text of the enumeration value, or its name when it has none. Of the names a
+        /// value has, the one that carries a text gives it.
         /// </summary>
         public static string GetDescription(Enum value)
         {
-            FieldInfo field = value.GetType().GetField(value.ToString());
+            FieldInfo field = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static)
+                                   .Where(f => Equals(f.GetValue(null), value))
+                                   .OrderByDescending(f => f.IsDefined(typeof(DescriptionLocalizedAttribute), false)).FirstOrDefault();
             var attribute = (DescriptionLocalizedAttribute)field?.GetCustomAttributes(typeof(DescriptionLocalizedAttribute), false).FirstOrDefault();
             return attribute != null ? attribute.Description : value.ToString();
         }
