@@ -3,7 +3,7 @@ using _3S.ElreVia.Core.Components;
 namespace ProjectUpdate
 {
     [TypeGuid("{D40915D6-F404-456A-9C6D-9437EF05A434}")]
-    internal sealed class UpdateStatus : IUpdateStatus
+    internal sealed class UpdateStatus : IUpdateStatus, ITargetUpdateInformationProvider
     {
         /// <summary>
         /// Reports the static flags of the running update, so any instance reflects the same state.

@@ -85,6 +85,10 @@ namespace Evsatro.Devices
 
         public static INextoModuleDescriptionService NextoModuleDescriptionService { get { return Deps.NextoModuleDescriptionService; } }
 
+        public static IObjectManager7 ObjectMgr { get { return Deps.ObjectMgr; } }
+
+        public static IDeviceRepository DeviceRepository { get { return Deps.DeviceRepository; } }
+
         /// <summary>
         /// The explicit cast throws InvalidCastException if the manager returns a structure that
         /// does not implement IProjectStructure2. A null result passes through as null.

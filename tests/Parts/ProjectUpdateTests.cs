@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using License.OccurrenceRegistry;
+using Evsatro.Devices.ProjectUpdate;
 using ProjectUpdate;
 using Xunit;
 
@@ -54,18 +56,39 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void TheBatchRunStopsAtAFirstPhaseActionThatIsNotRegisteredAndTheStatusServiceShowsNoUpdateRunning()
+        public void TheBatchRunSkipsTheConfirmationAndStopsAtAFirstPhaseActionThatIsNotRegisteredAndTheStatusServiceShowsNoUpdateRunning()
         {
             Start();
             var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
-            var status = (IUpdateStatus)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
+            var status = (ITargetUpdateInformationProvider)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
 
-            // ShowConfirmationMessage, the first of the first phase, is not in the build yet.
+            // ShowConfirmationMessage lets the console run go on; 048's ConfirmSafetyDeletion waits for 048's AP.
             var error = Assert.Throws<ArgumentException>(() => command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }));
 
-            Assert.Contains("8C831D0B", error.Message, StringComparison.OrdinalIgnoreCase);
+            Assert.Contains("704FAA46", error.Message, StringComparison.OrdinalIgnoreCase);
             Assert.False(status.IsExecuting);
             Assert.False(status.IsNoUiExecuting);
+        }
+
+        [Fact]
+        public void AnsweringNoToTheConfirmationDialogStopsTheUpdate()
+        {
+            Start();
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic" }).Create();
+            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{8C831D0B-0D43-46BA-9BD5-0FB46000ED3D}"));
+
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<ProjectUpdateDialog>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                timer.Dispose();
+                ((Button)dialog.Controls.Find("btnNo", true)[0]).PerformClick();
+            };
+            timer.Start();
+
+            Assert.Equal(UpdateControl.Cancel, action.Execute(context));
         }
 
         /// <summary>

@@ -24,5 +24,8 @@ namespace CodeBase.Guids
 
         /// <summary>The host's factory of structured-text implementations.</summary>
         public static readonly Guid STImplementationObjectFactoryGuid = new Guid("{cc393387-a21c-4f68-a3e3-84c36951965d}");
+
+        /// <summary>The host's device navigator (the structured view of the devices).</summary>
+        public static readonly Guid DeviceNavigatorFacotoryGuid = new Guid("{454ad964-2cdb-41b9-8150-146636134df3}");
     }
 }

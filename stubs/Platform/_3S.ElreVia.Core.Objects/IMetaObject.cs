@@ -135,6 +135,14 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>The names of the project's auxiliary file entries.</summary>
         string[] GetAuxiliaryFileEntries(int nProjectHandle);
+
+        /// <summary>When an object of the project was last added, saved, renamed or removed.</summary>
+        DateTime GetLastChange(int nProjectHandle);
+
+        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
+
+        /// <summary>The profile the project is stored with.</summary>
+        void GetProfile(int nProjectHandle, out _3S.ElreVia.Core.Components.Profile profile, out string stProfileName);
     }
 
     public interface IObjectManager8 : IObjectManager7

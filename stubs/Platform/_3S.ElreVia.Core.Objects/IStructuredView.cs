@@ -6,6 +6,34 @@ namespace _3S.ElreVia.Core.Objects
     public interface IStructuredView
     {
         ISVNode GetNode(Guid objectGuid);
+
+        Guid StructuredViewGuid { get; }
+    }
+
+    /// <summary>A view that copies its nodes into an archive stream.</summary>
+    public interface IStructuredView2 : IStructuredView
+    {
+        void CopyToStream(ISVNode[] nodes, System.IO.Stream stream, Guid writerGuid, bool bWithChildren, StructuredViewCopyNodeEventHandler progress);
+    }
+
+    public interface IStructuredView3 : IStructuredView2
+    {
+    }
+
+    /// <summary>Copies with the profile and an archive reporter; pastes an archive stream below a node.</summary>
+    public interface IStructuredView4 : IStructuredView3
+    {
+        void CopyToStream(ISVNode[] nodes, System.IO.Stream stream, Guid writerGuid, _3S.ElreVia.Core.Components.Profile profile, string stProfileName, bool bWithChildren, StructuredViewCopyNodeEventHandler progress, _3S.ElreVia.ObjectCommands.IArchiveReporter archiveReporter);
+
+        ISVObjectStream CreateObjectStream();
+
+        void PasteFromStream(ISVNode rootNode, System.IO.Stream stream, Guid readerGuid, StructuredViewPasteNodeEventHandler progress, StructuredViewPasteConflictEventHandler conflict, StructuredViewPasteSkipEventHandler skip);
+    }
+
+    /// <summary>Pastes an object stream below a node without an archive file.</summary>
+    public interface IStructuredView5 : IStructuredView4
+    {
+        void PasteFromStream(ISVNode rootNode, ISVObjectStream objectStream, StructuredViewPasteNodeEventHandler progress, StructuredViewPasteConflictEventHandler conflict, StructuredViewPasteSkipEventHandler skip);
     }
 
     public interface ISVNode
@@ -17,6 +45,10 @@ namespace _3S.ElreVia.Core.Objects
         bool IsFolder { get; }
 
         ISVNode Parent { get; }
+
+        string Name { get; }
+
+        IStructuredView StructuredView { get; }
 
         IMetaObject GetObjectToRead();
 

@@ -45,7 +45,7 @@ namespace _3S.ElreVia.Core.Objects
         public bool AcceptsParentObject(int nProjectHandle, IObjectFactory factory, IObject parentObject) => factory.AcceptsParentObject(parentObject);
 
         /// <summary>One view, the project tree, whatever view guid is asked for.</summary>
-        public IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid) => new StructuredView(this, nProjectHandle);
+        public IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid) => new StructuredView(this, nProjectHandle) { StructuredViewGuid = structuredViewGuid };
 
         private sealed class StructuredView : IStructuredView
         {
@@ -57,6 +57,8 @@ namespace _3S.ElreVia.Core.Objects
                 _manager = manager;
                 _projectHandle = projectHandle;
             }
+
+            public Guid StructuredViewGuid { get; internal set; }
 
             public ISVNode GetNode(Guid objectGuid) => _manager.ExistsObject(_projectHandle, objectGuid) ? new Node(this, objectGuid) : null;
 
@@ -77,6 +79,10 @@ namespace _3S.ElreVia.Core.Objects
                 public bool IsFolder => GetObjectToRead().Object is IFolderObject;
 
                 public ISVNode Parent => _view.GetNode(_view._manager.GetMetaObjectStub(_view._projectHandle, ObjectGuid).ParentObjectGuid);
+
+                public string Name => _view._manager.GetMetaObjectStub(_view._projectHandle, ObjectGuid).Name;
+
+                public IStructuredView StructuredView => _view;
 
                 public IMetaObject GetObjectToRead() => _view._manager.GetObjectToRead(_view._projectHandle, ObjectGuid);
 

@@ -99,6 +99,7 @@ namespace _3S.ElreVia.Core.Objects
             {
                 metaObjectProperty.SetValue(obj, new MetaObject(stub, false));
             }
+            Changed(projectHandle);
             ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
             ((ProjectStructure)GetProjectStructure(projectHandle)).OnChanged(new ProjectStructure.Change(PSChangeAction.Insert, new PSNode(this, projectHandle, objectGuid)));
             return objectGuid;
@@ -139,6 +140,7 @@ namespace _3S.ElreVia.Core.Objects
                 parent.SubObjects.Remove(objectGuid);
             }
             _objects.Remove((projectHandle, objectGuid));
+            Changed(projectHandle);
             var removed = new ObjectRemovedEventArgs(new MetaObject(stub, false));
             ObjectRemoved?.Invoke(this, removed);
             _removed13?.Invoke(this, removed);
@@ -152,6 +154,7 @@ namespace _3S.ElreVia.Core.Objects
             ThrowIfCancelled(request);
             string oldName = stub.Name;
             stub.Name = newName;
+            Changed(projectHandle);
             ObjectRenamed?.Invoke(this, new ObjectRenamedEventArgs(projectHandle, objectGuid, oldName, newName));
         }
 
@@ -176,6 +179,7 @@ namespace _3S.ElreVia.Core.Objects
             {
                 throw new InvalidOperationException("The object " + metaObject.Name + " was not taken for modification.");
             }
+            Changed(metaObject.ProjectHandle);
             ObjectModified?.Invoke(metaObject);
             _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));
         }

@@ -40,7 +40,7 @@ namespace _3S.ElreVia.Core
             return method.DynamicInvoke(args);
         }
 
-        public IProgressCallback StartLengthyOperation()
+        public Utilities.IProgressCallback StartLengthyOperation()
         {
             return new ProgressCallback();
         }

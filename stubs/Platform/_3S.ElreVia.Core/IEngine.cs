@@ -29,7 +29,7 @@ namespace _3S.ElreVia.Core
 
         object InvokeInPrimaryThread(Delegate method, object[] args, bool bAsync);
 
-        IProgressCallback StartLengthyOperation();
+        Utilities.IProgressCallback StartLengthyOperation();
     }
 
     public interface IEngine2 : IEngine

@@ -1,7 +1,8 @@
-// Stand-in for the host platform: a navigator tree view, handed to the document filter callbacks.
+// Stand-in for the host platform: a navigator tree view, handed to the document filter callbacks; it shows the nodes of a structured view.
 namespace _3S.ElreVia.NavigatorControl
 {
     public interface INavigatorControl
     {
+        _3S.ElreVia.Core.Objects.ISVNode[] AllSVNodes { get; }
     }
 }
