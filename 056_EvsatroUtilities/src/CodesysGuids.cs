@@ -154,5 +154,10 @@ namespace Evsatro.Utilities
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1707:IdentifiersShouldNotContainUnderscores", Justification = "Identifier name is correct")]
         [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.StyleCop.CSharp.NamingRules", "SA1310:FieldNamesMustNotContainUnderscore", Justification = "Reviewed. Suppression is OK here.")]
         public static readonly Guid GUID_DUMMYSTRUCTUREDVIEW = new Guid("{7FFAC5A5-01DA-42c4-96F5-5ADE0CF8E158}");
+
+        /// <summary>
+        /// Safety plug-in command that deletes the imported safety objects
+        /// </summary>
+        public static readonly Guid DeleteSafetyObjectsImportedCommandGuid = new Guid("{8aafdbee-7239-43f9-86c2-728b6589067c}");
     }
 }

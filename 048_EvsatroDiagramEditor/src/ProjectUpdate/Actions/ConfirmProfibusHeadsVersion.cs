@@ -10,18 +10,28 @@ using _3S.ElreVia.Core.Objects;
 using CdsObjectsHelper.Devices;
 using CdsObjectsHelper.Objects;
 using NextoSystem.ProjectUpdate;
+using ProjectUpdate;
 using Evsatro.Resources;
 using Evsatro.Devices;
 
 namespace Evsatro.DiagramEditor.ProjectUpdate.Actions
 {
-    internal sealed class ConfirmProfibusHeadsVersion : INextoSystemTargetUpdateConfirmation
+    [_3S.ElreVia.Core.Components.TypeGuid("{EF9921EF-0A76-4D96-8909-5A0265D7A0BF}")]
+    internal sealed class ConfirmProfibusHeadsVersion : INextoSystemTargetUpdateConfirmation, IUpdateProjectAction
     {
         private const string RevisionGroup = "Revision";
         private const int ConnectorDeviceType = 33;
         private readonly IDevicer devicer;
         private readonly IFinder finder;
         private readonly IMessageService messageService;
+
+        /// <summary>
+        /// The update pipeline creates its actions by type GUID; the finder comes with the update
+        /// context.
+        /// </summary>
+        public ConfirmProfibusHeadsVersion()
+        {
+        }
 
         public ConfirmProfibusHeadsVersion(IDevicer devicer, IFinder finder, IEngine3 engine)
         {
@@ -90,6 +100,17 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Actions
             }
 
             return null;
+        }
+
+        bool IUpdateProjectAction.Match(IDeviceIdentification targetIdentification)
+        {
+            return true;
+        }
+
+        UpdateControl IUpdateProjectAction.Execute(IUpdateContext updateContext)
+        {
+            var confirmation = new ConfirmProfibusHeadsVersion(new Devicer(), updateContext.Finder, (IEngine3)SystemInstances.Engine);
+            return confirmation.Execute() ? UpdateControl.Continue : UpdateControl.Cancel;
         }
     }
 }
