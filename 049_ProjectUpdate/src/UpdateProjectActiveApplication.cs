@@ -42,6 +42,8 @@ namespace ProjectUpdate
 
     internal static bool IsNoUiExecuting { get; set; }
 
+    internal static _3S.ElreVia.DeviceObject.IDeviceDescription NewPlcDescription { get; set; }
+
     /// <summary>
     /// Shown in the main menu only, never in a context menu.
     /// </summary>
@@ -77,10 +79,11 @@ namespace ProjectUpdate
     {
     }
 
-    public static void SetStatus(bool isExecuting, bool isNoUI)
+    public static void SetStatus(bool isExecuting, bool isNoUI, _3S.ElreVia.DeviceObject.IDeviceDescription newPlcDescription = null)
     {
       IsExecuting = isExecuting;
       IsNoUiExecuting = isNoUI;
+      NewPlcDescription = newPlcDescription;
     }
 
     /// <summary>

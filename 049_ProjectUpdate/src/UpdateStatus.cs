@@ -10,5 +10,6 @@ namespace ProjectUpdate
         /// </summary>
         public bool IsExecuting => UpdateProjectActiveApplication.IsExecuting;
         public bool IsNoUiExecuting => UpdateProjectActiveApplication.IsNoUiExecuting;
+        public _3S.ElreVia.DeviceObject.IDeviceDescription NewPlcDescription => UpdateProjectActiveApplication.NewPlcDescription;
     }
 }

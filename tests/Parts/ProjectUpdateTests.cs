@@ -56,17 +56,21 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void TheBatchRunPassesTheConfirmationsAndStopsAtAFirstPhaseActionThatIsNotRegisteredAndTheStatusServiceShowsNoUpdateRunning()
+        public void TheBatchRunPassesTheConfirmationsAndReplacesTheControllerThenStopsAtTheLegacyUpdateAndTheStatusServiceShowsNoUpdateRunning()
         {
-            Start();
+            var project = Start();
+            ((DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object).Attributes["Owner"] = "Plant 1";
             var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
             var status = (ITargetUpdateInformationProvider)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
 
             // The confirmations let the console run go on (ShowConfirmationMessage asks nothing without a UI);
-            // 048's ConfirmMissingConnectors waits for the Nexto set's finder.
+            // no class serves the legacy update command the first phase ends with.
             var error = Assert.Throws<ArgumentException>(() => command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }));
 
-            Assert.Contains("672EC32B", error.Message, StringComparison.OrdinalIgnoreCase);
+            Assert.Contains(CodeBase.Guids.CommandGuids.LegacyProjectUpdateCommandGuid.ToString(), error.Message);
+            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
+            Assert.Equal("1.0.0.0", plc.DeviceIdentification.Version);
+            Assert.Equal("Plant 1", plc.Attributes["Owner"]);
             Assert.False(status.IsExecuting);
             Assert.False(status.IsNoUiExecuting);
         }
@@ -90,21 +94,6 @@ namespace Tests.Parts
             timer.Start();
 
             Assert.Equal(UpdateControl.Cancel, action.Execute(context));
-        }
-
-        [Fact]
-        public void TheTargetDeviceUpdateReplacesTheControllerByTheNewVersionAndKeepsItsAttributes()
-        {
-            var project = Start();
-            ((DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object).Attributes["Owner"] = "Plant 1";
-            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }).Create();
-
-            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{CE0D5003-7B10-49E7-8FE0-D4AFDFDA95C8}"));
-            Assert.Equal(UpdateControl.Continue, action.Execute(context));
-
-            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
-            Assert.Equal("1.0.0.0", plc.DeviceIdentification.Version);
-            Assert.Equal("Plant 1", plc.Attributes["Owner"]);
         }
 
         /// <summary>

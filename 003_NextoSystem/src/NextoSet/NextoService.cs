@@ -25,6 +25,13 @@ namespace NextoSet {
     }
 
     /// <summary>
+    /// Every CPU module the controller runs with that has the features, in the order of the definitions.
+    /// </summary>
+    public IEnumerable<IDeviceIdentification> GetAllCpus(IDeviceIdentification plcIdentification, TargetCpuFeatures features) {
+      return GetCpus(plcIdentification, features);
+    }
+
+    /// <summary>
     /// The first CPU module the controller runs with that has the feature; null when none has.
     /// </summary>
     public IDeviceIdentification GetFirstCpu(IDeviceIdentification plcIdentification, TargetCpuFeatures feature) {

@@ -10,5 +10,7 @@ namespace NextoSet {
     SupportRedundancy = 4,
     RedundancyCapability = 8,
     ClusterRedundancy = 16,
+    /// <summary>The CPU a project made for the target (an instance of it) gets.</summary>
+    ForInstance = 32,
   }
 }

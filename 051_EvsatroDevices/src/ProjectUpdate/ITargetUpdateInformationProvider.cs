@@ -1,3 +1,5 @@
+using _3S.ElreVia.DeviceObject;
+
 namespace ProjectUpdate
 {
     /// <summary>
@@ -8,5 +10,10 @@ namespace ProjectUpdate
         bool IsExecuting { get; }
 
         bool IsNoUiExecuting { get; }
+
+        /// <summary>
+        /// The description of the controller the running update moves the project to.
+        /// </summary>
+        IDeviceDescription NewPlcDescription { get; }
     }
 }

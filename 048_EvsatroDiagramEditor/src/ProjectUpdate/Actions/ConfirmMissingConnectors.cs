@@ -18,10 +18,19 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Actions
     /// Lists connectors the project uses that the new CPU lacks and asks whether to go on;
     /// returning false stops the update.
     /// </summary>
-    internal class ConfirmMissingConnectors : INextoSystemTargetUpdateConfirmation
+    [_3S.ElreVia.Core.Components.TypeGuid("{672EC32B-23DD-40B8-991D-DBF2D377BA79}")]
+    internal class ConfirmMissingConnectors : INextoSystemTargetUpdateConfirmation, IUpdateProjectAction
     {
         private readonly INextoFinder nextoFinder;
         private readonly ITargetUpdateInformationProvider targetUpdateInfo;
+
+        /// <summary>
+        /// The update pipeline creates its actions by type GUID; the finder comes with the update
+        /// context.
+        /// </summary>
+        public ConfirmMissingConnectors()
+        {
+        }
 
         public ConfirmMissingConnectors(INextoFinder nextoFinder, ITargetUpdateInformationProvider targetUpdateInfo)
         {
@@ -146,6 +155,18 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Actions
             }
 
             return true;
+        }
+
+        bool IUpdateProjectAction.Match(_3S.ElreVia.Core.Device.IDeviceIdentification targetIdentification)
+        {
+            return true;
+        }
+
+        UpdateControl IUpdateProjectAction.Execute(IUpdateContext updateContext)
+        {
+            var targetUpdateInfo = (ITargetUpdateInformationProvider)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
+            var confirmation = new ConfirmMissingConnectors(new NextoFinder(AP.NextoSystem, updateContext.Finder, AP.Deps.EditorHelper), targetUpdateInfo);
+            return confirmation.Execute() ? UpdateControl.Continue : UpdateControl.Cancel;
         }
     }
 }
