@@ -385,6 +385,32 @@ namespace Tests.Parts
             Assert.Contains("IF stKey = 'MaxClients' THEN\n\tGetDintValue :=  4 ;\nELSE\n\tGetDintValue := diDefault;\nEND_IF", body);
         }
 
+        /// <summary>
+        /// The code of one method of a visualisation's inputs block: the code for all elements
+        /// first, then one CASE over the element number with a branch per element, in ascending
+        /// order whatever order the elements came in; the array its variables stand in is declared.
+        /// </summary>
+        [Fact]
+        public void AnInputMethodRunsTheCommonCodeThenOneCaseBranchPerElement()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var lmHelp = new PELTELOR.ElreVia.VisualObject.CodeGeneration.LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 950);
+            var builder = lmHelp.Builder;
+            var method = new PELTELOR.ElreVia.VisualObject.CodeGeneration.Method("OnMouseDown", "BOOL");
+            var input = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingFBMethod(method);
+            input.AddElementCode(3, builder, builder.CreateAssignmentStatement(null, lmHelp.CreateVarExpr("bPressed3"), lmHelp.Value_1_Literal));
+            input.AddElementCode(1, builder, builder.CreateAssignmentStatement(null, lmHelp.CreateVarExpr("bPressed1"), lmHelp.Value_1_Literal));
+            input.AddCodeForAllElements(builder.CreateAssignmentStatement(null, lmHelp.CreateVarExpr("xEvent"), lmHelp.Value_1_Literal));
+            var variables = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingMethodVariables();
+            variables.AddArrayDecl(new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingArrayDeclaration("BOOL", "arrgenv", 0, 2));
+            input.DeclareVariables(variables);
+
+            input.FillUnderlyingMethod(lmHelp, false);
+
+            Assert.Equal("xEvent := 1;\nCASE iElemNr OF\n1:\nbPressed1 := 1;\n3:\nbPressed3 := 1;\nEND_CASE", method.ImplementationText);
+            Assert.Equal("METHOD OnMouseDown : BOOL\r\nVAR\r\n\tarrgenv : ARRAY[0..2] OF BOOL;\r\nEND_VAR\r\n", method.DeclarationText);
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy

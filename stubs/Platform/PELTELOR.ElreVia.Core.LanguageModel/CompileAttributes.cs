@@ -8,5 +8,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_SIGNATURE_FLAG = "signature_flag";
 
         public const string ATTRIBUTE_POU_FLAG = "pou_flag";
+
+        public const string ATTRIBUTE_ALLOW_EXTERNAL_VAR_IN_OUT_ACCESS = "allow_external_var_in_out_access";
+
+        public const string ATTRIBUTE_USESINSTANCELAZIES = "usesinstancelazies";
     }
 }

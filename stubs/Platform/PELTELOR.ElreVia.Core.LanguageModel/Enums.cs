@@ -94,6 +94,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarInOut,
         NoOp,
         FbInstance,
-        Integer
+        Integer,
+        VarLocal
     }
 }

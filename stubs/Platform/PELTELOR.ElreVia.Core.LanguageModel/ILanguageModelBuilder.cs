@@ -19,6 +19,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue);
 
         IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right);
+
+        ICaseLabelStatement CreateCaseLabelStatement(ISourcePosition position, System.Collections.Generic.List<IExpression> labels);
+
+        ICase CreateCase(ICaseLabelStatement label, ISequenceStatement body);
+
+        IStatement CreateCaseStatement(ISourcePosition position, IExpression condition, System.Collections.Generic.List<ICase> cases, ISequenceStatement elseStatement);
+    }
+
+    /// <summary>The labels of one case of a CASE statement.</summary>
+    public interface ICaseLabelStatement : ICaseLabel, IStatement
+    {
     }
 
     public interface ILanguageModelBuilder3 : ILanguageModelBuilder

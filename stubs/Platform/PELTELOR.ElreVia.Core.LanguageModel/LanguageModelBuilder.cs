@@ -47,6 +47,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new CompoAccess(position, left, right);
         }
 
+        public ICaseLabelStatement CreateCaseLabelStatement(ISourcePosition position, List<IExpression> labels)
+        {
+            return new CaseLabel(position, labels.ToArray());
+        }
+
+        public ICase CreateCase(ICaseLabelStatement label, ISequenceStatement body)
+        {
+            return new Case(label, body);
+        }
+
+        public IStatement CreateCaseStatement(ISourcePosition position, IExpression condition, List<ICase> cases, ISequenceStatement elseStatement)
+        {
+            return new CaseStatement(position, condition, cases.ToArray(), elseStatement);
+        }
+
         /// <summary>A node written as the text it was built from.</summary>
         private class Text : IExpression, IStatement
         {
@@ -97,6 +112,52 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             public IExpression Left { get; }
 
             public IExpression Right { get; }
+        }
+
+        private sealed class CaseLabel : Text, ICaseLabelStatement
+        {
+            internal CaseLabel(ISourcePosition position, IExpression[] labels) : base(position, string.Join(", ", labels.Select(l => l.ToString())) + ":")
+            {
+                cases = labels;
+            }
+
+            public IExpression[] cases { get; }
+        }
+
+        private sealed class Case : ICase
+        {
+            internal Case(ICaseLabel label, IStatement controlled)
+            {
+                Label = label;
+                Controlled = controlled;
+            }
+
+            public ICaseLabel Label { get; }
+
+            public IStatement Controlled { get; }
+
+            public override string ToString()
+            {
+                return Label + "\n" + Controlled;
+            }
+        }
+
+        private sealed class CaseStatement : Text, ICaseStatement
+        {
+            internal CaseStatement(ISourcePosition position, IExpression condition, ICase[] cases, IStatement elseStatement)
+                : base(position, "CASE " + condition + " OF\n" + string.Join("\n", cases.Select(c => c.ToString()))
+                    + (elseStatement != null ? "\nELSE\n" + elseStatement : "") + "\nEND_CASE")
+            {
+                Switch = condition;
+                Cases = cases;
+                Else = elseStatement;
+            }
+
+            public IExpression Switch { get; }
+
+            public IStatement Else { get; }
+
+            public ICase[] Cases { get; }
         }
 
         private sealed class Sequence : ISequenceStatement2

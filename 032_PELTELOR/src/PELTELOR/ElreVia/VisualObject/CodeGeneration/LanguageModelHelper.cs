@@ -56,5 +56,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			return Builder.CreateIndexAccessExpression(null, Builder.CreateVariableExpression(null, arrayName), Builder.CreateLiteralExpression(null, (long)index));
 		}
+
+		/// <summary>A case of a CASE statement for the one integer given.</summary>
+		internal ICase CreateSingleIntegralCase(int nValue, ISequenceStatement2 body)
+		{
+			var labels = new System.Collections.Generic.List<IExpression> { Builder.CreateLiteralExpression(null, (long)nValue) };
+			return Builder.CreateCase(Builder.CreateCaseLabelStatement(null, labels), body);
+		}
 	}
 }

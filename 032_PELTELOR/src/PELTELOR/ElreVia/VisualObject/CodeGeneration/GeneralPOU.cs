@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+{
+	/// <summary>
+	/// A POU code generation writes: its attributes, header, variable declarations (one section
+	/// per kind, in the order declared) and its implementation, a sequence of language model
+	/// statements; both parts are written as IEC text.
+	/// </summary>
+	internal abstract class GeneralPOU
+	{
+		private readonly List<KeyValuePair<string, string>> _attributes = new List<KeyValuePair<string, string>>();
+		private readonly List<VarInfo> _variables = new List<VarInfo>();
+		private readonly List<int> _disabledWarnings = new List<int>();
+
+		protected GeneralPOU(string stName)
+		{
+			if (stName == null)
+				throw new ArgumentNullException("stName");
+			Name = stName;
+		}
+
+		public string Name { get; }
+
+		/// <summary>The id of the POU in the language model.</summary>
+		public Guid LanguageModelGuid { get; set; }
+
+		/// <summary>The statements of the implementation; null until one is assured.</summary>
+		public ISequenceStatement2 Implementation { get; private set; }
+
+		public IEnumerable<VarInfo> Variables
+		{
+			get { return _variables; }
+		}
+
+		public void AddAttribute(string stName)
+		{
+			AddAttribute(stName, null);
+		}
+
+		public void AddAttribute(string stName, string stValue)
+		{
+			_attributes.Add(new KeyValuePair<string, string>(stName, stValue));
+		}
+
+		public void DeclareVariable(VarInfo vi)
+		{
+			if (vi == null)
+				throw new ArgumentNullException("vi");
+			_variables.Add(vi);
+		}
+
+		public void DeclareVariables(IEnumerable<VarInfo> vars)
+		{
+			foreach (VarInfo vi in vars)
+				DeclareVariable(vi);
+		}
+
+		/// <summary>The compiler's warning of this number is not given for the POU.</summary>
+		public void DisableWarning(int nWarning)
+		{
+			_disabledWarnings.Add(nWarning);
+		}
+
+		public void AssureImplementation(ILanguageModelBuilder builder)
+		{
+			if (Implementation == null)
+				Implementation = builder.CreateSequenceStatement(null);
+		}
+
+		/// <summary>The first line of the declaration, e.g. "METHOD Name : BOOL".</summary>
+		protected abstract string Header { get; }
+
+		public string DeclarationText
+		{
+			get
+			{
+				StringBuilder sb = new StringBuilder();
+				foreach (KeyValuePair<string, string> a in _attributes)
+					sb.Append(Pragma(a.Key, a.Value)).Append("\r\n");
+				foreach (int nWarning in _disabledWarnings)
+					sb.AppendFormat("{{warning disable C{0:0000}}}\r\n", nWarning);
+				sb.Append(Header).Append("\r\n");
+				string stOpen = null;
+				foreach (VarInfo vi in _variables)
+				{
+					string stSection = Section(vi.vartype);
+					if (stSection != stOpen)
+					{
+						if (stOpen != null)
+							sb.Append("END_VAR\r\n");
+						sb.Append(stSection).Append("\r\n");
+						stOpen = stSection;
+					}
+					foreach (KeyValuePair<string, string> a in vi.AttributesEnumeration)
+						sb.Append('\t').Append(Pragma(a.Key, a.Value)).Append("\r\n");
+					sb.Append('\t').Append(vi.name).Append(" : ").Append(vi.type);
+					if (!string.IsNullOrEmpty(vi.InitValueString))
+						sb.Append(" := ").Append(vi.InitValueString);
+					sb.Append(";\r\n");
+				}
+				if (stOpen != null)
+					sb.Append("END_VAR\r\n");
+				return sb.ToString();
+			}
+		}
+
+		public string ImplementationText
+		{
+			get { return Implementation != null ? Implementation.ToString() : string.Empty; }
+		}
+
+		private static string Section(Operator vartype)
+		{
+			switch (vartype)
+			{
+				case Operator.VarInput:
+					return "VAR_INPUT";
+				case Operator.VarInOut:
+					return "VAR_IN_OUT";
+				default:
+					return "VAR";
+			}
+		}
+
+		private static string Pragma(string stName, string stValue)
+		{
+			return stValue == null ? string.Format("{{attribute '{0}'}}", stName) : string.Format("{{attribute '{0}' := '{1}'}}", stName, stValue);
+		}
+	}
+}
