@@ -418,6 +418,27 @@ namespace Tests.Parts
             Assert.Equal("METHOD OnMouseDown : BOOL\r\nVAR\r\n\tarrgenv : ARRAY[0..2] OF BOOL;\r\nEND_VAR\r\n", method.DeclarationText);
         }
 
+        /// <summary>
+        /// The check of a visualisation's interface before code is generated: a variable that is
+        /// neither input, in-out nor external is left out and reported as a warning at its line;
+        /// the input is kept as the visualisation's input.
+        /// </summary>
+        [Fact]
+        public void ALocalVariableInTheInterfaceIsLeftOutAndReportedAtItsLine()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            string stInterface = "VAR_INPUT\n\txOn : BOOL;\nEND_VAR\nVAR\n\tiCount : INT;\nEND_VAR";
+
+            var info = PELTELOR.ElreVia.VisualObject.VisualizationInterfaceInfo.CreateIfNeeded("Main", stInterface, false);
+
+            var variable = info.Variables.Single();
+            Assert.Equal("xOn", variable.name);
+            Assert.Equal(PELTELOR.ElreVia.Core.LanguageModel.Operator.VISULIB_VAR_INPUT_INPUT, variable.vartype);
+            var lmHelp = new PELTELOR.ElreVia.VisualObject.CodeGeneration.LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 950);
+            long lLine5 = PELTELOR.ElreVia.VisualObject.VisualSourcePosition.GetCompilePositionForInputLine(4).Position;
+            Assert.Equal("{p " + lLine5 + "}{warning 'Only input inout var supported' show_compile}", info.MessageStatements(lmHelp).Single().ToString());
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy

@@ -21,7 +21,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarInput = 1,
         VarOutput = 2,
         VarInOut = 4,
-        Local = 8
+        Local = 8,
+        VarExternal = 16,
+        VarConst = 32
     }
 
     public enum ELementKind
@@ -95,6 +97,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         NoOp,
         FbInstance,
         Integer,
-        VarLocal
+        VarLocal,
+        VISULIB_VAR_INPUT_INPUT,
+        VISULIB_VAR_INOUT_INOUT,
+        VISULIB_VAR_INOUT_POINTER,
+        VISULIB_VAR_EXTERNAL_SYMBOL,
+        VISULIB_VAR_CONST,
+        VISULIB_INVALID_OP,
+        InterfaceEntry,
+        ServerReference,
+        ServerInOut,
+        InOut,
+        InputParameter
     }
 }

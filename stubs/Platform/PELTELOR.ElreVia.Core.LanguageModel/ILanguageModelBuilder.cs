@@ -25,6 +25,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ICase CreateCase(ICaseLabelStatement label, ISequenceStatement body);
 
         IStatement CreateCaseStatement(ISourcePosition position, IExpression condition, System.Collections.Generic.List<ICase> cases, ISequenceStatement elseStatement);
+
+        /// <summary>A statement that is a compiler pragma, given as its text.</summary>
+        IStatement CreatePragmaStatement(ISourcePosition position, string stPragma);
     }
 
     /// <summary>The labels of one case of a CASE statement.</summary>

@@ -36,6 +36,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IParser3 : IParser
     {
         IStatement ParseVariableDeclarationList();
+
+        /// <summary>The signature a POU's declaration (header and VAR blocks) gives.</summary>
+        ISignature ParseInterface();
     }
 
     public interface IParser4 : IParser3

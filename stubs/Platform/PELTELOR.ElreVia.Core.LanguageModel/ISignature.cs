@@ -6,6 +6,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IType
     {
         string Name { get; }
+
+        TypeClass Class { get; }
+    }
+
+    /// <summary>A REFERENCE TO type.</summary>
+    public interface IReferenceType : IType
+    {
+        IType Base { get; }
     }
 
     public interface IUserdefType2 : IType
@@ -20,6 +28,22 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IType Type { get; }
         bool HasFlag(VarFlag flag);
         bool GetFlag(VarFlag flag);
+
+        /// <summary>The direct address (AT ...), or null.</summary>
+        IExpression Address { get; }
+
+        /// <summary>The initial value, or null.</summary>
+        IExpression Initial { get; }
+
+        ISourcePosition SourcePosition { get; }
+
+        string Comment { get; }
+
+        string[] Attributes { get; }
+
+        bool HasAttribute(string stName);
+
+        string GetAttributeValue(string stName);
     }
 
     public interface ISignature
@@ -29,6 +53,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IVariable[] All { get; }
         IVariable[] AllInputs { get; }
         IVariable this[string stName] { get; }
+
+        /// <summary>The messages the declaration gave.</summary>
+        Messages.IMessage[] Messages { get; }
     }
 
     public interface ISignature4 : ISignature

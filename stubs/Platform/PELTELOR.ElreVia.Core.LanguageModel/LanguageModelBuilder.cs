@@ -62,6 +62,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new CaseStatement(position, condition, cases.ToArray(), elseStatement);
         }
 
+        public IStatement CreatePragmaStatement(ISourcePosition position, string stPragma)
+        {
+            return new Text(position, stPragma);
+        }
+
         /// <summary>A node written as the text it was built from.</summary>
         private class Text : IExpression, IStatement
         {

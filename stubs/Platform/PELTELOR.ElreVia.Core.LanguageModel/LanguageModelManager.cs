@@ -218,6 +218,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         internal StVariableExpression NameExpression { get; }
         public bool HasFlag(VarFlag flag) => (_flags & flag) != 0;
         public bool GetFlag(VarFlag flag) => HasFlag(flag);
+        public IExpression Address { get; internal set; }
+        public IExpression Initial { get; internal set; }
+        /// <summary>Where the variable's name stands.</summary>
+        public ISourcePosition SourcePosition => NameExpression.Position;
+        /// <summary>The stand-in's parser reads no comments or attribute pragmas of a declaration.</summary>
+        public string Comment => null;
+        public string[] Attributes => new string[0];
+        public bool HasAttribute(string stName) => false;
+        public string GetAttributeValue(string stName) => null;
         public override string ToString() => Name;
 
         private class StType : IUserdefType2
@@ -225,17 +234,27 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             internal StType(IExpression nameExpression) { NameExpression = nameExpression; }
             public IExpression NameExpression { get; }
             public string Name { get; internal set; }
+            /// <summary>The elementary types by their names; any other name a user-defined type.</summary>
+            public TypeClass Class => Enum.TryParse(Name, true, out TypeClass c) && c != TypeClass.Structure && c != TypeClass.Userdef ? c : TypeClass.Userdef;
         }
     }
 
     public class StSignature : ISignature4
     {
         internal StSignature(Guid objectGuid, string stName, IVariable[] variables)
+            : this(objectGuid, stName, variables, new Messages.IMessage[0])
+        {
+        }
+
+        internal StSignature(Guid objectGuid, string stName, IVariable[] variables, Messages.IMessage[] messages)
         {
             ObjectGuid = objectGuid;
             Name = stName;
             All = variables;
+            Messages = messages;
         }
+
+        public Messages.IMessage[] Messages { get; }
 
         public Guid ObjectGuid { get; }
         public string Name { get; }

@@ -316,9 +316,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             {
                 StToken listStart = Current;
                 string stKind = Take().Text.ToUpperInvariant();
-                VarFlag flags = stKind == "VAR_INPUT" ? VarFlag.VarInput : stKind == "VAR_OUTPUT" ? VarFlag.VarOutput : stKind == "VAR_IN_OUT" ? VarFlag.VarInOut : VarFlag.Local;
+                VarFlag flags = stKind == "VAR_INPUT" ? VarFlag.VarInput : stKind == "VAR_OUTPUT" ? VarFlag.VarOutput : stKind == "VAR_IN_OUT" ? VarFlag.VarInOut
+                    : stKind == "VAR_EXTERNAL" ? VarFlag.VarExternal : VarFlag.Local;
                 while (IsKeyword("CONSTANT") || IsKeyword("RETAIN") || IsKeyword("PERSISTENT"))
+                {
+                    if (IsKeyword("CONSTANT"))
+                        flags |= VarFlag.VarConst;
                     Take();
+                }
                 List<IVariableDeclarationStatement> declarations = new List<IVariableDeclarationStatement>();
                 while (!IsKeyword("END_VAR") && Current.Type != TokenType.File)
                     declarations.Add(ParseDeclaration());
@@ -339,6 +344,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 StToken nameStart = Current;
                 names.Add(Span(new StVariableExpression(Take().Text), nameStart));
             } while (IsOperator(Operator.Comma));
+            IExpression address = null;
+            if (IsKeyword("AT"))
+            {
+                Take();
+                StToken addressStart = Current;
+                string stAddress = string.Empty;
+                while (Current.Type != TokenType.File && !IsOperator(Operator.Colon))
+                    stAddress += Take().Text;
+                address = Span(new StVariableExpression(stAddress), addressStart);
+            }
             Expect(Operator.Colon);
             StToken typeStart = Current;
             IExpression typeExpression = Span(new StVariableExpression(Current.Text), typeStart);
@@ -352,13 +367,57 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 Take();
             }
             string stTypeName = typeStart.Text;
+            IExpression initial = null;
             if (IsOperator(Operator.Assign))
             {
                 Take();
-                ParseOr();
+                initial = ParseOr();
             }
             Expect(Operator.Semicolon);
-            return Span(new StVariableDeclarationStatement(names.ToArray(), stTypeName, typeExpression), start);
+            return Span(new StVariableDeclarationStatement(names.ToArray(), stTypeName, typeExpression) { Address = address, Initial = initial }, start);
+        }
+
+        /// <summary>
+        /// The signature of a POU's declaration: its variables with their kind, type, address, initial value
+        /// and the place of their name; a declaration that does not parse gives an error message instead.
+        /// </summary>
+        public ISignature ParseInterface()
+        {
+            List<IVariable> variables = new List<IVariable>();
+            List<Messages.IMessage> messages = new List<Messages.IMessage>();
+            string stName = null;
+            try
+            {
+                StPouDeclarationStatement declaration = (StPouDeclarationStatement)ParseVariableDeclarationList();
+                stName = declaration.Name;
+                foreach (StVariableDeclarationListStatement list in declaration.DeclarationLists.Cast<StVariableDeclarationListStatement>())
+                    foreach (StVariableDeclarationStatement decl in list.Declarations.Cast<StVariableDeclarationStatement>())
+                        foreach (StVariableExpression name in decl.VariableNames.Cast<StVariableExpression>())
+                            variables.Add(new StVariable(name, list.Flags, decl.TypeName, decl.TypeExpression) { Address = decl.Address, Initial = decl.Initial });
+            }
+            catch (FormatException e)
+            {
+                messages.Add(new ParseMessage(ObjectGuid, Current.LineId, e.Message));
+            }
+            return new StSignature(ObjectGuid, stName, variables.ToArray(), messages.ToArray());
+        }
+
+        private sealed class ParseMessage : Messages.IMessage
+        {
+            internal ParseMessage(Guid objectGuid, long lPosition, string stText)
+            {
+                ObjectGuid = objectGuid;
+                Position = lPosition;
+                Text = stText;
+            }
+
+            public int ProjectHandle => -1;
+            public Guid ObjectGuid { get; }
+            public long Position { get; }
+            public short PositionOffset => 0;
+            public short Length => 0;
+            public string Text { get; }
+            public Messages.Severity Severity => Messages.Severity.Error;
         }
     }
 }

@@ -159,6 +159,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         internal StVariableDeclarationStatement(IExpression[] names, string stTypeName, IExpression typeExpression) { VariableNames = names; TypeName = stTypeName; TypeExpression = typeExpression; }
         public IExpression[] VariableNames { get; }
+        internal IExpression Address { get; set; }
+        internal IExpression Initial { get; set; }
         public string TypeName { get; }
         public IExpression TypeExpression { get; }
         internal override IEnumerable<StNode> Children => VariableNames.OfType<StNode>();

@@ -9,6 +9,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         DWord,
         SInt,
         Int,
-        DInt
+        DInt,
+        Structure,
+        Userdef
     }
 }

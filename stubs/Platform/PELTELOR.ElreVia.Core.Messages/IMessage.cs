@@ -11,7 +11,17 @@ namespace PELTELOR.ElreVia.Core.Messages
         Information,
         Warning,
         Error,
-        FatalError
+        FatalError,
+        Critical = FatalError,
+        Verbose
+    }
+
+    /// <summary>A message with the number and prefix the compiler gives it.</summary>
+    public interface IMessage4 : IMessage
+    {
+        uint? Number { get; }
+
+        string Prefix { get; }
     }
 
     public interface IMessage

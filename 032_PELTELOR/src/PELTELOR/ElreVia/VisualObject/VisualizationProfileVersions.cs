@@ -37,5 +37,7 @@ namespace PELTELOR.ElreVia.VisualObject
 		}
 
 		public static bool GE_V35_10 => GreaterEq(3, 5, 10, 0);
+
+		public static bool GE_V35_12 => GreaterEq(3, 5, 12, 0);
 	}
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// <summary>
 	/// Builds the language model statements and expressions of a visualisation's generated code.
 	/// </summary>
-	internal class LanguageModelHelper
+	public class LanguageModelHelper
 	{
 		private readonly Guid _applicationGuid;
 		private readonly Guid _objectGuid;
@@ -55,6 +55,45 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		internal IExpression CreateLiteralArrayAccess(string arrayName, int index)
 		{
 			return Builder.CreateIndexAccessExpression(null, Builder.CreateVariableExpression(null, arrayName), Builder.CreateLiteralExpression(null, (long)index));
+		}
+
+		/// <summary>A compiler message, at no particular place.</summary>
+		internal IStatement CreateMessageStatement(string stMessage, PELTELOR.ElreVia.Core.Messages.Severity severity, bool bShowCompile)
+		{
+			return CreateMessageStatement(stMessage, severity, -1L, bShowCompile);
+		}
+
+		/// <summary>
+		/// A compiler message at a compile position ({p position} first, when given): {error '...'},
+		/// {warning '...'}, {info '...'} or {text '...'}, shown in the compile messages when bShowCompile.
+		/// </summary>
+		internal IStatement CreateMessageStatement(string stMessage, PELTELOR.ElreVia.Core.Messages.Severity severity, long lPosition, bool bShowCompile)
+		{
+			string stKind;
+			switch (severity)
+			{
+				case PELTELOR.ElreVia.Core.Messages.Severity.Warning:
+					stKind = "warning";
+					break;
+				case PELTELOR.ElreVia.Core.Messages.Severity.Error:
+				case PELTELOR.ElreVia.Core.Messages.Severity.Critical:
+					stKind = "error";
+					break;
+				case PELTELOR.ElreVia.Core.Messages.Severity.Verbose:
+					stKind = "text";
+					break;
+				default:
+					stKind = "info";
+					break;
+			}
+			string stPragma = string.Format("{0}{{{1} '{2}'{3}}}", lPosition >= 0 ? "{p " + lPosition + "}" : string.Empty, stKind, stMessage, bShowCompile ? " show_compile" : string.Empty);
+			return Builder.CreatePragmaStatement(null, stPragma);
+		}
+
+		/// <summary>A compiler message with the number the compiler shows with its prefix.</summary>
+		internal IStatement CreateMessageStatement(string stMessage, PELTELOR.ElreVia.Core.Messages.Severity severity, long lPosition, bool bShowCompile, uint uiMessageId, string stMessagePrefix)
+		{
+			return CreateMessageStatement(stMessagePrefix + uiMessageId + ": " + stMessage, severity, lPosition, bShowCompile);
 		}
 
 		/// <summary>A case of a CASE statement for the one integer given.</summary>

@@ -18,6 +18,18 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>The initial value as IEC text, or null for none.</summary>
 		public string InitValueString { get; set; }
 
+		/// <summary>The initial value as the declaration gave it, or null.</summary>
+		public IExpression InitValueExpr { get; set; }
+
+		/// <summary>The direct address (AT ...), or null.</summary>
+		public IExpression address;
+
+		/// <summary>The declaration's comment, or null.</summary>
+		public string Comment { get; set; }
+
+		/// <summary>The declared variable whose input assignments the variable takes over.</summary>
+		public IVariable InputAssignmentsOf { get; private set; }
+
 		/// <summary>
 		/// A new declaration in the form the project's compiler takes: before 3.5.1 its attributes
 		/// are kept in no order (VarInfoBefore351), from then on in the order they were added.
@@ -64,5 +76,47 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		}
 
 		readonly List<KeyValuePair<string, string>> _attributes = new List<KeyValuePair<string, string>>();
+
+		/// <summary>The variable is declared as a reference to its type.</summary>
+		public bool AsReference { get; set; }
+
+		/// <summary>
+		/// The declaration as IEC text, after the position pragma of its source position:
+		/// name [AT address] : [REFERENCE TO] type [:= initial value];
+		/// </summary>
+		public string GetDeclaration(bool bAsReference)
+		{
+			string stInit = InitValueString ?? (InitValueExpr != null ? InitValueExpr.ToString() : null);
+			return string.Format("{0}{1}{2} : {3}{4}{5};",
+				sourceposition != null ? sourceposition.PositionPragma : string.Empty,
+				name,
+				address != null ? " AT " + address : string.Empty,
+				bAsReference ? "REFERENCE TO " : string.Empty,
+				type,
+				stInit != null ? " := " + stInit : string.Empty);
+		}
+
+		public void SetInputAssignments(IVariable variable)
+		{
+			InputAssignmentsOf = variable;
+		}
+
+		/// <summary>A copy of the same kind, with its own attributes.</summary>
+		public VarInfo Duplicate()
+		{
+			VarInfo copy = (VarInfo)Activator.CreateInstance(GetType());
+			copy.name = name;
+			copy.type = type;
+			copy.vartype = vartype;
+			copy.sourceposition = sourceposition;
+			copy.InitValueString = InitValueString;
+			copy.InitValueExpr = InitValueExpr;
+			copy.address = address;
+			copy.Comment = Comment;
+			copy.InputAssignmentsOf = InputAssignmentsOf;
+			foreach (KeyValuePair<string, string> a in AttributesEnumeration)
+				copy.AddAttribute(a.Key, a.Value);
+			return copy;
+		}
 	}
 }

@@ -1,0 +1,26 @@
+using System.Text;
+using PELTELOR.ElreVia.Compression.Checksums;
+
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
+{
+	/// <summary>
+	/// The checksum of a visualisation's interface: the CRC-32 of its variables' names and types in
+	/// the order they were added (names and types compared regardless of case, as IEC names are).
+	/// </summary>
+	internal class InterfaceChecksumCalculator
+	{
+		private readonly StringBuilder _sb = new StringBuilder();
+
+		internal void AddVariable(VarInfo vi)
+		{
+			_sb.Append(vi.name.ToUpperInvariant()).Append(':').Append(vi.type.ToUpperInvariant()).Append('\n');
+		}
+
+		internal long CalculateChecksum()
+		{
+			Crc32 crc = new Crc32();
+			crc.Update(Encoding.UTF8.GetBytes(_sb.ToString()));
+			return crc.Value;
+		}
+	}
+}

@@ -1,0 +1,21 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+	/// <summary>
+	/// Which variables of a visualisation's interface a caller asks for: all, those of a dialog or
+	/// of a plain interface, those input definitions or assignments take, the inputs and outputs
+	/// (as given, or as the dialog sees them), or only those relevant to compiling.
+	/// </summary>
+	public enum GetVariablesRequest
+	{
+		All,
+		ForDialog,
+		ForDialogInterface,
+		ForInterface,
+		ForInputDefinition,
+		ForInputAssignment,
+		InputOutput,
+		InputOutputOriginal,
+		DialogVariables,
+		OnlyCompilingRelevant
+	}
+}
