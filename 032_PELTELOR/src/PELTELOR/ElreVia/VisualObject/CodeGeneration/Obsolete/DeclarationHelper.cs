@@ -48,21 +48,19 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 				: _stDefaultSection;
 			if (bConstant)
 				stSection += " CONSTANT";
-			_entries.Add(new Entry { Kind = varKind, Section = stSection, Type = stType, Name = stName, InitValue = stInitValue });
+			VarInfo vi = new VarInfo();
+			vi.name = stName;
+			vi.type = stType;
+			vi.vartype = varKind;
+			vi.InitValueString = stInitValue;
+			_entries.Add(new Entry { Section = stSection, Variable = vi });
 		}
 
-		/// <summary>The declared variables.</summary>
+		/// <summary>The declared variables; attributes added to them are written with their declarations.</summary>
 		public IEnumerable<VarInfo> GetLocalVars()
 		{
 			foreach (Entry e in _entries)
-			{
-				VarInfo vi = new VarInfo();
-				vi.name = e.Name;
-				vi.type = e.Type;
-				vi.vartype = e.Kind;
-				vi.InitValueString = e.InitValue;
-				yield return vi;
-			}
+				yield return e.Variable;
 		}
 
 		/// <summary>The declarations as IEC text, one section block per run of variables of one section.</summary>
@@ -81,9 +79,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 						sb.Append(e.Section).Append("\r\n");
 						stOpen = e.Section;
 					}
-					sb.Append('\t').Append(e.Name).Append(" : ").Append(e.Type);
-					if (!string.IsNullOrEmpty(e.InitValue))
-						sb.Append(" := ").Append(e.InitValue);
+					VarInfo vi = e.Variable;
+					foreach (KeyValuePair<string, string> a in vi.AttributesEnumeration)
+						sb.Append('\t').Append(TextualLanguageModelUtils.AttributePragma(a.Key, a.Value)).Append("\r\n");
+					sb.Append('\t').Append(vi.name).Append(" : ").Append(vi.type);
+					if (!string.IsNullOrEmpty(vi.InitValueString))
+						sb.Append(" := ").Append(vi.InitValueString);
 					sb.Append(";\r\n");
 				}
 				if (stOpen != null)
@@ -99,11 +100,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 
 		private class Entry
 		{
-			internal Operator Kind;
 			internal string Section;
-			internal string Type;
-			internal string Name;
-			internal string InitValue;
+			internal VarInfo Variable;
 		}
 	}
 }
