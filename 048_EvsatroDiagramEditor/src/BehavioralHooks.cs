@@ -11,7 +11,6 @@ using CodeBase;
 using CodeBase.Customization;
 using CodeBase.Guids;
 using CodeBase.Messages;
-using CdsObjectsHelper.Common;
 using License.OccurrenceRegistry;
 using Protocols.PreventModification;
 using Evsatro.Devices.DeviceData.DevicesBase;
@@ -54,6 +53,7 @@ using _3S.ElreVia.LibManObject;
 using _3S.ElreVia.Redundancy;
 using _3S.ElreVia.TaskConfig;
 using _3S.ElreVia.ApplicationObject;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor
 {
