@@ -146,5 +146,65 @@ namespace Tests.Parts
             public PELTELOR.ElreVia.VisualElem.INamedStyleColor GridStyleColor { get; set; }
             public PELTELOR.ElreVia.VisualElem.INamedFontDescription StyleFont { get; set; }
         }
+
+        /// <summary>
+        /// A trend's variables on an online visualisation: one with a visibility expression is shown
+        /// while that expression's value (monitored through the visualisation's online manager) is
+        /// not zero; one without, or one the diagram does not list, is always shown.
+        /// </summary>
+        [Fact]
+        public void TrendVariableIsShownWhileItsVisibilityVariableIsSet()
+        {
+            var online = new OnlineManager();
+            var diagram = new Diagram();
+            diagram.VariableSettings.Add(new DiagramVariable { VariableName = "rTemp", VisibilityValue = "PLC_PRG.xShowTemp" });
+            diagram.VariableSettings.Add(new DiagramVariable { VariableName = "rPress", VisibilityValue = "" });
+
+            var visibility = new VariableVisibilityManager(null, new InitParams { VisuOnlineManager = online }, null, diagram, true, false, null);
+
+            online.Values["PLC_PRG.xShowTemp"] = 0.0;
+            Assert.False(visibility.IsVisible("rTemp", null));
+            online.Values["PLC_PRG.xShowTemp"] = 1.0;
+            Assert.True(visibility.IsVisible("rTemp", null));
+            Assert.True(visibility.IsVisible("rPress", null));
+            Assert.True(visibility.IsVisible("rLevel", null));
+        }
+
+        private class OnlineManager : PELTELOR.ElreVia.VisuGenerated.IVisuOnlineManager
+        {
+            public readonly System.Collections.Generic.Dictionary<string, double> Values = new System.Collections.Generic.Dictionary<string, double>();
+            public PELTELOR.ElreVia.VisuGenerated.IVisuOnlineVariable RegisterVariable(PELTELOR.ElreVia.VisuGenerated.IVisualElementIEC visualElementIEC, string stVariable, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext) => new Variable(this, stVariable);
+
+            private class Variable : PELTELOR.ElreVia.VisuGenerated.IVisuOnlineVariable
+            {
+                private readonly OnlineManager _manager;
+                private readonly string _stVariable;
+                public Variable(OnlineManager manager, string stVariable) { _manager = manager; _stVariable = stVariable; }
+                public bool IsGood(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext) => _manager.Values.ContainsKey(_stVariable);
+                public double GetValueAsDouble(PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext) => _manager.Values[_stVariable];
+            }
+        }
+
+        private class Diagram : PELTELOR.ElreVia.VisualElem.IDiagramSettings5
+        {
+            public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.IDiagramVariableSettings> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.IDiagramVariableSettings>();
+        }
+
+        private class DiagramVariable : PELTELOR.ElreVia.VisualElem.IDiagramVariableSettings
+        {
+            public string VariableName { get; set; }
+            public string VisibilityValue { get; set; }
+        }
+
+        private class InitParams : PELTELOR.ElreVia.VisuGenerated.IComplexElementCallInitializeParameters
+        {
+            public PELTELOR.ElreVia.VisuGenerated.IVisualizationData VisualizationData => null;
+            public PELTELOR.ElreVia.VisuGenerated.IVisuMessageManager VisuMessageManager => null;
+            public long SourcePosition => 0;
+            public PELTELOR.ElreVia.VisuGenerated.ITypeNodeCollector TypeNodeCollector => null;
+            public int TopLevelPosition => 0;
+            public PELTELOR.ElreVia.VisuGenerated.IVisuOnlineManager VisuOnlineManager { get; set; }
+            public PELTELOR.ElreVia.VisuGenerated.IVisualizationInstance VisualizationInstance => null;
+        }
     }
 }
