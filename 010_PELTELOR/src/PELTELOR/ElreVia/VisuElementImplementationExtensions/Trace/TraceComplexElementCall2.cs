@@ -12,10 +12,6 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
 	{
 		private readonly IVisualizationStyle _style;
 
-		internal TraceComplexElementCall2()
-		{
-		}
-
 		/// <param name="style">The style the visualisation runs with; null when it has none.</param>
 		internal TraceComplexElementCall2(IVisualizationStyle style)
 		{

@@ -8,20 +8,17 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
 	/// </summary>
 	internal sealed class TraceMgrInfo : Core.Online.ITraceMgrInfo
 	{
+		private readonly string _stVariableName;
+		private readonly Guid _gdApplication;
+		private readonly VisuGenerated.IComplexElementCallInitializeParameters _initParams;
+		private readonly VisualElem.IVisualElem _visualElem;
+
 		internal TraceMgrInfo(string stVariableName, Guid gdApplication, VisuGenerated.IComplexElementCallInitializeParameters initParams, VisualElem.IVisualElem visualElem)
 		{
-			VariableName = stVariableName;
-			ApplicationGuid = gdApplication;
-			InitParams = initParams;
-			VisualElem = visualElem;
+			_stVariableName = stVariableName;
+			_gdApplication = gdApplication;
+			_initParams = initParams;
+			_visualElem = visualElem;
 		}
-
-		internal string VariableName { get; }
-
-		internal Guid ApplicationGuid { get; }
-
-		internal VisuGenerated.IComplexElementCallInitializeParameters InitParams { get; }
-
-		internal VisualElem.IVisualElem VisualElem { get; }
 	}
 }
