@@ -15,7 +15,7 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.UserManagement;
 using CodeObject;
 using Evsatro.Devices;
-using Evsatro.Devices.CompactPlcHelper;
+using static Evsatro.Devices.CompactPlcHelper;
 using Evsatro.Forms.ModulePages.Modbus;
 using Evsatro.Utilities;
 using Evsatro.Resources;
