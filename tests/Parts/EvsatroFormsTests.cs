@@ -144,5 +144,54 @@ namespace Tests.Parts
 
             Assert.IsType<_3S.ElreVia.STObject.STImplementationObjectFactory>(programs[pou]);
         }
+
+        [Fact]
+        public void ModbusMappingGridLeavesTheReadAreaOfAWriteRequestBlank()
+        {
+            // A request writing holding registers (function 16), with a read start the device keeps.
+            var request = new _3S.ElreVia.DeviceObject.Connector().Add(2, "16").Add(3, "100").Add(6, "200");
+
+            using (var page = new Evsatro.Forms.ModbusPageControl("1026 F002"))
+            {
+                var grid = page.MappingGridConfig;
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(grid));
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(3L, Evsatro.Forms.Grids.ParameterColumn.GetColumnValueOrEmpty));
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(6L, Evsatro.Forms.Grids.ParameterColumn.GetColumnValueOrEmpty));
+                grid.LoadHeaderNames(request);
+                grid.InitRows(2);
+                grid.SetupMappingRow(request);
+
+                var row = Find<DataGridView>((Control)grid, "grid").Rows[0];
+                Assert.Equal(new object[] { "0", string.Empty, "200" }, row.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+            }
+        }
+
+        [Fact]
+        public void MemoryCardDialogStoresTheApplicationPathInTheProjectsCardSettings()
+        {
+            var project = CorePlatform.CreateProject();
+            var frame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, project.Plc);
+            System.EventHandler confirm = (sender, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.OfType<Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm>().ToList())
+                {
+                    dialog.PathToApplication = @"App\Application.crc";
+                    dialog.DialogResult = DialogResult.OK;
+                }
+            };
+            Application.Idle += confirm;
+            try
+            {
+                Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm.ShowDialog(null, frame);
+            }
+            finally
+            {
+                Application.Idle -= confirm;
+                System.IO.File.Delete("Nexto.mcf");
+            }
+
+            Assert.True(CorePlatform.ObjectMgr.ExistsAuxiliaryFileEntry(project.Handle, "Nexto.mcf"));
+            Assert.Equal(@"App\Application.crc", new Evsatro.Devices.SdcConfiguration(project.Handle).PathToApplication);
+        }
     }
 }

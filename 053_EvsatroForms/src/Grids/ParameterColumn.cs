@@ -230,14 +230,14 @@ namespace Evsatro.Forms.Grids
 
             // Some parameters do not apply to some function types. They show blank instead of
             // their stored value: 6 and 7 for read/write objects, 3 and 4 for write objects.
-            if (functionType == ModbusFunctionType.ReadWriteObject)
+            if (functionType == ModbusFunctionType.ReadWrite)
             {
                 if (parameterId == 6 || parameterId == 7)
                 {
                     return string.Empty;
                 }
             }
-            else if (functionType == ModbusFunctionType.WriteObject || functionType == ModbusFunctionType.WriteMultipleObject)
+            else if (functionType == ModbusFunctionType.Write)
             {
                 if (parameterId == 3 || parameterId == 4)
                 {
@@ -321,13 +321,13 @@ namespace Evsatro.Forms.Grids
             // Bits gives "%QX12.0", and "7" as Word gives "%QW7".
             switch (type)
             {
-                case ModbusDataType.Bits:
-                case ModbusDataType.InputBit:
+                case ModbusDataType.Coil:
+                case ModbusDataType.InputStatus:
                     typeCode = 'X';
                     format = "F1";
                     break;
-                case ModbusDataType.Sword:
-                case ModbusDataType.Word:
+                case ModbusDataType.InputRegister:
+                case ModbusDataType.HoldingRegister:
                     typeCode = 'W';
                     format = "F0";
                     break;
@@ -353,14 +353,14 @@ namespace Evsatro.Forms.Grids
             // read/write objects, and parameter 5 is blank for write objects.
             ModbusFunctionType functionType = ModbusHelper.GetModbusFunctionType((ModbusFunction)int.Parse(ParameterHelper.GetConnectorParameter(2, connector).Value, NumberStyles.Number, CultureInfo.InvariantCulture));
 
-            if (functionType == ModbusFunctionType.ReadWriteObject)
+            if (functionType == ModbusFunctionType.ReadWrite)
             {
                 if (parameterId == 8)
                 {
                     return string.Empty;
                 }
             }
-            else if (functionType == ModbusFunctionType.WriteObject || functionType == ModbusFunctionType.WriteMultipleObject)
+            else if (functionType == ModbusFunctionType.Write)
             {
                 if (parameterId == 5)
                 {

@@ -13,7 +13,6 @@ using Evsatro.Devices.DeviceData.Modules.Modbus;
 using Evsatro.Devices.Modbus;
 using Evsatro.Forms.Util;
 using EvsatroResources = Evsatro.Resources.Strings;
-using EvsatroDevicesResource = Evsatro.Devices.Resources.Strings;
 using Evsatro.Utilities;
 
 namespace Evsatro.Forms.ModulePages.Modbus
@@ -221,8 +220,8 @@ namespace Evsatro.Forms.ModulePages.Modbus
 				_maskWriteRequestData.OldModbusFunction = functionResult;
 				// Setting Checked raises CheckedChanged. Its UpdateControls call is suppressed
 				// here by _isReloading.
-				useMultipleDataCheck.Checked = modbusFunction == ModbusFunction.WriteMultipleRegister
-								|| modbusFunction == ModbusFunction.WriteMultipleCoils;
+				useMultipleDataCheck.Checked = modbusFunction == ModbusFunction.WriteHoldingRegisters
+								|| modbusFunction == ModbusFunction.ForceMultipleCoils;
 
 				Text = string.Format(CultureInfo.InvariantCulture, EvsatroResources.EditReqiestForm_Title, connector.GetDeviceObject().DeviceInfo.Name, connector.GetDeviceObject().MetaObject.Name);
 			}
@@ -316,11 +315,11 @@ namespace Evsatro.Forms.ModulePages.Modbus
 			// forces the multiple-data box on.
 			if (modbusFunction == ModbusFunction.WriteSingleCoil)
 			{
-				modbusFunction = ModbusFunction.WriteMultipleCoils;
+				modbusFunction = ModbusFunction.ForceMultipleCoils;
 			}
-			else if (modbusFunction == ModbusFunction.WriteSingleRegister)
+			else if (modbusFunction == ModbusFunction.WriteSingleHoldingRegister)
 			{
-				modbusFunction = ModbusFunction.WriteMultipleRegister;
+				modbusFunction = ModbusFunction.WriteHoldingRegisters;
 			}
 
 			ModbusFunctionType funcType = ModbusHelper.GetModbusFunctionType(modbusFunction);
@@ -354,13 +353,13 @@ namespace Evsatro.Forms.ModulePages.Modbus
 
 					ModbusFunction modbusFunction;
 
-					if (_modbusDataType == ModbusDataType.Coils)
+					if (_modbusDataType == ModbusDataType.Coil)
 					{
-						modbusFunction = ModbusFunction.WriteMultipleCoils;
+						modbusFunction = ModbusFunction.ForceMultipleCoils;
 					}
-					else if (_modbusDataType == ModbusDataType.Registers)
+					else if (_modbusDataType == ModbusDataType.HoldingRegister)
 					{
-						modbusFunction = ModbusFunction.WriteMultipleRegister;
+						modbusFunction = ModbusFunction.WriteHoldingRegisters;
 					}
 					else
 					{
