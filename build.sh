@@ -4,6 +4,6 @@ set -e
 cd "$(dirname "$0")"
 dotnet build MasterTool.sln -c Release -nologo -v q
 export MONO_IOMAP=all
-# each run keeps the user settings the tests write (e.g. style repository sources) to itself
-export XDG_CONFIG_HOME="$(mktemp -d)"
+# each run keeps the user settings and temporary files the tests write to itself
+export XDG_CONFIG_HOME="$(mktemp -d)" TMPDIR="$(mktemp -d)"
 xvfb-run -a mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/Tests/Tests.dll -noshadow -parallel none -appdomains denied "$@"
