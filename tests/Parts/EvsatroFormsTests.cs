@@ -193,5 +193,21 @@ namespace Tests.Parts
             Assert.True(CorePlatform.ObjectMgr.ExistsAuxiliaryFileEntry(project.Handle, "Nexto.mcf"));
             Assert.Equal(@"App\Application.crc", new Evsatro.Devices.SdcConfiguration(project.Handle).PathToApplication);
         }
+
+        [Fact]
+        public void OpcDialogAddsTheNextPlcToTheOpcConfiguration()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            Evsatro.Utilities.OPCPlcConfig.OpcPlcText = new string[0];
+
+            using (var form = new Evsatro.Forms.OPCConfig.OPCConfigForm { ShowInTaskbar = false })
+            {
+                form.Show();
+                Find<Button>(form, "btnNewPLC").PerformClick();
+
+                Assert.Equal(new[] { "PLC01" }, Find<ListBox>(form, "lbPlcs").Items.Cast<string>());
+            }
+            Assert.Contains("[PLC:PLC01]", Evsatro.Utilities.OPCPlcConfig.OpcPlcText);
+        }
     }
 }

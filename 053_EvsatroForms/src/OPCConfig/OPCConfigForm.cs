@@ -11,6 +11,7 @@ using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using static Evsatro.Forms.AP;
 
 namespace Evsatro.Forms.OPCConfig
 {
@@ -374,7 +375,7 @@ namespace Evsatro.Forms.OPCConfig
             this.nudPort.Text = tcpPort;
 
             var cpu = CoDeSysDeviceHelper.GetCpuDevice(actualProject.Handle);
-            var ethernetConnector = ((_3S.ElreVia.Core.Objects.IObject)EthernetHelper.GetEthernetConnector(cpu, EthernetChannelId.COMMUNICATION)).MetaObject.Object as _3S.ElreVia.DeviceObject.IExplicitConnector;
+            var ethernetConnector = ((_3S.ElreVia.Core.Objects.IObject)EthernetHelper.GetEthernetConnector(cpu, EthernetChannelId.Channel1)).MetaObject.Object as _3S.ElreVia.DeviceObject.IExplicitConnector;
 
             // Either cluster redundancy or CPU redundancy makes the project read as a redundant
             // pair.
@@ -552,7 +553,7 @@ namespace Evsatro.Forms.OPCConfig
             IPAddress ipAddressPLC = null;
             ErrorMessage errorMessage = null;
 
-            if (!EthernetHelper.CheckValidGatewayAddress(iptb.Text, ref ipAddressPLC, ref errorMessage))
+            if (!EthernetHelper.CheckValidGatewayAddress(iptb.Text, out ipAddressPLC, out errorMessage))
             {
                 this.errorProvider.SetError(iptb, errorMessage.ShortMessage);
                 return false;

@@ -29,5 +29,7 @@ namespace _3S.ElreVia.Core.Online
         event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
         event OperatingStateChangedEventHandler OperatingStateChanged;
+
+        IGateway GetGateway(Guid gatewayGuid);
     }
 }

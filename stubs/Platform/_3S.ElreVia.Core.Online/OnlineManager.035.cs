@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the online device of each device object, one per device guid.
+// Stand-in for the host platform: the online device of each device object, one per device guid, and the gateways it knows.
 using System;
 using System.Collections.Generic;
 
@@ -14,5 +14,10 @@ namespace _3S.ElreVia.Core.Online
                 _devices[deviceGuid] = device = new OnlineDevice();
             return device;
         }
+
+        /// <summary>The gateways the online manager knows.</summary>
+        public List<Gateway> Gateways { get; } = new List<Gateway>();
+
+        public IGateway GetGateway(Guid gatewayGuid) => Gateways.Find(gateway => gateway.GatewayGuid == gatewayGuid);
     }
 }

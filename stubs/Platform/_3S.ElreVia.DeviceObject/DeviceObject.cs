@@ -37,6 +37,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool AllowsDirectCommunication { get; set; }
 
+        public ICommunicationSettings CommunicationSettings { get; } = new CommunicationSettings();
+
         private IMetaObject Find()
         {
             var objects = ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<ObjectManager>().FirstOrDefault();

@@ -20,6 +20,8 @@ namespace _3S.ElreVia.DeviceObject
         bool AllowsDirectCommunication { get; }
 
         System.Collections.Specialized.NameValueCollection Attributes { get; }
+
+        ICommunicationSettings CommunicationSettings { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject
