@@ -171,22 +171,23 @@ namespace Tests.Parts
         {
             var project = CorePlatform.CreateProject();
             var frame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, project.Plc);
-            System.EventHandler confirm = (sender, e) =>
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
             {
                 foreach (var dialog in Application.OpenForms.OfType<Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm>().ToList())
                 {
+                    timer.Dispose();
                     dialog.PathToApplication = @"App\Application.crc";
                     dialog.DialogResult = DialogResult.OK;
                 }
             };
-            Application.Idle += confirm;
+            timer.Start();
             try
             {
                 Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm.ShowDialog(null, frame);
             }
             finally
             {
-                Application.Idle -= confirm;
                 System.IO.File.Delete("Nexto.mcf");
             }
 
