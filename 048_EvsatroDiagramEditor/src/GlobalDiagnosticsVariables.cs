@@ -17,7 +17,6 @@ using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices;
 using CodeObject;
-using CodeObject.Model;
 using CodeBase;
 using Evsatro.DiagramEditor.Diagnostic;
 using Evsatro.Devices.Configurations.Helpers;

@@ -2,7 +2,6 @@
 
 using System;
 using _3S.ElreVia.Core.Objects;
-using AP.NextoSystem.Looks;
 using CodeObject;
 
 #endregion

@@ -1,7 +1,6 @@
 using System;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.DeviceObject;
-using AP = _3S.ElreVia.Core.Application;
 
 namespace Evsatro.DiagramEditor.ProfibusReflections
 {

@@ -123,7 +123,7 @@ namespace Evsatro.DiagramEditor.ProfibusReflections
             bool getError = false;
             bool isOperator = false;
 
-            IScanner scanner = _3S.ElreVia.Core.Application.Deps.LanguageModelMgr.CreateScanner(stvalue, false, false, false, false);
+            IScanner scanner = AP.Deps.LanguageModelMgr.CreateScanner(stvalue, false, false, false, false);
             scanner.GetNext(out tok);
 
             if (Convert.ToInt32(tok.Type, CultureInfo.InvariantCulture) == 14)

@@ -18,7 +18,6 @@ using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.ShapeControllers.Modules;
-using Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Base;
 
 // ReSharper disable LocalizableElement

@@ -44,6 +44,21 @@ namespace _3S.ElreVia.Core.TargetSettings
 
         /// <summary>The setting's value in a device's settings; empty where they do not set it.</summary>
         string GetStringValue(ITargetSettings settings);
+
+        /// <summary>The setting's value in the settings, or its default where they have none.</summary>
+        bool GetBoolValue(ITargetSettings settings);
+
+        int GetIntValue(ITargetSettings settings);
+    }
+
+    /// <summary>A setting a plug-in registered with its default.</summary>
+    public interface IRegisteredTargetSetting : ITargetSetting
+    {
+    }
+
+    /// <summary>Marks a plug-in class that registers and reads target settings.</summary>
+    public interface ITargetSettingsUser
+    {
     }
 
     public interface ITargetSettingsRepository

@@ -85,7 +85,7 @@ namespace _3S.ElreVia.Core.TargetSettings
                     _settings.Values.TryGetValue(_path + stName, out string value) ? new Setting(_path + stName, value) : null;
             }
 
-            internal sealed class Setting : ITargetSetting
+            internal sealed class Setting : IRegisteredTargetSetting
             {
                 private readonly string _path;
 
@@ -97,11 +97,18 @@ namespace _3S.ElreVia.Core.TargetSettings
 
                 public object DefaultValue { get; }
 
-                public string GetStringValue(ITargetSettings settings) => settings.GetStringValue(_path, string.Empty);
+                public string GetStringValue(ITargetSettings settings) => settings.GetStringValue(_path, DefaultValue?.ToString() ?? string.Empty);
+
+                public bool GetBoolValue(ITargetSettings settings) => settings.GetBoolValue(_path, DefaultValue is bool b && b);
+
+                public int GetIntValue(ITargetSettings settings) => settings.GetIntValue(_path, DefaultValue is int n ? n : 0);
             }
         }
 
         /// <summary>A setting by its path, read in a device's settings; no default is known here.</summary>
         public ITargetSetting GetSetting(string stPath) => new TargetSettings.Setting(stPath, null);
+
+        public IRegisteredTargetSetting RegisterSetting(string stPath, object defaultValue, string stName, string stDescription, object editorHint, object visibility) =>
+            new TargetSettings.Setting(stPath, defaultValue);
     }
 }
