@@ -385,13 +385,13 @@ namespace Evsatro.DiagramEditor
 			DeviceBuilder.ProtectFromDelete(cableOut);
 			// The warning attribute is cleared while the plugs are moved and set again after, so
 			// reconnecting doesn't raise it.
-			cableOut.Data.Attributes &= ~DeviceAttributes.WarnThreshold;
+			cableOut.Data.Attributes &= ~DeviceAttributes.PreventDisconnection;
 			NShape cableOutShape = cableOut.GetShape();
 
 			Connect(GetPort(false, sourceGuid), cableOutShape.StartPlug);
 			Connect(GetPort(true, destinyGuid), cableOutShape.EndPlug);
 
-			cableOut.Data.Attributes |= DeviceAttributes.WarnThreshold;
+			cableOut.Data.Attributes |= DeviceAttributes.PreventDisconnection;
 		}
 
 		private void Connect(NPort port, NPlug plug)

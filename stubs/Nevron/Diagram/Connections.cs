@@ -133,15 +133,9 @@ namespace Nevron.Diagram
     {
         public NRoutableConnector()
         {
-            StartPlug = new NStartPlug();
-            EndPlug = new NEndPlug();
-            Plugs.InsertChild(0, StartPlug);
-            Plugs.InsertChild(1, EndPlug);
+            Plugs.InsertChild(0, new NStartPlug());
+            Plugs.InsertChild(1, new NEndPlug());
         }
-
-        public NStartPlug StartPlug { get; }
-
-        public NEndPlug EndPlug { get; }
 
         public NPointF[] Points { get; set; } = new NPointF[0];
 

@@ -43,6 +43,9 @@ namespace Nevron.Diagram
         /// <summary>The elements under this one (child collections and their members).</summary>
         protected internal virtual IEnumerable<NDiagramElement> Children => Enumerable.Empty<NDiagramElement>();
 
+        /// <summary>The direct child with the name (a shape's "Ports", "Plugs" and a group's "Shapes" are named so), or null.</summary>
+        public INNode GetChildByName(string name) => Children.FirstOrDefault(c => c.Name == name);
+
         public INElement GetDescendantFromUniqueId(Guid uniqueId, int depth)
         {
             foreach (NDiagramElement child in Children)
@@ -191,8 +194,8 @@ namespace Nevron.Diagram
 
         public NShape()
         {
-            Ports = new NPortCollection { ParentNode = this };
-            Plugs = new NPlugCollection { ParentNode = this };
+            Ports = new NPortCollection { ParentNode = this, Name = "Ports" };
+            Plugs = new NPlugCollection { ParentNode = this, Name = "Plugs" };
         }
 
         /// <summary>The top-left corner; a change is kept in the history and reported as moved bounds.</summary>
@@ -228,6 +231,12 @@ namespace Nevron.Diagram
         public NPortCollection Ports { get; }
 
         public NPlugCollection Plugs { get; }
+
+        /// <summary>The plug at the start of a cable (null for a shape without plugs).</summary>
+        public NStartPlug StartPlug => Plugs.OfType<NStartPlug>().FirstOrDefault();
+
+        /// <summary>The plug at the end of a cable.</summary>
+        public NEndPlug EndPlug => Plugs.OfType<NEndPlug>().FirstOrDefault();
 
         /// <summary>The shape's outward port that is glued to another shape's port, or null.</summary>
         public NPort ConnectedOutwardPort => Ports.OfType<NPort>().FirstOrDefault(p => p.IsOutward && p.InwardPort != null);
@@ -285,7 +294,7 @@ namespace Nevron.Diagram
     {
         public NGroup()
         {
-            Shapes = new NShapeCollection { ParentNode = this };
+            Shapes = new NShapeCollection { ParentNode = this, Name = "Shapes" };
         }
 
         public NShapeCollection Shapes { get; }

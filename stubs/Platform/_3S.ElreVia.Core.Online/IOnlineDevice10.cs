@@ -6,6 +6,9 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineDevice10 : IOnlineDevice3
     {
+        /// <summary>The device object the online device stands for.</summary>
+        Guid DeviceObjectGuid { get; }
+
         ICustomServiceWriter CreateCustomService(long serviceGroup, int command, int protocolId);
 
         IServiceReader ExecuteService(ICustomServiceWriter service);

@@ -9,6 +9,9 @@ namespace _3S.ElreVia.Core.Online
 
         event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
 
+        /// <summary>Told before an application is downloaded; a handler may cancel the download.</summary>
+        event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
+
         event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
         event AfterApplicationLogoutEventHandler AfterApplicationLogout;

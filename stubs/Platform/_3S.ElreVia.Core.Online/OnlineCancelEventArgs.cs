@@ -22,4 +22,6 @@ namespace _3S.ElreVia.Core.Online
     public delegate void BeforeApplicationLoginEventHandler(object sender, OnlineCancelEventArgs e);
 
     public delegate void BeforeApplicationLogoutEventHandler(object sender, OnlineCancelEventArgs e);
+
+    public delegate void BeforeApplicationDownloadEventHandler(object sender, OnlineCancelEventArgs e);
 }

@@ -14,6 +14,8 @@ namespace _3S.ElreVia.Core.Online
 
         public bool IsConnected { get; set; }
 
+        public Guid DeviceObjectGuid { get; set; }
+
         public IDictionary<long, object> Values { get; } = new Dictionary<long, object>();
 
         public IOnlineVarRef[] PreparedVarRefs => OnlineVarRef.Prepared.ToArray();

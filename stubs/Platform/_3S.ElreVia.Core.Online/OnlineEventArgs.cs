@@ -14,5 +14,8 @@ namespace _3S.ElreVia.Core.Online
         public Guid GuidObject { get; }
 
         public Guid ApplicationGuid => GuidObject;
+
+        /// <summary>The object the event is about (the application's guid).</summary>
+        public Guid ObjectGuid => GuidObject;
     }
 }

@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.Online
         public IOnlineDevice GetOnlineDevice(Guid deviceGuid)
         {
             if (!_devices.TryGetValue(deviceGuid, out OnlineDevice device))
-                _devices[deviceGuid] = device = new OnlineDevice();
+                _devices[deviceGuid] = device = new OnlineDevice { DeviceObjectGuid = deviceGuid };
             return device;
         }
     }

@@ -23,6 +23,8 @@ namespace _3S.ElreVia.Core.Online
 
         public event AfterApplicationDownload2EventHandler AfterApplicationDownload2;
 
+        public event BeforeApplicationDownloadEventHandler BeforeApplicationDownload;
+
         public event BeforeApplicationLoginEventHandler BeforeApplicationLogin;
 
         public event AfterApplicationLoginEventHandler AfterApplicationLogin;
@@ -61,9 +63,15 @@ namespace _3S.ElreVia.Core.Online
             OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
         }
 
-        /// <summary>Downloads to the device stand-in, which takes any application; then tells the listeners.</summary>
+        /// <summary>Downloads to the device stand-in, which takes any application a listener does not cancel; then tells the listeners.</summary>
         public void Download(Guid applicationGuid, KindOfDownloadCommand kindOf)
         {
+            var before = new OnlineCancelEventArgs(applicationGuid);
+            BeforeApplicationDownload?.Invoke(this, before);
+            if (before.Exception != null)
+            {
+                throw before.Exception;
+            }
             AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
         }
 

@@ -13,6 +13,9 @@ namespace _3S.ElreVia.Core
         IEditor GetCurrentEditor(int nProjectHandle, Guid objectGuid);
 
         void CloseEditor(IEditor editor);
+
+        /// <summary>Saves what each open editor holds (commit: into the project).</summary>
+        void SaveAllEditors(bool commit);
     }
 
     /// <summary>Holds the editors opened through it, the latest last.</summary>
@@ -25,6 +28,8 @@ namespace _3S.ElreVia.Core
         public void CloseEditor(IEditor editor) => _editors.Remove(editor);
 
         public IEditor[] GetEditors() => _editors.ToArray();
+
+        public void SaveAllEditors(bool commit) => _editors.ToList().ForEach(e => e.Save(commit));
 
         /// <summary>The latest editor open on the object, or null.</summary>
         public IEditor GetCurrentEditor(int nProjectHandle, Guid objectGuid) =>
