@@ -17,13 +17,17 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's instance in the generated code.</summary>
 		string InstanceName { get; }
+
+		/// <summary>The element's input configuration.</summary>
+		IInputConfiguration InputConfiguration { get; }
+
+		/// <summary>The element's member at the path, with its value.</summary>
+		IVisualElemMember GetVisualElemMember(string stMemberId);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
 	public interface IVisualElem5 : IVisualElem
 	{
-		IVisualElemMember GetVisualElemMember(string stMemberId);
-
 		/// <summary>The elements nested in this one (a group's elements), or null.</summary>
 		IVisualElem[] NestedElements { get; }
 	}

@@ -87,5 +87,128 @@ namespace Tests.Parts
                 Key.SoftwareInformation.Instance.License = null;
             }
         }
+
+        [Fact]
+        public void WizardNetworkPageGivesTheWizardModelOneModulePerSingleEthernetNetwork()
+        {
+            var plc = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "1000 0053", Version = "1.0.0.0" };
+            var settings = (_3S.ElreVia.Core.TargetSettings.TargetSettingsManager.TargetSettings)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager>().Settings.GetTargetSettingsById(plc);
+            settings.Values["mastertool_configuration/ethernet_extension_interface_config/max_interfaces"] = "2";
+
+            using (var page = new Evsatro.Forms.Wizard.NetworkChoices.NetworkChoice(Evsatro.Forms.Wizard.NetworkChoices.NetworkName.EthNetwork))
+            {
+                page.UpdateControls(plc, false);
+                page.NetworkNumber = 1;
+                var options = new Evsatro.Devices.Wizard.WizardOptions
+                {
+                    NewModules = page.NetworkTypes.Select(type => new Evsatro.DiagramEditor.Wizard.WizardModule(null, type)).ToList()
+                };
+
+                Assert.Equal(2, page.MaximumNetworkNumber);
+                Assert.Equal(Evsatro.DiagramEditor.Wizard.NetworkType.SingleFailureDisable, options.NewModules.Single().NetworkType);
+            }
+        }
+
+        [Fact]
+        public void ConsumptionPromptClosesAtOnceOnceNotToBeShownAgain()
+        {
+            using (var prompt = new Evsatro.Forms.PromptBox { ShowInTaskbar = false })
+            {
+                prompt.dontShowAgainCheckBoxCurrentConsumption.Checked = true;
+                Assert.True(prompt.DontShowAgainCheckBoxCurrentConsumption);
+
+                Assert.Equal(DialogResult.Cancel, prompt.ShowDialog());
+            }
+        }
+
+        [Fact]
+        public void WizardFreeTaskPageHandsTheWizardEachProgramWithTheLanguageChosen()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var st = new System.Guid("cc393387-a21c-4f68-a3e3-84c36951965d");
+            var pou = new CodeBase.Customization.Pou(new CodeBase.Customization.Serializable.OemPou
+            {
+                ProgramName = "FreePrg",
+                GroupString = "Free task",
+                IncludedLanguages = new[] { new CodeBase.Customization.Serializable.OemIncludedLanguage { Value = st.ToString() } },
+                ExcludedLanguages = new CodeBase.Customization.Serializable.OemExcludedLanguage[0]
+            });
+            var programs = new System.Collections.Generic.Dictionary<CodeBase.Customization.IWizardObject, _3S.ElreVia.ImplementationObject.IImplementationObjectFactory>();
+
+            using (var page = new Evsatro.Forms.Wizard.FreeTaskProgramControl())
+            {
+                page.LoadObjects(new[] { pou }, false, false);
+                page.SetDefaultLanguage(st, false, false);
+                page.AddProgramsToList(programs);
+            }
+
+            Assert.IsType<_3S.ElreVia.STObject.STImplementationObjectFactory>(programs[pou]);
+        }
+
+        [Fact]
+        public void ModbusMappingGridLeavesTheReadAreaOfAWriteRequestBlank()
+        {
+            // A request writing holding registers (function 16), with a read start the device keeps.
+            var request = new _3S.ElreVia.DeviceObject.Connector().Add(2, "16").Add(3, "100").Add(6, "200");
+
+            using (var page = new Evsatro.Forms.ModbusPageControl("1026 F002"))
+            {
+                var grid = page.MappingGridConfig;
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(grid));
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(3L, Evsatro.Forms.Grids.ParameterColumn.GetColumnValueOrEmpty));
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(6L, Evsatro.Forms.Grids.ParameterColumn.GetColumnValueOrEmpty));
+                grid.LoadHeaderNames(request);
+                grid.InitRows(2);
+                grid.SetupMappingRow(request);
+
+                var row = Find<DataGridView>((Control)grid, "grid").Rows[0];
+                Assert.Equal(new object[] { "0", string.Empty, "200" }, row.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
+            }
+        }
+
+        [Fact]
+        public void MemoryCardDialogStoresTheApplicationPathInTheProjectsCardSettings()
+        {
+            var project = CorePlatform.CreateProject();
+            var frame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, project.Plc);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.OfType<Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm>().ToList())
+                {
+                    timer.Dispose();
+                    dialog.PathToApplication = @"App\Application.crc";
+                    dialog.DialogResult = DialogResult.OK;
+                }
+            };
+            timer.Start();
+            try
+            {
+                Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm.ShowDialog(null, frame);
+            }
+            finally
+            {
+                System.IO.File.Delete("Nexto.mcf");
+            }
+
+            Assert.True(CorePlatform.ObjectMgr.ExistsAuxiliaryFileEntry(project.Handle, "Nexto.mcf"));
+            Assert.Equal(@"App\Application.crc", new Evsatro.Devices.SdcConfiguration(project.Handle).PathToApplication);
+        }
+
+        [Fact]
+        public void OpcDialogAddsTheNextPlcToTheOpcConfiguration()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            Evsatro.Utilities.OPCPlcConfig.OpcPlcText = new string[0];
+
+            using (var form = new Evsatro.Forms.OPCConfig.OPCConfigForm { ShowInTaskbar = false })
+            {
+                form.Show();
+                Find<Button>(form, "btnNewPLC").PerformClick();
+
+                Assert.Equal(new[] { "PLC01" }, Find<ListBox>(form, "lbPlcs").Items.Cast<string>());
+            }
+            Assert.Contains("[PLC:PLC01]", Evsatro.Utilities.OPCPlcConfig.OpcPlcText);
+        }
     }
 }

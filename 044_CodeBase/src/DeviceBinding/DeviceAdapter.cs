@@ -61,7 +61,10 @@ namespace CodeBase.DeviceBinding
         {
             return _deviceBindTypes.Where(type => type.GetCustomAttributes(typeof(DeviceBindAttribute), true)
                                                       .Cast<DeviceBindAttribute>()
-                                                      .Any(bind => bind.IsMatch(deviceIdentification)))
+                                                      .Any(bind => bind.IsMatch(deviceIdentification))
+                                                  || type.GetCustomAttributes(typeof(DeviceMatchAttribute), true)
+                                                      .Cast<DeviceMatchAttribute>()
+                                                      .Any(match => match.IsMatch(deviceIdentification)))
                                    .ToList();
         }
 
@@ -319,9 +322,10 @@ namespace CodeBase.DeviceBinding
         private static IParameterSet FindParameterSet(Type deviceBindingType, IDeviceObject device)
         {
             var connectorBind = (ConnectorBindAttribute)deviceBindingType.GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+            var match = (DeviceMatchAttribute)deviceBindingType.GetCustomAttributes(typeof(DeviceMatchAttribute), true).FirstOrDefault();
             IConnector connector = connectorBind != null
                 ? connectorBind.FindConnector(device.Connectors)
-                : device.Connectors.Cast<IConnector>().FirstOrDefault();
+                : match != null ? match.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
             return connector?.HostParameterSet;
         }
 
@@ -572,6 +576,36 @@ namespace CodeBase.DeviceBinding
         public void SaveDevice(IDeviceBinding deviceBinding, SaveMode saveMode, DeviceEditorWrapper editor)
         {
             SaveDevice(deviceBinding);
+        }
+
+        /// <summary>
+        /// Returns the descriptions of the type's bound properties from the device it was last
+        /// loaded from; none when no device of the type was loaded.
+        /// </summary>
+        public IEnumerable<PropertyDescription> GetPropertyDescriptions(Type deviceBindingType)
+        {
+            return _descriptions.TryGetValue(deviceBindingType, out var descriptions) ? descriptions.Values.ToArray() : new PropertyDescription[0];
+        }
+
+        /// <summary>
+        /// Returns where the bound properties that match sit in each device of the project that the
+        /// binding types bind: the connector, the parameter and its sub element, and the object.
+        /// </summary>
+        public IEnumerable<global::DeviceBinding.ParameterReference> GetParametersReferences(int projectHandle, Func<PropertyInfo, bool> match)
+        {
+            foreach (IDeviceBinding binding in LoadDevices(projectHandle, false, true))
+            {
+                var connectorBind = (ConnectorBindAttribute)binding.GetType().GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
+                var connectors = ((IDeviceObject)binding.MetaObject.Object).Connectors;
+                IConnector connector = connectorBind != null ? connectorBind.FindConnector(connectors) : connectors.Cast<IConnector>().FirstOrDefault();
+                foreach (var (property, bind) in GetBoundProperties(binding.GetType()).Where(bound => bound.Bind.Id >= 0 && match(bound.Property)))
+                {
+                    yield return new global::DeviceBinding.ParameterReference(connector.ConnectorId, bind.Id, bind.Path == "Value" ? null : bind.Path)
+                    {
+                        ObjectGuid = binding.MetaObject.ObjectGuid,
+                    };
+                }
+            }
         }
     }
 }

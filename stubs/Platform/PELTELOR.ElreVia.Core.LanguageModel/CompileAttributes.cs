@@ -4,5 +4,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public static class CompileAttributes
     {
         public const string ATTRIBUTE_NO_COPY = "no_copy";
+
+        public const string ATTRIBUTE_SIGNATURE_FLAG = "signature_flag";
+
+        public const string ATTRIBUTE_POU_FLAG = "pou_flag";
+
+        public const string ATTRIBUTE_ALLOW_EXTERNAL_VAR_IN_OUT_ACCESS = "allow_external_var_in_out_access";
+
+        public const string ATTRIBUTE_USESINSTANCELAZIES = "usesinstancelazies";
     }
 }

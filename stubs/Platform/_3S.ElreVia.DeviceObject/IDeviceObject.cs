@@ -12,7 +12,7 @@ namespace _3S.ElreVia.DeviceObject
 
         ConnectorCollection Connectors { get; }
 
-        bool Disable { get; }
+        bool Disable { get; set; }
 
         /// <summary>The device is left out of the configuration.</summary>
         bool Exclude { get; }
@@ -20,6 +20,8 @@ namespace _3S.ElreVia.DeviceObject
         bool AllowsDirectCommunication { get; }
 
         System.Collections.Specialized.NameValueCollection Attributes { get; }
+
+        ICommunicationSettings CommunicationSettings { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject
