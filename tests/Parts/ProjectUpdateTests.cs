@@ -76,11 +76,10 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void AnsweringNoToTheConfirmationDialogStopsTheUpdate()
+        public void AnsweringNoToTheConfirmationDialogStopsTheUpdateBeforeTheControllerIsReplaced()
         {
-            Start();
-            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic" }).Create();
-            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{8C831D0B-0D43-46BA-9BD5-0FB46000ED3D}"));
+            var project = Start();
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
 
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -92,8 +91,10 @@ namespace Tests.Parts
                 ((Button)dialog.Controls.Find("btnNo", true)[0]).PerformClick();
             };
             timer.Start();
+            command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic" });
 
-            Assert.Equal(UpdateControl.Cancel, action.Execute(context));
+            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
+            Assert.Equal("0.9.0.0", plc.DeviceIdentification.Version);
         }
 
         /// <summary>
