@@ -409,6 +409,14 @@ namespace Evsatro.Devices
     }
 
     /// <summary>
+    /// Returns <c>true</c> if any of the categories looked for is present in the item.
+    /// </summary>
+    public static bool HasCategory(int[] categories, int[] lookedFor)
+    {
+      return lookedFor.Any(category => HasCategory(categories, category));
+    }
+
+    /// <summary>
     /// Returns <c>true</c> if the category list has <paramref name="category"/> or any of his desdendent categories.
     /// </summary>
     /// <param name="categories">List to validate</param>

@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
 using License.OccurrenceRegistry;
 using Evsatro.Devices.ProjectUpdate;
@@ -95,6 +97,22 @@ namespace Tests.Parts
 
             var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
             Assert.Equal("0.9.0.0", plc.DeviceIdentification.Version);
+        }
+
+        [Fact]
+        public void TheTargetDialogsDeviceFilterTakesTheControllersTheCatalogueShows()
+        {
+            Start();
+            // The categories read the OEM file of the program's folder, as the program sets it up.
+            CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", Path.GetDirectoryName(Path.GetDirectoryName(typeof(ProjectUpdateTests).Assembly.Location)));
+            var filter = ((Evsatro.DiagramEditor.IDeviceFilterFactory)ComponentManager.Singleton.CreateInstance(new Guid("{A19B6581-5770-4D85-AE73-A6708FD275E1}"))).Create(0x1000, 0x1006);
+            DeviceDescription Description(string device, int category) => new DeviceDescription(XElement.Parse(
+                "<DeviceDescription>" + device + "<DeviceIdentification><Type>4096</Type><Id>4700 0009</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                "</Device><Category>" + category + "</Category></DeviceDescription>"));
+
+            Assert.True(filter.Match(Description("<Device>", 4096)));
+            Assert.False(filter.Match(Description("<Device hideInCatalogue='true'>", 4096)));
+            Assert.False(filter.Match(Description("<Device>", 64)));
         }
 
         /// <summary>

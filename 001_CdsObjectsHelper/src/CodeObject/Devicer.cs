@@ -20,6 +20,15 @@ namespace CodeObject
         /// <summary>The device type of the host's programmable controllers.</summary>
         private const int PlcDeviceType = 4096;
 
+        /// <summary>The other controller device type, the second of the catalogue's controller categories (051 DeviceCategories.PlcCategories).</summary>
+        private const int RedundantPlcDeviceType = 4102;
+
+        /// <summary>Whether the device type (or catalogue category) is one of the controllers'.</summary>
+        public static bool IsPlcType(int type)
+        {
+            return type == PlcDeviceType || type == RedundantPlcDeviceType;
+        }
+
         /// <summary>Whether the identification is of a programmable controller.</summary>
         public static bool IsPlcDevice(IDeviceIdentification deviceIdentification)
         {

@@ -16,6 +16,11 @@ namespace Key
         public Version Version { get; }
 
         /// <summary>
+        /// Gets or sets the development stage; a version whose stage is not set is a release.
+        /// </summary>
+        public DevelopmentStage Stage { get; set; } = DevelopmentStage.Release;
+
+        /// <summary>
         /// Gets the version written as it is set up, e.g. "3.75.300.00".
         /// </summary>
         public string ToLongVersionString()

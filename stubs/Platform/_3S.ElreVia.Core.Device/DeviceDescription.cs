@@ -1,7 +1,7 @@
 // Stand-in for the host platform: an installed device description, read from a plain XML file:
 //   <DeviceDescription>
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
-//     <Name>A PLC</Name>
+//     <Name>A PLC</Name>                   (a Device element's hideInCatalogue="true" leaves it out of the catalogue)
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
@@ -39,6 +39,7 @@ namespace _3S.ElreVia.Core.Device
             };
             Name = (string)root.Element("Name") ?? (string)device.Element("DeviceInfo")?.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
+            HideInCatalogue = (bool?)device.Attribute("hideInCatalogue") ?? false;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
@@ -78,6 +79,8 @@ namespace _3S.ElreVia.Core.Device
         public string Name { get; }
 
         public bool HasDriverInfo { get; }
+
+        public bool HideInCatalogue { get; }
 
         /// <summary>The Parameter elements, from which each new device builds its parameters.</summary>
         public IList<XElement> Parameters { get; }

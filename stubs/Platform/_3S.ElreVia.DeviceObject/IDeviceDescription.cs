@@ -12,5 +12,8 @@ namespace _3S.ElreVia.DeviceObject
         IDeviceInfo DeviceInfo { get; }
 
         IConnectorCollection Connectors { get; }
+
+        /// <summary>Whether the device catalogue leaves the device out.</summary>
+        bool HideInCatalogue { get; }
     }
 }

@@ -34,7 +34,7 @@ namespace Evsatro.DiagramEditor
             var isXp351Project = device.DeviceIdentification.Id == "160E A351";
             // Stage compares by enum order, so Beta and any earlier stage allow this device
             // without the option.
-            var allowCreateXp351Project = Key.SoftwareInformation.CurrentVersion.Stage <= Key.Stage.Beta
+            var allowCreateXp351Project = Key.SoftwareInformation.CurrentVersion.Stage <= Key.DevelopmentStage.Beta
                                           || ConfigurationOptions.AllowCreateXP351Project.Value;
 
             if (isXp351Project && !allowCreateXp351Project)
@@ -54,7 +54,7 @@ namespace Evsatro.DiagramEditor
             // treats the id as a device. An empty category list counts as all PLC.
             var isPlc = Array.TrueForAll(_deviceCategory, Devicer.IsPlcType);
             var isLicenseAllowed = LicensePermissions.IsDeviceCompatibleToLicense(device.DeviceIdentification.Id);
-            var isDevice = NextoSystem.Looks.Target.IsDevice(device.DeviceIdentification);
+            var isDevice = Devices.AP.NextoSystem.Looks.Target.IsDevice(device.DeviceIdentification);
 
             return !isPlc || isLicenseAllowed || !isDevice;
         }
