@@ -100,6 +100,31 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AProfibusHeadOfAnOldRevisionIsAskedForAndNoStopsTheUpdate()
+        {
+            var project = Start();
+            CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", Path.GetDirectoryName(Path.GetDirectoryName(typeof(ProjectUpdateTests).Assembly.Location)));
+            var head = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 33, Id = Evsatro.Devices.ProfibusHelper.NX5110DeviceId, Version = "Revision=0.0.0.27, Build=1" } };
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), head, "Head", -1);
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic" }).Create();
+            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{EF9921EF-0A76-4D96-8909-5A0265D7A0BF}"));
+
+            // The host's prompt asks; its No button answers.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var no = Application.OpenForms.OfType<Form>().SelectMany(f => f.Controls.OfType<Button>()).FirstOrDefault(b => b.Text == "No");
+                if (no == null)
+                    return;
+                timer.Dispose();
+                no.PerformClick();
+            };
+            timer.Start();
+
+            Assert.Equal(UpdateControl.Cancel, action.Execute(context));
+        }
+
+        [Fact]
         public void TheTargetDialogsDeviceFilterTakesTheControllersTheCatalogueShows()
         {
             Start();
