@@ -5,9 +5,9 @@ using System.Globalization;
 using System.Text;
 using CodeBase;
 using CodeBase.Customization;
-using Navigator.Components;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 
 #endregion
 
