@@ -209,5 +209,18 @@ namespace Tests.Parts
             }
             Assert.Contains("[PLC:PLC01]", Evsatro.Utilities.OPCPlcConfig.OpcPlcText);
         }
+
+        [Theory]
+        [InlineData("0", "%QX12.0")]
+        [InlineData("1", "%QW12")]
+        public void ModbusMappingColumnAddressesCoilsAsBitsAndRegistersAsWords(string dataTypeModuleId, string address)
+        {
+            var mapping = new _3S.ElreVia.DeviceObject.Connector
+            {
+                Device = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceIdentification = new _3S.ElreVia.DeviceObject.ModuleIdentification { ModuleId = dataTypeModuleId } }
+            }.Add(3, "12");
+
+            Assert.Equal(address, Evsatro.Forms.Grids.ParameterColumn.GetIecVarMappingColumnValue(3, mapping));
+        }
     }
 }

@@ -317,8 +317,8 @@ namespace Evsatro.Forms.Grids
             // InvalidCastException.
             ModbusDataType type = ModbusHelper.GetDataType((IParameter8)parameter);
 
-            // Types not listed keep a blank type code and an empty format. For example, "12" as
-            // Bits gives "%QX12.0", and "7" as Word gives "%QW7".
+            // Types not listed keep a blank type code and an empty format. For example, "12" as a
+            // coil gives "%QX12.0", and "7" as a holding register gives "%QW7".
             switch (type)
             {
                 case ModbusDataType.Coil:
