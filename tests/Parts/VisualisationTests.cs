@@ -439,6 +439,20 @@ namespace Tests.Parts
             Assert.Equal("{p " + lLine5 + "}{warning 'Only input inout var supported' show_compile}", info.MessageStatements(lmHelp).Single().ToString());
         }
 
+        /// <summary>
+        /// The visualisation's interface service, created by its type GUID as the dependency bags
+        /// inject it, gives a visualisation's interface only once it was handed the visualisation.
+        /// </summary>
+        [Fact]
+        public void TheInterfaceServiceAnswersOnlyOnceItWasGivenItsVisualisation()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var service = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.VisualObject.IVisualInterfaceService4>(new Guid("{45B724B3-D433-4D3D-BD0D-71042292ED0B}"));
+
+            var e = Assert.Throws<Exception>(() => service.GetVariables(PELTELOR.ElreVia.VisualObject.GetVariablesRequest.All, false));
+            Assert.Equal("The instance is not initialized correctly", e.Message);
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy
