@@ -96,7 +96,7 @@ namespace Evsatro.DiagramEditor
         public static void AssignDefaultAddress(DeviceDataBase device, int address)
         {
             IecVariableRange iecVariableRange = device.DiagInfo;
-            IecVariableRange newDiagAddress = DeviceHelper.MakeDiagAddress(address, device.DiagInfoSize);
+            IecVariableRange newDiagAddress = Evsatro.Devices.Configurations.Helpers.DeviceHelper.MakeDiagAddress(address, device.DiagInfoSize);
 
             if (iecVariableRange == null || iecVariableRange.Equals(newDiagAddress))
                 return;

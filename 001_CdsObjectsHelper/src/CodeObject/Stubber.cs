@@ -9,7 +9,9 @@ namespace CodeObject
     /// </summary>
     public static class Stubber
     {
-        public static IMetaObjectStub ToStub(ObjectRef reference) => ToStub(reference.ProjectHandle, reference.ObjectGuid);
+        public static IMetaObjectStub ToStub(this ObjectRef reference) => ToStub(reference.ProjectHandle, reference.ObjectGuid);
+
+        public static System.Collections.Generic.IEnumerable<IMetaObjectStub> ToStubs(this System.Collections.Generic.IEnumerable<ObjectRef> references) => System.Linq.Enumerable.Select(references, ToStub);
 
         /// <summary>
         /// Null when the project holds no object with that GUID.

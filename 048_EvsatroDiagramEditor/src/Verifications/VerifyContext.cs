@@ -13,6 +13,7 @@ namespace Evsatro.DiagramEditor.Verifications
 	using CodeObject;
 
 	using Evsatro.Devices;
+	using AP = Evsatro.DiagramEditor.AP;
 
 	/// <summary>
 	/// Collects PLC, application and project data once for verifiers; all of it stays at its
