@@ -1540,7 +1540,7 @@ namespace Evsatro.DiagramEditor
 
         private void ObjectMgr_ObjectModified(object sender, ObjectModifiedEventArgs e)
         {
-            if (ProjectUpdate.IsUpdating)
+            if (Evsatro.Devices.ProjectUpdate.ProjectUpdate.IsUpdating)
                 return;
 
             var device = CoDeSysDeviceHelper.GetDevice(e.ProjectHandle, e.ObjectGuid);

@@ -2016,7 +2016,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 _pastedShapes.Add(comingDevice.GetShape());
             }
 
-            if (DeviceInserted != null && !ProjectUpdate.IsUpdating)
+            if (DeviceInserted != null && !Evsatro.Devices.ProjectUpdate.ProjectUpdate.IsUpdating)
             {
                 bool undoStatus = Document != null ? Document.HistoryService.IsUndoing : false;
                 // Id for the event: a fresh Guid when there is no source, the shape id when it
