@@ -10,7 +10,6 @@ using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeBase.Enuns;
-using CodeBase.Services.Devices;
 using CodeObject;
 using Nevron.Diagram;
 using Utility.Xml;
