@@ -145,8 +145,6 @@ namespace _3S.ElreVia.Core.Objects
         /// <summary>When an object of the project was last added, saved, renamed or removed.</summary>
         DateTime GetLastChange(int nProjectHandle);
 
-        IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid);
-
         /// <summary>The profile the project is stored with.</summary>
         void GetProfile(int nProjectHandle, out _3S.ElreVia.Core.Components.Profile profile, out string stProfileName);
     }

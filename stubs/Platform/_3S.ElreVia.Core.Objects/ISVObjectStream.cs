@@ -10,6 +10,9 @@ namespace _3S.ElreVia.Core.Objects
         IObject Object { get; }
 
         string Name { get; }
+
+        /// <summary>The guid the pasted object got (Guid.Empty before it is pasted).</summary>
+        Guid NewObjectGuid { get; }
     }
 
     public interface ISVObjectStream

@@ -8,6 +8,15 @@ namespace _3S.ElreVia.Core.Objects
         ISVNode GetNode(Guid objectGuid);
 
         Guid StructuredViewGuid { get; }
+
+        /// <summary>Copies the nodes' objects (with what is below them) into the stream.</summary>
+        void CopyToStream(ISVNode[] nodes, System.IO.Stream stream, bool bWithChildren);
+
+        /// <summary>
+        /// Adds copies of what the stream holds below the parent node (before the node given, or at the end for
+        /// null), each with a new guid; the handler hears of the entries whose names were taken.
+        /// </summary>
+        void PasteFromStream(ISVNode parentNode, System.IO.Stream stream, ISVNode nodeBefore, StructuredViewPasteConflictEventHandler conflict);
     }
 
     /// <summary>A view that copies its nodes into an archive stream.</summary>

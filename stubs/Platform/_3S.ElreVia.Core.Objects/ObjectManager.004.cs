@@ -62,6 +62,63 @@ namespace _3S.ElreVia.Core.Objects
 
             public ISVNode GetNode(Guid objectGuid) => _manager.ExistsObject(_projectHandle, objectGuid) ? new Node(this, objectGuid) : null;
 
+            /// <summary>The stream holds the key of the copies, which this process keeps (as one program's clipboard).</summary>
+            public void CopyToStream(ISVNode[] nodes, System.IO.Stream stream, bool bWithChildren)
+            {
+                Guid key = Guid.NewGuid();
+                Copies[key] = nodes.Select(n => Copy(_manager.Get(_projectHandle, n.ObjectGuid), bWithChildren)).ToList();
+                new System.IO.BinaryWriter(stream).Write(key.ToByteArray());
+            }
+
+            /// <summary>A name already taken below the parent gets a free variant, and the handler is told of the entry.</summary>
+            public void PasteFromStream(ISVNode parentNode, System.IO.Stream stream, ISVNode nodeBefore, StructuredViewPasteConflictEventHandler conflict)
+            {
+                var key = new Guid(new System.IO.BinaryReader(stream).ReadBytes(16));
+                int index = nodeBefore == null ? -1 : _manager.Get(_projectHandle, nodeBefore.ObjectGuid).Index;
+                foreach (CopiedObject copy in Copies[key])
+                {
+                    Guid conflicting = Guid.Empty;
+                    IObject obj = copy.Clone();
+                    string name = _manager.GetUniqueName(_projectHandle, parentNode.ObjectGuid, obj.Namespace, copy.Name, ref conflicting);
+                    var pasted = new CopiedObject { Name = name, Object = obj, NewObjectGuid = Paste(parentNode.ObjectGuid, copy, obj, name, index) };
+                    if (conflicting != Guid.Empty)
+                        conflict?.Invoke(this, new StructuredViewPasteConflictEventArgs(new ISVObjectStreamEntry[] { pasted }));
+                }
+            }
+
+            private static readonly System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<CopiedObject>> Copies =
+                new System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<CopiedObject>>();
+
+            private CopiedObject Copy(MetaObjectStub stub, bool withChildren) => new CopiedObject
+            {
+                Name = stub.Name,
+                Object = stub.Object,
+                Children = withChildren ? stub.SubObjects.Select(g => Copy(_manager.Get(_projectHandle, g), true)).ToList() : new System.Collections.Generic.List<CopiedObject>()
+            };
+
+            private Guid Paste(Guid parentGuid, CopiedObject copy, IObject obj, string name, int index)
+            {
+                Guid newGuid = _manager.AddObject(_projectHandle, parentGuid, Guid.NewGuid(), obj, name, index);
+                foreach (CopiedObject child in copy.Children)
+                    Paste(newGuid, child, child.Clone(), child.Name, -1);
+                return newGuid;
+            }
+
+            /// <summary>An object as copied, with what was below it.</summary>
+            private sealed class CopiedObject : ISVObjectStreamEntry
+            {
+                public string Name { get; set; }
+
+                public IObject Object { get; set; }
+
+                public Guid NewObjectGuid { get; set; }
+
+                public System.Collections.Generic.List<CopiedObject> Children { get; set; } = new System.Collections.Generic.List<CopiedObject>();
+
+                /// <summary>A new instance of the object where it can be cloned, else the object itself.</summary>
+                public IObject Clone() => Object is ICloneable cloneable ? (IObject)cloneable.Clone() : Object;
+            }
+
             private sealed class Node : ISVNode
             {
                 private readonly StructuredView _view;
