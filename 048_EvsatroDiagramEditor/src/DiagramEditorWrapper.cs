@@ -714,6 +714,7 @@ namespace Evsatro.DiagramEditor {
             }
         }
         private static void ObjectMgr_ProjectClosed(object sender, _3S.ElreVia.Core.Objects.ProjectClosedEventArgs e) {
+            IsProjectClosed = true;
             int projectHandle = e.ProjectHandle;
             int? primaryHandle = AP.PrimaryProject?.Handle;
             if (projectHandle==(int)primaryHandle.GetValueOrDefault() & primaryHandle.HasValue)
@@ -1612,5 +1613,11 @@ namespace Evsatro.DiagramEditor {
                 private set;
             }
         }
+
+        /// <summary>
+        /// Set when a project has been closed; the new, open and recent-project commands clear it
+        /// once they have opened the editor again.
+        /// </summary>
+        public static bool IsProjectClosed { get; set; }
     }
 }
