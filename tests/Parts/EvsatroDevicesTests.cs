@@ -1,3 +1,4 @@
+using System.Linq;
 using _3S.ElreVia.Core;
 using CodeBase;
 using Evsatro.Devices;
@@ -93,6 +94,31 @@ namespace Tests.Parts
             CorePlatform.Get<IEngine>();
             Assert.True(NonNextoDeviceHelper.IsNonNextoPlcDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "0000 0099", Version = "1.0.0.0" }));
             Assert.False(NonNextoDeviceHelper.IsNonNextoPlcDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 40065, Id = "0000 0099", Version = "1.0.0.0" }));
+        }
+
+        [Fact]
+        public void ACpuAndAModuleGetTheirParametersBoundAndABadAddressIsRefused()
+        {
+            var project = CorePlatform.CreateProject();
+            var cpuId = Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId;
+            var moduleId = Evsatro.Devices.ShapeControllers.Modules.NX4000.DeviceIdentificationId;
+            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Id = cpuId } };
+            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { Interface = "Nexto.ETH" }.Add(1, "[192, 168, 0, 10]").Add(2, "[255, 255, 255, 0]").Add(3, "[192, 168, 0, 1]").Add(0x14, "FALSE"));
+            var module = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Id = moduleId } };
+            module.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { Interface = "Nexto.CYTATRO" }.Add(0x61001000, "2").Add(0x61001001, "1"));
+            var cpuGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), cpu, "CPU", -1);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, cpuGuid, System.Guid.NewGuid(), module, "Rack", -1);
+
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(factory.ScanTypesFromAssembly(typeof(DeviceBuilder).Assembly));
+            var bindings = adapter.LoadDevices(project.Handle, false, true).ToList();
+            var net = bindings.OfType<Evsatro.Devices.ModuleBindings.CPUs.XP315Net1Binding>().Single();
+            var rack = bindings.OfType<Evsatro.Devices.ModuleBindings.Modules.NX4000ParametersBinding>().Single();
+
+            Assert.Equal("192.168.0.10", net.IpAddress);
+            Assert.Equal(2, rack.RackNumber);
+            net.IpAddress = "192.168.0.300";
+            Assert.False(adapter.Verifier(net, false));
         }
     }
 }
