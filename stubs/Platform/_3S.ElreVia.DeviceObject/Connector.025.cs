@@ -24,7 +24,7 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>A copy for the copy of the device, with copies of the parameters and slots.</summary>
         internal Connector CloneFor(IDeviceObject device)
         {
-            var copy = new Connector { ConnectorId = ConnectorId, Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems };
+            var copy = new Connector { ConnectorId = ConnectorId, Device = device, ModuleType = ModuleType, ConnectorRole = ConnectorRole, Interface = Interface, CustomItems = CustomItems, AllowedPages = AllowedPages };
             foreach (Parameter parameter in _parameters)
             {
                 copy.Add(parameter.CloneParameter());
@@ -138,6 +138,15 @@ namespace _3S.ElreVia.DeviceObject
             public IIoModuleEditorHelper CreateEditorHelper() => this;
 
             public IConnector GetConnector(bool bToModify) => _connector;
+
+            public void Save(bool commit, _3S.ElreVia.Core.Objects.IEditor editor)
+            {
+                IMetaObject meta = _connector.GetDeviceObject()?.MetaObject;
+                if (meta != null)
+                {
+                    ComponentManager.Singleton.GetSystemInstance<IObjectManager>().SetObject(meta, commit, editor);
+                }
+            }
 
             public void Dispose()
             {
