@@ -109,6 +109,11 @@ namespace Tests.Parts
             var cpuGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), cpu, "CPU", -1);
             CorePlatform.ObjectMgr.AddObject(project.Handle, cpuGuid, System.Guid.NewGuid(), module, "Rack", -1);
 
+            // The registry knows both kinds by their ids, with the data each keeps.
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+            Assert.Equal(typeof(Evsatro.Devices.DeviceData.CompactPlcs.XP315Data), DeviceBuilder.FindDeviceById(cpuId).DeviceDataType);
+            Assert.IsType<Evsatro.Devices.ShapeControllers.Modules.NX4000>(DeviceBuilder.FindDeviceById(moduleId));
+
             var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
             var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(factory.ScanTypesFromAssembly(typeof(DeviceBuilder).Assembly));
             var bindings = adapter.LoadDevices(project.Handle, false, true).ToList();
