@@ -1,7 +1,5 @@
 using System;
 
-using Hadron.Devices.ShapeControllers.CommonItems;
-
 using Evsatro.Devices.DeviceData;
 
 namespace Hadron.Devices.DeviceData.Modules.PowerSupply

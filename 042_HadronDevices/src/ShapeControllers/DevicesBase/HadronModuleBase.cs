@@ -1,0 +1,64 @@
+using System;
+using System.Globalization;
+using System.Linq;
+
+using Nevron.Diagram;
+
+using Evsatro.Devices;
+using Evsatro.Devices.ShapeControllers.DevicesBase;
+
+namespace Hadron.Devices.ShapeControllers.DevicesBase
+{
+    /// <summary>
+    /// Base class of the Hadron modules: a module of the Hadron family, with the connectors its
+    /// device description lists, which each module draws below the rack.
+    /// </summary>
+    public abstract class HadronModuleBase : ModuleBase
+    {
+        protected HadronModuleBase(int[] deviceCategories, string name, string description, uint slots)
+            : base(deviceCategories, name, description, slots, DeviceCategories.HadronFamilyId)
+        {
+        }
+
+        /// <summary>
+        /// Adds the module's connector area to its shape; a module without one returns it as it is.
+        /// </summary>
+        protected virtual NGroup CreateConnectors(NGroup shape)
+        {
+            return shape;
+        }
+
+        /// <summary>
+        /// The module's connectors that its device description lists, in their order; null when it
+        /// lists none.
+        /// </summary>
+        protected new Connector[] GetConnectors()
+        {
+            Connector[] connectors = base.GetConnectors()
+                .Select(item => new Connector { Name = item.Item1, Order = item.Item2, ConnectorType = (ConnectorType)item.Item3 })
+                .OrderBy(connector => connector.Order)
+                .ToArray();
+            return connectors.Length > 0 ? connectors : null;
+        }
+
+        /// <summary>
+        /// The name of a connector's port, as Connector:In_1 for the first connector, an input.
+        /// </summary>
+        protected static string GetPortName(ConnectorType connectorType, int index)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "Connector:{0}_{1}", connectorType, index + 1);
+        }
+
+        /// <summary>
+        /// A connector of the module: its name, order and type.
+        /// </summary>
+        protected struct Connector
+        {
+            public string Name;
+
+            public byte Order;
+
+            public ConnectorType ConnectorType;
+        }
+    }
+}
