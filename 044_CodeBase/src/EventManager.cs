@@ -21,9 +21,13 @@ namespace CodeBase
 
         public event AddLanguageModelEventHandler AddLateLanguageModel;
 
+        public bool IsCompilingOrLocating { get; private set; }
+
         public void OnAllSystemInstancesAvailable()
         {
             var languageModelMgr = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ILanguageModelManager>();
+            languageModelMgr.BeforeCompile += (sender, e) => IsCompilingOrLocating = true;
+            languageModelMgr.AfterCompile += (sender, e) => IsCompilingOrLocating = false;
             languageModelMgr.BeforeCompile += (sender, e) => BeforeCompile?.Invoke(this, e);
             languageModelMgr.BeforeCompile += (sender, e) => RaiseBeforeCompileExtended(e.ApplicationGuid);
             languageModelMgr.AfterCompile += (sender, e) => AfterCompile?.Invoke(this, e);

@@ -16,5 +16,8 @@ namespace CodeBase.CommonInterfaces
 
         /// <summary>Raised when the host adds the late language models of a compile.</summary>
         event AddLanguageModelEventHandler AddLateLanguageModel;
+
+        /// <summary>True while an application is compiled (from its before-compile to its after-compile event).</summary>
+        bool IsCompilingOrLocating { get; }
     }
 }

@@ -9,15 +9,15 @@ namespace CodeBase.DeviceBinding
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = true)]
     public sealed class IOMappingBindAttribute : Attribute
     {
-        public IOMappingBindAttribute(long firstId, long range)
+        public IOMappingBindAttribute(long firstId, long searchRange)
         {
             FirstId = firstId;
-            Range = range;
+            SearchRange = searchRange;
         }
 
         public long FirstId { get; }
 
-        public long Range { get; }
+        public long SearchRange { get; }
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 namespace Evsatro.Devices.ModuleBindings.Modules
 {
     using DeviceBinding;
+    using CodeBase.DeviceBinding;
 
     using Evsatro.Devices.ModuleBindings.Enums;
     using Evsatro.Devices.ShapeControllers.Modules;

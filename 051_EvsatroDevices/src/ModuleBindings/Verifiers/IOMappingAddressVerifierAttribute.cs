@@ -9,8 +9,8 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
     using System.Globalization;
     using System.Text;
     using System.Text.RegularExpressions;
-    using Evsatro.Devices.DeviceBinding;
-    using Evsatro.Devices.DeviceBinding.Verifiers;
+    using CodeBase.DeviceBinding;
+    using DeviceBinding.Verifiers;
     using Evsatro.Resources;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace Evsatro.Devices.ModuleBindings.Verifiers
 {
-    using Evsatro.Devices.DeviceBinding;
+    using CodeBase.DeviceBinding;
     using _3S.ElreVia.DeviceObject;
     using System;
     using System.Globalization;

@@ -7,8 +7,8 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
     using System;
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
-    using Evsatro.Devices.DeviceBinding;
-    using Evsatro.Devices.DeviceBinding.Verifiers;
+    using CodeBase.DeviceBinding;
+    using DeviceBinding.Verifiers;
     using Evsatro.Resources;
 
     /// <summary>

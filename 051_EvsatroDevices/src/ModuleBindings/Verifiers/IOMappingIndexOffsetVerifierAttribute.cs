@@ -11,6 +11,7 @@ using _3S.ElreVia.DeviceObject;
 using CodeBase.CommonInterfaces;
 using CodeBase.Helper;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Verifiers;
 
 

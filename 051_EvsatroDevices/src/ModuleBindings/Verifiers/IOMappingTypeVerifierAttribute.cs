@@ -7,6 +7,7 @@ using _3S.ElreVia.DeviceObject;
 using CodeBase.CommonInterfaces;
 using CodeBase.Helper;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Verifiers;
 
 namespace Evsatro.Devices.ModuleBindings.Verifiers
