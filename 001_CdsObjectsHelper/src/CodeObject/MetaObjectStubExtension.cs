@@ -69,6 +69,9 @@ namespace CodeObject
         /// <summary>The stub of the given name among the stubs; null if none has it.</summary>
         public static IMetaObjectStub GetStub(this IEnumerable<IMetaObjectStub> stubs, string name) => stubs.FirstOrDefault(stub => string.Equals(stub.Name, name, DefaultNameComparison));
 
+        /// <summary>Whether the stub's object has the name (compared as object names are).</summary>
+        public static bool HasName(this IMetaObjectStub stub, string name) => stub != null && string.Equals(stub.Name, name, DefaultNameComparison);
+
         public static IEnumerable<IMetaObjectStub> GetDescendants(this IMetaObjectStub stub)
         {
             foreach (var child in stub.GetChildren<IObject>())
