@@ -125,5 +125,17 @@ namespace Tests.Parts
             net.IpAddress = "192.168.0.300";
             Assert.False(adapter.Verifier(net, false));
         }
+
+        [Fact]
+        public void TheModuleToolFindsAModuleOfTheRegistryByNameAndRefusesACpuAndABadSlot()
+        {
+            CorePlatform.Get<IEngine>();
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+
+            Assert.IsType<Evsatro.Devices.ShapeControllers.Modules.NX4000>(NextoDeviceTool.GetNextoModuleByName("nx4000"));
+            Assert.Equal((3, 5), NextoDeviceTool.ParseCytatroSlot("305"));
+            Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.GetNextoModuleByName("NX3030"));
+            Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.ParseCytatroSlot("-1"));
+        }
     }
 }
