@@ -1,9 +1,7 @@
 using Evsatro.Devices.Configurations.Helpers;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Devices.ModuleBindings.IONodes;
 using CodeBase.DeviceBinding;
-using Evsatro.Devices.ModuleBindings.Common;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Utilities;
 using ImportExport.Attributes;

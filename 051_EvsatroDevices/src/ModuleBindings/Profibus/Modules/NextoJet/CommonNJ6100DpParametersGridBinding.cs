@@ -1,7 +1,6 @@
 using CodeBase.DeviceBinding;
 using _3S.ElreVia.Core.Objects;
 using ImportExport.Attributes;
-using Evsatro.Devices.Communications.Protocols;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Utilities;

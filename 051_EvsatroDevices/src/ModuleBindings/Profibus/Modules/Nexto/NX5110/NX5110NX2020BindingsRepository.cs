@@ -1,9 +1,6 @@
-using Evsatro.Devices.Configurations.DataTypes;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Resources.Languages;
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.ModuleBindings.Common;
 using Evsatro.Utilities;
 using Evsatro.Devices.ModuleBindings.Enums;
 using ImportExport.Attributes;

@@ -1,6 +1,7 @@
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Utilities;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ModuleBindings;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto.NX5210

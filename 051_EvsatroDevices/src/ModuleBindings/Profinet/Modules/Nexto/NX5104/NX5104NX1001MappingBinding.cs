@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 namespace Evsatro.Devices.ModuleBindings.Profinet.Modules.Nexto.NX5104
 {

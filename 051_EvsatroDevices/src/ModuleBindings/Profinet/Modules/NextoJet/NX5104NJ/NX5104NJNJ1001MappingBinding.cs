@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 // ReSharper disable InconsistentNaming
 namespace Evsatro.Devices.ModuleBindings.Profinet.Modules.NextoJet.NX5104NJ

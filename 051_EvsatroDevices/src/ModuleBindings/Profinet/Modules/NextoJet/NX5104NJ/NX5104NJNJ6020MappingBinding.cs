@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Verifiers;
 
 // ReSharper disable InconsistentNaming
