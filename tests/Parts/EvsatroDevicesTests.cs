@@ -102,12 +102,11 @@ namespace Tests.Parts
             var project = CorePlatform.CreateProject();
             var cpuId = Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId;
             var moduleId = Evsatro.Devices.ShapeControllers.Modules.NX4000.DeviceIdentificationId;
-            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Id = cpuId } };
-            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { Interface = "Nexto.ETH" }.Add(1, "[192, 168, 0, 10]").Add(2, "[255, 255, 255, 0]").Add(3, "[192, 168, 0, 1]").Add(0x14, "FALSE"));
-            var module = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Id = moduleId } };
-            module.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { Interface = "Nexto.CYTATRO" }.Add(0x61001000, "2").Add(0x61001001, "1"));
-            var cpuGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), cpu, "CPU", -1);
-            CorePlatform.ObjectMgr.AddObject(project.Handle, cpuGuid, System.Guid.NewGuid(), module, "Rack", -1);
+            Install("xp315", cpuId, "<Connector ModuleType='40' Role='Child' Interface='Nexto.ETH'>" + Parameter(1, "[192, 168, 0, 10]")
+                + Parameter(2, "[255, 255, 255, 0]") + Parameter(3, "[192, 168, 0, 1]") + Parameter(0x14, "FALSE") + "</Connector>");
+            Install("nx4000", moduleId, "<Connector ModuleType='40' Role='Child' Interface='Nexto.CYTATRO'>" + Parameter(0x61001000, "2") + Parameter(0x61001001, "1") + "</Connector>");
+            var cpuGuid = ProfibusDevices.Add(project, project.Plc, 4098, cpuId, "CPU");
+            ProfibusDevices.Add(project, project.Plc, 4098, moduleId, "Rack");
 
             // The registry knows both kinds by their ids, with the data each keeps.
             ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
@@ -136,6 +135,17 @@ namespace Tests.Parts
             Assert.Equal((3, 5), NextoDeviceTool.ParseCytatroSlot("305"));
             Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.GetNextoModuleByName("NX3030"));
             Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.ParseCytatroSlot("-1"));
+        }
+
+        private static string Parameter(long id, string value) =>
+            "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
+
+        private static void Install(string file, string id, string connector)
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + id
+                + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + file + "</Name>" + connector + "</DeviceDescription>");
         }
     }
 }
