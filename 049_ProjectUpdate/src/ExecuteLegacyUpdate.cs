@@ -19,14 +19,14 @@ namespace ProjectUpdate
             var plcDeviceIdentification = updateContext.NewPlcDescription.DeviceIdentification;
             var args = new[]
             {
+                "device",
                 plcDeviceIdentification.Id,
                 plcDeviceIdentification.Version,
                 updateContext.NewProfileName,
                 updateContext.IsNoUI ? "noui" : string.Empty
             };
-            // The argument order (id, version, profile, optional "noui") matches what
-            // UpdateContextFactory.ParseArgs reads, so the legacy command receives the same shape
-            // of arguments. An empty fourth entry means UI mode.
+            // The legacy command reads the update type ("device") first, then id and version;
+            // "noui" anywhere means no UI, an empty last entry UI mode.
             AP.CommandMgr.ExecuteCommand(CodeBase.Guids.CommandGuids.LegacyProjectUpdateCommandGuid, args);
 
             // Always continues; a failure inside the command surfaces as an exception, not as

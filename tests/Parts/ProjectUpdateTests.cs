@@ -66,10 +66,10 @@ namespace Tests.Parts
             var status = (ITargetUpdateInformationProvider)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
 
             // The confirmations let the console run go on (ShowConfirmationMessage asks nothing without a UI);
-            // no class serves the legacy update command the first phase ends with.
+            // the legacy update the first phase ends with, 048's older CustomizedUpdateProject, is not in the build yet.
             var error = Assert.Throws<ArgumentException>(() => command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }));
 
-            Assert.Contains(CodeBase.Guids.CommandGuids.LegacyProjectUpdateCommandGuid.ToString(), error.Message);
+            Assert.Contains("5e1d613e-c3d9-4a45-8c42-6f534983d90b", error.Message);
             var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
             Assert.Equal("1.0.0.0", plc.DeviceIdentification.Version);
             Assert.Equal("Plant 1", plc.Attributes["Owner"]);

@@ -25,10 +25,10 @@ namespace CodeBase.Guids
         public static readonly Guid CloseCommandGuid = new Guid("{4e8a2c61-9d3b-4f7e-b215-6a0c3e9d7b48}");
 
         /// <summary>
-        /// The older project update, run by the update pipeline with the new id, version, profile
-        /// and "noui".
+        /// The older project update, 048's older generation's CustomizedUpdateProject, run by the
+        /// update pipeline with "device", the new id, version, profile and "noui".
         /// </summary>
-        public static readonly Guid LegacyProjectUpdateCommandGuid = new Guid("{a61f3d8b-2c7e-4b95-8e04-3f9d1c6b7a25}");
+        public static readonly Guid LegacyProjectUpdateCommandGuid = new Guid("{5e1d613e-c3d9-4a45-8c42-6f534983d90b}");
 
         /// <summary>
         /// The host's PLCopenXML import command (004's ImportPLCopenXMLCommand); the product's
