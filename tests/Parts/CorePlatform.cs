@@ -96,6 +96,7 @@ namespace Tests.Parts
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
         public void SetDirty() { }
         public void SelectSVNode(ISVNode node, bool addToSelection) { }
+        public void GetProfile(out Profile profile, out string stProfileName) => CorePlatform.ObjectMgr.GetProfile(Handle, out profile, out stProfileName);
     }
 
     internal abstract class TestObject : IObject

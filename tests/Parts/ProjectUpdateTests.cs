@@ -140,6 +140,20 @@ namespace Tests.Parts
             Assert.False(filter.Match(Description("<Device>", 64)));
         }
 
+        [Fact]
+        public void TheTargetDialogsProfileProviderReadsTheProfileTheProjectInformationNames()
+        {
+            var project = Start();
+            var provider = CorePlatform.Get<IProfileProvider>();
+            Assert.Null(provider.GetProfileNameFrom(project.Stub(project.Plc)));
+
+            var info = new _3S.ElreVia.ProjectInfoObject.ProjectInfoObject();
+            info.SetValue("Project Profile", "Basic");
+            CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, CodeBase.Guids.ObjectGuids.ProjectInfoObjectGuid, info, "Project Information", -1);
+
+            Assert.Equal("Basic", provider.GetProfileNameFrom(project.Stub(project.Plc)));
+        }
+
         /// <summary>
         /// A primary project with an older controller; the program runs with a profile.
         /// </summary>

@@ -117,5 +117,10 @@ namespace Evsatro.DiagramEditor.OemSettings
         {
             return OemMgr.GetLocalizableDefaultValue<string>($"OemSettings/Strings/{key}");
         }
+
+        public bool IsMachineConfiguration(IDeviceIdentification targetIdentification)
+        {
+            return OemMgr.GetTargetValue<bool>(targetIdentification, "OemSettings/Configurations/MachineConfiguration");
+        }
     }
 }

@@ -27,7 +27,7 @@ namespace Evsatro.Devices.Profiles
             }
 
             IDeviceIdentification devIdent = referenceStub.GetPlcDeviceIdentificationFrom();
-            if(AP.OemFeatures.IsMachineConfiguration(devIdent))
+            if(AP.Deps.OemFeatures.IsMachineConfiguration(devIdent))
             {
                 return true;
             }
@@ -78,7 +78,7 @@ namespace Evsatro.Devices.Profiles
                 // A null name means no profile, which never counts as RTU.
                 return false;
             }
-            return CodeBase.Customization.Oem.Profiles.IsProfileKind(profileName, ProjectProfileKinds.RTU);
+            return CodeBase.Customization.Oem.Profiles.IsProfileKind(profileName, ProjectProfileKinds.Rtu);
         }
     }
 }

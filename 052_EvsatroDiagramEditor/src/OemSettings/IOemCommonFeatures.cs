@@ -156,5 +156,11 @@ namespace Evsatro.DiagramEditor.OemSettings
         /// <param name="key">key to get the value.</param>
         /// <returns>The value of the key.</returns>
         string GetString(string key);
+
+        /// <summary>
+        ///     Reads from config file if the target is a machine configuration.
+        /// </summary>
+        /// <param name="targetIdentification">identifier for the target.</param>
+        bool IsMachineConfiguration(IDeviceIdentification targetIdentification);
     }
 }

@@ -35,5 +35,8 @@ namespace _3S.ElreVia.Core
 
         /// <summary>Selects the node in the project tree (added to the selection, or in its place).</summary>
         void SelectSVNode(_3S.ElreVia.Core.Objects.ISVNode node, bool addToSelection);
+
+        /// <summary>The profile the project is stored with, and its name.</summary>
+        void GetProfile(out _3S.ElreVia.Core.Components.Profile profile, out string stProfileName);
     }
 }

@@ -66,5 +66,13 @@ namespace _3S.ElreVia.Core
         {
             SelectedSVNodes = addToSelection ? SelectedSVNodes.Concat(new[] { node }).ToArray() : new[] { node };
         }
+
+        /// <summary>As the object manager holds it for this project.</summary>
+        public void GetProfile(out Components.Profile profile, out string stProfileName)
+        {
+            profile = null;
+            stProfileName = null;
+            Components.ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<Objects.ObjectManager>().FirstOrDefault()?.GetProfile(Handle, out profile, out stProfileName);
+        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the project information object.
 namespace _3S.ElreVia.ProjectInfoObject
 {
-    public interface IProjectInfoObject3 : _3S.ElreVia.Core.Objects.IObject
+    public interface IProjectInfoObject3 : IProjectInfoObject
     {
     }
 }
