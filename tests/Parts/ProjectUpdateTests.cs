@@ -148,8 +148,8 @@ namespace Tests.Parts
             Assert.Null(provider.GetProfileNameFrom(project.Stub(project.Plc)));
 
             var info = new _3S.ElreVia.ProjectInfoObject.ProjectInfoObject();
-            info.SetValue("Project Profile", "Basic");
-            CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, CodeBase.Guids.ObjectGuids.ProjectInfoObjectGuid, info, "Project Information", -1);
+            info.PutValue("Project Profile", "Basic");
+            CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, Evsatro.Utilities.CodesysGuids.ProjectInfoObjectGuid, info, "Project Information", -1);
 
             Assert.Equal("Basic", provider.GetProfileNameFrom(project.Stub(project.Plc)));
         }

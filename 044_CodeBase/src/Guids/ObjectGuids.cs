@@ -27,8 +27,5 @@ namespace CodeBase.Guids
 
         /// <summary>The host's device navigator (the structured view of the devices).</summary>
         public static readonly Guid DeviceNavigatorFacotoryGuid = new Guid("{454ad964-2cdb-41b9-8150-146636134df3}");
-
-        /// <summary>The host's project information object (053's ProjectInformation and 056's CodesysGuids name the same one).</summary>
-        public static readonly Guid ProjectInfoObjectGuid = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
     }
 }

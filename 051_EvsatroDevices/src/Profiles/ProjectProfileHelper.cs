@@ -54,7 +54,7 @@ namespace Evsatro.Devices.Profiles
 
         public static string GetProfileName(int projectHandle)
         {
-            var projectInfoObj = new ObjectRef(projectHandle, CodeBase.Guids.ObjectGuids.ProjectInfoObjectGuid);
+            var projectInfoObj = new ObjectRef(projectHandle, Evsatro.Utilities.CodesysGuids.ProjectInfoObjectGuid);
             // Projects without the project info object have no profile and give null.
             if(!projectInfoObj.Exists())
             {

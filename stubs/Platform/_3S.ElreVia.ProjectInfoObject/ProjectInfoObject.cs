@@ -9,8 +9,8 @@ namespace _3S.ElreVia.ProjectInfoObject
 
         public _3S.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
 
-        public object GetValue(string stKey) => _values.TryGetValue(stKey, out var value) ? value : null;
+        public object GetValue(string key) => _values.TryGetValue(key, out var value) ? value : null;
 
-        public void SetValue(string stKey, object value) => _values[stKey] = value;
+        public void PutValue(string key, object value) => _values[key] = value;
     }
 }
