@@ -91,7 +91,7 @@ namespace Tests.Parts
         public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public bool Library => false;
         public string Id => Path;
-        public void Save() { }
+        public void Save() => CorePlatform.ObjectMgr.SaveProject(Handle);
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
         public void SetDirty() { }

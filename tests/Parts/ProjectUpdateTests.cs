@@ -154,6 +154,33 @@ namespace Tests.Parts
             Assert.Equal("Basic", provider.GetProfileNameFrom(project.Stub(project.Plc)));
         }
 
+        [Fact]
+        public void TheLastActionSavesClosesAndReopensTheProject()
+        {
+            var project = Start();
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }).Create();
+            var projects = CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            var steps = new System.Collections.Generic.List<string>();
+            _3S.ElreVia.Core.Objects.ProjectSavingEventHandler saving = (s, e) => steps.Add("saved " + e.ProjectHandle);
+            _3S.ElreVia.Core.PrimaryProjectSwitchedEventHandler switched = (o, n) => steps.Add((o == project ? "closed" : "opened") + " " + project.Handle);
+            CorePlatform.ObjectMgr.ProjectSaving += saving;
+            projects.PrimaryProjectSwitched += switched;
+
+            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{B066172E-9D5F-4279-977F-3FB6563FFCDE}"));
+            try
+            {
+                Assert.Equal(UpdateControl.Continue, action.Execute(context));
+            }
+            finally
+            {
+                CorePlatform.ObjectMgr.ProjectSaving -= saving;
+                projects.PrimaryProjectSwitched -= switched;
+            }
+
+            Assert.Equal(new[] { "saved " + project.Handle, "closed " + project.Handle, "opened " + project.Handle }, steps);
+            Assert.Same(project, projects.PrimaryProject);
+        }
+
         /// <summary>
         /// A primary project with an older controller; the program runs with a profile.
         /// </summary>

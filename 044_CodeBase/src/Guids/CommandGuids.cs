@@ -22,7 +22,10 @@ namespace CodeBase.Guids
         /// </summary>
         public static readonly Guid PasteCommandGuid = new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
 
-        public static readonly Guid CloseCommandGuid = new Guid("{4e8a2c61-9d3b-4f7e-b215-6a0c3e9d7b48}");
+        /// <summary>
+        /// The host's close command (048's CustomizedCloseCommand names it as the one it takes the place of).
+        /// </summary>
+        public static readonly Guid CloseCommandGuid = new Guid("{7B7D5056-5CD3-4132-9E49-D64781BF4A7C}");
 
         /// <summary>
         /// The older project update, 048's older generation's CustomizedUpdateProject, run by the

@@ -48,5 +48,38 @@ namespace _3S.ElreVia.Core
             Add(project, attributes.Contains(ProjectAttributes.Primary));
             return project;
         }
+
+        private readonly List<IProject> _closed = new List<IProject>();
+
+        /// <summary>Closes the project; another open one, if any, becomes the primary project.</summary>
+        public void Close(IProject project)
+        {
+            _projects.Remove(project);
+            _closed.Add(project);
+            if (PrimaryProject == project)
+            {
+                IProject next = _projects.FirstOrDefault();
+                BeforePrimaryProjectSwitched?.Invoke(project, next);
+                PrimaryProject = next;
+                PrimaryProjectSwitched?.Invoke(project, next);
+                AfterPrimaryProjectSwitched?.Invoke(project, next);
+            }
+        }
+
+        /// <summary>
+        /// Opens the project stored at the path as the primary project. The stand-in keeps no project
+        /// files: it opens again what was closed in this run (its objects stay in the object manager).
+        /// </summary>
+        public IProject Open(string path)
+        {
+            IProject project = _closed.LastOrDefault(p => string.Equals(System.IO.Path.GetFullPath(p.Path), System.IO.Path.GetFullPath(path), System.StringComparison.Ordinal));
+            if (project == null)
+            {
+                throw new System.IO.FileNotFoundException("No project was stored at " + path + ".", path);
+            }
+            _closed.Remove(project);
+            Add(project, true);
+            return project;
+        }
     }
 }
