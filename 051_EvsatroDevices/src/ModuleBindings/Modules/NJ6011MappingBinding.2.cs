@@ -1,6 +1,5 @@
 using Core = _3S.ElreVia.Core;
 using _3S.ElreVia.DeviceObject;
-using Simulation;
 using CodeBase.DeviceBinding;
 using System.Diagnostics.CodeAnalysis;
 using System;

@@ -1,7 +1,6 @@
 using _3S.ElreVia.Core.Objects;
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
-using Evsatro.Devices.ModuleBindings.Exports;
 using Evsatro.Devices.ShapeControllers.Modules;
 
 namespace Evsatro.Devices.ModuleBindings.Modules
