@@ -1,19 +1,12 @@
 using System.Windows.Forms;
 
 using _3S.ElreVia.Core;
-using _3S.ElreVia.Core.DeviceRepository;
 using _3S.ElreVia.Core.Commands;
-using _3S.ElreVia.Core.DataExchange;
 using _3S.ElreVia.Core.Objects;
 
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.ShapeControllers.Modules;
-using CodeBase.AccessPath;
-using ModuleBase;
-using ModuleBase.MappingEdit;
 using ImportExport.Attributes;
-using Evsatro.Utilities.Xml;
-using Evsatro.Devices.ModuleBindings.Exports;
 
 namespace Evsatro.Devices.ModuleBindings.Modules
 {
