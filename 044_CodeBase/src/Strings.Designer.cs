@@ -193,5 +193,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("EthernetHelper_InvalidIpOnField_ShortMessage", resourceCulture);
             }
         }
+
+        public static string RangeIntVerifier_OutOfRange {
+            get {
+                return ResourceManager.GetString("RangeIntVerifier_OutOfRange", resourceCulture);
+            }
+        }
     }
 }

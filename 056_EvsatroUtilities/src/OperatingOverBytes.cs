@@ -13,7 +13,7 @@ namespace Evsatro.Utilities
         /// <param name="data">data to be changed.</param>
         /// <param name="bit">The bit of the element changed.</param>
         /// <param name="value">to be setting in.</param>
-        public static void SetValueToByte(ref byte data, int bit, int value)
+        public static void SetValueToByte(ref this byte data, int bit, int value)
         {
             // Sets a single bit by using a range whose start bit and stop bit are the same.
             SetValueToByte(ref data, bit, bit, value);
@@ -26,7 +26,7 @@ namespace Evsatro.Utilities
         /// <param name="startBit">The start bit.</param>
         /// <param name="stopBit">The stop bit.</param>
         /// <param name="value">value to be setting in.</param>
-        public static void SetValueToByte(ref byte data, int startBit, int stopBit, int value)
+        public static void SetValueToByte(ref this byte data, int startBit, int stopBit, int value)
         {
             // Bits are numbered 0 to 7, from least significant to most significant, and startBit
             // must not be greater than stopBit.
@@ -51,7 +51,7 @@ namespace Evsatro.Utilities
         /// <param name="data">data to be looked into</param>
         /// <param name="bit">bit to be found.</param>
         /// <returns>value found at the informed bit.</returns>
-        public static int GetValueFromByte(byte data, int bit)
+        public static int GetValueFromByte(this byte data, int bit)
         {
             return GetValueFromByte(data, bit, bit);
         }

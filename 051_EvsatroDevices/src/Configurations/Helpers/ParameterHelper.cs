@@ -1390,7 +1390,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// </summary>
         /// <param name="array">The byte array.</param>
         /// <returns>A string.</returns>
-        public static string ConvertByteArrayToStringParam(byte[] array)
+        public static string ConvertByteArrayToStringParam(this byte[] array)
         {
             // Numbers are joined with ", ", so {1, 2, 3} becomes "[1, 2, 3]". An empty array
             // becomes "[]", which ConvertStringParamToByteArray rejects, so empty arrays do not

@@ -2,7 +2,6 @@ using _3S.ElreVia.Core.Objects;
 using CodeBase.DeviceBinding;
 using CodeBase.DeviceBinding.DefaultAccessProviders;
 using ImportExport.Attributes;
-using Evsatro.Devices.Communications.Protocols;
 using Evsatro.Utilities;
 using System;
 

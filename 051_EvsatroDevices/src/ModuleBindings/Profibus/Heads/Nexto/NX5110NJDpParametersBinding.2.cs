@@ -1,7 +1,6 @@
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.ModuleBindings.Enums;
 using ImportExport.Attributes;
-using Evsatro.Devices.Communications.Protocols;
 using _3S.ElreVia.Core.Objects;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Heads.Nexto

@@ -1,7 +1,6 @@
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.Communications.Protocols;
 using _3S.ElreVia.Core.Objects;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Utilities;
