@@ -137,6 +137,29 @@ namespace Tests.Parts
             Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.ParseCytatroSlot("-1"));
         }
 
+        [Fact]
+        public void AProfibusHeadReadsAndWritesItsGroupFlagsAsBitsOfOneByte()
+        {
+            var project = CorePlatform.CreateProject();
+            string headId = ProfibusHelper.NX5210DeviceId;
+            Install("nx5210", headId, "<Connector ModuleType='40' Role='Child' Interface='Common.DP'>" + Parameter(327681, "3") + Parameter(524288, "FALSE")
+                + "<Parameter ParameterId='327680' Type='TSlavePrmSet'>" + Component("minTsdr", "11") + Component("stationStatus", "136") + Component("wdFact1", "1")
+                + Component("wdFact2", "1") + Component("group", "5") + "</Parameter></Connector>");
+            var head = ProfibusDevices.Add(project, project.Plc, 4098, headId, "Head");
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(new[] { typeof(Evsatro.Devices.ModuleBindings.Profibus.Heads.Nexto.NX5210DpParametersBinding) });
+            var binding = (Evsatro.Devices.ModuleBindings.Profibus.Heads.Nexto.NX5210DpParametersBinding)adapter.LoadDevices(project.Handle, head, false).Single();
+
+            Assert.Equal(new[] { true, false, true, false }, new[] { binding.GroupEnabled1, binding.GroupEnabled2, binding.GroupEnabled3, binding.GroupEnabled4 });
+            binding.GroupEnabled2 = true;
+            adapter.SaveDevice(binding);
+
+            Assert.Equal("7", ProfibusDevices.Connector(project, head, 40).HostParameterSet.GetParameter(327680).SubElements["group"].Value);
+        }
+
+        private static string Component(string name, string value) =>
+            "<Component Identifier='" + name + "' Type='std:BYTE'><Default>" + value + "</Default></Component>";
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 
