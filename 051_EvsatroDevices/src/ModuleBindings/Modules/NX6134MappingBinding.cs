@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ShapeControllers.Modules;
 
 namespace Evsatro.Devices.ModuleBindings.Modules

@@ -1,4 +1,5 @@
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using _3S.ElreVia.Core.Objects;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.Devices.ModuleBindings.Enums;
