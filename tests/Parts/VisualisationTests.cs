@@ -453,6 +453,30 @@ namespace Tests.Parts
             Assert.Equal("The instance is not initialized correctly", e.Message);
         }
 
+        /// <summary>
+        /// The start visualisation's block: its FB_Init reports a start visualisation that does not
+        /// exist or is not instantiated as compile errors, else makes the visualisation's instance in
+        /// the common registration the visu manager's start visualisation.
+        /// </summary>
+        [Fact]
+        public void TheStartVisuBlockSetsTheRegisteredInstanceOrReportsItsAbsence()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var desc = new PELTELOR.ElreVia.VisualObject.CodeGeneration.GenericFbDescription { FbGuid = Guid.NewGuid() };
+            desc.AddMethod("FB_Init", Guid.NewGuid());
+
+            string snippet = PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete.VisuStartVisuHelper.GenerateLanguageModelSnippet(
+                desc, "VisuStart", "Main", "{messageguid 'x'}", Identifiers.Create(), 1, Guid.NewGuid());
+
+            var pou = System.Xml.Linq.XElement.Parse("<language-model>" + snippet + "</language-model>").Element("pou");
+            var init = pou.Elements("method").Single(m => (string)m.Attribute("name") == "FB_Init");
+            Assert.Contains("bInitRetains : BOOL;", (string)init.Element("interface"));
+            string body = ((string)init.Element("body")).Replace("\r", "");
+            Assert.Contains("{IF NOT defined(pou:Main__vis)}\n{messageguid 'x'}{p 2}{error 'Start visu not existing pattern Main' show_compile}", body);
+            Assert.Contains("{IF NOT defined(variable:__VisuInitInstantiation_Instance.__VisuInstance_Main__vis)}", body);
+            Assert.Contains("g_VisuManager.SetStartVisu(__VisuInitInstantiation_Instance.__VisuInstance_Main__vis);", body);
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy

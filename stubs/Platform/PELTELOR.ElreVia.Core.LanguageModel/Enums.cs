@@ -108,6 +108,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ServerReference,
         ServerInOut,
         InOut,
-        InputParameter
+        InputParameter,
+        VarInConst
     }
 }

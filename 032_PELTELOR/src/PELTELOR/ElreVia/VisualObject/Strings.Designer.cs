@@ -783,5 +783,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("XY_ERR_NoPacketContainer", resourceCulture); }
 		}
+
+		internal static string NoStartVisuDisplayArbitrary
+		{
+			get { return ResourceManager.GetString("NoStartVisuDisplayArbitrary", resourceCulture); }
+		}
 	}
 }

@@ -55,5 +55,11 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			return IsDialogVisualization(DeriveUsageType(mo));
 		}
+
+		/// <summary>The warning that no start visualization is set, so the client shows any one of them.</summary>
+		public static string NoStartVisuDisplayArbitrary
+		{
+			get { return Strings.NoStartVisuDisplayArbitrary; }
+		}
 	}
 }

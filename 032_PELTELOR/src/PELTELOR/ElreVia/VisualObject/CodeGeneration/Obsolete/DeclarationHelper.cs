@@ -45,6 +45,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 				throw new ArgumentNullException("stName");
 			string stSection = varKind == Operator.VarInput ? "VAR_INPUT"
 				: varKind == Operator.VarInOut ? "VAR_IN_OUT"
+				: varKind == Operator.VarInConst ? "VAR_INPUT CONSTANT"
 				: _stDefaultSection;
 			if (bConstant)
 				stSection += " CONSTANT";
