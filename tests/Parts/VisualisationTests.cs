@@ -477,6 +477,25 @@ namespace Tests.Parts
             Assert.Contains("g_VisuManager.SetStartVisu(__VisuInitInstantiation_Instance.__VisuInstance_Main__vis);", body);
         }
 
+        /// <summary>
+        /// Where a visualisation manager may be added: below an application that holds none yet,
+        /// and nowhere else; once added, the application must hold exactly one.
+        /// </summary>
+        [Fact]
+        public void AnApplicationTakesAVisualisationManagerOnlyWhileItHoldsNone()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            var app = new PELTELOR.ElreVia.ApplicationObject.ApplicationObject();
+            var appMo = om.AddObject(952, Guid.Empty, Guid.NewGuid(), app, "Application");
+            var pou = new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM PLC_PRG", "");
+            om.AddObject(952, appMo.ObjectGuid, Guid.NewGuid(), pou, "PLC_PRG");
+
+            Assert.True(PELTELOR.ElreVia.VisualObject.ManagerCommon.AcceptsParentObject(app));
+            Assert.False(PELTELOR.ElreVia.VisualObject.ManagerCommon.AcceptsParentObject(pou));
+            Assert.Equal(-1, PELTELOR.ElreVia.VisualObject.ManagerCommon.CheckRelationships(app, new PELTELOR.ElreVia.Core.Objects.IObject[0]));
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy

@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObjectProperty[] Properties { get; }
         IObjectProperty GetProperty(Guid propertyGuid);
         void AddProperty(IObjectProperty property);
+
+        /// <summary>The GUIDs of the objects directly below this one.</summary>
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IArchivable

@@ -56,6 +56,8 @@ namespace PELTELOR.ElreVia.Core.Objects
             object[] attributes = property.GetType().GetCustomAttributes(typeof(PELTELOR.ElreVia.Core.Components.TypeGuidAttribute), true);
             return attributes.Length > 0 ? ((PELTELOR.ElreVia.Core.Components.TypeGuidAttribute)attributes[0]).Guid : Guid.Empty;
         }
+
+        public Guid[] SubObjectGuids => ObjectManager.SubObjectGuidsOf(ProjectHandle, ObjectGuid);
     }
 
     public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14
@@ -141,5 +143,9 @@ namespace PELTELOR.ElreVia.Core.Objects
             nLoadStateFlags = 0;
             return true;
         }
+
+        /// <summary>The GUIDs of the objects whose parent is the given object, in the order they were added.</summary>
+        internal static Guid[] SubObjectGuidsOf(int nProjectHandle, Guid objectGuid) =>
+            s_objects.Where(m => m.ProjectHandle == nProjectHandle && m.ParentObjectGuid == objectGuid).Select(m => m.ObjectGuid).ToArray();
     }
 }
