@@ -1,0 +1,11 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+	/// <summary>
+	/// The paint commands of a visualization's static elements, drawn once in advance
+	/// (StaticElementOptimizer fills it; code generation declares its shapes when it holds commands).
+	/// </summary>
+	public interface IStaticElementBuffer
+	{
+		int CommandCount { get; }
+	}
+}
