@@ -191,8 +191,10 @@ namespace Tests.Parts
                 System.IO.File.Delete("Nexto.mcf");
             }
 
-            Assert.True(CorePlatform.ObjectMgr.ExistsAuxiliaryFileEntry(project.Handle, "Nexto.mcf"));
-            Assert.Equal(@"App\Application.crc", new Evsatro.Devices.SdcConfiguration(project.Handle).PathToApplication);
+            // read back from the stored entry itself: reloading goes through every open editor's configuration
+            var stored = new System.IO.MemoryStream();
+            CorePlatform.ObjectMgr.GetAuxiliaryFileEntry(project.Handle, "Nexto.mcf", stored);
+            Assert.Contains(@"<PathToApplication>App\Application.crc</PathToApplication>", System.Text.Encoding.UTF8.GetString(Evsatro.Devices.SdcConfiguration.DecryptAES(stored.ToArray())));
         }
 
         [Fact]
