@@ -169,6 +169,18 @@ namespace Tests.Parts
             IMetaObjectStub gvl = CodeObject.Finder.GetGvlFrom(project.Stub(project.ActiveApplication), name);
             return ((ITextVarDeclObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, gvl.ObjectGuid).Object).TextDocument.Text;
         }
+
+        [Fact]
+        public void TheRegisteredGuardKeepsTheNameAndPlaceOfAGuardedObject()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            Guid taskConfig = project.Stub(project.Task).ParentObjectGuid;
+            CorePlatform.Get<IPreventObjectModification>().Add(typeof(_3S.ElreVia.TaskConfig.ITaskConfigObject), ModificationOption.ObjectStructure, stub => stub.ProjectHandle == project.Handle);
+
+            Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.RenameObject(project.Handle, taskConfig, "Tasks"));
+            Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.RemoveObject(project.Handle, taskConfig));
+            Assert.NotNull(CorePlatform.ObjectMgr.GetObjectToModify(project.Handle, taskConfig));
+        }
     }
 
     /// <summary>Claims the diagnostic lists of the test's project only.</summary>

@@ -1,4 +1,5 @@
 using System;
+using _3S.ElreVia.Core.Objects;
 
 namespace Protocols.PreventModification
 {
@@ -13,6 +14,15 @@ namespace Protocols.PreventModification
         void Resume(Guid objectGuid);
 
         void ResumeAll();
+
+        /// <summary>
+        /// Guards the objects of the type that the predicate accepts (every one where it is null)
+        /// against the given modifications.
+        /// </summary>
+        void Add(Type objectType, ModificationOption options, Predicate<IMetaObjectStub> predicate);
+
+        /// <summary>Removes every guard that was added.</summary>
+        void ResetAllProtections();
     }
 
     /// <summary>A plug-in's override of the modification an object allows.</summary>

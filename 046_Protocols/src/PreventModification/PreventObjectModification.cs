@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 
 namespace Protocols.PreventModification
 {
@@ -42,6 +43,18 @@ namespace Protocols.PreventModification
         public bool IsSuspended(Guid objectGuid)
         {
             return _suspended.ContainsKey(objectGuid);
+        }
+
+        private readonly List<Tuple<Type, ModificationOption, Predicate<IMetaObjectStub>>> _protections = new List<Tuple<Type, ModificationOption, Predicate<IMetaObjectStub>>>();
+
+        public void Add(Type objectType, ModificationOption options, Predicate<IMetaObjectStub> predicate)
+        {
+            _protections.Add(Tuple.Create(objectType, options, predicate));
+        }
+
+        public void ResetAllProtections()
+        {
+            _protections.Clear();
         }
     }
 }

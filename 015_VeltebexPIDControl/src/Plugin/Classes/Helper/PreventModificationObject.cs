@@ -211,5 +211,21 @@ namespace Veltebex.PIDControl.Classes.Helper {
             public bool IsSuspende { get; set; }
             public Predicate<IMetaObjectStub> Predicate { get; set; }
         }
+
+        /// <summary>
+        /// Guards the objects of the type that the predicate accepts (every one where it is null):
+        /// edits through any of the options' ways cancel the modification, Rename the renaming and
+        /// Delete the removal.
+        /// </summary>
+        public void Add(Type objectType, ModificationOption options, Predicate<IMetaObjectStub> predicateMos) {
+            var prevent = PreventOptions.None;
+            if ((options & (ModificationOption.All & ~ModificationOption.ObjectStructure)) != 0)
+                prevent |= PreventOptions.Modify;
+            if ((options & ModificationOption.Rename) != 0)
+                prevent |= PreventOptions.Rename;
+            if ((options & ModificationOption.Delete) != 0)
+                prevent |= PreventOptions.Remove;
+            Add(objectType, prevent, predicateMos ?? IsAlwaysTrue);
+        }
     }
 }

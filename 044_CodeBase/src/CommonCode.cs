@@ -1,0 +1,53 @@
+using System;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace CodeBase
+{
+    /// <summary>
+    /// Helpers the product's plug-ins share: task intervals and the frame's close button.
+    /// </summary>
+    public static class CommonCode
+    {
+        /// <summary>
+        /// Splits an interval in microseconds into the value and unit a task object takes: whole
+        /// milliseconds as "ms", any other value as "µs".
+        /// </summary>
+        public static void GetIntervalAndUnit(long microseconds, out string interval, out string unit)
+        {
+            bool wholeMilliseconds = microseconds % 1000 == 0;
+            interval = (wholeMilliseconds ? microseconds / 1000 : microseconds).ToString(CultureInfo.InvariantCulture);
+            unit = wholeMilliseconds ? "ms" : "µs";
+        }
+
+        /// <summary>
+        /// The same for an interval in microseconds written as a number.
+        /// </summary>
+        public static void GetIntervalAndUnit(string microseconds, out string interval, out string unit)
+        {
+            GetIntervalAndUnit(long.Parse(microseconds, CultureInfo.InvariantCulture), out interval, out unit);
+        }
+
+        /// <summary>
+        /// Keeps the user from closing the form until <see cref="EnableCloseButton"/>.
+        /// </summary>
+        public static void DisableCloseButton(this Form form)
+        {
+            form.FormClosing -= CancelUserClosing;
+            form.FormClosing += CancelUserClosing;
+        }
+
+        public static void EnableCloseButton(this Form form)
+        {
+            form.FormClosing -= CancelUserClosing;
+        }
+
+        private static void CancelUserClosing(object sender, FormClosingEventArgs e)
+        {
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+            }
+        }
+    }
+}

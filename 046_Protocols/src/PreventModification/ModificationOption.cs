@@ -1,0 +1,46 @@
+using System;
+
+namespace Protocols.PreventModification
+{
+    /// <summary>
+    /// The modifications the guard prevents for an object; the values combine bitwise.
+    /// </summary>
+    [Flags]
+    public enum ModificationOption
+    {
+        None = 0,
+
+        /// <summary>Renaming the object.</summary>
+        Rename = 0x01,
+
+        /// <summary>Deleting the object.</summary>
+        Delete = 0x02,
+
+        /// <summary>Changing the object's implementation.</summary>
+        Implementation = 0x04,
+
+        /// <summary>Changing the object as a user object.</summary>
+        UserObject = 0x08,
+
+        /// <summary>Changing the object through the device repository.</summary>
+        DeviceRepository = 0x10,
+
+        /// <summary>Changing the object through the IEC tasks.</summary>
+        IecTask = 0x20,
+
+        /// <summary>Changing the object through the library manager.</summary>
+        LibMan = 0x40,
+
+        /// <summary>The object is not shown to the user.</summary>
+        Hidden = 0x80,
+
+        /// <summary>The object keeps its place and name in the project.</summary>
+        ObjectStructure = Rename | Delete,
+
+        /// <summary>Every modification.</summary>
+        All = ObjectStructure | Implementation | UserObject | DeviceRepository | IecTask | LibMan,
+
+        /// <summary>A system object the user may not modify.</summary>
+        Locked = All,
+    }
+}
