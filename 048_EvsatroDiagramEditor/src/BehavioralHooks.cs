@@ -54,6 +54,7 @@ using _3S.ElreVia.Redundancy;
 using _3S.ElreVia.TaskConfig;
 using _3S.ElreVia.ApplicationObject;
 using Strings = Evsatro.Resources.Strings;
+using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
 
 namespace Evsatro.DiagramEditor
 {

@@ -12,6 +12,9 @@ namespace Evsatro.DiagramEditor
         Net3 = 2,
         Net4 = 3,
         Net5 = 4,
-        Net6 = 5
+        Net6 = 5,
+
+        /// <summary>No net chosen: the name the behavioral hooks read.</summary>
+        NONE = NotSelected
     }
 }

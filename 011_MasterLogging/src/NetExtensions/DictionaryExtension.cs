@@ -21,5 +21,21 @@ namespace NetExtensions
 
             return new ReadOnlyDictionary<TKey, TValue>(dictionary);
         }
+
+        /// <summary>
+        /// A read-only view of the dictionary.
+        /// </summary>
+        public static ReadOnlyDictionary<TKey, TValue> ToReadOnlyDictionary<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
+        {
+            return new ReadOnlyDictionary<TKey, TValue>(dictionary);
+        }
+
+        /// <summary>
+        /// The key's value, or the type's default where the dictionary holds none.
+        /// </summary>
+        public static TValue GetValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out TValue value) ? value : default(TValue);
+        }
     }
 }

@@ -90,5 +90,35 @@ namespace CodeBase.Guids
         /// The host's command that runs a script file.
         /// </summary>
         public static readonly Guid ExecuteScriptCommand = new Guid("{b95b86c1-e203-4b01-9cdc-745bc26ff0a0}");
+
+        /// <summary>
+        /// The host's generate-code command.
+        /// </summary>
+        public static readonly Guid GenerateCodeCommandGuid = new Guid("{2aca1cfd-c5b0-420f-904e-96ee3754d8f4}");
+
+        /// <summary>
+        /// The product's library browser command (048 ProductLibraryCommand).
+        /// </summary>
+        public static readonly Guid ProductLibraryCommandGuid = new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}");
+
+        /// <summary>
+        /// The product's project update command (049 UpdateProjectActiveApplication).
+        /// </summary>
+        public static readonly Guid ProjectUpdateCommandGuid = new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}");
+
+        /// <summary>
+        /// The host's command that shows the devices view.
+        /// </summary>
+        public static readonly Guid ViewDevicesCommandGuid = new Guid("{02183933-9f79-4949-a0b3-8a577411a091}");
+
+        /// <summary>
+        /// The host's command that shows the POUs view.
+        /// </summary>
+        public static readonly Guid ViewPOUsCommandGuid = new Guid("{5944f993-4631-43d5-8a84-2af6fa8dc830}");
+
+        /// <summary>
+        /// The host's command that shows the messages view.
+        /// </summary>
+        public static readonly Guid ViewMessagesCommandGuid = new Guid("{c04dc16b-00ee-49b8-8be9-6f8254c53fba}");
     }
 }

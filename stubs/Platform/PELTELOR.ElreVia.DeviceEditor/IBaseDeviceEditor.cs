@@ -5,7 +5,8 @@ namespace PELTELOR.ElreVia.DeviceEditor
     {
     }
 
-    public interface IEditorPage
+    /// <summary>The device editor's page: the same page as _3S.ElreVia.DeviceEditor names it.</summary>
+    public interface IEditorPage : _3S.ElreVia.DeviceEditor.IEditorPage
     {
     }
 }
