@@ -6,6 +6,7 @@ using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.DiagramEditor.ModulePages.AllParameters;
 using Evsatro.DiagramEditor.ModulePages.ComConnector;
+using Evsatro.DiagramEditor.ModulePages.Heads;
 using Evsatro.DiagramEditor.ModulePages.Profibus.Dpv1;
 using Evsatro.DiagramEditor.ModulePages.ProfibusModules;
 using Xunit;
@@ -36,9 +37,12 @@ namespace Tests.Parts
                 + string.Concat(new[] { 0, 6, 10, 12, 13 }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:DINT'><Name>P" + id + "</Name><Default>0</Default></Parameter>"))
                 + Choice(1, "Type", "0", "RS-232", "1", "RS-485") + Choice(2, "Baudrate", "9600", "9600", "115200", "115200") + Choice(3, "Parity", "0", "None", "1", "Even")
                 + Choice(4, "DataBits", "8", "8", "7", "7") + Choice(5, "StopBits", "1", "1", "2", "2") + Choice(7, "Mode", "0", "Normal", "1", "Extended") + "</Connector>");
+            // A Modbus head: its hot swap mode and whether the application stops without communication.
+            Write(folder, "modbushead", 43, Evsatro.Devices.ShapeControllers.Modules.NX5100.DeviceIdentificationId, "<Connector ModuleType='43' Role='Child' Interface='Nexto.NX5100'>"
+                + Choice(2147483744, "HotSwap", "0", "Disabled", "1", "Enabled") + "<Parameter ParameterId='2147605049' Type='std:BOOL'><Name>StopApplicationIfNoComm</Name><Default>TRUE</Default></Parameter></Connector>");
         }
 
-        private static string Choice(int id, string name, string first, string firstText, string second, string secondText) =>
+        private static string Choice(long id, string name, string first, string firstText, string second, string secondText) =>
             "<Parameter ParameterId='" + id + "' Type='std:DINT'><Name>" + name + "</Name><Default>" + first + "</Default><Enum Value='" + first + "'>" + firstText
             + "</Enum><Enum Value='" + second + "'>" + secondText + "</Enum></Parameter>";
 
@@ -99,6 +103,7 @@ namespace Tests.Parts
         {
             var (project, device) = AddDevice(42, Evsatro.Devices.ShapeControllers.Modules.NX5110.DeviceIdentificationId, "Cpu");
             var cpu = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
+
             var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, device, cpu).OfType<ComConnectorEditor>().Single();
             editor.Reload();
             var baudrate = (ComboBox)editor.Pages.Single().Control.Controls.Find("cmbBaudrate", true).Single();
@@ -106,6 +111,21 @@ namespace Tests.Parts
             editor.Save(true);
 
             Assert.Equal("115200", ProfibusDevices.Connector(project, device, 60002).HostParameterSet.GetParameter(2).Value);
+        }
+
+        [Fact]
+        public void AModbusHeadOpensInItsParametersPageAndSavesWhetherTheApplicationStopsWithoutCommunication()
+        {
+            var (project, device) = AddDevice(43, Evsatro.Devices.ShapeControllers.Modules.NX5100.DeviceIdentificationId, "Head");
+
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, device);
+            Assert.IsType<HeadDeviceEditor>(editor);
+            var stop = (CheckBox)editor.Pages.Single().Control.Controls.Find("stopApplicationIfNoConnections", true).Single();
+            Assert.True(stop.Checked);
+            stop.Checked = false;
+            editor.Save(true);
+
+            Assert.Equal("FALSE", ProfibusDevices.Connector(project, device, 43).HostParameterSet.GetParameter(2147605049).Value, ignoreCase: true);
         }
     }
 }

@@ -1,19 +1,20 @@
 // Stand-in for the host platform: the device editor's frame over one object of the in-memory object
-// manager; its editor reads and modifies that object. It opens a device's editor through the
-// registered device editor factories.
+// manager; its editor reads and modifies that object (the frame is the editor view of it). It opens a
+// device's editor through the registered device editor factories.
 using System;
+using System.Linq;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.DeviceEditor
 {
-    public class DeviceEditorFrame : IParameterSetEditorFrame2
+    public class DeviceEditorFrame : IParameterSetEditorFrame2, _3S.ElreVia.Core.Views.IEditorView
     {
         public DeviceEditorFrame(int nProjectHandle, Guid objectGuid)
         {
             Editor = new ObjectEditor(nProjectHandle, objectGuid);
         }
 
-        public IEditor Editor { get; }
+        public IEditor Editor { get; private set; }
 
         /// <summary>The frame's own panel, where the pages are shown.</summary>
         public System.Windows.Forms.Control Control { get; } = new System.Windows.Forms.Panel();
@@ -89,6 +90,36 @@ namespace _3S.ElreVia.DeviceEditor
             // The editor makes its pages when it is loaded.
             editor.Reload();
             return editor;
+        }
+
+        /// <summary>The name of the object the frame shows.</summary>
+        public string Caption => Editor.GetObjectToRead()?.Name;
+
+        public int ProjectHandle => Editor.ProjectHandle;
+
+        public Guid ObjectGuid => Editor.ObjectGuid;
+
+        public IMetaObject GetObjectToRead() => Editor.GetObjectToRead();
+
+        public IMetaObject GetObjectToModify() => Editor.GetObjectToModify();
+
+        public void Reload() => Editor.Reload();
+
+        public void Save(bool commit) => Editor.Save(commit);
+
+        /// <summary>The frame shows the object of the project from now on.</summary>
+        public void SetObject(int projectHandle, Guid objectGuid)
+        {
+            Editor = new ObjectEditor(projectHandle, objectGuid);
+        }
+
+        /// <summary>Selects the position in the pages shown that can select.</summary>
+        public void Select(long nPosition, int nLength)
+        {
+            foreach (IEditorPage3 page in UpdatedPages.OfType<IEditorPage3>())
+            {
+                page.Select(nPosition, nLength);
+            }
         }
 
         private class ObjectEditor : IEditor

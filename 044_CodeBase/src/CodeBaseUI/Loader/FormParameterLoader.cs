@@ -31,7 +31,8 @@ namespace CodeBaseUI.Loader
 
         private bool _isChanged;
 
-        /// <param name="deviceAdapter">The binding types of the devices the loader edits.</param>
+        /// <param name="deviceAdapter">The binding types of the devices the loader edits (an adapter
+        /// the device adapter factory made).</param>
         /// <param name="editor">The editor of the device object.</param>
         /// <param name="errorProvider">Shows a verifier's message at its control, or null.</param>
         /// <param name="group">The parameter group (<see cref="ParameterBindAttribute.Group"/>) the
@@ -39,9 +40,9 @@ namespace CodeBaseUI.Loader
         /// <param name="advanced">True for an advanced-settings dialog; its loader works as a page's
         /// does (it reads the device at once, and writes its group on Save).</param>
         /// <param name="readOnly">True to show the values without letting them change.</param>
-        public FormParameterLoader(DeviceAdapter deviceAdapter, IEditor editor, ErrorProvider errorProvider, int? group = null, bool advanced = false, bool readOnly = false)
+        public FormParameterLoader(global::DeviceBinding.IDeviceAdapter deviceAdapter, IEditor editor, ErrorProvider errorProvider, int? group = null, bool advanced = false, bool readOnly = false)
         {
-            _adapter = deviceAdapter;
+            _adapter = (DeviceAdapter)deviceAdapter;
             Editor = editor;
             _errorProvider = errorProvider;
             _group = group;
