@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
 using License.OccurrenceRegistry;
 using Evsatro.Devices.ProjectUpdate;
@@ -76,11 +78,10 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void AnsweringNoToTheConfirmationDialogStopsTheUpdate()
+        public void AnsweringNoToTheConfirmationDialogStopsTheUpdateBeforeTheControllerIsReplaced()
         {
-            Start();
-            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic" }).Create();
-            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{8C831D0B-0D43-46BA-9BD5-0FB46000ED3D}"));
+            var project = Start();
+            var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
 
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -92,8 +93,51 @@ namespace Tests.Parts
                 ((Button)dialog.Controls.Find("btnNo", true)[0]).PerformClick();
             };
             timer.Start();
+            command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic" });
+
+            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
+            Assert.Equal("0.9.0.0", plc.DeviceIdentification.Version);
+        }
+
+        [Fact]
+        public void AProfibusHeadOfAnOldRevisionIsAskedForAndNoStopsTheUpdate()
+        {
+            var project = Start();
+            CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", Path.GetDirectoryName(Path.GetDirectoryName(typeof(ProjectUpdateTests).Assembly.Location)));
+            var head = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 33, Id = Evsatro.Devices.ProfibusHelper.NX5110DeviceId, Version = "Revision=0.0.0.27, Build=1" } };
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), head, "Head", -1);
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic" }).Create();
+            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{EF9921EF-0A76-4D96-8909-5A0265D7A0BF}"));
+
+            // The host's prompt asks; its No button answers.
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var no = Application.OpenForms.OfType<Form>().SelectMany(f => f.Controls.OfType<Button>()).FirstOrDefault(b => b.Text == "No");
+                if (no == null)
+                    return;
+                timer.Dispose();
+                no.PerformClick();
+            };
+            timer.Start();
 
             Assert.Equal(UpdateControl.Cancel, action.Execute(context));
+        }
+
+        [Fact]
+        public void TheTargetDialogsDeviceFilterTakesTheControllersTheCatalogueShows()
+        {
+            Start();
+            // The categories read the OEM file of the program's folder, as the program sets it up.
+            CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", Path.GetDirectoryName(Path.GetDirectoryName(typeof(ProjectUpdateTests).Assembly.Location)));
+            var filter = ((Evsatro.DiagramEditor.IDeviceFilterFactory)ComponentManager.Singleton.CreateInstance(new Guid("{A19B6581-5770-4D85-AE73-A6708FD275E1}"))).Create(0x1000, 0x1006);
+            DeviceDescription Description(string device, int category) => new DeviceDescription(XElement.Parse(
+                "<DeviceDescription>" + device + "<DeviceIdentification><Type>4096</Type><Id>4700 0009</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                "</Device><Category>" + category + "</Category></DeviceDescription>"));
+
+            Assert.True(filter.Match(Description("<Device>", 4096)));
+            Assert.False(filter.Match(Description("<Device hideInCatalogue='true'>", 4096)));
+            Assert.False(filter.Match(Description("<Device>", 64)));
         }
 
         /// <summary>
