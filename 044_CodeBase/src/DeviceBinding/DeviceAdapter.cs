@@ -570,7 +570,7 @@ namespace CodeBase.DeviceBinding
 
         /// <summary>
         /// Writes the binding into its device. The in-memory object manager keeps no dirty state of
-        /// its own, so <see cref="SaveMode.DoNotModifyDirty"/> writes as <see cref="SaveDevice(IDeviceBinding)"/>
+        /// its own, so every <see cref="SaveMode"/> writes as <see cref="SaveDevice(IDeviceBinding)"/>
         /// does; the binding names its object, so the editor adds nothing.
         /// </summary>
         public void SaveDevice(IDeviceBinding deviceBinding, SaveMode saveMode, DeviceEditorWrapper editor)

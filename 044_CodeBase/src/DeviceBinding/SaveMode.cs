@@ -5,5 +5,11 @@ namespace CodeBase.DeviceBinding
     {
         /// <summary>The binding is written without marking the project as changed.</summary>
         DoNotModifyDirty,
+
+        /// <summary>Only the binding's own parameters are written.</summary>
+        Binding,
+
+        /// <summary>The binding is written as a download of its device needs it.</summary>
+        Download,
     }
 }

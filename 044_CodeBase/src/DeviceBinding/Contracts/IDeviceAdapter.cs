@@ -20,6 +20,10 @@ namespace DeviceBinding
         void AddDeviceBindType(params Type[] deviceBindTypes);
 
         IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, Guid objectGuid, bool recursive = false);
+
+        IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, bool toModify, bool ignoreErrors);
+
+        void SaveDevice(IDeviceBinding deviceBinding, SaveMode saveMode, DeviceEditorWrapper editor);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>

@@ -7,6 +7,7 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.VarDeclObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Protocols.PreventModification;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
