@@ -1,3 +1,4 @@
+using System.Linq;
 using _3S.ElreVia.Core;
 using CodeBase;
 using Evsatro.Devices;
@@ -93,6 +94,58 @@ namespace Tests.Parts
             CorePlatform.Get<IEngine>();
             Assert.True(NonNextoDeviceHelper.IsNonNextoPlcDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "0000 0099", Version = "1.0.0.0" }));
             Assert.False(NonNextoDeviceHelper.IsNonNextoPlcDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 40065, Id = "0000 0099", Version = "1.0.0.0" }));
+        }
+
+        [Fact]
+        public void ACpuAndAModuleGetTheirParametersBoundAndABadAddressIsRefused()
+        {
+            var project = CorePlatform.CreateProject();
+            var cpuId = Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId;
+            var moduleId = Evsatro.Devices.ShapeControllers.Modules.NX4000.DeviceIdentificationId;
+            Install("xp315", cpuId, "<Connector ModuleType='40' Role='Child' Interface='Nexto.ETH'>" + Parameter(1, "[192, 168, 0, 10]")
+                + Parameter(2, "[255, 255, 255, 0]") + Parameter(3, "[192, 168, 0, 1]") + Parameter(0x14, "FALSE") + "</Connector>");
+            Install("nx4000", moduleId, "<Connector ModuleType='40' Role='Child' Interface='Nexto.CYTATRO'>" + Parameter(0x61001000, "2") + Parameter(0x61001001, "1") + "</Connector>");
+            var cpuGuid = ProfibusDevices.Add(project, project.Plc, 4098, cpuId, "CPU");
+            ProfibusDevices.Add(project, project.Plc, 4098, moduleId, "Rack");
+
+            // The registry knows both kinds by their ids, with the data each keeps.
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+            Assert.Equal(typeof(Evsatro.Devices.DeviceData.CompactPlcs.XP315Data), DeviceBuilder.FindDeviceById(cpuId).DeviceDataType);
+            Assert.IsType<Evsatro.Devices.ShapeControllers.Modules.NX4000>(DeviceBuilder.FindDeviceById(moduleId));
+
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(factory.ScanTypesFromAssembly(typeof(DeviceBuilder).Assembly));
+            var bindings = adapter.LoadDevices(project.Handle, false, true).ToList();
+            var net = bindings.OfType<Evsatro.Devices.ModuleBindings.CPUs.XP315Net1Binding>().Single();
+            var rack = bindings.OfType<Evsatro.Devices.ModuleBindings.Modules.NX4000ParametersBinding>().Single();
+
+            Assert.Equal("192.168.0.10", net.IpAddress);
+            Assert.Equal(2, rack.RackNumber);
+            net.IpAddress = "192.168.0.300";
+            Assert.False(adapter.Verifier(net, false));
+        }
+
+        [Fact]
+        public void TheModuleToolFindsAModuleOfTheRegistryByNameAndRefusesACpuAndABadSlot()
+        {
+            CorePlatform.Get<IEngine>();
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+
+            Assert.IsType<Evsatro.Devices.ShapeControllers.Modules.NX4000>(NextoDeviceTool.GetNextoModuleByName("nx4000"));
+            Assert.Equal((3, 5), NextoDeviceTool.ParseCytatroSlot("305"));
+            Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.GetNextoModuleByName("NX3030"));
+            Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.ParseCytatroSlot("-1"));
+        }
+
+        private static string Parameter(long id, string value) =>
+            "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
+
+        private static void Install(string file, string id, string connector)
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + id
+                + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + file + "</Name>" + connector + "</DeviceDescription>");
         }
     }
 }
