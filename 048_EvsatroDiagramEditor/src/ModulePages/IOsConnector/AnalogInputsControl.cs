@@ -1,3 +1,4 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 {
     using System;
@@ -17,7 +18,6 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 
     using Evsatro.Devices.ModuleBindings.CPUs;
     using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
-    using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
     [TypeGuid("270B8E54-07B2-4558-9F39-DBAD5DA94BF1")]
     public class AnalogInputsControl : UserControl

@@ -1,3 +1,4 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 {
     using System;
@@ -15,7 +16,6 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
     using CodeBaseUI.Loader;
 
     using Evsatro.Devices.ModuleBindings.CPUs;
-    using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
     [TypeGuid("3EF81AC9-4D06-4AAD-92B5-473D987174F0")]
     public class AnalogOutputsControl : UserControl

@@ -7,12 +7,11 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
-using AP.Deps;
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using CodeBaseUI.Loader;
 using DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
-using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 {
@@ -106,7 +105,7 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
             // The adapter is built from BindingsTypes. A new model needs its binding type in that
             // list and a case in the switch below. A binding that matches no case shows only the
             // filter time.
-            IDeviceAdapter da = DeviceAdapterFactory.Create(BindingsTypes.ToArray());
+            IDeviceAdapter da = AP.Deps.DeviceAdapterFactory.Create(BindingsTypes.ToArray());
             // The error provider is passed to the loader so that it can mark controls whose values
             // it reports as errors.
             _loader = new FormParameterLoader(da, deviceEditorFrame.Editor, errorProvider);

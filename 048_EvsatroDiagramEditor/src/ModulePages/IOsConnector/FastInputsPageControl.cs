@@ -1,3 +1,4 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Linq;
 using System.ComponentModel;
@@ -10,9 +11,7 @@ using CodeBaseUI.Loader;
 using DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
-using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Controls;
 using _3S.ElreVia.DeviceObject;
 
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using AP;
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using CodeBaseUI.Loader;
 using DeviceBinding;
 using Evsatro.DiagramEditor.ModulePages;
@@ -14,7 +14,6 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditor;
 using Evsatro.Devices.ModuleBindings.CPUs;
-using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 {

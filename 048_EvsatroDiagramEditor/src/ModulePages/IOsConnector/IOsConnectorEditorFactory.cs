@@ -1,7 +1,6 @@
 using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using Evsatro.Devices.ModuleBindings.CPUs;
 using Evsatro.DiagramEditor.ModulePages.IOsConnector;
-using Evsatro.ModuleBindings.CPUs;
 using System;
 using System.Linq;
 using _3S.ElreVia.Core.Components;

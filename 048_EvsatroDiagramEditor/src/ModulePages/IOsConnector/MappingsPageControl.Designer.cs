@@ -30,15 +30,15 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MappingsPageControl));
             this.mainLayout = new System.Windows.Forms.TableLayoutPanel();
             this.mappingDigitalInputsMappingGB = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this.deviceDataGrid1 = new CodeBaseUI.Grid.DeviceDataGrid();
+            this.deviceDataGrid1 = new CodeBase.Grid.DeviceDataGrid();
             this.mappingDigitalOutputsMappingGB = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this.deviceDataGrid2 = new CodeBaseUI.Grid.DeviceDataGrid();
+            this.deviceDataGrid2 = new CodeBase.Grid.DeviceDataGrid();
             this.mappingAnalogInputsGB = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this.deviceDataGrid3 = new CodeBaseUI.Grid.DeviceDataGrid();
+            this.deviceDataGrid3 = new CodeBase.Grid.DeviceDataGrid();
             this.mappingAnalogOutputsGB = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this.deviceDataGrid4 = new CodeBaseUI.Grid.DeviceDataGrid();
+            this.deviceDataGrid4 = new CodeBase.Grid.DeviceDataGrid();
             this.mappingRTDInputsGB = new _3S.ElreVia.Controls.Controls.ExpandableGroupBox();
-            this.deviceDataGrid5 = new CodeBaseUI.Grid.DeviceDataGrid();
+            this.deviceDataGrid5 = new CodeBase.Grid.DeviceDataGrid();
             this.mainLayout.SuspendLayout();
             this.mappingDigitalInputsMappingGB.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.deviceDataGrid1)).BeginInit();
@@ -192,10 +192,10 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
         private _3S.ElreVia.Controls.Controls.ExpandableGroupBox mappingAnalogInputsGB;
         private _3S.ElreVia.Controls.Controls.ExpandableGroupBox mappingAnalogOutputsGB;
         private _3S.ElreVia.Controls.Controls.ExpandableGroupBox mappingRTDInputsGB;
-        private CodeBaseUI.Grid.DeviceDataGrid deviceDataGrid1;
-        private CodeBaseUI.Grid.DeviceDataGrid deviceDataGrid2;
-        private CodeBaseUI.Grid.DeviceDataGrid deviceDataGrid3;
-        private CodeBaseUI.Grid.DeviceDataGrid deviceDataGrid4;
-        private CodeBaseUI.Grid.DeviceDataGrid deviceDataGrid5;
+        private CodeBase.Grid.DeviceDataGrid deviceDataGrid1;
+        private CodeBase.Grid.DeviceDataGrid deviceDataGrid2;
+        private CodeBase.Grid.DeviceDataGrid deviceDataGrid3;
+        private CodeBase.Grid.DeviceDataGrid deviceDataGrid4;
+        private CodeBase.Grid.DeviceDataGrid deviceDataGrid5;
     }
 }

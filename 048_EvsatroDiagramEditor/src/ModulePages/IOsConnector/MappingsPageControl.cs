@@ -1,12 +1,13 @@
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using _3S.ElreVia.Controls.Controls;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Project;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceEditor;
-using CodeBaseUI.Grid;
+using CodeBase.Grid;
 using CodeBaseUI.OnlineMode;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,8 +1,5 @@
-using Evsatro.Devices.Base;
-using Evsatro.Devices.Extensions;
+using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using Evsatro.Devices.ModuleBindings.CPUs;
-using Evsatro.Devices.ModuleBindings.CPUs.Compact;
-using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Resources;
 using System;
 using System.Collections.Generic;
