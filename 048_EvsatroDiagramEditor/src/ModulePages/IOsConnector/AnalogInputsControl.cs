@@ -18,6 +18,7 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 
     using Evsatro.Devices.ModuleBindings.CPUs;
     using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
+    using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
     [TypeGuid("270B8E54-07B2-4558-9F39-DBAD5DA94BF1")]
     public class AnalogInputsControl : UserControl

@@ -16,6 +16,7 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
     using CodeBaseUI.Loader;
 
     using Evsatro.Devices.ModuleBindings.CPUs;
+    using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
     [TypeGuid("3EF81AC9-4D06-4AAD-92B5-473D987174F0")]
     public class AnalogOutputsControl : UserControl

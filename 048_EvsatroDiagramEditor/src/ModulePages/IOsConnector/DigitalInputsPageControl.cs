@@ -12,6 +12,7 @@ using CodeBaseUI.Loader;
 using DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
+using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 {

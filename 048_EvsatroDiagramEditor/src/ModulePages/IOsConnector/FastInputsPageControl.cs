@@ -11,6 +11,7 @@ using CodeBaseUI.Loader;
 using DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
+using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 

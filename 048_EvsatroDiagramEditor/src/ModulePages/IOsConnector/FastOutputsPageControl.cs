@@ -14,6 +14,7 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditor;
 using Evsatro.Devices.ModuleBindings.CPUs;
+using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF;
 
 namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 {
