@@ -9,6 +9,7 @@ using Evsatro.DiagramEditor.ModulePages.ComConnector;
 using Evsatro.DiagramEditor.ModulePages.Heads;
 using Evsatro.DiagramEditor.ModulePages.Profibus.Dpv1;
 using Evsatro.DiagramEditor.ModulePages.ProfibusModules;
+using Evsatro.DiagramEditor.ModulePages.RedundancyLink;
 using Xunit;
 
 namespace Tests.Parts
@@ -40,6 +41,10 @@ namespace Tests.Parts
             // A Modbus head: its hot swap mode and whether the application stops without communication.
             Write(folder, "modbushead", 43, Evsatro.Devices.ShapeControllers.Modules.NX5100.DeviceIdentificationId, "<Connector ModuleType='43' Role='Child' Interface='Nexto.NX5100'>"
                 + Choice(2147483744, "HotSwap", "0", "Disabled", "1", "Enabled") + "<Parameter ParameterId='2147605049' Type='std:BOOL'><Name>StopApplicationIfNoComm</Name><Default>TRUE</Default></Parameter></Connector>");
+            // A redundancy link module: the offsets (10-13) and lengths (6-9) of its redundant M, I and Q areas.
+            Write(folder, "redlink", 44, "PG 0044", "<Category>44000</Category><Connector ModuleType='49168' Role='Child'>"
+                + string.Concat(Enumerable.Range(6, 8).Select(id => "<Parameter ParameterId='" + id + "' Type='std:UDINT'><Name>P" + id + "</Name><Default>" + (id < 10 ? 16 : 0) + "</Default><Min>0</Min><Max>4096</Max></Parameter>"))
+                + "</Connector>");
         }
 
         private static string Choice(long id, string name, string first, string firstText, string second, string secondText) =>
@@ -126,6 +131,26 @@ namespace Tests.Parts
             editor.Save(true);
 
             Assert.Equal("FALSE", ProfibusDevices.Connector(project, device, 43).HostParameterSet.GetParameter(2147605049).Value, ignoreCase: true);
+        }
+
+        [Fact]
+        public void ARedundancyLinkOpensInItsParametersPageWhichSavesAChangedArea()
+        {
+            var (project, device) = AddDevice(44, "PG 0044", "Link");
+
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, device);
+            Assert.IsType<RedundancyDeviceEditor>(editor);
+            var length = (NumericUpDown)editor.Pages.Single().Control.Controls.Find("nudMLength", true).Single();
+            Assert.Equal(16, length.Value);
+            // The page saves its changes once shown, as the frame shows it.
+            using (var window = new Form())
+            {
+                window.Controls.Add(editor.Pages.Single().Control);
+                window.Show();
+                length.Value = 32;
+            }
+
+            Assert.Equal("32", ProfibusDevices.Connector(project, device, 49168).HostParameterSet.GetParameter(6).Value);
         }
     }
 }

@@ -25,7 +25,8 @@ namespace _3S.ElreVia.DeviceObject
         /// <summary>Every device has an identification; an empty one until a description gives it.</summary>
         public IDeviceIdentification DeviceIdentification { get; set; } = new DeviceIdentification();
 
-        public IDeviceInfo DeviceInfo { get; set; }
+        /// <summary>Every device has the info of its description; an empty one until a description gives it.</summary>
+        public IDeviceInfo DeviceInfo { get; set; } = new DeviceInfo();
 
         public ConnectorCollection Connectors { get; private set; } = new ConnectorCollection();
 
