@@ -41,6 +41,7 @@ namespace Tests.Parts
             // A Modbus head: its hot swap mode and whether the application stops without communication.
             Write(folder, "modbushead", 43, Evsatro.Devices.ShapeControllers.Modules.NX5100.DeviceIdentificationId, "<Connector ModuleType='43' Role='Child' Interface='Nexto.NX5100'>"
                 + Choice(2147483744, "HotSwap", "0", "Disabled", "1", "Enabled") + "<Parameter ParameterId='2147605049' Type='std:BOOL'><Name>StopApplicationIfNoComm</Name><Default>TRUE</Default></Parameter></Connector>");
+            Write(folder, "noparams", 40, "PG 0002", "<Connector ModuleType='40' Role='Child'><Parameter ParameterId='1' Type='std:UINT'><Name>Timeout</Name><Default>100</Default></Parameter></Connector>");
             // A redundancy link module: the offsets (10-13) and lengths (6-9) of its redundant M, I and Q areas.
             Write(folder, "redlink", 44, "PG 0044", "<Category>44000</Category><Connector ModuleType='49168' Role='Child'>"
                 + string.Concat(Enumerable.Range(6, 8).Select(id => "<Parameter ParameterId='" + id + "' Type='std:UDINT'><Name>P" + id + "</Name><Default>" + (id < 10 ? 16 : 0) + "</Default><Min>0</Min><Max>4096</Max></Parameter>"))
@@ -74,6 +75,14 @@ namespace Tests.Parts
 
             Assert.IsType<AllParametersDeviceEditor>(editor);
             Assert.Equal("AllParametersPage", ((IEditorPageAppearance)editor.Pages.Single()).PageIdentifier);
+        }
+
+        [Fact]
+        public void ADeviceWhoseConnectorAllowsNoPageOpensInNoDeviceEditor()
+        {
+            var (project, device) = AddDevice(40, "PG 0002", "Plain");
+
+            Assert.Null(DeviceEditorFrame.OpenDeviceEditor(project.Handle, device));
         }
 
         [Fact]
