@@ -29,12 +29,11 @@ namespace Evsatro.Devices.ProjectUpdate
     using CodeBase.Helper;
     using CodeBase.Objects;
     using CodeBase.Utils;
-    using CodeBus.Can;
-    using CodeBus.Ethernet;
     using CodeObject;
     using Configurations.Helpers;
     using DeviceBinding;
-    using DeviceBinding.ParameterBinding;
+    using CodeBase.DeviceBinding;
+    using CodeBase.DeviceBinding.ParameterBinding;
     using DeviceService;
     using DiagramEditor;
     using Key;

@@ -14,4 +14,10 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         ICompiledType Type { get; }
     }
+
+    /// <summary>An operand that names a variable.</summary>
+    public interface IVariableExpression : IExpression
+    {
+        string Name { get; }
+    }
 }

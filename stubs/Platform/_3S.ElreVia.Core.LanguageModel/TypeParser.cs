@@ -134,7 +134,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             public ICompiledType Type => new ElementaryType("LINT", TypeClass.LInt, 8);
         }
    
-        /// <summary>An integer or boolean literal is a literal expression; anything else an operand of no known type.</summary>
+        /// <summary>An integer or boolean literal is a literal expression, a plain (dotted) name a variable; anything else an operand of no known type.</summary>
         public IExpression ParseOperand()
         {
             string text = _text.Trim();
@@ -143,11 +143,25 @@ namespace _3S.ElreVia.Core.LanguageModel
                 return new Literal(value);
             if (string.Equals(text, "TRUE", System.StringComparison.OrdinalIgnoreCase) || string.Equals(text, "FALSE", System.StringComparison.OrdinalIgnoreCase))
                 return new Literal(string.Equals(text, "TRUE", System.StringComparison.OrdinalIgnoreCase) ? 1 : 0);
+            if (System.Text.RegularExpressions.Regex.IsMatch(text, @"^[A-Za-z_]\w*(\.[A-Za-z_]\w*)*$"))
+                return new Variable(text);
             return new Operand();
         }
 
         private sealed class Operand : IExpression
         {
+            public ICompiledType Type => null;
+        }
+
+        private sealed class Variable : IVariableExpression
+        {
+            internal Variable(string name)
+            {
+                Name = name;
+            }
+
+            public string Name { get; }
+
             public ICompiledType Type => null;
         }
     }

@@ -1,10 +1,10 @@
 using System;
 using _3S.ElreVia.DeviceObject;
-using CodeBaseUI.Grid;
+using CodeBase.Grid;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Mappings;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers;
-using Evsatro.Devices.Tasks;
 using Evsatro.Resources;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs

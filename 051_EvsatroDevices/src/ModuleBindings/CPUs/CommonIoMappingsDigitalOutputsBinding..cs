@@ -1,8 +1,9 @@
 #region Using Directives
 
 using _3S.ElreVia.Core.Objects;
-using CodeBaseUI.Grid;
+using CodeBase.Grid;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Mappings;
 using System;
 using System.Diagnostics.CodeAnalysis;

@@ -2,6 +2,7 @@
 
 using CodeBase.Verifiers;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 #endregion // Using Directives
 

@@ -5,9 +5,7 @@ using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
 using Evsatro.Devices.Properties;
-using Evsatro.Devices.Parameters.CompactPLCs;
 using Evsatro.Devices.DeviceConstants.Parameter;
-using Evsatro.Devices.Utilities;
 using Evsatro.Utilities;
 using static Evsatro.Devices.DeviceConstants.Parameter.XP;
 

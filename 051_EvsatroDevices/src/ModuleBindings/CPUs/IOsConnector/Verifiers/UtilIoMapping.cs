@@ -39,7 +39,7 @@ namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers
             IScanner scanner = SystemInstances.LanguageModelMgr.CreateScanner(value, false, false, false, false);
 
             // Get the Parameter.
-            _3S.ElreVia.Core.LanguageModel.IParameter parametro = SystemInstances.LanguageModelMgr.CreateParser(scanner).ParseOperand();
+            _3S.ElreVia.Core.LanguageModel.IExpression parametro = SystemInstances.LanguageModelMgr.CreateParser(scanner).ParseOperand();
             // Only an operand that parses as a plain variable expression counts as valid;
             // literals, calls and other expressions all fall through to true.
             if (parametro is _3S.ElreVia.Core.LanguageModel.IVariableExpression)
