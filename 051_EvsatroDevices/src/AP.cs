@@ -89,6 +89,34 @@ namespace Evsatro.Devices
 
         public static IDeviceRepository DeviceRepository { get { return Deps.DeviceRepository; } }
 
+        public static IOemCommonFeatures OemFeatures { get { return Deps.OemFeatures; } }
+
+        public static IObjectManager8 ObjectMgr8 { get { return Deps.ObjectMgr8; } }
+
+        public static IDeviceAdapterFactory DeviceAdapterFactory { get { return Deps.DeviceAdapterFactory; } }
+
+        public static IDeviceConstraintsService DeviceConstraintsService { get { return Deps.DeviceConstraintsService; } }
+
+        public static IDiagramEditorService DiagramEditorService { get { return Deps.DiagramEditorService; } }
+
+        public static IWinFormWrapper FrameForm { get { return Deps.FrameForm; } }
+
+        public static IEnumerable<IParametersUpdater> ParameterUpdaters { get { return Deps.ParameterUpdaters; } }
+
+        public static IPreventObjectModification PreventObjectModification { get { return Deps.PreventObjectModification; } }
+
+        public static ITargetHelper TargetHelper { get { return Deps.TargetHelper; } }
+
+        public static ITargetSettingsManager TargetSettingsMgr { get { return Deps.TargetSettingsMgr; } }
+
+        /// <summary>
+        /// Fetched from the component manager on every read, not through the dependency bag.
+        /// </summary>
+        public static ITargetSettingsProvider2 TargetSettingsProvider
+        {
+            get { return _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<ITargetSettingsProvider2>(); }
+        }
+
         /// <summary>
         /// The explicit cast throws InvalidCastException if the manager returns a structure that
         /// does not implement IProjectStructure2. A null result passes through as null.
@@ -319,6 +347,11 @@ namespace Evsatro.Devices
             {
                 get { return LazyBag.Value.VisualizationProfileMgrProvider.Value; }
             }
+
+            public ITargetHelper TargetHelper
+            {
+                get { return LazyBag.Value.TargetHelperProvider.Value; }
+            }
         }
 
         /// <summary>
@@ -423,6 +456,8 @@ namespace Evsatro.Devices
             public ISharedSingleInstanceProvider<ITargetUpdateInformationProvider> TargetUpdateInfoProvider { get; private set; }
             [InjectSingleInstance(Shared = true, Optional = false)]
             public ISharedSingleInstanceProvider<IVisualizationProfileManager> VisualizationProfileMgrProvider { get; private set; }
+            [InjectSingleInstance(Shared = true, Optional = false)]
+            public ISharedSingleInstanceProvider<ITargetHelper> TargetHelperProvider { get; private set; }
 
             /// <summary>
             /// Required by IDependencyInjectable. It is empty because the bag does no work after

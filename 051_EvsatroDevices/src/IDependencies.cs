@@ -85,5 +85,6 @@ namespace Evsatro.Devices
         ITargetSettingsManager TargetSettingsMgr { get; }
         ITargetUpdateInformationProvider TargetUpdateInfo { get; }
         IVisualizationProfileManager VisualizationProfileMgr { get; }
+        CdsObjectsHelper.Devices.ITargetHelper TargetHelper { get; }
     }
 }

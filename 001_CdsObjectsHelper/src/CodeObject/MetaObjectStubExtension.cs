@@ -51,6 +51,11 @@ namespace CodeObject
         /// <summary>Whether the stub still names an object of its project.</summary>
         public static bool Exists(this IMetaObjectStub stub) => stub != null && AP.Deps.ObjectMgr.ExistsObject(stub.ProjectHandle, stub.ObjectGuid);
 
+        public static bool Exists(this ObjectRef reference) => AP.Deps.ObjectMgr.ExistsObject(reference.ProjectHandle, reference.ObjectGuid);
+
+        public static T To<T>(this ObjectRef reference, bool isToModify = false)
+            where T : class => reference.ToStub().To<T>(isToModify);
+
         public static IEnumerable<IMetaObjectStub> GetChildren(this IMetaObjectStub stub) => stub.GetChildren<object>();
 
         public static TObject ToObject<TObject>(this IMetaObjectStub stub, bool isToModify = false)

@@ -34,5 +34,14 @@ namespace CdsObjectsHelper.Editors
         {
             return deviceStub == null ? null : new EditorDevice(deviceStub.ProjectHandle, deviceStub.ObjectGuid);
         }
+
+        /// <summary>What the action changes on the object is written back to the project.</summary>
+        public void TryModifyAndSave<TObject>(CodeObject.ObjectRef reference, Action<IEditorObject<TObject>> modify)
+            where TObject : class
+        {
+            var editor = new EditorObject<TObject>(reference.ProjectHandle, reference.ObjectGuid);
+            modify(editor);
+            editor.Save(true);
+        }
     }
 }

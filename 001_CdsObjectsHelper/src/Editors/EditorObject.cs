@@ -22,7 +22,7 @@ namespace CdsObjectsHelper.Editors
 
         public Guid ObjectGuid { get; }
 
-        public TObject GetObject(bool writable) => (writable ? GetObjectToModify() : GetObjectToRead()).Object as TObject;
+        public TObject GetObject(bool writeAccess) => (writeAccess ? GetObjectToModify() : GetObjectToRead()).Object as TObject;
 
         /// <summary>
         /// A kept read-only object is replaced by one for modification.

@@ -23,5 +23,9 @@ namespace CdsObjectsHelper.Editors
 
         /// <summary>An editor of the device; null if the stub is none.</summary>
         IEditorDevice CreateEditorDevice(IMetaObjectStub deviceStub);
+
+        /// <summary>Hands the object's editor to modify, then saves what it changed.</summary>
+        void TryModifyAndSave<TObject>(CodeObject.ObjectRef reference, Action<IEditorObject<TObject>> modify)
+            where TObject : class;
     }
 }

@@ -9,8 +9,8 @@ namespace CdsObjectsHelper.Editors
     public interface IEditorObject<TObject> : IEditor
     {
         /// <summary>
-        /// The object as TObject; for modification when writable is true.
+        /// The object as TObject; for modification when writeAccess is true.
         /// </summary>
-        TObject GetObject(bool writable);
+        TObject GetObject(bool writeAccess);
     }
 }

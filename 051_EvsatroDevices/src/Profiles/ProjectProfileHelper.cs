@@ -54,7 +54,7 @@ namespace Evsatro.Devices.Profiles
 
         public static string GetProfileName(int projectHandle)
         {
-            var projectInfoObj = new ObjectRef(projectHandle, CodeBase.Guids.ObjectGuids.ProjectInfoObjectGuid);
+            var projectInfoObj = new ObjectRef(projectHandle, Evsatro.Utilities.CodesysGuids.ProjectInfoObjectGuid);
             // Projects without the project info object have no profile and give null.
             if(!projectInfoObj.Exists())
             {
@@ -78,7 +78,7 @@ namespace Evsatro.Devices.Profiles
                 // A null name means no profile, which never counts as RTU.
                 return false;
             }
-            return CodeBase.Customization.Oem.Profiles.IsProfileKind(profileName, ProjectProfileKinds.RTU);
+            return CodeBase.Customization.Oem.Profiles.IsProfileKind(profileName, ProjectProfileKinds.Rtu);
         }
     }
 }

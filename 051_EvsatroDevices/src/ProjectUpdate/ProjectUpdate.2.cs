@@ -48,6 +48,10 @@ namespace Evsatro.Devices.ProjectUpdate
     using ShapeControllers.DevicesBase;
     using ShapeControllers.Modules;
     using Utilities;
+    using Customization = CodeBase.Customization;
+    using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
+    using LibraryHelper = CodeBase.Helper.LibraryHelper;
+    using Strings = Evsatro.Resources.Strings;
 
     [TypeGuid("{2A412428-3F64-4E96-87F0-BD80A8689C7B}")]
     [SuppressMessage(

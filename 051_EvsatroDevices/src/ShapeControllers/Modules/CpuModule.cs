@@ -105,7 +105,7 @@ namespace Evsatro.Devices.ShapeControllers.Modules
             // false. A CPU that supports other kinds must override this method.
             // ModbusTcpHeadHelper gives the matching check for the Modbus TCP head kind.
             // DefaultProfile is a separate property and is not checked against this rule.
-            return Profiles.IsProfileKind(profileName, ProjectProfileKinds.Safety);
+            return Oem.Profiles.IsProfileKind(profileName, ProjectProfileKinds.Safety);
         }
     }
 }

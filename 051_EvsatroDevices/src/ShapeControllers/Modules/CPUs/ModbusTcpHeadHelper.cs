@@ -21,7 +21,7 @@ namespace Evsatro.Devices.ShapeControllers.Modules.CPUs
         {
             // Only profiles of the Modbus TCP head kind pass. This mirrors CpuModule, whose
             // default check accepts only the Safety kind.
-            return Profiles.IsProfileKind(profileName, ProjectProfileKinds.ModbusTcpHead);
+            return Oem.Profiles.IsProfileKind(profileName, ProjectProfileKinds.ModbusTcpHead);
         }
 
         /// <summary>
