@@ -170,5 +170,13 @@ namespace Tests.Parts
             System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + id
                 + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + file + "</Name>" + connector + "</DeviceDescription>");
         }
+
+        [Fact]
+        public void IoMappingTakesAPlainVariableNameAndRefusesALiteral()
+        {
+            CorePlatform.Get<IEngine>();
+            Assert.False(Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers.UtilIoMapping.IsInvalidValue("Motor_On"));
+            Assert.True(Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers.UtilIoMapping.IsInvalidValue("16#FF"));
+        }
     }
 }
