@@ -32,5 +32,7 @@ namespace CdsObjectsHelper.Editors
             foreach (IEditor editor in editors.Values)
                 editor.Save(commit);
         }
+
+        public IEditorDevice GetEditorDevice(IMetaObjectStub deviceStub) => GetEditorDevice(ObjectRef.ToObjectRef(deviceStub));
     }
 }

@@ -14,5 +14,7 @@ namespace CdsObjectsHelper.Editors
             where TObject : class;
 
         void SaveAllEditors(bool commit);
+
+        IEditorDevice GetEditorDevice(_3S.ElreVia.Core.Objects.IMetaObjectStub deviceStub);
     }
 }

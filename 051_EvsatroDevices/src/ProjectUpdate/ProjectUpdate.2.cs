@@ -48,6 +48,7 @@ namespace Evsatro.Devices.ProjectUpdate
     using ShapeControllers.DevicesBase;
     using ShapeControllers.Modules;
     using Utilities;
+    using AP = Evsatro.Devices.AP;
     using Customization = CodeBase.Customization;
     using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
     using LibraryHelper = CodeBase.Helper.LibraryHelper;
