@@ -99,5 +99,17 @@ namespace CodeObject
 
         /// <summary>The project the stub's object stands in.</summary>
         public static _3S.ElreVia.Core.IProject GetProject(this IMetaObjectStub stub) => AP.Deps.Engine.Projects.GetProjectByHandle(stub.ProjectHandle);
+
+        public static bool IsType<TObject>(this IMetaObjectStub stub) => stub.Is<TObject>();
+
+        public static IEnumerable<IMetaObjectStub> WhereIsAnyTypes<TObject1, TObject2>(this IEnumerable<IMetaObjectStub> stubs) => stubs.Where(stub => stub.Is<TObject1>() || stub.Is<TObject2>());
+
+        /// <summary>The stubs whose objects stand under the PLC device of the reference's object.</summary>
+        public static IEnumerable<IMetaObjectStub> WhereAreDescendantsFromPlc(this IEnumerable<IMetaObjectStub> stubs, IMetaObjectStub referenceStub)
+        {
+            IMetaObjectStub plc = referenceStub.GetPlcDeviceFrom();
+            return stubs.Where(stub => plc != null && stub.GetPlcDeviceFrom() is IMetaObjectStub stubPlc
+                && stubPlc.ProjectHandle == plc.ProjectHandle && stubPlc.ObjectGuid == plc.ObjectGuid);
+        }
     }
 }

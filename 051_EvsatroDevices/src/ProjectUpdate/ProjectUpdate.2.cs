@@ -51,6 +51,7 @@ namespace Evsatro.Devices.ProjectUpdate
     using AP = Evsatro.Devices.AP;
     using Customization = CodeBase.Customization;
     using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
+    using IOsConnector = Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
     using LibraryHelper = CodeBase.Helper.LibraryHelper;
     using Strings = Evsatro.Resources.Strings;
 

@@ -9,5 +9,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public IConnector GetConnector(string stInterface) => Find(c => c.Interface == stInterface);
         public IConnector GetById(int nConnectorId) => Find(c => c.ConnectorId == nConnectorId);
+
+        public IConnector GetConnector(string stInterface, ConnectorRole role) => Find(c => c.Interface == stInterface && c.ConnectorRole == role);
     }
 }

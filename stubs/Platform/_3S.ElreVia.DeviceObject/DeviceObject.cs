@@ -221,7 +221,7 @@ namespace _3S.ElreVia.DeviceObject
 
         public bool HasBaseType => BaseType != null;
 
-        public AccessRight GetAccessRight(bool bOnline) => bOnline ? OnlineAccess : OfflineAccess;
+        public AccessRight GetAccessRight(bool isPlcSide) => isPlcSide ? OnlineAccess : OfflineAccess;
 
         public string DefaultValue { get; set; }
 

@@ -69,6 +69,9 @@ namespace _3S.ElreVia.DeviceObject
 
         /// <summary>The first connector of the interface, or null.</summary>
         IConnector GetConnector(string stInterface);
+
+        /// <summary>The first connector of the interface in the role, or null.</summary>
+        IConnector GetConnector(string stInterface, ConnectorRole role);
     }
 
     public interface IConnectorCollection2 : IConnectorCollection

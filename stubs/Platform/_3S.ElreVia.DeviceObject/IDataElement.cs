@@ -27,7 +27,7 @@ namespace _3S.ElreVia.DeviceObject
 
         string GetTypeString();
 
-        AccessRight GetAccessRight(bool bOnline);
+        AccessRight GetAccessRight(bool isPlcSide);
 
         string DefaultValue { get; }
 

@@ -24,6 +24,9 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Adds a memory area to the default redundant areas.</summary>
         void RegisterDefaultRedundantArea(string start, long size);
+
+        /// <summary>Whether the object is kept out of sight in the project tree.</summary>
+        bool LocatedHidden { get; set; }
     }
 
     public interface INonRedundantArea
