@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         /// <summary>The template node a column is shown with: its own template or the table's column template.</summary>
         ITypeNode GetTemplateNode(ITypeNode columnTypeNode);
+
+        /// <summary>The statement with each occurrence of the token replaced by the replacement.</summary>
+        string ReplaceTokenInString(string stStatement, string stToken, string stReplacement);
     }
 }
