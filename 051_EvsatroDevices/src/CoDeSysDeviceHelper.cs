@@ -1200,6 +1200,23 @@ namespace Evsatro.Devices
 			// are never treated as the bus.
 			return device != null && DeviceCategories.HasCategory(device.DeviceInfo.Categories, 40064);
 		}
+
+		/// <summary>
+		/// Counts the Ethernet connectors of a device's description (0 when the repository lacks it).
+		/// </summary>
+		public static int CountEthernets(IDeviceIdentification identification)
+		{
+			IDeviceDescription desc = AP.DeviceRepository.GetDevice(identification);
+
+			// A description missing from the repository counts as zero Ethernet connectors.
+			if (desc == null)
+			{
+				return 0;
+			}
+
+			IEnumerable<IConnector> ethernets = EthernetHelper.EthernetConnectors(desc);
+			return ethernets.Count();
+		}
 		#endregion
 	}
 }

@@ -47,6 +47,12 @@ namespace Evsatro.Forms
         /// Resolved once during type initialization. Unlike TargetSettingsProvider, it is not
         /// looked up again.
         /// </summary>
+        /// <summary>Gets the OEM's common features (the wizard's pages read them).</summary>
+        public static Evsatro.DiagramEditor.OemSettings.IOemCommonFeatures OemFeatures => Deps.OemFeatures;
+
+        /// <summary>Gets the Nexto system's set, as 051's AP holds it.</summary>
+        public static NextoSet.INextoSet NextoSystem => Evsatro.Devices.AP.NextoSystem;
+
         public static IPreventObjectModification PreventObjectModification { get; } = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IPreventObjectModification>();
 
         /// <summary>
@@ -166,6 +172,16 @@ namespace Evsatro.Forms
                     return LazyBag.Value.DeviceRepositoryProvider.Value;
                 }
             }
+
+            public Evsatro.DiagramEditor.OemSettings.IOemCommonFeatures OemFeatures => LazyBag.Value.OemFeaturesProvider.Value;
+
+            public System.Collections.Generic.IEnumerable<ProjectUpdate.IUpdateValidator> UpdateValidators => LazyBag.Value.UpdateValidatorsProvider.Value;
+
+            public DeviceService.IDeviceConstraintsService DeviceConstraintsService => LazyBag.Value.DeviceConstraintsServiceProvider.Value;
+
+            public CdsObjectsHelper.Devices.Services.IGetDeviceBaseName GetDeviceBaseName => LazyBag.Value.GetDeviceBaseNameProvider.Value;
+
+            public System.Collections.Generic.IEnumerable<Evsatro.DiagramEditor.IWizardDeviceNameProvider> WizardDeviceNameProviders => LazyBag.Value.WizardDeviceNameProvidersProvider.Value;
         }
 
         /// <summary>
@@ -241,6 +257,21 @@ namespace Evsatro.Forms
             {
                 get; private set;
             }
+
+            [InjectSingleInstance(Shared = true, Optional = true)]
+            public ISharedSingleInstanceProvider<Evsatro.DiagramEditor.OemSettings.IOemCommonFeatures> OemFeaturesProvider { get; private set; }
+
+            [InjectMultipleInstances(Shared = true, Optional = true)]
+            public ISharedMultipleInstancesProvider<ProjectUpdate.IUpdateValidator> UpdateValidatorsProvider { get; private set; }
+
+            [InjectSingleInstance(Shared = true, Optional = true)]
+            public ISharedSingleInstanceProvider<DeviceService.IDeviceConstraintsService> DeviceConstraintsServiceProvider { get; private set; }
+
+            [InjectSingleInstance(Shared = true, Optional = true)]
+            public ISharedSingleInstanceProvider<CdsObjectsHelper.Devices.Services.IGetDeviceBaseName> GetDeviceBaseNameProvider { get; private set; }
+
+            [InjectMultipleInstances(Shared = true, Optional = true)]
+            public ISharedMultipleInstancesProvider<Evsatro.DiagramEditor.IWizardDeviceNameProvider> WizardDeviceNameProvidersProvider { get; private set; }
 
             /// <summary>
             /// Required by IDependencyInjectable. No work is needed after injection.

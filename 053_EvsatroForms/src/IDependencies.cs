@@ -80,5 +80,30 @@ namespace Evsatro.Forms
         {
             get;
         }
+
+        Evsatro.DiagramEditor.OemSettings.IOemCommonFeatures OemFeatures
+        {
+            get;
+        }
+
+        System.Collections.Generic.IEnumerable<ProjectUpdate.IUpdateValidator> UpdateValidators
+        {
+            get;
+        }
+
+        DeviceService.IDeviceConstraintsService DeviceConstraintsService
+        {
+            get;
+        }
+
+        CdsObjectsHelper.Devices.Services.IGetDeviceBaseName GetDeviceBaseName
+        {
+            get;
+        }
+
+        System.Collections.Generic.IEnumerable<Evsatro.DiagramEditor.IWizardDeviceNameProvider> WizardDeviceNameProviders
+        {
+            get;
+        }
     }
 }

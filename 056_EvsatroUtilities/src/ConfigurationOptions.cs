@@ -391,5 +391,11 @@ namespace Evsatro.Utilities
                 return configSubKey;
             }
         }
+
+        /// <summary>The wizard's "create directory" box starts as last chosen (else always checked).</summary>
+        public static readonly BoolOption UseLastChoiceForCreateDiretoryForProject = new BoolOption("UseLastChoice_CreateDirectoryForProject", "Start the new-project wizard's 'create directory' box as last chosen", false);
+
+        /// <summary>The wizard offers to create a fieldbus head as a PLC.</summary>
+        public static readonly BoolOption ShowWizardOptionCreateAsPlc = new BoolOption("ShowWizardOption_CreateAsPlc", "Show the new-project wizard's option to create a fieldbus head as a PLC", false);
     }
 }

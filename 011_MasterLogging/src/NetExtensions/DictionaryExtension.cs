@@ -21,5 +21,13 @@ namespace NetExtensions
 
             return new ReadOnlyDictionary<TKey, TValue>(dictionary);
         }
+
+        /// <summary>
+        /// Gets the value of a key, or the type's default when the dictionary lacks the key.
+        /// </summary>
+        public static TValue GetValueOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out var value) ? value : default(TValue);
+        }
     }
 }

@@ -65,5 +65,39 @@ namespace CodeBase.Customization
         {
             get { return OemDeserialized.AllowedPlcs ?? new OemPlc[0]; }
         }
+
+        /// <summary>
+        /// Gets the new-project wizard's section of the OEM customization file (empty when the file has none).
+        /// </summary>
+        public static OemWizard Wizard
+        {
+            get { return OemDeserialized.Wizard ?? (OemDeserialized.Wizard = new OemWizard()); }
+        }
+
+        /// <summary>Gets the tasks and POUs a profile puts on the common task page.</summary>
+        public static System.Collections.Generic.IEnumerable<IWizardObject> GetCommonObjects(string profileName)
+        {
+            return GetWizardObjects(profileName, profile => profile.CommonObjects);
+        }
+
+        /// <summary>Gets the tasks and POUs a profile puts on the interrupt task page.</summary>
+        public static System.Collections.Generic.IEnumerable<IWizardObject> GetInterruptObjects(string profileName)
+        {
+            return GetWizardObjects(profileName, profile => profile.InterruptObjects);
+        }
+
+        /// <summary>Gets the tasks and POUs a profile puts on the free task page.</summary>
+        public static System.Collections.Generic.IEnumerable<IWizardObject> GetFreeObjects(string profileName)
+        {
+            return GetWizardObjects(profileName, profile => profile.FreeObjects);
+        }
+
+        private static System.Collections.Generic.IEnumerable<IWizardObject> GetWizardObjects(string profileName, Func<OemProfile, object[]> objects)
+        {
+            var name = Profiles.FixProfileName(profileName);
+            var profile = (OemDeserialized.Profiles?.Profiles ?? new OemProfile[0]).FirstOrDefault(p => p.Name == name);
+            var items = profile == null ? null : objects(profile);
+            return (items ?? new object[0]).Select(item => item is OemTask task ? (IWizardObject)new Task(task) : new Pou((OemPou)item)).ToArray();
+        }
     }
 }

@@ -40,5 +40,8 @@ namespace DeviceService
     public interface IDeviceIdentificationMatch
     {
         bool MatchDevice(IDeviceIdentification deviceIdentification);
+
+        /// <summary>Gets how many devices the include admits, or null for no limit.</summary>
+        int? MaxCount { get; }
     }
 }

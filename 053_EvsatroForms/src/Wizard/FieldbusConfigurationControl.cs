@@ -12,6 +12,7 @@ using Evsatro.Devices.Wizard;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Forms.Controls;
 using Evsatro.Resources;
+using static Evsatro.Forms.AP;
 
 namespace Evsatro.Forms.Wizard
 {

@@ -15,6 +15,8 @@ using Evsatro.Devices;
 using Evsatro.Devices.Wizard;
 using Evsatro.Forms.BaseForms.Wizard;
 using Evsatro.Resources;
+using static Evsatro.Forms.AP;
+using IDeviceRepository = _3S.ElreVia.DeviceObject.IDeviceRepository;
 
 namespace Evsatro.Forms.Wizard
 {

@@ -23,6 +23,7 @@ using Evsatro.Forms.Controls;
 using Evsatro.Resources;
 using Evsatro.Utilities;
 using DeviceIdentificationEqualityComparer = CodeObject.DeviceIdentificationEqualityComparer;
+using static Evsatro.Forms.AP;
 
 namespace Evsatro.Forms.Wizard
 {

@@ -17,6 +17,8 @@ namespace Evsatro.Forms.Wizard
     using Evsatro.Forms.Wizard.Entries;
     using Evsatro.Resources;
     using Evsatro.Utilities;
+    using Strings = Evsatro.Resources.Strings;
+    using static Evsatro.Forms.AP;
 
     /// <summary>
     /// A wizard page for choosing the hardware of a new project.

@@ -14,5 +14,17 @@ namespace CodeBase.Customization.Serializable
         public bool MachineProfile { get; set; }
 
         public bool RtuProfile { get; set; }
+
+        /// <summary>Gets or sets the tasks and POUs of the common task page.</summary>
+        [System.Xml.Serialization.XmlArrayItem("Task", typeof(OemTask)), System.Xml.Serialization.XmlArrayItem("Pou", typeof(OemPou))]
+        public object[] CommonObjects { get; set; }
+
+        /// <summary>Gets or sets the tasks and POUs of the interrupt task page.</summary>
+        [System.Xml.Serialization.XmlArrayItem("Task", typeof(OemTask)), System.Xml.Serialization.XmlArrayItem("Pou", typeof(OemPou))]
+        public object[] InterruptObjects { get; set; }
+
+        /// <summary>Gets or sets the tasks and POUs of the free task page.</summary>
+        [System.Xml.Serialization.XmlArrayItem("Task", typeof(OemTask)), System.Xml.Serialization.XmlArrayItem("Pou", typeof(OemPou))]
+        public object[] FreeObjects { get; set; }
     }
 }

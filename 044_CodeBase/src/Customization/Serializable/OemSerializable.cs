@@ -17,6 +17,8 @@ namespace CodeBase.Customization.Serializable
         [XmlArrayItem("Plc")]
         public OemPlc[] AllowedPlcs { get; set; }
 
+        public OemWizard Wizard { get; set; }
+
         /// <summary>
         /// Reads an OEM customization file.
         /// </summary>

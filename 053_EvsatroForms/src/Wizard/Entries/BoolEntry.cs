@@ -7,10 +7,10 @@ namespace Evsatro.Forms.Wizard.Entries
     {
         private readonly string _text;
 
-        public BoolEntry(bool value, string text)
+        public BoolEntry(bool value, string onText)
         {
             this.Value = value;
-            _text = text;
+            _text = onText;
         }
 
         public bool Value { get; }

@@ -56,7 +56,7 @@ namespace Evsatro.Forms.Wizard.Entries
 
             // Sorting newest version first before Distinct keeps the newest description of each
             // device, because Distinct keeps the first item it sees.
-            return (from devDesc in DeviceRepository.GetAllDevices().OfType<IDeviceDescription>().Where(matchPlc).Where(IsMatchingPlc)
+            return (from devDesc in AP.Deps.DeviceRepository.GetAllDevices().OfType<IDeviceDescription>().Where(matchPlc).Where(IsMatchingPlc)
                         .OrderByDescending(dd => dd.DeviceIdentification.Version, versionComparer)
                         .Distinct(deviceDescriptionComparer)
                     select new

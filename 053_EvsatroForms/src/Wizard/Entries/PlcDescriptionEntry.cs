@@ -45,8 +45,8 @@ namespace Evsatro.Forms.Wizard.Entries
                 if (cpu != null)
                 {
                     TargetCpuFeatures features = cpu.TargetCpuFeatures;
-                    this.SupportCpuRedundancy |= features.HasFlag(TargetCpuFeatures.RedundancySupport);
-                    this.SupportHalfClusterRedundancy |= features.HasFlag(TargetCpuFeatures.HalfClusterRedundancySupport);
+                    this.SupportCpuRedundancy |= features.HasFlag(TargetCpuFeatures.SupportRedundancy);
+                    this.SupportHalfClusterRedundancy |= features.HasFlag(TargetCpuFeatures.ClusterRedundancy);
                     // A CPU whose device data type is a power supply carries one built in.
                     this.IsCpuWithInternalPowerSupply |= typeof(IPowerSupply).IsAssignableFrom(deviceBase.DeviceDataType);
                 }

@@ -4342,5 +4342,215 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("WizardForm_None", resourceCulture);
             }
         }
+
+        public static string CableTypeNotAllowed {
+            get {
+                return ResourceManager.GetString("CableTypeNotAllowed", resourceCulture);
+            }
+        }
+
+        public static string IOConfigurationControl_BusExpensionNotAllowed {
+            get {
+                return ResourceManager.GetString("IOConfigurationControl_BusExpensionNotAllowed", resourceCulture);
+            }
+        }
+
+        public static string IOConfigurationControl_NotAllowedIOsWithoutBusExpension {
+            get {
+                return ResourceManager.GetString("IOConfigurationControl_NotAllowedIOsWithoutBusExpension", resourceCulture);
+            }
+        }
+
+        public static string IOConfigurationControl_RackWithoutBusExpensionSupport {
+            get {
+                return ResourceManager.GetString("IOConfigurationControl_RackWithoutBusExpensionSupport", resourceCulture);
+            }
+        }
+
+        public static string IOConfigurationControl_TotalIOPointsLimit {
+            get {
+                return ResourceManager.GetString("IOConfigurationControl_TotalIOPointsLimit", resourceCulture);
+            }
+        }
+
+        public static string NewProjectControl_modeRedundancyHalfClusterCombo_With {
+            get {
+                return ResourceManager.GetString("NewProjectControl_modeRedundancyHalfClusterCombo_With", resourceCulture);
+            }
+        }
+
+        public static string NewProjectControl_modeRedundancyHalfClusterCombo_Without {
+            get {
+                return ResourceManager.GetString("NewProjectControl_modeRedundancyHalfClusterCombo_Without", resourceCulture);
+            }
+        }
+
+        public static string NewProjectControl_modeRedundancyHalfClusterLabel {
+            get {
+                return ResourceManager.GetString("NewProjectControl_modeRedundancyHalfClusterLabel", resourceCulture);
+            }
+        }
+
+        public static string QuantityOfRackModules_LabelText {
+            get {
+                return ResourceManager.GetString("QuantityOfRackModules_LabelText", resourceCulture);
+            }
+        }
+
+        public static string RackFullNoExpansion {
+            get {
+                return ResourceManager.GetString("RackFullNoExpansion", resourceCulture);
+            }
+        }
+
+        public static string RedundancyConfigurationControl_Ethernet {
+            get {
+                return ResourceManager.GetString("RedundancyConfigurationControl_Ethernet", resourceCulture);
+            }
+        }
+
+        public static string RedundancyConfigurationControl_Profibus {
+            get {
+                return ResourceManager.GetString("RedundancyConfigurationControl_Profibus", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_ChooseCommunicationProtocol {
+            get {
+                return ResourceManager.GetString("WizardForm_ChooseCommunicationProtocol", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_ChooseCpu {
+            get {
+                return ResourceManager.GetString("WizardForm_ChooseCpu", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_ChooseCpuCategory {
+            get {
+                return ResourceManager.GetString("WizardForm_ChooseCpuCategory", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_ChooseCpuSubCategory {
+            get {
+                return ResourceManager.GetString("WizardForm_ChooseCpuSubCategory", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_EthernetNetworkConfig {
+            get {
+                return ResourceManager.GetString("WizardForm_EthernetNetworkConfig", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusDeviceQuantity {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusDeviceQuantity", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusDeviceType {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusDeviceType", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusMasterInfo {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusMasterInfo", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusSlaveInfo {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusSlaveInfo", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusSlaveQuantity {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusSlaveQuantity", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusSlaveQuantityError {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusSlaveQuantityError", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_FieldbusSlavesError {
+            get {
+                return ResourceManager.GetString("WizardForm_FieldbusSlavesError", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_OPCRedundancyEnable {
+            get {
+                return ResourceManager.GetString("WizardForm_OPCRedundancyEnable", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_ProfibusNetworkConfig {
+            get {
+                return ResourceManager.GetString("WizardForm_ProfibusNetworkConfig", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_RedundancyCpu {
+            get {
+                return ResourceManager.GetString("WizardForm_RedundancyCpu", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_RedundancyHalfCluster {
+            get {
+                return ResourceManager.GetString("WizardForm_RedundancyHalfCluster", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_RedundancyPowerSupply {
+            get {
+                return ResourceManager.GetString("WizardForm_RedundancyPowerSupply", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_WithBusExpensionRedundancy {
+            get {
+                return ResourceManager.GetString("WizardForm_WithBusExpensionRedundancy", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_WithOPCRedundancy {
+            get {
+                return ResourceManager.GetString("WizardForm_WithOPCRedundancy", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_WithRedundancy {
+            get {
+                return ResourceManager.GetString("WizardForm_WithRedundancy", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_WithoutBusExpensionRedundancy {
+            get {
+                return ResourceManager.GetString("WizardForm_WithoutBusExpensionRedundancy", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_WithoutOPCRedundancy {
+            get {
+                return ResourceManager.GetString("WizardForm_WithoutOPCRedundancy", resourceCulture);
+            }
+        }
+
+        public static string WizardForm_WithoutRedundancy {
+            get {
+                return ResourceManager.GetString("WizardForm_WithoutRedundancy", resourceCulture);
+            }
+        }
     }
 }
