@@ -22,6 +22,12 @@ namespace Evsatro.Forms.Wizard
         public NonNextoTaskProgramsControl()
         {
             InitializeComponent();
+
+            // In the designer no languages are looked up.
+            if (System.ComponentModel.LicenseManager.UsageMode != System.ComponentModel.LicenseUsageMode.Designtime)
+            {
+                FillLanguages();
+            }
         }
 
         public static Guid WizardPageId => new Guid("{C3D1A6E2-5B84-4F0A-8E27-9A6D4C1B7F52}");

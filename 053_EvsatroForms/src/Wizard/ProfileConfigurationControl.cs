@@ -25,6 +25,13 @@ namespace Evsatro.Forms.Wizard
         public ProfileConfigurationControl()
         {
             InitializeComponent();
+
+            // In the designer no languages are looked up.
+            if (LicenseManager.UsageMode != LicenseUsageMode.Designtime)
+            {
+                FillLanguages();
+                WizardUtil.SelectLanguageComboBoxValue(languageCombo, _defaultLanguage);
+            }
         }
 
         public event EventHandler ProfileChanged;
