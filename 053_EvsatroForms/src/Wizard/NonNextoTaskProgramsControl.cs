@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.ImplementationObject;
 using CodeBase.Customization;
 using CodeBase.Customization.Serializable;
@@ -81,10 +80,7 @@ namespace Evsatro.Forms.Wizard
                 return;
             }
 
-            var factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IImplementationObjectFactory).FullName)
-                .Select(guid => new ImplObjectFactoryEntry(guid, ComponentManager.Singleton.CreateInstance<IImplementationObjectFactory>(guid)))
-                .Where(entry => entry.Factory != null);
-            languageCombo.Items.AddRange(factories.Cast<object>().ToArray());
+            WizardUtil.FillHostLanguages(languageCombo);
             WizardUtil.SelectLanguageComboBoxValue(languageCombo, CodeBase.Guids.ObjectGuids.STImplementationObjectFactoryGuid);
         }
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.ImplementationObject;
 using CodeBase.Customization;
 using Evsatro.Forms.BaseForms.Wizard;
@@ -121,11 +120,7 @@ namespace Evsatro.Forms.Wizard
 
         private void FillLanguages()
         {
-            var factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IImplementationObjectFactory).FullName)
-                .Select(guid => new ImplObjectFactoryEntry(guid, ComponentManager.Singleton.CreateInstance<IImplementationObjectFactory>(guid)))
-                .Where(entry => entry.Factory != null);
-            languageCombo.Items.Clear();
-            languageCombo.Items.AddRange(factories.Cast<object>().ToArray());
+            WizardUtil.FillHostLanguages(languageCombo);
         }
 
         private void OnProfileSelectedChanged(object sender, EventArgs e)

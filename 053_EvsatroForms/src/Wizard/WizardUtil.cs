@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia.ImplementationObject;
 using IWizardObject = CodeBase.Customization.IWizardObject;
@@ -56,6 +57,18 @@ namespace Evsatro.Forms.Wizard
 					comboBox.SelectedIndex = 0;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Fills a combo with the implementation languages the host has, one entry per factory.
+		/// </summary>
+		public static void FillHostLanguages(ComboBox comboBox)
+		{
+			var factories = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IImplementationObjectFactory).FullName)
+				.Select(guid => new ImplObjectFactoryEntry(guid, _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IImplementationObjectFactory>(guid)))
+				.Where(entry => entry.Factory != null);
+			comboBox.Items.Clear();
+			comboBox.Items.AddRange(factories.Cast<object>().ToArray());
 		}
 	}
 }
