@@ -23,11 +23,19 @@ namespace NetExtensions
         }
 
         /// <summary>
-        /// Gets the value of a key, or the type's default when the dictionary lacks the key.
+        /// A read-only view of the dictionary.
         /// </summary>
-        public static TValue GetValueOrDefault<TKey, TValue>(this Dictionary<TKey, TValue> dictionary, TKey key)
+        public static ReadOnlyDictionary<TKey, TValue> ToReadOnlyDictionary<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
         {
-            return dictionary.TryGetValue(key, out var value) ? value : default(TValue);
+            return new ReadOnlyDictionary<TKey, TValue>(dictionary);
+        }
+
+        /// <summary>
+        /// The key's value, or the type's default where the dictionary holds none.
+        /// </summary>
+        public static TValue GetValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out TValue value) ? value : default(TValue);
         }
     }
 }
