@@ -25,5 +25,9 @@ namespace Evsatro.DiagramEditor {
                 }
             }
         }
+
+        public void OnAllSystemInstancesAvailable() {
+            LoadDevices();
+        }
     }
 }

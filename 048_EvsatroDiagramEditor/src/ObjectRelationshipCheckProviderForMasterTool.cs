@@ -5,7 +5,6 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.PlcLogicObject;
-using AP;
 using CodeBase.Extensions;
 
 

@@ -2,7 +2,6 @@ using System;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using Evsatro.Devices;
-using AP;
 
 
 namespace Evsatro.DiagramEditor

@@ -10,7 +10,7 @@ using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
-using Evsatro.Devices.NextoModule;
+using static Evsatro.Devices.NextoModule;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.DiagramEditor.Diagnostic;
 using Evsatro.Utilities;

@@ -7,6 +7,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
+using Evsatro.Devices.ProjectUpdate;
 using _EvsatroConfigHelpers = Evsatro.Devices.Configurations.Helpers;
 using _EvsatroDeviceData = Evsatro.Devices.DeviceData;
 using _EvsatroDevices = Evsatro.Devices;

@@ -4,7 +4,6 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Project;
 using _3S.ElreVia.NavigatorControl;
 using _3S.ElreVia.POUObject;
 using Evsatro.Devices.ProjectUpdate;
@@ -13,8 +12,7 @@ using Evsatro.Utilities;
 using Evsatro.Utilities.Extensions;
 using CodeObject;
 using Protocols.PreventModification;
-using AP;
-using static AP.NextoSystem;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor
 {

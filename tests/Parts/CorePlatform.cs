@@ -29,14 +29,14 @@ namespace Tests.Parts
         {
             if (ComponentManager.Singleton == null || !ComponentManager.Singleton.InstanceFactory.SystemInstances.Any())
             {
+                // The program's start sets up the product in the program's folder (its OEM file, which
+                // the device categories read), the folder above the tests.
+                CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)));
                 // The plug-ins are the assemblies beside the tests, wherever the runner's base
                 // directory is.
                 var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };
                 manager.InitializePlugInCache(null, null, out _);
                 manager.CreateSystemInstances(null);
-                // The program's start sets up the product in the program's folder (its OEM file, which
-                // the device categories read), the folder above the tests.
-                CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)));
             }
             var bag = new Injected<T>();
             ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());

@@ -1,7 +1,5 @@
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
-using AP;
-using AP.Visualization;
 using CodeBase.Guids;
 using System;
 using System.Drawing;

@@ -36,7 +36,7 @@ namespace Evsatro.Devices.ProjectUpdate
             }
         }
 
-        public void Show(IntPtr handle, string message, string title)
+        public void Show(IntPtr handle, string message, string title = null)
         {
             if (waitLabel.Text != message)
             {
