@@ -34,11 +34,11 @@ using Evsatro.DiagramEditor.Wizard.TargetProfile.Services;
 using Evsatro.DiagramEditor.Wizard.Tasks;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.DependencyInjection;
+using DependencyInjection;
 using _3S.ElreVia.DeviceObject.Managers;
 using _3S.ElreVia.DeviceObject.Managers.FilterService.Device;
-using _3S.ElreVia.NextoSet;
-using ILocalTargetSettings = _3S.ElreVia.TargetSettings.ILocalTargetSettings;
+using NextoSet;
+using ILocalTargetSettings = Evsatro.DiagramEditor.ILocalTargetSettings;
 
 namespace Evsatro.DiagramEditor
 {
