@@ -137,6 +137,31 @@ namespace Tests.Parts
             Assert.Throws<NextoDeviceToolException>(() => NextoDeviceTool.ParseCytatroSlot("-1"));
         }
 
+        [Fact]
+        public void TheRegistryMakesEachKindOfDeviceWithItsShapeAndDataAndNoneForAnUnknownId()
+        {
+            CorePlatform.Get<IEngine>();
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+            var configuration = Evsatro.Devices.DeviceData.Configuration.CreateEmpty();
+
+            foreach (var name in new[] { "NX3030", "NX4000", "NX9001", "NX9202", "NX8000" })
+            {
+                var id = System.Guid.NewGuid();
+                var device = DeviceBuilder.CreateDeviceFromTypeName(name, id, configuration);
+                Assert.Equal(name, device.Shape.Name);
+                Assert.Equal(id, device.Data.UniqueId);
+                Assert.Same(device.Data, configuration.GetDevice(id));
+                // The device of a diagram shape is found again by the shape's name.
+                Assert.Equal(device.DeviceDataType, DeviceBuilder.GetDataTypeForShape(device.Shape.ShapeObject));
+            }
+
+            var cable = (Evsatro.Devices.ShapeControllers.DevicesBase.CableBase)DeviceBuilder.CreateDeviceFromTypeName("NX9202", System.Guid.NewGuid(), configuration);
+            Assert.IsType<Nevron.Diagram.NRoutableConnector>(cable.Shape.ShapeObject);
+            DeviceBuilder.ProtectFromDelete(cable);
+            Assert.True(((Nevron.Diagram.NShape)DeviceBuilder.CreateDeviceFromData(cable.Data).Shape.ShapeObject).Protection.Delete);
+            Assert.Null(DeviceBuilder.CreateDeviceFromId("0000 FFFF", System.Guid.NewGuid(), configuration));
+        }
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 

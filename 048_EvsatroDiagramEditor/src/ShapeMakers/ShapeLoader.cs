@@ -32,7 +32,7 @@ namespace Evsatro.DiagramEditor.ShapeMakers {
 			builder.Bind<AL2317, AL2317ShapeMaker>();
 			builder.Bind<NX9008, CableShapeMaker>();
 			builder.Bind<NX9009, CableShapeMaker>();
-			builder.Bind<NX9010, CableShapeMaker>();
+			builder.Bind<Evsatro.Devices.ShapeControllers.Cables.NX9010, CableShapeMaker>();
 			builder.Bind<NX9011, CableShapeMaker>();
 			builder.Bind<NX9012, CableShapeMaker>();
 			builder.Bind<NX9202, BusExpansionCableShapeMaker>();

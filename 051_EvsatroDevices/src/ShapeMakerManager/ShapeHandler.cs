@@ -1,0 +1,152 @@
+namespace ShapeMakerManager
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Linq;
+    using _3S.ElreVia.Core.Components;
+    using DevicesShapeControllers.DevicesBase;
+    using DevicesShapeMakers.ShapeMakers.DevicesBase;
+    using DevicesShapeMakers.Wrappers;
+    using Evsatro.Devices;
+    using Evsatro.Devices.DeviceData;
+    using Evsatro.Devices.ShapeControllers.DevicesBase;
+    using Nevron.Diagram;
+    using Nevron.GraphicsCore;
+    using ShapeMakerManager.Wrappers;
+
+    /// <summary>
+    /// Makes and wraps the diagram's device shapes: each device model is drawn by the shape maker
+    /// that the shape loaders bind to it.
+    /// </summary>
+    [TypeGuid("{6B0E8A52-3C1D-4F57-9E2B-8D4A1C7F2E90}")]
+    public class ShapeHandler : IShapeHandler, IShapeBuilder
+    {
+        private readonly Dictionary<Type, Type> _shapeMakers = new Dictionary<Type, Type>();
+
+        private bool _loaded;
+
+        /// <inheritdoc/>
+        public Size DefaultIconImageSize
+        {
+            get { return new Size(48, 48); }
+        }
+
+        /// <inheritdoc/>
+        public void Bind<TDevice, TShapeMaker>()
+            where TDevice : IDeviceBase
+            where TShapeMaker : class
+        {
+            _shapeMakers[typeof(TDevice)] = typeof(TShapeMaker);
+        }
+
+        /// <inheritdoc/>
+        public IShapeWrapped WrapShape(object shapeObject)
+        {
+            var shape = shapeObject as NShape;
+            return shape == null ? null : new ShapeWrapped(this, shape);
+        }
+
+        /// <inheritdoc/>
+        public IDeviceShapeWrapper WrapShape(IDeviceBase device)
+        {
+            return WrapShape(device, new ShapeWrapped(this, NewShape(device)));
+        }
+
+        /// <inheritdoc/>
+        public IDeviceShapeWrapper WrapShape(IDeviceBase device, IShapeWrapped shapeWrapped)
+        {
+            Type shapeMaker = ShapeMakerOf(device);
+            if (shapeMaker == null)
+            {
+                throw new InvalidOperationException("No shape maker is bound to the device " + device.Name);
+            }
+
+            return (IDeviceShapeWrapper)Activator.CreateInstance(shapeMaker, new DeviceBaseWrapper(device), shapeWrapped);
+        }
+
+        /// <inheritdoc/>
+        public IShapeWrapped AdjustShape(IShapeWrapped shapeWrapped)
+        {
+            return shapeWrapped;
+        }
+
+        /// <inheritdoc/>
+        public void ProtectFromDelete(IDeviceBase device)
+        {
+            var deviceBase = (DeviceBase)device;
+            var shape = (NShape)deviceBase.Shape.ShapeObject;
+            var protection = shape.Protection;
+            protection.Delete = true;
+            shape.Protection = protection;
+
+            // Kept in the data too, so the protection comes back when the device is made from its data.
+            if (deviceBase.Data != null)
+            {
+                deviceBase.Data.Attributes |= DeviceAttributes.PreventDeletion;
+            }
+        }
+
+        /// <summary>
+        /// Makes a new shape of the device with the given name.
+        /// </summary>
+        internal NShape NewShape(string deviceName)
+        {
+            return NewShape(DeviceBuilder.GetDeviceByName(deviceName));
+        }
+
+        private NShape NewShape(IDeviceBase device)
+        {
+            NShape shape;
+            if (typeof(CableShapeMaker).IsAssignableFrom(ShapeMakerOf(device)))
+            {
+                // A cable is a line of one slot's size, plugged at both ends.
+                shape = new NRoutableConnector
+                {
+                    Points = new[] { new NPointF(47f, 0), new NPointF(0, 0), new NPointF(0, 298f), new NPointF(47f, 298f) }
+                };
+            }
+            else
+            {
+                shape = new NGroup();
+            }
+
+            // The shape's name is the device's, which finds the device of a shape.
+            shape.Name = device.Name;
+            shape.Text = device.Name;
+            return shape;
+        }
+
+        private Type ShapeMakerOf(IDeviceBase device)
+        {
+            if (!_loaded)
+            {
+                _loaded = true;
+                foreach (var loader in ShapeLoaders())
+                {
+                    loader.Load(this);
+                }
+            }
+
+            for (Type type = device.GetType(); type != null; type = type.BaseType)
+            {
+                Type shapeMaker;
+                if (_shapeMakers.TryGetValue(type, out shapeMaker))
+                {
+                    return shapeMaker;
+                }
+            }
+
+            return null;
+        }
+
+        private static IEnumerable<IShapeLoader> ShapeLoaders()
+        {
+            var manager = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton;
+            return manager.GetTypeGuids()
+                .Select(manager.GetType)
+                .Where(type => type != null && typeof(IShapeLoader).IsAssignableFrom(type) && !type.IsAbstract)
+                .Select(type => (IShapeLoader)Activator.CreateInstance(type, true));
+        }
+    }
+}
