@@ -162,6 +162,41 @@ namespace Tests.Parts
             Assert.Null(DeviceBuilder.CreateDeviceFromId("0000 FFFF", System.Guid.NewGuid(), configuration));
         }
 
+        [Fact]
+        public void TheProductListNamesTheRackOfAModuleWithTheModulesInIt()
+        {
+            var project = CorePlatform.CreateProject(new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "PLC" } });
+            var engine = CorePlatform.Get<IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+            var configuration = Evsatro.Devices.DeviceData.Configuration.CreateEmpty();
+            var rackGuid = System.Guid.NewGuid();
+            var moduleId = Evsatro.Devices.ShapeControllers.Modules.NX4000.DeviceIdentificationId;
+            Install("nx4000", moduleId, "<OrderNumber>NX4000</OrderNumber><Connector ModuleType='40' Role='Child' Interface='Nexto.CYTATRO'></Connector>");
+            var moduleGuid = ProfibusDevices.Add(project, project.Plc, 4098, moduleId, "Module");
+            var rack = DeviceBuilder.CreateDeviceFromTypeName("NX9001", rackGuid, configuration);
+            var module = DeviceBuilder.CreateDeviceFromTypeName("NX4000", moduleGuid, configuration);
+            module.Data.ParentUniqueId = rackGuid;
+            ((Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)rack.Data).Slots[0] = moduleGuid;
+
+            // The configuration is kept in the project's auxiliary file, where the product list reads it.
+            var file = new System.IO.MemoryStream();
+            using (var writer = System.Xml.XmlWriter.Create(file))
+            {
+                writer.WriteStartElement("DiagramEditor");
+                configuration.SaveToStream(writer);
+                writer.WriteElementString("Positions", string.Empty);
+                writer.WriteEndElement();
+            }
+            file.Seek(0, System.IO.SeekOrigin.Begin);
+            CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, Evsatro.Devices.DeviceData.Configuration.GetAuxiliaryFileName(project.Plc), file);
+
+            var products = Evsatro.Devices.Products.ProductHelper.GetProducts(project.Handle, moduleGuid, Evsatro.Devices.Products.ProductOptions.None).ToList();
+            var listed = Assert.IsType<Evsatro.Devices.Products.Rack>(Assert.Single(products));
+            Assert.Equal("NX9001", listed.Name);
+            Assert.Equal("NX4000", Assert.Single(listed.Modules).Name);
+        }
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 

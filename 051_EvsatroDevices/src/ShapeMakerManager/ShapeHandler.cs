@@ -24,8 +24,6 @@ namespace ShapeMakerManager
     {
         private readonly Dictionary<Type, Type> _shapeMakers = new Dictionary<Type, Type>();
 
-        private bool _loaded;
-
         /// <inheritdoc/>
         public Size DefaultIconImageSize
         {
@@ -119,9 +117,8 @@ namespace ShapeMakerManager
 
         private Type ShapeMakerOf(IDeviceBase device)
         {
-            if (!_loaded)
+            if (_shapeMakers.Count == 0)
             {
-                _loaded = true;
                 foreach (var loader in ShapeLoaders())
                 {
                     loader.Load(this);
@@ -142,10 +139,9 @@ namespace ShapeMakerManager
 
         private static IEnumerable<IShapeLoader> ShapeLoaders()
         {
-            var manager = PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton;
-            return manager.GetTypeGuids()
-                .Select(manager.GetType)
-                .Where(type => type != null && typeof(IShapeLoader).IsAssignableFrom(type) && !type.IsAbstract)
+            var plugIns = ComponentManager.Singleton.PlugInCache;
+            return plugIns.GetTypesFast(typeof(IShapeLoader).FullName)
+                .Select(plugIns.GetType)
                 .Select(type => (IShapeLoader)Activator.CreateInstance(type, true));
         }
     }

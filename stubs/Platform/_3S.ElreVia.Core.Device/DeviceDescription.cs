@@ -43,7 +43,7 @@ namespace _3S.ElreVia.Core.Device
             HideInCatalogue = (bool?)device.Attribute("hideInCatalogue") ?? false;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
-            DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray() };
+            DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray(), OrderNumber = (string)root.Element("OrderNumber"), Description = (string)root.Element("Description") };
             foreach (XElement connector in device.Elements("Connector"))
             {
                 var made = new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true), Interface = (string)(connector.Attribute("Interface") ?? connector.Attribute("interface")), ConnectorId = Connectors.Count + 1 };
