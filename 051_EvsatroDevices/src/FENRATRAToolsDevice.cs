@@ -11,6 +11,7 @@ using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Devices.Wizard;
+using Evsatro.DiagramEditor.Wizard;
 
 namespace Evsatro.Devices
 {

@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the instance factory's creation that gives null when no class of
-// the type is registered, and the creation with arguments (used by 051).
+// the type is registered, the creation with arguments and the system instance of a type, or null (used by 051).
 using System;
 
 namespace _3S.ElreVia.Core.Components
@@ -31,6 +31,13 @@ namespace _3S.ElreVia.Core.Components
                 throw new ArgumentException("No class is registered under type GUID " + typeGuid.ToString("B") + ".", nameof(typeGuid));
             }
             return (T)Activator.CreateInstance(type, args);
+        }
+
+        /// <summary>The system instance of the type; null (the default) when none is there.</summary>
+        public T TryGetSystemInstance<T>()
+        {
+            TryGetSystemInstance(out T instance);
+            return instance;
         }
     }
 }
