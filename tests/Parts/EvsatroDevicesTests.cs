@@ -197,6 +197,21 @@ namespace Tests.Parts
             Assert.Equal("NX4000", Assert.Single(listed.Modules).Name);
         }
 
+        [Fact]
+        public void TheCallbackProviderBuildsItsListAndFunctionBlockWithItsMethodsAndRefusesNoApplication()
+        {
+            var project = CorePlatform.CreateProject();
+            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.CallbackVfInitFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
+
+            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+
+            Assert.Contains("Callback_vfInit_FB", (string)model.Element("global-interface").Element("interface"));
+            var fb = model.Elements("pou").Single(p => (string)p.Attribute("name") == "Callback_vfInit_FB");
+            Assert.Equal(new[] { "EventCallback", "FB_Init", "FB_Exit", "RegisterEvent", "UnregisterEvent" },
+                model.Elements("pou").Where(p => (string)p.Attribute("parent-id") == (string)fb.Attribute("id")).Select(p => (string)p.Attribute("name")));
+            Assert.ThrowsAny<System.ArgumentException>(() => Evsatro.Devices.FunctionBlocks.CallbackVfInitFactory.Create(project.Stub(project.Plc), System.Guid.Empty));
+        }
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 

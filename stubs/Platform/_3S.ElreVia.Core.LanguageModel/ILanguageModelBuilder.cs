@@ -6,15 +6,24 @@ namespace _3S.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelBuilder
     {
+        ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid);
+
+        ILMPOU CreatePou(string name, Guid objectGuid);
+
+        ILMGlobVarlist CreateGlobVarlist(string name, Guid objectGuid);
+    }
+
+    /// <summary>The builder that parses declarations and ST code into sequences.</summary>
+    public interface ILanguageModelBuilder3 : ILanguageModelBuilder
+    {
+        ISequenceStatement ParseInterfaceSnippet(string text, bool mergeVars);
+
+        ISequenceStatement ParseSTSnippet(string text, bool mergeVars);
     }
 
     public interface ILanguageModelBuilder5 : ILanguageModelBuilder
     {
         ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid, Guid objectGuid, string name);
-
-        ILMPOU CreatePou(string name, Guid objectGuid);
-
-        ILMGlobVarlist CreateGlobVarlist(string name, Guid objectGuid);
 
         IStatement ParseInterfaceSnippet(string text, bool isImplicit);
 
@@ -24,6 +33,9 @@ namespace _3S.ElreVia.Core.LanguageModel
     /// <summary>A POU of a structured language model.</summary>
     public interface ILMPOU
     {
+        /// <summary>The object the POU stands under (a method's function block); empty for a POU of its own.</summary>
+        Guid ParentObjectGuid { get; set; }
+
         IStatement Interface { get; set; }
 
         ISequenceStatement Body { get; set; }

@@ -8,8 +8,18 @@ using System.Xml.Linq;
 
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public class LanguageModelBuilder : ILanguageModelBuilder5
+    public class LanguageModelBuilder : ILanguageModelBuilder5, ILanguageModelBuilder3
     {
+        public ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid)
+        {
+            return new Model(applicationGuid);
+        }
+
+        ISequenceStatement ILanguageModelBuilder3.ParseInterfaceSnippet(string text, bool mergeVars)
+        {
+            return new Snippet(text);
+        }
+
         public ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid, Guid objectGuid, string name)
         {
             return new Model(applicationGuid);
@@ -50,6 +60,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 var p = (Pou)pou;
                 _elements.Add(new XElement("pou", new XAttribute("id", p.ObjectGuid), new XAttribute("name", p.Name),
+                    p.ParentObjectGuid == Guid.Empty ? null : new XAttribute("parent-id", p.ParentObjectGuid),
                     new XElement("interface", p.Interface?.Text), new XElement("body", p.Body?.Text)));
             }
 
@@ -75,6 +86,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         {
             internal string Name;
             internal Guid ObjectGuid;
+
+            public Guid ParentObjectGuid { get; set; }
 
             public IStatement Interface { get; set; }
 
