@@ -212,6 +212,23 @@ namespace Tests.Parts
             Assert.ThrowsAny<System.ArgumentException>(() => Evsatro.Devices.FunctionBlocks.CallbackVfInitFactory.Create(project.Stub(project.Plc), System.Guid.Empty));
         }
 
+        [Fact]
+        public void TheFunctionProviderBuildsTheInitFunctionForTheProjectsCpuAndRefusesABadHandle()
+        {
+            var project = CorePlatform.CreateProject();
+            var cpuId = Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId;
+            Install("nx3030", cpuId, "<Category>43000</Category><Connector ModuleType='40' Role='Child' Interface='Nexto.ETH'>" + Parameter(0x8500000F, "TRUE") + "</Connector>");
+            ProfibusDevices.Add(project, project.Plc, 4098, cpuId, "CPU");
+
+            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(project.Handle, project.ActiveApplication);
+            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+
+            var function = model.Elements("pou").Single();
+            Assert.Equal("FunctionFBInt", (string)function.Attribute("name"));
+            Assert.Contains("FUNCTION FunctionFBInt : INT", (string)function.Element("interface"));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
+        }
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 

@@ -24,7 +24,7 @@ namespace NetExtensions
             }
         }
 
-        public static void RequireArgNotEmpty(Guid argument, string paramName)
+        public static void RequireArgNotEmpty(this Guid argument, string paramName)
         {
             if (argument == Guid.Empty)
             {
@@ -40,7 +40,7 @@ namespace NetExtensions
             }
         }
 
-        public static void RequireArgPositiveOrZero(int argument, string paramName)
+        public static void RequireArgPositiveOrZero(this int argument, string paramName)
         {
             if (argument < 0)
             {

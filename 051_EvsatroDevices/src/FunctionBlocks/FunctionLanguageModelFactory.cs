@@ -1,5 +1,6 @@
 using System;
 using _3S.ElreVia.Core.LanguageModel;
+using NetExtensions;
 
 namespace Evsatro.Devices.FunctionBlocks
 {

@@ -36,5 +36,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         IVarRef[] GetAllVarReferences(string stInstancePath, string[] filter);
         IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
         IScope CreateScope(ISignature signature, System.Guid applicationGuid);
+
+        /// <summary>The precompiled signatures of all applications.</summary>
+        ISignature[] AllPrecompiledSignatures(bool includeLibraries, bool includeHidden);
     }
 }

@@ -15,6 +15,9 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         /// <summary>The signatures of all the application's POUs and variable lists.</summary>
         ISignature[] AllSignatures { get; }
+
+        /// <summary>The signature of the POU, type or variable list of the name; null when the context has none.</summary>
+        ISignature GetSignature(string name);
     }
 
     public interface IPreCompileContext12 : IPreCompileContext
@@ -27,6 +30,12 @@ namespace _3S.ElreVia.Core.LanguageModel
         Guid ObjectGuid { get; }
 
         string Name { get; }
+
+        /// <summary>The name as it is written in the declaration.</summary>
+        string OrgName { get; }
+
+        /// <summary>The id the compiler's messages about the signature carry.</summary>
+        Guid MessageGuid { get; }
 
         IVariable[] All { get; }
 

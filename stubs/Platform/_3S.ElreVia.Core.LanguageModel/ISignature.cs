@@ -12,7 +12,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         PERSISTENT = 2,
         VAR_CONFIG = 4,
         /// <summary>Declared in a VAR_TEMP section.</summary>
-        Temp = 8
+        Temp = 8,
+        Retain = RETAIN,
+        Persistent = PERSISTENT
     }
 
     public interface IVariable
@@ -28,6 +30,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         ISourcePosition SourcePosition { get; }
 
         bool HasFlag(VarFlag flag);
+
+        /// <summary>Whether the variable is declared with the flag.</summary>
+        bool GetFlag(VarFlag flag);
     }
 
     public interface IVariable3 : IVariable

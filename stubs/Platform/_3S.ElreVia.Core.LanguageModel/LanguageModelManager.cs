@@ -458,6 +458,16 @@ namespace _3S.ElreVia.Core.LanguageModel
             PutLanguageModel(_ownModel, true);
         }
 
+        /// <summary>The signatures of every application of the open projects; the stand-in has no library or hidden ones.</summary>
+        public ISignature[] AllPrecompiledSignatures(bool includeLibraries, bool includeHidden)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            return objects.ProjectHandles
+                .SelectMany(h => objects.GetAllObjects(h).Where(g => typeof(_3S.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(objects.GetMetaObjectStub(h, g).ObjectType)))
+                .SelectMany(g => GetPrecompileContext(g)?.AllSignatures ?? new ISignature[0])
+                .ToArray();
+        }
+
         /// <summary>The application's global variable lists as the object manager holds them, in its folders too.</summary>
         public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
         {
@@ -490,6 +500,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             public ISignature[] AllSignatures => GVLSignatures;
 
             public ISignature GetSignature(Guid objectGuid) => AllSignatures.FirstOrDefault(s => s.ObjectGuid == objectGuid);
+
+            /// <summary>IEC names are not case-sensitive.</summary>
+            public ISignature GetSignature(string name) => AllSignatures.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
         }
 
         private sealed class Signature : ISignature
@@ -503,6 +516,10 @@ namespace _3S.ElreVia.Core.LanguageModel
             public Guid ObjectGuid { get; }
 
             public string Name { get; }
+
+            public string OrgName => Name;
+
+            public Guid MessageGuid => ObjectGuid;
 
             /// <summary>The stand-in reads no declarations, so a signature holds no variables and no attributes.</summary>
             public IVariable[] All { get; } = new IVariable[0];

@@ -17,6 +17,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         POU_PROGRAM = Program,
         POU_FUNCTION_BLOCK = FunctionBlock,
         POU_FUNCTION = Function,
-        POU_METHOD
+        POU_METHOD,
+        _Function = Function,
+        _Action,
+        Configuration,
+        EventFB
     }
 }

@@ -46,6 +46,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         Enum,
         Float = Real,
         Double = LReal,
-        TYPE_REFERENCE = Enum + 1
+        TYPE_REFERENCE = Enum + 1,
+        /// <summary>A function block type.</summary>
+        FB
     }
 }
