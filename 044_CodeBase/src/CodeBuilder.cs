@@ -37,5 +37,45 @@ namespace CodeBase
         {
             return string.Join("\n", lines);
         }
+
+        public const string AttributeHide = "{attribute 'hide'}";
+
+        public const string AttributeNoOnlineChange = "{attribute 'no_online_change'}";
+
+        public static string JoinLines(params string[] lines)
+        {
+            return JoinLines((IEnumerable<string>)lines);
+        }
+
+        /// <summary>A declaration section of the kind the flags give (VAR_GLOBAL, VAR_INPUT, VAR_OUTPUT, VAR_STAT, else VAR), CONSTANT when flagged.</summary>
+        public static string DeclareVariables(VarFlag flags, params string[] lines)
+        {
+            string section = flags.HasFlag(VarFlag.Global) ? "VAR_GLOBAL"
+                : flags.HasFlag(VarFlag.Input) ? "VAR_INPUT"
+                : flags.HasFlag(VarFlag.Output) ? "VAR_OUTPUT"
+                : flags.HasFlag(VarFlag.Static) ? "VAR_STAT"
+                : "VAR";
+            if (flags.HasFlag(VarFlag.Constant))
+            {
+                section += " CONSTANT";
+            }
+
+            var all = new List<string> { section };
+            all.AddRange(lines);
+            all.Add("END_VAR");
+            return JoinLines(all);
+        }
+
+        /// <summary>The header of a method, with its return type when it has one.</summary>
+        public static string DeclareMethodHeader(string name, string returnType)
+        {
+            return returnType == null ? "METHOD " + name : "METHOD " + name + " : " + returnType;
+        }
+
+        /// <summary>The header of a function block and the interfaces it implements.</summary>
+        public static string DeclareFunctionBlockHeader(string name, params string[] interfaces)
+        {
+            return interfaces.Length == 0 ? "FUNCTION_BLOCK " + name : "FUNCTION_BLOCK " + name + " IMPLEMENTS " + string.Join(", ", interfaces);
+        }
     }
 }

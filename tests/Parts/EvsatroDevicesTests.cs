@@ -213,12 +213,12 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void TheFunctionProviderBuildsTheInitFunctionForTheProjectsCpuAndRefusesABadHandle()
+        public void TheFunctionProvidersBuildTheInitFunctionAndItsCallForTheProjectsCpuAndRefuseABadHandle()
         {
-            var project = CorePlatform.CreateProject();
-            var cpuId = Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId;
-            Install("nx3030", cpuId, "<Category>43000</Category><Connector ModuleType='40' Role='Child' Interface='Nexto.ETH'>" + Parameter(0x8500000F, "TRUE") + "</Connector>");
-            ProfibusDevices.Add(project, project.Plc, 4098, cpuId, "CPU");
+            // The CPU is the PLC device the application stands under; its option to initialise the function blocks is on.
+            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject();
+            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 1, ModuleType = 40 }.Add(0x8500000F, "TRUE"));
+            var project = CorePlatform.CreateProject(cpu);
 
             var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(project.Handle, project.ActiveApplication);
             var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
@@ -226,6 +226,11 @@ namespace Tests.Parts
             var function = model.Elements("pou").Single();
             Assert.Equal("FunctionFBInt", (string)function.Attribute("name"));
             Assert.Contains("FUNCTION FunctionFBInt : INT", (string)function.Element("interface"));
+
+            // The init function block's method calls it, as the CPU's option asks.
+            provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.ExecuteAllVFInitLanguageModelFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
+            model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+            Assert.Equal("FunctionFBInt();", (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == "Execute_All_VFInit").Element("body"));
             Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
         }
 

@@ -14,7 +14,13 @@ namespace _3S.ElreVia.Core.LanguageModel
         /// <summary>Declared in a VAR_TEMP section.</summary>
         Temp = 8,
         Retain = RETAIN,
-        Persistent = PERSISTENT
+        Persistent = PERSISTENT,
+        Input = 16,
+        Output = 32,
+        /// <summary>Declared in a VAR_STAT section.</summary>
+        Static = 64,
+        Global = 128,
+        Constant = 256
     }
 
     public interface IVariable
