@@ -431,5 +431,7 @@ namespace Evsatro.Devices
             public void InjectionComplete()
             { }
         }
+
+        public static ILanguageModelManager LanguageModelMgr { get { return Deps.LanguageModelMgr; } }
     }
 }

@@ -8,6 +8,8 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid);
 
+        ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid, Guid objectGuid, string name);
+
         ILMPOU CreatePou(string name, Guid objectGuid);
 
         ILMGlobVarlist CreateGlobVarlist(string name, Guid objectGuid);
@@ -23,8 +25,6 @@ namespace _3S.ElreVia.Core.LanguageModel
 
     public interface ILanguageModelBuilder5 : ILanguageModelBuilder
     {
-        ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid, Guid objectGuid, string name);
-
         IStatement ParseInterfaceSnippet(string text, bool isImplicit);
 
         ISequenceStatement ParseSTSnippet(string text, bool isImplicit);
