@@ -91,11 +91,12 @@ namespace Tests.Parts
         public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public bool Library => false;
         public string Id => Path;
-        public void Save() { }
+        public void Save() => CorePlatform.ObjectMgr.SaveProject(Handle);
         public event ProjectEventHandler DirtyChanged { add { } remove { } }
         public event ProjectEventHandler ActiveApplicationChanged { add { } remove { } }
         public void SetDirty() { }
         public void SelectSVNode(ISVNode node, bool addToSelection) { }
+        public void GetProfile(out Profile profile, out string stProfileName) => CorePlatform.ObjectMgr.GetProfile(Handle, out profile, out stProfileName);
     }
 
     internal abstract class TestObject : IObject

@@ -6,8 +6,10 @@ using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.DiagramEditor.ModulePages.AllParameters;
 using Evsatro.DiagramEditor.ModulePages.ComConnector;
+using Evsatro.DiagramEditor.ModulePages.Heads;
 using Evsatro.DiagramEditor.ModulePages.Profibus.Dpv1;
 using Evsatro.DiagramEditor.ModulePages.ProfibusModules;
+using Evsatro.DiagramEditor.ModulePages.RedundancyLink;
 using Xunit;
 
 namespace Tests.Parts
@@ -36,9 +38,17 @@ namespace Tests.Parts
                 + string.Concat(new[] { 0, 6, 10, 12, 13 }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:DINT'><Name>P" + id + "</Name><Default>0</Default></Parameter>"))
                 + Choice(1, "Type", "0", "RS-232", "1", "RS-485") + Choice(2, "Baudrate", "9600", "9600", "115200", "115200") + Choice(3, "Parity", "0", "None", "1", "Even")
                 + Choice(4, "DataBits", "8", "8", "7", "7") + Choice(5, "StopBits", "1", "1", "2", "2") + Choice(7, "Mode", "0", "Normal", "1", "Extended") + "</Connector>");
+            // A Modbus head: its hot swap mode and whether the application stops without communication.
+            Write(folder, "modbushead", 43, Evsatro.Devices.ShapeControllers.Modules.NX5100.DeviceIdentificationId, "<Connector ModuleType='43' Role='Child' Interface='Nexto.NX5100'>"
+                + Choice(2147483744, "HotSwap", "0", "Disabled", "1", "Enabled") + "<Parameter ParameterId='2147605049' Type='std:BOOL'><Name>StopApplicationIfNoComm</Name><Default>TRUE</Default></Parameter></Connector>");
+            Write(folder, "noparams", 40, "PG 0002", "<Connector ModuleType='40' Role='Child'><Parameter ParameterId='1' Type='std:UINT'><Name>Timeout</Name><Default>100</Default></Parameter></Connector>");
+            // A redundancy link module: the offsets (10-13) and lengths (6-9) of its redundant M, I and Q areas.
+            Write(folder, "redlink", 44, "PG 0044", "<Category>44000</Category><Connector ModuleType='49168' Role='Child'>"
+                + string.Concat(Enumerable.Range(6, 8).Select(id => "<Parameter ParameterId='" + id + "' Type='std:UDINT'><Name>P" + id + "</Name><Default>" + (id < 10 ? 16 : 0) + "</Default><Min>0</Min><Max>4096</Max></Parameter>"))
+                + "</Connector>");
         }
 
-        private static string Choice(int id, string name, string first, string firstText, string second, string secondText) =>
+        private static string Choice(long id, string name, string first, string firstText, string second, string secondText) =>
             "<Parameter ParameterId='" + id + "' Type='std:DINT'><Name>" + name + "</Name><Default>" + first + "</Default><Enum Value='" + first + "'>" + firstText
             + "</Enum><Enum Value='" + second + "'>" + secondText + "</Enum></Parameter>";
 
@@ -65,6 +75,14 @@ namespace Tests.Parts
 
             Assert.IsType<AllParametersDeviceEditor>(editor);
             Assert.Equal("AllParametersPage", ((IEditorPageAppearance)editor.Pages.Single()).PageIdentifier);
+        }
+
+        [Fact]
+        public void ADeviceWhoseConnectorAllowsNoPageOpensInNoDeviceEditor()
+        {
+            var (project, device) = AddDevice(40, "PG 0002", "Plain");
+
+            Assert.Null(DeviceEditorFrame.OpenDeviceEditor(project.Handle, device));
         }
 
         [Fact]
@@ -99,6 +117,7 @@ namespace Tests.Parts
         {
             var (project, device) = AddDevice(42, Evsatro.Devices.ShapeControllers.Modules.NX5110.DeviceIdentificationId, "Cpu");
             var cpu = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
+
             var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, device, cpu).OfType<ComConnectorEditor>().Single();
             editor.Reload();
             var baudrate = (ComboBox)editor.Pages.Single().Control.Controls.Find("cmbBaudrate", true).Single();
@@ -106,6 +125,41 @@ namespace Tests.Parts
             editor.Save(true);
 
             Assert.Equal("115200", ProfibusDevices.Connector(project, device, 60002).HostParameterSet.GetParameter(2).Value);
+        }
+
+        [Fact]
+        public void AModbusHeadOpensInItsParametersPageAndSavesWhetherTheApplicationStopsWithoutCommunication()
+        {
+            var (project, device) = AddDevice(43, Evsatro.Devices.ShapeControllers.Modules.NX5100.DeviceIdentificationId, "Head");
+
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, device);
+            Assert.IsType<HeadDeviceEditor>(editor);
+            var stop = (CheckBox)editor.Pages.Single().Control.Controls.Find("stopApplicationIfNoConnections", true).Single();
+            Assert.True(stop.Checked);
+            stop.Checked = false;
+            editor.Save(true);
+
+            Assert.Equal("FALSE", ProfibusDevices.Connector(project, device, 43).HostParameterSet.GetParameter(2147605049).Value, ignoreCase: true);
+        }
+
+        [Fact]
+        public void ARedundancyLinkOpensInItsParametersPageWhichSavesAChangedArea()
+        {
+            var (project, device) = AddDevice(44, "PG 0044", "Link");
+
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, device);
+            Assert.IsType<RedundancyDeviceEditor>(editor);
+            var length = (NumericUpDown)editor.Pages.Single().Control.Controls.Find("nudMLength", true).Single();
+            Assert.Equal(16, length.Value);
+            // The page saves its changes once shown, as the frame shows it.
+            using (var window = new Form())
+            {
+                window.Controls.Add(editor.Pages.Single().Control);
+                window.Show();
+                length.Value = 32;
+            }
+
+            Assert.Equal("32", ProfibusDevices.Connector(project, device, 49168).HostParameterSet.GetParameter(6).Value);
         }
     }
 }

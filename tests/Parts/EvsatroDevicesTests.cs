@@ -234,6 +234,29 @@ namespace Tests.Parts
             Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
         }
 
+        [Fact]
+        public void AProfibusHeadReadsAndWritesItsGroupFlagsAsBitsOfOneByte()
+        {
+            var project = CorePlatform.CreateProject();
+            string headId = ProfibusHelper.NX5210DeviceId;
+            Install("nx5210", headId, "<Connector ModuleType='40' Role='Child' Interface='Common.DP'>" + Parameter(327681, "3") + Parameter(524288, "FALSE")
+                + "<Parameter ParameterId='327680' Type='TSlavePrmSet'>" + Component("minTsdr", "11") + Component("stationStatus", "136") + Component("wdFact1", "1")
+                + Component("wdFact2", "1") + Component("group", "5") + "</Parameter></Connector>");
+            var head = ProfibusDevices.Add(project, project.Plc, 4098, headId, "Head");
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(new[] { typeof(Evsatro.Devices.ModuleBindings.Profibus.Heads.Nexto.NX5210DpParametersBinding) });
+            var binding = (Evsatro.Devices.ModuleBindings.Profibus.Heads.Nexto.NX5210DpParametersBinding)adapter.LoadDevices(project.Handle, head, false).Single();
+
+            Assert.Equal(new[] { true, false, true, false }, new[] { binding.GroupEnabled1, binding.GroupEnabled2, binding.GroupEnabled3, binding.GroupEnabled4 });
+            binding.GroupEnabled2 = true;
+            adapter.SaveDevice(binding);
+
+            Assert.Equal("7", ProfibusDevices.Connector(project, head, 40).HostParameterSet.GetParameter(327680).SubElements["group"].Value);
+        }
+
+        private static string Component(string name, string value) =>
+            "<Component Identifier='" + name + "' Type='std:BYTE'><Default>" + value + "</Default></Component>";
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 
@@ -243,6 +266,14 @@ namespace Tests.Parts
             System.IO.Directory.CreateDirectory(folder);
             System.IO.File.WriteAllText(System.IO.Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + id
                 + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + file + "</Name>" + connector + "</DeviceDescription>");
+        }
+
+        [Fact]
+        public void IoMappingTakesAPlainVariableNameAndRefusesALiteral()
+        {
+            CorePlatform.Get<IEngine>();
+            Assert.False(Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers.UtilIoMapping.IsInvalidValue("Motor_On"));
+            Assert.True(Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers.UtilIoMapping.IsInvalidValue("16#FF"));
         }
     }
 }

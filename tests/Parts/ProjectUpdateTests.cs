@@ -66,10 +66,10 @@ namespace Tests.Parts
             var status = (ITargetUpdateInformationProvider)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
 
             // The confirmations let the console run go on (ShowConfirmationMessage asks nothing without a UI);
-            // no class serves the legacy update command the first phase ends with.
+            // the legacy update the first phase ends with, 048's older CustomizedUpdateProject, is not in the build yet.
             var error = Assert.Throws<ArgumentException>(() => command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }));
 
-            Assert.Contains(CodeBase.Guids.CommandGuids.LegacyProjectUpdateCommandGuid.ToString(), error.Message);
+            Assert.Contains("5e1d613e-c3d9-4a45-8c42-6f534983d90b", error.Message);
             var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
             Assert.Equal("1.0.0.0", plc.DeviceIdentification.Version);
             Assert.Equal("Plant 1", plc.Attributes["Owner"]);
@@ -138,6 +138,47 @@ namespace Tests.Parts
             Assert.True(filter.Match(Description("<Device>", 4096)));
             Assert.False(filter.Match(Description("<Device hideInCatalogue='true'>", 4096)));
             Assert.False(filter.Match(Description("<Device>", 64)));
+        }
+
+        [Fact]
+        public void TheTargetDialogsProfileProviderReadsTheProfileTheProjectInformationNames()
+        {
+            var project = Start();
+            var provider = CorePlatform.Get<IProfileProvider>();
+            Assert.Null(provider.GetProfileNameFrom(project.Stub(project.Plc)));
+
+            var info = new _3S.ElreVia.ProjectInfoObject.ProjectInfoObject();
+            info.PutValue("Project Profile", "Basic");
+            CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, Evsatro.Utilities.CodesysGuids.ProjectInfoObjectGuid, info, "Project Information", -1);
+
+            Assert.Equal("Basic", provider.GetProfileNameFrom(project.Stub(project.Plc)));
+        }
+
+        [Fact]
+        public void TheLastActionSavesClosesAndReopensTheProject()
+        {
+            var project = Start();
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }).Create();
+            var projects = CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            var steps = new System.Collections.Generic.List<string>();
+            _3S.ElreVia.Core.Objects.ProjectSavingEventHandler saving = (s, e) => steps.Add("saved " + e.ProjectHandle);
+            _3S.ElreVia.Core.PrimaryProjectSwitchedEventHandler switched = (o, n) => steps.Add((o == project ? "closed" : "opened") + " " + project.Handle);
+            CorePlatform.ObjectMgr.ProjectSaving += saving;
+            projects.PrimaryProjectSwitched += switched;
+
+            var action = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{B066172E-9D5F-4279-977F-3FB6563FFCDE}"));
+            try
+            {
+                Assert.Equal(UpdateControl.Continue, action.Execute(context));
+            }
+            finally
+            {
+                CorePlatform.ObjectMgr.ProjectSaving -= saving;
+                projects.PrimaryProjectSwitched -= switched;
+            }
+
+            Assert.Equal(new[] { "saved " + project.Handle, "closed " + project.Handle, "opened " + project.Handle }, steps);
+            Assert.Same(project, projects.PrimaryProject);
         }
 
         /// <summary>

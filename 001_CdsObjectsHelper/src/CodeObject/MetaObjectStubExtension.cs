@@ -51,6 +51,11 @@ namespace CodeObject
         /// <summary>Whether the stub still names an object of its project.</summary>
         public static bool Exists(this IMetaObjectStub stub) => stub != null && AP.Deps.ObjectMgr.ExistsObject(stub.ProjectHandle, stub.ObjectGuid);
 
+        public static bool Exists(this ObjectRef reference) => AP.Deps.ObjectMgr.ExistsObject(reference.ProjectHandle, reference.ObjectGuid);
+
+        public static T To<T>(this ObjectRef reference, bool isToModify = false)
+            where T : class => reference.ToStub().To<T>(isToModify);
+
         public static IEnumerable<IMetaObjectStub> GetChildren(this IMetaObjectStub stub) => stub.GetChildren<object>();
 
         public static TObject ToObject<TObject>(this IMetaObjectStub stub, bool isToModify = false)
@@ -94,5 +99,17 @@ namespace CodeObject
 
         /// <summary>The project the stub's object stands in.</summary>
         public static _3S.ElreVia.Core.IProject GetProject(this IMetaObjectStub stub) => AP.Deps.Engine.Projects.GetProjectByHandle(stub.ProjectHandle);
+
+        public static bool IsType<TObject>(this IMetaObjectStub stub) => stub.Is<TObject>();
+
+        public static IEnumerable<IMetaObjectStub> WhereIsAnyTypes<TObject1, TObject2>(this IEnumerable<IMetaObjectStub> stubs) => stubs.Where(stub => stub.Is<TObject1>() || stub.Is<TObject2>());
+
+        /// <summary>The stubs whose objects stand under the PLC device of the reference's object.</summary>
+        public static IEnumerable<IMetaObjectStub> WhereAreDescendantsFromPlc(this IEnumerable<IMetaObjectStub> stubs, IMetaObjectStub referenceStub)
+        {
+            IMetaObjectStub plc = referenceStub.GetPlcDeviceFrom();
+            return stubs.Where(stub => plc != null && stub.GetPlcDeviceFrom() is IMetaObjectStub stubPlc
+                && stubPlc.ProjectHandle == plc.ProjectHandle && stubPlc.ObjectGuid == plc.ObjectGuid);
+        }
     }
 }

@@ -22,13 +22,16 @@ namespace CodeBase.Guids
         /// </summary>
         public static readonly Guid PasteCommandGuid = new Guid("{73A7678B-2707-44f6-963B-8A4B3C05A331}");
 
-        public static readonly Guid CloseCommandGuid = new Guid("{4e8a2c61-9d3b-4f7e-b215-6a0c3e9d7b48}");
+        /// <summary>
+        /// The host's close command (048's CustomizedCloseCommand names it as the one it takes the place of).
+        /// </summary>
+        public static readonly Guid CloseCommandGuid = new Guid("{7B7D5056-5CD3-4132-9E49-D64781BF4A7C}");
 
         /// <summary>
-        /// The older project update, run by the update pipeline with the new id, version, profile
-        /// and "noui".
+        /// The older project update, 048's older generation's CustomizedUpdateProject, run by the
+        /// update pipeline with "device", the new id, version, profile and "noui".
         /// </summary>
-        public static readonly Guid LegacyProjectUpdateCommandGuid = new Guid("{a61f3d8b-2c7e-4b95-8e04-3f9d1c6b7a25}");
+        public static readonly Guid LegacyProjectUpdateCommandGuid = new Guid("{5e1d613e-c3d9-4a45-8c42-6f534983d90b}");
 
         /// <summary>
         /// The host's PLCopenXML import command (004's ImportPLCopenXMLCommand); the product's
@@ -90,5 +93,35 @@ namespace CodeBase.Guids
         /// The host's command that runs a script file.
         /// </summary>
         public static readonly Guid ExecuteScriptCommand = new Guid("{b95b86c1-e203-4b01-9cdc-745bc26ff0a0}");
+
+        /// <summary>
+        /// The host's generate-code command.
+        /// </summary>
+        public static readonly Guid GenerateCodeCommandGuid = new Guid("{2aca1cfd-c5b0-420f-904e-96ee3754d8f4}");
+
+        /// <summary>
+        /// The product's library browser command (048 ProductLibraryCommand).
+        /// </summary>
+        public static readonly Guid ProductLibraryCommandGuid = new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}");
+
+        /// <summary>
+        /// The product's project update command (049 UpdateProjectActiveApplication).
+        /// </summary>
+        public static readonly Guid ProjectUpdateCommandGuid = new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}");
+
+        /// <summary>
+        /// The host's command that shows the devices view.
+        /// </summary>
+        public static readonly Guid ViewDevicesCommandGuid = new Guid("{02183933-9f79-4949-a0b3-8a577411a091}");
+
+        /// <summary>
+        /// The host's command that shows the POUs view.
+        /// </summary>
+        public static readonly Guid ViewPOUsCommandGuid = new Guid("{5944f993-4631-43d5-8a84-2af6fa8dc830}");
+
+        /// <summary>
+        /// The host's command that shows the messages view.
+        /// </summary>
+        public static readonly Guid ViewMessagesCommandGuid = new Guid("{c04dc16b-00ee-49b8-8be9-6f8254c53fba}");
     }
 }

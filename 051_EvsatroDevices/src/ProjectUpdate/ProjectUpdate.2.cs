@@ -29,12 +29,11 @@ namespace Evsatro.Devices.ProjectUpdate
     using CodeBase.Helper;
     using CodeBase.Objects;
     using CodeBase.Utils;
-    using CodeBus.Can;
-    using CodeBus.Ethernet;
     using CodeObject;
     using Configurations.Helpers;
     using DeviceBinding;
-    using DeviceBinding.ParameterBinding;
+    using CodeBase.DeviceBinding;
+    using CodeBase.DeviceBinding.ParameterBinding;
     using DeviceService;
     using DiagramEditor;
     using Key;
@@ -49,6 +48,12 @@ namespace Evsatro.Devices.ProjectUpdate
     using ShapeControllers.DevicesBase;
     using ShapeControllers.Modules;
     using Utilities;
+    using AP = Evsatro.Devices.AP;
+    using Customization = CodeBase.Customization;
+    using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
+    using IOsConnector = Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
+    using LibraryHelper = CodeBase.Helper.LibraryHelper;
+    using Strings = Evsatro.Resources.Strings;
 
     [TypeGuid("{2A412428-3F64-4E96-87F0-BD80A8689C7B}")]
     [SuppressMessage(

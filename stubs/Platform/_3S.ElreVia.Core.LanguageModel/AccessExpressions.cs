@@ -1,12 +1,7 @@
-// Stand-in for the host platform: the expressions that name a variable or a member of a
-// structure, an expression's resolved identifier, and a user-defined type by its name.
+// Stand-in for the host platform: the expression of a member of a structure, an expression's
+// resolved identifier, and a user-defined type by its name (IVariableExpression is in IExpression.cs).
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public interface IVariableExpression : IExpression
-    {
-        string Name { get; }
-    }
-
     /// <summary>A member access: Left.Right.</summary>
     public interface ICompoAccessExpression : IExpression
     {
