@@ -27,7 +27,7 @@ namespace Evsatro.Devices.Profiles
             }
 
             IDeviceIdentification devIdent = referenceStub.GetPlcDeviceIdentificationFrom();
-            if(AP.OemFeatures.IsMachineConfiguration(devIdent))
+            if(AP.Deps.OemFeatures.IsMachineConfiguration(devIdent))
             {
                 return true;
             }
