@@ -49,5 +49,18 @@ namespace CodeBase
                 e.Cancel = true;
             }
         }
+
+        /// <summary>
+        /// Writes the values of the source's parameters into the target's parameters of the same
+        /// ids; a parameter only one of the two sets has is left as it is.
+        /// </summary>
+        public static void ReplaceValuesOfAllParameters(_3S.ElreVia.DeviceObject.IParameterSet target, _3S.ElreVia.DeviceObject.IParameterSet source)
+        {
+            foreach (_3S.ElreVia.DeviceObject.IParameter parameter in source)
+            {
+                if (target.Contains(parameter.Id))
+                    target.GetParameter(parameter.Id).Value = parameter.Value;
+            }
+        }
     }
 }
