@@ -66,5 +66,11 @@ namespace CodeBase
                 Devicer.IsDevice(identification, type, deviceId)
                 && (identification.Version == version || identification.Version.StartsWith(version + ".", StringComparison.Ordinal)));
         }
+
+        /// <summary>Whether the identification has the id and the version; an empty version matches any.</summary>
+        public static bool IsMatch(IDeviceIdentification identification, string deviceId, string version)
+        {
+            return identification.Id == deviceId && (string.IsNullOrEmpty(version) || identification.Version == version);
+        }
     }
 }
