@@ -138,6 +138,103 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheRegistryMakesEachKindOfDeviceWithItsShapeAndDataAndNoneForAnUnknownId()
+        {
+            CorePlatform.Get<IEngine>();
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+            var configuration = Evsatro.Devices.DeviceData.Configuration.CreateEmpty();
+
+            foreach (var name in new[] { "NX3030", "NX4000", "NX9001", "NX9202", "NX8000" })
+            {
+                var id = System.Guid.NewGuid();
+                var device = DeviceBuilder.CreateDeviceFromTypeName(name, id, configuration);
+                Assert.Equal(name, device.Shape.Name);
+                Assert.Equal(id, device.Data.UniqueId);
+                Assert.Same(device.Data, configuration.GetDevice(id));
+                // The device of a diagram shape is found again by the shape's name.
+                Assert.Equal(device.DeviceDataType, DeviceBuilder.GetDataTypeForShape(device.Shape.ShapeObject));
+            }
+
+            var cable = (Evsatro.Devices.ShapeControllers.DevicesBase.CableBase)DeviceBuilder.CreateDeviceFromTypeName("NX9202", System.Guid.NewGuid(), configuration);
+            Assert.IsType<Nevron.Diagram.NRoutableConnector>(cable.Shape.ShapeObject);
+            DeviceBuilder.ProtectFromDelete(cable);
+            Assert.True(((Nevron.Diagram.NShape)DeviceBuilder.CreateDeviceFromData(cable.Data).Shape.ShapeObject).Protection.Delete);
+            Assert.Null(DeviceBuilder.CreateDeviceFromId("0000 FFFF", System.Guid.NewGuid(), configuration));
+        }
+
+        [Fact]
+        public void TheProductListNamesTheRackOfAModuleWithTheModulesInIt()
+        {
+            var project = CorePlatform.CreateProject(new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "PLC" } });
+            var engine = CorePlatform.Get<IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+            var configuration = Evsatro.Devices.DeviceData.Configuration.CreateEmpty();
+            var rackGuid = System.Guid.NewGuid();
+            var moduleId = Evsatro.Devices.ShapeControllers.Modules.NX4000.DeviceIdentificationId;
+            Install("nx4000", moduleId, "<OrderNumber>NX4000</OrderNumber><Connector ModuleType='40' Role='Child' Interface='Nexto.CYTATRO'></Connector>");
+            var moduleGuid = ProfibusDevices.Add(project, project.Plc, 4098, moduleId, "Module");
+            var rack = DeviceBuilder.CreateDeviceFromTypeName("NX9001", rackGuid, configuration);
+            var module = DeviceBuilder.CreateDeviceFromTypeName("NX4000", moduleGuid, configuration);
+            module.Data.ParentUniqueId = rackGuid;
+            ((Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)rack.Data).Slots[0] = moduleGuid;
+
+            // The configuration is kept in the project's auxiliary file, where the product list reads it.
+            var file = new System.IO.MemoryStream();
+            using (var writer = System.Xml.XmlWriter.Create(file))
+            {
+                writer.WriteStartElement("DiagramEditor");
+                configuration.SaveToStream(writer);
+                writer.WriteElementString("Positions", string.Empty);
+                writer.WriteEndElement();
+            }
+            file.Seek(0, System.IO.SeekOrigin.Begin);
+            CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, Evsatro.Devices.DeviceData.Configuration.GetAuxiliaryFileName(project.Plc), file);
+
+            var products = Evsatro.Devices.Products.ProductHelper.GetProducts(project.Handle, moduleGuid, Evsatro.Devices.Products.ProductOptions.None).ToList();
+            var listed = Assert.IsType<Evsatro.Devices.Products.Rack>(Assert.Single(products));
+            Assert.Equal("NX9001", listed.Name);
+            Assert.Equal("NX4000", Assert.Single(listed.Modules).Name);
+        }
+
+        [Fact]
+        public void TheCallbackProviderBuildsItsListAndFunctionBlockWithItsMethodsAndRefusesNoApplication()
+        {
+            var project = CorePlatform.CreateProject();
+            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.CallbackVfInitFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
+
+            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+
+            Assert.Contains("Callback_vfInit_FB", (string)model.Element("global-interface").Element("interface"));
+            var fb = model.Elements("pou").Single(p => (string)p.Attribute("name") == "Callback_vfInit_FB");
+            Assert.Equal(new[] { "EventCallback", "FB_Init", "FB_Exit", "RegisterEvent", "UnregisterEvent" },
+                model.Elements("pou").Where(p => (string)p.Attribute("parent-id") == (string)fb.Attribute("id")).Select(p => (string)p.Attribute("name")));
+            Assert.ThrowsAny<System.ArgumentException>(() => Evsatro.Devices.FunctionBlocks.CallbackVfInitFactory.Create(project.Stub(project.Plc), System.Guid.Empty));
+        }
+
+        [Fact]
+        public void TheFunctionProvidersBuildTheInitFunctionAndItsCallForTheProjectsCpuAndRefuseABadHandle()
+        {
+            // The CPU is the PLC device the application stands under; its option to initialise the function blocks is on.
+            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject();
+            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 1, ModuleType = 40 }.Add(0x8500000F, "TRUE"));
+            var project = CorePlatform.CreateProject(cpu);
+
+            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(project.Handle, project.ActiveApplication);
+            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+
+            var function = model.Elements("pou").Single();
+            Assert.Equal("FunctionFBInt", (string)function.Attribute("name"));
+            Assert.Contains("FUNCTION FunctionFBInt : INT", (string)function.Element("interface"));
+
+            // The init function block's method calls it, as the CPU's option asks.
+            provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.ExecuteAllVFInitLanguageModelFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
+            model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+            Assert.Equal("FunctionFBInt();", (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == "Execute_All_VFInit").Element("body"));
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
+        }
+
+        [Fact]
         public void AProfibusHeadReadsAndWritesItsGroupFlagsAsBitsOfOneByte()
         {
             var project = CorePlatform.CreateProject();
