@@ -9,7 +9,7 @@ using System.Globalization;
 namespace Veltebex.PIDControl
 {
 	[TypeGuid(PIDControlGuid)]
-	public class PIDControlEditor : IEditorView, IHasOnlineMode2
+	public class PIDControlEditor : IEditorView, IEditor, IHasOnlineMode2
 	{
 		public const string PIDControlGuid = "afe62232-67d4-4dae-b305-c89500f36950";
 		private PIDControlEditorControl _control;

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Printing;
 using _3S.ElreVia.Core.Views;
 using Evsatro.Devices.DeviceData;

@@ -138,12 +138,14 @@ namespace _3S.ElreVia.Frame
         internal void ShowEditorView(Core.Views.IEditorView view, Core.Objects.IMetaObjectStub stub)
         {
             view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
-            view.Reload();
-            ((EditorManager)Engine.EditorManager).OpenEditor(view);
+            // A view that is its own editor is held as such, else the editor it hands out.
+            var editor = view as Core.Objects.IEditor ?? view.Editor;
+            editor.Reload();
+            ((EditorManager)Engine.EditorManager).OpenEditor(editor);
             var window = new Form { Text = stub.Name, Size = new Size(800, 500), ContextMenuStrip = ContextCommands() };
             view.Control.Dock = DockStyle.Fill;
             window.Controls.Add(view.Control);
-            window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(view);
+            window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(editor);
             window.Show(this);
         }
 
