@@ -2,6 +2,7 @@ using _3S.ElreVia.Core.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using static Evsatro.DiagramEditor.AP;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.TraceObject;

@@ -5,6 +5,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.PlcLogicObject;
+using static Evsatro.DiagramEditor.AP;
 using CodeBase.Extensions;
 
 

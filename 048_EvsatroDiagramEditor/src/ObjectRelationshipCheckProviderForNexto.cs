@@ -2,6 +2,7 @@ using System;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using Evsatro.Devices;
+using static Evsatro.DiagramEditor.AP;
 
 
 namespace Evsatro.DiagramEditor
