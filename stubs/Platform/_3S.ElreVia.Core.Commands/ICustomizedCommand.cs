@@ -47,4 +47,30 @@ namespace _3S.ElreVia.Core.Commands
 
         string[] CreateBatchArguments(int index, bool invokedByContextMenu, IListCommand originalCommand);
     }
+
+    /// <summary>A customization of a toggle command: besides what a standard command's gives, its check mark.</summary>
+    public interface ICustomizedToggleCommand : ICustomizedCommand
+    {
+        Guid GetCategory(ICommand originalCommand);
+
+        string GetName(ICommand originalCommand);
+
+        string GetDescription(ICommand originalCommand);
+
+        string GetToolTipText(ICommand originalCommand);
+
+        bool GetEnabled(ICommand originalCommand);
+
+        bool IsVisible(bool isContextMenu, ICommand originalCommand);
+
+        string[] GetBatchCommand(ICommand originalCommand);
+
+        string[] CreateBatchArguments(bool isInvokedByContextMenu, IToggleCommand originalCommand);
+
+        void ExecuteBatch(string[] arguments, ICommand originalCommand);
+
+        bool GetChecked(IToggleCommand originalCommand);
+
+        bool GetRadioCheck(IToggleCommand originalCommand);
+    }
 }

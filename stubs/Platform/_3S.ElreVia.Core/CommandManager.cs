@@ -77,6 +77,8 @@ namespace _3S.ElreVia.Core
                 // A customization of the command runs in its place, handed the original.
                 if (GetCustomizedCommand(commandGuid) is ICustomizedStandardCommand customized)
                     customized.ExecuteBatch(arguments, typed);
+                else if (GetCustomizedCommand(commandGuid) is ICustomizedToggleCommand customizedToggle)
+                    customizedToggle.ExecuteBatch(arguments, typed);
                 else if (typed != null)
                     typed.ExecuteBatch(arguments);
                 else
