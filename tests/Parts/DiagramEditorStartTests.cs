@@ -1,0 +1,27 @@
+using _3S.ElreVia.Core;
+using Evsatro.Devices;
+using Evsatro.DiagramEditor;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class DiagramEditorStartTests
+    {
+        [Fact]
+        public void TheDevicesLoaderGivesABuiltInDeviceTheTypeAndVersionOfItsNewestInstalledDescription()
+        {
+            CorePlatform.Get<IEngine>();
+            string id = Evsatro.Devices.ShapeControllers.Modules.NJ2001.DeviceIdentificationId;
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorStartTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "nj2001.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>"
+                + id.ToLowerInvariant() + "</Id><Version>99.0.0.0</Version></DeviceIdentification><Name>nj2001</Name></DeviceDescription>");
+
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+
+            var device = DeviceBuilder.FindDeviceById(id);
+            Assert.Equal(4098, device.DeviceType);
+            Assert.Equal("99.0.0.0", device.DeviceVersion);
+        }
+    }
+}
