@@ -8,7 +8,7 @@ namespace Evsatro.DiagramEditor
     using global::ProjectUpdate;
 
     [TypeGuid("{F497C205-C3BD-4ACC-AB16-25F2C0D0B13D}")]
-    internal class TargetUpdateConstraints : ITargetUpdateConstraints
+    internal class TargetUpdateConstraints : ITargetUpdateConstraints, IUpdateValidator
     {
         /// <summary>
         /// Unknown current CPU yields false, so no update target is accepted.
@@ -49,6 +49,11 @@ namespace Evsatro.DiagramEditor
             }
 
             return false;
+        }
+
+        public bool IsAcceptedProfile(IDeviceIdentification currentPlc, string profileName)
+        {
+            return IsAcceptedProfile(currentPlc, profileName, false);
         }
     }
 }

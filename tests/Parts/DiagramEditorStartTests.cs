@@ -23,5 +23,16 @@ namespace Tests.Parts
             Assert.Equal(4098, device.DeviceType);
             Assert.Equal("99.0.0.0", device.DeviceVersion);
         }
+
+        [Fact]
+        public void TheProjectUpdatesValidatorRefusesAControllerOfNoKnownCpu()
+        {
+            CorePlatform.Get<IEngine>();
+            var validator = _3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.CreateInstance<ProjectUpdate.IUpdateValidator>(new System.Guid("{F497C205-C3BD-4ACC-AB16-25F2C0D0B13D}"));
+            var unknown = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "0000 0099", Version = "1.0.0.0" };
+
+            Assert.False(validator.IsAcceptedDevice(unknown, unknown));
+            Assert.False(validator.IsAcceptedProfile(unknown, "MasterTool IEC XE 3.77"));
+        }
     }
 }
