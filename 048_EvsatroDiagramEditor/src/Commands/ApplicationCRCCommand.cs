@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
 using CodeBase;
 using CodeBase.Helper;

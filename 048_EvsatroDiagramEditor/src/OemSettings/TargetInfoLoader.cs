@@ -15,6 +15,7 @@ using OEMSettings;
 using Evsatro.Devices;
 
 using static CodeBase.ProductDef;
+using IDeviceRepository = _3S.ElreVia.DeviceObject.IDeviceRepository;
 
 namespace Evsatro.DiagramEditor.OemSettings;
 
