@@ -20,6 +20,7 @@ namespace Evsatro.DiagramEditor
 
     using CdsObjectsHelper;
     using CdsObjectsHelper.Editors;
+    using CdsObjectsHelper.Devices;
 
     using CodeBase.CommonInterfaces;
 

@@ -10,6 +10,12 @@ namespace _3S.ElreVia.Core.LanguageModel
         IExpression Right { get; }
     }
 
+    /// <summary>An index access: Var[...].</summary>
+    public interface IIndexAccessExpression : IExpression
+    {
+        IExpression Var { get; }
+    }
+
     public interface IExpression6 : IExpression
     {
         /// <summary>What the expression's identifier was resolved to; null when it is not resolved.</summary>
