@@ -174,13 +174,16 @@ namespace Tests.Parts
             var timer = new Timer { Interval = 50 };
             timer.Tick += (sender, e) =>
             {
-                foreach (var dialog in Application.OpenForms.OfType<Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm>().ToList())
+                foreach (var dialog in Application.OpenForms.OfType<Evsatro.Forms.ModulePages.CPU.CpuParametersMemoryCardForm>().Where(d => d.Modal && d.Visible).ToList())
                 {
-                    timer.Dispose();
                     dialog.PathToApplication = @"App\Application.crc";
                     dialog.DialogResult = DialogResult.OK;
                 }
             };
+            // forms other tests left behind are finalized and their messages handled before the modal loop starts
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
+            Application.DoEvents();
             timer.Start();
             try
             {
@@ -188,6 +191,7 @@ namespace Tests.Parts
             }
             finally
             {
+                timer.Dispose();
                 System.IO.File.Delete("Nexto.mcf");
             }
 
