@@ -321,12 +321,16 @@ namespace CodeBase.DeviceBinding
 
         private static IParameterSet FindParameterSet(Type deviceBindingType, IDeviceObject device)
         {
+            return FindConnector(deviceBindingType, device)?.HostParameterSet;
+        }
+
+        private static IConnector FindConnector(Type deviceBindingType, IDeviceObject device)
+        {
             var connectorBind = (ConnectorBindAttribute)deviceBindingType.GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
             var match = (DeviceMatchAttribute)deviceBindingType.GetCustomAttributes(typeof(DeviceMatchAttribute), true).FirstOrDefault();
-            IConnector connector = connectorBind != null
+            return connectorBind != null
                 ? connectorBind.FindConnector(device.Connectors)
                 : match != null ? match.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
-            return connector?.HostParameterSet;
         }
 
         /// <summary>
@@ -429,13 +433,28 @@ namespace CodeBase.DeviceBinding
                 descriptions = _descriptions[type] = new Dictionary<string, PropertyDescription>();
             }
 
+            foreach (PropertyInfo property in type.GetProperties(PropertyFlags).Where(property => property.IsDefined(typeof(InterfaceNameBindAttribute), true)))
+            {
+                property.SetValue(binding, FindConnector(type, (IDeviceObject)metaObject.Object)?.VisibleInterfaceName, null);
+            }
+
             foreach (var (property, bind) in GetBoundProperties(type))
             {
                 IDataElement element = Resolve(parameterSet, binding, header, bind.Path, bind.Id, out int bit);
+                if (bind.ExistPropertyName != null)
+                {
+                    type.GetProperty(bind.ExistPropertyName, PropertyFlags).SetValue(binding, element != null, null);
+                }
+
                 if (element == null)
                 {
                     if (bind.IgnoreWhenNonExistent)
                     {
+                        if (bind.DefaultValue != null)
+                        {
+                            property.SetValue(binding, bind.DefaultValue, null);
+                        }
+
                         continue;
                     }
 

@@ -57,5 +57,17 @@ namespace CodeBase.DeviceBinding
         /// Gets or sets a value indicating whether the default check of the value is left out.
         /// </summary>
         public bool IgnoreDefaultVerifier { get; set; }
+
+        /// <summary>
+        /// Gets or sets the name of a bool property of the binding that tells, on load, whether the
+        /// device has the parameter (with <see cref="IgnoreWhenNonExistent"/>).
+        /// </summary>
+        public string ExistPropertyName { get; set; }
+
+        /// <summary>
+        /// Gets or sets the value the property takes on load when the device lacks the parameter
+        /// (with <see cref="IgnoreWhenNonExistent"/>); null leaves the property as it is.
+        /// </summary>
+        public object DefaultValue { get; set; }
     }
 }

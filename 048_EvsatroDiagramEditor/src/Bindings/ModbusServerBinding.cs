@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Protocols.Verifiers;
 
 #endregion

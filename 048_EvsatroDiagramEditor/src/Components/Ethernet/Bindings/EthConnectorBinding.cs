@@ -1,8 +1,9 @@
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
-using AccessProviders = DeviceBinding.AccessProviders;
+using AccessProviders = CodeBase.DeviceBinding.DefaultAccessProviders;
 
 namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
 {
@@ -94,7 +95,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// <summary>
         /// Devices without parameter 14 fall back to static addressing.
         /// </summary>
-        [ParameterBind(14, IgnoreWhenNonExistent = true, DefaultValue = IpMethodEnum.Statical, ExistPropertyName = nameof(HasIpMethod))]
+        [ParameterBind(14, IgnoreWhenNonExistent = true, DefaultValue = IpMethodEnum.FixedIP, ExistPropertyName = nameof(HasIpMethod))]
         public IpMethodEnum IpMethod { get; set; }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System.Linq;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
 
 namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
