@@ -166,6 +166,14 @@ namespace CodeBase.DeviceBinding
         }
 
         /// <summary>
+        /// Returns the description of a bound property of the binding's type (see above).
+        /// </summary>
+        public PropertyDescription GetPropertyDescription(IDeviceBinding deviceBinding, string propertyName)
+        {
+            return GetPropertyDescription(deviceBinding.GetType(), propertyName);
+        }
+
+        /// <summary>
         /// Returns the header of the parameter list of the type, from the device it was last
         /// loaded from, or null.
         /// </summary>
@@ -196,6 +204,18 @@ namespace CodeBase.DeviceBinding
                             CdsObjectsHelper.AP.Deps.CreateMessager().Add(objectRef, verifier.Severity, "{0}", verifier.FullMessage);
                         }
                         while (verifier is IMultipleMessagesVerifier multiple && multiple.MoveNext());
+                    }
+                }
+            }
+
+            foreach (var verifier in deviceBinding.GetType().GetCustomAttributes(true).OfType<global::DeviceBinding.Verifiers.IDevicePropertyVerifier>())
+            {
+                foreach (var message in verifier.Verify(new global::DeviceBinding.Verifiers.DeviceVerifierContext(this, deviceBinding)))
+                {
+                    isValid = false;
+                    if (addMessages)
+                    {
+                        CdsObjectsHelper.AP.Deps.CreateMessager().Add(new ObjectRef(deviceBinding.MetaObject.ProjectHandle, deviceBinding.MetaObject.ObjectGuid), message.Severity, "{0}", message.FullMessage);
                     }
                 }
             }

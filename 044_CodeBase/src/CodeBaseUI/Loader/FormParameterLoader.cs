@@ -67,6 +67,20 @@ namespace CodeBaseUI.Loader
         /// </summary>
         public void LoadControl(string propertyName, Control control, Label label)
         {
+            LoadControl(propertyName, control, label, null);
+        }
+
+        public void LoadControl(string propertyName, Control control)
+        {
+            LoadControl(propertyName, control, null, null);
+        }
+
+        /// <summary>
+        /// As above; a change of the property also checks the properties named in
+        /// <paramref name="dependentProperties"/> again (their values are checked against it).
+        /// </summary>
+        public void LoadControl(string propertyName, Control control, Label label, string[] dependentProperties)
+        {
             PropertyInfo property = DeviceBindingType?.GetProperty(propertyName);
             if (property == null)
             {
@@ -80,7 +94,7 @@ namespace CodeBaseUI.Loader
             }
 
             PropertyDescription description = _adapter.GetPropertyDescription(DeviceBindingType, propertyName);
-            var entry = new Entry { Property = property, Control = control };
+            var entry = new Entry { Property = property, Control = control, Label = label, Dependents = dependentProperties ?? new string[0] };
             _entries.Add(entry);
             if (label != null && !string.IsNullOrEmpty(description?.VisibleName))
             {
@@ -132,9 +146,11 @@ namespace CodeBaseUI.Loader
             {
                 Show(entry);
                 _errorProvider?.SetError(entry.Control, string.Empty);
+                ControlReloaded?.Invoke(this, new PropertyEventArgs(entry.Property.Name));
             }
 
             _isChanged = false;
+            Reloaded?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -287,8 +303,16 @@ namespace CodeBaseUI.Loader
 
             entry.Property.SetValue(DeviceBinding, value);
             _isChanged = true;
-            IDeviceVerifier verifier = _adapter.Verifier(DeviceBinding, entry.Property.Name);
-            _errorProvider?.SetError(entry.Control, verifier?.FullMessage ?? string.Empty);
+            if (_validationSuspended == 0)
+            {
+                foreach (Entry checkedEntry in new[] { entry }.Concat(_entries.Where(other => entry.Dependents.Contains(other.Property.Name))))
+                {
+                    IDeviceVerifier verifier = _adapter.Verifier(DeviceBinding, checkedEntry.Property.Name);
+                    _errorProvider?.SetError(checkedEntry.Control, verifier?.FullMessage ?? string.Empty);
+                }
+            }
+
+            PropertyValueChanged?.Invoke(this, new PropertyEventArgs(entry.Property.Name));
         }
 
         private sealed class Entry
@@ -296,6 +320,10 @@ namespace CodeBaseUI.Loader
             public PropertyInfo Property { get; set; }
 
             public Control Control { get; set; }
+
+            public Label Label { get; set; }
+
+            public string[] Dependents { get; set; }
         }
 
         private sealed class Item
@@ -303,6 +331,80 @@ namespace CodeBaseUI.Loader
             public string Text { get; set; }
 
             public int Value { get; set; }
+        }
+        private int _validationSuspended;
+
+        /// <summary>Raised after <see cref="Reload"/> showed the values read again.</summary>
+        public event EventHandler Reloaded;
+
+        /// <summary>Raised for each control that <see cref="Reload"/> showed again.</summary>
+        public event EventHandler<PropertyEventArgs> ControlReloaded;
+
+        /// <summary>Raised after a control's change went into the binding.</summary>
+        public event EventHandler<PropertyEventArgs> PropertyValueChanged;
+
+        /// <summary>The adapter the loader reads and writes the binding with.</summary>
+        public global::DeviceBinding.IDeviceAdapter Adapter => _adapter;
+
+        /// <summary>Shows or hides the property's control and its label.</summary>
+        public void SetVisible(string propertyName, bool visible)
+        {
+            foreach (Entry entry in _entries.Where(entry => entry.Property.Name == propertyName))
+            {
+                entry.Control.Visible = visible;
+                if (entry.Label != null)
+                {
+                    entry.Label.Visible = visible;
+                }
+            }
+        }
+
+        public void SetLabelText(string propertyName, string text)
+        {
+            foreach (Entry entry in _entries.Where(entry => entry.Property.Name == propertyName && entry.Label != null))
+            {
+                entry.Label.Text = text;
+            }
+        }
+
+        /// <summary>Holds off the checks of changed values until <see cref="ResumeAllValidation"/>.</summary>
+        public void SuspendAllValidation()
+        {
+            _validationSuspended++;
+        }
+
+        public void ResumeAllValidation()
+        {
+            _validationSuspended = Math.Max(0, _validationSuspended - 1);
+        }
+
+        /// <summary>
+        /// Checks every shown property: its own verifiers, then the binding's property verifiers,
+        /// each message at the control of the property it names.
+        /// </summary>
+        public void ValidateAll()
+        {
+            if (DeviceBinding == null)
+            {
+                return;
+            }
+
+            foreach (Entry entry in _entries)
+            {
+                _errorProvider?.SetError(entry.Control, _adapter.Verifier(DeviceBinding, entry.Property.Name)?.FullMessage ?? string.Empty);
+            }
+
+            var context = new global::DeviceBinding.Verifiers.DeviceVerifierContext(_adapter, DeviceBinding);
+            foreach (var verifier in DeviceBindingType.GetCustomAttributes(true).OfType<global::DeviceBinding.Verifiers.IDevicePropertyVerifier>())
+            {
+                foreach (var message in verifier.Verify(context).OfType<global::DeviceBinding.Verifiers.IPropertyMessage>())
+                {
+                    foreach (Entry entry in _entries.Where(entry => entry.Property.Name == message.PropertyName))
+                    {
+                        _errorProvider?.SetError(entry.Control, message.FullMessage);
+                    }
+                }
+            }
         }
     }
 }

@@ -24,6 +24,8 @@ namespace DeviceBinding
         IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, bool toModify, bool ignoreErrors);
 
         void SaveDevice(IDeviceBinding deviceBinding, SaveMode saveMode, DeviceEditorWrapper editor);
+
+        PropertyDescription GetPropertyDescription(IDeviceBinding deviceBinding, string propertyName);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>

@@ -1,13 +1,7 @@
 using System.Globalization;
 using System.Linq;
-using CODESYS.Core.ProductIntegration.VariableInstrumentation;
-using Evsatro.DiagramEditor.Specials.FieldbusSubnets;
-using Evsatro.DiagramEditor.Specials.Slots.ActiveModuleDetection;
 using Evsatro.Devices.Configurations;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.Services;
-using Evsatro.Export;
-using Evsatro.Utilities.Dialogs;
 
 namespace Evsatro.DiagramEditor.Specials.IOsConnector
 {
@@ -15,37 +9,23 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
     using System.Collections.Generic;
     using System.Text.RegularExpressions;
 
-    using _3S.ElreVia.Actions;
-    using _3S.ElreVia.Compiler;
     using _3S.ElreVia.Core;
-    using _3S.ElreVia.Core.Commands.Edit;
-    using _3S.ElreVia.Core.Commands.File;
     using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Languages.Descriptions.St.References;
     using _3S.ElreVia.Core.LanguageModel;
     using _3S.ElreVia.Core.Messages;
     using _3S.ElreVia.Core.Objects;
-    using _3S.ElreVia.Core.Workspace;
     using _3S.ElreVia.DeviceObject;
-    using _3S.ElreVia.Editor;
-    using _3S.ElreVia.ImplicitCast;
-    using _3S.ElreVia.TextIntelligence;
 
     using CodeBase;
     using CodeBase.Extensions;
-    using CodeBase.Filter;
     using CodeBase.Helper;
     using CodeBase.Messages;
 
-    using Specials.CPU;
-    using Specials.ModuleActive;
-    using Specials.OemObjects;
 
     using Evsatro.DiagramEditor.Commands;
     using Evsatro.Devices;
     using Evsatro.Devices.ModuleBindings.CPUs;
 
-    using OnlineWin.CoDeSysReference;
 
     using Protocols.PreventModification;
 

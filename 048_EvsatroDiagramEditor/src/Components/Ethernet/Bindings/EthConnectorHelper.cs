@@ -78,7 +78,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// False when disabled or when automatic addressing is on, so the flags only matter with
         /// static addressing.
         /// </summary>
-        public static bool IsRedundantOrSwitchMode(EthConnectorBinding ethConnectorBind)
+        public static bool IsRedundantOrSwitchMode(this EthConnectorBinding ethConnectorBind)
         {
             if (!HasIpAddressEditable(ethConnectorBind)) { return false; }
             return ethConnectorBind.IsRedundant || ethConnectorBind.IsSwitch;
@@ -119,7 +119,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// that device has no rack position. All other modules use the interface index from
         /// parameter 0.
         /// </summary>
-        public static int GetEthConnectorId(EthConnectorBinding ethConnectorBind)
+        public static int GetEthConnectorId(this EthConnectorBinding ethConnectorBind)
         {
             NetExtensions.Contracts.RequireArgNotNull(ethConnectorBind, nameof(ethConnectorBind));
             IDeviceObject deviceObj = GetEthConnector(ethConnectorBind).GetDeviceObject();
@@ -141,7 +141,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// <summary>
         /// Retorna o conector correspondente ao vinculo de entrda.
         /// </summary>
-        public static IExplicitConnector GetEthConnector(EthConnectorBinding ethConnectorBind)
+        public static IExplicitConnector GetEthConnector(this EthConnectorBinding ethConnectorBind)
         {
             if (ethConnectorBind == null)
             {
@@ -155,7 +155,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// NX5000 connectors get the module name added in parentheses, for example "ETH1 (NX5000)",
         /// so that connectors from different modules can be told apart.
         /// </summary>
-        public static string GetEthConnectorName(EthConnectorBinding ethConnectorBind)
+        public static string GetEthConnectorName(this EthConnectorBinding ethConnectorBind)
         {
             NetExtensions.Contracts.RequireArgNotNull(ethConnectorBind, nameof(ethConnectorBind));
             IDeviceObject deviceObj = GetEthConnector(ethConnectorBind).GetDeviceObject();
@@ -173,7 +173,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// Returns null unless the connector is in redundant or switch mode. Redundant wins when
         /// both flags are set.
         /// </summary>
-        public static string GetModeMessage(EthConnectorBinding ethConnectorBind, string redundantMessage, string switchMessage)
+        public static string GetModeMessage(this EthConnectorBinding ethConnectorBind, string redundantMessage, string switchMessage)
         {
             if (!IsRedundantOrSwitchMode(ethConnectorBind)) return null;
 
@@ -215,7 +215,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
         /// CPU modules hold their Ethernet connectors as direct children, while NX5000 modules use
         /// their own lookup. Any other parent gives an empty sequence.
         /// </summary>
-        public static IEnumerable<IMetaObjectStub> GetEthConnectorsStubsFromParent(IMetaObjectStub parentStub)
+        public static IEnumerable<IMetaObjectStub> GetEthConnectorsStubsFromParent(this IMetaObjectStub parentStub)
         {
             IDeviceIdentification parentDeviceId = Devicer.GetDeviceIdentification(parentStub);
             if (NextoDeviceHelper.IsNextoCpuModule(parentDeviceId))
@@ -227,6 +227,15 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
                 return GetEthConnectorsStubsToNX500From(parentStub);
             }
             return Enumerable.Empty<IMetaObjectStub>();
+        }
+
+        /// <summary>
+        /// The Ethernet connectors of every NX5000 module found from the reference object (the
+        /// modules of the CPU's bus); each module holds its connectors as children.
+        /// </summary>
+        public static IEnumerable<IMetaObjectStub> GetEthConnectorsStubsToNX500From(IMetaObjectStub referenceStub)
+        {
+            return NextoModule.NX5000.GetDevicesFrom(referenceStub).SelectMany(GetEthConnectorsStubs);
         }
     }
 }

@@ -8,10 +8,8 @@ using System.Linq;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using Utility;
-using Utility.Extensions;
 using UtilityUI;
 using UtilityUI.Controls;
-using UtilityUI.Help;
 using Evsatro.DiagramEditor.Components.Ethernet.Bindings;
 using Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers;
 using Evsatro.Devices.Configurations.Helpers;
@@ -297,7 +295,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
                 // ResumeLayout sits in finally so the early returns below still resume layout.
                 EthernetPortParamLayout.SuspendLayout();
 
-                if (!options.HasFlag(EthernetValidationOptions.IpMethod))
+                if (!options.HasFlag(EthernetValidationOptions.SupportIpMethod))
                 {
                     loader.SetVisible("IpMethod", false);
                 }
@@ -315,9 +313,10 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
                 var ipActiveB = CodeBase.Customization.Oem.GetString("Ethernet_IPBActive");
                 var ipNonActiveB = CodeBase.Customization.Oem.GetString("Ethernet_IPBNonActive");
 
-                // In Synchro mode only the main address and PLC B's address stay visible. The two
-                // non-active rows are hidden.
-                if (method == IpMethodEnum.Synchro)
+                // The IP methods are 051's (the values of parameter 14), labelled as its Ethernet helper
+                // labels them. With fixed addresses only the main address and PLC B's address stay
+                // visible. The two non-active rows are hidden.
+                if (method == IpMethodEnum.FixedIP)
                 {
                     ipAddressLabel.Text = ip;
                     Show("IpAddressActivePlcB", ipB);
@@ -326,7 +325,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
                     return;
                 }
 
-                if (method == IpMethodEnum.PlcAActive)
+                if (method == IpMethodEnum.ExchangeIp)
                 {
                     ipAddressLabel.Text = CodeBase.Customization.Oem.GetString("Ethernet_IPActive");
                     Show("IpAddressNonActivePlcA", CodeBase.Customization.Oem.GetString("Ethernet_IPNonActive"));
@@ -335,11 +334,11 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
                     return;
                 }
 
-                // RevertOnce labels the non-active rows with the plain A/B address texts. Revert
+                // SimultaneousIp labels the non-active rows with the plain A/B address texts. ActiveIP
                 // uses the non-active texts instead.
-                if (method == IpMethodEnum.PlcAActiveRevert || method == IpMethodEnum.PlcAActiveRevertOnce)
+                if (method == IpMethodEnum.ActiveIP || method == IpMethodEnum.SimultaneousIp)
                 {
-                    var isReverse = method == IpMethodEnum.PlcAActiveRevertOnce;
+                    var isReverse = method == IpMethodEnum.SimultaneousIp;
                     ipAddressLabel.Text = CodeBase.Customization.Oem.GetString("Ethernet_IPActive");
                     Show("IpAddressNonActivePlcA", isReverse ? ip : ipNonActive);
                     Show("IpAddressNonActivePlcB", isReverse ? ipB : ipNonActiveB);
@@ -347,7 +346,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
                     return;
                 }
 
-                if (method == IpMethodEnum.PlcBActive)
+                if (method == IpMethodEnum.MultipleIp)
                 {
                     ipAddressLabel.Text = ipActive;
                     Show("IpAddressNonActivePlcA", ipNonActive);
@@ -457,7 +456,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
             // The path cost can be edited only while automatic path cost is off.
             portsPathCostNud.Enabled = !autoPortsPathCost.Checked;
 
-            switchoverOnFailureGroupBox.Visible = isEnabled && HasOptionFlag(EthernetValidationOptions.SwitchOverOnFailure);
+            switchoverOnFailureGroupBox.Visible = isEnabled && HasOptionFlag(EthernetValidationOptions.SupportSwitchoverOnFail);
 
             // The RSTP rows need static IP, switch mode and RSTP loop protection all at once.
             SetVisible(isReorderingVisible, "RstpBridgePriority", "RstpMaxAge", "RstpHelloTime", "RstpForwardDelay", "RstpTxHoldCount", "RstpPathCost", "RstpAutoPortsPathCost");

@@ -3,7 +3,6 @@ using System.Linq;
 using _3S.ElreVia.Core.Objects;
 using Evsatro.Devices;
 using CodeObject;
-using Evsatro.DiagramEditor.Components.Ethernet.Bindings.Database;
 using Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers;
 using DeviceBinding;
 using NetExtensions;

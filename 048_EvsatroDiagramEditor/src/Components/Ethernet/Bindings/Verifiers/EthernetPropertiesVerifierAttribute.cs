@@ -1,15 +1,11 @@
-using _3S.ElreVia.BindingEditor;
-using _3S.ElreVia.Core.DeviceIdentification;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Utilities;
 using CodeBase.Enuns;
 using CodeBase.Helper;
-using CodeBase.Helper.LibraryParsers;
 using CodeBase.Objects;
 using CodeBus.Profinet;
 using CodeObject;
-using Devices.SafetySupportLibrary.Extension;
 using DeviceBinding;
 using DeviceBinding.Verifiers;
 using NetExtensions;
@@ -21,9 +17,7 @@ using System.Linq;
 using System.Net;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.NextoConfiguration.Helper;
 using Evsatro.Resources;
-using Evsatro.Utilities.Helper;
 
 namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
 {
@@ -157,7 +151,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
 
             // DHCP is only allowed when the device's options include AllowDhcp. The field's
             // visible name is shown in the message.
-            if (!options.HasFlag(EthernetValidationOptions.AllowDhcp) && ethConnectorBind.IsDhcp)
+            if (!options.HasFlag(EthernetValidationOptions.SupportDhcp) && ethConnectorBind.IsDhcp)
             {
                 var dhcpFieldName = deviceAdapter.GetPropertyDescription(ethConnectorBind, nameof(EthConnectorBinding.IsDhcp)).VisibleName;
                 var message = string.Format(CultureInfo.InvariantCulture, StringsLocal.EthernetHelper_UnsupportedDhcp_Message, dhcpFieldName, ethConnectorBind.Name);
@@ -177,7 +171,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
 
         private void VerifyEnable()
         {
-            var mustBeEnabled = options.HasFlag(EthernetValidationOptions.MustBeEnabled);
+            var mustBeEnabled = options.HasFlag(EthernetValidationOptions.AlwaysEnabled);
             if (!ethConnectorBind.IsEnabled && mustBeEnabled)
             {
                 var message = Format(StringsLocal.Ethernet_MustBeEnabled, ethConnectorBind.Name);
@@ -332,7 +326,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
 
         private void VerifyConflictsBetweenNets(EthConnectorBinding currentEthConnectorBind, EthConnectorInfo infos)
         {
-            if (options.HasFlag(EthernetValidationOptions.IgnoreOptionNetworkConflicts))
+            if (options.HasFlag(EthernetValidationOptions.SupportSameSubnet))
                 return;
 
             // Ports whose address cannot be edited take no part in clash checks, whether as the
@@ -415,7 +409,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
         private void ValidateEthernetData(IDeviceAdapter deviceAdapter, EthConnectorBinding ethConnectorBind, RedundancyInfoEnum redundancyInfo, bool isParentNX5000, out bool isValidSubnet)
         {
             var ipMethod = ethConnectorBind.IpMethod;
-            var isRedundant_3Eth = options.HasFlag(EthernetValidationOptions.Redundant3EthernetAllowed);
+            var isRedundant_3Eth = options.HasFlag(EthernetValidationOptions.SupportEmptyGateway);
 
             var ethData = new EthernetData(ipMethod, isParentNX5000, isRedundant_3Eth);
 
@@ -435,10 +429,10 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
             // this order.
             AddField(EthernetFieldsEnum.SubnetMask);
             AddField(EthernetFieldsEnum.Gateway);
-            AddField(EthernetFieldsEnum.IpAddress);
-            AddField(EthernetFieldsEnum.IpAddressNonActivePlcA);
-            AddField(EthernetFieldsEnum.IpAddressActivePlcB);
-            AddField(EthernetFieldsEnum.IpAddressNonActivePlcB);
+            AddField(EthernetFieldsEnum.IpAActive);
+            AddField(EthernetFieldsEnum.IpANonActive);
+            AddField(EthernetFieldsEnum.IpBActive);
+            AddField(EthernetFieldsEnum.IpBNonActive);
 
             EthernetHelper.ValidateEthernetData(ethData, redundancyInfo);
             // The subnet result is handed back to the caller, but Verify does not read it.
@@ -467,13 +461,13 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
         {
             switch (field)
             {
-                case EthernetFieldsEnum.IpAddress:
+                case EthernetFieldsEnum.IpAActive:
                     return nameof(EthConnectorBinding.IpAddress);
-                case EthernetFieldsEnum.IpAddressActivePlcB:
+                case EthernetFieldsEnum.IpBActive:
                     return nameof(EthConnectorBinding.IpAddressActivePlcB);
-                case EthernetFieldsEnum.IpAddressNonActivePlcA:
+                case EthernetFieldsEnum.IpANonActive:
                     return nameof(EthConnectorBinding.IpAddressNonActivePlcA);
-                case EthernetFieldsEnum.IpAddressNonActivePlcB:
+                case EthernetFieldsEnum.IpBNonActive:
                     return nameof(EthConnectorBinding.IpAddressNonActivePlcB);
                 case EthernetFieldsEnum.SubnetMask:
                     return nameof(EthConnectorBinding.SubnetMask);

@@ -7,7 +7,6 @@ using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceEditor;
 using CodeBase.Helper;
 using CodeObject;
-using Evsatro.DiagramEditor.Components.Ethernet.Bindings.NetVariable;
 using Evsatro.DiagramEditor.Components.Ethernet.ModulePages;
 
 namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers {
