@@ -1,5 +1,7 @@
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
 using CdsObjectsHelper.Editors;
 using CodeBase.CommonInterfaces;
 using CodeBase.Compiler.CompileHandling;
@@ -32,6 +34,7 @@ namespace CodeBase
             languageModelMgr.BeforeCompile += (sender, e) => RaiseBeforeCompileExtended(e.ApplicationGuid);
             languageModelMgr.AfterCompile += (sender, e) => AfterCompile?.Invoke(this, e);
             languageModelMgr.AddLateLanguageModel += (sender, e) => AddLateLanguageModel?.Invoke(this, e);
+            SystemInstances.Engine.Projects.AfterPrimaryProjectSwitched += OnAfterPrimaryProjectSwitched;
         }
 
         private void RaiseBeforeCompileExtended(System.Guid applicationGuid)
@@ -42,6 +45,26 @@ namespace CodeBase
             IGroupEditors editors = new GroupEditors();
             handler(this, new ExtendedCompileEventArgs(applicationGuid, editors));
             editors.SaveAllEditors(true);
+        }
+
+        public event System.EventHandler<PSChangedEventArgs> TransactionCompleted;
+
+        private void OnAfterPrimaryProjectSwitched(_3S.ElreVia.Core.IProject oldProject, _3S.ElreVia.Core.IProject newProject)
+        {
+            if (oldProject != null && SystemInstances.ObjectMgr.GetProjectStructure(oldProject.Handle) is IProjectStructure4 oldStructure)
+            {
+                oldStructure.TransactionCompleted -= OnTransactionCompleted;
+            }
+
+            if (newProject != null && SystemInstances.ObjectMgr.GetProjectStructure(newProject.Handle) is IProjectStructure4 newStructure)
+            {
+                newStructure.TransactionCompleted += OnTransactionCompleted;
+            }
+        }
+
+        private void OnTransactionCompleted(object sender, PSChangedEventArgs e)
+        {
+            TransactionCompleted?.Invoke(this, e);
         }
     }
 }

@@ -26,6 +26,10 @@ namespace CodeObject
 
         public static ObjectRef ToObjectRef(IMetaObjectStub stub) => new ObjectRef(stub.ProjectHandle, stub.ObjectGuid);
 
+        public static ObjectRef ToObjectRef(IMetaObject metaObject) => new ObjectRef(metaObject.ProjectHandle, metaObject.ObjectGuid);
+
+        public static ObjectRef ToObjectRef(IPSNode node) => new ObjectRef(node.ProjectHandle, node.ObjectGuid);
+
         public static implicit operator ObjectRef((int ProjectHandle, Guid ObjectGuid) reference) => new ObjectRef(reference.ProjectHandle, reference.ObjectGuid);
 
         public bool Equals(ObjectRef other) => ProjectHandle == other.ProjectHandle && ObjectGuid == other.ObjectGuid;

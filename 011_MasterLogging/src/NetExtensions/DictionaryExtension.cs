@@ -37,5 +37,13 @@ namespace NetExtensions
         {
             return dictionary.TryGetValue(key, out TValue value) ? value : default(TValue);
         }
+
+        /// <summary>
+        /// A copy of the dictionary that enumerates its entries in ascending key order.
+        /// </summary>
+        public static SortedDictionary<TKey, TValue> ToSortedDictionary<TKey, TValue>(this IDictionary<TKey, TValue> dictionary)
+        {
+            return new SortedDictionary<TKey, TValue>(dictionary);
+        }
     }
 }

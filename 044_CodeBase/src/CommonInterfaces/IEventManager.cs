@@ -19,5 +19,8 @@ namespace CodeBase.CommonInterfaces
 
         /// <summary>True while an application is compiled (from its before-compile to its after-compile event).</summary>
         bool IsCompilingOrLocating { get; }
+
+        /// <summary>Raised when a transaction of changes to the primary project's structure is completed.</summary>
+        event System.EventHandler<_3S.ElreVia.Core.Objects.PSChangedEventArgs> TransactionCompleted;
     }
 }

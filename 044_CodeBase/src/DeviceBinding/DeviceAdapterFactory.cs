@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 
 namespace CodeBase.DeviceBinding
 {
@@ -26,6 +27,18 @@ namespace CodeBase.DeviceBinding
         {
             return assembly.GetTypes().Where(type => type.IsClass && !type.IsAbstract && typeof(IDeviceBinding).IsAssignableFrom(type)
                                                      && type.GetCustomAttributes(typeof(DeviceBindAttribute), true).Length > 0);
+        }
+
+        public IEnumerable<T> LoadBindings<T>(IMetaObjectStub stub)
+            where T : IDeviceBinding
+        {
+            return Create(new[] { typeof(T) }).LoadDevicesFrom(stub).OfType<T>();
+        }
+
+        public T LoadFirstBinding<T>(IMetaObjectStub stub)
+            where T : class, IDeviceBinding
+        {
+            return LoadBindings<T>(stub).FirstOrDefault();
         }
     }
 }

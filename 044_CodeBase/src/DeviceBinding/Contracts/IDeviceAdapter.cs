@@ -26,6 +26,9 @@ namespace DeviceBinding
         void SaveDevice(IDeviceBinding deviceBinding, SaveMode saveMode, DeviceEditorWrapper editor);
 
         PropertyDescription GetPropertyDescription(IDeviceBinding deviceBinding, string propertyName);
+
+        /// <summary>The bindings of one object, read or taken for modification as it is given.</summary>
+        IEnumerable<IDeviceBinding> LoadDevices(IMetaObject metaObject);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>
@@ -37,6 +40,12 @@ namespace DeviceBinding
         IDeviceAdapter Create();
 
         IEnumerable<Type> ScanTypesFromAssembly(Assembly assembly);
+
+        /// <summary>The bindings of the type of the stub's object and of the objects below it.</summary>
+        IEnumerable<T> LoadBindings<T>(IMetaObjectStub stub) where T : IDeviceBinding;
+
+        /// <summary>The first of those (the object's own, where it has one), or null.</summary>
+        T LoadFirstBinding<T>(IMetaObjectStub stub) where T : class, IDeviceBinding;
     }
 
     /// <summary>A device binding with a diagnostic variable: the path of the variable that holds its diagnostics.</summary>

@@ -275,7 +275,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         }
 
         [Obsolete("Use NextoSystem.RedundancyHelper")]
-        public static bool IsRedundantFrom(IMetaObjectStub referenceStub)
+        public static bool IsRedundantFrom(this IMetaObjectStub referenceStub)
         {
             return IsRedundantEnabled(NextoDeviceHelper.GetNextoCpuDeviceFrom(referenceStub).To<IDeviceObject>(false));
         }
