@@ -30,6 +30,12 @@ namespace CodeObject
 
         public static ObjectRef ToObjectRef(IPSNode node) => new ObjectRef(node.ProjectHandle, node.ObjectGuid);
 
+        public static ObjectRef ToObjectRef(IEditor editor) => new ObjectRef(editor.ProjectHandle, editor.ObjectGuid);
+
+        public static bool operator ==(ObjectRef left, ObjectRef right) => left.Equals(right);
+
+        public static bool operator !=(ObjectRef left, ObjectRef right) => !left.Equals(right);
+
         public static implicit operator ObjectRef((int ProjectHandle, Guid ObjectGuid) reference) => new ObjectRef(reference.ProjectHandle, reference.ObjectGuid);
 
         public bool Equals(ObjectRef other) => ProjectHandle == other.ProjectHandle && ObjectGuid == other.ObjectGuid;

@@ -147,5 +147,8 @@ namespace _3S.ElreVia.DeviceEditor
             {
             }
         }
+
+        /// <summary>This frame shows no online mode, so its online state never changes.</summary>
+        public event EventHandler OnlineStateChanged;
     }
 }

@@ -21,5 +21,8 @@ namespace _3S.ElreVia.DeviceEditor
         _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify);
 
         event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
+
+        /// <summary>Raised when the editor goes online or offline.</summary>
+        event System.EventHandler OnlineStateChanged;
     }
 }

@@ -406,5 +406,20 @@ namespace CodeBaseUI.Loader
                 }
             }
         }
+
+        /// <summary>
+        /// Writes the values changed through the controls into the device (the editor commits);
+        /// with <paramref name="createMessages"/>, every shown property is checked first and its
+        /// message shown at its control.
+        /// </summary>
+        public void Save(bool createMessages)
+        {
+            if (createMessages)
+            {
+                ValidateAll();
+            }
+
+            Save(false, false);
+        }
     }
 }

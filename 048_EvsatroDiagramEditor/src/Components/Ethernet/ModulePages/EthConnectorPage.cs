@@ -205,22 +205,22 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
 			{
 				// The entered address becomes PLC A's standby address, and PLC B's standby address
 				// copies B's active one.
-				case IpMethodEnum.PlcA:							
+				case IpMethodEnum.FixedIP:							
 					ethConnectorBinding.IpAddressNonActivePlcA = ethConnectorBinding.IpAddress;	
 					ethConnectorBinding.IpAddressNonActivePlcB = ethConnectorBinding.IpAddressActivePlcB;
 					break;
 				// The entered address becomes PLC B's active address, and B's standby address
 				// copies A's standby one.
-				case IpMethodEnum.PlcB:							
+				case IpMethodEnum.ExchangeIp:							
 					ethConnectorBinding.IpAddressActivePlcB = ethConnectorBinding.IpAddress;	
 					ethConnectorBinding.IpAddressNonActivePlcB = ethConnectorBinding.IpAddressNonActivePlcA;
 					break;
-				// Redundancy and Manual set only PLC B's active address; any other method changes
+				// ActiveIP and SimultaneousIp set only PLC B's active address; any other method changes
 				// nothing.
-				case IpMethodEnum.Redundancy:
+				case IpMethodEnum.ActiveIP:
 					ethConnectorBinding.IpAddressActivePlcB = ethConnectorBinding.IpAddress;	
 					break;
-				case IpMethodEnum.Manual:
+				case IpMethodEnum.SimultaneousIp:
 					ethConnectorBinding.IpAddressActivePlcB = ethConnectorBinding.IpAddress;	
 					break;
 				default:

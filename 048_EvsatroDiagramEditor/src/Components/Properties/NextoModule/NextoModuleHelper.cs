@@ -1,6 +1,5 @@
 using System;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Standard;
 using _3S.ElreVia.DeviceObject;
 using CodeObject;
 using Evsatro.Devices;

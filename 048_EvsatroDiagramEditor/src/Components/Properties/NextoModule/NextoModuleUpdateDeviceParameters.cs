@@ -1,7 +1,6 @@
 using System;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.DiagramEditor.Components.Commands;
 
 namespace Evsatro.DiagramEditor.Components.Properties.NextoModule
 {
