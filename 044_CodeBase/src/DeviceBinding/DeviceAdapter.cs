@@ -166,6 +166,14 @@ namespace CodeBase.DeviceBinding
         }
 
         /// <summary>
+        /// Returns the description of a bound property of the binding's type (see above).
+        /// </summary>
+        public PropertyDescription GetPropertyDescription(IDeviceBinding deviceBinding, string propertyName)
+        {
+            return GetPropertyDescription(deviceBinding.GetType(), propertyName);
+        }
+
+        /// <summary>
         /// Returns the header of the parameter list of the type, from the device it was last
         /// loaded from, or null.
         /// </summary>
@@ -196,6 +204,18 @@ namespace CodeBase.DeviceBinding
                             CdsObjectsHelper.AP.Deps.CreateMessager().Add(objectRef, verifier.Severity, "{0}", verifier.FullMessage);
                         }
                         while (verifier is IMultipleMessagesVerifier multiple && multiple.MoveNext());
+                    }
+                }
+            }
+
+            foreach (var verifier in deviceBinding.GetType().GetCustomAttributes(true).OfType<global::DeviceBinding.Verifiers.IDevicePropertyVerifier>())
+            {
+                foreach (var message in verifier.Verify(new global::DeviceBinding.Verifiers.DeviceVerifierContext(this, deviceBinding)))
+                {
+                    isValid = false;
+                    if (addMessages)
+                    {
+                        CdsObjectsHelper.AP.Deps.CreateMessager().Add(new ObjectRef(deviceBinding.MetaObject.ProjectHandle, deviceBinding.MetaObject.ObjectGuid), message.Severity, "{0}", message.FullMessage);
                     }
                 }
             }
@@ -321,12 +341,16 @@ namespace CodeBase.DeviceBinding
 
         private static IParameterSet FindParameterSet(Type deviceBindingType, IDeviceObject device)
         {
+            return FindConnector(deviceBindingType, device)?.HostParameterSet;
+        }
+
+        private static IConnector FindConnector(Type deviceBindingType, IDeviceObject device)
+        {
             var connectorBind = (ConnectorBindAttribute)deviceBindingType.GetCustomAttributes(typeof(ConnectorBindAttribute), true).FirstOrDefault();
             var match = (DeviceMatchAttribute)deviceBindingType.GetCustomAttributes(typeof(DeviceMatchAttribute), true).FirstOrDefault();
-            IConnector connector = connectorBind != null
+            return connectorBind != null
                 ? connectorBind.FindConnector(device.Connectors)
                 : match != null ? match.FindConnector(device.Connectors) : device.Connectors.Cast<IConnector>().FirstOrDefault();
-            return connector?.HostParameterSet;
         }
 
         /// <summary>
@@ -429,13 +453,28 @@ namespace CodeBase.DeviceBinding
                 descriptions = _descriptions[type] = new Dictionary<string, PropertyDescription>();
             }
 
+            foreach (PropertyInfo property in type.GetProperties(PropertyFlags).Where(property => property.IsDefined(typeof(InterfaceNameBindAttribute), true)))
+            {
+                property.SetValue(binding, FindConnector(type, (IDeviceObject)metaObject.Object)?.VisibleInterfaceName, null);
+            }
+
             foreach (var (property, bind) in GetBoundProperties(type))
             {
                 IDataElement element = Resolve(parameterSet, binding, header, bind.Path, bind.Id, out int bit);
+                if (bind.ExistPropertyName != null)
+                {
+                    type.GetProperty(bind.ExistPropertyName, PropertyFlags).SetValue(binding, element != null, null);
+                }
+
                 if (element == null)
                 {
                     if (bind.IgnoreWhenNonExistent)
                     {
+                        if (bind.DefaultValue != null)
+                        {
+                            property.SetValue(binding, bind.DefaultValue, null);
+                        }
+
                         continue;
                     }
 
