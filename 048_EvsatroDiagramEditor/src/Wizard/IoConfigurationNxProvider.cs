@@ -1,5 +1,5 @@
 using CodeObject;
-using Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.IoConfiguration;
 using _3S.ElreVia.Core.Components;
 using Evsatro.Devices;

@@ -4,7 +4,7 @@ using _3S.ElreVia.Core.Objects;
 using CodeObject;
 using _3S.ElreVia.DeviceObject;
 using CdsObjectsHelper.Editors;
-using Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.IoConfiguration;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ShapeControllers.Modules;

@@ -1,7 +1,7 @@
 using System;
 using _3S.ElreVia.Core.Options;
 using _3S.ElreVia.Core.Projects;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.Devices;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using EvsatroRackDevices = Evsatro.Devices.ShapeControllers.DevicesBase.RackBase;

@@ -8,7 +8,7 @@ using OEMSettings;
 
 using TargetWizard.TargetPages.PageService;
 
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.TargetPages.Services.NextoWizardPage;
 
 using _3S.ElreVia.Core.Components;

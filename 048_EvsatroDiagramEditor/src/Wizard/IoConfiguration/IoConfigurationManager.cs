@@ -5,7 +5,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using CodeBase;
 using NetExtensions;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Wizard.IoConfiguration
 {

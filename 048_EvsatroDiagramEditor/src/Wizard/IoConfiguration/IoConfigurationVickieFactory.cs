@@ -3,7 +3,7 @@ using System.Linq;
 using _3S.ElreVia.Core.Components;
 using CommunityToolkit.Diagnostics;
 using Evsatro.Devices;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Wizard.IoConfiguration
 {

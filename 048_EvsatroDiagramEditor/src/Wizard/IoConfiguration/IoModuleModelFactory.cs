@@ -1,6 +1,6 @@
 using _3S.ElreVia.Core.Components;
 using CommunityToolkit.Diagnostics;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.Hardware;
 
 namespace Evsatro.DiagramEditor.Wizard.IoConfiguration

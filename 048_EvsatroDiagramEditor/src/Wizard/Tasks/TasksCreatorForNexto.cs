@@ -15,7 +15,7 @@ using TargetSettings;
 using TargetWizard;
 using TargetWizard.Tasks;
 using Utility.Xml;
-using Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.TargetProfile;
 
 namespace Evsatro.DiagramEditor.Wizard.Tasks;

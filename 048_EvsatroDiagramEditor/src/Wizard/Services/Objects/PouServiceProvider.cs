@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Protocols.PreventModification;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Wizard.Services.Objects
 {

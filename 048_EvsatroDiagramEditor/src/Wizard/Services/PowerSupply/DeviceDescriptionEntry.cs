@@ -3,7 +3,7 @@ using System.Globalization;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
 using NetExtensions;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.Devices;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.Configurations.Helpers;

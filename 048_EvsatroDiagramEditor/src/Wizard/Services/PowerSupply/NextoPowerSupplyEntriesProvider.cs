@@ -4,7 +4,7 @@ using System.Linq;
 using _3S.ElreVia.Core.Components;
 using CoDeSysDevices = Evsatro.Devices.DeviceData.DevicesBase;
 using CommunityToolkit.Diagnostics;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.VickieDevices;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using NextoSet;

@@ -2,7 +2,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using NetExtensions;
 using CdsObjectsHelper.Devices.Services;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Wizard.Services.PowerSupply
 {

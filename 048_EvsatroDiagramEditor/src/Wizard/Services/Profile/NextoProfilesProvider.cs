@@ -6,7 +6,7 @@ using ProjectUpdate;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using CommunityToolkit.Diagnostics;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using static CodeBase.Customization.Oem.Profiles;
 
 namespace Evsatro.DiagramEditor.Wizard.Services.Profile

@@ -8,7 +8,7 @@ using CommunityToolkit.Diagnostics;
 using NetExtensions;
 using NextoSet;
 using TargetWizard.TargetModels;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.Hardware;
 using Evsatro.DiagramEditor.Wizard.IoConfiguration;
 using Evsatro.DiagramEditor.Wizard.TargetPages.IOConfigurationWizardPages.IOFields;

@@ -10,7 +10,7 @@ using NextoSet;
 using NextoSystem.CpuConnectors;
 using NextoSystem.Services;
 using TargetWizard.TargetModels;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.MastertoolConnector.Services;
 
 namespace Evsatro.DiagramEditor.Wizard.TargetPages.RackAndPowerWizardPage

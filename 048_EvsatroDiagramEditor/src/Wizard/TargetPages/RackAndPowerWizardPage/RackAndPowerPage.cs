@@ -5,7 +5,7 @@ using _3S.ElreVia.Core.Components;
 using CommunityToolkit.Diagnostics;
 using TargetWizard.TargetPages;
 using Utility.Xml;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.TargetPages.RackAndPowerWizardPage.Strings;
 using Evsatro.DiagramEditor.Wizard.TargetPages.Services.NextoWizardPage;
 

@@ -4,7 +4,7 @@ using _3S.ElreVia.Core.Objects;
 using CodeObject;
 using DependencyInjection;
 using DependencyInjection.Services;
-using Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Wizard.TargetProfile.Services;
 

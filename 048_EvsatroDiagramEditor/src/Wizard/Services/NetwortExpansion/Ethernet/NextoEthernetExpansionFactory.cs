@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using _3S.ElreVia.Core.Device;
 using CommunityToolkit.Diagnostics;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Licensing;
 using Evsatro.Resources;
 
