@@ -10,7 +10,7 @@ namespace CodeObject
     /// A kind of device: which identifications belong to it, and where to look for such devices
     /// from a reference object.
     /// </summary>
-    public class DeviceLook
+    public class DeviceLook : IDeviceLook
     {
         private readonly Func<IDeviceIdentification, bool> isDevice;
 

@@ -2,7 +2,7 @@ namespace Evsatro.DiagramEditor.Wizard
 {
 	using CodeObject;
 	using _3S.ElreVia.Core.Objects;
-	using AP;
+	using static Evsatro.DiagramEditor.AP;
 	using Evsatro.Devices.Wizard;
 	using Evsatro.Forms.Wizard;
 

@@ -3,12 +3,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Engine;
 using _3S.ElreVia.Core.Options;
-using AP;
-using AP.Layout;
 using CodeBase.Guids;
-using Evsatro.Devices.Option;
 
 namespace Evsatro.DiagramEditor.Commands.Create
 {

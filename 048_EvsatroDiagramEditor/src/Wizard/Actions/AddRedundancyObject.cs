@@ -1,5 +1,4 @@
 using CommunityToolkit.Diagnostics;
-using NextoSystem.Wizard.Projects;
 using _3S.ElreVia.Redundancy;
 using CdsObjectsHelper.Objects.Services;
 using CodeBase.Guids;

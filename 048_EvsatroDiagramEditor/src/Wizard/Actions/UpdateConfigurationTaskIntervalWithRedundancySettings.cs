@@ -1,5 +1,4 @@
 using CommunityToolkit.Diagnostics;
-using NextoSystem.Wizard.Projects;
 using Evsatro.DiagramEditor.MastertoolConnector;
 using CodeBase.Enuns;
 using CdsObjectsHelper.Editors;

@@ -1,5 +1,4 @@
 using CommunityToolkit.Diagnostics;
-using NextoSystem.Wizard.Projects;
 using CodeBase.Enuns;
 using _3S.ElreVia.TaskConfig;
 using CdsObjectsHelper.Editors;

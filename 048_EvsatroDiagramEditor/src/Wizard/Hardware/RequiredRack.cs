@@ -1,5 +1,7 @@
 namespace Evsatro.DiagramEditor.Wizard.Hardware;
 
+using System.Collections.Generic;
+using System.Linq;
 using CommunityToolkit.Diagnostics;
 
 internal class RequiredRack : IRequiredRack

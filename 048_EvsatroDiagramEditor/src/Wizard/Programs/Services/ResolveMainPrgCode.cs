@@ -32,7 +32,7 @@ namespace Evsatro.DiagramEditor.Wizard.Programs.Services
             this.mainPrgImplementationProviders = mainPrgImplementationProviders;
         }
 
-        public (string comment, string implementation) Execute()
+        public (string Declaration, string Implementation) Execute()
         {
             // The comment is the OEM text followed on a new line by the interface declaration
             // text.

@@ -1,5 +1,7 @@
 namespace Evsatro.DiagramEditor.Wizard.TargetPages.RackAndPowerWizardPage.Services;
 
+using System.Collections.Generic;
+using System.Linq;
 using _3S.ElreVia.Core.Device;
 using CommunityToolkit.Diagnostics;
 using NextoSet;

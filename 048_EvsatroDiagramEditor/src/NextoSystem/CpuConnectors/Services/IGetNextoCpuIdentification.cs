@@ -1,6 +1,0 @@
-namespace NextoSystem.CpuConnectors.Services
-{
-    public interface IGetNextoCpuIdentification
-    {
-    }
-}
