@@ -3,7 +3,7 @@ namespace Evsatro.DiagramEditor.CreateProject
     using _3S.ElreVia.Core;
     using _3S.ElreVia.DeviceObject;
     using CodeBase;
-    using CodeBase.Customization.Oem;
+    using static CodeBase.Customization.Oem;
     using IntegrationTools.ArchitexToMasterTool;
     using Newtonsoft.Json;
     using System;

@@ -15,7 +15,6 @@ namespace Evsatro.DiagramEditor.CreateProject
     using Evsatro.Devices;
     using Evsatro.Devices.DeviceData;
     using Evsatro.Devices.DeviceData.DevicesBase;
-    using Evsatro.Devices.ProfileDomain;
     using Evsatro.Devices.ShapeControllers.DevicesBase;
     using Evsatro.Resources;
 
