@@ -1,6 +1,5 @@
 using System;
 using _3S.ElreVia.Core.Options;
-using _3S.ElreVia.Core.Projects;
 using static Evsatro.DiagramEditor.AP;
 using Evsatro.Devices;
 using Evsatro.Devices.ShapeControllers.DevicesBase;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CodeObject;
 using CommunityToolkit.Diagnostics;
 using _3S.ElreVia.Core.Components;
-using Ioc.Modules.Device.DeviceService;
 using NextoSet;
 using TargetWizard.TargetModels;
 using TargetWizard.TargetPages;

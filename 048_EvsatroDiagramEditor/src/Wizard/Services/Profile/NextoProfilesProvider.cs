@@ -7,7 +7,6 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using CommunityToolkit.Diagnostics;
 using static Evsatro.DiagramEditor.AP;
-using static CodeBase.Customization.Oem.Profiles;
 
 namespace Evsatro.DiagramEditor.Wizard.Services.Profile
 {
@@ -24,7 +23,7 @@ namespace Evsatro.DiagramEditor.Wizard.Services.Profile
         public NextoProfilesProvider()
             : this(
                 Deps.TargetUpdateConstraints,
-                GetProfiles())
+                CodeBase.Customization.Oem.Profiles.GetProfiles(profileName => true))
         {
         }
 

@@ -10,7 +10,6 @@ using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.Devices;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
-using Evsatro.Devices.ShapeControllers.Rack;
 
 [TypeGuid("{00878D0A-2A0A-4093-9A8A-4FA6D60EC2B8}")]
 internal class NextoRackModelsProvider : INextoRackModelsProvider

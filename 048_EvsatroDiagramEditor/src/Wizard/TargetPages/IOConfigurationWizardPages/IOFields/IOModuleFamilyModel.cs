@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using CommunityToolkit.Diagnostics;
 using TargetWizard.TargetModels;
-using Utility.Helpers;
 using Evsatro.DiagramEditor.Wizard.IoConfiguration;
 
 namespace Evsatro.DiagramEditor.Wizard.TargetPages.IOConfigurationWizardPages.IOFields;

@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using CommunityToolkit.Diagnostics;
 using TargetWizard.TargetModels;
 using TargetWizard.TargetPages.PageService;
-using Utility.Helpers;
 using Evsatro.DiagramEditor.Wizard.Hardware;
 using Evsatro.DiagramEditor.Wizard.TargetPages.IOConfigurationWizardPages.Strings;
 

@@ -1,0 +1,58 @@
+namespace Evsatro.DiagramEditor.Wizard.TargetPages.IOConfigurationWizardPages.Strings
+{
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class Strings
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+        internal Strings()
+        {
+        }
+
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Evsatro.DiagramEditor.Wizard.TargetPages.IOConfigurationWizardPages.Strings.Strings", typeof(Strings).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture
+        {
+            get
+            {
+                return resourceCulture;
+            }
+            set
+            {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string IOConfiguration_IOsExceededError
+        {
+            get
+            {
+                return ResourceManager.GetString("IOConfiguration_IOsExceededError", resourceCulture);
+            }
+        }
+
+        internal static string IOConfiguration_UsedLimit
+        {
+            get
+            {
+                return ResourceManager.GetString("IOConfiguration_UsedLimit", resourceCulture);
+            }
+        }
+    }
+}

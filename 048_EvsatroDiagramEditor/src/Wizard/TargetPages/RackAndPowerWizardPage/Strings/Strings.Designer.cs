@@ -1,0 +1,82 @@
+namespace Evsatro.DiagramEditor.Wizard.TargetPages.RackAndPowerWizardPage.Strings
+{
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
+    [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+    internal class Strings
+    {
+        private static global::System.Resources.ResourceManager resourceMan;
+
+        private static global::System.Globalization.CultureInfo resourceCulture;
+
+        internal Strings()
+        {
+        }
+
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Resources.ResourceManager ResourceManager
+        {
+            get
+            {
+                if (object.ReferenceEquals(resourceMan, null))
+                {
+                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("Evsatro.DiagramEditor.Wizard.TargetPages.RackAndPowerWizardPage.Strings.Strings", typeof(Strings).Assembly);
+                    resourceMan = temp;
+                }
+                return resourceMan;
+            }
+        }
+
+        [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+        internal static global::System.Globalization.CultureInfo Culture
+        {
+            get
+            {
+                return resourceCulture;
+            }
+            set
+            {
+                resourceCulture = value;
+            }
+        }
+
+        internal static string RackPage_ExpansionCable_Custom
+        {
+            get
+            {
+                return ResourceManager.GetString("RackPage_ExpansionCable_Custom", resourceCulture);
+            }
+        }
+
+        internal static string RackPage_ExpansionCable_NX9202
+        {
+            get
+            {
+                return ResourceManager.GetString("RackPage_ExpansionCable_NX9202", resourceCulture);
+            }
+        }
+
+        internal static string RackPage_ExpansionCable_NX9205
+        {
+            get
+            {
+                return ResourceManager.GetString("RackPage_ExpansionCable_NX9205", resourceCulture);
+            }
+        }
+
+        internal static string RackPage_ExpansionCable_NX9210
+        {
+            get
+            {
+                return ResourceManager.GetString("RackPage_ExpansionCable_NX9210", resourceCulture);
+            }
+        }
+
+        internal static string RackPage_RackAndPowerSupply
+        {
+            get
+            {
+                return ResourceManager.GetString("RackPage_RackAndPowerSupply", resourceCulture);
+            }
+        }
+    }
+}
