@@ -12,7 +12,15 @@ namespace _3S.ElreVia.Core.LanguageModel
         PERSISTENT = 2,
         VAR_CONFIG = 4,
         /// <summary>Declared in a VAR_TEMP section.</summary>
-        Temp = 8
+        Temp = 8,
+        Retain = RETAIN,
+        Persistent = PERSISTENT,
+        Input = 16,
+        Output = 32,
+        /// <summary>Declared in a VAR_STAT section.</summary>
+        Static = 64,
+        Global = 128,
+        Constant = 256
     }
 
     public interface IVariable
@@ -28,6 +36,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         ISourcePosition SourcePosition { get; }
 
         bool HasFlag(VarFlag flag);
+
+        /// <summary>Whether the variable is declared with the flag.</summary>
+        bool GetFlag(VarFlag flag);
     }
 
     public interface IVariable3 : IVariable
