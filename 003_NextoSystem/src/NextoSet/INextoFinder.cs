@@ -12,5 +12,20 @@ namespace NextoSet {
     /// The editor of the set's CPU device of the controller.
     /// </summary>
     IEditorDevice GetCpuDeviceEditor();
+
+    /// <summary>The finder the set's devices are looked for from.</summary>
+    CdsObjectsHelper.Objects.IFinder Finder { get; }
+
+    /// <summary>Whether the controller is a target of the set.</summary>
+    bool IsTarget { get; }
+
+    /// <summary>The set's CPU device of the controller.</summary>
+    _3S.ElreVia.Core.Objects.IMetaObjectStub GetCpuDeviceStub();
+  }
+
+  /// <summary>
+  /// The finder of the set of the tag <typeparamref name="TTag"/>.
+  /// </summary>
+  public interface INextoFinder<TTag> : INextoFinder where TTag : INextoTag {
   }
 }

@@ -20,5 +20,22 @@ namespace NextoSet {
     public IEditorDevice GetCpuDeviceEditor() {
       return editorHelper.CreateEditorDevice(NextoSet.GetCpuDeviceFrom(finder.PlcDeviceStub));
     }
+
+    public IFinder Finder => finder;
+
+    public bool IsTarget => NextoSet.Looks.Target.IsDevice(finder.PlcDeviceStub);
+
+    public _3S.ElreVia.Core.Objects.IMetaObjectStub GetCpuDeviceStub() {
+      return NextoSet.GetCpuDeviceFrom(finder.PlcDeviceStub);
+    }
+  }
+
+  /// <summary>
+  /// Finds the devices of the set of the tag <typeparamref name="TTag"/>, taken from the repository.
+  /// </summary>
+  public class NextoFinder<TTag> : NextoFinder, INextoFinder<TTag> where TTag : INextoTag {
+    public NextoFinder(INextoSetRepository nextoSetRepository, IFinder finder, IEditorHelper editorHelper)
+      : base(nextoSetRepository.GetNextoSet<TTag>(), finder, editorHelper) {
+    }
   }
 }

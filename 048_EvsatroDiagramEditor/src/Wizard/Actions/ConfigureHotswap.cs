@@ -6,7 +6,7 @@ using CommunityToolkit.Diagnostics;
 
 using NextoSystem.Wizard.Actions;
 
-using Evsatro.DiagramEditor.VickieDevices.Services;
+using Evsatro.DiagramEditor.RenrabexDevices.Services;
 
 #pragma warning disable CDS0001
 internal class ConfigureHotswap : INextoSystemTargetWizardAction
