@@ -21,6 +21,9 @@ namespace NextoSet {
 
     /// <summary>The set's CPU device of the controller.</summary>
     _3S.ElreVia.Core.Objects.IMetaObjectStub GetCpuDeviceStub();
+
+    /// <summary>The editor of the controller (target) device.</summary>
+    IEditorDevice GetTargetDeviceEditor();
   }
 
   /// <summary>

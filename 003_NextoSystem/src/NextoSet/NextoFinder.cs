@@ -28,6 +28,10 @@ namespace NextoSet {
     public _3S.ElreVia.Core.Objects.IMetaObjectStub GetCpuDeviceStub() {
       return NextoSet.GetCpuDeviceFrom(finder.PlcDeviceStub);
     }
+
+    public IEditorDevice GetTargetDeviceEditor() {
+      return editorHelper.CreateEditorDevice(finder.PlcDeviceStub);
+    }
   }
 
   /// <summary>

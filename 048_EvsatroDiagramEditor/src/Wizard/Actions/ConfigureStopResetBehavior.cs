@@ -2,7 +2,6 @@ using CommunityToolkit.Diagnostics;
 using NextoSet;
 using NextoSystem.Wizard.Actions;
 using Evsatro.Devices.ShapeControllers.Modules;
-using Utilities;
 using _3S.ElreVia.DeviceObject;
 
 namespace Evsatro.DiagramEditor.Wizard.Actions
