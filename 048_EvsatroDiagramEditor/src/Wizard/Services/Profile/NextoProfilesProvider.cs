@@ -6,8 +6,7 @@ using ProjectUpdate;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using CommunityToolkit.Diagnostics;
-using Evsatro.DiagramEditor.AP;
-using static CodeBase.Customization.Oem.Profiles;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Wizard.Services.Profile
 {
@@ -24,7 +23,7 @@ namespace Evsatro.DiagramEditor.Wizard.Services.Profile
         public NextoProfilesProvider()
             : this(
                 Deps.TargetUpdateConstraints,
-                GetProfiles())
+                CodeBase.Customization.Oem.Profiles.GetProfiles(profileName => true))
         {
         }
 
