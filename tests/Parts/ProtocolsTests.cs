@@ -181,6 +181,25 @@ namespace Tests.Parts
             Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.RemoveObject(project.Handle, taskConfig));
             Assert.NotNull(CorePlatform.ObjectMgr.GetObjectToModify(project.Handle, taskConfig));
         }
+
+        [Fact]
+        public void AnObjectServiceKeepsOneGuardedListUnderEachPlc()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            IObjectService service = CorePlatform.Get<IPreventObjectModification>().CreateObjectService(Guid.NewGuid(), "#Test_Gvl", "GVL_Service", "SystemGVLs",
+                ModificationOption.CreateObjectFile | ModificationOption.UpdateObjectByAttributeMark | ModificationOption.BlockObjectModification, ObjectType.Gvl);
+
+            service.UpdateObjectFromPlc(project.Stub(project.Plc), "VAR_GLOBAL\nEND_VAR", null, null);
+            service.UpdateObjectFromPlc(project.Stub(project.Plc), "VAR_GLOBAL\n\tx : INT;\nEND_VAR", null, editor => ((_3S.ElreVia.GVLObject.IGVLObject4)editor.GetObjectToModify().Object).AddAttributeSubsequent = true);
+
+            CodeObject.ObjectRef gvl = service.GetObjects(project.Handle).Single();
+            IMetaObjectStub stub = project.Stub(gvl.ObjectGuid);
+            var list = (_3S.ElreVia.GVLObject.GVLObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, gvl.ObjectGuid).Object;
+            Assert.Equal("SystemGVLs", project.Stub(stub.ParentObjectGuid).Name);
+            Assert.Equal("VAR_GLOBAL\n\tx : INT;\nEND_VAR", list.TextDocument.Text);
+            Assert.True(list.AddAttributeSubsequent);
+            Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.RenameObject(project.Handle, gvl.ObjectGuid, "Other"));
+        }
     }
 
     /// <summary>Claims the diagnostic lists of the test's project only.</summary>

@@ -42,5 +42,14 @@ namespace Protocols.PreventModification
 
         /// <summary>A system object the user may not modify.</summary>
         Locked = All,
+
+        /// <summary>An object service creates its object where it is missing.</summary>
+        CreateObjectFile = 0x100,
+
+        /// <summary>An object service finds its object by its mark only, not by its name.</summary>
+        UpdateObjectByAttributeMark = 0x200,
+
+        /// <summary>An object service guards its objects against every modification.</summary>
+        BlockObjectModification = 0x400,
     }
 }

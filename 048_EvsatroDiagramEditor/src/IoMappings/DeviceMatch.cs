@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;

@@ -1,11 +1,12 @@
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Mappings;
-using DeviceBinding.Mappings.Verifiers;
+using CodeBase.Mappings.Verifiers;
 using DeviceBinding.Verifiers;
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
+using MappingVariableAccessProviderAttribute = CodeBase.Mappings.MappingVariableAccessProviderAttribute;
 
 namespace Evsatro.DiagramEditor.IoMappings
 {
@@ -21,7 +22,7 @@ namespace Evsatro.DiagramEditor.IoMappings
             // Must use the same flags as the shared mapping variable in
             // MappingUpdate.UpdateIoMappingFrom, or the access names built there would not compare
             // with stored ones.
-            MappingVariable = MappingVariableFactory.Create(false, false, false, false, true, true, false, true);
+            MappingVariable = Deps.MappingVariableFactory.Create(false, false, false, false, true, true, false, true);
         }
 
         public IMetaObject MetaObject { get; private set; }

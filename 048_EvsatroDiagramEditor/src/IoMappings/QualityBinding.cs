@@ -1,10 +1,11 @@
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Mappings;
-using DeviceBinding.Mappings.Verifiers;
+using CodeBase.Mappings.Verifiers;
 using DeviceBinding.Verifiers;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
+using MappingVariableAccessProviderAttribute = CodeBase.Mappings.MappingVariableAccessProviderAttribute;
 
 namespace Evsatro.DiagramEditor.IoMappings
 {
@@ -18,7 +19,7 @@ namespace Evsatro.DiagramEditor.IoMappings
         {
             // The flag pattern differs from the one MappingBinding and MappingUpdate use, so the
             // quality variable is created with its own access settings.
-            QualityMappingVariable = MappingVariableFactory.Create(false, false, false, false, false, false, true, false);
+            QualityMappingVariable = Deps.MappingVariableFactory.Create(false, false, false, false, false, false, true, false);
         }
 
         [MappingVariableNameVerifier("QualityMappingVariable")]

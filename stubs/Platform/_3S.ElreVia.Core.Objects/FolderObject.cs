@@ -2,6 +2,7 @@
 // its applications).
 namespace _3S.ElreVia.Core.Objects
 {
+    [_3S.ElreVia.Core.Components.TypeGuid("{738bea1e-99bb-4f04-90bb-a7a567e74e3a}")]
     public class FolderObject : IFolderObject
     {
         public IMetaObject MetaObject { get; set; }

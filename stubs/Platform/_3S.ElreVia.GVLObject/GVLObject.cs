@@ -8,7 +8,7 @@ using _3S.ElreVia.VarDeclObject;
 namespace _3S.ElreVia.GVLObject
 {
     [TypeGuid("{ffbfa93a-b94d-45fc-a329-229860183b1d}")]
-    public class GVLObject : EmbeddedText, IGVLObject, ITextVarDeclObject
+    public class GVLObject : EmbeddedText, IGVLObject, ITextVarDeclObject, IGVLObject4
     {
         private IMetaObject _metaObject;
 
@@ -26,6 +26,8 @@ namespace _3S.ElreVia.GVLObject
         public void HandleRenamed()
         {
         }
+
+        public bool AddAttributeSubsequent { get; set; }
 
         private IMetaObject Find()
         {

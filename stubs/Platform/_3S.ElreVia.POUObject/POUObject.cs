@@ -5,7 +5,7 @@ using _3S.ElreVia.Core.Objects;
 namespace _3S.ElreVia.POUObject
 {
     [TypeGuid("{6f9dac99-8de1-4efc-8465-68ac443b7d08}")]
-    public class POUObject : IPOUObject
+    public class POUObject : IPOUObject, IPOUObject2
     {
         /// <summary>An empty POU with an ST implementation, as the host's factory makes one.</summary>
         public POUObject()
@@ -26,5 +26,7 @@ namespace _3S.ElreVia.POUObject
         public _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
 
         public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
+
+        public bool AddAttributeSubsequent { get; set; }
     }
 }
