@@ -305,6 +305,11 @@ namespace CodeBase.DeviceBinding
 
         private static IEnumerable<IDeviceVerifier> GetVerifiers(Type deviceBindingType, CodeUtil.IAllowVerifier allow = null)
         {
+            if (deviceBindingType.IsDefined(typeof(global::DeviceBinding.Verifiers.NoVerifyAttribute), true))
+            {
+                return Enumerable.Empty<IDeviceVerifier>();
+            }
+
             // A binding that allows verification only of some properties leaves the others out.
             return deviceBindingType.GetCustomAttributes(true).OfType<IDeviceVerifier>()
                 .Concat(deviceBindingType.GetProperties(PropertyFlags)

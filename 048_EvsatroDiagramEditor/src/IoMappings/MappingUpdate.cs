@@ -11,7 +11,7 @@ using CodeObject.Access;
 using Protocols.DataLocation;
 using DeviceBinding;
 using DeviceBinding.Mappings;
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 
 // ReSharper disable RedundantStringFormatCall
 
@@ -29,7 +29,7 @@ namespace Evsatro.DiagramEditor.IoMappings
         /// </summary>
         public void OnAllSystemInstancesAvailable()
         {
-            var eventMgr = EventMgr;
+            var eventMgr = Deps.EventMgr;
 
             eventMgr.BeforeCompile += OnBeforeCompile;
             eventMgr.AfterCompile += OnAfterCompile;
@@ -101,9 +101,9 @@ namespace Evsatro.DiagramEditor.IoMappings
                 }
             }
 
-            var mappingVariable = MappingVariableFactory.Create(false, false, false, false, true, true, false, true);
+            var mappingVariable = Deps.MappingVariableFactory.Create(false, false, false, false, true, true, false, true);
 
-            var adapter = DeviceAdapterFactory.Create(new []{typeof(MappingBinding)});
+            var adapter = Deps.DeviceAdapterFactory.Create(new []{typeof(MappingBinding)});
 
             // Lazy query. It runs once, when ToArray is called below.
             var ioMappingVarBinds = currentIoMappingsByMetaObject

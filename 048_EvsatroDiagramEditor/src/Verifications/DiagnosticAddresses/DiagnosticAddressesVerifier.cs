@@ -2,7 +2,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Messages;
 using CdsObjectsHelper.Verifications;
 using CodeObject;
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
@@ -28,14 +28,14 @@ namespace Evsatro.DiagramEditor.Verifications.DiagnosticAddresses
     {
       var referenceStub = context.Finder.ReferenceStub;
       var isPLCSeries310 = CoDeSysDeviceHelper.IsHighPerformancePlc(referenceStub);
-      var isClusterRedundancyEnabled = RedundancyHelper.IsClusterRedundantEnabledFrom(referenceStub);
+      var isClusterRedundancyEnabled = Deps.RedundancyHelper.IsClusterRedundantEnabledFrom(referenceStub);
 
       if (!isPLCSeries310 || !isClusterRedundancyEnabled)
       {
         return;
       }
 
-      var redundantAreaAddress = RedundantAreaAddressProvider.GetRedundantAreaAddress(referenceStub);
+      var redundantAreaAddress = Deps.RedundantAreaAddressProvider.GetRedundantAreaAddress(referenceStub);
       var redundancyQMemoryLimit = redundantAreaAddress.RedundancyQMemoryLimit;
       // Non-redundant Q bytes run from the redundancy limit up to the total output size minus that
       // limit. With size 4096 and limit 1024 this gives 1024..3072.
@@ -62,7 +62,7 @@ namespace Evsatro.DiagramEditor.Verifications.DiagnosticAddresses
           continue;
         }
 
-        var shouldAllocateInRedundantArea = RedundantDeviceConstraints.ShouldAllocateInRedundantArea(device);
+        var shouldAllocateInRedundantArea = Deps.RedundantDeviceConstraints.ShouldAllocateInRedundantArea(device);
         var rangeToCompare = shouldAllocateInRedundantArea ? redundantAreaRange : nonRedundantAreaRange;
         if (!IsContainedInRange(rangeToCompare, diagInfoRange))
         {
@@ -82,7 +82,7 @@ namespace Evsatro.DiagramEditor.Verifications.DiagnosticAddresses
     {
       var plcDeviceStub = AP.NextoSystem.GetTargetDeviceFrom(referenceStub);
       var plcDeviceIdentification = plcDeviceStub.GetDeviceIdentification();
-      var targetSettings = TargetSettingsManager.Settings.GetTargetSettingsById(plcDeviceIdentification);
+      var targetSettings = Deps.TargetSettingsManager.Settings.GetTargetSettingsById(plcDeviceIdentification);
       // Total output (Q) memory size as given by the target settings of the PLC device.
       return AP.TargetSettingsProvider.GetSetting("memory-layout\\output-size").GetIntValue(targetSettings);
     }

@@ -2,7 +2,7 @@ using _3S.ElreVia.Core.Components;
 using ChannelAddressAllocator;
 using CommunityToolkit.Diagnostics;
 using CdsObjectsHelper.Objects;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Verifications.Profinet
 {

@@ -5,7 +5,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
   using Evsatro.DiagramEditor.Extensions;
   using NextoSystem.LanguageModel.Actions;
   using NextoSet;
-  using static Evsatro.DiagramEditor.AP.Deps;
+  using static Evsatro.DiagramEditor.AP;
   using Evsatro.Devices.ModuleBindings.Enums.BaudRate;
   using Evsatro.Devices.ShapeControllers.Modules;
   using System;
@@ -97,8 +97,8 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
     /// </summary>
     private void VerifyConfiguration(long parameterId, string message)
     {
-      var isFirstParamValue = ParameterHelper.TryGetInt32Value(FirstDevice.CytatroConnector, parameterId, out var firstParamValue);
-      var isSecondParamValue = ParameterHelper.TryGetInt32Value(SecondDevice.CytatroConnector, parameterId, out var secondParamValue);
+      var isFirstParamValue = Deps.ParameterHelper.TryGetInt32Value(FirstDevice.CytatroConnector, parameterId, out var firstParamValue);
+      var isSecondParamValue = Deps.ParameterHelper.TryGetInt32Value(SecondDevice.CytatroConnector, parameterId, out var secondParamValue);
       var isCorrectConfig = isFirstParamValue && isSecondParamValue && firstParamValue == secondParamValue;
       var errorMessage = string.Format(CultureInfo.InvariantCulture, message, FirstDevice.Slot, SecondDevice.Slot);
       NotifyConfigurationError(isCorrectConfig, errorMessage);
@@ -119,7 +119,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
     {
       // Error is raised unless this parameter reads true; a failed read is treated as false.
       const long isNotRedundantParameterId = 2147483658L;
-      var getCytatroConnectorSuccess = ParameterHelper.TryGetBoolValue(SecondDevice.CytatroConnector, isNotRedundantParameterId, out var isRedundant);
+      var getCytatroConnectorSuccess = Deps.ParameterHelper.TryGetBoolValue(SecondDevice.CytatroConnector, isNotRedundantParameterId, out var isRedundant);
       var isSecondDeviceRedundant = getCytatroConnectorSuccess && isRedundant;
       NotifyConfigurationError(isSecondDeviceRedundant, StringsLocal.RedundancyNetworkConfiguration);
     }
@@ -170,13 +170,13 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
     {
       const bool isNotRedundant = false;
       // A missing parameter counts as not redundant.
-      return ParameterHelper.GetBoolValue(CytatroConnector, 2147483654L, isNotRedundant);
+      return Deps.ParameterHelper.GetBoolValue(CytatroConnector, 2147483654L, isNotRedundant);
     }
 
     private int GetSlotPosition()
     {
       // A missing slot parameter defaults to 0.
-      return ParameterHelper.GetInt32Value(CytatroConnector, 1074855936L, 0);
+      return Deps.ParameterHelper.GetInt32Value(CytatroConnector, 1074855936L, 0);
     }
   }
 
@@ -209,7 +209,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
         return;
       }
 
-      var isAllowedToConfigureRedundancy = LicenseFeatures.IsProfibusAllowed();
+      var isAllowedToConfigureRedundancy = Deps.LicenseFeatures.IsProfibusAllowed();
       if (!isAllowedToConfigureRedundancy)
       {
         NotifyLicenseError();

@@ -10,7 +10,7 @@ using CodeObject;
 using System.Collections.Generic;
 using System.Linq;
 using Evsatro.DiagramEditor;
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
@@ -27,7 +27,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.ProfibusHeadsVerifier
   {
     public void VerifyBeforeCompile(IVerifyContext context)
     {
-      if (!RedundancyHelper.IsClusterRedundantEnabledFrom(context.Finder.ReferenceStub))
+      if (!Deps.RedundancyHelper.IsClusterRedundantEnabledFrom(context.Finder.ReferenceStub))
       {
         return;
       }

@@ -5,7 +5,7 @@ using _3S.ElreVia.Core.Messages;
 using CdsObjectsHelper.Messages;
 using CodeObject;
 using CommunityToolkit.Diagnostics;
-using Evsatro.DiagramEditor.AP;
+using static Evsatro.DiagramEditor.AP;
 
 [TypeGuid("{237B8F5E-805E-482A-8F4B-D5AA6110F1A1}")]
 internal class MetricsMessager : IMetricsMessager

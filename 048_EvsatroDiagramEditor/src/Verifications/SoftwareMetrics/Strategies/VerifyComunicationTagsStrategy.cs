@@ -9,7 +9,7 @@ using _3S.ElreVia.LicenseManagement;
 using _3S.ElreVia.SymbolConfigObject;
 using Evsatro.DiagramEditor.OemSettings;
 
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
 {
@@ -39,7 +39,7 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
         {
             ObjectRef deviceRef = this.finder.PlcDeviceRef;
 
-            ILicensedSoftwareMetricProvider provider = CreateLicensedSoftwareMetricProvider();
+            ILicensedSoftwareMetricProvider provider = Deps.CreateLicensedSoftwareMetricProvider();
             provider.Initialize(deviceRef.ProjectHandle, deviceRef.ObjectGuid);
             // The provider's size is the base count; the symbols of each symbol configuration
             // below are added on top of it.
@@ -50,7 +50,7 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
                 ISymbolConfigObject cObject = symbol.To<ISymbolConfigObject>();
                 // The compile context belongs to the application, not to the symbol configuration,
                 // so the same context is fetched on every pass.
-                ICompileContext context = LanguageModelMgr.GetCompileContext(this.finder.ApplicationRef.ObjectGuid);
+                ICompileContext context = Deps.LanguageModelMgr.GetCompileContext(this.finder.ApplicationRef.ObjectGuid);
 
                 Assembly symbolAssembly = symbol.ObjectType.Assembly;
                 // The codegen types are looked up by name in the symbol configuration's own

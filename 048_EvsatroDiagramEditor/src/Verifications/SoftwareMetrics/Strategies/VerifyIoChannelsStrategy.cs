@@ -9,7 +9,7 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Utilities;
 using Evsatro.DiagramEditor.OemSettings;
 
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
 {
@@ -43,7 +43,7 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
         {
             ObjectRef deviceRef = this.finder.PlcDeviceRef;
 
-            IDeviceObject10 controller = ObjectMgr.GetObjectToRead(deviceRef.ProjectHandle, deviceRef.ObjectGuid)?.Object as IDeviceObject10;
+            IDeviceObject10 controller = Deps.ObjectMgr.GetObjectToRead(deviceRef.ProjectHandle, deviceRef.ObjectGuid)?.Object as IDeviceObject10;
 
             if (controller == null)
                 return 0;

@@ -8,7 +8,7 @@ using _3S.ElreVia.VisualObject;
 using CommunityToolkit.Diagnostics;
 using Evsatro.DiagramEditor.OemSettings;
 
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 
 namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
 {
@@ -40,7 +40,7 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
             if (visualManagerStub is null)
                 return 0;
 
-            bool isExcluded = LanguageModelMgr.IsExcludedFromBuild(visualManagerStub.ProjectHandle, visualManagerStub.ObjectGuid);
+            bool isExcluded = Deps.LanguageModelMgr.IsExcludedFromBuild(visualManagerStub.ProjectHandle, visualManagerStub.ObjectGuid);
 
             if (isExcluded || IsChildVisualizationUsedInInternalMode(visualManagerStub))
                 return 0;
@@ -68,8 +68,8 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
         /// </summary>
         private bool IsChildVisualizationUsedInInternalMode(IMetaObjectStub visualManagerStub) =>
             !visualManagerStub.SubObjectGuids
-                .Select(subObjectGuid => ObjectMgr.GetMetaObjectStub(visualManagerStub.ProjectHandle, subObjectGuid))
-                .Where(subObjectStub => typeof(IVisualizationClientObject).IsAssignableFrom(subObjectStub.ObjectType) && !LanguageModelMgr.IsExcludedFromBuild(subObjectStub.ProjectHandle, subObjectStub.ObjectGuid))
+                .Select(subObjectGuid => Deps.ObjectMgr.GetMetaObjectStub(visualManagerStub.ProjectHandle, subObjectGuid))
+                .Where(subObjectStub => typeof(IVisualizationClientObject).IsAssignableFrom(subObjectStub.ObjectType) && !Deps.LanguageModelMgr.IsExcludedFromBuild(subObjectStub.ProjectHandle, subObjectStub.ObjectGuid))
                 .Any(subObjectStub => typeof(ITargetVisualizationObject).IsAssignableFrom(subObjectStub.ObjectType) || typeof(IWebVisualizationObject).IsAssignableFrom(subObjectStub.ObjectType) || subObjectStub.ObjectType.Name == "RemoteTargetVisualizationClientObject");
     }
 }
