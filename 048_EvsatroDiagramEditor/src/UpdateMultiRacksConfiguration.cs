@@ -4,7 +4,6 @@ using Evsatro.Devices.DeviceData.DevicesBase;
 using CodeBase;
 using CodeBase.Extensions;
 using CodeBase.Objects;
-using DeviceObject;
 using _3S.ElreVia.DeviceObject;
 using System;
 using System.Linq;
@@ -13,13 +12,9 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Messages;
-using _3S.ElreVia.Core.GlobalErrors;
-using _3S.ElreVia.Nevron.Diagram;
 using System.Resources;
 using System.Globalization;
-using Evsatro.Compiler;
 using EvsatroDiag = Evsatro.DiagramEditor;
-using _3S.ElreVia.Printing;
 using DeviceEditor = CodeBase.Objects.DeviceEditor;
 
 namespace Evsatro.DiagramEditor
@@ -131,6 +126,14 @@ namespace Evsatro.DiagramEditor
                 return;
 
             Update(cpuData);
+        }
+
+        private void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+        {
+            if (newProject != null)
+            {
+                AP.GetProjectStructure(newProject.Handle).TransactionCompleted += OnTransactionCompleted;
+            }
         }
     }
 }

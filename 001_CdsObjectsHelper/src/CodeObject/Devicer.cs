@@ -46,41 +46,41 @@ namespace CodeObject
         }
 
         /// <summary>Whether the identification is of the type and, when ids are given, of one of them (ids compare without regard to case).</summary>
-        public static bool IsDevice(IDeviceIdentification deviceIdentification, int type, params string[] ids)
+        public static bool IsDevice(this IDeviceIdentification deviceIdentification, int type, params string[] ids)
         {
             return deviceIdentification != null && deviceIdentification.Type == type
                 && (ids == null || ids.Length == 0 || ids.Any(id => string.Equals(id, deviceIdentification.Id, System.StringComparison.OrdinalIgnoreCase)));
         }
 
-        public static bool IsDevice(IMetaObjectStub stub, int type, params string[] ids)
+        public static bool IsDevice(this IMetaObjectStub stub, int type, params string[] ids)
         {
             return IsDevice(stub?.GetDeviceIdentification(), type, ids);
         }
 
         /// <summary>The stubs of the device's explicit connectors (its connector objects).</summary>
-        public static IEnumerable<IMetaObjectStub> GetExplicitConnectors(IMetaObjectStub deviceStub)
+        public static IEnumerable<IMetaObjectStub> GetExplicitConnectors(this IMetaObjectStub deviceStub)
         {
             return deviceStub.GetChildren<IExplicitConnector>();
         }
 
-        public static IEnumerable<IMetaObjectStub> GetExplicitConnectors(IMetaObjectStub deviceStub, int moduleType)
+        public static IEnumerable<IMetaObjectStub> GetExplicitConnectors(this IMetaObjectStub deviceStub, int moduleType)
         {
             return GetExplicitConnectors(deviceStub).Where(stub => stub.To<IExplicitConnector>()?.ModuleType == moduleType);
         }
 
         /// <summary>Whether the identification is of one of the types.</summary>
-        public static bool IsDevice(IDeviceIdentification deviceIdentification, IEnumerable<int> types)
+        public static bool IsDevice(this IDeviceIdentification deviceIdentification, IEnumerable<int> types)
         {
             return deviceIdentification != null && types.Contains(deviceIdentification.Type);
         }
 
         /// <summary>Whether the stub is of an explicit connector (a connector object) of the module type.</summary>
-        public static bool IsExplicitConnector(IMetaObjectStub stub, int moduleType)
+        public static bool IsExplicitConnector(this IMetaObjectStub stub, int moduleType)
         {
             return stub?.To<IExplicitConnector>()?.ModuleType == moduleType;
         }
 
-        public static bool IsDevice(IMetaObjectStub stub, IEnumerable<int> types)
+        public static bool IsDevice(this IMetaObjectStub stub, IEnumerable<int> types)
         {
             return IsDevice(stub?.GetDeviceIdentification(), types);
         }

@@ -43,6 +43,23 @@ namespace CodeBase.Objects
             }
         }
 
+        /// <summary>
+        /// The value of the parameter (or its sub-element) on the first connector that matches, as
+        /// the indexer by connector id gives it.
+        /// </summary>
+        public string this[Func<IConnector, bool> selectConnector, long parameterId, string subElement = null, bool mustExist = false]
+        {
+            get => GetElement(GetObjectToRead(), selectConnector, parameterId, subElement, mustExist)?.Value;
+            set
+            {
+                IDataElement element = GetElement(GetObjectToModify(), selectConnector, parameterId, subElement, mustExist);
+                if (element != null)
+                {
+                    element.Value = value;
+                }
+            }
+        }
+
         public IMetaObject GetObjectToRead() => metaObject ?? SystemInstances.ObjectMgr.GetObjectToRead(ProjectHandle, ObjectGuid);
 
         public IMetaObject GetObjectToModify()
@@ -79,7 +96,12 @@ namespace CodeBase.Objects
 
         private static IDataElement GetElement(IMetaObject device, int connectorId, long parameterId, string subElement, bool mustExist)
         {
-            IConnector connector = ((IDeviceObject)device.Object).Connectors.OfType<IConnector>().FirstOrDefault(c => c.ConnectorId == connectorId);
+            return GetElement(device, c => c.ConnectorId == connectorId, parameterId, subElement, mustExist);
+        }
+
+        private static IDataElement GetElement(IMetaObject device, Func<IConnector, bool> selectConnector, long parameterId, string subElement, bool mustExist)
+        {
+            IConnector connector = ((IDeviceObject)device.Object).Connectors.OfType<IConnector>().FirstOrDefault(selectConnector);
             IDataElement element = connector != null && connector.HostParameterSet.Contains(parameterId) ? connector.HostParameterSet.GetParameter(parameterId) : null;
             if (element != null && subElement != null)
             {
@@ -88,7 +110,7 @@ namespace CodeBase.Objects
 
             if (element == null && mustExist)
             {
-                throw new KeyNotFoundException($"The device has no parameter {parameterId} {subElement} on connector {connectorId}.");
+                throw new KeyNotFoundException($"The device has no parameter {parameterId} {subElement} on connector {connector?.ConnectorId}.");
             }
 
             return element;

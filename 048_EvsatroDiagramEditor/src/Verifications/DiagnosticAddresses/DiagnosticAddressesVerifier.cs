@@ -12,6 +12,7 @@ using Evsatro.Utilities.IecVar;
 
 namespace Evsatro.DiagramEditor.Verifications.DiagnosticAddresses
 {
+  using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
   [TypeGuid("{203D2053-F07A-4432-930F-F6A8FBA84777}")]
   public sealed class DiagnosticAddressesVerifier : IOnBeforeCompileVerifier
   {

@@ -4,10 +4,9 @@ using CodeBase.Verifiers;
 using _3S.ElreVia.Core.Components;
 using System.Collections.Generic;
 
-using static Evsatro.DiagramEditor.AP.NextoSystem.Looks;
-
 namespace Evsatro.DiagramEditor.Verifications.MainTask
 {
+	using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
 	[TypeGuid("{D7DC8469-DCA9-41CB-B4C9-F246EBD991B9}")]
 	public class ClusterRedundantProjectTasksVerifier : RedundantProjectTasksVerifiers
 	{

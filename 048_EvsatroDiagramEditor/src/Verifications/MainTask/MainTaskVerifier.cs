@@ -4,11 +4,12 @@ using CdsObjectsHelper.Verifications;
 using CodeObject;
 using Evsatro.Utilities;
 using System.Linq;
-using static Evsatro.DiagramEditor.AP.NextoSystem.Looks;
+using static Evsatro.DiagramEditor.AP;
 using _3S.ElreVia.Core.Messages;
 
 namespace Evsatro.DiagramEditor.Verifications.MainTask
 {
+    using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
     [TypeGuid("{56E817D4-4FE7-46D0-9F4F-54E307737821}")]
     public sealed class MainTaskVerifier : IOnBeforeCompileVerifier
     {
@@ -16,7 +17,7 @@ namespace Evsatro.DiagramEditor.Verifications.MainTask
         {
             bool isBELicense = ProductOEMCustomization.IsWelderaElectronics;
 
-            bool isDeviceTarget = Target.IsDevice(context.Finder.PlcDeviceStub);
+            bool isDeviceTarget = NextoSystem.Looks.Target.IsDevice(context.Finder.PlcDeviceStub);
 
             // Projects under the BE license and non-device targets are exempt from the main task
             // check.

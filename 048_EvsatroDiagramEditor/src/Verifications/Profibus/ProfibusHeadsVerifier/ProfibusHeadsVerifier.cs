@@ -14,10 +14,11 @@ using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
-using static Evsatro.DiagramEditor.ProfibusReflections;
+using Evsatro.DiagramEditor.ProfibusReflections;
 
 namespace Evsatro.DiagramEditor.Verifications.Profibus.ProfibusHeadsVerifier
 {
+  using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
   /// <summary>
   /// Before-compile check of every Profibus head, run only when cluster redundancy is enabled; each
   /// head gets all three checks and may raise several messages.
