@@ -6,15 +6,11 @@ using System.Linq;
 using DeviceBinding.Mappings;
 using Evsatro.Devices;
 using Evsatro.Devices.DeviceData;
-using DeviceObject;
-using Protocols.Protocol;
 using Protocols.Verifiers;
-using TargetSettings;
-using Evsatro.Compiler;
-using Evsatro.CdsObjectsHelper;
 using EvsatroDiag = Evsatro.DiagramEditor;
 using CodeBase;
 using CodeBase.Extensions;
+using CodeObject;
 using _3S.ElreVia.ApplicationObject;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
@@ -63,7 +59,7 @@ namespace Evsatro.DiagramEditor
         [Obsolete("MULTI-TARGET.")]
         private static IEnumerable<OriginVariable> GetOriginVariablesFromIoModules(IProject project, IDeviceObject plcDevice)
         {
-            IEnumerable<IDeviceObject> devicesToVerify = GetDevicesToVerify(plcDevice.MetaObject.ToMetaObjectStub());
+            IEnumerable<IDeviceObject> devicesToVerify = GetDevicesToVerify(plcDevice.MetaObject.ToStub());
 
             IApplicationObject applicationObject = (IApplicationObject)AP.Deps.ObjectMgr.GetObjectToRead(project.Handle, project.ActiveApplication).Object;
             // A single mapping variable is reused for every parameter; each lookup overwrites its

@@ -1,13 +1,8 @@
 using System.Collections.Generic;
-using AP;
 using Evsatro.Devices;
 using Evsatro.Devices.DeviceData;
 using CodeBase;
 using CodeObject;
-using DeviceObject;
-using Engine.OnlineHelper;
-using Evsatro.Compiler;
-using Evsatro.CdsObjectsHelper;
 using EvsatroDiag = Evsatro.DiagramEditor;
 using System;
 using System.Linq;

@@ -55,6 +55,9 @@ namespace _3S.ElreVia.DeviceObject
         bool CanWatch { get; }
 
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch();
+
+        /// <summary>The position id of the element's mapping in the language model.</summary>
+        long LanguageModelPositionId { get; }
     }
 
     public interface IDataElement4 : IDataElement2

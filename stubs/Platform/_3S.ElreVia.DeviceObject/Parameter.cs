@@ -11,6 +11,8 @@ namespace _3S.ElreVia.DeviceObject
     {
         public string Unit { get; set; } = string.Empty;
 
+        public long LanguageModelPositionId { get; set; }
+
         public string UserComment { get; set; } = string.Empty;
 
         public string MinValue { get; set; }
