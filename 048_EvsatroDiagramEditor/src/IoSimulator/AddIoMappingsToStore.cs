@@ -8,6 +8,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices;
 using Evsatro.Devices.ModuleBindings;
 using Evsatro.Devices.ModuleBindings.CPUs;

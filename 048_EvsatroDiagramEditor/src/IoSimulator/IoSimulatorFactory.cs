@@ -1,6 +1,5 @@
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Views;
-using CDSDataModel;
 using System;
 using System.Drawing;
 using Evsatro.Utilities;

@@ -2,6 +2,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.DeviceObject;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using System;
 using System.Collections.Generic;
 using System.Linq;

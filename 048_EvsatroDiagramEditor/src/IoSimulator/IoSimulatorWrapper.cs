@@ -1,19 +1,13 @@
 using System;
-using _3S.ElreVia.Core.Application;
-using _3S.ElreVia.Core.Exceptions;
-using _3S.ElreVia.Core.MessageService;
-using _3S.ElreVia.Core.MessageStorage;
 using _3S.ElreVia.Core.Views;
 using System.CodeDom;
 using System.CodeDom.Compiler;
 using Microsoft.CSharp;
-using Evsatro.DiagramEditor.Devices;
 using Evsatro.DiagramEditor.Properties;
 using System.Windows.Forms;
 using System.Drawing;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.Resources;
-using _3S.ElreVia.Engine;
 
 namespace Evsatro.DiagramEditor.IoSimulator
 {
