@@ -52,13 +52,13 @@ namespace CodeBase
 
         /// <summary>
         /// Writes the values of the source's parameters into the target's parameters of the same
-        /// ids; a parameter only one of the two sets has is left as it is.
+        /// ids, but for the excluded ids; a parameter only one of the two sets has is left as it is.
         /// </summary>
-        public static void ReplaceValuesOfAllParameters(_3S.ElreVia.DeviceObject.IParameterSet target, _3S.ElreVia.DeviceObject.IParameterSet source)
+        public static void ReplaceValuesOfAllParameters(_3S.ElreVia.DeviceObject.IParameterSet target, _3S.ElreVia.DeviceObject.IParameterSet source, System.Collections.Generic.IEnumerable<long> excludedParameterIds = null)
         {
             foreach (_3S.ElreVia.DeviceObject.IParameter parameter in source)
             {
-                if (target.Contains(parameter.Id))
+                if (target.Contains(parameter.Id) && (excludedParameterIds == null || !System.Linq.Enumerable.Contains(excludedParameterIds, parameter.Id)))
                     target.GetParameter(parameter.Id).Value = parameter.Value;
             }
         }
