@@ -22,6 +22,12 @@ namespace CodeObject
             this.candidatesFrom = candidatesFrom;
         }
 
+        /// <summary>A kind of device that is told by its identification only; it names no place to look for such devices.</summary>
+        public DeviceLook(Func<IDeviceIdentification, bool> isDevice)
+            : this(isDevice, referenceStub => Enumerable.Empty<IMetaObjectStub>())
+        {
+        }
+
         public bool IsDevice(IDeviceIdentification deviceIdentification)
         {
             return deviceIdentification != null && isDevice(deviceIdentification);
