@@ -93,5 +93,31 @@ namespace Tests.Parts
             Assert.IsAssignableFrom<IDeviceObject>(editor.GetObject(true));
             group.SaveAllEditors(true);
         }
+
+        [Fact]
+        public void UpdatingAnEthernetModuleSwitchesOnTheEnableParameterItsNewDescriptionAdds()
+        {
+            DeviceObject old = Nx5000("1.0.1.11", false);
+            TestProject project = CorePlatform.CreateProject(old);
+            DeviceObject updated = Nx5000("1.0.1.12", true);
+
+            ((DeviceManager)CorePlatform.Get<IDeviceManager>()).UpdateDevice(project.Handle, project.Plc, updated);
+
+            Assert.Equal(bool.TrueString, updated.Connectors[0].HostParameterSet.GetParameter(16).Value);
+        }
+
+        private static DeviceObject Nx5000(string version, bool withEnable)
+        {
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40065, Id = Evsatro.Devices.ShapeControllers.Modules.NX5000.DeviceIdentificationId, Version = version } };
+            var connector = new Connector { Device = device, IsExplicit = true, ModuleType = Evsatro.Devices.Configurations.Helpers.EthernetHelper.ConnectorModuleType };
+            connector.Add(1, "192.168.0.10");
+            if (withEnable)
+            {
+                connector.Add(16, "FALSE");
+            }
+
+            device.Connectors.Add(connector);
+            return device;
+        }
     }
 }

@@ -132,6 +132,8 @@ namespace _3S.ElreVia.DeviceObject
         var oldDevice = (IDeviceObject)meta.Object;
         List<IUpdateDeviceParametersFactory> factories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IUpdateDeviceParametersFactory).FullName)
             .Select(g => ComponentManager.Singleton.InstanceFactory.CreateInstance<IUpdateDeviceParametersFactory>(g)).ToList();
+        factories.AddRange(ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IUpdateDeviceParametersFactory2).FullName)
+            .Select(g => new UpdateDeviceParametersFactory2(ComponentManager.Singleton.InstanceFactory.CreateInstance<IUpdateDeviceParametersFactory2>(g))));
         for (int i = 0; i < newDevice.Connectors.Count && i < oldDevice.Connectors.Count; i++)
         {
             IConnector connector = newDevice.Connectors[i];
@@ -208,6 +210,27 @@ namespace _3S.ElreVia.DeviceObject
             {
                 return ((IDeviceObject)Object).Connectors.Cast<IConnector>().Where(c => c.ModuleType == nModuleType && (role == null || c.ConnectorRole == role)).ToList();
             }
+        }
+
+        /// <summary>A parameter update factory of the second kind, asked as the first kind is.</summary>
+        private sealed class UpdateDeviceParametersFactory2 : IUpdateDeviceParametersFactory
+        {
+            private readonly IUpdateDeviceParametersFactory2 _factory;
+
+            internal UpdateDeviceParametersFactory2(IUpdateDeviceParametersFactory2 factory)
+            {
+                _factory = factory;
+            }
+
+            public bool GetMatch(IDeviceObject deviceObject, IConnector connector) => _factory.GetMatch(deviceObject, connector);
+
+            public void StartUpdateParameters(IDeviceObject deviceObject, IConnector connector) => _factory.StartUpdateParameters(deviceObject, connector);
+
+            public void EndUpdateParameters(IDeviceObject deviceObject, IConnector connector) => _factory.EndUpdateParameters(deviceObject, connector);
+
+            public bool MergeParameter(IParameterSet paramset, IParameter oldparam, IParameter newparam) => _factory.MergeParameter(paramset, oldparam, newparam);
+
+            public bool AddParameter(IParameterSet paramset, IParameter newparam) => _factory.AddParameter(paramset, newparam);
         }
     }
 }
