@@ -10,7 +10,7 @@ namespace CodeObject
     /// A kind of device: which identifications belong to it, and where to look for such devices
     /// from a reference object.
     /// </summary>
-    public class DeviceLook
+    public class DeviceLook : IDeviceLook
     {
         private readonly Func<IDeviceIdentification, bool> isDevice;
 
@@ -20,6 +20,12 @@ namespace CodeObject
         {
             this.isDevice = isDevice;
             this.candidatesFrom = candidatesFrom;
+        }
+
+        /// <summary>A kind of device that is told by its identification only; it names no place to look for such devices.</summary>
+        public DeviceLook(Func<IDeviceIdentification, bool> isDevice)
+            : this(isDevice, referenceStub => Enumerable.Empty<IMetaObjectStub>())
+        {
         }
 
         public bool IsDevice(IDeviceIdentification deviceIdentification)

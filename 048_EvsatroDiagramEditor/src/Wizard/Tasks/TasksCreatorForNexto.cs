@@ -7,15 +7,11 @@ using CodeBase.Customization;
 using CodeBase.Enuns;
 using CodeObject;
 using CommunityToolkit.Diagnostics;
-using Ioc.Modules.Device.DeviceService;
 using NextoSet;
-using OnlineObject;
-using POUObject;
-using TargetSettings;
 using TargetWizard;
 using TargetWizard.Tasks;
 using Utility.Xml;
-using Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Wizard.TargetProfile;
 
 namespace Evsatro.DiagramEditor.Wizard.Tasks;

@@ -10,14 +10,15 @@ using CodeObject;
 using System.Collections.Generic;
 using System.Linq;
 using Evsatro.DiagramEditor;
-using static Evsatro.DiagramEditor.AP.Deps;
+using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
-using static Evsatro.DiagramEditor.ProfibusReflections;
+using Evsatro.DiagramEditor.ProfibusReflections;
 
 namespace Evsatro.DiagramEditor.Verifications.Profibus.ProfibusHeadsVerifier
 {
+  using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
   /// <summary>
   /// Before-compile check of every Profibus head, run only when cluster redundancy is enabled; each
   /// head gets all three checks and may raise several messages.
@@ -27,7 +28,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.ProfibusHeadsVerifier
   {
     public void VerifyBeforeCompile(IVerifyContext context)
     {
-      if (!RedundancyHelper.IsClusterRedundantEnabledFrom(context.Finder.ReferenceStub))
+      if (!Deps.RedundancyHelper.IsClusterRedundantEnabledFrom(context.Finder.ReferenceStub))
       {
         return;
       }
