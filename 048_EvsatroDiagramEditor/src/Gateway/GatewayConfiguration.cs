@@ -157,7 +157,7 @@ public static class GatewayConfiguration
         byte[] remoteIpAddressPortBytes = ipaddress.GetAddressBytes();
         // BitConverter yields host byte order, so on a little-endian machine the reversal puts the
         // port in network order. 11740 is 0x2DDC and becomes 2D DC.
-        byte[] remotePortNumBytes = BitConverter.GetBytes(port).Reverse().ToArray();
+        byte[] remotePortNumBytes = BitConverter.GetBytes(port).AsEnumerable().Reverse().ToArray();
         byte[] remoteAddressBytes = new byte[remoteIpAddressPortBytes.Length + remotePortNumBytes.Length];
 
         Array.Copy(remotePortNumBytes, 0, remoteAddressBytes, 0, remotePortNumBytes.Length);
@@ -169,7 +169,7 @@ public static class GatewayConfiguration
     [Obsolete("MULTI-TARGET.")]
     private static System.Net.IPAddress GetIpAddressFromNet1(int projectHandle)
     {
-        IExplicitConnector ethCon = EthernetHelper.GetEthernetConnector(CoDeSysDeviceHelper.GetCpuDevice(projectHandle), EthernetChannelId.Ethernet1);
+        IExplicitConnector ethCon = EthernetHelper.GetEthernetConnector(CoDeSysDeviceHelper.GetCpuDevice(projectHandle), EthernetChannelId.Channel1);
 
         if (ethCon != null)
         {

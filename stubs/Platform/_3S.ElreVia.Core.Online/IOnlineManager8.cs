@@ -15,6 +15,14 @@ namespace _3S.ElreVia.Core.Online
         event AfterApplicationLoginEventHandler AfterApplicationLogin;
 
         event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
+        IGateway[] GetGateways();
+
+        IGatewayDriver[] GetGatewayDrivers();
+
+        IGateway AddGateway(string name, Guid driverGuid, IGatewayParams driverParameters);
+
+        void RemoveGateway(Guid gatewayGuid);
     }
 
     public interface IOnlineApplication

@@ -7,10 +7,14 @@ namespace _3S.ElreVia.DeviceObject
     public interface ICommunicationSettings
     {
         Guid Gateway { get; set; }
+
+        _3S.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
     }
 
     public class CommunicationSettings : ICommunicationSettings
     {
         public Guid Gateway { get; set; }
+
+        public _3S.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
     }
 }
