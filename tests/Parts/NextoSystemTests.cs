@@ -32,5 +32,22 @@ namespace Tests.Parts
             Assert.False(redundancy.IsCpuRedundancyEnabledFrom(cluster.Stub(cluster.Task)));
             Assert.True(redundancy.IsRedundantFrom(cluster.Stub(cluster.Task)));
         }
+
+        [Fact]
+        public void TheWizardCountsTheSetsModulesOfADeviceIdBelowTheController()
+        {
+            var project = CorePlatform.CreateProject();
+            foreach (var id in new[] { "0000 4000", "0000 4000", "0000 1000" })
+            {
+                var module = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40066, Id = id, Version = "1.0.0.0" } };
+                CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), module, "Module", -1);
+            }
+            var finder = CorePlatform.Get<CdsObjectsHelper.Objects.IFinderFactory>().CreateFromActiveApplication();
+            var nextoSet = CorePlatform.Get<NextoSet.INextoSetRepository>().GetNextoSet<NextoSet.INextoTag>();
+            var modules = new NextoSet.NextoModules(new NextoSet.NextoFinder(nextoSet, finder, CorePlatform.Get<CdsObjectsHelper.Editors.IEditorHelper>()));
+
+            Assert.Equal(2, modules.CountModules("0000 4000"));
+            Assert.Equal(0, modules.CountModules("0000 9999"));
+        }
     }
 }
