@@ -138,6 +138,18 @@ namespace Tests.Parts
             Assert.Equal("x := 1;", ((ISTImplementationObject)pou.Implementation).TextDocument.Text);
         }
 
+        [Fact]
+        public void TheWizardAddsAnObjectOfAFactoryBelowTheActiveApplicationAndNothingForAnUnknownFactory()
+        {
+            var project = CorePlatform.CreateProject();
+            var add = CorePlatform.Get<IAddNewObjectToApplication>();
+            add.Execute("Extra", TypeGuidAttribute.FromObject(new _3S.ElreVia.TaskConfig.TaskObjectFactory()).Guid);
+            add.Execute("Missing", Guid.NewGuid());
+
+            var names = project.Stub(project.ActiveApplication).SubObjectGuids.Select(g => project.Stub(g).Name).ToList();
+            Assert.Contains("Extra", names);
+            Assert.DoesNotContain("Missing", names);
+        }
     }
 
     /// <summary>
