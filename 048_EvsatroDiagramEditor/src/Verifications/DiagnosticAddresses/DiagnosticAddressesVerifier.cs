@@ -3,7 +3,6 @@ using _3S.ElreVia.Core.Messages;
 using CdsObjectsHelper.Verifications;
 using CodeObject;
 using static Evsatro.DiagramEditor.AP;
-using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData;

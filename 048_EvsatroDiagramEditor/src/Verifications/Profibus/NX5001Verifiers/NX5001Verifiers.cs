@@ -3,7 +3,6 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
   using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
   using Evsatro.Devices;
   using CodeObject;
-  using Evsatro.DiagramEditor.Extensions;
   using NextoSystem.LanguageModel.Actions;
   using NextoSet;
   using static Evsatro.DiagramEditor.AP;

@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Evsatro.DiagramEditor;
 using static Evsatro.DiagramEditor.AP;
-using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.DiagramEditor.ProfibusReflections;
