@@ -32,6 +32,20 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ANoVerifyBindingPassesAsAWholeButItsPropertyCheckStillRuns()
+        {
+            var project = CorePlatform.CreateProject();
+            var device = TestServerBinding.AddDevice(project, "Server", "502", "0", "0");
+            var adapter = new DeviceAdapter(new[] { typeof(TestUncheckedServerBinding) });
+            var binding = (TestUncheckedServerBinding)adapter.LoadDevices(project.Handle, device, false).Single();
+
+            binding.Port = 0;
+
+            Assert.True(adapter.Verifier(binding, true));
+            Assert.NotNull(adapter.Verifier(binding, nameof(TestServerBinding.Port)));
+        }
+
+        [Fact]
         public void ABitPathWritesOnlyItsBit()
         {
             var project = CorePlatform.CreateProject();
@@ -111,6 +125,11 @@ namespace Tests.Parts
             var deviceObject = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
             return deviceObject.Connectors[0].HostParameterSet.GetParameter(id);
         }
+    }
+
+    [DeviceBinding.Verifiers.NoVerify]
+    public class TestUncheckedServerBinding : TestServerBinding
+    {
     }
 
     [AttributeUsage(AttributeTargets.Property)]
