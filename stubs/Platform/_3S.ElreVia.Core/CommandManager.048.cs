@@ -9,6 +9,8 @@ namespace _3S.ElreVia.Core
     {
         public event EventHandler<QueryCommandEnabledEventArgs> QueryCommandEnabled;
 
+        public event EventHandler<QueryCommandVisibleEventArgs> QueryCommandVisible;
+
         public string[] CreateStandardCommandBatchArguments(Guid commandGuid, bool invokedByContextMenu)
         {
             object command = GetCommandObject(commandGuid);
@@ -31,7 +33,9 @@ namespace _3S.ElreVia.Core
                 return false;
             var query = new QueryCommandEnabledEventArgs(commandGuid, Guid.Empty);
             QueryCommandEnabled?.Invoke(this, query);
-            return !query.WillBeHidden;
+            var visible = new QueryCommandVisibleEventArgs(commandGuid);
+            QueryCommandVisible?.Invoke(this, visible);
+            return !query.WillBeHidden && !visible.WillBeHidden;
         }
     }
 }

@@ -7,5 +7,8 @@ namespace _3S.ElreVia.Core
     {
         /// <summary>The batch arguments the standard command builds; null when no standard command is registered under the guid.</summary>
         string[] CreateStandardCommandBatchArguments(Guid commandGuid, bool invokedByContextMenu);
+
+        /// <summary>Asked before a command is shown.</summary>
+        event EventHandler<QueryCommandVisibleEventArgs> QueryCommandVisible;
     }
 }
