@@ -99,5 +99,26 @@ namespace CodeBase.Customization
             var items = profile == null ? null : objects(profile);
             return (items ?? new object[0]).Select(item => item is OemTask task ? (IWizardObject)new Task(task) : new Pou((OemPou)item)).ToArray();
         }
+
+        /// <summary>Gets the task of a profile's task pages by name; null when the profile has none so named.</summary>
+        public static BaseTask GetTask(string profileName, string taskName)
+        {
+            return GetCommonObjects(profileName).Concat(GetInterruptObjects(profileName)).Concat(GetFreeObjects(profileName))
+                .OfType<Task>().FirstOrDefault(task => task.TaskName == taskName);
+        }
+
+        /// <summary>Gets the first task constraint whose expression matches the task name; null when none does.</summary>
+        public static BaseTask GetTaskConstraint(string taskName)
+        {
+            return (OemDeserialized.TaskConstraints ?? new OemRegularExpression[0])
+                .Select(constraint => new RegularExpressionTask(constraint))
+                .FirstOrDefault(constraint => constraint.Expression.IsMatch(taskName));
+        }
+
+        /// <summary>Gets the default task of the OEM customization file; null when the file has none.</summary>
+        public static BaseTask GetDefaultTask()
+        {
+            return OemDeserialized.DefaultTask == null ? null : new Task(OemDeserialized.DefaultTask);
+        }
     }
 }

@@ -90,12 +90,12 @@ namespace Evsatro.DiagramEditor.BillMaterials
                     
                     if (billMaterial.ShowRedundantBillMaterials)
                     {
-                        productOptions |= ProductOptions.IncludeRedundantModules;
+                        productOptions |= ProductOptions.IncludeRedundancy;
                     }
 
                     if (billMaterial.ShowSingleModeTransceiver)
                     {
-                        productOptions |= ProductOptions.ShowSingleModeTransceiver;
+                        productOptions |= ProductOptions.UseSingleModeTransceiver;
                     }
 
                     var installedProducts = ProductHelper.GetInstalledProducts(_projectHandle, productOptions);

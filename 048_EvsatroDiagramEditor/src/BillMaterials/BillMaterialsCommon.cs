@@ -29,7 +29,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
             if (!(parentObject is _3S.ElreVia.ApplicationObject.IApplicationObject)) return false;
             // With multidevices, only one per device allowed
             IMetaObjectStub device = Finder.GetPlcDeviceFrom(Stubber.ToStub(parentObject));
-            if (!Target.IsDevice(device)) return false;
+            if (!AP.NextoSystem.Looks.Target.IsDevice(device)) return false;
             if (Finder.GetApplicationChildFrom<BillMaterialsObject>(device) != null) return false;
             return true;
         }

@@ -44,7 +44,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
             if (AP.Deps.Engine.Projects.PrimaryProject != null)
             {
                 _isShowRedundantBillMaterials = Evsatro.Devices.Configurations.Helpers.RedundancyHelper.GetRedundancyInfo(AP.Deps.Engine.Projects.PrimaryProject.Handle) ==
-                                            RedundancyInfoEnum.ConfiguredCPU;
+                                            RedundancyInfoEnum.NxosRedundancy;
             }
         }
 

@@ -8,7 +8,7 @@ namespace Evsatro.DiagramEditor.Communication {
       // Resolves the device object in the primary project only, whatever project the online device
       // belongs to.
       var deviceStubToUse = Stubber.ToStub(AP.PrimaryProject, onlineDevice.DeviceObjectGuid);
-      return deviceStubToUse.IsSimulationModeFrom();
+      return CoDeSysDeviceHelper.IsSimulationModeFrom(deviceStubToUse);
     }
   }
 }

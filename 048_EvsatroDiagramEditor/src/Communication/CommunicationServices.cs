@@ -6,6 +6,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
+using CodeObject;
 using Evsatro.DiagramEditor.Cluster;
 using Evsatro.DiagramEditor.Communication.ResumeNetwork;
 using Evsatro.Resources;

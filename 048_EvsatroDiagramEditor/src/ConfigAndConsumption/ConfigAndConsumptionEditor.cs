@@ -35,7 +35,7 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption
 				if (this.ObjectGuid != Guid.Empty)
 				{
 					ProfinetHelper.IsConfigAndConsumptionProcess = true;
-					var products = ProductHelper.GetProducts(this.ProjectHandle);
+					var products = ProductHelper.GetProducts(this.ProjectHandle, ProductOptions.None);
 					ProfinetHelper.IsConfigAndConsumptionProcess = true;
 					foreach (var product in products)
 					{
@@ -56,13 +56,13 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption
 
 				// Only the two fieldbus roles tested below decide which device categories are
 				// returned; with neither present the result is empty.
-				var objects = objStub.ToObjects<IDeviceObject>(objStub.GetPlcDevicesFrom());
-				bool hasProfibus = objects.Any(d => d.DeviceInfo.Categories.IsProfibusMaster());
-				bool hasProfinet = objects.Any(d => d.DeviceInfo.Categories.IsProfinetSlave());
+				var objects = objStub.GetPlcDevicesFrom().ToObjects<IDeviceObject>();
+				bool hasProfibus = objects.Any(d => ProfibusHelper.IsProfibusMaster(d.DeviceInfo.Categories));
+				bool hasProfinet = objects.Any(d => ProfinetHelper.IsProfinetSlave(d.DeviceInfo.Categories));
 				// Category 32 is listed before 80 when both kinds of device exist, so Profibus
 				// devices come first.
 				var categories = hasProfibus && hasProfinet ? new int[] { 32, 80 } : hasProfibus ? new int[] { 32 } : hasProfinet ? new int[] { 80 } : Array.Empty<int>();
-				return categories.SelectMany(c => objStub.GetDevicesByCategoryFrom(c));
+				return categories.SelectMany(c => CoDeSysDeviceHelper.GetDevicesByCategoryFrom(objStub, c));
 			}
 		}
 

@@ -26,12 +26,12 @@ namespace Evsatro.DiagramEditor.DiagnosticsExplorer
             }
 
             // The object is only offered in projects containing a Nexto PLC device.
-            if (!parentObject.MetaObject.ProjectHandle.HasNextoPlcDevice())
+            if (!CoDeSysDeviceHelper.HasNextoPlcDevice(parentObject.MetaObject.ProjectHandle))
             {
                 return false;
             }
 
-            int count = parentObject.MetaObject.ProjectHandle.CountObjectsByStub<DiagnosticsExplorerObject>();
+            int count = ObjectMgrHelper.CountObjectsByStub<DiagnosticsExplorerObject>(parentObject.MetaObject.ProjectHandle, null);
             // At most one diagnostics explorer per project: count must be zero and the parent must
             // be an application.
             return typeof(IApplicationObject).IsAssignableFrom(parentObject.GetType()) && count == 0;
@@ -50,7 +50,7 @@ namespace Evsatro.DiagramEditor.DiagnosticsExplorer
 
     [TypeGuid("3478B578-32E5-437D-8F3A-1F1C7C0BE601")]
     [StorageVersion("0.0.0.1")]
-    public class DiagnosticsExplorerObject : GenericObject2
+    public class DiagnosticsExplorerObject : GenericObject2, IObject
     {
         #region Private Fields
 

@@ -17,5 +17,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         event SignatureChangedEventHandler SignatureDeleted;
 
         IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
+
+        void ClearDownloadContext(System.Guid applicationGuid);
     }
 }

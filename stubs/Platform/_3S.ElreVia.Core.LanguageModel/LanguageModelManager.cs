@@ -531,5 +531,10 @@ namespace _3S.ElreVia.Core.LanguageModel
             /// <summary>The stand-in's signatures are global variable lists, which declare no POU.</summary>
             public Operator POUType => Operator.None;
         }
+
+        /// <summary>No code is built or downloaded, so no application holds a download context to clear.</summary>
+        public void ClearDownloadContext(Guid applicationGuid)
+        {
+        }
     }
 }

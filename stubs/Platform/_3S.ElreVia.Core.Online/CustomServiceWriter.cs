@@ -24,5 +24,7 @@ namespace _3S.ElreVia.Core.Online
         public void Write(long value) => _payload.AddRange(BitConverter.GetBytes(value));
 
         public void Write(string value, Encoding encoding) => _payload.AddRange(encoding.GetBytes(value));
+
+        public void Write(byte[] value) => _payload.AddRange(value);
     }
 }

@@ -8,5 +8,7 @@ namespace _3S.ElreVia.Core.Online
         void Write(long value);
 
         void Write(string value, Encoding encoding);
+
+        void Write(byte[] value);
     }
 }

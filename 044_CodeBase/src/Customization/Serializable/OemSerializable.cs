@@ -19,6 +19,11 @@ namespace CodeBase.Customization.Serializable
 
         public OemWizard Wizard { get; set; }
 
+        [XmlArrayItem("TaskConstraint")]
+        public OemRegularExpression[] TaskConstraints { get; set; }
+
+        public OemTask DefaultTask { get; set; }
+
         /// <summary>
         /// Reads an OEM customization file.
         /// </summary>

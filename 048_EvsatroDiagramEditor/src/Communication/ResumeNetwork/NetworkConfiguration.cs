@@ -121,7 +121,7 @@ namespace Evsatro.DiagramEditor.Communication.ResumeNetwork
                 // The cluster flag comes from the application's redundancy state, so every channel
                 // gets the same value.
                 channel.HasClusterIp = Devices.Configurations.Helpers.RedundancyHelper.GetRedundancyInfoFrom(application) == 
-                                                                            CodeBase.Enuns.RedundancyInfoEnum.IsRedundancy;
+                                                                            CodeBase.Enuns.RedundancyInfoEnum.ClusterRedundancy;
                 if (ipDinamicParam != null)
                 {
                     // The parameter text must be "True" or "False" (case-insensitive), otherwise

@@ -12,7 +12,7 @@ namespace Evsatro.DiagramEditor.Specials.SpecialVariables
 		protected AbstractSpecialVariablesObject(IMetaObjectStub plcDeviceStub)
 		{ 
 			Contracts.RequireArgNotNull(plcDeviceStub, "plcDeviceStub");
-			Contracts.Require(plcDeviceStub.IsPlcDevice(), "plcDeviceStub", "Argument is not a PLC device.");
+			Contracts.Require(Devicer.IsPlcDevice(plcDeviceStub), "plcDeviceStub", "Argument is not a PLC device.");
 
 			this.PlcDeviceStub = plcDeviceStub;
 			// Read once here; if the device does not support special variables,
