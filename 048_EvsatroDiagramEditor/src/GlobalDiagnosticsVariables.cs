@@ -337,7 +337,7 @@ namespace Evsatro.DiagramEditor
                 var enumerator = AP.Deps.StoreDiagnosticVariable.GetDiagnosticVariablesGvlNamesFrom(application).GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    string gvlName = enumerator.Current;
+                    string gvlName = (string)enumerator.Current;
                     LoadIndividualGvl(projectHandle, gvlName);
                 }
             }

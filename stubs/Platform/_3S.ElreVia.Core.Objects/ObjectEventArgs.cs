@@ -11,9 +11,18 @@ namespace _3S.ElreVia.Core.Objects
             ObjectGuid = objectGuid;
         }
 
+        public ObjectEventArgs(int projectHandle, Guid objectGuid, int index)
+            : this(projectHandle, objectGuid)
+        {
+            Index = index;
+        }
+
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
+
+        /// <summary>The position of the object among its parent's children; -1 where the event tells none.</summary>
+        public int Index { get; } = -1;
     }
 
     public delegate void ObjectPropertyEventHandler(object sender, ObjectPropertyEventArgs e);

@@ -100,7 +100,7 @@ namespace _3S.ElreVia.Core.Objects
                 metaObjectProperty.SetValue(obj, new MetaObject(stub, false));
             }
             Changed(projectHandle);
-            ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
+            ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid, stub.Index));
             ((ProjectStructure)GetProjectStructure(projectHandle)).OnChanged(new ProjectStructure.Change(PSChangeAction.Insert, new PSNode(this, projectHandle, objectGuid)));
             return objectGuid;
         }
