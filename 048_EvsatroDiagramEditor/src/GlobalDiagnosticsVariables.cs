@@ -375,7 +375,7 @@ namespace Evsatro.DiagramEditor
             [Obsolete("MULTI-TARGET. Don't use. Re-evaluate the code.")]
             static private IGVLObject GetDiagnosticGvlObject(int projectHandle, string name)
             {
-                return CodeBase.Helper.GvlHelper.GetGvl(projectHandle, name);
+                return CodeBase.Gvl.GvlHelper.GetGvl(projectHandle, name);
             }
 
             [Obsolete("MULTI-TARGET. Don't use. Re-evaluate the code.")]

@@ -47,5 +47,15 @@ namespace CodeBase.Gvl
                 afterUpdate?.Invoke();
             }
         }
+
+        /// <summary>The first GVL of the project with the given name; null when the project has none so named.</summary>
+        public static IGVLObject GetGvl(int projectHandle, string name)
+        {
+            var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager7>();
+            return objectMgr.GetAllObjects(projectHandle, name)
+                .Select(guid => objectMgr.GetObjectToRead(projectHandle, guid).Object)
+                .OfType<IGVLObject>()
+                .FirstOrDefault();
+        }
     }
 }

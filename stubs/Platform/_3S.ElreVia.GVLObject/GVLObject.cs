@@ -29,6 +29,9 @@ namespace _3S.ElreVia.GVLObject
 
         public bool AddAttributeSubsequent { get; set; }
 
+        /// <summary>The list's text is its declaration.</summary>
+        public string GetDeclarationSnippet() => TextDocument.Text;
+
         private IMetaObject Find()
         {
             var objects = ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<ObjectManager>().FirstOrDefault();

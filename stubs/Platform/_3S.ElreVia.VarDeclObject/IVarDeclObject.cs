@@ -10,5 +10,7 @@ namespace _3S.ElreVia.VarDeclObject
         string GetPositionText(long nPosition);
 
         void HandleRenamed();
+
+        string GetDeclarationSnippet();
     }
 }
