@@ -78,6 +78,10 @@ namespace _3S.ElreVia.Core.Online
         /// <summary>A watch of the variable in the application the reference names.</summary>
         public IOnlineVarRef CreateWatch(IVarRef varRef)
         {
+            if (varRef.WatchExpression == null)
+            {
+                throw new InvalidVarRefException("The reference names no variable: " + varRef.Expression);
+            }
             return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
         }
 
