@@ -6,5 +6,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         string GetInteger(object value, TypeClass typeClass);
 
         string GetLiteralText(object value, TypeClass typeClass);
+
+        string GetBoolean(bool value);
+
+        string GetSingleByteString(string value);
     }
 }

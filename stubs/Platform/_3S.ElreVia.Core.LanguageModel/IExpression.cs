@@ -10,7 +10,12 @@ namespace _3S.ElreVia.Core.LanguageModel
         int Size(object scope);
     }
 
-    public interface IExpression
+    /// <summary>A node of the syntax tree; its text is its ToString().</summary>
+    public interface IExprement
+    {
+    }
+
+    public interface IExpression : IExprement
     {
         ICompiledType Type { get; }
     }

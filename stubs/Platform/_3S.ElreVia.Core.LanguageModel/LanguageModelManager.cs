@@ -242,6 +242,18 @@ namespace _3S.ElreVia.Core.LanguageModel
                 }
                 return _typed ? typeClass.ToString().ToUpperInvariant() + "#" + text : text;
             }
+
+            public string GetBoolean(bool value)
+            {
+                string text = value ? "TRUE" : "FALSE";
+                return _typed ? "BOOL#" + text : text;
+            }
+
+            /// <summary>An IEC STRING literal: quoted with ', where $ and ' are escaped by $.</summary>
+            public string GetSingleByteString(string value)
+            {
+                return "'" + (value ?? string.Empty).Replace("$", "$$").Replace("'", "$'") + "'";
+            }
         }
 
         private sealed class Token : IToken

@@ -48,6 +48,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         Double = LReal,
         TYPE_REFERENCE = Enum + 1,
         /// <summary>A function block type.</summary>
-        FB
+        FB,
+        /// <summary>STRING, the single-byte string.</summary>
+        StringSingleByte = String,
+        /// <summary>No type could be found.</summary>
+        Unknown = FB + 1
     }
 }

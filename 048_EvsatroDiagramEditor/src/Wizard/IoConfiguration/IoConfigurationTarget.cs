@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Device;
 using CodeObject;
@@ -21,7 +22,7 @@ namespace Evsatro.DiagramEditor.Wizard.IoConfiguration
             // Device type used together with the ids to recognise a target.
             const int targetDeviceType = 4096;
 
-            targetsLook = new DeviceLook(ident => Devicer.IsDevice(ident, targetDeviceType, targetDeviceIds));
+            targetsLook = new DeviceLook(ident => Devicer.IsDevice(ident, targetDeviceType, targetDeviceIds.ToArray()));
             // Copied to a read-only collection so later changes to the source sequence do not show
             // here.
             IoConfigurationModuleFamilies = moduleFamilies.ToReadOnlyCollection();

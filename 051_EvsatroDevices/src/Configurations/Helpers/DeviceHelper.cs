@@ -219,7 +219,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         public static void VerifyIODescriptionsOfDevices(DeviceDataBase device, IVerifier verifier)
         {
             // A null description means none is set, and the module check is skipped.
-            var description = NextoModuleDescriptionService.GetDescription(device.DeviceObject);
+            var description = AP.NextoModuleDescriptionService.GetDescription(device.DeviceObject);
 
             /* Verify module description */
             if (description != null)

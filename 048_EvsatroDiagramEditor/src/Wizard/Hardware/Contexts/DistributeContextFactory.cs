@@ -119,7 +119,7 @@ internal class DistributeContextFactory : IDistributeContextFactory
 
     private IRequiredModule CreateRequiredModuleForNX4000(int count)
     {
-        return this.hardwareFactory.CreateRequiredModuleFor<NX4000>(ModuleType.ExpansionBus, count);
+        return this.hardwareFactory.CreateRequiredModuleFor<NX4000>(ModuleType.BusExpansion, count);
     }
 
     private IRequiredModule CreateRequiredModuleForNX8000(int count)

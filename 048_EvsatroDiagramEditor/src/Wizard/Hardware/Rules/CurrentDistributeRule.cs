@@ -21,7 +21,7 @@ internal class CurrentDistributeRule : IDistributeRule
     {
         ModuleType.PowerSupply,
         ModuleType.Cpu,
-        ModuleType.ExpansionBus,
+        ModuleType.BusExpansion,
     }.AsReadOnly();
 
     /// <summary>

@@ -1,5 +1,6 @@
 namespace Evsatro.DiagramEditor.Wizard.TargetPages.Services.NextoWizardPage;
 
+using System;
 using CommunityToolkit.Diagnostics;
 using TargetWizard.TargetModels;
 using TargetWizard.TargetPages.PageService;
