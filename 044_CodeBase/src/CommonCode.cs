@@ -62,5 +62,17 @@ namespace CodeBase
                     target.GetParameter(parameter.Id).Value = parameter.Value;
             }
         }
+
+        /// <summary>
+        /// Closes every view open in the frame (before a project is closed or another one opened).
+        /// </summary>
+        public static void CloseAllViews()
+        {
+            var frame = AP.Deps.Engine.Frame;
+            foreach (var view in frame.GetViews())
+            {
+                frame.CloseView(view);
+            }
+        }
     }
 }

@@ -45,7 +45,7 @@ namespace Evsatro.DiagramEditor.Commands.Common
                     {
                         return VerifyCommandForClusterRedundantProject(metaObject, command);
                     }
-                case CodeBase.Enuns.RedundancyInfoEnum.CpuRedundancy:
+                case CodeBase.Enuns.RedundancyInfoEnum.NxosRedundancy:
                     {
                         return VerifyCommandForCpuRedundantProject( command);
                     }
@@ -158,7 +158,7 @@ namespace Evsatro.DiagramEditor.Commands.Common
                     cpusRedStates.AskedCpuState == RedundantState.Active &&
                     cpusRedStates.RemoteCpuState == RedundantState.Standby)
                 {
-                    AP.Deps.Engine.MessageService.Warning(Strings.CommandHelper_CannotExecuteCommandPrimaryCpu);
+                    AP.Deps.Engine.MessageService.Warning(Evsatro.Resources.Strings.CommandHelper_CannotExecuteCommandPrimaryCpu);
                     return false;
                 }
 
@@ -166,7 +166,7 @@ namespace Evsatro.DiagramEditor.Commands.Common
                     cpusRedStates.AskedCpuState != RedundantState.Active &&
                     cpusRedStates.RemoteCpuState == RedundantState.Active)
                 {
-                    AP.Deps.Engine.MessageService.Warning(Strings.CommandHelper_CannotExecuteCommandSecondaryCpu);
+                    AP.Deps.Engine.MessageService.Warning(Evsatro.Resources.Strings.CommandHelper_CannotExecuteCommandSecondaryCpu);
                     return false;
                 }
 

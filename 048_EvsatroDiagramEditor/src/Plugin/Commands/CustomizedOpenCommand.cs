@@ -109,7 +109,7 @@ namespace Evsatro.DiagramEditor.Commands
                     if (project != null)
                     {
                         //判断是否是Altus的工程
-                        if (!BehavioralHooks.IsValidProject(project))
+                        if (!ProjectValidator.IsValidProject(project))
                         {
                             BehavioralHooks.ProjectClose();
                             throw new CancelException(EvsatroResources.Strings.BehavioralHooks_OperationCanceled);
@@ -118,7 +118,7 @@ namespace Evsatro.DiagramEditor.Commands
                         IDeviceObject cpudevice = CoDeSysDeviceHelper.GetCpuDevice(project.Handle);//获取cpu设备
                         // The licence check is skipped when no CPU device exists or the project is
                         // already marked invalid.
-                        if (cpudevice != null && !CoDeSysDeviceHelper.IsDeviceCompatibleToLicense(cpudevice) && !CoDeSysDeviceHelper.IsInvalidProject)
+                        if (cpudevice != null && !AP.Deps.LicenseFeatures.IsDeviceCompatibleToLicense(cpudevice.DeviceIdentification) && !CoDeSysDeviceHelper.IsInvalidProject)
                         {
                             IDeviceObject device = CoDeSysDeviceHelper.GetNextoPlcDevice(project.Handle, false);
                             if (device != null)
@@ -153,7 +153,7 @@ namespace Evsatro.DiagramEditor.Commands
                         }
 
                         //检查版本是否是Lite版
-                        SafetySupport.IObjectsImportedManager importInterface = SafetySupport.Plugin.SystemInstances.ObjectsImported;
+                        SafetySupport.IObjectsImportedManager importInterface = SafetySupport.Plugin.AP.ObjectsImported;
                         if (importInterface != null && importInterface.AreObjectsImported)
                         {
                             string productMode = Key.SoftwareInformation.Instance.License.ProductCode.OperationMode;
@@ -198,7 +198,7 @@ namespace Evsatro.DiagramEditor.Commands
                             project = SystemInstances.Engine.Projects.PrimaryProject;
                             if (project != null)
                             {
-                                CoDeSysDeviceHelper.OpenDiagramEditorIfNeeded(project.Handle, project.ActiveApplication);
+                                AP.Deps.DiagramEditorService.OpenDiagramEditorIfNeeded(project.Handle);
                             }
                         }
                     }
