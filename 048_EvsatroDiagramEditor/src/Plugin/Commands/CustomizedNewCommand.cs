@@ -87,7 +87,6 @@ namespace Evsatro.DiagramEditor.Commands
 
                 DontShowAgainMessage.DoNotShowAgainMessageCurrentConsumptionCB = false;
                 originalCommand.ExecuteBatch(arguments);
-                MasterToolOEMCustomization.ProjectCreatedInVersion = SoftwareInformation.CurrentVersion;
             }
             finally
             {

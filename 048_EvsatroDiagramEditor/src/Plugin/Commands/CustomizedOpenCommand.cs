@@ -202,9 +202,6 @@ namespace Evsatro.DiagramEditor.Commands
                             }
                         }
                     }
-                    // Cleared on every accepted open, including rejected or cancelled loads that
-                    // did not throw.
-                    CoDeSysDeviceHelper.IsUpdateDevice = false;
 
                     //集成开发工具打开工程时会关闭当前工程，而标准打开工程时不会关在当前工程
                     if (isPrimaryProject && !DiagramEditorWrapper.IsProjectClosed)
