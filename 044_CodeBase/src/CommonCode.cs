@@ -62,5 +62,13 @@ namespace CodeBase
                     target.GetParameter(parameter.Id).Value = parameter.Value;
             }
         }
+
+        /// <summary>
+        /// The interval of a task that has no unit, its text read as a whole number.
+        /// </summary>
+        public static int ParseInterval(string interval)
+        {
+            return int.Parse(interval, NumberStyles.Integer, CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -50,11 +50,11 @@ namespace Evsatro.DiagramEditor
                     // Niveles de error de redundancia
                     if(!isRedundantProject)
                     {
-                        NotifyError(null, Strings.ProjectConstraintsVerifier_RedundantProjectWithoutNX4010, cpu.MetaObject);
+                        NotifyError(cpu.MetaObject.ObjectGuid, Strings.ProjectConstraintsVerifier_RedundantProjectWithoutNX4010);
                     }
                     if (isMoreThanOneRedundancyModule) 
                     {
-                        NotifyError(null, Strings.ProjectConstraintsVerifier_RedundacyLinkCounterExceed, cpu.MetaObject);
+                        NotifyError(cpu.MetaObject.ObjectGuid, Strings.ProjectConstraintsVerifier_RedundacyLinkCounterExceed);
                     }
                     var enableParam = ParameterHelper.GetConnectorParameter(
                         2147484932L,
@@ -69,7 +69,7 @@ namespace Evsatro.DiagramEditor
                         // it has been raised.
                         if (devicesAL2317.Count > 0 && !_redundancyError) 
                         {
-                            NotifyError(null, Strings.ProjectConstraintsVerifier_VerifyRedundancyLinkDevice_FoundPX2612, cpu.MetaObject);
+                            NotifyError(cpu.MetaObject.ObjectGuid, Strings.ProjectConstraintsVerifier_VerifyRedundancyLinkDevice_FoundPX2612);
                             _redundancyError = true;
                         }   
                     }
@@ -78,13 +78,13 @@ namespace Evsatro.DiagramEditor
                 {
                     if (isRedundantProject)
                     {
-                        NotifyError(null, Strings.ProjectConstrainstsVerifier_NonRedundantProjectWithNX4010, cpu.MetaObject);
+                        NotifyError(cpu.MetaObject.ObjectGuid, Strings.ProjectConstrainstsVerifier_NonRedundantProjectWithNX4010);
                     }
                 }
             }
             else if (isRedundantProject) // El modelo no es compatible con NX-4010
             {
-                NotifyError(null, Strings.ProjectConstrainstsVerifier_NonRedundantProjectWithNX4010, cpu.MetaObject);
+                NotifyError(cpu.MetaObject.ObjectGuid, Strings.ProjectConstrainstsVerifier_NonRedundantProjectWithNX4010);
             }
         }
 

@@ -651,5 +651,20 @@ namespace CodeBase.DeviceBinding
                 }
             }
         }
+
+        /// <summary>
+        /// The bindings of the devices at and below the stub, read or taken for modification, and
+        /// skipping devices whose binding fails to load when errors are ignored.
+        /// </summary>
+        public IEnumerable<IDeviceBinding> LoadDevicesFrom(IMetaObjectStub targetStub, bool toModify, bool ignoreErrors)
+        {
+            var bindings = Load(GetObject(targetStub.ProjectHandle, targetStub.ObjectGuid, toModify), ignoreErrors).ToList();
+            foreach (Guid subObjectGuid in targetStub.SubObjectGuids)
+            {
+                bindings.AddRange(LoadDevicesFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(targetStub.ProjectHandle, subObjectGuid), toModify, ignoreErrors));
+            }
+
+            return bindings;
+        }
     }
 }

@@ -17,5 +17,15 @@ namespace CodeBase.Extensions
             return objectMgr.GetAllDevicesAsStub(projectHandle, deviceType)
                 .Select(stub => (IDeviceObject)objectMgr.GetObjectToRead(projectHandle, stub.ObjectGuid).Object);
         }
+
+        /// <summary>The devices of the project whose identification has the device id.</summary>
+        public static IEnumerable<IDeviceObject> GetAllDevices(this IObjectManager objectMgr, int projectHandle, string deviceId)
+        {
+            return objectMgr.GetAllObjects(projectHandle)
+                .Select(guid => objectMgr.GetMetaObjectStub(projectHandle, guid))
+                .Where(stub => typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
+                .Select(stub => (IDeviceObject)objectMgr.GetObjectToRead(projectHandle, stub.ObjectGuid).Object)
+                .Where(device => device.DeviceIdentification?.Id == deviceId);
+        }
     }
 }

@@ -21,6 +21,12 @@ namespace CodeBase.Objects
             ObjectGuid = stub.ObjectGuid;
         }
 
+        public DeviceEditor(IMetaObject metaObject)
+        {
+            ProjectHandle = metaObject.ProjectHandle;
+            ObjectGuid = metaObject.ObjectGuid;
+        }
+
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
@@ -114,6 +120,15 @@ namespace CodeBase.Objects
             }
 
             return element;
+        }
+
+        /// <summary>
+        /// The connector's parameter (or its sub-element) of the device as read, as the indexer
+        /// by connector id gives its value.
+        /// </summary>
+        public IDataElement GetDataElement(int connectorId, long parameterId, string subElement, bool mustExist)
+        {
+            return GetElement(GetObjectToRead(), connectorId, parameterId, subElement, mustExist);
         }
     }
 }

@@ -16,6 +16,12 @@ namespace _3S.ElreVia.DeviceObject
     {
     }
 
+    /// <summary>An adapter that takes a varying number of devices, up to its limit.</summary>
+    public interface IVarAdapter : IAdapter
+    {
+        int MaxDevices { get; }
+    }
+
     /// <summary>The adapters of a connector, by index.</summary>
     public interface IAdapterList : System.Collections.IEnumerable
     {

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Options;
+using Evsatro.Forms.BaseForms;
 
 namespace Evsatro.DiagramEditor.Customizations.Messages {
   static class DontShowAgainMessageService {
