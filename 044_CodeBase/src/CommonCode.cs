@@ -29,6 +29,14 @@ namespace CodeBase
         }
 
         /// <summary>
+        /// The interval of a task that has no unit, its text read as a whole number.
+        /// </summary>
+        public static int ParseInterval(string interval)
+        {
+            return int.Parse(interval, NumberStyles.Integer, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// Keeps the user from closing the form until <see cref="EnableCloseButton"/>.
         /// </summary>
         public static void DisableCloseButton(this Form form)
@@ -61,14 +69,6 @@ namespace CodeBase
                 if (target.Contains(parameter.Id) && (excludedParameterIds == null || !System.Linq.Enumerable.Contains(excludedParameterIds, parameter.Id)))
                     target.GetParameter(parameter.Id).Value = parameter.Value;
             }
-        }
-
-        /// <summary>
-        /// The interval of a task that has no unit, its text read as a whole number.
-        /// </summary>
-        public static int ParseInterval(string interval)
-        {
-            return int.Parse(interval, NumberStyles.Integer, CultureInfo.InvariantCulture);
         }
     }
 }
