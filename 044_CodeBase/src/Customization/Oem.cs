@@ -92,6 +92,26 @@ namespace CodeBase.Customization
             return GetWizardObjects(profileName, profile => profile.FreeObjects);
         }
 
+        /// <summary>
+        /// Gets the task of that name a profile defines on any of its task pages; null when the
+        /// profile defines none.
+        /// </summary>
+        public static BaseTask GetTask(string profileName, string taskName)
+        {
+            return GetWizardObjects(profileName, profile => (profile.CommonObjects ?? new object[0]).Concat(profile.InterruptObjects ?? new object[0]).Concat(profile.FreeObjects ?? new object[0]).ToArray())
+                .OfType<Task>().FirstOrDefault(task => task.TaskName == taskName);
+        }
+
+        /// <summary>
+        /// Gets the settings the file gives a task of that name whatever the profile; null when it
+        /// gives none.
+        /// </summary>
+        public static BaseTask GetTaskConstraint(string taskName)
+        {
+            var task = (OemDeserialized.TaskConstraints ?? new OemBaseTask[0]).FirstOrDefault(t => t.TaskName == taskName);
+            return task == null ? null : new BaseTask(task);
+        }
+
         private static System.Collections.Generic.IEnumerable<IWizardObject> GetWizardObjects(string profileName, Func<OemProfile, object[]> objects)
         {
             var name = Profiles.FixProfileName(profileName);

@@ -21,6 +21,7 @@ namespace CodeBase.Customization
             // Names of the free and redundant profiles, stored as given in the customization.
             FreeProfile = oemDeserialized.Profiles.FreeProfile;
             RedundantProfile = oemDeserialized.Profiles.RedundantProfile;
+            HalfClusterRedundancyProfile = oemDeserialized.Profiles.HalfClusterRedundancyProfile;
             var oemProfiles = oemDeserialized.Profiles.Profiles;
 
             // Maps alternative names to real names; only profiles with a non-blank alternative
@@ -39,6 +40,8 @@ namespace CodeBase.Customization
         public string FreeProfile { get; }
 
         public string RedundantProfile { get; }
+
+        public string HalfClusterRedundancyProfile { get; }
 
         /// <summary>
         /// Fixes the alternative profile name to profile name.

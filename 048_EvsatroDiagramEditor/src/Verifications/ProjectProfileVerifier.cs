@@ -61,7 +61,7 @@ namespace Evsatro.DiagramEditor.Verifications
                 BaseTask taskConfiguration = Oem.GetTask(profileName, taskObject.Name) ?? Oem.GetTaskConstraint(taskObject.Name);
                 VerifyTaskFields(taskObject, taskConfiguration, finder);
 
-                if (taskObject.IsProfinetIoTask())
+                if (ProfinetHelper.IsProfinetIoTask(taskObject))
                 {
                     VerifyWatchDogProfinetIoTask(taskObject);
                     VerifyIntervalProfinetIoTask(taskObject, finder);
@@ -75,7 +75,7 @@ namespace Evsatro.DiagramEditor.Verifications
 
             // A cluster-redundant CPU requires the half-cluster redundancy profile; that error
             // takes the place of the unknown-profile check.
-            if (cpuDevice.IsClusterRedundantEnabledFrom() && !string.Equals(profileName, Oem.Profiles.HalfClusterRedundancyProfile, StringComparison.OrdinalIgnoreCase))
+            if (RedundancyHelper.IsClusterRedundantEnabledFrom(cpuDevice) && !string.Equals(profileName, Oem.Profiles.HalfClusterRedundancyProfile, StringComparison.OrdinalIgnoreCase))
             {
                 NotifyError(cpuDevice.ObjectGuid, Strings.ProjectConstraintsVerifier_RedundantProjectProfileError, Oem.GetString(Oem.Profiles.HalfClusterRedundancyProfile));
             }
@@ -220,7 +220,7 @@ namespace Evsatro.DiagramEditor.Verifications
             var supportsOemProfinetIntervalRules = Deps.SupportsOemProfinetIntervalRules.Any(rule => rule.Execute(finder));
             // Profinet IO intervals are checked here only when an OEM interval rule applies;
             // otherwise VerifyIntervalProfinetIoTask handles them.
-            bool isSkipTaskProfinet = taskObject.IsProfinetIoTask() && !supportsOemProfinetIntervalRules;
+            bool isSkipTaskProfinet = ProfinetHelper.IsProfinetIoTask(taskObject) && !supportsOemProfinetIntervalRules;
 
             if (!skipTaskVerificationForFast && !isSkipTaskProfinet)
             {

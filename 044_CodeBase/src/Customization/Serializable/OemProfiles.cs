@@ -11,6 +11,8 @@ namespace CodeBase.Customization.Serializable
 
         public string RedundantProfile { get; set; }
 
+        public string HalfClusterRedundancyProfile { get; set; }
+
         [XmlElement("Profile")]
         public OemProfile[] Profiles { get; set; }
     }

@@ -19,6 +19,10 @@ namespace CodeBase.Customization.Serializable
 
         public OemWizard Wizard { get; set; }
 
+        /// <summary>The settings a task of that name takes in any profile that does not define it.</summary>
+        [XmlArrayItem("Task")]
+        public OemBaseTask[] TaskConstraints { get; set; }
+
         /// <summary>
         /// Reads an OEM customization file.
         /// </summary>
