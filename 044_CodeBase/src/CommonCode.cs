@@ -29,6 +29,14 @@ namespace CodeBase
         }
 
         /// <summary>
+        /// The interval of a task that has no unit, its text read as a whole number.
+        /// </summary>
+        public static int ParseInterval(string interval)
+        {
+            return int.Parse(interval, NumberStyles.Integer, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
         /// Keeps the user from closing the form until <see cref="EnableCloseButton"/>.
         /// </summary>
         public static void DisableCloseButton(this Form form)
