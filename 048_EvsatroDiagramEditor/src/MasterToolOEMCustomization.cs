@@ -9,7 +9,6 @@ using System.IO;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
-using _3S.ElreVia.Core.Projects;
 
 using Newtonsoft.Json.Linq;
 
@@ -32,7 +31,6 @@ using Evsatro.Utilities;
 using Evsatro.CYTATRO;
 using OEMCustomization = Evsatro.Utilities.OEMCustomization;
 using Evsatro.DiagramEditor.DevicesConstraints;
-using Evsatro.Settings;
 using Key;
 
 namespace Evsatro.DiagramEditor
