@@ -1,0 +1,13 @@
+// Stand-in for the host platform: the version compatibility manager, which chooses the versions of
+// a project's libraries and devices when the project is opened.
+namespace _3S.ElreVia.VersionCompatibilityManager
+{
+    public interface IVersionCompatibilityManager
+    {
+        void SetVersionSelectionMode(VersionSelectionMode mode);
+    }
+
+    public interface IVersionCompatibilityManager4 : IVersionCompatibilityManager
+    {
+    }
+}
