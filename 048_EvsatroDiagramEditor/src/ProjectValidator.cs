@@ -112,7 +112,7 @@ namespace Evsatro.DiagramEditor
                 var lastSoftware = $"{lastSoftwareVersion} {lastStage}";
                 var currentSoftware = ProductOEMCustomization.Name;
                 Version currentVersion = Key.SoftwareInformation.CurrentVersion.Version;
-                string currentStage = Key.SoftwareInformation.CurrentVersion.FinalVersion;
+                string currentStage = Key.SoftwareInformation.CurrentVersion.StaggedLongVersion;
                 var currentSoftwareWithStage = currentSoftware + " " + currentStage;
                 string companyName = GetCompanyNameFromProductName();
                 var currentSoftwareIdentifierForMessage = IsKnownProduct(currentSoftware, "Mastertool") ? "Mastertool" : currentSoftware;

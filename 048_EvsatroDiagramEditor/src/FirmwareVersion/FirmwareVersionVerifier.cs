@@ -58,7 +58,7 @@ namespace Evsatro.DiagramEditor.FirmwareVersion {
       // project state.
       AP.Deps.Engine.EditorManager.SaveAllEditors(true);
       IDeviceIdentification deviceIdentification = null;
-      var softwareVersion = Key.SoftwareInformation.CurrentVersion.FinalVersion;
+      var softwareVersion = Key.SoftwareInformation.CurrentVersion.StaggedLongVersion;
       try {
         // Connects only long enough to read the target identification, then disconnects.
         onlineDevice.Connect();
