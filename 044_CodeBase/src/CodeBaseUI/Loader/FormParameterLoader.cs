@@ -412,7 +412,7 @@ namespace CodeBaseUI.Loader
         /// with <paramref name="createMessages"/>, every shown property is checked first and its
         /// message shown at its control.
         /// </summary>
-        public void Save(bool createMessages)
+        public void Save(bool createMessages = false)
         {
             if (createMessages)
             {
