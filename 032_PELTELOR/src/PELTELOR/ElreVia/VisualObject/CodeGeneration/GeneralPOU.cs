@@ -80,7 +80,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			{
 				StringBuilder sb = new StringBuilder();
 				foreach (KeyValuePair<string, string> a in _attributes)
-					sb.Append(Pragma(a.Key, a.Value)).Append("\r\n");
+					sb.Append(TextualLanguageModelUtils.AttributePragma(a.Key, a.Value)).Append("\r\n");
 				foreach (int nWarning in _disabledWarnings)
 					sb.AppendFormat("{{warning disable C{0:0000}}}\r\n", nWarning);
 				sb.Append(Header).Append("\r\n");
@@ -95,12 +95,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 						sb.Append(stSection).Append("\r\n");
 						stOpen = stSection;
 					}
-					foreach (KeyValuePair<string, string> a in vi.AttributesEnumeration)
-						sb.Append('\t').Append(Pragma(a.Key, a.Value)).Append("\r\n");
-					sb.Append('\t').Append(vi.name).Append(" : ").Append(vi.type);
-					if (!string.IsNullOrEmpty(vi.InitValueString))
-						sb.Append(" := ").Append(vi.InitValueString);
-					sb.Append(";\r\n");
+					TextualLanguageModelUtils.AppendVariableDeclaration(sb, vi);
 				}
 				if (stOpen != null)
 					sb.Append("END_VAR\r\n");
@@ -124,11 +119,6 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				default:
 					return "VAR";
 			}
-		}
-
-		private static string Pragma(string stName, string stValue)
-		{
-			return stValue == null ? string.Format("{{attribute '{0}'}}", stName) : string.Format("{{attribute '{0}' := '{1}'}}", stName, stValue);
 		}
 	}
 }

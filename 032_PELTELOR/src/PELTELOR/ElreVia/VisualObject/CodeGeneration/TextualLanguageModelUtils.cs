@@ -55,5 +55,16 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				return string.Format("{{attribute '{0}'}}", stName);
 			return string.Format("{{attribute '{0}' := '{1}'}}", stName, stValue);
 		}
+
+		/// <summary>A variable's declaration line, indented, after one line for each of its attributes.</summary>
+		internal static void AppendVariableDeclaration(StringBuilder sb, VarInfo vi)
+		{
+			foreach (System.Collections.Generic.KeyValuePair<string, string> a in vi.AttributesEnumeration)
+				sb.Append('\t').Append(AttributePragma(a.Key, a.Value)).Append("\r\n");
+			sb.Append('\t').Append(vi.name).Append(" : ").Append(vi.type);
+			if (!string.IsNullOrEmpty(vi.InitValueString))
+				sb.Append(" := ").Append(vi.InitValueString);
+			sb.Append(";\r\n");
+		}
 	}
 }

@@ -80,13 +80,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 						sb.Append(e.Section).Append("\r\n");
 						stOpen = e.Section;
 					}
-					VarInfo vi = e.Variable;
-					foreach (KeyValuePair<string, string> a in vi.AttributesEnumeration)
-						sb.Append('\t').Append(TextualLanguageModelUtils.AttributePragma(a.Key, a.Value)).Append("\r\n");
-					sb.Append('\t').Append(vi.name).Append(" : ").Append(vi.type);
-					if (!string.IsNullOrEmpty(vi.InitValueString))
-						sb.Append(" := ").Append(vi.InitValueString);
-					sb.Append(";\r\n");
+					TextualLanguageModelUtils.AppendVariableDeclaration(sb, e.Variable);
 				}
 				if (stOpen != null)
 					sb.Append("END_VAR\r\n");
