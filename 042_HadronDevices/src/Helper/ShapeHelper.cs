@@ -20,7 +20,7 @@ namespace Hadron.Devices.Helper
         {
             NGroup shape = new NGroup
             {
-                Protection = NAbilities.Delete | NAbilities.Model,
+                Protection = new NAbilities(AbilitiesMask.Delete | AbilitiesMask.Model),
                 Name = name,
                 RouteObstacleType = RouteObstacleType.BoundingPolygon
             };
@@ -29,7 +29,7 @@ namespace Hadron.Devices.Helper
             NRectangleShape shadow = new NRectangleShape(-10, -10, HadronSlotSize.Width + 20, HadronSlotSize.Height + 20)
             {
                 Name = "Shadow",
-                Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                 Style = { FillStyle = new NColorFillStyle(Color.Transparent), StrokeStyle = new NStrokeStyle(Color.Transparent) }
             };
             // The invisible shadow only enlarges the group bounds, reaching 10 past each side of
@@ -40,7 +40,7 @@ namespace Hadron.Devices.Helper
             NRectangleShape device = new NRectangleShape(0, 0, HadronSlotSize.Width * slots + 1, HadronSlotSize.Height)
             {
                 Name = "Rect",
-                Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                 Style =
                 {
                     FillStyle = new NImageFillStyle(DeviceCategories.ToBitmap(categories, (int)slots, DeviceBuilderHadron.HadronFamilyId)),
@@ -61,7 +61,7 @@ namespace Hadron.Devices.Helper
             {
                 Transform = new NMatrix2DF(angle, new NPointF(ShapeHelper.HadronSlotSize.Width - 10, 0)),
                 Name = "Stripe",
-                Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                 Style = { FillStyle = new NColorFillStyle(Color.Transparent), StrokeStyle = new NStrokeStyle(Color.Transparent) }
             };
             shape.Shapes.AddChild(stripe);
@@ -69,7 +69,7 @@ namespace Hadron.Devices.Helper
             //Rack part
             NRectangleShape part = new NRectangleShape(3, -30, HadronSlotSize.Width * slots - 6, ShapeHelper.HadronRackHeight + 30)
             {
-                Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                 Style =
                 {
                     FillStyle = new NColorFillStyle(Color.Transparent),
@@ -108,7 +108,7 @@ namespace Hadron.Devices.Helper
             {
                 Transform = new NMatrix2DF(0.70710677f, -0.70710677f, 0.70710677f, 0.70710677f, tagOffsetX, -150),
                 Name = "DeviceTypeNameWithSlot",
-                Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                 Style =
                 {
                     TextStyle = new NTextStyle(new Font(new FontFamily("Arial"), 12, FontStyle.Bold), Color.Black)
@@ -129,7 +129,7 @@ namespace Hadron.Devices.Helper
             {
                 Transform = new NMatrix2DF(0, -1, 1, 0, device.Width - 24, device.Height - 35),
                 Name = "ObjectName",
-                Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                 Style =
                 {
                     TextStyle = new NTextStyle(new Font(new FontFamily("Arial"), 9, FontStyle.Bold), Color.White)

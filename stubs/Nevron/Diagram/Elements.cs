@@ -150,6 +150,13 @@ namespace Nevron.Diagram
         MoveY = 16,
         InsertElements = 32,
         ShowTracker = 64,
+        // The shape-editing protections (their numbers are this stand-in's; it neither edits nor
+        // transforms shapes, so they are only carried).
+        Model = 128,
+        Transform = 256,
+        StyleEdit = 512,
+        TextEdit = 1024,
+        EditPoints = 4096,
         All = Select | Copy | Delete | MoveX | MoveY | InsertElements
     }
 

@@ -53,7 +53,7 @@ namespace Hadron.Devices.ShapeControllers.Modules.PowerSupply
                 // slot and 80 high.
                 NRectangleShape part = new NRectangleShape(4, ShapeHelper.HadronRackHeight + 5, ShapeHelper.HadronSlotSize.Width - 6, 80)
                 {
-                    Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                    Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                     Style =
                     {
                         FillStyle = new NColorFillStyle(Color.White),
@@ -97,7 +97,7 @@ namespace Hadron.Devices.ShapeControllers.Modules.PowerSupply
                     // the port's X. The Y of offset + 461 puts "In" at 486.
                     NTextShape label = new NTextShape(cur.Name, 0, 0, 85, 20)
                     {
-                        Protection = NAbilities.Transform | NAbilities.StyleEdit | NAbilities.TextEdit | NAbilities.EditPoints,
+                        Protection = new NAbilities(AbilitiesMask.Transform | AbilitiesMask.StyleEdit | AbilitiesMask.TextEdit | AbilitiesMask.EditPoints),
                         Style =
                         {
                             TextStyle = new NTextStyle(new Font(new FontFamily("Arial"), 12, FontStyle.Bold), Color.Black)
