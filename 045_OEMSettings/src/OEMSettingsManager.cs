@@ -50,7 +50,7 @@ namespace OEMSettings
             _ = loaded.Value;
             foreach (var (criteria, settings) in targetSettings)
             {
-                if (criteria.Match(deviceIdentification) && settings.TryGetValue(path, out var value) && value != null)
+                if (criteria(deviceIdentification) && settings.TryGetValue(path, out var value) && value != null)
                     return value is T typed ? typed : (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
             }
             return default(T);

@@ -2,5 +2,6 @@ namespace DeviceService
 {
     public interface IMatchConnectorFactory
     {
+        MatchConnectorCriteria Create(int moduleType);
     }
 }

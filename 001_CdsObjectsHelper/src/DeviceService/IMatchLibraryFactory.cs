@@ -2,5 +2,6 @@ namespace DeviceService
 {
     public interface IMatchLibraryFactory
     {
+        MatchLibraryCriteria Create(string company);
     }
 }

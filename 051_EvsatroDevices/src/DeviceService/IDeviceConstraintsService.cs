@@ -1,6 +1,5 @@
 namespace DeviceService
 {
-    using System.Collections.Generic;
     using _3S.ElreVia.Core.Device;
 
     /// <summary>
@@ -18,30 +17,5 @@ namespace DeviceService
         /// child may be placed below the parent.
         /// </summary>
         bool VerifyParentChildRelationshipForPlc(IDeviceIdentification plcIdentification, IDeviceIdentification parentIdentification, IDeviceIdentification childIdentification, out bool acceptable);
-    }
-
-    public interface IDeviceRelationship
-    {
-        IDeviceRelationshipFilter Filter { get; }
-
-        bool MatchChild(IDeviceIdentification childIdentification);
-    }
-
-    public interface IDeviceRelationshipFilter
-    {
-        IEnumerable<IDeviceIdentificationMatch> Includes { get; }
-
-        /// <summary>
-        /// Null when the parent has no limit on its children.
-        /// </summary>
-        int? MaxChildrenCount { get; }
-    }
-
-    public interface IDeviceIdentificationMatch
-    {
-        bool MatchDevice(IDeviceIdentification deviceIdentification);
-
-        /// <summary>Gets how many devices the include admits, or null for no limit.</summary>
-        int? MaxCount { get; }
     }
 }

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Xml.Linq;
 using _3S.ElreVia.Core.Components;
+using CdsObjectsHelper.Devices.Services;
 using CommunityToolkit.Diagnostics;
 
 namespace DeviceService.Services
@@ -16,7 +17,7 @@ namespace DeviceService.Services
             Guard.IsNotNull(deviceXml, nameof(deviceXml));
 
             var type = int.Parse((string)deviceXml.Attribute("Type"), CultureInfo.InvariantCulture);
-            return new MatchDeviceCriteria(type, (string)deviceXml.Attribute("Id"), (string)deviceXml.Attribute("Version"));
+            return new MatchDeviceFactory().Create(type, (string)deviceXml.Attribute("Id"), (string)deviceXml.Attribute("Version"));
         }
     }
 }

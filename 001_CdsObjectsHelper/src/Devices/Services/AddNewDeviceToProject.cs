@@ -24,11 +24,11 @@ namespace CdsObjectsHelper.Devices.Services
             Guard.IsNotNull(matchDeviceCriteria, nameof(matchDeviceCriteria));
 
             var description = AP.Deps.DeviceRepository.GetAllDevices()
-                .Where(d => matchDeviceCriteria.Match(d.DeviceIdentification))
+                .Where(d => matchDeviceCriteria(d.DeviceIdentification))
                 .OrderByDescending(d => d.DeviceIdentification.Version, StringComparer.Ordinal)
                 .FirstOrDefault();
             if (description == null)
-                throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "No device {0} {1} is installed.", matchDeviceCriteria.Type, matchDeviceCriteria.Id), nameof(matchDeviceCriteria));
+                throw new ArgumentException("No installed device matches the criteria.", nameof(matchDeviceCriteria));
             return Execute(parentRef, deviceName, description.DeviceIdentification);
         }
 
