@@ -97,6 +97,7 @@ namespace Tests.Parts
         public void SetDirty() { }
         public void SelectSVNode(ISVNode node, bool addToSelection) { }
         public void GetProfile(out Profile profile, out string stProfileName) => CorePlatform.ObjectMgr.GetProfile(Handle, out profile, out stProfileName);
+        public bool HasAttribute(Guid attribute) => false;
     }
 
     internal abstract class TestObject : IObject

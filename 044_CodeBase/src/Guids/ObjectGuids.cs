@@ -27,5 +27,8 @@ namespace CodeBase.Guids
 
         /// <summary>The host's device navigator (the structured view of the devices).</summary>
         public static readonly Guid DeviceNavigatorFacotoryGuid = new Guid("{454ad964-2cdb-41b9-8150-146636134df3}");
+
+        /// <summary>The type of the host's device objects (the number was chosen; the platform stand-in's DeviceObject carries it).</summary>
+        public static readonly Guid DeviceObjectGuid = new Guid("{7E3B5C19-0A84-4D2F-B6E1-95C8D4A2F073}");
     }
 }

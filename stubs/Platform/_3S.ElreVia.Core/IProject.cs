@@ -38,5 +38,8 @@ namespace _3S.ElreVia.Core
 
         /// <summary>The profile the project is stored with, and its name.</summary>
         void GetProfile(out _3S.ElreVia.Core.Components.Profile profile, out string stProfileName);
+
+        /// <summary>Whether the project was created or opened with the attribute (see ProjectAttributes).</summary>
+        bool HasAttribute(Guid attribute);
     }
 }

@@ -74,5 +74,10 @@ namespace _3S.ElreVia.Core
             stProfileName = null;
             Components.ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<Objects.ObjectManager>().FirstOrDefault()?.GetProfile(Handle, out profile, out stProfileName);
         }
+
+        /// <summary>The attributes the project was created with.</summary>
+        public List<Guid> Attributes { get; } = new List<Guid>();
+
+        public bool HasAttribute(Guid attribute) => Attributes.Contains(attribute);
     }
 }

@@ -45,6 +45,7 @@ namespace _3S.ElreVia.Core
         {
             System.IO.Directory.CreateDirectory(location);
             var project = new Project(_projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
+            project.Attributes.AddRange(attributes);
             Add(project, attributes.Contains(ProjectAttributes.Primary));
             return project;
         }

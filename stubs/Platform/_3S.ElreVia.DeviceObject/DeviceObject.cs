@@ -11,6 +11,7 @@ using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
 {
+    [TypeGuid("{7E3B5C19-0A84-4D2F-B6E1-95C8D4A2F073}")]
     public partial class DeviceObject : IDeviceObject5
     {
         private IMetaObject _metaObject;

@@ -24,5 +24,10 @@ namespace Evsatro.DiagramEditor.Wizard.TargetProfile
         /// A IoT profile that doesn't exist.
         /// </summary>
         Unknown = 3,
+
+        /// <summary>
+        /// The plain Codesys kind, where no task configuration is created (its number was chosen).
+        /// </summary>
+        Codesys = 4,
     }
 }
