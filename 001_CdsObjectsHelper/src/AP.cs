@@ -70,6 +70,7 @@ namespace CdsObjectsHelper
             public IEnumerable<IOnAfterCompileVerifier> TryCreateAfterCompilerVerifiers() => LazyBag.Value.AfterCompilerVerifiersProvider.Create();
             public IEnumerable<IOnBeforeCompileVerifier> TryCreateBeforeCompilerVerifiers() => LazyBag.Value.BeforeCompilerVerifiersProvider.Create();
             public _3S.ElreVia.Core.Device.IDeviceRepository DeviceRepository => LazyBag.Value.DeviceRepositoryProvider.Value;
+            public IEnumerable<DeviceService.IDeviceConstraintsProvider> DeviceConstraintsProviders => LazyBag.Value.DeviceConstraintsProvidersProvider.Value;
         }
 
         /// <summary>
@@ -111,6 +112,7 @@ namespace CdsObjectsHelper
             [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<IStubber> StubberProvider { get; private set; }
             [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<IValueParser> ValueParserProvider { get; private set; }
             [InjectSingleInstance(Shared = true, Optional = false)] public ISharedSingleInstanceProvider<_3S.ElreVia.Core.Device.IDeviceRepository> DeviceRepositoryProvider { get; private set; }
+            [InjectMultipleInstances(Shared = true, Optional = true)] public ISharedMultipleInstancesProvider<DeviceService.IDeviceConstraintsProvider> DeviceConstraintsProvidersProvider { get; private set; }
 
             /// <summary>
             /// Nothing to do after injection; the providers are used directly as injected.

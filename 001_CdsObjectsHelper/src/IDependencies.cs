@@ -48,5 +48,6 @@ namespace CdsObjectsHelper
         IEnumerable<IOnAfterCompileVerifier> TryCreateAfterCompilerVerifiers();
         IEnumerable<IOnBeforeCompileVerifier> TryCreateBeforeCompilerVerifiers();
         _3S.ElreVia.Core.Device.IDeviceRepository DeviceRepository { get; }
+        IEnumerable<DeviceService.IDeviceConstraintsProvider> DeviceConstraintsProviders { get; }
     }
 }

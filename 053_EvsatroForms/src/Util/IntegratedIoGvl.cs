@@ -18,19 +18,15 @@ using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using System.Linq;
 using Evsatro.Devices;
-using Evsatro.Devices.Configurations.Extensions;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ModuleBindings;
 using Evsatro.Devices.ModuleBindings.CPUs;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers;
 using Evsatro.Devices.ShapeControllers;
-using Evsatro.Devices.ShapeControllers.Base;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
 using Evsatro.Devices.ShapeControllers.DataloggerPlcs;
-using Evsatro.Devices.ShapeControllers.Extensions;
 using Evsatro.Devices.ShapeControllers.Modules;
-using Evsatro.Devices.ShapeModels;
 
 namespace Evsatro.Forms.Util
 {

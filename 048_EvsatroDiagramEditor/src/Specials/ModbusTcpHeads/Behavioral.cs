@@ -11,8 +11,6 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditor;
-using _3S.ElreVia.FileStorage;
-using _3S.Utilities.NextoCore;
 
 using ImportExport.Guids;
 
@@ -21,8 +19,6 @@ using CodeBase;
 using CodeObject;
 
 using CommandsCommandGuids = CodeBase.Guids.CommandGuids;
-
-using Globals = Evsatro.Utilities.Globals;
 
 namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 {
