@@ -378,7 +378,7 @@ namespace Evsatro.Devices
         /// <returns>
         /// Whether is a PROFINET device or not
         /// </returns>
-        public static bool IsProfinet(IDeviceObject device)
+        public static bool IsProfinet(this IDeviceObject device)
         {
             // The null-conditional passes a null device on as a null identification, which returns
             // false.
@@ -572,7 +572,7 @@ namespace Evsatro.Devices
         /// A list of all Nexto head ({@link 0x0215_0x5104_IDD_1}) in the project.
         /// </returns>
         [Obsolete("MULTI-TARGET.")]
-        public static IEnumerable<IDeviceObject> GetNextoHeads(int projectHandle)
+        public static IEnumerable<IDeviceObject> GetNextoHeads(this int projectHandle)
         {
             var nextoHeadsIds = new[] { NextoProfinetHeadDeviceId };
             return CoDeSysDeviceHelper.GetDevicesByCategory(projectHandle, (int)DeviceType.TypeProfinetDevice)
@@ -596,7 +596,7 @@ namespace Evsatro.Devices
         /// The equivalent <see cref="Rack"/>.
         /// </returns>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "Only general exceptions are needed here")]
-        public static Products.Rack GetRack(IDeviceObject profinetHead)
+        public static Products.Rack GetRack(this IDeviceObject profinetHead)
         {
             // We do not want abstract devices to be transformed into component products.
             if (!Devicer.IsDevice(profinetHead.DeviceIdentification, (int)DeviceType.TypeProfinetDevice, ProfinetHelper.NextoProfinetHeadDeviceId))
@@ -740,7 +740,7 @@ namespace Evsatro.Devices
         /// <returns>
         /// The total slots of the machine, based on the rack parameter.
         /// </returns>
-        public static int GetRackTotalSlots(IDeviceObject profinetHead)
+        public static int GetRackTotalSlots(this IDeviceObject profinetHead)
         {
             // There is no key check here, so a rack value outside 0..4 throws KeyNotFoundException
             // instead of the ArgumentException raised by GetRack.

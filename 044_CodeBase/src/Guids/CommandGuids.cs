@@ -123,5 +123,11 @@ namespace CodeBase.Guids
         /// The host's command that shows the messages view.
         /// </summary>
         public static readonly Guid ViewMessagesCommandGuid = new Guid("{c04dc16b-00ee-49b8-8be9-6f8254c53fba}");
+
+        /// <summary>
+        /// The host's disable-device command (048's ProfinetSlots turns it off on a disabled slot). Its GUID was
+        /// chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid OriginalDisableDeviceCmd = new Guid("{22060c49-944f-4c56-8a3f-d219a8c7ccde}");
     }
 }

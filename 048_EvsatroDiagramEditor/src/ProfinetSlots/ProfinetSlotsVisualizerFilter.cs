@@ -55,7 +55,7 @@ namespace Evsatro.DiagramEditor.ProfinetSlots
                 AddFolderCommand,
                 PlugDeviceCommandGuid, 
                 DownloadMissingDevicesCommand,
-                CodeBase.Guids.CommandGuids.ReplaceDeviceCommandGuid,
+                Evsatro.Utilities.CodesysGuids.OriginalReplaceDeviceCommandGuid,
                 CodeBase.Guids.CommandGuids.OriginalDisableDeviceCmd
             };
     }
@@ -238,6 +238,14 @@ namespace Evsatro.DiagramEditor.ProfinetSlots
             }
             return result;
         }
+
+        private static void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+        {
+            if (newProject != null)
+            {
+                AP.GetProjectStructure(newProject.Handle).TransactionCompleted += OnTransactionCompleted;
+            }
+        }
     }
 
     public class ProfinetSlotsMessage : IMessage
@@ -386,6 +394,14 @@ namespace Evsatro.DiagramEditor.ProfinetSlots
             if (currPrj != null)
             {
                 VerifyAllProfinetSlots(currPrj.Handle, ProfinetDeviceMessageCategory.Instance);
+            }
+        }
+
+        private void OnPrimaryProjectSwitched(IProject oldProject, IProject newProject)
+        {
+            if (newProject != null)
+            {
+                AP.GetProjectStructure(newProject.Handle).TransactionCompleted += OnTransactionCompleted;
             }
         }
     }

@@ -16,5 +16,8 @@ namespace _3S.ElreVia.Core.Objects
         IPSNode ParentNode { get; }
 
         bool IsFolder { get; }
+
+        /// <summary>The node's object, to read.</summary>
+        IObject GetObject();
     }
 }

@@ -1,11 +1,8 @@
-// Stand-in for the host platform: a project structure that tells when a transaction of changes is
-// completed.
-using System;
-
+// Stand-in for the host platform: a later version of the project structure (the transaction event is
+// IProjectStructure2's).
 namespace _3S.ElreVia.Core.Objects
 {
-    public interface IProjectStructure4 : IProjectStructure
+    public interface IProjectStructure4 : IProjectStructure2
     {
-        event EventHandler<PSChangedEventArgs> TransactionCompleted;
     }
 }

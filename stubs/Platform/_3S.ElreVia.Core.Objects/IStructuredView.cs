@@ -63,5 +63,7 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Adds an object below this node at index (-1 for the end).</summary>
         void AddObject(Guid objectGuid, IObject obj, string stName, int nIndex);
+
+        IMetaObjectStub GetMetaObjectStub();
     }
 }

@@ -38,6 +38,8 @@ namespace _3S.ElreVia.Core.Objects
 
         public bool IsFolder => typeof(IFolderObject).IsAssignableFrom(ObjectType);
 
+        public IObject GetObject() => GetObject(false);
+
         public IEnumerable<Guid> Ancestors()
         {
             for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;

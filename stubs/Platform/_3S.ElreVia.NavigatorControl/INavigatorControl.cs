@@ -4,5 +4,8 @@ namespace _3S.ElreVia.NavigatorControl
     public interface INavigatorControl
     {
         _3S.ElreVia.Core.Objects.ISVNode[] AllSVNodes { get; }
+
+        /// <summary>Redraws the nodes of these objects.</summary>
+        void UpdateNodes(System.Guid[] objectGuids);
     }
 }
