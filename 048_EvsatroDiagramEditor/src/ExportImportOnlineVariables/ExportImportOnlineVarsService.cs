@@ -174,6 +174,25 @@ namespace Evsatro.DiagramEditor.ExportImportOnlineVariables
             return null;
         }
 
+        /// <summary>
+        /// The time and date classes, whose values are written and read as plain numbers: TIME, TOD, DATE
+        /// and DT in 32 bits, their long forms in 64.
+        /// </summary>
+        public static bool IsTimeType(TypeClass typeClass)
+        {
+            return Is32BitTimeType(typeClass) || Is64BitTimeType(typeClass);
+        }
+
+        public static bool Is32BitTimeType(TypeClass typeClass)
+        {
+            return typeClass == TypeClass.T_TIME || typeClass == TypeClass.T_TOD || typeClass == TypeClass.T_DATE || typeClass == TypeClass.T_DT;
+        }
+
+        public static bool Is64BitTimeType(TypeClass typeClass)
+        {
+            return typeClass == TypeClass.T_LTIME || typeClass == TypeClass.T_LTOD || typeClass == TypeClass.T_LDATE || typeClass == TypeClass.T_LDT;
+        }
+
         #endregion
     }
 }

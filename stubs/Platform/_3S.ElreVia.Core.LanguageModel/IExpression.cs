@@ -24,5 +24,8 @@ namespace _3S.ElreVia.Core.LanguageModel
     public interface IVariableExpression : IExpression
     {
         string Name { get; }
+
+        /// <summary>The id of the signature the variable is declared in, as the compile resolved it.</summary>
+        int SignatureId { get; }
     }
 }

@@ -13,11 +13,20 @@ namespace _3S.ElreVia.Core.LanguageModel
         string Expression { get; }
     }
 
+    /// <summary>A reference that also names the signature (POU or variable list) its variable is declared in.</summary>
+    public interface IVarRef2 : IVarRef
+    {
+        int SignatureId { get; }
+    }
+
     public interface ICompileContext
     {
         System.Guid ApplicationGuid { get; }
 
         ICodeGenerator Codegenerator { get; }
+
+        /// <summary>The compiled signature with this id.</summary>
+        ISignature GetSignatureById(int nSignatureId);
     }
 
     /// <summary>The code generator of a compiled application.</summary>

@@ -52,6 +52,15 @@ namespace _3S.ElreVia.Core.LanguageModel
         /// <summary>STRING, the single-byte string.</summary>
         StringSingleByte = String,
         /// <summary>No type could be found.</summary>
-        Unknown = FB + 1
+        Unknown = FB + 1,
+        // The time and date classes (TIME, LTIME, DATE, DT, TOD and the long date ones); their numbers were chosen.
+        T_TIME,
+        T_LTIME,
+        T_DATE,
+        T_DT,
+        T_TOD,
+        T_LDATE,
+        T_LDT,
+        T_LTOD
     }
 }

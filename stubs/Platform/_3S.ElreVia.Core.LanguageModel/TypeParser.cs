@@ -163,6 +163,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             public string Name { get; }
 
             public ICompiledType Type => null;
+
+            /// <summary>A parsed operand is resolved against no signature (nothing is compiled here); no signature has id -1.</summary>
+            public int SignatureId => -1;
         }
     }
 }

@@ -30,5 +30,7 @@ namespace _3S.ElreVia.Core.Online
 
     public interface IOnlineVarRef6 : IOnlineVarRef2
     {
+        /// <summary>What the watch monitors; null for a watch of no expression.</summary>
+        IMonitoringExpression GetMonitoringExpression();
     }
 }

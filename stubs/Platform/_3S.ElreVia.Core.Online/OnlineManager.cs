@@ -82,7 +82,9 @@ namespace _3S.ElreVia.Core.Online
             {
                 throw new InvalidVarRefException("The reference names no variable: " + varRef.Expression);
             }
-            return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
+            var watch = ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
+            watch.VarRef = varRef;
+            return watch;
         }
 
         /// <summary>Raises the before-login event; a handler's cancel exception is thrown.</summary>
