@@ -100,4 +100,24 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
         /// </summary>
         Pto
     }
+
+    /// <summary>
+    /// The stored values of the NX3003 fast input (CI0.x) configuration; the older copy of the
+    /// NX3003 binding lists them as these numbers.
+    /// </summary>
+    public enum NXIoFastInputsConfiguration
+    {
+        NoParameter = 0,
+        FreqMeasUpTo60kHz = 1,
+        FreqMeasUpTo120kHz = 2,
+        FreqMeasUpTo200kHz = 3,
+        PeriodMeas = 4,
+        PulseCountAlwaysActive = 5,
+        PulseCountForAppl1kHz = 6,
+        PulseCountForAppl33kHz = 7,
+        PulseCountForAppl50kHz = 8,
+        PulseCountForAppl100kHz = 9,
+        PulseCountForAppl200kHz = 10,
+        EncoderABiTiming = 20
+    }
 }

@@ -207,7 +207,7 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
         public override int[] GetValidValuesCI(int counterInterruptIndex, int fastInputValue)
         {
             // A counter interrupt can use a flank event only when its fast input is in a counting
-            // or measuring mode; otherwise only NoEvent is offered.
+            // or measuring mode; otherwise only Disabled is offered.
             switch (counterInterruptIndex)
             {
                 case 0:
@@ -227,15 +227,15 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
                         case (int)NXIoFastInputsConfiguration.PulseCountForAppl200kHz:
                             return new int[]
                             {
-                                (int)CounterInterruptConfiguration.NoEvent,
-                                (int)CounterInterruptConfiguration.Flank0,
-                                (int)CounterInterruptConfiguration.Flank1
+                                (int)CounterInterruptConfiguration.Disabled,
+                                (int)CounterInterruptConfiguration.InterruptTaskComparer0,
+                                (int)CounterInterruptConfiguration.InterruptTaskComparer0Or1
                             };
-                        // NoParameter, EncoderABiTiming and any unlisted value leave only NoEvent.
+                        // NoParameter, EncoderABiTiming and any unlisted value leave only Disabled.
                         default:
                             return new int[]
                             {
-                                (int)CounterInterruptConfiguration.NoEvent
+                                (int)CounterInterruptConfiguration.Disabled
                             };
                     }
 
@@ -249,14 +249,14 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
                         case (int)NXIoFastInputsConfiguration.FreqMeasUpTo120kHz:
                             return new int[]
                             {
-                                (int)CounterInterruptConfiguration.NoEvent,
-                                (int)CounterInterruptConfiguration.Flank0,
-                                (int)CounterInterruptConfiguration.Flank1
+                                (int)CounterInterruptConfiguration.Disabled,
+                                (int)CounterInterruptConfiguration.InterruptTaskComparer0,
+                                (int)CounterInterruptConfiguration.InterruptTaskComparer0Or1
                             };
                         default:
                             return new int[]
                             {
-                                (int)CounterInterruptConfiguration.NoEvent
+                                (int)CounterInterruptConfiguration.Disabled
                             };
                     }
 
@@ -273,14 +273,14 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
                         case (int)NXIoFastInputsConfiguration.PulseCountForAppl100kHz:
                             return new int[]
                             {
-                                (int)CounterInterruptConfiguration.NoEvent,
-                                (int)CounterInterruptConfiguration.Flank0,
-                                (int)CounterInterruptConfiguration.Flank1
+                                (int)CounterInterruptConfiguration.Disabled,
+                                (int)CounterInterruptConfiguration.InterruptTaskComparer0,
+                                (int)CounterInterruptConfiguration.InterruptTaskComparer0Or1
                             };
                         default:
                             return new int[]
                             {
-                                (int)CounterInterruptConfiguration.NoEvent
+                                (int)CounterInterruptConfiguration.Disabled
                             };
                     }
 

@@ -4,7 +4,6 @@ using ImportExport.Attributes;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
 using Evsatro.Devices.Properties;
 using Evsatro.Devices.DeviceConstants.Parameter;
-using Evsatro.Devices.Utilities;
 using Evsatro.Utilities;
 using static Evsatro.Devices.DeviceConstants.Parameter.XP;
 

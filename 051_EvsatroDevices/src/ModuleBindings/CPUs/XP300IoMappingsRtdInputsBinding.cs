@@ -3,10 +3,8 @@ using CodeBase.DeviceBinding;
 using CodeBase.Verifiers;
 using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Enums;
-using Evsatro.Devices.Parameters.CompactPLCs;
 using Evsatro.Devices.Properties;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
-using Evsatro.Devices.Utilities;
 using Evsatro.Utilities;
 using static Evsatro.Devices.DeviceConstants.Parameter.XP;
 

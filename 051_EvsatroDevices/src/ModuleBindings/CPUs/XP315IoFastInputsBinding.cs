@@ -1,4 +1,4 @@
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 
 namespace Evsatro.Devices.ModuleBindings.CPUs

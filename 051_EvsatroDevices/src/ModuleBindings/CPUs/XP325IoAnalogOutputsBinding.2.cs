@@ -4,7 +4,6 @@ using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Devices.Properties;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
-using Evsatro.Devices.Utilities;
 using static Evsatro.Devices.DeviceConstants.Parameter.XP;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs

@@ -1,6 +1,7 @@
 using _3S.ElreVia.DeviceObject;
 
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector;
 using Evsatro.Devices.ModuleBindings.Enums;
 

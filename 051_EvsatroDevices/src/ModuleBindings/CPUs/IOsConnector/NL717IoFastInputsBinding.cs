@@ -1,5 +1,5 @@
-using IBinding = DeviceBinding.IDeviceBinding;
-using BindingAttribute = DeviceBinding.DeviceBindAttribute;
+using IBinding = CodeBase.DeviceBinding.IDeviceBinding;
+using BindingAttribute = CodeBase.DeviceBinding.DeviceBindAttribute;
 
 using _3S.ElreVia.Core.Objects;
 
@@ -8,8 +8,8 @@ namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
     /// <summary>
     /// IO Fast Input Binding for NL717
     /// </summary>
-    [DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
-    [DeviceBinding.DeviceBindAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
+    [CodeBase.DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
+    [CodeBase.DeviceBinding.DeviceBindAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
     public class NL717IoFastInputsBinding : NextoXpIoFastInputsBinding
     {
     }

@@ -1,5 +1,5 @@
-using BindingAttribute = DeviceBinding.DeviceBindAttribute;
-using ListBinding = DeviceBinding.ParametersListHeaderAttribute;
+using BindingAttribute = CodeBase.DeviceBinding.DeviceBindAttribute;
+using ListBinding = CodeBase.DeviceBinding.ParametersListHeaderAttribute;
 
 using CodeBase.Verifiers;
 
@@ -9,9 +9,9 @@ namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector
     /// IO Analog Input Binding
     /// </summary>
     [BindingAttribute(typeof(Evsatro.Devices.ShapeControllers.DataloggerPlcs.NL717), "DeviceIdentificationId", "")]
-    [DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
+    [CodeBase.DeviceBinding.ConnectorBindAttribute("Nexto.IO")]
     [ListBinding(0x80000000L | (8 << 8))]
-    [Point(0x80000000L | (8 << 8) | 2)]
+    [CodeBase.DeviceBinding.Point(0x80000000L | (8 << 8) | 2)]
     public class NL717IoMappingsAnalogInputsBinding : CommonIoMappingsAnalogInputsBinding
     {
     }

@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using _3S.ElreVia.Core.Messages;
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 using DeviceBinding.Verifiers;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers
