@@ -254,6 +254,30 @@ namespace Tests.Parts
             Assert.Equal("7", ProfibusDevices.Connector(project, head, 40).HostParameterSet.GetParameter(327680).SubElements["group"].Value);
         }
 
+        [Fact]
+        public void AnXpCpuGetsItsFastInputsBoundAndAnInterruptTheInputModeDoesNotAllowIsRefused()
+        {
+            var project = CorePlatform.CreateProject();
+            var cpuId = Evsatro.Devices.ShapeControllers.CompactPlcs.XP325.DeviceIdentificationId;
+            Install("xp325", cpuId, "<Connector ModuleType='40' Role='Child' Interface='Nexto.IO'>" + Parameter(0x80000201, "7") + Parameter(0x80000204, "1")
+                + Parameter(0x80000205, "7") + Parameter(0x80000209, "0") + Parameter(0x8000020D, "0") + "</Connector>");
+            ProfibusDevices.Add(project, project.Plc, 4098, cpuId, "CPU");
+            ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(EvsatroDevicesTests).Assembly.Location)));
+
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(factory.ScanTypesFromAssembly(typeof(DeviceBuilder).Assembly));
+            var fastInputs = adapter.LoadDevices(project.Handle, false, true).OfType<Evsatro.Devices.ModuleBindings.CPUs.XP325IoFastInputsBinding>().Single();
+
+            // A quadrature counter may raise the comparer's interrupt; a plain digital input may not.
+            Assert.Equal(Evsatro.Devices.ModuleBindings.CPUs.FastInputConfiguration.CounterQuadrature2x, fastInputs.FI00Configuration);
+            Assert.True(adapter.Verifier(fastInputs, false));
+            fastInputs.FI00Configuration = Evsatro.Devices.ModuleBindings.CPUs.FastInputConfiguration.DigitalInput;
+            fastInputs.FI01Configuration = Evsatro.Devices.ModuleBindings.CPUs.FastInputConfiguration.DigitalInput;
+            Assert.False(adapter.Verifier(fastInputs, false));
+            fastInputs.Counter00Interrupt = Evsatro.Devices.ModuleBindings.CPUs.CounterInterruptConfiguration.Disabled;
+            Assert.True(adapter.Verifier(fastInputs, false));
+        }
+
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:BYTE'><Default>" + value + "</Default></Component>";
 
