@@ -24,11 +24,11 @@ namespace Nevron.Diagram
             get
             {
                 NShape shape = Shape;
-                return shape == null ? new NPointF() : new NPointF(shape.Location.X + Offset.X, shape.Location.Y + Offset.Y);
+                return shape == null ? new NPointF() : new NPointF(shape.Location.X + Offset.Width, shape.Location.Y + Offset.Height);
             }
         }
 
-        public PointF Offset { get; set; }
+        public NSizeF Offset { get; set; }
 
         /// <summary>
         /// Glues this (outward) point to an inward port. The document is asked first (Connecting,
@@ -82,11 +82,26 @@ namespace Nevron.Diagram
         }
     }
 
+    /// <summary>Which way a port connects.</summary>
+    public enum PortType
+    {
+        Inward,
+        Outward,
+        InwardAndOutward
+    }
+
     [Serializable]
     public class NPort : NConnectionPoint
     {
+        /// <summary>Which way the port connects: inward takes others' plugs and ports, outward glues to others.</summary>
+        public PortType Type { get; set; }
+
         /// <summary>True for a port that connects to other ports' inward side.</summary>
-        public bool IsOutward { get; set; }
+        public bool IsOutward
+        {
+            get { return Type != PortType.Inward; }
+            set { Type = value ? PortType.Outward : PortType.Inward; }
+        }
 
         /// <summary>The outward ports and plugs connected to this port.</summary>
         public NNodeList OutwardPorts => ConnectedPoints;
@@ -99,9 +114,25 @@ namespace Nevron.Diagram
         {
         }
 
-        public NPointPort(PointF offset)
+        public NPointPort(NSizeF offset)
         {
             Offset = offset;
+        }
+
+        /// <summary>The shape the offset is taken from: the owning shape itself or one of its parts (empty: the owner).</summary>
+        public Guid AnchorUniqueId { get; set; }
+
+        /// <summary>The anchor shape's corner plus the port's offset.</summary>
+        public override NPointF Location
+        {
+            get
+            {
+                NShape shape = Shape;
+                NShape anchor = shape == null || AnchorUniqueId == Guid.Empty || shape.UniqueId == AnchorUniqueId
+                    ? shape
+                    : shape.GetDescendantFromUniqueId(AnchorUniqueId, -1) as NShape ?? shape;
+                return anchor == null ? base.Location : new NPointF(anchor.Location.X + Offset.Width, anchor.Location.Y + Offset.Height);
+            }
         }
     }
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Linq;
 using Nevron.Dom;
 using Nevron.Filters;
@@ -253,20 +254,55 @@ namespace Nevron.Diagram
 
         protected internal override IEnumerable<NDiagramElement> Children => new NDiagramElement[] { Ports, Plugs };
 
-        /// <summary>Draws the shape as a plain outlined box with its text.</summary>
+        /// <summary>The fill, stroke and text styles the shape is drawn with.</summary>
+        public NStyle Style { get; } = new NStyle();
+
+        /// <summary>Places the shape in its parent (turned, moved); null leaves it where its bounds say.</summary>
+        public NMatrix2DF Transform { get; set; }
+
+        /// <summary>How connectors route around the shape (carried only; the stand-in draws straight lines).</summary>
+        public RouteObstacleType RouteObstacleType { get; set; }
+
+        /// <summary>
+        /// Creates the shape's element collections. The stand-in's shapes hold their ports and plugs
+        /// from the start, so the asked ones are already there.
+        /// </summary>
+        public void CreateShapeElements(ShapeElementsMask mask)
+        {
+        }
+
+        /// <summary>
+        /// Draws the shape as a box with its text: with its styles where they are set (fill, stroke,
+        /// font, alignment), else plainly, through its transform.
+        /// </summary>
         public virtual void Paint(Graphics graphics, bool selected)
         {
             RectangleF bounds = Bounds;
-            using (var pen = new Pen(selected ? Color.Blue : Color.Black, selected ? 2 : 1))
+            GraphicsState state = graphics.Save();
+            if (Transform != null)
             {
-                graphics.FillRectangle(Brushes.WhiteSmoke, bounds);
+                using (Matrix matrix = Transform.ToMatrix())
+                {
+                    graphics.MultiplyTransform(matrix);
+                }
+            }
+            using (Brush brush = Style.FillStyle?.CreateBrush(bounds) ?? new SolidBrush(Color.WhiteSmoke))
+            using (Pen pen = selected ? new Pen(Color.Blue, 2) : Style.StrokeStyle?.CreatePen() ?? new Pen(Color.Black, 1))
+            {
+                graphics.FillRectangle(brush, bounds);
                 graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
             }
             string text = Text ?? Name;
             if (!string.IsNullOrEmpty(text))
             {
-                graphics.DrawString(text, SystemFonts.DefaultFont, Brushes.Black, bounds);
+                NTextStyle textStyle = Style.TextStyle;
+                using (var brush = new SolidBrush(textStyle?.Color ?? Color.Black))
+                using (StringFormat format = textStyle?.StringFormatStyle.CreateStringFormat() ?? new StringFormat())
+                {
+                    graphics.DrawString(text, textStyle?.Font ?? SystemFonts.DefaultFont, brush, bounds, format);
+                }
             }
+            graphics.Restore(state);
             foreach (NPort port in Ports)
             {
                 PointF at = port.Location;
@@ -293,6 +329,30 @@ namespace Nevron.Diagram
     [Serializable]
     public class NTextShape : NRectangleShape
     {
+        public NTextShape()
+        {
+        }
+
+        public NTextShape(string text, float x, float y, float width, float height)
+            : base(x, y, width, height)
+        {
+            Text = text;
+        }
+    }
+
+    /// <summary>How connectors route around a shape.</summary>
+    public enum RouteObstacleType
+    {
+        None,
+        BoundingPolygon
+    }
+
+    /// <summary>The element collections of a shape (the number of the ports is the one callers cast).</summary>
+    [Flags]
+    public enum ShapeElementsMask
+    {
+        None = 0,
+        Ports = 2
     }
 
     /// <summary>A shape made of other shapes (a device with its parts).</summary>

@@ -59,6 +59,27 @@ namespace Hadron.Devices.ShapeControllers.DevicesBase
             public byte Order;
 
             public ConnectorType ConnectorType;
+
+            /// <summary>
+            /// The way the connector's port connects: an input takes, an output gives, both do both.
+            /// </summary>
+            public PortType PortType
+            {
+                get
+                {
+                    switch (ConnectorType)
+                    {
+                        case ConnectorType.In:
+                            return PortType.Inward;
+                        case ConnectorType.Out:
+                            return PortType.Outward;
+                        case ConnectorType.InOut:
+                            return PortType.InwardAndOutward;
+                    }
+
+                    throw new InvalidOperationException("Unknown connector type " + ConnectorType);
+                }
+            }
         }
     }
 }
