@@ -1,7 +1,10 @@
 using System;
+using System.Linq;
 using _3S.ElreVia.DeviceObject;
+using Evsatro.Devices;
 using Evsatro.Devices.DeviceData;
 using Hadron.Devices.DeviceData.Modules.PowerSupply;
+using Nevron.Diagram;
 using Xunit;
 
 namespace Tests.Parts
@@ -23,5 +26,38 @@ namespace Tests.Parts
             // A module draws current (negative); a power supply gives it (positive).
             Assert.Equal(2000, data.CurrentConsumption);
         }
+
+        [Fact]
+        public void TheRegistryMakesEachPowerSupplyWithItsDataAndAPortForEachConnectorOfItsDescription()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            foreach (string name in new[] { "HX8100", "HX8120" })
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, name + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>074B " + name
+                    + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + name + "</Name><Category>48000</Category><Connector ModuleType='40' Role='Child'><ParameterSection><Name>Connectors</Name>"
+                    + ConnectorParameter(1, "Out", 2, 1) + ConnectorParameter(2, "In", 1, 0) + "</ParameterSection></Connector></DeviceDescription>");
+            }
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            var configuration = Configuration.CreateEmpty();
+
+            var hx8100 = DeviceBuilder.CreateDeviceFromTypeName("HX8100", Guid.NewGuid(), configuration);
+            var hx8120 = DeviceBuilder.CreateDeviceFromTypeName("HX8120", Guid.NewGuid(), configuration);
+
+            Assert.Equal("074B HX8100", hx8100.DeviceId);
+            Assert.IsType<HX8100Data>(hx8100.Data);
+            Assert.IsType<HX8120Data>(hx8120.Data);
+            // The connector area's ports follow the description's order: "In" first, on top.
+            var area = ((NGroup)hx8120.Shape.ShapeObject).Shapes.Cast<NShape>().Single(s => s.Name == "Connectors");
+            var ports = area.Ports.Cast<NPort>().ToList();
+            Assert.Equal(new[] { "Connector:In_1", "Connector:Out_2" }, ports.Select(p => p.Name));
+            Assert.Equal(new[] { Nevron.Diagram.PortType.Inward, Nevron.Diagram.PortType.Outward }, ports.Select(p => p.Type).ToArray());
+            Assert.True(ports[0].Location.Y < ports[1].Location.Y);
+        }
+
+        private static string ConnectorParameter(int id, string name, int order, int type) =>
+            "<Parameter ParameterId='" + id + "'><Name>" + name + "</Name><Component Identifier='Order'><Default>" + order
+            + "</Default></Component><Component Identifier='Type'><Default>" + type + "</Default></Component></Parameter>";
     }
 }

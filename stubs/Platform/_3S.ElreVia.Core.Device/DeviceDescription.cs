@@ -7,6 +7,8 @@
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
 //        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows; Explicit="true" makes it an
 //        object of its own below the device, an <Adapter /> holds the devices plugged below it)
+//       (a <ParameterSection><Name>Connectors</Name><Parameter ... /> ...</ParameterSection> holds the
+//        parameters of a named section)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
@@ -50,6 +52,16 @@ namespace _3S.ElreVia.Core.Device
                 foreach (XElement parameter in connector.Elements("Parameter"))
                 {
                     made.Add(Parameter.FromDescription(parameter));
+                }
+                foreach (XElement section in connector.Elements("ParameterSection"))
+                {
+                    ParameterSection madeSection = made.AddSection((string)section.Element("Name"));
+                    foreach (XElement parameter in section.Elements("Parameter"))
+                    {
+                        Parameter madeParameter = Parameter.FromDescription(parameter);
+                        madeParameter.Section = madeSection;
+                        made.Add(madeParameter);
+                    }
                 }
                 made.AllowedPages = connector.Elements("AllowedPage").Select(page => page.Value.Trim()).ToArray();
                 made.IsExplicit = (bool?)connector.Attribute("Explicit") ?? false;

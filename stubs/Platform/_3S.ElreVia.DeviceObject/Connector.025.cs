@@ -37,6 +37,7 @@ namespace _3S.ElreVia.DeviceObject
             {
                 copy.Add(parameter.CloneParameter());
             }
+            copy._sections.AddRange(_sections);
             foreach (IAdapter adapter in AdapterList)
             {
                 copy.AdapterList.Add(adapter is SlotAdapter slot ? new SlotAdapter((Guid[])slot.Modules.Clone()) : adapter);

@@ -5,6 +5,7 @@ using System.Linq;
 using Nevron.Diagram;
 
 using Evsatro.Devices;
+using Hadron.Devices.Helper;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 
 namespace Hadron.Devices.ShapeControllers.DevicesBase
@@ -26,6 +27,28 @@ namespace Hadron.Devices.ShapeControllers.DevicesBase
         protected virtual NGroup CreateConnectors(NGroup shape)
         {
             return shape;
+        }
+
+        /// <summary>
+        /// Draws the module into its new diagram shape: the body the shape helper draws, with its
+        /// port, and the connector area of the module below it.
+        /// </summary>
+        internal void DrawShape(NGroup shape)
+        {
+            NGroup drawn = CreateConnectors(ShapeHelper.CrateModuleShape(Name, Slots, Categories));
+            shape.Protection = drawn.Protection;
+            shape.RouteObstacleType = drawn.RouteObstacleType;
+            foreach (NShape part in drawn.Shapes.Cast<NShape>().ToList())
+            {
+                drawn.Shapes.RemoveChild(part);
+                shape.Shapes.AddChild(part);
+            }
+
+            foreach (NPort port in drawn.Ports.Cast<NPort>().ToList())
+            {
+                drawn.Ports.RemoveChild(port);
+                shape.Ports.AddChild(port);
+            }
         }
 
         /// <summary>
