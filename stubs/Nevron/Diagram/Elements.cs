@@ -286,8 +286,10 @@ namespace Nevron.Diagram
                     graphics.MultiplyTransform(matrix);
                 }
             }
-            using (Brush brush = Style.FillStyle?.CreateBrush(bounds) ?? new SolidBrush(Color.WhiteSmoke))
-            using (Pen pen = selected ? new Pen(Color.Blue, 2) : Style.StrokeStyle?.CreatePen() ?? new Pen(Color.Black, 1))
+            // A text shape is only its text, unless a fill or stroke is set or it is selected.
+            Color plain = this is NTextShape ? Color.Transparent : Color.WhiteSmoke;
+            using (Brush brush = Style.FillStyle?.CreateBrush(bounds) ?? new SolidBrush(plain))
+            using (Pen pen = selected ? new Pen(Color.Blue, 2) : Style.StrokeStyle?.CreatePen() ?? new Pen(this is NTextShape ? plain : Color.Black, 1))
             {
                 graphics.FillRectangle(brush, bounds);
                 graphics.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
