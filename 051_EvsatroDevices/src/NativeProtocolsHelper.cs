@@ -9,7 +9,7 @@ namespace Evsatro.Devices
 
     public static class NativeProtocolsHelper
     {
-        public static int CountDeviceInParent(IMetaObjectStub parentStub, int deviceType)
+        public static int CountDeviceInParent(this IMetaObjectStub parentStub, int deviceType)
         {
             // Counts all descendants, not just direct children, and skips user-defined objects.
             return parentStub.GetDescendants(ParentOptions.IgnoreUserDefined).Where(s => s.IsDevice(deviceType)).Count();

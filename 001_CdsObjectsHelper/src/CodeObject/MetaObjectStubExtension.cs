@@ -88,6 +88,29 @@ namespace CodeObject
         }
 
         /// <summary>
+        /// The objects below the stub that the options take, depth first.
+        /// </summary>
+        public static IEnumerable<IMetaObjectStub> GetDescendants(this IMetaObjectStub stub, ParentOptions options)
+        {
+            if (options.HasFlag(ParentOptions.RecursiveBeginningFromRoot))
+                yield return stub;
+            bool isApplication = stub.Is<_3S.ElreVia.ApplicationObject.IApplicationObject>();
+            var enter = isApplication ? ParentOptions.SelectApplicationChildren : ParentOptions.SelectObjectChildren;
+            if ((options & ParentOptions.All) != 0 && !options.HasFlag(enter))
+                yield break;
+            foreach (var child in stub.GetChildren<IObject>())
+            {
+                if (options.HasFlag(ParentOptions.IgnoreUserDefined) && child.Is<_3S.ElreVia.ApplicationObject.IApplicationObject>())
+                    continue;
+                if (options.HasFlag(ParentOptions.ExcludeReadOnly) && child.Is<IHiddenObject>())
+                    continue;
+                yield return child;
+                foreach (var descendant in child.GetDescendants(options & ~ParentOptions.RecursiveBeginningFromRoot))
+                    yield return descendant;
+            }
+        }
+
+        /// <summary>
         /// The meta object's object as T, as it is or taken again for modification; null when it
         /// is not a T.
         /// </summary>

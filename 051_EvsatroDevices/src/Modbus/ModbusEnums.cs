@@ -6,7 +6,9 @@ namespace Evsatro.Devices.Modbus
         Coil = 1,
         InputStatus = 2,
         HoldingRegister = 3,
-        InputRegister = 4
+        InputRegister = 4,
+        // Number chosen: the project's address overlap check names this type, no file gives it.
+        IntegerInput = 5
     }
 
     /// <summary>
@@ -38,6 +40,8 @@ namespace Evsatro.Devices.Modbus
         Read = 1,
         Write = 2,
         ReadWrite = 3,
-        MaskWrite = 4
+        MaskWrite = 4,
+        // Number chosen: the project's address overlap check names this type, no file gives it.
+        IntegerInput = 5
     }
 }

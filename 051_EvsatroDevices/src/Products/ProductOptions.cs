@@ -37,6 +37,18 @@ namespace Evsatro.Devices.Products
         /// <summary>
         /// Used for modules that provide both a coax and fiber
         /// </summary>
-        IncludeFoTransceiver = 1 << 5
+        IncludeFoTransceiver = 1 << 5,
+        /// <summary>
+        /// Includes blind modules (bill of materials); number chosen, no file gives it
+        /// </summary>
+        IncludeBlindModules = 1 << 6,
+        /// <summary>
+        /// Excludes the spacing of blind modules (bill of materials); number chosen, no file gives it
+        /// </summary>
+        ExcludeBlindModulesSpacing = 1 << 7,
+        /// <summary>
+        /// Every module, unfiltered (rack checks); number chosen, no file gives it
+        /// </summary>
+        AllModulesNoFilter = 1 << 8
     }
 }

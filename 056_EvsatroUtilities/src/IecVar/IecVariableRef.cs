@@ -42,6 +42,10 @@ namespace Evsatro.Utilities.IecVar
         ReadWrite = Allowed,
         Shared = Allowed,
         Everyone = Allowed,
+
+        // The names the project's address overlap check gives two of them (an error, a warning).
+        ExclusiveWrite = NotAllowed,
+        Share = AllowedWithWarning,
     }
 
     /// <summary>
