@@ -18,5 +18,8 @@ namespace CodeBase
         protected virtual void OnBeforeCompile(object sender, CompileEventArgs e)
         {
         }
+
+        /// <summary>Whether a subclass runs its checks before a compile; on until it is switched off.</summary>
+        protected bool AllowVerify { get; set; } = true;
     }
 }

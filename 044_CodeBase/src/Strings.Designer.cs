@@ -199,5 +199,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("RangeIntVerifier_OutOfRange", resourceCulture);
             }
         }
+
+        public static string PointsVerifier_LimitExceeded {
+            get {
+                return ResourceManager.GetString("PointsVerifier_LimitExceeded", resourceCulture);
+            }
+        }
     }
 }

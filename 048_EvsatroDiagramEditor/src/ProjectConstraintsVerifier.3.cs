@@ -442,9 +442,6 @@ namespace Evsatro.DiagramEditor
             }
 
             var cpuName = cpu.DeviceInfo.Name;
-            // The indexer throws KeyNotFoundException if the CPU name has no entry in the protocol
-            // table.
-            var protocolsByCpu = EthernetPropertiesVerifierAttribute.ProtocolsByType[cpuName];
             // foreach connector, look for forbidden protocols, report if found
             var ethernetConnectors = EthernetHelper.GetEthernetConnectors(cpuStub);
             foreach (var connector in ethernetConnectors)
@@ -452,8 +449,7 @@ namespace Evsatro.DiagramEditor
                 foreach (var protocolName in EthernetPropertiesVerifierAttribute.CountProtocolsByName(connector)
                     .Select(pair => (pair, name: pair.Key))
                     .Select(a => (si: a, count: a.pair.Value))
-                    .Where(a => protocolsByCpu.TryGetValue(a.si.name, out var allowedOnCpu) &&
-                                !allowedOnCpu(a.count))
+                    .Where(a => IsProDeviceVaribleTreeCheckerActive(a.si.name, a.count))
                     .Select(a => a.si.name))
                 {
                     NotifyError(connector.ObjectGuid, Strings.ProjectConstraintsVerifier_NotAllowedOnRedundantCpu, protocolName, cpuName);

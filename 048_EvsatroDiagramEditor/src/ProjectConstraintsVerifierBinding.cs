@@ -26,7 +26,7 @@ namespace Evsatro.DiagramEditor
         private readonly List<Type> bindingsToVerify = new List<Type>
         {
             typeof(EthConnectorBinding),
-            typeof(XF325IoFastInputsBinding),
+            typeof(Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF.XF3xxIoFastInputsBinding),
         };
 
         /// <summary>

@@ -666,5 +666,23 @@ namespace CodeBase.DeviceBinding
 
             return bindings;
         }
+
+        /// <summary>The devices at and below the stub that the binding types bind.</summary>
+        public IEnumerable<IMetaObjectStub> GetDeviceableObjectsFrom(IMetaObjectStub stub)
+        {
+            var stubs = IsValidDevice(stub) ? new List<IMetaObjectStub> { stub } : new List<IMetaObjectStub>();
+            foreach (Guid subObjectGuid in stub.SubObjectGuids)
+            {
+                stubs.AddRange(GetDeviceableObjectsFrom(SystemInstances.ObjectMgr.GetMetaObjectStub(stub.ProjectHandle, subObjectGuid)));
+            }
+
+            return stubs;
+        }
+
+        /// <summary>The number of bindings the objects hold (those that fail to load count none).</summary>
+        public int CountDevices(IEnumerable<IMetaObjectStub> stubs)
+        {
+            return stubs.Sum(stub => Load(GetObject(stub.ProjectHandle, stub.ObjectGuid, false), true).Count());
+        }
     }
 }

@@ -29,6 +29,12 @@ namespace DeviceBinding
 
         /// <summary>The bindings of one object, read or taken for modification as it is given.</summary>
         IEnumerable<IDeviceBinding> LoadDevices(IMetaObject metaObject);
+
+        /// <summary>The devices at and below the stub that the binding types bind.</summary>
+        IEnumerable<IMetaObjectStub> GetDeviceableObjectsFrom(IMetaObjectStub stub);
+
+        /// <summary>The number of bindings the objects hold.</summary>
+        int CountDevices(IEnumerable<IMetaObjectStub> stubs);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>
