@@ -129,5 +129,105 @@ namespace CodeBase.Guids
         /// chosen: no file gives it.
         /// </summary>
         public static readonly Guid OriginalDisableDeviceCmd = new Guid("{22060c49-944f-4c56-8a3f-d219a8c7ccde}");
+
+        /// <summary>
+        /// The host's add-object-list command. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid AddObjectListCommandGuid = new Guid("{fa16c245-8053-4858-8378-1c87fa1e14f4}");
+
+        /// <summary>
+        /// The host's start of the active application (048's CustomizedStartActiveApplicationCommand names it).
+        /// </summary>
+        public static readonly Guid StartActiveApplicationCommandGuid = new Guid("{b534bc77-e731-47a3-8a5e-93c57ed3e2a2}");
+
+        /// <summary>
+        /// The host's start of the selected application. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid StartSelectedApplicationCommand = new Guid("{fa18be04-0856-4c4e-acf4-3304a5276bbd}");
+
+        /// <summary>
+        /// The host's stop of the active application (the older tree's customized stop command names it).
+        /// </summary>
+        public static readonly Guid StopActiveApplicationCommandGuid = new Guid("{fd2ae898-05a5-478c-9b31-20c0c112cab1}");
+
+        /// <summary>
+        /// The host's simulation switch of the active application (056's CodesysGuids names it).
+        /// </summary>
+        public static readonly Guid SwitchSimulationModeActiveApplicationCommandGuid = new Guid("{515e05ec-aece-47d7-98a6-5c582ba392fb}");
+
+        /// <summary>
+        /// The host's simulation switch of the selected application. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid SwitchSimulationModeSelectionCommandGuid = new Guid("{b6bfda6f-218d-4182-8705-22e89e374905}");
+
+        /// <summary>
+        /// The host's warm reset of the active application (the older tree's customized reset names it).
+        /// </summary>
+        public static readonly Guid ResetWarmActiveApplicationCommandGuid = new Guid("{d887b9d2-d1ed-4dd9-9aba-dd796ec80b4b}");
+
+        /// <summary>
+        /// The host's cold reset of the active application (the older tree's customized reset names it).
+        /// </summary>
+        public static readonly Guid ResetColdActiveApplicationCommandGuid = new Guid("{c25ccb8f-a743-4cbb-9ff9-697838f49e62}");
+
+        /// <summary>
+        /// The host's page setup command (the older tree's customized page setup names it).
+        /// </summary>
+        public static readonly Guid PageSetupCommandGuid = new Guid("{85e0c017-3844-4550-9668-09cc4baf5611}");
+
+        /// <summary>
+        /// The host's print command. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid PrintCommandGuid = new Guid("{70ecc5b1-5ed8-41d0-b980-271223681dd6}");
+
+        /// <summary>
+        /// The host's print preview command. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid PrintPreviewCommandGuid = new Guid("{ee7f1a21-099c-4d2b-8ec1-0dcf9ac73651}");
+
+        /// <summary>
+        /// The host's force of the active application's values (the older tree's customized force names it).
+        /// </summary>
+        public static readonly Guid ForceActiveApplicationCommand = new Guid("{DCDA7402-D805-460D-AB87-48C4A3D31C37}");
+
+        /// <summary>
+        /// The host's force of the selected application's values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid ForceSelectedApplicationCommand = new Guid("{731ea827-0e40-4a4b-998f-d6ada86f5cb2}");
+
+        /// <summary>
+        /// The host's force of the selected values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid ForceValuesCommand = new Guid("{816a7b7d-29c7-4fae-a9ac-6364b263f69e}");
+
+        /// <summary>
+        /// The host's unforce of the active application's values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid UnforceActiveApplicationCommand = new Guid("{64beeb7d-3873-4142-8694-9c4ba9bd4a8c}");
+
+        /// <summary>
+        /// The host's unforce of the selected application's values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid UnforceSelectedApplicationCommand = new Guid("{ecf20641-30e0-4e3e-802b-80da86861802}");
+
+        /// <summary>
+        /// The host's unforce of the selected values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid UnforceValuesCommand = new Guid("{7cf87cfe-1175-492e-a980-57c46162120f}");
+
+        /// <summary>
+        /// The host's write of the active application's values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid WriteActiveApplicationCommand = new Guid("{38c7f021-7d11-46fa-b5bf-ce51ef78d2bd}");
+
+        /// <summary>
+        /// The host's write of the selected application's values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid WriteSelectedApplicationCommand = new Guid("{bc3bc123-90b1-4d21-86a1-72f1569db591}");
+
+        /// <summary>
+        /// The host's write of the selected values. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid WriteValuesCommand = new Guid("{cdaa774d-de85-4e75-a14a-fb906293fed3}");
     }
 }

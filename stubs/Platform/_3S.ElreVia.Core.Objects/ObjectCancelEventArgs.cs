@@ -44,7 +44,13 @@ namespace _3S.ElreVia.Core.Objects
 
         public IObject Object { get; }
 
-        public bool Cancel { get; set; }
+        /// <summary>The exception a handler cancelled the adding with, or null.</summary>
+        public Exception Exception { get; private set; }
+
+        public void Cancel(Exception exception)
+        {
+            Exception = exception;
+        }
     }
 
     public class ProjectLoadFinishedEventArgs : EventArgs

@@ -81,9 +81,9 @@ namespace _3S.ElreVia.Core.Objects
         {
             var adding = new ObjectAddingEventArgs(projectHandle, parentGuid, obj);
             ObjectAdding?.Invoke(this, adding);
-            if (adding.Cancel)
+            if (adding.Exception != null)
             {
-                throw new InvalidOperationException("Adding " + name + " was refused.");
+                throw adding.Exception;
             }
             var stub = new MetaObjectStub(projectHandle, objectGuid, parentGuid, name, obj);
             _objects.Add((projectHandle, objectGuid), stub);

@@ -22,6 +22,9 @@ namespace _3S.ElreVia.Core.Online
 
         IOnlineDevice CreateOnlineDevice(Guid deviceGuid);
 
+        /// <summary>Raised before a login; a handler may cancel it with an exception.</summary>
+        event BeforeDeviceLoginEventHandler BeforeDeviceLogin;
+
         event AfterDeviceLoginEventHandler AfterDeviceLogin;
 
         event AfterDeviceLogoutEventHandler AfterDeviceLogout;

@@ -24,4 +24,6 @@ namespace _3S.ElreVia.Core.Online
     public delegate void BeforeApplicationLogoutEventHandler(object sender, OnlineCancelEventArgs e);
 
     public delegate void BeforeApplicationDownloadEventHandler(object sender, OnlineCancelEventArgs e);
+
+    public delegate void BeforeDeviceLoginEventHandler(object sender, OnlineCancelEventArgs e);
 }

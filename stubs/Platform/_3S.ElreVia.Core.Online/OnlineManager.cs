@@ -33,6 +33,8 @@ namespace _3S.ElreVia.Core.Online
 
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
+        public event BeforeDeviceLoginEventHandler BeforeDeviceLogin;
+
         public event AfterDeviceLoginEventHandler AfterDeviceLogin;
 
         public event AfterDeviceLogoutEventHandler AfterDeviceLogout;
@@ -49,6 +51,12 @@ namespace _3S.ElreVia.Core.Online
 
         public void Login(Guid applicationGuid)
         {
+            var before = new OnlineCancelEventArgs(applicationGuid);
+            BeforeDeviceLogin?.Invoke(this, before);
+            if (before.Exception != null)
+            {
+                throw before.Exception;
+            }
             ((OnlineApplication)GetApplication(applicationGuid)).Login();
             AfterDeviceLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
             ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
