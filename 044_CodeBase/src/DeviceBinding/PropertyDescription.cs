@@ -21,6 +21,7 @@ namespace CodeBase.DeviceBinding
             EnumerationValues = (dataElement as IEnumerationDataElement)?.EnumerationValues ?? new IEnumerationValue[0];
             MinValue = dataElement.MinValue;
             MaxValue = dataElement.MaxValue;
+            SectionName = (dataElement as IParameter)?.Section?.Name;
         }
 
         public PropertyInfo PropInfo { get; }
@@ -56,6 +57,9 @@ namespace CodeBase.DeviceBinding
                 return bind != null && bind.Id >= 0 ? bind.Id : (long?)null;
             }
         }
+
+        /// <summary>The name of the section the parameter stands in; null for a sub-element or a parameter in none.</summary>
+        public string SectionName { get; }
     }
 
     /// <summary>
