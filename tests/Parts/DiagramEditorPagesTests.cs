@@ -161,5 +161,31 @@ namespace Tests.Parts
 
             Assert.Equal("32", ProfibusDevices.Connector(project, device, 49168).HostParameterSet.GetParameter(6).Value);
         }
+
+        [Fact]
+        public void TheRtdInputsOfAnXp315ShowOneRowOfTypeAndFilterPerChannelAndSaveAChosenFilter()
+        {
+            string id = Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId;
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorPagesTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            Write(folder, "xp315rtd", 45, id, "<Connector ModuleType='45' Role='Child' Interface='Nexto.IO'>" + Choice(2147485185, "TemperatureUnit", "0", "Celsius", "1", "Fahrenheit")
+                + string.Concat(new[] { 2147485186L, 2147485189L }.Select(p => Choice(p, "Type", "0", "Pt100", "1", "Pt1000") + Choice(p + 2, "Filter", "0", "None", "1", "Filter")))
+                + "</Connector>");
+            var (project, device) = AddDevice(45, id, "Rtd");
+
+            var control = new Evsatro.DiagramEditor.ModulePages.IOsConnector.RtdInputsControl(new DeviceEditorFrame(project.Handle, device));
+            var table = (TableLayoutPanel)control.Controls.Find("rtdInputParametersLayout", true).Single();
+            Assert.Equal(3, table.RowCount);
+            // Shown as the frame shows the page.
+            using (var window = new Form())
+            {
+                window.Controls.Add(control);
+                window.Show();
+                ((ComboBox)table.GetControlFromPosition(2, 2)).SelectedIndex = 1;
+                control.Save(null);
+            }
+
+            Assert.Equal("1", ProfibusDevices.Connector(project, device, 45).HostParameterSet.GetParameter(2147485191).Value);
+        }
     }
 }

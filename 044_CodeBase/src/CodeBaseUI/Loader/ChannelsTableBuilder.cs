@@ -51,9 +51,10 @@ namespace CodeBaseUI.Loader
                         continue;
                     }
 
+                    // In the table first, so that a combo box finds the binding context of its form for its values.
                     var control = (Control)Activator.CreateInstance(_columns[column].Value);
-                    loader.LoadControl(name, control);
                     table.Controls.Add(control, column + 1, row + 1);
+                    loader.LoadControl(name, control);
                     controls.Add(control);
                 }
             }
