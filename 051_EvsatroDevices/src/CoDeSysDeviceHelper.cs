@@ -1217,6 +1217,26 @@ namespace Evsatro.Devices
 			IEnumerable<IConnector> ethernets = EthernetHelper.EthernetConnectors(desc);
 			return ethernets.Count();
 		}
+
+		/// <summary>
+		/// The device of the primary project with the name (compared ordinally); null if there is none
+		/// or the handle is not the primary project's.
+		/// </summary>
+		public static IDeviceObject GetDeviceByName(int projectHandle, string deviceName)
+		{
+			if (string.IsNullOrEmpty(deviceName))
+			{
+				throw new ArgumentException("The 'deviceName' cann't be null or empty.", nameof(deviceName));
+			}
+
+			IProject project = AP.Deps.Engine.Projects.PrimaryProject;
+			if (project == null || project.Handle != projectHandle)
+			{
+				return null;
+			}
+
+			return ObjectMgrHelper.FindObjectByStub<IDeviceObject>(projectHandle, stub => string.CompareOrdinal(stub.Name, deviceName) == 0);
+		}
 		#endregion
 	}
 }

@@ -13,6 +13,14 @@ namespace CodeBase.Enuns
         PrimaryCpu,
         SecondaryCpu,
         RedundancyBackup,
-        RedundancyBoth
+        RedundancyBoth,
+        // The wizard XML's redundancy types (Nexto/Redundancy/@Type) name the same states as above.
+        NotRedundant = NoRedundancy,
+        ClusterRedundant = ClusterRedundancy,
+        CpuRedundant = NxosRedundancy,
+        // The members below had no number anywhere; theirs were chosen (the next free ones).
+        Unknown = RedundancyBoth + 1,
+        LonelyPrimary,
+        RedundantSecondary
     }
 }

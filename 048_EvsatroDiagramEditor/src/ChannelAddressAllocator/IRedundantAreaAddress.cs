@@ -3,5 +3,7 @@ namespace ChannelAddressAllocator
     /// <summary>The addresses a redundancy link reserves (051's RedundancyLinkParameters).</summary>
     public interface IRedundantAreaAddress
     {
+        /// <summary>The %Q range the redundant diagnostics are allocated in.</summary>
+        Evsatro.Utilities.IecVar.IecVariableRange RedundancyQMemoryOffsetDiag { get; }
     }
 }

@@ -131,7 +131,7 @@ namespace Evsatro.DiagramEditor.Commands
             return !(AP.NextoSystem.Looks.Target.IsDevice(device)
                      || AP.NextoSystem.Looks.Cpu.IsDevice(device)
                      || AP.NextoSystem.Looks.Bus.IsDevice(device)
-                     || AP.NextoSystem.Looks.Module.IsDevice(device));
+                     || NextoDeviceHelper.IsNextoModule(device.DeviceIdentification));
         }
     }
 }

@@ -244,7 +244,7 @@ namespace Evsatro.DiagramEditor.CreateProject
 
                 var devicesData = CoDeSysDeviceHelper.GetDevicesByCategory(
                         project.Handle,
-                        DeviceRack.BusMaster)
+                        DeviceCategories.DPMasterCategory)
                     .ToList();
 
                 var remoteGuids = new List<Guid>();

@@ -57,7 +57,7 @@ namespace Evsatro.DiagramEditor.Diagnostic {
       if (BehavioralHooks.Singleton.IsWizard)
       {
         var redundancyInfo = AP.Deps.TargetWizardMonitor.WizardXmlProvider.WizardXml;
-        isRedundancyActive = redundancyInfo.GetAttributeEnumByXPath("Nexto/Redundancy/@Type", default(RedundancyInfoEnum)) == RedundancyInfoEnum.ClusterRedundancyDevice;
+        isRedundancyActive = redundancyInfo.GetAttributeEnumByXPath("Nexto/Redundancy/@Type", default(RedundancyInfoEnum)) == RedundancyInfoEnum.ClusterRedundant;
       }
       else
       {

@@ -18,6 +18,7 @@ using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.DiagramEditor.Base;
+using static Evsatro.DiagramEditor.AP;
 
 // ReSharper disable LocalizableElement
 
@@ -38,7 +39,7 @@ namespace Evsatro.DiagramEditor.Wizard
 
         public void InstallHardwareFromWizard(ObjectRef nextoBusRef)
         {
-            var nextoBusStub = Deps.Stubber.ToStub(nextoBusRef);
+            var nextoBusStub = Deps.Stubber.ToStub(nextoBusRef.ProjectHandle, nextoBusRef.ObjectGuid);
             var xmlProvider = Deps.TargetWizardMonitor.WizardXmlProvider;
             var redundancyInfo = new TargetWizardRedundancyInfo(null, xmlProvider);
             var rackModelsProvider = Deps.NextoRackModelsProvider;
@@ -70,7 +71,7 @@ namespace Evsatro.DiagramEditor.Wizard
             // Module order here matters: supplies first, then CPU(s), networks and I/O, because
             // distribution fills racks left to right in list order.
             deviceOptions.SetNewModules(BuildModulesFromXml(xml, deviceOptions.IsPowerSupplyRedundancyEnabled,
-                redundancyInfo.RedundancyInfo == RedundancyInfoEnum.ApplicationRedundancy, messageStorage));
+                redundancyInfo.RedundancyInfo == RedundancyInfoEnum.CpuRedundant, messageStorage));
 
             AddCPU(nextoBusStub, deviceOptions);
         }
@@ -270,7 +271,7 @@ namespace Evsatro.DiagramEditor.Wizard
                 string modeText = XmlReader.GetAttributeString(profibusNetwork, "Mode", "Single");
                 NetworkType type = modeText.Equals("Redundant", StringComparison.OrdinalIgnoreCase)
                     ? NetworkType.Redundant
-                    : NetworkType.Default;
+                    : NetworkType.Single;
 
                 modules.Add(new WizardModule(nx5001, type));
             }

@@ -20,7 +20,7 @@ public static class RedundantDiagnosticsHelper
 	/// </summary>
 	public static void SetInitalRedundantDiagnosticAddresses(IMetaObjectStub cpuStub, int profibusNetworksCount)
 	{
-		EditorHelper.TryModifyAndSaveDevice(cpuStub, (IEditorDevice editor) =>
+		Deps.EditorHelper.TryModifyAndSaveDevice(cpuStub, (IEditorDevice editor) =>
 		{
 			IDeviceObject deviceObject = editor.GetObject(true);
 			if (Devicer.IsDevice(cpuStub, 40065, NX3035R.DeviceIdentificationId))

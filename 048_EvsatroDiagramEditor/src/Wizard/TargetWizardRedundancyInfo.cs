@@ -52,11 +52,11 @@ internal class TargetWizardRedundancyInfo : ITargetWizardRedundancyInfo
 		}
 		var options = targetModelProvider.TargetModel.Options;
 		// Checked before cluster redundancy, so a model holding both options reports CpuRedundant.
-		if (options.Contains(TargetCpuFeatures.CpuRedundancySet))
+		if (options.Contains(TargetCpuFeatures.SupportRedundancy))
 		{
 			return RedundancyInfoEnum.CpuRedundant;
 		}
-		if (options.Contains(TargetCpuFeatures.ClusterRedundancySet))
+		if (options.Contains(TargetCpuFeatures.ClusterRedundancy))
 		{
 			return RedundancyInfoEnum.ClusterRedundant;
 		}

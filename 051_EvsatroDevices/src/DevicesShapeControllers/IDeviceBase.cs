@@ -16,6 +16,11 @@ namespace DevicesShapeControllers.DevicesBase
         /// Gets the id of the device description the device stands for.
         /// </summary>
         string DeviceId { get; }
+
+        /// <summary>
+        /// Gets the type of the device description the device stands for.
+        /// </summary>
+        int DeviceType { get; }
     }
 
     /// <summary>

@@ -70,6 +70,12 @@ namespace ShapeMakerManager
             set { _shape.Tag = value; }
         }
 
+        public PointF Center
+        {
+            get { return new PointF(_shape.Center.X, _shape.Center.Y); }
+            set { _shape.Center = new NPointF(value.X, value.Y); }
+        }
+
         /// <summary>
         /// A new shape of the same device.
         /// </summary>

@@ -30,6 +30,9 @@ namespace ShapeMakerManager.Wrappers
         int ZOrder { get; set; }
 
         object Tag { get; set; }
+
+        /// <summary>The middle of the shape in the diagram; setting it moves the shape.</summary>
+        System.Drawing.PointF Center { get; set; }
     }
 
     /// <summary>

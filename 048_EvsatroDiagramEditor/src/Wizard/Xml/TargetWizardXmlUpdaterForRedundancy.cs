@@ -25,11 +25,11 @@ public class TargetWizardXmlUpdaterForRedundancy : ITargetWizardXmlUpdater
 		string text = "NotRedundant";
 		// Cluster is checked first here, the reverse of the model order in
 		// TargetWizardRedundancyInfo, so a model with both flags writes ClusterRedundant.
-		if (targetCpuFeatures.HasFlag(TargetCpuFeatures.ClusterRedundancySet))
+		if (targetCpuFeatures.HasFlag(TargetCpuFeatures.ClusterRedundancy))
 		{
 			text = "ClusterRedundant";
 		}
-		else if(targetCpuFeatures.HasFlag(TargetCpuFeatures.CpuRedundancySet))
+		else if(targetCpuFeatures.HasFlag(TargetCpuFeatures.SupportRedundancy))
 		{
 			text = "CpuRedundant";
 		}

@@ -4552,5 +4552,29 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("WizardForm_WithoutRedundancy", resourceCulture);
             }
         }
+
+        public static string CreateProject_InvalidArguments {
+            get {
+                return ResourceManager.GetString("CreateProject_InvalidArguments", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_InvalidIntegrationFile {
+            get {
+                return ResourceManager.GetString("CreateProject_InvalidIntegrationFile", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_RackIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_RackIncompatible", resourceCulture);
+            }
+        }
+
+        public static string ProjectConstraintsVerifier_InvalidProjectProfile {
+            get {
+                return ResourceManager.GetString("ProjectConstraintsVerifier_InvalidProjectProfile", resourceCulture);
+            }
+        }
     }
 }
