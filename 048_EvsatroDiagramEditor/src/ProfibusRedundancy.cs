@@ -11,6 +11,7 @@ using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using static Evsatro.Devices.NextoModule;
+using NX5001 = Evsatro.Devices.ShapeControllers.Modules.NX5001;
 using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.DiagramEditor.Diagnostic;
 using Evsatro.Utilities;
@@ -246,7 +247,7 @@ namespace Evsatro.DiagramEditor
 													a = a,
 													node = a.change.AffectedNode
 												})
-												.Where(a => a.a.action == PSChangeAction.New && IsNX5001(a.node.ObjectGuid))
+												.Where(a => a.a.action == PSChangeAction.Insert && IsNX5001(a.node.ObjectGuid))
 												.Select(a => ObjectRef.ToObjectRef(a.node))
 												.Distinct())
 				{

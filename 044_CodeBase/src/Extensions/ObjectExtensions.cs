@@ -49,6 +49,14 @@ namespace CodeBase.Extensions
         }
 
         /// <summary>
+        /// Gets a copy of the meta object, opened for modifying; saving it writes the object back.
+        /// </summary>
+        public static IMetaObject GetModifyCopy(this IMetaObject metaObject)
+        {
+            return SystemInstances.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+        }
+
+        /// <summary>
         /// Gets the task's cycle time, the interval as a whole number; null when the interval is
         /// not one.
         /// </summary>

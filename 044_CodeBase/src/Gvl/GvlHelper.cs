@@ -48,6 +48,32 @@ namespace CodeBase.Gvl
             }
         }
 
+        /// <summary>Adds a GVL with the name and declaration text below the parent node.</summary>
+        public static IGVLObject CreateGvl(string name, string content, IPSNode parentNode)
+        {
+            var gvl = CreateGvl(parentNode.ProjectHandle, parentNode.ObjectGuid, name);
+            UpdateGvlContent(parentNode.ProjectHandle, gvl.MetaObject.ObjectGuid, content);
+            return gvl;
+        }
+
+        public static void UpdateGvlContent(int projectHandle, Guid objectGuid, string content)
+        {
+            UpdateGvlContent(projectHandle, objectGuid, content, null, null);
+        }
+
+        public static bool ExistsGvl(int projectHandle, string name) => GetGvl(projectHandle, name) != null;
+
+        /// <summary>The name of the folder the GVL sits in; null when it sits in none.</summary>
+        public static string GetGvlFolderName(int projectHandle, string name)
+        {
+            return Helper.FolderHelper.GetParentFolderName(projectHandle, GetGvl(projectHandle, name).MetaObject.ObjectGuid);
+        }
+
+        public static bool IsGvlInCorrectFolder(int projectHandle, string name, string folderName)
+        {
+            return GetGvlFolderName(projectHandle, name) == folderName;
+        }
+
         /// <summary>The first GVL of the project with the given name; null when the project has none so named.</summary>
         public static IGVLObject GetGvl(int projectHandle, string name)
         {

@@ -35,6 +35,14 @@ namespace CodeBase.Helper
             return address;
         }
 
+        /// <summary>
+        /// Whether the text is an IPv4 address, dotted or in the device parameters' form [192, 168, 1, 1].
+        /// </summary>
+        public static bool IsValidIP(string value)
+        {
+            return value != null && GetIPAddress(value.Trim().Trim('[', ']').Replace(", ", ".").Replace(",", ".")) != null;
+        }
+
         public static bool CheckValidIPAddress(string value, string fieldName, ref IPAddress address, ref ErrorMessage errorMessage)
         {
             address = GetIPAddress(value);

@@ -1,4 +1,9 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.POUObject;
+using _3S.ElreVia.STObject;
 using CodeObject;
 
 namespace CodeBase.Helper
@@ -12,5 +17,40 @@ namespace CodeBase.Helper
         public static bool ExistsPou(int projectHandle, string pouName) => Finder.GetActiveApplication(projectHandle).ExistsPouFrom(pouName);
 
         public static IPOUObject GetPOUObject(string pouName) => Finder.GetActiveApplication().GetPouFrom(pouName)?.To<IPOUObject>();
+
+        /// <summary>The first POU of the project with the name, wherever it sits; null when there is none.</summary>
+        public static IPOUObject GetPou(int projectHandle, string pouName)
+        {
+            var objectMgr = (IObjectManager7)SystemInstances.ObjectMgr;
+            return objectMgr.GetAllObjects(projectHandle, pouName)
+                .Select(guid => objectMgr.GetObjectToRead(projectHandle, guid).Object)
+                .OfType<IPOUObject>()
+                .FirstOrDefault();
+        }
+
+        /// <summary>Adds a POU with the declaration and structured text below the parent node.</summary>
+        public static void CreatePou(IPSNode parentNode, Guid pouGuid, string pouName, string declaration, string implementation)
+        {
+            var stImplementation = new STImplementationObject();
+            stImplementation.TextDocument.Text = implementation;
+            SystemInstances.ObjectMgr.AddObject(parentNode.ProjectHandle, parentNode.ObjectGuid, pouGuid, new POUObject(declaration, stImplementation), pouName, -1);
+        }
+
+        /// <summary>Writes the POU's declaration and structured text.</summary>
+        public static void UpdatePouST(int projectHandle, Guid pouGuid, string declaration, string implementation)
+        {
+            new CdsObjectsHelper.Pous.PouHelper().UpdateST(SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, pouGuid), declaration, implementation);
+        }
+
+        /// <summary>The name of the folder the POU sits in; null when it sits in none.</summary>
+        public static string GetPouFolderName(int projectHandle, string pouName)
+        {
+            return FolderHelper.GetParentFolderName(projectHandle, GetPou(projectHandle, pouName).MetaObject.ObjectGuid);
+        }
+
+        public static bool IsPouInCorrectFolder(int projectHandle, string pouName, string folderName)
+        {
+            return GetPouFolderName(projectHandle, pouName) == folderName;
+        }
     }
 }

@@ -22,6 +22,23 @@ namespace Protocols.PreventModification
         {
             return new ObjectService(guard, legacyObjectGuid, objectTag, objectName, folderName, options, objectType);
         }
+
+        /// <summary>The mark of the modifications an object forbids, to add to its meta object.</summary>
+        public static IObjectProperty CreateModificationProperty(this IPreventObjectModification guard, ModificationOption options)
+        {
+            return new ModificationProperty(options);
+        }
+    }
+
+    /// <summary>The modifications an object forbids, kept on the object.</summary>
+    public class ModificationProperty : IObjectProperty
+    {
+        public ModificationProperty(ModificationOption options)
+        {
+            Options = options;
+        }
+
+        public ModificationOption Options { get; }
     }
 
     /// <summary>The mark an object service puts on its objects.</summary>

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using CodeBase;
 using CodeBase.Extensions;
+using CodeBase.Gvl;
 using CodeBase.Helper;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -18,8 +19,10 @@ using Evsatro.Devices.ProjectUpdate;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Devices.Wizard;
 using Evsatro.DiagramEditor.Base;
+using Evsatro.DiagramEditor.Wizard;
 using Evsatro.Utilities;
 using IntegrationTools.ArchitexToMasterTool;
+using Protocols.PreventModification;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
@@ -513,12 +516,12 @@ namespace Evsatro.DiagramEditor.CreateProject
         /// </summary>
         public static void UpdateProjectProfile(IProject project, string newProfile)
         {
-            string currentProfile = ProjectUpdate.GetCurrentProfile(project.Handle);
+            string currentProfile = Evsatro.Devices.ProjectUpdate.ProjectUpdate.GetCurrentProfile(project.Handle);
             if (!newProfile.Equals(currentProfile, StringComparison.OrdinalIgnoreCase))
             {
-                ProjectUpdate.UpdateProjectInfoObject(project.Handle, newProfile);
-                ProjectUpdate.UpdateMachineProfile(project.Handle);
-                ProjectUpdate.UpdateCpuForNewProfile(project.Handle, newProfile);
+                Evsatro.Devices.ProjectUpdate.ProjectUpdate.UpdateProjectInfoObject(project.Handle, newProfile);
+                Evsatro.Devices.ProjectUpdate.ProjectUpdate.UpdateMachineProfile(project.Handle);
+                Evsatro.Devices.ProjectUpdate.ProjectUpdate.UpdateCpuForNewProfile(project.Handle, newProfile);
             }
         }
 
@@ -830,9 +833,9 @@ namespace Evsatro.DiagramEditor.CreateProject
                 var gvlMetaObjectToModify = GvlHelper.GetGvl(project.Handle, gvl.Name).MetaObject.GetModifyCopy();
                 gvlGuid = gvlMetaObjectToModify.ObjectGuid;
                 var gvlObject = gvlMetaObjectToModify.Object as _3S.ElreVia.GVLObject.IGVLObject;
-                gvlObject.MetaObject.AddProperty(AP.Deps.PreventObjectModification.CreateModificationProperty(Protocols.PreventModification.ModificationOption.PreventAll));
+                gvlObject.MetaObject.AddProperty(AP.Deps.PreventObjectModification.CreateModificationProperty(Protocols.PreventModification.ModificationOption.All));
                 gvlObject.MetaObject.Save(true, null);
-                AP.Deps.PreventObjectModification.Add(typeof(_3S.ElreVia.GVLObject.IGVLObject), Protocols.PreventModification.ModificationOption.PreventAll, (IMetaObjectStub meta) =>
+                AP.Deps.PreventObjectModification.Add(typeof(_3S.ElreVia.GVLObject.IGVLObject), Protocols.PreventModification.ModificationOption.All, (IMetaObjectStub meta) =>
                 {
                     return IsIntegrationObject<_3S.ElreVia.GVLObject.IGVLObject>(meta, gvl.Name);
                 });
@@ -869,9 +872,9 @@ namespace Evsatro.DiagramEditor.CreateProject
                 var pouMetaObjectToModify = PouHelper.GetPou(project.Handle, pou.Name).MetaObject.GetModifyCopy();
                 pouGuid = pouMetaObjectToModify.ObjectGuid;
                 var pouObject = pouMetaObjectToModify.Object as _3S.ElreVia.POUObject.IPOUObject;
-                pouObject.MetaObject.AddProperty(AP.Deps.PreventObjectModification.CreateModificationProperty(Protocols.PreventModification.ModificationOption.PreventAll));
+                pouObject.MetaObject.AddProperty(AP.Deps.PreventObjectModification.CreateModificationProperty(Protocols.PreventModification.ModificationOption.All));
                 pouObject.MetaObject.Save(true, null);
-                AP.Deps.PreventObjectModification.Add(typeof(_3S.ElreVia.POUObject.IPOUObject), Protocols.PreventModification.ModificationOption.PreventAll, (IMetaObjectStub meta) =>
+                AP.Deps.PreventObjectModification.Add(typeof(_3S.ElreVia.POUObject.IPOUObject), Protocols.PreventModification.ModificationOption.All, (IMetaObjectStub meta) =>
                 {
                     return IsIntegrationObject<_3S.ElreVia.POUObject.IPOUObject>(meta, pou.Name);
                 });

@@ -16,5 +16,17 @@ namespace _3S.ElreVia.Core.Objects
         IPSNode ParentNode { get; }
 
         bool IsFolder { get; }
+
+        /// <summary>The object's name; qualified, the names of the nodes above it first, joined by dots.</summary>
+        string GetName(bool bQualified);
+
+        /// <summary>The position among the parent's children (-1 at the top).</summary>
+        int Index { get; }
+
+        /// <summary>The child nodes, in order.</summary>
+        IPSNode[] GetNodes();
+
+        /// <summary>Moves the node below the new parent, to the index there (-1 for the end).</summary>
+        void Move(IPSNode newParentNode, int nIndex);
     }
 }

@@ -20,7 +20,7 @@ namespace _3S.ElreVia.Core.Objects
 
         public Guid ObjectGuid { get; }
 
-        public Guid ParentObjectGuid { get; }
+        public Guid ParentObjectGuid { get; internal set; }
 
         public string Name { get; internal set; }
 

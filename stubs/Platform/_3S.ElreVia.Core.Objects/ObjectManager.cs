@@ -209,7 +209,7 @@ namespace _3S.ElreVia.Core.Objects
         {
             if (!_structures.TryGetValue(projectHandle, out ProjectStructure structure))
             {
-                _structures[projectHandle] = structure = new ProjectStructure();
+                _structures[projectHandle] = structure = new ProjectStructure(this, projectHandle);
             }
             return structure;
         }

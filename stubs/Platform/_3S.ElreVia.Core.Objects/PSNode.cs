@@ -38,6 +38,22 @@ namespace _3S.ElreVia.Core.Objects
 
         public bool IsFolder => typeof(IFolderObject).IsAssignableFrom(ObjectType);
 
+        public string GetName(bool bQualified)
+        {
+            string name = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).Name;
+            return bQualified && ParentNode != null ? ParentNode.GetName(true) + "." + name : name;
+        }
+
+        public int Index => _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).Index;
+
+        public IPSNode[] GetNodes()
+        {
+            Guid[] children = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).SubObjectGuids;
+            return Array.ConvertAll(children, child => (IPSNode)new PSNode(_objects, ProjectHandle, child));
+        }
+
+        public void Move(IPSNode newParentNode, int nIndex) => _objects.MoveObject(ProjectHandle, ObjectGuid, newParentNode.ObjectGuid, nIndex);
+
         public IEnumerable<Guid> Ancestors()
         {
             for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;

@@ -6,7 +6,26 @@ namespace _3S.ElreVia.Core.Objects
 {
     public class ProjectStructure : IProjectStructure4
     {
+        private readonly ObjectManager _objects;
+        private readonly int _projectHandle;
+
+        internal ProjectStructure(ObjectManager objects, int projectHandle)
+        {
+            _objects = objects;
+            _projectHandle = projectHandle;
+        }
+
         public event EventHandler<PSChangedEventArgs> Changed;
+
+        public IPSNode FindNode(Guid objectGuid, bool bRecursive)
+        {
+            if (!_objects.ExistsObject(_projectHandle, objectGuid)
+                || (!bRecursive && _objects.GetMetaObjectStub(_projectHandle, objectGuid).ParentObjectGuid != Guid.Empty))
+            {
+                return null;
+            }
+            return new PSNode(_objects, _projectHandle, objectGuid);
+        }
 
         // Each change of the in-memory object manager is a transaction of its own.
         public event EventHandler<PSChangedEventArgs> TransactionCompleted;

@@ -27,6 +27,9 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Whether the object is kept out of sight in the project tree.</summary>
         bool LocatedHidden { get; set; }
+
+        /// <summary>Sets the object (a program or global variable list) apart from redundancy.</summary>
+        void RegisterNonRedundantArea(System.Guid objectGuid);
     }
 
     public interface INonRedundantArea
