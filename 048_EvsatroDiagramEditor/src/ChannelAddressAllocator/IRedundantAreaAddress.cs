@@ -5,5 +5,8 @@ namespace ChannelAddressAllocator
     {
         /// <summary>The %Q range the redundant diagnostics are allocated in.</summary>
         Evsatro.Utilities.IecVar.IecVariableRange RedundancyQMemoryOffsetDiag { get; }
+
+        /// <summary>The size of the redundant %Q memory; the non-redundant outputs start there.</summary>
+        int RedundancyQMemoryLimit { get; }
     }
 }
