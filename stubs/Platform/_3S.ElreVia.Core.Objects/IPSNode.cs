@@ -28,5 +28,8 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Moves the node below the new parent, to the index there (-1 for the end).</summary>
         void Move(IPSNode newParentNode, int nIndex);
+
+        /// <summary>The node's object, to read.</summary>
+        IObject GetObject();
     }
 }

@@ -54,6 +54,8 @@ namespace _3S.ElreVia.Core.Objects
 
         public void Move(IPSNode newParentNode, int nIndex) => _objects.MoveObject(ProjectHandle, ObjectGuid, newParentNode.ObjectGuid, nIndex);
 
+        public IObject GetObject() => GetObject(false);
+
         public IEnumerable<Guid> Ancestors()
         {
             for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;
