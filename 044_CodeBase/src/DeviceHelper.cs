@@ -72,5 +72,28 @@ namespace CodeBase
         {
             return identification.Id == deviceId && (string.IsNullOrEmpty(version) || identification.Version == version);
         }
+
+        /// <summary>The newest description of the device type and id (and module id, if one is given).</summary>
+        public static IDeviceDescription GetNewestDeviceDescription(int type, string deviceId, string moduleId)
+        {
+            return GetNewestDeviceDescription(identification => identification.Type == type
+                && string.Equals(identification.Id, deviceId, StringComparison.OrdinalIgnoreCase)
+                && (moduleId == null || string.Equals((identification as IModuleIdentification)?.ModuleId, moduleId, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        /// <summary>The identification of the nearest device above the stub; null if no device is above it.</summary>
+        public static IDeviceIdentification GetParentDeviceIdentification(IMetaObjectStub stub)
+        {
+            for (IMetaObjectStub parent = stub?.GetParent(); parent != null; parent = parent.GetParent())
+            {
+                IDeviceIdentification identification = parent.GetDeviceIdentification();
+                if (identification != null)
+                {
+                    return identification;
+                }
+            }
+
+            return null;
+        }
     }
 }

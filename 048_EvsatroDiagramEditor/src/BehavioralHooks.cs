@@ -1210,7 +1210,7 @@ namespace Evsatro.DiagramEditor
                 // Both views are opened again in this order: devices and then messages. According
                 // to the note above, this keeps the message view ahead of the device view when a
                 // project is updated from an older version.
-                CoDeSysProjectOption.ProjectCompressionLevel = EnumUtilities.ProjectCompressionLevel.Compress;
+                CoDeSysProjectOption.ProjectCompressionLevel = Evsatro.Utilities.EnumUtilities.ProjectCompressionLevel.Compress;
 
                 AP.CommandManager.ExecuteCommand(CommandGuids.ViewDevicesCommandGuid, Array.Empty<string>());
                 AP.CommandManager.ExecuteCommand(CommandGuids.ViewPOUsCommandGuid, Array.Empty<string>());
@@ -1849,6 +1849,25 @@ namespace Evsatro.DiagramEditor
             // Only the two library option editors are cancelled; for any other sender Cancel is
             // set to false.
             e.Cancel = EditorGuids.LibraryOptionEditorGuid.Equals(sender) || EditorGuids.LibraryDownloadOptionEditorGuid.Equals(sender);
+        }
+
+        private static bool _autoSaveProjectOnLoad;
+
+        /// <summary>
+        /// Read-once flag, cleared by the read that returns true.
+        /// </summary>
+        public static bool AutoSaveProjectOnLoad
+        {
+            get
+            {
+                if (_autoSaveProjectOnLoad)
+                {
+                    _autoSaveProjectOnLoad = false;
+                    return true;
+                }
+
+                return false;
+            }
         }
     }
 }

@@ -105,7 +105,7 @@ namespace Tests.Parts
     }
 
     internal sealed class TestApplication : TestObject, IApplicationObject { public Guid ApplicationGuid => MetaObject.ObjectGuid; }
-    internal sealed class TestTaskConfig : TestObject, ITaskConfigObject { }
+    internal sealed class TestTaskConfig : TaskConfigObject { }
     internal sealed class TestTask : TaskObject { }
 
     internal sealed class TestPou : TestObject, IPOUObject

@@ -111,5 +111,8 @@ namespace CodeObject
             return stubs.Where(stub => plc != null && stub.GetPlcDeviceFrom() is IMetaObjectStub stubPlc
                 && stubPlc.ProjectHandle == plc.ProjectHandle && stubPlc.ObjectGuid == plc.ObjectGuid);
         }
+
+        /// <summary>The stub's node in the structure of its project.</summary>
+        public static IPSNode ToPSNode(this IMetaObjectStub stub) => ((IProjectStructure2)AP.Deps.ObjectMgr.GetProjectStructure(stub.ProjectHandle)).FindNode(stub.ObjectGuid, true);
     }
 }

@@ -45,5 +45,8 @@ namespace CodeObject
         public override int GetHashCode() => (ProjectHandle, ObjectGuid).GetHashCode();
 
         public override string ToString() => $"{ProjectHandle}:{ObjectGuid}";
+
+        /// <summary>A reference to the project object that holds the given object (a device, for instance).</summary>
+        public static ObjectRef ToObjectRef(IObject obj) => ToObjectRef(obj.MetaObject);
     }
 }

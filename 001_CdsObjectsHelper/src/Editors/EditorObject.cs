@@ -63,5 +63,7 @@ namespace CdsObjectsHelper.Editors
         }
 
         public IEditorConnector CreateEditorConnector(int connectorId) => new EditorConnector(this, connectorId);
+
+        public bool TrySetValue(string value, int connectorId, long parameterId) => CreateEditorConnector(connectorId).TryUpdateRawValue(value, parameterId);
     }
 }

@@ -120,5 +120,13 @@ namespace CodeBase.Customization
         {
             return OemDeserialized.DefaultTask == null ? null : new Task(OemDeserialized.DefaultTask);
         }
+
+        /// <summary>Gets whether the profile grants complete access; false for a profile the file does not hold.</summary>
+        public static bool GetCompleteAccess(string profileName)
+        {
+            var name = Profiles.FixProfileName(profileName);
+            var profile = (OemDeserialized.Profiles?.Profiles ?? new OemProfile[0]).FirstOrDefault(p => p.Name == name);
+            return profile != null && profile.CompleteAccess;
+        }
     }
 }

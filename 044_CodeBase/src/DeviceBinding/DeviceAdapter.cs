@@ -666,5 +666,15 @@ namespace CodeBase.DeviceBinding
 
             return bindings;
         }
+
+        /// <summary>
+        /// Writes the bindings into their devices as <see cref="SaveDevices(IEnumerable{IDeviceBinding})"/>
+        /// does (each device once, committed): as for <see cref="SaveDevice(IDeviceBinding, SaveMode, DeviceEditorWrapper)"/>,
+        /// the mode and the editor add nothing here.
+        /// </summary>
+        public void SaveDevices(IEnumerable<IDeviceBinding> deviceBindings, SaveMode saveMode, bool commit, DeviceEditorWrapper editor = null)
+        {
+            SaveDevices(deviceBindings);
+        }
     }
 }

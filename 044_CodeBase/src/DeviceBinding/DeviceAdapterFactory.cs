@@ -40,5 +40,10 @@ namespace CodeBase.DeviceBinding
         {
             return LoadBindings<T>(stub).FirstOrDefault();
         }
+
+        public ParameterBinding.IParametersListHeader GetParametersListHeader(_3S.ElreVia.DeviceObject.IConnector connector, long headerParameterId)
+        {
+            return connector == null ? null : ParameterBinding.ParametersListHeader.Read(connector.HostParameterSet, headerParameterId);
+        }
     }
 }

@@ -11,5 +11,8 @@ namespace CodeBase.DeviceBinding
 
         /// <summary>The binding is written as a download of its device needs it.</summary>
         Download,
+
+        /// <summary>The binding is written as it is (051's project update names it; number chosen, the next free one).</summary>
+        Default,
     }
 }

@@ -13,6 +13,10 @@ namespace CodeBase.Enuns
         PrimaryCpu,
         SecondaryCpu,
         RedundancyBackup,
-        RedundancyBoth
+        RedundancyBoth,
+        // Named by 051's project update (ProjectUpdate.2.cs); number chosen (the next free one).
+        NextoCpu,
+        // Named by 051's project update (ProjectUpdate.2.cs); number chosen (the next free one).
+        RedundantCpu
     }
 }

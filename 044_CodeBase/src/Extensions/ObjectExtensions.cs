@@ -65,5 +65,13 @@ namespace CodeBase.Extensions
         {
             return (writable ? editor.GetObjectToModify() : editor.GetObjectToRead()).Object as T;
         }
+
+        /// <summary>
+        /// Gets a copy of the meta object, opened for modifying; saving it writes it back.
+        /// </summary>
+        public static IMetaObject GetModifyCopy(this IMetaObject metaObject)
+        {
+            return SystemInstances.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
+        }
     }
 }

@@ -28,5 +28,19 @@ namespace CodeBase.Helper
             var libMan = (ILibManObject)editor.GetObjectToModify().Object;
             libMan.Add(libMan.CreatePlaceholderLibManItem(placeholderName, null));
         }
+
+        /// <summary>
+        /// Removes from the manager the editor holds for modification the libraries of the namespace
+        /// (matched as <see cref="HasLibrary"/> does; the items carry no company to compare).
+        /// </summary>
+        public static void RemoveLibrary(IEditor editor, string libraryName, string companyName = null)
+        {
+            var libMan = (ILibManObject)editor.GetObjectToModify().Object;
+            foreach (var item in libMan.GetAllLibraries(false))
+            {
+                if (item.Namespace == libraryName)
+                    libMan.Remove(item);
+            }
+        }
     }
 }

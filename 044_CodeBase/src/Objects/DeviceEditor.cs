@@ -130,5 +130,15 @@ namespace CodeBase.Objects
         {
             return GetElement(GetObjectToRead(), connectorId, parameterId, subElement, mustExist);
         }
+
+        /// <summary>
+        /// The parameter of the first connector that matches, of the device opened for modifying
+        /// when asked to; null if it is missing.
+        /// </summary>
+        public IParameter GetParameter(Func<IConnector, bool> selectConnector, long parameterId, bool toModify)
+        {
+            IConnector connector = GetConnector(selectConnector, toModify);
+            return connector != null && connector.HostParameterSet.Contains(parameterId) ? connector.HostParameterSet.GetParameter(parameterId) : null;
+        }
     }
 }

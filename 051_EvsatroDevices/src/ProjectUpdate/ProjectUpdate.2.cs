@@ -29,6 +29,8 @@ namespace Evsatro.Devices.ProjectUpdate
     using CodeBase.Helper;
     using CodeBase.Objects;
     using CodeBase.Utils;
+    using CodeBus.Can;
+    using CodeBus.Ethernet;
     using CodeObject;
     using Configurations.Helpers;
     using DeviceBinding;
@@ -515,7 +517,7 @@ namespace Evsatro.Devices.ProjectUpdate
             IMetaObjectStub newPlcDeviceStub = CodeBase.DeviceHelper.GetPlcDeviceStub(projectHandle);
             IDeviceIdentification newPlcDeviceIdentification = CodeBase.DeviceHelper.GetDeviceIdentification(newPlcDeviceStub);
 
-            var deviceStubsWithIdentification = AP.ObjectMgr8.GetDescendants(newPlcDeviceStub, false)
+            var deviceStubsWithIdentification = newPlcDeviceStub.GetDescendants()
                 .Select(stub => new
                 {
                     stub,
@@ -2343,7 +2345,7 @@ namespace Evsatro.Devices.ProjectUpdate
                 // is skipped entirely and keeps its description.
                 if (deviceId == NX3810.DeviceIdentificationId)
                 {
-                    var identificationGuid = AP.ObjectMgr.GetDescendants(projectHandle, objectGuid, false)
+                    var identificationGuid = Stubber.ToStub(projectHandle, objectGuid).GetDescendants()
                         .Where(stub => typeof(IApplicationObject).IsAssignableFrom(stub.ObjectType))
                         .Select(stub => stub.ObjectGuid).FirstOrDefault();
 
@@ -3239,6 +3241,26 @@ namespace Evsatro.Devices.ProjectUpdate
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Has the boot application of the project's active application created on download and on online
+        /// change, and checked after it is created (the settings 048's update action UpdateBootApplicationSettings
+        /// sets in the newer update pipeline); an application without such settings is left as it is.
+        /// </summary>
+        private static void UpdateBootApplicationSettings(IProject project)
+        {
+            IMetaObject application = AP.ObjectMgr.GetObjectToModify(project.Handle, project.ActiveApplication);
+            var bootApplicationSettings = (application.Object as _3S.ElreVia.Core.Online.IOnlineApplicationObject5)?.BootApplicationSettings as _3S.ElreVia.Core.Online.IBootApplicationSettings2;
+            if (bootApplicationSettings == null)
+            {
+                return;
+            }
+
+            bootApplicationSettings.CreateBootApplicationOnDownload = true;
+            bootApplicationSettings.CreateBootApplicationOnOnlineChange = true;
+            bootApplicationSettings.VerifyBootApplicationAfterCreation = true;
+            AP.ObjectMgr.SetObject(application, true, null);
         }
     }
 }

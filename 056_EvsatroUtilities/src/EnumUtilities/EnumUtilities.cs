@@ -21,5 +21,8 @@ namespace Evsatro.Utilities.EnumUtilities
         Medium,
 
         Most,
+
+        // Named by 048's BehavioralHooks (the level it sets once the UI is ready); number chosen (the next free one).
+        Compress,
     }
 }

@@ -1,15 +1,17 @@
-// Stand-in for the host platform: the application a PLC device holds.
+// Stand-in for the host platform: the application a PLC device holds, with its boot application settings.
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.ApplicationObject
 {
     [TypeGuid("{639b491f-5557-464c-af91-1471bac9f549}")]
-    public class ApplicationObject : IApplicationObject
+    public class ApplicationObject : IApplicationObject, Core.Online.IOnlineApplicationObject5
     {
         public IMetaObject MetaObject { get; set; }
 
         /// <summary>The application is the object itself.</summary>
         public System.Guid ApplicationGuid => MetaObject.ObjectGuid;
+
+        public Core.Online.IBootApplicationSettings BootApplicationSettings { get; } = new Core.Online.BootApplicationSettings();
     }
 }

@@ -16,5 +16,8 @@ namespace _3S.ElreVia.Core.Objects
         IPSNode ParentNode { get; }
 
         bool IsFolder { get; }
+
+        /// <summary>Adds below the node a copy of what the stream holds (written by IProjectStructure2.CopyToStream); the other two arguments are passed as null by the callers.</summary>
+        void PasteFromStream(System.IO.Stream stream, object insertBefore, object context);
     }
 }

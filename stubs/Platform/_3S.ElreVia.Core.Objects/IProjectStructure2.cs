@@ -1,7 +1,16 @@
-// Stand-in for the host platform: the structure of a project (later version).
+// Stand-in for the host platform: the structure of a project (later version): finding a node, and
+// copying nodes into a stream and removing them (pasted again with IPSNode.PasteFromStream).
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IProjectStructure2 : IProjectStructure
     {
+        /// <summary>The node of the object; null when the project holds no such object.</summary>
+        IPSNode FindNode(System.Guid objectGuid, bool bRecursive);
+
+        /// <summary>Writes a copy of the nodes (with what stands below them when recursive) into the stream.</summary>
+        void CopyToStream(IPSNode[] nodes, System.IO.Stream stream, bool bRecursive);
+
+        /// <summary>Removes the nodes' objects and what stands below them.</summary>
+        void RemoveNodes(IPSNode[] nodes);
     }
 }

@@ -83,7 +83,7 @@ namespace _3S.ElreVia.Core.Objects
             ObjectAdding?.Invoke(this, adding);
             if (adding.Cancel)
             {
-                throw new InvalidOperationException("Adding " + name + " was refused.");
+                throw new AddObjectConstraintException("Adding " + name + " was refused.");
             }
             var stub = new MetaObjectStub(projectHandle, objectGuid, parentGuid, name, obj);
             _objects.Add((projectHandle, objectGuid), stub);
@@ -209,7 +209,7 @@ namespace _3S.ElreVia.Core.Objects
         {
             if (!_structures.TryGetValue(projectHandle, out ProjectStructure structure))
             {
-                _structures[projectHandle] = structure = new ProjectStructure();
+                _structures[projectHandle] = structure = new ProjectStructure { Objects = this, ProjectHandle = projectHandle };
             }
             return structure;
         }

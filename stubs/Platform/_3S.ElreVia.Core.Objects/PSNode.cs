@@ -38,6 +38,11 @@ namespace _3S.ElreVia.Core.Objects
 
         public bool IsFolder => typeof(IFolderObject).IsAssignableFrom(ObjectType);
 
+        public void PasteFromStream(System.IO.Stream stream, object insertBefore, object context)
+        {
+            _objects.PasteFromStream(ProjectHandle, ObjectGuid, stream);
+        }
+
         public IEnumerable<Guid> Ancestors()
         {
             for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;

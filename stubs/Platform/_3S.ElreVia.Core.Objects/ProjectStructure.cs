@@ -1,10 +1,13 @@
-// Stand-in for the host platform: the structure of one project of the in-memory object manager.
+// Stand-in for the host platform: the structure of one project of the in-memory object manager;
+// nodes are found, copied into a stream and removed through the object manager.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class ProjectStructure : IProjectStructure4
+    public class ProjectStructure : IProjectStructure4, IProjectStructure2
     {
         public event EventHandler<PSChangedEventArgs> Changed;
 
@@ -29,6 +32,28 @@ namespace _3S.ElreVia.Core.Objects
             public PSChangeAction Action { get; }
 
             public IPSNode AffectedNode { get; }
+        }
+
+        internal ObjectManager Objects { get; set; }
+
+        internal int ProjectHandle { get; set; }
+
+        public IPSNode FindNode(Guid objectGuid, bool bRecursive)
+        {
+            return Objects.ExistsObject(ProjectHandle, objectGuid) ? new PSNode(Objects, ProjectHandle, objectGuid) : null;
+        }
+
+        public void CopyToStream(IPSNode[] nodes, Stream stream, bool bRecursive)
+        {
+            Objects.CopyToStream(ProjectHandle, nodes.Select(node => node.ObjectGuid), stream, bRecursive);
+        }
+
+        public void RemoveNodes(IPSNode[] nodes)
+        {
+            foreach (IPSNode node in nodes)
+            {
+                Objects.RemoveObject(node.ProjectHandle, node.ObjectGuid);
+            }
         }
     }
 }

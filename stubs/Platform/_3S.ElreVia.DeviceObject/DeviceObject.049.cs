@@ -5,7 +5,7 @@ namespace _3S.ElreVia.DeviceObject
 {
     public partial class DeviceObject : IDeviceObject4
     {
-        public NameValueCollection Attributes { get; } = new NameValueCollection();
+        public DeviceAttributesCollection Attributes { get; } = new DeviceAttributesCollection();
 
         public bool SimulationMode { get; set; }
     }

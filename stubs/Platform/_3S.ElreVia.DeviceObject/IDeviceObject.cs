@@ -19,9 +19,12 @@ namespace _3S.ElreVia.DeviceObject
 
         bool AllowsDirectCommunication { get; }
 
-        System.Collections.Specialized.NameValueCollection Attributes { get; }
+        DeviceAttributesCollection Attributes { get; }
 
         ICommunicationSettings CommunicationSettings { get; }
+
+        /// <summary>The device's custom items (named data blocks of its description).</summary>
+        ICustomItemList CustomItems { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject

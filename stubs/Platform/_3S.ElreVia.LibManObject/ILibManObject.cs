@@ -24,6 +24,8 @@ namespace _3S.ElreVia.LibManObject
         int IndexOf(ILibManItem item);
 
         void Add(ILibManItem item);
+
+        void Remove(ILibManItem item);
     }
 
     public interface ILibManObject2 : ILibManObject

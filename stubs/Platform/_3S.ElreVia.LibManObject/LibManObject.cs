@@ -28,6 +28,8 @@ namespace _3S.ElreVia.LibManObject
         public int IndexOf(ILibManItem item) => _items.IndexOf(item);
 
         public void Add(ILibManItem item) => _items.Add(item);
+
+        public void Remove(ILibManItem item) => _items.Remove(item);
     }
 
     /// <summary>A library reference; its namespace is its name until one is set.</summary>

@@ -27,6 +27,12 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Whether the object is kept out of sight in the project tree.</summary>
         bool LocatedHidden { get; set; }
+
+        /// <summary>Sets the object of the name and kind apart from redundancy by default.</summary>
+        void RegisterDefaultNonRedundantArea(string name, ObjectType type);
+
+        /// <summary>Clears the objects set apart from redundancy by default.</summary>
+        void UnregisterAllDefaultNonRedundantAreas();
     }
 
     public interface INonRedundantArea

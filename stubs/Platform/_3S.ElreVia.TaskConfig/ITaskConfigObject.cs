@@ -3,5 +3,7 @@ namespace _3S.ElreVia.TaskConfig
 {
     public interface ITaskConfigObject : _3S.ElreVia.Core.Objects.IObject
     {
+        /// <summary>The tasks of the configuration.</summary>
+        ITaskObject[] Tasks { get; }
     }
 }

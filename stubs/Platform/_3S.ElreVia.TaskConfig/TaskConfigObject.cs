@@ -1,4 +1,7 @@
-// Stand-in for the host platform: the task configuration of an application.
+// Stand-in for the host platform: the task configuration of an application; its tasks are the
+// task objects below it in the object manager.
+using System.Linq;
+using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.TaskConfig
@@ -7,5 +10,22 @@ namespace _3S.ElreVia.TaskConfig
     public class TaskConfigObject : ITaskConfigObject
     {
         public IMetaObject MetaObject { get; set; }
+
+        public ITaskObject[] Tasks
+        {
+            get
+            {
+                if (MetaObject == null)
+                {
+                    return new ITaskObject[0];
+                }
+
+                var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+                return MetaObject.SubObjectGuids
+                    .Select(guid => objects.GetObjectToRead(MetaObject.ProjectHandle, guid).Object)
+                    .OfType<ITaskObject>()
+                    .ToArray();
+            }
+        }
     }
 }

@@ -26,5 +26,8 @@ namespace CodeBase.Customization.Serializable
         /// <summary>Gets or sets the tasks and POUs of the free task page.</summary>
         [System.Xml.Serialization.XmlArrayItem("Task", typeof(OemTask)), System.Xml.Serialization.XmlArrayItem("Pou", typeof(OemPou))]
         public object[] FreeObjects { get; set; }
+
+        /// <summary>Gets or sets whether the profile's controller grants complete access (the project update writes it to the controller).</summary>
+        public bool CompleteAccess { get; set; }
     }
 }

@@ -29,6 +29,12 @@ namespace DeviceBinding
 
         /// <summary>The bindings of one object, read or taken for modification as it is given.</summary>
         IEnumerable<IDeviceBinding> LoadDevices(IMetaObject metaObject);
+
+        /// <summary>The bindings of the objects and, if recursive, of all objects below them.</summary>
+        IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, IEnumerable<Guid> objectGuids, bool recursive = false);
+
+        /// <summary>Writes the bindings into their devices, each device once.</summary>
+        void SaveDevices(IEnumerable<IDeviceBinding> deviceBindings, SaveMode saveMode, bool commit, DeviceEditorWrapper editor = null);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>
@@ -46,6 +52,9 @@ namespace DeviceBinding
 
         /// <summary>The first of those (the object's own, where it has one), or null.</summary>
         T LoadFirstBinding<T>(IMetaObjectStub stub) where T : class, IDeviceBinding;
+
+        /// <summary>The header of the connector's parameter list of the header parameter id; null if the connector has no such list.</summary>
+        CodeBase.DeviceBinding.ParameterBinding.IParametersListHeader GetParametersListHeader(_3S.ElreVia.DeviceObject.IConnector connector, long headerParameterId);
     }
 
     /// <summary>A device binding with a diagnostic variable: the path of the variable that holds its diagnostics.</summary>

@@ -8,7 +8,7 @@ namespace CodeBase.DeviceBinding.ParameterBinding
     /// MaxCount and DefaultParameterId. The entries are the parameters from FirstParameterId to
     /// FirstParameterId + MaxCount - 1 that the device holds.
     /// </summary>
-    public class ParametersListHeader
+    public class ParametersListHeader : IParametersListHeader
     {
         public long FirstParameterId { get; private set; }
 

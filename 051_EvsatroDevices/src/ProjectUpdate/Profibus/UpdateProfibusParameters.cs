@@ -1,4 +1,4 @@
-using CDS_DE.ProjectUpdate;
+// using CDS_DE.ProjectUpdate; (a namespace no part declares; nothing of it is used here)
 using CdsObjectsHelper.Editors;
 using _3S.ElreVia.DeviceObject;
 using CodeObject;

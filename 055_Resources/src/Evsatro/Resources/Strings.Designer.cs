@@ -701,6 +701,18 @@ namespace Evsatro.Resources {
             }
         }
 
+        public static string CpuEndiannessChangeWarningMessageFENRATRATools {
+            get {
+                return ResourceManager.GetString("CpuEndiannessChangeWarningMessageFENRATRATools", resourceCulture);
+            }
+        }
+
+        public static string CpuEndiannessChangeWarningMessageVeltebex {
+            get {
+                return ResourceManager.GetString("CpuEndiannessChangeWarningMessageVeltebex", resourceCulture);
+            }
+        }
+
         public static string CreatePousFromTemplate_Description {
             get {
                 return ResourceManager.GetString("CreatePousFromTemplate_Description", resourceCulture);
