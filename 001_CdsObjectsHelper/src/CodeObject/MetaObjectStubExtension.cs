@@ -114,5 +114,7 @@ namespace CodeObject
 
         /// <summary>The stub's node in the structure of its project.</summary>
         public static IPSNode ToPSNode(this IMetaObjectStub stub) => ((IProjectStructure2)AP.Deps.ObjectMgr.GetProjectStructure(stub.ProjectHandle)).FindNode(stub.ObjectGuid, true);
+
+        public static IEnumerable<IMetaObjectStub> WhereIsOfType<TObject>(this IEnumerable<IMetaObjectStub> stubs) => stubs.Where(stub => stub.Is<TObject>());
     }
 }

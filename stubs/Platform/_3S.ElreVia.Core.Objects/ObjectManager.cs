@@ -119,7 +119,14 @@ namespace _3S.ElreVia.Core.Objects
             var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
             ObjectModificationRequested?.Invoke(this, request);
             ThrowIfCancelled(request);
-            return new MetaObject(stub, true);
+            var metaObject = new MetaObject(stub, true);
+            // The object taken for modification is handed that meta object, to be saved through it.
+            var metaObjectProperty = stub.Object.GetType().GetProperty("MetaObject");
+            if (metaObjectProperty != null && metaObjectProperty.CanWrite && metaObjectProperty.GetSetMethod() != null)
+            {
+                metaObjectProperty.SetValue(stub.Object, metaObject);
+            }
+            return metaObject;
         }
 
         public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
