@@ -1,5 +1,8 @@
-// Stand-in for the host platform: the structure of a project (later version): finding a node, and
-// copying nodes into a stream and removing them (pasted again with IPSNode.PasteFromStream).
+// Stand-in for the host platform: the structure of a project (later version); it tells when a transaction
+// of changes is completed; finds a node, and copies nodes into a stream and removes them (pasted again
+// with IPSNode.PasteFromStream).
+using System;
+
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IProjectStructure2 : IProjectStructure
@@ -12,5 +15,7 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Removes the nodes' objects and what stands below them.</summary>
         void RemoveNodes(IPSNode[] nodes);
+
+        event EventHandler<PSChangedEventArgs> TransactionCompleted;
     }
 }

@@ -43,6 +43,8 @@ namespace _3S.ElreVia.Core.Objects
             _objects.PasteFromStream(ProjectHandle, ObjectGuid, stream);
         }
 
+        public IObject GetObject() => GetObject(false);
+
         public IEnumerable<Guid> Ancestors()
         {
             for (Guid parent = _objects.GetMetaObjectStub(ProjectHandle, ObjectGuid).ParentObjectGuid; parent != Guid.Empty;

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class ProjectStructure : IProjectStructure4, IProjectStructure2
+    public class ProjectStructure : IProjectStructure4
     {
         public event EventHandler<PSChangedEventArgs> Changed;
 

@@ -35,6 +35,12 @@ namespace DeviceBinding
 
         /// <summary>Writes the bindings into their devices, each device once.</summary>
         void SaveDevices(IEnumerable<IDeviceBinding> deviceBindings, SaveMode saveMode, bool commit, DeviceEditorWrapper editor = null);
+
+        /// <summary>The devices at and below the stub that the binding types bind.</summary>
+        IEnumerable<IMetaObjectStub> GetDeviceableObjectsFrom(IMetaObjectStub stub);
+
+        /// <summary>The number of bindings the objects hold.</summary>
+        int CountDevices(IEnumerable<IMetaObjectStub> stubs);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>
