@@ -197,5 +197,18 @@ namespace Tests.Parts
             }
             return project;
         }
+
+        [Fact]
+        public void TheProfileWrittenIntoTheProjectInformationIsTheCurrentProfileAndAnUnknownOneReadsAsTheFreeProfile()
+        {
+            var project = Start();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, Evsatro.Utilities.CodesysGuids.ProjectInfoObjectGuid, new _3S.ElreVia.ProjectInfoObject.ProjectInfoObject(), "Project Information", -1);
+
+            Evsatro.Devices.ProjectUpdate.ProjectUpdate.UpdateProjectInfoObject(project.Handle, "Machine");
+            Assert.Equal("Machine", Evsatro.Devices.ProjectUpdate.ProjectUpdate.GetCurrentProfile(project.Handle));
+
+            Evsatro.Devices.ProjectUpdate.ProjectUpdate.UpdateProjectInfoObject(project.Handle, "Basic");
+            Assert.Equal("Single", Evsatro.Devices.ProjectUpdate.ProjectUpdate.GetCurrentProfile(project.Handle));
+        }
     }
 }
