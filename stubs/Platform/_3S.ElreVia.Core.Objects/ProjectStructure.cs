@@ -1,6 +1,9 @@
-// Stand-in for the host platform: the structure of one project of the in-memory object manager.
+// Stand-in for the host platform: the structure of one project of the in-memory object manager;
+// nodes are found, copied into a stream and removed through the object manager.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace _3S.ElreVia.Core.Objects
 {
@@ -48,6 +51,19 @@ namespace _3S.ElreVia.Core.Objects
             public PSChangeAction Action { get; }
 
             public IPSNode AffectedNode { get; }
+        }
+
+        public void CopyToStream(IPSNode[] nodes, Stream stream, bool bRecursive)
+        {
+            _objects.CopyToStream(_projectHandle, nodes.Select(node => node.ObjectGuid), stream, bRecursive);
+        }
+
+        public void RemoveNodes(IPSNode[] nodes)
+        {
+            foreach (IPSNode node in nodes)
+            {
+                _objects.RemoveObject(node.ProjectHandle, node.ObjectGuid);
+            }
         }
     }
 }
