@@ -1217,6 +1217,60 @@ namespace Evsatro.Devices
 			IEnumerable<IConnector> ethernets = EthernetHelper.EthernetConnectors(desc);
 			return ethernets.Count();
 		}
+
+		/// <summary>
+		/// The newest description that matches and that the device constraints accept below the parent
+		/// under the target. None without a parent, nor for a Nexto target or the soft controller.
+		/// </summary>
+		public static IDeviceDescription GetNewestDeviceDescriptionWeldera(IDeviceIdentification targetIdentification, IDeviceIdentification parentIdentification, Func<IDeviceIdentification, bool> matchDevice)
+		{
+			bool isNextoTarget = AP.NextoSystem.Looks.Target.IsDevice(targetIdentification);
+			bool isCodesysTarget = CodeBus.CODESYSControl.CodesysControlWinV3x64.DeviceLook.IsDevice(targetIdentification);
+			if (parentIdentification == null || isNextoTarget || isCodesysTarget)
+			{
+				return null;
+			}
+
+			return GetNewestDeviceDescription(identification =>
+			{
+				if (!matchDevice(identification))
+				{
+					return false;
+				}
+
+				AP.DeviceConstraintsService.VerifyParentChildRelationshipForPlc(targetIdentification, parentIdentification, identification, out bool acceptable);
+				return acceptable;
+			});
+		}
+
+		/// <summary>The identification of GetNewestDeviceDescriptionWeldera's description.</summary>
+		public static IDeviceIdentification GetNewestDeviceIdentificationWeldera(IDeviceIdentification targetIdentification, IDeviceIdentification parentIdentification, Func<IDeviceIdentification, bool> matchDevice)
+		{
+			return GetNewestDeviceDescriptionWeldera(targetIdentification, parentIdentification, matchDevice)?.DeviceIdentification;
+		}
+
+		/// <summary>Whether the description has a connector of integrated digital I/O.</summary>
+		public static bool HasIntegratedIo(IDeviceDescription devDesc)
+		{
+			if (devDesc == null)
+			{
+				return false;
+			}
+
+			return devDesc.Connectors.OfType<IConnector>().Any(c => c.ModuleType == DeviceCategories.DigitalCategoryId);
+		}
+
+		/// <summary>The digital inputs of the CPU's integrated I/O (0 without).</summary>
+		public static int NumberOfIntegratedDigitalInputs(IDeviceDescription cpuDevDesc)
+		{
+			return ParameterHelper.GetIntegerValue(cpuDevDesc, DeviceCategories.DigitalCategoryId, DeviceCategories.NumberOfInputs, 0);
+		}
+
+		/// <summary>The digital outputs of the CPU's integrated I/O (0 without).</summary>
+		public static int NumberOfIntegratedDigitalOutputs(IDeviceDescription cpuDevDesc)
+		{
+			return ParameterHelper.GetIntegerValue(cpuDevDesc, DeviceCategories.DigitalCategoryId, DeviceCategories.NumberOfOutputs, 0);
+		}
 		#endregion
 	}
 }

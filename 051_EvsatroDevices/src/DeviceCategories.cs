@@ -825,6 +825,21 @@ namespace Evsatro.Devices
       return ldescendents.ToArray();
     }
     #endregion
+
+    /// <summary>
+    /// The module type of a CPU's connector of integrated digital I/O: the integrated I/O connector's
+    /// (IoConnectorHelper's 60005), as no file numbers this name.
+    /// </summary>
+    public const int DigitalCategoryId = 60005;
+
+    /// <summary>
+    /// The parameter of that connector giving its digital inputs. No file gives its number: it was
+    /// chosen here, next to the CPU's limit of I/O modules (2147675040, CoDeSysDeviceHelper).
+    /// </summary>
+    public const long NumberOfInputs = 2147675041L;
+
+    /// <summary>The parameter of that connector giving its digital outputs (number chosen here, see NumberOfInputs).</summary>
+    public const long NumberOfOutputs = 2147675042L;
   }
 }
 

@@ -182,6 +182,8 @@ namespace Evsatro.Forms
             public CdsObjectsHelper.Devices.Services.IGetDeviceBaseName GetDeviceBaseName => LazyBag.Value.GetDeviceBaseNameProvider.Value;
 
             public System.Collections.Generic.IEnumerable<Evsatro.DiagramEditor.IWizardDeviceNameProvider> WizardDeviceNameProviders => LazyBag.Value.WizardDeviceNameProvidersProvider.Value;
+
+            public Evsatro.DiagramEditor.Wizard.IoConfiguration.IIoConfigurationManager IoConfigurationManager => LazyBag.Value.IoConfigurationManagerProvider.Value;
         }
 
         /// <summary>
@@ -272,6 +274,9 @@ namespace Evsatro.Forms
 
             [InjectMultipleInstances(Shared = true, Optional = true)]
             public ISharedMultipleInstancesProvider<Evsatro.DiagramEditor.IWizardDeviceNameProvider> WizardDeviceNameProvidersProvider { get; private set; }
+
+            [InjectSingleInstance(Shared = true, Optional = true)]
+            public ISharedSingleInstanceProvider<Evsatro.DiagramEditor.Wizard.IoConfiguration.IIoConfigurationManager> IoConfigurationManagerProvider { get; private set; }
 
             /// <summary>
             /// Required by IDependencyInjectable. No work is needed after injection.

@@ -105,5 +105,10 @@ namespace Evsatro.Forms
         {
             get;
         }
+
+        Evsatro.DiagramEditor.Wizard.IoConfiguration.IIoConfigurationManager IoConfigurationManager
+        {
+            get;
+        }
     }
 }

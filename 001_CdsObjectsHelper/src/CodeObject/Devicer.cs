@@ -90,5 +90,11 @@ namespace CodeObject
         {
             return stub != null && stub.GetDescendants().Any(child => IsDevice(child.GetDeviceIdentification(), types));
         }
+
+        /// <summary>The installed description of the identification (type, id and version); null for none.</summary>
+        public static IDeviceDescription GetDeviceDescription(IDeviceIdentification deviceIdentification)
+        {
+            return deviceIdentification == null ? null : CdsObjectsHelper.AP.Deps.DeviceRepository.GetDevice(deviceIdentification);
+        }
     }
 }

@@ -43,5 +43,8 @@ namespace DeviceService
 
         /// <summary>Gets how many devices the include admits, or null for no limit.</summary>
         int? MaxCount { get; }
+
+        /// <summary>Gets the names of the interfaces the include lists for the device (none if it lists none).</summary>
+        IEnumerable<string> Interfaces { get; }
     }
 }

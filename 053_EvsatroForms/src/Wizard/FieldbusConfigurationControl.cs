@@ -103,7 +103,7 @@ namespace Evsatro.Forms.Wizard
 		/// <summary>
 		/// The page counts as empty for these two device kinds whatever the combos hold.
 		/// </summary>
-		public bool IsPageEmpty => NextoSystem.Looks.Target.IsDevice(WizardModel?.PlcIdentification) ||
+		public bool IsPageEmpty => AP.NextoSystem.Looks.Target.IsDevice(WizardModel?.PlcIdentification) ||
 		 CodeBus.CODESYSControl.CodesysControlWinV3x64.DeviceLook.IsDevice(WizardModel?.PlcIdentification);
 
 		public IWizardModel WizardModel { get; set; }
@@ -149,8 +149,8 @@ namespace Evsatro.Forms.Wizard
 					// parent must be resolved first.
 					modbusCOM = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, plcIdentification, CodeBus.ModbusSerial.ModbusCom.DeviceLook.IsDevice);
 					modbusPort = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, modbusCOM, CodeBus.ModbusSerial.ModbusMaster.DeviceLook.IsDevice);
-					etherCATMaster = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, plcIdentification, CodeBus.Ethercat.EthercatMaster.DeviceLook.IsDevice);
-					ethercatMasterMotion = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, plcIdentification, CodeBus.Ethercat.EthercatMasterMotion.DeviceLook.IsDevice);
+					etherCATMaster = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, plcIdentification, EthercatMaster.DeviceLook.IsDevice);
+					ethercatMasterMotion = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, plcIdentification, EthercatMasterMotion.DeviceLook.IsDevice);
 					ethernet = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, plcIdentification, CodeBus.Ethernet.EthernetAdapter.DeviceLook.IsDevice);
 					modbusTCPMaster = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, ethernet, CodeBus.ModbusTCP.ModbusMaster.DeviceLook.IsDevice);
 					modbusTCPSlave = CoDeSysDeviceHelper.GetNewestDeviceIdentificationWeldera(plcIdentification, ethernet, CodeBus.ModbusTCP.ModbusSlave.DeviceLook.IsDevice);

@@ -489,7 +489,7 @@ namespace Evsatro.Forms.Wizard
                 familyCombo.Visible = false;
                 familyCombo.Items.Clear();
 
-                foreach (var moduleFamily in IoConfigurationManager.GetIoConfigurationModuleFamilies(PlcIdentification))
+                foreach (var moduleFamily in Deps.IoConfigurationManager.GetIoConfigurationModuleFamilies(PlcIdentification))
                 {
                     var item = new ModuleFamilyEntry(moduleFamily);
                     familyCombo.Items.Add(item);
@@ -1411,8 +1411,8 @@ namespace Evsatro.Forms.Wizard
                 this.moduleFamily = moduleFamily;
 
                 // Both lists come from the same IoModules sequence, so text n belongs to module n.
-                IoModules = CreateIoModulesList(moduleFamily, item => new ModuleInformations(item.Item2));
-                ModuleTexts = CreateIoModulesList(moduleFamily, item => item.Item1);
+                IoModules = CreateIoModulesList(moduleFamily, item => new ModuleInformations(item.ModuleModel.DeviceIdentification.Id));
+                ModuleTexts = CreateIoModulesList(moduleFamily, item => item.Text);
             }
 
             public IList<ModuleInformations> IoModules { get; }
@@ -1421,10 +1421,10 @@ namespace Evsatro.Forms.Wizard
 
             public override string ToString()
             {
-                return moduleFamily.Name;
+                return moduleFamily.FamilyName;
             }
 
-            private static IList<T> CreateIoModulesList<T>(IIoConfigurationModuleFamily moduleFamilies, Func<(string, string), T> selector)
+            private static IList<T> CreateIoModulesList<T>(IIoConfigurationModuleFamily moduleFamilies, Func<IIoModuleModel, T> selector)
             {
                 return moduleFamilies.IoModules.Select(selector).ToReadOnlyCollection();
             }

@@ -330,7 +330,7 @@ namespace Evsatro.Forms.Wizard
                 }
 
                 msgBuilder.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "\n\nItems in CoDeSys:\nCount: {0}", 
-                                                                                          deviceCollection.Count);
+                                                                                          deviceCollection.Length);
 
                 foreach (_3S.ElreVia.DeviceObject.IDeviceDescription device in deviceCollection)
                 {
