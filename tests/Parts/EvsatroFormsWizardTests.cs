@@ -64,5 +64,28 @@ namespace Tests.Parts
             public _3S.ElreVia.Core.Device.IDeviceIdentification PlcIdentification { get; } =
                 new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "1000 0053", Version = "1.0.0.0" };
         }
+
+        [Fact]
+        public void FieldbusPageTakesNoMastersForTheSoftController()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            using (var page = new FieldbusConfigurationControl { WizardModel = new Model() })
+            {
+                page.UpdateControlsState("Single", false, false);
+                Assert.False(page.IsPageEmpty);
+                Assert.Equal(FieldbusType.None, page.COM2.Type);
+
+                // The wizard asks only pages that are not empty for their fieldbus masters.
+                page.WizardModel = new SoftControllerModel();
+
+                Assert.True(page.IsPageEmpty);
+            }
+        }
+
+        private class SoftControllerModel : IWizardModel
+        {
+            public _3S.ElreVia.Core.Device.IDeviceIdentification PlcIdentification { get; } =
+                new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = CodeBus.CODESYSControl.CodesysControlWinV3x64.DeviceId, Version = "1.0.0.0" };
+        }
     }
 }
