@@ -18,5 +18,14 @@ namespace CdsObjectsHelper.Devices
 
         /// <summary>Sets the parameter's value; false without connector or parameter.</summary>
         bool TrySetValue(string value, IConnector connector, long parameterId);
+
+        /// <summary>The parameter's value as an int; false without connector or parameter or when the value is no int.</summary>
+        bool TryGetInt32Value(IConnector connector, long parameterId, out int value);
+
+        /// <summary>The parameter's value as an int; defaultValue when TryGetInt32Value gives none.</summary>
+        int GetInt32Value(IConnector connector, long parameterId, int defaultValue);
+
+        /// <summary>Sets the parameter's value to the int (invariant text); false without connector or parameter.</summary>
+        bool TrySetInt32Value(int value, IConnector connector, long parameterId);
     }
 }

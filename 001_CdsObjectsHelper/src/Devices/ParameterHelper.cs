@@ -29,5 +29,22 @@ namespace CdsObjectsHelper.Devices
             parameter.Value = value;
             return true;
         }
+
+        public bool TryGetInt32Value(IConnector connector, long parameterId, out int value)
+        {
+            var parameter = GetParameter(connector, parameterId);
+            value = 0;
+            return parameter != null && AP.Deps.ValueParser.TryParseInt32(parameter.Value, out value);
+        }
+
+        public int GetInt32Value(IConnector connector, long parameterId, int defaultValue)
+        {
+            return TryGetInt32Value(connector, parameterId, out var value) ? value : defaultValue;
+        }
+
+        public bool TrySetInt32Value(int value, IConnector connector, long parameterId)
+        {
+            return TrySetValue(value.ToString(System.Globalization.CultureInfo.InvariantCulture), connector, parameterId);
+        }
     }
 }

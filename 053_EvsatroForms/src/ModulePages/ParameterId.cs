@@ -37,5 +37,43 @@ namespace Evsatro.Forms.ModulePages
         public const long RstpPortsPathCost = ParameterHelper.ParameterRstpPathCost;
 
         public const long RstpAutoPortsPathCost = ParameterHelper.ParameterRstpAutoPathCost;
+
+        /// <summary>
+        /// The offset of the CPU's IEC checksum marker, whose presence hides the diagnostics markers. No
+        /// file gives its number: it was chosen here, the free one among the diagnostics markers' ids.
+        /// </summary>
+        public const long IecChecksumMarkerOffset = 2147483731L;
+
+        public const long DiagMarkerOffset = ParameterHelper.ParameterDiagMarkerOffset;
+
+        public const long DiagMarkerLength = ParameterHelper.ParameterDiagMarkerLength;
+
+        /// <summary>The length of the internal diagnostics the CPU reads (its status).</summary>
+        public const long InternalDiagReadLength = ParameterHelper.ParameterDiagMarkerSize;
+
+        /// <summary>The length of the internal diagnostics the CPU writes (its asynchronous blocks).</summary>
+        public const long InternalDiagWriteLength = ParameterHelper.ParameterDiagMarkerSize2;
+
+        public const long RetainMarkerOffset = ParameterHelper.ParameterRetainMarkerOffset;
+
+        public const long RetainMarkerLength = ParameterHelper.ParameterRetainMarkerLength;
+
+        public const long PersistentMarkerOffset = ParameterHelper.ParameterPersistentMarkerOffset;
+
+        public const long PersistendMarkerLength = ParameterHelper.ParameterPersistentMarkerLength;
+
+        /// <summary>The run mode while the PLC runs, the CPU's hot swap mode.</summary>
+        public const long RunModeWhilePLCRunning = ParameterHelper.ParameterHotSwap;
+
+        public const long StartAppAfterWatchdog = ParameterHelper.ParameterStartAppAfterWatchdog;
+
+        public const long InitialTimeout = ParameterHelper.ParameterInitialTimeout;
+
+        public const long AckDelay = ParameterHelper.ParameterAckDelay;
+
+        public const long CANTermination = ParameterHelper.ParameterCANTermination;
+
+        /// <summary>A message per task, on the CPU's bus connector.</summary>
+        public const long SystemPropertiesMessagePerTask = ParameterHelper.ParameterEnableTaskMessage;
     }
 }

@@ -5,5 +5,11 @@ namespace _3S.ElreVia.Core.TargetSettings
     public interface ITargetSettingsProvider2
     {
         ITargetSetting GetSetting(string stPath);
+
+        /// <summary>Forces the setting of the path to the value, over what the devices set.</summary>
+        void ForceOverrideSetting(string stPath, object value);
+
+        /// <summary>Takes back the value forced for the path.</summary>
+        void UnforceOverrideSetting(string stPath);
     }
 }

@@ -105,8 +105,15 @@ namespace _3S.ElreVia.Core.TargetSettings
             }
         }
 
-        /// <summary>A setting by its path, read in a device's settings; no default is known here.</summary>
-        public ITargetSetting GetSetting(string stPath) => new TargetSettings.Setting(stPath, null);
+        /// <summary>A setting by its path, read in a device's settings; its default is the value forced for the path, if any.</summary>
+        public ITargetSetting GetSetting(string stPath) => new TargetSettings.Setting(stPath, ForcedSettings.TryGetValue(stPath, out object forced) ? forced : null);
+
+        /// <summary>The values forced by path.</summary>
+        public Dictionary<string, object> ForcedSettings { get; } = new Dictionary<string, object>();
+
+        public void ForceOverrideSetting(string stPath, object value) => ForcedSettings[stPath] = value;
+
+        public void UnforceOverrideSetting(string stPath) => ForcedSettings.Remove(stPath);
 
         public IRegisteredTargetSetting RegisterSetting(string stPath, object defaultValue, string stName, string stDescription, object editorHint, object visibility) =>
             new TargetSettings.Setting(stPath, defaultValue);

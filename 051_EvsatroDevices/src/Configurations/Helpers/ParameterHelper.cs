@@ -1447,5 +1447,13 @@ namespace Evsatro.Devices.Configurations.Helpers
         {
             return GetConnectorParameter(parameterId, connector);
         }
+
+        /// <summary>
+        /// Gets all connectors of the given device, of any module type.
+        /// </summary>
+        public static IEnumerable<IConnector> GetConnectors(IDeviceObject deviceObject)
+        {
+            return deviceObject.Connectors.Cast<IConnector>();
+        }
     }
 }
