@@ -3,7 +3,9 @@ namespace Evsatro.DiagramEditor.ModulePages.CPU
     using _3S.ElreVia.Core.Components;
     using _3S.ElreVia.DeviceEditor;
     using _3S.ElreVia.DeviceObject;
-    using Evsatro.Devices.ShapeControllers;
+    using CompactPlcs = Evsatro.Devices.ShapeControllers.CompactPlcs;
+    using DataloggerPlcs = Evsatro.Devices.ShapeControllers.DataloggerPlcs;
+    using Modules = Evsatro.Devices.ShapeControllers.Modules;
 
     /// <summary>
     /// Editor factory for the CPU modules and compact controllers listed in GetMatch; the editor it
