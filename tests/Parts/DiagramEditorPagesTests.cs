@@ -46,6 +46,10 @@ namespace Tests.Parts
             Write(folder, "redlink", 44, "PG 0044", "<Category>44000</Category><Connector ModuleType='49168' Role='Child'>"
                 + string.Concat(Enumerable.Range(6, 8).Select(id => "<Parameter ParameterId='" + id + "' Type='std:UDINT'><Name>P" + id + "</Name><Default>" + (id < 10 ? 16 : 0) + "</Default><Min>0</Min><Max>4096</Max></Parameter>"))
                 + "</Connector>");
+            // A CPU module of the Nexto set: the offset (at most 1000) and length of its retain area.
+            Write(folder, "retaincpu", 40065, Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId, "<Connector ModuleType='63004' Role='Child'>"
+                + "<Parameter ParameterId='2147483776' Type='std:UDINT'><Name>RetainOffset</Name><Default>0</Default><Min>0</Min><Max>1000</Max></Parameter>"
+                + "<Parameter ParameterId='2147483777' Type='std:UDINT'><Name>RetainLength</Name><Default>10</Default><Min>0</Min><Max>1000</Max></Parameter></Connector>");
         }
 
         private static string Choice(long id, string name, string first, string firstText, string second, string secondText) =>
@@ -160,6 +164,29 @@ namespace Tests.Parts
             }
 
             Assert.Equal("32", ProfibusDevices.Connector(project, device, 49168).HostParameterSet.GetParameter(6).Value);
+        }
+
+        [Fact]
+        public void ACpuOpensInItsParametersPageWhichKeepsTheRetainAreaWithinTheCpusAddresses()
+        {
+            var (project, device) = AddDevice(40065, Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId, "Cpu");
+
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, device);
+            Assert.IsType<Evsatro.DiagramEditor.ModulePages.CPU.CpuDeviceEditor>(editor);
+            // Closing the editor disposes its pages, which stop following the object manager.
+            using (var window = new Form())
+            {
+                window.Controls.AddRange(editor.Pages.Select(p => p.Control).ToArray());
+                var page = editor.Pages.OfType<Evsatro.DiagramEditor.ModulePages.CPU.CpuParametersPage>().Single().Control;
+                var offset = (NumericUpDown)page.Controls.Find("nudRetainMarkerOffset", true).Single();
+
+                // The area of 10 bytes ends at the last address, 1000, at the latest.
+                Assert.Equal(991, offset.Maximum);
+                offset.Value = 991;
+                editor.Save(true);
+            }
+
+            Assert.Equal("991", ProfibusDevices.Connector(project, device, 63004).HostParameterSet.GetParameter(2147483776).Value);
         }
     }
 }
