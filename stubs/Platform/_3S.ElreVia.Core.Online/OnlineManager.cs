@@ -33,6 +33,8 @@ namespace _3S.ElreVia.Core.Online
 
         public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
 
+        public event BeforeDeviceLoginEventHandler BeforeDeviceLogin;
+
         public event AfterDeviceLoginEventHandler AfterDeviceLogin;
 
         public event AfterDeviceLogoutEventHandler AfterDeviceLogout;
@@ -49,6 +51,12 @@ namespace _3S.ElreVia.Core.Online
 
         public void Login(Guid applicationGuid)
         {
+            var before = new OnlineCancelEventArgs(applicationGuid);
+            BeforeDeviceLogin?.Invoke(this, before);
+            if (before.Exception != null)
+            {
+                throw before.Exception;
+            }
             ((OnlineApplication)GetApplication(applicationGuid)).Login();
             AfterDeviceLogin?.Invoke(this, new OnlineEventArgs(applicationGuid));
             ApplicationStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
@@ -82,7 +90,9 @@ namespace _3S.ElreVia.Core.Online
             {
                 throw new InvalidVarRefException("The reference names no variable: " + varRef.Expression);
             }
-            return ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
+            var watch = ((OnlineApplication)GetApplication(varRef.ApplicationGuid)).Watch(varRef.WatchExpression);
+            watch.VarRef = varRef;
+            return watch;
         }
 
         /// <summary>Raises the before-login event; a handler's cancel exception is thrown.</summary>
