@@ -2,7 +2,7 @@ using System.Diagnostics.CodeAnalysis;
 
 using _3S.ElreVia.Core.Objects;
 
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Devices.ShapeControllers.CompactPlcs;
