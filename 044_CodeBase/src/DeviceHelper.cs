@@ -72,5 +72,13 @@ namespace CodeBase
         {
             return identification.Id == deviceId && (string.IsNullOrEmpty(version) || identification.Version == version);
         }
+
+        /// <summary>The newest description of the type and id whose module id is the given one (any module id when none is given).</summary>
+        public static IDeviceDescription GetNewestDeviceDescription(int type, string deviceId, string moduleId)
+        {
+            return GetNewestDeviceDescription(identification =>
+                Devicer.IsDevice(identification, type, deviceId)
+                && (moduleId == null || string.Equals((identification as IModuleIdentification)?.ModuleId, moduleId, StringComparison.OrdinalIgnoreCase)));
+        }
     }
 }

@@ -468,5 +468,7 @@ namespace Evsatro.Devices
         }
 
         public static ILanguageModelManager LanguageModelMgr { get { return Deps.LanguageModelMgr; } }
+
+        public static IBehavioralHooks BehavioralHooks { get { return Deps.BehavioralHooks; } }
     }
 }

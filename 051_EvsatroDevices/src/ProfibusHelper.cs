@@ -244,7 +244,7 @@ public static class ProfibusHelper
             IsProfibusModule(categories);
     }
 
-    public static bool IsNX5X10(IDeviceIdentification deviceIdentification)
+    public static bool IsNX5X10(this IDeviceIdentification deviceIdentification)
     {
         return Devicer.IsDevice(deviceIdentification, DeviceObjectTypeConstants.Profibus,
             NX5110DeviceId,

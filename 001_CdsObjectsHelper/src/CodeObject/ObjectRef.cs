@@ -45,5 +45,7 @@ namespace CodeObject
         public override int GetHashCode() => (ProjectHandle, ObjectGuid).GetHashCode();
 
         public override string ToString() => $"{ProjectHandle}:{ObjectGuid}";
+
+        public static ObjectRef ToObjectRef(IObject obj) => ToObjectRef(obj.MetaObject);
     }
 }

@@ -1,4 +1,3 @@
-using CDS_DE.ProjectUpdate;
 using CdsObjectsHelper.Editors;
 using _3S.ElreVia.DeviceObject;
 using CodeObject;
