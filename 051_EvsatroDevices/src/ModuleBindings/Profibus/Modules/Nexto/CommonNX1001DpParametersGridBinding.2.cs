@@ -6,12 +6,8 @@ using CodeBase.DeviceBinding;
 using CodeBase.Verifiers;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ModuleBindings.Enums;
-using Evsatro.Disk.DeviceDescription;
-using Evsatro.Disk.DeviceDescription.DataTypes.Annotations;
-using Evsatro.Devices.Configurations.DataTypes.Converters;
 using Evsatro.Utilities;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DeviceObject.Views;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto
 {

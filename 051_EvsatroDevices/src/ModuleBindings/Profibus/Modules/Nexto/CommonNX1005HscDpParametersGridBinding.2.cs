@@ -17,7 +17,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto
         private string _userParameter;
         private byte[] _userParameterBytes;
 
-        [ParameterBind(ParameterBind.PID.UserParameter, "userParameter")]
+        [ParameterBind(327681L, "userParameter")]
         public string UserParameter {
             get {
                 // A null or wrong-length buffer is replaced by a zeroed one, so byte 0 and any

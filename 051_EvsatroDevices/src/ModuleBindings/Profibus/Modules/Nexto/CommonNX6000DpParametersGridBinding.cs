@@ -17,7 +17,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto
         private string _userParameter;
         private byte[] _userParameterBytes;
 
-        [ParameterBind(ParameterBind.PID.UserParameter, "userParameter")]
+        [ParameterBind(327681L, "userParameter")]
         public string UserParameter {
             get {
                 // A missing or wrong-length buffer becomes a zeroed 11-byte array, so bytes 0 and

@@ -1,7 +1,6 @@
 using _3S.ElreVia.Core.Objects;
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
-using Evsatro.Devices.Base.Profibus;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Utilities;

@@ -1,6 +1,4 @@
-using Evsatro.Devices.Configurations.DataTypes;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Resources.Languages;
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
 using ImportExport.Attributes;

@@ -1,15 +1,8 @@
-using Evsatro.Devices.Configurations.DataTypes;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Resources.Languages;
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.Configurations.Common;
 using Evsatro.Utilities;
-using Evsatro.Devices.ModuleBindings.Common;
 using Evsatro.Devices.ModuleBindings.Enums;
-using Evsatro.Devices.GridHelpers;
-using Evsatro.Devices.ModuleBindings.TypeHelpers;
-using Evsatro.Devices.Views.PropertyGrids.PropertyOverrides;
 using ImportExport.Attributes;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto.NX5110

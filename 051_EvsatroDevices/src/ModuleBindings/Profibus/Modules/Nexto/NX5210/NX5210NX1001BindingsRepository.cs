@@ -1,11 +1,7 @@
-using Evsatro.Devices.Configurations.DataTypes;
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Resources.Languages;
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
 using ImportExport.Attributes;
-using Evsatro.Devices.ModuleBindings.TypeHelpers;
-using Evsatro.Devices.GridHelpers;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto.NX5210
 {

@@ -1,9 +1,6 @@
 using _3S.ElreVia.DeviceObject;
-using Evsatro.Resources.Languages;
 using CodeBase.DeviceBinding;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.ModuleBindings.TypeHelpers;
-using Evsatro.Devices.GridHelpers;
 using ImportExport.Attributes;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto.NX5210

@@ -1,7 +1,6 @@
 using CodeBase.DeviceBinding;
 using _3S.ElreVia.Core.Objects;
 using ImportExport.Attributes;
-using Evsatro.Devices.Communications.Protocols;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.NextoJet.NX5110NJ
 {

@@ -1,6 +1,5 @@
 using CodeBase.DeviceBinding;
 using ImportExport.Attributes;
-using Evsatro.Devices.Communications.Protocols;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.NextoJet.NX5110NJ
 {

@@ -1,5 +1,4 @@
 using CodeBase.DeviceBinding;
-using CodeBase.MACs;
 using ImportExport.Attributes;
 using Evsatro.Devices.ModuleBindings.Profibus.Modules;
 

@@ -1,11 +1,5 @@
 using CodeBase.DeviceBinding;
-using Core;
 using ImportExport.Attributes;
-using Evsatro.Devices.Bindings.Profibus.IO.Common;
-using Evsatro.Devices.Bindings.Profibus.IO.StandardVirtualModules;
-using Evsatro.Devices.Bindings.Profibus.IO.StandardVirtualModules.Ponto;
-using Evsatro.Devices.Bindings.StandardVirtualModules;
-using Evsatro.Devices.Bindings.StandardVirtualModules.Ponto;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 {
@@ -29,12 +23,12 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 	}
 
 	/// <summary>
-	/// The mapping for module "29" repeats its DeviceBind pair exactly and uses Control for both
-	/// task ids.
+	/// The mapping for module "29" repeats its DeviceBind pair exactly and maps the inputs (first
+	/// id 0x1, range 0x1).
 	/// </summary>
 	[DeviceBind("0BAF 5064", "29")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5064_PO9999Byte4Input_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5064PO9999Byte4InputMappingBinding : IOMappingAbstract
@@ -50,7 +44,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
 	[DeviceBind("0BAF 5064", "28")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5064_PO9999Byte2Input_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5064PO9999Byte2InputMappingBinding : IOMappingAbstract

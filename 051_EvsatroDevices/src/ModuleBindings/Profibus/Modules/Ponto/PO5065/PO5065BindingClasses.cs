@@ -1,11 +1,4 @@
 using CodeBase.DeviceBinding;
-using Evsatro.Devices.Bindings.Profibus.IO.Common;
-using Evsatro.Devices.Bindings.Profibus.IO.StandardVirtualModules;
-using Evsatro.Devices.Bindings.Profibus.IO.StandardVirtualModules.Ponto;
-using Evsatro.Devices.Bindings.StandardVirtualModules;
-using Evsatro.Devices.Bindings.StandardVirtualModules.Ponto;
-using Evsatro.Devices.ModuleBindings.Profibus.IO.Cpu;
-using Core.TaskInterface;
 using ImportExport.Attributes;
 
 namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
@@ -23,13 +16,13 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 	}
 
 	/// <summary>
-	/// The two IOMappingBind task ids are in the order Control then Euca0 for this module and for
-	/// "19" and "18". The digital and analog output modules use Euca0 then Control, and the digital
-	/// inputs use Control twice. Keep the order when copying a block to a new module.
+	/// The IOMappingBind ids are 0x1 then 0x10001 (inputs and outputs) for this module and for
+	/// "19" and "18". The digital and analog output modules use 0x10001 then 0x1, and the digital
+	/// inputs use 0x1 twice. Keep the order when copying a block to a new module.
 	/// </summary>
 	[DeviceBind("0BB0 5065", "20")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Euca0)]
+	[IOMappingBind(0x1L, 0x10001L)]
 	[DeviceExportable("PO5065_PO7081_Mappings")]
 	public class PO5065PO7081MappingBinding : IOMappingAbstract
 	{
@@ -60,7 +53,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 	/// </summary>
 	[DeviceBind("0BB0 5065", "19")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Euca0)]
+	[IOMappingBind(0x1L, 0x10001L)]
 	[DeviceExportable("PO5065_PO7080_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO7080MappingBinding : IOMappingAbstract
@@ -93,12 +86,12 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 	}
 
 	/// <summary>
-	/// Task ids are Euca0 then Control here, the reverse of the counter modules above. Modules "16"
+	/// The ids are 0x10001 then 0x1 here, the reverse of the counter modules above. Modules "16"
 	/// to "12" all use this order.
 	/// </summary>
 	[DeviceBind("0BB0 5065", "16")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Euca0, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x10001L, 0x1L)]
 	[DeviceExportable("PO5065_PO2134_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO2134MappingBinding : IOMappingAbstract
@@ -121,7 +114,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "15")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Euca0, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x10001L, 0x1L)]
 	[DeviceExportable("PO5065_PO2132_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO2132MappingBinding : IOMappingAbstract
@@ -144,7 +137,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "14")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Euca0, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x10001L, 0x1L)]
 	[DeviceExportable("PO5065_PO2025_Mappings")]
 	public class PO5065PO2025MappingBinding : IOMappingAbstract
 	{
@@ -162,7 +155,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "13")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Euca0, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x10001L, 0x1L)]
 	[DeviceExportable("PO5065_PO2022_Mappings")]
 	public class PO5065PO2022MappingBinding : IOMappingAbstract
 	{
@@ -184,7 +177,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "12")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Euca0, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x10001L, 0x1L)]
 	[DeviceExportable("PO5065_PO2020_Mappings")]
 	public class PO5065PO2020MappingBinding : IOMappingAbstract
 	{
@@ -205,11 +198,11 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 	}
 
 	/// <summary>
-	/// Control is given for both task ids on modules "11" down to "0" and on "7".
+	/// 0x1 is given for both ids on modules "11" down to "0" and on "7".
 	/// </summary>
 	[DeviceBind("0BB0 5065", "11")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1213_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO1213MappingBinding : IOMappingAbstract
@@ -232,7 +225,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "10")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1212_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO1212MappingBinding : IOMappingAbstract
@@ -255,7 +248,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "9")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1114_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO1114MappingBinding : IOMappingAbstract
@@ -278,7 +271,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "8")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1113_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO1113MappingBinding : IOMappingAbstract
@@ -313,7 +306,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 	/// </summary>
 	[DeviceBind("0BB0 5065", "0")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1000_Mappings")]
 	public class PO5065PO1000MappingBinding : IOMappingAbstract
 	{
@@ -335,7 +328,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "6")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1010_Mappings")]
 	public class PO5065PO1010MappingBinding : IOMappingAbstract
 	{
@@ -357,7 +350,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "5")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1006_Mappings")]
 	public class PO5065PO1006MappingBinding : IOMappingAbstract
 	{
@@ -379,7 +372,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "4")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1004_Mappings")]
 	public class PO5065PO1004MappingBinding : IOMappingAbstract
 	{
@@ -401,7 +394,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "3")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1003_Mappings")]
 	public class PO5065PO1003MappingBinding : IOMappingAbstract
 	{
@@ -423,7 +416,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "2")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1002_Mappings")]
 	public class PO5065PO1002MappingBinding : IOMappingAbstract
 	{
@@ -445,7 +438,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "1")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1001_Mappings")]
 	public class PO5065PO1001MappingBinding : IOMappingAbstract
 	{
@@ -471,7 +464,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 
 	[DeviceBind("0BB0 5065", "7")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Control)]
+	[IOMappingBind(0x1L, 0x1L)]
 	[DeviceExportable("PO5065_PO1112_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO1112MappingBinding : IOMappingAbstract
@@ -484,7 +477,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5065
 	/// </summary>
 	[DeviceBind("0BB0 5065", "18")]
 	[ConnectorBind(36)]
-	[IOMappingBind(Core.TaskInterface.TaskId.Control, Core.TaskInterface.TaskId.Euca0)]
+	[IOMappingBind(0x1L, 0x10001L)]
 	[DeviceExportable("PO5065_PO7079_Mappings")]
 	[DontLoadBitSubelementMapping]
 	public class PO5065PO7079MappingBinding : IOMappingAbstract
