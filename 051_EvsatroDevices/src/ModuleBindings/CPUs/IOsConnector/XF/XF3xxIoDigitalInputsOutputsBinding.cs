@@ -1,6 +1,4 @@
-using DeviceBinding;
-using NextoDevices.Presenter.Bindings;
-using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.NextoXP.Addresses;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF.Matches;
 using Evsatro.Devices.ModuleBindings.Enums;
 using _3S.ElreVia.Core.Objects;

@@ -1,8 +1,8 @@
 using System.Linq;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
-using AP.NextoXF.Looks;
 using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF.Matches
 {
@@ -20,7 +20,7 @@ namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF.Matches
     {
       // Default rule used by bindings that name this class directly; subclasses narrow it by
       // overriding.
-      return Cpu.IsDevice(deviceIdentification);
+      return AP.NextoXF.Looks.Cpu.IsDevice(deviceIdentification);
     }
 
     /// <summary>
