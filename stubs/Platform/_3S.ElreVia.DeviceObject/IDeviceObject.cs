@@ -22,6 +22,8 @@ namespace _3S.ElreVia.DeviceObject
         System.Collections.Specialized.NameValueCollection Attributes { get; }
 
         ICommunicationSettings CommunicationSettings { get; }
+
+        ICustomItemList CustomItems { get; }
     }
 
     public interface IDeviceObject2 : IDeviceObject

@@ -27,6 +27,12 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Whether the object is kept out of sight in the project tree.</summary>
         bool LocatedHidden { get; set; }
+
+        /// <summary>Drops every default non-redundant area.</summary>
+        void UnregisterAllDefaultNonRedundantAreas();
+
+        /// <summary>Sets the POU or variable list of the name apart from redundancy by default.</summary>
+        void RegisterDefaultNonRedundantArea(string name, ObjectType type);
     }
 
     public interface INonRedundantArea
