@@ -278,6 +278,26 @@ namespace Tests.Parts
             Assert.True(adapter.Verifier(fastInputs, false));
         }
 
+        [Fact]
+        public void AProfibusAnalogModuleReadsItsInputTypesFromTheUserParameterBytesAndWritesThemBack()
+        {
+            var project = CorePlatform.CreateProject();
+            string headId = ProfibusHelper.NX5110DeviceId;
+            Install("nx5110nx6000", headId, "<Connector ModuleType='36' Role='Child'><Parameter ParameterId='327681' Type='TModulePrm'>"
+                + "<Component Identifier='userParameter' Type='std:STRING'><Default>[0, 1, 0, 4, 0, 0, 0, 0, 0, 0, 0]</Default></Component></Parameter></Connector>");
+            var module = ProfibusDevices.Add(project, project.Plc, 4098, headId, "NX6000", "6");
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(new[] { typeof(Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto.NX5110.NX5110NX6000DpParametersGridBinding) });
+            var grid = (Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto.NX5110.NX5110NX6000DpParametersGridBinding)adapter.LoadDevices(project.Handle, module, false).Single();
+
+            // Byte 3 holds the first input's type in its low bits.
+            Assert.Equal(Evsatro.Devices.ModuleBindings.Enums.InputTypeEnumReduced.Current_p4_to_p20mA, grid.Input00Type);
+            grid.Input01Type = Evsatro.Devices.ModuleBindings.Enums.InputTypeEnumReduced.Voltage_n10_to_p10Vdc;
+            adapter.SaveDevice(grid);
+
+            Assert.Equal("[0, 1, 0, 4, 2, 0, 0, 0, 0, 0, 0]", ProfibusDevices.Connector(project, module, 36).HostParameterSet.GetParameter(327681).SubElements["userParameter"].Value);
+        }
+
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:BYTE'><Default>" + value + "</Default></Component>";
 
