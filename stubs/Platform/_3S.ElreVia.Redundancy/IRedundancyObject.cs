@@ -33,6 +33,9 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Sets the POU or variable list of the name apart from redundancy by default.</summary>
         void RegisterDefaultNonRedundantArea(string name, ObjectType type);
+
+        /// <summary>Sets the object (a program or global variable list) apart from redundancy.</summary>
+        void RegisterNonRedundantArea(System.Guid objectGuid);
     }
 
     public interface INonRedundantArea

@@ -1,7 +1,6 @@
 using System.Linq;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.DeviceObject;
-using DeviceBinding;
 using CodeBase.DeviceBinding;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF.Matches
