@@ -279,6 +279,24 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ANexto3003FastInputAt200kHzLocksTheNextInputToTheSameMode()
+        {
+            var project = CorePlatform.CreateProject();
+            var cpuId = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId;
+            Install("nx3003", cpuId, "<Connector ModuleType='40' Role='Child' Interface='Nexto.IO'>" + Parameter(0x80000201, "3") + Parameter(0x80000205, "3")
+                + Parameter(0x80000209, "0") + Parameter(0x8000020D, "0") + Parameter(0x80000204, "0") + Parameter(0x80000208, "0") + Parameter(0x8000020C, "0")
+                + Parameter(0x80000210, "0") + "</Connector>");
+            var cpu = ProfibusDevices.Add(project, project.Plc, 4098, cpuId, "CPU");
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(new[] { typeof(Evsatro.Devices.ModuleBindings.CPUs.NX3003IoFastInputsBinding) });
+            var fastInputs = (Evsatro.Devices.ModuleBindings.CPUs.NX3003IoFastInputsBinding)adapter.LoadDevices(project.Handle, cpu, false).Single();
+
+            Assert.True(adapter.Verifier(fastInputs, false));
+            fastInputs.FI01Configuration = Evsatro.Devices.ModuleBindings.CPUs.FastInputConfiguration.DigitalInput;
+            Assert.False(adapter.Verifier(fastInputs, false));
+        }
+
+        [Fact]
         public void AProfibusAnalogModuleReadsItsInputTypesFromTheUserParameterBytesAndWritesThemBack()
         {
             var project = CorePlatform.CreateProject();
