@@ -46,6 +46,7 @@ namespace CodeObject
 
         public override string ToString() => $"{ProjectHandle}:{ObjectGuid}";
 
+        /// <summary>A reference to the project object that holds the given object (a device, for instance).</summary>
         public static ObjectRef ToObjectRef(IObject obj) => ToObjectRef(obj.MetaObject);
     }
 }

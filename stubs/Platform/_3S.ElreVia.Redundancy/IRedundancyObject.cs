@@ -28,14 +28,14 @@ namespace _3S.ElreVia.Redundancy
         /// <summary>Whether the object is kept out of sight in the project tree.</summary>
         bool LocatedHidden { get; set; }
 
-        /// <summary>Drops every default non-redundant area.</summary>
-        void UnregisterAllDefaultNonRedundantAreas();
-
-        /// <summary>Sets the POU or variable list of the name apart from redundancy by default.</summary>
-        void RegisterDefaultNonRedundantArea(string name, ObjectType type);
-
         /// <summary>Sets the object (a program or global variable list) apart from redundancy.</summary>
         void RegisterNonRedundantArea(System.Guid objectGuid);
+
+        /// <summary>Sets the object of the name and kind apart from redundancy by default.</summary>
+        void RegisterDefaultNonRedundantArea(string name, ObjectType type);
+
+        /// <summary>Clears the objects set apart from redundancy by default.</summary>
+        void UnregisterAllDefaultNonRedundantAreas();
     }
 
     public interface INonRedundantArea
