@@ -12,7 +12,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
 {
     [_3S.ElreVia.Core.Components.TypeGuid("0B8459D1-69CF-4C10-ADBA-258A5079C71E")]
     [StorageVersion("0.0.0.1")]
-    public class BillMaterialsObject : GenericObject2
+    public class BillMaterialsObject : GenericObject2, IObject, IGenericObject
     {
         private IMetaObject _metaObject;
         private IUniqueIdGenerator _idGen;

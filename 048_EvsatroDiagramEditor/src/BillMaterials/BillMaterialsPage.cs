@@ -4,7 +4,6 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core;
 using CodeBase.Enuns;
 using CodeObject;
-using Evsatro.DiagramEditor.Helpers;
 using Evsatro.Devices.Configurations.Helpers;
 using _3S.ElreVia.Core.OnlineHelp;
 
@@ -155,7 +154,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
 
                 ReloadBillOfMaterials();
 
-                var billMaterialsObject = _editor.GetBillMaterialsObject(canCreate: false);
+                var billMaterialsObject = _editor.GetBillMaterialsObject(isToModify: false);
 
                 cbBlindModules.Checked = billMaterialsObject.ShowBlindModules;
                 cbRedundant.Checked = billMaterialsObject.ShowRedundantBillMaterials;
@@ -202,7 +201,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
                 return;
             }
 
-            var billMaterialsObject = _editor.GetBillMaterialsObject(canCreate: false);
+            var billMaterialsObject = _editor.GetBillMaterialsObject(isToModify: false);
 
             // Nothing is written, or created, unless a box differs from the stored value.
             if (billMaterialsObject.ShowBlindModules != cbBlindModules.Checked ||
@@ -211,7 +210,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
             {
                 // Creation may return null, in which case the read-only object is kept and the
                 // else branch runs.
-                billMaterialsObject = _editor.GetBillMaterialsObject(canCreate: true) ?? billMaterialsObject;
+                billMaterialsObject = _editor.GetBillMaterialsObject(isToModify: true) ?? billMaterialsObject;
 
                 if (billMaterialsObject.MetaObject.IsToModify)
                 {

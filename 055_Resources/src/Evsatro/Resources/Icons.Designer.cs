@@ -60,5 +60,12 @@ namespace Evsatro.Resources {
                 return ((System.Drawing.Icon)(obj));
             }
         }
+
+        public static System.Drawing.Icon BillMaterials {
+            get {
+                object obj = ResourceManager.GetObject("BillMaterials", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
     }
 }
