@@ -262,12 +262,12 @@ namespace Evsatro.DiagramEditor.ModulePages {
             data.Location = isRead ? 'I' : 'Q';
             data.UseIecVarSize = ModbusHelper.GetIecSizeToModbusDataType(dataType);
             data.EditMode = editMode;
-            // Only a read request in edit mode records ReadHoldingRegisters as the previous
-            // function; every other case records WriteHoldingRegisters.
+            // Only a read request in edit mode records a read (of holding registers) as the
+            // previous function; every other case records a write.
             if (isRead && editMode)
-                data.OldModbusFunction = ModbusFunctionType.ReadHoldingRegisters;
+                data.OldModbusFunction = ModbusFunctionType.Read;
             else
-                data.OldModbusFunction = ModbusFunctionType.WriteHoldingRegisters;
+                data.OldModbusFunction = ModbusFunctionType.Write;
             data.DataType = dataType;
             data.IecVariableAddress.Leave += (sender, args) => {
                 IecVariable iecVar;
@@ -838,7 +838,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                 if (mapping == null) return;
 
                 bool isModbusSlave = mapping.DeviceId == "1026 F001";
-                bool isModbusIo = (mapping.DataType == ModbusDataType.CoilData) || 
+                bool isModbusIo = (mapping.DataType == ModbusDataType.Coil) || 
                                   (mapping.DataType == ModbusDataType.InputStatus);
                 using (EditMappingForm form = new EditMappingForm(mapping.DeviceObject.DeviceInfo.Name, 
                                                                   mapping.DeviceObject.MetaObject.Name, 
@@ -850,11 +850,11 @@ namespace Evsatro.DiagramEditor.ModulePages {
                     // show it as words. The read-only option is offered only for coil and
                     // holding-register data.
                     switch (mapping.DataType) {
-                        case ModbusDataType.CoilData:
+                        case ModbusDataType.Coil:
                             form.RequestFormattedRangeLabel += OnRequestFormattedRangeByteLabel;
                             form.SetupReadOnly(mapping.ReadOnly);
                             break;
-                        case ModbusDataType.ReadHoldingRegistersData:
+                        case ModbusDataType.HoldingRegister:
                             form.RequestFormattedRangeLabel += OnRequestFormattedRangeLabel;
                             form.SetupReadOnly(mapping.ReadOnly);
                             break;
