@@ -21,6 +21,9 @@ namespace CodeBase.Enuns
         // The members below had no number anywhere; theirs were chosen (the next free ones).
         Unknown = RedundancyBoth + 1,
         LonelyPrimary,
-        RedundantSecondary
+        RedundantSecondary,
+        // Named by 051's project update (ProjectUpdate.2.cs); numbers chosen (the next free ones).
+        NextoCpu,
+        RedundantCpu
     }
 }

@@ -29,6 +29,9 @@ namespace _3S.ElreVia.Core.Objects
         /// <summary>Moves the node below the new parent, to the index there (-1 for the end).</summary>
         void Move(IPSNode newParentNode, int nIndex);
 
+        /// <summary>Adds below the node a copy of what the stream holds (written by IProjectStructure2.CopyToStream); the other two arguments are passed as null by the callers.</summary>
+        void PasteFromStream(System.IO.Stream stream, object insertBefore, object context);
+
         /// <summary>The node's object, to read.</summary>
         IObject GetObject();
     }

@@ -54,6 +54,11 @@ namespace _3S.ElreVia.Core.Objects
 
         public void Move(IPSNode newParentNode, int nIndex) => _objects.MoveObject(ProjectHandle, ObjectGuid, newParentNode.ObjectGuid, nIndex);
 
+        public void PasteFromStream(System.IO.Stream stream, object insertBefore, object context)
+        {
+            _objects.PasteFromStream(ProjectHandle, ObjectGuid, stream);
+        }
+
         public IObject GetObject() => GetObject(false);
 
         public IEnumerable<Guid> Ancestors()

@@ -30,6 +30,12 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Sets the object (a program or global variable list) apart from redundancy.</summary>
         void RegisterNonRedundantArea(System.Guid objectGuid);
+
+        /// <summary>Sets the object of the name and kind apart from redundancy by default.</summary>
+        void RegisterDefaultNonRedundantArea(string name, ObjectType type);
+
+        /// <summary>Clears the objects set apart from redundancy by default.</summary>
+        void UnregisterAllDefaultNonRedundantAreas();
     }
 
     public interface INonRedundantArea
