@@ -121,12 +121,19 @@ namespace _3S.ElreVia.Core.Objects
             ThrowIfCancelled(request);
             var metaObject = new MetaObject(stub, true);
             // The object taken for modification is handed that meta object, to be saved through it.
-            var metaObjectProperty = stub.Object.GetType().GetProperty("MetaObject");
+            HandMetaObject(stub, metaObject);
+            return metaObject;
+        }
+
+        // The object of a stub is its meta object's object; the one taken for modification holds that meta object until it
+        // is saved, and a read one afterwards.
+        private static void HandMetaObject(MetaObjectStub stub, IMetaObject metaObject)
+        {
+            var metaObjectProperty = stub.Object?.GetType().GetProperty("MetaObject");
             if (metaObjectProperty != null && metaObjectProperty.CanWrite && metaObjectProperty.GetSetMethod() != null)
             {
                 metaObjectProperty.SetValue(stub.Object, metaObject);
             }
-            return metaObject;
         }
 
         public IMetaObject GetObjectToModify(IMetaObject metaObject) => GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
@@ -187,6 +194,7 @@ namespace _3S.ElreVia.Core.Objects
                 throw new InvalidOperationException("The object " + metaObject.Name + " was not taken for modification.");
             }
             Changed(metaObject.ProjectHandle);
+            HandMetaObject(Get(metaObject.ProjectHandle, metaObject.ObjectGuid), new MetaObject(Get(metaObject.ProjectHandle, metaObject.ObjectGuid), false));
             ObjectModified?.Invoke(metaObject);
             _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));
         }

@@ -66,7 +66,8 @@ namespace _3S.ElreVia.DeviceObject
     {
         public int Type { get; set; }
 
-        public string Id { get; set; }
+        // A device of the host always has an id (its description's); an identification made without one has an empty id.
+        public string Id { get; set; } = string.Empty;
 
         public string Version { get; set; }
     }
@@ -198,7 +199,8 @@ namespace _3S.ElreVia.DeviceObject
 
         public ICustomItemList CustomItems { get; set; } = new CustomItemList();
 
-        public IIoMapping IoMapping { get; set; }
+        // Each element of a device has an I/O mapping (with no variables unless mapped); channels get theirs from the description.
+        public IIoMapping IoMapping { get; set; } = new IoMapping();
 
         public long BitSize { get; set; } = 1;
 
