@@ -27,5 +27,32 @@ namespace CodeBase.Extensions
                 .Select(stub => (IDeviceObject)objectMgr.GetObjectToRead(projectHandle, stub.ObjectGuid).Object)
                 .Where(device => device.DeviceIdentification?.Id == deviceId);
         }
+
+        /// <summary>All devices of the project.</summary>
+        public static IEnumerable<IDeviceObject> GetAllDevices(this IObjectManager objectMgr, int projectHandle)
+        {
+            return objectMgr.GetAllObjects(projectHandle)
+                .Select(guid => objectMgr.GetMetaObjectStub(projectHandle, guid))
+                .Where(stub => typeof(IDeviceObject).IsAssignableFrom(stub.ObjectType))
+                .Select(stub => (IDeviceObject)objectMgr.GetObjectToRead(projectHandle, stub.ObjectGuid).Object);
+        }
+
+        /// <summary>The devices of the project with the device id, of the version when one is given.</summary>
+        public static IEnumerable<IMetaObjectStub> GetAllDevicesAsStub(this IObjectManager objectMgr, int projectHandle, string deviceId, string version)
+        {
+            return objectMgr.GetAllDevices(projectHandle, deviceId)
+                .Where(device => version == null || device.DeviceIdentification.Version == version)
+                .Select(device => objectMgr.GetMetaObjectStub(projectHandle, device.MetaObject.ObjectGuid));
+        }
+
+        /// <summary>The first object of the project of the type T with the name; null when there is none.</summary>
+        public static T GetFirstObject<T>(this IObjectManager objectMgr, int projectHandle, string name) where T : class
+        {
+            return objectMgr.GetAllObjects(projectHandle)
+                .Select(guid => objectMgr.GetMetaObjectStub(projectHandle, guid))
+                .Where(stub => typeof(T).IsAssignableFrom(stub.ObjectType) && stub.Name == name)
+                .Select(stub => (T)objectMgr.GetObjectToRead(projectHandle, stub.ObjectGuid).Object)
+                .FirstOrDefault();
+        }
     }
 }

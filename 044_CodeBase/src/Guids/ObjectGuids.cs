@@ -30,5 +30,11 @@ namespace CodeBase.Guids
 
         /// <summary>The type of the host's device objects (the number was chosen; the platform stand-in's DeviceObject carries it).</summary>
         public static readonly Guid DeviceObjectGuid = new Guid("{7E3B5C19-0A84-4D2F-B6E1-95C8D4A2F073}");
+
+        /// <summary>The host's factory of global variable lists.</summary>
+        public static readonly Guid GVLObjectFactoryGuid = new Guid("{6d3a1c52-9e47-4b8f-a0d1-3c5e7f9b2a64}");
+
+        /// <summary>The host's factory of data unit types.</summary>
+        public static readonly Guid DutObjectFactoryGuid = new Guid("{661FEE33-9787-4975-9672-A21A5E4D3FB2}");
     }
 }

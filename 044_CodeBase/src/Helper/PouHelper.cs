@@ -36,6 +36,17 @@ namespace CodeBase.Helper
             SystemInstances.ObjectMgr.AddObject(parentNode.ProjectHandle, parentNode.ObjectGuid, pouGuid, new POUObject(declaration, stImplementation), pouName, -1);
         }
 
+        /// <summary>Adds a POU with the declaration and structured text to the primary project's active application.</summary>
+        public static IMetaObjectStub CreatePou(string pouName, string declaration, string implementation)
+        {
+            var application = Finder.GetActiveApplication();
+            var pouGuid = Guid.NewGuid();
+            var stImplementation = new STImplementationObject();
+            stImplementation.TextDocument.Text = implementation;
+            SystemInstances.ObjectMgr.AddObject(application.ProjectHandle, application.ObjectGuid, pouGuid, new POUObject(declaration, stImplementation), pouName, -1);
+            return SystemInstances.ObjectMgr.GetMetaObjectStub(application.ProjectHandle, pouGuid);
+        }
+
         /// <summary>Writes the POU's declaration and structured text.</summary>
         public static void UpdatePouST(int projectHandle, Guid pouGuid, string declaration, string implementation)
         {

@@ -15,6 +15,7 @@ using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Resources;
 using System.Net;
+using AP = Evsatro.DiagramEditor.AP;
 
 public static class GatewayConfiguration
 {

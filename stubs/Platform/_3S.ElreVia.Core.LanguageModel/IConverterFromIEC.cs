@@ -8,6 +8,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         void GetLiteralValue(string stLiteral, out object value, out TypeClass typeClass);
 
         bool GetBoolean(string stLiteral);
+
+        /// <summary>The duration a TIME literal gives, in milliseconds.</summary>
+        long GetDuration(string stLiteral);
     }
 }
 

@@ -30,6 +30,11 @@ namespace _3S.ElreVia.Core.LanguageModel
         ISequenceStatement ParseSTSnippet(string text, bool isImplicit);
     }
 
+    /// <summary>The newer builder's name; the callers use the members of the fifth.</summary>
+    public interface ILanguageModelBuilder6 : ILanguageModelBuilder5
+    {
+    }
+
     /// <summary>A POU of a structured language model.</summary>
     public interface ILMPOU
     {

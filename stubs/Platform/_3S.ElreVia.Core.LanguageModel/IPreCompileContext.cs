@@ -18,11 +18,21 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>The signature of the POU, type or variable list of the name; null when the context has none.</summary>
         ISignature GetSignature(string name);
+
+        ISignature[] GVLSignatures { get; }
+
+        /// <summary>A scope to look names up from the object (a POU or variable list) in.</summary>
+        IPreCompileScope CreatePrecompileScope(Guid objectGuid);
     }
 
     public interface IPreCompileContext12 : IPreCompileContext
     {
-        ISignature[] GVLSignatures { get; }
+    }
+
+    public interface IPreCompileScope
+    {
+        /// <summary>The signature of the global POU, type or variable list of the name; null when there is none.</summary>
+        ISignature FindSignatureGlobal(string name);
     }
 
     public interface ISignature
@@ -46,5 +56,7 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>The kind of POU the signature declares (program, function block, ...).</summary>
         Operator POUType { get; }
+
+        bool GetFlag(SignatureFlag flag);
     }
 }

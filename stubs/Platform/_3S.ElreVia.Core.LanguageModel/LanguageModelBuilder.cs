@@ -8,7 +8,7 @@ using System.Xml.Linq;
 
 namespace _3S.ElreVia.Core.LanguageModel
 {
-    public class LanguageModelBuilder : ILanguageModelBuilder5, ILanguageModelBuilder3
+    public class LanguageModelBuilder : ILanguageModelBuilder6, ILanguageModelBuilder3
     {
         public ILanguageModel CreateLanguageModel(Guid applicationGuid, Guid deviceGuid)
         {

@@ -201,6 +201,21 @@ namespace _3S.ElreVia.Core.LanguageModel
                 }
                 throw new FormatException("Not a BOOL literal: " + stLiteral);
             }
+
+            /// <summary>A TIME literal (T#1s500ms, TIME#10ms, ...) in whole milliseconds.</summary>
+            public long GetDuration(string stLiteral)
+            {
+                string text = stLiteral.Trim().Replace("_", string.Empty);
+                text = text.Substring(text.IndexOf('#') + 1);
+                var units = new Dictionary<string, double> { { "d", 86400000 }, { "h", 3600000 }, { "m", 60000 }, { "s", 1000 }, { "ms", 1 }, { "us", 0.001 }, { "ns", 0.000001 } };
+                var parts = Regex.Matches(text, @"(\d+(?:\.\d+)?)(ms|us|ns|d|h|m|s)", RegexOptions.IgnoreCase);
+                if (parts.Count == 0)
+                    throw new FormatException("Not a TIME literal: " + stLiteral);
+                double total = 0;
+                foreach (Match part in parts)
+                    total += double.Parse(part.Groups[1].Value, CultureInfo.InvariantCulture) * units[part.Groups[2].Value.ToLowerInvariant()];
+                return (long)total;
+            }
         }
 
         private sealed class ToIec : IConverterToIEC
@@ -515,6 +530,21 @@ namespace _3S.ElreVia.Core.LanguageModel
 
             /// <summary>IEC names are not case-sensitive.</summary>
             public ISignature GetSignature(string name) => AllSignatures.FirstOrDefault(s => string.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase));
+
+            /// <summary>The stand-in's names are all global, so every object's scope is the context.</summary>
+            public IPreCompileScope CreatePrecompileScope(Guid objectGuid) => new Scope(this);
+
+            private sealed class Scope : IPreCompileScope
+            {
+                private readonly PreCompileContext _context;
+
+                internal Scope(PreCompileContext context)
+                {
+                    _context = context;
+                }
+
+                public ISignature FindSignatureGlobal(string name) => _context.GetSignature(name);
+            }
         }
 
         private sealed class Signature : ISignature
@@ -542,6 +572,11 @@ namespace _3S.ElreVia.Core.LanguageModel
 
             /// <summary>The stand-in's signatures are global variable lists, which declare no POU.</summary>
             public Operator POUType => Operator.None;
+
+            /// <summary>No declaration is read, so no flag is set.</summary>
+            public SignatureFlag Flags => SignatureFlag.None;
+
+            public bool GetFlag(SignatureFlag flag) => (Flags & flag) != 0;
         }
 
         /// <summary>No code is built or downloaded, so no application holds a download context to clear.</summary>

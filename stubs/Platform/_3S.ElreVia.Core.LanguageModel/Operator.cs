@@ -21,6 +21,7 @@ namespace _3S.ElreVia.Core.LanguageModel
         _Function = Function,
         _Action,
         Configuration,
-        EventFB
+        EventFB,
+        Struct
     }
 }

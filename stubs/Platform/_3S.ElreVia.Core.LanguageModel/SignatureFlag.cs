@@ -8,7 +8,9 @@ namespace _3S.ElreVia.Core.LanguageModel
     public enum SignatureFlag : long
     {
         None = 0,
-        SignatureFlag_pou_internal = 1
+        SignatureFlag_pou_internal = 1,
+        // The number was chosen.
+        FlagStructIoPoint = 2
     }
 
     [Flags]

@@ -9,7 +9,7 @@ namespace _3S.ElreVia.DutObject
     {
         public IMetaObject MetaObject { get; set; }
 
-        public IObject Interface { get; } = new VarDeclObject.TextVarDeclObject();
+        public VarDeclObject.IVarDeclObject Interface { get; } = new VarDeclObject.TextVarDeclObject();
     }
 
     [TypeGuid("{661FEE33-9787-4975-9672-A21A5E4D3FB2}")]

@@ -3,7 +3,7 @@ namespace _3S.ElreVia.DutObject
 {
     public interface IDutObject : _3S.ElreVia.Core.Objects.IObject
     {
-        _3S.ElreVia.Core.Objects.IObject Interface { get; }
+        _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
     }
 
     // The import's name for the same object (a file IDUTObject.cs would clash with this one where

@@ -33,6 +33,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
     using _3S.ElreVia.GVLObject;
     using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers;
     using Evsatro.Forms.Util;
+    using AP = Evsatro.DiagramEditor.AP;
 
     [SystemInterface("Evsatro.DiagramEditor.Specials.IOsConnector.UpdateIoMappings")]
     [TypeGuid("89042049-090D-47B5-8136-B45033665584")]
@@ -346,7 +347,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                     // one exists, and otherwise straight under the application.
                     var systemGVLsFolder = projectStructure.GetNodes().Where(node => node.IsFolder && node.GetName(false) == "SystemGVLs").FirstOrDefault();
                     var parentNode = systemGVLsFolder ?? projectStructure;
-                    gvlObject = (IGVLObject)GvlHelper.CreateGvl(gvlGuid, gvlName, parentNode).GetObject(true);
+                    gvlObject = (IGVLObject)CodeBase.Gvl.GvlHelper.CreateGvl(gvlGuid, gvlName, parentNode).GetObject(true);
                     gvlObject.MetaObject.AddProperty(AP.Deps.PreventObjectModification.CreateModificationProperty(DeletePreventionOption));
 
                     AP.Deps.PreventObjectModification.Add(typeof(IGVLObject), DeletePreventionOption, IsIntegratedIoGvl);

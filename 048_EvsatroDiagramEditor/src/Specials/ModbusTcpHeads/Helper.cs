@@ -66,7 +66,7 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
         }
 
         [Obsolete("MULTI-TARGET.")]
-        public static bool HasModbusTcpHeadTargetWorkingAsFieldbusHead(IProject project)
+        public static bool HasModbusTcpHeadTargetWorkingAsFieldbusHead(this IProject project)
         {
             // A null project, for example with none open, is treated as having no head target.
             if (project == null)

@@ -8,6 +8,7 @@ using CodeBase.Guids;
 using CodeBase.Helper;
 using CodeBase.Messages;
 using CodeBase.Objects;
+using CodeObject;
 using DeviceBinding;
 using Modbus.Server;
 using Protocols.PreventModification;
@@ -29,7 +30,7 @@ using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DUTObject;
+using _3S.ElreVia.DutObject;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.STObject;
@@ -192,7 +193,7 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
         }
         
         [Obsolete("MULTI-TARGET.")]
-        private static void ForceUpdateObject<T> (IProject project, Guid objectGuid, string objectName, string objectContent) where T: IObject
+        private static void ForceUpdateObject<T> (IProject project, Guid objectGuid, string objectName, string objectContent) where T: class, IObject
         {
             // Only GVL and DUT objects are supported; any other T makes First throw.
             var factoryInfo = new[]
@@ -607,7 +608,7 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
                         var declarationText = string.Join("\n", varDeclaration);
 
                         var pouNode = PouHelper.CreatePou(Pous.UpdateDigitalIo.pouName, declarationText, Pous.UpdateDigitalIo.pouBody);
-                        preventObjectModification.Add(pouNode.ObjectType, ModificationOption.PreventModify, Pous.UpdateDigitalIo.IsUpdateDigitalIO);
+                        preventObjectModification.Add(pouNode.ObjectType, ModificationOption.Locked, Pous.UpdateDigitalIo.IsUpdateDigitalIO);
                         preventObjectModification.Resume(pouNode.ObjectGuid);
                     }
 
@@ -675,7 +676,7 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
             [Obsolete("MULTI-TARGET.")]
             private static IMetaObjectStub CreateModbusServer(int projectHandle)
             {
-                var ethernetConnector = CoDeSysDeviceHelper.GetCpuDevice(projectHandle).GetEthernetConnector(EthernetChannelId.ModbusTcpServer);
+                var ethernetConnector = CoDeSysDeviceHelper.GetCpuDevice(projectHandle).GetEthernetConnector(EthernetChannelId.Channel2);
                 var deviceIdentification = CoDeSysDeviceHelper.GetNewestDeviceDescription(43111, "1026 G001").DeviceIdentification;
                 CoDeSysDeviceHelper.CreateAndAddDeviceToProject (projectHandle, ethernetConnector.MetaObject.ObjectGuid, deviceIdentification, ModbusServerName, Guid.Empty, null);
                 return GetModbusServer(projectHandle);

@@ -240,7 +240,7 @@ namespace Evsatro.Devices.Configurations.Helpers
                 : ((EthernetChannelId)(Int32.Parse(conChannelIdParam.Value, CultureInfo.InvariantCulture) + conIDOffset));
         }
 
-        public static IExplicitConnector? GetEthernetConnector(IDeviceObject device, EthernetChannelId channelId)
+        public static IExplicitConnector? GetEthernetConnector(this IDeviceObject device, EthernetChannelId channelId)
         {
             foreach(var con in EthernetConnectors(device))
             {
