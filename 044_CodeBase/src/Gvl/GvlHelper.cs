@@ -13,23 +13,11 @@ namespace CodeBase.Gvl
         /// <summary>Adds a new, empty GVL of the registered GVL object class below the parent object.</summary>
         public static IGVLObject CreateGvl(int projectHandle, Guid parentGuid, string name)
         {
-            return CreateGvl(projectHandle, parentGuid, Guid.NewGuid(), name);
-        }
-
-        private static IGVLObject CreateGvl(int projectHandle, Guid parentGuid, Guid objectGuid, string name)
-        {
             Guid gvlType = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IGVLObject).FullName).First();
             var gvl = ComponentManager.Singleton.InstanceFactory.CreateInstance<IGVLObject>(gvlType);
             var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            Guid gvlGuid = objectMgr.AddObject(projectHandle, parentGuid, objectGuid, gvl, name, -1);
+            Guid gvlGuid = objectMgr.AddObject(projectHandle, parentGuid, Guid.NewGuid(), gvl, name, -1);
             return (IGVLObject)objectMgr.GetObjectToRead(projectHandle, gvlGuid).Object;
-        }
-
-        /// <summary>Adds a new, empty GVL with the guid below the parent node; its node in the project structure.</summary>
-        public static IPSNode CreateGvl(Guid objectGuid, string name, IPSNode parentNode)
-        {
-            CreateGvl(parentNode.ProjectHandle, parentNode.ObjectGuid, objectGuid, name);
-            return ComponentManager.Singleton.GetSystemInstance<IObjectManager>().GetProjectStructure(parentNode.ProjectHandle).FindNode(objectGuid, true);
         }
 
         /// <summary>

@@ -129,10 +129,10 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                     var lastIndex = fastInputsConfiguration.Count;
                     if (variableIndex < lastIndex)
                     {
-                        // True for any fast-input mode other than None, Counter4X or the two
+                        // True for any fast-input mode other than DigitalInput, CounterQuadrature4x or the two
                         // Counter2X channels, so counter modes that are not 4X or 2X always get
                         // their struct mapped.
-                        var isCounter4XOrHsCounter = fastInputsConfiguration[variableIndex] != FastInputConfiguration.None && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter4X && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelA && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelB;
+                        var isCounter4XOrHsCounter = fastInputsConfiguration[variableIndex] != FastInputConfiguration.DigitalInput && fastInputsConfiguration[variableIndex] != FastInputConfiguration.CounterQuadrature4x && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelA && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelB;
 
                         // Tells whether the input three places back uses three inputs, which means
                         // the slot directly before this one belongs to that block and not to a
@@ -161,7 +161,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                 {
                     // The VFO/PWM and PTO indexes are not checked against the fast-output count,
                     // so an index at or past the end throws ArgumentOutOfRangeException.
-                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.VariableFrequency;
+                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.VfoPwm;
                 }
             }
             else if (isPtoVariable)
@@ -169,7 +169,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                 var variableIndex = -1;
                 if (int.TryParse(variableName.Replace(IoStructsItems.Pto, string.Empty), out variableIndex) && variableIndex >= 0)
                 {
-                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.PulseTrain;
+                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.Pto;
                 }
             }
 

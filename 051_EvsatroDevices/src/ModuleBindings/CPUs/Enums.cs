@@ -60,7 +60,15 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
         /// <summary>
         /// Input on rising edge.
         /// </summary>
-        InterruptionRisingEdge = 0x14
+        InterruptionRisingEdge = 0x14,
+        /// <summary>
+        /// Counter 2x, channel A (the number was chosen).
+        /// </summary>
+        Counter2XChannelA = 0x15,
+        /// <summary>
+        /// Counter 2x, channel B (the number was chosen).
+        /// </summary>
+        Counter2XChannelB = 0x16
     }
 
     /// <summary>
