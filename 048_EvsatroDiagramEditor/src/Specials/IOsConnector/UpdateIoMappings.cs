@@ -691,6 +691,87 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                 this._declarations.Add(parts);
             }
             #endregion
+
+            /// <summary>
+            /// Adds below the structured tags a direct tag of each I/O mapping of the integrated I/O
+            /// (the bindings its defaults hold), a reference to that point's member of its structure,
+            /// as the integrated I/O GVL declares them.
+            /// </summary>
+            public void AddDirectTags(IProject project)
+            {
+                this.AddNewLine();
+                this.AddCommentary("Direct tags for I/O points");
+                foreach (var parts in this._declarations.ToArray())
+                {
+                    if (parts.Length == VariablePartsLength)
+                    {
+                        var type = parts[1];
+                        if (type.StartsWith("T_DIGITAL_INPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsDigitalInputsQuery, parts[0], "I");
+                        }
+                        else if (type.StartsWith("T_DIGITAL_OUTPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsDigitalOutputsQuery, parts[0], "Q");
+                        }
+                        else if (type.StartsWith("T_ANALOG_INPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsAnalogInputsQuery, parts[0], "AI");
+                        }
+                        else if (type.StartsWith("T_ANALOG_OUTPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsAnalogOutputsQuery, parts[0], "AO");
+                        }
+                        else if (type.StartsWith("T_RTD_INPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsRtdInputsQuery, parts[0], "RI");
+                        }
+                    }
+                }
+            }
+
+            private void AddDirectTags(IEnumerable<CodeBase.DeviceBinding.IDeviceBinding> deviceBindings, string structureName, string member)
+            {
+                if (deviceBindings == null)
+                {
+                    return;
+                }
+
+                foreach (var deviceBinding in deviceBindings)
+                {
+                    switch (deviceBinding)
+                    {
+                        case CommonIoMappingsDigitalInputsBinding b:
+                            this.AddDirectTag(structureName, member, !(b is NX3003IoMappingsDigitalInputsBinding), b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsDigitalOutputsBinding b:
+                            this.AddDirectTag(structureName, member, !(b is NX3003IoMappingsDigitalOutputsBinding), b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsAnalogInputsBinding b:
+                            this.AddDirectTag(structureName, member, true, b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsAnalogOutputsBinding b:
+                            this.AddDirectTag(structureName, member, true, b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsRtdInputsBinding b:
+                            this.AddDirectTag(structureName, member, true, b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                    }
+                }
+
+                this.AddNewLine();
+            }
+
+            /// <summary>
+            /// The member's number is the index in octal digits (a digital point of an NX3003 keeps it
+            /// decimal); a digital member has two digits at least, e.g. index 9 gives "I11".
+            /// </summary>
+            private void AddDirectTag(string structureName, string member, bool octalIndex, int index, string variableName, string dataType, string description)
+            {
+                var number = octalIndex ? int.Parse(Convert.ToString(index, 8), CultureInfo.InvariantCulture) : index;
+                var initialValue = string.Format(CultureInfo.InvariantCulture, member.Length == 1 ? "{0}.{1}{2:D2}" : "{0}.{1}{2}", structureName, member, number);
+                this.AddVariable(variableName, "REFERENCE TO " + dataType, initialValue, string.IsNullOrEmpty(description) ? null : description);
+            }
         }
         private static class IoStructsItems
         {
