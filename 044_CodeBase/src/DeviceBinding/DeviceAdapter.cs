@@ -694,5 +694,17 @@ namespace CodeBase.DeviceBinding
         {
             return stubs.Sum(stub => Load(GetObject(stub.ProjectHandle, stub.ObjectGuid, false), true).Count());
         }
+
+        /// <summary>
+        /// Reads the header of the parameter list the binding type names from the object: a device
+        /// (the type's connector of it) or a connector object. Null when the type names no list or
+        /// the object holds no such header.
+        /// </summary>
+        public IParametersListHeader GetParametersListHeader(Type deviceBindingType, IMetaObject metaObject)
+        {
+            var listHeader = (ParametersListHeaderAttribute)deviceBindingType.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
+            IParameterSet parameterSet = metaObject.Object is IDeviceObject device ? FindParameterSet(deviceBindingType, device) : (metaObject.Object as IConnector)?.HostParameterSet;
+            return listHeader == null || parameterSet == null ? null : ParametersListHeader.Read(parameterSet, listHeader.ParameterId);
+        }
     }
 }

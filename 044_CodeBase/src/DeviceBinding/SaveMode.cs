@@ -14,5 +14,8 @@ namespace CodeBase.DeviceBinding
 
         /// <summary>The binding is written as it is (051's project update names it; number chosen, the next free one).</summary>
         Default,
+
+        /// <summary>The bindings are written, their entries made where the device lacks them (053's integrated-I/O GVL names it; number chosen, the next free one).</summary>
+        CreateNewIfMissing,
     }
 }

@@ -83,5 +83,15 @@ namespace CodeBase.Gvl
                 .OfType<IGVLObject>()
                 .FirstOrDefault();
         }
+
+        /// <summary>Adds a new, empty GVL with the given object guid below the parent node and returns its node.</summary>
+        public static IPSNode CreateGvl(Guid objectGuid, string name, IPSNode parentNode)
+        {
+            Guid gvlType = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IGVLObject).FullName).First();
+            var gvl = ComponentManager.Singleton.InstanceFactory.CreateInstance<IGVLObject>(gvlType);
+            var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            objectMgr.AddObject(parentNode.ProjectHandle, parentNode.ObjectGuid, objectGuid, gvl, name, -1);
+            return objectMgr.GetProjectStructure(parentNode.ProjectHandle).FindNode(objectGuid, true);
+        }
     }
 }

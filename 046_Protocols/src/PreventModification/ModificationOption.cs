@@ -51,5 +51,8 @@ namespace Protocols.PreventModification
 
         /// <summary>An object service guards its objects against every modification.</summary>
         BlockObjectModification = 0x400,
+
+        /// <summary>Changing the object's properties while online (053's integrated-I/O GVL names it; number chosen, the next free bit).</summary>
+        ModifyPropertiesRuntime = 0x800,
     }
 }

@@ -389,18 +389,18 @@ namespace Evsatro.Forms.Util
 					var systemGvlsFolder = activeApplication.GetNodes().Where(delegate (IPSNode node) { return node.IsFolder && node.GetName(false) == SystemGvlsFolderName; }).FirstOrDefault();
 					var parentNode = (systemGvlsFolder ?? activeApplication);
 
-					var stub = CodeBase.Helper.GvlHelper.CreateGvl(_integratedIoGvlGuid, IntegratedIoGvlName, parentNode);
+					var stub = CodeBase.Gvl.GvlHelper.CreateGvl(_integratedIoGvlGuid, IntegratedIoGvlName, parentNode);
 
 					integratedIoGvl = (IGVLObject)stub.GetObject(true);
 
 					#region Add Prevent Modification Property Of The IntegratedIo GVL
 					integratedIoGvl.MetaObject.AddProperty(AP.PreventObjectModification.CreateModificationProperty(
-						ModificationOption.DeleteObject | ModificationOption.ModifyPropertiesRuntime));
+						ModificationOption.Delete | ModificationOption.ModifyPropertiesRuntime));
 
 					// The protection is registered only when this call creates the GVL. Its
 					// predicate matches any GVL named IntegratedIO, not only this guid.
 					AP.PreventObjectModification.Add(typeof(IGVLObject),
-						ModificationOption.DeleteObject | ModificationOption.ModifyPropertiesRuntime,
+						ModificationOption.Delete | ModificationOption.ModifyPropertiesRuntime,
 						IsIntegratedIoGvl);
 					#endregion
 				}
@@ -470,7 +470,7 @@ namespace Evsatro.Forms.Util
 			// no default channels are synthesized.
 			int GetMaxCount(Type deviceBindType)
 			{
-				IParametersListHeader header = AP.Deps.DeviceAdapterFactory.Create(deviceBindType).GetParametersListHeader(deviceBindType, explicitConnector.MetaObject);
+				IParametersListHeader header = AP.Deps.DeviceAdapterFactory.Create(new[] { deviceBindType }).GetParametersListHeader(deviceBindType, explicitConnector.MetaObject);
 				if (header != null)
 				{
 					return header.MaxCount;

@@ -41,6 +41,9 @@ namespace DeviceBinding
 
         /// <summary>The number of bindings the objects hold.</summary>
         int CountDevices(IEnumerable<IMetaObjectStub> stubs);
+
+        /// <summary>The header of the parameter list the binding type stands for, read from the object (a device or a connector object); null if it has none.</summary>
+        CodeBase.DeviceBinding.ParameterBinding.IParametersListHeader GetParametersListHeader(Type deviceBindingType, IMetaObject metaObject);
     }
 
     /// <summary>Makes device adapters and finds the binding types of an assembly.</summary>

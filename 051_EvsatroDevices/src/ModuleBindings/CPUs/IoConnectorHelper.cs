@@ -8,7 +8,7 @@ using _3S.ElreVia.DeviceObject;
 
 using Evsatro.Devices.Configurations.Helpers;
 using CodeObject;
-using DeviceBinding.Mappings;
+using CodeBase.Mappings;
 
 namespace Evsatro.Devices.ModuleBindings.CPUs
 {
