@@ -229,5 +229,37 @@ namespace Tests.Parts
 
             Assert.Equal(address, Evsatro.Forms.Grids.ParameterColumn.GetIecVarMappingColumnValue(3, mapping));
         }
+
+        [Fact]
+        public void IntegratedIoGvlDeclaresTheCpusIoStructureAndADirectTagOfEachMapping()
+        {
+            // A CPU made from its description: the integrated I/O connector (an object of its own)
+            // holds the digital inputs' structure parameter.
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>IO 0001</Id>"
+                + "<Version>1.0.0.0</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
+                + "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>"
+                + "</Connector></DeviceDescription>");
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var description = (_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
+                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "IO 0001", Version = "1.0.0.0" });
+            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription(description);
+            var project = CorePlatform.CreateProject(cpu);
+            var io = cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), io, "IO", -1);
+            ((_3S.ElreVia.DeviceObject.CustomItemList)io.HostParameterSet.GetParameter(2147483648).CustomItems).Add("<StructVarType><Type>T_DIGITAL_INPUTS</Type></StructVarType>", -1);
+            var pump = new Evsatro.Devices.ModuleBindings.CPUs.XP315IoMappingsDigitalInputsBinding { VariableName = "Pump", Index = 9, DataType = "BOOL", Description = "Pump running" };
+
+            new Evsatro.Forms.Util.IntegratedIoGvl(project, new[] { pump }, null, null, null, null).Create();
+
+            var gvl = (_3S.ElreVia.VarDeclObject.ITextVarDeclObject)((_3S.ElreVia.GVLObject.IGVLObject)CorePlatform.ObjectMgr
+                .GetObjectToRead(project.Handle, Evsatro.Devices.ModuleBindings.CPUs.IoConnectorCommon.IntegratedIoGvlGuid).Object).Interface;
+            var lines = gvl.TextDocument.Text.Split('\n').Select(line => System.Text.RegularExpressions.Regex.Replace(line.Trim(), " +", " ")).ToArray();
+            Assert.Equal("VAR_GLOBAL", lines.First());
+            Assert.Contains("DigitalInputs : T_DIGITAL_INPUTS; // Digital Inputs structure", lines);
+            // Index 9 names the input by its octal digits, as the CPU's inputs are numbered.
+            Assert.Contains("Pump : REFERENCE TO BOOL := DigitalInputs.I11; // Pump running", lines);
+        }
     }
 }
