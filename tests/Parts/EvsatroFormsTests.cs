@@ -261,5 +261,36 @@ namespace Tests.Parts
             // Index 9 names the input by its octal digits, as the CPU's inputs are numbered.
             Assert.Contains("Pump : REFERENCE TO BOOL := DigitalInputs.I11; // Pump running", lines);
         }
+
+        [Fact]
+        public void IntegratedIoGvlTakesTheMappingsTheCpusIoConnectorObjectHolds()
+        {
+            // An NX3003 whose explicit I/O connector lists one digital input and one digital output mapping.
+            string Mapping(long header, string name, string channel) =>
+                "<Parameter ParameterId='" + header + "' Type='T_HEADER'>" + Component("FirstParameterId", (header + 2).ToString()) + Component("MaxCount", "2") + "</Parameter>"
+                + "<Parameter ParameterId='" + (header + 2) + "' Type='T_MAPPING'>" + Component("Index", "0") + Component("VariableName", name) + Component("DataType", "BOOL")
+                + Component("ChannelName", channel) + Component("Description", "") + "</Parameter>";
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            string id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId;
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "nx3003io.xml"), "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + id + "</Id>"
+                + "<Version>1.0.0.0</Version></DeviceIdentification><Name>nx3003io</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
+                + Mapping(0x80000700, "Start", "I00") + Mapping(0x80000780, "Lamp", "Q00") + "</Connector></DeviceDescription>");
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
+                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = id, Version = "1.0.0.0" }));
+            var project = CorePlatform.CreateProject(cpu);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
+
+            var gvl = new Evsatro.Forms.Util.IntegratedIoGvl(project);
+            gvl.InsertDefaultData();
+
+            Assert.True(gvl.ShouldCreateDirectTags);
+            Assert.Equal("Start", ((Evsatro.Devices.ModuleBindings.CPUs.CommonIoMappingsDigitalInputsBinding)gvl.DeviceBindingsDigitalInputsQuery.Single()).VariableName);
+            Assert.Equal("Lamp", ((Evsatro.Devices.ModuleBindings.CPUs.CommonIoMappingsDigitalOutputsBinding)gvl.DeviceBindingsDigitalOutputsQuery.Single()).VariableName);
+        }
+
+        private static string Component(string name, string value) =>
+            "<Component Identifier='" + name + "' Type='std:STRING'><Default>" + value + "</Default></Component>";
     }
 }

@@ -140,10 +140,9 @@ namespace CodeBase.DeviceBinding
                     metaObject = SystemInstances.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
                 }
 
-                var device = (IDeviceObject)metaObject.Object;
                 foreach (IDeviceBinding binding in byObject)
                 {
-                    Write(binding, FindParameterSet(binding.GetType(), device));
+                    Write(binding, metaObject.Object is IExplicitConnector connectorObject ? connectorObject.HostParameterSet : FindParameterSet(binding.GetType(), (IDeviceObject)metaObject.Object));
                 }
 
                 SystemInstances.ObjectMgr.SetObject(metaObject, true, null);
@@ -393,7 +392,11 @@ namespace CodeBase.DeviceBinding
 
         private IEnumerable<IDeviceBinding> Load(IMetaObject metaObject, bool ignoreErrors)
         {
-            var device = metaObject.Object as IDeviceObject;
+            // An explicit connector is an object of its own below its device: it gives the bindings
+            // of its device's types that bind that connector, from its own parameters.
+            var connectorObject = metaObject.Object as IExplicitConnector;
+            var device = connectorObject == null ? metaObject.Object as IDeviceObject
+                : SystemInstances.ObjectMgr.GetObjectToRead(metaObject.ProjectHandle, metaObject.ParentObjectGuid).Object as IDeviceObject;
             if (device == null)
             {
                 yield break;
@@ -401,7 +404,8 @@ namespace CodeBase.DeviceBinding
 
             foreach (Type type in GetDeviceTypes(device.DeviceIdentification))
             {
-                IParameterSet parameterSet = FindParameterSet(type, device);
+                IParameterSet parameterSet = connectorObject == null ? FindParameterSet(type, device)
+                    : FindConnector(type, device)?.ConnectorId == connectorObject.ConnectorId ? connectorObject.HostParameterSet : null;
                 if (parameterSet == null)
                 {
                     continue;
@@ -460,7 +464,7 @@ namespace CodeBase.DeviceBinding
 
             foreach (PropertyInfo property in type.GetProperties(PropertyFlags).Where(property => property.IsDefined(typeof(InterfaceNameBindAttribute), true)))
             {
-                property.SetValue(binding, FindConnector(type, (IDeviceObject)metaObject.Object)?.VisibleInterfaceName, null);
+                property.SetValue(binding, (metaObject.Object as IConnector ?? FindConnector(type, (IDeviceObject)metaObject.Object))?.VisibleInterfaceName, null);
             }
 
             foreach (var (property, bind) in GetBoundProperties(type))
