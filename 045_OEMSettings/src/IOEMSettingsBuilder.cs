@@ -10,5 +10,10 @@ namespace OEMSettings
         void AddDefaultSettings(IReadOnlyDictionary<string, object> settings);
 
         void AddTargetSettings(DeviceService.MatchDeviceCriteria criteria, IReadOnlyDictionary<string, object> settings);
+
+        /// <summary>
+        /// A loader of settings files; a resource loader reads the files of the calling plug-in.
+        /// </summary>
+        IFileLoader CreateFileLoader(FileLoaderType type);
     }
 }

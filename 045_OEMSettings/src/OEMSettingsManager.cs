@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using _3S.ElreVia.Core.Components;
 
 namespace OEMSettings
@@ -57,5 +59,8 @@ namespace OEMSettings
         }
 
         public T GetLocalizableDefaultValue<T>(string path) => GetDefaultValue<T>(path);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public IFileLoader CreateFileLoader(FileLoaderType type) => new YamlFileLoader(Assembly.GetCallingAssembly());
     }
 }

@@ -17,6 +17,15 @@ namespace Tests.Parts
             Assert.True(manager.GetDefaultValue<bool>("TargetWizard/ShowSaveXmlButton"));
             Assert.Equal(0, manager.GetDefaultValue<int>("TargetWizard/Unknown"));
         }
+
+        [Fact]
+        public void TheDiagramEditorsLoaderFillsTheManagerFromItsSettingsFiles()
+        {
+            var manager = CorePlatform.Get<IOEMSettingsManager>();
+
+            Assert.Equal(new[] { "1026 F003", "1026 F004" }, manager.GetDefaultValue<string[]>("OemSettings/ModbusSerial"));
+            Assert.Empty(manager.GetDefaultValue<string[]>("OemSettings/ControlCenter/Devices"));
+        }
     }
 
     [TypeGuid("{5e8d1a47-2b6c-4f3d-a9e0-1c7b3d5f8a03}")]
