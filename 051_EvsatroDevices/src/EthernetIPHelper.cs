@@ -468,5 +468,98 @@ namespace Evsatro.Devices
             // Eight-digit values with the high bit set wrap negative, so "FFFFFFFF" gives "-1".
             return Int32.Parse(hex, System.Globalization.NumberStyles.HexNumber, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
         }
+
+        /// <summary>
+        /// Update all EtherNetIP devices to IP on a network according to it's Gateway.
+        /// </summary>
+        /// <param name="project">The project.</param>
+        public static void GetInformationsOfNetworkToEthernetIP(_3S.ElreVia.Core.IProject project)
+        {
+            const int EthernetIPConnectorId = 43511;
+
+            // Percorre todos os conectores do CPU
+            foreach (IExplicitConnector ethernetConnector in EthernetHelper.EthernetConnectors(CoDeSysDeviceHelper.GetCpuDevice(project.Handle)))
+            {
+                // Percorre todos os adapters
+                foreach (IAdapter adapter in ethernetConnector.Adapters)
+                {
+                    foreach (Guid module in adapter.Modules)
+                    {
+                        // pega todas as informações do EthernetIP
+                        var device = (IDeviceObject)AP.Deps.ObjectMgr.GetObjectToRead(AP.Deps.Engine.Projects.PrimaryProject.Handle, module).Object;
+
+                        // Objects that are already open for modification elsewhere are skipped, so
+                        // this copy never collides with an open edit.
+                        if (!IsEthernetIP(device) || device is null || device.MetaObject is null || AP.Deps.ObjectMgr.IsObjectToModify(device.MetaObject) || device is null)
+                        {
+                            continue;
+                        }
+
+                        // Parameter indexes 0, 1, 2 and 12 on the device correspond to connector
+                        // parameters 1, 2, 3 and 18, which are IP, mask, gateway and host name.
+                        var ipDevice = ParameterHelper.GetParameter(0, device, EthernetIPConnectorId);
+                        var ipMask = ParameterHelper.GetParameter(1, device, EthernetIPConnectorId);
+                        var ipGateway = ParameterHelper.GetParameter(2, device, EthernetIPConnectorId);
+                        var ethernetIPNetmask = ParameterHelper.GetParameter(12, device, EthernetIPConnectorId);
+
+                        var ipProject = ParameterHelper.GetConnectorParameter(1, ethernetConnector);          // GeneralIPAddress
+                        var mask = ParameterHelper.GetConnectorParameter(2, ethernetConnector);               // GeneralIPSubnetMask
+                        var gateway = ParameterHelper.GetConnectorParameter(3, ethernetConnector);            // GeneralGatewayIdIPGateway
+                        var projNetmask = ParameterHelper.GetConnectorParameter(18, ethernetConnector);       // GeneralHostName
+
+                        // Each value is written in its own modify/save cycle and only when it
+                        // differs. A missing parameter on either side leaves the device value as
+                        // it is.
+                        if (ipDevice != null && ipProject != null && ipDevice.Value != ipProject.Value)
+                        {
+                            var metaObject = AP.Deps.ObjectMgr.GetObjectToModify(device.MetaObject);
+                            var deviceModify = metaObject.Object as IDeviceObject;
+                            var obParam = ParameterHelper.GetParameter(0, deviceModify, EthernetIPConnectorId);
+
+                            obParam.Value = ipProject.Value;
+                            AP.Deps.ObjectMgr.SetObject(metaObject, true);
+                        }
+
+                        if (ipMask != null && mask != null && ipMask.Value != mask.Value)
+                        {
+                            var metaObject = AP.Deps.ObjectMgr.GetObjectToModify(device.MetaObject);
+                            var deviceModify = metaObject.Object as IDeviceObject;
+                            var obParam = ParameterHelper.GetParameter(1, deviceModify, EthernetIPConnectorId);
+
+                            obParam.Value = mask.Value;
+                            AP.Deps.ObjectMgr.SetObject(metaObject, true);
+                        }
+
+                        if (ipGateway != null && gateway != null && ipGateway.Value != gateway.Value)
+                        {
+                            var metaObject = AP.Deps.ObjectMgr.GetObjectToModify(device.MetaObject);
+                            var deviceModify = metaObject.Object as IDeviceObject;
+                            var obParam = ParameterHelper.GetParameter(2, deviceModify, EthernetIPConnectorId);
+
+                            obParam.Value = gateway.Value;
+                            AP.Deps.ObjectMgr.SetObject(metaObject, true);
+                        }
+
+                        if (ethernetIPNetmask != null && projNetmask != null)
+                        {
+                            // The connector's host name has single quotes stripped and is wrapped
+                            // in double quotes before it is compared and stored. For example,
+                            // 'PLC1' becomes "PLC1".
+                            var ethernetHostName = "\"" + projNetmask.Value.Replace("'", string.Empty) + "\"";
+
+                            if (ethernetIPNetmask.Value != ethernetHostName)
+                            {
+                                var metaObject = AP.Deps.ObjectMgr.GetObjectToModify(device.MetaObject);
+                                var deviceModify = metaObject.Object as IDeviceObject;
+                                var obParam = ParameterHelper.GetParameter(12, deviceModify, EthernetIPConnectorId);
+
+                                obParam.Value = ethernetHostName.ToString();
+                                AP.Deps.ObjectMgr.SetObject(metaObject, true);
+                            }
+                        }
+                    }
+                }
+            }
+        }
     }
 }

@@ -30,5 +30,8 @@ namespace CodeBase.Guids
 
         /// <summary>The type of the host's device objects (the number was chosen; the platform stand-in's DeviceObject carries it).</summary>
         public static readonly Guid DeviceObjectGuid = new Guid("{7E3B5C19-0A84-4D2F-B6E1-95C8D4A2F073}");
+
+        /// <summary>The I/O simulator's view factory (048 IoSimulatorFactory).</summary>
+        public static readonly Guid IoSimulatorFactoryGuid = new Guid("{66b547da-9423-4344-ae77-c870ec942f44}");
     }
 }

@@ -13,5 +13,22 @@ namespace _3S.ElreVia.ApplicationObject
         public System.Guid ApplicationGuid => MetaObject.ObjectGuid;
 
         public Core.Online.IBootApplicationSettings BootApplicationSettings { get; } = new Core.Online.BootApplicationSettings();
+
+        /// <summary>The device the application runs on: the nearest device above it.</summary>
+        public System.Guid DeviceGuid
+        {
+            get
+            {
+                var objects = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+                for (System.Guid guid = MetaObject.ParentObjectGuid; guid != System.Guid.Empty; guid = objects.GetMetaObjectStub(MetaObject.ProjectHandle, guid).ParentObjectGuid)
+                {
+                    if (objects.GetObjectToRead(MetaObject.ProjectHandle, guid).Object is DeviceObject.IDeviceObject)
+                    {
+                        return guid;
+                    }
+                }
+                return System.Guid.Empty;
+            }
+        }
     }
 }

@@ -147,6 +147,9 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>The profile the project is stored with.</summary>
         void GetProfile(int nProjectHandle, out _3S.ElreVia.Core.Components.Profile profile, out string stProfileName);
+
+        /// <summary>Whether the object is taken for modification and not yet stored.</summary>
+        bool IsObjectToModify(IMetaObject metaObject);
     }
 
     public interface IObjectManager8 : IObjectManager7

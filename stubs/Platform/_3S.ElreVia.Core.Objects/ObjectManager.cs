@@ -120,6 +120,7 @@ namespace _3S.ElreVia.Core.Objects
             ObjectModificationRequested?.Invoke(this, request);
             ThrowIfCancelled(request);
             var metaObject = new MetaObject(stub, true);
+            _objectsToModify.Add((projectHandle, objectGuid));
             // The object taken for modification is handed that meta object, to be saved through it.
             var metaObjectProperty = stub.Object.GetType().GetProperty("MetaObject");
             if (metaObjectProperty != null && metaObjectProperty.CanWrite && metaObjectProperty.GetSetMethod() != null)
@@ -186,6 +187,7 @@ namespace _3S.ElreVia.Core.Objects
             {
                 throw new InvalidOperationException("The object " + metaObject.Name + " was not taken for modification.");
             }
+            _objectsToModify.Remove((metaObject.ProjectHandle, metaObject.ObjectGuid));
             Changed(metaObject.ProjectHandle);
             ObjectModified?.Invoke(metaObject);
             _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));

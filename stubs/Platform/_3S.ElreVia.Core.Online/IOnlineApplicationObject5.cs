@@ -1,7 +1,7 @@
 // Stand-in for the host platform: an application object's online settings: those of its boot application.
 namespace _3S.ElreVia.Core.Online
 {
-    public interface IOnlineApplicationObject5 : Objects.IObject
+    public interface IOnlineApplicationObject5 : IOnlineApplicationObject
     {
         IBootApplicationSettings BootApplicationSettings { get; }
     }

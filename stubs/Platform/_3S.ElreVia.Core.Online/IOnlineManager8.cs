@@ -32,5 +32,7 @@ namespace _3S.ElreVia.Core.Online
         IOnlineDevice OnlineDevice { get; }
 
         ApplicationState ApplicationState { get; }
+
+        void Logout();
     }
 }

@@ -15,7 +15,7 @@ namespace _3S.ElreVia.Redundancy
         System.Guid[] GetGlobalGVLs();
 
         /// <summary>The objects set apart from redundancy, and those set apart by default.</summary>
-        INonRedundantArea[] NonRedundantAreas { get; }
+        System.Collections.Generic.List<INonRedundantArea> NonRedundantAreas { get; }
 
         INonRedundantArea[] DefaultNonRedundantAreas { get; }
 

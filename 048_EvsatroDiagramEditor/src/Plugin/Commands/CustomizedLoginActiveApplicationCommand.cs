@@ -31,6 +31,7 @@ using Evsatro.DiagramEditor.IoSimulator;
 using Evsatro.Devices.ProjectUpdate;
 using Evsatro.Utilities;
 using _3S.ElreVia.Core.Device;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor.Commands
 {
@@ -359,7 +360,7 @@ namespace Evsatro.DiagramEditor.Commands
                 IMetaObject targetDevice = (IMetaObject)CoDeSysDeviceHelper.GetTargetDeviceForGivenObjectId(projectHandle, cpuDevice.MetaObject.ObjectGuid);
                 // The setting is read as a byte count; ExecuteBatch divides it by 1048576 to show
                 // megabytes.
-                return Convert.ToInt32(DeviceData.TargetDevice.GetTargetSetting(CoDeSysDeviceHelper.GetDevice(projectHandle, targetDevice.ObjectGuid).DeviceIdentification, 
+                return Convert.ToInt32(TargetDevice.GetTargetSetting(CoDeSysDeviceHelper.GetDevice(projectHandle, targetDevice.ObjectGuid).DeviceIdentification, 
                     MasterToolTargetSectionName, MaxSizeSourceCode), CultureInfo.InvariantCulture);
             }
         }
@@ -369,7 +370,7 @@ namespace Evsatro.DiagramEditor.Commands
         /// </summary>
         public override Guid OriginalCommandGuid
         {
-            get { return Guids.CommandGuids.LogOnCommandGuid; }
+            get { return CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid; }
         }
 
         /// <summary>
@@ -400,10 +401,10 @@ namespace Evsatro.DiagramEditor.Commands
             if (CoDeSysDeviceHelper.HasNextoPlcDevice(project.Handle))
             {
                 GetInformationsCorrectNetwork(project);
-                ModbusHelper.VerifyAndRemoveOrphanModbusTasks(project);
+                ModbusHelper.VerifyModbusTasksFrom(CodeObject.Stubber.ToStub(CoDeSysDeviceHelper.GetCpuDevice(project.Handle)));
                 VerifyVariablesWithAtInRedundantObjects(project);
                 var appGuid = project != null ? project.ActiveApplication : Guid.Empty;
-                IOnlineApplication oapp = SystemInstances.OnlineMgr.GetApplication(appGuid);
+                IOnlineApplication oapp = AP.Deps.OnlineMgr.GetApplication(appGuid);
                 OptionStorageHelper osh = new OptionStorageHelper(project.Handle, appGuid);
                 if (!osh.IgnoreOutdatedDevdescsInTheFuture)
                 {
@@ -415,7 +416,7 @@ namespace Evsatro.DiagramEditor.Commands
                     // Subscribed before the original login so the post-login checks run inside it;
                     // the handler removes itself and the finally block removes it again in case
                     // login never fired.
-                    SystemInstances.OnlineMgr.AfterApplicationLogin += OnAfterApplicationLogin;
+                    AP.Deps.OnlineMgr.AfterApplicationLogin += OnAfterApplicationLogin;
                     BehavioralHooks.SaveAllOpendedEditors();
                     EthernetIPHelper.GetInformationsOfNetworkToEthernetIP(project);
                     // Any archive left from an earlier login is deleted first, so the size check
@@ -449,7 +450,7 @@ namespace Evsatro.DiagramEditor.Commands
 
                     if (CoDeSysDeviceHelper.IsSimulationMode)
                     {
-                        SystemInstances.Engine.Frame.OpenView(Guids.ObjectGuids.IoSimulatorFactoryGuid, null);
+                        SystemInstances.Engine.Frame.OpenView(CodeBase.Guids.ObjectGuids.IoSimulatorFactoryGuid, null);
                         if (IoSimulatorWrapper.InstanceSimulator != null)
                         {
                             IoSimulatorWrapper.InstanceSimulator.SetIoSimulator();                        
@@ -486,7 +487,7 @@ namespace Evsatro.DiagramEditor.Commands
                             LibraryBrowserWrapper.InstanciaLib.BlockLibraryBands(DeviceCategories.All.ToArray(), true);
                         }
                     }
-                    SystemInstances.OnlineMgr.AfterApplicationLogin -= OnAfterApplicationLogin;
+                    AP.Deps.OnlineMgr.AfterApplicationLogin -= OnAfterApplicationLogin;
                     
                     foreach (IView view in SystemInstances.Engine.Frame.GetViews())
                     {
@@ -689,7 +690,7 @@ namespace Evsatro.DiagramEditor.Commands
             // the master.
             if (deviceObjectGuid != Guid.Empty)
             {
-                IOnlineDevice dev = SystemInstances.OnlineMgr.CreateOnlineDevice(deviceObjectGuid);
+                IOnlineDevice dev = AP.Deps.OnlineMgr.CreateOnlineDevice(deviceObjectGuid);
                 if (dev != null)
                 {
                     foreach (NetworkAdapter mac in GetAdapters(dev))
@@ -790,10 +791,10 @@ namespace Evsatro.DiagramEditor.Commands
             CommunicationServices.Instance.GetActiveNetworkConfigurationPLC();
             if (CommunicationServices.Instance.ActiveNetworkConfiguration != null)
             {
-                NetworkConfiguration networkConfiguration = NetworkConfiguration.CreateFromCpu(projectHandle);
+                NetworkConfiguration networkConfiguration = NetworkConfiguration.CreateFromCpu();
                 // -1 means no channel was chosen, so the whole configuration is compared;
                 // otherwise only the chosen channel index is compared.
-                if (BehavioralHooks.SelectedNetLogOnCheck != -1)
+                if (BehavioralHooks.SelectedNetLogOnCheck != NetChannelEnum.NotSelected)
                 {
                     int path = (int)BehavioralHooks.SelectedNetLogOnCheck;
                     NetworkConfiguration netCof = CommunicationServices.Instance.ActiveNetworkConfiguration;
@@ -844,7 +845,7 @@ namespace Evsatro.DiagramEditor.Commands
         {
             IDeviceObject dev = CoDeSysDeviceHelper.GetCpuDevice(SystemInstances.Engine.Projects.PrimaryProject.Handle);
             OnlineCancelEventArgs event_args = new OnlineCancelEventArgs(dev != null ? dev.MetaObject.ObjectGuid : Guid.Empty);
-            IOnlineApplication app = SystemInstances.OnlineMgr.GetApplication(CoDeSysDeviceHelper.ActiveAppObjectGuid);
+            IOnlineApplication app = AP.Deps.OnlineMgr.GetApplication(CoDeSysDeviceHelper.ActiveAppObjectGuid);
             // Logs out first so a cancelled check does not leave the application logged in.
             if (app != null && app.IsLoggedIn)
             {
@@ -858,7 +859,6 @@ namespace Evsatro.DiagramEditor.Commands
 
         /// <summary>
         /// Unsubscribes the event that checks if the IP Address has changed.
-        /// Checks the project compatibility.
         /// Checks if the IP Address has changed.
         /// Check firmware version.
         /// </summary>
@@ -867,10 +867,11 @@ namespace Evsatro.DiagramEditor.Commands
         private static void OnAfterApplicationLogin(object sender, OnlineEventArgs e)
         {
             // Removed first so the checks run only once per login, even if a check throws.
-            SystemInstances.OnlineMgr.AfterApplicationLogin -= OnAfterApplicationLogin;
-            CheckProjectConstraints();
+            // The project's constraints are checked by ProjectConstraintsVerifier when the login compiles.
+            AP.Deps.OnlineMgr.AfterApplicationLogin -= OnAfterApplicationLogin;
             CheckIPAddressChange();            
-            CheckFirmwareVersion();
+            // The verifier tells the user itself when the firmware is too old.
+            AP.Deps.FirmwareVersionVerifier.CheckFirmwareVersion();
         }
 
         /// <summary>
@@ -996,7 +997,7 @@ namespace Evsatro.DiagramEditor.Commands
                             {
                                 // The first variable with a direct address stops the search; one
                                 // error is enough to cancel the login.
-                                ProjectConstraintsVerifier.SingleInstance.NotifyError(redObj.MetaObject.ObjectGuid, Strings.TargetDevice_VariableWithATInRedundantGvlAndRedundantProject);
+                                ProjectConstraintsVerifier.NotifyError(redObj.MetaObject.ObjectGuid, -1, Strings.TargetDevice_VariableWithATInRedundantGvlAndRedundantProject);
                                 needSave = true;
                                 break;
                             }

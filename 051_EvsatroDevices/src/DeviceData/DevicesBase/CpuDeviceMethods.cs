@@ -267,5 +267,30 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         pDataFile.Value = value;
       }
     }
+
+    /// <summary>
+    /// Gets the IP Address of the external Ethernet connector of the CPU.
+    /// </summary>
+    /// <param name="cpu">The CPU.</param>
+    /// <returns>The first ethernet connector IP.</returns>
+    public static string GetFirstEthernetConnectorIP(this ICpuDevice cpu)
+    {
+      foreach (var ethConnector in GetEthernetConnectors(cpu))
+      {
+        string ipAdress = ParameterHelper.ToIPAddress(ParameterHelper.GetConnectorParameter(IPAddressParameterId, ethConnector).Value);
+        System.Net.IPAddress ip;
+        if (System.Net.IPAddress.TryParse(ipAdress, out ip) && !ip.Equals(System.Net.IPAddress.Any) && !ip.Equals(System.Net.IPAddress.Broadcast))
+        {
+          return ipAdress;
+        }
+      }
+
+      return string.Empty;
+    }
+
+    /// <summary>
+    /// Parameter id for the IP address of an Ethernet connector.
+    /// </summary>
+    private const long IPAddressParameterId = 1;
   }
 }
