@@ -205,5 +205,11 @@ namespace CodeBase {
                 return ResourceManager.GetString("PointsVerifier_LimitExceeded", resourceCulture);
             }
         }
+
+        public static string DeviceDataGrid_OutOfRange {
+            get {
+                return ResourceManager.GetString("DeviceDataGrid_OutOfRange", resourceCulture);
+            }
+        }
     }
 }

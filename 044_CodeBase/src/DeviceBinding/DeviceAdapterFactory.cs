@@ -17,6 +17,11 @@ namespace CodeBase.DeviceBinding
             return new DeviceAdapter(deviceBindingTypes);
         }
 
+        public global::DeviceBinding.IDeviceAdapter Create(params Type[] deviceBindingTypes)
+        {
+            return Create((IEnumerable<Type>)deviceBindingTypes);
+        }
+
         public global::DeviceBinding.IDeviceAdapter Create()
         {
             return new DeviceAdapter();

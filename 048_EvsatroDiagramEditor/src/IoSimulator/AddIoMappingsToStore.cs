@@ -314,11 +314,11 @@ namespace Evsatro.DiagramEditor.IoSimulator
                             {
                                 (minValue, maxValue) = IoSimulatorHelper.GetRange(propertyValue);
 
-                                // Any configured channel type other than Off scales to 0..30000 in
-                                // engineering units. Off, or any other enum type, keeps the INT
+                                // Any configured channel type other than NotConfigured scales to 0..30000 in
+                                // engineering units. NotConfigured, or any other enum type, keeps the INT
                                 // defaults.
-                                if (propertyValue is InputTypeEnumNextoXpress && (InputTypeEnumNextoXpress)propertyValue != InputTypeEnumNextoXpress.Off ||
-                                    propertyValue is OutputTypeEnumNextoXpress && (OutputTypeEnumNextoXpress)propertyValue != OutputTypeEnumNextoXpress.Off)
+                                if (propertyValue is InputTypeEnumNextoXpress && (InputTypeEnumNextoXpress)propertyValue != InputTypeEnumNextoXpress.NotConfigured ||
+                                    propertyValue is OutputTypeEnumNextoXpress && (OutputTypeEnumNextoXpress)propertyValue != OutputTypeEnumNextoXpress.NotConfigured)
                                 {
                                     engineeringMinValue = 0;
                                     engineeringMaxValue = 30000;

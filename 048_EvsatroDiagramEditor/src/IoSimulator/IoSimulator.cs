@@ -10,6 +10,7 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Online;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.Devices;
+using ContentAlignment = System.Drawing.ContentAlignment;
 
 namespace Evsatro.DiagramEditor.IoSimulator
 {
@@ -1042,7 +1043,7 @@ namespace Evsatro.DiagramEditor.IoSimulator
                 else
                 {
                     AP.Deps.Engine.MessageService.Error(string.Format(CultureInfo.InvariantCulture, 
-                        CodeBaseUI.Strings.DeviceDataGrid_DataType, e.FormattedValue, typeof(Int32)));
+                        CodeBase.Strings.DeviceDataGrid_DataType, e.FormattedValue, typeof(Int32)));
 
                     e.Cancel = true;
                 }

@@ -38,7 +38,7 @@ namespace Evsatro.DiagramEditor.IoSimulator
         /// </summary>
         private static Type[] temperatureTypes = { typeof(InputTypeRtdEnum), typeof(InputTypeRtdEnumExtended), typeof(InputTypeRtdEnumNextoJet), typeof(InputTypeRtdEnumNextoXpress), typeof(InputTypeThermocopleEnum) };
         private static Object[] notConfiguretedTemperatures = { InputTypeRtdEnum.NotConfigured, InputTypeRtdEnumExtended.NotConfigured, InputTypeRtdEnumNextoJet.NotConfigured, InputTypeRtdEnumNextoXpress.NotConfigured, InputTypeThermocopleEnum.NotConfigured };
-        private static Object[] resistanceTemperatures = { InputTypeRtdEnum.Resistance, InputTypeRtdEnumExtended.Resistance, InputTypeRtdEnumExtended.Resistance2Wire, InputTypeRtdEnumExtended.Resistance3WireCable, InputTypeRtdEnumNextoJet.Resistance, InputTypeRtdEnumNextoJet.Resistance2Wire, InputTypeRtdEnumNextoXpress.Resistance, InputTypeRtdEnumNextoXpress.Resistance2Wire };
+        private static Object[] resistanceTemperatures = { InputTypeRtdEnum.R400, InputTypeRtdEnum.R4000, InputTypeRtdEnumExtended.R400, InputTypeRtdEnumExtended.R4000, InputTypeRtdEnumExtended.R10000, InputTypeRtdEnumNextoJet.R400, InputTypeRtdEnumNextoJet.R4000, InputTypeRtdEnumNextoJet.R10000, InputTypeRtdEnumNextoXpress.R400, InputTypeRtdEnumNextoXpress.R4000 };
         #endregion
 
         #region Private Methods
@@ -102,17 +102,17 @@ namespace Evsatro.DiagramEditor.IoSimulator
         {
             switch (inputTypeEnumReduced)
             {
-                case InputTypeEnumReduced.J200_0_20mA_config:
+                case InputTypeEnumReduced.Current_0_to_p20mA:
                     return (0, 20);
-                case InputTypeEnumReduced.J200_m20_p20mA_config:
+                case InputTypeEnumReduced.Current_n20_to_p20mA:
                     return (-20, 20);
-                case InputTypeEnumReduced.J200_4_20mA_config:
+                case InputTypeEnumReduced.Current_p4_to_p20mA:
                     return (4, 20);
-                case InputTypeEnumReduced.J100_0_10V_config:
+                case InputTypeEnumReduced.Voltage_0_to_p10Vdc:
                     return (0, 10);
-                case InputTypeEnumReduced.J100_m10_p10V_config:
+                case InputTypeEnumReduced.Voltage_n10_to_p10Vdc:
                     return (-10, 10);
-                case InputTypeEnumReduced.V_m5_p5V:
+                case InputTypeEnumReduced.Voltage_n5_to_p5Vdc:
                     return (-5, 5);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -123,13 +123,13 @@ namespace Evsatro.DiagramEditor.IoSimulator
         {
             switch (outputTypeEnum)
             {
-                case OutputTypeEnum.J200_0_10V_config:
+                case OutputTypeEnum.Voltage_0_to_p10Vdc:
                     return (0, 10);
-                case OutputTypeEnum.J200_m10_p10V_config:
+                case OutputTypeEnum.Voltage_n10_to_p10Vdc:
                     return (-10, 10);
-                case OutputTypeEnum.J200_0_20mA_config:
+                case OutputTypeEnum.Current_0_to_p20mA:
                     return (0, 20);
-                case OutputTypeEnum.J200_4_20mA_config:
+                case OutputTypeEnum.Current_p4_to_p20mA:
                     return (4, 20);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -141,10 +141,10 @@ namespace Evsatro.DiagramEditor.IoSimulator
         {
             switch (ioTypeHart)
             {
-                case IOTypeHart.mA_0_20_Config:
+                case IOTypeHart.Current0to20mA:
                     return (0, 20);
-                case IOTypeHart.mA_4_20_Config:
-                case IOTypeHart.J200_4_20mA_Config:
+                case IOTypeHart.Current4to20mA:
+                case IOTypeHart.Current4to20mAHart:
                     return (4, 20);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -155,11 +155,11 @@ namespace Evsatro.DiagramEditor.IoSimulator
         {
             switch (outputTypeEnumNJ6101)
             {
-                case OutputTypeEnumNJ6101.J200_0_10V_CONFIG:
+                case OutputTypeEnumNJ6101.Voltage_0_to_p10Vdc:
                     return (0, 10);
-                case OutputTypeEnumNJ6101.J200_0_20mA_CONFIG:
+                case OutputTypeEnumNJ6101.Current_0_to_p20mA:
                     return (0, 20);
-                case OutputTypeEnumNJ6101.J200_4_20mA_CONFIG:
+                case OutputTypeEnumNJ6101.Current_p4_to_p20mA:
                     return (4, 20);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -171,15 +171,15 @@ namespace Evsatro.DiagramEditor.IoSimulator
             switch (inputTypeEnumNextoJet)
 
             {
-                case InputTypeEnumNextoJet.mA_0_20_Config:
+                case InputTypeEnumNextoJet.Current_0_to_p20mA:
                     return (0, 20);
-                case InputTypeEnumNextoJet.mA_4_20_Config:
+                case InputTypeEnumNextoJet.Current_p4_to_p20mA:
                     return (4, 20);
-                case InputTypeEnumNextoJet.V_0_10_Config:
+                case InputTypeEnumNextoJet.Voltage_0_to_p10Vdc:
                     return (0, 10);
-                case InputTypeEnumNextoJet.V_m10_p10_Config:
+                case InputTypeEnumNextoJet.Voltage_n10_to_p10Vdc:
                     return (-10, 10);
-                case InputTypeEnumNextoJet.V_m5_p5:
+                case InputTypeEnumNextoJet.Voltage_n5_to_p5Vdc:
                     return (-5, 5);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -191,11 +191,11 @@ namespace Evsatro.DiagramEditor.IoSimulator
             switch (outputTypeEnumNextoXpress)
 
             {
-                case OutputTypeEnumNextoXpress.mA_0_20:
+                case OutputTypeEnumNextoXpress.Current_0_to_p20mA:
                     return (0, 20);
-                case OutputTypeEnumNextoXpress.mA_4_20:
+                case OutputTypeEnumNextoXpress.Current_p4_to_p20mA:
                     return (4, 20);
-                case OutputTypeEnumNextoXpress.V_0_10:
+                case OutputTypeEnumNextoXpress.Voltage_0_to_p10Vdc:
                     return (0, 10);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -207,11 +207,11 @@ namespace Evsatro.DiagramEditor.IoSimulator
             switch (inputTypeEnumNextoXpress)
 
             {
-                case InputTypeEnumNextoXpress.mA_0_20:
+                case InputTypeEnumNextoXpress.Current_0_to_p20mA:
                     return (0, 20);
-                case InputTypeEnumNextoXpress.mA_4_20:
+                case InputTypeEnumNextoXpress.Current_p4_to_p20mA:
                     return (4, 20);
-                case InputTypeEnumNextoXpress.V_0_10:
+                case InputTypeEnumNextoXpress.Voltage_0_to_p10Vdc:
                     return (0, 10);
                 default:
                     return (DefaultMinimumValue, DefaultMaximumValue);
@@ -219,12 +219,12 @@ namespace Evsatro.DiagramEditor.IoSimulator
         }
 
         /// <summary>
-        /// The 2-wire resistance type of this enum keeps the full 16-bit range; every other
+        /// The 4000 ohm resistance type of this enum keeps the full 16-bit range; every other
         /// temperature type is read in tenths, so -32768..32767 becomes -3276.8..3276.7.
         /// </summary>
         private static (Double, Double) GetRtdScales(Object ioType)
         {
-            if (ioType is InputTypeRtdEnumNextoXpress inputTypeRtdEnumNextoXpress && inputTypeRtdEnumNextoXpress == InputTypeRtdEnumNextoXpress.Resistance2Wire)
+            if (ioType is InputTypeRtdEnumNextoXpress inputTypeRtdEnumNextoXpress && inputTypeRtdEnumNextoXpress == InputTypeRtdEnumNextoXpress.R4000)
             {
                 return (DefaultMinimumValue, DefaultMaximumValue);
             }
@@ -365,11 +365,11 @@ namespace Evsatro.DiagramEditor.IoSimulator
                 if (temperatureUnit != null)
                 {
 
-                    if (temperatureUnit == TemperatureUnitEnum.Celsius)
+                    if (temperatureUnit == TemperatureUnitEnum.DegreeCelcius)
                     {
                     return " °C";
                     }
-                    if (temperatureUnit == TemperatureUnitEnum.Fahrenheit)
+                    if (temperatureUnit == TemperatureUnitEnum.DegreeFahrenheit)
                     {
                     return " °F";
                     }

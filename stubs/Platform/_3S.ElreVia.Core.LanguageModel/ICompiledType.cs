@@ -6,6 +6,12 @@ namespace _3S.ElreVia.Core.LanguageModel
         TypeClass Class { get; }
     }
 
+    /// <summary>A REFERENCE TO type, of the type it refers to.</summary>
+    public interface IReferenceType : IType
+    {
+        IType Base { get; }
+    }
+
     public interface IArrayType : ICompiledType
     {
         IArrayDimension[] Dimensions { get; }

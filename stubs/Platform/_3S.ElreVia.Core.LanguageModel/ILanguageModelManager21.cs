@@ -19,5 +19,14 @@ namespace _3S.ElreVia.Core.LanguageModel
         IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
 
         void ClearDownloadContext(System.Guid applicationGuid);
+
+        /// <summary>Whether the bytes hold a value of the elementary type.</summary>
+        bool CanConvertRaw(byte[] rawValue, IType type, System.Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>The value of the elementary type the bytes hold, read in the byte order.</summary>
+        object ConvertRaw(byte[] rawValue, IType type, System.Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>The bytes of the value as the elementary type, in the byte order.</summary>
+        byte[] ConvertToRaw(object value, IType type, System.Guid applicationGuid, ByteOrder byteOrder);
     }
 }

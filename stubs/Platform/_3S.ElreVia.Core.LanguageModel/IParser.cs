@@ -5,6 +5,9 @@ namespace _3S.ElreVia.Core.LanguageModel
     {
         /// <summary>Parses one operand: a literal or a variable.</summary>
         IExpression ParseOperand();
+
+        /// <summary>Parses a type declaration.</summary>
+        IType ParseTypeDeclaration();
     }
 
     public interface IParser2 : IParser

@@ -39,6 +39,11 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>Whether the variable is declared with the flag.</summary>
         bool GetFlag(VarFlag flag);
+
+        string Name { get; }
+
+        /// <summary>The initial value's expression; null without one.</summary>
+        IExpression Initial { get; }
     }
 
     public interface IVariable3 : IVariable

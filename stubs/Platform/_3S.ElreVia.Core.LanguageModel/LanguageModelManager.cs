@@ -548,5 +548,79 @@ namespace _3S.ElreVia.Core.LanguageModel
         public void ClearDownloadContext(Guid applicationGuid)
         {
         }
+
+        public bool CanConvertRaw(byte[] rawValue, IType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            int size = RawSize(type);
+            return rawValue != null && size > 0 && rawValue.Length >= size;
+        }
+
+        public object ConvertRaw(byte[] rawValue, IType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            if (!CanConvertRaw(rawValue, type, applicationGuid, byteOrder))
+            {
+                throw new ArgumentException("The bytes hold no value of the type " + type);
+            }
+            byte[] bytes = InMachineOrder(rawValue.Take(RawSize(type)).ToArray(), byteOrder);
+            switch (type.Class)
+            {
+                case TypeClass.Bool: return bytes[0] != 0;
+                case TypeClass.Byte: case TypeClass.USInt: return bytes[0];
+                case TypeClass.SInt: return (sbyte)bytes[0];
+                case TypeClass.Word: case TypeClass.UInt: return BitConverter.ToUInt16(bytes, 0);
+                case TypeClass.Int: return BitConverter.ToInt16(bytes, 0);
+                case TypeClass.DWord: case TypeClass.UDInt: return BitConverter.ToUInt32(bytes, 0);
+                case TypeClass.DInt: return BitConverter.ToInt32(bytes, 0);
+                case TypeClass.LWord: case TypeClass.ULInt: return BitConverter.ToUInt64(bytes, 0);
+                case TypeClass.LInt: return BitConverter.ToInt64(bytes, 0);
+                case TypeClass.Real: return BitConverter.ToSingle(bytes, 0);
+                default: return BitConverter.ToDouble(bytes, 0);
+            }
+        }
+
+        public byte[] ConvertToRaw(object value, IType type, Guid applicationGuid, ByteOrder byteOrder)
+        {
+            IFormatProvider invariant = CultureInfo.InvariantCulture;
+            byte[] bytes;
+            switch (type.Class)
+            {
+                case TypeClass.Bool: bytes = new[] { (byte)(Convert.ToBoolean(value, invariant) ? 1 : 0) }; break;
+                case TypeClass.Byte: case TypeClass.USInt: bytes = new[] { Convert.ToByte(value, invariant) }; break;
+                case TypeClass.SInt: bytes = new[] { (byte)Convert.ToSByte(value, invariant) }; break;
+                case TypeClass.Word: case TypeClass.UInt: bytes = BitConverter.GetBytes(Convert.ToUInt16(value, invariant)); break;
+                case TypeClass.Int: bytes = BitConverter.GetBytes(Convert.ToInt16(value, invariant)); break;
+                case TypeClass.DWord: case TypeClass.UDInt: bytes = BitConverter.GetBytes(Convert.ToUInt32(value, invariant)); break;
+                case TypeClass.DInt: bytes = BitConverter.GetBytes(Convert.ToInt32(value, invariant)); break;
+                case TypeClass.LWord: case TypeClass.ULInt: bytes = BitConverter.GetBytes(Convert.ToUInt64(value, invariant)); break;
+                case TypeClass.LInt: bytes = BitConverter.GetBytes(Convert.ToInt64(value, invariant)); break;
+                case TypeClass.Real: bytes = BitConverter.GetBytes(Convert.ToSingle(value, invariant)); break;
+                case TypeClass.LReal: bytes = BitConverter.GetBytes(Convert.ToDouble(value, invariant)); break;
+                default: throw new ArgumentException("No raw form for the type " + type);
+            }
+            return InMachineOrder(bytes, byteOrder);
+        }
+
+        /// <summary>The size of an elementary type's value; 0 for any other type.</summary>
+        private static int RawSize(IType type)
+        {
+            switch (type?.Class)
+            {
+                case TypeClass.Bool: case TypeClass.Byte: case TypeClass.USInt: case TypeClass.SInt: return 1;
+                case TypeClass.Word: case TypeClass.UInt: case TypeClass.Int: return 2;
+                case TypeClass.DWord: case TypeClass.UDInt: case TypeClass.DInt: case TypeClass.Real: return 4;
+                case TypeClass.LWord: case TypeClass.ULInt: case TypeClass.LInt: case TypeClass.LReal: return 8;
+                default: return 0;
+            }
+        }
+
+        /// <summary>Swaps the bytes between the byte order and this machine's (the swap is its own inverse).</summary>
+        private static byte[] InMachineOrder(byte[] bytes, ByteOrder byteOrder)
+        {
+            if ((byteOrder == ByteOrder.MotorolaWord) == BitConverter.IsLittleEndian)
+            {
+                Array.Reverse(bytes);
+            }
+            return bytes;
+        }
     }
 }

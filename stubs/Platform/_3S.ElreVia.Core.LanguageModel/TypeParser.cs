@@ -25,6 +25,8 @@ namespace _3S.ElreVia.Core.LanguageModel
             return Parse(_text.Trim().TrimEnd(';'));
         }
 
+        IType IParser.ParseTypeDeclaration() => ParseTypeDeclaration();
+
         private static ICompiledType Parse(string text)
         {
             Match array = ArrayType.Match(text);

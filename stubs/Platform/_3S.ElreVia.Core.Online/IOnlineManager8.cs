@@ -34,5 +34,7 @@ namespace _3S.ElreVia.Core.Online
         ApplicationState ApplicationState { get; }
 
         void Logout();
+
+        Guid ApplicationGuid { get; }
     }
 }

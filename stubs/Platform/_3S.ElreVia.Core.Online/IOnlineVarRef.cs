@@ -15,6 +15,9 @@ namespace _3S.ElreVia.Core.Online
 
         object Value { get; }
 
+        /// <summary>The value as the bytes the device holds; null without a value.</summary>
+        byte[] RawValue { get; }
+
         _3S.ElreVia.Core.LanguageModel.IExpression Expression { get; }
 
         void ResumeMonitoring();
@@ -28,7 +31,13 @@ namespace _3S.ElreVia.Core.Online
     {
     }
 
-    public interface IOnlineVarRef6 : IOnlineVarRef2
+    public interface IOnlineVarRef5 : IOnlineVarRef2
+    {
+        /// <summary>Prepares the value given as the bytes the device holds.</summary>
+        void SetPreparedRawValue(byte[] rawValue);
+    }
+
+    public interface IOnlineVarRef6 : IOnlineVarRef5
     {
         /// <summary>What the watch monitors; null for a watch of no expression.</summary>
         IMonitoringExpression GetMonitoringExpression();

@@ -48,6 +48,8 @@ namespace DeviceBinding
     {
         IDeviceAdapter Create(IEnumerable<Type> deviceBindingTypes);
 
+        IDeviceAdapter Create(params Type[] deviceBindingTypes);
+
         /// <summary>An adapter with no binding types yet (they are added with AddDeviceBindType).</summary>
         IDeviceAdapter Create();
 
