@@ -867,8 +867,8 @@ namespace Evsatro.DiagramEditor.Commands
         private static void OnAfterApplicationLogin(object sender, OnlineEventArgs e)
         {
             // Removed first so the checks run only once per login, even if a check throws.
-            // The project's constraints are checked by ProjectConstraintsVerifier when the login compiles.
             AP.Deps.OnlineMgr.AfterApplicationLogin -= OnAfterApplicationLogin;
+            // The project's constraints are checked by ProjectConstraintsVerifier when the login compiles.
             CheckIPAddressChange();            
             // The verifier tells the user itself when the firmware is too old.
             AP.Deps.FirmwareVersionVerifier.CheckFirmwareVersion();
