@@ -36,5 +36,8 @@ namespace CodeBase.Guids
 
         /// <summary>The host's factory of data unit types.</summary>
         public static readonly Guid DutObjectFactoryGuid = new Guid("{661FEE33-9787-4975-9672-A21A5E4D3FB2}");
+
+        /// <summary>The I/O simulator's view factory (048 IoSimulatorFactory).</summary>
+        public static readonly Guid IoSimulatorFactoryGuid = new Guid("{66b547da-9423-4344-ae77-c870ec942f44}");
     }
 }

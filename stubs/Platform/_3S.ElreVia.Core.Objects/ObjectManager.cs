@@ -120,6 +120,7 @@ namespace _3S.ElreVia.Core.Objects
             ObjectModificationRequested?.Invoke(this, request);
             ThrowIfCancelled(request);
             var metaObject = new MetaObject(stub, true);
+            _objectsToModify.Add((projectHandle, objectGuid));
             // The object taken for modification is handed that meta object, to be saved through it.
             HandMetaObject(stub, metaObject);
             return metaObject;
@@ -193,6 +194,7 @@ namespace _3S.ElreVia.Core.Objects
             {
                 throw new InvalidOperationException("The object " + metaObject.Name + " was not taken for modification.");
             }
+            _objectsToModify.Remove((metaObject.ProjectHandle, metaObject.ObjectGuid));
             Changed(metaObject.ProjectHandle);
             HandMetaObject(Get(metaObject.ProjectHandle, metaObject.ObjectGuid), new MetaObject(Get(metaObject.ProjectHandle, metaObject.ObjectGuid), false));
             ObjectModified?.Invoke(metaObject);

@@ -32,5 +32,9 @@ namespace _3S.ElreVia.Core.Online
         IOnlineDevice OnlineDevice { get; }
 
         ApplicationState ApplicationState { get; }
+
+        void Logout();
+
+        Guid ApplicationGuid { get; }
     }
 }
