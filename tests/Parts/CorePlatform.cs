@@ -32,6 +32,8 @@ namespace Tests.Parts
                 // The program's start sets up the product in the program's folder (its OEM file, which
                 // the device categories read), the folder above the tests.
                 CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)));
+                // Then its OEM customization (the product's name, which a project's profile must fit to open).
+                MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
                 // The plug-ins are the assemblies beside the tests, wherever the runner's base
                 // directory is.
                 var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };

@@ -11,10 +11,10 @@ namespace CodeObject
     /// </summary>
     public static class Devicer
     {
-        /// <summary>The identification of the device the stub stands for; null for other objects.</summary>
+        /// <summary>The identification of the device the stub stands for; null for other objects and for no stub.</summary>
         public static IDeviceIdentification GetDeviceIdentification(this IMetaObjectStub stub)
         {
-            return stub.To<IDeviceObject>()?.DeviceIdentification;
+            return stub?.To<IDeviceObject>()?.DeviceIdentification;
         }
 
         /// <summary>The device type of the host's programmable controllers.</summary>

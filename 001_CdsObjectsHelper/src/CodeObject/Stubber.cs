@@ -22,7 +22,8 @@ namespace CodeObject
             return objectMgr.ExistsObject(projectHandle, objectGuid) ? objectMgr.GetMetaObjectStub(projectHandle, objectGuid) : null;
         }
 
-        public static IMetaObjectStub ToStub(IPSNode node) => ToStub(node.ProjectHandle, node.ObjectGuid);
+        /// <summary>Null for no node (a top-level node's parent).</summary>
+        public static IMetaObjectStub ToStub(IPSNode node) => node == null ? null : ToStub(node.ProjectHandle, node.ObjectGuid);
 
         /// <summary>The stub of the object's meta object; null for an object outside the object manager.</summary>
         public static IMetaObjectStub ToStub(this IObject obj) => obj?.MetaObject == null ? null : ToStub(obj.MetaObject.ProjectHandle, obj.MetaObject.ObjectGuid);
