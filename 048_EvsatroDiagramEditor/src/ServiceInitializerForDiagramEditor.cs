@@ -1,6 +1,6 @@
 using Evsatro.DiagramEditor.CpuConnectors;
 using Evsatro.DiagramEditor.Licensing;
-using Evsatro.DiagramEditor.Licensing.Verifications;
+// using Evsatro.DiagramEditor.Licensing.Verifications; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.MastertoolConnector;
 using Evsatro.DiagramEditor.MastertoolConnector.Services;
 using Evsatro.DiagramEditor.NextoFeatures;
@@ -9,19 +9,19 @@ using Evsatro.DiagramEditor.ProjectUpdate.Actions;
 using Evsatro.DiagramEditor.ProjectUpdate.Confirmations;
 using Evsatro.DiagramEditor.ProjectUpdate.Services;
 using Evsatro.DiagramEditor.Services.ConfigurationTask;
-using Evsatro.DiagramEditor.Services.CpuModuleTypeProvider;
+// using Evsatro.DiagramEditor.Services.CpuModuleTypeProvider; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.Services.Mastertool.Versions;
 using Evsatro.DiagramEditor.Specials.SpecialVariables.Actions;
 using Evsatro.DiagramEditor.TargetProfile.Actions;
-using Evsatro.DiagramEditor.TargetProfile.Services;
+// using Evsatro.DiagramEditor.TargetProfile.Services; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.Verifications.ConfigurationTask;
 using Evsatro.DiagramEditor.Verifications.COM;
-using Evsatro.DiagramEditor.Verifications.EthernetExpansions;
+// using Evsatro.DiagramEditor.Verifications.EthernetExpansions; declared only by NX5001Verifiers.cs, which stays out.
 using Evsatro.DiagramEditor.Verifications.ProfibusExpansions;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies;
 using Evsatro.DiagramEditor.VickieDevices;
-using Evsatro.DiagramEditor.VickieDevices.Services;
+// using Evsatro.DiagramEditor.VickieDevices.Services; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.Wizard;
 using Evsatro.DiagramEditor.Wizard.Actions;
 using Evsatro.DiagramEditor.Wizard.Programs;
@@ -35,8 +35,8 @@ using Evsatro.DiagramEditor.Wizard.Tasks;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using DependencyInjection;
-using _3S.ElreVia.DeviceObject.Managers;
-using _3S.ElreVia.DeviceObject.Managers.FilterService.Device;
+// using _3S.ElreVia.DeviceObject.Managers; no file declares this namespace and nothing below is taken from it.
+// using _3S.ElreVia.DeviceObject.Managers.FilterService.Device; no file declares this namespace and nothing below is taken from it.
 using NextoSet;
 using ILocalTargetSettings = Evsatro.DiagramEditor.ILocalTargetSettings;
 
@@ -62,13 +62,13 @@ namespace Evsatro.DiagramEditor
                 .AddAs<NextoSystem.LanguageModel.Actions.IAfterGenerateCodeNextoSystemAction>()
                     .Service<VerifySoftwareMetrics>()
                 .AddAs<NextoSystem.LanguageModel.Actions.IBeforeCompileNextoSystemAction>()
-                    .Service<VerifyCpuForLicense>()
-                    .Service<VerifyCpuRedundancyForLicense>()
-                    .Service<VerifyRedundancyHalfClusterForLicense>()
+                    // .Service<VerifyCpuForLicense>() (left out: no file holds this class)
+                    // .Service<VerifyCpuRedundancyForLicense>() (left out: no file holds this class)
+                    // .Service<VerifyRedundancyHalfClusterForLicense>() (left out: no file holds this class)
                     .Service<VerifySerialParameters>()
                     .Service<VerifyMinimalPriority>()
-                    .Service<VerifyEthernetExpansionCount>()
-                    .Service<VerifyEthernetExpansionForLicense>()
+                    // .Service<VerifyEthernetExpansionCount>() (left out: its file NX5001Verifiers.cs holds BaudRateVerifier, whose VerifyBeforeCompile no file gives)
+                    // .Service<VerifyEthernetExpansionForLicense>() (left out: its file NX5001Verifiers.cs holds BaudRateVerifier, whose VerifyBeforeCompile no file gives)
                     .Service<VerifyProfibusExpansionForLicense>()
                 .AddAs<NextoSystem.CpuConnectors.INextoCpuModuleTypeProvider>()
                     .Service<ProvideNextoCpuModuleTypeForNextoVickie>()
@@ -124,9 +124,9 @@ namespace Evsatro.DiagramEditor
                     .Service<VerifyComplexFieldbusDevicesStrategy>()
                     .Service<VerifyComplexFieldbusSubDevicesStrategy>()
                     .Service<VerifyNonComplexFieldbusDevicesStrategy>()
-                    .Service<VerifyComunicationTagsStrategy>()
+                    // .Service<VerifyComunicationTagsStrategy>() (left out: it reads the host symbol configuration through its private types, which the stand-in has not)
                     .Service<VerifyIoChannelsStrategy>()
-                    .Service<VerifyVisualizationTagsStrategy>()
+                    // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
                 .Add<IPouServiceProvider, PouServiceProvider>()
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>();
 
@@ -138,14 +138,16 @@ namespace Evsatro.DiagramEditor
                 .Add<INextoFeature, NextoFeature>()
                 .Add<ITargetWizardRedundancyInfo, TargetWizardRedundancyInfo>()
                 .Add<IUpdateSpecialVariables, UpdateSpecialVariables>()
-                .Add<INextoCpuMastertoolConnectorResolver, NextoCpuMastertoolConnectorResolver>()
-                .Add<INextoBusMastertoolConnectorResolver, NextoBusMastertoolConnectorResolver>()
+                // .Add<INextoCpuMastertoolConnectorResolver, NextoCpuMastertoolConnectorResolver>() (left out: no file holds this class)
+                // .Add<INextoBusMastertoolConnectorResolver, NextoBusMastertoolConnectorResolver>() (left out: no file holds this class)
                 .Add<IGetTargetProfileKind, GetTargetProfileKind>()
                 .Add<IGetTargetProfileName, GetTargetProfileName>()
                 .Add<IResolveMainPrgCode, ResolveMainPrgCode>()
                 .Add<ITargetProfileFromXml, TargetProfileFromXml>()
                 .Add<ITargetProfileValue, TargetProfileValue>()
                 .Add<IUpdateTargetProfile, UpdateTargetProfile>()
+                .Add<NextoSystem.Services.IRedundancyState, NextoSystem.Services.RedundancyState>()
+                .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
                 .AddAs<ITasksCreator>().Service<TasksCreatorForNexto>();
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
@@ -157,7 +159,7 @@ namespace Evsatro.DiagramEditor
                 .Add<IIsMainRackSupportHotSwapFrom, IsMainRackSupportHotSwapFrom>()
                 .Add<ILicenseFeatures>(_ => AP.Deps.LicenseFeatures)
                 .Add<ILocalTargetSettings>(_ => AP.Deps.LocalTargetSettings)
-                .Add<IMastertoolConnectorManager, MastertoolConnectorManager>()
+                // .Add<IMastertoolConnectorManager, MastertoolConnectorManager>() (left out: no file holds this class)
                 .Add<IOemCommonFeatures>(_ => AP.Deps.OemFeatures)
                 .Add<INextoRackModelsProvider>(_ => AP.Deps.NextoRackModelsProvider)
                 .Add<INextoProfilesProvider>(_ => AP.Deps.NextoProfilesProvider)

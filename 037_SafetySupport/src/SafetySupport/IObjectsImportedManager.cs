@@ -129,5 +129,10 @@ namespace SafetySupport
         /// </para>
         /// </remarks>
         IMetaObject GetObjectToModify(IMetaObject metaObject);
+
+        /// <summary>
+        /// Deletes the imported safety objects from the project.
+        /// </summary>
+        void DeleteSafetyObjectsImported();
     }
 }

@@ -2,7 +2,7 @@ using CdsObjectsHelper.Editors;
 using CdsObjectsHelper.Objects;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Online;
-using _3S.ElreVia.Engine;
+// using _3S.ElreVia.Engine; no file declares this namespace and nothing here is taken from it.
 using NextoSystem.ProjectUpdate.Actions;
 using NextoSystem.Wizard.Actions;
 

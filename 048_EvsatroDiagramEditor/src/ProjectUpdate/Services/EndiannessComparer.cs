@@ -21,13 +21,13 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Services
         private readonly IFinder finder;
         private readonly IGetNewestDeviceDescription getNewestDeviceDescription;
         private readonly ILocalTargetSettings localTargetSettings;
-        private readonly ITargetUpdateCache targetUpdateCache;
+        private readonly ICacheManager targetUpdateCache;
 
         public EndiannessComparer(
             IFinder finder,
             IGetNewestDeviceDescription getNewestDeviceDescription,
             ILocalTargetSettings localTargetSettings,
-            ITargetUpdateCache targetUpdateCache)
+            ICacheManager targetUpdateCache)
         {
             CommunityToolkit.Diagnostics.Guard.IsNotNull(finder, nameof(finder));
             CommunityToolkit.Diagnostics.Guard.IsNotNull(getNewestDeviceDescription, nameof(getNewestDeviceDescription));
@@ -47,7 +47,7 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Services
         public bool HasEndiannessChanged()
         {
             Guid originalCpuGuid = this.finder.PlcDeviceRef.ObjectGuid;
-            var originalDevicedId = this.targetUpdateCache.GetObjectAs<IDeviceObject>(originalCpuGuid)?.DeviceIdentification;
+            var originalDevicedId = (this.targetUpdateCache.GetObject(originalCpuGuid)?.Object as IDeviceObject)?.DeviceIdentification;
             var currentDeviceId = this.finder.PlcDeviceIdentification;
 
             // With no original or no current identification there is nothing to compare, so no

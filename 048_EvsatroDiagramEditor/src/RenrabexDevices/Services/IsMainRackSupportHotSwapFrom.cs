@@ -4,7 +4,7 @@ namespace Evsatro.DiagramEditor.RenrabexDevices.Services
 
     using _3S.ElreVia.Core.Objects;
 
-    using AP;
+    using static AP;
 
     using Evsatro.Devices;
     using Evsatro.Devices.DeviceData;

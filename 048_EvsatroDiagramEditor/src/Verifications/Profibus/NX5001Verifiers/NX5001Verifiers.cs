@@ -296,6 +296,7 @@ namespace Evsatro.DiagramEditor.Verifications.EthernetExpansions
   using System.Linq;
   using Evsatro.DiagramEditor.VickieDevices;
   using Evsatro.Devices.ShapeControllers.Modules;
+  using Evsatro.Devices;
 
   /// <summary>
   /// Errors on the CPU when NX5000 modules are present but the licence disallows Ethernet
