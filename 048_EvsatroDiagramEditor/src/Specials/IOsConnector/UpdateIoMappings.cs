@@ -33,6 +33,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
     using _3S.ElreVia.GVLObject;
     using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.Verifiers;
     using Evsatro.Forms.Util;
+    using AP = Evsatro.DiagramEditor.AP;
 
     [SystemInterface("Evsatro.DiagramEditor.Specials.IOsConnector.UpdateIoMappings")]
     [TypeGuid("89042049-090D-47B5-8136-B45033665584")]
@@ -128,10 +129,10 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                     var lastIndex = fastInputsConfiguration.Count;
                     if (variableIndex < lastIndex)
                     {
-                        // True for any fast-input mode other than None, Counter4X or the two
+                        // True for any fast-input mode other than DigitalInput, CounterQuadrature4x or the two
                         // Counter2X channels, so counter modes that are not 4X or 2X always get
                         // their struct mapped.
-                        var isCounter4XOrHsCounter = fastInputsConfiguration[variableIndex] != FastInputConfiguration.None && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter4X && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelA && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelB;
+                        var isCounter4XOrHsCounter = fastInputsConfiguration[variableIndex] != FastInputConfiguration.DigitalInput && fastInputsConfiguration[variableIndex] != FastInputConfiguration.CounterQuadrature4x && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelA && fastInputsConfiguration[variableIndex] != FastInputConfiguration.Counter2XChannelB;
 
                         // Tells whether the input three places back uses three inputs, which means
                         // the slot directly before this one belongs to that block and not to a
@@ -160,7 +161,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                 {
                     // The VFO/PWM and PTO indexes are not checked against the fast-output count,
                     // so an index at or past the end throws ArgumentOutOfRangeException.
-                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.VariableFrequency;
+                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.VfoPwm;
                 }
             }
             else if (isPtoVariable)
@@ -168,7 +169,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                 var variableIndex = -1;
                 if (int.TryParse(variableName.Replace(IoStructsItems.Pto, string.Empty), out variableIndex) && variableIndex >= 0)
                 {
-                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.PulseTrain;
+                    return fastOutputsConfiguration[variableIndex] == FastOutputConfiguration.Pto;
                 }
             }
 
@@ -346,7 +347,7 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                     // one exists, and otherwise straight under the application.
                     var systemGVLsFolder = projectStructure.GetNodes().Where(node => node.IsFolder && node.GetName(false) == "SystemGVLs").FirstOrDefault();
                     var parentNode = systemGVLsFolder ?? projectStructure;
-                    gvlObject = (IGVLObject)GvlHelper.CreateGvl(gvlGuid, gvlName, parentNode).GetObject(true);
+                    gvlObject = (IGVLObject)CodeBase.Gvl.GvlHelper.CreateGvl(gvlGuid, gvlName, parentNode).GetObject(true);
                     gvlObject.MetaObject.AddProperty(AP.Deps.PreventObjectModification.CreateModificationProperty(DeletePreventionOption));
 
                     AP.Deps.PreventObjectModification.Add(typeof(IGVLObject), DeletePreventionOption, IsIntegratedIoGvl);
@@ -690,6 +691,87 @@ namespace Evsatro.DiagramEditor.Specials.IOsConnector
                 this._declarations.Add(parts);
             }
             #endregion
+
+            /// <summary>
+            /// Adds below the structured tags a direct tag of each I/O mapping of the integrated I/O
+            /// (the bindings its defaults hold), a reference to that point's member of its structure,
+            /// as the integrated I/O GVL declares them.
+            /// </summary>
+            public void AddDirectTags(IProject project)
+            {
+                this.AddNewLine();
+                this.AddCommentary("Direct tags for I/O points");
+                foreach (var parts in this._declarations.ToArray())
+                {
+                    if (parts.Length == VariablePartsLength)
+                    {
+                        var type = parts[1];
+                        if (type.StartsWith("T_DIGITAL_INPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsDigitalInputsQuery, parts[0], "I");
+                        }
+                        else if (type.StartsWith("T_DIGITAL_OUTPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsDigitalOutputsQuery, parts[0], "Q");
+                        }
+                        else if (type.StartsWith("T_ANALOG_INPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsAnalogInputsQuery, parts[0], "AI");
+                        }
+                        else if (type.StartsWith("T_ANALOG_OUTPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsAnalogOutputsQuery, parts[0], "AO");
+                        }
+                        else if (type.StartsWith("T_RTD_INPUTS", StringComparison.Ordinal))
+                        {
+                            this.AddDirectTags(_integratedIoGvl.DeviceBindingsRtdInputsQuery, parts[0], "RI");
+                        }
+                    }
+                }
+            }
+
+            private void AddDirectTags(IEnumerable<CodeBase.DeviceBinding.IDeviceBinding> deviceBindings, string structureName, string member)
+            {
+                if (deviceBindings == null)
+                {
+                    return;
+                }
+
+                foreach (var deviceBinding in deviceBindings)
+                {
+                    switch (deviceBinding)
+                    {
+                        case CommonIoMappingsDigitalInputsBinding b:
+                            this.AddDirectTag(structureName, member, !(b is NX3003IoMappingsDigitalInputsBinding), b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsDigitalOutputsBinding b:
+                            this.AddDirectTag(structureName, member, !(b is NX3003IoMappingsDigitalOutputsBinding), b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsAnalogInputsBinding b:
+                            this.AddDirectTag(structureName, member, true, b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsAnalogOutputsBinding b:
+                            this.AddDirectTag(structureName, member, true, b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                        case CommonIoMappingsRtdInputsBinding b:
+                            this.AddDirectTag(structureName, member, true, b.Index, b.VariableName, b.DataType, b.Description);
+                            break;
+                    }
+                }
+
+                this.AddNewLine();
+            }
+
+            /// <summary>
+            /// The member's number is the index in octal digits (a digital point of an NX3003 keeps it
+            /// decimal); a digital member has two digits at least, e.g. index 9 gives "I11".
+            /// </summary>
+            private void AddDirectTag(string structureName, string member, bool octalIndex, int index, string variableName, string dataType, string description)
+            {
+                var number = octalIndex ? int.Parse(Convert.ToString(index, 8), CultureInfo.InvariantCulture) : index;
+                var initialValue = string.Format(CultureInfo.InvariantCulture, member.Length == 1 ? "{0}.{1}{2:D2}" : "{0}.{1}{2}", structureName, member, number);
+                this.AddVariable(variableName, "REFERENCE TO " + dataType, initialValue, string.IsNullOrEmpty(description) ? null : description);
+            }
         }
         private static class IoStructsItems
         {
