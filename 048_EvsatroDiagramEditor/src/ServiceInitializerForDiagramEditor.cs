@@ -21,7 +21,7 @@ using Evsatro.DiagramEditor.Verifications.ProfibusExpansions;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies;
 using Evsatro.DiagramEditor.VickieDevices;
-// using Evsatro.DiagramEditor.VickieDevices.Services; no file declares this namespace and nothing below is taken from it.
+using Evsatro.DiagramEditor.RenrabexDevices.Services;
 using Evsatro.DiagramEditor.Wizard;
 using Evsatro.DiagramEditor.Wizard.Actions;
 using Evsatro.DiagramEditor.Wizard.Programs;
@@ -31,7 +31,7 @@ using Evsatro.DiagramEditor.Wizard.Services.Profile;
 using Evsatro.DiagramEditor.Wizard.Services.Rack;
 using Evsatro.DiagramEditor.Wizard.TargetProfile;
 using Evsatro.DiagramEditor.Wizard.TargetProfile.Services;
-using Evsatro.DiagramEditor.Wizard.Tasks;
+// using Evsatro.DiagramEditor.Wizard.Tasks; declared only by TasksCreatorForNexto.cs, which stays out.
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using DependencyInjection;
@@ -86,7 +86,7 @@ namespace Evsatro.DiagramEditor
                     .Service<ConfigureHotswap>()
                     .Service<ConfigureRedundancyInWizard>()
                     .Service<ConfigureStopResetBehavior>()
-                    .Service<ConfigureStorageOptions>()
+                    // .Service<ConfigureStorageOptions>() (left out: no file holds the OptionStorageHelper it uses)
                     .Service<CreateCommonGvls>()
                     .Service<CreateDiagnosticGvls>()
                     .Service<CreateIoQualitiesGvl>()
@@ -109,7 +109,7 @@ namespace Evsatro.DiagramEditor
                 .AddAs<NextoSystem.ProjectUpdate.INextoSystemTargetUpdateConfirmation>()
                     .Service<ConfirmMissingConnectors>()
                     .Service<ConfirmProfibusHeadsVersion>()
-                    .Service<ConfirmSafetyDeletion>()
+                    .Service<ProjectUpdate.Confirmations.ConfirmSafetyDeletion>()
                 .AddAs<Wizard.TargetProfile.ITargetProfileAction>()
                     .Service<UpdateCompleteAccessParameter>()
                     .Service<UpdateConfigurationTaskForProfile>()
@@ -125,9 +125,9 @@ namespace Evsatro.DiagramEditor
                     .Service<VerifyComplexFieldbusSubDevicesStrategy>()
                     .Service<VerifyNonComplexFieldbusDevicesStrategy>()
                     // .Service<VerifyComunicationTagsStrategy>() (left out: it reads the host symbol configuration through its private types, which the stand-in has not)
-                    .Service<VerifyIoChannelsStrategy>()
+                    // .Service<VerifyIoChannelsStrategy>() (left out: it reads the host device object's task mappings, which the stand-in has not)
                     // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
-                .Add<IPouServiceProvider, PouServiceProvider>()
+                // .Add<IPouServiceProvider, PouServiceProvider>() (left out: it takes its services from ProjectProgramming, which is not in the build)
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>();
 
             // These are resolved once per scope, so services that depend on them within one scope
@@ -146,9 +146,9 @@ namespace Evsatro.DiagramEditor
                 .Add<ITargetProfileFromXml, TargetProfileFromXml>()
                 .Add<ITargetProfileValue, TargetProfileValue>()
                 .Add<IUpdateTargetProfile, UpdateTargetProfile>()
+                // .AddAs<TargetWizard.Tasks.ITasksCreator>().Service<TasksCreatorForNexto>() (left out: it reads editors from the Nexto finder, which gives none)
                 .Add<NextoSystem.Services.IRedundancyState, NextoSystem.Services.RedundancyState>()
-                .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
-                .AddAs<ITasksCreator>().Service<TasksCreatorForNexto>();
+                .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>();
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.

@@ -42,7 +42,7 @@ namespace ProjectUpdate
         IUpdateContext context = contextFactory.Create();
         // Status is set only after the context is created, so a failure in Create leaves the flags
         // to the finally reset.
-        UpdateProjectActiveApplication.SetStatus(true, context.IsNoUI, context.NewPlcDescription);
+        UpdateProjectActiveApplication.SetStatus(true, context.IsNoUI, context.NewPlcDescription, context.NewProfileName);
 
         ExecuteActions(queueManager.GetFirstActions(), context);
 

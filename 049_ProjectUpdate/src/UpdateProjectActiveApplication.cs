@@ -44,6 +44,8 @@ namespace ProjectUpdate
 
     internal static _3S.ElreVia.DeviceObject.IDeviceDescription NewPlcDescription { get; set; }
 
+    internal static string NewProfileName { get; set; }
+
     /// <summary>
     /// Shown in the main menu only, never in a context menu.
     /// </summary>
@@ -79,11 +81,12 @@ namespace ProjectUpdate
     {
     }
 
-    public static void SetStatus(bool isExecuting, bool isNoUI, _3S.ElreVia.DeviceObject.IDeviceDescription newPlcDescription = null)
+    public static void SetStatus(bool isExecuting, bool isNoUI, _3S.ElreVia.DeviceObject.IDeviceDescription newPlcDescription = null, string newProfileName = null)
     {
       IsExecuting = isExecuting;
       IsNoUiExecuting = isNoUI;
       NewPlcDescription = newPlcDescription;
+      NewProfileName = newProfileName;
     }
 
     /// <summary>

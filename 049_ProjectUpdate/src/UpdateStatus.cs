@@ -11,5 +11,6 @@ namespace ProjectUpdate
         public bool IsExecuting => UpdateProjectActiveApplication.IsExecuting;
         public bool IsNoUiExecuting => UpdateProjectActiveApplication.IsNoUiExecuting;
         public _3S.ElreVia.DeviceObject.IDeviceDescription NewPlcDescription => UpdateProjectActiveApplication.NewPlcDescription;
+        public string NewProfileName => UpdateProjectActiveApplication.NewProfileName;
     }
 }

@@ -14,5 +14,7 @@ namespace CdsObjectsHelper.Devices
         public IDeviceIdentification GetDeviceIdentification(IMetaObjectStub stub) => CodeObject.Devicer.GetDeviceIdentification(stub);
 
         public bool IsDevice(IDeviceIdentification deviceIdentification, int type, params string[] ids) => CodeObject.Devicer.IsDevice(deviceIdentification, type, ids);
+
+        public bool IsDevice(IMetaObjectStub stub, int type, params string[] ids) => CodeObject.Devicer.IsDevice(stub, type, ids);
     }
 }

@@ -8,5 +8,7 @@ namespace CdsObjectsHelper.Devices
         IDeviceIdentification GetDeviceIdentification(IMetaObjectStub stub);
 
         bool IsDevice(IDeviceIdentification deviceIdentification, int type, params string[] ids);
+
+        bool IsDevice(IMetaObjectStub stub, int type, params string[] ids);
     }
 }

@@ -59,6 +59,12 @@ namespace CdsObjectsHelper.Editors
             return element;
         }
 
+        public IParameter GetParameter(long parameterId, bool isToModify)
+        {
+            var connector = GetConnector(isToModify);
+            return connector != null && connector.HostParameterSet.Contains(parameterId) ? connector.HostParameterSet.GetParameter(parameterId) : null;
+        }
+
         private IParameter GetParameter(long parameterId)
         {
             var connector = GetConnector(true);

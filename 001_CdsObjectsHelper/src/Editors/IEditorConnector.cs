@@ -19,5 +19,11 @@ namespace CdsObjectsHelper.Editors
 
         /// <summary>The parameter's data element at the path of sub-element names joined by "/"; null if it is missing.</summary>
         IDataElement GetDataElement(long parameterId, string path, bool isToModify);
+
+        /// <summary>
+        /// Gets the connector's parameter with the given id, or null when the connector or the
+        /// parameter is missing.
+        /// </summary>
+        IParameter GetParameter(long parameterId, bool isToModify);
     }
 }

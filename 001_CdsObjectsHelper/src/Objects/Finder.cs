@@ -136,5 +136,7 @@ namespace CdsObjectsHelper.Objects
             => GetField(ref field, () => initField(ReferenceStub));
 
         public CodeObject.ObjectRef PlcDeviceRef => CodeObject.ObjectRef.ToObjectRef(PlcDeviceStub);
+
+        public CodeObject.ObjectRef ApplicationRef => CodeObject.ObjectRef.ToObjectRef(ApplicationStub);
     }
 }

@@ -39,5 +39,7 @@ namespace CdsObjectsHelper.Objects
         IEnumerable<IMetaObjectStub> GetPlcObjects();
 
         CodeObject.ObjectRef PlcDeviceRef { get; }
+
+        CodeObject.ObjectRef ApplicationRef { get; }
     }
 }

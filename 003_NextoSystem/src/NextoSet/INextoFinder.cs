@@ -24,6 +24,8 @@ namespace NextoSet {
 
     /// <summary>The editor of the controller (target) device.</summary>
     IEditorDevice GetTargetDeviceEditor();
+
+    IEditorDevice GetBusDeviceEditor();
   }
 
   /// <summary>

@@ -32,6 +32,10 @@ namespace NextoSet {
     public IEditorDevice GetTargetDeviceEditor() {
       return editorHelper.CreateEditorDevice(finder.PlcDeviceStub);
     }
+
+    public IEditorDevice GetBusDeviceEditor() {
+      return editorHelper.CreateEditorDevice(NextoSet.GetBusDeviceFrom(finder.PlcDeviceStub));
+    }
   }
 
   /// <summary>

@@ -36,5 +36,15 @@ namespace CodeBase.Guids
 
         /// <summary>The host's factory of data unit types.</summary>
         public static readonly Guid DutObjectFactoryGuid = new Guid("{661FEE33-9787-4975-9672-A21A5E4D3FB2}");
+
+        /// <summary>
+        /// The TypeGuid of 048's bill of materials object factory.
+        /// </summary>
+        public static readonly Guid BillMaterialsObjectFactoryGuid = new Guid("{232ebfc8-17c5-430f-9cfd-d934f1e7a82a}");
+
+        /// <summary>
+        /// The TypeGuid of 048's configuration and consumption object factory.
+        /// </summary>
+        public static readonly Guid ConfigAndConsumptionObjectFactoryGuid = new Guid("{88D86CEE-1B69-44FF-A5BF-87A6907009D2}");
     }
 }

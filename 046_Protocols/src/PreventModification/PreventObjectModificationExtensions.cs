@@ -20,5 +20,19 @@ namespace Protocols.PreventModification
                 preventModification.Resume(stub.ObjectGuid);
             }
         }
+
+        /// <summary>Runs the action on the object, its guard suspended while the action runs.</summary>
+        public static void RunWithPreventModificationSuppressed(this IPreventObjectModification preventModification, System.Action<IMetaObjectStub> action, IMetaObjectStub stub)
+        {
+            preventModification.Suspend(stub.ObjectGuid);
+            try
+            {
+                action(stub);
+            }
+            finally
+            {
+                preventModification.Resume(stub.ObjectGuid);
+            }
+        }
     }
 }

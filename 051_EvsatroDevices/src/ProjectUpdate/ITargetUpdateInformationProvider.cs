@@ -15,5 +15,10 @@ namespace ProjectUpdate
         /// The description of the controller the running update moves the project to.
         /// </summary>
         IDeviceDescription NewPlcDescription { get; }
+
+        /// <summary>
+        /// The name of the profile the running update gives the project.
+        /// </summary>
+        string NewProfileName { get; }
     }
 }

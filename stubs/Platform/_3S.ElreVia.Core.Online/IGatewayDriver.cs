@@ -10,4 +10,8 @@ namespace _3S.ElreVia.Core.Online
 
         IGatewayParams CreateParams();
     }
+
+    public interface IGatewayDriver2 : IGatewayDriver
+    {
+    }
 }

@@ -20,6 +20,8 @@ namespace _3S.ElreVia.Core.Online
 
         IGatewayDriver[] GetGatewayDrivers();
 
+        IGatewayDriver GetGatewayDriver(Guid driverGuid);
+
         IGateway AddGateway(string name, Guid driverGuid, IGatewayParams driverParameters);
 
         void RemoveGateway(Guid gatewayGuid);

@@ -15,6 +15,8 @@ namespace _3S.ElreVia.Core.Online
 
         public IGatewayDriver[] GetGatewayDrivers() => GatewayDrivers.ToArray();
 
+        public IGatewayDriver GetGatewayDriver(Guid driverGuid) => GatewayDrivers.FirstOrDefault(driver => driver.DriverGuid == driverGuid);
+
         public IGateway AddGateway(string name, Guid driverGuid, IGatewayParams driverParameters)
         {
             var gateway = new Gateway { Name = name, DriverGuid = driverGuid };

@@ -69,11 +69,7 @@ namespace _3S.ElreVia.DeviceObject
         bool IsUnion { get; }
     }
 
-    public interface IDataElement6 : IDataElement5
-    {
-    }
-
-    public interface IDataElement8 : IDataElement6
+    public interface IDataElement8 : IDataElement5
     {
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch(bool bClientControlled);
     }

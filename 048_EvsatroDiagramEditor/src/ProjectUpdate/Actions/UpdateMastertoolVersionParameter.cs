@@ -48,7 +48,7 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Actions
             
             int mastertoolConnectorId = this.getMastertoolConnectorId.Execute(cpu);
             
-            IEditorDeviceConnector mastertoolConnector = cpu.CreateEditorConnector(mastertoolConnectorId);
+            IEditorConnector mastertoolConnector = cpu.CreateEditorConnector(mastertoolConnectorId);
             // CPUs whose connector lacks this parameter are skipped without change.
             if (mastertoolConnector.GetParameter(ParameterId, false) == null)
             {
@@ -56,7 +56,7 @@ namespace Evsatro.DiagramEditor.ProjectUpdate.Actions
             }
 
             // A second editor connector is created for the same id and used for the writes.
-            IEditorDeviceConnector connector = cpu.CreateEditorConnector(mastertoolConnectorId);
+            IEditorConnector connector = cpu.CreateEditorConnector(mastertoolConnectorId);
             var mastertoolVersion = this.getMastertoolVersion.Execute();
             // Each part is written to its own sub-element of the parameter; TryUpdateValue is used
             // so one failed part does not stop the rest.

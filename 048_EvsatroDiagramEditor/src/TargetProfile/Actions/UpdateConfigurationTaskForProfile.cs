@@ -83,7 +83,7 @@ namespace Evsatro.DiagramEditor.TargetProfile.Actions
             var editorDevice = nextoMiiConnectorEditorDevice.CreateEditorConnector(connector.ConnectorId);
 
             // The result of TryUpdateValue is ignored, so a failed write is not reported.
-            editorDevice.TryUpdateValue<bool>(targetProfileValue.IsFast, ParameterFastProfile, null);
+            editorDevice.TryUpdateValue(targetProfileValue.IsFast, ParameterFastProfile, null);
         }
 
         internal IConnector GetNextoMiiConnector(CdsObjectsHelper.Editors.IEditorDevice busEditorDevice)
@@ -132,7 +132,7 @@ namespace Evsatro.DiagramEditor.TargetProfile.Actions
             // "FALSE".
             var valueToSet = $"{isFast}".ToUpperInvariant();
 			cpuConnectorResolver.GetConnectorEditor()
-				.TrySetValue(valueToSet, CompleteAccessParameterId, null);
+				.TryUpdateValue(valueToSet, CompleteAccessParameterId, null);
         }
     }
 }

@@ -53,7 +53,7 @@ namespace Evsatro.DiagramEditor.Verifications.ProfibusExpansions
 			}
 			_3S.ElreVia.Core.Objects.IMetaObjectStub cpuDeviceStub = nxModules.NextoFinder.GetCpuDeviceStub();
 			// The error is attached to the CPU device and includes the license's operation mode.
-			messager.Add(cpuDeviceStub, Severity.Error, Evsatro.DiagramEditor.StringsLocal.VerifyProfibusExpansionForLicense_ErrorMessage, licenseFeatures.OperationMode);
+			messager.Add(CodeObject.ObjectRef.ToObjectRef(cpuDeviceStub), Severity.Error, Evsatro.DiagramEditor.StringsLocal.VerifyProfibusExpansionForLicense_ErrorMessage, licenseFeatures.OperationMode);
 		}
 	}
 }

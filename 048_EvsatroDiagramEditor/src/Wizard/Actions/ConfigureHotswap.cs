@@ -42,7 +42,7 @@ internal class ConfigureHotswap : INextoSystemTargetWizardAction
         {
             var parentViewEditor = this.cpuConnectorResolver.GetConnectorEditor();
             // The result of the update is ignored, so a failed update does not stop the wizard.
-            _ = parentViewEditor.TryUpdateValue(Evsatro.Devices.ModuleBindings.Enums.HotSwapModesEnum.Off, 2147483744u);
+            _ = parentViewEditor.TryUpdateValue(Evsatro.Devices.ModuleBindings.Enums.HotSwapModesEnum.Disabled, 2147483744u);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Evsatro.DiagramEditor.Wizard.Actions
 		{
 			// Exactly one of these flags, or neither, is true, so the two Mastertool flags never
 			// both turn on.
-			var isCpuRedundant = redundancyInfo.RedundancyInfo == RedundancyInfoEnum.CpuRedundancy;
+			var isCpuRedundant = redundancyInfo.RedundancyInfo == RedundancyInfoEnum.CpuRedundant;
 			var isClusterRedundant = redundancyInfo.RedundancyInfo == RedundancyInfoEnum.ClusterRedundancy;
 
 			// Both flags are written every time, so a project without redundancy has both set to

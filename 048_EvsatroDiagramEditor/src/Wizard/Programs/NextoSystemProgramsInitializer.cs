@@ -41,7 +41,7 @@ namespace Evsatro.DiagramEditor.Wizard.Programs
             var isRedundant = redundancyInfo.IsRedundant;
             // Primary is only one redundancy role; a non-redundant project also takes the UserPrg
             // branch below.
-            var isRedundantPrimary = redundancyInfo.RedundancyInfo == RedundancyInfoEnum.Primary;
+            var isRedundantPrimary = redundancyInfo.RedundancyInfo == RedundancyInfoEnum.PrimaryCpu;
 
             var stLanguages = iecLanguages.StLanguages;
             var languagesToStartPous = iecLanguages.LanguagesToStartPous;

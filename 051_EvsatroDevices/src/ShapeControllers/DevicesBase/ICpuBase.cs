@@ -25,5 +25,10 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
         /// all other hardware that extend <see cref="ICpuBase"/> should return None
         /// </summary>
         TargetCpuFeatures TargetCpuFeatures { get; }
+
+        /// <summary>
+        /// The type of the device data the CPU's devices hold.
+        /// </summary>
+        Type DeviceDataType { get; }
     }
 }

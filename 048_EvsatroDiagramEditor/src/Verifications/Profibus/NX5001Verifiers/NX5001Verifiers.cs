@@ -339,7 +339,7 @@ namespace Evsatro.DiagramEditor.Verifications.EthernetExpansions
 
       var finder = nxModules.NextoFinder;
       var targetStub = finder.GetCpuDeviceStub();
-      messager.Add(targetStub, Severity.Error, StringsLocal.VerifyProfibusExpansionForLicense_ErrorMessage, licenseFeatures.OperationMode);
+      messager.Add(CodeObject.ObjectRef.ToObjectRef(targetStub), Severity.Error, StringsLocal.VerifyProfibusExpansionForLicense_ErrorMessage, licenseFeatures.OperationMode);
     }
   }
 
@@ -399,7 +399,7 @@ namespace Evsatro.DiagramEditor.Verifications.EthernetExpansions
       var cpuDeviceObject = cpuEditor.GetObject(ignoreSubsequentChanges);
       var objectName = cpuDeviceObject.DeviceInfo.Name;
       var targetStub = finder.GetCpuDeviceStub();
-      messager.Add(targetStub, Severity.Error, Evsatro.Resources.Strings.CpuDataBase_ExtensionsInterfacesEthInstances, objectName, maximumEthernetExpansions, nx5000.Name, nxCount);
+      messager.Add(CodeObject.ObjectRef.ToObjectRef(targetStub), Severity.Error, Evsatro.Resources.Strings.CpuDataBase_ExtensionsInterfacesEthInstances, objectName, maximumEthernetExpansions, nx5000.Name, nxCount);
     }
   }
 }

@@ -18,16 +18,16 @@ internal class GetTargetProfileKind : IGetTargetProfileKind
 		var targetProfileName = getTargetProfileName.Execute();
 		if (string.IsNullOrWhiteSpace(targetProfileName))
 		{
-			return TargetProfileKind.NotDefined;
+			return TargetProfileKind.None;
 		}
 
 		// Matching ignores case; both FAST and FASTXTORM map to Fast, and any other nonblank name
-		// is Custom.
+		// is Unknown.
 		return targetProfileName.ToUpperInvariant() switch
 		{
 			"PROCESS" => TargetProfileKind.Process,
 			"FAST" or "FASTXTORM" => TargetProfileKind.Fast,
-			_ => TargetProfileKind.Custom,
+			_ => TargetProfileKind.Unknown,
 		};
 	}
 }
