@@ -148,7 +148,9 @@ namespace Evsatro.DiagramEditor
                 .Add<IUpdateTargetProfile, UpdateTargetProfile>()
                 // .AddAs<TargetWizard.Tasks.ITasksCreator>().Service<TasksCreatorForNexto>() (left out: it reads editors from the Nexto finder, which gives none)
                 .Add<NextoSystem.Services.IRedundancyState, NextoSystem.Services.RedundancyState>()
-                .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>();
+                .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
+                .Add<NextoSystem.CpuConnectors.INextoCpuConnectorResolver, NextoSystem.CpuConnectors.NextoCpuConnectorResolver>()
+                .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>()));
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.
@@ -163,7 +165,9 @@ namespace Evsatro.DiagramEditor
                 .Add<IOemCommonFeatures>(_ => AP.Deps.OemFeatures)
                 .Add<INextoRackModelsProvider>(_ => AP.Deps.NextoRackModelsProvider)
                 .Add<INextoProfilesProvider>(_ => AP.Deps.NextoProfilesProvider)
-                .Add<TargetWizard.ITargetWizardXmlUpdater>(_ => AP.Deps.TargetWizardXmlUpdater);
+                .Add<TargetWizard.ITargetWizardXmlUpdater>(_ => AP.Deps.TargetWizardXmlUpdater)
+                .Add<INextoSetRepository>(_ => AP.Deps.NextoSetRepo)
+                .Add<CdsObjectsHelper.Editors.IEditorHelper>(_ => AP.Deps.EditorHelper);
 
             // Registers the finder and module services for NextoNXTag, which is used here as the
             // type argument.
