@@ -46,5 +46,8 @@ namespace CodeBase.Guids
         /// The TypeGuid of 048's configuration and consumption object factory.
         /// </summary>
         public static readonly Guid ConfigAndConsumptionObjectFactoryGuid = new Guid("{88D86CEE-1B69-44FF-A5BF-87A6907009D2}");
+
+        /// <summary>The I/O simulator's view factory (048 IoSimulatorFactory).</summary>
+        public static readonly Guid IoSimulatorFactoryGuid = new Guid("{66b547da-9423-4344-ae77-c870ec942f44}");
     }
 }
