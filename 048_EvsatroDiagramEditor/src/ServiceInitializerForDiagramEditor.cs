@@ -31,7 +31,7 @@ using Evsatro.DiagramEditor.Wizard.Services.Profile;
 using Evsatro.DiagramEditor.Wizard.Services.Rack;
 using Evsatro.DiagramEditor.Wizard.TargetProfile;
 using Evsatro.DiagramEditor.Wizard.TargetProfile.Services;
-// using Evsatro.DiagramEditor.Wizard.Tasks; declared only by TasksCreatorForNexto.cs, which stays out.
+using Evsatro.DiagramEditor.Wizard.Tasks;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using DependencyInjection;
@@ -146,11 +146,11 @@ namespace Evsatro.DiagramEditor
                 .Add<ITargetProfileFromXml, TargetProfileFromXml>()
                 .Add<ITargetProfileValue, TargetProfileValue>()
                 .Add<IUpdateTargetProfile, UpdateTargetProfile>()
-                // .AddAs<TargetWizard.Tasks.ITasksCreator>().Service<TasksCreatorForNexto>() (left out: it reads editors from the Nexto finder, which gives none)
+                .AddAs<TargetWizard.Tasks.ITasksCreator>().Service<TasksCreatorForNexto>()
                 .Add<NextoSystem.Services.IRedundancyState, NextoSystem.Services.RedundancyState>()
                 .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
                 .Add<NextoSystem.CpuConnectors.INextoCpuConnectorResolver, NextoSystem.CpuConnectors.NextoCpuConnectorResolver>()
-                .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>()));
+                .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>(), services.GetService<CdsObjectsHelper.Editors.IGroupEditors>()));
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.

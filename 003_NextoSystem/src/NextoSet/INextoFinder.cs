@@ -26,6 +26,8 @@ namespace NextoSet {
     IEditorDevice GetTargetDeviceEditor();
 
     IEditorDevice GetBusDeviceEditor();
+
+    IGroupEditors Editors { get; }
   }
 
   /// <summary>

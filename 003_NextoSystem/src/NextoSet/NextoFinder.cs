@@ -36,6 +36,16 @@ namespace NextoSet {
     public IEditorDevice GetBusDeviceEditor() {
       return editorHelper.CreateEditorDevice(NextoSet.GetBusDeviceFrom(finder.PlcDeviceStub));
     }
+
+    /// <summary>
+    /// The editors of the scope the finder was made in; null for a finder made without them.
+    /// </summary>
+    public IGroupEditors Editors { get; }
+
+    public NextoFinder(INextoSet nextoSet, IFinder finder, IEditorHelper editorHelper, IGroupEditors editors)
+      : this(nextoSet, finder, editorHelper) {
+      Editors = editors;
+    }
   }
 
   /// <summary>
@@ -44,6 +54,10 @@ namespace NextoSet {
   public class NextoFinder<TTag> : NextoFinder, INextoFinder<TTag> where TTag : INextoTag {
     public NextoFinder(INextoSetRepository nextoSetRepository, IFinder finder, IEditorHelper editorHelper)
       : base(nextoSetRepository.GetNextoSet<TTag>(), finder, editorHelper) {
+    }
+
+    public NextoFinder(INextoSetRepository nextoSetRepository, IFinder finder, IEditorHelper editorHelper, IGroupEditors editors)
+      : base(nextoSetRepository.GetNextoSet<TTag>(), finder, editorHelper, editors) {
     }
   }
 }

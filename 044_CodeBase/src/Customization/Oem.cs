@@ -128,5 +128,12 @@ namespace CodeBase.Customization
             var profile = (OemDeserialized.Profiles?.Profiles ?? new OemProfile[0]).FirstOrDefault(p => p.Name == name);
             return profile != null && profile.CompleteAccess;
         }
+
+        /// <summary>Gets the task of a profile's task pages that runs the program; null when none does.</summary>
+        public static BaseTask GetTaskToProgram(string profileName, string programName)
+        {
+            return GetCommonObjects(profileName).Concat(GetInterruptObjects(profileName)).Concat(GetFreeObjects(profileName))
+                .OfType<Task>().FirstOrDefault(task => task.ProgramName == programName);
+        }
     }
 }
