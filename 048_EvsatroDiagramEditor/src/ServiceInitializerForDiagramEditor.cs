@@ -138,7 +138,7 @@ namespace Evsatro.DiagramEditor
                 .Add<INextoFeature, NextoFeature>()
                 .Add<ITargetWizardRedundancyInfo, TargetWizardRedundancyInfo>()
                 .Add<IUpdateSpecialVariables, UpdateSpecialVariables>()
-                // .Add<INextoCpuMastertoolConnectorResolver, NextoCpuMastertoolConnectorResolver>() (left out: no file holds this class)
+                .Add<INextoCpuMastertoolConnectorResolver, NextoCpuMastertoolConnectorResolver>()
                 // .Add<INextoBusMastertoolConnectorResolver, NextoBusMastertoolConnectorResolver>() (left out: no file holds this class)
                 .Add<IGetTargetProfileKind, GetTargetProfileKind>()
                 .Add<IGetTargetProfileName, GetTargetProfileName>()
