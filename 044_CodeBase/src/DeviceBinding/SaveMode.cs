@@ -17,5 +17,8 @@ namespace CodeBase.DeviceBinding
 
         /// <summary>The bindings are written, their entries made where the device lacks them (053's integrated-I/O GVL names it; number chosen, the next free one).</summary>
         CreateNewIfMissing,
+
+        /// <summary>The bindings are written in place of all the entries generated before (048's I/O mapping update names it; number chosen, the next free one).</summary>
+        DeleteAllGeneratedVariables,
     }
 }

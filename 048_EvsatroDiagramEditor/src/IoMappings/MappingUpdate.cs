@@ -7,10 +7,11 @@ using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using CodeObject;
-using CodeObject.Access;
 using Protocols.DataLocation;
 using DeviceBinding;
 using DeviceBinding.Mappings;
+using DeviceBinding.Mappings.Services;
+using SaveMode = CodeBase.DeviceBinding.SaveMode;
 using static Evsatro.DiagramEditor.AP;
 
 // ReSharper disable RedundantStringFormatCall
@@ -19,7 +20,7 @@ namespace Evsatro.DiagramEditor.IoMappings
 {
     [TypeGuid("{12f19ab0-29a8-43d3-bce6-2273c2bb736b}")]
     [SystemInterface("Evsatro.DiagramEditor.IoMappings.MappingUpdate")]
-    public class MappingUpdate : ISystemInstanceRequiresInitialization
+    public class MappingUpdate : ISystemInstanceRequiresInitialization, IUpdateMappingVariables
     {
         private const string GvlIoGlobalMappingName = "IoConfig_Globals_Mapping";
 
@@ -38,7 +39,7 @@ namespace Evsatro.DiagramEditor.IoMappings
             dataLocationUpdate.AddDeviceBindingType(typeof (MappingBinding));
         }
 
-        public static void UpdateIoMappingFrom(IMetaObjectStub referenceStub)
+        public static void UpdateIoMappingFrom(IMetaObjectStub referenceStub, IDeviceAdapterFactory deviceAdapterFactory = null)
         {
             // Entries are grouped per device meta object. A device with no input or output channel
             // gets no entry and is skipped below.
@@ -103,7 +104,7 @@ namespace Evsatro.DiagramEditor.IoMappings
 
             var mappingVariable = Deps.MappingVariableFactory.Create(false, false, false, false, true, true, false, true);
 
-            var adapter = Deps.DeviceAdapterFactory.Create(new []{typeof(MappingBinding)});
+            var adapter = (deviceAdapterFactory ?? Deps.DeviceAdapterFactory).Create(new []{typeof(MappingBinding)});
 
             // Lazy query. It runs once, when ToArray is called below.
             var ioMappingVarBinds = currentIoMappingsByMetaObject
@@ -112,7 +113,7 @@ namespace Evsatro.DiagramEditor.IoMappings
                                         metaObject = pair.Key,
                                         ioMapping = pair.Value 
                                     })
-                .Where(ioMappingsByMetaObjectPair => adapter.IsValidDevice(ioMappingsByMetaObjectPair.metaObject) && adapter.HasParameterListHeader(ioMappingsByMetaObjectPair.metaObject.Object as IDeviceObject)).
+                .Where(ioMappingsByMetaObjectPair => adapter.IsValidDevice(Stubber.ToStub(ioMappingsByMetaObjectPair.metaObject.ProjectHandle, ioMappingsByMetaObjectPair.metaObject.ObjectGuid)) && adapter.GetParametersListHeader(typeof(MappingBinding), ioMappingsByMetaObjectPair.metaObject) != null).
                 SelectMany(ioMappingsByMetaObjectPair => ConvertIoMappingVarBind(ioMappingsByMetaObjectPair.metaObject, ioMappingsByMetaObjectPair.ioMapping, mappingVariable))
                 ;
 
@@ -264,6 +265,15 @@ namespace Evsatro.DiagramEditor.IoMappings
                     UpdateIoMappingFrom(primaryDeviceStub);
                 }
             }
+        }
+
+        /// <summary>
+        /// The update run before a login (BehavioralHooks): the same update as before a compile, for
+        /// the application's devices.
+        /// </summary>
+        public void Execute(IDeviceAdapterFactory deviceAdapterFactory, IMetaObjectStub applicationStub)
+        {
+            UpdateIoMappingFrom(applicationStub, deviceAdapterFactory);
         }
     }
 }
