@@ -48,6 +48,13 @@ namespace CodeBase.Mappings
             set
             {
                 _variableName = value;
+
+                // The name a caller reads back: a direct address as it is, else the name without the
+                // bit it may end in ("Var.3" is bit 3 of Var).
+                Match bitOf = Regex.Match(_variableName ?? string.Empty, @"^(?<name>.+)\.(?<bit>\d+)$");
+                DirectVariable = _variableName != null && _variableName.StartsWith("%", StringComparison.Ordinal) ? _variableName : null;
+                BitIndex = bitOf.Success ? int.Parse(bitOf.Groups["bit"].Value, CultureInfo.InvariantCulture) : (int?)null;
+                AccessName = DirectVariable ?? (bitOf.Success ? bitOf.Groups["name"].Value : _variableName);
                 Resolve();
             }
         }
@@ -133,7 +140,7 @@ namespace CodeBase.Mappings
                 return;
             }
 
-            string name = _variableName.Split('.').Last();
+            string name = (BitIndex == null ? _variableName : AccessName).Split('.').Last();
             var declaration = new Regex(@"(^|[;\s])" + Regex.Escape(name) + @"\s*:\s*(?<type>(ARRAY\s*\[(?<bounds>[^\]]*)\]\s*OF\s*)?(?<element>\w+))", RegexOptions.IgnoreCase);
             foreach (string text in DeclarationTexts(_metaObject.ProjectHandle))
             {
@@ -215,6 +222,12 @@ namespace CodeBase.Mappings
 
         /// <summary>The object whose project the name is looked up in.</summary>
         public IMetaObject MetaObject => _metaObject;
+
+        /// <summary>The bit the name ends in ("Var.3", "%IX0.3"), else null.</summary>
+        public int? BitIndex { get; private set; }
+
+        /// <summary>The name when it is a direct address (%I, %Q, %M), else null.</summary>
+        public string DirectVariable { get; private set; }
     }
 
     /// <summary>

@@ -245,6 +245,7 @@ namespace _3S.ElreVia.DeviceObject
             {
                 SubElements = new DataElementCollection();
             }
+            element.BitOffset = ((DataElementCollection)SubElements).Sum(e => e.GetBitSize());
             ((DataElementCollection)SubElements).Add(element);
             return element;
         }

@@ -69,6 +69,12 @@ namespace _3S.ElreVia.DeviceObject
         bool IsUnion { get; }
     }
 
+    public interface IDataElement7 : IDataElement5
+    {
+        /// <summary>The element's first bit within its parameter.</summary>
+        long GetBitOffset();
+    }
+
     public interface IDataElement8 : IDataElement5
     {
         _3S.ElreVia.Core.Online.IOnlineVarRef CreateWatch(bool bClientControlled);

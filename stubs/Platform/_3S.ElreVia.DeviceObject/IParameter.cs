@@ -105,6 +105,10 @@ namespace _3S.ElreVia.DeviceObject
         void SetName(IStringRef name);
     }
 
+    public interface IParameter12 : IParameter10
+    {
+    }
+
     public interface IParameter15 : IParameter10
     {
         /// <summary>Whether the channel is updated even when no variable is mapped to it.</summary>

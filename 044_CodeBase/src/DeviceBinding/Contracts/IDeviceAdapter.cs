@@ -100,5 +100,11 @@ namespace DeviceBinding.Mappings
         _3S.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
 
         void SetMetaObject(_3S.ElreVia.Core.Objects.IMetaObject metaObject);
+
+        /// <summary>The bit the name ends in, else null.</summary>
+        int? BitIndex { get; }
+
+        /// <summary>The name when it is a direct address, else null.</summary>
+        string DirectVariable { get; }
     }
 }
