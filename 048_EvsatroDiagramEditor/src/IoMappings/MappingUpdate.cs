@@ -199,11 +199,14 @@ namespace Evsatro.DiagramEditor.IoMappings
                 .Select(a => a.mapping)
                 ;
 
+            // The device's list is rewritten from its first entry, one entry per channel in this order.
+            int index = 0;
             foreach (IoMappingVariable mapping in indexedMappings)
             {
                 var variableName = ConvertIoMappingVariable(mapping);
 
                 var ioMappingVar = CreateIoMappingVar(metaObject, variableName, mapping.IsCreated, mappingVariable);
+                ioMappingVar.Index = index++;
 
                 yield return ioMappingVar;
             }

@@ -1,0 +1,63 @@
+using System;
+using _3S.ElreVia.Core.ComponentModel;
+using _3S.ElreVia.DeviceObject;
+using DeviceBinding;
+using DeviceBinding.Mappings.Services;
+using Evsatro.DiagramEditor.IoMappings;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class UpdateMappingVariablesTests
+    {
+        private const long ListHeaderId = 2147487744L;
+
+        /// <summary>
+        /// Before a login 048's AP creates the update (unshared) and runs it on the application: the
+        /// I/O module's mapping list then names each channel's variable, or its address where none is
+        /// mapped, in channel order.
+        /// </summary>
+        [Fact]
+        public void BeforeALoginEachChannelsVariableIsWrittenIntoTheModulesMappingList()
+        {
+            var project = CorePlatform.CreateProject();
+            CorePlatform.Get<IIoModulesList>().AddIoModule("TEST IO 0001");
+            var connector = new Connector { Interface = "Nexto.CYTATRO" };
+            var header = new Parameter { Id = ListHeaderId };
+            header.AddSubElement("FirstParameterId", "DWORD", (ListHeaderId + 1).ToString());
+            header.AddSubElement("MaxCount", "DWORD", "2");
+            connector.Add(header);
+            foreach (var entry in new[] { new Parameter { Id = ListHeaderId + 1 }, new Parameter { Id = ListHeaderId + 2 } })
+            {
+                entry.AddSubElement("AccessName", "STRING", string.Empty);
+                connector.Add(entry);
+            }
+
+            var pump = new Parameter { Id = 1000, ChannelType = ChannelType.Input, IoMapping = new IoMapping { IecAddress = "%IB0" } };
+            pump.IoMapping.VariableMappings.AddMapping("Pump", false);
+            connector.Add(pump);
+            connector.Add(new Parameter { Id = 1001, ChannelType = ChannelType.Output, IoMapping = new IoMapping { IecAddress = "%QB0" } });
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST IO 0001" } };
+            device.Connectors.Add(connector);
+            var module = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), device, "Inputs", -1);
+
+            var bag = new UpdateBag();
+            ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
+            bag.Provider.Create().Execute(CorePlatform.Get<IDeviceAdapterFactory>(), project.Stub(project.ActiveApplication));
+
+            var saved = (IConnector)((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module).Object).Connectors[0];
+            Assert.Equal("Pump", saved.HostParameterSet.GetParameter(ListHeaderId + 1).SubElements["AccessName"].Value);
+            Assert.Equal("%QB0", saved.HostParameterSet.GetParameter(ListHeaderId + 2).SubElements["AccessName"].Value);
+        }
+
+        private sealed class UpdateBag : IDependencyInjectable
+        {
+            [InjectSingleInstance(Shared = false)]
+            public ISingleInstanceProvider<IUpdateMappingVariables> Provider { get; private set; }
+
+            public void InjectionComplete()
+            {
+            }
+        }
+    }
+}
