@@ -1,6 +1,6 @@
 using Evsatro.DiagramEditor.CpuConnectors;
 using Evsatro.DiagramEditor.Licensing;
-using Evsatro.DiagramEditor.Licensing.Verifications;
+// using Evsatro.DiagramEditor.Licensing.Verifications; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.MastertoolConnector;
 using Evsatro.DiagramEditor.MastertoolConnector.Services;
 using Evsatro.DiagramEditor.NextoFeatures;
@@ -9,19 +9,19 @@ using Evsatro.DiagramEditor.ProjectUpdate.Actions;
 using Evsatro.DiagramEditor.ProjectUpdate.Confirmations;
 using Evsatro.DiagramEditor.ProjectUpdate.Services;
 using Evsatro.DiagramEditor.Services.ConfigurationTask;
-using Evsatro.DiagramEditor.Services.CpuModuleTypeProvider;
+// using Evsatro.DiagramEditor.Services.CpuModuleTypeProvider; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.Services.Mastertool.Versions;
 using Evsatro.DiagramEditor.Specials.SpecialVariables.Actions;
 using Evsatro.DiagramEditor.TargetProfile.Actions;
-using Evsatro.DiagramEditor.TargetProfile.Services;
+// using Evsatro.DiagramEditor.TargetProfile.Services; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.Verifications.ConfigurationTask;
 using Evsatro.DiagramEditor.Verifications.COM;
-using Evsatro.DiagramEditor.Verifications.EthernetExpansions;
+// using Evsatro.DiagramEditor.Verifications.EthernetExpansions; declared only by NX5001Verifiers.cs, which stays out.
 using Evsatro.DiagramEditor.Verifications.ProfibusExpansions;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies;
 using Evsatro.DiagramEditor.VickieDevices;
-using Evsatro.DiagramEditor.VickieDevices.Services;
+using Evsatro.DiagramEditor.RenrabexDevices.Services;
 using Evsatro.DiagramEditor.Wizard;
 using Evsatro.DiagramEditor.Wizard.Actions;
 using Evsatro.DiagramEditor.Wizard.Programs;
@@ -31,12 +31,12 @@ using Evsatro.DiagramEditor.Wizard.Services.Profile;
 using Evsatro.DiagramEditor.Wizard.Services.Rack;
 using Evsatro.DiagramEditor.Wizard.TargetProfile;
 using Evsatro.DiagramEditor.Wizard.TargetProfile.Services;
-using Evsatro.DiagramEditor.Wizard.Tasks;
+// using Evsatro.DiagramEditor.Wizard.Tasks; declared only by TasksCreatorForNexto.cs, which stays out.
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using DependencyInjection;
-using _3S.ElreVia.DeviceObject.Managers;
-using _3S.ElreVia.DeviceObject.Managers.FilterService.Device;
+// using _3S.ElreVia.DeviceObject.Managers; no file declares this namespace and nothing below is taken from it.
+// using _3S.ElreVia.DeviceObject.Managers.FilterService.Device; no file declares this namespace and nothing below is taken from it.
 using NextoSet;
 using ILocalTargetSettings = Evsatro.DiagramEditor.ILocalTargetSettings;
 
@@ -62,13 +62,13 @@ namespace Evsatro.DiagramEditor
                 .AddAs<NextoSystem.LanguageModel.Actions.IAfterGenerateCodeNextoSystemAction>()
                     .Service<VerifySoftwareMetrics>()
                 .AddAs<NextoSystem.LanguageModel.Actions.IBeforeCompileNextoSystemAction>()
-                    .Service<VerifyCpuForLicense>()
-                    .Service<VerifyCpuRedundancyForLicense>()
-                    .Service<VerifyRedundancyHalfClusterForLicense>()
+                    // .Service<VerifyCpuForLicense>() (left out: no file holds this class)
+                    // .Service<VerifyCpuRedundancyForLicense>() (left out: no file holds this class)
+                    // .Service<VerifyRedundancyHalfClusterForLicense>() (left out: no file holds this class)
                     .Service<VerifySerialParameters>()
                     .Service<VerifyMinimalPriority>()
-                    .Service<VerifyEthernetExpansionCount>()
-                    .Service<VerifyEthernetExpansionForLicense>()
+                    // .Service<VerifyEthernetExpansionCount>() (left out: its file NX5001Verifiers.cs holds BaudRateVerifier, whose VerifyBeforeCompile no file gives)
+                    // .Service<VerifyEthernetExpansionForLicense>() (left out: its file NX5001Verifiers.cs holds BaudRateVerifier, whose VerifyBeforeCompile no file gives)
                     .Service<VerifyProfibusExpansionForLicense>()
                 .AddAs<NextoSystem.CpuConnectors.INextoCpuModuleTypeProvider>()
                     .Service<ProvideNextoCpuModuleTypeForNextoVickie>()
@@ -86,7 +86,7 @@ namespace Evsatro.DiagramEditor
                     .Service<ConfigureHotswap>()
                     .Service<ConfigureRedundancyInWizard>()
                     .Service<ConfigureStopResetBehavior>()
-                    .Service<ConfigureStorageOptions>()
+                    // .Service<ConfigureStorageOptions>() (left out: no file holds the OptionStorageHelper it uses)
                     .Service<CreateCommonGvls>()
                     .Service<CreateDiagnosticGvls>()
                     .Service<CreateIoQualitiesGvl>()
@@ -109,7 +109,7 @@ namespace Evsatro.DiagramEditor
                 .AddAs<NextoSystem.ProjectUpdate.INextoSystemTargetUpdateConfirmation>()
                     .Service<ConfirmMissingConnectors>()
                     .Service<ConfirmProfibusHeadsVersion>()
-                    .Service<ConfirmSafetyDeletion>()
+                    .Service<ProjectUpdate.Confirmations.ConfirmSafetyDeletion>()
                 .AddAs<Wizard.TargetProfile.ITargetProfileAction>()
                     .Service<UpdateCompleteAccessParameter>()
                     .Service<UpdateConfigurationTaskForProfile>()
@@ -124,10 +124,10 @@ namespace Evsatro.DiagramEditor
                     .Service<VerifyComplexFieldbusDevicesStrategy>()
                     .Service<VerifyComplexFieldbusSubDevicesStrategy>()
                     .Service<VerifyNonComplexFieldbusDevicesStrategy>()
-                    .Service<VerifyComunicationTagsStrategy>()
-                    .Service<VerifyIoChannelsStrategy>()
-                    .Service<VerifyVisualizationTagsStrategy>()
-                .Add<IPouServiceProvider, PouServiceProvider>()
+                    // .Service<VerifyComunicationTagsStrategy>() (left out: it reads the host symbol configuration through its private types, which the stand-in has not)
+                    // .Service<VerifyIoChannelsStrategy>() (left out: it reads the host device object's task mappings, which the stand-in has not)
+                    // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
+                // .Add<IPouServiceProvider, PouServiceProvider>() (left out: it takes its services from ProjectProgramming, which is not in the build)
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>();
 
             // These are resolved once per scope, so services that depend on them within one scope
@@ -138,15 +138,19 @@ namespace Evsatro.DiagramEditor
                 .Add<INextoFeature, NextoFeature>()
                 .Add<ITargetWizardRedundancyInfo, TargetWizardRedundancyInfo>()
                 .Add<IUpdateSpecialVariables, UpdateSpecialVariables>()
-                .Add<INextoCpuMastertoolConnectorResolver, NextoCpuMastertoolConnectorResolver>()
-                .Add<INextoBusMastertoolConnectorResolver, NextoBusMastertoolConnectorResolver>()
+                // .Add<INextoCpuMastertoolConnectorResolver, NextoCpuMastertoolConnectorResolver>() (left out: no file holds this class)
+                // .Add<INextoBusMastertoolConnectorResolver, NextoBusMastertoolConnectorResolver>() (left out: no file holds this class)
                 .Add<IGetTargetProfileKind, GetTargetProfileKind>()
                 .Add<IGetTargetProfileName, GetTargetProfileName>()
                 .Add<IResolveMainPrgCode, ResolveMainPrgCode>()
                 .Add<ITargetProfileFromXml, TargetProfileFromXml>()
                 .Add<ITargetProfileValue, TargetProfileValue>()
                 .Add<IUpdateTargetProfile, UpdateTargetProfile>()
-                .AddAs<ITasksCreator>().Service<TasksCreatorForNexto>();
+                // .AddAs<TargetWizard.Tasks.ITasksCreator>().Service<TasksCreatorForNexto>() (left out: it reads editors from the Nexto finder, which gives none)
+                .Add<NextoSystem.Services.IRedundancyState, NextoSystem.Services.RedundancyState>()
+                .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
+                .Add<NextoSystem.CpuConnectors.INextoCpuConnectorResolver, NextoSystem.CpuConnectors.NextoCpuConnectorResolver>()
+                .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>()));
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.
@@ -157,11 +161,13 @@ namespace Evsatro.DiagramEditor
                 .Add<IIsMainRackSupportHotSwapFrom, IsMainRackSupportHotSwapFrom>()
                 .Add<ILicenseFeatures>(_ => AP.Deps.LicenseFeatures)
                 .Add<ILocalTargetSettings>(_ => AP.Deps.LocalTargetSettings)
-                .Add<IMastertoolConnectorManager, MastertoolConnectorManager>()
+                // .Add<IMastertoolConnectorManager, MastertoolConnectorManager>() (left out: no file holds this class)
                 .Add<IOemCommonFeatures>(_ => AP.Deps.OemFeatures)
                 .Add<INextoRackModelsProvider>(_ => AP.Deps.NextoRackModelsProvider)
                 .Add<INextoProfilesProvider>(_ => AP.Deps.NextoProfilesProvider)
-                .Add<TargetWizard.ITargetWizardXmlUpdater>(_ => AP.Deps.TargetWizardXmlUpdater);
+                .Add<TargetWizard.ITargetWizardXmlUpdater>(_ => AP.Deps.TargetWizardXmlUpdater)
+                .Add<INextoSetRepository>(_ => AP.Deps.NextoSetRepo)
+                .Add<CdsObjectsHelper.Editors.IEditorHelper>(_ => AP.Deps.EditorHelper);
 
             // Registers the finder and module services for NextoNXTag, which is used here as the
             // type argument.
