@@ -18,7 +18,7 @@ internal class GetTargetProfileName : IGetTargetProfileName
 	public string Execute()
 	{
 		// A missing connector editor or parameter gives an empty string, which
-		// GetTargetProfileKind maps to NotDefined.
+		// GetTargetProfileKind maps to None.
 		IParameter parameter = cpuConnectorResolver.GetConnectorEditor()?.GetParameter(2147605047L, false);
 		if (parameter == null)
 		{
