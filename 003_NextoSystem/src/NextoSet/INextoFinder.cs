@@ -24,6 +24,10 @@ namespace NextoSet {
 
     /// <summary>The editor of the controller (target) device.</summary>
     IEditorDevice GetTargetDeviceEditor();
+
+    IEditorDevice GetBusDeviceEditor();
+
+    IGroupEditors Editors { get; }
   }
 
   /// <summary>
