@@ -27,7 +27,8 @@ namespace Tests.Parts
             Write(folder, "pbmaster", 4097, "PB 0002", "<Connector ModuleType='32' Role='Master'>"
                 + "<Parameter ParameterId='327690' Type='TMasterPrmSet'><Name>MasterPrmSet</Name>" + Component("stationAddress", "BYTE", "1")
                 + Component("hsa", "BYTE", "2") + Component("watchdogTime", "UINT", "200") + "</Parameter>"
-                + "<Parameter ParameterId='2147483650' Type='std:BOOL'><Name>ConfirmBusInit</Name><Default>TRUE</Default></Parameter>"
+                // 1 for TRUE: 048's device hook reads a connector's parameter 2147483650 as a diagnostics address (a number).
+                + "<Parameter ParameterId='2147483650' Type='std:BOOL'><Name>ConfirmBusInit</Name><Default>1</Default></Parameter>"
                 + "<Parameter ParameterId='2147483651' Type='std:BOOL' OnlineAccess='ReadWrite'><Name>BusInitAnswer</Name><Default>FALSE</Default></Parameter>"
                 + "</Connector>");
             Write(folder, "pbslave", Slave, "PB 0003", "<Connector ModuleType='34' Role='Child'><Slot />"
