@@ -32,13 +32,17 @@ namespace Tests.Parts
                 // The program's start sets up the product in the program's folder (its OEM file, which
                 // the device categories read), the folder above the tests.
                 CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)));
-                // Then its OEM customization (the product's name, which a project's profile must fit to open).
-                MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+                // with its version and the product's name from its OEM customization (a project opens
+                // only when its profile fits that name; its saved version is compared with this one).
+                Key.SoftwareInformation.Setup(new Version("3.75.300.00"));
+                Evsatro.Utilities.ProductOEMCustomization.Name = MasterTool.MasterToolOEMCustomization.Options.ProductName;
                 // The plug-ins are the assemblies beside the tests, wherever the runner's base
                 // directory is.
                 var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };
                 manager.InitializePlugInCache(null, null, out _);
                 manager.CreateSystemInstances(null);
+                // The program gives the engine its frame in either mode (its window is made when first shown).
+                manager.InstanceFactory.SystemInstances.OfType<IEngine>().First().Frame = manager.CreateInstance<_3S.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
             }
             var bag = new Injected<T>();
             ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
