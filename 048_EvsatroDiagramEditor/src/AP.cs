@@ -455,6 +455,15 @@ namespace Evsatro.DiagramEditor
 
 			public CommandMonitor CommandMonitor => AP.LazyBag.Value.CommandMonitorProvider.Value;
 
+			public CdsObjectsHelper.Objects.Services.IAddNewObjectToApplication AddNewObjectToApplication => AP.LazyBag.Value.AddNewObjectToApplicationProvider.Value;
+
+			public CdsObjectsHelper.Gvls.Services.IAddNewGvlToProject AddNewGvlToProject => AP.LazyBag.Value.AddNewGvlToProjectProvider.Value;
+
+			public CdsObjectsHelper.Messages.IMessager CreateMessager()
+			{
+				return AP.LazyBag.Value.MessagerProvider.Create();
+			}
+
 			#endregion
 		}
 		#endregion
@@ -997,6 +1006,18 @@ namespace Evsatro.DiagramEditor
 
 			[InjectSingleInstance(Shared = true)]
 			public ISharedSingleInstanceProvider<IFirmwareVersionVerifier> FirmwareVersionVerifierProvider
+			{ get; private set; } = default!;
+
+			[InjectSingleInstance(Shared = true)]
+			public ISharedSingleInstanceProvider<CdsObjectsHelper.Objects.Services.IAddNewObjectToApplication> AddNewObjectToApplicationProvider
+			{ get; private set; } = default!;
+
+			[InjectSingleInstance(Shared = true)]
+			public ISharedSingleInstanceProvider<CdsObjectsHelper.Gvls.Services.IAddNewGvlToProject> AddNewGvlToProjectProvider
+			{ get; private set; } = default!;
+
+			[InjectSingleInstance(Shared = false)]
+			public ISingleInstanceProvider<CdsObjectsHelper.Messages.IMessager> MessagerProvider
 			{ get; private set; } = default!;
 
 			/// <summary>

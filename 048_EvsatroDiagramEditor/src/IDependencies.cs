@@ -231,5 +231,12 @@ namespace Evsatro.DiagramEditor
 
         /// <returns>All types of variables, that can be range mapped. The returned types must not be derived.</returns>
         IEnumerable<Type> TryGetMapRangeableTypes();
+
+        CdsObjectsHelper.Objects.Services.IAddNewObjectToApplication AddNewObjectToApplication { get; }
+        CdsObjectsHelper.Gvls.Services.IAddNewGvlToProject AddNewGvlToProject { get; }
+        /// <summary>
+        /// Unshared: each call gives a messager of its own.
+        /// </summary>
+        CdsObjectsHelper.Messages.IMessager CreateMessager();
     }
 }

@@ -128,7 +128,8 @@ namespace Evsatro.DiagramEditor
                     // .Service<VerifyIoChannelsStrategy>() (left out: it reads the host device object's task mappings, which the stand-in has not)
                     // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
                 // .Add<IPouServiceProvider, PouServiceProvider>() (left out: it takes its services from ProjectProgramming, which is not in the build)
-                .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>();
+                .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>()
+                .Add(_ => AP.Deps.CreateMessager());
 
             // These are resolved once per scope, so services that depend on them within one scope
             // see the same instance.
@@ -150,7 +151,8 @@ namespace Evsatro.DiagramEditor
                 .Add<NextoSystem.Services.IRedundancyState, NextoSystem.Services.RedundancyState>()
                 .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
                 .Add<NextoSystem.CpuConnectors.INextoCpuConnectorResolver, NextoSystem.CpuConnectors.NextoCpuConnectorResolver>()
-                .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>(), services.GetService<CdsObjectsHelper.Editors.IGroupEditors>()));
+                .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>(), services.GetService<CdsObjectsHelper.Editors.IGroupEditors>()))
+                .Add<CdsObjectsHelper.Editors.IEditorFinder, CdsObjectsHelper.Editors.EditorFinder>();
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.
@@ -167,7 +169,12 @@ namespace Evsatro.DiagramEditor
                 .Add<INextoProfilesProvider>(_ => AP.Deps.NextoProfilesProvider)
                 .Add<TargetWizard.ITargetWizardXmlUpdater>(_ => AP.Deps.TargetWizardXmlUpdater)
                 .Add<INextoSetRepository>(_ => AP.Deps.NextoSetRepo)
-                .Add<CdsObjectsHelper.Editors.IEditorHelper>(_ => AP.Deps.EditorHelper);
+                .Add<CdsObjectsHelper.Editors.IEditorHelper>(_ => AP.Deps.EditorHelper)
+                .Add(_ => AP.Deps.AddNewObjectToApplication)
+                .Add(_ => AP.Deps.AddNewGvlToProject)
+                .Add(_ => AP.Deps.Devicer)
+                .Add(_ => AP.Deps.ParameterHelper)
+                .Add(_ => AP.Deps.GetNewestDeviceDescription);
 
             // Registers the finder and module services for NextoNXTag, which is used here as the
             // type argument.

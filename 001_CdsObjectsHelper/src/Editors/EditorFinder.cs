@@ -4,7 +4,7 @@ using CodeObject;
 
 namespace CdsObjectsHelper.Editors
 {
-    internal class EditorFinder : IEditorFinder
+    public class EditorFinder : IEditorFinder
     {
         public EditorFinder(IFinder finder, IGroupEditors editors)
         {
