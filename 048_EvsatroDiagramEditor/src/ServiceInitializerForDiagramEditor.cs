@@ -180,7 +180,9 @@ namespace Evsatro.DiagramEditor
             // type argument.
             builder
                 .AddNextoFinderFor<NextoNXTag>()
-                .AddNextoModulesFor<NextoNXTag>();
+                .AddNextoModulesFor<NextoNXTag>()
+                // The configuration task's priority update finds the controller through the Nexto system's set.
+                .AddNextoFinderFor<NextoSystem.INextoSystemTag>();
         }
     }
 }
