@@ -196,7 +196,8 @@ namespace _3S.ElreVia.Core.Objects
             }
             _objectsToModify.Remove((metaObject.ProjectHandle, metaObject.ObjectGuid));
             Changed(metaObject.ProjectHandle);
-            HandMetaObject(Get(metaObject.ProjectHandle, metaObject.ObjectGuid), new MetaObject(Get(metaObject.ProjectHandle, metaObject.ObjectGuid), false));
+            MetaObjectStub stub = Get(metaObject.ProjectHandle, metaObject.ObjectGuid);
+            HandMetaObject(stub, new MetaObject(stub, false));
             ObjectModified?.Invoke(metaObject);
             _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));
         }
