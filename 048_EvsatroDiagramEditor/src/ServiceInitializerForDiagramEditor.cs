@@ -152,7 +152,8 @@ namespace Evsatro.DiagramEditor
                 .Add<NextoSystem.CpuConnectors.Services.IGetNextoCpuComConnectors, NextoSystem.CpuConnectors.Services.GetNextoCpuComConnectors>()
                 .Add<NextoSystem.CpuConnectors.INextoCpuConnectorResolver, NextoSystem.CpuConnectors.NextoCpuConnectorResolver>()
                 .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>(), services.GetService<CdsObjectsHelper.Editors.IGroupEditors>()))
-                .Add<CdsObjectsHelper.Editors.IEditorFinder, CdsObjectsHelper.Editors.EditorFinder>();
+                .Add<CdsObjectsHelper.Editors.IEditorFinder, CdsObjectsHelper.Editors.EditorFinder>()
+                .Add<NextoVickie.Services.IIsNextoVickieTarget, NextoVickie.Services.IsNextoVickieTarget>();
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.
@@ -174,7 +175,8 @@ namespace Evsatro.DiagramEditor
                 .Add(_ => AP.Deps.AddNewGvlToProject)
                 .Add(_ => AP.Deps.Devicer)
                 .Add(_ => AP.Deps.ParameterHelper)
-                .Add(_ => AP.Deps.GetNewestDeviceDescription);
+                .Add(_ => AP.Deps.GetNewestDeviceDescription)
+                .Add<IObjectManager>(_ => AP.Deps.ObjectMgr);
 
             // Registers the finder and module services for NextoNXTag, which is used here as the
             // type argument.
@@ -182,7 +184,8 @@ namespace Evsatro.DiagramEditor
                 .AddNextoFinderFor<NextoNXTag>()
                 .AddNextoModulesFor<NextoNXTag>()
                 // The configuration task's priority update finds the controller through the Nexto system's set.
-                .AddNextoFinderFor<NextoSystem.INextoSystemTag>();
+                .AddNextoFinderFor<NextoSystem.INextoSystemTag>()
+                .AddNextoFinderFor<NextoVickie.INextoVickieTag>();
         }
     }
 }

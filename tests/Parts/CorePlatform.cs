@@ -25,17 +25,24 @@ namespace Tests.Parts
     {
         private static int nextHandle = 100;
 
+        /// <summary>
+        /// The program's start sets up the product in the program's folder (its OEM file, which
+        /// the device categories read), the folder above the tests, before the platform starts.
+        /// </summary>
+        public static void SetupProduct()
+        {
+            CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)));
+            // with its version and the product's name from its OEM customization (a project opens
+            // only when its profile fits that name; its saved version is compared with this one).
+            Key.SoftwareInformation.Setup(new Version("3.75.300.00"));
+            Evsatro.Utilities.ProductOEMCustomization.Name = MasterTool.MasterToolOEMCustomization.Options.ProductName;
+        }
+
         public static T Get<T>()
         {
             if (ComponentManager.Singleton == null || !ComponentManager.Singleton.InstanceFactory.SystemInstances.Any())
             {
-                // The program's start sets up the product in the program's folder (its OEM file, which
-                // the device categories read), the folder above the tests.
-                CodeBase.ProductDef.Setup("MasterTool IEC XE", "MasterTool IEC XE", "Veltebex", System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)));
-                // with its version and the product's name from its OEM customization (a project opens
-                // only when its profile fits that name; its saved version is compared with this one).
-                Key.SoftwareInformation.Setup(new Version("3.75.300.00"));
-                Evsatro.Utilities.ProductOEMCustomization.Name = MasterTool.MasterToolOEMCustomization.Options.ProductName;
+                SetupProduct();
                 // The plug-ins are the assemblies beside the tests, wherever the runner's base
                 // directory is.
                 var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };
@@ -70,6 +77,19 @@ namespace Tests.Parts
             return project;
         }
 
+        /// <summary>
+        /// Such a project whose PLC device holds the CPU module below it, as the diagram editor puts it;
+        /// a CPU with no identification gets NX3003's, a CPU of the Nexto sets.
+        /// </summary>
+        public static TestProject CreateProjectWithCpu(DeviceObject cpu)
+        {
+            var project = CreateProject();
+            if (string.IsNullOrEmpty(cpu.DeviceIdentification.Id))
+                cpu.DeviceIdentification = new DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.0" };
+            project.Cpu = ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), cpu, "CPU", -1);
+            return project;
+        }
+
         public static IMetaObjectStub Stub(this TestProject project, Guid objectGuid) => ObjectMgr.GetMetaObjectStub(project.Handle, objectGuid);
 
         private sealed class Injected<T> : IDependencyInjectable
@@ -92,6 +112,7 @@ namespace Tests.Parts
         public Guid Plc { get; set; }
         public Guid Task { get; set; }
         public Guid Pou { get; set; }
+        public Guid Cpu { get; set; }
         public string Path => "Test" + Handle + ".project";
         public bool Dirty => false;
         public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];

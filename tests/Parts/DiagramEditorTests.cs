@@ -98,10 +98,11 @@ namespace Tests.Parts
         public void UpdatingAnEthernetModuleSwitchesOnTheEnableParameterItsNewDescriptionAdds()
         {
             DeviceObject old = Nx5000("1.0.1.11", false);
-            TestProject project = CorePlatform.CreateProject(old);
+            TestProject project = CorePlatform.CreateProjectWithCpu(new DeviceObject());
+            Guid module = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), old, "NX5000", -1);
             DeviceObject updated = Nx5000("1.0.1.12", true);
 
-            ((DeviceManager)CorePlatform.Get<IDeviceManager>()).UpdateDevice(project.Handle, project.Plc, updated);
+            ((DeviceManager)CorePlatform.Get<IDeviceManager>()).UpdateDevice(project.Handle, module, updated);
 
             Assert.Equal(bool.TrueString, updated.Connectors[0].HostParameterSet.GetParameter(16).Value);
         }

@@ -215,10 +215,10 @@ namespace Tests.Parts
         [Fact]
         public void TheFunctionProvidersBuildTheInitFunctionAndItsCallForTheProjectsCpuAndRefuseABadHandle()
         {
-            // The CPU is the PLC device the application stands under; its option to initialise the function blocks is on.
+            // The CPU module below the PLC device the application stands under; its option to initialise the function blocks is on.
             var cpu = new _3S.ElreVia.DeviceObject.DeviceObject();
             cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 1, ModuleType = 40 }.Add(0x8500000F, "TRUE"));
-            var project = CorePlatform.CreateProject(cpu);
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
 
             var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(project.Handle, project.ActiveApplication);
             var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());

@@ -237,17 +237,17 @@ namespace Tests.Parts
             // holds the digital inputs' structure parameter.
             string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
             System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>IO 0001</Id>"
-                + "<Version>1.0.0.0</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId + "</Id>"
+                + "<Version>1.0.0.1</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
                 + "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>"
                 + "</Connector></DeviceDescription>");
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var description = (_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
-                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = "IO 0001", Version = "1.0.0.0" });
+                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.1" });
             var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription(description);
-            var project = CorePlatform.CreateProject(cpu);
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
             var io = cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single();
-            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), io, "IO", -1);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), io, "IO", -1);
             ((_3S.ElreVia.DeviceObject.CustomItemList)io.HostParameterSet.GetParameter(2147483648).CustomItems).Add("<StructVarType><Type>T_DIGITAL_INPUTS</Type></StructVarType>", -1);
             var pump = new Evsatro.Devices.ModuleBindings.CPUs.XP315IoMappingsDigitalInputsBinding { VariableName = "Pump", Index = 9, DataType = "BOOL", Description = "Pump running" };
 
@@ -279,8 +279,8 @@ namespace Tests.Parts
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
                 .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = id, Version = "1.0.0.0" }));
-            var project = CorePlatform.CreateProject(cpu);
-            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
 
             var gvl = new Evsatro.Forms.Util.IntegratedIoGvl(project);
             gvl.InsertDefaultData();

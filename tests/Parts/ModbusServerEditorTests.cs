@@ -8,8 +8,18 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ModbusServerEditorTests
+    public class ModbusServerEditorTests : IDisposable
     {
+        /// <summary>
+        /// The project's controller is a CPU that no Nexto set knows, for which the diagram editor's
+        /// idle-time cable connection finds no editor to open: it is closed after each test.
+        /// </summary>
+        public void Dispose()
+        {
+            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            projects.Close(projects.PrimaryProject);
+        }
+
         [Fact]
         public void TheServerEditorSavesItsPortFiltersAndAdvancedSettings()
         {

@@ -9,9 +9,9 @@ namespace Tests.Parts
         [Fact]
         public void RedundancyIsReadFromTheCpuOfTheObject()
         {
-            var plc = new DeviceObject();
-            plc.Connectors.Add(new Connector().Add(2231369733L, "FALSE").Add(2231369739L, "TRUE"));
-            var project = CorePlatform.CreateProject(plc);
+            var cpu = new DeviceObject();
+            cpu.Connectors.Add(new Connector().Add(2231369733L, "FALSE").Add(2231369739L, "TRUE"));
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
             var redundancy = CorePlatform.Get<IRedundancyHelper>();
 
             Assert.True(redundancy.IsCpuRedundancyEnabledFrom(project.Stub(project.Task)));
@@ -23,9 +23,9 @@ namespace Tests.Parts
         public void ACpuWithoutConnectorOrParameterIsNotRedundant()
         {
             var bare = CorePlatform.CreateProject();
-            var plc = new DeviceObject();
-            plc.Connectors.Add(new Connector().Add(2231369733L, "1"));
-            var cluster = CorePlatform.CreateProject(plc);
+            var cpu = new DeviceObject();
+            cpu.Connectors.Add(new Connector().Add(2231369733L, "1"));
+            var cluster = CorePlatform.CreateProjectWithCpu(cpu);
             var redundancy = CorePlatform.Get<IRedundancyHelper>();
 
             Assert.False(redundancy.IsRedundantFrom(bare.Stub(bare.Task)));

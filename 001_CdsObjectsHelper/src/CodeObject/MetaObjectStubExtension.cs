@@ -12,11 +12,14 @@ namespace CodeObject
     public static class MetaObjectStubExtension
     {
         /// <summary>
-        /// The stub's object as T, read-only or for modification; null when it is not a T.
+        /// The stub's object as T, read-only or for modification; null when it is not a T or there
+        /// is no stub (a CPU the reference has none of).
         /// </summary>
         public static T To<T>(this IMetaObjectStub stub, bool isToModify = false)
             where T : class
         {
+            if (stub == null)
+                return null;
             var objectMgr = AP.Deps.ObjectMgr;
             var metaObject = isToModify
                 ? objectMgr.GetObjectToModify(stub.ProjectHandle, stub.ObjectGuid)

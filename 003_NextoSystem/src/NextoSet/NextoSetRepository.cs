@@ -21,9 +21,6 @@ namespace NextoSet {
       return new NextoSet(definitions.Value.Where(d => d.Tag is TTag).ToList());
     }
 
-    /// <summary>
-    /// The CPU is the PLC device, the top-level device that holds the object.
-    /// </summary>
     private class NextoSet : INextoSet {
       public NextoSet(IReadOnlyCollection<NextoSetDefinition> definitions) {
         Looks = new NextoLooks(definitions);
@@ -31,7 +28,7 @@ namespace NextoSet {
       }
 
       public IMetaObjectStub GetCpuDeviceFrom(IMetaObjectStub referenceStub) {
-        return Finder.GetPlcDeviceFrom(referenceStub);
+        return Looks.Cpu.GetDevicesFrom(referenceStub).FirstOrDefault();
       }
 
       public NextoLooks Looks { get; }
