@@ -18,6 +18,8 @@ namespace PELTELOR.ElreVia.VisualElem
         /// <summary>A new helper reading the texts of one library in the active profile.</summary>
         public static IVisualizationTextsLocalization CreateActiveProfileLocalizationHelper() { return s_bag.Value.TextLocalizationHelperProvider.Create(); }
 
+        public static PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Platform;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
@@ -72,6 +73,15 @@ namespace PELTELOR.ElreVia.VisualElem
             // call all LibraryIdentifersChanged event handlers
             if (_ehLibraryIdentifiersChanged != null)
                 _ehLibraryIdentifiersChanged.Invoke(new object[] { null, EventArgs.Empty });
+        }
+
+        /// <summary>
+        /// The library identifiers for the code of the given visualisation; the compiler version
+        /// manager tells the compiler environment it is compiled in.
+        /// </summary>
+        public static ILibraryIdentifiers CreateLibraryIdentifiers(PELTELOR.ElreVia.Core.Objects.IMetaObject moVisu)
+        {
+            return CreateLibraryIdentifiers();
         }
 
     }

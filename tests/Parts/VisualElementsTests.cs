@@ -65,5 +65,22 @@ namespace Tests.Parts
             Assert.Equal("z", ((ExecuteCommandNode)model.Sentinel.GetChild(1)).Param2);
             Assert.Equal(1, nChanges);
         }
+
+        /// <summary>
+        /// The code generation's library identifiers, for the compiler the environment has
+        /// (namespaces handled from 3.2.1.20 on): the element library's names carry its namespace,
+        /// the trace's that of its own library; the standard library's function does not.
+        /// </summary>
+        [Fact]
+        public void LibraryIdentifiersCarryTheLibrarysNamespace()
+        {
+            CorePlatform.Get<PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6>();
+            var idents = LibraryIdentifiersFactory.CreateLibraryIdentifiers(null);
+
+            Assert.Equal("VisuElems.g_VisuManager", idents.VisuManagerInst);
+            Assert.Equal("VisuElems._VISUELEMBASE_VERSION_LARGEROREQUAL_3_5_4_0_", idents.VersionIdentifiers.VisuElemBase_3_5_4_0);
+            Assert.Equal("VisuElemTrace.VisuFbElemTrace", idents.TraceIdentifiers.VisuFbElemTrace);
+            Assert.Equal("CONCAT", idents.StandardConcat);
+        }
     }
 }

@@ -1,9 +1,11 @@
 // Stand-in for the host platform: the compiler version the language model stand-in follows (3.5.0.0), which
 // places the source position of a call over the whole call.
 using System;
+using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
+    [TypeGuid("{0B5E2C71-3D84-4F6A-9E15-7A2C4D8B1F36}")]
     public class CompilerVersionManager : ICompilerVersionManager6
     {
         public Version Version { get; set; } = new Version(3, 5, 0, 0);

@@ -129,6 +129,26 @@ namespace CodeGeneration
 		string Visu_OnlinechangeNotify { get; } // Identifier - Fb. Interface: ILibraryInterfaces.ICallOnInitialize
 		string Visu_SetCodegenFeatureSupport { get; } // Identifier - Fb
 		string Visu_PRG_bFirstCall { get; }
+
+		// The identifiers the input actions use (030's library identifier classes give them).
+		ILibraryInputTagIdentifiers InputTagIdentifiers { get; }
+		string IVisualisationDialog { get; }
+		string IDialogManager { get; }
+		string IDialogManagerSupportsCallingElement { get; }
+		string IFrameManager { get; }
+		string Visu_InternCommandParameters { get; }
+		string Visu_FctSetByteFlag { get; }
+		string Visu_InputFlags { get; }
+		string InternCommandManagerInst { get; }
+		string VisuManagerItf { get; }
+		string Visu_StateFlags { get; }
+		string EditBoxSuccess { get; }
+		string Visu_FctSetLrealEditBoxInputMax { get; }
+		string Visu_FctSetLrealEditBoxInputMin { get; }
+		string Visu_FctLogoutUser { get; }
+		string VisuHandleInputEditboxOrDialog1 { get; }
+		string VisuHandleInputEditboxOrDialog2 { get; }
+		string VisuHandleInputEditboxOrDialog4 { get; }
 	}
 
 	public interface ILibraryTraceIdentifiers
@@ -267,6 +287,8 @@ namespace CodeGeneration
 		string VisuElemBase_3_5_8_0 { get; } // VersionVariableVisuElemBase_3_5_8_0
 		string VisuInputs_3_3_1_0 { get; } // VisuInputs_3_3_1_0
 		string VisuInputs_3_3_2_0 { get; } // VisuInputs_3_3_2_0
+		string VisuElemFct_3_0_2_1 { get; }
+		string VisuElemBase_3_3_0_20 { get; }
 	}
 
 	public interface ILibraryAnimationFbIdentifiers
