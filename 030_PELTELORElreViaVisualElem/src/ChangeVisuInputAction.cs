@@ -11,6 +11,8 @@ namespace PELTELOR.ElreVia.VisualElem
   using PELTELOR.ElreVia.VisuGenerated;
   using PELTELOR.ElreVia.LanguageModelUtilities;
   using PELTELOR.ElreVia.Refactoring;
+  using PELTELOR.ElreVia.Core.Refactoring;
+  using PELTELOR.ElreVia.VisualObject.CodeGeneration;
   using PELTELOR.ElreVia.ProjectCompare;
 
   /// <summary>
@@ -268,11 +270,11 @@ namespace PELTELOR.ElreVia.VisualElem
           
           string stOnlineHint = string.Empty;
           // with CDS 3.4 online change is supported: good point to tell user how he can solve this potential problem
-          if (CompilerVersions.GE_34)
+          if (VisualObject.CompilerVersions.GE_V34)
           {
             // produce execution pre-processor lines pointing out that the compile time variable is not set 
             // since the visualization is not instantiated on the PLC
-            string stDefinedVariable = VisuInstanceNameBuilder.BuildInstanceName(data, stAssign);
+            string stDefinedVariable = VisualObject.VisuInstanceNameBuilder.BuildInstanceName(data, stAssign);
 
             // This text is inserted into the IF block below as an extra ELSIF branch. It warns
             // when the visualization's FB exists but its instance variable is not defined on the
@@ -290,7 +292,7 @@ namespace PELTELOR.ElreVia.VisualElem
           stbCode.AppendFormat
           (
             "{{IF NOT defined(pou:{0})}}\r\n{{warning '{1}' show_compile}}{2}\r\n{{END_IF}}\r\n"
-            , GetNameWithoutAppSpec(stAssign) + Constants.VISU_FB_EXTENSION
+            , GetNameWithoutAppSpec(stAssign) + VisualObject.Common.VISU_FB_EXTENSION
             , stErrorMessage
             , stOnlineHint
           );

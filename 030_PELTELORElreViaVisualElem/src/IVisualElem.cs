@@ -23,6 +23,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's member at the path, with its value.</summary>
 		IVisualElemMember GetVisualElemMember(string stMemberId);
+
+		/// <summary>The object (visualisation) the element stands in.</summary>
+		System.Guid OwningObjectGuid { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>

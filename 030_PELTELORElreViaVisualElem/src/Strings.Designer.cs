@@ -33,5 +33,50 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("SecondParam_Title", resourceCulture); }
 		}
+
+		internal static string ChangeVisu_Name
+		{
+			get { return ResourceManager.GetString("ChangeVisu_Name", resourceCulture); }
+		}
+
+		internal static string ChangeVisu_Description
+		{
+			get { return ResourceManager.GetString("ChangeVisu_Description", resourceCulture); }
+		}
+
+		internal static string ChangeVisuAssign
+		{
+			get { return ResourceManager.GetString("ChangeVisuAssign", resourceCulture); }
+		}
+
+		internal static string ChangeVisuAssignExpr
+		{
+			get { return ResourceManager.GetString("ChangeVisuAssignExpr", resourceCulture); }
+		}
+
+		internal static string ChangeVisuNext
+		{
+			get { return ResourceManager.GetString("ChangeVisuNext", resourceCulture); }
+		}
+
+		internal static string ChangeVisuPrevious
+		{
+			get { return ResourceManager.GetString("ChangeVisuPrevious", resourceCulture); }
+		}
+
+		internal static string Type
+		{
+			get { return ResourceManager.GetString("Type", resourceCulture); }
+		}
+
+		internal static string VisuNotExistingPattern
+		{
+			get { return ResourceManager.GetString("VisuNotExistingPattern", resourceCulture); }
+		}
+
+		internal static string VisuNotInstantiatedOnPlcPattern
+		{
+			get { return ResourceManager.GetString("VisuNotInstantiatedOnPlcPattern", resourceCulture); }
+		}
 	}
 }

@@ -82,5 +82,29 @@ namespace Tests.Parts
             Assert.Equal("VisuElemTrace.VisuFbElemTrace", idents.TraceIdentifiers.VisuFbElemTrace);
             Assert.Equal("CONCAT", idents.StandardConcat);
         }
+
+        /// <summary>
+        /// The change-visualisation input action, made by its factory as the input configuration
+        /// finds it by its type guid: to a named visualisation it writes the visualisation manager's
+        /// call, guarded by a warning when no such visualisation exists; to the next one, the call
+        /// for the next.
+        /// </summary>
+        [Fact]
+        public void ChangeVisuInputActionWritesTheVisuManagersCall()
+        {
+            CorePlatform.Get<PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6>();
+            var factory = (IChangeVisuInputActionCreator)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{63A2CC67-9085-41BD-BF46-97F0908EFD56}"));
+            factory.Type = ChangeType.Assignment;
+            factory.Assign = "Main";
+            var data = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputActionCodeGenerationDataBase(7, null);
+
+            string stCode = ((IInputActionFactory)factory).CreateInputAction().GenerateSTCode(data);
+            factory.Type = ChangeType.Next;
+            string stNext = ((IInputActionFactory)factory).CreateInputAction().GenerateSTCode(data);
+
+            Assert.StartsWith("{implicit on}\r\n{IF NOT defined(pou:Main__vis)}\r\n{warning 'Visualization Main does not exist' show_compile}", stCode);
+            Assert.EndsWith("VisuElems.g_VisuManager.SetMainVisu(pClientData, 'Main');\r\n{implicit off}\r\n", stCode);
+            Assert.Equal("{implicit on}\r\nVisuElems.g_VisuManager.NextMainVisu(pClientData);\r\n{implicit off}\r\n", stNext);
+        }
     }
 }

@@ -73,6 +73,7 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName => "GenElemInst_1";
+            public System.Guid OwningObjectGuid => System.Guid.Empty;
             public IInputConfiguration InputConfiguration => null;
         }
 
@@ -295,6 +296,7 @@ namespace Tests.Parts
             public string InstanceName { get; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public Guid OwningObjectGuid => Guid.Empty;
         }
 
         /// <summary>

@@ -100,6 +100,8 @@ namespace PELTELOR.ElreVia.Core.Refactoring
 
     public interface IRefactoringHelper3 : IRefactoringHelper
     {
+        /// <summary>Performs the collection's operations on a text snippet that stands at the position of the object.</summary>
+        bool PerformStandardOperationForTextSnippet(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences, Guid objectGuid, long lPosition, ref string stText);
     }
 
     public class RefactoringExecutionPerformerEventArgs : EventArgs

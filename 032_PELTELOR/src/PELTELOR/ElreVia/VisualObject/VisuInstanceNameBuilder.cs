@@ -20,5 +20,14 @@ namespace PELTELOR.ElreVia.VisualObject
 				throw new ArgumentNullException("stVisu");
 			return "__VisuInitInstantiation_Instance.__VisuInstance_" + Common.GetVisuTypename(stVisu).Replace('.', '_');
 		}
+
+		/// <summary>
+		/// The instance of the visualization an input action's code names (the same path for every project and
+		/// application, see BuildInstanceNameWithPrefix).
+		/// </summary>
+		public static string BuildInstanceName(PELTELOR.ElreVia.VisualElem.IInputCodeGenerationData data, string stVisu)
+		{
+			return BuildInstanceNameWithPrefix(0, Guid.Empty, stVisu);
+		}
 	}
 }

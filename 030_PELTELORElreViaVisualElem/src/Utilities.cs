@@ -1,0 +1,45 @@
+using System;
+using PELTELOR.ElreVia.Core.Refactoring;
+using PELTELOR.ElreVia.LanguageModelUtilities;
+
+namespace PELTELOR.ElreVia.VisualElem
+{
+	/// <summary>Renaming in the texts of input actions.</summary>
+	internal static class Utilities
+	{
+		/// <summary>
+		/// Renames the reference the cross-reference node finds in an input action's expression: the old name at
+		/// the node's offset in the text becomes the new name. Only where the text there is the old name (case
+		/// aside), so a stale position changes nothing.
+		/// </summary>
+		internal static string Replace(string stText, IRefactoringRenameOperation renameOperation, ICrossReferenceNode node, out bool bSuccess)
+		{
+			bSuccess = false;
+			if (string.IsNullOrEmpty(stText))
+				return stText;
+			int nOffset = node.PositionOffset;
+			string stOld = renameOperation.OldName;
+			if (nOffset < 0 || nOffset + stOld.Length > stText.Length
+				|| string.Compare(stText, nOffset, stOld, 0, stOld.Length, StringComparison.OrdinalIgnoreCase) != 0)
+				return stText;
+			bSuccess = true;
+			return stText.Remove(nOffset, stOld.Length).Insert(nOffset, renameOperation.NewName);
+		}
+
+		/// <summary>
+		/// Renames a visualisation an input action names: the name, alone or after its application
+		/// ("App.Visu"), becomes the new name when it is the renamed one (case aside).
+		/// </summary>
+		internal static string RenameReferencedVisualization(string stVisu, IRefactoringRenameOperation renameOperation, ICrossReferenceNode node, out bool bSuccess)
+		{
+			bSuccess = false;
+			if (string.IsNullOrEmpty(stVisu))
+				return stVisu;
+			int nDot = stVisu.LastIndexOf('.');
+			if (!string.Equals(stVisu.Substring(nDot + 1), renameOperation.OldName, StringComparison.OrdinalIgnoreCase))
+				return stVisu;
+			bSuccess = true;
+			return stVisu.Substring(0, nDot + 1) + renameOperation.NewName;
+		}
+	}
+}
