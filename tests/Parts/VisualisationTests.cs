@@ -496,6 +496,62 @@ namespace Tests.Parts
             Assert.Equal(-1, PELTELOR.ElreVia.VisualObject.ManagerCommon.CheckRelationships(app, new PELTELOR.ElreVia.Core.Objects.IObject[0]));
         }
 
+        /// <summary>
+        /// The variables the input actions of a visualisation's elements need in the inputs block: those
+        /// without initial values of one method and type stand in one array, one with initial values gets a
+        /// name of its own.
+        /// </summary>
+        [Fact]
+        public void InputActionVariablesOfOneTypeShareAnArrayAndInitialisedOnesGetTheirOwnName()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(952, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Visu", ""), "Visu");
+            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext { VisualObject = mo.Object };
+            var flags = new Variable("BOOL", 2, null);
+            var counter = new Variable("INT", 1, new[] { "5" });
+            var action = new DeclaringAction(flags, counter);
+            var table = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingVariableDeclarationTable(new PELTELOR.ElreVia.VisualObject.CodeGeneration.VarInfo[0]);
+
+            table.Collect(new IVisualElem[] { new InputElem(new InputEvent("EXECUTEONMOUSECLICK", action)) }, context);
+
+            Assert.Equal(new[] { "arrgenv[0]", "arrgenv[1]" }, flags.VariableNames);
+            Assert.Equal(new[] { "genv" }, counter.VariableNames);
+            Assert.Same(counter, table["EXECUTEONMOUSECLICK"].GetVariablesToDeclare(action)[1]);
+            var array = table["EXECUTEONMOUSECLICK"].ArrayDeclarations.Single();
+            Assert.Equal("arrgenv : ARRAY[0..1] OF BOOL", array.VariableName + " : ARRAY[" + array.LowerBound + ".." + array.UpperBound + "] OF " + array.BaseType);
+        }
+
+        private class InputElem : Elem, IVisualElem, IInputConfiguration
+        {
+            public InputElem(params IInputEvent[] events) : base("Button", "GenElemInst_1", false) { InputEvents = events; }
+            public IInputEvent[] InputEvents { get; }
+            public new IInputConfiguration InputConfiguration => this;
+        }
+
+        private class InputEvent : IInputEvent
+        {
+            public InputEvent(string method, params IInputAction[] actions) { MethodName = method; Actions = actions; }
+            public string MethodName { get; }
+            public IInputAction[] Actions { get; }
+        }
+
+        private class DeclaringAction : IInputActionHasDeclaration2
+        {
+            private readonly IVariableToDeclare[] _vars;
+            public DeclaringAction(params IVariableToDeclare[] vars) { _vars = vars; }
+            public IVariableToDeclare[] GetVariablesToDeclare(IVisualElem elem) => _vars;
+        }
+
+        private class Variable : IVariableToDeclare
+        {
+            public Variable(string type, int count, string[] initialValues) { Type = type; Count = count; InitialValues = initialValues; }
+            public int Count { get; }
+            public string Type { get; }
+            public string[] VariableNames { get; set; }
+            public string[] InitialValues { get; }
+            public object ArrayDeclaration { get; set; }
+        }
+
         // The library's identifiers as the code generation asks for them: each is its own name,
         // the visu manager's instance is g_VisuManager.
         private class Identifiers : System.Runtime.Remoting.Proxies.RealProxy

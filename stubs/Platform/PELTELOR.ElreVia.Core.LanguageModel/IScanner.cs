@@ -51,6 +51,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>A scanner over the source; the flags say whether comments, pragmas, whitespace and line ends come as tokens.</summary>
         IScanner CreateScanner(string stSource, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespaces, bool bIncludeEndOfLines);
         IParser CreateParser(IScanner scanner);
+
+        /// <summary>Drops the language model the object gave.</summary>
+        void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -154,6 +154,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         private static bool IsWritten(StNode body, StVariableExpression use) => Walk(body).OfType<StAssignmentExpression>().Any(a => a.KindOf == ELementKind.ELK_ASSIGN && a.LValue == use);
 
+        /// <summary>Drops what was compiled for the object.</summary>
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
+        {
+            s_pous.Remove(objectGuid);
+        }
+
         private class PreCompileContext : IPreCompileContext9
         {
             public ISignature GetSignature(Guid objectGuid)

@@ -6,5 +6,15 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// </summary>
 	public interface IHotkeyInput
 	{
+		/// <summary>The hotkey's own id, within the visualization's range of hotkey positions.</summary>
+		long Id { get; }
+
+		IHotkey Hotkey { get; }
+
+		/// <summary>What the hotkey does: an IExecuteStandardAction, a mouse input on an element, or null.</summary>
+		object InputAction { get; }
+
+		/// <summary>The id (IVisualElem6.Id) of the element the hotkey acts on.</summary>
+		int ElementId { get; }
 	}
 }

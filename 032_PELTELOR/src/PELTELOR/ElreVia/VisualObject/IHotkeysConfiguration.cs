@@ -11,5 +11,8 @@ namespace PELTELOR.ElreVia.VisualObject
         string GetPositionText(long nPosition);
 
         string GetContentString(ref long nPosition, ref int nLength, bool bWord);
+
+        /// <summary>The configured hotkeys, in their order.</summary>
+        System.Collections.Generic.ICollection<IHotkeyInput> ConfiguredHotkeys { get; }
     }
 }

@@ -61,5 +61,19 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return Strings.NoStartVisuDisplayArbitrary; }
 		}
+
+		/// <summary>The element's input configuration as it stands.</summary>
+		public static IInputConfiguration GetInputConfiguration(this IVisualElem elem)
+		{
+			return elem.InputConfiguration;
+		}
+
+		/// <summary>The element's input configuration built from its description tree in the cache, where it can build one.</summary>
+		public static IInputConfiguration GetInputConfiguration(this IVisualElem elem, CodeGeneration.DescriptionTreeCache descriptionTrees)
+		{
+			IVisualElem4 elem4 = elem as IVisualElem4;
+			ITypeNodeTree tree = elem4 != null && descriptionTrees != null ? descriptionTrees.GetTypeNodeTree(elem.Identification) : null;
+			return tree != null ? elem4.GetInputConfiguration(tree) : elem.InputConfiguration;
+		}
 	}
 }

@@ -22,5 +22,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		/// <summary>The builder of the run's language model statements and expressions.</summary>
 		public LanguageModelHelper LMHelp { get; set; }
+
+		/// <summary>The elements' description trees, by element.</summary>
+		public DescriptionTreeCache DescriptionTrees { get; set; }
 	}
 }

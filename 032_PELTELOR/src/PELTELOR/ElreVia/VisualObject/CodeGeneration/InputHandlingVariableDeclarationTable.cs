@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using PELTELOR.ElreVia.Controls;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration

@@ -1,0 +1,13 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+	/// <summary>One action an input event of a visual element runs (write a variable, change the visualisation, ...).</summary>
+	public interface IInputAction
+	{
+	}
+
+	/// <summary>An input action that says whether its code needs the element's instance.</summary>
+	public interface IInputAction2 : IInputAction
+	{
+		bool RequiresElementInstance { get; }
+	}
+}

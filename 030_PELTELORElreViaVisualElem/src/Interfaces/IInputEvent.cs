@@ -1,0 +1,13 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+	/// <summary>
+	/// An input event of a visual element (a mouse click, a key, ...): the method of the inputs block that handles
+	/// it and the actions it runs, in their order.
+	/// </summary>
+	public interface IInputEvent
+	{
+		string MethodName { get; }
+
+		IInputAction[] Actions { get; }
+	}
+}
