@@ -323,6 +323,8 @@ namespace Tests.Parts
         private class ComplexInput : IComplexInput
         {
             public string ImplementationName { get; set; }
+            public string Name => ImplementationName;
+            public ITypeNodeTree DescriptionTree => null;
         }
 
         /// <summary>
@@ -525,6 +527,8 @@ namespace Tests.Parts
         {
             public InputElem(params IInputEvent[] events) : base("Button", "GenElemInst_1", false) { InputEvents = events; }
             public IInputEvent[] InputEvents { get; }
+            public IComplexInput[] ComplexInputs => new IComplexInput[0];
+            public bool StandardInputhandling => false;
             public new IInputConfiguration InputConfiguration => this;
         }
 
@@ -540,6 +544,7 @@ namespace Tests.Parts
             private readonly IVariableToDeclare[] _vars;
             public DeclaringAction(params IVariableToDeclare[] vars) { _vars = vars; }
             public IVariableToDeclare[] GetVariablesToDeclare(IVisualElem elem) => _vars;
+            public string GenerateSTCode(IInputCodeGenerationData data) => string.Empty;
         }
 
         private class Variable : IVariableToDeclare

@@ -5,5 +5,17 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         /// <summary>The name of the function block type that implements the input.</summary>
         string ImplementationName { get; }
+
+        /// <summary>The input's name.</summary>
+        string Name { get; }
+
+        /// <summary>The input's settings, as a type tree.</summary>
+        ITypeNodeTree DescriptionTree { get; }
+    }
+
+    /// <summary>A complex input whose name can be shown in the user's language.</summary>
+    public interface IComplexInput3 : IComplexInput
+    {
+        string LocalizedName { get; }
     }
 }

@@ -3,6 +3,8 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>One action an input event of a visual element runs (write a variable, change the visualisation, ...).</summary>
 	public interface IInputAction
 	{
+		/// <summary>The action's structured text, for the element and variables the data gives.</summary>
+		string GenerateSTCode(IInputCodeGenerationData data);
 	}
 
 	/// <summary>An input action that says whether its code needs the element's instance.</summary>

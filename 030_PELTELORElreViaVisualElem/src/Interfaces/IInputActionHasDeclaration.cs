@@ -2,6 +2,12 @@ using System;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
+	/// <summary>An input action of the older kind, which declares its variables as a snippet of declaration text.</summary>
+	public interface IInputActionHasDeclaration : IInputAction
+	{
+		string GenerateDeclarationSnippet(IVisualElem elem);
+	}
+
 	/// <summary>An input action whose code needs variables of the method that runs it.</summary>
 	public interface IInputActionHasDeclaration2 : IInputAction
 	{

@@ -5,6 +5,12 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         /// <summary>The element's input events, each with its actions.</summary>
         IInputEvent[] InputEvents { get; }
+
+        /// <summary>The element's complex inputs, each handled by its input function block.</summary>
+        IComplexInput[] ComplexInputs { get; }
+
+        /// <summary>Whether the element has the standard input handling (it can be waited on without configured inputs).</summary>
+        bool StandardInputhandling { get; }
     }
 
     /// <summary>A visual element that builds its input configuration from its type description.</summary>

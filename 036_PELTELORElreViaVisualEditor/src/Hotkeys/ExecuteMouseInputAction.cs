@@ -24,5 +24,10 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 	/// <summary>The input action standing for a hotkey's mouse event in code generation.</summary>
 	public class ExecuteMouseEventsDummyInputAction : IInputAction
 	{
+		/// <summary>The mouse event is sent by the hotkey's code, not by code of its own.</summary>
+		public string GenerateSTCode(IInputCodeGenerationData data)
+		{
+			return string.Empty;
+		}
 	}
 }

@@ -194,5 +194,22 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject
 		private int _iElemListIndex;
 
 		#endregion
+
+		/// <summary>The entry's position in the whole flat list, as the code generation that walks it sets it.</summary>
+		public int ElementIndexAll { get; set; }
+
+		/// <summary>The element's number: its id where the element has one, else its position in the flat list.</summary>
+		public PELTELOR.ElreVia.VisualElement.VisualElemIndexOrID ElementIndexOrID
+		{
+			get
+			{
+				IVisualElem6 elem6 = _element as IVisualElem6;
+				return new PELTELOR.ElreVia.VisualElement.VisualElemIndexOrID
+				{
+					_iElemIndex = ElementIndexAll,
+					_iElemIndexOrID = elem6 != null ? elem6.Id : ElementIndexAll
+				};
+			}
+		}
 	}
 }
