@@ -93,14 +93,17 @@ namespace Tests.Parts
         public void ChangeVisuInputActionWritesTheVisuManagersCall()
         {
             CorePlatform.Get<PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6>();
-            var factory = (IChangeVisuInputActionCreator)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{63A2CC67-9085-41BD-BF46-97F0908EFD56}"));
+            // another program's tests (the styles editor) may have made their own PELTELOR component
+            // manager, whose profile lacks this plug-in
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(ChangeVisuInputActionFactory).Assembly);
+            var factory = (ChangeVisuInputActionFactory)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{63A2CC67-9085-41BD-BF46-97F0908EFD56}"));
             factory.Type = ChangeType.Assignment;
             factory.Assign = "Main";
             var data = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputActionCodeGenerationDataBase(7, null);
 
-            string stCode = ((IInputActionFactory)factory).CreateInputAction().GenerateSTCode(data);
+            string stCode = factory.CreateInputAction().GenerateSTCode(data);
             factory.Type = ChangeType.Next;
-            string stNext = ((IInputActionFactory)factory).CreateInputAction().GenerateSTCode(data);
+            string stNext = factory.CreateInputAction().GenerateSTCode(data);
 
             Assert.StartsWith("{implicit on}\r\n{IF NOT defined(pou:Main__vis)}\r\n{warning 'Visualization Main does not exist' show_compile}", stCode);
             Assert.EndsWith("VisuElems.g_VisuManager.SetMainVisu(pClientData, 'Main');\r\n{implicit off}\r\n", stCode);

@@ -10,18 +10,6 @@ namespace PELTELOR.ElreVia.VisuGenerated
 	/// </summary>
 	public interface IIntegratedVisuInputAction
 	{
-		void Initialize(IVisualElem visualElem, IVariablePreprocessor variablePreprocessor, Guid guidApplication);
-
-		IIntegratedVisuInputActionAvailability Available { get; }
-
-		string Message { get; }
-
-		/// <summary>The variables whose values the action needs when it runs; null when it needs none.</summary>
-		IInputVariable[] GetVariables(IVisualElem visualElem, IVariablePreprocessor variablePreprocessor, Guid guidApplication);
-
-		bool FinalCheckHasErrors(IInputVariable[] variables, IVariablePreprocessor variablePreprocessor);
-
-		void Execute(IIntegratedVisuInputActionExecuteArguments arguments, IInputVariable[] variables, IVariablePreprocessor variablePreprocessor, IIntegratedVisuOnlineManager onlineManager);
 	}
 
 	/// <summary>Whether the integrated visualisation can run an input action.</summary>

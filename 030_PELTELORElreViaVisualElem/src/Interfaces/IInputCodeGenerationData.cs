@@ -1,22 +1,9 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
-	/// <summary>What the code generation tells an input action that writes its code.</summary>
+	/// <summary>What code generation hands an input action for its code: at least the source position its code stands at.</summary>
 	public interface IInputCodeGenerationData
 	{
-		/// <summary>The source position the action's code is reported at.</summary>
+		/// <summary>The source position of the action, by which messages of its code are placed.</summary>
 		long BasePosition { get; }
-	}
-
-	/// <summary>Generation data that also names the variables the generated method holds.</summary>
-	public interface IInputCodeGenerationData2 : IInputCodeGenerationData
-	{
-		IInputCodeGenerationSpecialVariables SpecialVariables { get; }
-	}
-
-	/// <summary>The names of the generated method's variables an action's code may use.</summary>
-	public interface IInputCodeGenerationSpecialVariables
-	{
-		/// <summary>The variable that holds the client the input came from.</summary>
-		string ClientDataVariable { get; }
 	}
 }

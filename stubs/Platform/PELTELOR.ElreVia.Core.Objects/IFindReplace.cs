@@ -4,9 +4,6 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IFindReplace
     {
-        SearchableTextBlock[] GetSearchableTextBlocks();
-
-        void Replace(long nPosition, int nLength, string stReplacement);
     }
 
     /// <summary>A text to search in, with the position id and offset each of its pieces starts at.</summary>
