@@ -109,5 +109,25 @@ namespace Tests.Parts
             Assert.EndsWith("VisuElems.g_VisuManager.SetMainVisu(pClientData, 'Main');\r\n{implicit off}\r\n", stCode);
             Assert.Equal("{implicit on}\r\nVisuElems.g_VisuManager.NextMainVisu(pClientData);\r\n{implicit off}\r\n", stNext);
         }
+
+        /// <summary>
+        /// The image pool editor factory, as the visual editor's dependency bag injects it by its
+        /// type guid, makes the image ID editor for the primary project once and hands out that one.
+        /// </summary>
+        [Fact]
+        public void ImagePoolEditorFactoryFromTheEditorsBagMakesOneEditor()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            CorePlatform.CreateProject();
+            // another program's tests (the styles editor) may have made their own PELTELOR component
+            // manager, whose profile lacks this plug-in
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(InputAssistantImagePoolEditorFactory).Assembly);
+
+            var factory = Assert.IsType<InputAssistantImagePoolEditorFactory>(new PELTELOR.ElreVia.VisualEditor.DependencyBag().InputAssistantImagePoolEditorFactoryProvider.Create());
+            var editor = factory.CreatePropertyViewEditor(Guid.NewGuid());
+
+            Assert.IsType<InputAssistantImagePoolTreeTableViewEditor>(editor);
+            Assert.Same(editor, factory.CreatePropertyViewEditor(Guid.NewGuid()));
+        }
     }
 }
