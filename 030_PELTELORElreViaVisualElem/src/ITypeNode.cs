@@ -127,4 +127,27 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		void visit(IVisualizationNode node);
 	}
+
+	/// <summary>A basic type node that carries flags: how its value is handed to a frame or dialog.</summary>
+	public interface IBasicTypeNode2 : IBasicTypeNode
+	{
+		BasicTypeNodeFlags Flags { get; }
+
+		bool HasFlag(BasicTypeNodeFlags flag);
+	}
+
+	/// <summary>How the value of a basic type node is used, one bit each.</summary>
+	[System.Flags]
+	public enum BasicTypeNodeFlags
+	{
+		None = 0,
+		/// <summary>The value is a template filled in where the visualisation is used.</summary>
+		Template = 1,
+		/// <summary>The value is a symbolic expression (an in-out storage parameter).</summary>
+		SymbolicExpression = 2,
+		InputProperty = 4,
+		OutputProperty = 8,
+		/// <summary>The value is not taken over by the frame parameters method.</summary>
+		IgnoreValueInFrameParametersMethod = 16
+	}
 }

@@ -23,6 +23,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's member at the path, with its value.</summary>
 		IVisualElemMember GetVisualElemMember(string stMemberId);
+
+		/// <summary>What a frame element shows; null for other elements.</summary>
+		IVisualFrameInfo FrameInformation { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -44,5 +47,16 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IVisualElemMember
 	{
 		object Value { get; }
+	}
+
+	/// <summary>A visual element of the newer interface level, whose nested elements are counted as its own.</summary>
+	public interface IVisualElem6 : IVisualElem5
+	{
+	}
+
+	/// <summary>The visualisations a frame element shows, by their names.</summary>
+	public interface IVisualFrameInfo
+	{
+		string[] ContainedVisualizations { get; }
 	}
 }

@@ -33,7 +33,7 @@ namespace Tests.Parts
         {
             VisualStylesHost.Start();
             ComponentManager.Singleton.RegisterAssembly(typeof(Strings).Assembly);
-            ((ProjectManager)SystemInstances.Engine.Projects).Add(new Project(_project, "Alarms"), true);
+            ((ProjectManager)SystemInstances.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(_project, "Alarms"), true);
             TextListObject texts = new TextListObject();
             texts.AddLanguage("en");
             texts.AddLanguage("de");

@@ -27,7 +27,7 @@ namespace Tests.Parts
         {
             VisualStylesHost.Start();
             ComponentManager.Singleton.RegisterAssembly(typeof(ExternalFileObjectFactory).Assembly);
-            ((ProjectManager)SystemInstances.Engine.Projects).Add(new Project(_project, "Files"), true);
+            ((ProjectManager)SystemInstances.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(_project, "Files"), true);
             _om.AddObject(_project, Guid.Empty, _device, new Device(), "PLC");
             _file = Path.Combine(VisualStylesHost.NewFolder(), "recipe.txt");
             File.WriteAllText(_file, "flour");

@@ -41,7 +41,7 @@ namespace Tests.Parts
             ComponentManager.Singleton.RegisterAssembly(typeof(RefactoringHelper).Assembly);
             IEngine10 engine = Get<IEngine10>();
             if (engine.Projects.PrimaryProject?.Handle != _nProject)
-                ((ProjectManager)engine.Projects).Add(new Project(_nProject, "Refactoring"), true);
+                ((ProjectManager)engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(_nProject, "Refactoring"), true);
             POUObject scale = new POUObject("FUNCTION_BLOCK Scale\nVAR_INPUT\n    rIn : REAL; // raw value\n    rFactor : REAL := 1.0;\nEND_VAR\nVAR_OUTPUT\n    rOut : REAL;\nEND_VAR", "rOut := rIn * rFactor; (* scaled *)");
             POUObject prg = new POUObject("PROGRAM PLC_PRG\nVAR\n    fbScale : Scale;\n    rResult : REAL;\nEND_VAR", "fbScale(rIn := 3, rFactor := 2.5, rOut => rResult);\nrResult := rResult + 1;");
             new ObjectManager().AddObject(_nProject, Guid.Empty, _scale, scale, "Scale");

@@ -1,39 +1,116 @@
-using PELTELOR.ElreVia.VisuGenerated.Visualisation.Placeholder;
+using System;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
+using PELTELOR.ElreVia.VisuGenerated;
+using PELTELOR.ElreVia.VisuGenerated.Assignments;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation;
 using Xunit;
 
 namespace Tests.Parts
 {
-    /// <summary>
-    /// The runtime model builder's rewriting of the IEC expressions of visual elements.
-    /// </summary>
+    /// <summary>The runtime model built from a visualisation (026): screens, dialogs, update assignments, element counts.</summary>
     public class VisuGeneratedTests
     {
         /// <summary>
-        /// A placeholder followed by an operator is replaced by the bracketed replacement; a member
-        /// with the placeholder's name after a period stays.
+        /// The factory, created by its type GUID as the visualisation's dependency bags inject it,
+        /// builds a screen on its arguments; a dialog without a visual object has no parameters.
         /// </summary>
         [Fact]
-        public void APlaceholderIsReplacedInBracketsAndAMemberOfItsNameStays()
+        public void TheFactoryBuildsAScreenAndADialogOnTheirArguments()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            // another program's tests (the styles editor) may have made their own PELTELOR component
+            // manager, whose profile lacks this plug-in
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(VisualisationIec).Assembly);
+            var factory = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualisationFactory>(new Guid("{2D9B075C-3559-46f3-A808-85B34D288459}"));
+            var args = new Arguments();
 
-            string result = PlaceholderResolver.ReplacePlaceholder("pMotor + st.pMotor", "PMOTOR", "PLC_PRG.m1", false);
+            var screen = Assert.IsType<VisualisationIec>(factory.CreateVisualization(args));
+            var dialog = Assert.IsType<VisualizationDialogIec>(factory.CreateVisualizationDialog(args));
 
-            Assert.Equal("(PLC_PRG.m1) + st.pMotor", result);
+            Assert.Same(args, screen.CreateArguments);
+            Assert.Null(screen.VisualObjectWrapper.VisualObject);
+            Assert.Null(dialog.FrameParameters);
         }
 
         /// <summary>
-        /// Every name that starts an identifier is qualified with the namespace, except the
-        /// string functions of the ST library and the members after a period.
+        /// An update assignment watches its expression in the online application: while it is logged
+        /// in, the element gets the value under the assignment's id; logged out, the element's error
+        /// code tells that the watch has no value.
         /// </summary>
         [Fact]
-        public void NamesAreQualifiedExceptLibraryFunctionsAndMembers()
+        public void AnUpdateAssignmentGivesTheWatchedValueOrTheMonitoringError()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            Guid gdApplication = Guid.NewGuid();
+            // the online manager the visualisation's environment is handed
+            var onlineMgr = (_3S.ElreVia.Core.Online.OnlineManager)PELTELOR.ElreVia.VisualObject.APEnvironment.OnlineMgr;
+            var app = (_3S.ElreVia.Core.Online.OnlineApplication)onlineMgr.GetApplication(gdApplication);
+            var assignment = new UpdateAssignment();
+            assignment.Initialize(gdApplication, 7, "PLC_PRG.iSpeed", "iSpeed", null, null, new VisualizationData(), 0,
+                PELTELOR.ElreVia.Core.LanguageModel.TypeClass.Int, false, true, "INT");
 
-            string result = NamespaceQualifier.Qualify("LEN(s) + a.b", null, "App.");
+            UpdateAssignments.GetAssignments(new IUpdateAssignment[] { assignment }, null, null, out long lErrorCode);
+            Assert.Equal(ElementErrorCodes.GetMonitoringErrorCode(PELTELOR.ElreVia.Core.Online.VarRefState.NotLoggedIn), lErrorCode);
 
-            Assert.Equal("LEN(App.s) + App.a.b", result);
+            app.Login();
+            app.SetValue("PLC_PRG.iSpeed", (short)42);
+            var values = UpdateAssignments.GetAssignments(new IUpdateAssignment[] { assignment }, null, null, out lErrorCode);
+            Assert.Equal(0, lErrorCode);
+            Assert.Equal((short)42, values[7L]);
+            app.Logout();
+        }
+
+        /// <summary>
+        /// The element counter, created by its type GUID as the host creates it, counts a group with
+        /// its nested elements, and a frame as one more than the largest screen it shows (none found here).
+        /// </summary>
+        [Fact]
+        public void TheElementCounterCountsNestedElementsAndFrames()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var counter = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IElementCounter>(new Guid("{E4CFE700-B8C8-4436-8E84-4B2681441747}"));
+            counter.Initialize(new NoVisualizations());
+            var group = new Elem { NestedElements = new IVisualElem[] { new Elem(), new Elem { IsFrame = true, FrameInformation = new Frame() } } };
+
+            Assert.Equal(3, counter.CalculateMaximalElementCountInElement(group, 1, Guid.Empty));
+        }
+
+        private class Arguments : IVisualisationFactoryCreateArguments
+        {
+            public int VisuContainingProjectHandle => 1;
+            public IVisualObject VisualObject => null;
+            public Guid VisuSearchApplication => Guid.Empty;
+            public IVisualizationInstance VisualizationInstance => null;
+            public IVisuMessageManager VisuMessageManager => null;
+        }
+
+        private class NoVisualizations : IVisualObjectSearchAlgorithms2
+        {
+            public bool FindVisualization(string stVisualization, int nSearchingProjectHandle, Guid gdSearchApplication, out int nProjectHandle, out Guid gdVisualObject)
+            {
+                nProjectHandle = -1;
+                gdVisualObject = Guid.Empty;
+                return false;
+            }
+        }
+
+        private class Frame : IVisualFrameInfo
+        {
+            public string[] ContainedVisualizations => new[] { "Missing" };
+        }
+
+        private class Elem : IVisualElem6
+        {
+            public IVisualElem[] NestedElements { get; set; }
+            public bool IsFrame { get; set; }
+            public IVisualFrameInfo FrameInformation { get; set; }
+            public Guid Identification => Guid.Empty;
+            public string TypeName => "Rectangle";
+            public ITypeNodeTree DescriptionTree => null;
+            public string InstanceName => "GenElemInst_1";
+            public IInputConfiguration InputConfiguration => null;
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
         }
     }
 }

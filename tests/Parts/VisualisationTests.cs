@@ -74,6 +74,7 @@ namespace Tests.Parts
             public bool IsFrame => false;
             public string InstanceName => "GenElemInst_1";
             public IInputConfiguration InputConfiguration => null;
+            public IVisualFrameInfo FrameInformation => null;
         }
 
         private class Member : IVisualElemMember
@@ -240,7 +241,7 @@ namespace Tests.Parts
             string stFolder = Path.Combine(Path.GetTempPath(), "visu-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(stFolder);
             var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
-            projects.Add(new PELTELOR.ElreVia.Core.Project(950, Path.Combine(stFolder, "Plant.project"), false), true);
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(950, Path.Combine(stFolder, "Plant.project"), false), true);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             // the object the visualisation stands for (the visualisation object is not in the build yet)
             var mo = om.AddObject(950, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM MainVisu", ""), "MainVisu");
@@ -295,6 +296,7 @@ namespace Tests.Parts
             public string InstanceName { get; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public IVisualFrameInfo FrameInformation => null;
         }
 
         /// <summary>

@@ -77,7 +77,7 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation
 				// wrapper's own object.
 				visuInterfaceService.Initialize( (IVisualObject)visualObject.MetaObject.Object );
 
-				IVisualInterfaceVariable[ ] variables = visuInterfaceService.GetVariables( GetVariablesRequest.Parameters );
+				IVisualInterfaceVariable[ ] variables = visuInterfaceService.GetVariables( GetVariablesRequest.ForDialog );
 				if (variables != null && variables.Length > 0)
 				{
 					List< FrameParameterAssignment > listFpa = new List< FrameParameterAssignment >();

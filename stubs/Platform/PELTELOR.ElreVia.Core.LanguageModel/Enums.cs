@@ -109,6 +109,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ServerInOut,
         InOut,
         InputParameter,
-        VarInConst
+        VarInConst,
+        // The kinds of a visualisation's interface variables under their IEC names.
+        VAR_INPUT = VISULIB_VAR_INPUT_INPUT,
+        VAR_IN_OUT = VISULIB_VAR_INOUT_INOUT
     }
 }

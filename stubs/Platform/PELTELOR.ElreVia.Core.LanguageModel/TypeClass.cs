@@ -11,6 +11,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Int,
         DInt,
         Structure,
-        Userdef
+        Userdef,
+        Nothing
     }
 }

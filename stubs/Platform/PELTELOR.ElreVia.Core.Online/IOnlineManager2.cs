@@ -1,7 +1,12 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the online manager as the visualisation plug-ins are handed it; it watches
+// expressions of an online application.
+using System;
+
 namespace PELTELOR.ElreVia.Core.Online
 {
     public interface IOnlineManager2 : IOnlineManager
     {
+        /// <summary>A watch of the expression in the application; throws where the expression names no variable.</summary>
+        IOnlineVarRef CreateWatch(Guid applicationGuid, string stExpression);
     }
 }

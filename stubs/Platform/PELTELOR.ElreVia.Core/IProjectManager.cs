@@ -32,29 +32,6 @@ namespace PELTELOR.ElreVia.Core
 
     public delegate void PrimaryProjectSwitchedEventHandler(IProject oldProject, IProject newProject);
 
-    public class Project : IProject
-    {
-        public Project(int nHandle, string stName)
-        {
-            Handle = nHandle;
-            Name = stName;
-        }
-
-        /// <summary>A project from its file: its name is the file name without extension.</summary>
-        public Project(int nHandle, string stPath, bool bLibrary)
-            : this(nHandle, System.IO.Path.GetFileNameWithoutExtension(stPath))
-        {
-            Path = stPath;
-            Library = bLibrary;
-        }
-
-        public int Handle { get; }
-        public string Name { get; }
-        public string Path { get; }
-        public bool Library { get; }
-        public string Id => Path == null ? Name : System.IO.Path.GetFileNameWithoutExtension(Path);
-    }
-
     public class ProjectManager : IProjectManager
     {
         private readonly List<IProject> _projects = new List<IProject>();

@@ -15,7 +15,7 @@ namespace _3S.ElreVia.Core
             ((PELTELOR.ElreVia.Core.ProjectManager)_peltelor.Projects).HostPrimaryProject = () =>
             {
                 IProject project = Projects.PrimaryProject;
-                return project == null ? null : new PELTELOR.ElreVia.Core.Project(project.Handle, project.Path, project.Library);
+                return project == null ? null : new PELTELOR.ElreVia.Core.Project.Project(project.Handle, project.Path, project.Library);
             };
             UIReady += _peltelor.RaiseUIReady;
             ConsoleReady += _peltelor.RaiseConsoleReady;

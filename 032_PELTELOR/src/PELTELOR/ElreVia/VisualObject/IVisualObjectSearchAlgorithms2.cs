@@ -2,5 +2,7 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualObjectSearchAlgorithms2 : IVisualObjectSearchAlgorithms
     {
+        /// <summary>Finds the visualisation of that name as seen from the project and application; false if there is none.</summary>
+        bool FindVisualization(string stVisualization, int nSearchingProjectHandle, System.Guid gdSearchApplication, out int nProjectHandle, out System.Guid gdVisualObject);
     }
 }
