@@ -518,13 +518,34 @@ namespace Tests.Parts
             var action = new DeclaringAction(flags, counter);
             var table = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingVariableDeclarationTable(new PELTELOR.ElreVia.VisualObject.CodeGeneration.VarInfo[0]);
 
-            table.Collect(new IVisualElem[] { new InputElem(new InputEvent("EXECUTEONMOUSECLICK", action)) }, context);
+            table.Collect(new IVisualElem[] { new InputElem(new InputEvent("EXECUTEMOUSEDOWN", action)) }, context);
 
             Assert.Equal(new[] { "arrgenv[0]", "arrgenv[1]" }, flags.VariableNames);
             Assert.Equal(new[] { "genv" }, counter.VariableNames);
-            Assert.Same(counter, table["EXECUTEONMOUSECLICK"].GetVariablesToDeclare(action)[1]);
-            var array = table["EXECUTEONMOUSECLICK"].ArrayDeclarations.Single();
+            Assert.Same(counter, table["EXECUTEMOUSEDOWN"].GetVariablesToDeclare(action)[1]);
+            var array = table["EXECUTEMOUSEDOWN"].ArrayDeclarations.Single();
             Assert.Equal("arrgenv : ARRAY[0..1] OF BOOL", array.VariableName + " : ARRAY[" + array.LowerBound + ".." + array.UpperBound + "] OF " + array.BaseType);
+        }
+
+        /// <summary>
+        /// The inputs block extends the input base block and keeps only the methods the elements use (found
+        /// by name regardless of case); the template's other methods are dropped.
+        /// </summary>
+        [Fact]
+        public void TheInputsBlockKeepsOnlyTheMethodsItsElementsUse()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var lmHelp = new PELTELOR.ElreVia.VisualObject.CodeGeneration.LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 950);
+            var fb = new PELTELOR.ElreVia.VisualObject.CodeGeneration.FunctionBlock("Visu_VISU_INPUTS");
+            fb.AddMethod(new PELTELOR.ElreVia.VisualObject.CodeGeneration.Method("EXECUTEMOUSEDOWN", "BOOL"));
+            fb.AddMethod(new PELTELOR.ElreVia.VisualObject.CodeGeneration.Method("EXECUTEMOUSEUP", "BOOL"));
+            var inputs = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingFB(fb);
+            inputs.GetMethod("ExecuteMouseDown").AddElementCode(1, lmHelp.Builder, lmHelp.Builder.CreateAssignmentStatement(null, lmHelp.CreateVarExpr("xPressed"), lmHelp.Value_1_Literal));
+
+            var result = inputs.GetCode(953, lmHelp, new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingVariableDeclarationTable(new PELTELOR.ElreVia.VisualObject.CodeGeneration.VarInfo[0]));
+
+            Assert.Equal("EXECUTEMOUSEDOWN", result.Methods.Single().Name);
+            Assert.Equal("VisuFbInputBase2", result.BaseExpression.ToString());
         }
 
         private class InputElem : Elem, IVisualElem, IInputConfiguration

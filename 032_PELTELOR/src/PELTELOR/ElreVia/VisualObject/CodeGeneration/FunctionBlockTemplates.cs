@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			/// <summary>The method handling the hotkeys that act when their key goes down, or up.</summary>
 			internal static string MethodByHotkeyDirection(bool bReactToKeyDown)
 			{
-				return bReactToKeyDown ? "EXECUTEONKEYDOWN" : "EXECUTEONKEYUP";
+				return bReactToKeyDown ? "EXECUTEKEYDOWN" : "EXECUTEKEYUP";
 			}
 
 			/// <summary>The method handling the hotkey: the one of its direction.</summary>
