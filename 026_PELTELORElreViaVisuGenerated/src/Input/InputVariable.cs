@@ -1,4 +1,4 @@
-using _3S.ElreVia.Core.Online;
+using PELTELOR.ElreVia.Core.Online;
 
 namespace PELTELOR.ElreVia.VisuGenerated
 {
