@@ -84,6 +84,36 @@ namespace Tests.Parts
         }
 
         /// <summary>
+        /// A compiler before 3.2.1.20 knows no library namespaces: the identifiers are the plain
+        /// names, and their users are told that the identifiers changed.
+        /// </summary>
+        [Fact]
+        public void BeforeNamespacesTheLibraryIdentifiersArePlainAndTheirChangeIsTold()
+        {
+            CorePlatform.Get<PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6>();
+            var mgr = (PELTELOR.ElreVia.Core.LanguageModel.CompilerVersionManager)new PELTELOR.ElreVia.VisualEditor.DependencyBag().CompilerVersionMgrProvider.Value;
+            Version version = mgr.Version;
+            int nChanges = 0;
+            EventHandler handler = (sender, e) => nChanges++;
+            LibraryIdentifiersFactory.CreateLibraryIdentifiers(null);
+            LibraryIdentifiersFactory.LibraryIdentifersChanged += handler;
+            try
+            {
+                mgr.Version = new Version(3, 2, 1, 0);
+                var idents = LibraryIdentifiersFactory.CreateLibraryIdentifiers(null);
+
+                Assert.Equal(("g_VisuManager", "VisuFbElemTrace"), (idents.VisuManagerInst, idents.TraceIdentifiers.VisuFbElemTrace));
+                Assert.Equal(1, nChanges);
+            }
+            finally
+            {
+                LibraryIdentifiersFactory.LibraryIdentifersChanged -= handler;
+                mgr.Version = version;
+                LibraryIdentifiersFactory.CreateLibraryIdentifiers(null);
+            }
+        }
+
+        /// <summary>
         /// The change-visualisation input action, made by its factory as the input configuration
         /// finds it by its type guid: to a named visualisation it writes the visualisation manager's
         /// call, guarded by a warning when no such visualisation exists; to the next one, the call
