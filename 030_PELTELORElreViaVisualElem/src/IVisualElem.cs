@@ -23,6 +23,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's member at the path, with its value.</summary>
 		IVisualElemMember GetVisualElemMember(string stMemberId);
+
+		/// <summary>The object (visualisation) the element stands in.</summary>
+		System.Guid OwningObjectGuid { get; }
+
+		/// <summary>What a frame element shows; null for other elements.</summary>
+		IVisualFrameInfo FrameInformation { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -44,5 +50,18 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IVisualElemMember
 	{
 		object Value { get; }
+	}
+
+	/// <summary>A visual element of the newer interface level, whose nested elements are counted as its own.</summary>
+	public interface IVisualElem6 : IVisualElem5
+	{
+		/// <summary>The element's number in the visualisation, by which hotkeys name it.</summary>
+		int Id { get; }
+	}
+
+	/// <summary>The visualisations a frame element shows, by their names.</summary>
+	public interface IVisualFrameInfo
+	{
+		string[] ContainedVisualizations { get; }
 	}
 }

@@ -73,7 +73,9 @@ namespace Tests.Parts
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName => "GenElemInst_1";
+            public System.Guid OwningObjectGuid => System.Guid.Empty;
             public IInputConfiguration InputConfiguration => null;
+            public IVisualFrameInfo FrameInformation => null;
         }
 
         private class Member : IVisualElemMember
@@ -240,7 +242,7 @@ namespace Tests.Parts
             string stFolder = Path.Combine(Path.GetTempPath(), "visu-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(stFolder);
             var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
-            projects.Add(new PELTELOR.ElreVia.Core.Project(950, Path.Combine(stFolder, "Plant.project"), false), true);
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(950, Path.Combine(stFolder, "Plant.project"), false), true);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             // the object the visualisation stands for (the visualisation object is not in the build yet)
             var mo = om.AddObject(950, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM MainVisu", ""), "MainVisu");
@@ -295,6 +297,8 @@ namespace Tests.Parts
             public string InstanceName { get; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public Guid OwningObjectGuid => Guid.Empty;
+            public IVisualFrameInfo FrameInformation => null;
         }
 
         /// <summary>
@@ -323,6 +327,8 @@ namespace Tests.Parts
         private class ComplexInput : IComplexInput
         {
             public string ImplementationName { get; set; }
+            public string Name => ImplementationName;
+            public ITypeNodeTree DescriptionTree => null;
         }
 
         /// <summary>
@@ -494,6 +500,86 @@ namespace Tests.Parts
             Assert.True(PELTELOR.ElreVia.VisualObject.ManagerCommon.AcceptsParentObject(app));
             Assert.False(PELTELOR.ElreVia.VisualObject.ManagerCommon.AcceptsParentObject(pou));
             Assert.Equal(-1, PELTELOR.ElreVia.VisualObject.ManagerCommon.CheckRelationships(app, new PELTELOR.ElreVia.Core.Objects.IObject[0]));
+        }
+
+        /// <summary>
+        /// The variables the input actions of a visualisation's elements need in the inputs block: those
+        /// without initial values of one method and type stand in one array, one with initial values gets a
+        /// name of its own.
+        /// </summary>
+        [Fact]
+        public void InputActionVariablesOfOneTypeShareAnArrayAndInitialisedOnesGetTheirOwnName()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(952, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Visu", ""), "Visu");
+            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext { VisualObject = mo.Object };
+            var flags = new Variable("BOOL", 2, null);
+            var counter = new Variable("INT", 1, new[] { "5" });
+            var action = new DeclaringAction(flags, counter);
+            var table = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingVariableDeclarationTable(new PELTELOR.ElreVia.VisualObject.CodeGeneration.VarInfo[0]);
+
+            table.Collect(new IVisualElem[] { new InputElem(new InputEvent("EXECUTEMOUSEDOWN", action)) }, context);
+
+            Assert.Equal(new[] { "arrgenv[0]", "arrgenv[1]" }, flags.VariableNames);
+            Assert.Equal(new[] { "genv" }, counter.VariableNames);
+            Assert.Same(counter, table["EXECUTEMOUSEDOWN"].GetVariablesToDeclare(action)[1]);
+            var array = table["EXECUTEMOUSEDOWN"].ArrayDeclarations.Single();
+            Assert.Equal("arrgenv : ARRAY[0..1] OF BOOL", array.VariableName + " : ARRAY[" + array.LowerBound + ".." + array.UpperBound + "] OF " + array.BaseType);
+        }
+
+        /// <summary>
+        /// The inputs block extends the input base block and keeps only the methods the elements use (found
+        /// by name regardless of case); the template's other methods are dropped.
+        /// </summary>
+        [Fact]
+        public void TheInputsBlockKeepsOnlyTheMethodsItsElementsUse()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var lmHelp = new PELTELOR.ElreVia.VisualObject.CodeGeneration.LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 950);
+            var fb = new PELTELOR.ElreVia.VisualObject.CodeGeneration.FunctionBlock("Visu_VISU_INPUTS");
+            fb.AddMethod(new PELTELOR.ElreVia.VisualObject.CodeGeneration.Method("EXECUTEMOUSEDOWN", "BOOL"));
+            fb.AddMethod(new PELTELOR.ElreVia.VisualObject.CodeGeneration.Method("EXECUTEMOUSEUP", "BOOL"));
+            var inputs = new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingFB(fb);
+            inputs.GetMethod("ExecuteMouseDown").AddElementCode(1, lmHelp.Builder, lmHelp.Builder.CreateAssignmentStatement(null, lmHelp.CreateVarExpr("xPressed"), lmHelp.Value_1_Literal));
+
+            var result = inputs.GetCode(953, lmHelp, new PELTELOR.ElreVia.VisualObject.CodeGeneration.InputHandlingVariableDeclarationTable(new PELTELOR.ElreVia.VisualObject.CodeGeneration.VarInfo[0]));
+
+            Assert.Equal("EXECUTEMOUSEDOWN", result.Methods.Single().Name);
+            Assert.Equal("VisuFbInputBase2", result.BaseExpression.ToString());
+        }
+
+        private class InputElem : Elem, IVisualElem, IInputConfiguration
+        {
+            public InputElem(params IInputEvent[] events) : base("Button", "GenElemInst_1", false) { InputEvents = events; }
+            public IInputEvent[] InputEvents { get; }
+            public IComplexInput[] ComplexInputs => new IComplexInput[0];
+            public bool StandardInputhandling => false;
+            public new IInputConfiguration InputConfiguration => this;
+        }
+
+        private class InputEvent : IInputEvent
+        {
+            public InputEvent(string method, params IInputAction[] actions) { MethodName = method; Actions = actions; }
+            public string MethodName { get; }
+            public IInputAction[] Actions { get; }
+        }
+
+        private class DeclaringAction : IInputActionHasDeclaration2
+        {
+            private readonly IVariableToDeclare[] _vars;
+            public DeclaringAction(params IVariableToDeclare[] vars) { _vars = vars; }
+            public IVariableToDeclare[] GetVariablesToDeclare(IVisualElem elem) => _vars;
+            public string GenerateSTCode(IInputCodeGenerationData data) => string.Empty;
+        }
+
+        private class Variable : IVariableToDeclare
+        {
+            public Variable(string type, int count, string[] initialValues) { Type = type; Count = count; InitialValues = initialValues; }
+            public int Count { get; }
+            public string Type { get; }
+            public string[] VariableNames { get; set; }
+            public string[] InitialValues { get; }
+            public object ArrayDeclaration { get; set; }
         }
 
         // The library's identifiers as the code generation asks for them: each is its own name,

@@ -1,0 +1,24 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+	/// <summary>One action an input event of a visual element runs (write a variable, change the visualisation, ...).</summary>
+	public interface IInputAction
+	{
+		/// <summary>The action's structured text, for the element and variables the data gives.</summary>
+		string GenerateSTCode(IInputCodeGenerationData data);
+	}
+
+	/// <summary>An input action that says whether its code needs the element's instance.</summary>
+	public interface IInputAction2 : IInputAction
+	{
+		bool RequiresElementInstance { get; }
+	}
+
+	public interface IInputAction3 : IInputAction2
+	{
+	}
+
+	/// <summary>An input action whose IEC snippets (expressions the user typed) can be read and replaced one by one.</summary>
+	public interface IInputAction4 : IInputAction3
+	{
+	}
+}
