@@ -12,12 +12,15 @@ namespace Tests.Parts
     {
         /// <summary>
         /// The project's controller is a CPU that no Nexto set knows, for which the diagram editor's
-        /// idle-time cable connection finds no editor to open: it is closed after each test.
+        /// idle-time cable connection finds no editor to open: the projects are closed after each
+        /// test, and the program idles with none open.
         /// </summary>
         public void Dispose()
         {
             var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
-            projects.Close(projects.PrimaryProject);
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
         }
 
         [Fact]

@@ -41,8 +41,8 @@ namespace Tests.Parts
         [Fact]
         public void AnUpdateAssignmentGivesTheWatchedValueOrTheMonitoringError()
         {
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            Guid gdApplication = Guid.NewGuid();
+            // the application of a project, which the login's checks read
+            Guid gdApplication = CorePlatform.CreateProject().ActiveApplication;
             // the online manager the visualisation's environment is handed
             var onlineMgr = (_3S.ElreVia.Core.Online.OnlineManager)PELTELOR.ElreVia.VisualObject.APEnvironment.OnlineMgr;
             var app = (_3S.ElreVia.Core.Online.OnlineApplication)onlineMgr.GetApplication(gdApplication);
