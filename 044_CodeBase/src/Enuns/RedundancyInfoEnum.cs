@@ -24,6 +24,9 @@ namespace CodeBase.Enuns
         RedundantSecondary,
         // Named by 051's project update (ProjectUpdate.2.cs); numbers chosen (the next free ones).
         NextoCpu,
-        RedundantCpu
+        RedundantCpu,
+        // A controller in cluster redundancy, as the bill of materials and the project update read
+        // it (isClusterRedundant: redInfo == Redundant).
+        Redundant = ClusterRedundancy
     }
 }
