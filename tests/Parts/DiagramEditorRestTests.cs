@@ -1,0 +1,65 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.DeviceObject;
+using Evsatro.DiagramEditor.BillMaterials;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>048's bill of materials, batch commands and handlers as the host reaches them.</summary>
+    public class DiagramEditorRestTests : IDisposable
+    {
+        /// <summary>The projects are closed after each test and the program idles with none open.</summary>
+        public void Dispose()
+        {
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        [Fact]
+        public void TheBillOfMaterialsAddedToTheApplicationOpensInItsEditorAndListsTheProjectsRacks()
+        {
+            var project = CorePlatform.CreateProject();
+            var factory = CorePlatform.ObjectMgr.ObjectFactoryManager.Factories.OfType<BillMaterialsObjectFactory>().Single();
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), factory.ObjectBaseName, -1);
+            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
+            Guid viewFactory = frame.ViewFactoryManager.GetDefaultEditorViewFactory(typeof(BillMaterialsObject), new Type[0]);
+
+            var view = frame.OpenEditorView(project.Stub(guid), viewFactory, null);
+
+            Assert.IsType<BillMaterialsEditorView>(view);
+            // The page's rows: a project with no CPU module holds one empty rack.
+            Assert.Equal(new[] { "1", "", "" }, Assert.Single(((BillMaterialEditor)view.Editor).BillMaterials));
+        }
+
+        [Fact]
+        public void AddNextoModuleRefusesAControllerTheProjectDoesNotHold()
+        {
+            CorePlatform.CreateProjectWithCpu(new DeviceObject());
+            var command = CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{9953E9E1-A072-449C-B000-8216E9472016}"));
+
+            var error = Assert.Throws<BatchExecutionException>(() => command.ExecuteBatch(new[] { "NoSuchPlc", "2", "NX1001" }));
+            Assert.Contains("NoSuchPlc", error.Message);
+        }
+
+        [Fact]
+        public void ThePrimaryProjectsCpuSwitchesTheMotorolaBitFieldsOnWhenLoadedAndOffWhenClosing()
+        {
+            var cpu = new DeviceObject();
+            cpu.Connectors.Add(new Connector { ConnectorRole = ConnectorRole.Child }.Add(2231369744L, "TRUE"));
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+            var settings = (_3S.ElreVia.Core.TargetSettings.TargetSettingsManager)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsProvider2>();
+            string path = System.IO.Path.Combine("deviceconfiguration", "Motorola-bitfields");
+
+            CorePlatform.ObjectMgr.ReportProjectLoadFinished(project.Handle);
+            Assert.Equal(true, settings.ForcedSettings[path]);
+            CorePlatform.ObjectMgr.ReportProjectClosing(project.Handle);
+            Assert.False(settings.ForcedSettings.ContainsKey(path));
+        }
+    }
+}
