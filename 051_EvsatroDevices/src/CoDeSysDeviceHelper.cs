@@ -779,7 +779,7 @@ namespace Evsatro.Devices
 				: GetNextoPlcDevice(project.Handle, isToModify);
 		}
 
-		public static IDeviceObject GetDevice(int projectHandle, Guid deviceGuid)
+		public static IDeviceObject GetDevice(this int projectHandle, Guid deviceGuid)
 		{
 			// Returns null for an unknown guid or for an object that is not a device.
 			if (!AP.Deps.ObjectMgr.ExistsObject(projectHandle, deviceGuid))

@@ -362,7 +362,7 @@ public static class ProfibusHelper
         return true;
     }
 
-    public static bool IsProfibusMaster(int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.IProfibusMaster) != -1;
+    public static bool IsProfibusMaster(this int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.IProfibusMaster) != -1;
 
     public static bool IsProfibusSlave(int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.Profibus) != -1;
 
@@ -432,7 +432,7 @@ public static class ProfibusHelper
         return device;
     }
 
-    public static bool IsProfibusGenericModule(IDeviceObject device)
+    public static bool IsProfibusGenericModule(this IDeviceObject device)
     {
         // A Profibus non-master whose slave has no DPSlaves item counts as generic. Its
         // diagnostics size is then 0.
@@ -880,7 +880,7 @@ public static class ProfibusHelper
     [SuppressMessage("Microsoft.Globalization", "CA1305:SpecifyIFormatProvider", Justification = "TODO: Fix and remove this when possible.")]
     [SuppressMessage("Microsoft.Globalization", "CA1307:SpecifyStringComparison", Justification = "TODO: Fix and remove this when possible.")]
     public static Rack ProfibusSlaveRackConfiguration(
-        IDeviceObject profibusSlaveObj)
+        this IDeviceObject profibusSlaveObj)
     {
         bool isProfibusPonto = IsProfibusPonto(profibusSlaveObj.DeviceIdentification.Id);
         Rack slaveRack = null;

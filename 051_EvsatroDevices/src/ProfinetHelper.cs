@@ -471,7 +471,7 @@ namespace Evsatro.Devices
         /// <returns>
         /// Whether is a Master device or not
         /// </returns>
-        public static bool IsProfinetMaster(int[] categories)
+        public static bool IsProfinetMaster(this int[] categories)
         {
             return Array.IndexOf(categories, ProfinetControllerDeviceType) != -1;
         }

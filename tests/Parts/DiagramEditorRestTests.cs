@@ -61,5 +61,25 @@ namespace Tests.Parts
             CorePlatform.ObjectMgr.ReportProjectClosing(project.Handle);
             Assert.False(settings.ForcedSettings.ContainsKey(path));
         }
+
+        [Fact]
+        public void TheConfigurationAndConsumptionOpensFromItsObjectAndShowsARackPerRackOfTheProjectWhenIdle()
+        {
+            var project = CorePlatform.CreateProject();
+            var factory = CorePlatform.ObjectMgr.ObjectFactoryManager.Factories.OfType<Evsatro.DiagramEditor.ConfigAndConsumption.ConfigAndConsumptionObjectFactory>().Single();
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), factory.ObjectBaseName, -1);
+            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
+            Guid viewFactory = frame.ViewFactoryManager.GetDefaultEditorViewFactory(typeof(Evsatro.DiagramEditor.ConfigAndConsumption.ConfigAndConsumptionObject), new Type[0]);
+
+            var view = frame.OpenEditorView(project.Stub(guid), viewFactory, null);
+            Application.RaiseIdle(EventArgs.Empty);
+
+            // A project with no CPU module holds one empty rack.
+            Assert.IsType<Evsatro.DiagramEditor.ConfigAndConsumption.ConfigAndConsumptionEditorView>(view);
+            Assert.Single(Controls(view.Control).OfType<Evsatro.DiagramEditor.ModulePages.RackInformationControl>());
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent) =>
+            parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
     }
 }

@@ -159,5 +159,11 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption
 		}
 
 		#endregion Certification Methods
+
+		/// <summary>The host opens the view on an object through this; the editor reads it.</summary>
+		public void SetObject(int projectHandle, Guid objectGuid)
+		{
+			_editor.SetObject(projectHandle, objectGuid);
+		}
 	}
 }

@@ -8,8 +8,6 @@ using _3S.ElreVia.Core.OnlineHelp;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Core.ComponentModel;
-using _3S.ElreVia.Core.Extensions;
-using _3S.ElreVia.Core.Services;
 
 using Evsatro.Devices;
 using Evsatro.Devices.Products;
@@ -17,7 +15,6 @@ using Evsatro.DiagramEditor.ModulePages;
 using CodeObject;
 using Nevron.Diagram;
 using Nevron.Diagram.WinForm;
-using Evsatro.Devices.Controllers;
 
 namespace Evsatro.DiagramEditor.ConfigAndConsumption {
   public partial class ConfigAndConsumptionPage : UserControl, IHasAssociatedOnlineHelpTopic {

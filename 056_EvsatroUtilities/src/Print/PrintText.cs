@@ -12,7 +12,7 @@ namespace Evsatro.Utilities.Print
 
 #pragma warning disable S3604, SA1129
 
-    public PrintText(string text, Font textFont, Brush textBrush, ContentAlignment textAlign)
+    public PrintText(string text, Font textFont, Brush textBrush, ContentAlignment textAlign = ContentAlignment.TopLeft)
     {
       this._text = text;
       this._textFont = textFont;

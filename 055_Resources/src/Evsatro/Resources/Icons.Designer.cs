@@ -67,5 +67,12 @@ namespace Evsatro.Resources {
                 return ((System.Drawing.Icon)(obj));
             }
         }
+
+        public static System.Drawing.Icon ConfigAndConsumption {
+            get {
+                object obj = ResourceManager.GetObject("ConfigAndConsumption", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
     }
 }
