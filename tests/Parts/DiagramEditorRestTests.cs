@@ -81,5 +81,18 @@ namespace Tests.Parts
 
         private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+
+        [Fact]
+        public void APowerSupplyOfThe48000CategoryOpensInThePowerSupplyEditorWithItsCurrentPage()
+        {
+            var project = CorePlatform.CreateProject();
+            var supply = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = "074B HX8100", Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo { Categories = new[] { 48000 } } };
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), supply, "HX8100", -1);
+
+            var editor = _3S.ElreVia.DeviceEditor.DeviceEditorFrame.OpenDeviceEditor(project.Handle, guid);
+
+            Assert.IsType<Evsatro.DiagramEditor.ModulePages.NX800Configuration>(editor);
+            Assert.IsType<Evsatro.DiagramEditor.ModulePages.CurrentInformationPage>(Assert.Single(editor.Pages));
+        }
     }
 }
