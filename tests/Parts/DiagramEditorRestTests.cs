@@ -94,5 +94,21 @@ namespace Tests.Parts
             Assert.IsType<Evsatro.DiagramEditor.ModulePages.NX800Configuration>(editor);
             Assert.IsType<Evsatro.DiagramEditor.ModulePages.CurrentInformationPage>(Assert.Single(editor.Pages));
         }
+
+        [Fact]
+        public void CompilingANextoProjectWarnsOfAMainTaskCallingMoreThanMainPrg()
+        {
+            CorePlatform.Get<IEngine>();
+            string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new Evsatro.Devices.ShapeControllers.Modules.NX3003()).TargetDeviceId;
+            var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
+            var task = (_3S.ElreVia.TaskConfig.ITaskObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Task).Object;
+            task.POUs.Add(task.CreatePOU("MainPrg"));
+            task.POUs.Add(task.CreatePOU("Other"));
+
+            ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
+
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Warning && m.Text == "Main task pou calls error");
+        }
     }
 }

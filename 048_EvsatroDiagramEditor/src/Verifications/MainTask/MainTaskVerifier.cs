@@ -17,7 +17,7 @@ namespace Evsatro.DiagramEditor.Verifications.MainTask
         {
             bool isBELicense = ProductOEMCustomization.IsWelderaElectronics;
 
-            bool isDeviceTarget = NextoSystem.Looks.Target.IsDevice(context.Finder.PlcDeviceStub);
+            bool isDeviceTarget = AP.NextoSystem.Looks.Target.IsDevice(context.Finder.PlcDeviceStub);
 
             // Projects under the BE license and non-device targets are exempt from the main task
             // check.
