@@ -96,11 +96,15 @@ namespace Evsatro.DiagramEditor
                     .Service<ConfigureSpecialVariablesFromWizard>()
                     .Service<UpdateNextoCpuDeviceWithRedundancySettings>()
                     .Service<ConfigurePreventModification>()
-                    .Service<ConfigurePreventModificationForPrograms>()
+                    // .Service<ConfigurePreventModificationForPrograms>() (left out: the IPouServiceProvider it takes is left out below)
                     .Service<AddGatewayDefault>()
                     .Service<ConfigureTargetProfileActionFromWizard>()
                 .AddAs<NextoSystem.Wizard.Actions.INextoSystemWizardAfterAction>()
                     .Service<OpenViewsAfterWizard>()
+                .AddAs<TargetWizard.ITargetWizardAction>()
+                    .Service<TargetWizardActionForNextoSystem>()
+                .AddAs<TargetWizard.ITargetWizardAfterAction>()
+                    .Service<TargetWizardAfterActionForNextoSystem>()
                 .AddAs<IConfigureRedundancyInWizardAction>()
                     .Service<UpdateMainTaskWatchDogWithRedundancySettings>()
                     .Service<AddRedundancyObject>()
@@ -176,7 +180,11 @@ namespace Evsatro.DiagramEditor
                 .Add(_ => AP.Deps.Devicer)
                 .Add(_ => AP.Deps.ParameterHelper)
                 .Add(_ => AP.Deps.GetNewestDeviceDescription)
-                .Add<IObjectManager>(_ => AP.Deps.ObjectMgr);
+                .Add<IObjectManager>(_ => AP.Deps.ObjectMgr)
+                // the default gateway the wizard adds
+                .Add(_ => AP.Deps.OnlineMgr)
+                // the frame the views open in after the wizard
+                .Add(_ => AP.Deps.Engine.Frame);
 
             // Registers the finder and module services for NextoNXTag, which is used here as the
             // type argument.

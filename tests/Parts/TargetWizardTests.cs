@@ -16,6 +16,7 @@ using TargetWizard.Programs;
 using TargetWizard.Services;
 using TargetWizard.TargetPages.FieldbusWizardPage.FieldbusModels;
 using Utility.Xml.Exceptions;
+using Evsatro.Devices.ShapeControllers.Modules;
 using Xunit;
 
 namespace Tests.Parts
@@ -94,6 +95,113 @@ namespace Tests.Parts
             finally
             {
                 options.SetCreateDirectoryForProject(false);
+            }
+        }
+
+        [Fact]
+        public void TheNewFromXmlCommandBuildsAProjectFromAWizardXmlFile()
+        {
+            InstallDevices();
+            string folder = Path.Combine(Path.GetTempPath(), "wizard", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string xmlPath = Path.Combine(folder, "Plant.xml");
+            File.WriteAllText(xmlPath,
+                "<Wizard><Target Name='Device' Type='4096' Id='4700 0001' Version='1.0.0.0' />" +
+                "<Fieldbuses><EntryPort Name='COM 1'><Fieldbus Id='4700 0002' Type='64' Name='Master' /></EntryPort></Fieldbuses>" +
+                "<Programming><Pou Name='PLC_PRG' Language='LD' /><Pou Name='Extra' Language='ST' /></Programming></Wizard>");
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var options = CorePlatform.Get<TargetWizard.Options.ITargetWizardOptions>();
+            options.SetCreateDirectoryForProject(true);
+            try
+            {
+                // as the frame's menu runs it with the arguments its file dialog gives
+                ((_3S.ElreVia.Core.ICommandManager7)engine.CommandManager).ExecuteCommand(new Guid("{B8E3A5B7-9D4F-4A9C-A6F0-1F2E3D4C5678}"), new[] { xmlPath, Path.ChangeExtension(xmlPath, ".project") });
+            }
+            finally
+            {
+                options.SetCreateDirectoryForProject(false);
+            }
+
+            var project = engine.Projects.Projects.Single(p => p.Path == Path.Combine(folder, "Plant", "Plant.project"));
+            var om = CorePlatform.ObjectMgr;
+            var names = om.GetAllObjects(project.Handle).Select(g => om.GetMetaObjectStub(project.Handle, g).Name);
+            Assert.Subset(new System.Collections.Generic.HashSet<string>(names), new System.Collections.Generic.HashSet<string> { "Device", "Master", "MainTask", "PLC_PRG", "Extra" });
+            Assert.Contains(CorePlatform.Get<IMessageStorage>().GetMessages(CorePlatform.Get<IMessageCategory>()), m => m.Severity == Severity.Information);
+        }
+
+        [Fact]
+        public void AddingAControllerToAnOpenProjectIsOneUndoStep()
+        {
+            InstallDevices();
+            var project = CorePlatform.CreateProject();
+            var om = CorePlatform.ObjectMgr;
+            var undo = (_3S.ElreVia.Core.Objects.IUndoManager2)om.GetUndoManager(project.Handle);
+            int ended = 0;
+            var outsideTheStep = new System.Collections.Generic.List<string>();
+            EventHandler onEnded = (s, e) => ended++;
+            ObjectEventHandler onAdded = (s, e) => { if (e.ProjectHandle == project.Handle && !undo.InCompoundAction) outsideTheStep.Add(om.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid).Name); };
+            undo.AfterEndCompoundAction += onEnded;
+            om.ObjectAdded += onAdded;
+            try
+            {
+                ((_3S.ElreVia.Core.ICommandManager7)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager).ExecuteCommand(new Guid("{2C8D8018-A524-4E12-97E0-FC7EE5819B38}"), new[]
+                {
+                    "<Wizard><Target Name='Second' Type='4096' Id='4700 0001' Version='1.0.0.0' />" +
+                    "<Fieldbuses><EntryPort Name='COM 1'><Fieldbus Id='4700 0002' Type='64' Name='Master 2' /></EntryPort></Fieldbuses></Wizard>"
+                });
+            }
+            finally
+            {
+                undo.AfterEndCompoundAction -= onEnded;
+                om.ObjectAdded -= onAdded;
+                ((_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects).Close(project);
+            }
+
+            var names = om.GetAllObjects(project.Handle).Select(g => om.GetMetaObjectStub(project.Handle, g).Name).ToList();
+            Assert.Contains("Second", names);
+            Assert.Contains("Master 2", names);
+            Assert.Equal(1, ended);
+            Assert.Empty(outsideTheStep);
+        }
+
+        [Fact]
+        public void OnANextoControllerTheNextoSystemWizardActionsRun()
+        {
+            var target = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = NX3010.TargetIdentificationId, Version = "1.0.0.0" } };
+            var project = CorePlatform.CreateProject(target);
+            var om = CorePlatform.ObjectMgr;
+            // as in a project the wizard makes, whose protections its last actions set
+            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+            // the host's application, whose online settings the wizard sets
+            om.RemoveObject(project.Handle, project.ActiveApplication);
+            project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new _3S.ElreVia.ApplicationObject.ApplicationObject(), "Application", -1);
+            project.Task = om.AddObject(project.Handle, om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestTaskConfig(), "Task Configuration", -1), Guid.NewGuid(), new TestTask(), "MainTask", -1);
+            var cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3010.DeviceIdentificationId, Version = "1.0.0.0" } };
+            cpu.Connectors.Add(new Connector { ModuleType = 4098 });
+            cpu.Connectors.Add(new Connector { ModuleType = 63010 });
+            om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), cpu, "CPU", -1);
+            var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
+            bus.Connectors.Add(new Connector { ModuleType = 0x9C80, Interface = "Nexto.MII" });
+            om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), bus, "Bus", -1);
+            try
+            {
+                CorePlatform.Get<DependencyInjection.Services.IRunReferencedScope>().Execute((CodeObject.ObjectRef)(project.Handle, project.Plc), services =>
+                {
+                    services.GetService<TargetWizard.ITargetWizardXmlProvider>().WizardXml = XElement.Parse("<Wizard><Nexto><Profile Kind='Single' /></Nexto></Wizard>");
+                    foreach (var action in services.GetService<TargetWizard.ITargetWizardAction[]>())
+                        action.Execute();
+                });
+
+                var names = om.GetAllObjects(project.Handle).Select(g => om.GetMetaObjectStub(project.Handle, g).Name).ToList();
+                Assert.Subset(new System.Collections.Generic.HashSet<string>(names), new System.Collections.Generic.HashSet<string> { "UserGVLs", "Qualities", "ReqDiagnostics", "Disables" });
+                Assert.Equal("13", ((ITaskObject)om.GetObjectToRead(project.Handle, project.Task).Object).Priority);
+            }
+            finally
+            {
+                ((_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects).Close(project);
+                // the protections and the diagnostics setting the actions set hold for this project only
+                CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
             }
         }
 

@@ -168,7 +168,8 @@ namespace Protocols.PreventModification
             where T : class
         {
             var type = typeof(T) == typeof(IObject) ? ObjectInterface : typeof(T);
-            Guid typeGuid = ComponentManager.Singleton.PlugInCache.GetTypesFast(type.FullName).First();
+            // the host's own class (a plug-in's object, such as the PID control, is a POU too)
+            Guid typeGuid = ComponentManager.Singleton.PlugInCache.GetTypesFast(type.FullName).First(guid => ComponentManager.Singleton.PlugInCache.GetType(guid).Assembly == type.Assembly);
             return (T)ComponentManager.Singleton.InstanceFactory.CreateInstance<IObject>(typeGuid);
         }
 

@@ -16,7 +16,9 @@ namespace NextoSet
 
         public static IServiceBuilder AddNextoModulesFor<TTag>(this IServiceBuilder builder) where TTag : INextoTag
         {
-            builder.ScopedServices.Add<INextoModules<TTag>, NextoModules<TTag>>();
+            builder.ScopedServices.Add<INextoModules<TTag>, NextoModules<TTag>>()
+                // the wizard's stop/reset action takes the modules of the one set registered so
+                .Add<INextoModules>(services => services.GetService<INextoModules<TTag>>());
             return builder;
         }
     }

@@ -8,7 +8,7 @@ namespace CdsObjectsHelper.Pous.Services
 {
     /// <summary>
     /// Adds a POU to the primary project's active application, or to the application's folder
-    /// named by the path ("Folder/Subfolder").
+    /// named by the path ("Folder/Subfolder"); a folder the application lacks is made.
     /// </summary>
     [TypeGuid("{6D8F0A2C-4E6A-4C8D-0F2B-5A7C9E1D3F4B}")]
     internal class AddNewPouToProject : IAddNewPouToProject
@@ -30,7 +30,7 @@ namespace CdsObjectsHelper.Pous.Services
             var parent = AP.Deps.FinderFactory.CreateFromActiveApplication().ApplicationStub;
             foreach (var folder in (path ?? string.Empty).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
                 parent = CodeObject.Finder.GetApplicationChildFrom(parent, stub => stub.Name == folder)
-                    ?? throw new ArgumentException("The application has no folder " + path + ".", nameof(path));
+                    ?? AP.Deps.ObjectMgr.GetMetaObjectStub(parent.ProjectHandle, AP.Deps.ObjectMgr.AddObject(parent.ProjectHandle, parent.ObjectGuid, Guid.NewGuid(), new FolderObject(), folder, -1));
             AP.Deps.ObjectMgr.AddObject(parent.ProjectHandle, parent.ObjectGuid, Guid.NewGuid(), pou, name, -1);
         }
     }

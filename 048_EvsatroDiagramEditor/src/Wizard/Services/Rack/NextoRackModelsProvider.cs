@@ -21,7 +21,7 @@ internal class NextoRackModelsProvider : INextoRackModelsProvider
     private readonly IGetNewestDeviceDescription getNewestDeviceDescription;
 
     public NextoRackModelsProvider()
-        : this(AP.Deps.GetNewestDeviceDescription)
+        : this(Evsatro.DiagramEditor.AP.Deps.GetNewestDeviceDescription)
     {
     }
 
@@ -67,7 +67,7 @@ internal class NextoRackModelsProvider : INextoRackModelsProvider
         var racksSupportedForCpu = rackConnector.CustomItems.Cast<ICustomItem>().Select(item => item.Name).ToHashSet();
         // Defaults to false when the target does not define the setting, so only hot-swap racks
         // with bus connectors are accepted.
-        var cpuSupportsRacksWithoutHotswap = DeviceData.TargetDevice.GetTargetSettingValue<bool>(
+        var cpuSupportsRacksWithoutHotswap = Evsatro.Devices.DeviceData.TargetDevice.GetTargetSettingValue<bool>(
             targetIdentification,
             MasterToolConfigurationSection,
             SupportsRacksWithoutHotswapSetting,
