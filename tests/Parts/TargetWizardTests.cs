@@ -69,11 +69,19 @@ namespace Tests.Parts
         [Fact]
         public void AWizardXmlNamingAnUnknownTargetModelIsReported()
         {
-            var wizardXml = XDocument.Parse("<Wizard><Target Name='Device' Model='No such model' /></Wizard>");
+            string xmlPath = Path.Combine(Path.GetTempPath(), "wizard", Guid.NewGuid().ToString("N") + ".xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(xmlPath));
+            File.WriteAllText(xmlPath, "<Wizard><Target Name='Device' Model='No such model' /></Wizard>");
+            var messages = CorePlatform.Get<IMessageStorage>();
+            int before = messages.GetMessages(CorePlatform.Get<IMessageCategory>())?.Length ?? 0;
 
-            var error = Assert.Throws<UnexpectedValueException>(() => CorePlatform.Get<ICreateProject>().Execute(Path.Combine(Path.GetTempPath(), "wizard", "Unknown.project"), wizardXml));
-            var messages = CorePlatform.Get<IMessageStorage>().GetMessages(CorePlatform.Get<IMessageCategory>());
-            Assert.Contains(messages, m => m.Severity == Severity.Error && m.Text == error.Message);
+            // the command reports it and returns
+            ((_3S.ElreVia.Core.ICommandManager7)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager).ExecuteCommand(new Guid("{B8E3A5B7-9D4F-4A9C-A6F0-1F2E3D4C5678}"), new[] { xmlPath, Path.ChangeExtension(xmlPath, ".project") });
+
+            var added = messages.GetMessages(CorePlatform.Get<IMessageCategory>()).Skip(before).ToList();
+            var error = Assert.Single(added);
+            Assert.Equal(Severity.Error, error.Severity);
+            Assert.Equal(new UnexpectedValueException().Message, error.Text);
         }
 
         [Fact]
@@ -111,6 +119,7 @@ namespace Tests.Parts
                 "<Programming><Pou Name='PLC_PRG' Language='LD' /><Pou Name='Extra' Language='ST' /></Programming></Wizard>");
             var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var options = CorePlatform.Get<TargetWizard.Options.ITargetWizardOptions>();
+            int before = CorePlatform.Get<IMessageStorage>().GetMessages(CorePlatform.Get<IMessageCategory>())?.Length ?? 0;
             options.SetCreateDirectoryForProject(true);
             try
             {
@@ -126,7 +135,7 @@ namespace Tests.Parts
             var om = CorePlatform.ObjectMgr;
             var names = om.GetAllObjects(project.Handle).Select(g => om.GetMetaObjectStub(project.Handle, g).Name);
             Assert.Subset(new System.Collections.Generic.HashSet<string>(names), new System.Collections.Generic.HashSet<string> { "Device", "Master", "MainTask", "PLC_PRG", "Extra" });
-            Assert.Contains(CorePlatform.Get<IMessageStorage>().GetMessages(CorePlatform.Get<IMessageCategory>()), m => m.Severity == Severity.Information);
+            Assert.Equal(Severity.Information, Assert.Single(CorePlatform.Get<IMessageStorage>().GetMessages(CorePlatform.Get<IMessageCategory>()).Skip(before)).Severity);
         }
 
         [Fact]
