@@ -86,7 +86,7 @@ namespace Evsatro.DiagramEditor
                     .Service<ConfigureHotswap>()
                     .Service<ConfigureRedundancyInWizard>()
                     .Service<ConfigureStopResetBehavior>()
-                    // .Service<ConfigureStorageOptions>() (left out: no file holds the OptionStorageHelper it uses)
+                    // .Service<ConfigureStorageOptions>() (left out: 044's OptionStorageHelper has not the monitoring and source-download defaults it sets)
                     .Service<CreateCommonGvls>()
                     .Service<CreateDiagnosticGvls>()
                     .Service<CreateIoQualitiesGvl>()

@@ -118,20 +118,12 @@ namespace Tests.Parts
                 "<Fieldbuses><EntryPort Name='COM 1'><Fieldbus Id='4700 0002' Type='64' Name='Master' /></EntryPort></Fieldbuses>" +
                 "<Programming><Pou Name='PLC_PRG' Language='LD' /><Pou Name='Extra' Language='ST' /></Programming></Wizard>");
             var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var options = CorePlatform.Get<TargetWizard.Options.ITargetWizardOptions>();
             int before = CorePlatform.Get<IMessageStorage>().GetMessages(CorePlatform.Get<IMessageCategory>())?.Length ?? 0;
-            options.SetCreateDirectoryForProject(true);
-            try
-            {
-                // as the frame's menu runs it with the arguments its file dialog gives
-                ((_3S.ElreVia.Core.ICommandManager7)engine.CommandManager).ExecuteCommand(new Guid("{B8E3A5B7-9D4F-4A9C-A6F0-1F2E3D4C5678}"), new[] { xmlPath, Path.ChangeExtension(xmlPath, ".project") });
-            }
-            finally
-            {
-                options.SetCreateDirectoryForProject(false);
-            }
 
-            var project = engine.Projects.Projects.Single(p => p.Path == Path.Combine(folder, "Plant", "Plant.project"));
+            // as the frame's menu runs it with the arguments its file dialog gives
+            ((_3S.ElreVia.Core.ICommandManager7)engine.CommandManager).ExecuteCommand(new Guid("{B8E3A5B7-9D4F-4A9C-A6F0-1F2E3D4C5678}"), new[] { xmlPath, Path.ChangeExtension(xmlPath, ".project") });
+
+            var project = engine.Projects.Projects.Single(p => p.Path == Path.Combine(folder, "Plant.project"));
             var om = CorePlatform.ObjectMgr;
             var names = om.GetAllObjects(project.Handle).Select(g => om.GetMetaObjectStub(project.Handle, g).Name);
             Assert.Subset(new System.Collections.Generic.HashSet<string>(names), new System.Collections.Generic.HashSet<string> { "Device", "Master", "MainTask", "PLC_PRG", "Extra" });
