@@ -30,6 +30,11 @@ namespace _3S.ElreVia.Core.Device
 
         public IDeviceDescription GetDevice(IDeviceIdentification deviceIdentification)
         {
+            // No identification (a controller without a CPU module) names no device.
+            if (deviceIdentification == null)
+            {
+                return null;
+            }
             return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Type == deviceIdentification.Type
                 && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
         }

@@ -4,6 +4,7 @@ using System.Linq;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using CodeBase;
+using CodeObject;
 using NetExtensions;
 using static Evsatro.DiagramEditor.AP;
 
