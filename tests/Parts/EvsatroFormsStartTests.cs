@@ -54,26 +54,51 @@ namespace Tests.Parts
         [Fact]
         public void NewProjectWizardOpensOnTheNewProjectPageWithTheControllerTheOemAllows()
         {
+            using (var form = OpenWizard())
+            {
+                var wizard = (Evsatro.Forms.BaseForms.Wizard.WizardControl)form.Controls.Find("wizardControl", true).Single();
+                Assert.Equal(0, wizard.CurrentPageIndex);
+                Assert.IsType<NewProjectControl>(wizard.PagesContainer.Controls[0]);
+                Assert.Equal("0000 1001", form.Options.PlcIdentification.Id);
+            }
+        }
+
+        [Fact]
+        public void NewProjectWizardDoesNotFinishWithoutAProfileForTheController()
+        {
+            using (var form = OpenWizard())
+            {
+                var wizard = (Evsatro.Forms.BaseForms.Wizard.WizardControl)form.Controls.Find("wizardControl", true).Single();
+                var next = (Button)wizard.Controls.Find("nextButton", true).Single();
+                while (next.Enabled)
+                {
+                    next.PerformClick();
+                }
+
+                // Profiles are offered by the CPU below a controller; the soft controller has none.
+                Assert.IsType<ProfileConfigurationControl>(wizard.PagesContainer.Controls[wizard.CurrentPageIndex]);
+                Assert.False(((Button)wizard.Controls.Find("finishButton", true).Single()).Enabled);
+                Assert.Equal("PLC_PRG", form.Options.Programs.Keys.Single().ProgramName);
+            }
+        }
+
+        /// <summary>
+        /// The wizard form as the project wizard opens it (controllers and redundant controllers, the
+        /// redundant profile, the options saved last: none here), with the soft controller installed.
+        /// </summary>
+        private static WizardForm OpenWizard()
+        {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             string folder = Path.Combine(Path.GetDirectoryName(typeof(EvsatroFormsStartTests).Assembly.Location), "Devices");
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "wizardsoftplc.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>0000 1001</Id><Version>3.5.0.0</Version></DeviceIdentification>" +
                 "<Name>Soft PLC</Name><Category>4096</Category><Application /></DeviceDescription>");
-
-            // As the project wizard opens it: controllers and redundant controllers, the redundant profile.
-            using (var form = new WizardForm { ShowInTaskbar = false })
-            {
-                form.LoadWizard(new Evsatro.DiagramEditor.VeltebexDeviceFilter(0x1000, 0x1006), true, CodeBase.Customization.Oem.Profiles.RedundantProfile);
-                // The project wizard hands it the options saved last (none here) before it shows it.
-                form.Options = new Evsatro.Devices.Wizard.WizardOptions();
-                form.Show();
-
-                var wizard = (Evsatro.Forms.BaseForms.Wizard.WizardControl)form.Controls.Find("wizardControl", true).Single();
-                Assert.Equal(0, wizard.CurrentPageIndex);
-                Assert.IsType<NewProjectControl>(wizard.PagesContainer.Controls[0]);
-                Assert.Equal("0000 1001", form.Options.PlcIdentification.Id);
-            }
+            var form = new WizardForm { ShowInTaskbar = false };
+            form.LoadWizard(new Evsatro.DiagramEditor.VeltebexDeviceFilter(0x1000, 0x1006), true, CodeBase.Customization.Oem.Profiles.RedundantProfile);
+            form.Options = new Evsatro.Devices.Wizard.WizardOptions();
+            form.Show();
+            return form;
         }
 
         [Fact]
