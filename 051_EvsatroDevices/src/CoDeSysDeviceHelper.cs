@@ -1292,5 +1292,20 @@ namespace Evsatro.Devices
 			return ObjectMgrHelper.FindObjectByStub<IDeviceObject>(projectHandle, stub => string.CompareOrdinal(stub.Name, deviceName) == 0);
 		}
 		#endregion
+
+		/// <summary>
+		/// The description of the PLC device (type 4096) of the id and the version; null when there is none or no version is given.
+		/// </summary>
+		public static IDeviceDescription GetPlcDeviceByVersion(string id, string version)
+		{
+			if (version == null)
+			{
+				return null;
+			}
+
+			return AP.DeviceRepository.GetAllDevices().Cast<IDeviceDescription>().FirstOrDefault(device =>
+				device.DeviceIdentification.Id == id && device.DeviceIdentification.Type == 4096 &&
+				device.DeviceIdentification.Version == version);
+		}
 	}
 }

@@ -58,21 +58,32 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void TheBatchRunPassesTheConfirmationsAndReplacesTheControllerThenStopsAtTheLegacyUpdateAndTheStatusServiceShowsNoUpdateRunning()
+        public void TheBatchRunGoesThroughTheThreePhasesAndTheStatusServiceShowsNoUpdateRunningAfterwards()
         {
             var project = Start();
             ((DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object).Attributes["Owner"] = "Plant 1";
             var command = (IStandardCommand)ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}"));
             var status = (ITargetUpdateInformationProvider)ComponentManager.Singleton.CreateInstance(new Guid("{D40915D6-F404-456A-9C6D-9437EF05A434}"));
+            var reopened = false;
+            _3S.ElreVia.Core.PrimaryProjectSwitchedEventHandler switched = (o, n) => reopened |= n == project;
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects.PrimaryProjectSwitched += switched;
 
-            // The confirmations let the console run go on (ShowConfirmationMessage asks nothing without a UI);
-            // the legacy update the first phase ends with, 048's older CustomizedUpdateProject, is not in the build yet.
-            var error = Assert.Throws<ArgumentException>(() => command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }));
+            // The confirmations let the console run go on (ShowConfirmationMessage asks nothing without a UI),
+            // the controller is replaced and the legacy update runs; then the other actions, then save, close, reopen.
+            try
+            {
+                command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" });
+            }
+            finally
+            {
+                CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects.PrimaryProjectSwitched -= switched;
+            }
 
-            Assert.Contains("5e1d613e-c3d9-4a45-8c42-6f534983d90b", error.Message);
             var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
             Assert.Equal("1.0.0.0", plc.DeviceIdentification.Version);
             Assert.Equal("Plant 1", plc.Attributes["Owner"]);
+            Assert.Equal(OccurrenceActionEnum.UpdateDevice, CorePlatform.Get<IOccurrenceRegistryService>().LoadOrCreate(project.Handle).Occurrences.Last().Action);
+            Assert.True(reopened);
             Assert.False(status.IsExecuting);
             Assert.False(status.IsNoUiExecuting);
         }

@@ -15,6 +15,9 @@ namespace Protocols.PreventModification
 
         void ResumeAll();
 
+        /// <summary>Suspends the guard of every object until <see cref="ResumeAll"/>.</summary>
+        void SuspendAll();
+
         /// <summary>
         /// Guards the objects of the type that the predicate accepts (every one where it is null)
         /// against the given modifications.

@@ -38,11 +38,12 @@ namespace Protocols.PreventModification
         public void ResumeAll()
         {
             _suspended.Clear();
+            _suspendedAll = false;
         }
 
         public bool IsSuspended(Guid objectGuid)
         {
-            return _suspended.ContainsKey(objectGuid);
+            return _suspendedAll || _suspended.ContainsKey(objectGuid);
         }
 
         private readonly List<Tuple<Type, ModificationOption, Predicate<IMetaObjectStub>>> _protections = new List<Tuple<Type, ModificationOption, Predicate<IMetaObjectStub>>>();
@@ -55,6 +56,13 @@ namespace Protocols.PreventModification
         public void ResetAllProtections()
         {
             _protections.Clear();
+        }
+
+        private bool _suspendedAll;
+
+        public void SuspendAll()
+        {
+            _suspendedAll = true;
         }
     }
 }

@@ -41,4 +41,13 @@ namespace _3S.ElreVia.Core.Commands
         {
         }
     }
+
+    [Serializable]
+    public class BatchExecutionException : BatchException
+    {
+        public BatchExecutionException(string[] batchCommand, string message)
+            : base(batchCommand, message)
+        {
+        }
+    }
 }

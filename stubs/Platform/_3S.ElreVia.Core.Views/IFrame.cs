@@ -47,5 +47,8 @@ namespace _3S.ElreVia.Core.Views
 
         /// <summary>Opens the object in an editor view made by the editor view factory of the guid and shows it.</summary>
         IEditorView OpenEditorView(_3S.ElreVia.Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter);
+
+        /// <summary>The open editor views.</summary>
+        IEditorView[] GetEditorViews();
     }
 }

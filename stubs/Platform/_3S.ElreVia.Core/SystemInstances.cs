@@ -24,5 +24,7 @@ namespace _3S.ElreVia.Core
         public static LanguageModel.ILanguageModelManager LanguageModelMgr => ComponentManager.Singleton.GetSystemInstance<LanguageModel.ILanguageModelManager>();
 
         public static TargetSettings.ITargetSettingsManager TargetSettingsMgr => ComponentManager.Singleton.GetSystemInstance<TargetSettings.ITargetSettingsManager>();
+
+        public static Online.IOnlineManager OnlineMgr => ComponentManager.Singleton.GetSystemInstance<Online.IOnlineManager>();
     }
 }

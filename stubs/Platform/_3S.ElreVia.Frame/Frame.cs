@@ -96,6 +96,8 @@ namespace _3S.ElreVia.Frame
         {
             IEditorView view = ComponentManager.Singleton.CreateInstance<IModelessEditorViewFactory>(editorViewFactoryGuid).Create();
             Form.ShowEditorView(view, stub);
+            _editorViews.Add(view);
+            view.Control.Disposed += (sender, e) => _editorViews.Remove(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
             return view;
         }
@@ -129,6 +131,14 @@ namespace _3S.ElreVia.Frame
         {
             if (_views.TryGetValue(view, out System.Windows.Forms.Form window))
                 window.Close();
+        }
+
+        private readonly System.Collections.Generic.List<IEditorView> _editorViews = new System.Collections.Generic.List<IEditorView>();
+
+        /// <summary>The editor views opened through OpenEditorView whose windows are still open.</summary>
+        public IEditorView[] GetEditorViews()
+        {
+            return _editorViews.ToArray();
         }
     }
 }

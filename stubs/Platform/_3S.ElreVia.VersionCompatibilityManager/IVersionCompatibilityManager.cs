@@ -9,5 +9,7 @@ namespace _3S.ElreVia.VersionCompatibilityManager
 
     public interface IVersionCompatibilityManager4 : IVersionCompatibilityManager
     {
+        /// <summary>Checks the project's library and device versions in the selection mode set.</summary>
+        void CheckVersioning(int projectHandle);
     }
 }

@@ -13,5 +13,10 @@ namespace _3S.ElreVia.VersionCompatibilityManager
         {
             VersionSelectionMode = mode;
         }
+
+        /// <summary>The stand-in's projects carry no library versions and keep their devices' versions: nothing changes.</summary>
+        public void CheckVersioning(int projectHandle)
+        {
+        }
     }
 }

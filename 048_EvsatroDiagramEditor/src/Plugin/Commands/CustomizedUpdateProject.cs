@@ -1,4 +1,4 @@
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     using System;
     using System.Drawing;
@@ -19,7 +19,6 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
     using Evsatro.Devices.DeviceData;
     using Evsatro.Devices.ProjectUpdate;
     using Evsatro.Devices.ShapeControllers.DevicesBase;
-    using Evsatro.Forms.ProjectUpdate;
     using Evsatro.Resources;
 
     using _3S.ElreVia;
@@ -30,6 +29,8 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
     using _3S.ElreVia.Core.Views;
     using _3S.ElreVia.DeviceObject;
     using _3S.ElreVia.VersionCompatibilityManager;
+
+    using Strings = Evsatro.Resources.Strings;
 
     /// <summary>
     /// Project-menu command that moves the open project to another machine profile or PLC device,
@@ -265,8 +266,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                 // The info object is written first, because the ProjectInformation built next
                 // reads the profile back from the project.
                 ProjectUpdate.UpdateMachineProfile(project.Handle);
-                Evsatro.Forms.ProjectInformation infoObj = new Evsatro.Forms.ProjectInformation(project.Handle);
-                ProjectUpdate.UpdateCpuForNewProfile(project.Handle, infoObj.Profile);
+                ProjectUpdate.UpdateCpuForNewProfile(project.Handle, Evsatro.Devices.Profiles.ProjectProfileHelper.GetProfileName(project.Handle));
             }
             else if (updateType == "device")
             {
@@ -275,9 +275,6 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                     IsNoUIUpdating = true;
                 }
 
-                // This flag marks a device update in progress. Together with CancelUpdate it
-                // decides below whether the post-update steps run.
-                CoDeSysDeviceHelper.IsUpdateDevice = true;
                 CommonCode.CloseAllViews();
                 string updateDeviceName = arguments[1];
                 string version = arguments[2];
@@ -311,17 +308,13 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                         updateDeviceDesc.DeviceIdentification.Id,
                         updateDeviceDesc.DeviceIdentification.Version,
                         project,
-                        this.projectCreatedInVersion,
                         false);
                 }
                 else
                 {
                     updater.UpdateNonNextoDeviceProject(
-                        objectGuid,
-                        updateDeviceDesc.DeviceIdentification.Type,
-                        updateDeviceDesc.DeviceIdentification.Id,
-                        updateDeviceDesc.DeviceIdentification.Version,
-                        project);
+                        SystemInstances.ObjectMgr.GetMetaObjectStub(project.Handle, objectGuid),
+                        updateDeviceDesc.DeviceIdentification);
                 }
 
 
@@ -334,7 +327,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                     SystemInstances.Engine.Frame.OpenEditorView(Evsatro.Utilities.ObjectMgrHelper.GetMetaObjectStub(plcDeviceObject.MetaObject), Guid.Empty, string.Empty);
                     foreach (IEditorView view in SystemInstances.Engine.Frame.GetEditorViews())
                     {
-                        Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl cpuParameters = ViewReflection.FindControlByType<Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl>(view.Control);
+                        Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl cpuParameters = ViewReflections.Util.FindControlByType(view.Control, nameof(Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl)) as Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl;
                         if (cpuParameters != null)
                         {
                             cpuParameters.OnValueChanged(view.Control, EventArgs.Empty);
@@ -351,8 +344,8 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                 throw new BatchExecutionException(arguments, "Project Update arguments not recognized.");
             }
 
-            // The "profile" branch never sets IsUpdateDevice. So the rebuild, reopen and ResumeAll
-            // below run only after a device update that was not cancelled.
+            // IsUpdateDevice is the update-status service's: true while the project update runs. So
+            // the rebuild, reopen and ResumeAll below run only in an update that was not cancelled.
             bool updateFinishedSuccessfully = CoDeSysDeviceHelper.IsUpdateDevice && !ProjectUpdate.CancelUpdate;
             IVersionCompatibilityManager4 vcm = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IVersionCompatibilityManager4>();
             if (updateFinishedSuccessfully)
@@ -363,7 +356,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                     SystemInstances.Engine.Frame.OpenEditorView(Evsatro.Utilities.ObjectMgrHelper.GetMetaObjectStub(cpuDevice.MetaObject), Guid.Empty, string.Empty);
                     foreach (IEditorView view in SystemInstances.Engine.Frame.GetEditorViews())
                     {
-                        Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl cpuParameters = ViewReflection.FindControlByType<Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl>(view.Control);
+                        Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl cpuParameters = ViewReflections.Util.FindControlByType(view.Control, nameof(Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl)) as Evsatro.Forms.ModulePages.CPU.CpuParametersPageControl;
                         if (cpuParameters != null)
                         {
                             cpuParameters.OnValueChanged(view.Control, EventArgs.Empty);
@@ -399,9 +392,8 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                 GlobalDiagnosticsVariables.UpdateDiagnosticsGvl();
                 ProfibusHelper.IsNeedRemapProfibusNetwork = true;
 
-                // The static flags are cleared before the close and reopen, so that work does not
+                // The cancel flag is cleared before the close and reopen, so that work does not
                 // see an update still in progress.
-                CoDeSysDeviceHelper.IsUpdateDevice = false;
                 ProjectUpdate.CancelUpdate = false;
 
                 // reinjeting build using command methode
@@ -461,19 +453,21 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
 
             // The creation version is read from the occurrence registry and handed to the dialog.
             // For Nexto projects it also goes to the updater.
-            IOccuranceRegistry occRegistry = License.Plugin.CreateOccuranceRegistryService().Load(project.Handle);
+            // The registry's first occurrence holds the product version the project was created in.
+            License.OccurrenceRegistry.IOccurrenceRegistry occRegistry = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<License.OccurrenceRegistry.IOccurrenceRegistryService>().LoadOrCreate(project.Handle);
+            string productVersion = occRegistry.Occurrences.FirstOrDefault()?.SoftwareVersion;
             if (occRegistry != null)
             {
                 if (productName.Equals("MasterTool Xtorm"))
                 {
                     // Version.Parse throws ArgumentNullException when ProductVersion is null, and
                     // a format exception for text that is not a version.
-                    this.projectVersion = Version.Parse(occRegistry.ProductVersion);
+                    this.projectVersion = Version.Parse(productVersion);
                 }
 
-                if ((occRegistry.ProductVersion != null) && (!string.IsNullOrEmpty(occRegistry.ProductVersion)))
+                if ((productVersion != null) && (!string.IsNullOrEmpty(productVersion)))
                 {
-                    this.projectCreatedInVersion = new SoftwareVersion(Version.Parse(occRegistry.ProductVersion));
+                    this.projectCreatedInVersion = new SoftwareVersion(Version.Parse(productVersion));
                 }
             }
 
@@ -493,7 +487,8 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
             IProjectUpdateConstraints updateConstraints = plc as IProjectUpdateConstraints;
             IProfileConstraints profileConstraints = plc as IProfileConstraints;
 
-            using (ProjectUpdateForm projectUpdateForm = new ProjectUpdateForm(new PlcCatalogueFilter(updateConstraints), profileConstraints, this.projectCreatedInVersion))
+            // The target dialog built is 049's, which filters the controllers and profiles itself.
+            using (global::ProjectUpdate.ProjectUpdateForm projectUpdateForm = new global::ProjectUpdate.ProjectUpdateForm())
             {
                 // Any result other than Yes cancels, and the command does not run.
                 if (projectUpdateForm.ShowDialog(SystemInstances.FrameForm) != DialogResult.Yes)
@@ -501,7 +496,8 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                     return null;
                 }
 
-                return projectUpdateForm.ProjectUpdateArguments;
+                // Its arguments are id, version and profile; ExecuteBatch reads the update type first.
+                return new[] { "device" }.Concat(projectUpdateForm.ProjectUpdateArguments).ToArray();
             }
         }
 

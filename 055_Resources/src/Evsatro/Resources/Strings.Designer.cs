@@ -4588,5 +4588,11 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("ProjectConstraintsVerifier_InvalidProjectProfile", resourceCulture);
             }
         }
+
+        public static string CustomizedUpdateProject_NoSimulation {
+            get {
+                return ResourceManager.GetString("CustomizedUpdateProject_NoSimulation", resourceCulture);
+            }
+        }
     }
 }
