@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the host's View menu, whose commands bring a view of the main window to the front (the
-// project tree holds both the devices and the POUs; the message list holds the messages).
+// project tree holds both the devices and the POUs; the message list holds the messages). Its category is the one the product's view commands name.
 using System;
 using System.Drawing;
 using _3S.ElreVia.Core;
@@ -8,7 +8,7 @@ using _3S.ElreVia.Core.Components;
 
 namespace _3S.ElreVia.Frame
 {
-    [TypeGuid("{4d0c7e62-93b1-4a5f-8e27-c6a1f5b3d904}")]
+    [TypeGuid("{7550cc92-8a35-4635-a6a8-7b1882215928}")]
     public class ViewCommandCategory : ICommandCategory
     {
         public string Text => "View";
@@ -18,7 +18,7 @@ namespace _3S.ElreVia.Frame
 
     public abstract class ViewCommand : IStandardCommand
     {
-        public Guid Category => new Guid("{4d0c7e62-93b1-4a5f-8e27-c6a1f5b3d904}");
+        public Guid Category => new Guid("{7550cc92-8a35-4635-a6a8-7b1882215928}");
 
         public abstract string Name { get; }
 
