@@ -319,6 +319,21 @@ namespace Tests.Parts
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:BYTE'><Default>" + value + "</Default></Component>";
 
+        [Fact]
+        public void TheSoeBindingOfAnNx3030MapsItsAutomaticSoeVariable()
+        {
+            var project = CorePlatform.CreateProject();
+            Install("nx3030soe", "00CE 3030", "<Connector ModuleType='40' Role='Child' Interface='Nexto.NX3030'>" + Parameter(2147484931L, "SoeEvents") + "</Connector>");
+            ProfibusDevices.Add(project, project.Plc, 4098, "00CE 3030", "CPU");
+
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(factory.ScanTypesFromAssembly(typeof(DeviceBuilder).Assembly));
+            var soe = adapter.LoadDevices(project.Handle, false, true).OfType<Evsatro.DiagramEditor.Bindings.SoeBinding>().Single();
+
+            Assert.IsType<Evsatro.Devices.ModuleBindings.CPUs.SOE.SoeVariableVeltebexForNX3030>(soe);
+            Assert.Equal("SoeEvents", soe.SoeVariableName);
+        }
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 
