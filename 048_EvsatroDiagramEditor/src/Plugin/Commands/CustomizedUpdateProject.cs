@@ -263,8 +263,8 @@ namespace Evsatro.DiagramEditor.Commands
                 preventModification.SuspendAll();
                 ProjectUpdate.UpdateProjectInfoObject(project.Handle, profileName);
 
-                // The info object is written first, because the ProjectInformation built next
-                // reads the profile back from the project.
+                // The info object is written first, because the profile is read back from the
+                // project next.
                 ProjectUpdate.UpdateMachineProfile(project.Handle);
                 ProjectUpdate.UpdateCpuForNewProfile(project.Handle, Evsatro.Devices.Profiles.ProjectProfileHelper.GetProfileName(project.Handle));
             }
@@ -451,10 +451,9 @@ namespace Evsatro.DiagramEditor.Commands
             this.projectCreatedInVersion = null;
             IProject project = SystemInstances.Engine.Projects.PrimaryProject;
 
-            // The creation version is read from the occurrence registry and handed to the dialog.
-            // For Nexto projects it also goes to the updater.
-            // The registry's first occurrence holds the product version the project was created in.
-            License.OccurrenceRegistry.IOccurrenceRegistry occRegistry = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<License.OccurrenceRegistry.IOccurrenceRegistryService>().LoadOrCreate(project.Handle);
+            // The creation version is read from the occurrence registry: its first occurrence holds
+            // the product version the project was created in.
+            License.OccurrenceRegistry.IOccurrenceRegistry occRegistry = global::Evsatro.DiagramEditor.AP.Deps.OccurrenceRegistryService.LoadOrCreate(project.Handle);
             string productVersion = occRegistry.Occurrences.FirstOrDefault()?.SoftwareVersion;
             if (occRegistry != null)
             {
