@@ -24,10 +24,14 @@ namespace _3S.ElreVia.Frame
             return new System.Collections.Generic.List<IView>(_views.Keys).ToArray();
         }
 
+        /// <summary>The open views the view or editor view factory of the guid made.</summary>
         public IView[] GetViews(Guid factoryGuid)
         {
-            return new IView[0];
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(_views.Keys, v => _viewFactories[v] == factoryGuid));
         }
+
+        /// <summary>The factory each open view was made by.</summary>
+        private readonly System.Collections.Generic.Dictionary<IView, Guid> _viewFactories = new System.Collections.Generic.Dictionary<IView, Guid>();
 
         private IView _activeView;
 
@@ -67,6 +71,18 @@ namespace _3S.ElreVia.Frame
             var window = new System.Windows.Forms.Form { Text = view.Caption, Size = new System.Drawing.Size(800, 400) };
             view.Control.Dock = System.Windows.Forms.DockStyle.Fill;
             window.Controls.Add(view.Control);
+            Hold(view, viewFactoryGuid, window);
+            window.Show();
+            ViewOpened?.Invoke(this, new ViewEventArgs(view));
+            return view;
+        }
+
+        /// <summary>
+        /// Holds the view shown in the window as open until the window closes; closing the window
+        /// asks ViewClosing first, which may keep it open.
+        /// </summary>
+        private void Hold(IView view, Guid factoryGuid, System.Windows.Forms.Form window)
+        {
             window.Activated += (sender, e) => _activeView = view;
             window.FormClosing += (sender, e) =>
             {
@@ -77,27 +93,40 @@ namespace _3S.ElreVia.Frame
             window.FormClosed += (sender, e) =>
             {
                 _views.Remove(view);
+                _viewFactories.Remove(view);
                 if (_activeView == view)
                     _activeView = null;
                 ViewClosed?.Invoke(this, new ViewEventArgs(view));
             };
             _views[view] = window;
-            window.Show();
-            ViewOpened?.Invoke(this, new ViewEventArgs(view));
-            return view;
+            _viewFactories[view] = factoryGuid;
         }
 
         public event ViewEventHandler ViewOpened;
 
         public IViewFactoryManager ViewFactoryManager { get; } = new ViewFactoryManager();
 
-        /// <summary>The editor view is shown in a window of its own, as the project tree opens objects.</summary>
+        /// <summary>
+        /// The editor view, set to the object, is told as opening (a handler may cancel it: null), then
+        /// shown in a window of its own, as the project tree opens objects, and held as open.
+        /// </summary>
         public IEditorView OpenEditorView(Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter)
         {
             IEditorView view = ComponentManager.Singleton.CreateInstance<IModelessEditorViewFactory>(editorViewFactoryGuid).Create();
-            Form.ShowEditorView(view, stub);
+            view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
+            if (IsOpeningCancelled(view))
+                return null;
+            Hold(view, editorViewFactoryGuid, Form.ShowEditorView(view, stub));
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
             return view;
+        }
+
+        /// <summary>Tells the view as opening; true when a handler cancelled it.</summary>
+        internal bool IsOpeningCancelled(IView view)
+        {
+            var opening = new ViewCancelEventArgs(view);
+            ViewOpening?.Invoke(this, opening);
+            return opening.Cancel;
         }
         /// <summary>
         /// What "add object" offers: the object factories of the object manager, then those of the platform's second

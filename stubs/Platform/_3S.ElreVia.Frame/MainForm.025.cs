@@ -69,6 +69,11 @@ namespace _3S.ElreVia.Frame
             string stName = node.Text;
             try
             {
+                // The device's editor view is told as opening first; a plug-in may open another editor instead.
+                if (((Frame)Engine.Frame).IsOpeningCancelled(new DeviceEditorFrame(nProjectHandle, objectGuid)))
+                {
+                    return true;
+                }
                 if (OpenDeviceEditor(nProjectHandle, objectGuid, stName))
                 {
                     return true;

@@ -135,9 +135,8 @@ namespace _3S.ElreVia.Frame
         }
 
         /// <summary>Shows an editor view of the object in a window of its own; closing the window closes the editor.</summary>
-        internal void ShowEditorView(Core.Views.IEditorView view, Core.Objects.IMetaObjectStub stub)
+        internal Form ShowEditorView(Core.Views.IEditorView view, Core.Objects.IMetaObjectStub stub)
         {
-            view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
             // A view that is its own editor is held as such, else the editor it hands out.
             var editor = view as Core.Objects.IEditor ?? view.Editor;
             editor.Reload();
@@ -147,6 +146,7 @@ namespace _3S.ElreVia.Frame
             window.Controls.Add(view.Control);
             window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(editor);
             window.Show(this);
+            return window;
         }
 
         /// <summary>
