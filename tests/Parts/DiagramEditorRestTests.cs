@@ -92,7 +92,9 @@ namespace Tests.Parts
             var editor = _3S.ElreVia.DeviceEditor.DeviceEditorFrame.OpenDeviceEditor(project.Handle, guid);
 
             Assert.IsType<Evsatro.DiagramEditor.ModulePages.NX800Configuration>(editor);
-            Assert.IsType<Evsatro.DiagramEditor.ModulePages.CurrentInformationPage>(Assert.Single(editor.Pages));
+            var page = Assert.IsType<Evsatro.DiagramEditor.ModulePages.CurrentInformationPage>(Assert.Single(editor.Pages));
+            // closed, as the frame closes the editor: an open page rebuilds on every idle
+            page.Dispose();
         }
     }
 }

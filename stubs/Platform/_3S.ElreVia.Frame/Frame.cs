@@ -16,7 +16,7 @@ namespace _3S.ElreVia.Frame
 
         public IntPtr Handle => Form.Handle;
 
-        private readonly System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form> _views = new System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form>();
+        private readonly System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form> _views = new System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form>(ByReference.Instance);
 
         /// <summary>The views opened through OpenView and not closed yet.</summary>
         public IView[] GetViews()
@@ -31,7 +31,7 @@ namespace _3S.ElreVia.Frame
         }
 
         /// <summary>The factory each open view was made by.</summary>
-        private readonly System.Collections.Generic.Dictionary<IView, Guid> _viewFactories = new System.Collections.Generic.Dictionary<IView, Guid>();
+        private readonly System.Collections.Generic.Dictionary<IView, Guid> _viewFactories = new System.Collections.Generic.Dictionary<IView, Guid>(ByReference.Instance);
 
         private IView _activeView;
 
@@ -164,6 +164,16 @@ namespace _3S.ElreVia.Frame
         public IEditorView[] GetEditorViews()
         {
             return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<IEditorView>(_views.Keys));
+        }
+
+        /// <summary>Views are told apart as the objects they are, whatever their own equality says.</summary>
+        private sealed class ByReference : System.Collections.Generic.IEqualityComparer<IView>
+        {
+            public static readonly ByReference Instance = new ByReference();
+
+            public bool Equals(IView x, IView y) => ReferenceEquals(x, y);
+
+            public int GetHashCode(IView view) => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(view);
         }
     }
 }
