@@ -112,5 +112,44 @@ namespace Tests.Parts
             var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
             Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Warning && m.Text == "Main task pou calls error");
         }
+
+        [Fact]
+        public void TheGeneratedIntegratedIoGvlIsRefusedToEditorsAndOtherObjectsAreNot()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid gvlGuid = Evsatro.DiagramEditor.Specials.IOsConnector.UpdateIoMappings.IntegratedIoGvlGuid;
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, gvlGuid, new TestPou(), "IntegratedIo", -1);
+            var protectors = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(_3S.ElreVia.Core.Objects.IGeneratedObjectProtector).FullName)
+                .Select(g => _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Objects.IGeneratedObjectProtector>(g)).ToList();
+            var gvl = new _3S.ElreVia.Core.Objects.MetaObjectCancelEventArgs(project.Handle, gvlGuid);
+            var other = new _3S.ElreVia.Core.Objects.MetaObjectCancelEventArgs(project.Handle, project.Pou);
+
+            protectors.ForEach(p => { p.CheckPermissionToModify(null, gvl); p.CheckPermissionToModify(null, other); });
+
+            Assert.NotNull(gvl.Exception);
+            Assert.Null(other.Exception);
+        }
+
+        [Fact]
+        public void TheHostsForceAndWriteOfTheSelectedApplicationAreHiddenAndDisabled()
+        {
+            var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+
+            foreach (Guid original in new[] { CodeBase.Guids.CommandGuids.ForceSelectedApplicationCommand, CodeBase.Guids.CommandGuids.WriteSelectedApplicationCommand })
+            {
+                var customized = (ICustomizedStandardCommand)commands.GetCustomizedCommand(original);
+                Assert.False(customized.IsVisible(false, null));
+                Assert.False(customized.GetEnabled(null));
+            }
+        }
+
+        [Fact]
+        public void ContactSupportTakesNoBatchArguments()
+        {
+            var command = CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{aeb27887-cf00-47cb-bdba-55ee034f3a76}"));
+
+            Assert.True(command.IsVisible(false));
+            Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "x" }));
+        }
     }
 }
