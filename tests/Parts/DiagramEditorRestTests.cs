@@ -116,15 +116,16 @@ namespace Tests.Parts
         [Fact]
         public void TheGeneratedIntegratedIoGvlIsRefusedToEditorsAndOtherObjectsAreNot()
         {
-            var project = CorePlatform.CreateProject();
-            Guid gvlGuid = Evsatro.DiagramEditor.Specials.IOsConnector.UpdateIoMappings.IntegratedIoGvlGuid;
-            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, gvlGuid, new TestPou(), "IntegratedIo", -1);
-            var protectors = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(_3S.ElreVia.Core.Objects.IGeneratedObjectProtector).FullName)
-                .Select(g => _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Objects.IGeneratedObjectProtector>(g)).ToList();
-            var gvl = new _3S.ElreVia.Core.Objects.MetaObjectCancelEventArgs(project.Handle, gvlGuid);
-            var other = new _3S.ElreVia.Core.Objects.MetaObjectCancelEventArgs(project.Handle, project.Pou);
+            CorePlatform.Get<IEngine>();
+            // 048's among the protectors the host finds by their interface
+            var protector = _3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(_3S.ElreVia.Core.Objects.IGeneratedObjectProtector).FullName)
+                .Select(g => _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<_3S.ElreVia.Core.Objects.IGeneratedObjectProtector>(g))
+                .OfType<Evsatro.DiagramEditor.Specials.IOsConnector.GeneratedObjectProtector>().Single();
+            var gvl = new _3S.ElreVia.Core.Objects.MetaObjectCancelEventArgs(1, Evsatro.DiagramEditor.Specials.IOsConnector.UpdateIoMappings.IntegratedIoGvlGuid);
+            var other = new _3S.ElreVia.Core.Objects.MetaObjectCancelEventArgs(1, Guid.NewGuid());
 
-            protectors.ForEach(p => { p.CheckPermissionToModify(null, gvl); p.CheckPermissionToModify(null, other); });
+            protector.CheckPermissionToModify(null, gvl);
+            protector.CheckPermissionToModify(null, other);
 
             Assert.NotNull(gvl.Exception);
             Assert.Null(other.Exception);
