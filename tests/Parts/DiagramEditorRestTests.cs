@@ -89,6 +89,11 @@ namespace Tests.Parts
             var supply = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = "074B HX8100", Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo { Categories = new[] { 48000 } } };
             Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), supply, "HX8100", -1);
 
+            // the page lists the rack from the diagram editor open in the frame; this project has none
+            var frame = CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Frame;
+            foreach (var view in frame?.GetViews() ?? new _3S.ElreVia.Core.Views.IView[0])
+                frame.CloseView(view);
+
             var editor = _3S.ElreVia.DeviceEditor.DeviceEditorFrame.OpenDeviceEditor(project.Handle, guid);
 
             Assert.IsType<Evsatro.DiagramEditor.ModulePages.NX800Configuration>(editor);

@@ -57,6 +57,9 @@ namespace _3S.ElreVia.Core
         {
             _projects.Remove(project);
             _closed.Add(project);
+            // the editor views of its objects close with it
+            if (Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out IEngine engine) && engine.Frame is Frame.Frame frame)
+                frame.CloseEditorViewsOf(project.Handle);
             if (PrimaryProject == project)
             {
                 IProject next = _projects.FirstOrDefault();

@@ -166,6 +166,14 @@ namespace _3S.ElreVia.Frame
             return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<IEditorView>(_views.Keys));
         }
 
+        /// <summary>Closes the editor views of the objects of a project, as the host does when the project closes.</summary>
+        public void CloseEditorViewsOf(int projectHandle)
+        {
+            foreach (IEditorView view in GetEditorViews())
+                if (view.Editor?.ProjectHandle == projectHandle)
+                    CloseView(view);
+        }
+
         /// <summary>Views are told apart as the objects they are, whatever their own equality says.</summary>
         private sealed class ByReference : System.Collections.Generic.IEqualityComparer<IView>
         {
