@@ -78,7 +78,10 @@ namespace CodeBase.DeviceBinding
         public IEnumerable<IDeviceBinding> LoadDevices(int projectHandle, bool toModify, bool ignoreErrors)
         {
             IObjectManager objectManager = SystemInstances.ObjectMgr;
+            // only devices and their explicit connectors hold bindings, so no other object is taken
+            // (for modification it might be guarded)
             return objectManager.GetAllObjects(projectHandle)
+                                .Where(objectGuid => IsDeviceOrConnector(objectManager.GetMetaObjectStub(projectHandle, objectGuid).ObjectType))
                                 .SelectMany(objectGuid => Load(GetObject(projectHandle, objectGuid, toModify), ignoreErrors))
                                 .ToList();
         }
@@ -336,6 +339,9 @@ namespace CodeBase.DeviceBinding
                                                             || !descriptions.TryGetValue(property.Name, out var description) || allow.AllowVerify(description))
                                          .SelectMany(property => property.GetCustomAttributes(true).OfType<IDeviceVerifier>()));
         }
+
+        private static bool IsDeviceOrConnector(Type objectType) =>
+            typeof(IDeviceObject).IsAssignableFrom(objectType) || typeof(IExplicitConnector).IsAssignableFrom(objectType);
 
         private static IMetaObject GetObject(int projectHandle, Guid objectGuid, bool toModify)
         {
