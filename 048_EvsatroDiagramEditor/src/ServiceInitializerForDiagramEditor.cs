@@ -157,7 +157,8 @@ namespace Evsatro.DiagramEditor
                 .Add<NextoSystem.CpuConnectors.INextoCpuConnectorResolver, NextoSystem.CpuConnectors.NextoCpuConnectorResolver>()
                 .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>(), services.GetService<CdsObjectsHelper.Editors.IGroupEditors>()))
                 .Add<CdsObjectsHelper.Editors.IEditorFinder, CdsObjectsHelper.Editors.EditorFinder>()
-                .Add<NextoVickie.Services.IIsNextoVickieTarget, NextoVickie.Services.IsNextoVickieTarget>();
+                .Add<NextoVickie.Services.IIsNextoVickieTarget, NextoVickie.Services.IsNextoVickieTarget>()
+                .Add<global::ProjectUpdate.ICacheManager>(_ => TargetUpdateActionForNextoSystem.UpdateCache);
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.
@@ -184,7 +185,10 @@ namespace Evsatro.DiagramEditor
                 // the default gateway the wizard adds
                 .Add(_ => AP.Deps.OnlineMgr)
                 // the frame the views open in after the wizard
-                .Add(_ => AP.Deps.Engine.Frame);
+                .Add(_ => AP.Deps.Engine.Frame)
+                // the update actions' messages and the target the project is updated to
+                .Add(_ => ((_3S.ElreVia.Core.IEngine)AP.Deps.Engine).MessageService)
+                .Add(_ => AP.Deps.TargetUpdateInfo);
 
             // Registers the finder and module services for NextoNXTag, which is used here as the
             // type argument.

@@ -192,6 +192,44 @@ namespace Tests.Parts
             Assert.Same(project, projects.PrimaryProject);
         }
 
+        [Fact]
+        public void OnANextoControllerThePipelineRunsTheNextoSystemUpdateActions()
+        {
+            var project = Start();
+            var om = CorePlatform.ObjectMgr;
+            ((DeviceObject)om.GetObjectToModify(project.Handle, project.Plc).Object).DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3010.TargetIdentificationId, Version = "1.0.0.0" };
+            // the protections other tests' projects set
+            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+            om.RemoveObject(project.Handle, project.ActiveApplication);
+            var application = new _3S.ElreVia.ApplicationObject.ApplicationObject();
+            project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), application, "Application", -1);
+            project.Task = om.AddObject(project.Handle, om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestTaskConfig(), "Task Configuration", -1), Guid.NewGuid(), new TestTask { Interval = "20", IntervalUnit = "ms" }, "MainTask", -1);
+            var cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3010.DeviceIdentificationId, Version = "1.0.0.0" } };
+            cpu.Connectors.Add(new Connector { ModuleType = 4098 });
+            cpu.Connectors.Add(new Connector { ModuleType = 63010 });
+            om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), cpu, "CPU", -1);
+            var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
+            bus.Connectors.Add(new Connector { ModuleType = 0x9C80, Interface = "Nexto.MII" });
+            om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), bus, "Bus", -1);
+            var context = new UpdateContextFactory(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" }).Create();
+
+            var bridge = (IUpdateProjectAction)ComponentManager.Singleton.CreateInstance(new Guid("{8F40FE87-DA78-4DE8-8BB1-E58E895A83F2}"));
+            // as the pipeline runs it, with the update's status set
+            UpdateProjectActiveApplication.SetStatus(true, true, context.NewPlcDescription, context.NewProfileName);
+            try
+            {
+                Assert.Equal(UpdateControl.Continue, bridge.Execute(context));
+            }
+            finally
+            {
+                UpdateProjectActiveApplication.SetStatus(false, false);
+                ((_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects).Close(project);
+            }
+
+            // UpdateBootApplicationSettings, one of them, sets the boot application's creation
+            Assert.True(((_3S.ElreVia.Core.Online.IBootApplicationSettings2)application.BootApplicationSettings).CreateBootApplicationOnDownload);
+        }
+
         /// <summary>
         /// A primary project with an older controller; the program runs with a profile.
         /// </summary>
