@@ -1,5 +1,4 @@
 using _3S.ElreVia.Core.Components;
-using Evsatro.DiagramEditor.Base.Controls.Model;
 
 namespace Evsatro.DiagramEditor
 {

@@ -4,9 +4,6 @@ using Evsatro.Devices.ShapeControllers.Modules;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
-using Objects = Evsatro.Devices.ShapeControllers.Devices;
-using Evsatro.DiagramEditor.ToolController;
-using Evsatro.Utilities.LibraryFilter;
 using Evsatro.DiagramEditor.DevicesConstraints;
 
 namespace Evsatro.DiagramEditor

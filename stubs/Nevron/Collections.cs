@@ -3,6 +3,7 @@ using System.Collections;
 
 namespace Nevron.Collections
 {
+    [System.Serializable]
     public class NList : ArrayList
     {
         public NList()

@@ -3,6 +3,7 @@ using System.Drawing;
 
 namespace Nevron.GraphicsCore
 {
+    [System.Serializable]
     public struct NPointF
     {
         public NPointF(float x, float y)
@@ -22,6 +23,7 @@ namespace Nevron.GraphicsCore
         public static implicit operator NPointF(PointF point) => new NPointF(point.X, point.Y);
     }
 
+    [System.Serializable]
     public struct NSizeF
     {
         public NSizeF(float width, float height)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.DeviceObject;
@@ -17,28 +18,83 @@ namespace Tests.Parts
             foreach (var project in projects.Projects)
                 projects.Close(project);
             Application.RaiseIdle(EventArgs.Empty);
+            // a Nexto project, once primary, has the product guard its application and objects in every project
+            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
         }
 
-        /// <summary>A Nexto project: a controller a Nexto set knows as target, its bus device and its CPU module.</summary>
-        internal static TestProject NextoProject(out Guid bus)
+        /// <summary>A Nexto project: a controller a Nexto set knows as target and its bus device.</summary>
+        internal static TestProject NextoProject()
         {
-            var project = CorePlatform.CreateProjectWithCpu(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40065, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } });
-            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
-            plc.DeviceIdentification = new DeviceIdentification { Type = 4096, Id = NX3003.TargetIdentificationId, Version = "1.0.0.0" };
-            bus = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } }, "Bus", -1);
+            var project = CorePlatform.CreateProject(new DeviceObject
+            {
+                DeviceIdentification = new DeviceIdentification { Type = 4096, Id = NX3010.TargetIdentificationId, Version = "1.0.0.0" },
+                DeviceInfo = new DeviceInfo { Name = "NX3010", Categories = new[] { Evsatro.Devices.DeviceCategories.PlcCategory } }
+            });
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } }, "Bus", -1);
             return project;
+        }
+
+        /// <summary>The controller's CPU module, added to the project as a device of the product's vendor.</summary>
+        internal static Guid AddCpu(TestProject project)
+        {
+            var cpu = new DeviceObject
+            {
+                DeviceIdentification = new DeviceIdentification { Type = 40065, Id = NX3010.DeviceIdentificationId, Version = "1.0.0.0" },
+                DeviceInfo = new DeviceInfo { Name = "NX3010", Vendor = Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro, Categories = new[] { 43000 } }
+            };
+            cpu.Connectors.Add(new Connector { Device = cpu, ConnectorRole = ConnectorRole.Child });
+            return project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), cpu, "CPU", -1);
         }
 
         [Fact]
         public void TheDiagramEditorOfANextoProjectOpensOnceInTheFrame()
         {
-            var project = NextoProject(out _);
+            var project = NextoProject();
             var service = CorePlatform.Get<IDiagramEditorService>();
 
             var editor = Assert.IsType<DiagramEditorWrapper>(service.OpenDiagramEditorIfNeeded(project.Handle));
 
             Assert.Equal(project.Plc, editor.ObjectGuid);
             Assert.Same(editor, service.OpenDiagramEditorIfNeeded(project.Handle));
+        }
+    
+        [Fact]
+        public void ADeviceDroppedFromTheLibraryBrowserIsAddedBelowTheCpu()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editornx1001.xml"), "<DeviceDescription><DeviceIdentification><Type>40100</Type><Id>" + NX1001.DeviceIdentificationId
+                + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX1001</Name><Category>41110</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
+            var project = NextoProject();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            // the product's start sets the library's categories
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            AddCpu(project);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
+            var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
+            var master = FindMaster(library, "NX1001");
+
+            editor.View.Drop(master, new Nevron.GraphicsCore.NPointF(300, 40));
+
+            var module = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids;
+            Assert.Single(module);
+            Assert.Equal(NX1001.DeviceIdentificationId, ((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module[0]).Object).DeviceIdentification.Id);
+        }
+
+        private static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
+        {
+            foreach (Control child in control.Controls)
+            {
+                if (child is Nevron.UI.WinForm.Controls.NLibraryGroup group)
+                    foreach (Nevron.UI.WinForm.Controls.NMaster master in group.Document)
+                        if (master.Name == name)
+                            return master;
+                var found = FindMaster(child, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
     }
 }

@@ -3,8 +3,8 @@ using System.Drawing;
 using System.IO;
 
 using Evsatro.Devices;
-using Evsatro.DiagramEditor.Commands.Custom.Helpers;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 
 using _3S.ElreVia;
 using _3S.ElreVia.Core;

@@ -25,7 +25,24 @@ namespace Nevron.Diagram
 
         public object Tag { get; set; }
 
-        public INNode ParentNode { get; internal set; }
+        /// <summary>Not serialized: a copy is taken without what holds the element (its children get it back when read).</summary>
+        [NonSerialized]
+        private INNode _parentNode;
+
+        public INNode ParentNode
+        {
+            get { return _parentNode; }
+            internal set { _parentNode = value; }
+        }
+
+        [System.Runtime.Serialization.OnDeserialized]
+        private void RestoreParents(System.Runtime.Serialization.StreamingContext context)
+        {
+            foreach (NDiagramElement child in Children)
+            {
+                child.ParentNode = this;
+            }
+        }
 
         /// <summary>The document the element stands in, if any.</summary>
         public NDocument Document

@@ -22,6 +22,7 @@ namespace Nevron.Dom
     }
 
     /// <summary>A list of nodes (the selection, the nodes handed to a command).</summary>
+    [Serializable]
     public class NNodeList : NList
     {
         public NNodeList()

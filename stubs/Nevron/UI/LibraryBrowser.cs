@@ -117,6 +117,8 @@ namespace Nevron.UI.WinForm.Controls
             LargeImageList = new ImageList { ImageSize = new Size(32, 32) };
             MultiSelect = false;
             Selection = new NLibrarySelection(this);
+            // An item is dragged as its master, which a drawing view takes.
+            ItemDrag += (s, e) => DoDragDrop(new DataObject(typeof(NMaster).FullName, ((ListViewItem)e.Item).Tag), DragDropEffects.Copy);
             ItemSelectionChanged += (s, e) =>
             {
                 if (e.IsSelected)

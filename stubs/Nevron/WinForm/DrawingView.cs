@@ -1,6 +1,6 @@
 // Stand-in for the diagram library (Nevron.Diagram.WinForm): the view that shows a drawing
 // document. It draws each shape of the active layer as a plain box with its text and each
-// connector as a line (GDI+); a click selects a shape, a drag moves it, a double click is reported.
+// connector as a line (GDI+); a click selects a shape, a drag moves it, a double click is reported; a library master dropped on it is inserted as copies.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -344,6 +344,47 @@ namespace Nevron.Diagram.WinForm
             }
         }
 
+        /// <summary>A master dragged from a library is taken where the drop target tool is on.</summary>
+        protected override void OnDragEnter(DragEventArgs e)
+        {
+            base.OnDragEnter(e);
+            if (e.Data.GetDataPresent(typeof(Nevron.UI.WinForm.Controls.NMaster)) && Controller.Tools.GetToolByName(NDWFR.ToolLibraryDropTarget).Enabled)
+            {
+                e.Effect = DragDropEffects.Copy;
+            }
+        }
+
+        protected override void OnDragDrop(DragEventArgs e)
+        {
+            base.OnDragDrop(e);
+            var master = e.Data.GetData(typeof(Nevron.UI.WinForm.Controls.NMaster)) as Nevron.UI.WinForm.Controls.NMaster;
+            if (master != null)
+            {
+                Point point = PointToClient(new Point(e.X, e.Y));
+                Drop(master, new NPointF((point.X - _scroll.X) / ScaleX, (point.Y - _scroll.Y) / ScaleX));
+            }
+        }
+
+        /// <summary>Inserts copies of the master's elements into the active layer at the point, in one transaction.</summary>
+        public void Drop(Nevron.UI.WinForm.Controls.NMaster master, NPointF location)
+        {
+            var elements = new NNodeList();
+            foreach (INNode element in master)
+            {
+                elements.Add(element);
+            }
+            Document.StartTransaction("Drop");
+            foreach (NDiagramElement element in new NDrawingDataObject(Document, elements).Copies())
+            {
+                if (element is NShape shape)
+                {
+                    shape.Location = location;
+                }
+                Document.ActiveLayer.AddChild(element);
+            }
+            Document.Commit();
+        }
+
         protected override void OnKeyUp(KeyEventArgs e)
         {
             base.OnKeyUp(e);
@@ -388,7 +429,8 @@ namespace Nevron.Diagram.WinForm
         {
             new NMoveTool(),
             new NCreateConnectorTool(),
-            new NTool(NDWFR.ToolKeyboard)
+            new NTool(NDWFR.ToolKeyboard),
+            new NTool(NDWFR.ToolLibraryDropTarget)
         };
 
         public NTool GetToolByName(string name) => _tools.FirstOrDefault(t => t.Name == name);

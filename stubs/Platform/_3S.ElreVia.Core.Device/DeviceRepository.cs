@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device repository. The installed device descriptions are the
-// XML files of the Devices folder in the program's folder (see DeviceDescription).
+// XML files of the Devices folder in the program's folder (see DeviceDescription). The device categories
+// the plug-ins register are created once all system instances are there, as the catalogue lists them.
 using System;
 using System.IO;
 using System.Linq;
@@ -11,8 +12,16 @@ namespace _3S.ElreVia.Core.Device
 {
     [TypeGuid("{5E2B7C14-9A36-4F08-B1D2-7C6E5F4A3B29}")]
     [SystemInterface("_3S.ElreVia.Core.Device.IDeviceRepository")]
-    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3, _3S.ElreVia.DeviceObject.IDeviceRepository7
+    public class DeviceRepository : IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository, _3S.ElreVia.DeviceObject.IDeviceRepository3, _3S.ElreVia.DeviceObject.IDeviceRepository7, ISystemInstanceRequiresInitialization
     {
+        private IDeviceCategory[] _categories = new IDeviceCategory[0];
+
+        public void OnAllSystemInstancesAvailable()
+        {
+            _categories = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IDeviceCategory).FullName)
+                .Select(g => ComponentManager.Singleton.CreateInstance<IDeviceCategory>(g)).ToArray();
+        }
+
         public string Folder
         {
             get { return Path.Combine(ComponentManager.Singleton.PlugInsFolder, "Devices"); }

@@ -1,0 +1,44 @@
+// Stand-in for the host platform: the factory of device objects. A device is made from its installed
+// description (batch arguments: type, id, version[, module id]); once in the project, its explicit
+// connectors become objects below it, as the device-add command places them.
+using System;
+using System.Globalization;
+using System.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Device;
+using _3S.ElreVia.Core.Objects;
+
+namespace _3S.ElreVia.DeviceObject
+{
+    [TypeGuid("{29813afc-1488-472d-93a8-5aa2229664f7}")]
+    public class DeviceObjectFactory : ObjectFactory
+    {
+        public DeviceObjectFactory() : base("Device", typeof(DeviceObject))
+        {
+        }
+
+        public override IObject Create(string[] stBatchArguments)
+        {
+            var identification = new DeviceIdentification { Type = int.Parse(stBatchArguments[0], CultureInfo.InvariantCulture), Id = stBatchArguments[1], Version = stBatchArguments[2] };
+            var description = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>().GetDevice(identification) as DeviceDescription;
+            if (description == null)
+                throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
+            DeviceObject device = DeviceObject.FromDescription(description);
+            if (stBatchArguments.Length > 3 && !string.IsNullOrEmpty(stBatchArguments[3]))
+                device.DeviceIdentification = new ModuleIdentification { Type = identification.Type, Id = identification.Id, Version = identification.Version, ModuleId = stBatchArguments[3] };
+            return device;
+        }
+
+        public override void ObjectCreated(int nProjectHandle, Guid guidObject)
+        {
+            var objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            if (objectManager.GetObjectToRead(nProjectHandle, guidObject).Object is DeviceObject device)
+            {
+                foreach (ExplicitConnector connector in device.Connectors.OfType<ExplicitConnector>())
+                {
+                    objectManager.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), connector, connector.Interface ?? "Connector " + connector.ConnectorId, -1);
+                }
+            }
+        }
+    }
+}
