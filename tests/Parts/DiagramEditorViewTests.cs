@@ -34,16 +34,21 @@ namespace Tests.Parts
             return project;
         }
 
-        /// <summary>The controller's CPU module, added to the project as a device of the product's vendor.</summary>
+        /// <summary>
+        /// The controller's CPU module, installed (of the product's vendor, with the racks parameter the
+        /// editor keeps up to date) and added below the controller by the host's device-add command.
+        /// </summary>
         internal static Guid AddCpu(TestProject project)
         {
-            var cpu = new DeviceObject
-            {
-                DeviceIdentification = new DeviceIdentification { Type = 40065, Id = NX3010.DeviceIdentificationId, Version = "1.0.0.0" },
-                DeviceInfo = new DeviceInfo { Name = "NX3010", Vendor = Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro, Categories = new[] { 43000 } }
-            };
-            cpu.Connectors.Add(new Connector { Device = cpu, ConnectorRole = ConnectorRole.Child });
-            return project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), cpu, "CPU", -1);
+            string racks = "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
+                "<Component Identifier='Rack_" + i + "_Type' Type='std:STRING'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='std:STRING'><Default>0</Default></Component>"));
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices", "editornx3010.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
+                + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child'>"
+                + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter></Connector></DeviceDescription>");
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", NX3010.DeviceIdentificationId, "1.0.0.0", "CPU" });
+            return project.Cpu = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "CPU");
         }
 
         [Fact]

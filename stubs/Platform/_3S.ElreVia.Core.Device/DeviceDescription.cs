@@ -3,6 +3,7 @@
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
 //     <Name>A PLC</Name>                   (a Device element's hideInCatalogue="true" leaves it out of the catalogue)
 //     <Category>4096</Category> ...        (the catalogue categories)
+//     <Vendor>A vendor</Vendor>               (the device's vendor)
 //     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
 //        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows; Explicit="true" makes it an
@@ -45,7 +46,7 @@ namespace _3S.ElreVia.Core.Device
             HideInCatalogue = (bool?)device.Attribute("hideInCatalogue") ?? false;
             HasApplication = root.Element("Application") != null;
             Parameters = root.Elements("Parameter").ToList();
-            DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray(), OrderNumber = (string)root.Element("OrderNumber"), Description = (string)root.Element("Description") };
+            DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray(), OrderNumber = (string)root.Element("OrderNumber"), Description = (string)root.Element("Description"), Vendor = (string)root.Element("Vendor") };
             foreach (XElement connector in device.Elements("Connector"))
             {
                 var made = new Connector { ModuleType = (int)(connector.Attribute("ModuleType") ?? connector.Attribute("moduleType")), ConnectorRole = (ConnectorRole)System.Enum.Parse(typeof(ConnectorRole), (string)(connector.Attribute("Role") ?? connector.Attribute("role")) ?? "Child", true), Interface = (string)(connector.Attribute("Interface") ?? connector.Attribute("interface")), ConnectorId = Connectors.Count + 1 };
