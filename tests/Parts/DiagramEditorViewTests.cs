@@ -72,8 +72,10 @@ namespace Tests.Parts
                 + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX1001</Name><Category>41110</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
             var project = NextoProject();
             new DevicesLoader().OnAllSystemInstancesAvailable();
-            // the product's start sets the library's categories
+            // the product's start sets the library's categories (and its default product, which stays with the process)
             MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
             var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
             AddCpu(project);
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
