@@ -11,7 +11,7 @@ namespace _3S.ElreVia.Core.Commands
     [TypeGuid("{ec181567-c559-445f-b629-77e6752d12da}")]
     public class AboutCommand : IStandardCommand
     {
-        public Guid Category => new Guid("{7acdd5db-aca4-49b6-be10-b544ee7203fb}");
+        public Guid Category => new Guid("{ab91ad5b-a221-457b-b0a7-04dec62342cb}");
 
         public string Name => "About...";
 

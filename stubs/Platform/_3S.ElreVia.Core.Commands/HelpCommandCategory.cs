@@ -1,9 +1,9 @@
-// Stand-in for the host platform: the host's "?" menu, the category of its help and About commands.
+// Stand-in for the host platform: the host's "?" menu, the category of its help and About commands. Its GUID is the one the product names for the help menu (CodesysGuids.HelpMenuCategory).
 using _3S.ElreVia.Core.Components;
 
 namespace _3S.ElreVia.Core.Commands
 {
-    [TypeGuid("{7acdd5db-aca4-49b6-be10-b544ee7203fb}")]
+    [TypeGuid("{ab91ad5b-a221-457b-b0a7-04dec62342cb}")]
     public class HelpCommandCategory : ICommandCategory
     {
         public string Text => "?";

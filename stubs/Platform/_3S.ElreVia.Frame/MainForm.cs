@@ -99,7 +99,7 @@ namespace _3S.ElreVia.Frame
             _menu.Items.Add(ObjectMenu());
             // The host's "?" category (its About command) also holds the plug-in list, and comes last.
             ToolStripMenuItem help;
-            if (menus.TryGetValue(new Guid("{7acdd5db-aca4-49b6-be10-b544ee7203fb}"), out help))
+            if (menus.TryGetValue(new Guid("{ab91ad5b-a221-457b-b0a7-04dec62342cb}"), out help))
                 _menu.Items.Remove(help);
             else
                 help = new ToolStripMenuItem("?");
