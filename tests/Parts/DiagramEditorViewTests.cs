@@ -89,6 +89,32 @@ namespace Tests.Parts
             Assert.Equal(NX1001.DeviceIdentificationId, ((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module[0]).Object).DeviceIdentification.Id);
         }
 
+        [Fact]
+        public void AModuleDroppedOnARackSlotIsConnectedToThatSlot()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editornx1001.xml"), "<DeviceDescription><DeviceIdentification><Type>40100</Type><Id>" + NX1001.DeviceIdentificationId
+                + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX1001</Name><Category>41110</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
+            var project = NextoProject();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            AddCpu(project);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
+            var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
+            editor.View.Drop(FindMaster(library, "NX9010"), new Nevron.GraphicsCore.NPointF(100, 400));
+
+            // the module's port comes a few units beside the rack's second slot
+            editor.View.Drop(FindMaster(library, "NX1001"), new Nevron.GraphicsCore.NPointF(150, 403));
+
+            var shapes = editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().ToList();
+            var rack = (Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)editor.Configuration.GetDevice(shapes.Single(s => s.Name == "NX9010").UniqueId);
+            Assert.Equal(shapes.Single(s => s.Name == "NX1001").UniqueId, rack.GetDeviceList()[1]);
+        }
+
         private static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
         {
             foreach (Control child in control.Controls)

@@ -3,6 +3,7 @@ namespace ShapeMakerManager
     using System;
     using System.Collections.Generic;
     using System.Drawing;
+    using System.Globalization;
     using System.Linq;
     using _3S.ElreVia.Core.Components;
     using DevicesShapeControllers.DevicesBase;
@@ -107,6 +108,7 @@ namespace ShapeMakerManager
             else
             {
                 shape = new NGroup();
+                AddPorts(shape, device);
             }
 
             // The shape's name is the device's, which finds the device of a shape.
@@ -114,6 +116,36 @@ namespace ShapeMakerManager
             shape.Text = device.Name;
             return shape;
         }
+
+        /// <summary>
+        /// Gives a rack an inward port on each slot ("Slot_01" on) and a module its outward port
+        /// ("Port_01") at the same spot of its first slot: the editor reads the slot number from the
+        /// rack port's name when the two are glued.
+        /// </summary>
+        private static void AddPorts(NShape shape, IDeviceBase device)
+        {
+            var rack = device as RackBase;
+            if (rack != null)
+            {
+                for (int i = 0; i < rack.Slots; i++)
+                {
+                    shape.Ports.AddChild(new NPointPort(new NSizeF(SlotWidth * i + SlotWidth / 2, SlotHeight / 3f))
+                    {
+                        Type = PortType.Inward,
+                        Name = string.Format(CultureInfo.InvariantCulture, "Slot_{0:00}", i + 1)
+                    });
+                }
+            }
+            else if (device is ModuleBase)
+            {
+                shape.Ports.AddChild(new NPointPort(new NSizeF(SlotWidth / 2, SlotHeight / 3f)) { Type = PortType.Outward, Name = "Port_01" });
+            }
+        }
+
+        /// <summary>The size of one slot (a cable's line spans one).</summary>
+        private const float SlotWidth = 47f;
+
+        private const float SlotHeight = 298f;
 
         private Type ShapeMakerOf(IDeviceBase device)
         {

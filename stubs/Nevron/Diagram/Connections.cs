@@ -32,17 +32,17 @@ namespace Nevron.Diagram
 
         /// <summary>
         /// Glues this (outward) point to an inward port. The document is asked first (Connecting,
-        /// which may cancel) and told afterwards (Connected).
+        /// which may cancel) and told afterwards (Connected), the outward point's id first.
         /// </summary>
         public bool Connect(NConnectionPoint inward)
         {
             NDocument document = Document ?? inward.Document;
-            if (document != null && !document.EventSinkService.OnConnecting(document, inward.UniqueId, UniqueId))
+            if (document != null && !document.EventSinkService.OnConnecting(document, UniqueId, inward.UniqueId))
             {
                 return false;
             }
             Link(inward);
-            document?.EventSinkService.OnConnected(document, inward.UniqueId, UniqueId);
+            document?.EventSinkService.OnConnected(document, UniqueId, inward.UniqueId);
             return true;
         }
 
@@ -52,12 +52,14 @@ namespace Nevron.Diagram
             foreach (NConnectionPoint other in ConnectedPoints.OfType<NConnectionPoint>().ToList())
             {
                 NDocument document = Document ?? other.Document;
-                if (document != null && !document.EventSinkService.OnDisconnecting(document, other.UniqueId, UniqueId))
+                // the outward point's id first, as on connecting
+                Guid outward = InwardPort == other ? UniqueId : other.UniqueId, inward = InwardPort == other ? other.UniqueId : UniqueId;
+                if (document != null && !document.EventSinkService.OnDisconnecting(document, outward, inward))
                 {
                     continue;
                 }
                 Unlink(other);
-                document?.EventSinkService.OnDisconnected(document, other.UniqueId, UniqueId);
+                document?.EventSinkService.OnDisconnected(document, outward, inward);
             }
         }
 
@@ -78,6 +80,10 @@ namespace Nevron.Diagram
             if (InwardPort == other)
             {
                 InwardPort = null;
+            }
+            if (other.InwardPort == this)
+            {
+                other.InwardPort = null;
             }
         }
     }

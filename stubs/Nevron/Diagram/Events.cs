@@ -123,22 +123,22 @@ namespace Nevron.Diagram
 
         internal void OnNodeMouseLeave(INNode node) { if (Running) NodeMouseLeave?.Invoke(new NNodeViewEventArgs(node)); }
 
-        internal bool OnConnecting(NDocument document, Guid inward, Guid outward)
+        internal bool OnConnecting(NDocument document, Guid outward, Guid inward)
         {
-            var args = new NConnectionCancelEventArgs(document, inward, outward);
+            var args = new NConnectionCancelEventArgs(document, outward, inward);
             if (Running) Connecting?.Invoke(args);
             return !args.Cancel;
         }
 
-        internal void OnConnected(NDocument document, Guid inward, Guid outward) { if (Running) Connected?.Invoke(new NConnectionEventArgs(document, inward, outward)); }
+        internal void OnConnected(NDocument document, Guid outward, Guid inward) { if (Running) Connected?.Invoke(new NConnectionEventArgs(document, outward, inward)); }
 
-        internal bool OnDisconnecting(NDocument document, Guid inward, Guid outward)
+        internal bool OnDisconnecting(NDocument document, Guid outward, Guid inward)
         {
-            var args = new NConnectionCancelEventArgs(document, inward, outward);
+            var args = new NConnectionCancelEventArgs(document, outward, inward);
             if (Running) Disconnecting?.Invoke(args);
             return !args.Cancel;
         }
 
-        internal void OnDisconnected(NDocument document, Guid inward, Guid outward) { if (Running) Disconnected?.Invoke(new NConnectionEventArgs(document, inward, outward)); }
+        internal void OnDisconnected(NDocument document, Guid outward, Guid inward) { if (Running) Disconnected?.Invoke(new NConnectionEventArgs(document, outward, inward)); }
     }
 }

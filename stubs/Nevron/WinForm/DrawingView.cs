@@ -381,9 +381,38 @@ namespace Nevron.Diagram.WinForm
                     shape.Location = location;
                 }
                 Document.ActiveLayer.AddChild(element);
+                if (element is NShape dropped)
+                {
+                    Glue(dropped);
+                }
             }
             Document.Commit();
         }
+
+        /// <summary>How near (in document units) a dropped shape's outward port must come to another shape's inward port to be glued to it.</summary>
+        public float GlueDistance { get; set; } = 10f;
+
+        /// <summary>
+        /// Glues each free outward port of a dropped shape to the nearest inward port of another
+        /// shape within the glue distance, moving the shape so the two meet.
+        /// </summary>
+        private void Glue(NShape dropped)
+        {
+            foreach (NPort port in dropped.Ports.OfType<NPort>().Where(p => p.IsOutward && p.InwardPort == null).ToList())
+            {
+                NPointF at = port.Location;
+                NPort target = Shapes.Where(s => s != dropped).SelectMany(s => s.Ports.OfType<NPort>())
+                    .Where(p => p.Type != PortType.Outward && Distance(p.Location, at) <= GlueDistance)
+                    .OrderBy(p => Distance(p.Location, at)).FirstOrDefault();
+                if (target != null)
+                {
+                    dropped.Location = new NPointF(dropped.Location.X + target.Location.X - at.X, dropped.Location.Y + target.Location.Y - at.Y);
+                    port.Connect(target);
+                }
+            }
+        }
+
+        private static float Distance(NPointF a, NPointF b) => (float)Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y));
 
         protected override void OnKeyUp(KeyEventArgs e)
         {
@@ -523,6 +552,11 @@ namespace Nevron.Diagram.WinForm
                 foreach (NDiagramElement element in (INDiagramElement[])new BinaryFormatter().Deserialize(stream))
                 {
                     element.UniqueId = Guid.NewGuid();
+                    // a copy's ports and plugs are its own, not the original's
+                    foreach (NDiagramElement point in element.Descendants(null, -1).OfType<NConnectionPoint>())
+                    {
+                        point.UniqueId = Guid.NewGuid();
+                    }
                     yield return element;
                 }
             }

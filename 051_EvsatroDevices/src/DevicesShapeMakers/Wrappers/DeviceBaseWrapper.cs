@@ -24,7 +24,7 @@ namespace DevicesShapeMakers.Wrappers
             }
 
             var device = (DeviceBase)Device;
-            var inward = new Evsatro.Devices.ShapeControllers.InwardConnector(device, portBeingConnected.Port);
+            var inward = new Evsatro.Devices.ShapeControllers.InwardConnector((DeviceBase)portBeingConnected.Parent.DeviceBaseWrapper.Device, portBeingConnected.Port);
             var outward = new Evsatro.Devices.ShapeControllers.OutwardConnector(
                 (DeviceBase)externalPort.Parent.DeviceBaseWrapper.Device,
                 (Nevron.Diagram.NConnectionPoint)externalPort.Port ?? externalPort.Plug)
