@@ -89,7 +89,7 @@ namespace Tests.Parts
             Assert.Equal(NX1001.DeviceIdentificationId, ((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module[0]).Object).DeviceIdentification.Id);
         }
 
-        private static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
+        internal static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
         {
             foreach (Control child in control.Controls)
             {

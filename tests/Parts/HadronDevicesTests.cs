@@ -60,4 +60,38 @@ namespace Tests.Parts
             "<Parameter ParameterId='" + id + "'><Name>" + name + "</Name><Component Identifier='Order'><Default>" + order
             + "</Default></Component><Component Identifier='Type'><Default>" + type + "</Default></Component></Parameter>";
     }
+
+    public class HadronDevicesEditorTests : IDisposable
+    {
+        public void Dispose() => new DiagramEditorViewTests().Dispose();
+
+        [Fact]
+        public void APowerSupplyDroppedOnTheEditorIsAddedBelowTheCpuWithItsShapeAndData()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editorhx8100.xml"), "<DeviceDescription><DeviceIdentification><Type>40100</Type><Id>074B HX8100</Id><Version>1.0.0.0</Version></DeviceIdentification>"
+                + "<Name>HX8100</Name><Category>48000</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
+            var project = DiagramEditorViewTests.NextoProject();
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            var editor = (Evsatro.DiagramEditor.DiagramEditorWrapper)CorePlatform.Get<Evsatro.DiagramEditor.IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            DiagramEditorViewTests.AddCpu(project);
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
+            var library = (Evsatro.DiagramEditor.LibraryBrowserWrapper)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
+            // The library offers a Hadron module only below a Hadron CPU; the master is the one it would make.
+            Assert.Null(DiagramEditorViewTests.FindMaster(library, "HX8100"));
+            var device = DeviceBuilder.DeviceList.Single(d => d.Name == "HX8100");
+            var master = new Nevron.UI.WinForm.Controls.NMaster((Nevron.Diagram.INDiagramElement)Evsatro.DiagramEditor.Base.Extension.GetShape(device), Nevron.GraphicsCore.NGraphicsUnit.Pixel, device.Name, device.Description);
+
+            editor.View.Drop(master, new Nevron.GraphicsCore.NPointF(300, 40));
+
+            var module = Assert.Single(CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids);
+            Assert.IsType<HX8100Data>(editor.Configuration.GetDevice(module));
+            var shape = editor.View.Document.ActiveLayer.OfType<NGroup>().Single(s => s.Name == "HX8100");
+            Assert.Contains(shape.Shapes.Cast<NShape>(), s => s.Name == "Stripe");
+        }
+    }
 }
