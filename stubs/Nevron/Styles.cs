@@ -176,5 +176,8 @@ namespace Nevron.GraphicsCore
 
         /// <summary>The GDI+ matrix of this one (the caller disposes it).</summary>
         public Matrix ToMatrix() => new Matrix(_elements[0], _elements[1], _elements[2], _elements[3], _elements[4], _elements[5]);
+
+        /// <summary>This matrix followed by a move by (dx, dy).</summary>
+        public NMatrix2DF MovedBy(float dx, float dy) => new NMatrix2DF(_elements[0], _elements[1], _elements[2], _elements[3], _elements[4] + dx, _elements[5] + dy);
     }
 }

@@ -91,7 +91,8 @@ namespace Tests.Parts
             var module = Assert.Single(CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids);
             Assert.IsType<HX8100Data>(editor.Configuration.GetDevice(module));
             var shape = editor.View.Document.ActiveLayer.OfType<NGroup>().Single(s => s.Name == "HX8100");
-            Assert.Contains(shape.Shapes.Cast<NShape>(), s => s.Name == "Stripe");
+            // the module's body (ShapeHelper's) moved with it to where it was dropped
+            Assert.Equal(new Nevron.GraphicsCore.NPointF(300, 40), shape.Shapes.Cast<NShape>().Single(s => s.Name == "Rect").Location);
         }
     }
 }

@@ -231,6 +231,7 @@ namespace Nevron.Diagram
             {
                 NPointF old = _location;
                 _location = value;
+                (this as NGroup)?.MoveShapes(value.X - old.X, value.Y - old.Y);
                 Document?.PropertyChanged(this, nameof(Location), old);
             }
         }
@@ -238,6 +239,13 @@ namespace Nevron.Diagram
         public float Width { get; set; }
 
         public float Height { get; set; }
+
+        /// <summary>Moves the shape (and what a group holds) as a part of its group, unrecorded.</summary>
+        internal void MoveBy(float dx, float dy)
+        {
+            _location = new NPointF(_location.X + dx, _location.Y + dy);
+            (this as NGroup)?.MoveShapes(dx, dy);
+        }
 
         public NPointF Center
         {
@@ -386,6 +394,23 @@ namespace Nevron.Diagram
         public NShapeCollection Shapes { get; }
 
         protected internal override IEnumerable<NDiagramElement> Children => base.Children.Concat(new NDiagramElement[] { Shapes });
+
+        /// <summary>Moves the group's shapes along with it (a turned shape through its transform).</summary>
+        internal void MoveShapes(float dx, float dy)
+        {
+            foreach (NShape shape in Shapes)
+            {
+                if (shape.Transform != null)
+                {
+                    shape.Transform = shape.Transform.MovedBy(dx, dy);
+                    (shape as NGroup)?.MoveShapes(dx, dy);
+                }
+                else
+                {
+                    shape.MoveBy(dx, dy);
+                }
+            }
+        }
 
         public override void Paint(Graphics graphics, bool selected)
         {
