@@ -115,7 +115,7 @@ namespace Tests.Parts
             Assert.Equal(shapes.Single(s => s.Name == "NX1001").UniqueId, rack.GetDeviceList()[1]);
         }
 
-        private static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
+        internal static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
         {
             foreach (Control child in control.Controls)
             {
