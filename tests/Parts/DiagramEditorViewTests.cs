@@ -38,14 +38,14 @@ namespace Tests.Parts
         /// The controller's CPU module, installed (of the product's vendor, with the racks parameter the
         /// editor keeps up to date) and added below the controller by the host's device-add command.
         /// </summary>
-        internal static Guid AddCpu(TestProject project)
+        internal static Guid AddCpu(TestProject project, string parameters = "")
         {
             string racks = "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
                 "<Component Identifier='Rack_" + i + "_Type' Type='std:STRING'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='std:STRING'><Default>0</Default></Component>"));
             System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices", "editornx3010.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
                 + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child'>"
-                + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter></Connector></DeviceDescription>");
+                + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter>" + parameters + "</Connector></DeviceDescription>");
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
                 .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", NX3010.DeviceIdentificationId, "1.0.0.0", "CPU" });
             return project.Cpu = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "CPU");
@@ -113,6 +113,27 @@ namespace Tests.Parts
             var shapes = editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().ToList();
             var rack = (Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)editor.Configuration.GetDevice(shapes.Single(s => s.Name == "NX9010").UniqueId);
             Assert.Equal(shapes.Single(s => s.Name == "NX1001").UniqueId, rack.GetDeviceList()[1]);
+        }
+
+        [Fact]
+        public void ADoubleClickedCpuOpensInItsDeviceEditorWhichSavesAChangedParameter()
+        {
+            var project = NextoProject();
+            var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            AddCpu(project, "<Parameter ParameterId='2147483776' Type='std:UDINT'><Name>RetainOffset</Name><Default>0</Default><Min>0</Min><Max>1000</Max></Parameter>"
+                + "<Parameter ParameterId='2147483777' Type='std:UDINT'><Name>RetainLength</Name><Default>10</Default><Min>0</Min><Max>1000</Max></Parameter>");
+            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
+            var cpu = editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().Single(s => s.UniqueId == project.Cpu);
+
+            // the view's double-click on the shape
+            typeof(Nevron.Diagram.NEventSinkService).GetMethod("OnNodeDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(editor.View.Document.EventSinkService, new object[] { cpu });
+            var device = frame.GetEditorViews().OfType<_3S.ElreVia.DeviceEditor.DeviceEditorFrame>().Single();
+            ((NumericUpDown)device.Control.Controls.Find("nudRetainMarkerOffset", true).Single()).Value = 991;
+            CorePlatform.Get<IEngine>().EditorManager.SaveAllEditors(true);
+            frame.CloseView(device);
+
+            var connector = ((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Cpu).Object).Connectors.OfType<IConnector>().Single();
+            Assert.Equal("991", connector.HostParameterSet.GetParameter(2147483776).Value);
         }
 
         internal static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)

@@ -7,7 +7,7 @@ using _3S.ElreVia.Core.Objects;
 
 namespace _3S.ElreVia.DeviceEditor
 {
-    public class DeviceEditorFrame : IParameterSetEditorFrame2, _3S.ElreVia.Core.Views.IEditorView
+    public class DeviceEditorFrame : IParameterSetEditorFrame2, _3S.ElreVia.Core.Views.IEditorView, IEditor
     {
         public DeviceEditorFrame(int nProjectHandle, Guid objectGuid)
         {
@@ -105,13 +105,35 @@ namespace _3S.ElreVia.DeviceEditor
 
         public void Reload() => Editor.Reload();
 
-        public void Save(bool commit) => Editor.Save(commit);
+        /// <summary>Saves the pages of the device's editor it shows into the device.</summary>
+        public void Save(bool commit)
+        {
+            DeviceEditor?.Save(commit);
+            Editor.Save(commit);
+        }
 
-        /// <summary>The frame shows the object of the project from now on.</summary>
+        /// <summary>
+        /// The frame shows the object of the project from now on: the pages of the device's editor, a
+        /// tab each (none when no device editor factory matches the device).
+        /// </summary>
         public void SetObject(int projectHandle, Guid objectGuid)
         {
             Editor = new ObjectEditor(projectHandle, objectGuid);
+            DeviceEditor = OpenDeviceEditor(projectHandle, objectGuid);
+            Control.Controls.Clear();
+            var tabs = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
+            foreach (IEditorPage page in DeviceEditor?.Pages ?? new IEditorPage[0])
+            {
+                var tab = new System.Windows.Forms.TabPage(page.PageName);
+                page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
+                tab.Controls.Add(page.Control);
+                tabs.TabPages.Add(tab);
+            }
+            Control.Controls.Add(tabs);
         }
+
+        /// <summary>The device's editor the frame shows, opened by SetObject.</summary>
+        public IDeviceEditor DeviceEditor { get; private set; }
 
         /// <summary>Selects the position in the pages shown that can select.</summary>
         public void Select(long nPosition, int nLength)
