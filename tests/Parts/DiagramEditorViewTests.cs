@@ -136,6 +136,49 @@ namespace Tests.Parts
             Assert.Equal("991", connector.HostParameterSet.GetParameter(2147483776).Value);
         }
 
+        [Fact]
+        public void AnXp315ProjectSavedClosedAndOpenedAgainShowsItsCpuInTheDiagramEditor()
+        {
+            var engine = CorePlatform.Get<IEngine>();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            // the product's start: the Lite edition, which covers the XP315
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            try
+            {
+                string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+                var project = ((ProjectManager)engine.Projects).CreateProject(folder, "Saved.project", ProjectAttributes.Primary);
+                var plc = CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new DeviceObject
+                {
+                    DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.TargetIdentificationId, Version = "1.0.0.0" },
+                    DeviceInfo = new DeviceInfo { Name = "XP315", Categories = new[] { Evsatro.Devices.DeviceCategories.PlcCategory } }
+                }, "XP315", -1);
+                ((Project)project).ActiveApplication = CorePlatform.ObjectMgr.AddObject(project.Handle, plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
+                CorePlatform.ObjectMgr.AddObject(project.Handle, plc, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } }, "Bus", -1);
+                CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+                // the CPU, installed and added by the host's device-add command while the editor is open
+                System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices", "editorxp315.xml"),
+                    "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>XP315</Name>"
+                    + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
+                engine.CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}")).ExecuteBatch(new[] { project.Handle.ToString(), plc.ToString(), "-1", "40065", Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId, "1.0.0.0", "CPU" });
+                var cpu = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "CPU");
+
+                ((CommandManager)engine.CommandManager).ExecuteCommand(new Guid("{0e1415d3-e28c-46ec-93b1-10a1d470f9df}"), new string[0]);
+                ((CommandManager)engine.CommandManager).ExecuteCommand(CodeBase.Guids.CommandGuids.CloseCommandGuid, new string[0]);
+                ((CommandManager)engine.CommandManager).ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalOpenCommandGuid, new[] { project.Path, Guid.Empty.ToString() });
+                // the frame goes idle: the code of the opened project is generated
+                Application.RaiseIdle(EventArgs.Empty);
+
+                Assert.Same(project, engine.Projects.PrimaryProject);
+                var editor = (DiagramEditorWrapper)((_3S.ElreVia.Frame.Frame)engine.Frame).GetEditorViews().OfType<DiagramEditorWrapper>().Single();
+                Assert.Contains(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>(), s => s.UniqueId == cpu);
+            }
+            finally
+            {
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
+
         internal static Nevron.UI.WinForm.Controls.NMaster FindMaster(Control control, string name)
         {
             foreach (Control child in control.Controls)
