@@ -14,10 +14,7 @@ namespace Tests.Parts
     {
         public void Dispose()
         {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseProjects();
             // a Nexto project, once primary, has the product guard its application and objects in every project
             CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
         }

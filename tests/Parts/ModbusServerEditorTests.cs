@@ -17,10 +17,7 @@ namespace Tests.Parts
         /// </summary>
         public void Dispose()
         {
-            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseProjects();
         }
 
         [Fact]
