@@ -16,22 +16,30 @@ namespace _3S.ElreVia.Frame
 
         public IntPtr Handle => Form.Handle;
 
-        private readonly System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form> _views = new System.Collections.Generic.Dictionary<IView, System.Windows.Forms.Form>(ByReference.Instance);
+        /// <summary>The open views in the order they were opened, each with its window and the factory that made it.</summary>
+        private readonly System.Collections.Generic.List<HeldView> _views = new System.Collections.Generic.List<HeldView>();
 
-        /// <summary>The views opened through OpenView and not closed yet.</summary>
+        private sealed class HeldView
+        {
+            public IView View;
+            public System.Windows.Forms.Form Window;
+            public Guid Factory;
+        }
+
+        /// <summary>The window of the open view; views are told apart as the objects they are, whatever their own equality says.</summary>
+        private System.Windows.Forms.Form WindowOf(IView view) => _views.Find(open => ReferenceEquals(open.View, view))?.Window;
+
+        /// <summary>The views opened and not closed yet, in the order they were opened.</summary>
         public IView[] GetViews()
         {
-            return new System.Collections.Generic.List<IView>(_views.Keys).ToArray();
+            return _views.ConvertAll(open => open.View).ToArray();
         }
 
         /// <summary>The open views the view or editor view factory of the guid made.</summary>
         public IView[] GetViews(Guid factoryGuid)
         {
-            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(_views.Keys, v => _viewFactories[v] == factoryGuid));
+            return _views.FindAll(open => open.Factory == factoryGuid).ConvertAll(open => open.View).ToArray();
         }
-
-        /// <summary>The factory each open view was made by.</summary>
-        private readonly System.Collections.Generic.Dictionary<IView, Guid> _viewFactories = new System.Collections.Generic.Dictionary<IView, Guid>(ByReference.Instance);
 
         private IView _activeView;
 
@@ -48,7 +56,8 @@ namespace _3S.ElreVia.Frame
 
         public void UpdateCaption(IView view)
         {
-            if (_views.TryGetValue(view, out System.Windows.Forms.Form window))
+            System.Windows.Forms.Form window = WindowOf(view);
+            if (window != null)
             {
                 window.Text = view.Caption;
             }
@@ -92,14 +101,12 @@ namespace _3S.ElreVia.Frame
             };
             window.FormClosed += (sender, e) =>
             {
-                _views.Remove(view);
-                _viewFactories.Remove(view);
+                _views.RemoveAll(open => ReferenceEquals(open.View, view));
                 if (_activeView == view)
                     _activeView = null;
                 ViewClosed?.Invoke(this, new ViewEventArgs(view));
             };
-            _views[view] = window;
-            _viewFactories[view] = factoryGuid;
+            _views.Add(new HeldView { View = view, Window = window, Factory = factoryGuid });
         }
 
         public event ViewEventHandler ViewOpened;
@@ -156,14 +163,13 @@ namespace _3S.ElreVia.Frame
         /// <summary>Closes the view's window, which tells that the view is closed.</summary>
         public void CloseView(IView view)
         {
-            if (_views.TryGetValue(view, out System.Windows.Forms.Form window))
-                window.Close();
+            WindowOf(view)?.Close();
         }
 
         /// <summary>The editor views opened through OpenEditorView whose windows are still open.</summary>
         public IEditorView[] GetEditorViews()
         {
-            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<IEditorView>(_views.Keys));
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<IEditorView>(GetViews()));
         }
 
         /// <summary>Closes the editor views of the objects of a project, as the host does when the project closes.</summary>
@@ -172,16 +178,6 @@ namespace _3S.ElreVia.Frame
             foreach (IEditorView view in GetEditorViews())
                 if (view.Editor?.ProjectHandle == projectHandle)
                     CloseView(view);
-        }
-
-        /// <summary>Views are told apart as the objects they are, whatever their own equality says.</summary>
-        private sealed class ByReference : System.Collections.Generic.IEqualityComparer<IView>
-        {
-            public static readonly ByReference Instance = new ByReference();
-
-            public bool Equals(IView x, IView y) => ReferenceEquals(x, y);
-
-            public int GetHashCode(IView view) => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(view);
         }
     }
 }
