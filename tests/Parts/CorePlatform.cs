@@ -90,15 +90,6 @@ namespace Tests.Parts
             return project;
         }
 
-        /// <summary>Closes every open project and lets the program idle with none open.</summary>
-        public static void CloseProjects()
-        {
-            var projects = (ProjectManager)Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
-        }
-
         public static IMetaObjectStub Stub(this TestProject project, Guid objectGuid) => ObjectMgr.GetMetaObjectStub(project.Handle, objectGuid);
 
         private sealed class Injected<T> : IDependencyInjectable

@@ -15,7 +15,10 @@ namespace Tests.Parts
         /// <summary>The projects are closed after each test and the program idles with none open.</summary>
         public void Dispose()
         {
-            CorePlatform.CloseProjects();
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
         }
 
         [Fact]

@@ -14,7 +14,10 @@ namespace Tests.Parts
     {
         public void Dispose()
         {
-            CorePlatform.CloseProjects();
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
             // a Nexto project, once primary, has the product guard its application and objects in every project
             CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
         }

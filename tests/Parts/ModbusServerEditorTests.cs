@@ -17,7 +17,10 @@ namespace Tests.Parts
         /// </summary>
         public void Dispose()
         {
-            CorePlatform.CloseProjects();
+            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
         }
 
         [Fact]
