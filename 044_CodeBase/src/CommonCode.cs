@@ -82,5 +82,11 @@ namespace CodeBase
                 frame.CloseView(view);
             }
         }
+
+        /// <summary>
+        /// Set while the system itself imports the function block initialisation objects, whose
+        /// names are otherwise reserved (048's FunctionBlockMethodsInitializations).
+        /// </summary>
+        public static bool IsSystemImportFBInit { get; set; }
     }
 }

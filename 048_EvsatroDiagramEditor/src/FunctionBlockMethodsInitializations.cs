@@ -13,6 +13,7 @@ namespace Evsatro.DiagramEditor
 {
 	using Evsatro.Devices.Configurations.Helpers;
 	using Evsatro.Devices.FunctionBlocks;
+	using CodeObject;
 
 	/// <summary>
 	/// This class initializes all the function block callbacks like Execute_All_VFInit.
@@ -61,7 +62,7 @@ namespace Evsatro.DiagramEditor
 					if (!CommonCode.IsSystemImportFBInit)
 					{
 						reason = String.Format(CultureInfo.InvariantCulture,
-											   Strings.FunctionBlockMethodsInitialization_NameReserved, objectName, ProductOEMCustomization.Name);
+											   Evsatro.Resources.Strings.FunctionBlockMethodsInitialization_NameReserved, objectName, ProductOEMCustomization.Name);
 					}
 				}
 			}

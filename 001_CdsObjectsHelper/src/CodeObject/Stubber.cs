@@ -34,5 +34,8 @@ namespace CodeObject
         public static IMetaObjectStub ToStub(this IMetaObject metaObject) => metaObject == null ? null : ToStub(metaObject.ProjectHandle, metaObject.ObjectGuid);
         /// <summary>The stub of an object of the project; null when the project holds no object with that GUID.</summary>
         public static IMetaObjectStub ToStub(this _3S.ElreVia.Core.IProject project, Guid objectGuid) => ToStub(project.Handle, objectGuid);
+
+        /// <summary>The stub of a node of the project tree; null for no node (nothing selected).</summary>
+        public static IMetaObjectStub ToStub(ISVNode node) => node == null ? null : ToStub(node.ProjectHandle, node.ObjectGuid);
     }
 }

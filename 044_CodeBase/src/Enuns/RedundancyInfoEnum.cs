@@ -27,6 +27,9 @@ namespace CodeBase.Enuns
         RedundantCpu,
         // A controller in cluster redundancy, as the bill of materials and the project update read
         // it (isClusterRedundant: redInfo == Redundant).
-        Redundant = ClusterRedundancy
+        Redundant = ClusterRedundancy,
+        // 048's ResetToDefaultsCommand keeps the cluster-redundancy enable parameter on for a project
+        // in cluster redundancy (its older copy names the same state RedundancyConfigured).
+        RedundancySlave = ClusterRedundancy
     }
 }

@@ -229,5 +229,25 @@ namespace CodeBase.Guids
         /// The host's write of the selected values. Its GUID was chosen: no file gives it.
         /// </summary>
         public static readonly Guid WriteValuesCommand = new Guid("{cdaa774d-de85-4e75-a14a-fb906293fed3}");
+
+        /// <summary>
+        /// The host's clean-all command (048's CustomizedCleanAllCommand names it). Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid CleanAllCommandGuid = new Guid("{3f2b7c19-6a4e-4d0b-9c85-1e7a2d4b6f30}");
+
+        /// <summary>
+        /// The host's scan-for-devices command (048's CustomizedScanForDevicesCommand names it). Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid ScanForDevicesCommandGuid = new Guid("{8d41e6a2-0b7c-4f39-a5e2-6c9f13b7d085}");
+
+        /// <summary>
+        /// The host's package manager command (048's CustomizedPackageManagerCommand names it). Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid PackageManagerCommandGuid = new Guid("{c2a95f07-74d1-4b6e-8e3a-09f5d2c7b614}");
+
+        /// <summary>
+        /// The host's reset-origin-device command (048's CustomizedResetOriginDeviceCommand names it). Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid ResetOriginDeviceCommandGuid = new Guid("{5e7d0c38-b9a2-4f16-8d4c-a3b6e1f90c72}");
     }
 }

@@ -26,6 +26,9 @@ namespace Protocols.PreventModification
 
         /// <summary>Removes every guard that was added.</summary>
         void ResetAllProtections();
+
+        /// <summary>Puts the guards added in force for every object: suspensions end (048's PreventModificationService calls it after adding its guards).</summary>
+        void Start();
     }
 
     /// <summary>A plug-in's override of the modification an object allows.</summary>

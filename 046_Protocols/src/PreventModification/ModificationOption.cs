@@ -54,5 +54,14 @@ namespace Protocols.PreventModification
 
         /// <summary>Changing the object's properties while online (053's integrated-I/O GVL names it; number chosen, the next free bit).</summary>
         ModifyPropertiesRuntime = 0x800,
+
+        /// <summary>The protection 048's MainPrg override lifts when the option unlocks MainPrg: every modification a locked object forbids.</summary>
+        Protected = Locked,
+
+        /// <summary>Older projects' object property: the object's modification is protected (048's legacy special-variables overrides; number chosen, the next free bit).</summary>
+        ModificationProtected = 0x1000,
+
+        /// <summary>Older projects' object property: any modification is protected (number chosen, the next free bit).</summary>
+        AnyModificationProtected = 0x2000,
     }
 }

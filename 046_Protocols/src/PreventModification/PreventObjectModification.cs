@@ -64,5 +64,10 @@ namespace Protocols.PreventModification
         {
             _suspendedAll = true;
         }
+
+        public void Start()
+        {
+            ResumeAll();
+        }
     }
 }

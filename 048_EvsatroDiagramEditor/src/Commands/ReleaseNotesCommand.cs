@@ -8,6 +8,7 @@ using CodeBase;
 using Evsatro.Forms.Rnotes;
 using Evsatro.Resources;
 using Evsatro.Utilities;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor.Commands
 {

@@ -23,7 +23,7 @@ namespace Evsatro.DiagramEditor.Commands
     {
         public Guid Category
         {
-            get { return Guids.CommandCategoryGuids.DeviceCommandCategoryGuid; }
+            get { return CodeBase.Guids.CommandCategoryGuids.DeviceCommandCategoryGuid; }
         }
 
         public string Name
@@ -109,7 +109,7 @@ namespace Evsatro.DiagramEditor.Commands
 
                 if (parentObjectStub == null)
                 {
-                    AP.MessageService.Error(string.Format(CultureInfo.CurrentCulture, Strings.ObjectNotFoundError, parentObjectName));
+                    AP.MessageService.Error(string.Format(CultureInfo.CurrentCulture, Evsatro.Resources.Strings.ObjectNotFoundError, parentObjectName));
                     return;
                 }
 

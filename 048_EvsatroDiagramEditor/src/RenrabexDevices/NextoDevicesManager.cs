@@ -14,6 +14,7 @@ namespace Evsatro.DiagramEditor.RenrabexDevices
     using NetExtensions;
 
     using Evsatro.Devices;
+    using Evsatro.DiagramEditor.VickieDevices;
 
     using ICpuBase = Evsatro.Devices.ShapeControllers.DevicesBase.ICpuBase;
     using TypeGuidAttribute = _3S.ElreVia.Core.Components.TypeGuidAttribute;

@@ -150,6 +150,9 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>Whether the object is taken for modification and not yet stored.</summary>
         bool IsObjectToModify(IMetaObject metaObject);
+
+        /// <summary>Raised for each object of a project that is opened.</summary>
+        event ObjectEventHandler ObjectLoaded;
     }
 
     public interface IObjectManager8 : IObjectManager7

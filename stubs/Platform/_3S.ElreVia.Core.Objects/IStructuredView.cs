@@ -65,5 +65,8 @@ namespace _3S.ElreVia.Core.Objects
         void AddObject(Guid objectGuid, IObject obj, string stName, int nIndex);
 
         IMetaObjectStub GetMetaObjectStub();
+
+        /// <summary>The type of the node's object.</summary>
+        Type ObjectType { get; }
     }
 }

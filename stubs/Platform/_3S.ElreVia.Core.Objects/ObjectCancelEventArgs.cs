@@ -38,6 +38,15 @@ namespace _3S.ElreVia.Core.Objects
             Object = obj;
         }
 
+        public ObjectAddingEventArgs(int projectHandle, Guid parentObjectGuid, IObject obj, string name)
+            : this(projectHandle, parentObjectGuid, obj)
+        {
+            Name = name;
+        }
+
+        /// <summary>The name the object is added under.</summary>
+        public string Name { get; }
+
         public int ProjectHandle { get; }
 
         public Guid ParentObjectGuid { get; }

@@ -146,6 +146,8 @@ namespace _3S.ElreVia.Core.Objects
                 public void AddObject(Guid objectGuid, IObject obj, string stName, int nIndex) => _view._manager.AddObject(_view._projectHandle, ObjectGuid, objectGuid, obj, stName, nIndex);
 
                 public IMetaObjectStub GetMetaObjectStub() => _view._manager.GetMetaObjectStub(_view._projectHandle, ObjectGuid);
+
+                public Type ObjectType => GetMetaObjectStub().ObjectType;
             }
         }
     }

@@ -79,7 +79,7 @@ namespace _3S.ElreVia.Core.Objects
         /// <summary>Adds an object below parentGuid (Guid.Empty for the top level) at index (-1 for the end).</summary>
         public Guid AddObject(int projectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string name, int index)
         {
-            var adding = new ObjectAddingEventArgs(projectHandle, parentGuid, obj);
+            var adding = new ObjectAddingEventArgs(projectHandle, parentGuid, obj, name);
             ObjectAdding?.Invoke(this, adding);
             if (adding.Exception != null)
             {

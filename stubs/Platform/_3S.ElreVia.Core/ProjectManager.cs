@@ -44,7 +44,11 @@ namespace _3S.ElreVia.Core
         public IProject CreateProject(string location, string fileName, params System.Guid[] attributes)
         {
             System.IO.Directory.CreateDirectory(location);
-            var project = new Project(_projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
+            // a handle no project of this run took: the object manager keeps the objects of closed ones
+            var used = _projects.Concat(_closed).Select(p => p.Handle);
+            if (Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.IObjectManager objectManager) && objectManager is Objects.ObjectManager objects)
+                used = used.Concat(objects.ProjectHandles);
+            var project = new Project(used.DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
             project.Attributes.AddRange(attributes);
             Add(project, attributes.Contains(ProjectAttributes.Primary));
             return project;
@@ -82,6 +86,9 @@ namespace _3S.ElreVia.Core
                 throw new System.IO.FileNotFoundException("No project was stored at " + path + ".", path);
             }
             _closed.Remove(project);
+            // its objects are loaded again
+            if (Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.IObjectManager objectManager) && objectManager is Objects.ObjectManager loader)
+                loader.ReportObjectsLoaded(project.Handle);
             Add(project, true);
             return project;
         }

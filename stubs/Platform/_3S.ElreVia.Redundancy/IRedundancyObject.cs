@@ -31,6 +31,9 @@ namespace _3S.ElreVia.Redundancy
         /// <summary>Sets the object (a program or global variable list) apart from redundancy.</summary>
         void RegisterNonRedundantArea(System.Guid objectGuid);
 
+        /// <summary>Puts the object set apart from redundancy back under redundancy.</summary>
+        void UnregisterNonRedundantArea(System.Guid objectGuid);
+
         /// <summary>Sets the object of the name and kind apart from redundancy by default.</summary>
         void RegisterDefaultNonRedundantArea(string name, ObjectType type);
 

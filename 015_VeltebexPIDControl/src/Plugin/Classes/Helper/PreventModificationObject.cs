@@ -105,6 +105,13 @@ namespace Veltebex.PIDControl.Classes.Helper {
         }
 
         /// <summary>
+        /// Puts the guards in force for every object: the suspensions end.
+        /// </summary>
+        public void Start() {
+            ResumeAll();
+        }
+
+        /// <summary>
         /// Remove todas as proteções associadas.
         /// </summary>
         public void ResetAllProtections() {

@@ -1,0 +1,150 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>048's own and customized commands and the services guarding the project, as the host reaches them.</summary>
+    public class DiagramEditorCommandsTests : IDisposable
+    {
+        private readonly IEngine2 _engine = (IEngine2)CorePlatform.Get<IEngine>();
+
+        private readonly IMessageService _shown;
+
+        public DiagramEditorCommandsTests()
+        {
+            // the batch mode's message service: a prompt answers its default, nothing is shown
+            _shown = _engine.MessageService;
+            _engine.SetMessageService(new Evsatro.Utilities.ConsoleMessageService());
+        }
+
+        /// <summary>The projects are closed after each test and the program idles with none open.</summary>
+        public void Dispose()
+        {
+            _engine.SetMessageService(_shown);
+            var projects = (ProjectManager)_engine.Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        private static CommandManager Commands => (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+
+        /// <summary>A project whose PLC is a Nexto controller (NX3003's target).</summary>
+        private static TestProject CreateNextoProject()
+        {
+            string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new Evsatro.Devices.ShapeControllers.Modules.NX3003()).TargetDeviceId;
+            return CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
+        }
+
+        [Fact]
+        public void ResettingADevicesParametersSetsThemToTheirDefaults()
+        {
+            var device = new DeviceObject();
+            device.Connectors.Add(new Connector().Add(new Parameter { Id = 1, Value = "7", DefaultValue = "3" }));
+            var project = CorePlatform.CreateProject();
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "Device", -1);
+
+            Commands.GetBatchCommand(new[] { "device", "reset", "parameters" }).ExecuteBatch(new[] { project.Handle.ToString(CultureInfo.InvariantCulture), guid.ToString() });
+
+            var read = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
+            Assert.Equal("3", ((Connector)read.Connectors[0]).GetParameter(1).Value);
+        }
+
+        [Fact]
+        public void SetRedundancySetsAPouApartFromRedundancyAndBack()
+        {
+            var project = CorePlatform.CreateProject();
+            var redundancy = new _3S.ElreVia.Redundancy.RedundancyObject();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), redundancy, "Redundancy Configuration", -1);
+            var command = Commands.GetBatchCommand(new[] { "set", "redundancy" });
+
+            command.ExecuteBatch(new[] { "MainPrg", "false" });
+            Assert.Equal(new[] { project.Pou }, redundancy.GetLocalPrograms());
+
+            command.ExecuteBatch(new[] { "MainPrg", "true" });
+            Assert.Empty(redundancy.GetLocalPrograms());
+        }
+
+        [Fact]
+        public void ReplaceDeviceIsEnabledOnlyForTheDeviceTypesThatMayBeReplaced()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid slave = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 18, Id = "Slave", Version = "1.0.0.0" } }, "Slave", -1);
+            var view = CorePlatform.ObjectMgr.GetStructuredView(project.Handle, Guid.Empty);
+            Guid replace = Evsatro.Utilities.CodesysGuids.OriginalReplaceDeviceCommandGuid;
+            var customized = (ICustomizedStandardCommand)Commands.GetCustomizedCommand(replace);
+
+            project.SelectedSVNodes = new[] { view.GetNode(slave) };
+            Assert.True(customized.GetEnabled(Commands.GetCommand(replace)));
+            project.SelectedSVNodes = new[] { view.GetNode(project.Plc) };
+            Assert.False(customized.GetEnabled(Commands.GetCommand(replace)));
+        }
+
+        [Fact]
+        public void AControllerModuleCannotBeDeleted()
+        {
+            var project = CorePlatform.CreateProject();
+            var module = new DeviceObject { DeviceInfo = new DeviceInfo { Categories = new[] { 4102 } } };
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), module, "Module", -1);
+
+            Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.RemoveObject(project.Handle, guid));
+            Assert.True(CorePlatform.ObjectMgr.ExistsObject(project.Handle, guid));
+        }
+
+        [Fact]
+        public void AfterTheWizardTheMainProgramOfANextoControllerRefusesModification()
+        {
+            var project = CreateNextoProject();
+
+            CorePlatform.Get<TargetWizard.ITargetWizardMonitor>().SendWizardProjectCompleted(project.Handle);
+
+            Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.GetObjectToModify(project.Handle, project.Pou));
+        }
+
+        [Fact]
+        public void ReleaseNotesOfTheHelpMenuShowsTheProductsReleaseNotes()
+        {
+            // the release notes stand in the product's folder
+            string folder = System.IO.Path.Combine(CodeBase.ProductDef.RootFolder, "Release Notes");
+            string created = folder;
+            while (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(created))))
+                created = System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(created));
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "ReleaseNotes.rtf"), @"{\rtf1\ansi Version 3.75: the first release.}");
+            string shown = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var notes = Application.OpenForms.OfType<Evsatro.Forms.Rnotes.ReleaseNotesForm>().FirstOrDefault();
+                if (notes != null)
+                {
+                    timer.Stop();
+                    shown = notes.NotesTextBox.Text;
+                    notes.DialogResult = DialogResult.OK;
+                }
+            };
+            var releaseNotes = new Guid("{eb9059c4-92e9-41fc-ae25-e3818083b7bc}");
+            timer.Start();
+            try
+            {
+                // as the frame's Help menu runs it
+                Assert.True(Commands.GetCommand(releaseNotes).IsVisible(false));
+                Commands.ExecuteStandardCommand(releaseNotes, false);
+            }
+            finally
+            {
+                timer.Dispose();
+                System.IO.Directory.Delete(created, true);
+            }
+
+            Assert.Equal("Version 3.75: the first release.", shown.Trim());
+        }
+    }
+}
