@@ -7,7 +7,8 @@
 //     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
 //        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows; Explicit="true" makes it an
-//        object of its own below the device, an <Adapter /> holds the devices plugged below it)
+//        object of its own below the device, an <Adapter /> holds the devices plugged below it;
+//        InterfaceName="NET 1" is the interface's name as the user sees it, which names that object)
 //       (a <ParameterSection><Name>Connectors</Name><Parameter ... /> ...</ParameterSection> holds the
 //        parameters of a named section)
 //     <DriverInfo />                       (only PLC devices have one)
@@ -66,6 +67,7 @@ namespace _3S.ElreVia.Core.Device
                 }
                 made.AllowedPages = connector.Elements("AllowedPage").Select(page => page.Value.Trim()).ToArray();
                 made.IsExplicit = (bool?)connector.Attribute("Explicit") ?? false;
+                made.VisibleInterfaceName = (string)connector.Attribute("InterfaceName");
                 if (connector.Element("Adapter") != null)
                 {
                     made.AdapterList.Add(new SlotAdapter());

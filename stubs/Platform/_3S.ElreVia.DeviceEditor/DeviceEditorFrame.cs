@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the device editor's frame over one object of the in-memory object
 // manager; its editor reads and modifies that object (the frame is the editor view of it). It opens a
-// device's editor through the registered device editor factories.
+// device's editor through the registered device editor factories, an explicit connector's editors through the
+// connector editor factories.
 using System;
 using System.Linq;
 using _3S.ElreVia.Core.Objects;
@@ -21,11 +22,11 @@ namespace _3S.ElreVia.DeviceEditor
 
         public event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
 
-        /// <summary>The device object the frame shows, read or taken for modification.</summary>
+        /// <summary>The device object the frame shows (or the device of the explicit connector it shows), read or taken for modification.</summary>
         public _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify)
         {
             IMetaObject metaObject = bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead();
-            return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+            return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject ?? (metaObject?.Object as _3S.ElreVia.DeviceObject.IExplicitConnector)?.GetDeviceObject();
         }
 
         /// <summary>The connector of the device with the id, or null.</summary>
@@ -109,6 +110,10 @@ namespace _3S.ElreVia.DeviceEditor
         public void Save(bool commit)
         {
             DeviceEditor?.Save(commit);
+            foreach (IConnectorEditor connectorEditor in ConnectorEditors)
+            {
+                connectorEditor.Save(commit);
+            }
             Editor.Save(commit);
         }
 
@@ -119,10 +124,22 @@ namespace _3S.ElreVia.DeviceEditor
         public void SetObject(int projectHandle, Guid objectGuid)
         {
             Editor = new ObjectEditor(projectHandle, objectGuid);
-            DeviceEditor = OpenDeviceEditor(projectHandle, objectGuid);
+            // An explicit connector shows the pages of its connector's editors, each loaded.
+            if (GetObjectToRead()?.Object is _3S.ElreVia.DeviceObject.IExplicitConnector connector)
+            {
+                ConnectorEditors = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(projectHandle, objectGuid, connector.GetDeviceObject()).Where(e => e.ConnectorId == connector.ConnectorId).ToArray();
+                foreach (IConnectorEditor connectorEditor in ConnectorEditors)
+                {
+                    connectorEditor.Reload();
+                }
+            }
+            else
+            {
+                DeviceEditor = OpenDeviceEditor(projectHandle, objectGuid);
+            }
             Control.Controls.Clear();
             var tabs = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
-            foreach (IEditorPage page in DeviceEditor?.Pages ?? new IEditorPage[0])
+            foreach (IEditorPage page in (DeviceEditor?.Pages ?? new IEditorPage[0]).Concat(ConnectorEditors.SelectMany(e => e.Pages)))
             {
                 var tab = new System.Windows.Forms.TabPage(page.PageName);
                 page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -134,6 +151,9 @@ namespace _3S.ElreVia.DeviceEditor
 
         /// <summary>The device's editor the frame shows, opened by SetObject.</summary>
         public IDeviceEditor DeviceEditor { get; private set; }
+
+        /// <summary>The editors of the explicit connector the frame shows, opened by SetObject.</summary>
+        public IConnectorEditor[] ConnectorEditors { get; private set; } = new IConnectorEditor[0];
 
         /// <summary>Selects the position in the pages shown that can select.</summary>
         public void Select(long nPosition, int nLength)

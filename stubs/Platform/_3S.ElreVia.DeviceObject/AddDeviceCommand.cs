@@ -76,7 +76,7 @@ namespace _3S.ElreVia.DeviceObject
             deviceGuid = objectManager.AddObject(projectHandle, parentGuid, deviceGuid, device, name, index);
             foreach (ExplicitConnector connector in device.Connectors.OfType<ExplicitConnector>())
             {
-                objectManager.AddObject(projectHandle, deviceGuid, Guid.NewGuid(), connector, connector.Interface ?? "Connector " + connector.ConnectorId, -1);
+                objectManager.AddObject(projectHandle, deviceGuid, Guid.NewGuid(), connector, connector.VisibleInterfaceName ?? connector.Interface ?? "Connector " + connector.ConnectorId, -1);
             }
             // The class registered under the system interface "_3S.ElreVia.Ethercat.AllocationChannel"
             // places the new device's I/O channels one by one: handed the channel's address so far and

@@ -30,6 +30,7 @@ namespace _3S.ElreVia.DeviceObject
             copy.ModuleType = ModuleType;
             copy.ConnectorRole = ConnectorRole;
             copy.Interface = Interface;
+            copy.VisibleInterfaceName = VisibleInterfaceName;
             copy.CustomItems = CustomItems;
             copy.AllowedPages = AllowedPages;
             copy.IsExplicit = IsExplicit;

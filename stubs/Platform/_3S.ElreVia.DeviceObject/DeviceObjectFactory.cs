@@ -36,7 +36,7 @@ namespace _3S.ElreVia.DeviceObject
             {
                 foreach (ExplicitConnector connector in device.Connectors.OfType<ExplicitConnector>())
                 {
-                    objectManager.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), connector, connector.Interface ?? "Connector " + connector.ConnectorId, -1);
+                    objectManager.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), connector, connector.VisibleInterfaceName ?? connector.Interface ?? "Connector " + connector.ConnectorId, -1);
                 }
             }
         }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the frame's device editor: a device object of the project tree opens
 // in a window with the pages of its connectors' editors, each made by the connector editor factory
-// that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs).
+// that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs); an
+// explicit connector of a device opens in its default editor view.
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -64,7 +65,14 @@ namespace _3S.ElreVia.Frame
             var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
             if (device == null)
             {
-                return false;
+                // An explicit connector opens in its default editor view.
+                IMetaObjectStub stub = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetMetaObjectStub(nProjectHandle, objectGuid) : null;
+                if (stub == null || !typeof(IExplicitConnector).IsAssignableFrom(stub.ObjectType))
+                {
+                    return false;
+                }
+                Engine.Frame.OpenEditorView(stub, Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes), null);
+                return true;
             }
             string stName = node.Text;
             try

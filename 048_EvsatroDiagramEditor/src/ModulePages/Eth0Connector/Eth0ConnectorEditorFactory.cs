@@ -2,8 +2,6 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.DeviceEditor;
 using Evsatro.Devices.Configurations.Helpers;
-using Evsatro.Devices.Configurations.Helpers.ParameterManager;
-using Evsatro.Devices.Configurations.Helpers.SettingXml;
 
 namespace Evsatro.DiagramEditor.ModulePages.Eth0Connector
 {

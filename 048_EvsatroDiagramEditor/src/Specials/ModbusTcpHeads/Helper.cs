@@ -47,7 +47,7 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
          * MULTI-TARGET.
          */
         [Obsolete("MULTI-TARGET.")]
-        public static bool HasModbusTcpHeadTargetWorkingAsFieldbusHead(int projectHandle)
+        public static bool HasModbusTcpHeadTargetWorkingAsFieldbusHead(this int projectHandle)
         {
             // The controller counts as a Modbus TCP head only if it is an NX5100 or NX5101 and is
             // not itself set up as a field-bus head controller.
