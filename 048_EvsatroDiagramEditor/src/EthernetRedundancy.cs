@@ -655,9 +655,9 @@ namespace Evsatro.DiagramEditor
 
                             if (mastersExist)
                             {
-                                foreach (IDeviceObject master in listMastersDevice)
+                                foreach (IDeviceObject masterDevice in listMastersDevice)
                                 {
-                                    SetRedundancy(master);
+                                    SetRedundancy(masterDevice);
                                 }
                             }
 
@@ -667,9 +667,9 @@ namespace Evsatro.DiagramEditor
                                 {
                                     bool connected = false;
                                     IParameter rackSlave = ParameterHelper.GetConnectorParameter(RackAndSlotParameterId, slave.Connectors[0]);
-                                    foreach (IDeviceObject master in listMastersDevice)
+                                    foreach (IDeviceObject masterDevice in listMastersDevice)
                                     {
-                                        IParameter rackMaster = ParameterHelper.GetConnectorParameter(RackAndSlotParameterId, master.Connectors[0]);
+                                        IParameter rackMaster = ParameterHelper.GetConnectorParameter(RackAndSlotParameterId, masterDevice.Connectors[0]);
                                         // A partner counts as connected when its rack-and-slot is
                                         // exactly two above some active master; for example slot 6
                                         // matches a master at 4.
@@ -805,7 +805,7 @@ namespace Evsatro.DiagramEditor
         /// </summary>
         private void OnModifiedFastDiag(object sender, ObjectModifiedEventArgs e)
         {
-            if (!ProjectUpdate.IsUpdating)
+            if (!Evsatro.Devices.ProjectUpdate.ProjectUpdate.IsUpdating)
             {
                 IMetaObjectStub metaObject = AP.Deps.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
                 if (metaObject != null)
@@ -841,7 +841,7 @@ namespace Evsatro.DiagramEditor
 
         private void ObjectMgr_ObjectModified(object sender, ObjectModifiedEventArgs e)
         {
-            if (!ProjectUpdate.IsUpdating)
+            if (!Evsatro.Devices.ProjectUpdate.ProjectUpdate.IsUpdating)
             {
                 IMetaObjectStub metaObject = AP.Deps.ObjectMgr.GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
 
@@ -916,7 +916,7 @@ namespace Evsatro.DiagramEditor
         /// </summary>
         private void ObjectMgr_ObjectRemoving(object sender, ObjectCancelEventArgs e)
         {
-            if (ProjectUpdate.IsUpdating)
+            if (Evsatro.Devices.ProjectUpdate.ProjectUpdate.IsUpdating)
             {
                 return;
             }

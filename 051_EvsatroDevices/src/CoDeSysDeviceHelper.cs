@@ -969,7 +969,7 @@ namespace Evsatro.Devices
 			return GetNewestDeviceDescription(matchDevice)?.DeviceIdentification;
 		}
 
-		public static bool IsNX5000(IDeviceObject device)
+		public static bool IsNX5000(this IDeviceObject device)
 		{
 			return device != null && device.DeviceIdentification.Id == NX5000.DeviceIdentificationId;
 		}

@@ -87,7 +87,7 @@ namespace Evsatro.Utilities
             "StyleCop.CSharp.ReadabilityRules", "SA1130:UseLambdaSyntax",
             Justification = "Existent code will not be changed, only avoid this implementation in future code.")]
         [System.Obsolete("MULTI-TARGET. Don't use. Re-evaluate the code.")]
-        public static IEnumerable<T> FindAllObjects<T>(int projectHandle, System.Predicate<T> match = null) where T : IObject
+        public static IEnumerable<T> FindAllObjects<T>(this int projectHandle, System.Predicate<T> match = null) where T : IObject
         {
             // Find all objects that pass the rule informed by matchs.
             match = match != null ? match : delegate(T matchDummy)

@@ -73,5 +73,32 @@ namespace CodeBase.Extensions
         {
             return (writable ? editor.GetObjectToModify() : editor.GetObjectToRead()).Object as T;
         }
+
+        /// <summary>
+        /// Modifies the editor's object and saves it when the modification tells it changed
+        /// something; else, or when the modification throws, the modified copy is dropped. False
+        /// when the modification threw.
+        /// </summary>
+        public static bool TryModifyAndSaveObject(this IEditor editor, Func<IEditor, bool> modify)
+        {
+            try
+            {
+                if (modify(editor))
+                {
+                    editor.Save(true);
+                }
+                else
+                {
+                    editor.Reload();
+                }
+
+                return true;
+            }
+            catch (Exception)
+            {
+                editor.Reload();
+                return false;
+            }
+        }
     }
 }

@@ -54,4 +54,18 @@ namespace Evsatro.Devices.Configurations.Helpers
         IsNX5000 = 1 << 20,
         AlwaysEnabled = 1 << 24
     }
+
+    /// <summary>
+    /// The address parameters of a NET connector that the net information command writes (the
+    /// numbers its older copy writes): its address, mask and gateway, and on redundant systems the
+    /// partner's address and mask.
+    /// </summary>
+    public enum EthernetNetConnectorParameter
+    {
+        Ip = 1,
+        Subnet = 2,
+        Gateway = 3,
+        IpPartner = 4,
+        SubnetPartner = 5
+    }
 }

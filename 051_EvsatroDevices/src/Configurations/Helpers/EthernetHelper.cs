@@ -149,7 +149,7 @@ namespace Evsatro.Devices.Configurations.Helpers
 
         #endregion
 
-        public static bool IsSwitchModeEnabled(IExplicitConnector connector)
+        public static bool IsSwitchModeEnabled(this IExplicitConnector connector)
         {
             var primCon = GetPrimaryConnector(connector);
             // GetPrimaryConnector returns null for a connector outside a pair.
@@ -164,7 +164,7 @@ namespace Evsatro.Devices.Configurations.Helpers
             return switchModeIsEnabled;
         }
 
-        public static bool IsRedundancyEnabled(IExplicitConnector connector)
+        public static bool IsRedundancyEnabled(this IExplicitConnector connector)
         {
             var primCon = GetPrimaryConnector(connector);
             if(!HasEditableIpAddress(primCon))
@@ -280,7 +280,7 @@ namespace Evsatro.Devices.Configurations.Helpers
             return GetEthernetConnector(connector.GetDeviceObject()!, neighborChannelId);
         }
 
-        public static (IExplicitConnector? primaryConnector, IExplicitConnector? secondaryConnector) GetConnectorPair(IExplicitConnector connector)
+        public static (IExplicitConnector? primaryConnector, IExplicitConnector? secondaryConnector) GetConnectorPair(this IExplicitConnector connector)
         {
             // A primary is a visible Ethernet connector that carries a Redundancy or
             // OperationModeNX3030 parameter. Its secondary is always the connector one channel

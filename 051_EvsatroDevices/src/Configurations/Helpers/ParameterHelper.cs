@@ -891,7 +891,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// <returns>
         /// A list of explicit connectors of the given device.
         /// </returns>
-        public static IEnumerable<IExplicitConnector> GetExplicitConnectors(IDeviceObject device)
+        public static IEnumerable<IExplicitConnector> GetExplicitConnectors(this IDeviceObject device)
         {
             // This is an iterator, so the null check and the whole lookup only run when the
             // sequence is enumerated, and they run again on each enumeration.
