@@ -125,5 +125,14 @@ namespace Tests.Parts
 
             Assert.Equal("250", Net1Parameter(ParameterHelper.ParameterRedundancyPeriodTest).Value);
         }
+    
+
+        [Fact]
+        public void TheNetInformationBatchCommandWritesTheAddressMaskAndGatewayOfNet1()
+        {
+            ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(new Guid("{95507369-b7bd-44df-88c9-b38dd0ad6ac7}"), new[] { "1", "10.0.0.5", "255.0.0.0", "10.0.0.1" });
+
+            Assert.Equal(new[] { "[10, 0, 0, 5]", "[255, 0, 0, 0]", "[10, 0, 0, 1]" }, new long[] { 1, 2, 3 }.Select(id => Net1Parameter(id).Value));
+        }
     }
 }

@@ -9,11 +9,21 @@ namespace _3S.ElreVia.DeviceObject
 {
     public class ExplicitConnector : Connector, IExplicitConnector
     {
-        /// <summary>The object below the connector's device that is this connector (of the same id); null when there is none.</summary>
+        private IMetaObject _metaObject;
+
+        /// <summary>
+        /// The meta object it was given (taken for modification, it is saved through that one), else the object below
+        /// the connector's device that is this connector (of the same id); null when there is none.
+        /// </summary>
         public IMetaObject MetaObject
         {
+            set { _metaObject = value; }
             get
             {
+                if (_metaObject != null)
+                {
+                    return _metaObject;
+                }
                 IMetaObject device = Device?.MetaObject;
                 if (device == null)
                 {
