@@ -134,5 +134,49 @@ namespace Tests.Parts
 
             Assert.Equal(new[] { "[10, 0, 0, 5]", "[255, 0, 0, 0]", "[10, 0, 0, 1]" }, new long[] { 1, 2, 3 }.Select(id => Net1Parameter(id).Value));
         }
-    }
+    
+
+        [Fact]
+        public void AnAddressWrittenToNet1OfAnNx3030InSwitchModeIsCopiedToNet2WhenTheFrameGoesIdle()
+        {
+            // An NX3030 controller with its bus, its diagram open, and its CPU (NET 1 in switch mode, NET 2 its second port).
+            var nexto = CorePlatform.CreateProject(new DeviceObject
+            {
+                DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3030.TargetIdentificationId, Version = "1.0.0.0" },
+                DeviceInfo = new DeviceInfo { Name = "NX3030", Categories = new[] { Evsatro.Devices.DeviceCategories.PlcCategory } }
+            });
+            CorePlatform.ObjectMgr.AddObject(nexto.Handle, nexto.Plc, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = Evsatro.Devices.ShapeControllers.VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } }, "Bus", -1);
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            try
+            {
+                CorePlatform.Get<Evsatro.DiagramEditor.IDiagramEditorService>().OpenDiagramEditorIfNeeded(nexto.Handle);
+                string Net(int channel, string name, string ip, string mode) => "<Connector ModuleType='60000' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='" + name + "'>"
+                    + Parameter(0, "std:DINT", channel.ToString()) + Parameter(1, "std:STRING", ip) + Parameter(2, "std:STRING", "[255, 255, 255, 0]") + Parameter(3, "std:STRING", "[192, 168, 15, 253]") + mode + "</Connector>";
+                File.WriteAllText(Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorEthernetPageTests).Assembly.Location), "Devices", "eth0nx3030.xml"),
+                    "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId + "</Id><Version>1.2.0.0</Version></DeviceIdentification><Name>NX3030</Name>"
+                    + "<Vendor>" + DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63030' Role='Child'><Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>"
+                    + "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
+                    "<Component Identifier='Rack_" + i + "_Type' Type='std:STRING'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='std:STRING'><Default>0</Default></Component>")) + "</Parameter></Connector>"
+                    + Net(1, "NET 1", "[192, 168, 15, 1]", Parameter(ParameterID.OperationModeNX3030, "std:BOOL", "TRUE")) + Net(2, "NET 2", "[192, 168, 15, 2]", string.Empty) + "</DeviceDescription>");
+                CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
+                    .ExecuteBatch(new[] { nexto.Handle.ToString(), nexto.Plc.ToString(), "-1", "40065", Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId, "1.2.0.0", "CPU" });
+                var nx3030 = CorePlatform.ObjectMgr.GetAllObjects(nexto.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(nexto.Handle, g).Name == "CPU");
+
+                ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(new Guid("{95507369-b7bd-44df-88c9-b38dd0ad6ac7}"), new[] { "1", "192.168.15.30", "255.255.255.0", "192.168.15.253" });
+                Application.RaiseIdle(EventArgs.Empty);
+
+                var net2 = ((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(nexto.Handle, nx3030).Object).Connectors.Cast<IConnector>().Single(c => c.VisibleInterfaceName == "NET 2");
+                Assert.Equal("[192, 168, 15, 30]", net2.HostParameterSet.GetParameter(1).Value);
+            }
+            finally
+            {
+                ((ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(nexto);
+                Application.RaiseIdle(EventArgs.Empty);
+                CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+            }
+        }
+}
 }
