@@ -94,5 +94,26 @@ namespace Tests.Parts
             // the module's body (ShapeHelper's) moved with it to where it was dropped
             Assert.Equal(new Nevron.GraphicsCore.NPointF(300, 40), shape.Shapes.Cast<NShape>().Single(s => s.Name == "Rect").Location);
         }
+
+        [Fact]
+        public void APowerSupplyTheDeviceAddCommandPutsBelowTheCpuShowsInTheOpenEditorWithTheCurrentItGives()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editorhx8120.xml"), "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>074B HX8120</Id><Version>1.0.0.0</Version></DeviceIdentification>"
+                + "<Name>HX8120</Name><Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorVeltebex + "</Vendor><Category>48000</Category><Connector ModuleType='1' Role='Child'><Parameter ParameterId='2231369728' Type='std:INT'><Name>Current</Name><Default>4000</Default></Parameter></Connector></DeviceDescription>");
+            var project = DiagramEditorViewTests.NextoProject();
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            DiagramEditorViewTests.AddCpu(project);
+            var editor = (Evsatro.DiagramEditor.DiagramEditorWrapper)CorePlatform.Get<Evsatro.DiagramEditor.IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), project.Cpu.ToString(), "-1", "40065", "074B HX8120", "1.0.0.0", "HX8120" });
+
+            var module = Assert.Single(CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids);
+            var data = Assert.IsType<HX8120Data>(editor.Configuration.GetDevice(module));
+            Assert.Equal(4000, data.CurrentConsumption);
+            Assert.Single(editor.View.Document.ActiveLayer.OfType<NGroup>(), s => s.Name == "HX8120");
+        }
     }
 }
