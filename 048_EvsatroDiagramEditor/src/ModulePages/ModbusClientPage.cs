@@ -1,4 +1,3 @@
-using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
 #region ***** Imports *****
-using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Globalization;
 using System.Collections.Generic;
@@ -17,11 +16,9 @@ using CodeBase.Guids;
 using _3S.ElreVia.DeviceEditor;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.ObjectsWin;
-using _3S.ElreVia.ComponentModel;
 
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.DiagramEditor.Commands;
-using Evsatro.DiagramEditor.Views.Device;
 
 using Evsatro.Forms;
 using Evsatro.Forms.Grids;
@@ -42,7 +39,6 @@ using Evsatro.Devices.DeviceData.Modules.Modbus;
 using Evsatro.Devices.Modbus;
 
 using CodeObject;
-using Evsatro.Utilities.DataTypeUtilities;
 #endregion
 
 namespace Evsatro.DiagramEditor.ModulePages {
@@ -448,7 +444,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
             using (EditRequestForm form = new EditRequestForm()) {
                 int projectHandle = device.MetaObject.ProjectHandle;
                 Guid objectId = device.MetaObject.ObjectGuid;
-                List<Configuration> configurations = Configuration.FindConfigurationsForDevice(objectId, projectHandle);
+                List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(objectId, projectHandle));
                 foreach (Configuration configuration in configurations) {
                     ModbusMappingData mapping = configuration.GetDevice(objectId) as ModbusMappingData;
                     if (mapping != null) {
@@ -608,7 +604,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                         objectId = e.ObjectId;
                         HandleEditModuleCommand(e.Index, e.ProjectHandle, e.ObjectId, true, true);
                         break;
-                    case MappingCommand.Delete:
+                    case MappingCommand.Remove:
                         projectHandle = e.ProjectHandle;
                         objectId = e.ObjectId;
                         HandleModuleRemovalCommand(e.Index, true);
@@ -673,7 +669,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
 
                 // Sets the initial IEC address of the new mapping
                 if (!dataNewMapping.IsModbusDevice) {
-                    List<Configuration> configurations = Configuration.FindConfigurationsForDevice(newObjectId, parentObject.ProjectHandle);
+                    List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(newObjectId, parentObject.ProjectHandle));
                     foreach (Configuration configuration in configurations) {
                         dataNewMapping = configuration.GetDevice(newObjectId) as ModbusMappingData;
                         dataNewMapping.GetModifyableCopy();
@@ -719,7 +715,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
             }
         }
 
-        protected IDeviceObject FindSubModule(int index, bool forceLoadFromObjectMgr) {
+        protected IDeviceObject FindSubModule(int index, bool forceLoadFromObjectMgr = false) {
             IDeviceObject parentDevice;
             // With forceLoadFromObjectMgr set, the parent is read from the static projectHandle
             // and objectId, so callers must store those first; otherwise the device held by the
@@ -732,7 +728,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                 parentDevice = _editor.ConnectorEditorFrame.GetAssociatedDeviceObject(false);
             }
             
-            List<Configuration> configurations = Configuration.FindConfigurationsForDevice(parentDevice.MetaObject.ObjectGuid, parentDevice.MetaObject.ProjectHandle);
+            List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(parentDevice.MetaObject.ObjectGuid, parentDevice.MetaObject.ProjectHandle));
             foreach (Configuration configuration in configurations) {
                 ModbusCommonData mapping = configuration.GetDevice(parentDevice.MetaObject.ObjectGuid) as ModbusCommonData;
                 int position = 0;
@@ -830,7 +826,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
             // so the filter dialog opens on this module.
             projectHandle = module.MetaObject.ProjectHandle;
             objectId = module.MetaObject.ObjectGuid;
-            List<Configuration> configurations = Configuration.FindConfigurationsForDevice(objectId, projectHandle);
+            List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(objectId, projectHandle));
             foreach (Configuration configuration in configurations) {
                 ModbusMappingData mapping = configuration.GetDevice(objectId) as ModbusMappingData;
                 // Returning here stops the loop, so later configurations are not visited once one
@@ -919,7 +915,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                     case MappingCommand.Edit:
                         HandleEditModuleCommand(e.Index, e.ProjectHandle, e.ObjectId, false, true);
                         break;
-                    case MappingCommand.Delete:
+                    case MappingCommand.Remove:
                         HandleModuleRemovalCommand(e.Index, false);
                         break;
                 }
@@ -935,7 +931,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
             if (parentDevice.MetaObject == null) {
                 parentDevice = AP.Deps.ObjectMgr.GetObjectToRead(_editor.ConnectorEditorFrame.Editor.ProjectHandle, _editor.ConnectorEditorFrame.Editor.ObjectGuid).Object as IDeviceObject;
             }
-            List<Configuration> configurations = Configuration.FindConfigurationsForDevice(parentDevice.MetaObject.ObjectGuid, parentDevice.MetaObject.ProjectHandle);
+            List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(parentDevice.MetaObject.ObjectGuid, parentDevice.MetaObject.ProjectHandle));
             foreach (Configuration configuration in configurations) {
                 ModbusDataBase parent = configuration.GetDevice(parentDevice.MetaObject.ObjectGuid) as ModbusDataBase;
                 if (parent != null) {

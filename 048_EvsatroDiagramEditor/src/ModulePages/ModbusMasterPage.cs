@@ -1,10 +1,11 @@
-using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Globalization;
 
 namespace Evsatro.DiagramEditor.ModulePages
 {
   #region Using Directives
+
+  using AP = Evsatro.DiagramEditor.AP;
 
   using _3S.ElreVia.Core.Device;
   using _3S.ElreVia.DeviceEditor;

@@ -1,4 +1,3 @@
-using AP = Evsatro.Devices.AP; // 048's own AP waits for its verifier chain; 051's hands out the same services.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,6 +10,8 @@ using Evsatro.Forms.ModulePages.Modbus;
 namespace Evsatro.DiagramEditor.ModulePages
 {
   #region Using Directives
+
+  using AP = Evsatro.DiagramEditor.AP;
 
   using _3S.ElreVia.Core.Device;
   using _3S.ElreVia.Core.Objects;
@@ -115,7 +116,7 @@ namespace Evsatro.DiagramEditor.ModulePages
 
       // Refreshes the device mapping grid for whatever row is still selected after the reload.
       int index = base.PageControl.MappingGridConfig.SelectedIndex;
-      this.ModbusClientPage_MappingsGridSelectedIndexChanged(this, new MappingGridEventArgs(MappingCommand.View, index));
+      this.ModbusClientPage_MappingsGridSelectedIndexChanged(this, new MappingGridEventArgs(MappingCommand.Selected, index));
 
       this.Loading = false;
     }
@@ -145,7 +146,7 @@ namespace Evsatro.DiagramEditor.ModulePages
     {
       int projectHandle = device.MetaObject.ProjectHandle;
       Guid deviceId = device.MetaObject.ObjectGuid;
-      List<Configuration> configurations = Configuration.FindConfigurationsForDevice(deviceId, projectHandle);
+      List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(deviceId, projectHandle));
 
       foreach (Configuration cfg in configurations)
       {

@@ -52,6 +52,8 @@ namespace _3S.ElreVia.Core.Objects
 
         /// <summary>A detached copy of the meta object with a copy of its object.</summary>
         object Clone();
+        /// <summary>The object's position among its parent's sub-objects (-1 at the top).</summary>
+        int Index { get; }
     }
 
     public interface IMetaObject2 : IMetaObject

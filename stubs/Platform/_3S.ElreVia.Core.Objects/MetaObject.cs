@@ -58,5 +58,7 @@ namespace _3S.ElreVia.Core.Objects
             }
             return clone;
         }
+
+        public int Index => Stub.Index;
     }
 }

@@ -3,5 +3,8 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineApplication16 : IOnlineApplication13
     {
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
     }
 }

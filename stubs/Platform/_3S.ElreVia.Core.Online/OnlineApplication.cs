@@ -45,6 +45,10 @@ namespace _3S.ElreVia.Core.Online
 
         public event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
+        public event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
         public void Login() => Login(false);
 
         /// <summary>Tells the manager's listeners before and after; a listener's cancel exception is thrown.</summary>
@@ -55,6 +59,7 @@ namespace _3S.ElreVia.Core.Online
             // A logged-in application runs.
             ApplicationState = ApplicationState.run;
             _manager?.OnLoggedIn(ApplicationGuid);
+            AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(ApplicationGuid));
             return true;
         }
 
@@ -64,6 +69,7 @@ namespace _3S.ElreVia.Core.Online
             IsLoggedIn = false;
             ApplicationState = ApplicationState.none;
             _manager?.OnLoggedOut(ApplicationGuid);
+            AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(ApplicationGuid));
         }
 
         public void Reset(ResetOption option)

@@ -7,7 +7,7 @@ using _3S.ElreVia.Utilities;
 
 namespace _3S.ElreVia.Core
 {
-    public class UndoManager : _3S.ElreVia.Core.Objects.IUndoManager2
+    public class UndoManager : _3S.ElreVia.Core.Objects.IUndoManager4
     {
         public bool InCompoundAction => _compoundDepth > 0;
 
@@ -83,6 +83,13 @@ namespace _3S.ElreVia.Core
         {
             _undoActionStack.Clear();
             _redoActionStack.Clear();
+        }
+
+        /// <summary>Forgets the action on top of the undo stack, if any.</summary>
+        public void RemoveLastAction()
+        {
+            if (_undoActionStack.Count > 0)
+                _undoActionStack.Pop();
         }
     }
 }

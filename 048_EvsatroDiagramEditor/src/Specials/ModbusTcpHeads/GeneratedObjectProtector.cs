@@ -5,7 +5,6 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Utilities;
-using _3S.Utilities.NextoCore;
 
 namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 {
