@@ -95,5 +95,11 @@ namespace CodeBase
 
             return null;
         }
+
+        /// <summary>The stub of the programmable controller above the project's object; null if none is above it.</summary>
+        public static IMetaObjectStub GetPlcDeviceStubFromChild(int projectHandle, Guid childGuid)
+        {
+            return CdsObjectsHelper.AP.Deps.ObjectMgr.GetMetaObjectStub(projectHandle, childGuid).GetPlcDeviceFrom();
+        }
     }
 }

@@ -94,7 +94,7 @@ namespace Evsatro.Devices
 		}
 
 		[Obsolete("Use INextoSet.")]
-		public static IMetaObjectStub GetNextoPlcDeviceFrom( IMetaObjectStub referenceStub )
+		public static IMetaObjectStub GetNextoPlcDeviceFrom( this IMetaObjectStub referenceStub )
 		{
 			IMetaObjectStub plcDevice = Finder.GetPlcDeviceFrom(referenceStub);
 			// Gives null when the owning PLC is not a Nexto target.

@@ -216,9 +216,10 @@ namespace CodeBase.Guids
         public static readonly Guid UnforceValuesCommand = new Guid("{7cf87cfe-1175-492e-a980-57c46162120f}");
 
         /// <summary>
-        /// The host's write of the active application's values. Its GUID was chosen: no file gives it.
+        /// The host's write of the active application's values (the command 048's
+        /// CustomizedWriteActiveApplicationCommand customizes).
         /// </summary>
-        public static readonly Guid WriteActiveApplicationCommand = new Guid("{38c7f021-7d11-46fa-b5bf-ce51ef78d2bd}");
+        public static readonly Guid WriteActiveApplicationCommand = new Guid("{975591c7-7bc5-46ee-9b49-2940d6c13003}");
 
         /// <summary>
         /// The host's write of the selected application's values. Its GUID was chosen: no file gives it.
@@ -229,5 +230,20 @@ namespace CodeBase.Guids
         /// The host's write of the selected values. Its GUID was chosen: no file gives it.
         /// </summary>
         public static readonly Guid WriteValuesCommand = new Guid("{cdaa774d-de85-4e75-a14a-fb906293fed3}");
+
+        /// <summary>
+        /// The host's login to the selected application. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid LoginSelectedApplicationCommand = new Guid("{3d9a6f14-8b2e-4c71-a5d0-6e2f1b7c9a83}");
+
+        /// <summary>
+        /// The host's build of the active application.
+        /// </summary>
+        public static readonly Guid BuildCommandGuid = new Guid("{6a1969c7-7dcf-4154-8d2b-0b0400a8a9d6}");
+
+        /// <summary>
+        /// The host's save of the current values to a recipe. Its GUID was chosen: no file gives it.
+        /// </summary>
+        public static readonly Guid SaveCurrentValuesToRecipeCommandGuid = new Guid("{b71e4c2a-5d93-4f08-9c6e-2a8d7f1e3b54}");
     }
 }

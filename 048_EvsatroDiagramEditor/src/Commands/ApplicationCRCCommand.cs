@@ -13,6 +13,7 @@ using Evsatro.Devices;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.Forms.CRC;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 using Evsatro.Utilities;
 using _3S.ElreVia.DeviceObject;
 
@@ -160,7 +161,7 @@ namespace Evsatro.DiagramEditor.Commands
                         IgnoreOutdatedDeviceMessage(activeAppStub);
 
                         var loginArgs = new string[0];
-                        var cmd = AP.Deps.Engine.CommandManager.GetCommand(Guids.CommandGuids.LoginActiveApplicationCommandGuid);
+                        var cmd = AP.Deps.Engine.CommandManager.GetCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid);
 
                         // Secure online mode is turned off for this login and back on afterwards;
                         // an exception from the login would leave it off.

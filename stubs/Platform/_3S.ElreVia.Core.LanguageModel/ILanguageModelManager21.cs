@@ -28,5 +28,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>The bytes of the value as the elementary type, in the byte order.</summary>
         byte[] ConvertToRaw(object value, IType type, System.Guid applicationGuid, ByteOrder byteOrder);
+
+        /// <summary>The ids of the application's code and data as last compiled; empty before a compile.</summary>
+        void GetCompiledIds(System.Guid applicationGuid, out System.Guid codeId, out System.Guid dataId);
     }
 }

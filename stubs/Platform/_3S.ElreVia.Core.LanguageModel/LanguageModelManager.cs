@@ -61,7 +61,33 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 storage.AddMessage(category, message);
             }
+            _compiledIds[applicationGuid] = (IdOf(ApplicationModels(applicationGuid)), IdOf(ApplicationModels(applicationGuid).SelectMany(lm => lm.Descendants("var"))));
             AfterCompile?.Invoke(this, e);
+        }
+
+        private readonly Dictionary<Guid, (Guid CodeId, Guid DataId)> _compiledIds = new Dictionary<Guid, (Guid, Guid)>();
+
+        public void GetCompiledIds(Guid applicationGuid, out Guid codeId, out Guid dataId)
+        {
+            _compiledIds.TryGetValue(applicationGuid, out (Guid CodeId, Guid DataId) ids);
+            codeId = ids.CodeId;
+            dataId = ids.DataId;
+        }
+
+        private IEnumerable<XElement> ApplicationModels(Guid applicationGuid)
+        {
+            return LanguageModels.Values.Distinct().Select(XElement.Parse)
+                .Where(lm => (string)lm.Attribute("application-id") == applicationGuid.ToString());
+        }
+
+        /// <summary>An id that stays while the text stays and changes with it: the MD5 of the elements' text.</summary>
+        private static Guid IdOf(IEnumerable<XElement> elements)
+        {
+            string text = string.Concat(elements.Select(element => element.ToString(SaveOptions.DisableFormatting)));
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text)));
+            }
         }
 
         /// <summary>The texts of the {error '...'} pragmas in the bodies of the application's language models.</summary>

@@ -38,5 +38,8 @@ namespace _3S.ElreVia.Core.Online
         void Logout();
 
         Guid ApplicationGuid { get; }
+
+        /// <summary>The watches of the application with a value prepared for the next write.</summary>
+        IOnlineVarRef[] PreparedVarRefs { get; }
     }
 }

@@ -4,6 +4,7 @@
 // device).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace _3S.ElreVia.Core.Online
 {
@@ -52,9 +53,22 @@ namespace _3S.ElreVia.Core.Online
         {
             _manager?.OnLoggingIn(ApplicationGuid);
             IsLoggedIn = ((OnlineDevice)OnlineDevice).IsConnected = true;
+            // The ids of the application the device holds (none before a download).
+            CodeId = _downloaded?.CodeId ?? Guid.Empty;
+            DataId = _downloaded?.DataId ?? Guid.Empty;
             // A logged-in application runs.
             ApplicationState = ApplicationState.run;
-            _manager?.OnLoggedIn(ApplicationGuid);
+            try
+            {
+                _manager?.OnLoggedIn(ApplicationGuid);
+            }
+            catch (CancelledByUserException)
+            {
+                // A listener cancelled the login once it was made: the application is logged out.
+                IsLoggedIn = false;
+                ApplicationState = ApplicationState.none;
+                return false;
+            }
             return true;
         }
 
@@ -104,5 +118,32 @@ namespace _3S.ElreVia.Core.Online
         }
 
         internal bool TryGetValue(string expression, out object value) => _values.TryGetValue(expression, out value);
+
+        private ApplicationInfo _downloaded;
+
+        public Guid CodeId { get; private set; }
+
+        public Guid DataId { get; private set; }
+
+        public IOnlineApplicationInfo ReadApplicationInfo() => _downloaded;
+
+        /// <summary>The device takes the application of the project with the ids of its code and data.</summary>
+        internal void Download(string projectName, Guid codeId, Guid dataId)
+        {
+            _downloaded = new ApplicationInfo { ProjectName = projectName, CodeId = codeId, DataId = dataId };
+            CodeId = codeId;
+            DataId = dataId;
+        }
+
+        public IOnlineVarRef[] PreparedVarRefs => OnlineVarRef.Prepared.Where(watch => watch.Application == this).ToArray();
+
+        private sealed class ApplicationInfo : IOnlineApplicationInfo
+        {
+            public string ProjectName { get; set; }
+
+            public Guid CodeId { get; set; }
+
+            public Guid DataId { get; set; }
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace _3S.ElreVia.Core.Online
             OperatingStateChanged?.Invoke(this, new OnlineEventArgs(applicationGuid));
         }
 
-        /// <summary>Downloads to the device stand-in, which takes any application a listener does not cancel; then tells the listeners.</summary>
+        /// <summary>Downloads to the device stand-in, which takes any application a listener does not cancel (as last compiled); then tells the listeners.</summary>
         public void Download(Guid applicationGuid, KindOfDownloadCommand kindOf)
         {
             var before = new OnlineCancelEventArgs(applicationGuid);
@@ -80,6 +80,10 @@ namespace _3S.ElreVia.Core.Online
             {
                 throw before.Exception;
             }
+            // The device takes the application as last compiled, under the name of the project it is in.
+            ComponentManager.Singleton.GetSystemInstance<LanguageModelManager>().GetCompiledIds(applicationGuid, out Guid codeId, out Guid dataId);
+            string projectPath = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.PrimaryProject?.Path;
+            ((OnlineApplication)GetApplication(applicationGuid)).Download(System.IO.Path.GetFileNameWithoutExtension(projectPath), codeId, dataId);
             AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
         }
 

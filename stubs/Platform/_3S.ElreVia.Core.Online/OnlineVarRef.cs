@@ -51,5 +51,15 @@ namespace _3S.ElreVia.Core.Online
         }
 
         internal void RaiseChanged() => Changed?.Invoke(this);
+
+        /// <summary>The application whose variable the watch monitors; null for a device parameter.</summary>
+        internal OnlineApplication Application => _application;
+
+        /// <summary>The prepared value is gone once written.</summary>
+        internal void ClearPreparedValue()
+        {
+            _preparedValue = null;
+            Prepared.Remove(this);
+        }
     }
 }

@@ -45,5 +45,8 @@ namespace _3S.ElreVia.Core
         }
 
         public Exception Exception { get; }
+
+        /// <summary>The customization that ran in place of the command; null if none did.</summary>
+        public Commands.ICustomizedCommand CustomizedCommand { get; set; }
     }
 }

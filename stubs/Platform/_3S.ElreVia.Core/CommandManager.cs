@@ -86,7 +86,7 @@ namespace _3S.ElreVia.Core
             }
             catch (Exception e)
             {
-                CommandRaisedException?.Invoke(this, new CommandExceptionEventArgs(commandGuid, typed, arguments, e));
+                CommandRaisedException?.Invoke(this, new CommandExceptionEventArgs(commandGuid, typed, arguments, e) { CustomizedCommand = GetCustomizedCommand(commandGuid) });
                 throw;
             }
             CommandExecuted?.Invoke(this, new CommandExecutedEventArgs(commandGuid, typed, arguments));

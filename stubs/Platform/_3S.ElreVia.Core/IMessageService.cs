@@ -40,5 +40,8 @@ namespace _3S.ElreVia.Core
     public interface IMessageService5 : IMessageService4
     {
         void ErrorWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs, string stMessageKey, params object[] messageArguments);
+
+        /// <summary>A prompt with a button that calls the handler to show details.</summary>
+        PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs);
     }
 }

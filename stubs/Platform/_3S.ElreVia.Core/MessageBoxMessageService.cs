@@ -65,6 +65,12 @@ namespace _3S.ElreVia.Core
             return Prompt(stMessage, choice, defaultResult);
         }
 
+        /// <summary>The message box has no details button; the prompt is asked as it is.</summary>
+        public PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            return Prompt(stMessage, choice, defaultResult);
+        }
+
         private static DialogResult Show(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return MessageBox.Show(text, Application.ProductName, buttons, icon);

@@ -11,10 +11,22 @@ namespace _3S.ElreVia.DeviceObject
         _3S.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
     }
 
-    public class CommunicationSettings : ICommunicationSettings
+    /// <summary>Whether each online operation asks the user to confirm it.</summary>
+    public interface ICommunicationSettings2 : ICommunicationSettings
+    {
+        bool SecureOnlineMode { get; set; }
+    }
+
+    public interface ICommunicationSettings4 : ICommunicationSettings2
+    {
+    }
+
+    public class CommunicationSettings : ICommunicationSettings4
     {
         public Guid Gateway { get; set; }
 
         public _3S.ElreVia.Core.Online.IDeviceAddress Address { get; set; }
+
+        public bool SecureOnlineMode { get; set; }
     }
 }

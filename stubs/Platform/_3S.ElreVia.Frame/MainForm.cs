@@ -149,7 +149,10 @@ namespace _3S.ElreVia.Frame
             object command = commandManager.GetCommandObject(commandGuid);
             try
             {
-                string[] arguments = Command(command).CreateBatchArguments();
+                // A customization of the command makes its arguments in its place.
+                string[] arguments = commandManager.GetCustomizedCommand(commandGuid) is _3S.ElreVia.Core.Commands.ICustomizedStandardCommand customized && command is _3S.ElreVia.Core.Commands.IStandardCommand standard
+                    ? customized.CreateBatchArguments(false, standard)
+                    : Command(command).CreateBatchArguments();
                 if (arguments != null)
                 {
                     commandManager.Execute(commandGuid, command, arguments);

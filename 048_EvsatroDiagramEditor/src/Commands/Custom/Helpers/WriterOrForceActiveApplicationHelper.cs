@@ -13,6 +13,7 @@ using _3S.ElreVia.DeviceObject;
 using CodeBase;
 using CodeBase.Extensions;
 using CodeBase.Objects;
+using CodeObject;
 
 namespace Evsatro.DiagramEditor.Commands.Custom.Helpers
 {

@@ -1,0 +1,184 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Online;
+using _3S.ElreVia.DeviceObject;
+using Evsatro.DiagramEditor.Communication;
+using Evsatro.Forms.CRC;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>
+    /// 048's online services against the platform's in-process device: login, download, the
+    /// application-CRC dialog, writing prepared values and the device clock.
+    /// </summary>
+    public class DiagramEditorOnlineTests : IDisposable
+    {
+        private static readonly Guid DownloadCommand = new Guid("{0e1c5a8f-3d27-4b6e-9f41-7a2b8c6d5e93}");
+        private static readonly Guid ApplicationCrcCommand = new Guid("{8e84b691-c09d-43a1-a437-3bf28c7fb5ed}");
+
+        public void Dispose()
+        {
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+            {
+                var application = CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication);
+                if (application.IsLoggedIn)
+                    application.Logout();
+                projects.Close(project);
+            }
+            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+        }
+
+        private static CommandManager Commands => (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+
+        /// <summary>A Nexto project, built and downloaded (logged in) through the frame's commands.</summary>
+        private static TestProject DownloadedNextoProject()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.BuildCommandGuid, new string[0]);
+            Commands.ExecuteCommand(DownloadCommand, new string[0]);
+            return project;
+        }
+
+        /// <summary>Runs the CRC command as the frame does and gives the two ids its dialog shows.</summary>
+        private static (string Cpu, string Project) ShowCrcDialog()
+        {
+            (string, string) shown = (null, null);
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<CRCForm>().FirstOrDefault();
+                if (form != null)
+                {
+                    timer.Stop();
+                    shown = (form.Controls.Find("tbCpCodeID", true).Single().Text, form.Controls.Find("tbProjectCodeID", true).Single().Text);
+                    form.DialogResult = DialogResult.OK;
+                }
+            };
+            try
+            {
+                timer.Start();
+                Commands.ExecuteCommand(ApplicationCrcCommand, ((IStandardCommand)Commands.GetCommand(ApplicationCrcCommand)).CreateBatchArguments());
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            return shown;
+        }
+
+        private static Guid CompiledCodeId(TestProject project)
+        {
+            CorePlatform.Get<ILanguageModelManager21>().GetCompiledIds(project.ActiveApplication, out Guid codeId, out _);
+            return codeId;
+        }
+
+        [Fact]
+        public void LoggedInTheCrcCommandShowsTheControllersCodeIdBesideTheProjectsCompiledOne()
+        {
+            var project = DownloadedNextoProject();
+
+            var (cpu, projectCode) = ShowCrcDialog();
+
+            Assert.NotEqual(Guid.Empty, CompiledCodeId(project));
+            Assert.Equal(CompiledCodeId(project).ToString(), projectCode);
+            Assert.Equal(projectCode, cpu);
+        }
+
+        [Fact]
+        public void LoggedOutTheCrcCommandReadsTheCodeIdThroughALoginItCancelsAndStaysLoggedOut()
+        {
+            var project = DownloadedNextoProject();
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid, new string[0]);
+            // the project changes after the download: the controller keeps the code downloaded
+            Guid downloaded = CompiledCodeId(project);
+            var builder = new LanguageModelBuilder();
+            ILanguageModel model = builder.CreateLanguageModel(project.ActiveApplication, Guid.Empty);
+            model.AddPou(builder.CreatePou("Other", Guid.NewGuid()));
+            CorePlatform.Get<ILanguageModelManager>().PutLanguageModel((ILanguageModelProvider)model, true);
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.BuildCommandGuid, new string[0]);
+
+            var (cpu, projectCode) = ShowCrcDialog();
+
+            Assert.Equal(downloaded.ToString(), cpu);
+            Assert.Equal(CompiledCodeId(project).ToString(), projectCode);
+            Assert.NotEqual(cpu, projectCode);
+            Assert.False(CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication).IsLoggedIn);
+        }
+
+        [Fact]
+        public void WithNothingDownloadedTheCrcCommandShowsAnEmptyControllerCodeId()
+        {
+            DiagramEditorViewTests.NextoProject();
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.BuildCommandGuid, new string[0]);
+
+            Assert.Equal(Guid.Empty.ToString(), ShowCrcDialog().Cpu);
+        }
+
+        /// <summary>The frame's arguments for the host's write command, made by 048's customization of it.</summary>
+        private static string[] WriteArguments()
+        {
+            var customized = (ICustomizedStandardCommand)Commands.GetCustomizedCommand(CodeBase.Guids.CommandGuids.WriteActiveApplicationCommand);
+            return customized.CreateBatchArguments(false, (IStandardCommand)Commands.GetCommand(CodeBase.Guids.CommandGuids.WriteActiveApplicationCommand));
+        }
+
+        private static IOnlineVarRef Watch(TestProject project, string expression)
+        {
+            return CorePlatform.Get<IOnlineManager8>().CreateWatch(CorePlatform.Get<ILanguageModelManager>().GetVarReference(project.ActiveApplication, expression));
+        }
+
+        [Fact]
+        public void APreparedValueIsWrittenThroughTheCustomizedWriteCommandAndReadBack()
+        {
+            var project = DownloadedNextoProject();
+            Watch(project, "MainPrg.x").PreparedValue = 7;
+
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.WriteActiveApplicationCommand, WriteArguments());
+
+            Assert.Equal(7, Watch(project, "MainPrg.x").Value);
+            Assert.Empty(((IOnlineApplication)CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication)).PreparedVarRefs);
+        }
+
+        [Fact]
+        public void InSecureOnlineModeTheWriteIsAskedForAndNotMadeWithoutAYes()
+        {
+            var project = DownloadedNextoProject();
+            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
+            ((ICommunicationSettings2)plc.CommunicationSettings).SecureOnlineMode = true;
+            Watch(project, "MainPrg.x").PreparedValue = 7;
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            var shown = engine.MessageService;
+            engine.SetMessageService(new RecordingMessageService());
+            try
+            {
+                // the prompt's default is No
+                Assert.Null(WriteArguments());
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
+        [Fact]
+        public void TheClockServiceSetsTheControllersClockAndReadsIt()
+        {
+            var project = DownloadedNextoProject();
+            var device = (OnlineDevice)CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication).OnlineDevice;
+            var services = CommunicationServices.Instance;
+
+            services.ExecuteService(new ClockServices(new DateTime(2026, 12, 13, 22, 30, 5).ToString(CultureInfo.CurrentCulture), 1));
+            device.ServiceValues[(0x10260008, 0)] = new byte[] { 1, 2, 20, 27, 3, 4, 5, 0 };
+
+            Assert.Equal(new byte[] { 13, 12, 20, 26, 22, 30, 5, 0 }, device.ServiceValues[(0x10260008, 1)]);
+            Assert.Equal(new byte[] { 1, 2, 20, 27, 3, 4, 5, 0 }, (byte[])services.ExecuteService(new ClockServices(string.Empty, 0)));
+        }
+    }
+}
