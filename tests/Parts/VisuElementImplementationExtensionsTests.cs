@@ -187,10 +187,10 @@ namespace Tests.Parts
 
         private class Diagram : PELTELOR.ElreVia.VisualElem.IDiagramSettings5
         {
-            public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.IDiagramVariableSettings> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.IDiagramVariableSettings>();
+            public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo>();
         }
 
-        private class DiagramVariable : PELTELOR.ElreVia.VisualElem.IDiagramVariableSettings
+        private class DiagramVariable : PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo
         {
             public string VariableName { get; set; }
             public string VisibilityValue { get; set; }

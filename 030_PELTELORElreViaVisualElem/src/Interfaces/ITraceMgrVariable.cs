@@ -115,17 +115,17 @@ namespace PELTELOR.ElreVia.VisualElem
     }
 
     /// <summary>A trend diagram's settings: each variable's own settings.</summary>
-    public interface IDiagramSettings5
+    public interface IDiagramSettings5 : IDiagramSettings
     {
-        System.Collections.Generic.IList<IDiagramVariableSettings> VariableSettings { get; }
+        System.Collections.Generic.IList<ITrendVariableDisplayInfo> VariableSettings { get; }
     }
 
     /// <summary>The settings of one variable of a trend diagram.</summary>
-    public interface IDiagramVariableSettings
+    public interface ITrendVariableDisplayInfo
     {
-        string VariableName { get; }
+        string VariableName { get; set; }
 
         /// <summary>The expression that makes the variable visible, or empty.</summary>
-        string VisibilityValue { get; }
+        string VisibilityValue { get; set; }
     }
 }

@@ -12,5 +12,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_ALLOW_EXTERNAL_VAR_IN_OUT_ACCESS = "allow_external_var_in_out_access";
 
         public const string ATTRIBUTE_USESINSTANCELAZIES = "usesinstancelazies";
+
+        public const string ATTRIBUTE_HIDE = "hide";
     }
 }

@@ -56,6 +56,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The messages the declaration gave.</summary>
         Messages.IMessage[] Messages { get; }
+
+        bool HasAttribute(string stName);
     }
 
     public interface ISignature4 : ISignature

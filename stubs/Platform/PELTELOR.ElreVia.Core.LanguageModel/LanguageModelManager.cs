@@ -267,6 +267,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public IVariable[] All { get; }
         public IVariable[] AllInputs => All.Where(v => v.HasFlag(VarFlag.VarInput) || v.HasFlag(VarFlag.VarInOut)).ToArray();
         public IVariable this[string stName] => All.FirstOrDefault(v => string.Equals(v.Name, stName, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>The attribute pragmas of the declaration (the reader keeps none yet).</summary>
+        public string[] Attributes { get; internal set; } = new string[0];
+
+        public bool HasAttribute(string stName) => Attributes.Contains(stName, StringComparer.OrdinalIgnoreCase);
     }
 
     public class CrossReferenceNode : ICrossReferenceNode2, IAccessInfo

@@ -4,6 +4,10 @@ namespace PELTELOR.ElreVia.Core.Objects
 {
     public interface IFindReplace
     {
+        SearchableTextBlock[] GetSearchableTextBlocks();
+
+        /// <summary>Replaces the text of that length at the position by the replacement.</summary>
+        void Replace(long nPosition, int nLength, string stReplacement);
     }
 
     /// <summary>A text to search in, with the position id and offset each of its pieces starts at.</summary>

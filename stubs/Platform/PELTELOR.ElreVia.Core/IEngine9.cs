@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.Core
     public interface IEngine9 : IEngine7
     {
         ITemporaryFileService TemporaryFileService { get; }
+
+        IOEMCustomization OEMCustomization { get; }
     }
 }

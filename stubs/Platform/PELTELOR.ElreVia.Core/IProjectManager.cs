@@ -28,6 +28,9 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>Raised before another project becomes the primary one.</summary>
         event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
+
+        /// <summary>Raised once another project became the primary one.</summary>
+        event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
     }
 
     public delegate void PrimaryProjectSwitchedEventHandler(IProject oldProject, IProject newProject);
@@ -64,11 +67,15 @@ namespace PELTELOR.ElreVia.Core
             _projects.Add(project);
             if (bPrimary || _primaryProject == null)
             {
-                BeforePrimaryProjectSwitched?.Invoke(_primaryProject, project);
+                IProject oldProject = _primaryProject;
+                BeforePrimaryProjectSwitched?.Invoke(oldProject, project);
                 PrimaryProject = project;
+                PrimaryProjectSwitched?.Invoke(oldProject, project);
             }
         }
 
         public event PrimaryProjectSwitchedEventHandler BeforePrimaryProjectSwitched;
+
+        public event PrimaryProjectSwitchedEventHandler PrimaryProjectSwitched;
     }
 }

@@ -1,7 +1,7 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: a service the visualisation plug-ins are handed, the image pool searcher.
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public interface IImagePoolSearcher2
+    public interface IImagePoolSearcher2 : IImagePoolSearcher
     {
     }
 }

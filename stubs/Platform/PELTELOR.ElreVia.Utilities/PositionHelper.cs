@@ -9,5 +9,10 @@ namespace PELTELOR.ElreVia.Utilities
             lPosition = lCombined >> 16;
             sOffset = (short)(lCombined & 0xFFFF);
         }
+
+        public static long CombinePosition(long lPosition, short sOffset)
+        {
+            return (lPosition << 16) | (ushort)sOffset;
+        }
     }
 }

@@ -7,5 +7,7 @@ namespace _3S.ElreVia.Core
         private readonly PELTELOR.ElreVia.Core.TemporaryFileService _peltelorTemporaryFileService = new PELTELOR.ElreVia.Core.TemporaryFileService();
 
         PELTELOR.ElreVia.Core.ITemporaryFileService PELTELOR.ElreVia.Core.IEngine9.TemporaryFileService => _peltelorTemporaryFileService;
+
+        PELTELOR.ElreVia.Core.IOEMCustomization PELTELOR.ElreVia.Core.IEngine9.OEMCustomization => (EngineOEMCustomization)OEMCustomization;
     }
 }

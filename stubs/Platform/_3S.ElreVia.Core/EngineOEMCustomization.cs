@@ -7,7 +7,7 @@ using _3S.ElreVia.Core.Components;
 
 namespace _3S.ElreVia.Core
 {
-    public class EngineOEMCustomization : IOEMCustomization
+    public class EngineOEMCustomization : IOEMCustomization, PELTELOR.ElreVia.Core.IOEMCustomization
     {
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
 

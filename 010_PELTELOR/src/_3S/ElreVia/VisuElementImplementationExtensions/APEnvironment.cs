@@ -24,6 +24,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VisuInterfaceExtensions.XYChart;
 using PELTELOR.ElreVia.TrendRecordingObjects;
 using ITraceMgrVariable = PELTELOR.ElreVia.Core.Online.ITraceMgrVariable;
+using ITraceMgrPacket = PELTELOR.ElreVia.Core.Online.ITraceMgrPacket;
 
 #region Plugin
 

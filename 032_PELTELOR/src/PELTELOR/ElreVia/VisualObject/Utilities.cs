@@ -75,5 +75,42 @@ namespace PELTELOR.ElreVia.VisualObject
 			ITypeNodeTree tree = elem4 != null && descriptionTrees != null ? descriptionTrees.GetTypeNodeTree(elem.Identification) : null;
 			return tree != null ? elem4.GetInputConfiguration(tree) : elem.InputConfiguration;
 		}
+
+		/// <summary>Whether the type node is shown (carries the Visible attribute).</summary>
+		public static bool NodeIsVisible(ITypeNode node)
+		{
+			return node.Attributes.HasAttribute(CodeGeneration.Attributes.Visible);
+		}
+
+		/// <summary>Whether the type node's children are shown (it carries the VisibleChildren attribute).</summary>
+		public static bool NodeHasVisibleChilds(ITypeNode node)
+		{
+			return node.Attributes.HasAttribute(CodeGeneration.Attributes.VisibleChilds);
+		}
+
+		/// <summary>Whether the type node carries the attribute in its older form, by its name.</summary>
+		public static bool NodeHasOldAttribute(ITypeNode node, long lAttribute, string stAttributeName)
+		{
+			return node.Attributes.HasAttribute(stAttributeName);
+		}
+
+		/// <summary>Whether the name is an IEC identifier: a letter or underscore first, then letters, digits and single underscores.</summary>
+		public static bool CheckIdentifier(string stName)
+		{
+			return !string.IsNullOrEmpty(stName) && !stName.Contains("__")
+				&& System.Text.RegularExpressions.Regex.IsMatch(stName, "^[A-Za-z_][A-Za-z0-9_]*$");
+		}
+
+		/// <summary>The pragma that makes the compiler's messages of the code after it name that object.</summary>
+		public static string GetMessageGuidPragma(System.Guid objectGuid)
+		{
+			return "{messageguid '" + objectGuid + "'}";
+		}
+
+		/// <summary>Whether a visualization of that use is registered on its own (every use but one shown only embedded in frames).</summary>
+		public static bool IsTopLevelVisualization(IVisualObject visualObject, VisualUsageType usage)
+		{
+			return usage != VisualUsageType.Embedded;
+		}
 	}
 }

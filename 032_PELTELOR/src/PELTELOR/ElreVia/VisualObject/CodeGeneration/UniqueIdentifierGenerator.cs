@@ -17,9 +17,21 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			string stStem = string.Format("{0}_{1}_", stPrefix, stBaseName);
 			int iNext;
 			_counters.TryGetValue(stStem, out iNext);
+			// A name a global signature of the visualization already takes is skipped.
+			while (_definedGlobalSignatures.Contains(stStem + iNext))
+				iNext++;
 			_counters[stStem] = iNext + 1;
 			return stStem + iNext;
 		}
+
+		/// <summary>Names already defined globally, which this generator does not hand out.</summary>
+		public void AddDefinedGlobalSignature(IEnumerable<string> names)
+		{
+			foreach (string name in names)
+				_definedGlobalSignatures.Add(name);
+		}
+
+		readonly HashSet<string> _definedGlobalSignatures = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		readonly Dictionary<string, int> _counters = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 	}

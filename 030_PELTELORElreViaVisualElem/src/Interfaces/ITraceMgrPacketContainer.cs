@@ -1,0 +1,25 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>The value of a trace or trend element's trace member: the element's trace packet.</summary>
+    public interface ITraceMgrPacketContainer
+    {
+        ITraceMgrPacket Packet { get; }
+    }
+
+    /// <summary>The trace configuration of a trace or trend element and how it is shown.</summary>
+    public interface ITraceMgrPacket
+    {
+        IAppearanceSettings Appearance { get; }
+    }
+
+    /// <summary>How a trace is shown: its diagram.</summary>
+    public interface IAppearanceSettings
+    {
+        IDiagramSettings Diagram { get; }
+    }
+
+    /// <summary>The settings of a trace's diagram.</summary>
+    public interface IDiagramSettings
+    {
+    }
+}
