@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		bool IsFrame { get; }
 
 		/// <summary>The name of the element's instance in the generated code.</summary>
-		string InstanceName { get; }
+		string InstanceName { get; set; }
 
 		/// <summary>The element's input configuration.</summary>
 		IInputConfiguration InputConfiguration { get; }
@@ -25,10 +25,16 @@ namespace PELTELOR.ElreVia.VisualElem
 		IVisualElemMember GetVisualElemMember(string stMemberId);
 
 		/// <summary>The object (visualisation) the element stands in.</summary>
-		System.Guid OwningObjectGuid { get; }
+		System.Guid OwningObjectGuid { get; set; }
 
 		/// <summary>What a frame element shows; null for other elements.</summary>
 		IVisualFrameInfo FrameInformation { get; }
+
+		/// <summary>Whether the element is to be painted again (set once it changed).</summary>
+		bool Repaint { get; set; }
+
+		/// <summary>The element's rectangle, in the visualisation's coordinates.</summary>
+		void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -39,24 +45,73 @@ namespace PELTELOR.ElreVia.VisualElem
 	}
 
 	/// <summary>The elements of a visualisation, in their order.</summary>
-	public interface IVisualElemList
+	public interface IVisualElemList : System.Collections.IEnumerable
 	{
 		int Count { get; }
 
 		IVisualElem this[int iIndex] { get; }
+
+		/// <summary>The element at the index (as the indexer gives it).</summary>
+		IVisualElem GetVisualElem(int iIndex);
+
+		/// <summary>Has the elements bring themselves up to date with what the flags say changed.</summary>
+		void Update(VisualUpdateFlags flags);
+	}
+
+	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
+	public interface IVisualElemList3 : IVisualElemList
+	{
+		IBackgroundSettings Background { get; }
+	}
+
+	/// <summary>A visualisation's background: an image of an image pool.</summary>
+	public interface IBackgroundSettings
+	{
+		bool UseBackgroundBitmap { get; }
+
+		/// <summary>The id of the background image, or null or empty for none.</summary>
+		string BackgroundBitmapId { get; set; }
+	}
+
+	/// <summary>What changed for the elements of a visualisation (elements update what depends on it).</summary>
+	[System.Flags]
+	public enum VisualUpdateFlags
+	{
+		None = 0,
+
+		/// <summary>A symbol (a nested visualisation or library element) the elements use changed.</summary>
+		NestedSymbolChanged = 1
+	}
+
+	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
+	public interface IVisualElem8 : IVisualElem6
+	{
+		IInputEvent[] InputEvents { get; }
+
+		IVisualElemList GetSubElements();
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>
 	public interface IVisualElemMember
 	{
-		object Value { get; }
+		object Value { get; set; }
+
+		/// <summary>The number of the member's type node (its CRC id number).</summary>
+		long Id { get; }
+	}
+
+	/// <summary>An element that gives its members by their path, creating one where asked to.</summary>
+	public interface IVisualElemMemberProvider
+	{
+		/// <summary>The member at the path; with bCreate a missing one is made with the default value, else null.</summary>
+		IVisualElemMember GetVisualElemMember(string stMemberId, bool bCreate, object defaultValue);
 	}
 
 	/// <summary>A visual element of the newer interface level, whose nested elements are counted as its own.</summary>
 	public interface IVisualElem6 : IVisualElem5
 	{
 		/// <summary>The element's number in the visualisation, by which hotkeys name it.</summary>
-		int Id { get; }
+		int Id { get; set; }
 	}
 
 	/// <summary>The visualisations a frame element shows, by their names.</summary>

@@ -108,11 +108,13 @@ namespace Tests.Parts
             public Guid Identification => Guid.Empty;
             public string TypeName => "Rectangle";
             public ITypeNodeTree DescriptionTree => null;
-            public string InstanceName => "GenElemInst_1";
+            public string InstanceName { get; set; } = "GenElemInst_1";
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
-            public Guid OwningObjectGuid => Guid.Empty;
-            public int Id => 0;
+            public Guid OwningObjectGuid { get; set; }
+            public int Id { get; set; }
+            public bool Repaint { get; set; }
+            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
         }
     }
 }

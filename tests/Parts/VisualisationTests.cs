@@ -72,16 +72,19 @@ namespace Tests.Parts
             public string TypeName => "Table";
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
-            public string InstanceName => "GenElemInst_1";
-            public System.Guid OwningObjectGuid => System.Guid.Empty;
+            public string InstanceName { get; set; } = "GenElemInst_1";
+            public System.Guid OwningObjectGuid { get; set; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualFrameInfo FrameInformation => null;
+            public bool Repaint { get; set; }
+            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
         }
 
         private class Member : IVisualElemMember
         {
             public Member(object value) { Value = value; }
-            public object Value { get; }
+            public object Value { get; set; }
+            public long Id => 0;
         }
 
         private class VisuData : IVisualizationData
@@ -294,11 +297,13 @@ namespace Tests.Parts
             public string TypeName { get; }
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame { get; }
-            public string InstanceName { get; }
+            public string InstanceName { get; set; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
-            public Guid OwningObjectGuid => Guid.Empty;
+            public Guid OwningObjectGuid { get; set; }
             public IVisualFrameInfo FrameInformation => null;
+            public bool Repaint { get; set; }
+            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
         }
 
         /// <summary>

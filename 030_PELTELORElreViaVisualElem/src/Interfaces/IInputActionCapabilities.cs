@@ -3,6 +3,8 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>An input action that names visualisations (one it switches to, for instance).</summary>
 	public interface IInputActionReferencesVisualizations
 	{
+		/// <summary>The names of the visualisations the action names.</summary>
+		string[] ReferencedVisuNames { get; }
 	}
 
 	/// <summary>An input action that takes part in renaming a variable or visualisation it names.</summary>

@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.VisualElem;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>The visualisation object's chain (032): its element properties' listeners, its searchable texts.</summary>
+    public class VisualObjectTests
+    {
+        /// <summary>
+        /// The time resolution's listener, found by its type GUID as the visualisation hands a complex property to it,
+        /// turns the element's times into microseconds when the box is checked and back into milliseconds (truncated).
+        /// </summary>
+        [Fact]
+        public void TheResolutionListenerConvertsTheElementsTimesBetweenMillisecondsAndMicroseconds()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(PELTELOR.ElreVia.VisualObject.APEnvironment).Assembly);
+            IComplexPropertyChangeListener listener = PELTELOR.ElreVia.VisualObject.APEnvironment.TryCreateComplexPropertyChangeListener(new Guid("{F5216668-7FA1-4559-AA44-8E449E2CAD3B}"));
+            var times = new Times { 1500L, 2L };
+
+            object microseconds = 1;
+            Assert.False(listener.PropertyChanged(times, Guid.Empty, null, null, 0, null, ref microseconds));
+            Assert.Equal(new object[] { 1500000L, 2000L }, times.ToArray());
+
+            object milliseconds = 0;
+            listener.PropertyChanged(times, Guid.Empty, null, null, 0, null, ref milliseconds);
+            Assert.Equal(new object[] { 1500L, 2L }, times.ToArray());
+        }
+
+        /// <summary>An element's time members m_Times.m_Times.m_paTimes.[i].m_liTime, one per entry.</summary>
+        private class Times : List<object>, IVisualElemMemberProvider
+        {
+            public IVisualElemMember GetVisualElemMember(string stMemberId, bool bCreate, object defaultValue)
+            {
+                for (int i = 0; i < Count; i++)
+                    if (stMemberId == string.Format("m_Times.m_Times.m_paTimes.[{0}].m_liTime", i))
+                        return new Member(this, i);
+                return null;
+            }
+
+            private class Member : IVisualElemMember
+            {
+                private readonly Times _times;
+                private readonly int _index;
+                public Member(Times times, int index) { _times = times; _index = index; }
+                public object Value { get => _times[_index]; set => _times[_index] = value; }
+                public long Id => _index;
+            }
+        }
+    }
+}
