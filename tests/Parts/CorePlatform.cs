@@ -65,8 +65,9 @@ namespace Tests.Parts
         public static TestProject CreateProject(DeviceObject plc = null)
         {
             var om = ObjectMgr;
-            // A handle no open project holds: other tests open projects through the engine too.
-            nextHandle = Math.Max(nextHandle, Get<IEngine>().Projects.Projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1);
+            // A handle no open project holds: other tests open projects through the engine too (nor a closed one,
+            // whose objects the object manager keeps).
+            nextHandle = Math.Max(nextHandle, Get<IEngine>().Projects.Projects.Select(p => p.Handle).Concat(om.ProjectHandles).DefaultIfEmpty(0).Max() + 1);
             var project = new TestProject(nextHandle++);
             project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new DeviceObject(), "PLC", -1);
             project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new TestApplication(), "Application", -1);

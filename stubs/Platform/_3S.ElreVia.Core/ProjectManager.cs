@@ -44,7 +44,9 @@ namespace _3S.ElreVia.Core
         public IProject CreateProject(string location, string fileName, params System.Guid[] attributes)
         {
             System.IO.Directory.CreateDirectory(location);
-            var project = new Project(_projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
+            // A handle no project of this run held: the object manager keeps a closed project's objects.
+            Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.ObjectManager objects);
+            var project = new Project(_projects.Concat(_closed).Select(p => p.Handle).Concat(objects?.ProjectHandles ?? new int[0]).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
             project.Attributes.AddRange(attributes);
             Add(project, attributes.Contains(ProjectAttributes.Primary));
             return project;
