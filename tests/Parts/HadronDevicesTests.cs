@@ -31,14 +31,7 @@ namespace Tests.Parts
         public void TheRegistryMakesEachPowerSupplyWithItsDataAndAPortForEachConnectorOfItsDescription()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
-            System.IO.Directory.CreateDirectory(folder);
-            foreach (string name in new[] { "HX8100", "HX8120" })
-            {
-                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, name + ".xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>074B " + name
-                    + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + name + "</Name><Category>48000</Category><Connector ModuleType='40' Role='Child'><ParameterSection><Name>Connectors</Name>"
-                    + ConnectorParameter(1, "Out", 2, 1) + ConnectorParameter(2, "In", 1, 0) + "</ParameterSection></Connector></DeviceDescription>");
-            }
+            InstallPowerSupplies();
             new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
             var configuration = Configuration.CreateEmpty();
 
@@ -56,6 +49,20 @@ namespace Tests.Parts
             Assert.True(ports[0].Location.Y < ports[1].Location.Y);
         }
 
+        /// <summary>The two power supplies' descriptions (of a vendor the editor takes, with the current they give and their connectors).</summary>
+        internal static void InstallPowerSupplies()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            foreach (string name in new[] { "HX8100", "HX8120" })
+            {
+                System.IO.File.WriteAllText(System.IO.Path.Combine(folder, name + ".xml"), "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>074B " + name
+                    + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + name + "</Name><Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorVeltebex
+                    + "</Vendor><Category>48000</Category><Connector ModuleType='40' Role='Child'><Parameter ParameterId='2231369728' Type='std:INT'><Name>Current</Name><Default>4000</Default></Parameter>"
+                    + "<ParameterSection><Name>Connectors</Name>" + ConnectorParameter(1, "Out", 2, 1) + ConnectorParameter(2, "In", 1, 0) + "</ParameterSection></Connector></DeviceDescription>");
+            }
+        }
+
         private static string ConnectorParameter(int id, string name, int order, int type) =>
             "<Parameter ParameterId='" + id + "'><Name>" + name + "</Name><Component Identifier='Order'><Default>" + order
             + "</Default></Component><Component Identifier='Type'><Default>" + type + "</Default></Component></Parameter>";
@@ -68,10 +75,7 @@ namespace Tests.Parts
         [Fact]
         public void APowerSupplyDroppedOnTheEditorIsAddedBelowTheCpuWithItsShapeAndData()
         {
-            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
-            System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editorhx8100.xml"), "<DeviceDescription><DeviceIdentification><Type>40100</Type><Id>074B HX8100</Id><Version>1.0.0.0</Version></DeviceIdentification>"
-                + "<Name>HX8100</Name><Category>48000</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
+            HadronDevicesTests.InstallPowerSupplies();
             var project = DiagramEditorViewTests.NextoProject();
             new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
             MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
@@ -98,10 +102,7 @@ namespace Tests.Parts
         [Fact]
         public void APowerSupplyTheDeviceAddCommandPutsBelowTheCpuShowsInTheOpenEditorWithTheCurrentItGives()
         {
-            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(HadronDevicesTests).Assembly.Location), "Devices");
-            System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editorhx8120.xml"), "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>074B HX8120</Id><Version>1.0.0.0</Version></DeviceIdentification>"
-                + "<Name>HX8120</Name><Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorVeltebex + "</Vendor><Category>48000</Category><Connector ModuleType='1' Role='Child'><Parameter ParameterId='2231369728' Type='std:INT'><Name>Current</Name><Default>4000</Default></Parameter></Connector></DeviceDescription>");
+            HadronDevicesTests.InstallPowerSupplies();
             var project = DiagramEditorViewTests.NextoProject();
             new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
             DiagramEditorViewTests.AddCpu(project);

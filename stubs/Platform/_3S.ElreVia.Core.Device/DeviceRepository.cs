@@ -27,13 +27,17 @@ namespace _3S.ElreVia.Core.Device
             get { return Path.Combine(ComponentManager.Singleton.PlugInsFolder, "Devices"); }
         }
 
-        /// <summary>Read from the folder on every call, so a description installed meanwhile is found.</summary>
+        /// <summary>
+        /// Read from the folder on every call, so a description installed meanwhile is found. The repository holds one
+        /// description of an identification (type, id, version): of two files naming the same, the last written.
+        /// </summary>
         public IDeviceDescription[] GetAllDevices()
         {
             if (!Directory.Exists(Folder))
                 return new IDeviceDescription[0];
-            return Directory.GetFiles(Folder, "*.xml")
+            return Directory.GetFiles(Folder, "*.xml").OrderByDescending(File.GetLastWriteTimeUtc)
                 .Select(f => (IDeviceDescription)new DeviceDescription(XElement.Load(f)))
+                .GroupBy(d => (d.DeviceIdentification.Type, d.DeviceIdentification.Id, d.DeviceIdentification.Version)).Select(g => g.First())
                 .ToArray();
         }
 
