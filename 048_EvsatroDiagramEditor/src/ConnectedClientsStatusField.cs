@@ -13,6 +13,7 @@ using CodeBase.Helper;
 using Evsatro.DiagramEditor.Communication;
 using Evsatro.Devices;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 using Evsatro.Utilities;
 
 namespace Evsatro.DiagramEditor {

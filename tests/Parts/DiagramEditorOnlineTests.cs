@@ -180,5 +180,22 @@ namespace Tests.Parts
             Assert.Equal(new byte[] { 13, 12, 20, 26, 22, 30, 5, 0 }, device.ServiceValues[(0x10260008, 1)]);
             Assert.Equal(new byte[] { 1, 2, 20, 27, 3, 4, 5, 0 }, (byte[])services.ExecuteService(new ClockServices(string.Empty, 0)));
         }
+
+        [Fact]
+        public void TheStatusBarShowsTheClientsConnectedToTheControllerWhileLoggedIn()
+        {
+            // as the frame's status bar creates its fields
+            var field = (_3S.ElreVia.Core.Views.ITextStatusField)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{FDA49DCE-D771-4BE9-A3E9-01BED0DD51D3}"));
+            var project = DiagramEditorViewTests.NextoProject();
+            var device = (OnlineDevice)CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication).OnlineDevice;
+            device.ServiceValues[(0x10260009, 0)] = new byte[] { 3 };
+
+            Commands.ExecuteCommand(DownloadCommand, new string[0]);
+
+            Assert.True(field.Visible);
+            Assert.Equal(string.Format(CultureInfo.InvariantCulture, Evsatro.Resources.Strings.ConnectedClientsStatusFieldText, 3), field.Text);
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid, new string[0]);
+            Assert.False(field.Visible);
+        }
     }
 }

@@ -1,7 +1,7 @@
-// Stand-in for the host platform: a service 048 (Evsatro.DiagramEditor) resolves through its AP; no member of it is called yet.
+// Stand-in for the host platform: the online services of the user interface, as 048 (Evsatro.DiagramEditor) resolves them through its AP.
 namespace _3S.ElreVia.OnlineUI
 {
-    public interface IOnlineUIServices3
+    public interface IOnlineUIServices3 : IOnlineUIServices
     {
     }
 }

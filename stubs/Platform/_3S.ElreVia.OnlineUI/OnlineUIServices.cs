@@ -1,0 +1,38 @@
+// Stand-in for the host platform: the online services of the user interface. The user interface
+// logs in and out through the online manager, so its logins and logouts are the online manager's;
+// an object's online state is that of its project's active application while it is logged in.
+using System;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Online;
+
+namespace _3S.ElreVia.OnlineUI
+{
+    [TypeGuid("{6f2d8b41-9c37-4e5a-b1d0-83a7c5e2f914}")]
+    [SystemInterface("_3S.ElreVia.OnlineUI.IOnlineUIServices")]
+    public class OnlineUIServices : IOnlineUIServices3, ISystemInstanceRequiresInitialization
+    {
+        public void OnAllSystemInstancesAvailable()
+        {
+            var onlineManager = ComponentManager.Singleton.GetSystemInstance<OnlineManager>();
+            onlineManager.AfterApplicationLogin += (sender, e) => AfterLogin?.Invoke(this, new OnlineUIServicesEventArgs(e.ApplicationGuid));
+            onlineManager.AfterApplicationLogout += (sender, e) => AfterLogout?.Invoke(this, new OnlineUIServicesEventArgs(e.ApplicationGuid));
+        }
+
+        public event EventHandler<OnlineUIServicesEventArgs> AfterLogin;
+
+        public event EventHandler<OnlineUIServicesEventArgs> AfterLogout;
+
+        public bool SelectOnlineState(int projectHandle, Guid objectGuid, out OnlineState onlineState)
+        {
+            onlineState = new OnlineState();
+            IProject project = Array.Find(ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.Projects, p => p.Handle == projectHandle);
+            if (project == null || !ComponentManager.Singleton.GetSystemInstance<OnlineManager>().GetApplication(project.ActiveApplication).IsLoggedIn)
+            {
+                return false;
+            }
+            onlineState.OnlineApplication = project.ActiveApplication;
+            return true;
+        }
+    }
+}
