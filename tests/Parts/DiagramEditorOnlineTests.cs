@@ -197,5 +197,16 @@ namespace Tests.Parts
             Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid, new string[0]);
             Assert.False(field.Visible);
         }
+
+        [Fact]
+        public void ACommandsExceptionIsWrittenToAFileWithTheCommand()
+        {
+            DiagramEditorViewTests.NextoProject();
+
+            Assert.Throws<InvalidOperationException>(() => Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid, new string[0]));
+
+            Assert.Contains(System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), "Command Exception *.txt").Select(System.IO.File.ReadAllText),
+                text => text.Contains("Command Name: Logout") && text.Contains("Command Guid: " + CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid));
+        }
     }
 }
