@@ -7,6 +7,10 @@ namespace _3S.ElreVia.Core.Online
 {
     public interface IOnlineApplication16 : IOnlineApplication13
     {
+        event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
         /// <summary>The application the device holds; null if none was downloaded to it.</summary>
         IOnlineApplicationInfo ReadApplicationInfo();
 

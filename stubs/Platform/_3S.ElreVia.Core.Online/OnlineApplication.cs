@@ -46,6 +46,10 @@ namespace _3S.ElreVia.Core.Online
 
         public event ApplicationStateChangedEventHandler ApplicationStateChanged;
 
+        public event AfterApplicationLoginEventHandler AfterApplicationLogin;
+
+        public event AfterApplicationLogoutEventHandler AfterApplicationLogout;
+
         public void Login() => Login(false);
 
         /// <summary>Tells the manager's listeners before and after; a listener's cancel exception is thrown.</summary>
@@ -69,6 +73,7 @@ namespace _3S.ElreVia.Core.Online
                 ApplicationState = ApplicationState.none;
                 return false;
             }
+            AfterApplicationLogin?.Invoke(this, new OnlineEventArgs(ApplicationGuid));
             return true;
         }
 
@@ -78,6 +83,7 @@ namespace _3S.ElreVia.Core.Online
             IsLoggedIn = false;
             ApplicationState = ApplicationState.none;
             _manager?.OnLoggedOut(ApplicationGuid);
+            AfterApplicationLogout?.Invoke(this, new OnlineEventArgs(ApplicationGuid));
         }
 
         public void Reset(ResetOption option)
