@@ -13,6 +13,13 @@ namespace PELTELOR.ElreVia.VisualElem
         ITypeNodeTree DescriptionTree { get; }
     }
 
+    /// <summary>A complex input whose settings are members, found by their type node's number.</summary>
+    public interface IComplexInput2 : IComplexInput
+    {
+        /// <summary>The member of the type node of that CRC id number, or null.</summary>
+        IVisualElemMember GetVisualElemMember(long lCRCIdNumber);
+    }
+
     /// <summary>A complex input whose name can be shown in the user's language.</summary>
     public interface IComplexInput3 : IComplexInput
     {

@@ -26,6 +26,7 @@ using PELTELOR.ElreVia.STObject;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Refactoring;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
@@ -1723,7 +1724,7 @@ public void Replace(long nPosition, int nLength, string stReplacement)
                 IVisualElem8 elem8a = elem as IVisualElem8;
                 if (elem8a != null)
                 {
-                    IVisualElem[] subs = elem8a.GetSubElements();
+                    IVisualElemList subs = elem8a.GetSubElements();
                     foreach (IVisualElem sub in subs)
                     {
                         CheckFreeElemId(sub as IVisualElem6, nElemId, ref bFreeElemIdFound);
