@@ -29,6 +29,28 @@ namespace Tests.Parts
             Assert.Equal(new object[] { 1500L, 2L }, times.ToArray());
         }
 
+        /// <summary>
+        /// The visualisation manager's numpad/keypad settings, made by their type GUID as the archive makes a stored
+        /// object, go into a copy with their type, while the copy's positions stay empty (their duplication is Empty).
+        /// </summary>
+        [Fact]
+        public void TheNumpadKeypadSettingsAreCopiedWithTheirTypeAndWithoutTheirPositions()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(PELTELOR.ElreVia.VisualObject.APEnvironment).Assembly);
+            var settings = Assert.IsType<PELTELOR.ElreVia.VisualObject.VisualManagerGlobalOpenNumpadKeypadSettings>(
+                _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{422ED780-41E9-4352-8132-B322B16154C1}")));
+            settings.GlobalOpenNumpadKeypadType = PELTELOR.ElreVia.VisualObject.GlobalOpenNumpadKeypadType.PositionFixed;
+            settings.PositionX = "100";
+            settings.PositionY = "50";
+
+            var copy = (PELTELOR.ElreVia.VisualObject.VisualManagerGlobalOpenNumpadKeypadSettings)settings.Clone();
+
+            Assert.Equal(PELTELOR.ElreVia.VisualObject.GlobalOpenNumpadKeypadType.PositionFixed, copy.GlobalOpenNumpadKeypadType);
+            Assert.Null(copy.PositionX);
+            Assert.Null(copy.PositionY);
+        }
+
         /// <summary>An element's time members m_Times.m_Times.m_paTimes.[i].m_liTime, one per entry.</summary>
         private class Times : List<object>, IVisualElemMemberProvider
         {

@@ -15,7 +15,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         NoCopy,
         Copy,
         Complex,
-        Reference
+        Reference,
+        /// <summary>The copy gets a copy of the whole value.</summary>
+        Full,
+        /// <summary>The copy gets the member's default value.</summary>
+        Empty
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
@@ -64,29 +68,56 @@ namespace PELTELOR.ElreVia.Core.Objects
     }
 
     /// <summary>
-    /// An object whose [DefaultSerialization] properties are its stored content. Clone copies them, deep where the
-    /// property says so (cloneable values are cloned).
+    /// An object whose [DefaultSerialization] properties and fields are its stored content. Clone copies them, deep
+    /// where the member says so (cloneable values are cloned), and leaves out those not to be copied.
     /// </summary>
     public abstract class GenericObject2 : ICloneable
     {
         private PropertyInfo[] StoredProperties => GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .Where(p => p.IsDefined(typeof(DefaultSerializationAttribute), true)).ToArray();
 
+        /// <summary>The stored fields, those of the base classes included.</summary>
+        private FieldInfo[] StoredFields
+        {
+            get
+            {
+                var fields = new System.Collections.Generic.List<FieldInfo>();
+                for (Type type = GetType(); type != null && type != typeof(GenericObject2); type = type.BaseType)
+                    fields.AddRange(type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => f.IsDefined(typeof(DefaultSerializationAttribute), false)));
+                return fields.ToArray();
+            }
+        }
+
         public virtual object Clone()
         {
             GenericObject2 clone = (GenericObject2)Activator.CreateInstance(GetType(), true);
             foreach (PropertyInfo property in StoredProperties)
             {
-                object value = property.GetValue(this);
-                DefaultDuplicationAttribute duplication = (DefaultDuplicationAttribute)property.GetCustomAttribute(typeof(DefaultDuplicationAttribute), true);
-                if (duplication != null && duplication.Method == DuplicationMethod.NoCopy)
-                    continue;
-                if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone || duplication.Method == DuplicationMethod.Complex))
-                    value = DeepCopy(value);
-                property.SetValue(clone, value);
+                object value;
+                if (CopyValue(property, property.GetValue(this), out value))
+                    property.SetValue(clone, value);
+            }
+            foreach (FieldInfo field in StoredFields)
+            {
+                object value;
+                if (CopyValue(field, field.GetValue(this), out value))
+                    field.SetValue(clone, value);
             }
             clone.AfterClone();
             return clone;
+        }
+
+        /// <summary>The member's value for the copy, as its duplication says; false where the copy keeps its own (new) value.</summary>
+        private static bool CopyValue(MemberInfo member, object value, out object copy)
+        {
+            DefaultDuplicationAttribute duplication = (DefaultDuplicationAttribute)member.GetCustomAttribute(typeof(DefaultDuplicationAttribute), true);
+            copy = value;
+            if (duplication != null && (duplication.Method == DuplicationMethod.NoCopy || duplication.Method == DuplicationMethod.Empty))
+                return false;
+            if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone || duplication.Method == DuplicationMethod.Complex || duplication.Method == DuplicationMethod.Full))
+                copy = DeepCopy(value);
+            return true;
         }
 
         /// <summary>Called on the copy once Clone has filled it.</summary>
@@ -111,7 +142,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The stored content by keyword.</summary>
         public System.Collections.Generic.IDictionary<string, object> GetStoredValues()
         {
-            return StoredProperties.ToDictionary(p => ((DefaultSerializationAttribute)p.GetCustomAttribute(typeof(DefaultSerializationAttribute), true)).Keyword, p => p.GetValue(this));
+            var values = StoredProperties.ToDictionary(p => ((DefaultSerializationAttribute)p.GetCustomAttribute(typeof(DefaultSerializationAttribute), true)).Keyword, p => p.GetValue(this));
+            foreach (FieldInfo field in StoredFields)
+                values[((DefaultSerializationAttribute)field.GetCustomAttribute(typeof(DefaultSerializationAttribute), false)).Keyword] = field.GetValue(this);
+            return values;
         }
     }
 }
