@@ -1,6 +1,7 @@
 // Stand-in for the host platform: an installed device description, read from a plain XML file:
 //   <DeviceDescription>
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
+//       (a <ModuleId>0</ModuleId> in it describes a module of that device: a kind of device plugged below it)
 //     <Name>A PLC</Name>                   (a Device element's hideInCatalogue="true" leaves it out of the catalogue)
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Vendor>A vendor</Vendor>               (the device's vendor)
@@ -35,11 +36,17 @@ namespace _3S.ElreVia.Core.Device
             // A description a converter built holds the device in a Device element, its name in the device info.
             XElement device = root.Element("Device") ?? root;
             XElement identification = device.Element("DeviceIdentification");
-            DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification
+            DeviceIdentification = identification.Element("ModuleId") == null ? new _3S.ElreVia.DeviceObject.DeviceIdentification
             {
                 Type = (int)identification.Element("Type"),
                 Id = (string)identification.Element("Id"),
                 Version = (string)identification.Element("Version")
+            } : new _3S.ElreVia.DeviceObject.ModuleIdentification
+            {
+                Type = (int)identification.Element("Type"),
+                Id = (string)identification.Element("Id"),
+                Version = (string)identification.Element("Version"),
+                ModuleId = (string)identification.Element("ModuleId")
             };
             Name = (string)root.Element("Name") ?? (string)device.Element("DeviceInfo")?.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;

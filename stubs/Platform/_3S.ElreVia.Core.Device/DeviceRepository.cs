@@ -44,8 +44,12 @@ namespace _3S.ElreVia.Core.Device
             {
                 return null;
             }
-            return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Type == deviceIdentification.Type
-                && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
+            // A module's own description, else its device's.
+            IDeviceDescription[] descriptions = GetAllDevices().Where(d => d.DeviceIdentification.Type == deviceIdentification.Type
+                && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version).ToArray();
+            string moduleId = (deviceIdentification as IModuleIdentification)?.ModuleId;
+            return descriptions.FirstOrDefault(d => moduleId != null && (d.DeviceIdentification as IModuleIdentification)?.ModuleId == moduleId)
+                ?? descriptions.FirstOrDefault(d => !(d.DeviceIdentification is IModuleIdentification));
         }
 
         /// <summary>The one place: the Devices folder.</summary>

@@ -19,13 +19,17 @@ namespace _3S.ElreVia.DeviceObject
 
         public override IObject Create(string[] stBatchArguments)
         {
-            var identification = new DeviceIdentification { Type = int.Parse(stBatchArguments[0], CultureInfo.InvariantCulture), Id = stBatchArguments[1], Version = stBatchArguments[2] };
+            bool isModule = stBatchArguments.Length > 3 && !string.IsNullOrEmpty(stBatchArguments[3]);
+            var identification = isModule ? new ModuleIdentification { ModuleId = stBatchArguments[3] } : new DeviceIdentification();
+            identification.Type = int.Parse(stBatchArguments[0], CultureInfo.InvariantCulture);
+            identification.Id = stBatchArguments[1];
+            identification.Version = stBatchArguments[2];
             var description = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>().GetDevice(identification) as DeviceDescription;
             if (description == null)
                 throw new ArgumentException("The device " + identification.Id + " " + identification.Version + " is not installed.");
             DeviceObject device = DeviceObject.FromDescription(description);
-            if (stBatchArguments.Length > 3 && !string.IsNullOrEmpty(stBatchArguments[3]))
-                device.DeviceIdentification = new ModuleIdentification { Type = identification.Type, Id = identification.Id, Version = identification.Version, ModuleId = stBatchArguments[3] };
+            if (isModule)
+                device.DeviceIdentification = identification;
             return device;
         }
 
