@@ -81,15 +81,44 @@ namespace Tests.Parts
             Assert.Equal("65526", mapping.Connectors[0].HostParameterSet.GetParameter(2).Value);
         }
 
-        private void OnDialogs(Action<Form> fill)
+        [Fact]
+        public void AModbusClientAddsADeviceThroughItsDialogWhichRefusesANameThatIsNoIdentifier()
+        {
+            var (project, client) = AddClient();
+            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, client).Object;
+            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, client, device).OfType<ModbusConnectorEditor>().Single();
+            editor.Reload();
+            var page = Assert.IsType<ModbusClientPage>(editor.Pages.Single());
+
+            bool refused = false;
+            OnDialogs(form =>
+            {
+                var name = (TextBox)form.Controls.Find("instanceName", true).Single();
+                var ok = (Button)form.Controls.Find("okButton", true).Single();
+                name.Text = "bad name";
+                refused = !ok.Enabled;
+                name.Text = "Pump";
+                ((EditModbusDeviceForm)form).Controls.Find("tcpPort", true).OfType<NumericUpDown>().Single().Value = 1502;
+            }, "okButton");
+            Click(page.Control.Controls.Find("mappingGrid", true).Single(), "addButton");
+
+            Assert.True(refused);
+            var added = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, client).SubObjectGuids.Single());
+            Assert.Equal("Pump", added.Name);
+            Assert.Equal("1502", ((IDeviceObject)added.Object).Connectors[0].HostParameterSet.GetParameter(4).Value);
+            var grid = Find<DataGridView>(page.Control.Controls.Find("mappingGrid", true).Single());
+            Assert.Equal(new[] { "192.168.15.1", "1502" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Skip(2).Take(2).Select(c => c.Value?.ToString()));
+        }
+
+        private void OnDialogs(Action<Form> fill, string okButton = "btnOk")
         {
             _dialogs = (s, e) =>
             {
-                foreach (var form in Application.OpenForms.OfType<Evsatro.Forms.DialogBaseForm>().Where(f => f.Modal && f.Visible && f.Tag == null).ToList())
+                foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal && f.Visible && f.Tag == null && f.Controls.Find(okButton, true).Any()).ToList())
                 {
                     form.Tag = this;
                     fill(form);
-                    ((Button)form.Controls.Find("btnOk", true).Single()).PerformClick();
+                    ((Button)form.Controls.Find(okButton, true).Single()).PerformClick();
                 }
             };
             Application.Idle += _dialogs;
@@ -120,11 +149,38 @@ namespace Tests.Parts
             return (project, ProfibusDevices.Add(project, project.Plc, 43111, "1026 F001", "MODBUS_Server"));
         }
 
+        private static (TestProject, Guid) AddClient()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorModbusPagesTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            // The client: its reconnection time, protocol (RTU over TCP or not) and the number of devices it reaches.
+            Write(folder, "mbclient", null, "<Category>43112</Category><Connector ModuleType='43112' Role='Child'>"
+                + Param(2, "UINT", "0", "0", "65535") + "<Parameter ParameterId='4' Type='std:BOOL'><Name>RtuOverTcp</Name><Default>FALSE</Default></Parameter>"
+                + Param(8, "UINT", "8", "0", "8") + "</Connector>", "Modbus Client", "1026 F002", 43112);
+            // A device it reaches: its index, disabling mappings (a %QD output), address, port, requests at once and number of requests.
+            Write(folder, "mbclient_device", "4", "<Connector ModuleType='43112' Role='Child'>" + Param(1, "UINT", "0", "0", "64")
+                + "<Parameter ParameterId='2' Type='std:UDINT' Channel='Output' IecAddress='%QD0'><Name>DisablingMappings</Name><Default>0</Default><Min>0</Min><Max>65535</Max></Parameter>"
+                + "<Parameter ParameterId='3' Type='std:STRING'><Name>IpAddress</Name><Default>[192, 168, 15, 1]</Default></Parameter>"
+                + Param(4, "UINT", "502", "1", "65535") + Param(5, "UINT", "1", "1", "8") + Param(8, "UINT", "32", "0", "32") + Param(10, "UINT", "0", "0", "65535")
+                + "</Connector>", "MODBUS Device", "1026 F002", 43112);
+            // A request of a device: index, function, read and write data (start, size, IEC), period, status address and slave address.
+            Write(folder, "mbclient_coil", "0", "<Connector ModuleType='43112' Role='Child'>"
+                + string.Concat(Enumerable.Range(1, 11).Select(id => Param(id, "UINT", "1", "0", "65535"))) + "</Connector>", "Coil", "1026 F002", 43112);
+
+            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.TargetIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo() };
+            var project = CorePlatform.CreateProject(plc);
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            string diagram = "<DiagramEditor><Devices><Device xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:type='TargetDevice' Id='" + project.Plc + "' /></Devices><Positions /></DiagramEditor>";
+            CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, "veltebex.config." + project.Plc, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(diagram)));
+            return (project, ProfibusDevices.Add(project, project.Plc, 43112, "1026 F002", "MODBUS_Client"));
+        }
+
         private static string Param(long id, string type, string value, string min, string max) =>
             "<Parameter ParameterId='" + id + "' Type='std:" + type + "'><Name>P" + id + "</Name><Default>" + value + "</Default><Min>" + min + "</Min><Max>" + max + "</Max></Parameter>";
 
-        private static void Write(string folder, string file, string moduleId, string content, string name = "Modbus Server") =>
-            File.WriteAllText(Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>43111</Type><Id>1026 F001</Id><Version>1.0.0.0</Version>"
+        private static void Write(string folder, string file, string moduleId, string content, string name = "Modbus Server", string id = "1026 F001", int type = 43111) =>
+            File.WriteAllText(Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>" + type + "</Type><Id>" + id + "</Id><Version>1.0.0.0</Version>"
                 + (moduleId == null ? string.Empty : "<ModuleId>" + moduleId + "</ModuleId>") + "</DeviceIdentification><Name>" + name + "</Name>" + content + "</DeviceDescription>");
 
         private static void Click(Control parent, string name) => ((Button)parent.Controls.Find(name, true).First()).PerformClick();
