@@ -1,0 +1,192 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.DeviceEditor;
+using _3S.ElreVia.DeviceObject;
+using Evsatro.DiagramEditor.ModulePages;
+using Evsatro.Forms.ModulePages.Modbus;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>
+    /// 048's Modbus connector editor, opened by the frame's device editor for a Modbus TCP server below
+    /// a controller (made by the device-add command from descriptions in the program folder); its
+    /// mappings are added through the page's grid and the mapping dialog.
+    /// </summary>
+    public class DiagramEditorModbusPagesTests : IDisposable
+    {
+        private EventHandler _dialogs;
+
+        public void Dispose()
+        {
+            Application.Idle -= _dialogs;
+            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        [Fact]
+        public void AModbusServerOpensInItsConnectorEditorWhoseGridShowsAMappingAddedThroughTheDialog()
+        {
+            var (project, server) = AddServer();
+            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, server).Object;
+
+            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, server, device).OfType<ModbusConnectorEditor>().Single();
+            editor.Reload();
+            var page = Assert.IsType<ModbusServerPage>(editor.Pages.Single());
+
+            // The kind chosen in the add dialog, then the data of the mapping in the mapping dialog.
+            OnDialogs(form =>
+            {
+                if (form is AddMappingForm add)
+                {
+                    Find<ListBox>(add).SelectedIndex = Find<ListBox>(add).Items.Cast<System.Collections.Generic.KeyValuePair<string, string>>().ToList().FindIndex(i => i.Value == "Holding Register");
+                }
+                else if (form is EditMappingForm edit)
+                {
+                    edit.DataStartAddress.Value = 100;
+                    edit.DataSize.Value = 10;
+                }
+            });
+            Click(page.Control.Controls.Find("mappingGrid", true).Single(), "addButton");
+
+            var mapping = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, server).SubObjectGuids.Single()).Object;
+            Assert.Equal(new[] { "100", "10" }, new long[] { 2, 3 }.Select(id => mapping.Connectors[0].HostParameterSet.GetParameter(id).Value));
+            var grid = Find<DataGridView>(page.Control.Controls.Find("mappingGrid", true).Single());
+            Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => "100".Equals(c.Value?.ToString())));
+        }
+
+        [Fact]
+        public void AMappingBlockPastTheLastDataAddressIsMovedBackToEndThere()
+        {
+            var (project, server) = AddServer();
+            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, server).Object;
+            var page = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, server, device).OfType<ModbusConnectorEditor>().Single();
+            page.Reload();
+
+            OnDialogs(form =>
+            {
+                if (form is EditMappingForm edit)
+                {
+                    edit.DataSize.Value = 10;
+                    edit.DataStartAddress.Value = 65535;
+                }
+            });
+            Click(page.Pages.Single().Control.Controls.Find("mappingGrid", true).Single(), "addButton");
+
+            var mapping = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, server).SubObjectGuids.Single()).Object;
+            Assert.Equal("65526", mapping.Connectors[0].HostParameterSet.GetParameter(2).Value);
+        }
+
+        [Fact]
+        public void AModbusClientAddsADeviceThroughItsDialogWhichRefusesANameThatIsNoIdentifier()
+        {
+            var (project, client) = AddClient();
+            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, client).Object;
+            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, client, device).OfType<ModbusConnectorEditor>().Single();
+            editor.Reload();
+            var page = Assert.IsType<ModbusClientPage>(editor.Pages.Single());
+
+            bool refused = false;
+            OnDialogs(form =>
+            {
+                var name = (TextBox)form.Controls.Find("instanceName", true).Single();
+                var ok = (Button)form.Controls.Find("okButton", true).Single();
+                name.Text = "bad name";
+                refused = !ok.Enabled;
+                name.Text = "Pump";
+                ((EditModbusDeviceForm)form).Controls.Find("tcpPort", true).OfType<NumericUpDown>().Single().Value = 1502;
+            }, "okButton");
+            Click(page.Control.Controls.Find("mappingGrid", true).Single(), "addButton");
+
+            Assert.True(refused);
+            var added = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, client).SubObjectGuids.Single());
+            Assert.Equal("Pump", added.Name);
+            Assert.Equal("1502", ((IDeviceObject)added.Object).Connectors[0].HostParameterSet.GetParameter(4).Value);
+            var grid = Find<DataGridView>(page.Control.Controls.Find("mappingGrid", true).Single());
+            Assert.Equal(new[] { "192.168.15.1", "1502" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Skip(2).Take(2).Select(c => c.Value?.ToString()));
+        }
+
+        private void OnDialogs(Action<Form> fill, string okButton = "btnOk")
+        {
+            _dialogs = (s, e) =>
+            {
+                foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal && f.Visible && f.Tag == null && f.Controls.Find(okButton, true).Any()).ToList())
+                {
+                    form.Tag = this;
+                    fill(form);
+                    ((Button)form.Controls.Find(okButton, true).Single()).PerformClick();
+                }
+            };
+            Application.Idle += _dialogs;
+        }
+
+        private static (TestProject, Guid) AddServer()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorModbusPagesTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            // The server on a controller's Ethernet port: its start address, disabling mappings (a %QD
+            // output), protocol, port and the number of mappings it holds.
+            Write(folder, "mbserver", null, "<Category>43111</Category><Connector ModuleType='43111' Role='Child'>"
+                + Param(2, "UINT", "0", "0", "65535") + "<Parameter ParameterId='3' Type='std:UDINT' Channel='Output' IecAddress='%QD0'><Name>DisablingMappings</Name><Default>0</Default></Parameter>"
+                + Param(4, "DINT", "0", "0", "1") + Param(5, "UINT", "502", "1", "65535") + Param(8, "UINT", "32", "0", "32") + Param(10, "UINT", "0", "0", "65535") + "</Connector>");
+            // Its mappings: index, data start address, data size, IEC start, the four IP filters and read-only.
+            string mapping = Param(1, "UINT", "0", "0", "64") + Param(2, "UINT", "0", "0", "65535") + Param(3, "UINT", "1", "1", "125") + Param(4, "UDINT", "0", "0", "65535")
+                + string.Concat(new[] { 5, 6, 7, 8 }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:STRING'><Name>Filter" + id + "</Name><Default>[0, 0, 0, 0]</Default></Parameter>"))
+                + "<Parameter ParameterId='11' Type='std:BOOL'><Name>ReadOnly</Name><Default>FALSE</Default></Parameter>";
+            Write(folder, "mbserver_coil", "0", "<Connector ModuleType='43111' Role='Child'>" + mapping + "</Connector>", "Coil");
+            Write(folder, "mbserver_holding", "1", "<Connector ModuleType='43111' Role='Child'>" + mapping + "</Connector>", "Holding Register");
+
+            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.TargetIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo() };
+            var project = CorePlatform.CreateProject(plc);
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            string diagram = "<DiagramEditor><Devices><Device xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:type='TargetDevice' Id='" + project.Plc + "' /></Devices><Positions /></DiagramEditor>";
+            CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, "veltebex.config." + project.Plc, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(diagram)));
+            return (project, ProfibusDevices.Add(project, project.Plc, 43111, "1026 F001", "MODBUS_Server"));
+        }
+
+        private static (TestProject, Guid) AddClient()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorModbusPagesTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            // The client: its reconnection time, protocol (RTU over TCP or not) and the number of devices it reaches.
+            Write(folder, "mbclient", null, "<Category>43112</Category><Connector ModuleType='43112' Role='Child'>"
+                + Param(2, "UINT", "0", "0", "65535") + "<Parameter ParameterId='4' Type='std:BOOL'><Name>RtuOverTcp</Name><Default>FALSE</Default></Parameter>"
+                + Param(8, "UINT", "8", "0", "8") + "</Connector>", "Modbus Client", "1026 F002", 43112);
+            // A device it reaches: its index, disabling mappings (a %QD output), address, port, requests at once and number of requests.
+            Write(folder, "mbclient_device", "4", "<Connector ModuleType='43112' Role='Child'>" + Param(1, "UINT", "0", "0", "64")
+                + "<Parameter ParameterId='2' Type='std:UDINT' Channel='Output' IecAddress='%QD0'><Name>DisablingMappings</Name><Default>0</Default><Min>0</Min><Max>65535</Max></Parameter>"
+                + "<Parameter ParameterId='3' Type='std:STRING'><Name>IpAddress</Name><Default>[192, 168, 15, 1]</Default></Parameter>"
+                + Param(4, "UINT", "502", "1", "65535") + Param(5, "UINT", "1", "1", "8") + Param(8, "UINT", "32", "0", "32") + Param(10, "UINT", "0", "0", "65535")
+                + "</Connector>", "MODBUS Device", "1026 F002", 43112);
+            // A request of a device: index, function, read and write data (start, size, IEC), period, status address and slave address.
+            Write(folder, "mbclient_coil", "0", "<Connector ModuleType='43112' Role='Child'>"
+                + string.Concat(Enumerable.Range(1, 11).Select(id => Param(id, "UINT", "1", "0", "65535"))) + "</Connector>", "Coil", "1026 F002", 43112);
+
+            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.TargetIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo() };
+            var project = CorePlatform.CreateProject(plc);
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            string diagram = "<DiagramEditor><Devices><Device xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:type='TargetDevice' Id='" + project.Plc + "' /></Devices><Positions /></DiagramEditor>";
+            CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, "veltebex.config." + project.Plc, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(diagram)));
+            return (project, ProfibusDevices.Add(project, project.Plc, 43112, "1026 F002", "MODBUS_Client"));
+        }
+
+        private static string Param(long id, string type, string value, string min, string max) =>
+            "<Parameter ParameterId='" + id + "' Type='std:" + type + "'><Name>P" + id + "</Name><Default>" + value + "</Default><Min>" + min + "</Min><Max>" + max + "</Max></Parameter>";
+
+        private static void Write(string folder, string file, string moduleId, string content, string name = "Modbus Server", string id = "1026 F001", int type = 43111) =>
+            File.WriteAllText(Path.Combine(folder, file + ".xml"), "<DeviceDescription><DeviceIdentification><Type>" + type + "</Type><Id>" + id + "</Id><Version>1.0.0.0</Version>"
+                + (moduleId == null ? string.Empty : "<ModuleId>" + moduleId + "</ModuleId>") + "</DeviceIdentification><Name>" + name + "</Name>" + content + "</DeviceDescription>");
+
+        private static void Click(Control parent, string name) => ((Button)parent.Controls.Find(name, true).First()).PerformClick();
+
+        private static T Find<T>(Control parent) where T : Control => All(parent).OfType<T>().First();
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control parent) => parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+    }
+}
