@@ -27,13 +27,17 @@ namespace _3S.ElreVia.Core.Device
             get { return Path.Combine(ComponentManager.Singleton.PlugInsFolder, "Devices"); }
         }
 
-        /// <summary>Read from the folder on every call, so a description installed meanwhile is found.</summary>
+        /// <summary>
+        /// Read from the folder on every call, so a description installed meanwhile is found. The repository holds one
+        /// description of an identification (type, id, version): of two files naming the same, the last written.
+        /// </summary>
         public IDeviceDescription[] GetAllDevices()
         {
             if (!Directory.Exists(Folder))
                 return new IDeviceDescription[0];
-            return Directory.GetFiles(Folder, "*.xml")
+            return Directory.GetFiles(Folder, "*.xml").OrderByDescending(File.GetLastWriteTimeUtc)
                 .Select(f => (IDeviceDescription)new DeviceDescription(XElement.Load(f)))
+                .GroupBy(d => (d.DeviceIdentification.Type, d.DeviceIdentification.Id, d.DeviceIdentification.Version)).Select(g => g.First())
                 .ToArray();
         }
 
@@ -44,8 +48,12 @@ namespace _3S.ElreVia.Core.Device
             {
                 return null;
             }
-            return GetAllDevices().FirstOrDefault(d => d.DeviceIdentification.Type == deviceIdentification.Type
-                && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version);
+            // A module's own description, else its device's.
+            IDeviceDescription[] descriptions = GetAllDevices().Where(d => d.DeviceIdentification.Type == deviceIdentification.Type
+                && d.DeviceIdentification.Id == deviceIdentification.Id && d.DeviceIdentification.Version == deviceIdentification.Version).ToArray();
+            string moduleId = (deviceIdentification as IModuleIdentification)?.ModuleId;
+            return descriptions.FirstOrDefault(d => moduleId != null && (d.DeviceIdentification as IModuleIdentification)?.ModuleId == moduleId)
+                ?? descriptions.FirstOrDefault(d => !(d.DeviceIdentification is IModuleIdentification));
         }
 
         /// <summary>The one place: the Devices folder.</summary>
