@@ -464,6 +464,10 @@ namespace Evsatro.DiagramEditor
 				return AP.LazyBag.Value.MessagerProvider.Create();
 			}
 
+			public CdsObjectsHelper.Messages.IMessageFactory MessageFactory => AP.LazyBag.Value.MessageFactoryProvider.Value;
+
+			public Verifications.SoftwareMetrics.Messages.IMetricsMessageCategory MetricsMessageCategory => AP.LazyBag.Value.MetricsMessageCategoryProvider.Value;
+
 			#endregion
 		}
 		#endregion
@@ -1018,6 +1022,14 @@ namespace Evsatro.DiagramEditor
 
 			[InjectSingleInstance(Shared = false)]
 			public ISingleInstanceProvider<CdsObjectsHelper.Messages.IMessager> MessagerProvider
+			{ get; private set; } = default!;
+
+			[InjectSingleInstance(Shared = true)]
+			public ISharedSingleInstanceProvider<CdsObjectsHelper.Messages.IMessageFactory> MessageFactoryProvider
+			{ get; private set; } = default!;
+
+			[InjectSingleInstance(Shared = true)]
+			public ISharedSingleInstanceProvider<Verifications.SoftwareMetrics.Messages.IMetricsMessageCategory> MetricsMessageCategoryProvider
 			{ get; private set; } = default!;
 
 			/// <summary>

@@ -238,5 +238,9 @@ namespace Evsatro.DiagramEditor
         /// Unshared: each call gives a messager of its own.
         /// </summary>
         CdsObjectsHelper.Messages.IMessager CreateMessager();
+
+        CdsObjectsHelper.Messages.IMessageFactory MessageFactory { get; }
+
+        Verifications.SoftwareMetrics.Messages.IMetricsMessageCategory MetricsMessageCategory { get; }
     }
 }

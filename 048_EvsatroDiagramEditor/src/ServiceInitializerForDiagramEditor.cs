@@ -16,7 +16,7 @@ using Evsatro.DiagramEditor.TargetProfile.Actions;
 // using Evsatro.DiagramEditor.TargetProfile.Services; no file declares this namespace and nothing below is taken from it.
 using Evsatro.DiagramEditor.Verifications.ConfigurationTask;
 using Evsatro.DiagramEditor.Verifications.COM;
-// using Evsatro.DiagramEditor.Verifications.EthernetExpansions; declared only by NX5001Verifiers.cs, which stays out.
+using Evsatro.DiagramEditor.Verifications.EthernetExpansions;
 using Evsatro.DiagramEditor.Verifications.ProfibusExpansions;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies;
@@ -67,8 +67,8 @@ namespace Evsatro.DiagramEditor
                     // .Service<VerifyRedundancyHalfClusterForLicense>() (left out: no file holds this class)
                     .Service<VerifySerialParameters>()
                     .Service<VerifyMinimalPriority>()
-                    // .Service<VerifyEthernetExpansionCount>() (left out: its file NX5001Verifiers.cs holds BaudRateVerifier, whose VerifyBeforeCompile no file gives)
-                    // .Service<VerifyEthernetExpansionForLicense>() (left out: its file NX5001Verifiers.cs holds BaudRateVerifier, whose VerifyBeforeCompile no file gives)
+                    .Service<VerifyEthernetExpansionCount>()
+                    .Service<VerifyEthernetExpansionForLicense>()
                     .Service<VerifyProfibusExpansionForLicense>()
                 .AddAs<NextoSystem.CpuConnectors.INextoCpuModuleTypeProvider>()
                     .Service<ProvideNextoCpuModuleTypeForNextoVickie>()
@@ -158,7 +158,9 @@ namespace Evsatro.DiagramEditor
                 .Add<INextoFinder>(services => new NextoFinder(AP.NextoSystem, services.GetService<CdsObjectsHelper.Objects.IFinder>(), services.GetService<CdsObjectsHelper.Editors.IEditorHelper>(), services.GetService<CdsObjectsHelper.Editors.IGroupEditors>()))
                 .Add<CdsObjectsHelper.Editors.IEditorFinder, CdsObjectsHelper.Editors.EditorFinder>()
                 .Add<NextoVickie.Services.IIsNextoVickieTarget, NextoVickie.Services.IsNextoVickieTarget>()
-                .Add<global::ProjectUpdate.ICacheManager>(_ => TargetUpdateActionForNextoSystem.UpdateCache);
+                .Add<global::ProjectUpdate.ICacheManager>(_ => TargetUpdateActionForNextoSystem.UpdateCache)
+                // the messages of the before-compile actions go to the compile messages
+                .Add(_ => AP.Deps.CreateMessager());
 
             // Most singletons here are factories that hand back objects already held by AP.Deps,
             // so the container shares those instances instead of building its own.

@@ -27,5 +27,8 @@ namespace CdsObjectsHelper.Devices
 
         /// <summary>Sets the parameter's value to the int (invariant text); false without connector or parameter.</summary>
         bool TrySetInt32Value(int value, IConnector connector, long parameterId);
+
+        /// <summary>The parameter's value as a bool; false without connector or parameter or when the value is no bool.</summary>
+        bool TryGetBoolValue(IConnector connector, long parameterId, out bool value);
     }
 }

@@ -46,5 +46,12 @@ namespace CdsObjectsHelper.Devices
         {
             return TrySetValue(value.ToString(System.Globalization.CultureInfo.InvariantCulture), connector, parameterId);
         }
+
+        public bool TryGetBoolValue(IConnector connector, long parameterId, out bool value)
+        {
+            var parameter = GetParameter(connector, parameterId);
+            value = false;
+            return parameter != null && AP.Deps.ValueParser.TryParseBool(parameter.Value, out value);
+        }
     }
 }

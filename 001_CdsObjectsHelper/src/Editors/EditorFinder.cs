@@ -18,7 +18,9 @@ namespace CdsObjectsHelper.Editors
 
         public IEditorObject<ITaskObject> GetTaskEditor(string taskName)
         {
-            return Editors.GetEditorObject<ITaskObject>(ObjectRef.ToObjectRef(Finder.GetTask(taskName)));
+            // null when the application holds no task of the name, as the callers check
+            var task = Finder.GetTask(taskName);
+            return task == null ? null : Editors.GetEditorObject<ITaskObject>(ObjectRef.ToObjectRef(task));
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Evsatro.DiagramEditor.Verifications.DiagnosticAddresses
     {
       var referenceStub = context.Finder.ReferenceStub;
       var isPLCSeries310 = CoDeSysDeviceHelper.IsHighPerformancePlc(referenceStub);
-      var isClusterRedundancyEnabled = Deps.RedundancyHelper.IsClusterRedundantEnabledFrom(referenceStub);
+      var isClusterRedundancyEnabled = Deps.RedundancyHelper.IsClusterRedundancyEnabledFrom(referenceStub);
 
       if (!isPLCSeries310 || !isClusterRedundancyEnabled)
       {

@@ -1,4 +1,4 @@
-namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
+﻿namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
 {
   using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
   using Evsatro.Devices;
@@ -29,7 +29,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
     /// Threshold is the value for 187500 baud; any selected rate whose value is lower raises an
     /// error.
     /// </summary>
-    private readonly int baudRateLimit = BaudRateExtensions.GetBaudRateValue(BaudRateIdentifierEnum.Baud187500);
+    private readonly int baudRateLimit = BaudRateExtensions.GetBaudRateValue(BaudRateIdentifierEnum.Baudrate187500);
 
     private void VerifySelectBaudRate(CdsObjectsHelper.Verifications.IVerifyContext context, IMetaObjectStub deviceStub, string baudRate)
     {
@@ -48,6 +48,25 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
         if (isRedundantMinimumBaudRateApply)
         {
           context.Messager.Add(ObjectRef.ToObjectRef(deviceStub), Severity.Error, StringsLocal.RedundantMininumBaudRate, deviceStub.Name);
+        }
+      }
+    }
+
+    /// <summary>
+    /// Each redundant NX5001 of the compiled application's PLC has the baud rate of its Profibus
+    /// master (the numeric id in the "baudrate" element of the DP connector's parameter 327680)
+    /// checked against the minimum.
+    /// </summary>
+    public void VerifyBeforeCompile(IVerifyContext context)
+    {
+      var targetStub = AP.NextoSystem.GetTargetDeviceFrom(context.Finder.ReferenceStub);
+      foreach (var deviceStub in AP.NextoSystem.GetModulesFrom(targetStub).Where(stub => NextoModule.NX5001.IsDevice(stub) && new DeviceVerifier(stub).IsRedundant))
+      {
+        var connector = deviceStub.To<IDeviceObject>(false)?.Connectors.GetConnector("Common.DP");
+        var parameter = connector != null ? Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(327680L, connector) : null;
+        if (parameter?.SubElements.Contains("baudrate") == true && int.TryParse(parameter.SubElements["baudrate"].Value, out int baudRateId))
+        {
+          VerifySelectBaudRate(context, deviceStub, Enum.GetName(typeof(BaudRateIdentifierEnum), baudRateId) ?? string.Empty);
         }
       }
     }

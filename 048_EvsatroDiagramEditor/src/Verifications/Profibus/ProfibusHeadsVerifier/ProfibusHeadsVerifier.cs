@@ -27,7 +27,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.ProfibusHeadsVerifier
   {
     public void VerifyBeforeCompile(IVerifyContext context)
     {
-      if (!Deps.RedundancyHelper.IsClusterRedundantEnabledFrom(context.Finder.ReferenceStub))
+      if (!Deps.RedundancyHelper.IsClusterRedundancyEnabledFrom(context.Finder.ReferenceStub))
       {
         return;
       }

@@ -5,6 +5,6 @@ using _3S.ElreVia.Core.Messages;
 /// <summary>
 /// The message category the software metrics post to and clear before each build.
 /// </summary>
-internal interface IMetricsMessageCategory : IMessageCategory
+public interface IMetricsMessageCategory : IMessageCategory
 {
 }

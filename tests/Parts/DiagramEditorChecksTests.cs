@@ -1,0 +1,102 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Messages;
+using _3S.ElreVia.DeviceObject;
+using Evsatro.Devices.ShapeControllers;
+using Evsatro.Devices.ShapeControllers.Modules;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>048's project checks as a build from the frame's build command runs them.</summary>
+    public class DiagramEditorChecksTests : IDisposable
+    {
+        /// <summary>The projects are closed after each test and the program idles with none open.</summary>
+        public void Dispose()
+        {
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        /// <summary>A Nexto project built in the object manager: the NX3003's target with its bus, the CPU module on the bus.</summary>
+        private static Guid Bus;
+
+        private static TestProject NextoProject()
+        {
+            CorePlatform.Get<IEngine>();
+            string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new NX3003()).TargetDeviceId;
+            var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
+            var cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
+            // the NX3003's connector of its CPU parameters
+            cpu.Connectors.Add(new Connector { ModuleType = 63004, ConnectorId = 1 });
+            var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
+            Bus = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), bus, "Bus", -1);
+            project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, Bus, Guid.NewGuid(), cpu, "CPU", -1);
+            return project;
+        }
+
+        private static DeviceObject AddModule(TestProject project, DeviceObject module, string name)
+        {
+            CorePlatform.ObjectMgr.AddObject(project.Handle, Bus, Guid.NewGuid(), module, name, -1);
+            return module;
+        }
+
+        /// <summary>An NX5001 in the slot, redundant or not, with the baud rate id of its Profibus master when one is given.</summary>
+        private static DeviceObject NX5001Module(int slot, bool redundant, string baudRateId = null)
+        {
+            var module = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 32, Id = NX5001.DeviceIdentificationId, Version = "1.0.0.0" } };
+            module.Connectors.Add(new Connector { ModuleType = 40065 }.Add(2147483654L, redundant ? "TRUE" : "FALSE").Add(1074855936L, slot.ToString(CultureInfo.InvariantCulture)));
+            // its Profibus master's connector
+            var master = new Connector { ModuleType = 32, Interface = "Common.DP" };
+            if (baudRateId != null)
+            {
+                var parameter = new Parameter { Id = 327680L };
+                parameter.AddSubElement("baudrate", "std:USINT", baudRateId);
+                master.Add(parameter);
+            }
+            module.Connectors.Add(master);
+            return module;
+        }
+
+        /// <summary>Builds through the frame's build command; the texts of the messages the build leaves.</summary>
+        private static string[] Build()
+        {
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+            var storage = CorePlatform.Get<IMessageStorage>();
+            return storage.Categories.SelectMany(storage.GetMessages).Select(m => m.Text).ToArray();
+        }
+
+        [Fact]
+        public void ARedundantNX5001PairIsRefusedWithoutAProfibusLicenceAndALoneNX5001Passes()
+        {
+            var project = NextoProject();
+            var first = AddModule(project, NX5001Module(3, true), "NX5001_1");
+            AddModule(project, NX5001Module(5, false), "NX5001_2");
+
+            Assert.Contains("Redundancy license error", Build());
+
+            // the first no longer redundant: no pair is left to check
+            first.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value = "FALSE";
+            Assert.DoesNotContain("Redundancy license error", Build());
+        }
+
+        [Fact]
+        public void ARedundantNX5001BelowTheMinimumBaudRateIsAnErrorAndOneAboveItPasses()
+        {
+            var project = NextoProject();
+            var module = AddModule(project, NX5001Module(3, true, "2"), "NX5001");
+
+            // 2 is 93.75 kbit/s, under the 187.5 kbit/s of a redundant master
+            Assert.Contains("Redundant mininum baud rate", Build());
+
+            ((Parameter)module.Connectors[1].HostParameterSet.GetParameter(327680L)).SubElements["baudrate"].Value = "6";
+            Assert.DoesNotContain("Redundant mininum baud rate", Build());
+        }
+    }
+}
