@@ -98,5 +98,20 @@ namespace Tests.Parts
             ((Parameter)module.Connectors[1].HostParameterSet.GetParameter(327680L)).SubElements["baudrate"].Value = "6";
             Assert.DoesNotContain("Redundant mininum baud rate", Build());
         }
-    }
+    
+        [Fact]
+        public void AnEthernetExpansionIsRefusedWithoutItsLicenceBeforeTheCompile()
+        {
+            var project = NextoProject();
+            var nx5000 = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40065, Id = NX5000.DeviceIdentificationId, Version = "1.0.0.0" } };
+            nx5000.Connectors.Add(new Connector { ModuleType = 40065 }.Add(2147483654L, "0").Add(1074855936L, "3"));
+            AddModule(project, nx5000, "NX5000");
+
+            // the licence's operation mode fills the text, which names none
+            Assert.Contains(Build(), text => text.StartsWith("Error message", StringComparison.Ordinal));
+
+            CorePlatform.ObjectMgr.RemoveObject(project.Handle, nx5000.MetaObject.ObjectGuid);
+            Assert.DoesNotContain(Build(), text => text.StartsWith("Error message", StringComparison.Ordinal));
+        }
+}
 }

@@ -13,7 +13,7 @@ namespace Evsatro.DiagramEditor.Diagnostic {
     private IDictionary<IDeviceIdentification, bool> plcIdentificationCache;
 
     public NextoDiagnosticManager() {
-      this.plcIdentificationCache = new Dictionary<IDeviceIdentification, bool>(new CodeBase.DeviceIdentificationEqualityComparer());
+      this.plcIdentificationCache = new Dictionary<IDeviceIdentification, bool>(new CodeObject.DeviceIdentificationEqualityComparer());
     }
 
     private IEnumerable<INextoDiagnosticProvider> NextoDiagnosticProviders {

@@ -8,7 +8,7 @@ using CodeObject;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.Core.ErrorManagement;
+// using _3S.ElreVia.Core.ErrorManagement; no file declares this namespace and nothing below is taken from it.
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
 using Strings = Evsatro.Resources.Strings;

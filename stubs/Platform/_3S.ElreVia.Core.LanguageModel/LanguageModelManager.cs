@@ -657,5 +657,20 @@ namespace _3S.ElreVia.Core.LanguageModel
             }
             return bytes;
         }
+
+        /// <summary>The signature of the object in the precompile context of the application it stands in.</summary>
+        public ISignature FindSignature(Guid objectGuid, out IPreCompileContext precompileContext)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            int handle = objects.ProjectHandles.FirstOrDefault(h => objects.ExistsObject(h, objectGuid));
+            precompileContext = null;
+            if (!objects.ExistsObject(handle, objectGuid))
+                return null;
+            var stub = objects.GetMetaObjectStub(handle, objectGuid);
+            while (stub != null && !typeof(_3S.ElreVia.ApplicationObject.IApplicationObject).IsAssignableFrom(stub.ObjectType))
+                stub = stub.ParentObjectGuid == Guid.Empty ? null : objects.GetMetaObjectStub(handle, stub.ParentObjectGuid);
+            precompileContext = stub == null ? null : GetPrecompileContext(stub.ObjectGuid);
+            return precompileContext?.GetSignature(objectGuid);
+        }
     }
 }

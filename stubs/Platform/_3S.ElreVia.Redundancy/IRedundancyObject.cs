@@ -36,6 +36,9 @@ namespace _3S.ElreVia.Redundancy
 
         /// <summary>Clears the objects set apart from redundancy by default.</summary>
         void UnregisterAllDefaultNonRedundantAreas();
+
+        /// <summary>The guids of the programs and global variable lists registered under redundancy, in their order.</summary>
+        System.Guid[] OrderedRegisteredAreas { get; }
     }
 
     public interface INonRedundantArea
