@@ -27,12 +27,14 @@ namespace Tests.Parts
         /// <summary>A Nexto project built in the object manager: the NX3003's target with its bus, the CPU module on the bus.</summary>
         private static Guid Bus;
 
+        private static DeviceObject Cpu;
+
         private static TestProject NextoProject()
         {
             CorePlatform.Get<IEngine>();
             string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new NX3003()).TargetDeviceId;
             var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
-            var cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
+            var cpu = Cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
             // the NX3003's connector of its CPU parameters
             cpu.Connectors.Add(new Connector { ModuleType = 63004, ConnectorId = 1 });
             var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
@@ -104,14 +106,35 @@ namespace Tests.Parts
         {
             var project = NextoProject();
             var nx5000 = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40065, Id = NX5000.DeviceIdentificationId, Version = "1.0.0.0" } };
-            nx5000.Connectors.Add(new Connector { ModuleType = 40065 }.Add(2147483654L, "0").Add(1074855936L, "3"));
+            nx5000.Connectors.Add(new Connector { ModuleType = 40065 }.Add(2147483654L, "0").Add(2147483658L, "0").Add(1074855936L, "3"));
             AddModule(project, nx5000, "NX5000");
+            // its Ethernet port, an object of its own below it
+            CorePlatform.ObjectMgr.AddObject(project.Handle, nx5000.MetaObject.ObjectGuid, Guid.NewGuid(), new ExplicitConnector { ConnectorId = 1 }, "NET", -1);
 
             // the licence's operation mode fills the text, which names none
             Assert.Contains(Build(), text => text.StartsWith("Error message", StringComparison.Ordinal));
 
             CorePlatform.ObjectMgr.RemoveObject(project.Handle, nx5000.MetaObject.ObjectGuid);
             Assert.DoesNotContain(Build(), text => text.StartsWith("Error message", StringComparison.Ordinal));
+        }
+
+        [Fact]
+        public void AProfibusHeadWithDpv1OnInAClusterRedundantProjectIsWarnedOfAndWithDpv1OffPasses()
+        {
+            var project = NextoProject();
+            // the CPU's cluster redundancy switched on
+            ((Connector)Cpu.Connectors[0]).Add(2231369733L, "TRUE");
+            var head = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 33, Id = "0000 5501", Version = "1.0.0.0" } };
+            var dp = new Parameter { Id = 327680L };
+            // the first byte of the user parameters holds DPV1 (both bits of 0xC0)
+            var userParameter = dp.AddSubElement("userPrmData", "std:ARRAY", null).AddSubElement("userParameter", "std:ARRAY", "[192, 0]");
+            head.Connectors.Add(new Connector { ModuleType = 33, Interface = "Common.DP" }.Add(dp));
+            AddModule(project, head, "Head");
+
+            Assert.Contains("DPV1 not supported: Head", Build());
+
+            userParameter.Value = "[0, 0]";
+            Assert.DoesNotContain("DPV1 not supported: Head", Build());
         }
 }
 }
