@@ -101,5 +101,11 @@ namespace CodeBase
         {
             return CdsObjectsHelper.AP.Deps.ObjectMgr.GetMetaObjectStub(projectHandle, childGuid).GetPlcDeviceFrom();
         }
+
+        /// <summary>Whether the device is one of the id, of any version; false for no device.</summary>
+        public static bool IsMatch(this IDeviceObject device, string deviceId)
+        {
+            return device != null && IsMatch(device.DeviceIdentification, deviceId, null);
+        }
     }
 }

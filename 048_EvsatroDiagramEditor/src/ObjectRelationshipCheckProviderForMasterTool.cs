@@ -7,6 +7,7 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.PlcLogicObject;
 using static Evsatro.DiagramEditor.AP;
 using CodeBase.Extensions;
+using CodeBase.Helpers;
 
 
 namespace Evsatro.DiagramEditor

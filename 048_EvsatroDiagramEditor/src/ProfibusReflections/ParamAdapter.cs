@@ -132,6 +132,8 @@ namespace Evsatro.DiagramEditor.ProfibusReflections
 
         public T Value { get { return _value; } }
 
+        object IEnumerationValue.Value { get { return _value; } }
+
         public string VisibleName { get { return _visibleName; } }
     }
 
