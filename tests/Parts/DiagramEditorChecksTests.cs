@@ -24,22 +24,22 @@ namespace Tests.Parts
             Application.RaiseIdle(EventArgs.Empty);
         }
 
-        /// <summary>A Nexto project built in the object manager: the NX3003's target with its bus, the CPU module on the bus.</summary>
         private static Guid Bus;
 
         private static DeviceObject Cpu;
 
+        /// <summary>A Nexto project built in the object manager: the NX3003's target with its bus, the CPU module on the bus.</summary>
         private static TestProject NextoProject()
         {
             CorePlatform.Get<IEngine>();
             string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new NX3003()).TargetDeviceId;
             var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
-            var cpu = Cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
+            Cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
             // the NX3003's connector of its CPU parameters
-            cpu.Connectors.Add(new Connector { ModuleType = 63004, ConnectorId = 1 });
+            Cpu.Connectors.Add(new Connector { ModuleType = 63004, ConnectorId = 1 });
             var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
             Bus = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), bus, "Bus", -1);
-            project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, Bus, Guid.NewGuid(), cpu, "CPU", -1);
+            project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, Bus, Guid.NewGuid(), Cpu, "CPU", -1);
             return project;
         }
 
@@ -75,32 +75,28 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void ARedundantNX5001PairIsRefusedWithoutAProfibusLicenceAndALoneNX5001Passes()
+        public void ARedundantNX5001PairIsRefusedWithoutALicenceAndItsMasterUnderTheMinimumBaudRateIsAnError()
         {
             var project = NextoProject();
-            var first = AddModule(project, NX5001Module(3, true), "NX5001_1");
+            // 2 is 93.75 kbit/s, under the 187.5 kbit/s of a redundant master
+            var first = AddModule(project, NX5001Module(3, true, "2"), "NX5001_1");
             AddModule(project, NX5001Module(5, false), "NX5001_2");
 
-            Assert.Contains("Redundancy license error", Build());
+            var messages = Build();
+            Assert.Contains("Redundancy license error", messages);
+            Assert.Contains("Redundant mininum baud rate", messages);
+
+            // 6 is 1.5 Mbit/s
+            ((Parameter)first.Connectors[1].HostParameterSet.GetParameter(327680L)).SubElements["baudrate"].Value = "6";
+            messages = Build();
+            Assert.Contains("Redundancy license error", messages);
+            Assert.DoesNotContain("Redundant mininum baud rate", messages);
 
             // the first no longer redundant: no pair is left to check
             first.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value = "FALSE";
             Assert.DoesNotContain("Redundancy license error", Build());
         }
 
-        [Fact]
-        public void ARedundantNX5001BelowTheMinimumBaudRateIsAnErrorAndOneAboveItPasses()
-        {
-            var project = NextoProject();
-            var module = AddModule(project, NX5001Module(3, true, "2"), "NX5001");
-
-            // 2 is 93.75 kbit/s, under the 187.5 kbit/s of a redundant master
-            Assert.Contains("Redundant mininum baud rate", Build());
-
-            ((Parameter)module.Connectors[1].HostParameterSet.GetParameter(327680L)).SubElements["baudrate"].Value = "6";
-            Assert.DoesNotContain("Redundant mininum baud rate", Build());
-        }
-    
         [Fact]
         public void AnEthernetExpansionIsRefusedWithoutItsLicenceBeforeTheCompile()
         {
@@ -111,11 +107,11 @@ namespace Tests.Parts
             // its Ethernet port, an object of its own below it
             CorePlatform.ObjectMgr.AddObject(project.Handle, nx5000.MetaObject.ObjectGuid, Guid.NewGuid(), new ExplicitConnector { ConnectorId = 1 }, "NET", -1);
 
-            // the licence's operation mode fills the text, which names none
-            Assert.Contains(Build(), text => text.StartsWith("Error message", StringComparison.Ordinal));
+            // the expansion licence's text (no licence is found here)
+            Assert.Contains("Error message", Build());
 
             CorePlatform.ObjectMgr.RemoveObject(project.Handle, nx5000.MetaObject.ObjectGuid);
-            Assert.DoesNotContain(Build(), text => text.StartsWith("Error message", StringComparison.Ordinal));
+            Assert.DoesNotContain("Error message", Build());
         }
 
         [Fact]
@@ -136,5 +132,5 @@ namespace Tests.Parts
             userParameter.Value = "[0, 0]";
             Assert.DoesNotContain("DPV1 not supported: Head", Build());
         }
-}
+    }
 }
