@@ -1,4 +1,4 @@
-﻿namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
+namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
 {
   using IVerifyContext = CdsObjectsHelper.Verifications.IVerifyContext;
   using Evsatro.Devices;
