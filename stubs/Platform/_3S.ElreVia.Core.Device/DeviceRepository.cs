@@ -29,7 +29,7 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>
         /// Read from the folder on every call, so a description installed meanwhile is found. The repository holds one
-        /// description of an identification (type, id, version): of two files naming the same, the last written.
+        /// description of an identification (type, id, version, module id): of two files naming the same, the last written.
         /// </summary>
         public IDeviceDescription[] GetAllDevices()
         {
@@ -37,7 +37,7 @@ namespace _3S.ElreVia.Core.Device
                 return new IDeviceDescription[0];
             return Directory.GetFiles(Folder, "*.xml").OrderByDescending(File.GetLastWriteTimeUtc)
                 .Select(f => (IDeviceDescription)new DeviceDescription(XElement.Load(f)))
-                .GroupBy(d => (d.DeviceIdentification.Type, d.DeviceIdentification.Id, d.DeviceIdentification.Version)).Select(g => g.First())
+                .GroupBy(d => (d.DeviceIdentification.Type, d.DeviceIdentification.Id, d.DeviceIdentification.Version, (d.DeviceIdentification as IModuleIdentification)?.ModuleId)).Select(g => g.First())
                 .ToArray();
         }
 
