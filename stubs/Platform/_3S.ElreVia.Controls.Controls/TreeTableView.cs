@@ -257,5 +257,67 @@ namespace _3S.ElreVia.Controls.Controls
         public bool ForceFocusOnClick { get; set; }
 
         public bool ToggleOnDblClk { get; set; }
+
+        /// <summary>A double-click on an editable cell opens its column's editor there (when the view opens edits so).</summary>
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            List<TreeTableViewNode> rows = VisibleRows();
+            int nRow = e.Y / RowHeight;
+            if (!OpenEditOnDblClk || ReadOnly || _model == null || nRow >= rows.Count)
+            {
+                return;
+            }
+            GetColumnExtent(0, out int nLeft, out int nWidth);
+            int nColumn = Math.Min(e.X / Math.Max(1, nWidth), _model.ColumnCount - 1);
+            TreeTableColumn column = _model.UnderlyingModel.Columns[nColumn];
+            if (column.Editable && column.Editor != null && rows[nRow].ModelNode.IsEditable(nColumn))
+            {
+                BeginEdit(rows[nRow], nColumn, column.Editor);
+            }
+        }
+
+        /// <summary>
+        /// Shows the editor's control on the cell; Enter or leaving the control accepts the edit (the value the
+        /// editor gives is stored in the model node), Escape drops it.
+        /// </summary>
+        private void BeginEdit(TreeTableViewNode node, int nColumnIndex, ITreeTableViewEditor editor)
+        {
+            bool bEditComplete = false;
+            Control control = editor.BeginEdit(node, nColumnIndex, '\0', ref bEditComplete);
+            if (control == null || bEditComplete)
+            {
+                if (control != null)
+                {
+                    AcceptEdit(node, nColumnIndex, editor.AcceptEdit(node, control));
+                }
+                return;
+            }
+            bool bEnded = false;
+            void End(bool bAccept)
+            {
+                if (bEnded)
+                {
+                    return;
+                }
+                bEnded = true;
+                Controls.Remove(control);
+                if (bAccept)
+                {
+                    AcceptEdit(node, nColumnIndex, editor.AcceptEdit(node, control));
+                }
+                control.Dispose();
+            }
+            control.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Escape)
+                {
+                    End(e.KeyCode == Keys.Enter);
+                }
+            };
+            control.Leave += (s, e) => End(true);
+            Controls.Add(control);
+            control.Focus();
+        }
     }
 }
