@@ -605,5 +605,14 @@ namespace Evsatro.DiagramEditor {
                 return ResourceManager.GetString("VerifyProfibusExpansionForLicense_ErrorMessage", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Description.
+        /// </summary>
+        internal static string NextoModulePropertyControl_Description {
+            get {
+                return ResourceManager.GetString("NextoModulePropertyControl_Description", resourceCulture);
+            }
+        }
     }
 }

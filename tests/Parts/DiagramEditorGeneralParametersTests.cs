@@ -28,6 +28,10 @@ namespace Tests.Parts
                 + "</DeviceIdentification><Name>generalparams</Name><Connector ModuleType='40' Role='Child'><AllowedPage>AllParametersPage</AllowedPage>"
                 + "<Parameter ParameterId='1' Type='std:UINT'><Name>Timeout</Name><Default>100</Default></Parameter>"
                 + "<Parameter ParameterId='2' Type='std:UINT'><Name>Retries</Name><Default>3</Default></Parameter></Connector></DeviceDescription>");
+            // A module of the Nexto set with the description parameter on its connector.
+            File.WriteAllText(Path.Combine(folder, "nextomoduledesc.xml"), "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>PG 4065</Id><Version>1.0.0.0</Version>"
+                + "</DeviceIdentification><Name>nextomoduledesc</Name><Connector ModuleType='40' Role='Child'>"
+                + "<Parameter ParameterId='2231369732' Type='std:STRING'><Name>Description</Name><Default>'Pump'</Default></Parameter></Connector></DeviceDescription>");
             frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
             project = CorePlatform.CreateProject();
             device = ProfibusDevices.Add(project, project.Plc, 40, "PG 0007", "General");
@@ -71,6 +75,38 @@ namespace Tests.Parts
 
             Assert.Equal("250", Parameter(1).Value);
             Assert.Equal("3", Parameter(2).Value);
+        }
+
+        [Fact]
+        public void TheDiagramEditorsPropertiesCommandShowsAndSavesTheDescriptionOfTheSelectedNextoModule()
+        {
+            Guid module = ProfibusDevices.Add(project, project.Plc, 40065, "PG 4065", "Module");
+            // The module selected, as the diagram editor or the frame's tree selects it.
+            project.SelectedSVNodes = new[] { CorePlatform.ObjectMgr.GetStructuredView(project.Handle, Guid.Empty).GetNode(module) };
+            string shown = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.OfType<Form>().Where(d => d.Modal && d.Visible && d.Text == "Module").ToList())
+                {
+                    var description = (TextBox)dialog.Controls.Find("descriptionTextBox", true).Single();
+                    shown = description.Text;
+                    description.Text = "Pump A";
+                    ((Button)dialog.Controls.Find("okButton", true).Single()).PerformClick();
+                }
+            };
+            timer.Start();
+            try
+            {
+                Evsatro.DiagramEditor.DiagramEditorWrapper.ExecutePropertiesCommandForCurrentSelectedObject();
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+
+            Assert.Equal("Pump", shown);
+            Assert.Equal("'Pump A'", ProfibusDevices.Connector(project, module, 40).HostParameterSet.GetParameter(2231369732).Value);
         }
     }
 }
