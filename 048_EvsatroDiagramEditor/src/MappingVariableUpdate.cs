@@ -3,7 +3,6 @@ namespace Evsatro.DiagramEditor
     using System.Windows.Forms;
 
     using _3S.ElreVia.Core.Components;
-    using _3S.ElreVia.Core.Dialog;
     using _3S.ElreVia.Core.LanguageModel;
 
     using CdsObjectsHelper;
@@ -18,12 +17,8 @@ namespace Evsatro.DiagramEditor
 
     using Utilities;
 
-    using Evsatro.Devices.ModuleBindings.CPU;
-    using Evsatro.Devices.ModuleBindings.NetworkInterfaces.Ethernet;
-    using Evsatro.DiagramEditor.HardwareTreeHelper;
     using Evsatro.DiagramEditor.Verifications;
     using Evsatro.DiagramEditor.Wizard.IoConfiguration;
-    using Evsatro.Forms.DialogForms.IoVariableMapping;
 
     /// <summary>
     /// The mapping variable update.

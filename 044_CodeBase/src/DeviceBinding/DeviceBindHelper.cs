@@ -9,10 +9,16 @@ namespace CodeBase.DeviceBinding
     public static class DeviceBindHelper
     {
         /// <summary>
-        /// Returns the device the object is, or null.
+        /// Returns the device the object is (of an explicit connector object, the device it belongs
+        /// to), or null.
         /// </summary>
         public static IDeviceObject GetDeviceObject(IMetaObject metaObject)
         {
+            if (metaObject?.Object is IExplicitConnector)
+            {
+                return SystemInstances.ObjectMgr.GetObjectToRead(metaObject.ProjectHandle, metaObject.ParentObjectGuid)?.Object as IDeviceObject;
+            }
+
             return metaObject?.Object as IDeviceObject;
         }
     }

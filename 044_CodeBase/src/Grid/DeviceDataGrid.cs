@@ -1505,7 +1505,8 @@ namespace CodeBase.Grid
             // rebuilt.
             this._rowIndexChanged.UnmarkAll(index => index >= dataViewIndex);
 
-            for (int i = dataViewIndex; i < this._deviceDataTable.Rows.Count; i++)
+            // (a grid never loaded has no table: Mono clears its rows when it is disposed)
+            for (int i = dataViewIndex; i < (this._deviceDataTable?.Rows.Count ?? 0); i++)
             {
                 this._rowIndexChanged.Mark(i);
             }
@@ -2033,6 +2034,12 @@ namespace CodeBase.Grid
                     this._rows = newRows;
                 }
             }
+        }
+
+        /// <summary>As above, with an adapter the device adapter factory made.</summary>
+        public void Setup(global::DeviceBinding.IDeviceAdapter deviceAdapter, int projectHandle, Guid objectGuid, bool isReadonly = false, bool allowUserToAddRows = true, bool allowUserToDeleteRows = true)
+        {
+            this.Setup((DeviceAdapter)deviceAdapter, projectHandle, objectGuid, isReadonly, allowUserToAddRows, allowUserToDeleteRows);
         }
     }
 }

@@ -1880,5 +1880,13 @@ namespace Evsatro.Forms.Util
 		}
 		#endregion
 
+		/// <summary>
+		/// The names of the variables the GVL declares (its structures and direct tags), in their order.
+		/// </summary>
+		public IList<string> GetAllVariables()
+		{
+			return _declarationsGvl.Where(parts => parts.Length == VariablePartsLength).Select(parts => parts[0]).ToList();
+		}
+
 	}
 }

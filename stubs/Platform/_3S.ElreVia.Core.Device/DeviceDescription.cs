@@ -14,7 +14,7 @@
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
-//       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
+//       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter; an Identifier="..." names one)
 //       <Component Identifier="hsa" Type="BYTE"><Default>5</Default><Min>0</Min></Component> ... (of a structure;
 //        a component of a structured type holds its own components)
 //     </Parameter>

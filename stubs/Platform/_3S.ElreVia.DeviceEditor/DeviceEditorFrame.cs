@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the device editor's frame over one object of the in-memory object
 // manager; its editor reads and modifies that object (the frame is the editor view of it). It opens a
-// device's editor through the registered device editor factories.
+// device's editor through the registered device editor factories, and an explicit connector object's
+// editor through the registered connector editor factories.
 using System;
 using System.Linq;
 using _3S.ElreVia.Core.Objects;
@@ -21,10 +22,15 @@ namespace _3S.ElreVia.DeviceEditor
 
         public event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
 
-        /// <summary>The device object the frame shows, read or taken for modification.</summary>
+        /// <summary>The device object the frame shows (of an explicit connector object, its device), read or taken for modification.</summary>
         public _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify)
         {
             IMetaObject metaObject = bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead();
+            if (metaObject?.Object is _3S.ElreVia.DeviceObject.IExplicitConnector)
+            {
+                var objects = _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+                metaObject = bToModify ? objects.GetObjectToModify(metaObject.ProjectHandle, metaObject.ParentObjectGuid) : objects.GetObjectToRead(metaObject.ProjectHandle, metaObject.ParentObjectGuid);
+            }
             return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
         }
 
@@ -45,10 +51,10 @@ namespace _3S.ElreVia.DeviceEditor
             return null;
         }
 
-        /// <summary>The device object the editor shows.</summary>
+        /// <summary>The device object the editor shows (none for an explicit connector object).</summary>
         public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
         {
-            return GetAssociatedDeviceObject(bToModify);
+            return (bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead())?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
         }
 
         /// <summary>The pages the editor gave when it last asked the frame to show them again.</summary>
@@ -69,6 +75,10 @@ namespace _3S.ElreVia.DeviceEditor
             var components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
             var frame = new DeviceEditorFrame(nProjectHandle, objectGuid);
             _3S.ElreVia.DeviceObject.IDeviceObject device = frame.GetDeviceObject(false);
+            if (device == null)
+            {
+                return null;
+            }
             IDeviceEditorFactory best = null;
             int bestMatch = 0;
             foreach (Guid typeGuid in components.PlugInCache.GetTypesFast(typeof(IDeviceEditorFactory).FullName))
@@ -109,6 +119,10 @@ namespace _3S.ElreVia.DeviceEditor
         public void Save(bool commit)
         {
             DeviceEditor?.Save(commit);
+            foreach (IConnectorEditor connectorEditor in ConnectorEditors)
+            {
+                connectorEditor.Save(commit);
+            }
             Editor.Save(commit);
         }
 
@@ -120,9 +134,10 @@ namespace _3S.ElreVia.DeviceEditor
         {
             Editor = new ObjectEditor(projectHandle, objectGuid);
             DeviceEditor = OpenDeviceEditor(projectHandle, objectGuid);
+            ConnectorEditors = OpenConnectorEditors();
             Control.Controls.Clear();
             var tabs = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
-            foreach (IEditorPage page in DeviceEditor?.Pages ?? new IEditorPage[0])
+            foreach (IEditorPage page in (DeviceEditor?.Pages ?? new IEditorPage[0]).Concat(ConnectorEditors.SelectMany(editor => editor.Pages ?? new IEditorPage[0])))
             {
                 var tab = new System.Windows.Forms.TabPage(page.PageName);
                 page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -134,6 +149,45 @@ namespace _3S.ElreVia.DeviceEditor
 
         /// <summary>The device's editor the frame shows, opened by SetObject.</summary>
         public IDeviceEditor DeviceEditor { get; private set; }
+
+        /// <summary>The editors of the explicit connector object the frame shows, opened by SetObject (none for other objects).</summary>
+        public IConnectorEditor[] ConnectorEditors { get; private set; } = new IConnectorEditor[0];
+
+        /// <summary>
+        /// For an explicit connector object: the editor of the registered connector editor factory
+        /// that fits the connector of its device best (a match above 0), over this frame and loaded.
+        /// </summary>
+        private IConnectorEditor[] OpenConnectorEditors()
+        {
+            var connector = GetObjectToRead()?.Object as _3S.ElreVia.DeviceObject.IExplicitConnector;
+            _3S.ElreVia.DeviceObject.IDeviceObject device = GetAssociatedDeviceObject(false);
+            if (connector == null || device == null)
+            {
+                return new IConnectorEditor[0];
+            }
+            var components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
+            IConnectorEditorFactory best = null;
+            int bestMatch = 0;
+            foreach (Guid typeGuid in components.PlugInCache.GetTypesFast(typeof(IConnectorEditorFactory).FullName))
+            {
+                var factory = components.CreateInstance<IConnectorEditorFactory>(typeGuid);
+                int match = factory.GetMatch(device, connector);
+                if (match > bestMatch)
+                {
+                    best = factory;
+                    bestMatch = match;
+                }
+            }
+            if (best == null)
+            {
+                return new IConnectorEditor[0];
+            }
+            IConnectorEditor editor = best.Create(device, connector, null);
+            editor.ConnectorEditorFrame = this;
+            editor.ConnectorId = connector.ConnectorId;
+            editor.Reload();
+            return new[] { editor };
+        }
 
         /// <summary>Selects the position in the pages shown that can select.</summary>
         public void Select(long nPosition, int nLength)

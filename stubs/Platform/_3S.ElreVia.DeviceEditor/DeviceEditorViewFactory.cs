@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the device editor's view factory, the default editor view of device
-// objects (the view is the device editor's frame, which shows the pages of the device's editor).
+// objects and their explicit connector objects (the view is the device editor's frame, which shows the pages of the device's editor).
 using System;
 using System.Drawing;
 using _3S.ElreVia.Core.Components;
@@ -20,6 +20,6 @@ namespace _3S.ElreVia.DeviceEditor
 
         public IEditorView Create() => new DeviceEditorFrame(0, Guid.Empty);
 
-        public bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes) => typeof(DeviceObject.IDeviceObject).IsAssignableFrom(objectType);
+        public bool AcceptsObjectType(Type objectType, Type[] embeddedObjectTypes) => typeof(DeviceObject.IDeviceObject).IsAssignableFrom(objectType) || typeof(DeviceObject.IExplicitConnector).IsAssignableFrom(objectType);
     }
 }

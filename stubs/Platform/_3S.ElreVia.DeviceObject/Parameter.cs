@@ -76,7 +76,7 @@ namespace _3S.ElreVia.DeviceObject
                 MaxValue = (string)description.Element("Max"),
                 OfflineAccess = AccessRight.ReadWrite,
                 OnlineAccess = AccessRight.Read,
-                EnumerationValues = description.Elements("Enum").Select(e => (IEnumerationValue)new EnumerationChoice((string)e.Attribute("Value"), e.Value)).ToArray()
+                EnumerationValues = description.Elements("Enum").Select(e => (IEnumerationValue)new EnumerationChoice((string)e.Attribute("Value"), e.Value, (string)e.Attribute("Identifier"))).ToArray()
             };
             parameter.Identifier = "Param" + parameter.Id;
             parameter.VisibleName = (string)description.Element("Name") ?? parameter.Identifier;
@@ -132,17 +132,19 @@ namespace _3S.ElreVia.DeviceObject
 
         private sealed class EnumerationChoice : IEnumerationValue
         {
-            internal EnumerationChoice(string value, string visibleName)
+            internal EnumerationChoice(string value, string visibleName, string identifier = null)
             {
                 Value = value;
                 VisibleName = visibleName;
+                Identifier = identifier ?? value;
             }
 
             public object Value { get; }
 
             public string VisibleName { get; }
 
-            public string Identifier => Convert.ToString(Value);
+            /// <summary>The description's identifier of the value, else its value.</summary>
+            public string Identifier { get; }
 
             public string Description => VisibleName;
         }

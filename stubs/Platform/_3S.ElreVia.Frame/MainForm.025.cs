@@ -64,6 +64,12 @@ namespace _3S.ElreVia.Frame
             var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
             if (device == null)
             {
+                // An explicit connector object opens in the device editor's view, with its connector's editor.
+                if (objectManager.ExistsObject(nProjectHandle, objectGuid) && objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object is IExplicitConnector)
+                {
+                    OpenObject(objectManager.GetMetaObjectStub(nProjectHandle, objectGuid));
+                    return true;
+                }
                 return false;
             }
             string stName = node.Text;

@@ -109,9 +109,11 @@ namespace CodeBaseUI.Loader
             else if (control is ComboBox combo)
             {
                 combo.DropDownStyle = ComboBoxStyle.DropDownList;
-                combo.DisplayMember = nameof(Item.Text);
-                combo.ValueMember = nameof(Item.Value);
-                combo.DataSource = Items(property.PropertyType, description);
+                // a parameter's enumeration shows its own values (the pages read them back as such)
+                bool enumeration = description != null && description.IsEnumerationType;
+                combo.DisplayMember = enumeration ? nameof(_3S.ElreVia.DeviceObject.IEnumerationValue.VisibleName) : nameof(Item.Text);
+                combo.ValueMember = enumeration ? nameof(_3S.ElreVia.DeviceObject.IEnumerationValue.Value) : nameof(Item.Value);
+                combo.DataSource = enumeration ? (object)description.EnumerationValues : Items(property.PropertyType, description);
             }
 
             if (_readOnly)
@@ -142,11 +144,19 @@ namespace CodeBaseUI.Loader
         public void Reload()
         {
             DeviceBinding = LoadBinding();
-            foreach (Entry entry in _entries)
+            IsReloading = true;
+            try
             {
-                Show(entry);
-                _errorProvider?.SetError(entry.Control, string.Empty);
-                ControlReloaded?.Invoke(this, new PropertyEventArgs(entry.Property.Name));
+                foreach (Entry entry in _entries)
+                {
+                    Show(entry);
+                    _errorProvider?.SetError(entry.Control, string.Empty);
+                    ControlReloaded?.Invoke(this, new PropertyEventArgs(entry.Property.Name));
+                }
+            }
+            finally
+            {
+                IsReloading = false;
             }
 
             _isChanged = false;
@@ -197,14 +207,9 @@ namespace CodeBaseUI.Loader
             return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value) ? value : fallback;
         }
 
-        /// <summary>The values of a combo box: the parameter's enumeration, else the property's enum.</summary>
+        /// <summary>The values of a combo box that shows no parameter's enumeration: the property's enum.</summary>
         private static List<Item> Items(Type type, PropertyDescription description)
         {
-            if (description != null && description.IsEnumerationType)
-            {
-                return description.EnumerationValues.Select(value => new Item { Text = value.VisibleName, Value = Convert.ToInt32(value.Value, CultureInfo.InvariantCulture) }).ToList();
-            }
-
             return Enum.GetValues(type).Cast<object>().Select(value => new Item { Text = value.ToString(), Value = Convert.ToInt32(value, CultureInfo.InvariantCulture) }).ToList();
         }
 
@@ -246,7 +251,7 @@ namespace CodeBaseUI.Loader
                         numeric.Value = Math.Min(numeric.Maximum, Math.Max(numeric.Minimum, Convert.ToDecimal(value ?? 0, CultureInfo.InvariantCulture)));
                         break;
                     case ComboBox combo:
-                        combo.SelectedValue = Convert.ToInt32(value ?? 0, CultureInfo.InvariantCulture);
+                        combo.SelectedIndex = IndexOf(combo, Convert.ToInt32(value ?? 0, CultureInfo.InvariantCulture));
                         break;
                     case CheckBox check:
                         check.Checked = Convert.ToBoolean(value ?? false, CultureInfo.InvariantCulture);
@@ -264,7 +269,7 @@ namespace CodeBaseUI.Loader
 
         private void OnControlChanged(Entry entry)
         {
-            if (_isLoading || DeviceBinding == null)
+            if (_isLoading || DeviceBinding == null || IsSuspendValueChangedEvents)
             {
                 return;
             }
@@ -282,7 +287,7 @@ namespace CodeBaseUI.Loader
                         return;
                     }
 
-                    value = type.IsEnum ? Enum.ToObject(type, combo.SelectedValue) : Convert.ChangeType(combo.SelectedValue, type, CultureInfo.InvariantCulture);
+                    value = type.IsEnum ? Enum.ToObject(type, Convert.ToInt32(combo.SelectedValue, CultureInfo.InvariantCulture)) : Convert.ChangeType(combo.SelectedValue, type, CultureInfo.InvariantCulture);
                     break;
                 case CheckBox check:
                     value = check.Checked;
@@ -305,7 +310,7 @@ namespace CodeBaseUI.Loader
             _isChanged = true;
             if (_validationSuspended == 0)
             {
-                foreach (Entry checkedEntry in new[] { entry }.Concat(_entries.Where(other => entry.Dependents.Contains(other.Property.Name))))
+                foreach (Entry checkedEntry in new[] { entry }.Concat(_entries.Where(other => entry.Dependents.Contains(other.Property.Name))).Where(checkedEntry => !_unvalidatedControls.Contains(checkedEntry.Control)))
                 {
                     IDeviceVerifier verifier = _adapter.Verifier(DeviceBinding, checkedEntry.Property.Name);
                     _errorProvider?.SetError(checkedEntry.Control, verifier?.FullMessage ?? string.Empty);
@@ -421,5 +426,35 @@ namespace CodeBaseUI.Loader
 
             Save(false, false);
         }
-    }
+
+        private readonly HashSet<Control> _unvalidatedControls = new HashSet<Control>();
+
+        /// <summary>True while <see cref="Reload"/> shows the values read again (the controls' changes are the loader's own).</summary>
+        public bool IsReloading { get; private set; }
+
+        /// <summary>While true, a control's change is not taken into the binding (nor checked).</summary>
+        public bool IsSuspendValueChangedEvents { get; set; }
+
+        /// <summary>A change of the control is no longer checked by its property's verifiers.</summary>
+        public void SuspendValidation(Control control)
+        {
+            _unvalidatedControls.Add(control);
+        }
+
+        /// <summary>The index of the combo box's item whose value is the number; -1 when none is.</summary>
+        private static int IndexOf(ComboBox combo, int value)
+        {
+            for (int index = 0; index < combo.Items.Count; index++)
+            {
+                object item = combo.Items[index];
+                object itemValue = string.IsNullOrEmpty(combo.ValueMember) ? item : System.ComponentModel.TypeDescriptor.GetProperties(item)[combo.ValueMember]?.GetValue(item) ?? item;
+                if (int.TryParse(Convert.ToString(itemValue, CultureInfo.InvariantCulture), NumberStyles.Integer, CultureInfo.InvariantCulture, out int number) && number == value)
+                {
+                    return index;
+                }
+            }
+
+            return -1;
+        }
+}
 }

@@ -245,6 +245,7 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
 
         public void Save(IConnector connector)
         {
+            _loader.Save();
         }
 
         public bool CanSelectPosition(long position, int length)

@@ -19,7 +19,7 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
             var dobj = deviceObject as IDeviceObject;
 
             // check the module ID
-            if (LazyAdapter.Value.IsValidDevice(dobj.MetaObject) && connector.ModuleType == 60005)
+            if (LazyAdapter.Value.IsValidDevice(CodeObject.Stubber.ToStub(dobj.MetaObject)) && connector.ModuleType == 60005)
                 return 1000;
 
             // A score of -1 means this factory does not handle the connector.

@@ -1,8 +1,5 @@
 using _3S.ElreVia.Core.Objects;
-using DeviceBinding;
-using NextoDevices.Presenter.Bindings;
-using Evsatro.Devices.Extensions;
-using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.NextoXP.Addresses;
+using CodeBase.DeviceBinding;
 using Evsatro.Devices.ModuleBindings.CPUs.IOsConnector.XF.Matches;
 using Evsatro.Devices.ModuleBindings.Enums;
 using Evsatro.Resources;
