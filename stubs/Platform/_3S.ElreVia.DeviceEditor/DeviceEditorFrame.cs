@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the device editor's frame over one object of the in-memory object
 // manager; its editor reads and modifies that object (the frame is the editor view of it). It opens a
-// device's editor through the registered device editor factories, and an explicit connector object's
-// editor through the registered connector editor factories.
+// device's editor through the registered device editor factories, an explicit connector's editors through the
+// connector editor factories.
 using System;
 using System.Linq;
 using _3S.ElreVia.Core.Objects;
@@ -22,16 +22,11 @@ namespace _3S.ElreVia.DeviceEditor
 
         public event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
 
-        /// <summary>The device object the frame shows (of an explicit connector object, its device), read or taken for modification.</summary>
+        /// <summary>The device object the frame shows (or the device of the explicit connector it shows), read or taken for modification.</summary>
         public _3S.ElreVia.DeviceObject.IDeviceObject GetAssociatedDeviceObject(bool bToModify)
         {
             IMetaObject metaObject = bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead();
-            if (metaObject?.Object is _3S.ElreVia.DeviceObject.IExplicitConnector)
-            {
-                var objects = _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-                metaObject = bToModify ? objects.GetObjectToModify(metaObject.ProjectHandle, metaObject.ParentObjectGuid) : objects.GetObjectToRead(metaObject.ProjectHandle, metaObject.ParentObjectGuid);
-            }
-            return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+            return metaObject?.Object as _3S.ElreVia.DeviceObject.IDeviceObject ?? (metaObject?.Object as _3S.ElreVia.DeviceObject.IExplicitConnector)?.GetDeviceObject();
         }
 
         /// <summary>The connector of the device with the id, or null.</summary>
@@ -51,10 +46,10 @@ namespace _3S.ElreVia.DeviceEditor
             return null;
         }
 
-        /// <summary>The device object the editor shows (none for an explicit connector object).</summary>
+        /// <summary>The device object the editor shows.</summary>
         public _3S.ElreVia.DeviceObject.IDeviceObject GetDeviceObject(bool bToModify)
         {
-            return (bToModify ? Editor.GetObjectToModify() : Editor.GetObjectToRead())?.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+            return GetAssociatedDeviceObject(bToModify);
         }
 
         /// <summary>The pages the editor gave when it last asked the frame to show them again.</summary>
@@ -75,10 +70,6 @@ namespace _3S.ElreVia.DeviceEditor
             var components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
             var frame = new DeviceEditorFrame(nProjectHandle, objectGuid);
             _3S.ElreVia.DeviceObject.IDeviceObject device = frame.GetDeviceObject(false);
-            if (device == null)
-            {
-                return null;
-            }
             IDeviceEditorFactory best = null;
             int bestMatch = 0;
             foreach (Guid typeGuid in components.PlugInCache.GetTypesFast(typeof(IDeviceEditorFactory).FullName))
@@ -133,11 +124,22 @@ namespace _3S.ElreVia.DeviceEditor
         public void SetObject(int projectHandle, Guid objectGuid)
         {
             Editor = new ObjectEditor(projectHandle, objectGuid);
-            DeviceEditor = OpenDeviceEditor(projectHandle, objectGuid);
-            ConnectorEditors = OpenConnectorEditors();
+            // An explicit connector shows the pages of its connector's editors, each loaded.
+            if (GetObjectToRead()?.Object is _3S.ElreVia.DeviceObject.IExplicitConnector connector)
+            {
+                ConnectorEditors = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(projectHandle, objectGuid, connector.GetDeviceObject()).Where(e => e.ConnectorId == connector.ConnectorId).ToArray();
+                foreach (IConnectorEditor connectorEditor in ConnectorEditors)
+                {
+                    connectorEditor.Reload();
+                }
+            }
+            else
+            {
+                DeviceEditor = OpenDeviceEditor(projectHandle, objectGuid);
+            }
             Control.Controls.Clear();
             var tabs = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
-            foreach (IEditorPage page in (DeviceEditor?.Pages ?? new IEditorPage[0]).Concat(ConnectorEditors.SelectMany(editor => editor.Pages ?? new IEditorPage[0])))
+            foreach (IEditorPage page in (DeviceEditor?.Pages ?? new IEditorPage[0]).Concat(ConnectorEditors.SelectMany(e => e.Pages)))
             {
                 var tab = new System.Windows.Forms.TabPage(page.PageName);
                 page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -150,44 +152,8 @@ namespace _3S.ElreVia.DeviceEditor
         /// <summary>The device's editor the frame shows, opened by SetObject.</summary>
         public IDeviceEditor DeviceEditor { get; private set; }
 
-        /// <summary>The editors of the explicit connector object the frame shows, opened by SetObject (none for other objects).</summary>
+        /// <summary>The editors of the explicit connector the frame shows, opened by SetObject.</summary>
         public IConnectorEditor[] ConnectorEditors { get; private set; } = new IConnectorEditor[0];
-
-        /// <summary>
-        /// For an explicit connector object: the editor of the registered connector editor factory
-        /// that fits the connector of its device best (a match above 0), over this frame and loaded.
-        /// </summary>
-        private IConnectorEditor[] OpenConnectorEditors()
-        {
-            var connector = GetObjectToRead()?.Object as _3S.ElreVia.DeviceObject.IExplicitConnector;
-            _3S.ElreVia.DeviceObject.IDeviceObject device = GetAssociatedDeviceObject(false);
-            if (connector == null || device == null)
-            {
-                return new IConnectorEditor[0];
-            }
-            var components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
-            IConnectorEditorFactory best = null;
-            int bestMatch = 0;
-            foreach (Guid typeGuid in components.PlugInCache.GetTypesFast(typeof(IConnectorEditorFactory).FullName))
-            {
-                var factory = components.CreateInstance<IConnectorEditorFactory>(typeGuid);
-                int match = factory.GetMatch(device, connector);
-                if (match > bestMatch)
-                {
-                    best = factory;
-                    bestMatch = match;
-                }
-            }
-            if (best == null)
-            {
-                return new IConnectorEditor[0];
-            }
-            IConnectorEditor editor = best.Create(device, connector, null);
-            editor.ConnectorEditorFrame = this;
-            editor.ConnectorId = connector.ConnectorId;
-            editor.Reload();
-            return new[] { editor };
-        }
 
         /// <summary>Selects the position in the pages shown that can select.</summary>
         public void Select(long nPosition, int nLength)

@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the device editor's view factory, the default editor view of device
-// objects and their explicit connector objects (the view is the device editor's frame, which shows the pages of the device's editor).
+// objects and of their explicit connectors (the view is the device editor's frame, which shows the pages of the
+// device's editor, or of the connector's editors).
 using System;
 using System.Drawing;
 using _3S.ElreVia.Core.Components;
