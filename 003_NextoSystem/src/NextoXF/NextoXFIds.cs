@@ -19,11 +19,15 @@ namespace NextoXF {
       public static string CpuDeviceId => CpuDeviceIdOf(nameof(XF325W));
     }
 
-    private static string CpuDeviceIdOf(string name) {
-      return NextoSetDefinition.Collect(NextoSystem.AP.Deps.VickieSetDefinitionInitializers)
+    /// <summary>The controller/CPU pairs of the XF set's definitions, read once.</summary>
+    private static readonly System.Lazy<TargetCpuPair[]> Pairs = new System.Lazy<TargetCpuPair[]>(() =>
+      NextoSetDefinition.Collect(NextoSystem.AP.Deps.VickieSetDefinitionInitializers)
         .Where(definition => definition.Tag is INextoXFTag)
         .SelectMany(definition => definition.TargetCpuPairs)
-        .FirstOrDefault(pair => pair.Name == name)?.DeviceId;
+        .ToArray());
+
+    private static string CpuDeviceIdOf(string name) {
+      return Pairs.Value.FirstOrDefault(pair => pair.Name == name)?.DeviceId;
     }
   }
 }

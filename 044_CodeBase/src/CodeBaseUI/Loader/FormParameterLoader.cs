@@ -113,7 +113,7 @@ namespace CodeBaseUI.Loader
                 bool enumeration = description != null && description.IsEnumerationType;
                 combo.DisplayMember = enumeration ? nameof(_3S.ElreVia.DeviceObject.IEnumerationValue.VisibleName) : nameof(Item.Text);
                 combo.ValueMember = enumeration ? nameof(_3S.ElreVia.DeviceObject.IEnumerationValue.Value) : nameof(Item.Value);
-                combo.DataSource = enumeration ? (object)description.EnumerationValues : Items(property.PropertyType, description);
+                combo.DataSource = enumeration ? (object)description.EnumerationValues : Items(property.PropertyType);
             }
 
             if (_readOnly)
@@ -208,7 +208,7 @@ namespace CodeBaseUI.Loader
         }
 
         /// <summary>The values of a combo box that shows no parameter's enumeration: the property's enum.</summary>
-        private static List<Item> Items(Type type, PropertyDescription description)
+        private static List<Item> Items(Type type)
         {
             return Enum.GetValues(type).Cast<object>().Select(value => new Item { Text = value.ToString(), Value = Convert.ToInt32(value, CultureInfo.InvariantCulture) }).ToList();
         }
