@@ -29,7 +29,7 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>
         /// Read from the folder on every call, so a description installed meanwhile is found. The repository holds one
-        /// description of an identification (type, id, version and a module's id): of two files naming the same, the last written.
+        /// description of an identification (type, id, version, module id): of two files naming the same, the last written.
         /// </summary>
         public IDeviceDescription[] GetAllDevices()
         {
