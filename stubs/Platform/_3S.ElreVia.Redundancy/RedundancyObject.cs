@@ -35,6 +35,9 @@ namespace _3S.ElreVia.Redundancy
 
         public Guid[] GetGlobalGVLs() => Programs(typeof(IGVLObject), false);
 
+        /// <summary>The programs and global variable lists under redundancy, in the application's order.</summary>
+        public Guid[] OrderedRegisteredAreas => Programs(typeof(IObject), false).Where(guid => GetGlobalPrograms().Contains(guid) || GetGlobalGVLs().Contains(guid)).ToArray();
+
         public void RegisterDefaultRedundantArea(string start, long size)
         {
             DefaultRedundantAreas.Add(new RedundantArea(DefaultRedundantAreas.Count, start, size));
