@@ -73,6 +73,34 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void CleanAllDiscardsTheBuildMessagesAndNeverFails()
+        {
+            var project = CorePlatform.CreateProject();
+            // a language model of the application with an error pragma: its build reports the error
+            var models = ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).LanguageModels;
+            Guid pou = Guid.NewGuid();
+            models[pou] = "<language-model application-id=\"" + project.ActiveApplication + "\"><pou id=\"" + pou + "\"><body>{error 'broken'}</body></pou></language-model>";
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            var category = _3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<_3S.ElreVia.Core.Messages.CompileMessageCategory>().First();
+            try
+            {
+                Commands.ExecuteCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid, new string[0]);
+                Assert.Contains(storage.GetMessages(category), m => m.Text == "broken");
+
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.CleanAllCommandGuid, new string[0]);
+                Assert.Empty(storage.GetMessages(category));
+            }
+            finally
+            {
+                models.Remove(pou);
+            }
+
+            // with no project open the host's clean all fails; the product's takes that failure
+            ((ProjectManager)_engine.Projects).Close(project);
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.CleanAllCommandGuid, new string[0]);
+        }
+
+        [Fact]
         public void ReplaceDeviceIsEnabledOnlyForTheDeviceTypesThatMayBeReplaced()
         {
             var project = CorePlatform.CreateProject();
