@@ -47,5 +47,25 @@ namespace NetExtensions
             foreach (var item in items)
                 collection.Add(item);
         }
+
+        /// <summary>The items in consecutive arrays of the size, the last one holding what is left.</summary>
+        public static IEnumerable<T[]> Chunk<T>(this IEnumerable<T> items, int size)
+        {
+            var chunk = new List<T>(size);
+            foreach (T item in items)
+            {
+                chunk.Add(item);
+                if (chunk.Count == size)
+                {
+                    yield return chunk.ToArray();
+                    chunk.Clear();
+                }
+            }
+
+            if (chunk.Count > 0)
+            {
+                yield return chunk.ToArray();
+            }
+        }
     }
 }

@@ -11,6 +11,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         IExpression WatchExpression { get; }
 
         string Expression { get; }
+
+        /// <summary>Where the variable lies on the device; null when the reference names no variable of the compiled application.</summary>
+        IAddressInfo AddressInfo { get; }
     }
 
     /// <summary>A reference that also names the signature (POU or variable list) its variable is declared in.</summary>
@@ -27,6 +30,9 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>The compiled signature with this id.</summary>
         ISignature GetSignatureById(int nSignatureId);
+
+        /// <summary>The compiled signature of the POU or variable list of the name; null when there is none.</summary>
+        ISignature GetSignature(string stName);
     }
 
     /// <summary>The code generator of a compiled application.</summary>

@@ -61,6 +61,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             {
                 storage.AddMessage(category, message);
             }
+            _compileContexts[applicationGuid] = new CompileContext(applicationGuid, ApplicationModels(applicationGuid));
             _compiledIds[applicationGuid] = (IdOf(ApplicationModels(applicationGuid)), IdOf(ApplicationModels(applicationGuid).SelectMany(lm => lm.Descendants("var"))));
             AfterCompile?.Invoke(this, e);
         }
@@ -138,10 +139,13 @@ namespace _3S.ElreVia.Core.LanguageModel
             LanguageModels.Remove(objectGuid);
         }
 
-        /// <summary>No code is built, so no application has a compile context.</summary>
+        private readonly Dictionary<Guid, CompileContext> _compileContexts = new Dictionary<Guid, CompileContext>();
+
+        /// <summary>The context the application's last build left; null before its first build.</summary>
         public ICompileContext GetCompileContext(Guid applicationGuid)
         {
-            return null;
+            _compileContexts.TryGetValue(applicationGuid, out CompileContext context);
+            return context;
         }
 
         /// <summary>No code is built, so no signature has a scope.</summary>
@@ -465,7 +469,15 @@ namespace _3S.ElreVia.Core.LanguageModel
         /// <summary>A reference to the expression in the application; the device stand-in resolves it.</summary>
         public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
         {
-            return new VarRef(applicationGuid, stExpression);
+            var varRef = new VarRef(applicationGuid, stExpression);
+            // A variable of the application as last built has its type, its signature and a place on the device.
+            if (_compileContexts.TryGetValue(applicationGuid, out CompileContext context) && context.TryResolve(stExpression, out ISignature signature, out IVariable variable))
+            {
+                varRef.Type = variable.OriginalType;
+                varRef.SignatureId = context.IdOf(signature);
+                varRef.AddressInfo = varRef;
+            }
+            return varRef;
         }
 
         /// <summary>No code is compiled here, so no instance path holds variables.</summary>
@@ -474,7 +486,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             return new IVarRef[0];
         }
 
-        private sealed class VarRef : IVarRef, IExpression
+        private sealed class VarRef : IVarRef2, IExpression, IAddressInfo
         {
             private readonly string _expression;
 
@@ -490,8 +502,13 @@ namespace _3S.ElreVia.Core.LanguageModel
 
             public string Expression => _expression;
 
-            /// <summary>No code is compiled here, so the expression has no compiled type.</summary>
-            public ICompiledType Type => null;
+            /// <summary>The variable's type in the application as last built; null when it names none.</summary>
+            public ICompiledType Type { get; set; }
+
+            /// <summary>The signature the variable is declared in; -1 when it names none.</summary>
+            public int SignatureId { get; set; } = -1;
+
+            public IAddressInfo AddressInfo { get; set; }
 
             public override string ToString() => _expression;
         }

@@ -61,6 +61,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         T_TOD,
         T_LDATE,
         T_LDT,
-        T_LTOD
+        T_LTOD,
+        T_BOOL = Bool,
+        T_BIT = Bit,
+        T_REAL = Real,
+        T_LREAL = LReal
     }
 }

@@ -41,5 +41,10 @@ namespace _3S.ElreVia.Core.Online
 
         /// <summary>The watches of the application with a value prepared for the next write.</summary>
         IOnlineVarRef[] PreparedVarRefs { get; }
+
+        void WriteVariables(IOnlineVarRef[] varRefs);
+
+        /// <summary>Forces each variable to its prepared value.</summary>
+        void ForceVariables(IOnlineVarRef[] varRefs);
     }
 }

@@ -25,6 +25,9 @@ namespace _3S.ElreVia.Core.Online
         void SuspendMonitoring();
 
         event OnlineVarRefEventHandler Changed;
+
+        /// <summary>Whether the device holds the variable forced to a value.</summary>
+        bool Forced { get; }
     }
 
     public interface IOnlineVarRef2 : IOnlineVarRef

@@ -141,6 +141,20 @@ namespace _3S.ElreVia.Core.Online
             DataId = dataId;
         }
 
+        private readonly HashSet<string> _forced = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>Each variable takes its prepared value and stays forced to it; its watches are told.</summary>
+        public void ForceVariables(IOnlineVarRef[] varRefs)
+        {
+            foreach (OnlineVarRef varRef in varRefs)
+            {
+                _forced.Add(varRef.ExpressionText);
+                SetValue(varRef.ExpressionText, varRef.PreparedValue);
+            }
+        }
+
+        internal bool IsForced(string expression) => expression != null && _forced.Contains(expression);
+
         public IOnlineVarRef[] PreparedVarRefs => OnlineVarRef.Prepared.Where(watch => watch.Application == this).ToArray();
 
         private sealed class ApplicationInfo : IOnlineApplicationInfo

@@ -43,5 +43,8 @@ namespace _3S.ElreVia.Core
 
         /// <summary>A prompt with a button that calls the handler to show details.</summary>
         PromptResult PromptWithDetails(string stMessage, PromptChoice choice, PromptResult defaultResult, EventHandler detailsClickHandler, EventArgs detailsClickArgs);
+
+        /// <summary>An information with a button that calls the handler to show details.</summary>
+        void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs);
     }
 }

@@ -71,6 +71,12 @@ namespace _3S.ElreVia.Core
             return Prompt(stMessage, choice, defaultResult);
         }
 
+        /// <summary>The message box has no details button; the information is shown as it is.</summary>
+        public void InformationWithDetails(string stMessage, EventHandler detailsClickHandler, EventArgs detailsClickArgs)
+        {
+            Information(stMessage);
+        }
+
         private static DialogResult Show(string text, MessageBoxButtons buttons, MessageBoxIcon icon)
         {
             return MessageBox.Show(text, Application.ProductName, buttons, icon);

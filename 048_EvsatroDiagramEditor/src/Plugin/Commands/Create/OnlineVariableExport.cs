@@ -5,14 +5,10 @@ namespace Evsatro.DiagramEditor.Plugin.Commands.Create {
     using _3S.ElreVia;
     using _3S.ElreVia.Core;
     using _3S.ElreVia.Core.Commands;
-    using _3S.ElreVia.Core.Config;
-    using _3S.ElreVia.Core.Controls;
     using CodeBase.Guids;
-    using CodesysComponents;
     using Resources;
-    using Evsatro.DiagramEditor.Plugin.OnlineCommands;
     using Evsatro.Forms;
-    using Evsatro.Forms.ExportOnlineVariable;
+    using Evsatro.DiagramEditor.ExportImportOnlineVariables.Forms;
     using Evsatro.Utilities;
 
     [_3S.ElreVia.Core.Components.TypeGuidAttribute("{1511eb2b-22ab-4f34-9c83-92c2199335d6}")]
