@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
 using System.Windows.Forms;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace CodeBase
 {
@@ -81,6 +83,42 @@ namespace CodeBase
             {
                 frame.CloseView(view);
             }
+        }
+
+        /// <summary>The name of a variable without its indexes ("Dev[2]" gives "Dev").</summary>
+        public static string GetVariableNameWithoutIndexes(string variableName)
+        {
+            return Regex.Replace(variableName, @"\[[^\]]*\]", string.Empty).Trim();
+        }
+
+        /// <summary>
+        /// Whether the variable of the primary project's POU or variable list (the signature) is of
+        /// a data type of a library, that is a type named with its library's namespace, such as
+        /// LibDataTypes.QUALITY (of an array, its elements' type); <paramref name="dataTypeName"/>
+        /// gives the type's name without the namespace (empty when the variable is not found). The
+        /// element is one of that type's members, which the library declares, not the project.
+        /// </summary>
+        public static bool IsLibDataTypeVariable(string signatureName, string variableName, string elementName, out string dataTypeName)
+        {
+            dataTypeName = string.Empty;
+            var objectMgr = _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<_3S.ElreVia.Core.Objects.IObjectManager7>();
+            int projectHandle = AP.Deps.Engine.Projects.PrimaryProject.Handle;
+            var declarations = objectMgr.GetAllObjects(projectHandle, signatureName)
+                .Select(guid => objectMgr.GetObjectToRead(projectHandle, guid).Object)
+                .Select(o => (o as _3S.ElreVia.GVLObject.IGVLObject)?.Interface ?? (o as _3S.ElreVia.POUObject.IPOUObject)?.Interface)
+                .Where(declaration => declaration != null);
+            foreach (var declaration in declarations)
+            {
+                Match match = Regex.Match(declaration.GetDeclarationSnippet() ?? string.Empty,
+                    @"(?im)^\s*" + Regex.Escape(variableName) + @"\s*(?:AT\s+%\S+\s*)?:\s*(?:ARRAY\s*\[[^\]]*\]\s*OF\s+)?(?<type>[A-Za-z_][\w.]*)");
+                if (match.Success)
+                {
+                    string type = match.Groups["type"].Value;
+                    dataTypeName = type.Substring(type.LastIndexOf('.') + 1);
+                    return type.Contains(".");
+                }
+            }
+            return false;
         }
     }
 }

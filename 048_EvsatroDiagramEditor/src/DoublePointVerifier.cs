@@ -14,6 +14,7 @@ using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor {
     [TypeGuid("{9e1d7877-c12b-4e8b-895f-774efa863d87}")]

@@ -7,16 +7,25 @@ using _3S.ElreVia.VarDeclObject;
 
 namespace CodeBase.Gvl
 {
-    /// <summary>Creates global variable lists and writes their declaration text.</summary>
-    public static class GvlHelper
+    /// <summary>
+    /// Creates global variable lists and writes their declaration text; an instance rewrites the
+    /// declarations of one list in a transaction.
+    /// </summary>
+    public class GvlHelper
     {
         /// <summary>Adds a new, empty GVL of the registered GVL object class below the parent object.</summary>
         public static IGVLObject CreateGvl(int projectHandle, Guid parentGuid, string name)
         {
+            return CreateGvl(projectHandle, parentGuid, Guid.NewGuid(), name);
+        }
+
+        /// <summary>The same with the given object guid.</summary>
+        public static IGVLObject CreateGvl(int projectHandle, Guid parentGuid, Guid objectGuid, string name)
+        {
             Guid gvlType = ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IGVLObject).FullName).First();
             var gvl = ComponentManager.Singleton.InstanceFactory.CreateInstance<IGVLObject>(gvlType);
             var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            Guid gvlGuid = objectMgr.AddObject(projectHandle, parentGuid, Guid.NewGuid(), gvl, name, -1);
+            Guid gvlGuid = objectMgr.AddObject(projectHandle, parentGuid, objectGuid, gvl, name, -1);
             return (IGVLObject)objectMgr.GetObjectToRead(projectHandle, gvlGuid).Object;
         }
 
@@ -93,5 +102,53 @@ namespace CodeBase.Gvl
             objectMgr.AddObject(parentNode.ProjectHandle, parentNode.ObjectGuid, objectGuid, gvl, name, -1);
             return objectMgr.GetProjectStructure(parentNode.ProjectHandle).FindNode(objectGuid, true);
         }
+
+        private int _projectHandle;
+        private Guid _gvlGuid;
+        private string _content;
+
+        /// <summary>Starts rewriting the declarations of the list; <see cref="CloseTransaction"/> writes them.</summary>
+        public void OpenTransaction(int projectHandle, Guid gvlGuid)
+        {
+            var objectMgr = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
+            _projectHandle = projectHandle;
+            _gvlGuid = gvlGuid;
+            _content = ((ITextVarDeclObject)objectMgr.GetObjectToRead(projectHandle, gvlGuid).Object).TextDocument.Text;
+        }
+
+        /// <summary>Drops every declaration of the list.</summary>
+        public void ClearGvl()
+        {
+            _content = "VAR_GLOBAL\nEND_VAR\n";
+        }
+
+        /// <summary>Declares an array of the type with the dimensions; gives the name declared.</summary>
+        public string CreateArray(string name, string type, params ArrayDimensionPair[] dimensions)
+        {
+            string declaration = "\t" + name + " : ARRAY[" + string.Join(", ", dimensions.Select(d => d.LowerBound + ".." + d.UpperBound)) + "] OF " + type + ";\n";
+            int end = string.IsNullOrEmpty(_content) ? -1 : _content.LastIndexOf("END_VAR", StringComparison.OrdinalIgnoreCase);
+            _content = end < 0 ? "VAR_GLOBAL\n" + declaration + "END_VAR\n" : _content.Insert(end, declaration);
+            return name;
+        }
+
+        /// <summary>Writes the declarations into the list (when they changed).</summary>
+        public void CloseTransaction()
+        {
+            UpdateGvlContent(_projectHandle, _gvlGuid, _content);
+        }
+    }
+
+    /// <summary>The lower and upper bound of one dimension of an array.</summary>
+    public class ArrayDimensionPair
+    {
+        public ArrayDimensionPair(int lowerBound, int upperBound)
+        {
+            LowerBound = lowerBound;
+            UpperBound = upperBound;
+        }
+
+        public int LowerBound { get; }
+
+        public int UpperBound { get; }
     }
 }

@@ -284,7 +284,7 @@ namespace CodeBase.Mappings
         /// Points a data-location parameter at the expression (an empty one clears it); with save,
         /// the editor is saved.
         /// </summary>
-        public void SetValue(global::DeviceBinding.IDeviceEditorWrapper wrapper, global::DeviceBinding.ParameterReference reference, object value, bool save)
+        public void SetValue(global::DeviceBinding.IDeviceEditorWrapper wrapper, global::DeviceBinding.ParameterReference reference, object value, bool save = false)
         {
             string expression = value as string;
             wrapper.SetDataElementValue(string.IsNullOrEmpty(expression) ? string.Empty : "ADR(" + expression + ")", ToAddress(reference));

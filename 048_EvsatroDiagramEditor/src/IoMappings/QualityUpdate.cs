@@ -5,23 +5,20 @@ using System.Linq;
 using CodeBase.Extensions;
 using CodeBase.Gvl;
 using CodeBase.Helper;
-using CodeObject.Helper;
-using Commands;
 using Crash;
 using DeviceBinding;
 using DeviceBinding.Mappings;
-using Hardware;
 using Protocols.PreventModification;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
 using Evsatro.DiagramEditor.SystemExtentions;
-using Evsatro.Utilities.Extensions;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.GVLObject;
+using MappingVariableAccessProviderAttribute = CodeBase.Mappings.MappingVariableAccessProviderAttribute;
 
 namespace Evsatro.DiagramEditor.IoMappings
 {
