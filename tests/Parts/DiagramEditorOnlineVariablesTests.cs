@@ -167,10 +167,10 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void ALineWhoseTypeIsNotTheVariablesIsNotImportedAndReported()
+        public void ALineOfAnotherTypeOrOfNoVariableIsNotImportedAndReported()
         {
             var application = LoggedInProject();
-            WriteFile("#WrittenValues\nGVL.a := TRUE {TYPE = " + TypeClass.Bool + "}\nGVL.on := True {TYPE = " + TypeClass.Bool + "}\n#ForcedValues\n");
+            WriteFile("#WrittenValues\nGVL.a := TRUE {TYPE = " + TypeClass.Bool + "}\nGVL.gone := 1 {TYPE = " + TypeClass.Int + "}\nGVL.on := True {TYPE = " + TypeClass.Bool + "}\n#ForcedValues\n");
 
             Commands.ExecuteCommand(ImportCommand, new string[0]);
 

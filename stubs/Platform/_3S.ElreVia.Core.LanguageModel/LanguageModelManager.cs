@@ -470,12 +470,20 @@ namespace _3S.ElreVia.Core.LanguageModel
         public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
         {
             var varRef = new VarRef(applicationGuid, stExpression);
-            // A variable of the application as last built has its type, its signature and a place on the device.
-            if (_compileContexts.TryGetValue(applicationGuid, out CompileContext context) && context.TryResolve(stExpression, out ISignature signature, out IVariable variable))
+            if (_compileContexts.TryGetValue(applicationGuid, out CompileContext context))
             {
-                varRef.Type = variable.OriginalType;
-                varRef.SignatureId = context.IdOf(signature);
-                varRef.AddressInfo = varRef;
+                // A variable of the application as last built has its type, its signature and a place on the device.
+                if (context.TryResolve(stExpression, out ISignature signature, out IVariable variable))
+                {
+                    varRef.Type = variable.OriginalType;
+                    varRef.SignatureId = context.IdOf(signature);
+                    varRef.AddressInfo = varRef;
+                }
+                // A name the built signature does not declare names no variable.
+                else if (signature != null)
+                {
+                    varRef.NamesNoVariable = true;
+                }
             }
             return varRef;
         }
@@ -498,7 +506,9 @@ namespace _3S.ElreVia.Core.LanguageModel
 
             public Guid ApplicationGuid { get; }
 
-            public IExpression WatchExpression => this;
+            public IExpression WatchExpression => NamesNoVariable ? null : this;
+
+            internal bool NamesNoVariable { get; set; }
 
             public string Expression => _expression;
 
