@@ -110,15 +110,46 @@ namespace Tests.Parts
             Assert.Equal(new[] { "192.168.15.1", "1502" }, grid.Rows[0].Cells.Cast<DataGridViewCell>().Skip(2).Take(2).Select(c => c.Value?.ToString()));
         }
 
-        private void OnDialogs(Action<Form> fill, string okButton = "btnOk")
+        [Fact]
+        public void ARequestAddedToAClientsDeviceThroughTheRequestDialogIsSavedAndShownInTheDeviceGrid()
         {
+            var (project, client) = AddClient();
+            Guid device = ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            var clientDevice = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, client).Object;
+            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, client, clientDevice).OfType<ModbusConnectorEditor>().Single();
+            editor.Reload();
+            var page = editor.Pages.Single().Control;
+
+            OnDialogs(form =>
+            {
+                if (form is AddMappingForm add)
+                    Find<ListBox>(add).SelectedIndex = Find<ListBox>(add).Items.Cast<System.Collections.Generic.KeyValuePair<string, string>>().ToList().FindIndex(i => i.Value == "Holding Register");
+                else if (form is EditRequestForm request)
+                    request.ReadRequestData.DataStartAddress.Value = 200;
+            }, "btnOk", "okButton");
+            // The device's row chosen shows its requests.
+            Find<DataGridView>(page.Controls.Find("mappingGrid", true).Single()).Rows[0].Selected = true;
+            Click(page.Controls.Find("deviceMappingGrid", true).Single(), "addButton");
+
+            var mapping = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, device).SubObjectGuids.Single()).Object;
+            Assert.Equal("200", mapping.Connectors[0].HostParameterSet.GetParameter(3).Value);
+            var grid = Find<DataGridView>(page.Controls.Find("deviceMappingGrid", true).Single());
+            Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => "200".Equals(c.Value?.ToString())));
+        }
+
+        private void OnDialogs(Action<Form> fill, params string[] okButtons)
+        {
+            okButtons = okButtons.Length == 0 ? new[] { "btnOk" } : okButtons;
             _dialogs = (s, e) =>
             {
-                foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal && f.Visible && f.Tag == null && f.Controls.Find(okButton, true).Any()).ToList())
+                foreach (var form in Application.OpenForms.OfType<Form>().Where(f => f.Modal && f.Visible && f.Tag == null).ToList())
                 {
+                    Button ok = okButtons.SelectMany(name => form.Controls.Find(name, true)).OfType<Button>().FirstOrDefault();
+                    if (ok == null)
+                        continue;
                     form.Tag = this;
                     fill(form);
-                    ((Button)form.Controls.Find(okButton, true).Single()).PerformClick();
+                    ok.PerformClick();
                 }
             };
             Application.Idle += _dialogs;
@@ -163,6 +194,15 @@ namespace Tests.Parts
                 + "<Parameter ParameterId='3' Type='std:STRING'><Name>IpAddress</Name><Default>[192, 168, 15, 1]</Default></Parameter>"
                 + Param(4, "UINT", "502", "1", "65535") + Param(5, "UINT", "1", "1", "8") + Param(8, "UINT", "32", "0", "32") + Param(10, "UINT", "0", "0", "65535")
                 + "</Connector>", "MODBUS Device", "1026 F002", 43112);
+            // A holding register request: index, function (read, write, read/write), read and write data
+            // (start, size, IEC address: area, address, bit), period, status address and slave address.
+            string iec = "<Component Identifier='area' Type='std:BYTE'><Default>2</Default></Component><Component Identifier='address' Type='std:UDINT'><Default>0</Default></Component>"
+                + "<Component Identifier='bit' Type='std:BYTE'><Default>0</Default></Component>";
+            Write(folder, "mbclient_holding", "1", "<Connector ModuleType='43112' Role='Child'>" + Param(1, "UINT", "0", "0", "64")
+                + "<Parameter ParameterId='2' Type='std:DINT'><Name>Function</Name><Default>3</Default><Enum Value='3'>Read</Enum><Enum Value='16'>Write</Enum><Enum Value='23'>ReadWrite</Enum></Parameter>"
+                + Param(3, "UINT", "0", "0", "65535") + Param(4, "UINT", "1", "1", "125") + "<Parameter ParameterId='5' Type='Iec'><Name>ReadIec</Name>" + iec + "</Parameter>"
+                + Param(6, "UINT", "0", "0", "65535") + Param(7, "UINT", "1", "1", "123") + "<Parameter ParameterId='8' Type='Iec'><Name>WriteIec</Name>" + iec.Replace("<Default>2</Default>", "<Default>3</Default>") + "</Parameter>"
+                + Param(9, "UINT", "100", "10", "3600000") + Param(10, "UINT", "0", "0", "65535") + Param(11, "UINT", "1", "0", "255") + "</Connector>", "Holding Register", "1026 F002", 43112);
             // A request of a device: index, function, read and write data (start, size, IEC), period, status address and slave address.
             Write(folder, "mbclient_coil", "0", "<Connector ModuleType='43112' Role='Child'>"
                 + string.Concat(Enumerable.Range(1, 11).Select(id => Param(id, "UINT", "1", "0", "65535"))) + "</Connector>", "Coil", "1026 F002", 43112);

@@ -52,7 +52,11 @@ namespace _3S.ElreVia.DeviceObject
             int projectHandle = int.Parse(arguments[0], CultureInfo.InvariantCulture);
             Guid parentGuid = new Guid(arguments[1]);
             int index = int.Parse(arguments[2], CultureInfo.InvariantCulture);
-            var identification = new DeviceIdentification { Type = int.Parse(arguments[3], CultureInfo.InvariantCulture), Id = arguments[4], Version = arguments[5] };
+            // A module (with its module id) is made from its own description, else its device's.
+            var identification = arguments.Length == 8 ? new ModuleIdentification { ModuleId = arguments[6] } : new DeviceIdentification();
+            identification.Type = int.Parse(arguments[3], CultureInfo.InvariantCulture);
+            identification.Id = arguments[4];
+            identification.Version = arguments[5];
             string name = arguments[arguments.Length - 1];
 
             var repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
@@ -62,7 +66,7 @@ namespace _3S.ElreVia.DeviceObject
             var objectManager = (ObjectManager)ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
             DeviceObject device = DeviceObject.FromDescription(description);
             if (arguments.Length == 8)
-                device.DeviceIdentification = new ModuleIdentification { Type = identification.Type, Id = identification.Id, Version = identification.Version, ModuleId = arguments[6] };
+                device.DeviceIdentification = identification;
             Guid deviceGuid = Guid.NewGuid();
             if (parentGuid != Guid.Empty)
             {
