@@ -11,9 +11,9 @@ using Xunit;
 namespace Tests.Parts
 {
     /// <summary>
-    /// 048's Modbus connector editor, opened by the frame's device editor for a Modbus TCP server below
-    /// a controller (made by the device-add command from descriptions in the program folder); its
-    /// mappings are added through the page's grid and the mapping dialog.
+    /// 048's Modbus connector editor, opened by the frame's device editor for a Modbus TCP server or client
+    /// below a controller (made by the device-add command from descriptions in the program folder); its
+    /// mappings, devices and requests are added through the page's grids and their dialogs.
     /// </summary>
     public class DiagramEditorModbusPagesTests : IDisposable
     {
@@ -171,12 +171,7 @@ namespace Tests.Parts
             Write(folder, "mbserver_coil", "0", "<Connector ModuleType='43111' Role='Child'>" + mapping + "</Connector>", "Coil");
             Write(folder, "mbserver_holding", "1", "<Connector ModuleType='43111' Role='Child'>" + mapping + "</Connector>", "Holding Register");
 
-            var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.TargetIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo() };
-            var project = CorePlatform.CreateProject(plc);
-            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
-            string diagram = "<DiagramEditor><Devices><Device xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:type='TargetDevice' Id='" + project.Plc + "' /></Devices><Positions /></DiagramEditor>";
-            CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, "veltebex.config." + project.Plc, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(diagram)));
+            var project = CreateProject();
             return (project, ProfibusDevices.Add(project, project.Plc, 43111, "1026 F001", "MODBUS_Server"));
         }
 
@@ -207,13 +202,20 @@ namespace Tests.Parts
             Write(folder, "mbclient_coil", "0", "<Connector ModuleType='43112' Role='Child'>"
                 + string.Concat(Enumerable.Range(1, 11).Select(id => Param(id, "UINT", "1", "0", "65535"))) + "</Connector>", "Coil", "1026 F002", 43112);
 
+            var project = CreateProject();
+            return (project, ProfibusDevices.Add(project, project.Plc, 43112, "1026 F002", "MODBUS_Client"));
+        }
+
+        /// <summary>A project whose controller is a Nexto target, in the diagram editor's configuration as the project keeps it.</summary>
+        private static TestProject CreateProject()
+        {
             var plc = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.TargetIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo() };
             var project = CorePlatform.CreateProject(plc);
             var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
             string diagram = "<DiagramEditor><Devices><Device xmlns:xsi='http://www.w3.org/2001/XMLSchema-instance' xsi:type='TargetDevice' Id='" + project.Plc + "' /></Devices><Positions /></DiagramEditor>";
             CorePlatform.ObjectMgr.PutAuxiliaryFileEntry(project.Handle, "veltebex.config." + project.Plc, new MemoryStream(System.Text.Encoding.UTF8.GetBytes(diagram)));
-            return (project, ProfibusDevices.Add(project, project.Plc, 43112, "1026 F002", "MODBUS_Client"));
+            return project;
         }
 
         private static string Param(long id, string type, string value, string min, string max) =>
