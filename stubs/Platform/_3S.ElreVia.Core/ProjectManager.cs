@@ -84,6 +84,9 @@ namespace _3S.ElreVia.Core
                 throw new System.IO.FileNotFoundException("No project was stored at " + path + ".", path);
             }
             _closed.Remove(project);
+            // its objects are loaded again
+            if (Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.IObjectManager objectManager) && objectManager is Objects.ObjectManager loader)
+                loader.ReportObjectsLoaded(project.Handle);
             Add(project, true);
             return project;
         }
