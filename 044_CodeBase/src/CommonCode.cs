@@ -120,5 +120,11 @@ namespace CodeBase
             }
             return false;
         }
+
+        /// <summary>
+        /// Set while the system itself imports the function block initialisation objects, whose
+        /// names are otherwise reserved (048's FunctionBlockMethodsInitializations).
+        /// </summary>
+        public static bool IsSystemImportFBInit { get; set; }
     }
 }
