@@ -36,7 +36,7 @@ namespace Evsatro.Devices
 
         private static List<IOnlineVarRef> _onlineVarRefs = new System.Collections.Generic.List<_3S.ElreVia.Core.Online.IOnlineVarRef>();
 
-        private static string headerExportForced = "#ForcedValues" + Environment.NewLine;
+        private static string headerExportForced = "#ForcedValue" + Environment.NewLine;
         private static string headerExportNotForced = "#WrittenValues" + Environment.NewLine;
         private static int _numVarsLoad = 0;
         private static bool _errorInExport = false;
