@@ -19,9 +19,13 @@ namespace Tests.Parts
     {
         private EventHandler _dialogs;
 
+        private readonly System.Collections.Generic.List<ModbusCommonPage> _pages = new System.Collections.Generic.List<ModbusCommonPage>();
+
+        /// <summary>The pages opened stop following the object manager and the online application before their projects close.</summary>
         public void Dispose()
         {
             Application.Idle -= _dialogs;
+            _pages.ForEach(page => page.Dispose());
             var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
             foreach (var project in projects.Projects)
                 projects.Close(project);
@@ -32,10 +36,7 @@ namespace Tests.Parts
         public void AModbusServerOpensInItsConnectorEditorWhoseGridShowsAMappingAddedThroughTheDialog()
         {
             var (project, server) = AddServer();
-            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, server).Object;
-
-            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, server, device).OfType<ModbusConnectorEditor>().Single();
-            editor.Reload();
+            var editor = Open(project, server);
             var page = Assert.IsType<ModbusServerPage>(editor.Pages.Single());
 
             // The kind chosen in the add dialog, then the data of the mapping in the mapping dialog.
@@ -63,9 +64,7 @@ namespace Tests.Parts
         public void AMappingBlockPastTheLastDataAddressIsMovedBackToEndThere()
         {
             var (project, server) = AddServer();
-            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, server).Object;
-            var page = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, server, device).OfType<ModbusConnectorEditor>().Single();
-            page.Reload();
+            var editor = Open(project, server);
 
             OnDialogs(form =>
             {
@@ -75,7 +74,7 @@ namespace Tests.Parts
                     edit.DataStartAddress.Value = 65535;
                 }
             });
-            Click(page.Pages.Single().Control.Controls.Find("mappingGrid", true).Single(), "addButton");
+            Click(editor.Pages.Single().Control.Controls.Find("mappingGrid", true).Single(), "addButton");
 
             var mapping = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, server).SubObjectGuids.Single()).Object;
             Assert.Equal("65526", mapping.Connectors[0].HostParameterSet.GetParameter(2).Value);
@@ -85,9 +84,7 @@ namespace Tests.Parts
         public void AModbusClientAddsADeviceThroughItsDialogWhichRefusesANameThatIsNoIdentifier()
         {
             var (project, client) = AddClient();
-            var device = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, client).Object;
-            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, client, device).OfType<ModbusConnectorEditor>().Single();
-            editor.Reload();
+            var editor = Open(project, client);
             var page = Assert.IsType<ModbusClientPage>(editor.Pages.Single());
 
             bool refused = false;
@@ -115,9 +112,7 @@ namespace Tests.Parts
         {
             var (project, client) = AddClient();
             Guid device = ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
-            var clientDevice = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, client).Object;
-            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, client, clientDevice).OfType<ModbusConnectorEditor>().Single();
-            editor.Reload();
+            var editor = Open(project, client);
             var page = editor.Pages.Single().Control;
 
             OnDialogs(form =>
@@ -135,6 +130,16 @@ namespace Tests.Parts
             Assert.Equal("200", mapping.Connectors[0].HostParameterSet.GetParameter(3).Value);
             var grid = Find<DataGridView>(page.Controls.Find("deviceMappingGrid", true).Single());
             Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => "200".Equals(c.Value?.ToString())));
+        }
+
+        /// <summary>The connector editor the frame's device editor opens for the device (as a double-click in its tree does), loaded.</summary>
+        private ModbusConnectorEditor Open(TestProject project, Guid device)
+        {
+            var deviceObject = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, device).Object;
+            var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, device, deviceObject).OfType<ModbusConnectorEditor>().Single();
+            editor.Reload();
+            _pages.AddRange(editor.Pages.OfType<ModbusCommonPage>());
+            return editor;
         }
 
         private void OnDialogs(Action<Form> fill, params string[] okButtons)
