@@ -157,13 +157,26 @@ namespace Tests.Parts
             var application = LoggedInProject();
             WriteFile("#WrittenValues\nGVL.a := 7 {TYPE = " + TypeClass.Int + "}\nGVL.on := True {TYPE = " + TypeClass.Bool + "}\n#ForcedValues\nGVL.level := 1.5 {TYPE = " + TypeClass.Real + "}\n");
 
-            Commands.ExecuteCommand(ImportCommand, new string[0]);
+            // the success is told in a message box, closed as the user does
+            int boxes = 0;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList().ForEach(f => { boxes++; f.Close(); });
+            timer.Start();
+            try
+            {
+                Commands.ExecuteCommand(ImportCommand, new string[0]);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
 
             Assert.Equal("7", Watch(application, "GVL.a").Value);
             var level = Watch(application, "GVL.level");
             Assert.Equal(1.5, level.Value);
             Assert.True(level.Forced);
-            Assert.Equal(new[] { Evsatro.Resources.Strings.OnlineVariableImport_ImportSuccess }, messages.Informations);
+            Assert.Equal(1, boxes);
+            Assert.Empty(messages.Informations);
         }
 
         [Fact]

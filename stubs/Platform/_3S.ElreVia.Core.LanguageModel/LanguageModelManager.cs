@@ -469,6 +469,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         /// <summary>A reference to the expression in the application; the device stand-in resolves it.</summary>
         public IVarRef GetVarReference(Guid applicationGuid, string stExpression)
         {
+            // The expression names its variable whatever blanks surround it.
+            stExpression = stExpression.Trim();
             var varRef = new VarRef(applicationGuid, stExpression);
             if (_compileContexts.TryGetValue(applicationGuid, out CompileContext context))
             {
