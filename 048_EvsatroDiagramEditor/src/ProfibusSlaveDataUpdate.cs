@@ -193,7 +193,7 @@ namespace Evsatro.DiagramEditor {
         private void RefactoringService_RefactoringPerforming(object sender, RefactoringExecutionEventArgs e) {
             // Refactorings that happen during a project update are ignored, so they neither set
             // nor clear the rename flag.
-            if (ProjectUpdate.IsUpdating) {
+            if (Devices.ProjectUpdate.ProjectUpdate.IsUpdating) {
                 return;
             }
             if (HasProfibusMasterRenameOperation(e.Operation)) {
@@ -206,7 +206,7 @@ namespace Evsatro.DiagramEditor {
         /// master updates blocked.
         /// </summary>
         private void RefactoringService_RefactoringCommitted(object sender, RefactoringCommittedEventArgs e) {
-            if (ProjectUpdate.IsUpdating) {
+            if (Devices.ProjectUpdate.ProjectUpdate.IsUpdating) {
                 return;
             }
             if (HasProfibusMasterRenameOperation(e.Operation)) {
@@ -215,7 +215,7 @@ namespace Evsatro.DiagramEditor {
         }
 
         private void RefactoringService_RefactoringAborted(object sender, RefactoringAbortedEventArgs e) {
-            if (ProjectUpdate.IsUpdating) {
+            if (Devices.ProjectUpdate.ProjectUpdate.IsUpdating) {
                 return;
             }
             if (HasProfibusMasterRenameOperation(e.Operation)) {
@@ -224,7 +224,7 @@ namespace Evsatro.DiagramEditor {
         }
 
         private void ObjectMgr_ObjectAdded(object sender, ObjectEventArgs e) {
-            if (ProjectUpdate.IsUpdating) {
+            if (Devices.ProjectUpdate.ProjectUpdate.IsUpdating) {
                 return;
             }
 
@@ -254,7 +254,7 @@ namespace Evsatro.DiagramEditor {
         }
 
         private void ObjectMgr_ObjectModified(object sender, ObjectModifiedEventArgs e) {
-            if (ProjectUpdate.IsUpdating) {
+            if (Devices.ProjectUpdate.ProjectUpdate.IsUpdating) {
                 return;
             }
 

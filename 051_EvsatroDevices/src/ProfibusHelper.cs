@@ -364,7 +364,7 @@ public static class ProfibusHelper
 
     public static bool IsProfibusMaster(this int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.IProfibusMaster) != -1;
 
-    public static bool IsProfibusSlave(int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.Profibus) != -1;
+    public static bool IsProfibusSlave(this int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.Profibus) != -1;
 
     public static bool IsProfibusModule(int[] categories) => Array.IndexOf(categories, DeviceObjectTypeConstants.IProfibusGenericModule) != -1;
 

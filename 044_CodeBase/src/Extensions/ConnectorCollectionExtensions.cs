@@ -20,5 +20,13 @@ namespace CodeBase.Extensions
         {
             return connectors.Cast<IConnector>().FirstOrDefault(c => c.ModuleType == moduleType && c.ConnectorRole == connectorRole);
         }
+
+        /// <summary>
+        /// The first connector of the interface and role (of any role when null); null when there is none.
+        /// </summary>
+        public static IConnector GetConnector(this IConnectorCollection connectors, string connectorInterface, ConnectorRole? connectorRole)
+        {
+            return connectors.Cast<IConnector>().FirstOrDefault(c => c.Interface == connectorInterface && (connectorRole == null || c.ConnectorRole == connectorRole));
+        }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the host platform: the object manager version 048 resolves; no member of its own is called yet.
+// Stand-in for the host platform: the object manager version 048 resolves: told when an object is taken for modification.
 namespace _3S.ElreVia.Core.Objects
 {
     public interface IObjectManager12 : IObjectManager8
     {
+        event ObjectEventHandler ObjectModifying;
     }
 }

@@ -3,5 +3,7 @@ namespace _3S.ElreVia.Core.Objects
 {
     public partial class ObjectManager : IObjectManager12
     {
+        /// <summary>Raised when an object is taken for modification, before it is changed.</summary>
+        public event ObjectEventHandler ObjectModifying;
     }
 }

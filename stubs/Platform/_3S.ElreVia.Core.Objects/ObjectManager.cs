@@ -119,6 +119,7 @@ namespace _3S.ElreVia.Core.Objects
             var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
             ObjectModificationRequested?.Invoke(this, request);
             ThrowIfCancelled(request);
+            ObjectModifying?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
             var metaObject = new MetaObject(stub, true);
             _objectsToModify.Add((projectHandle, objectGuid));
             // The object taken for modification is handed that meta object, to be saved through it.

@@ -324,7 +324,7 @@ namespace Evsatro.Devices.Configurations.Helpers
             return RedundancyInfoEnum.Both;
         }
 
-        public static RedundancyInfoEnum GetRedundancyInfoFrom(IMetaObjectStub referenceStub)
+        public static RedundancyInfoEnum GetRedundancyInfoFrom(this IMetaObjectStub referenceStub)
         {
             return GetRedundancyInfo(NextoDeviceHelper.GetNextoCpuDeviceFrom(referenceStub).To<IDeviceObject>(false));
         }
