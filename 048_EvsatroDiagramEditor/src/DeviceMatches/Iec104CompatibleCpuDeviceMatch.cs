@@ -1,5 +1,5 @@
 using System.Linq;
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 using InternalPoints;
 using _3S.ElreVia;
 using _3S.ElreVia.Core.Device;

@@ -199,6 +199,11 @@ namespace _3S.ElreVia.Core.Objects
             Changed(metaObject.ProjectHandle);
             MetaObjectStub stub = Get(metaObject.ProjectHandle, metaObject.ObjectGuid);
             HandMetaObject(stub, new MetaObject(stub, false));
+            // An object released without commit was not changed: no one is told of it.
+            if (!commit)
+            {
+                return;
+            }
             ObjectModified?.Invoke(metaObject);
             _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));
         }

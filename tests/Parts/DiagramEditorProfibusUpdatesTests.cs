@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using InternalPoints;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>
+    /// 048's Profibus updates (started by the component manager as system instances, run on the object
+    /// manager's events and the application's idle time) and its device matches (created by TypeGuid).
+    /// </summary>
+    public class DiagramEditorProfibusUpdatesTests : IDisposable
+    {
+        private readonly List<Guid> _modified = new List<Guid>();
+        private TestProject _project;
+
+        private void OnModified(object sender, ObjectModifiedEventArgs e) => _modified.Add(e.ObjectGuid);
+
+        public void Dispose()
+        {
+            ((IObjectManager)CorePlatform.ObjectMgr).ObjectModified -= OnModified;
+            Application.RaiseIdle(EventArgs.Empty);
+            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        /// <summary>A Profibus master (category 32) with a slave (category 33) at station 5 below it.</summary>
+        private (Guid master, Guid slave) CreateProfibusNetwork()
+        {
+            _project = CorePlatform.CreateProjectWithCpu(new DeviceObject());
+            var master = new DeviceObject { DeviceInfo = new DeviceInfo { Categories = new[] { 32 } } };
+            master.Connectors.Add(new Connector { ModuleType = 32, Interface = "Common.DP", ConnectorRole = ConnectorRole.Parent });
+            var slave = new DeviceObject { DeviceInfo = new DeviceInfo { Categories = new[] { 33 } } };
+            slave.Connectors.Add(new Connector { ModuleType = 34, Interface = "Common.DP", ConnectorRole = ConnectorRole.Child }.Add(327681, "5"));
+            Guid masterGuid = CorePlatform.ObjectMgr.AddObject(_project.Handle, _project.Cpu, Guid.NewGuid(), master, "DP_Master", -1);
+            Guid slaveGuid = CorePlatform.ObjectMgr.AddObject(_project.Handle, masterGuid, Guid.NewGuid(), slave, "DP_Slave", -1);
+            return (masterGuid, slaveGuid);
+        }
+
+        [Fact]
+        public void ModifyingAMasterUpdatesItsSlavesData()
+        {
+            CorePlatform.Get<IObjectManager>();
+            Assert.Single(ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Evsatro.DiagramEditor.ProfibusSlaveDataUpdate>());
+            var (master, slave) = CreateProfibusNetwork();
+            ((IObjectManager)CorePlatform.ObjectMgr).ObjectModified += OnModified;
+
+            var mo = CorePlatform.ObjectMgr.GetObjectToModify(_project.Handle, master);
+            CorePlatform.ObjectMgr.SetObject(mo, true, null);
+            Application.RaiseIdle(EventArgs.Empty);
+
+            Assert.Contains(slave, _modified);
+            Assert.Equal("5", ProfibusDevices.Connector(_project, slave, 34).HostParameterSet.GetParameter(327681).Value);
+        }
+
+        [Fact]
+        public void TheInternalPointsMatchFindsACompatibleCpuAndItsConnector()
+        {
+            CorePlatform.Get<IObjectManager>();
+            var match = ComponentManager.Singleton.CreateInstance<IInternalPointsDeviceMatch>(new Guid("{3a0e6ad6-1939-4ebb-b889-b91b1109fdca}"));
+            string nx3030 = Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId;
+            var connectors = new ConnectorCollection { new Connector { Interface = "Nexto.Bus" }, new Connector { Interface = "Nexto.NX3030" } };
+
+            Assert.True(match.IsMatch(new DeviceIdentification { Id = nx3030 }));
+            Assert.False(match.IsMatch(new ModuleIdentification { Id = nx3030 }));
+            Assert.False(match.IsMatch(new DeviceIdentification { Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId }));
+            Assert.Same(connectors[1], match.FindConnector(connectors));
+        }
+    }
+}
