@@ -36,7 +36,13 @@ namespace Tests.Parts
         {
             _project = CorePlatform.CreateProjectWithCpu(new DeviceObject());
             var master = new DeviceObject { DeviceInfo = new DeviceInfo { Categories = new[] { 32 } } };
-            master.Connectors.Add(new Connector { ModuleType = 32, Interface = "Common.DP", ConnectorRole = ConnectorRole.Parent });
+            // the diagnostics size of each slave (125 entries), and the size of a slave its description gives none
+            var sizes = new Parameter { Id = 2231369888, SubElements = new DataElementCollection() };
+            for (int i = 0; i < 125; i++)
+                ((DataElementCollection)sizes.SubElements).Add(new Parameter { Identifier = "[" + i + "]", Value = "0" });
+            var dp = new Connector { ModuleType = 32, Interface = "Common.DP", ConnectorRole = ConnectorRole.Parent }.Add(sizes);
+            ((CustomItemList)dp.CustomItems).Add("<DiagSizeSlaveGeneric><TypeName>12</TypeName></DiagSizeSlaveGeneric>", -1);
+            master.Connectors.Add(dp);
             var slave = new DeviceObject { DeviceInfo = new DeviceInfo { Categories = new[] { 33 } } };
             slave.Connectors.Add(new Connector { ModuleType = 34, Interface = "Common.DP", ConnectorRole = ConnectorRole.Child }.Add(327681, "5"));
             Guid masterGuid = CorePlatform.ObjectMgr.AddObject(_project.Handle, _project.Cpu, Guid.NewGuid(), master, "DP_Master", -1);
@@ -58,6 +64,22 @@ namespace Tests.Parts
 
             Assert.Contains(slave, _modified);
             Assert.Equal("5", ProfibusDevices.Connector(_project, slave, 34).HostParameterSet.GetParameter(327681).Value);
+        }
+
+        [Fact]
+        public void TheRemapPassAfterAMastersModificationStoresItsSlavesDiagnosticsSizes()
+        {
+            CorePlatform.Get<IObjectManager>();
+            Assert.Single(ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Evsatro.DiagramEditor.ProfibusRemapping>());
+            var (master, _) = CreateProfibusNetwork();
+
+            var mo = CorePlatform.ObjectMgr.GetObjectToModify(_project.Handle, master);
+            CorePlatform.ObjectMgr.SetObject(mo, true, null);
+            Application.RaiseIdle(EventArgs.Empty);
+
+            var sizes = ((IDataElement)ProfibusDevices.Connector(_project, master, 32).HostParameterSet.GetParameter(2231369888)).SubElements;
+            Assert.Equal("12", sizes[0].Value);
+            Assert.Equal("0", sizes[1].Value);
         }
 
         [Fact]
