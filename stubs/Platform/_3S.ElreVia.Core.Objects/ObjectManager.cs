@@ -119,6 +119,7 @@ namespace _3S.ElreVia.Core.Objects
             var request = new ObjectCancelEventArgs(projectHandle, objectGuid);
             ObjectModificationRequested?.Invoke(this, request);
             ThrowIfCancelled(request);
+            ObjectModifying?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid));
             var metaObject = new MetaObject(stub, true);
             _objectsToModify.Add((projectHandle, objectGuid));
             // The object taken for modification is handed that meta object, to be saved through it.
@@ -198,6 +199,11 @@ namespace _3S.ElreVia.Core.Objects
             Changed(metaObject.ProjectHandle);
             MetaObjectStub stub = Get(metaObject.ProjectHandle, metaObject.ObjectGuid);
             HandMetaObject(stub, new MetaObject(stub, false));
+            // An object released without commit was not changed: no one is told of it.
+            if (!commit)
+            {
+                return;
+            }
             ObjectModified?.Invoke(metaObject);
             _objectModified?.Invoke(this, new ObjectModifiedEventArgs(metaObject.ProjectHandle, metaObject.ObjectGuid));
         }
