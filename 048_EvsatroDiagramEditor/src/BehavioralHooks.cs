@@ -1869,5 +1869,14 @@ namespace Evsatro.DiagramEditor
                 return false;
             }
         }
+
+        /// <summary>The options of the last project the new-project wizard created.</summary>
+        public static Evsatro.Devices.Wizard.WizardOptions SavedOptions { get; set; }
+
+        /// <summary>Tells the wizard's listeners (the target wizard monitor's) that the project is created.</summary>
+        public void SendWizardProjectCompleted(object sender)
+        {
+            AP.Deps.TargetWizardMonitor.SendWizardProjectCompleted(AP.PrimaryProject?.Handle ?? -1);
+        }
     }
 }

@@ -50,6 +50,7 @@ namespace Evsatro.DiagramEditor
 		const String InstallBillOfMaterialsPath = "mastertool_configuration\\wizard\\install_bill_of_materials";
 		const String InstallConfigAndConsuptionPath = "mastertool_configuration\\wizard\\install_configuration_and_consumption";
 		const String InstallGvlIoQualities = "mastertool_configuration\\wizard\\install_gvl_io_qualities";
+		const String InstallSymbolConfiguration = "mastertool_configuration\\wizard\\install_symbol_configuration";
 		const String CheckSubsequentVariables = "mastertool_configuration\\check_subsequent_variables";
 		const String MotorolaByteOrder = "codegenerator\\Motorola Byte Order";
 		const String MaxDirectPointsValue = "mastertool_configuration\\max_direct_points";
@@ -183,6 +184,11 @@ namespace Evsatro.DiagramEditor
 		internal static Boolean ShouldCheckSubsequentVariables(IDeviceIdentification deviceIdentification)
 		{
 			return GetBoolValue(deviceIdentification, CheckSubsequentVariables);
+		}
+		/// <summary>Whether the wizard adds a symbol configuration to the target's application.</summary>
+		internal static Boolean ShouldInstallSymbolConfiguration(IDeviceIdentification deviceIdentification)
+		{
+			return GetBoolValue(deviceIdentification, InstallSymbolConfiguration);
 		}
 		internal static Int32 GetPackMode(IDeviceIdentification deviceIdentification)
 		{

@@ -7,9 +7,7 @@ using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.NavigatorControl;
 using _3S.ElreVia.POUObject;
 using Evsatro.Devices.ProjectUpdate;
-using Evsatro.DiagramEditor.Extensions;
 using Evsatro.Utilities;
-using Evsatro.Utilities.Extensions;
 using CodeObject;
 using Protocols.PreventModification;
 using static Evsatro.DiagramEditor.AP;
@@ -53,7 +51,7 @@ namespace Evsatro.DiagramEditor
 
             // Without a target device the tool version cannot be determined, so the POU is not
             // treated as legacy.
-            var targetDevice = GetTargetDeviceFrom(stub);
+            var targetDevice = AP.NextoSystem.GetTargetDeviceFrom(stub);
 
             if (targetDevice == null)
                 return false;

@@ -949,6 +949,17 @@ namespace Evsatro.Devices
 		}
 
 		[Obsolete("Use 'CdsObjectsHelper.Devices.Services.IGetNewestDeviceDescription\u200B'.")]
+		/// <summary>The newest installed PLC (target) description of the id, in any version; the id is compared ignoring case.</summary>
+		public static IDeviceDescription GetNewestTargetDescription(string id)
+		{
+			return GetNewestDeviceDescription((identif) => (CodeObject.Devicer.IsPlcDevice(identif) && identif.Id.Equals(id, StringComparison.OrdinalIgnoreCase)));
+		}
+
+		public static IDeviceIdentification GetNewestTargetIdentification(string deviceId)
+		{
+			return GetNewestTargetDescription(deviceId)?.DeviceIdentification;
+		}
+
 		public static IDeviceDescription GetNewestDeviceDescription(Func<IDeviceIdentification, bool> matchDevice)
 		{
 			return CodeBase.DeviceHelper.GetNewestDeviceDescription(matchDevice);

@@ -41,5 +41,10 @@ namespace Evsatro.DiagramEditor
         /// </summary>
         void SuspendDiagramEditor();
         void ResumeDiagramEditor();
+
+        /// <summary>
+        /// Tells that the new-project wizard has finished creating its project (sender: the wizard).
+        /// </summary>
+        void SendWizardProjectCompleted(object sender);
     }
 }

@@ -67,6 +67,9 @@ namespace Tests.Parts
             var om = ObjectMgr;
             // A handle no open project holds: other tests open projects through the engine too.
             nextHandle = Math.Max(nextHandle, Get<IEngine>().Projects.Projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1);
+            // nor one whose objects the object manager keeps (a closed project's)
+            while (om.GetAllObjects(nextHandle).Length > 0)
+                nextHandle++;
             var project = new TestProject(nextHandle++);
             project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new DeviceObject(), "PLC", -1);
             project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
@@ -105,7 +108,11 @@ namespace Tests.Parts
 
     internal sealed class TestProject : IProject
     {
-        public TestProject(int handle) => Handle = handle;
+        public TestProject(int handle)
+        {
+            Handle = handle;
+            Path = "Test" + handle + ".project";
+        }
 
         public int Handle { get; }
         public Guid ActiveApplication { get; set; }
@@ -113,7 +120,7 @@ namespace Tests.Parts
         public Guid Task { get; set; }
         public Guid Pou { get; set; }
         public Guid Cpu { get; set; }
-        public string Path => "Test" + Handle + ".project";
+        public string Path { get; set; }
         public bool Dirty => false;
         public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public bool Library => false;
@@ -125,6 +132,7 @@ namespace Tests.Parts
         public void SelectSVNode(ISVNode node, bool addToSelection) { }
         public void GetProfile(out Profile profile, out string stProfileName) => CorePlatform.ObjectMgr.GetProfile(Handle, out profile, out stProfileName);
         public bool HasAttribute(Guid attribute) => false;
+        public void Close() => ((ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(this);
     }
 
     internal abstract class TestObject : IObject

@@ -85,6 +85,9 @@ namespace CodeObject
             return IsDevice(stub?.GetDeviceIdentification(), types);
         }
 
+        /// <summary>Whether the stub's device is of one of the types.</summary>
+        public static bool IsDevice(this IMetaObjectStub stub, params int[] types) => stub.IsDevice((IEnumerable<int>)types);
+
         /// <summary>Whether a device of one of the types stands below the stub (at any depth).</summary>
         public static bool HasDevice(IMetaObjectStub stub, params int[] types)
         {

@@ -142,5 +142,8 @@ namespace CodeObject
         public static IPSNode ToPSNode(this IMetaObjectStub stub) => ((IProjectStructure2)AP.Deps.ObjectMgr.GetProjectStructure(stub.ProjectHandle)).FindNode(stub.ObjectGuid, true);
 
         public static IEnumerable<IMetaObjectStub> WhereIsOfType<TObject>(this IEnumerable<IMetaObjectStub> stubs) => stubs.Where(stub => stub.Is<TObject>());
+
+        /// <summary>Whether the stub's object is of the type and has the name.</summary>
+        public static bool HasName<TObject>(this IMetaObjectStub stub, string name) => stub.HasName(name) && stub.Is<TObject>();
     }
 }

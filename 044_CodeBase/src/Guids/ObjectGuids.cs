@@ -49,5 +49,14 @@ namespace CodeBase.Guids
 
         /// <summary>The I/O simulator's view factory (048 IoSimulatorFactory).</summary>
         public static readonly Guid IoSimulatorFactoryGuid = new Guid("{66b547da-9423-4344-ae77-c870ec942f44}");
+
+        /// <summary>The host's factory of task configurations (the number was chosen; the platform stand-in's factory carries it).</summary>
+        public static readonly Guid TaskConfigurationFactoryGuid = new Guid("{4B0F1E62-8C3D-4A57-9E21-6D7C5B8A9F30}");
+
+        /// <summary>The host's factory of persistent variable lists (056's CodesysGuids names the same).</summary>
+        public static readonly Guid VarPersistentObjectFactoryGuid = new Guid("{509905c1-389c-4ab0-9409-f430cb10cffe}");
+
+        /// <summary>The host's factory of symbol configurations (the number was chosen).</summary>
+        public static readonly Guid SymbolConfigObjectFactoryGuid = new Guid("{8D2A6C41-3E95-4F07-B1C8-0A5E7D9F2B64}");
     }
 }

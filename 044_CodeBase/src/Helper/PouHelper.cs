@@ -47,6 +47,19 @@ namespace CodeBase.Helper
             return SystemInstances.ObjectMgr.GetMetaObjectStub(application.ProjectHandle, pouGuid);
         }
 
+        /// <summary>
+        /// Adds a POU with the declaration and the implementation object below the parent node;
+        /// afterCreation runs once it is in the project.
+        /// </summary>
+        public static void CreatePou(IPSNode parentNode, Guid pouGuid, string pouName, string declaration, _3S.ElreVia.ImplementationObject.IImplementationObject implementation, Action afterCreation)
+        {
+            SystemInstances.ObjectMgr.AddObject(parentNode.ProjectHandle, parentNode.ObjectGuid, pouGuid, new POUObject(declaration, implementation), pouName, -1);
+            afterCreation?.Invoke();
+        }
+
+        /// <summary>A new, empty structured-text implementation.</summary>
+        public static STImplementationObject CreateSTImplementationObject() => new STImplementationObject();
+
         /// <summary>Writes the POU's declaration and structured text.</summary>
         public static void UpdatePouST(int projectHandle, Guid pouGuid, string declaration, string implementation)
         {

@@ -54,5 +54,11 @@ namespace Protocols.PreventModification
 
         /// <summary>Changing the object's properties while online (053's integrated-I/O GVL names it; number chosen, the next free bit).</summary>
         ModifyPropertiesRuntime = 0x800,
+
+        /// <summary>The former protocol's name of every modification (048's legacy POU overrides name it).</summary>
+        DisableAllCommands = All,
+
+        /// <summary>The former protocol's name of deleting the object (048's legacy MainPrg override names it).</summary>
+        DisableDeleteInNavigator = Delete,
     }
 }

@@ -121,7 +121,25 @@ namespace Protocols.PreventModification
 
         public void AddPreventModification(int projectHandle, Guid objectGuid)
         {
-            Mark(projectHandle, objectGuid);
+            if (AP.Deps.ObjectMgr.ExistsObject(projectHandle, objectGuid))
+            {
+                Mark(projectHandle, objectGuid);
+            }
+            else
+            {
+                // An object the product registers before it adds it (the wizard's programs) is
+                // marked once it is added.
+                ObjectEventHandler added = null;
+                added = (sender, e) =>
+                {
+                    if (e.ProjectHandle == projectHandle && e.ObjectGuid == objectGuid)
+                    {
+                        AP.Deps.ObjectMgr.ObjectAdded -= added;
+                        Mark(projectHandle, objectGuid);
+                    }
+                };
+                AP.Deps.ObjectMgr.ObjectAdded += added;
+            }
             GuardObjects();
         }
 

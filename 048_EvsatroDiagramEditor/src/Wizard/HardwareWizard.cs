@@ -839,5 +839,21 @@ namespace Evsatro.DiagramEditor.Wizard
             CreateHardware(cpuStub, editor, options);
         }
         #endregion --- Private Methods --------------------------------------------------------
+
+        /// <summary>
+        /// Puts the CPU module and the hardware of the options (rack, power supply, modules) in the
+        /// diagram of the controller whose bus device is given, as the target wizard does.
+        /// </summary>
+        public void InstallHardware(IMetaObjectStub nextoBusStub, Devices.Wizard.HardwareOptions options)
+        {
+            // As AddCPU, but the CPU module goes into the project below the bus device (as the
+            // diagram puts it while a new project is created) and the open diagram shows it.
+            var editor = Deps.DiagramEditorService.OpenDiagramEditorIfNeeded(nextoBusStub.ProjectHandle) as DiagramEditorWrapper;
+            // The CPU module the wizard chose, else the controller's first one.
+            var cpuIdentification = options.NewModules.Select(m => m.DeviceDescription).FirstOrDefault(d => Devices.DeviceCategories.HasCategory(d.DeviceInfo.Categories, 43000))?.DeviceIdentification
+                ?? Evsatro.Devices.CoDeSysDeviceHelper.GetCpuIdentificationByPlc(Evsatro.Devices.NextoDeviceHelper.GetNextoPlcDeviceIdentificationFrom(nextoBusStub), options.IsClusterRedundancyEnable);
+            var cpu = Evsatro.Devices.CoDeSysDeviceHelper.CreateAndAddDeviceToProject(nextoBusStub.ProjectHandle, nextoBusStub.ObjectGuid, cpuIdentification);
+            CreateHardware(Deps.Stubber.ToStub(nextoBusStub.ProjectHandle, cpu.MetaObject.ObjectGuid), editor, options);
+        }
     }
 }

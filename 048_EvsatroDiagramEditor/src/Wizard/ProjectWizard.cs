@@ -34,6 +34,8 @@ using CodeBus.CODESYSControl;
 using Evsatro.DiagramEditor.Specials.SpecialVariables;
 using Protocols.Diagnostic;
 using CodeObject;
+using CodeBase.Gvl;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor.Wizard
 {

@@ -1,9 +1,12 @@
 // Stand-in for the host platform: the host's "New project" command (the GUID the product's
 // customized new command wraps). It opens a new, empty project at the chosen path as the primary
-// project; the batch argument is that path.
+// project; the batch argument is that path. The dialog offers the empty project and the project
+// templates of the plug-ins (each registered IProjectWizard class); the TypeGuid of the chosen
+// template's wizard is the second batch argument, and that wizard creates the project.
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia.Core.Components;
 
@@ -30,9 +33,15 @@ namespace _3S.ElreVia.Core.Commands
 
         public string[] CreateBatchArguments()
         {
-            using (var dialog = new SaveFileDialog { Filter = "Project files (*.project)|*.project", DefaultExt = "project" })
+            Guid[] wizards = ProjectWizards();
+            string filter = "Empty project (*.project)|*.project" + string.Concat(wizards.Select(w => "|" + ComponentManager.Singleton.PlugInCache.GetType(w).Name + " (*.project)|*.project"));
+            using (var dialog = new SaveFileDialog { Filter = filter, DefaultExt = "project" })
             {
-                return dialog.ShowDialog() == DialogResult.OK ? new[] { dialog.FileName } : null;
+                if (dialog.ShowDialog() != DialogResult.OK)
+                {
+                    return null;
+                }
+                return dialog.FilterIndex > 1 ? new[] { dialog.FileName, wizards[dialog.FilterIndex - 2].ToString() } : new[] { dialog.FileName };
             }
         }
 
@@ -43,6 +52,11 @@ namespace _3S.ElreVia.Core.Commands
                 throw new BatchTooFewArgumentsException(BatchCommand, arguments?.Length ?? 0, 1);
             }
             string path = Path.GetFullPath(arguments[0]);
+            if (arguments.Length > 1)
+            {
+                ComponentManager.Singleton.CreateInstance<Objects.IProjectWizard>(new Guid(arguments[1])).Execute(Path.GetFileName(path), Path.GetDirectoryName(path));
+                return;
+            }
             ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.CreateProject(Path.GetDirectoryName(path), Path.GetFileName(path), ProjectAttributes.Primary);
         }
 
@@ -55,5 +69,8 @@ namespace _3S.ElreVia.Core.Commands
         public void RemovedFromUI()
         {
         }
+
+        /// <summary>The TypeGuids of the project wizards the plug-ins register.</summary>
+        private static Guid[] ProjectWizards() => ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(Objects.IProjectWizard).FullName).ToArray();
     }
 }

@@ -11,6 +11,8 @@
 //       (a <ParameterSection><Name>Connectors</Name><Parameter ... /> ...</ParameterSection> holds the
 //        parameters of a named section)
 //     <DriverInfo />                       (only PLC devices have one)
+//     <Application />                      (a PLC that gets an application when it is added)
+//     <FixedDevice Type="40064" Id="..." Version="..." Name="Bus" /> ... (devices the device brings below it)
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
@@ -45,6 +47,7 @@ namespace _3S.ElreVia.Core.Device
             HasDriverInfo = root.Element("DriverInfo") != null;
             HideInCatalogue = (bool?)device.Attribute("hideInCatalogue") ?? false;
             HasApplication = root.Element("Application") != null;
+            FixedDevices = root.Elements("FixedDevice").Select(d => new KeyValuePair<IDeviceIdentification, string>(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = (int)d.Attribute("Type"), Id = (string)d.Attribute("Id"), Version = (string)d.Attribute("Version") }, (string)d.Attribute("Name"))).ToList();
             Parameters = root.Elements("Parameter").ToList();
             DeviceInfo = new DeviceInfo { Name = Name, Categories = root.Elements("Category").Select(c => (int)c).ToArray(), OrderNumber = (string)root.Element("OrderNumber"), Description = (string)root.Element("Description"), Vendor = (string)root.Element("Vendor") };
             foreach (XElement connector in device.Elements("Connector"))
@@ -108,6 +111,9 @@ namespace _3S.ElreVia.Core.Device
         /// A PLC whose description holds an Application element gets an application when it is added.
         /// </summary>
         public bool HasApplication { get; }
+
+        /// <summary>The devices (and their names) the device brings below it when it is added.</summary>
+        public IList<KeyValuePair<IDeviceIdentification, string>> FixedDevices { get; }
 
         /// <summary>The local types the description declares, by name.</summary>
         public IDictionary<string, string> Types { get; } = new Dictionary<string, string>();

@@ -8,6 +8,7 @@ namespace _3S.ElreVia.Core.Options
         Machine,
         Project,
         CurrentUser = User,
+        UserSettings = User,
         Local = Project + 1,
         ProjectStorage = Project + 2
     }

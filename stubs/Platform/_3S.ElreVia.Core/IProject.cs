@@ -17,7 +17,7 @@ namespace _3S.ElreVia.Core
         /// <summary>The project's identifier as its file names it.</summary>
         string Id { get; }
 
-        string Path { get; }
+        string Path { get; set; }
 
         bool Dirty { get; }
 
@@ -41,5 +41,8 @@ namespace _3S.ElreVia.Core
 
         /// <summary>Whether the project was created or opened with the attribute (see ProjectAttributes).</summary>
         bool HasAttribute(Guid attribute);
+
+        /// <summary>Closes the project.</summary>
+        void Close();
     }
 }

@@ -18,7 +18,7 @@ namespace _3S.ElreVia.Core
 
         public int Handle { get; }
 
-        public string Path { get; }
+        public string Path { get; set; }
 
         /// <summary>Set for a library project.</summary>
         public bool Library { get; set; }
@@ -79,5 +79,8 @@ namespace _3S.ElreVia.Core
         public List<Guid> Attributes { get; } = new List<Guid>();
 
         public bool HasAttribute(Guid attribute) => Attributes.Contains(attribute);
+
+        /// <summary>Closed by the engine's projects.</summary>
+        public void Close() => ((ProjectManager)Components.ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects).Close(this);
     }
 }

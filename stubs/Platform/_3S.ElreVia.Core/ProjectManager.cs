@@ -44,7 +44,12 @@ namespace _3S.ElreVia.Core
         public IProject CreateProject(string location, string fileName, params System.Guid[] attributes)
         {
             System.IO.Directory.CreateDirectory(location);
-            var project = new Project(_projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
+            // not the handle of a closed project, whose objects the object manager keeps to open it again
+            int handle = _projects.Select(p => p.Handle).DefaultIfEmpty(0).Max() + 1;
+            var objectManager = Components.ComponentManager.Singleton?.InstanceFactory.SystemInstances.OfType<Objects.ObjectManager>().FirstOrDefault();
+            while (_closed.Any(p => p.Handle == handle) || (objectManager != null && objectManager.GetAllObjects(handle).Length > 0))
+                handle++;
+            var project = new Project(handle, System.IO.Path.Combine(location, fileName));
             project.Attributes.AddRange(attributes);
             Add(project, attributes.Contains(ProjectAttributes.Primary));
             return project;

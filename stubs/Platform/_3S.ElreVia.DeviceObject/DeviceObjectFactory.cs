@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the factory of device objects. A device is made from its installed
 // description (batch arguments: type, id, version[, module id]); once in the project, its explicit
-// connectors become objects below it, as the device-add command places them.
+// connectors become objects below it, as the device-add command places them, a PLC's application
+// (if its description has one) and the fixed devices its description names.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -37,6 +38,26 @@ namespace _3S.ElreVia.DeviceObject
                 foreach (ExplicitConnector connector in device.Connectors.OfType<ExplicitConnector>())
                 {
                     objectManager.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), connector, connector.Interface ?? "Connector " + connector.ConnectorId, -1);
+                }
+                var repository = ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>();
+                if (!(repository.GetDevice(device.DeviceIdentification) is DeviceDescription description))
+                    return;
+                if (description.HasApplication)
+                {
+                    Guid application = objectManager.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), new ApplicationObject.ApplicationObject(), "Application", -1);
+                    objectManager.AddObject(nProjectHandle, application, Guid.NewGuid(), new LibManObject.LibManObject(), "Library Manager", -1);
+                    if (ComponentManager.Singleton.GetSystemInstance<Core.IEngine>().Projects.GetProjectByHandle(nProjectHandle) is Core.Project project && project.ActiveApplication == Guid.Empty)
+                        project.ActiveApplication = application;
+                    if (device.DriverInfo is DriverInfo driverInfo && driverInfo.IoApplication == Guid.Empty)
+                        driverInfo.IoApplication = application;
+                }
+                foreach (var fixedDevice in description.FixedDevices)
+                {
+                    if (repository.GetDevice(fixedDevice.Key) is DeviceDescription fixedDescription)
+                    {
+                        Guid fixedGuid = objectManager.AddObject(nProjectHandle, guidObject, Guid.NewGuid(), DeviceObject.FromDescription(fixedDescription), fixedDevice.Value ?? fixedDescription.Name, -1);
+                        ObjectCreated(nProjectHandle, fixedGuid);
+                    }
                 }
             }
         }

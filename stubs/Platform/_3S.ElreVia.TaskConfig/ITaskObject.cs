@@ -20,5 +20,8 @@ namespace _3S.ElreVia.TaskConfig
         string Name { get; }
 
         ITaskWatchdog Watchdog { get; }
+
+        /// <summary>The name of the event an external-event task runs on.</summary>
+        string ExternalEvent { get; set; }
     }
 }

@@ -27,6 +27,8 @@ namespace _3S.ElreVia.TaskConfig
 
         public ITaskWatchdog Watchdog { get; } = new TaskWatchdog();
 
+        public string ExternalEvent { get; set; }
+
         private class TaskWatchdog : ITaskWatchdog
         {
             public bool Enabled { get; set; }

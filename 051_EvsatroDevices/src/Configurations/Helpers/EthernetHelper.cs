@@ -149,7 +149,7 @@ namespace Evsatro.Devices.Configurations.Helpers
 
         #endregion
 
-        public static bool IsSwitchModeEnabled(IExplicitConnector connector)
+        public static bool IsSwitchModeEnabled(this IExplicitConnector connector)
         {
             var primCon = GetPrimaryConnector(connector);
             // GetPrimaryConnector returns null for a connector outside a pair.

@@ -4594,5 +4594,11 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("CustomizedUpdateProject_NoSimulation", resourceCulture);
             }
         }
+
+        public static string ProjectAlreadyExists {
+            get {
+                return ResourceManager.GetString("ProjectAlreadyExists", resourceCulture);
+            }
+        }
     }
 }

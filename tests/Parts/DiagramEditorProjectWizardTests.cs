@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using _3S.ElreVia.POUObject;
+using _3S.ElreVia.TaskConfig;
+using CodeBase.Customization;
+using CodeBase.Customization.Serializable;
+using Evsatro.Devices;
+using Evsatro.Devices.ShapeControllers;
+using Evsatro.Devices.ShapeControllers.Modules;
+using Evsatro.Devices.Wizard;
+using Evsatro.DiagramEditor;
+using Evsatro.DiagramEditor.Wizard;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>
+    /// 048's new-project wizard (ProjectWizard, TypeGuid 70bb23a0) creates a Nexto project: the
+    /// controller with its application and bus, the CPU module in the diagram, the task
+    /// configuration, the common GVLs and the wizard's programs.
+    /// </summary>
+    public class DiagramEditorProjectWizardTests : IDisposable
+    {
+        private static readonly Guid ProjectWizardGuid = new Guid("{70bb23a0-617b-4171-aa27-89c164e59c2b}");
+
+        public DiagramEditorProjectWizardTests()
+        {
+            CorePlatform.Get<IEngine>();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            // the product's start: the Lite edition, which covers the XP315
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            InstallNx3030();
+        }
+
+        public void Dispose()
+        {
+            var engine = CorePlatform.Get<IEngine>();
+            foreach (var project in engine.Projects.Projects.ToList())
+                ((ProjectManager)engine.Projects).Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+            // the wizard keeps the diagnostic variables of the projects it creates apart
+            CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+        }
+
+        [Fact]
+        public void TheWizardCreatesANextoProjectWithItsBusCpuPowerSupplyGvlsAndPrograms()
+        {
+            var options = new WizardOptions { PlcIdentification = new DeviceIdentification { Type = 4096, Id = NX3030.TargetIdentificationId, Version = Version }, ProjectProfile = "Single", RackDeviceBase = (Evsatro.Devices.ShapeControllers.DevicesBase.RackBase)DeviceBuilder.GetDeviceByName("NX9010") };
+            options.NewModules = new System.Collections.Generic.List<WizardModule> { new WizardModule(Description(NX8000.DeviceIdentificationId)), new WizardModule(Description(NX3030.DeviceIdentificationId)) };
+            options.Programs.Add(new Pou(new OemPou { ProgramName = "MainPrg" }), new _3S.ElreVia.STObject.STImplementationObjectFactory());
+            options.Programs.Add(new Pou(new OemPou { ProgramName = "UserPrg" }), new _3S.ElreVia.STObject.STImplementationObjectFactory());
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+            IProject project = new ProjectWizard().Execute("Wizard.project", folder, () => options);
+
+            var objects = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Select(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g)).ToList();
+            var plc = objects.Single(s => s.ParentObjectGuid == Guid.Empty);
+            Assert.Equal(NX3030.TargetIdentificationId, DeviceId(plc));
+            var bus = objects.Single(s => s.ParentObjectGuid == plc.ObjectGuid && s.Name == "Bus");
+            var cpu = objects.Single(s => s.ParentObjectGuid == bus.ObjectGuid);
+            Assert.Equal(NX3030.DeviceIdentificationId, DeviceId(cpu));
+            Assert.Contains(objects, s => DeviceId(s) == NX8000.DeviceIdentificationId);
+            Assert.Equal("SystemPOUs", Parent(objects, objects.Single(s => s.Name == "MainPrg" && typeof(IPOUObject).IsAssignableFrom(s.ObjectType))).Name);
+            Assert.Equal("UserPOUs", Parent(objects, objects.Single(s => s.Name == "UserPrg" && typeof(IPOUObject).IsAssignableFrom(s.ObjectType))).Name);
+            Assert.Equal(new[] { "Disables", "Qualities", "ReqDiagnostics" }, objects.Where(s => Parent(objects, s)?.Name == "UserGVLs").Select(s => s.Name).OrderBy(n => n));
+            Assert.Contains(objects, s => typeof(ITaskConfigObject).IsAssignableFrom(s.ObjectType) && s.ParentObjectGuid == project.ActiveApplication);
+            // the diagram shows the CPU module
+            var editor = ((_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame).GetEditorViews().OfType<DiagramEditorWrapper>().Single(e => e.ProjectHandle == project.Handle);
+            Assert.Contains(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>(), s => s.UniqueId == cpu.ObjectGuid);
+        }
+
+        /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions).</summary>
+        private const string Version = "0.9.0.0";
+
+        private static IDeviceDescription Description(string moduleId) => CorePlatform.Get<_3S.ElreVia.Core.Device.IDeviceRepository>().GetDevice(new DeviceIdentification { Type = 40065, Id = moduleId, Version = Version });
+
+        private static string DeviceId(IMetaObjectStub stub) => (CorePlatform.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as IDeviceObject)?.DeviceIdentification.Id;
+
+        private static IMetaObjectStub Parent(System.Collections.Generic.List<IMetaObjectStub> objects, IMetaObjectStub stub) => objects.SingleOrDefault(s => s.ObjectGuid == stub.ParentObjectGuid);
+
+        /// <summary>The CPU's rack configuration (the number of racks, each rack's type and number), which the diagram editor writes.</summary>
+        private static string RacksParameter => "<Parameter ParameterId='2147483763' Type='localTypes:MultiRack'><Name>MultiRack</Name><Component Identifier='NumOfRacks' Type='UINT'><Default>0</Default></Component>"
+            + string.Concat(Enumerable.Range(0, 32).Select(i => "<Component Identifier='Rack_" + i + "_Type' Type='UINT'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='UINT'><Default>0</Default></Component>")) + "</Parameter>";
+
+        /// <summary>The NX3030 controller (with its application and its bus) its CPU module and the NX8000 power supply, installed in the program's device folder.</summary>
+        internal static void InstallNx3030()
+        {
+            string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(devices);
+            string vendor = "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>";
+            File.WriteAllText(Path.Combine(devices, "wizardnx3030target.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + NX3030.TargetIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3030</Name>" + vendor
+                + "<Category>" + DeviceCategories.PlcCategory + "</Category><DriverInfo /><Application /><Connector ModuleType='40064' Role='Parent' />"
+                + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizardnx3030bus.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40064</Type><Id>" + VickieBusMaster.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>Bus</Name>" + vendor + "<Connector ModuleType='40064' Role='Child' /></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizardnx3030cpu.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3030.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3030</Name>" + vendor
+                + "<Category>43000</Category><Connector ModuleType='63030' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizardnx8000.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX8000.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX8000</Name>" + vendor
+                + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
+        }
+    }
+}
