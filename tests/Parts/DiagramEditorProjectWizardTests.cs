@@ -76,6 +76,37 @@ namespace Tests.Parts
             Assert.Contains(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>(), s => s.UniqueId == cpu.ObjectGuid);
         }
 
+        [Fact]
+        public void TheFramesNewProjectCommandOpensTheWizardWhichOffersNoControllerTheLicenceDoesNotCover()
+        {
+            var engine = CorePlatform.Get<IEngine>();
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Framed.project");
+            string[] offered = null;
+            EventHandler lookAndCancel = null;
+            lookAndCancel = (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<Evsatro.Forms.Wizard.WizardForm>().FirstOrDefault();
+                if (form == null)
+                    return;
+                Application.Idle -= lookAndCancel;
+                offered = All(form).OfType<Evsatro.Forms.Wizard.NewProjectControl>().Single().PlcComboItems.OfType<Evsatro.Forms.Wizard.Entries.PlcDescriptionEntry>().Select(entry => entry.DeviceIdentification.Id).ToArray();
+                ((Button)form.Controls.Find("cancelButton", true).Single()).PerformClick();
+            };
+            Application.Idle += lookAndCancel;
+
+            // File > New Project... with the wizard's template (its TypeGuid), through the product's customized New
+            ((CommandManager)engine.CommandManager).ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalNewCommandGuid, new[] { path, ProjectWizardGuid.ToString() });
+
+            Application.Idle -= lookAndCancel;
+            // The OEM file allows the NX3010 and its description is installed, but no licence covers it.
+            Assert.NotNull(offered);
+            Assert.DoesNotContain(NX3010.TargetIdentificationId, offered);
+            // the cancelled wizard closes the project it opened
+            Assert.Null(engine.Projects.PrimaryProject);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
+
         /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions).</summary>
         private const string Version = "0.9.0.0";
 
@@ -104,6 +135,13 @@ namespace Tests.Parts
             File.WriteAllText(Path.Combine(devices, "wizardnx3030cpu.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3030.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3030</Name>" + vendor
                 + "<Category>43000</Category><Connector ModuleType='63030' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizardnx3010target.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + NX3010.TargetIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3010</Name>" + vendor
+                + "<Category>" + DeviceCategories.PlcCategory + "</Category><DriverInfo /><Application /><Connector ModuleType='40064' Role='Parent' />"
+                + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizardnx3010cpu.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3010</Name>" + vendor
+                + "<Category>43000</Category><Connector ModuleType='63010' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
             File.WriteAllText(Path.Combine(devices, "wizardnx8000.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX8000.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX8000</Name>" + vendor
                 + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");

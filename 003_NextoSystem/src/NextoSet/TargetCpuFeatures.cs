@@ -5,7 +5,8 @@ namespace NextoSet {
   [System.Flags]
   public enum TargetCpuFeatures {
     Any = 0,
-    Standalone = 1,
+    /// <summary>A CPU on its own (no redundancy): every CPU of the target, none marks it.</summary>
+    Standalone = 0,
     CheckOuterUpdates = 2,
     SupportRedundancy = 4,
     RedundancyCapability = 8,
