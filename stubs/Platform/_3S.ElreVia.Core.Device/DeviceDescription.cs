@@ -1,13 +1,15 @@
 // Stand-in for the host platform: an installed device description, read from a plain XML file:
 //   <DeviceDescription>
 //     <DeviceIdentification><Type>4096</Type><Id>0001 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>
+//       (a <ModuleId>0</ModuleId> in it describes a module of that device: a kind of device plugged below it)
 //     <Name>A PLC</Name>                   (a Device element's hideInCatalogue="true" leaves it out of the catalogue)
 //     <Category>4096</Category> ...        (the catalogue categories)
 //     <Vendor>A vendor</Vendor>               (the device's vendor)
 //     <Connector ModuleType="4096" Role="Child" Interface="Vendor.Bus" /> ...   (ids 1, 2, ... in order)
 //       (a connector may hold Parameter elements, and a <Slot /> where it is plugged into its parent,
 //        and <AllowedPage>PageId</AllowedPage> ... the editor pages it allows; Explicit="true" makes it an
-//        object of its own below the device, an <Adapter /> holds the devices plugged below it)
+//        object of its own below the device, an <Adapter /> holds the devices plugged below it;
+//        InterfaceName="NET 1" is the interface's name as the user sees it, which names that object)
 //       (a <ParameterSection><Name>Connectors</Name><Parameter ... /> ...</ParameterSection> holds the
 //        parameters of a named section)
 //     <DriverInfo />                       (only PLC devices have one)
@@ -16,7 +18,7 @@
 //     <Parameter ParameterId="1" Type="INT" Channel="Input" IecAddress="%IW0">
 //       (OfflineAccess="ReadWrite, Settable" / OnlineAccess="Read": the access rights, if not the default)
 //       <Name>Speed</Name><Default>0</Default><Min>0</Min><Max>100</Max><Unit>rpm</Unit>
-//       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter)
+//       <Enum Value="1">Slow</Enum> ...    (the choices of an enumeration parameter; an Identifier="..." names one)
 //       <Component Identifier="hsa" Type="BYTE"><Default>5</Default><Min>0</Min></Component> ... (of a structure;
 //        a component of a structured type holds its own components)
 //     </Parameter>
@@ -37,11 +39,17 @@ namespace _3S.ElreVia.Core.Device
             // A description a converter built holds the device in a Device element, its name in the device info.
             XElement device = root.Element("Device") ?? root;
             XElement identification = device.Element("DeviceIdentification");
-            DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification
+            DeviceIdentification = identification.Element("ModuleId") == null ? new _3S.ElreVia.DeviceObject.DeviceIdentification
             {
                 Type = (int)identification.Element("Type"),
                 Id = (string)identification.Element("Id"),
                 Version = (string)identification.Element("Version")
+            } : new _3S.ElreVia.DeviceObject.ModuleIdentification
+            {
+                Type = (int)identification.Element("Type"),
+                Id = (string)identification.Element("Id"),
+                Version = (string)identification.Element("Version"),
+                ModuleId = (string)identification.Element("ModuleId")
             };
             Name = (string)root.Element("Name") ?? (string)device.Element("DeviceInfo")?.Element("Name");
             HasDriverInfo = root.Element("DriverInfo") != null;
@@ -69,6 +77,7 @@ namespace _3S.ElreVia.Core.Device
                 }
                 made.AllowedPages = connector.Elements("AllowedPage").Select(page => page.Value.Trim()).ToArray();
                 made.IsExplicit = (bool?)connector.Attribute("Explicit") ?? false;
+                made.VisibleInterfaceName = (string)connector.Attribute("InterfaceName");
                 if (connector.Element("Adapter") != null)
                 {
                     made.AdapterList.Add(new SlotAdapter());
