@@ -54,6 +54,12 @@ namespace CodeBase
                 && (moduleId == null || string.Equals((identification as IModuleIdentification)?.ModuleId, moduleId, StringComparison.OrdinalIgnoreCase)));
         }
 
+        /// <summary>Of the descriptions given, the one of the highest version; null if none is given.</summary>
+        public static IDeviceDescription GetNewestDeviceDescription(System.Collections.Generic.IEnumerable<IDeviceDescription> descriptions)
+        {
+            return descriptions.OrderByDescending(description => ParseVersion(description.DeviceIdentification.Version)).FirstOrDefault();
+        }
+
         private static Version ParseVersion(string version)
         {
             return Version.TryParse(version, out Version parsed) ? parsed : new Version(0, 0);

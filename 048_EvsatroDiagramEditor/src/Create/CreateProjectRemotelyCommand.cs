@@ -27,7 +27,7 @@ namespace Evsatro.DiagramEditor.Create
         {
             get
             {
-                return Guids.CommandCategoryGuids.ProjectMenuCategoryGuid;
+                return CodeBase.Guids.CommandCategoryGuids.ProjectMenuCategoryGuid;
             }
         }
 

@@ -23,6 +23,8 @@ using Evsatro.Forms.Wizard;
 using Evsatro.Resources;
 using Evsatro.Utilities;
 using Nexto = Evsatro.Devices.ShapeControllers.Modules.NX8000;
+using Strings = Evsatro.Resources.Strings;
+using DeviceHelper = CodeBase.DeviceHelper;
 
 namespace Evsatro.DiagramEditor.CreateProject
 {

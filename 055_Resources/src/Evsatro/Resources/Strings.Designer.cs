@@ -4600,5 +4600,23 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("ProjectAlreadyExists", resourceCulture);
             }
         }
+
+        public static string CreateProject_CpuIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_CpuIncompatible", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_LanguageIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_LanguageIncompatible", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_PowerSupplyIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_PowerSupplyIncompatible", resourceCulture);
+            }
+        }
     }
 }
