@@ -107,8 +107,8 @@ namespace Tests.Parts
 
         private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
-        /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions).</summary>
-        private const string Version = "0.9.0.0";
+        /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions; a current one, whose MainPrg is no legacy one).</summary>
+        private const string Version = "1.4.0.10";
 
         private static IDeviceDescription Description(string moduleId) => CorePlatform.Get<_3S.ElreVia.Core.Device.IDeviceRepository>().GetDevice(new DeviceIdentification { Type = 40065, Id = moduleId, Version = Version });
 

@@ -31,11 +31,17 @@ namespace _3S.ElreVia.Redundancy
         /// <summary>Sets the object (a program or global variable list) apart from redundancy.</summary>
         void RegisterNonRedundantArea(System.Guid objectGuid);
 
+        /// <summary>Puts the object set apart from redundancy back under redundancy.</summary>
+        void UnregisterNonRedundantArea(System.Guid objectGuid);
+
         /// <summary>Sets the object of the name and kind apart from redundancy by default.</summary>
         void RegisterDefaultNonRedundantArea(string name, ObjectType type);
 
         /// <summary>Clears the objects set apart from redundancy by default.</summary>
         void UnregisterAllDefaultNonRedundantAreas();
+
+        /// <summary>The guids of the programs and global variable lists registered under redundancy, in their order.</summary>
+        System.Guid[] OrderedRegisteredAreas { get; }
     }
 
     public interface INonRedundantArea
