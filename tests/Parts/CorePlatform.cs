@@ -106,7 +106,11 @@ namespace Tests.Parts
 
     internal sealed class TestProject : IProject
     {
-        public TestProject(int handle) => Handle = handle;
+        public TestProject(int handle)
+        {
+            Handle = handle;
+            Path = "Test" + handle + ".project";
+        }
 
         public int Handle { get; }
         public Guid ActiveApplication { get; set; }
@@ -114,7 +118,7 @@ namespace Tests.Parts
         public Guid Task { get; set; }
         public Guid Pou { get; set; }
         public Guid Cpu { get; set; }
-        public string Path => "Test" + Handle + ".project";
+        public string Path { get; set; }
         public bool Dirty => false;
         public ISVNode[] SelectedSVNodes { get; set; } = new ISVNode[0];
         public bool Library => false;
@@ -126,6 +130,7 @@ namespace Tests.Parts
         public void SelectSVNode(ISVNode node, bool addToSelection) { }
         public void GetProfile(out Profile profile, out string stProfileName) => CorePlatform.ObjectMgr.GetProfile(Handle, out profile, out stProfileName);
         public bool HasAttribute(Guid attribute) => false;
+        public void Close() => ((ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(this);
     }
 
     internal abstract class TestObject : IObject

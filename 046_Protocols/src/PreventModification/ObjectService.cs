@@ -121,7 +121,25 @@ namespace Protocols.PreventModification
 
         public void AddPreventModification(int projectHandle, Guid objectGuid)
         {
-            Mark(projectHandle, objectGuid);
+            if (AP.Deps.ObjectMgr.ExistsObject(projectHandle, objectGuid))
+            {
+                Mark(projectHandle, objectGuid);
+            }
+            else
+            {
+                // An object the product registers before it adds it (the wizard's programs) is
+                // marked once it is added.
+                ObjectEventHandler added = null;
+                added = (sender, e) =>
+                {
+                    if (e.ProjectHandle == projectHandle && e.ObjectGuid == objectGuid)
+                    {
+                        AP.Deps.ObjectMgr.ObjectAdded -= added;
+                        Mark(projectHandle, objectGuid);
+                    }
+                };
+                AP.Deps.ObjectMgr.ObjectAdded += added;
+            }
             GuardObjects();
         }
 
@@ -175,12 +193,21 @@ namespace Protocols.PreventModification
 
         private void Mark(int projectHandle, Guid objectGuid)
         {
-            var metaObject = AP.Deps.ObjectMgr.GetObjectToModify(projectHandle, objectGuid);
-            if (!metaObject.Properties.OfType<ObjectServiceMark>().Any(mark => mark.Tag == _tag))
+            // the service writes its own mark: the guard of the object is suspended meanwhile
+            _guard.Suspend(objectGuid);
+            try
             {
-                metaObject.AddProperty(new ObjectServiceMark(_tag));
+                var metaObject = AP.Deps.ObjectMgr.GetObjectToModify(projectHandle, objectGuid);
+                if (!metaObject.Properties.OfType<ObjectServiceMark>().Any(mark => mark.Tag == _tag))
+                {
+                    metaObject.AddProperty(new ObjectServiceMark(_tag));
+                }
+                AP.Deps.ObjectMgr.SetObject(metaObject, true, null);
             }
-            AP.Deps.ObjectMgr.SetObject(metaObject, true, null);
+            finally
+            {
+                _guard.Resume(objectGuid);
+            }
         }
 
         /// <summary>Guards the service's objects once, as its options ask.</summary>

@@ -4594,5 +4594,29 @@ namespace Evsatro.Resources {
                 return ResourceManager.GetString("CustomizedUpdateProject_NoSimulation", resourceCulture);
             }
         }
+
+        public static string ProjectAlreadyExists {
+            get {
+                return ResourceManager.GetString("ProjectAlreadyExists", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_CpuIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_CpuIncompatible", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_LanguageIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_LanguageIncompatible", resourceCulture);
+            }
+        }
+
+        public static string CreateProject_PowerSupplyIncompatible {
+            get {
+                return ResourceManager.GetString("CreateProject_PowerSupplyIncompatible", resourceCulture);
+            }
+        }
     }
 }
