@@ -54,11 +54,17 @@ namespace Tests.Parts
             registry.AddOccurrence(OccurrenceActionEnum.Created, "Profile", "1000 0001", "1.0.0.0", System.Guid.Empty);
             service.Save(project.Handle, registry);
 
-            using (var form = new ProjectHistoryForm())
+            try
             {
-                var row = Find<ListView>(form, "HistoryList").Items.Cast<ListViewItem>().Single();
+                var row = ShowDialogOfCommand<ProjectHistoryForm, ListViewItem>(new System.Guid("{6C0F76BB-0391-4A8D-8202-0092FD60F827}"),
+                    form => Find<ListView>(form, "HistoryList").Items.Cast<ListViewItem>().Single());
+
                 Assert.Equal("Profile", row.SubItems[2].Text);
                 Assert.Equal("1000 0001", row.SubItems[3].Text);
+            }
+            finally
+            {
+                CloseProjects();
             }
         }
 
@@ -205,16 +211,28 @@ namespace Tests.Parts
         public void OpcDialogAddsTheNextPlcToTheOpcConfiguration()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            Evsatro.Utilities.OPCPlcConfig.OpcPlcText = new string[0];
-
-            using (var form = new Evsatro.Forms.OPCConfig.OPCConfigForm { ShowInTaskbar = false })
+            // The OPC server's installation names its configuration file in the machine's registry.
+            string file = System.IO.Path.GetTempFileName();
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(Evsatro.Utilities.OPCPlcConfig.RegistryKeyPath))
+                key.SetValue("INIFileName", file);
+            try
             {
-                form.Show();
-                Find<Button>(form, "btnNewPLC").PerformClick();
+                var plcs = ShowDialogOfCommand<Evsatro.Forms.OPCConfig.OPCConfigForm, string[]>(new System.Guid("{fbf594b1-1a5a-4da8-b22f-3ff9840907ca}"), form =>
+                {
+                    Find<Button>(form, "btnNewPLC").PerformClick();
+                    var items = Find<ListBox>(form, "lbPlcs").Items.Cast<string>().ToArray();
+                    Find<Button>(form, "btnOk").PerformClick();
+                    return items;
+                });
 
-                Assert.Equal(new[] { "PLC01" }, Find<ListBox>(form, "lbPlcs").Items.Cast<string>());
+                Assert.Equal(new[] { "PLC01", "PLC02" }, plcs);
+                Assert.Contains("[PLC:PLC02]", System.IO.File.ReadAllLines(file));
             }
-            Assert.Contains("[PLC:PLC01]", Evsatro.Utilities.OPCPlcConfig.OpcPlcText);
+            finally
+            {
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(Evsatro.Utilities.OPCPlcConfig.RegistryKeyPath);
+                System.IO.File.Delete(file);
+            }
         }
 
         [Theory]
@@ -292,5 +310,49 @@ namespace Tests.Parts
 
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:STRING'><Default>" + value + "</Default></Component>";
+
+        /// <summary>
+        /// Runs the command as a menu click does (the command manager builds its arguments and runs it) and reads
+        /// the modal dialog it opens; the dialog is left to close by what <paramref name="read"/> does, else cancelled.
+        /// </summary>
+        private static TResult ShowDialogOfCommand<TForm, TResult>(System.Guid command, System.Func<TForm, TResult> read) where TForm : Form
+        {
+            var commands = (_3S.ElreVia.Core.CommandManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager;
+            TResult result = default(TResult);
+            bool shown = false;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Modal && f.Visible);
+                if (form != null)
+                {
+                    timer.Stop();
+                    shown = true;
+                    result = read(form);
+                    if (form.Visible)
+                        form.DialogResult = DialogResult.Cancel;
+                }
+            };
+            try
+            {
+                timer.Start();
+                commands.ExecuteStandardCommand(command, false);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            Assert.True(shown);
+            return result;
+        }
+
+        private static void CloseProjects()
+        {
+            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(System.EventArgs.Empty);
+            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+        }
     }
 }
