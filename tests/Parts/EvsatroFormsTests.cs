@@ -28,10 +28,30 @@ namespace Tests.Parts
         [Fact]
         public void ClusterDialogKeepsTheSubnetOfTheOctetsGiven()
         {
-            using (var form = new ClusterForm())
+            // A Nexto project whose controller reports its address, its cluster octets and PLC code, and its synchronisation.
+            var project = DiagramEditorViewTests.NextoProject();
+            System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices"));
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            // the CPU module is added in the open diagram editor (the cables' auto connection works in it)
+            CorePlatform.Get<Evsatro.DiagramEditor.IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            DiagramEditorViewTests.AddCpu(project);
+            // the controller's description asks for the firmware it runs, which the command checks first
+            var plc = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+            ((_3S.ElreVia.Core.TargetSettings.TargetSettingsManager.TargetSettings)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager>().Settings
+                .GetTargetSettingsById(plc.DeviceIdentification)).Values["mastertool_configuration/minimum_required_firmware"] = plc.DeviceIdentification.Version;
+            var device = (_3S.ElreVia.Core.Online.OnlineDevice)CorePlatform.Get<_3S.ElreVia.Core.Online.IOnlineManager8>().GetApplication(project.ActiveApplication).OnlineDevice;
+            device.ServiceValues[(0x10260001, 1)] = System.Text.Encoding.UTF8.GetBytes("127.0.0.1");
+            device.ServiceValues[(270925826, 0)] = new byte[] { 192, 168, 15, 2 };
+            device.ServiceValues[(270925827, 255)] = new byte[] { 1 };
+            try
             {
-                form.SetIpTbSubNet("192", "168", "15");
-                Assert.Equal(new byte[] { 192, 168, 15, 0 }, form.IPTbSubNet);
+                byte[] subnet = ShowDialogOfCommand<ClusterForm, byte[]>(new System.Guid("{f3bd5205-2485-46ab-8336-d6ccbad6a960}"), form => form.IPTbSubNet);
+
+                Assert.Equal(new byte[] { 192, 168, 15, 0 }, subnet);
+            }
+            finally
+            {
+                CloseProjects();
             }
         }
 

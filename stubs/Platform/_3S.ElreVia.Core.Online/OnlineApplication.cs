@@ -30,7 +30,10 @@ namespace _3S.ElreVia.Core.Online
 
         public bool IsLoggedIn { get; private set; }
 
-        public IOnlineDevice OnlineDevice { get; } = new OnlineDevice();
+        private OnlineDevice _device;
+
+        /// <summary>The device the application runs on: it stands for the device object above the application in its open project.</summary>
+        public IOnlineDevice OnlineDevice => _device ?? (_device = new OnlineDevice { DeviceObjectGuid = DeviceObjectAbove() });
 
         public ApplicationState ApplicationState
         {
@@ -164,6 +167,21 @@ namespace _3S.ElreVia.Core.Online
             public Guid CodeId { get; set; }
 
             public Guid DataId { get; set; }
+        }
+
+        private Guid DeviceObjectAbove()
+        {
+            var objectManager = Components.ComponentManager.Singleton.GetSystemInstance<Objects.IObjectManager>();
+            var projects = Components.ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects;
+            IProject project = projects?.Projects.FirstOrDefault(p => objectManager.ExistsObject(p.Handle, ApplicationGuid));
+            Guid guid = ApplicationGuid;
+            while (project != null && guid != Guid.Empty)
+            {
+                if (objectManager.GetObjectToRead(project.Handle, guid).Object is DeviceObject.IDeviceObject)
+                    return guid;
+                guid = objectManager.GetMetaObjectStub(project.Handle, guid).ParentObjectGuid;
+            }
+            return Guid.Empty;
         }
     }
 }
