@@ -79,6 +79,7 @@ namespace Tests.Parts
         [Fact]
         public void TheFramesNewProjectCommandOpensTheWizardWhichOffersNoControllerTheLicenceDoesNotCover()
         {
+            EvsatroFormsStartTests.InstallSoftPlc();
             var engine = CorePlatform.Get<IEngine>();
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Framed.project");
             string[] offered = null;

@@ -51,6 +51,17 @@ namespace Tests.Parts
             Assert.Equal("About " + Evsatro.Utilities.ProductOEMCustomization.Name, shown);
         }
 
+        /// <summary>The soft controller's description, in the tests' device folder.</summary>
+        internal static void InstallSoftPlc()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(EvsatroFormsStartTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "wizardsoftplc.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>0000 1001</Id><Version>3.5.0.0</Version></DeviceIdentification>" +
+                "<Name>Soft PLC</Name><Category>4096</Category><Application /></DeviceDescription>");
+        }
+
         [Fact]
         public void NewProjectWizardOpensOnTheNewProjectPageWithTheControllerTheOemAllows()
         {
@@ -88,12 +99,7 @@ namespace Tests.Parts
         /// </summary>
         private static WizardForm OpenWizard()
         {
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            string folder = Path.Combine(Path.GetDirectoryName(typeof(EvsatroFormsStartTests).Assembly.Location), "Devices");
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "wizardsoftplc.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>0000 1001</Id><Version>3.5.0.0</Version></DeviceIdentification>" +
-                "<Name>Soft PLC</Name><Category>4096</Category><Application /></DeviceDescription>");
+            InstallSoftPlc();
             var form = new WizardForm { ShowInTaskbar = false };
             form.LoadWizard(new Evsatro.DiagramEditor.VeltebexDeviceFilter(0x1000, 0x1006), true, CodeBase.Customization.Oem.Profiles.RedundantProfile);
             form.Options = new Evsatro.Devices.Wizard.WizardOptions();

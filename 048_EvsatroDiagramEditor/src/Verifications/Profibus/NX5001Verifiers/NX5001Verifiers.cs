@@ -62,7 +62,7 @@ namespace Evsatro.DiagramEditor.Verifications.Profibus.NX5001Verifiers
       var targetStub = AP.NextoSystem.GetTargetDeviceFrom(context.Finder.ReferenceStub);
       foreach (var deviceStub in AP.NextoSystem.GetModulesFrom(targetStub).Where(stub => NextoModule.NX5001.IsDevice(stub) && new DeviceVerifier(stub).IsRedundant))
       {
-        var connector = deviceStub.To<IDeviceObject>(false)?.Connectors.GetConnector("Common.DP");
+        var connector = deviceStub.To<IDeviceObject>(false)?.Connectors.GetConnector(Evsatro.Devices.ProfibusHelper.ProfibusCommonDP);
         var parameter = connector != null ? Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(327680L, connector) : null;
         if (parameter?.SubElements.Contains("baudrate") == true && int.TryParse(parameter.SubElements["baudrate"].Value, out int baudRateId))
         {
