@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using _3S.ElreVia;
 using CodeObject;
 using _3S.ElreVia.Core.Device;
-using _3S.ElreVia.NextoSystem;
+using NextoSystem;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 

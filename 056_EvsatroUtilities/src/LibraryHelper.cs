@@ -107,7 +107,7 @@ namespace Evsatro.Utilities
         /// <param name="referenceStub">Reference object name.</param>
         /// <param name="libraryName">Name of the library.</param>
         /// <returns></returns>
-        public static bool AddLibraryFrom(IMetaObjectStub referenceStub, string libraryName)
+        public static bool AddLibraryFrom(this IMetaObjectStub referenceStub, string libraryName)
         {
             // A null result, either when no manager is found or when it is not ILibManObject3,
             // makes this method return false.
