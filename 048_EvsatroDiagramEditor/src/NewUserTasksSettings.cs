@@ -8,6 +8,7 @@ using _3S.ElreVia.Core.Objects;
 using Evsatro.Devices.ProjectUpdate;
 using Evsatro.Devices;
 using CodeBase.Guids;
+using CodeObject;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Resources;
 using System.Globalization;
@@ -71,7 +72,7 @@ namespace Evsatro.DiagramEditor
 
         private void ObjectMgr_ObjectRemoving(object sender, ObjectCancelEventArgs e)
         {
-            if (ProjectUpdate.IsUpdating)
+            if (Devices.ProjectUpdate.ProjectUpdate.IsUpdating)
             {
                 return;
             }
