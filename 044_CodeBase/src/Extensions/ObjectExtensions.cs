@@ -26,17 +26,11 @@ namespace CodeBase.Extensions
         /// </summary>
         public static bool TryModifyAndSaveObject(this IEditor editor, Action<IEditor> modify)
         {
-            try
+            return editor.TryModifyAndSaveObject(e =>
             {
-                modify(editor);
-                editor.Save(true);
+                modify(e);
                 return true;
-            }
-            catch (Exception)
-            {
-                editor.Reload();
-                return false;
-            }
+            });
         }
 
         /// <summary>
