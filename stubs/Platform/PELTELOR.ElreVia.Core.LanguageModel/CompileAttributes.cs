@@ -14,5 +14,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_USESINSTANCELAZIES = "usesinstancelazies";
 
         public const string ATTRIBUTE_HIDE = "hide";
+
+        public const string ATTRIBUTE_BLOBINITCONST = "blobinit";
+
+        public const string ATTRIBUTE_BLOBINITCONST_ONLINECHANGESUPPORT = "blobinit_onlinechangesupport";
+
+        public const string ATTRIBUTE_INIT_ON_ONLCHANGE = "init_on_onlchange";
     }
 }

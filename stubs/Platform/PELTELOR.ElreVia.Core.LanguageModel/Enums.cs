@@ -112,6 +112,40 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarInConst,
         // The kinds of a visualisation's interface variables under their IEC names.
         VAR_INPUT = VISULIB_VAR_INPUT_INPUT,
-        VAR_IN_OUT = VISULIB_VAR_INOUT_INOUT
+        VAR_IN_OUT = VISULIB_VAR_INOUT_INOUT,
+        // The operators and declaration kinds of the visualisation's generated code (032), under
+        // each name its callers use.
+        AddressOf,
+        And,
+        Or,
+        ParallelOr,
+        LogicalBinaryNOT,
+        LogicalBinaryOR,
+        Conditional,
+        SizeOf,
+        Reference,
+        PragmaDefined,
+        PragmaIf,
+        varConst,
+        VarInputConst,
+        VarStaticLocal,
+        Add = Plus,
+        Sub = Minus,
+        Eq = Equal,
+        Equals = Equal,
+        NotEquals = NotEqual,
+        Unequals = NotEqual,
+        Lesser = Less,
+        Smaller = Less,
+        LogicalAnd = And,
+        LogicalOr = Or,
+        LogicalNot = Not,
+        BoolNegation = Not,
+        AddressOfOperator = AddressOf,
+        Adr = AddressOf,
+        GetAddress = AddressOf,
+        GetAdr = AddressOf,
+        Referencing = Reference,
+        Constant = varConst
     }
 }

@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
     }
 
-    public interface ILanguageModelBuilder3 : ILanguageModelBuilder
+    public partial interface ILanguageModelBuilder3 : ILanguageModelBuilder
     {
     }
 

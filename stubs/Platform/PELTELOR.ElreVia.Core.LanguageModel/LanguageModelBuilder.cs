@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
-    public class LanguageModelBuilder : ILanguageModelBuilder3
+    public partial class LanguageModelBuilder : ILanguageModelBuilder3
     {
         public ISequenceStatement2 CreateSequenceStatement(ISourcePosition position)
         {

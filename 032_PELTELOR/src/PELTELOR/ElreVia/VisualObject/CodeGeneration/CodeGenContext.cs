@@ -1,4 +1,5 @@
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
@@ -25,5 +26,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		/// <summary>The elements' description trees, by element.</summary>
 		public DescriptionTreeCache DescriptionTrees { get; set; }
+
+		/// <summary>All elements of the visualisation, nested ones included, in their element number order.</summary>
+		public FlatVisualElementList AllElementsFlat { get; set; }
 	}
 }

@@ -102,5 +102,65 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			var labels = new System.Collections.Generic.List<IExpression> { Builder.CreateLiteralExpression(null, (long)nValue) };
 			return Builder.CreateCase(Builder.CreateCaseLabelStatement(null, labels), body);
 		}
+
+		/// <summary>The literal 0.</summary>
+		internal IExpression Value_0_Literal
+		{
+			get { return Builder.CreateLiteralExpression(null, 0L); }
+		}
+
+		/// <summary>A copy of the expression for another place in the model: the builder's nodes are not changed once built, so the node itself serves.</summary>
+		internal T Duplicate<T>(T expr) where T : IExprement
+		{
+			return expr;
+		}
+
+		/// <summary>A library object (a global variable, constant or instance) named by its qualified name.</summary>
+		internal IExpression CreateObjectExpression(string stQualifiedName)
+		{
+			return Builder.CreateVariableExpression(null, stQualifiedName);
+		}
+
+		/// <summary>The member of the structure a pointer points to: pointer^.member.</summary>
+		internal IExpression CreateDerefCompo(IExpression pointer, string stMember)
+		{
+			return Builder.CreateCompoAccessExpression(null, Builder.CreateDeRefAccessExpression(null, pointer), CreateVarExpr(stMember));
+		}
+
+		/// <summary>An access to the entry of an array variable at the index a variable holds.</summary>
+		internal IExpression CreateVariableArrayAccess(string arrayName, string indexVariable)
+		{
+			return Builder.CreateIndexAccessExpression(null, CreateVarExpr(arrayName), CreateVarExpr(indexVariable));
+		}
+
+		/// <summary>A call of a method of an instance.</summary>
+		internal IExpression CreateMethodCallExpression(IExpression instance, string stMethod, params IExpression[] arguments)
+		{
+			return Builder.CreateCallExpression(null, Builder.CreateCompoAccessExpression(null, instance, CreateVarExpr(stMethod)), arguments);
+		}
+
+		/// <summary>A method call as a statement.</summary>
+		internal IStatement CreateMethodCallStatement(IExpression instance, string stMethod, params IExpression[] arguments)
+		{
+			return Builder.CreateExpressionStatement(null, CreateMethodCallExpression(instance, stMethod, arguments));
+		}
+
+		/// <summary>A function call as a statement.</summary>
+		internal IStatement CreateFunctionCallStatement(string functionName, params IExpression[] arguments)
+		{
+			return Builder.CreateExpressionStatement(null, CreateFunctionCallExpression(functionName, arguments));
+		}
+
+		/// <summary>target := ADR(source), or target := REF(source) when bReference.</summary>
+		internal IStatement CreateAddressAssignStatment(IExpression target, IExpression source, bool bReference)
+		{
+			return Builder.CreateAssignmentStatement(null, target, Builder.CreateOperatorExpression(null, bReference ? Operator.Reference : Operator.AddressOf, source));
+		}
+
+		/// <summary>An operator applied to its operands.</summary>
+		internal IExpression CreateOperatorExpression(ISourcePosition position, Operator op, IExpression[] operands)
+		{
+			return Builder.CreateOperatorExpression(position, op, operands);
+		}
 	}
 }

@@ -41,6 +41,15 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return new Obsolete.VarInfoBefore351();
 		}
 
+		/// <summary>A new declaration of the given name and IEC type.</summary>
+		public static VarInfo Create(string stName, string stType)
+		{
+			VarInfo vi = Create();
+			vi.name = stName;
+			vi.type = stType;
+			return vi;
+		}
+
 		/// <summary>Adds an attribute that has no value.</summary>
 		public void AddAttribute(string attr)
 		{
