@@ -21,6 +21,57 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IExpression CreateDeRefAccessExpression(ISourcePosition position, IExpression pointer);
 
         IStatement CreateExpressionStatement(ISourcePosition position, IExpression expression);
+
+        IExpression CreateLiteralExpression(ISourcePosition position, bool value);
+
+        /// <summary>A string literal: the text in single quotes, a quote in it written $'.</summary>
+        IExpression CreateLiteralExpression(ISourcePosition position, string value);
+
+        ISequenceStatement2 CreateSequenceStatement(ISourcePosition position, IEnumerable<IStatement> statements);
+
+        IIfStatement CreateIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement = null);
+
+        IWhileStatement CreateWhileStatement(ISourcePosition position, IExpression condition, IStatement controlled);
+
+        IForStatement CreateForStatement(ISourcePosition position, IAssignmentExpression start, IExpression upperBound, IExpression by, IStatement controlled);
+
+        IReturnStatement CreateReturnStatement(ISourcePosition position, IExpression condition);
+
+        IStatement CreateExitStatement(ISourcePosition position);
+
+        IStatement CreateEmptyStatement(ISourcePosition position = null);
+
+        IExpression CreateThisExpression(ISourcePosition position = null);
+
+        /// <summary>A compiler pragma statement: the text in braces.</summary>
+        IStatement CreatePragmaStatement2(ISourcePosition position, string stPragma);
+
+        /// <summary>Conditional compilation: {IF condition} then {ELSE} else {END_IF}.</summary>
+        IPragmaIfStatement CreatePragmaIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement);
+
+        /// <summary>An operator of a pragma condition (NOT, AND, OR) on one or two operands.</summary>
+        IExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
+
+        /// <summary>A pragma condition's reference to a variable: variable:name.</summary>
+        IExpression CreateVariableReference(ISourcePosition position, IExpression variable);
+
+        /// <summary>A pragma condition's reference to a POU: pou:name.</summary>
+        IExpression CreatePouReference(ISourcePosition position, IExpression pou);
+
+        /// <summary>The pragma condition defined(reference).</summary>
+        IDefinedExpression CreateDefinedExpression(ISourcePosition position, IExpression reference);
+
+        /// <summary>The pragma condition hasattribute(reference, 'attribute').</summary>
+        IExpression CreateHasAttributeExpression(ISourcePosition position, IExpression reference, string stAttribute);
+
+        /// <summary>ST code as a sequence of statements.</summary>
+        ISequenceStatement2 ParseSTSnippet(string stCode, bool bImplicit);
+    }
+
+    /// <summary>A pragma condition defined(...).</summary>
+    public interface IDefinedExpression : IExpression
+    {
+        IExpression Reference { get; }
     }
 
     public partial class LanguageModelBuilder
@@ -85,6 +136,202 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public IStatement CreateExpressionStatement(ISourcePosition position, IExpression expression)
         {
             return new Text(position, expression + ";");
+        }
+
+        public IExpression CreateLiteralExpression(ISourcePosition position, bool value)
+        {
+            return new Text(position, value ? "TRUE" : "FALSE");
+        }
+
+        public IExpression CreateLiteralExpression(ISourcePosition position, string value)
+        {
+            return new Text(position, "'" + value.Replace("$", "$$").Replace("'", "$'") + "'");
+        }
+
+        public ISequenceStatement2 CreateSequenceStatement(ISourcePosition position, IEnumerable<IStatement> statements)
+        {
+            ISequenceStatement2 seq = new Sequence(position);
+            foreach (IStatement statement in statements)
+                seq.AddStatement(statement);
+            return seq;
+        }
+
+        public IIfStatement CreateIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement = null)
+        {
+            return new IfStatement(position, condition, thenStatement, elseStatement);
+        }
+
+        public IWhileStatement CreateWhileStatement(ISourcePosition position, IExpression condition, IStatement controlled)
+        {
+            return new WhileStatement(position, condition, controlled);
+        }
+
+        public IForStatement CreateForStatement(ISourcePosition position, IAssignmentExpression start, IExpression upperBound, IExpression by, IStatement controlled)
+        {
+            return new ForStatement(position, start, upperBound, by, controlled);
+        }
+
+        public IReturnStatement CreateReturnStatement(ISourcePosition position, IExpression condition)
+        {
+            return new ReturnStatement(position, condition);
+        }
+
+        public IStatement CreateExitStatement(ISourcePosition position)
+        {
+            return new Text(position, "EXIT;");
+        }
+
+        public IStatement CreateEmptyStatement(ISourcePosition position = null)
+        {
+            return new Text(position, ";");
+        }
+
+        public IExpression CreateThisExpression(ISourcePosition position = null)
+        {
+            return new Text(position, "THIS");
+        }
+
+        public IStatement CreatePragmaStatement2(ISourcePosition position, string stPragma)
+        {
+            return new Text(position, "{" + stPragma + "}");
+        }
+
+        public IPragmaIfStatement CreatePragmaIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement)
+        {
+            return new PragmaIfStatement(position, condition, thenStatement, elseStatement);
+        }
+
+        public IExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
+        {
+            if (right == null)
+                return new Text(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
+            string stOp = op == Operator.And ? " AND " : op == Operator.Or ? " OR " : " " + op + " ";
+            return new Text(position, "(" + left + ")" + stOp + "(" + right + ")");
+        }
+
+        public IExpression CreateVariableReference(ISourcePosition position, IExpression variable)
+        {
+            return new Text(position, "variable:" + variable);
+        }
+
+        public IExpression CreatePouReference(ISourcePosition position, IExpression pou)
+        {
+            return new Text(position, "pou:" + pou);
+        }
+
+        public IDefinedExpression CreateDefinedExpression(ISourcePosition position, IExpression reference)
+        {
+            return new DefinedExpression(position, reference);
+        }
+
+        public IExpression CreateHasAttributeExpression(ISourcePosition position, IExpression reference, string stAttribute)
+        {
+            return new Text(position, "hasattribute(" + reference + ", '" + stAttribute + "')");
+        }
+
+        public ISequenceStatement2 ParseSTSnippet(string stCode, bool bImplicit)
+        {
+            ISequenceStatement2 seq = new Sequence(null);
+            seq.AddStatement(new Text(null, stCode));
+            return seq;
+        }
+
+        private sealed class DefinedExpression : Text, IDefinedExpression
+        {
+            internal DefinedExpression(ISourcePosition position, IExpression reference) : base(position, "defined(" + reference + ")")
+            {
+                Reference = reference;
+            }
+
+            public IExpression Reference { get; }
+        }
+
+        private sealed class IfStatement : Text, IIfStatement
+        {
+            internal IfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement)
+                : base(position, "IF " + condition + " THEN\n" + thenStatement + (elseStatement != null ? "\nELSE\n" + elseStatement : "") + "\nEND_IF")
+            {
+                Condition = condition;
+                IfThen = thenStatement;
+                IfElse = elseStatement;
+            }
+
+            public IExpression Condition { get; }
+
+            public IStatement IfThen { get; }
+
+            public IStatement IfElse { get; }
+
+            public IElseIf[] ElseIf => new IElseIf[0];
+        }
+
+        private sealed class PragmaIfStatement : Text, IPragmaIfStatement
+        {
+            internal PragmaIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement)
+                : base(position, "{IF " + condition + "}\n" + thenStatement + (elseStatement != null ? "\n{ELSE}\n" + elseStatement : "") + "\n{END_IF}")
+            {
+                ConditionExpression = condition;
+                IfThenStatement = thenStatement;
+                IfElseStatement = elseStatement;
+            }
+
+            public IExpression ConditionExpression { get; }
+
+            public IStatement IfThenStatement { get; }
+
+            public IStatement IfElseStatement { get; }
+
+            public IElseIf[] ElseIfs => new IElseIf[0];
+        }
+
+        private sealed class WhileStatement : Text, IWhileStatement
+        {
+            internal WhileStatement(ISourcePosition position, IExpression condition, IStatement controlled)
+                : base(position, "WHILE " + condition + " DO\n" + controlled + "\nEND_WHILE")
+            {
+                Condition = condition;
+                Controlled = controlled;
+            }
+
+            public IExpression Condition { get; }
+
+            public IStatement Controlled { get; }
+        }
+
+        private sealed class ForStatement : Text, IForStatement
+        {
+            internal ForStatement(ISourcePosition position, IAssignmentExpression start, IExpression upperBound, IExpression by, IStatement controlled)
+                : base(position, "FOR " + start + " TO " + upperBound + (by != null ? " BY " + by : "") + " DO\n" + controlled + "\nEND_FOR")
+            {
+                Counter = start.LValue;
+                CounterStart = start.RValue;
+                UpperBound = upperBound;
+                By = by;
+                Controlled = controlled;
+            }
+
+            public IExpression Counter { get; }
+
+            public IExpression CounterStart { get; }
+
+            public IExpression UpperBound { get; }
+
+            public IExpression By { get; }
+
+            public IExpression Condition => null;
+
+            public IStatement Controlled { get; }
+        }
+
+        private sealed class ReturnStatement : Text, IReturnStatement
+        {
+            internal ReturnStatement(ISourcePosition position, IExpression condition)
+                : base(position, condition != null ? "IF " + condition + " THEN RETURN; END_IF" : "RETURN;")
+            {
+                Condition = condition;
+            }
+
+            public IExpression Condition { get; }
         }
 
         private sealed class Assignment : Text, IAssignmentExpression
