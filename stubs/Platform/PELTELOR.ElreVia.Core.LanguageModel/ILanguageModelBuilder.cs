@@ -41,6 +41,5 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface ISequenceStatement2 : ISequenceStatement
     {
-        void AddStatement(IStatement statement);
     }
 }

@@ -118,7 +118,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public class StSequenceStatement : StNode, ISequenceStatement3
     {
         internal StSequenceStatement(IStatement[] statements) { Statements = statements; }
-        public IStatement[] Statements { get; }
+        public IStatement[] Statements { get; private set; }
+        public void AddStatement(IStatement statement) { Statements = Statements.Concat(new[] { statement }).ToArray(); }
         public IEnumerable<IStatement> StatementList => Statements;
         internal override IEnumerable<StNode> Children => Statements.OfType<StNode>();
         public override string ToString() => string.Join(Environment.NewLine, (IEnumerable<IStatement>)Statements);

@@ -65,10 +65,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			_disabledWarnings.Add(nWarning);
 		}
 
-		public void AssureImplementation(ILanguageModelBuilder builder)
+		/// <summary>The POU's body, created empty where it has none yet.</summary>
+		public ISequenceStatement2 AssureImplementation(ILanguageModelBuilder builder)
 		{
 			if (Implementation == null)
 				Implementation = builder.CreateSequenceStatement(null);
+			return Implementation;
 		}
 
 		/// <summary>The first line of the declaration, e.g. "METHOD Name : BOOL".</summary>
