@@ -15,6 +15,8 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>Shown only inside other visualizations (frames); registered without the dialog manager.</summary>
         Embedded = 5,
         /// <summary>A message box, registered with the dialog manager as a dialog is.</summary>
-        Message = 6
+        Message = 6,
+        /// <summary>The dialog use under the name the generated dialog code compares with.</summary>
+        LVUSAGE_Dialog = Dialog
     }
 }

@@ -39,5 +39,15 @@ namespace PELTELOR.ElreVia.VisualObject
 		public static bool GE_V35_10 => GreaterEq(3, 5, 10, 0);
 
 		public static bool GE_V35_12 => GreaterEq(3, 5, 12, 0);
+
+		public static bool GE_V35_6 => GreaterEq(3, 5, 6, 0);
+
+		public static bool GE_V35_8 => GreaterEq(3, 5, 8, 0);
+
+		public static bool GE_V35_9 => GreaterEq(3, 5, 9, 0);
+
+		public static bool GE_V35_9_30 => GreaterEq(3, 5, 9, 30);
+
+		public static bool GE_V35_11 => GreaterEq(3, 5, 11, 0);
 	}
 }

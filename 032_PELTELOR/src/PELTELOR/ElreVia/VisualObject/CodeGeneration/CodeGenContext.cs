@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
@@ -10,6 +13,21 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// </summary>
 	internal class CodeGenContext
 	{
+		public CodeGenContext()
+		{
+		}
+
+		/// <summary>The context of one run over the visualisation: its interface (null where it declares none), the name generator, the library identifiers, the namespace map and the builder.</summary>
+		public CodeGenContext(IObject visualObject, VisualizationInterfaceInfo interfaceInfo, UniqueIdentifierGenerator identifierGenerator, ILibraryIdentifiers identifiers, ILocalCodegenTypesMap optionalTypesMap, LanguageModelHelper lmHelp)
+		{
+			VisualObject = visualObject;
+			InterfaceInfo = interfaceInfo;
+			IdentifierGenerator = identifierGenerator;
+			Identifiers = identifiers;
+			OptionalTypesMap = optionalTypesMap;
+			LMHelp = lmHelp;
+		}
+
 		public IObject VisualObject { get; set; }
 
 		public ILibraryIdentifiers Identifiers { get; set; }
@@ -20,6 +38,24 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		public ILocalCodegenTypesMap OptionalTypesMap { get; set; }
 
 		public UniqueIdentifierGenerator IdentifierGenerator { get; } = new UniqueIdentifierGenerator();
+
+		/// <summary>The visualisation's interface, or null where it declares none.</summary>
+		public VisualizationInterfaceInfo InterfaceInfo { get; set; }
+
+		/// <summary>The visualisation's top-level elements.</summary>
+		public IVisualElemList VisualElemList
+		{
+			get { return ((IVisualObject)VisualObject).VisualElemList; }
+		}
+
+		/// <summary>The visualisation's size as code generation computed it.</summary>
+		public System.Drawing.Size VisuSize { get; set; }
+
+		/// <summary>Whether an element draws with antialiasing off.</summary>
+		public bool InactiveAntialiasing { get; set; }
+
+		/// <summary>The groups (with their index) that hold an element drawing with antialiasing off.</summary>
+		public List<Tuple<IVisualElem5, int>> GroupsWithInactiveAntialiasing { get; set; }
 
 		/// <summary>The builder of the run's language model statements and expressions.</summary>
 		public LanguageModelHelper LMHelp { get; set; }

@@ -162,5 +162,48 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			return Builder.CreateOperatorExpression(position, op, operands);
 		}
+
+		/// <summary>The literal TRUE.</summary>
+		internal IExpression Value_TRUE_Literal
+		{
+			get { return Builder.CreateLiteralExpression(null, true); }
+		}
+
+		/// <summary>The literal FALSE.</summary>
+		internal IExpression Value_FALSE_Literal
+		{
+			get { return Builder.CreateLiteralExpression(null, false); }
+		}
+
+		/// <summary>THIS^, the instance the code runs in.</summary>
+		internal IExpression ThisDeref
+		{
+			get { return Builder.CreateDeRefAccessExpression(null, Builder.CreateThisExpression(null)); }
+		}
+
+		/// <summary>SUPER^, the instance as its base block.</summary>
+		internal IExpression CreateSuperDeref()
+		{
+			return Builder.CreateDeRefAccessExpression(null, Builder.CreateVariableExpression(null, "SUPER"));
+		}
+
+		/// <summary>instance.member := op(variable), e.g. the member set to the variable's address.</summary>
+		internal IStatement CreateAssignStatementVar2Compo(string stInstance, string stMember, string stVariable, Operator op)
+		{
+			return Builder.CreateAssignmentStatement(null, Builder.CreateCompoAccessExpression(null, CreateVarExpr(stInstance), CreateVarExpr(stMember)),
+				Builder.CreateOperatorExpression(null, op, CreateVarExpr(stVariable)));
+		}
+
+		/// <summary>instance.member := value.</summary>
+		internal IStatement CreateAssignStatementLiteral2Compo(string stInstance, string stMember, IExpression value)
+		{
+			return Builder.CreateAssignmentStatement(null, Builder.CreateCompoAccessExpression(null, CreateVarExpr(stInstance), CreateVarExpr(stMember)), value);
+		}
+
+		/// <summary>The pragma condition that the compiler define is set: defined(name).</summary>
+		internal IExpression CreateCompilerDefineDefined(string stDefine)
+		{
+			return Builder.CreateDefinedExpression(null, CreateVarExpr(stDefine));
+		}
 	}
 }

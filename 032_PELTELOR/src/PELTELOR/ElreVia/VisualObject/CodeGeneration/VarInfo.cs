@@ -50,6 +50,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return vi;
 		}
 
+		/// <summary>A new declaration of the given name, IEC type and initial value (IEC text).</summary>
+		public static VarInfo Create(string stName, string stType, string stInitValue)
+		{
+			VarInfo vi = Create(stName, stType);
+			vi.InitValueString = stInitValue;
+			return vi;
+		}
+
 		/// <summary>Adds an attribute that has no value.</summary>
 		public void AddAttribute(string attr)
 		{
