@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression);
 
-        IStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue);
+        IExpressionStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue);
 
         IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right);
 
@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         ICase CreateCase(ICaseLabelStatement label, ISequenceStatement body);
 
-        IStatement CreateCaseStatement(ISourcePosition position, IExpression condition, System.Collections.Generic.List<ICase> cases, ISequenceStatement elseStatement);
+        ICaseStatement CreateCaseStatement(ISourcePosition position, IExpression condition, System.Collections.Generic.List<ICase> cases, ISequenceStatement elseStatement);
 
         /// <summary>A statement that is a compiler pragma, given as its text.</summary>
         IStatement CreatePragmaStatement(ISourcePosition position, string stPragma);
@@ -41,5 +41,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface ISequenceStatement2 : ISequenceStatement
     {
+        void InsertStatement(int iIndex, IStatement statement);
     }
 }

@@ -135,7 +135,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IStatement CreateExpressionStatement(ISourcePosition position, IExpression expression)
         {
-            return new Text(position, expression + ";");
+            return new ExpressionStatement(position, expression);
         }
 
         public IExpression CreateLiteralExpression(ISourcePosition position, bool value)
@@ -332,6 +332,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
 
             public IExpression Condition { get; }
+        }
+
+        private sealed class ExpressionStatement : Text, IExpressionStatement
+        {
+            internal ExpressionStatement(ISourcePosition position, IExpression expr) : base(position, expr + ";")
+            {
+                Expr = expr;
+            }
+
+            public IExpression Expr { get; }
         }
 
         private sealed class Assignment : Text, IAssignmentExpression

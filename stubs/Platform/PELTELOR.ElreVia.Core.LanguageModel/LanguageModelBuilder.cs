@@ -37,9 +37,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new Conversion(position, from.ToString().ToUpperInvariant() + "_TO_" + to.ToString().ToUpperInvariant() + "(" + expression + ")", expression);
         }
 
-        public IStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue)
+        public IExpressionStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue)
         {
-            return new Text(position, lvalue + " := " + rvalue + ";");
+            return new ExpressionStatement(position, new Assignment(position, lvalue, rvalue));
         }
 
         public IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right)
@@ -57,7 +57,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new Case(label, body);
         }
 
-        public IStatement CreateCaseStatement(ISourcePosition position, IExpression condition, List<ICase> cases, ISequenceStatement elseStatement)
+        public ICaseStatement CreateCaseStatement(ISourcePosition position, IExpression condition, List<ICase> cases, ISequenceStatement elseStatement)
         {
             return new CaseStatement(position, condition, cases.ToArray(), elseStatement);
         }
@@ -181,6 +181,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             public void AddStatement(IStatement statement)
             {
                 _statements.Add(statement);
+            }
+
+            public void InsertStatement(int iIndex, IStatement statement)
+            {
+                _statements.Insert(iIndex, statement);
             }
 
             public override string ToString()

@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.Utilities
             return n;
         }
 
-        public static bool IsEmpty(IEnumerable items)
+        public static bool IsEmpty(this IEnumerable items)
         {
             foreach (object item in items)
                 return false;

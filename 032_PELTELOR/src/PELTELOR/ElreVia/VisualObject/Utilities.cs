@@ -112,5 +112,37 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			return usage != VisualUsageType.Embedded;
 		}
+
+		/// <summary>Whether the element holds other elements (a group); gives it and its elements.</summary>
+		public static bool IsNestedElement(IVisualElem elem, out IVisualElem5 nestedElem, out IVisualElem[] nestedElems)
+		{
+			nestedElem = elem as IVisualElem5;
+			nestedElems = nestedElem != null ? nestedElem.NestedElements : null;
+			if (nestedElems == null)
+				nestedElem = null;
+			return nestedElem != null;
+		}
+
+		/// <summary>
+		/// Whether the access path starts with a variable of the visualisation's interface (none without
+		/// an interface); gives whether that variable is an input.
+		/// </summary>
+		public static bool IsInterfaceVar(VisualizationInterfaceInfo interfaceInfo, string stPath, out bool bIsInput)
+		{
+			bIsInput = false;
+			if (interfaceInfo == null)
+				return false;
+			int iEnd = stPath.IndexOfAny(new char[] { '.', '[', '^' });
+			string stName = iEnd >= 0 ? stPath.Substring(0, iEnd) : stPath;
+			foreach (CodeGeneration.VarInfo vi in interfaceInfo.Variables)
+			{
+				if (string.Equals(vi.name, stName, System.StringComparison.OrdinalIgnoreCase))
+				{
+					bIsInput = vi.vartype == PELTELOR.ElreVia.Core.LanguageModel.Operator.VarInput;
+					return true;
+				}
+			}
+			return false;
+		}
 	}
 }

@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>A message box, registered with the dialog manager as a dialog is.</summary>
         Message = 6,
         /// <summary>The dialog use under the name the generated dialog code compares with.</summary>
-        LVUSAGE_Dialog = Dialog
+        LVUSAGE_Dialog = Dialog,
+        /// <summary>The plain visualization under the name the code generation compares with.</summary>
+        Normal = Visu
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Utilities;

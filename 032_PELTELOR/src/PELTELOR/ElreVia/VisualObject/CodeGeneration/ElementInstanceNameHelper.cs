@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// Places the element instances of a visualisation in arrays, one array per element type, and
 	/// gives for an element's instance name the array entry that stands for it.
 	/// </summary>
-	internal class ElementInstanceNameHelper
+	internal class ElementInstanceNameHelper : IInstanceNameHelper
 	{
 		private readonly LanguageModelHelper _lmHelp;
 		/// <summary>Instance name (IEC names ignore case) to its array and index.</summary>
@@ -40,6 +40,15 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			KeyValuePair<string, int> entry = _entries[instanceName];
 			return _lmHelp.CreateLiteralArrayAccess(entry.Key, entry.Value);
+		}
+
+		/// <summary>The array entry of the instance, as text (Type_Instances[i]); a name that is no element's stays as it is.</summary>
+		public string GetArrayInstanceName(string instanceName)
+		{
+			KeyValuePair<string, int> entry;
+			if (!_entries.TryGetValue(instanceName, out entry))
+				return instanceName;
+			return string.Format("{0}[{1}]", entry.Key, entry.Value);
 		}
 	}
 }

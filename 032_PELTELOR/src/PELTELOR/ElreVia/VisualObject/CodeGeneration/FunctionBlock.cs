@@ -20,6 +20,24 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>The block this one extends, or null.</summary>
 		public IExpression BaseExpression { get; set; }
 
+		private readonly List<IExpression> _interfaces = new List<IExpression>();
+
+		/// <summary>Whether the linker keeps the block even where nothing calls it.</summary>
+		public bool IgnoreLinkAlways { get; set; }
+
+		/// <summary>An interface the block implements.</summary>
+		public void AddInterface(IExpression itf)
+		{
+			_interfaces.Add(itf);
+		}
+
+		/// <summary>A variable of the block kept across its calls (VAR_STAT).</summary>
+		public void DeclareStaticVariable(VarInfo vi)
+		{
+			vi.vartype = Operator.VarStaticLocal;
+			DeclareVariable(vi);
+		}
+
 		public IEnumerable<Method> Methods
 		{
 			get { return _methods; }
@@ -51,7 +69,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		protected override string Header
 		{
-			get { return BaseExpression != null ? "FUNCTION_BLOCK " + Name + " EXTENDS " + BaseExpression : "FUNCTION_BLOCK " + Name; }
+			get
+			{
+				string stHeader = BaseExpression != null ? "FUNCTION_BLOCK " + Name + " EXTENDS " + BaseExpression : "FUNCTION_BLOCK " + Name;
+				return _interfaces.Count > 0 ? stHeader + " IMPLEMENTS " + string.Join(", ", _interfaces) : stHeader;
+			}
 		}
 	}
 }

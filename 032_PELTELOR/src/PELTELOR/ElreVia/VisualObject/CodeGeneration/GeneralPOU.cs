@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		public Guid LanguageModelGuid { get; set; }
 
 		/// <summary>The statements of the implementation; null until one is assured.</summary>
-		public ISequenceStatement2 Implementation { get; private set; }
+		public ISequenceStatement2 Implementation { get; set; }
 
 		public IEnumerable<VarInfo> Variables
 		{
@@ -118,6 +118,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 					return "VAR_INPUT";
 				case Operator.VarInOut:
 					return "VAR_IN_OUT";
+				case Operator.VarStaticLocal:
+					return "VAR_STAT";
 				default:
 					return "VAR";
 			}

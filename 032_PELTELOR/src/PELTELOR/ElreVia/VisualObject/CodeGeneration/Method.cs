@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
 	/// <summary>A method of a generated function block.</summary>
@@ -10,6 +12,19 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		}
 
 		public string ReturnType { get; }
+
+		/// <summary>The method's inputs, in their order.</summary>
+		public IEnumerable<VarInfo> InputVariables
+		{
+			get
+			{
+				foreach (VarInfo vi in Variables)
+				{
+					if (vi.vartype == PELTELOR.ElreVia.Core.LanguageModel.Operator.VarInput)
+						yield return vi;
+				}
+			}
+		}
 
 		protected override string Header
 		{

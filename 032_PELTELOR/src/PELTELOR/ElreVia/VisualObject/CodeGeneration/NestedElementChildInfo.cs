@@ -22,7 +22,30 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				names.Add(string.Format("{0}[{1}]", stChildrenStructVarName, i));
 			}
 			ChildInstanceNames = names;
+			ChildrenStructureVarName = stChildrenStructVarName;
+			ChildrenElemIdsVarName = stInterfaceArrayName + "_ElemIds";
+			VisuBlobElemIdInitialization_Base blobInitElemIds = factory.CreateBlobElemIdInit(ChildrenElemIdsVarName);
+			VisuBlobElemIdInitialization elemIds = blobInitElemIds as VisuBlobElemIdInitialization;
+			if (elemIds != null)
+			{
+				foreach (IVisualElem child in childElems)
+				{
+					IVisualElem6 child6 = child as IVisualElem6;
+					if (child6 != null)
+						elemIds.AddElemId(child6.Id);
+				}
+			}
+			BlobInitElemIds = blobInitElemIds;
 		}
+
+		/// <summary>The member of the nested element that holds the children's structure.</summary>
+		public string ChildrenStructureVarName { get; private set; }
+
+		/// <summary>The variable of the children's element ids.</summary>
+		public string ChildrenElemIdsVarName { get; private set; }
+
+		/// <summary>The children's element ids, as the factory made them.</summary>
+		public VisuBlobElemIdInitialization_Base BlobInitElemIds { get; private set; }
 
 		public IVisualElem5 NestedElement { get; private set; }
 

@@ -31,6 +31,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				_definedGlobalSignatures.Add(name);
 		}
 
+		/// <summary>Whether the name is defined globally.</summary>
+		public bool IsDefinedGlobalSignature(string name)
+		{
+			return _definedGlobalSignatures.Contains(name);
+		}
+
 		readonly HashSet<string> _definedGlobalSignatures = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
 		readonly Dictionary<string, int> _counters = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);

@@ -34,6 +34,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// A new declaration in the form the project's compiler takes: before 3.5.1 its attributes
 		/// are kept in no order (VarInfoBefore351), from then on in the order they were added.
 		/// </summary>
+		/// <summary>The variable's name.</summary>
+		public string Name
+		{
+			get { return name; }
+		}
+
 		public static VarInfo Create()
 		{
 			if (CompilerVersions.GE_V35_1)
