@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.VisualElement
     /// Names one element of a visualisation: by its ID where the element has one, else by its
     /// index (_iElemIndexOrID), together with its index in the element list (_iElemIndex).
     /// </summary>
-    public struct VisualElemIndexOrID
+    public class VisualElemIndexOrID
     {
         public int _iElemIndexOrID;
 

@@ -144,5 +144,53 @@ namespace PELTELOR.ElreVia.VisualObject
 			}
 			return false;
 		}
+
+		/// <summary>The elements of the list, in their order.</summary>
+		public static IVisualElem[] VisualElemList2Array(IVisualElemList list)
+		{
+			IVisualElem[] elems = new IVisualElem[list.Count];
+			for (int i = 0; i < elems.Length; i++)
+				elems[i] = list[i];
+			return elems;
+		}
+
+		/// <summary>The first node of the tree of that name (IEC names ignore case), or null.</summary>
+		public static ITypeNode FindTypeNodeByName(ITypeNodeTree tree, string stName)
+		{
+			foreach (ITypeNode node in tree.TypeNodes)
+			{
+				if (string.Equals(node.Name, stName, System.StringComparison.OrdinalIgnoreCase))
+					return node;
+			}
+			return null;
+		}
+
+		/// <summary>The application the object stands below, or Guid.Empty.</summary>
+		public static System.Guid GetApplicationGuid(int nProjectHandle, System.Guid objectGuid)
+		{
+			return Common.GetApplicationGuid(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, objectGuid));
+		}
+
+		/// <summary>The project's application where it has exactly one, else Guid.Empty.</summary>
+		public static System.Guid GetSingleApplicationGuid(int nProjectHandle)
+		{
+			System.Collections.Generic.IList<IObject> apps = APEnvironment.ObjectManagerUtilities.GetAllObjects(nProjectHandle, typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject));
+			return apps.Count == 1 ? apps[0].MetaObject.ObjectGuid : System.Guid.Empty;
+		}
+
+		/// <summary>The visualisation manager below the application, or null.</summary>
+		public static IVisualManagerObject FindAccordingVisualManager(int nProjectHandle, System.Guid applicationGuid)
+		{
+			IMetaObject moApp = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, applicationGuid);
+			if (moApp == null || moApp.SubObjectGuids == null)
+				return null;
+			foreach (System.Guid guidSub in moApp.SubObjectGuids)
+			{
+				IMetaObjectStub mosSub = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, guidSub);
+				if (mosSub != null && typeof(IVisualManagerObject).IsAssignableFrom(mosSub.ObjectType))
+					return APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, guidSub).Object as IVisualManagerObject;
+			}
+			return null;
+		}
 	}
 }

@@ -16,6 +16,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>Instance name (IEC names ignore case) to its array and index.</summary>
 		private readonly Dictionary<string, KeyValuePair<string, int>> _entries = new Dictionary<string, KeyValuePair<string, int>>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, int> _countPerArray = new Dictionary<string, int>();
+		/// <summary>Array name to the element type its entries are.</summary>
+		private readonly Dictionary<string, string> _typePerArray = new Dictionary<string, string>();
 
 		internal ElementInstanceNameHelper(LanguageModelHelper lmHelp, FlatVisualElementList elements)
 		{
@@ -31,6 +33,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				int index;
 				_countPerArray.TryGetValue(arrayName, out index);
 				_countPerArray[arrayName] = index + 1;
+				_typePerArray[arrayName] = elem.TypeName;
 				_entries[elem.InstanceName] = new KeyValuePair<string, int>(arrayName, index);
 			}
 		}
@@ -40,6 +43,13 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			KeyValuePair<string, int> entry = _entries[instanceName];
 			return _lmHelp.CreateLiteralArrayAccess(entry.Key, entry.Value);
+		}
+
+		/// <summary>Declares the instance arrays in the block, one per element type, in the order first met.</summary>
+		internal void AddDeclarations(FunctionBlock fb)
+		{
+			foreach (KeyValuePair<string, int> array in _countPerArray)
+				fb.DeclareVariable(VarInfo.Create(array.Key, string.Format("ARRAY[0..{0}] OF {1}", array.Value - 1, _typePerArray[array.Key])));
 		}
 
 		/// <summary>The array entry of the instance, as text (Type_Instances[i]); a name that is no element's stays as it is.</summary>
