@@ -6,6 +6,12 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolObject
     {
         Image GetImageFromID(string stId);
+
+        /// <summary>The image pool's object.</summary>
+        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+
+        /// <summary>Whether the pool holds an image of that id, and its index there.</summary>
+        bool ContainsID(string stId, ref int iIndex);
     }
 
     /// <summary>The project's global image pool.</summary>

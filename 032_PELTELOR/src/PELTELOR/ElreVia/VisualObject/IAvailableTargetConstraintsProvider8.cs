@@ -1,6 +1,7 @@
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IAvailableTargetConstraintsProvider8
+    public interface IAvailableTargetConstraintsProvider8 : IAvailableTargetConstraintsProvider7
     {
+        bool SupportRealPaintCommands { get; }
     }
 }

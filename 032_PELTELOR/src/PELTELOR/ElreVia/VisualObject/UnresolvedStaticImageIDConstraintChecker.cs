@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			// Compilers older than V3.5.8 get no check at all, so older projects never see this
 			// warning.
-			if(CodeGeneration.CompilerVersions.LT_V35_8) return;
+			if(CompilerVersions.LT_V35_8) return;
 
 			if (node.Attributes.HasAttribute("EditorType"))
 			{

@@ -1,0 +1,7 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+    public interface IAvailableTargetConstraintsProvider4 : IAvailableTargetConstraintsProvider3
+    {
+        bool SupportGradientFill { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+    public interface IAvailableTargetConstraintsProvider5 : IAvailableTargetConstraintsProvider4
+    {
+        bool SupportButtonImagePosition { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+    public interface IAvailableTargetConstraintsProvider6 : IAvailableTargetConstraintsProvider5
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace PELTELOR.ElreVia.VisualObject
+{
+    /// <summary>The settings of a target visualization client.</summary>
+    public interface ITargetVisualizationViewSettings
+    {
+        /// <summary>The name of the visualization the client starts with.</summary>
+        string StartVisu { get; }
+    }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualStyles;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
+
+namespace PELTELOR.ElreVia.VisualObject
+{
+    /// <summary>
+    /// The constraint checks of one visualization manager: runs the constraint checkers over the
+    /// elements of each visualization its clients show, keeps what they find per visualization
+    /// (and the general findings of the manager), and counts the image pool items the
+    /// visualizations use.
+    /// </summary>
+    internal class VisualConstraintCheckerCache : IVisualConstraintCheckerCache2
+    {
+        private IVisualizationStyle _activeStyle;
+        private List<VisualError> _generalErrors = new List<VisualError>();
+        private Dictionary<ProjectObjectKey, List<VisualError>> _objectErrors = new Dictionary<ProjectObjectKey, List<VisualError>>();
+        private Dictionary<ItemObjectInfo, List<IObjectInfo>> _imageReferences = new Dictionary<ItemObjectInfo, List<IObjectInfo>>();
+        private List<IVisualConstraintChecker> _checkers;
+
+        public int ProjectHandle { get; set; }
+
+        public Guid ApplicationGuid { get; set; }
+
+        /// <summary>What the checkers of the current check run share; new with each StartChecks.</summary>
+        internal InformationCachedPerCheckRun CheckRunInformation { get; private set; }
+
+        /// <summary>The general findings first, then those of each checked visualization.</summary>
+        internal IEnumerable<VisualError> Errors
+        {
+            get
+            {
+                foreach (VisualError error in _generalErrors)
+                    yield return error;
+                foreach (List<VisualError> errors in _objectErrors.Values)
+                    foreach (VisualError error in errors)
+                        yield return error;
+            }
+        }
+
+        /// <summary>Begins a check run: each visualization is checked at most once until the next one.</summary>
+        public void StartChecks()
+        {
+            CheckRunInformation = new InformationCachedPerCheckRun();
+            _checkers = new List<IVisualConstraintChecker>
+            {
+                new GradientConstraintChecker(),
+                new ButtonImagePositionChecker(),
+                new RealPaintCoordinatesConstraintChecker(),
+                new UnresolvedStaticImageIDConstraintChecker(),
+            };
+        }
+
+        public void SetActiveStyle(IVisualizationStyle style)
+        {
+            _activeStyle = style;
+        }
+
+        public void ClearGeneralErrors()
+        {
+            _generalErrors.Clear();
+        }
+
+        public void AddError(VisualError error)
+        {
+            _generalErrors.Add(error);
+        }
+
+        /// <summary>
+        /// Checks the visualization's elements with every constraint checker, replacing what an
+        /// earlier run found in it.
+        /// </summary>
+        public void Check(IMetaObject mo, IAvailableTargetProvider[] targetProviders, int nProjectHandle, Guid gdApplication, Guid gdVisuManager)
+        {
+            if (CheckRunInformation.WasAlreadyChecked(APEnvironment.ObjectMgr.GetMetaObjectStub(mo.ProjectHandle, mo.ObjectGuid)))
+                return;
+            CheckRunInformation.SetChecked(mo);
+            Remove(mo.ProjectHandle, mo.ObjectGuid);
+
+            ObjectErrorHandler errorHandler = new ObjectErrorHandler(this, mo, nProjectHandle, gdVisuManager);
+            foreach (IVisualConstraintChecker checker in _checkers)
+            {
+                if (checker is IVisualConstraintChecker3)
+                    ((IVisualConstraintChecker3)checker).Init(targetProviders, errorHandler, this, mo, _activeStyle, nProjectHandle, gdApplication, gdVisuManager);
+                else if (checker is IVisualConstraintChecker2)
+                    ((IVisualConstraintChecker2)checker).Init(targetProviders, errorHandler, this, mo, _activeStyle);
+                else
+                    checker.Init(targetProviders, errorHandler);
+            }
+
+            foreach (FlatVisualElementEntry entry in new FlatVisualElementList(((IVisualObject)mo.Object).VisualElemList))
+            {
+                IVisualElem elem = entry.Element;
+                int iElemIndexOrID = entry.ElementIndexOrID._iElemIndexOrID;
+                ITypeNodeTree tree = elem.DescriptionTree;
+                foreach (IVisualConstraintChecker checker in _checkers)
+                {
+                    if (checker.CheckOnlyElement())
+                        checker.Check(null, elem, iElemIndexOrID);
+                    else if (tree != null)
+                        foreach (ITypeNode root in tree.TypeNodes)
+                            CheckNodes(checker, root, elem, iElemIndexOrID);
+                }
+            }
+
+            foreach (IVisualConstraintChecker checker in _checkers)
+                if (checker is IVisualConstraintCheckerUpdateObject2)
+                    ((IVisualConstraintCheckerUpdateObject2)checker).CheckOfSingleVisualObjectCompleted();
+        }
+
+        /// <summary>Ends the check run's checks of all visualizations.</summary>
+        public void UpdateAfterCheck()
+        {
+            foreach (IVisualConstraintChecker checker in _checkers)
+                if (checker is IVisualConstraintCheckerUpdateObject2)
+                    ((IVisualConstraintCheckerUpdateObject2)checker).UpdateObjectAfterLastCheck();
+        }
+
+        public void AddToRefCounter(ItemObjectInfo itemInfo, IObjectInfo objectInfo)
+        {
+            List<IObjectInfo> references;
+            if (!_imageReferences.TryGetValue(itemInfo, out references))
+                _imageReferences.Add(itemInfo, references = new List<IObjectInfo>());
+            references.Add(objectInfo);
+        }
+
+        /// <summary>How often the checked visualizations use the item (its id in lower case) of the image pool.</summary>
+        public int GetRefCountFromImagePoolItem(IMetaObject imagePool, string stItemId)
+        {
+            return GetReferencesFromImagePoolItem(imagePool, stItemId).Count;
+        }
+
+        public ICollection<IObjectInfo> GetReferencesFromImagePoolItem(IMetaObject imagePool, string stItemId)
+        {
+            List<IObjectInfo> references;
+            if (_imageReferences.TryGetValue(new ItemObjectInfo(imagePool, stItemId), out references))
+                return references;
+            return new List<IObjectInfo>();
+        }
+
+        private void Remove(int nProjectHandle, Guid gdObject)
+        {
+            _objectErrors.Remove(new ProjectObjectKey(nProjectHandle, gdObject));
+            foreach (List<IObjectInfo> references in _imageReferences.Values)
+                references.RemoveAll(info => info.ProjectHandle == nProjectHandle && info.ObjectGuid == gdObject);
+        }
+
+        private static void CheckNodes(IVisualConstraintChecker checker, ITypeNode node, IVisualElem elem, int iElemIndexOrID)
+        {
+            checker.Check(node, elem, iElemIndexOrID);
+            for (int i = 0; i < node.ChildCount; i++)
+                CheckNodes(checker, node.GetChild(i), elem, iElemIndexOrID);
+        }
+
+        /// <summary>Keeps a checker's findings in the checked visualization, for the visualization manager.</summary>
+        private class ObjectErrorHandler : IVisualErrorHandler
+        {
+            private readonly List<VisualError> _errors = new List<VisualError>();
+            private readonly string _stMessageGuidPragma;
+            private readonly int _nProjectHandle;
+            private readonly Guid _gdVisuManager;
+
+            public ObjectErrorHandler(VisualConstraintCheckerCache cache, IMetaObject mo, int nProjectHandle, Guid gdVisuManager)
+            {
+                cache._objectErrors[new ProjectObjectKey(mo.ProjectHandle, mo.ObjectGuid)] = _errors;
+                _stMessageGuidPragma = "{nobp}" + Utilities.GetMessageGuidPragma(mo.ObjectGuid);
+                _nProjectHandle = nProjectHandle;
+                _gdVisuManager = gdVisuManager;
+            }
+
+            public void AddError(VisualErrorSeverity severity, string stMessage, long lSourcePosition)
+            {
+                _errors.Add(new VisualError(severity, stMessage, lSourcePosition, _stMessageGuidPragma, _nProjectHandle, _gdVisuManager));
+            }
+        }
+    }
+}
