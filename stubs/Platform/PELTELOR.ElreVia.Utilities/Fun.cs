@@ -1,5 +1,7 @@
 // Stand-in for the host platform: small functional helpers on enumerations.
+using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace PELTELOR.ElreVia.Utilities
 {
@@ -18,6 +20,13 @@ namespace PELTELOR.ElreVia.Utilities
             foreach (object item in items)
                 return false;
             return true;
+        }
+   
+        /// <summary>Each item mapped, lazily.</summary>
+        public static IEnumerable<TOut> Map<TIn, TOut>(Func<TIn, TOut> map, IEnumerable<TIn> items)
+        {
+            foreach (TIn item in items)
+                yield return map(item);
         }
     }
 }

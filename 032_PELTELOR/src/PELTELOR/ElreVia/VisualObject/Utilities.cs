@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// <summary>
 	/// Helpers of the visualisation object and its code generation.
 	/// </summary>
-	internal static class Utilities
+	internal static partial class Utilities
 	{
 		/// <summary>
 		/// The IEC type name of the node, qualified with the namespace the map gives for it; without a

@@ -1,0 +1,9 @@
+// Stand-in for the host platform: a device object of the project tree.
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public interface IDeviceObject : IObject
+    {
+    }
+}
