@@ -110,6 +110,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         InOut,
         InputParameter,
         VarInConst,
+        /// <summary>A local variable (VAR).</summary>
+        Var,
         // The kinds of a visualisation's interface variables under their IEC names.
         VAR_INPUT = VISULIB_VAR_INPUT_INPUT,
         VAR_IN_OUT = VISULIB_VAR_INOUT_INOUT

@@ -32,10 +32,6 @@ namespace PELTELOR.ElreVia.VisualObject
 		, IVisualManagerObject3, IVisualManagerObject2
 		, IVisualManagerObject, IStructuredLanguageModelProvider
 	{
-		protected IMetaObject _metaObject;
-
-		private FeatureUsageCache _features;
-
 		public bool IsVisualizationUsedInInternalMode
 		{
 			set { _ViewSettings.InternalVisualization = value; }

@@ -8,6 +8,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
     using PELTELOR.ElreVia.Core.LanguageModel;
     using PELTELOR.ElreVia.VisualObject.CodeGenerationAlarmTableDefinition;
     using PELTELOR.ElreVia.Compression.Checksums;
+    using PELTELOR.ElreVia.UserManagement;
 
     /// <summary>
     /// Builds the function block that fills the user group table and wires the user management
