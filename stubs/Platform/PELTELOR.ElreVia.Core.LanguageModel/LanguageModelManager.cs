@@ -140,10 +140,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Compiles the ST POUs of the object manager's project that holds the object anew, from their current text.</summary>
         private static void CompileProjectOf(Guid objectGuid)
         {
-            IMetaObject owner = ObjectManager.FindMetaObject(objectGuid);
+            IMetaObject owner = Objects.ObjectManager.FindMetaObject(objectGuid);
             if (owner == null)
                 return;
-            foreach (IMetaObject mo in new ObjectManager().GetAllObjects(owner.ProjectHandle))
+            foreach (IMetaObject mo in new Objects.ObjectManager().GetAllObjects(owner.ProjectHandle))
             {
                 IPOUObject pou = mo.Object as IPOUObject;
                 ITextVarDeclObject declaration = pou?.Interface as ITextVarDeclObject;

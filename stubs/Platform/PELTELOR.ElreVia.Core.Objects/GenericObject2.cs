@@ -130,6 +130,11 @@ namespace PELTELOR.ElreVia.Core.Objects
         {
         }
 
+        /// <summary>Called before the archive writes the object.</summary>
+        public virtual void BeforeSerialize()
+        {
+        }
+
         private static object DeepCopy(object value)
         {
             object[] array = value as object[];

@@ -7,6 +7,7 @@ using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.VisualObject;

@@ -5,6 +5,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;

@@ -27,13 +27,10 @@ using PELTELOR.ElreVia.TargetSettings;
 using PELTELOR.ElreVia.ControlObjects;
 using PELTELOR.ElreVia.FindReplaceAlgorithms;
 using PELTELOR.ElreVia.TargetVisualization;
-using Component = PELTELOR.ElreVia.Core.Components.Component;
 using TypeGuidAttribute = PELTELOR.ElreVia.Core.Components.TypeGuidAttribute;
 using System.Globalization;
 using PELTELOR.ElreVia.Updater;
 using PELTELOR.ElreVia.VisualObject.Options;
-using ISoftPlcObject = PELTELOR.ElreVia.VisualObject.CodeGeneration.ISoftPlcObject;
-using SystemInterfaceObjectList = PELTELOR.ElreVia.VisualObject.CodeGeneration.SystemInterfaceObjectList;
 using PELTELOR.ElreVia.VisualObject.DesignTimeVisualization;
 using PELTELOR.ElreVia.VisualObject.Dialogs;
 

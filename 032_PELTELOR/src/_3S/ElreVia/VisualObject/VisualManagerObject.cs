@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Build;
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.UserManagement;
 using PELTELOR.ElreVia.Core.Actions;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Online;
