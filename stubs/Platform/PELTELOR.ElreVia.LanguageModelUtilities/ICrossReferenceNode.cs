@@ -12,7 +12,12 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     {
         None = 0,
         FirstDecl = 1,
-        Shadowed = 2
+        Shadowed = 2,
+        Exact = 4,
+        Simple = 8,
+        FullText = 16,
+        Start = 32,
+        MatchLocalsOnly = 64
     }
 
     public interface IAccessInfo

@@ -14,5 +14,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The configured hotkeys, in their order.</summary>
         System.Collections.Generic.ICollection<IHotkeyInput> ConfiguredHotkeys { get; }
+
+        /// <summary>The mask that takes a hotkey's id out of a source position in the hotkeys' range.</summary>
+        long IdRangeMask { get; }
     }
 }

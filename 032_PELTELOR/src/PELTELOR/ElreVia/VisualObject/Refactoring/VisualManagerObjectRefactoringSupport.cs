@@ -4,6 +4,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.UniqueReferences;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.Refactoring;
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.Utilities;
 

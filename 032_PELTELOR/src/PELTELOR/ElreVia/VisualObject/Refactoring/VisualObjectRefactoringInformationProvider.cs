@@ -9,6 +9,7 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.Refactoring;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Reflection;

@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Linq;
 
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.Refactoring;
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Utilities;

@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.Refactoring;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;

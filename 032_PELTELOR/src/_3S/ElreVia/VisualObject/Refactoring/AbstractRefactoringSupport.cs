@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Messages;
 
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.Refactoring;
 
 using PELTELOR.ElreVia.VisualElem;
 using System.Diagnostics.CodeAnalysis;

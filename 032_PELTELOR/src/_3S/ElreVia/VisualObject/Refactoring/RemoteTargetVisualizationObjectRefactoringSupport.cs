@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core.Attributes;
 
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.LanguageModelUtilities;
+using PELTELOR.ElreVia.Core.Refactoring;
 
 using PELTELOR.ElreVia.Refactoring;
 using PELTELOR.ElreVia.Utilities;
