@@ -70,7 +70,7 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var counter = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IElementCounter>(new Guid("{E4CFE700-B8C8-4436-8E84-4B2681441747}"));
-            counter.Initialize(new NoVisualizations());
+            counter.Initialize(_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualObjectSearchAlgorithms2>(new Guid("{BDF35711-9D78-4929-A9B3-FBEA729D6915}")));
             var group = new Elem { NestedElements = new IVisualElem[] { new Elem(), new Elem { IsFrame = true, FrameInformation = new Frame() } } };
 
             Assert.Equal(3, counter.CalculateMaximalElementCountInElement(group, 1, Guid.Empty));
@@ -83,16 +83,6 @@ namespace Tests.Parts
             public Guid VisuSearchApplication => Guid.Empty;
             public IVisualizationInstance VisualizationInstance => null;
             public IVisuMessageManager VisuMessageManager => null;
-        }
-
-        private class NoVisualizations : IVisualObjectSearchAlgorithms2
-        {
-            public bool FindVisualization(string stVisualization, int nSearchingProjectHandle, Guid gdSearchApplication, out int nProjectHandle, out Guid gdVisualObject)
-            {
-                nProjectHandle = -1;
-                gdVisualObject = Guid.Empty;
-                return false;
-            }
         }
 
         private class Frame : IVisualFrameInfo

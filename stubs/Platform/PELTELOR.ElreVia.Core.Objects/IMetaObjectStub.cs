@@ -15,6 +15,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The properties the object carries, each found by its TypeGuid.</summary>
         IObjectProperty[] Properties { get; }
         IObjectProperty GetProperty(Guid propertyGuid);
+
+        /// <summary>The GUIDs of the objects directly below this one.</summary>
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IFolderObject : IObject
