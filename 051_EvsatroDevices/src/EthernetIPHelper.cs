@@ -195,7 +195,7 @@ namespace Evsatro.Devices
         /// <summary>
         /// Determines whether this instance is ethernet ip device the specified deviceIdentification.
         /// </summary>
-        public static bool IsEthernetIP(IDeviceIdentification deviceIdentification)
+        public static bool IsEthernetIP(this IDeviceIdentification deviceIdentification)
         {
             // Only the identification type is matched against the DeviceTypes list: interface,
             // scanner, scanner submodule, local adapter and Ethernet module.

@@ -196,7 +196,7 @@ namespace Evsatro.Devices
 			return GetExplicitConnectorsFrom(referenceStub).Where(EthernetHelper.IsEthernetConnector);
 		}
 
-		public static bool HasNextoPlcDevice( IMetaObjectStub referenceStub )
+		public static bool HasNextoPlcDevice( this IMetaObjectStub referenceStub )
 		{
 			// True only when the reference sits under a Nexto PLC.
 			return GetNextoPlcDeviceFrom(referenceStub) is not null;

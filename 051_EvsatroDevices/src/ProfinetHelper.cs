@@ -423,7 +423,7 @@ namespace Evsatro.Devices
         /// <returns>
         /// Whether is a PROFINET device or not
         /// </returns>
-        public static bool IsProfinet(IDeviceIdentification deviceIdetification)
+        public static bool IsProfinet(this IDeviceIdentification deviceIdetification)
         {
             if (deviceIdetification == null)
             {

@@ -97,7 +97,7 @@ namespace Evsatro.DiagramEditor.Wizard.Services.PowerSupply
         {
             var defaultWithRedundancyValue = false;
 
-            var redundancyEntry = DeviceData.TargetDevice.GetTargetSetting(DeviceIdentification, TargetSectionName, TargetSettingName);
+            var redundancyEntry = TargetDevice.GetTargetSetting(DeviceIdentification, TargetSectionName, TargetSettingName);
             if (redundancyEntry == null)
             {
                 return defaultWithRedundancyValue;
