@@ -1,5 +1,5 @@
 using Evsatro.DiagramEditor;
-using Evsatro.DiagramEditor.Command;
+using _3S.ElreVia.Core;
 using Evsatro.Devices;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;

@@ -4,7 +4,6 @@ using System.Reflection;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Views;
-using _3S.ElreVia.Devices;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.TaskConfig;
 using Evsatro.Devices.Configurations.Helpers;
