@@ -146,5 +146,6 @@ namespace Tests.Parts
     {
         public IVarDeclObject Interface { get; } = new TextVarDeclObject();
         public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; } = new STImplementationObject();
+        public object Clone() => MemberwiseClone();
     }
 }

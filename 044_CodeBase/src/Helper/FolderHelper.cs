@@ -65,5 +65,20 @@ namespace CodeBase.Helper
                 .Select(stub => stub.ObjectGuid)
                 .FirstOrDefault();
         }
+
+        /// <summary>The node of the folder with the name right below the parent; made there when there is none and
+        /// create is set, else null.</summary>
+        public static IPSNode GetFolderNode(int projectHandle, Guid parentGuid, string folderName, bool create)
+        {
+            var objectMgr = SystemInstances.ObjectMgr;
+            Guid folderGuid = objectMgr.GetMetaObjectStub(projectHandle, parentGuid).SubObjectGuids
+                .Select(guid => objectMgr.GetMetaObjectStub(projectHandle, guid))
+                .Where(stub => typeof(IFolderObject).IsAssignableFrom(stub.ObjectType) && stub.Name == folderName)
+                .Select(stub => stub.ObjectGuid)
+                .FirstOrDefault();
+            if (folderGuid != Guid.Empty)
+                return objectMgr.GetProjectStructure(projectHandle).FindNode(folderGuid, true);
+            return create ? CreateFolder(projectHandle, parentGuid, folderName) : null;
+        }
     }
 }

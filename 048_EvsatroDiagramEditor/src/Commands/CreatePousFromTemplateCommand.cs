@@ -9,8 +9,8 @@ using _3S.ElreVia.ImplementationObject;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.TextDocument;
 using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.VarDeclObjectDfb;
 using CodeBase;
+using CodeBase.Helper;
 using CodeObject;
 using Newtonsoft.Json;
 using System;
@@ -19,8 +19,8 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using Evsatro.DiagramEditor.Commands.Create.CloneModelPou;
-using Evsatro.DiagramEditor.Devices.V91;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 using Evsatro.Utilities;
 
 namespace Evsatro.DiagramEditor.Commands
@@ -122,7 +122,7 @@ namespace Evsatro.DiagramEditor.Commands
 
         public Guid Category
         {
-            get { return Guids.CommandCategoryGuids.DeviceCommandCategoryGuid; }
+            get { return CodeBase.Guids.CommandCategoryGuids.DeviceCommandCategoryGuid; }
         }
         #endregion
 

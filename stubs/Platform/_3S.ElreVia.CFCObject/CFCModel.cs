@@ -8,7 +8,7 @@ using _3S.ElreVia.Core.Objects;
 namespace _3S.ElreVia.CFCObject
 {
     [TypeGuid("{32d3375e-c010-41e2-9e43-b2fbf4f2b374}")]
-    public class CFCImplementationObject : ICFCImplementationObject
+    public class CFCImplementationObject : ICFCImplementationObject2, System.ICloneable
     {
         public IMetaObject MetaObject { get; set; }
 
@@ -21,11 +21,40 @@ namespace _3S.ElreVia.CFCObject
         public string GetContentString(ref long nPosition, ref int nLength, bool bWord) => string.Empty;
 
         public string GetPositionText(long nPosition) => "Element " + nPosition;
+
+        public virtual System.Collections.IEnumerable Items => System.Linq.Enumerable.Concat<object>(Elements, Connections);
+
+        /// <summary>A copy whose elements are copies (their texts apart), with the same connections.</summary>
+        public virtual object Clone()
+        {
+            var copy = (CFCImplementationObject)System.Activator.CreateInstance(GetType());
+            foreach (CFCElement element in Elements)
+                copy.Elements.Add(element.Copy());
+            foreach (ICFCConnection connection in Connections)
+                copy.Connections.Add(connection);
+            return copy;
+        }
     }
 
     [TypeGuid("{30124A67-851D-45EB-873A-0374FA1CFA68}")]
-    public class CFCPageOrientedImplementationObject : CFCImplementationObject
+    public class CFCPageOrientedImplementationObject : CFCImplementationObject, ICFCRoutingImplementationObject, ICFCSupportsPages
     {
+        public IList<ICFCPage> Pages { get; } = new List<ICFCPage>();
+
+        public override System.Collections.IEnumerable Items => System.Linq.Enumerable.Concat<object>(Pages, System.Linq.Enumerable.Cast<object>(base.Items));
+
+        public override object Clone()
+        {
+            var copy = (CFCPageOrientedImplementationObject)base.Clone();
+            foreach (ICFCPage page in Pages)
+            {
+                var pageCopy = new CFCPage();
+                pageCopy.Name.Text = page.Name.Text;
+                pageCopy.Description.Text = page.Description.Text;
+                copy.Pages.Add(pageCopy);
+            }
+            return copy;
+        }
     }
 
     public abstract class CFCElement : ICFCElement
@@ -39,6 +68,11 @@ namespace _3S.ElreVia.CFCObject
         public int ExecutionOrder { get; set; }
 
         public IList<ICFCPin> Pins { get; } = new List<ICFCPin>();
+
+        /// <summary>The element's text, the one text of a stand-in element.</summary>
+        public IEnumerable<ICFCText> Texts => new[] { new CFCText(() => Text, value => Text = value) };
+
+        internal CFCElement Copy() => (CFCElement)MemberwiseClone();
     }
 
     [TypeGuid("{d51129f5-df27-4886-99d1-c564d2e2c1f6}")]

@@ -13,5 +13,7 @@ namespace _3S.ElreVia.CFCObject
         int ExecutionOrder { get; set; }
 
         System.Collections.Generic.IList<ICFCPin> Pins { get; }
+
+        System.Collections.Generic.IEnumerable<ICFCText> Texts { get; }
     }
 }

@@ -3,5 +3,8 @@ namespace _3S.ElreVia.CFCObject
 {
     public interface ICFCPage
     {
+        ICFCText Name { get; }
+
+        ICFCText Description { get; }
     }
 }

@@ -3,5 +3,6 @@ namespace _3S.ElreVia.CFCObject
 {
     public interface ICFCText
     {
+        string Text { get; set; }
     }
 }

@@ -20,7 +20,9 @@ namespace _3S.ElreVia.Core.LanguageModel
         KeBuL = 0x100,
         String = 0x200,
         Comma = 0x400,
-        Integer = Literal | IntegerLiteral
+        Integer = Literal | IntegerLiteral,
+        /// <summary>The kind 048's POU-name check matches a new POU's name with: an identifier.</summary>
+        LIB = Identifier
     }
 
     public interface IToken

@@ -1,7 +1,7 @@
 // Stand-in for the host platform: a program organisation unit with its declaration and implementation.
 namespace _3S.ElreVia.POUObject
 {
-    public interface IPOUObject : _3S.ElreVia.Core.Objects.IObject
+    public interface IPOUObject : _3S.ElreVia.Core.Objects.IObject, System.ICloneable
     {
         _3S.ElreVia.VarDeclObject.IVarDeclObject Interface { get; }
 

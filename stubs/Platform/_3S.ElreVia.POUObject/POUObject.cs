@@ -28,5 +28,9 @@ namespace _3S.ElreVia.POUObject
         public _3S.ElreVia.ImplementationObject.IImplementationObject Implementation { get; set; }
 
         public bool AddAttributeSubsequent { get; set; }
+
+        /// <summary>A copy with the same declaration text and a copy of the implementation, in no project yet.</summary>
+        public object Clone() => new POUObject(((_3S.ElreVia.VarDeclObject.ITextVarDeclObject)Interface).TextDocument.Text,
+            (IObject)(Implementation is System.ICloneable cloneable ? cloneable.Clone() : Implementation));
     }
 }

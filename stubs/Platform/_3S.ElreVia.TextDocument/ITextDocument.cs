@@ -4,5 +4,9 @@ namespace _3S.ElreVia.TextDocument
     public interface ITextDocument
     {
         string Text { get; set; }
+
+        int Length { get; }
+
+        string GetText(int nOffset, int nLength);
     }
 }
