@@ -3,6 +3,8 @@ using System.Linq;
 using _3S.ElreVia.CFCObject;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.DeviceObject;
+using Evsatro.Devices.ShapeControllers.Modules;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.VarDeclObject;
 using _3S.ElreVia.VersionCompatibilityManager;
@@ -13,8 +15,31 @@ namespace Tests.Parts
     /// <summary>
     /// 048's last files, reached the way the host finds them.
     /// </summary>
-    public class DiagramEditorLastFilesTests
+    public class DiagramEditorLastFilesTests : IDisposable
     {
+        /// <summary>The projects are closed after each test and the program idles with none open.</summary>
+        public void Dispose()
+        {
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        /// <summary>A Nexto project built in the object manager: the NX3003's target with its bus, the CPU module on the bus.</summary>
+        private static (TestProject, Guid) NextoProject()
+        {
+            CorePlatform.Get<IEngine>();
+            string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new NX3003()).TargetDeviceId;
+            var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
+            var cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
+            cpu.Connectors.Add(new Connector { ModuleType = 63004, ConnectorId = 1 });
+            var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = Evsatro.Devices.ShapeControllers.VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
+            Guid busGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), bus, "Bus", -1);
+            project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, busGuid, Guid.NewGuid(), cpu, "CPU", -1);
+            return (project, busGuid);
+        }
+
         [Fact]
         public void TheImportInstallationProviderTheHostCreatesKnowsNoInstallationToImport()
         {
@@ -48,6 +73,20 @@ namespace Tests.Parts
             Assert.Equal("PROGRAM Pump2\nVAR\n\tPump2Speed : INT;\nEND_VAR", ((ITextVarDeclObject)pou.Interface).TextDocument.Text);
             Assert.Equal("Pump2Speed", ((CFCImplementationObject)pou.Implementation).Elements.Single().Text);
             Assert.Equal("Pump1Speed", chart.Elements.Single().Text);
+        }
+    
+        [Fact]
+        public void ABuildWithoutABusExpansionSwitchesTheHotSwapOfAJetModuleOff()
+        {
+            var (project, bus) = NextoProject();
+            var module = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40100, Id = NJ1001.DeviceIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo { Categories = new[] { 41000 } } };
+            module.Connectors.Add(new Connector { Interface = "Nexto.CYTATRO", ConnectorRole = ConnectorRole.Child }.Add(2147488000L, "TRUE"));
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, bus, Guid.NewGuid(), module, "NJ1001", -1);
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            var saved = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
+            Assert.Equal("FALSE", saved.Connectors.Cast<IConnector>().Single().HostParameterSet.GetParameter(2147488000L).Value);
         }
     }
 }

@@ -1,14 +1,10 @@
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Devices;
 using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using DeviceEditor.EditorControls.ConfigurationPage;
 using _3S.ElreVia.DeviceEditor;
 using Evsatro.Devices;
-using Device = _3S.ElreVia.Device;
-using IModuleController = Evsatro.DiagramEditor.Interfaces.IModuleController;
 using CodeBase;
 using Evsatro.DiagramEditor.Specials;
 using CodeBase.Extensions;
