@@ -7,6 +7,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>A structured language model an object hands the manager.</summary>
     public interface ILanguageModel
     {
+        void AddPou(ILMPOU pou);
     }
 
     public interface ILanguageModelProvider

@@ -66,6 +66,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>ST code as a sequence of statements.</summary>
         ISequenceStatement2 ParseSTSnippet(string stCode, bool bImplicit);
+
+        /// <summary>A declaration (header and variable sections) as a statement.</summary>
+        IStatement ParseInterfaceSnippet(string stText, bool bImplicit);
+
+        ILanguageModel CreateLanguageModel(System.Guid applicationGuid, System.Guid deviceGuid, System.Guid objectGuid, string stName);
+
+        ILMPOU CreatePou(string stName, System.Guid objectGuid);
+    }
+
+    /// <summary>A POU of a structured language model: its declaration and body.</summary>
+    public interface ILMPOU
+    {
+        /// <summary>The POU it stands under (a method's function block); empty for a POU of its own.</summary>
+        System.Guid ParentObjectGuid { get; set; }
+
+        IStatement Interface { get; set; }
+
+        ISequenceStatement Body { get; set; }
     }
 
     /// <summary>A pragma condition defined(...).</summary>
@@ -332,6 +350,65 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
 
             public IExpression Condition { get; }
+        }
+
+        public IStatement ParseInterfaceSnippet(string stText, bool bImplicit)
+        {
+            return new Text(null, stText);
+        }
+
+        public ILanguageModel CreateLanguageModel(System.Guid applicationGuid, System.Guid deviceGuid, System.Guid objectGuid, string stName)
+        {
+            return new Model(applicationGuid);
+        }
+
+        public ILMPOU CreatePou(string stName, System.Guid objectGuid)
+        {
+            return new Pou(stName, objectGuid);
+        }
+
+        /// <summary>A model of one application; written as language model XML (its POUs with interface and body).</summary>
+        private sealed class Model : ILanguageModel
+        {
+            private readonly System.Guid _applicationGuid;
+            private readonly List<Pou> _pous = new List<Pou>();
+
+            internal Model(System.Guid applicationGuid)
+            {
+                _applicationGuid = applicationGuid;
+            }
+
+            public void AddPou(ILMPOU pou)
+            {
+                _pous.Add((Pou)pou);
+            }
+
+            public override string ToString()
+            {
+                return new System.Xml.Linq.XElement("language-model", new System.Xml.Linq.XAttribute("application-id", _applicationGuid),
+                    _pous.Select(p => new System.Xml.Linq.XElement("pou", new System.Xml.Linq.XAttribute("id", p.ObjectGuid), new System.Xml.Linq.XAttribute("name", p.Name),
+                        p.ParentObjectGuid == System.Guid.Empty ? null : new System.Xml.Linq.XAttribute("parent-id", p.ParentObjectGuid),
+                        new System.Xml.Linq.XElement("interface", p.Interface?.ToString()), new System.Xml.Linq.XElement("body", p.Body?.ToString())))).ToString();
+            }
+        }
+
+        private sealed class Pou : ILMPOU
+        {
+            internal Pou(string stName, System.Guid objectGuid)
+            {
+                Name = stName;
+                ObjectGuid = objectGuid;
+            }
+
+            internal string Name { get; }
+
+            internal System.Guid ObjectGuid { get; }
+
+            public System.Guid ParentObjectGuid { get; set; }
+
+            public IStatement Interface { get; set; }
+
+            public ISequenceStatement Body { get; set; }
         }
 
         private sealed class ExpressionStatement : Text, IExpressionStatement

@@ -61,6 +61,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			_methods.RemoveAll(m => string.Equals(m.Name, stName, StringComparison.OrdinalIgnoreCase));
 		}
 
+		/// <summary>Adds the block and, below it, its methods to the language model.</summary>
+		public override void AddToLanguageModel(ILanguageModelBuilder3 builder, ILanguageModel languageModel, bool bOmitUpToDateCheck)
+		{
+			base.AddToLanguageModel(builder, languageModel, bOmitUpToDateCheck);
+			foreach (Method method in _methods)
+				method.AddToLanguageModel(builder, languageModel, LanguageModelGuid);
+		}
+
 		/// <summary>Removes the methods that got no implementation.</summary>
 		public void RemoveUnusedMethods()
 		{

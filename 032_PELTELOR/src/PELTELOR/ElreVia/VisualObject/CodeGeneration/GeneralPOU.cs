@@ -73,6 +73,21 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return Implementation;
 		}
 
+		/// <summary>Adds the POU (its declaration and body) to the language model.</summary>
+		public virtual void AddToLanguageModel(ILanguageModelBuilder3 builder, ILanguageModel languageModel, bool bOmitUpToDateCheck)
+		{
+			AddToLanguageModel(builder, languageModel, Guid.Empty);
+		}
+
+		internal void AddToLanguageModel(ILanguageModelBuilder3 builder, ILanguageModel languageModel, Guid parentGuid)
+		{
+			ILMPOU pou = builder.CreatePou(Name, LanguageModelGuid);
+			pou.ParentObjectGuid = parentGuid;
+			pou.Interface = builder.ParseInterfaceSnippet(DeclarationText, false);
+			pou.Body = AssureImplementation(builder);
+			languageModel.AddPou(pou);
+		}
+
 		/// <summary>The first line of the declaration, e.g. "METHOD Name : BOOL".</summary>
 		protected abstract string Header { get; }
 

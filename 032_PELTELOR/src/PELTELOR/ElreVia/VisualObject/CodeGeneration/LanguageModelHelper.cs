@@ -24,6 +24,19 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		internal ILanguageModelBuilder3 Builder { get; }
 
+		private ILanguageModel _languageModel;
+
+		/// <summary>The language model of the visualisation's application the generated POUs go into, made on first use.</summary>
+		internal ILanguageModel LanguageModel
+		{
+			get
+			{
+				if (_languageModel == null)
+					_languageModel = Builder.CreateLanguageModel(_applicationGuid, Guid.Empty, _objectGuid, null);
+				return _languageModel;
+			}
+		}
+
 		/// <summary>The literal 1.</summary>
 		internal IExpression Value_1_Literal
 		{
