@@ -73,6 +73,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ILanguageModel CreateLanguageModel(System.Guid applicationGuid, System.Guid deviceGuid, System.Guid objectGuid, string stName);
 
         ILMPOU CreatePou(string stName, System.Guid objectGuid);
+
+        /// <summary>A place in the source given by its combined position (line id, offset in the low 16 bits).</summary>
+        IExprementPosition CreateExprementPosition(long lPosition);
+
+        /// <summary>Attaches a compiler message at the position to the statement: the compiler gives it when it compiles the statement.</summary>
+        void CreateCompilerMessage(IExprementPosition position, IStatement statement, string stText, PELTELOR.ElreVia.Core.Messages.Severity severity, ShowAttribute show);
+    }
+
+    /// <summary>A place in the source of a language model node.</summary>
+    public interface IExprementPosition : ISourcePosition
+    {
+    }
+
+    /// <summary>Where the compiler shows a message attached to a statement.</summary>
+    public enum ShowAttribute
+    {
+        /// <summary>Where the statement is reached.</summary>
+        ShowAccess
     }
 
     /// <summary>A POU of a structured language model: its declaration and body.</summary>
@@ -409,6 +427,35 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             public IStatement Interface { get; set; }
 
             public ISequenceStatement Body { get; set; }
+        }
+
+        public IExprementPosition CreateExprementPosition(long lPosition)
+        {
+            return new ExprementPosition(lPosition);
+        }
+
+        public void CreateCompilerMessage(IExprementPosition position, IStatement statement, string stText, PELTELOR.ElreVia.Core.Messages.Severity severity, ShowAttribute show)
+        {
+            string stKind = severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning ? "warning" : severity == PELTELOR.ElreVia.Core.Messages.Severity.Error ? "error" : "info";
+            ((Text)statement).Messages.Add("{p " + position.PositionCombination + "}{" + stKind + " '" + stText + "'}\n");
+        }
+
+        private sealed class ExprementPosition : IExprementPosition
+        {
+            internal ExprementPosition(long lPosition)
+            {
+                PositionCombination = lPosition;
+            }
+
+            public long Position => PositionCombination >> 16;
+
+            public short PositionOffset => (short)(PositionCombination & 0xFFFF);
+
+            public short Length => 0;
+
+            public System.Guid ObjectGuid => System.Guid.Empty;
+
+            public long PositionCombination { get; }
         }
 
         private sealed class ExpressionStatement : Text, IExpressionStatement

@@ -80,9 +80,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
             public ISourcePosition Position { get; }
 
+            /// <summary>The compiler messages attached to the node, written before it.</summary>
+            internal List<string> Messages { get; } = new List<string>();
+
             public override string ToString()
             {
-                return _text;
+                return string.Concat(Messages) + _text;
             }
         }
 

@@ -10,5 +10,21 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			APEnvironment.LanguageModelMgr.RemoveLanguageModelOfObject(nProjectHandle, objectGuid);
 		}
+
+		/// <summary>Whether the input configuration holds an input: an action of an input event, or a complex input.</summary>
+		internal static bool HasConfiguredInputByInputConfiguration(PELTELOR.ElreVia.VisualElem.IInputConfiguration inputConfig)
+		{
+			if (inputConfig.ComplexInputs != null && inputConfig.ComplexInputs.Length > 0)
+				return true;
+			if (inputConfig.InputEvents != null)
+			{
+				foreach (PELTELOR.ElreVia.VisualElem.IInputEvent inputEvent in inputConfig.InputEvents)
+				{
+					if (inputEvent.Actions != null && inputEvent.Actions.Length > 0)
+						return true;
+				}
+			}
+			return false;
+		}
 	}
 }
