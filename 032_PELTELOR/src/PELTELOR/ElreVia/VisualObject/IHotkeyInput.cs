@@ -17,4 +17,11 @@ namespace PELTELOR.ElreVia.VisualObject
 		/// <summary>The id (IVisualElem6.Id) of the element the hotkey acts on.</summary>
 		int ElementId { get; }
 	}
+
+	/// <summary>A hotkey allowed only for some user groups.</summary>
+	public interface IHotkeyInput2 : IHotkeyInput
+	{
+		/// <summary>The groups the hotkey is allowed for (IVisuAccessRightHotkeyInfo); empty or null where it is allowed for all.</summary>
+		System.Collections.Generic.IList<IVisuAccessRightHotkeyInfo> AccessRights { get; }
+	}
 }

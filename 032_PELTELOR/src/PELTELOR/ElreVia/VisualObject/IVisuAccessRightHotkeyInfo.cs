@@ -1,6 +1,10 @@
 namespace PELTELOR.ElreVia.VisualObject
 {
+    /// <summary>A user group a hotkey is allowed for: by id (-1 while only its name is known) and name.</summary>
     public interface IVisuAccessRightHotkeyInfo
     {
+        int GroupId { get; }
+
+        string GroupName { get; }
     }
 }
