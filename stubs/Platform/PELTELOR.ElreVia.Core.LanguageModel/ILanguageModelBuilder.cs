@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         ISequenceStatement2 CreateSequenceStatement(ISourcePosition position);
 
-        IVariableExpression CreateVariableExpression(ISourcePosition position, string name);
+        IVariableExpression2 CreateVariableExpression(ISourcePosition position, string name);
 
         IExpression CreateLiteralExpression(ISourcePosition position, long value);
 

@@ -7,7 +7,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public partial interface ILanguageModelBuilder3
     {
-        IExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands);
+        IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands);
+
+        IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, IEnumerable<IExpression> operands);
 
         IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue);
 
@@ -50,7 +52,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IPragmaIfStatement CreatePragmaIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement);
 
         /// <summary>An operator of a pragma condition (NOT, AND, OR) on one or two operands.</summary>
-        IExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
+        IDefinedExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
 
         /// <summary>A pragma condition's reference to a variable: variable:name.</summary>
         IExpression CreateVariableReference(ISourcePosition position, IExpression variable);
@@ -104,15 +106,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISequenceStatement Body { get; set; }
     }
 
-    /// <summary>A pragma condition defined(...).</summary>
+    /// <summary>A condition of conditional compilation: defined(...), hasattribute(...) and their combinations.</summary>
     public interface IDefinedExpression : IExpression
     {
-        IExpression Reference { get; }
+    }
+
+    /// <summary>An operator applied to its operands.</summary>
+    public interface IOperatorExpression : IExpression
+    {
     }
 
     public partial class LanguageModelBuilder
     {
-        public IExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands)
+        public IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, IEnumerable<IExpression> operands)
+        {
+            return CreateOperatorExpression(position, op, operands.ToArray());
+        }
+
+        public IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands)
         {
             string[] texts = operands.Select(o => "(" + o + ")").ToArray();
             string text;
@@ -141,7 +152,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 case Operator.Conditional: text = "SEL(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
                 default: text = op + "(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
             }
-            return new Text(position, text);
+            return new OperatorExpression(position, text);
         }
 
         public IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue)
@@ -237,12 +248,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new PragmaIfStatement(position, condition, thenStatement, elseStatement);
         }
 
-        public IExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
+        public IDefinedExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
         {
             if (right == null)
-                return new Text(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
+                return new DefinedExpression(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
             string stOp = op == Operator.And ? " AND " : op == Operator.Or ? " OR " : " " + op + " ";
-            return new Text(position, "(" + left + ")" + stOp + "(" + right + ")");
+            return new DefinedExpression(position, "(" + left + ")" + stOp + "(" + right + ")");
         }
 
         public IExpression CreateVariableReference(ISourcePosition position, IExpression variable)
@@ -257,7 +268,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IDefinedExpression CreateDefinedExpression(ISourcePosition position, IExpression reference)
         {
-            return new DefinedExpression(position, reference);
+            return new DefinedExpression(position, "defined(" + reference + ")");
         }
 
         public IExpression CreateHasAttributeExpression(ISourcePosition position, IExpression reference, string stAttribute)
@@ -274,12 +285,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         private sealed class DefinedExpression : Text, IDefinedExpression
         {
-            internal DefinedExpression(ISourcePosition position, IExpression reference) : base(position, "defined(" + reference + ")")
+            internal DefinedExpression(ISourcePosition position, string text) : base(position, text)
             {
-                Reference = reference;
             }
+        }
 
-            public IExpression Reference { get; }
+        private sealed class OperatorExpression : Text, IOperatorExpression
+        {
+            internal OperatorExpression(ISourcePosition position, string text) : base(position, text)
+            {
+            }
         }
 
         private sealed class IfStatement : Text, IIfStatement

@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new Sequence(position);
         }
 
-        public IVariableExpression CreateVariableExpression(ISourcePosition position, string name)
+        public IVariableExpression2 CreateVariableExpression(ISourcePosition position, string name)
         {
             return new Variable(position, name);
         }

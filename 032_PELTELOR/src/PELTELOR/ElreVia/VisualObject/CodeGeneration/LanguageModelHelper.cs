@@ -152,6 +152,24 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return Builder.CreateCallExpression(null, Builder.CreateCompoAccessExpression(null, instance, CreateVarExpr(stMethod)), arguments);
 		}
 
+		/// <summary>A method call as a statement, with its arguments in their order.</summary>
+		internal IStatement CreateMethodCallStatement(IExpression instance, string stMethod, System.Collections.Generic.IEnumerable<IExpression> arguments)
+		{
+			return CreateMethodCallStatement(instance, stMethod, System.Linq.Enumerable.ToArray(arguments));
+		}
+
+		/// <summary>The member (as an expression) of the structure a pointer points to: pointer^.member.</summary>
+		internal IExpression CreateDerefCompo(IExpression pointer, IExpression member)
+		{
+			return Builder.CreateCompoAccessExpression(null, Builder.CreateDeRefAccessExpression(null, pointer), member);
+		}
+
+		/// <summary>A compiler message at the visualisation's source position.</summary>
+		internal IStatement CreateMessageStatement(string stMessage, PELTELOR.ElreVia.Core.Messages.Severity severity, VisualSourcePosition sourcePos, bool bShowCompile)
+		{
+			return CreateMessageStatement(stMessage, severity, sourcePos.Position, bShowCompile);
+		}
+
 		/// <summary>A method call as a statement.</summary>
 		internal IStatement CreateMethodCallStatement(IExpression instance, string stMethod, params IExpression[] arguments)
 		{
