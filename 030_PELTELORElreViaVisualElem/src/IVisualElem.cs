@@ -42,6 +42,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		/// <summary>The elements nested in this one (a group's elements), or null.</summary>
 		IVisualElem[] NestedElements { get; }
+
+		/// <summary>The element's members, in their order.</summary>
+		IVisualElemMemberList MemberList { get; }
 	}
 
 	/// <summary>The elements of a visualisation, in their order.</summary>

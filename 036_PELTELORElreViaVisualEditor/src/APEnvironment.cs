@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.Core.Messages.IMessageStorage MessageStorage { get { return s_bag.Value.MessageStorageProvider.Value; } }
 
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager8 ObjectMgr { get { return s_bag.Value.ObjectMgrProvider.Value; } }
+
+        public static PELTELOR.ElreVia.Core.Online.IOnlineManager2 OnlineMgr { get { return s_bag.Value.OnlineMgrProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms2 CreateVisualizationAlgorithmHelper() { return s_bag.Value.VisualizationAlgorithmHelperProvider.Create(); }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
     }
 }

@@ -93,6 +93,7 @@ namespace Tests.Parts
                 gdVisualObject = Guid.Empty;
                 return false;
             }
+            public string GetVisualizationPathWithContext(int iProjectHandle, Guid gdVisualization, int iSearchingProjectHandle, Guid gdSearchingApp) => null;
         }
 
         private class Frame : IVisualFrameInfo
@@ -115,6 +116,7 @@ namespace Tests.Parts
             public int Id { get; set; }
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public IVisualElemMemberList MemberList => null;
         }
     }
 }

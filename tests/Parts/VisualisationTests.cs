@@ -70,6 +70,7 @@ namespace Tests.Parts
             public IVisualElem[] NestedElements => null;
             public System.Guid Identification => System.Guid.Empty;
             public string TypeName => "Table";
+            public IVisualElemMemberList MemberList => null;
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName { get; set; } = "GenElemInst_1";

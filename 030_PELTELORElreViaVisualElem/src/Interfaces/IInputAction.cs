@@ -20,5 +20,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>An input action whose IEC snippets (expressions the user typed) can be read and replaced one by one.</summary>
 	public interface IInputAction4 : IInputAction3
 	{
+		System.Collections.Generic.IEnumerable<IInputCodeSnippet> STSnippets { get; }
+
+		/// <summary>Replaces the text of the snippet with the tag; false where the action has no such snippet.</summary>
+		bool SetSnippetValue(string stSnippet, byte btTag);
 	}
 }

@@ -4,6 +4,10 @@ namespace PELTELOR.ElreVia.Core.Online
     public interface IOnlineApplication
     {
         IOnlineDevice OnlineDevice { get; }
+
+        bool IsLoggedIn { get; }
+
+        ApplicationState ApplicationState { get; }
     }
 
     public interface IOnlineDevice

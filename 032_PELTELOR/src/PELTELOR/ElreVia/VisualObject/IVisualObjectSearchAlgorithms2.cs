@@ -4,5 +4,8 @@ namespace PELTELOR.ElreVia.VisualObject
     {
         /// <summary>Finds the visualisation of that name as seen from the project and application; false if there is none.</summary>
         bool FindVisualization(string stVisualization, int nSearchingProjectHandle, System.Guid gdSearchApplication, out int nProjectHandle, out System.Guid gdVisualObject);
+
+        /// <summary>The path of the visualisation as seen from the searching project and application.</summary>
+        string GetVisualizationPathWithContext(int iProjectHandle, System.Guid gdVisualization, int iSearchingProjectHandle, System.Guid gdSearchingApp);
     }
 }
