@@ -35,6 +35,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's rectangle, in the visualisation's coordinates.</summary>
 		void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder);
+
+		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
+		string ElementName { get; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -74,6 +77,11 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The id of the background image, or null or empty for none.</summary>
 		string BackgroundBitmapId { get; set; }
+
+		bool UseBackgroundColor { get; set; }
+
+		/// <summary>The background colour as ARGB.</summary>
+		int BackgroundColor { get; set; }
 	}
 
 	/// <summary>What changed for the elements of a visualisation (elements update what depends on it).</summary>

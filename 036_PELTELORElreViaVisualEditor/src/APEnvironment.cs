@@ -25,6 +25,18 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms2 CreateVisualizationAlgorithmHelper() { return s_bag.Value.VisualizationAlgorithmHelperProvider.Create(); }
 
+        public static PELTELOR.ElreVia.Core.Options.IOptionStorage OptionStorage { get { return s_bag.Value.OptionStorageProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualInterfaceService CreateVisualInterfaceService() { return s_bag.Value.VisualInterfaceServiceProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualPaintCommands.IVisualPaintCommandFactoryEx2 CreateFirstVisualPaintCommandFactory() { return System.Linq.Enumerable.FirstOrDefault(s_bag.Value.VisualPaintCommandFactoriesProvider.Create()); }
+
+        public static PELTELOR.ElreVia.ImagePool.IImagePoolSearcher2 CreateImagePoolSearcher() { return s_bag.Value.ImagePoolSearcherProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualStyles.IStyleUtilities2 CreateStyleUtilities() { return s_bag.Value.StyleUtilitiesProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
     }
 }

@@ -13,5 +13,62 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			get { return unchecked((uint)System.Environment.TickCount); }
 		}
+
+		/// <summary>The visualization manager directly below the application, or Guid.Empty.</summary>
+		public static System.Guid FindVisualManager(int nProjectHandle, System.Guid gdApplication)
+		{
+			PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mosApp = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdApplication);
+			foreach (System.Guid gdChild in mosApp.SubObjectGuids)
+			{
+				if (typeof(PELTELOR.ElreVia.VisualObject.IVisualManagerObject).IsAssignableFrom(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdChild).ObjectType))
+					return gdChild;
+			}
+			return System.Guid.Empty;
+		}
+
+		/// <summary>Every visualization manager of the project.</summary>
+		public static System.Collections.Generic.ICollection<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> FindAllVisualizationManagers(int nProjectHandle)
+		{
+			System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> managers = new System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub>();
+			foreach (PELTELOR.ElreVia.Core.Objects.IMetaObject mo in APEnvironment.ObjectMgr.GetAllObjects(nProjectHandle))
+			{
+				PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, mo.ObjectGuid);
+				if (typeof(PELTELOR.ElreVia.VisualObject.IVisualManagerObject).IsAssignableFrom(mos.ObjectType))
+					managers.Add(mos);
+			}
+			return managers;
+		}
+
+		/// <summary>The device the object stands below (the nearest one up the tree), or null.</summary>
+		public static PELTELOR.ElreVia.DeviceObject.IDeviceObject GetParentDevice(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos)
+		{
+			System.Guid gdParent = mos.ParentObjectGuid;
+			while (gdParent != System.Guid.Empty)
+			{
+				PELTELOR.ElreVia.Core.Objects.IMetaObject moParent = APEnvironment.ObjectMgr.GetObjectToRead(mos.ProjectHandle, gdParent);
+				PELTELOR.ElreVia.DeviceObject.IDeviceObject device = moParent.Object as PELTELOR.ElreVia.DeviceObject.IDeviceObject;
+				if (device != null)
+					return device;
+				gdParent = APEnvironment.ObjectMgr.GetMetaObjectStub(mos.ProjectHandle, gdParent).ParentObjectGuid;
+			}
+			return null;
+		}
+
+		/// <summary>The style the object's visualization is shown in, or null; derived through one style helper kept for all calls.</summary>
+		public static PELTELOR.ElreVia.VisualStyles.IVisualizationStyle DeriveStyleCached(int nProjectHandle, System.Guid objectGuid)
+		{
+			if (s_styleUtilities == null)
+				s_styleUtilities = APEnvironment.CreateStyleUtilities();
+			string stError;
+			return s_styleUtilities.DeriveStyle(nProjectHandle, objectGuid, out stError);
+		}
+
+		private static PELTELOR.ElreVia.VisualStyles.IStyleUtilities2 s_styleUtilities;
+
+		/// <summary>Whether the element type is installed in the element repository.</summary>
+		public static bool IsElementInstalled(string stTypeName)
+		{
+			return APEnvironment.VisualElementRepository.FindInstalledElement(stTypeName) != null;
+		}
 	}
 }

@@ -8,6 +8,11 @@ namespace PELTELOR.ElreVia.VisualEditor
 	/// </summary>
 	internal class VisualMessage : VisualObject.VisualMessage
 	{
+		public VisualMessage(Severity severity, string stText)
+			: this(severity, stText, Guid.Empty, -1)
+		{
+		}
+
 		public VisualMessage(Severity severity, string stText, Guid gdObject, int nProjectHandle)
 			: base(gdObject, nProjectHandle, stText, severity)
 		{

@@ -117,6 +117,7 @@ namespace Tests.Parts
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public IVisualElemMemberList MemberList => null;
+            public string ElementName => TypeName;
         }
     }
 }

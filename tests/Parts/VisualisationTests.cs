@@ -71,6 +71,7 @@ namespace Tests.Parts
             public System.Guid Identification => System.Guid.Empty;
             public string TypeName => "Table";
             public IVisualElemMemberList MemberList => null;
+            public string ElementName => TypeName;
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName { get; set; } = "GenElemInst_1";
@@ -305,6 +306,7 @@ namespace Tests.Parts
             public IVisualFrameInfo FrameInformation => null;
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public string ElementName => TypeName;
         }
 
         /// <summary>

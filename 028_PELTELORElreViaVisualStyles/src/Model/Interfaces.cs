@@ -16,7 +16,8 @@ namespace PELTELOR.ElreVia.VisualStyles
 		Double,
 		String,
 		Font,
-		Image
+		Image,
+		Color
 	}
 
 	/// <summary>
@@ -78,6 +79,9 @@ namespace PELTELOR.ElreVia.VisualStyles
 
 		/// <summary>The text of a string in a language, or null.</summary>
 		string GetString(string stId, string stLanguage);
+
+		/// <summary>The entry of that name, if the style has one.</summary>
+		bool TryGetEntry(string stName, out IVisualizationStyleEntry entry);
 	}
 
 	public interface IVisualizationStyle2 : IVisualizationStyle, IVisualizationStyleMetaInformation

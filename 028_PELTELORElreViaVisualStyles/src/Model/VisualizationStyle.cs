@@ -247,6 +247,12 @@ namespace PELTELOR.ElreVia.VisualStyles
 				return _baseStyleInfo = new BaseStyleInfo(inner.State, null);
 			return _baseStyleInfo = new BaseStyleInfo(BaseStyleResolutionInfo.Success, baseStyle);
 		}
+
+		public bool TryGetEntry(string stName, out IVisualizationStyleEntry entry)
+		{
+			entry = GetEntry(stName);
+			return entry != null;
+		}
 	}
 
 	/// <summary>

@@ -15,6 +15,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The properties the object carries, each found by its TypeGuid.</summary>
         IObjectProperty[] Properties { get; }
         IObjectProperty GetProperty(Guid propertyGuid);
+
+        /// <summary>The objects below this one, in their order.</summary>
+        Guid[] SubObjectGuids { get; }
     }
 
     public interface IFolderObject : IObject

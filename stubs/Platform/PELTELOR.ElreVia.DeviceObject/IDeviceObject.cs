@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.DeviceObject
 {
     public interface IDeviceObject : IObject
     {
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
+
+        IDeviceInfo DeviceInfo { get; }
     }
 }

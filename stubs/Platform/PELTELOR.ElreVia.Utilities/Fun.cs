@@ -28,5 +28,13 @@ namespace PELTELOR.ElreVia.Utilities
             foreach (TIn item in items)
                 yield return map(item);
         }
+
+        /// <summary>The first item; throws where there is none.</summary>
+        public static T First<T>(IEnumerable<T> items)
+        {
+            foreach (T item in items)
+                return item;
+            throw new InvalidOperationException("The sequence is empty.");
+        }
     }
 }

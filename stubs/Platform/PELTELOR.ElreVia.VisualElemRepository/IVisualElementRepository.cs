@@ -3,5 +3,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 {
     public interface IVisualElementRepository
     {
+        /// <summary>The installed element type of that name, or null.</summary>
+        IVisualElementIdentification FindInstalledElement(string stTypeName);
     }
 }

@@ -16,6 +16,7 @@ namespace PELTELOR.ElreVia.VisualObject
 		InputOutput,
 		InputOutputOriginal,
 		DialogVariables,
-		OnlyCompilingRelevant
+		OnlyCompilingRelevant,
+		KnownByInterface
 	}
 }

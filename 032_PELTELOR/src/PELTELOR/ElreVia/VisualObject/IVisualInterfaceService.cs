@@ -2,13 +2,15 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualInterfaceService
     {
+        /// <summary>The visualisation whose interface the service gives.</summary>
+        void Initialize(IVisualObject vo);
+
+        IVisualInterfaceVariable[] GetVariables(GetVariablesRequest req);
     }
 
     /// <summary>The interface of one visualisation: its variables, its messages, its declaration.</summary>
     public interface IVisualInterfaceService2 : IVisualInterfaceService
     {
-        IVisualInterfaceVariable[] GetVariables(GetVariablesRequest req);
-
         IVisualInterfaceErrorMessage[] GetErrorMessages();
 
         string GetDeclarationForLanguageModel();
@@ -16,8 +18,6 @@ namespace PELTELOR.ElreVia.VisualObject
 
     public interface IVisualInterfaceService3 : IVisualInterfaceService2
     {
-        /// <summary>The visualisation whose interface the service gives.</summary>
-        void Initialize(IVisualObject vo);
     }
 
     public interface IVisualInterfaceService4 : IVisualInterfaceService3

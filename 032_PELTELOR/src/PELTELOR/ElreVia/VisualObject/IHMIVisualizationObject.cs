@@ -1,0 +1,11 @@
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.VisualObject
+{
+    /// <summary>The HMI visualization client below a visualization manager: it runs on an HMI device.</summary>
+    public interface IHMIVisualizationObject : IObject
+    {
+        /// <summary>The HMI device the client runs on.</summary>
+        PELTELOR.ElreVia.Core.Device.IDeviceIdentification HMIDeviceIdentification { get; }
+    }
+}

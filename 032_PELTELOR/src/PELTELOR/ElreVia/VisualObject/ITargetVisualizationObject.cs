@@ -1,0 +1,10 @@
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.VisualObject
+{
+    /// <summary>The target visualization client below a visualization manager.</summary>
+    public interface ITargetVisualizationObject : IObject
+    {
+        ITargetVisualizationViewSettings ViewSettings { get; }
+    }
+}

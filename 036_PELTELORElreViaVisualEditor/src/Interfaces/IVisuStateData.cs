@@ -1,0 +1,7 @@
+namespace PELTELOR.ElreVia.VisualEditor
+{
+    /// <summary>Data a renderer keeps for the visualization it paints.</summary>
+    public interface IVisuStateData
+    {
+    }
+}

@@ -1,0 +1,60 @@
+namespace PELTELOR.ElreVia.VisualEditor
+{
+    /// <summary>
+    /// The visual editor's user options, kept in the option storage under the editor's keys. An
+    /// option that was never set reads as off (a number as 0).
+    /// </summary>
+    internal static class OptionHelper
+    {
+        private const string KEY_PREFIX = "VisualEditor.";
+
+        /// <summary>Whether the editor draws the visualization antialiased.</summary>
+        internal static bool AntialiasedDrawing
+        {
+            get { return GetBool("AntialiasedDrawing"); }
+        }
+
+        /// <summary>Whether the grid dots are drawn.</summary>
+        internal static bool GridVisible
+        {
+            get { return GetBool("GridVisible"); }
+        }
+
+        /// <summary>The grid's spacing in pixels.</summary>
+        internal static int GridSize
+        {
+            get
+            {
+                object value = APEnvironment.OptionStorage[KEY_PREFIX + "GridSize"];
+                return value is int ? (int)value : 0;
+            }
+        }
+
+        /// <summary>Whether the device image is stretched over the editor online (best fit).</summary>
+        internal static bool BestFit
+        {
+            get { return GetBool("BestFit"); }
+        }
+
+        internal static bool ShowDeviceImageInTemplates
+        {
+            get { return GetBool("ShowDeviceImageInTemplates"); }
+        }
+
+        internal static bool ShowDeviceImageOffline
+        {
+            get { return GetBool("ShowDeviceImageOffline"); }
+        }
+
+        internal static bool ShowDeviceImageOnline
+        {
+            get { return GetBool("ShowDeviceImageOnline"); }
+        }
+
+        private static bool GetBool(string stName)
+        {
+            object value = APEnvironment.OptionStorage[KEY_PREFIX + stName];
+            return value is bool && (bool)value;
+        }
+    }
+}

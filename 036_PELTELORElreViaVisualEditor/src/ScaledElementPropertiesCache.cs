@@ -1,0 +1,29 @@
+namespace PELTELOR.ElreVia.VisualEditor
+{
+    using System;
+
+    /// <summary>
+    /// Holds, for the elements painted scaled (frames and their contents), the style context they
+    /// are painted in: the project and object whose style applies.
+    /// </summary>
+    internal class ScaledElementPropertiesCache
+    {
+        private int _nProjectHandle = -1;
+        private Guid _objectGuid = Guid.Empty;
+        private bool _bStyleValid;
+
+        /// <summary>Sets the project and object whose style applies; the style is looked up again.</summary>
+        internal void SetStyleContext(int nProjectHandle, Guid objectGuid)
+        {
+            _nProjectHandle = nProjectHandle;
+            _objectGuid = objectGuid;
+            _bStyleValid = false;
+        }
+
+        /// <summary>Drops what was cached from the style, after a change of style.</summary>
+        internal void InvalidateStyle()
+        {
+            _bStyleValid = false;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for the host platform: the visualisation settings of a target device (display size, the device image the
+// editor shows). The device descriptions here carry no visualisation settings, so each setting reads as not set.
+using System.Drawing;
+
+namespace PELTELOR.ElreVia.Core.Objects
+{
+    public class VisualizationTargetsettings
+    {
+        public VisualizationTargetsettings(IMetaObject metaObject)
+        {
+        }
+
+        public VisualizationTargetsettings(PELTELOR.ElreVia.Core.Device.IDeviceIdentification deviceIdentification)
+        {
+        }
+
+        /// <summary>The size of the target's display; empty when the device gives none.</summary>
+        public Size TargetDisplaySize { get; private set; } = Size.Empty;
+
+        /// <summary>The key of the device's additional file that the editor shows behind the visualisation, or null.</summary>
+        public string VisualizationEditorDeviceImageName { get; private set; }
+
+        public int VisualizationEditorDeviceImageOffsetX { get; private set; }
+
+        public int VisualizationEditorDeviceImageOffsetY { get; private set; }
+    }
+}
