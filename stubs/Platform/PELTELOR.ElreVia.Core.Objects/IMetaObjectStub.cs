@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObjectProperty[] Properties { get; }
         IObjectProperty GetProperty(Guid propertyGuid);
 
-        /// <summary>The objects below this one, in their order.</summary>
+        /// <summary>The GUIDs of the objects directly below this one.</summary>
         Guid[] SubObjectGuids { get; }
     }
 
