@@ -105,6 +105,8 @@ namespace Tests.Parts
             public int Id { get; set; }
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public IVisualElemMemberList MemberList => null;
+            public string ElementName => TypeName;
         }
     }
 }

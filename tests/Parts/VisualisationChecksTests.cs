@@ -92,6 +92,7 @@ namespace Tests.Parts
             public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
             public ITypeNode[] TypeNodes => _roots;
             public void Accept(ITypeNodeVisitor visitor) { }
+            public string ElementName => TypeName;
         }
 
         private class Node : IBasicTypeNode

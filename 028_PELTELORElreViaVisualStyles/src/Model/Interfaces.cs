@@ -16,7 +16,8 @@ namespace PELTELOR.ElreVia.VisualStyles
 		Double,
 		String,
 		Font,
-		Image
+		Image,
+		Color
 	}
 
 	/// <summary>
