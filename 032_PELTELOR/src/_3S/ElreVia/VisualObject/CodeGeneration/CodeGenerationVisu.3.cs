@@ -15,6 +15,9 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
     using VisualElemRepository;
     using VisualPaintCommands;
     using PELTELOR.ElreVia.VisualObject.CodeGeneration.StaticElements;
+    // VisualElem (030) has its own Strings and Utilities; this half's are the visualisation object's.
+    using Strings = PELTELOR.ElreVia.VisualObject.Strings;
+    using Utilities = PELTELOR.ElreVia.VisualObject.Utilities;
 
     partial class CodeGenerationVisu
     {
