@@ -192,5 +192,12 @@ namespace PELTELOR.ElreVia.VisualObject
 			}
 			return null;
 		}
+
+		/// <summary>Whether the element takes one entry of the generated element tables: no frame and no group.</summary>
+		public static bool IsSingleEntryElement(this IVisualElem elem)
+		{
+			IVisualElem5 elem5 = elem as IVisualElem5;
+			return !elem.IsFrame && (elem5 == null || elem5.NestedElements == null);
+		}
 	}
 }

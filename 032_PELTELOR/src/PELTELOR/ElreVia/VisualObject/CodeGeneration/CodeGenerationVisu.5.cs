@@ -15,7 +15,7 @@ using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration.NestedElements;
 using PELTELOR.ElreVia.VisualObject.Declarations;
-using PELTELOR.ElreVia.VisualObject.Attributes;
+using static PELTELOR.ElreVia.VisualObject.CodeGeneration.Attributes;
 using PELTELOR.ElreVia.VisualObject.DynamicInit;
 using PELTELOR.ElreVia.StatementVisitor;
 using VisualElemRepository;
