@@ -72,11 +72,15 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A type node of a structure, whose values are its children's.</summary>
 	public interface IStructuredTypeNode : ITypeNode
 	{
+		/// <summary>Whether the structure is an animation block (its instance drives an animation).</summary>
+		bool IsAnimationFb { get; }
 	}
 
 	/// <summary>A type node of a pointer; code generation declares an instance it points to.</summary>
 	public interface IPointerTypeNode : ITypeNode
 	{
+		/// <summary>Whether the pointer points to an animation block.</summary>
+		bool IsPointerToAnimation { get; }
 	}
 
 	/// <summary>A type node of an array whose length is its number of children.</summary>
