@@ -36,6 +36,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			get { return _variables; }
 		}
 
+		/// <summary>The attributes, in the order added.</summary>
+		protected IEnumerable<KeyValuePair<string, string>> AttributeEntries
+		{
+			get { return _attributes; }
+		}
+
 		public void AddAttribute(string stName)
 		{
 			AddAttribute(stName, null);
@@ -91,7 +97,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>The first line of the declaration, e.g. "METHOD Name : BOOL".</summary>
 		protected abstract string Header { get; }
 
-		public string DeclarationText
+		public virtual string DeclarationText
 		{
 			get
 			{
@@ -135,6 +141,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 					return "VAR_IN_OUT";
 				case Operator.VarStaticLocal:
 					return "VAR_STAT";
+				case Operator.varConst:
+					return "VAR CONSTANT";
 				default:
 					return "VAR";
 			}

@@ -64,6 +64,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			sb.Append('\t').Append(vi.name).Append(" : ").Append(vi.type);
 			if (!string.IsNullOrEmpty(vi.InitValueString))
 				sb.Append(" := ").Append(vi.InitValueString);
+			else if (vi.InitValueExpr != null)
+				sb.Append(" := ").Append(vi.InitValueExpr);
 			sb.Append(";\r\n");
 		}
 	}
