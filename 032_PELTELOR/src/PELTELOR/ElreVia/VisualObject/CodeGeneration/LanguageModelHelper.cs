@@ -137,7 +137,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>The member of the structure a pointer points to: pointer^.member.</summary>
 		internal IExpression CreateDerefCompo(IExpression pointer, string stMember)
 		{
-			return Builder.CreateCompoAccessExpression(null, Builder.CreateDeRefAccessExpression(null, pointer), CreateVarExpr(stMember));
+			return CreateDerefCompo(pointer, CreateVarExpr(stMember));
 		}
 
 		/// <summary>An access to the entry of an array variable at the index a variable holds.</summary>
