@@ -8,4 +8,21 @@ namespace PELTELOR.ElreVia.UserManagement
 
         int GetNumberofGroups();
     }
+
+    public interface IVisuUserManagement2 : IVisuUserManagement
+    {
+        /// <summary>Whether a visualisation goes back to its start visualisation when the user logs out.</summary>
+        bool ChangeToStartVisuAtLogout { get; }
+    }
+
+    public interface IVisuUserManagement3 : IVisuUserManagement2
+    {
+        /// <summary>Whether failed logins lock the user out.</summary>
+        bool ApplyLoginRestrictions { get; }
+
+        int MaxNumberOfAutenthicationAttempts { get; }
+
+        /// <summary>How long a user stays locked out.</summary>
+        int UserLockout { get; }
+    }
 }
