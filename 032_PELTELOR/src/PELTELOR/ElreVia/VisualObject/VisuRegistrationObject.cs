@@ -38,5 +38,23 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>How many instances of the visualisation are registered.</summary>
         public int NumberOfInstances { get; } = 1;
+
+        /// <summary>The visualisation the id names, registered as what its object says it is used as.</summary>
+        public VisuRegistrationObject(IVisualObjectId visu, Guid applicationGuid)
+            : this(APEnvironment.ObjectMgr.GetObjectToRead(visu.ProjectHandle, visu.VisualObject), applicationGuid)
+        {
+        }
+
+        /// <summary>The visualisation the id names, registered with that many instances.</summary>
+        public VisuRegistrationObject(IVisualObjectId visu, Guid applicationGuid, int nInstances)
+            : this(visu, applicationGuid)
+        {
+            NumberOfInstances = nInstances;
+        }
+
+        private VisuRegistrationObject(IMetaObject mo, Guid applicationGuid)
+            : this(mo, Utilities.DeriveUsageType(mo), applicationGuid)
+        {
+        }
     }
 }
