@@ -21,6 +21,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The GUIDs of the objects directly below this one.</summary>
         Guid[] SubObjectGuids { get; }
+
+        /// <summary>The meta object of the object above this one, or null at the top.</summary>
+        IMetaObject ParentMetaObject { get; }
     }
 
     public interface IArchivable

@@ -6,11 +6,11 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager8
+    public interface IObjectManager8 : IObjectManager
     {
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
         bool ExistsObject(int nProjectHandle, Guid objectGuid);
-        IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
+        new IMetaObject GetObjectToRead(int nProjectHandle, Guid objectGuid);
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
         void SetObject(IMetaObject mo, bool bDone, object tag);
         IMetaObject[] GetAllObjects(int nProjectHandle);
@@ -58,6 +58,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
 
         public Guid[] SubObjectGuids => ObjectManager.SubObjectGuidsOf(ProjectHandle, ObjectGuid);
+
+        /// <summary>The meta object of the object above this one, or null at the top.</summary>
+        public IMetaObject ParentMetaObject => ParentObjectGuid == Guid.Empty ? null : new ObjectManager().GetObjectToRead(ProjectHandle, ParentObjectGuid);
     }
 
     public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14
