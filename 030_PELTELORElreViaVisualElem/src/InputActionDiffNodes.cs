@@ -28,6 +28,28 @@ namespace PELTELOR.ElreVia.VisualElem
         {
             _children.Add(child);
         }
+
+        public IList<IDiffGenericNode> ChildNodes
+        {
+            get { return _children; }
+        }
+
+        /// <summary>Categories match by their title.</summary>
+        public bool EqualsFlat(IDiffGenericNode other)
+        {
+            InputActionCategoryNode otherNode = other as InputActionCategoryNode;
+            return otherNode != null && otherNode._stTitle == _stTitle;
+        }
+
+        public System.Drawing.Icon Icon
+        {
+            get { return null; }
+        }
+
+        public string GetString()
+        {
+            return _stTitle;
+        }
     }
 
     /// <summary>A node with one value of an input action's setting and the way to write a value back into an action.</summary>
@@ -44,6 +66,28 @@ namespace PELTELOR.ElreVia.VisualElem
             _ctx = ctx;
             _value = value;
             _assignment = assignment;
+        }
+
+        public IList<IDiffGenericNode> ChildNodes
+        {
+            get { return new IDiffGenericNode[0]; }
+        }
+
+        /// <summary>Values match when both are null or equal.</summary>
+        public bool EqualsFlat(IDiffGenericNode other)
+        {
+            InputActionSimpleValueAssignmentNode otherNode = other as InputActionSimpleValueAssignmentNode;
+            return otherNode != null && Equals(otherNode._value, _value);
+        }
+
+        public System.Drawing.Icon Icon
+        {
+            get { return null; }
+        }
+
+        public string GetString()
+        {
+            return _value == null ? string.Empty : _value.ToString();
         }
     }
 }

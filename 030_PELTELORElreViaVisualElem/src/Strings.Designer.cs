@@ -78,5 +78,20 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("VisuNotInstantiatedOnPlcPattern", resourceCulture); }
 		}
+
+		internal static string CompareYes_Text
+		{
+			get { return ResourceManager.GetString("CompareYes_Text", resourceCulture); }
+		}
+
+		internal static string CompareNo_Text
+		{
+			get { return ResourceManager.GetString("CompareNo_Text", resourceCulture); }
+		}
+
+		internal static string CompareTraceVariables_Text
+		{
+			get { return ResourceManager.GetString("CompareTraceVariables_Text", resourceCulture); }
+		}
 	}
 }

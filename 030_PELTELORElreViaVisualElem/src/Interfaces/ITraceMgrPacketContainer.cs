@@ -10,12 +10,36 @@ namespace PELTELOR.ElreVia.VisualElem
     public interface ITraceMgrPacket
     {
         IAppearanceSettings Appearance { get; }
+
+        ITraceMgrVariable[] Variables { get; set; }
+
+        string Comment { get; set; }
+
+        string TaskName { get; set; }
+
+        string TriggerVariable { get; set; }
+
+        string TriggerLevel { get; set; }
+
+        TriggerEdge TriggerEdge { get; set; }
+
+        uint PostTriggerSamples { get; set; }
+
+        string Condition { get; set; }
+
+        uint EveryNCycles { get; set; }
+
+        PacketFlags PacketFlags { get; set; }
     }
 
     /// <summary>How a trace is shown: its diagram.</summary>
     public interface IAppearanceSettings
     {
         IDiagramSettings Diagram { get; }
+
+        IAxisSettings TimeAxis { get; }
+
+        IAxisSettings YAxisCommon { get; }
     }
 
     /// <summary>The settings of a trace's diagram.</summary>

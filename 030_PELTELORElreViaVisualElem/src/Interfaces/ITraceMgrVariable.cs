@@ -90,11 +90,11 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>An axis with tick marks at a fixed distance.</summary>
     public interface IAxisSettings2 : IAxisSettings
     {
-        bool TickMarkFixedSpacing { get; }
+        bool TickMarkFixedSpacing { get; set; }
 
-        double TickMarkFixedDistance { get; }
+        double TickMarkFixedDistance { get; set; }
 
-        uint TickMarkFixedSubdivisions { get; }
+        int TickMarkFixedSubdivisions { get; set; }
     }
 
     /// <summary>An axis whose grid color and font may be entries of the visualisation's style.</summary>

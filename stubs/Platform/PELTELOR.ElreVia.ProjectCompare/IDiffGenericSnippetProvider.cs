@@ -1,7 +1,9 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: a service the visualisation plug-ins are handed; a snippet's provider names the
+// content provider it belongs to.
 namespace PELTELOR.ElreVia.ProjectCompare
 {
     public interface IDiffGenericSnippetProvider
     {
+        IDiffGenericContentProviderBase Parent { get; }
     }
 }
