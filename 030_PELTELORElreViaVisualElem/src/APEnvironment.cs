@@ -22,6 +22,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static IVisualElementRepository VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
+        public static PELTELOR.ElreVia.Core.Objects.IObjectManager8 ObjectMgr { get { return s_bag.Value.ObjectMgrProvider.Value; } }
+
+        public static PELTELOR.ElreVia.InputAssistant.IInputAssistantService CreateInputAssistantService() { return s_bag.Value.InputAssistantServiceProvider.Create(); }
+
+        public static PELTELOR.ElreVia.ImagePool.IImagePoolUtilitiesExternAccess CreateImagePoolUtilitiesExternAccess() { return s_bag.Value.ImagePoolUtilitiesExternAccessProvider.Create(); }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

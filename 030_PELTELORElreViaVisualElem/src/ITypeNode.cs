@@ -61,6 +61,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Lets the visitor visit the tree's root nodes.</summary>
 		void Accept(ITypeNodeVisitor visitor);
+
+		/// <summary>The name of the described type, the element's IEC type.</summary>
+		string Name { get; }
 	}
 
 	/// <summary>A type node of a basic type, whose value is set directly.</summary>

@@ -93,5 +93,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("CompareTraceVariables_Text", resourceCulture); }
 		}
+
+		internal static string DefaultImagePool_Category
+		{
+			get { return ResourceManager.GetString("DefaultImagePool_Category", resourceCulture); }
+		}
 	}
 }

@@ -41,5 +41,38 @@ namespace PELTELOR.ElreVia.VisualElem
 			bSuccess = true;
 			return stVisu.Substring(0, nDot + 1) + renameOperation.NewName;
 		}
+
+		/// <summary>The nodes of the tree that carry the attribute.</summary>
+		internal static ITypeNode[] FindTypeNodesByAttribute(ITypeNodeTree tree, string stAttribute)
+		{
+			return tree.FindTypeNodesByAttribute(stAttribute);
+		}
+
+		/// <summary>
+		/// The nodes at a dotted path that begins with the node's own name ("m_Arrow.AngleRange" from the node
+		/// m_Arrow): each further part names a child of the nodes found so far.
+		/// </summary>
+		internal static ITypeNode[] FindTypeNodesByPath(ITypeNode node, string stPath)
+		{
+			string[] parts = stPath.Split('.');
+			System.Collections.Generic.List<ITypeNode> found = new System.Collections.Generic.List<ITypeNode>();
+			if (node.Name == parts[0])
+				found.Add(node);
+			for (int i = 1; i < parts.Length; i++)
+			{
+				System.Collections.Generic.List<ITypeNode> next = new System.Collections.Generic.List<ITypeNode>();
+				foreach (ITypeNode parent in found)
+				{
+					for (int j = 0; j < parent.ChildCount; j++)
+					{
+						ITypeNode child = parent.GetChild(j);
+						if (child != null && child.Name == parts[i])
+							next.Add(child);
+					}
+				}
+				found = next;
+			}
+			return found.ToArray();
+		}
 	}
 }

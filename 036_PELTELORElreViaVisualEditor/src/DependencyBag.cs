@@ -596,5 +596,8 @@ namespace PELTELOR.ElreVia.VisualEditor
         /// <param name="PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider`1[PELTELOR.ElreVia.LibManObject.IManagedLibraryManager8]">Type: PELTELOR.ElreVia.Core.ComponentModel.ISharedSingleInstanceProvider`1[PELTELOR.ElreVia.LibManObject.IManagedLibraryManager8]</param>
         [InjectSpecificInstance("{2846AD45-4AB1-4511-8FB7-FA0376C588D6}", Shared = true)]
         public ISharedSingleInstanceProvider<PELTELOR.ElreVia.LibManObject.IManagedLibraryManager8> ManagedLibraryMgrProvider { get; private set; }
+
+        [InjectSingleInstance(Optional = true)]
+        public ISingleInstanceProvider<PELTELOR.ElreVia.ImagePool.IImagePoolUtilitiesExternAccess> ImagePoolUtilitiesExternAccessProvider { get; private set; }
     }
 }

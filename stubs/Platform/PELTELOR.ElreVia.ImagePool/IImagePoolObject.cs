@@ -1,4 +1,4 @@
-// Stand-in for the host platform: an image pool object, its images by id.
+// Stand-in for the host platform: an image pool object, its images by id and by index.
 using System.Drawing;
 
 namespace PELTELOR.ElreVia.ImagePool
@@ -6,6 +6,11 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolObject
     {
         Image GetImageFromID(string stId);
+
+        /// <summary>The number of images in the pool.</summary>
+        int Count { get; }
+
+        IImagePoolItem GetImagePoolItem(int nIndex);
     }
 
     /// <summary>The project's global image pool.</summary>
@@ -19,5 +24,11 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolItem
     {
         string ID { get; }
+
+        /// <summary>The file (or the library's image) the image comes from.</summary>
+        string FileID { get; }
+
+        /// <summary>The image, or null while it is not loaded.</summary>
+        Image Image { get; }
     }
 }

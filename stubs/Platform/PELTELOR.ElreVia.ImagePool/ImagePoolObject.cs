@@ -1,0 +1,47 @@
+// Stand-in for the host platform: an image pool object of a project, the images it holds in the order they were
+// added, each with its id, file id and bitmap.
+using System.Collections.Generic;
+using System.Drawing;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.ImagePool
+{
+    public class ImagePoolObject : IImagePoolObject, IObject
+    {
+        private readonly List<ImagePoolItem> _items = new List<ImagePoolItem>();
+
+        public IMetaObject MetaObject { get; set; }
+
+        public int Count => _items.Count;
+
+        public IImagePoolItem GetImagePoolItem(int nIndex) => _items[nIndex];
+
+        public Image GetImageFromID(string stId) => _items.Find(item => item.ID == stId)?.Image;
+
+        public ImagePoolItem Add(string stId, string stFileId, Image image)
+        {
+            ImagePoolItem item = new ImagePoolItem(stId, stFileId, image);
+            _items.Add(item);
+            return item;
+        }
+    }
+
+    /// <summary>An image of the pool; its image info is the bitmap it holds.</summary>
+    public class ImagePoolItem : IImagePoolItem3, IImageInfo
+    {
+        public ImagePoolItem(string stId, string stFileId, Image image)
+        {
+            ID = stId;
+            FileID = stFileId;
+            Image = image;
+        }
+
+        public string ID { get; }
+
+        public string FileID { get; }
+
+        public Image Image { get; }
+
+        public IImageInfo ImageInfo => this;
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.VisualElem;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class VisualElementEditingTests
+    {
+        /// <summary>
+        /// The image ID editor, made by the visual editor's dependency bag by its type guid and opened the way
+        /// the editor opens it for an image element, shows the input assistant with a category for the project's
+        /// image pool listing its images; the image chosen there gives its ID.
+        /// </summary>
+        [Fact]
+        public void ImageIdEditorOpensTheInputAssistantOverTheProjectsImagePools()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(InputAssistantImagePoolEditorFactory).Assembly);
+            const int nProjectHandle = 961;
+            var pool = new ImagePoolObject();
+            pool.Add("Pump", "pump.png", new Bitmap(16, 16));
+            pool.Add("Valve", "valve.png", new Bitmap(16, 16));
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(nProjectHandle, Guid.Empty, Guid.NewGuid(), pool, "ImagePool");
+
+            IImagePoolInputAssistantHelper helper = new PELTELOR.ElreVia.VisualEditor.DependencyBag().InputAssistantImagePoolTreeTableViewEditorProvider.Create();
+            helper.Initialize(nProjectHandle, Guid.NewGuid());
+            string[] listed = null;
+            EventHandler choose = null;
+            choose = (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.Find("Items", false).Length > 0);
+                if (dialog == null)
+                    return;
+                Application.Idle -= choose;
+                TreeView items = (TreeView)dialog.Controls.Find("Items", false)[0];
+                listed = items.Nodes.Cast<TreeNode>().Select(n => n.Text + ":" + string.Join(",", n.Nodes.Cast<TreeNode>().Select(i => i.Text))).ToArray();
+                items.SelectedNode = items.Nodes[0].Nodes[1];
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            Application.Idle += choose;
+
+            string stChosen = helper.OpenImagePoolInputAssistantDialog(null, null, string.Empty);
+
+            Assert.Equal(new[] { "ImagePool:Pump,Valve" }, listed);
+            Assert.Equal("Valve", stChosen);
+        }
+    }
+}
