@@ -23,8 +23,10 @@ namespace Tests.Parts
             var right = new Node("m_BitmapInfo.m_eHorizontalAlignment", 5) { Value = "RIGHT" };
             var left = new Node("m_BitmapInfo.m_eVerticalAlignment", 6) { Value = "TOP" };
             var visu = new Visu(new Elem(gradient), new Elem(new Node("m_BitmapInfo", 4) { Children = { right, left } }));
-            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(9531, Guid.Empty, Guid.NewGuid(), visu, "Main");
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
+            om.AddObject(9531, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var mo = om.AddObject(9531, gdVisuManager, Guid.NewGuid(), visu, "Main");
 
             var cache = new VisualConstraintCheckerCache { ProjectHandle = 9531, ApplicationGuid = gdApplication };
             cache.StartChecks();
@@ -55,6 +57,13 @@ namespace Tests.Parts
             public bool SupportSemiTransparentDrawing => false;
             public string AdditionalAvailableTargetVisualElements => "";
             public bool SupportRealPaintCommands => false;
+        }
+
+        private class Manager : IVisualManagerObject2
+        {
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+            public IVisualManagerViewSettings ViewSettings { get; } = new VisualManagerViewSettings();
+            public IHotkeysConfiguration Hotkeys => null;
         }
 
         private class Visu : IVisualObject
@@ -91,6 +100,7 @@ namespace Tests.Parts
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
             public ITypeNode[] TypeNodes => _roots;
+            public string Name => TypeName;
             public void Accept(ITypeNodeVisitor visitor) { }
         }
 

@@ -49,6 +49,7 @@ namespace PELTELOR.ElreVia.VisualObject
             {
                 new GradientConstraintChecker(),
                 new ButtonImagePositionChecker(),
+                new SemiTransparentConstraintChecker(),
                 new RealPaintCoordinatesConstraintChecker(),
                 new UnresolvedStaticImageIDConstraintChecker(),
             };
