@@ -42,6 +42,48 @@ namespace Tests.Parts
             Assert.All(errors, e => Assert.Equal("{nobp}{messageguid '" + mo.ObjectGuid + "'}", e.MessageGuidPragma));
         }
 
+        /// <summary>
+        /// From compiler 3.5.8 on, an image id that no image pool of the project holds is warned
+        /// about at its node; so is an id whose pool name is not the pool that holds the image.
+        /// </summary>
+        [Fact]
+        public void ImageIdsNoPoolHoldsAreWarnedAbout()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var compiler = (PELTELOR.ElreVia.Core.LanguageModel.CompilerVersionManager)PELTELOR.ElreVia.VisualObject.APEnvironment.CompilerVersionMgr;
+            Version version = compiler.Version;
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdVisuManager = Guid.NewGuid();
+            om.AddObject(9532, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var pool = new PELTELOR.ElreVia.ImagePool.ImagePoolObject();
+            pool.Add("Logo", "logo.png", new System.Drawing.Bitmap(4, 4));
+            om.AddObject(9532, Guid.Empty, Guid.NewGuid(), pool, "Images");
+            var visu = new Visu(new Elem(Image("Images.Logo", 1), Image("Images.Missing", 2), Image("Other.Logo", 3)));
+            var mo = om.AddObject(9532, gdVisuManager, Guid.NewGuid(), visu, "Main");
+            try
+            {
+                compiler.Version = new Version(3, 5, 8, 0);
+                var cache = new VisualConstraintCheckerCache { ProjectHandle = 9532 };
+                cache.StartChecks();
+                cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9532, Guid.NewGuid(), gdVisuManager);
+
+                var warnings = cache.Errors.ToList();
+                Assert.All(warnings, w => Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.Warning_ConstraintChecker_UnresolvedStaticImageId, w.Message));
+                Assert.Equal(new[] { 2, 3 }, warnings.Select(w => (int)new VisualSourcePosition(w.Position).TypeNodeId).ToArray());
+            }
+            finally
+            {
+                compiler.Version = version;
+            }
+        }
+
+        private static Node Image(string stImageId, short id)
+        {
+            var node = new Node("m_stStaticID", id) { Value = stImageId };
+            node.Attributes.Add("EditorType", "Image");
+            return node;
+        }
+
         // What the device description tells of the target's visualisation.
         private class Device : IAvailableTargetConstraintsProvider8
         {
