@@ -144,6 +144,7 @@ namespace Tests.Parts
             public ITypeNode[] TypeNodes => _roots;
             public string Name => TypeName;
             public void Accept(ITypeNodeVisitor visitor) { }
+            public string ElementName => TypeName;
         }
 
         private class Node : IBasicTypeNode

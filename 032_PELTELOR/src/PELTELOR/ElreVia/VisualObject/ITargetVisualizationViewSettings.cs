@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.VisualObject
     {
         /// <summary>The name of the visualization the client starts with.</summary>
         string StartVisu { get; }
+
+        /// <summary>The size of the client's window.</summary>
+        System.Drawing.Size ClientSize { get; }
     }
 }
