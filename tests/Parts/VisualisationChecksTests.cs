@@ -77,6 +77,60 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>
+        /// With semi-transparent drawing switched on in the manager, a semi-transparent color on a
+        /// device that cannot draw it is warned about in a visualisation the target visualisation
+        /// reaches from its start visualisation (here through a frame), not in one it never shows.
+        /// </summary>
+        [Fact]
+        public void SemiTransparencyIsWarnedAboutWhereTheTargetVisualisationShowsIt()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9533, "Plant"), false);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
+            om.AddObject(9533, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            om.AddObject(9533, gdApplication, gdVisuManager, new Manager { ViewSettings = new VisualManagerViewSettings { SemiTransparentDrawingActive = true } }, "Visualization Manager");
+            om.AddObject(9533, gdVisuManager, Guid.NewGuid(), new TargetVisu(), "TargetVisu");
+            om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
+            var inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(7))), "Inner");
+            var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(8))), "Unused");
+
+            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9533, ApplicationGuid = gdApplication };
+            cache.StartChecks();
+            foreach (var mo in new[] { inner, unused })
+                cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9533, gdApplication, gdVisuManager);
+
+            VisualError warning = cache.Errors.Single();
+            Assert.Equal(VisualErrorSeverity.Warning, warning.Severity);
+            Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.UnsupportetSemiTransparentDrawing_Error, warning.Message);
+            Assert.Equal("{nobp}{messageguid '" + inner.ObjectGuid + "'}", warning.MessageGuidPragma);
+            Assert.Equal(7, new VisualSourcePosition(warning.Position).TypeNodeId);
+        }
+
+        private static Node SemiTransparent(short id)
+        {
+            var node = new Node("m_FillColor", id) { Value = 0x80FF0000u };
+            node.Attributes.Add("ShowTransparencyNode", "");
+            node.Attributes.Add("EditorType", "Color");
+            return node;
+        }
+
+        private class TargetVisu : ITargetVisualizationObject, ITargetVisualizationViewSettings
+        {
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+            public ITargetVisualizationViewSettings ViewSettings => this;
+            public string StartVisu => "Start";
+            public System.Drawing.Size ClientSize => new System.Drawing.Size(800, 600);
+        }
+
+        private class Frame : IVisualFrameInfo
+        {
+            public Frame(params string[] visus) { ContainedVisualizations = visus; }
+            public string[] ContainedVisualizations { get; }
+        }
+
         private static Node Image(string stImageId, short id)
         {
             var node = new Node("m_stStaticID", id) { Value = stImageId };
@@ -104,7 +158,7 @@ namespace Tests.Parts
         private class Manager : IVisualManagerObject2
         {
             public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
-            public IVisualManagerViewSettings ViewSettings { get; } = new VisualManagerViewSettings();
+            public IVisualManagerViewSettings ViewSettings { get; set; } = new VisualManagerViewSettings();
             public IHotkeysConfiguration Hotkeys => null;
         }
 
@@ -132,12 +186,12 @@ namespace Tests.Parts
             public Guid Identification { get; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public ITypeNodeTree DescriptionTree => this;
-            public bool IsFrame => false;
+            public bool IsFrame => FrameInformation != null;
             public string InstanceName { get; set; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
             public Guid OwningObjectGuid { get; set; }
-            public IVisualFrameInfo FrameInformation => null;
+            public IVisualFrameInfo FrameInformation { get; set; }
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
