@@ -87,7 +87,7 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
-            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9533, "Plant"), false);
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9533, "Plant"), true);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
             om.AddObject(9533, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
