@@ -99,14 +99,62 @@ namespace Tests.Parts
 
             var cache = new VisualConstraintCheckerCache { ProjectHandle = 9533, ApplicationGuid = gdApplication };
             cache.StartChecks();
-            foreach (var mo in new[] { inner, unused })
-                cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9533, gdApplication, gdVisuManager);
+            // the program's PELTELOR component manager is the one joined to the platform's (the visual
+            // styles' tests make one of their own profile)
+            var singleton = typeof(PELTELOR.ElreVia.Core.Components.ComponentManager).GetField("s_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object own = singleton.GetValue(null);
+            singleton.SetValue(null, null);
+            try
+            {
+                foreach (var mo in new[] { inner, unused })
+                    cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9533, gdApplication, gdVisuManager);
+            }
+            finally
+            {
+                singleton.SetValue(null, own);
+            }
 
             VisualError warning = cache.Errors.Single();
             Assert.Equal(VisualErrorSeverity.Warning, warning.Severity);
             Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.UnsupportetSemiTransparentDrawing_Error, warning.Message);
             Assert.Equal("{nobp}{messageguid '" + inner.ObjectGuid + "'}", warning.MessageGuidPragma);
             Assert.Equal(7, new VisualSourcePosition(warning.Position).TypeNodeId);
+        }
+
+        /// <summary>
+        /// A color the device cannot show is an error naming it in IEC notation; its transparency
+        /// does not count (a half-transparent red is the device's red).
+        /// </summary>
+        [Fact]
+        public void ColorsTheDeviceLacksAreErrors()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdVisuManager = Guid.NewGuid();
+            om.AddObject(9534, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var visu = new Visu(new Elem(new Node("m_FillColor", 1) { Value = 0x80FF0000u }, new Node("m_FrameColor", 2) { Value = 0xFF00FF00u }));
+            var mo = om.AddObject(9534, gdVisuManager, Guid.NewGuid(), visu, "Main");
+            var device = new Device { TargetColors = new Colors(0xFFFF0000u, 0xFF0000FFu) };
+
+            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9534 };
+            cache.StartChecks();
+            cache.Check(mo, new IAvailableTargetProvider[] { device }, 9534, Guid.NewGuid(), gdVisuManager);
+
+            VisualError error = cache.Errors.Single();
+            Assert.Equal(VisualErrorSeverity.Error, error.Severity);
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.UnsupportedTargetColor_Error, "16#FF00FF00"), error.Message);
+            Assert.Equal(2, new VisualSourcePosition(error.Position).TypeNodeId);
+        }
+
+        private class Colors : IVisualTargetColors
+        {
+            public Colors(params uint[] colors) { TargetColors = colors.Select(c => (IVisualTargetColor)new TargetColor { ColorValue = c }).ToArray(); }
+            public IVisualTargetColor[] TargetColors { get; }
+        }
+
+        private class TargetColor : IVisualTargetColor
+        {
+            public uint ColorValue { get; set; }
         }
 
         private static Node SemiTransparent(short id)
@@ -142,7 +190,7 @@ namespace Tests.Parts
         private class Device : IAvailableTargetConstraintsProvider8
         {
             public IVisualTargetFonts TargetFonts => null;
-            public IVisualTargetColors TargetColors => null;
+            public IVisualTargetColors TargetColors { get; set; }
             public string AvailableTargetVisualElements => "";
             public string NotAvailableTargetVisualElements => "";
             public int MaxNumOfVisualizations => 0;

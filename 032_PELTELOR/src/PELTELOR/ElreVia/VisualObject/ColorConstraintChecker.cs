@@ -111,7 +111,7 @@ namespace PELTELOR.ElreVia.VisualObject
                                     // style lacks a color entry of that name.
                                     if (_style.TryGetEntry(styleColor.CanonicalName, out entry))
                                     {
-                                        if (entry.Type == VisualizationStyleEntryType.StyleColor)
+                                        if (entry.Type == VisualizationStyleEntryType.Color)
                                         {
                                             c = (System.Drawing.Color)entry.Value;
                                         }

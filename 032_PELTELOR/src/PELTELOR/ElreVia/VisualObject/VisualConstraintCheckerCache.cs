@@ -47,6 +47,7 @@ namespace PELTELOR.ElreVia.VisualObject
             CheckRunInformation = new InformationCachedPerCheckRun();
             _checkers = new List<IVisualConstraintChecker>
             {
+                new ColorConstraintChecker(),
                 new GradientConstraintChecker(),
                 new ButtonImagePositionChecker(),
                 new SemiTransparentConstraintChecker(),
