@@ -113,5 +113,11 @@ namespace CodeBase
         {
             return device != null && IsMatch(device.DeviceIdentification, deviceId, null);
         }
+
+        /// <summary>Whether the stub is a device of the type.</summary>
+        public static bool IsMatch(IMetaObjectStub stub, int deviceType)
+        {
+            return GetDeviceIdentification(stub)?.Type == deviceType;
+        }
     }
 }

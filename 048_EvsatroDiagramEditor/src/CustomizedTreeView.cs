@@ -7,7 +7,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
-using _3S.ElreVia.DUTObject;
+using _3S.ElreVia.DutObject;
 using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.LibManObject;
 using _3S.ElreVia.NavigatorControl;
@@ -15,12 +15,14 @@ using _3S.ElreVia.POUObject;
 using _3S.ElreVia.TaskConfig;
 using CodeBase;
 using CodeBase.Extensions;
+using CodeObject;
 using Evsatro.Devices;
 using Evsatro.DiagramEditor.Commands;
 using Evsatro.DiagramEditor.DiagnosticsExplorer;
 using Evsatro.DiagramEditor.ProfinetSlots;
 using Evsatro.DiagramEditor.Specials.ModbusTcpHeads;
 using Evsatro.Resources;
+using Strings = Evsatro.Resources.Strings;
 using Evsatro.Utilities;
 using Evsatro.Devices.Configurations.Helpers;
 
@@ -283,7 +285,7 @@ namespace Evsatro.DiagramEditor {
         /// 255 characters.
         /// </summary>
         private static void OnObjectAdding(object sender, ObjectAddingEventArgs e) {
-            IMetaObjectStub parent = CodeObject.Stubber.ToStub(AP.PrimaryProject, e.ParentObjectGuid);
+            IMetaObjectStub parent = CodeObject.Stubber.ToStub(e.ProjectHandle, e.ParentObjectGuid);
             if (!NextoDeviceHelper.HasNextoPlcDevice(parent))
                 return;
 

@@ -88,5 +88,36 @@ namespace Tests.Parts
             var saved = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
             Assert.Equal("FALSE", saved.Connectors.Cast<IConnector>().Single().HostParameterSet.GetParameter(2147488000L).Value);
         }
+    
+        /// <summary>The frame's main window with its project tree (the navigator, with the plug-ins' extensions), refreshed.</summary>
+        private static System.Windows.Forms.TreeView ProjectTree()
+        {
+            var form = ((_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame).Form;
+            form.RefreshProjectTree();
+            return (System.Windows.Forms.TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(form);
+        }
+
+        [Fact]
+        public void TheNavigatorOfANextoProjectHidesItsModbusTask()
+        {
+            var (project, _) = NextoProject();
+            Guid taskConfig = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Task).ParentObjectGuid;
+            CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "ATModbus_1", -1);
+
+            var names = ProjectTree().Nodes.Cast<System.Windows.Forms.TreeNode>().SelectMany(n => n.Nodes.Cast<System.Windows.Forms.TreeNode>()).Select(n => n.Text).ToList();
+
+            Assert.Contains("MainTask", names);
+            Assert.DoesNotContain("ATModbus_1", names);
+        }
+
+        [Fact]
+        public void TheNavigatorRefusesADeviceBelowANextoControllerWhoseNameIsTooLong()
+        {
+            var (project, _) = NextoProject();
+            ProjectTree();
+
+            Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject(), new string('D', 256), -1));
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject(), new string('D', 255), -1);
+        }
     }
 }

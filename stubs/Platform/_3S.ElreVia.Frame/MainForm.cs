@@ -35,6 +35,7 @@ namespace _3S.ElreVia.Frame
             Engine.Projects.PrimaryProjectSwitched += (oldProject, newProject) => { RefreshProjectTree(); UpdateCaption(); };
             ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().MessageAdded += OnMessageAdded;
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
+            CreateNavigatorExtensions();
             RefreshProjectTree();
             JoinSecondNamespace();
             _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
@@ -188,7 +189,9 @@ namespace _3S.ElreVia.Frame
                 {
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
-                        node.Nodes.Add(objectManager.GetMetaObjectStub(project.Handle, objectGuid).Name);
+                        IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
+                        if (IsShownInNavigator(stub))
+                            node.Nodes.Add(stub.Name);
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
