@@ -119,5 +119,16 @@ namespace Tests.Parts
             Assert.ThrowsAny<Exception>(() => CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject(), new string('D', 256), -1));
             CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject(), new string('D', 255), -1);
         }
+    
+        [Fact]
+        public void TheWizardsIoConfigurationOfANextoTargetOffersTheNxAndNjModuleFamilies()
+        {
+            string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new NX3003()).TargetDeviceId;
+            var manager = CorePlatform.Get<Evsatro.DiagramEditor.Wizard.IoConfiguration.IIoConfigurationManager>();
+
+            var families = manager.GetIoConfigurationModuleFamilies(new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" });
+
+            Assert.Equal(new[] { "NX-Family", "NJ-Family" }, families.Select(f => f.FamilyName));
+        }
     }
 }

@@ -14,7 +14,7 @@ namespace Evsatro.DiagramEditor.Wizard
         {
 			// Builds the I/O configuration target for the device category given by
 			// DeviceCategories.NextoFamilyId, passing both family names listed here.
-			return IoConfigurationVickieFactory.CreateIoConfigurationTarget(DeviceCategories.NextoFamilyId, ["NX-Family", "NJ-Family"]);
+			return Deps.IoConfigurationVickieFactory.CreateIoConfigurationTarget(DeviceCategories.NextoFamilyId, ["NX-Family", "NJ-Family"]);
         }
     }
 }

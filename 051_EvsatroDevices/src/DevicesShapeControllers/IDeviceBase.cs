@@ -29,5 +29,10 @@ namespace DevicesShapeControllers.DevicesBase
     public interface IModuleBase : IDeviceBase
     {
         Guid Family { get; }
+
+        /// <summary>
+        /// Gets the type of the module's device data (the wizard offers modules whose data is a power supply's as power supplies).
+        /// </summary>
+        Type DeviceDataType { get; }
     }
 }

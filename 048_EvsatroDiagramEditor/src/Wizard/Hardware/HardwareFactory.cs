@@ -1,6 +1,7 @@
 namespace Evsatro.DiagramEditor.Wizard.Hardware;
 
 using System.Linq;
+using static Evsatro.DiagramEditor.AP;
 
 using CdsObjectsHelper.Devices.Services;
 using CdsObjectsHelper.Devices.Values;

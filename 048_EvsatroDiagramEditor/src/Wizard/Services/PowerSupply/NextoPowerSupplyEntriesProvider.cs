@@ -7,6 +7,7 @@ using CommunityToolkit.Diagnostics;
 using static Evsatro.DiagramEditor.AP;
 using Evsatro.DiagramEditor.VickieDevices;
 using Evsatro.Devices.ShapeControllers.DevicesBase;
+using DevicesShapeControllers.DevicesBase;
 using NextoSet;
 
 namespace Evsatro.DiagramEditor.Wizard.Services.PowerSupply
@@ -57,7 +58,7 @@ namespace Evsatro.DiagramEditor.Wizard.Services.PowerSupply
             // An empty CPU list gives false. The CPU bases are fetched a second time here.
             var targetHasRedundancySupport = getCpuBasesFromTargetId(targetId)
                 .Select(cpuBase => cpuBase.TargetCpuFeatures)
-                .Aggregate(false, (acc, cpuFeat) => acc || cpuFeat.HasFlag(TargetCpuFeatures.RedundancySupport));
+                .Aggregate(false, (acc, cpuFeat) => acc || cpuFeat.HasFlag(TargetCpuFeatures.SupportRedundancy));
 
             return new NextoPowerSupplyEntries(entries, targetHasRedundancySupport);
         }
