@@ -129,7 +129,7 @@ namespace Evsatro.DiagramEditor
                     .Service<VerifyComplexFieldbusSubDevicesStrategy>()
                     .Service<VerifyNonComplexFieldbusDevicesStrategy>()
                     // .Service<VerifyComunicationTagsStrategy>() (left out: it reads the host symbol configuration through its private types, which the stand-in has not)
-                    // .Service<VerifyIoChannelsStrategy>() (left out: it reads the host device object's task mappings, which the stand-in has not)
+                    .Service<VerifyIoChannelsStrategy>()
                     // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
                 // .Add<IPouServiceProvider, PouServiceProvider>() (left out: it takes its services from ProjectProgramming, which is not in the build)
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>()

@@ -69,7 +69,11 @@ namespace _3S.ElreVia.DeviceObject
         bool IsUnion { get; }
     }
 
-    public interface IDataElement7 : IDataElement5
+    public interface IDataElement6 : IDataElement5
+    {
+    }
+
+    public interface IDataElement7 : IDataElement6
     {
         /// <summary>The element's first bit within its parameter.</summary>
         long GetBitOffset();
