@@ -23,8 +23,10 @@ namespace Tests.Parts
             var right = new Node("m_BitmapInfo.m_eHorizontalAlignment", 5) { Value = "RIGHT" };
             var left = new Node("m_BitmapInfo.m_eVerticalAlignment", 6) { Value = "TOP" };
             var visu = new Visu(new Elem(gradient), new Elem(new Node("m_BitmapInfo", 4) { Children = { right, left } }));
-            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(9531, Guid.Empty, Guid.NewGuid(), visu, "Main");
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
+            om.AddObject(9531, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var mo = om.AddObject(9531, gdVisuManager, Guid.NewGuid(), visu, "Main");
 
             var cache = new VisualConstraintCheckerCache { ProjectHandle = 9531, ApplicationGuid = gdApplication };
             cache.StartChecks();
@@ -40,11 +42,155 @@ namespace Tests.Parts
             Assert.All(errors, e => Assert.Equal("{nobp}{messageguid '" + mo.ObjectGuid + "'}", e.MessageGuidPragma));
         }
 
+        /// <summary>
+        /// From compiler 3.5.8 on, an image id that no image pool of the project holds is warned
+        /// about at its node; so is an id whose pool name is not the pool that holds the image.
+        /// </summary>
+        [Fact]
+        public void ImageIdsNoPoolHoldsAreWarnedAbout()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var compiler = (PELTELOR.ElreVia.Core.LanguageModel.CompilerVersionManager)PELTELOR.ElreVia.VisualObject.APEnvironment.CompilerVersionMgr;
+            Version version = compiler.Version;
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdVisuManager = Guid.NewGuid();
+            om.AddObject(9532, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var pool = new PELTELOR.ElreVia.ImagePool.ImagePoolObject();
+            pool.Add("Logo", "logo.png", new System.Drawing.Bitmap(4, 4));
+            om.AddObject(9532, Guid.Empty, Guid.NewGuid(), pool, "Images");
+            var visu = new Visu(new Elem(Image("Images.Logo", 1), Image("Images.Missing", 2), Image("Other.Logo", 3)));
+            var mo = om.AddObject(9532, gdVisuManager, Guid.NewGuid(), visu, "Main");
+            try
+            {
+                compiler.Version = new Version(3, 5, 8, 0);
+                var cache = new VisualConstraintCheckerCache { ProjectHandle = 9532 };
+                cache.StartChecks();
+                cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9532, Guid.NewGuid(), gdVisuManager);
+
+                var warnings = cache.Errors.ToList();
+                Assert.All(warnings, w => Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.Warning_ConstraintChecker_UnresolvedStaticImageId, w.Message));
+                Assert.Equal(new[] { 2, 3 }, warnings.Select(w => (int)new VisualSourcePosition(w.Position).TypeNodeId).ToArray());
+            }
+            finally
+            {
+                compiler.Version = version;
+            }
+        }
+
+        /// <summary>
+        /// With semi-transparent drawing switched on in the manager, a semi-transparent color on a
+        /// device that cannot draw it is warned about in a visualisation the target visualisation
+        /// reaches from its start visualisation (here through a frame), not in one it never shows.
+        /// </summary>
+        [Fact]
+        public void SemiTransparencyIsWarnedAboutWhereTheTargetVisualisationShowsIt()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9533, "Plant"), true);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
+            om.AddObject(9533, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            om.AddObject(9533, gdApplication, gdVisuManager, new Manager { ViewSettings = new VisualManagerViewSettings { SemiTransparentDrawingActive = true } }, "Visualization Manager");
+            om.AddObject(9533, gdVisuManager, Guid.NewGuid(), new TargetVisu(), "TargetVisu");
+            om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
+            var inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(7))), "Inner");
+            var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(8))), "Unused");
+
+            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9533, ApplicationGuid = gdApplication };
+            cache.StartChecks();
+            // the program's PELTELOR component manager is the one joined to the platform's (the visual
+            // styles' tests make one of their own profile)
+            var singleton = typeof(PELTELOR.ElreVia.Core.Components.ComponentManager).GetField("s_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            object own = singleton.GetValue(null);
+            singleton.SetValue(null, null);
+            try
+            {
+                foreach (var mo in new[] { inner, unused })
+                    cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9533, gdApplication, gdVisuManager);
+            }
+            finally
+            {
+                singleton.SetValue(null, own);
+            }
+
+            VisualError warning = cache.Errors.Single();
+            Assert.Equal(VisualErrorSeverity.Warning, warning.Severity);
+            Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.UnsupportetSemiTransparentDrawing_Error, warning.Message);
+            Assert.Equal("{nobp}{messageguid '" + inner.ObjectGuid + "'}", warning.MessageGuidPragma);
+            Assert.Equal(7, new VisualSourcePosition(warning.Position).TypeNodeId);
+        }
+
+        /// <summary>
+        /// A color the device cannot show is an error naming it in IEC notation; its transparency
+        /// does not count (a half-transparent red is the device's red).
+        /// </summary>
+        [Fact]
+        public void ColorsTheDeviceLacksAreErrors()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdVisuManager = Guid.NewGuid();
+            om.AddObject(9534, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var visu = new Visu(new Elem(new Node("m_FillColor", 1) { Value = 0x80FF0000u }, new Node("m_FrameColor", 2) { Value = 0xFF00FF00u }));
+            var mo = om.AddObject(9534, gdVisuManager, Guid.NewGuid(), visu, "Main");
+            var device = new Device { TargetColors = new Colors(0xFFFF0000u, 0xFF0000FFu) };
+
+            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9534 };
+            cache.StartChecks();
+            cache.Check(mo, new IAvailableTargetProvider[] { device }, 9534, Guid.NewGuid(), gdVisuManager);
+
+            VisualError error = cache.Errors.Single();
+            Assert.Equal(VisualErrorSeverity.Error, error.Severity);
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.UnsupportedTargetColor_Error, "16#FF00FF00"), error.Message);
+            Assert.Equal(2, new VisualSourcePosition(error.Position).TypeNodeId);
+        }
+
+        private class Colors : IVisualTargetColors
+        {
+            public Colors(params uint[] colors) { TargetColors = colors.Select(c => (IVisualTargetColor)new TargetColor { ColorValue = c }).ToArray(); }
+            public IVisualTargetColor[] TargetColors { get; }
+        }
+
+        private class TargetColor : IVisualTargetColor
+        {
+            public uint ColorValue { get; set; }
+        }
+
+        private static Node SemiTransparent(short id)
+        {
+            var node = new Node("m_FillColor", id) { Value = 0x80FF0000u };
+            node.Attributes.Add("ShowTransparencyNode", "");
+            node.Attributes.Add("EditorType", "Color");
+            return node;
+        }
+
+        private class TargetVisu : ITargetVisualizationObject, ITargetVisualizationViewSettings
+        {
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+            public ITargetVisualizationViewSettings ViewSettings => this;
+            public string StartVisu => "Start";
+            public System.Drawing.Size ClientSize => new System.Drawing.Size(800, 600);
+        }
+
+        private class Frame : IVisualFrameInfo
+        {
+            public Frame(params string[] visus) { ContainedVisualizations = visus; }
+            public string[] ContainedVisualizations { get; }
+        }
+
+        private static Node Image(string stImageId, short id)
+        {
+            var node = new Node("m_stStaticID", id) { Value = stImageId };
+            node.Attributes.Add("EditorType", "Image");
+            return node;
+        }
+
         // What the device description tells of the target's visualisation.
         private class Device : IAvailableTargetConstraintsProvider8
         {
             public IVisualTargetFonts TargetFonts => null;
-            public IVisualTargetColors TargetColors => null;
+            public IVisualTargetColors TargetColors { get; set; }
             public string AvailableTargetVisualElements => "";
             public string NotAvailableTargetVisualElements => "";
             public int MaxNumOfVisualizations => 0;
@@ -55,6 +201,13 @@ namespace Tests.Parts
             public bool SupportSemiTransparentDrawing => false;
             public string AdditionalAvailableTargetVisualElements => "";
             public bool SupportRealPaintCommands => false;
+        }
+
+        private class Manager : IVisualManagerObject2
+        {
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+            public IVisualManagerViewSettings ViewSettings { get; set; } = new VisualManagerViewSettings();
+            public IHotkeysConfiguration Hotkeys => null;
         }
 
         private class Visu : IVisualObject
@@ -81,16 +234,17 @@ namespace Tests.Parts
             public Guid Identification { get; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public ITypeNodeTree DescriptionTree => this;
-            public bool IsFrame => false;
+            public bool IsFrame => FrameInformation != null;
             public string InstanceName { get; set; }
             public IInputConfiguration InputConfiguration => null;
             public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
             public Guid OwningObjectGuid { get; set; }
-            public IVisualFrameInfo FrameInformation => null;
+            public IVisualFrameInfo FrameInformation { get; set; }
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
             public ITypeNode[] TypeNodes => _roots;
+            public string Name => TypeName;
             public void Accept(ITypeNodeVisitor visitor) { }
             public string ElementName => TypeName;
         }
