@@ -14,8 +14,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
     using VisualElem;
     using VisualElemRepository;
     using VisualPaintCommands;
+    using VisualPaintCommands.Shapes;
     using PELTELOR.ElreVia.VisualObject.CodeGeneration.StaticElements;
-    // VisualElem (030) has its own Strings and Utilities; this half's are the visualisation object's.
+    // VisualElem (030) has its own APEnvironment, Common, Strings and Utilities; this half's are the visualisation object's.
+    using APEnvironment = PELTELOR.ElreVia.VisualObject.APEnvironment;
+    using Common = PELTELOR.ElreVia.VisualObject.Common;
     using Strings = PELTELOR.ElreVia.VisualObject.Strings;
     using Utilities = PELTELOR.ElreVia.VisualObject.Utilities;
 
