@@ -37,6 +37,33 @@ namespace Tests.Parts
             Assert.Equal(lib.ObjectGuid, gdVisu);
         }
 
+        /// <summary>
+        /// A visualisation of a library that the application reaches through another library is named with the
+        /// namespaces of both references, the outer one first.
+        /// </summary>
+        [Fact]
+        public void ALibraryReachedThroughAnotherGetsBothNamespaces()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var projects = (PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects;
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(964, "Press"), true);
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(965, "Controls, 2.1.0.0 (Vendor).library", true), false);
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(966, "Gauges, 1.3.0.0 (Vendor).library", true), false);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdApp = Guid.NewGuid();
+            om.AddObject(964, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            var appLibMan = new LibManObject();
+            appLibMan.Add(new ManagedLibManItem(11, "Ctl", new ManagedLibrary("Controls", new Version(2, 1, 0, 0), "Vendor")));
+            om.AddObject(964, gdApp, Guid.NewGuid(), appLibMan, "Library Manager");
+            var controlsLibMan = new LibManObject();
+            controlsLibMan.Add(new ManagedLibManItem(12, "Gauges", new ManagedLibrary("Gauges", new Version(1, 3, 0, 0), "Vendor")));
+            om.AddObject(965, Guid.Empty, Guid.NewGuid(), controlsLibMan, "Library Manager");
+            var gauge = om.AddObject(966, Guid.Empty, Guid.NewGuid(), new Visu(), "RoundGauge");
+            var search = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualObjectSearchAlgorithms2>(new Guid("{BDF35711-9D78-4929-A9B3-FBEA729D6915}"));
+
+            Assert.Equal("Ctl.Gauges.RoundGauge", search.GetVisualizationPathWithContext(966, gauge.ObjectGuid, 964, gdApp));
+        }
+
         // A visualisation as the object manager holds it (the visualisation object is not in the build yet).
         private class Visu : IVisualObject
         {

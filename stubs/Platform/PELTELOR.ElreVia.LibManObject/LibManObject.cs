@@ -1,6 +1,8 @@
 // Stand-in for the host platform: the library manager of an application (or of the project's pool): the library
-// references it holds, found by id, and the hierarchy of the libraries they resolve to (one node for each
-// reference that resolves to a library; a library's own references are not followed).
+// references it holds and the hierarchy of the libraries they resolve to: a reference's node holds, as child nodes,
+// the references of the library manager at the top of the open library project it resolves to (the project whose
+// id is the library's display name); a library that already stands above a node is its recursion node and is not
+// followed again. An item is found by id anywhere in that hierarchy.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,32 +28,70 @@ namespace PELTELOR.ElreVia.LibManObject
 
         public ILibManItem Find(long id)
         {
-            return _items.FirstOrDefault(item => item.Id == id);
+            var queue = new Queue<LibManNode>(NodesOf(_items, null));
+            foreach (ILibManItem item in _items)
+                if (item.Id == id)
+                    return item;
+            while (queue.Count > 0)
+            {
+                LibManNode node = queue.Dequeue();
+                if (node.Id == id)
+                    return node.Item;
+                foreach (LibManNode child in node.ChildNodes)
+                    queue.Enqueue(child);
+            }
+            return null;
         }
 
         public ILibManNode[] GetLibraryHierarchy()
         {
-            return _items.OfType<IManagedLibManItem>().Where(item => item.ManagedLibrary != null)
-                .Select(item => (ILibManNode)new LibManNode(item.Id, item.ManagedLibrary)).ToArray();
+            return NodesOf(_items, null).ToArray<ILibManNode>();
+        }
+
+        private static IEnumerable<LibManNode> NodesOf(IEnumerable<ILibManItem> items, LibManNode parent)
+        {
+            return items.OfType<IManagedLibManItem>().Where(item => item.ManagedLibrary != null).Select(item => new LibManNode(item, parent));
+        }
+
+        /// <summary>The library manager at the top of the open project whose id is the library's display name, or null.</summary>
+        private static LibManObject LibraryManagerOf(IManagedLibrary library)
+        {
+            ObjectManager om = new ObjectManager();
+            foreach (Core.IProject project in Core.SystemInstances.Engine.Projects.Projects)
+                if (string.Equals(project.Id, library.DisplayName, StringComparison.OrdinalIgnoreCase))
+                    return om.GetAllObjects(project.Handle).Where(mo => mo.ParentObjectGuid == Guid.Empty).Select(mo => mo.Object).OfType<LibManObject>().FirstOrDefault();
+            return null;
         }
 
         private sealed class LibManNode : ILibManNode
         {
-            internal LibManNode(long id, IManagedLibrary library)
+            internal LibManNode(IManagedLibManItem item, LibManNode parent)
             {
-                Id = id;
-                ManagedLibrary = library;
+                Item = item;
+                ParentNode = parent;
+                for (LibManNode above = parent; above != null && RecursionNode == null; above = (LibManNode)above.ParentNode)
+                    if (string.Equals(above.ManagedLibrary.DisplayName, item.ManagedLibrary.DisplayName, StringComparison.OrdinalIgnoreCase))
+                        RecursionNode = above;
             }
 
-            public long Id { get; }
+            internal IManagedLibManItem Item { get; }
 
-            public IManagedLibrary ManagedLibrary { get; }
+            public long Id => Item.Id;
 
-            public ILibManNode ParentNode => null;
+            public IManagedLibrary ManagedLibrary => Item.ManagedLibrary;
 
-            public IEnumerable<ILibManNode> ChildNodes => new ILibManNode[0];
+            public ILibManNode ParentNode { get; }
 
-            public ILibManNode RecursionNode => null;
+            public IEnumerable<ILibManNode> ChildNodes
+            {
+                get
+                {
+                    LibManObject libraryManager = RecursionNode == null ? LibraryManagerOf(ManagedLibrary) : null;
+                    return libraryManager == null ? new ILibManNode[0] : NodesOf(libraryManager._items, this).ToArray<ILibManNode>();
+                }
+            }
+
+            public ILibManNode RecursionNode { get; }
         }
     }
 
