@@ -157,6 +157,41 @@ namespace Tests.Parts
             public uint ColorValue { get; set; }
         }
 
+        /// <summary>
+        /// The text list an integer combo box shows only existing texts of (from compiler 3.5.5 on) is
+        /// recorded for the manager, found by its name (given as a literal) below the application.
+        /// </summary>
+        [Fact]
+        public void TheTextListOfAnIntegerComboBoxIsRecorded()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var compiler = (PELTELOR.ElreVia.Core.LanguageModel.CompilerVersionManager)PELTELOR.ElreVia.VisualObject.APEnvironment.CompilerVersionMgr;
+            Version version = compiler.Version;
+            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9535, "Plant"), true);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
+            om.AddObject(9535, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            om.AddObject(9535, gdApplication, gdVisuManager, new Manager(), "Visualization Manager");
+            var colors = om.AddObject(9535, gdApplication, Guid.NewGuid(), new PELTELOR.ElreVia.TextList.TextListObject(), "Colors");
+            var combo = new Elem(new Node("m_pDynamicText..stTextList", 1) { Value = "'Colors'" }, new Node("m_SubRange.bShowOnlyExistingTexts", 2) { Value = true }) { ElementName = "ComboBoxInteger" };
+            var mo = om.AddObject(9535, gdApplication, Guid.NewGuid(), new Visu(combo), "Main");
+            try
+            {
+                compiler.Version = new Version(3, 5, 5, 0);
+                var cache = new VisualConstraintCheckerCache { ProjectHandle = 9535, ApplicationGuid = gdApplication };
+                cache.StartChecks();
+                cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9535, gdApplication, gdVisuManager);
+
+                IComboboxTextlistInfo info = cache.GetTextlistInfos.Single();
+                Assert.Equal(("Colors", colors.ObjectGuid), (info.TextlistName, info.TextlistGuid));
+            }
+            finally
+            {
+                compiler.Version = version;
+            }
+        }
+
         private static Node SemiTransparent(short id)
         {
             var node = new Node("m_FillColor", id) { Value = 0x80FF0000u };
@@ -246,7 +281,7 @@ namespace Tests.Parts
             public ITypeNode[] TypeNodes => _roots;
             public string Name => TypeName;
             public void Accept(ITypeNodeVisitor visitor) { }
-            public string ElementName => TypeName;
+            public string ElementName { get; set; } = "VisuFbElemSimple";
         }
 
         private class Node : IBasicTypeNode

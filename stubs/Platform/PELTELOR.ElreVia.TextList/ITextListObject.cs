@@ -58,7 +58,7 @@ namespace PELTELOR.ElreVia.TextList
     }
 
     [TypeGuid("{2bef0454-1bd3-412a-ac2c-af0f31dbc40f}")]
-    public class TextListObject : ITextListObject3, IObject, ICloneable
+    public class TextListObject : ITextListObject3, ITextListObject2, IObject, ICloneable
     {
         private ArrayList _rows = new ArrayList();
 

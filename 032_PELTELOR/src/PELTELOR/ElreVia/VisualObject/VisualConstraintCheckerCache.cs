@@ -13,13 +13,14 @@ namespace PELTELOR.ElreVia.VisualObject
     /// (and the general findings of the manager), and counts the image pool items the
     /// visualizations use.
     /// </summary>
-    internal class VisualConstraintCheckerCache : IVisualConstraintCheckerCache2
+    internal class VisualConstraintCheckerCache : IVisualConstraintCheckerCache4
     {
         private IVisualizationStyle _activeStyle;
         private List<VisualError> _generalErrors = new List<VisualError>();
         private Dictionary<ProjectObjectKey, List<VisualError>> _objectErrors = new Dictionary<ProjectObjectKey, List<VisualError>>();
         private Dictionary<ItemObjectInfo, List<IObjectInfo>> _imageReferences = new Dictionary<ItemObjectInfo, List<IObjectInfo>>();
         private List<IVisualConstraintChecker> _checkers;
+        private List<IComboboxTextlistInfo> _textlistInfos = new List<IComboboxTextlistInfo>();
 
         public int ProjectHandle { get; set; }
 
@@ -45,6 +46,7 @@ namespace PELTELOR.ElreVia.VisualObject
         public void StartChecks()
         {
             CheckRunInformation = new InformationCachedPerCheckRun();
+            _textlistInfos.Clear();
             _checkers = new List<IVisualConstraintChecker>
             {
                 new ColorConstraintChecker(),
@@ -53,6 +55,7 @@ namespace PELTELOR.ElreVia.VisualObject
                 new SemiTransparentConstraintChecker(),
                 new RealPaintCoordinatesConstraintChecker(),
                 new UnresolvedStaticImageIDConstraintChecker(),
+                new ComboboxIntegerFilteredTextsChecker(),
             };
         }
 
@@ -141,6 +144,18 @@ namespace PELTELOR.ElreVia.VisualObject
             if (_imageReferences.TryGetValue(new ItemObjectInfo(imagePool, stItemId), out references))
                 return references;
             return new List<IObjectInfo>();
+        }
+
+        /// <summary>Keeps a text list an integer combo box of the checked visualizations shows.</summary>
+        public void StoreTextlistinfo(IComboboxTextlistInfo info)
+        {
+            _textlistInfos.Add(info);
+        }
+
+        /// <summary>The text lists the integer combo boxes of this check run show (the manager declares their infos).</summary>
+        public IEnumerable<IComboboxTextlistInfo> GetTextlistInfos
+        {
+            get { return _textlistInfos; }
         }
 
         private void Remove(int nProjectHandle, Guid gdObject)
