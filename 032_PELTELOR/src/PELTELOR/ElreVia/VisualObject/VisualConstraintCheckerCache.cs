@@ -158,6 +158,30 @@ namespace PELTELOR.ElreVia.VisualObject
             get { return _textlistInfos; }
         }
 
+        /// <summary>The name (before the manager's guid) the cache is saved under beside the project.</summary>
+        internal const string s_SaveName = "ConstraintCheckerCache";
+
+        /// <summary>Forgets all findings, image references and text lists.</summary>
+        public void Clear()
+        {
+            _generalErrors.Clear();
+            _objectErrors.Clear();
+            _imageReferences.Clear();
+            _textlistInfos.Clear();
+        }
+
+        /// <summary>Forgets what was found in the modified object.</summary>
+        public void Invalidate(IMetaObjectStub mosModified)
+        {
+            Remove(mosModified.ProjectHandle, mosModified.ObjectGuid);
+        }
+
+        /// <summary>Forgets what was found in the removed object.</summary>
+        public void Remove(IMetaObject moRemoved)
+        {
+            Remove(moRemoved.ProjectHandle, moRemoved.ObjectGuid);
+        }
+
         private void Remove(int nProjectHandle, Guid gdObject)
         {
             _objectErrors.Remove(new ProjectObjectKey(nProjectHandle, gdObject));
