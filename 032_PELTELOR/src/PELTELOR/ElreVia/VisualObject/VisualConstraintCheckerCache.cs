@@ -13,13 +13,14 @@ namespace PELTELOR.ElreVia.VisualObject
     /// (and the general findings of the manager), and counts the image pool items the
     /// visualizations use.
     /// </summary>
-    internal class VisualConstraintCheckerCache : IVisualConstraintCheckerCache2
+    internal class VisualConstraintCheckerCache : IVisualConstraintCheckerCache4
     {
         private IVisualizationStyle _activeStyle;
         private List<VisualError> _generalErrors = new List<VisualError>();
         private Dictionary<ProjectObjectKey, List<VisualError>> _objectErrors = new Dictionary<ProjectObjectKey, List<VisualError>>();
         private Dictionary<ItemObjectInfo, List<IObjectInfo>> _imageReferences = new Dictionary<ItemObjectInfo, List<IObjectInfo>>();
         private List<IVisualConstraintChecker> _checkers;
+        private List<IComboboxTextlistInfo> _textlistInfos = new List<IComboboxTextlistInfo>();
 
         public int ProjectHandle { get; set; }
 
@@ -45,6 +46,7 @@ namespace PELTELOR.ElreVia.VisualObject
         public void StartChecks()
         {
             CheckRunInformation = new InformationCachedPerCheckRun();
+            _textlistInfos.Clear();
             _checkers = new List<IVisualConstraintChecker>
             {
                 new ColorConstraintChecker(),
@@ -53,6 +55,7 @@ namespace PELTELOR.ElreVia.VisualObject
                 new SemiTransparentConstraintChecker(),
                 new RealPaintCoordinatesConstraintChecker(),
                 new UnresolvedStaticImageIDConstraintChecker(),
+                new ComboboxIntegerFilteredTextsChecker(),
             };
         }
 
@@ -141,6 +144,42 @@ namespace PELTELOR.ElreVia.VisualObject
             if (_imageReferences.TryGetValue(new ItemObjectInfo(imagePool, stItemId), out references))
                 return references;
             return new List<IObjectInfo>();
+        }
+
+        /// <summary>Keeps a text list an integer combo box of the checked visualizations shows.</summary>
+        public void StoreTextlistinfo(IComboboxTextlistInfo info)
+        {
+            _textlistInfos.Add(info);
+        }
+
+        /// <summary>The text lists the integer combo boxes of this check run show (the manager declares their infos).</summary>
+        public IEnumerable<IComboboxTextlistInfo> GetTextlistInfos
+        {
+            get { return _textlistInfos; }
+        }
+
+        /// <summary>The name (before the manager's guid) the cache is saved under beside the project.</summary>
+        internal const string s_SaveName = "ConstraintCheckerCache";
+
+        /// <summary>Forgets all findings, image references and text lists.</summary>
+        public void Clear()
+        {
+            _generalErrors.Clear();
+            _objectErrors.Clear();
+            _imageReferences.Clear();
+            _textlistInfos.Clear();
+        }
+
+        /// <summary>Forgets what was found in the modified object.</summary>
+        public void Invalidate(IMetaObjectStub mosModified)
+        {
+            Remove(mosModified.ProjectHandle, mosModified.ObjectGuid);
+        }
+
+        /// <summary>Forgets what was found in the removed object.</summary>
+        public void Remove(IMetaObject moRemoved)
+        {
+            Remove(moRemoved.ProjectHandle, moRemoved.ObjectGuid);
         }
 
         private void Remove(int nProjectHandle, Guid gdObject)
