@@ -96,7 +96,7 @@ namespace Evsatro.DiagramEditor
                     .Service<ConfigureSpecialVariablesFromWizard>()
                     .Service<UpdateNextoCpuDeviceWithRedundancySettings>()
                     .Service<ConfigurePreventModification>()
-                    // .Service<ConfigurePreventModificationForPrograms>() (left out: the IPouServiceProvider it takes is left out below)
+                    .Service<ConfigurePreventModificationForPrograms>()
                     .Service<AddGatewayDefault>()
                     .Service<ConfigureTargetProfileActionFromWizard>()
                 .AddAs<NextoSystem.Wizard.Actions.INextoSystemWizardAfterAction>()
@@ -131,7 +131,7 @@ namespace Evsatro.DiagramEditor
                     // .Service<VerifyComunicationTagsStrategy>() (left out: it reads the host symbol configuration through its private types, which the stand-in has not)
                     .Service<VerifyIoChannelsStrategy>()
                     // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
-                // .Add<IPouServiceProvider, PouServiceProvider>() (left out: it takes its services from ProjectProgramming, which is not in the build)
+                .Add<IPouServiceProvider, PouServiceProvider>()
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>()
                 .Add(_ => AP.Deps.CreateMessager());
 
