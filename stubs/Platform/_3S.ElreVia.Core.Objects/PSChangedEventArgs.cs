@@ -12,7 +12,10 @@ namespace _3S.ElreVia.Core.Objects
         Replace,
         Modify,
         Modified = Modify,
-        Moved
+        Moved,
+        /// <summary>The names 048's editor view monitor gives an inserted and a removed node.</summary>
+        Created = Insert,
+        Deleted = Remove
     }
 
     [Flags]
