@@ -20,6 +20,24 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>The block this one extends, or null.</summary>
 		public IExpression BaseExpression { get; set; }
 
+		private readonly List<IExpression> _interfaces = new List<IExpression>();
+
+		/// <summary>Whether the linker keeps the block even where nothing calls it.</summary>
+		public bool IgnoreLinkAlways { get; set; }
+
+		/// <summary>An interface the block implements.</summary>
+		public void AddInterface(IExpression itf)
+		{
+			_interfaces.Add(itf);
+		}
+
+		/// <summary>A variable of the block kept across its calls (VAR_STAT).</summary>
+		public void DeclareStaticVariable(VarInfo vi)
+		{
+			vi.vartype = Operator.VarStaticLocal;
+			DeclareVariable(vi);
+		}
+
 		public IEnumerable<Method> Methods
 		{
 			get { return _methods; }
@@ -43,6 +61,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			_methods.RemoveAll(m => string.Equals(m.Name, stName, StringComparison.OrdinalIgnoreCase));
 		}
 
+		/// <summary>Adds the block and, below it, its methods to the language model.</summary>
+		public override void AddToLanguageModel(ILanguageModelBuilder3 builder, ILanguageModel languageModel, bool bOmitUpToDateCheck)
+		{
+			base.AddToLanguageModel(builder, languageModel, bOmitUpToDateCheck);
+			foreach (Method method in _methods)
+				method.AddToLanguageModel(builder, languageModel, LanguageModelGuid);
+		}
+
 		/// <summary>Removes the methods that got no implementation.</summary>
 		public void RemoveUnusedMethods()
 		{
@@ -51,7 +77,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		protected override string Header
 		{
-			get { return BaseExpression != null ? "FUNCTION_BLOCK " + Name + " EXTENDS " + BaseExpression : "FUNCTION_BLOCK " + Name; }
+			get
+			{
+				string stHeader = BaseExpression != null ? "FUNCTION_BLOCK " + Name + " EXTENDS " + BaseExpression : "FUNCTION_BLOCK " + Name;
+				return _interfaces.Count > 0 ? stHeader + " IMPLEMENTS " + string.Join(", ", _interfaces) : stHeader;
+			}
 		}
 	}
 }

@@ -24,6 +24,19 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		internal ILanguageModelBuilder3 Builder { get; }
 
+		private ILanguageModel _languageModel;
+
+		/// <summary>The language model of the visualisation's application the generated POUs go into, made on first use.</summary>
+		internal ILanguageModel LanguageModel
+		{
+			get
+			{
+				if (_languageModel == null)
+					_languageModel = Builder.CreateLanguageModel(_applicationGuid, Guid.Empty, _objectGuid, null);
+				return _languageModel;
+			}
+		}
+
 		/// <summary>The literal 1.</summary>
 		internal IExpression Value_1_Literal
 		{
@@ -137,6 +150,24 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		internal IExpression CreateMethodCallExpression(IExpression instance, string stMethod, params IExpression[] arguments)
 		{
 			return Builder.CreateCallExpression(null, Builder.CreateCompoAccessExpression(null, instance, CreateVarExpr(stMethod)), arguments);
+		}
+
+		/// <summary>A method call as a statement, with its arguments in their order.</summary>
+		internal IStatement CreateMethodCallStatement(IExpression instance, string stMethod, System.Collections.Generic.IEnumerable<IExpression> arguments)
+		{
+			return CreateMethodCallStatement(instance, stMethod, System.Linq.Enumerable.ToArray(arguments));
+		}
+
+		/// <summary>The member (as an expression) of the structure a pointer points to: pointer^.member.</summary>
+		internal IExpression CreateDerefCompo(IExpression pointer, IExpression member)
+		{
+			return Builder.CreateCompoAccessExpression(null, Builder.CreateDeRefAccessExpression(null, pointer), member);
+		}
+
+		/// <summary>A compiler message at the visualisation's source position.</summary>
+		internal IStatement CreateMessageStatement(string stMessage, PELTELOR.ElreVia.Core.Messages.Severity severity, VisualSourcePosition sourcePos, bool bShowCompile)
+		{
+			return CreateMessageStatement(stMessage, severity, sourcePos.Position, bShowCompile);
 		}
 
 		/// <summary>A method call as a statement.</summary>
