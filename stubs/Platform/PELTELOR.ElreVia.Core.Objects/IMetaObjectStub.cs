@@ -16,7 +16,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         IObjectProperty[] Properties { get; }
         IObjectProperty GetProperty(Guid propertyGuid);
 
-        /// <summary>The GUIDs of the objects directly below this one.</summary>
+        /// <summary>The objects below this one, in their order.</summary>
         Guid[] SubObjectGuids { get; }
     }
 
