@@ -8,7 +8,9 @@ namespace PELTELOR.ElreVia.Core.Online
     public enum SyncOnlineFileTiming
     {
         BeforeApplication,
-        AfterApplication
+        AfterApplication,
+        /// <summary>Transferred before the application where the file is on the device already, else after it.</summary>
+        DependingOnFileExists
     }
 
     public interface ISyncOnlineFileProvider
@@ -41,5 +43,16 @@ namespace PELTELOR.ElreVia.Core.Online
         bool IsDynamicStream { get; }
         SyncOnlineFileTiming Timing { get; }
         object Tag { get; }
+    }
+
+    public interface ISyncOnlineFile2 : ISyncOnlineFile
+    {
+        /// <summary>Whether the file stands at its path of an older host rather than at HostFilePath.</summary>
+        bool UseLegacyHostPath { get; }
+
+        string LegacyHostPath { get; }
+
+        /// <summary>Whether the file on the device was up to date already before the transfer.</summary>
+        bool AlreadyUpToDate { get; }
     }
 }

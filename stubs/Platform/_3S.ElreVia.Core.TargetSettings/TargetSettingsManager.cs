@@ -8,7 +8,7 @@ namespace _3S.ElreVia.Core.TargetSettings
 {
     [TypeGuid("{2E9B4C61-7A0D-4F35-9C18-6D3E2B5A0F47}")]
     [SystemInterface("_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager")]
-    public class TargetSettingsManager : ITargetSettingsManager2, ITargetSettingsRepository, ITargetSettingsProvider2
+    public partial class TargetSettingsManager : ITargetSettingsManager2, ITargetSettingsRepository, ITargetSettingsProvider2
     {
         private readonly Dictionary<string, TargetSettings> _settings = new Dictionary<string, TargetSettings>();
 
@@ -26,7 +26,7 @@ namespace _3S.ElreVia.Core.TargetSettings
         }
 
         /// <summary>The settings of one device type; a description sets its values by name.</summary>
-        public class TargetSettings : ITargetSettings
+        public partial class TargetSettings : ITargetSettings
         {
             public Dictionary<string, string> Values { get; } = new Dictionary<string, string>();
 
