@@ -55,7 +55,7 @@ namespace PELTELOR.ElreVia.VisualObject.SyncDownload
                         DeviceObject.IDeviceObject oDev = APEnvironment.ObjectMgr.GetObjectToRead(projectHandle, guidDeviceObject).Object as DeviceObject.IDeviceObject;
                         if (null != oDev)
                         {
-                            TargetSettings.ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(oDev.DeviceIdentification);
+                            Core.TargetSettings.ITargetSettings targetSettings = APEnvironment.TargetSettingsMgr.Settings.GetTargetSettingsById(oDev.DeviceIdentification);
                             result = new Version(LocalTargetSettings.RuntimeVersion.GetStringValue(targetSettings));
                         }
                     }
