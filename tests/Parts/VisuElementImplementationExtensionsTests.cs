@@ -129,6 +129,7 @@ namespace Tests.Parts
             public System.Drawing.Color OriginalColor => System.Drawing.Color.Empty;
             public string CanonicalName { get; }
             public string Identifier => CanonicalName;
+            public int FallbackValue => 0;
         }
 
         private class Axis : PELTELOR.ElreVia.VisualElem.IAxisSettings3

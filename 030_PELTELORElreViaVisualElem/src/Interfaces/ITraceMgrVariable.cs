@@ -60,7 +60,13 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>The line style of a trace variable's graph.</summary>
     public enum EPenStyle : short
     {
-        Solid = 0
+        Solid = 0,
+        PStyleSolid = 0,
+        PStyleDash = 1,
+        PStyleDot = 2,
+        PStyleDashDot = 3,
+        PStyleDashDotDot = 4,
+        PStyleNull = 5
     }
 
     /// <summary>One axis of a trace diagram: its range, look and grid.</summary>

@@ -12,6 +12,30 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         DInt,
         Structure,
         Userdef,
-        Nothing
+        Nothing,
+        // the IEC names the code generation writes into type tests (ToString, upper-cased)
+        BOOL = Bool,
+        BYTE = Byte,
+        WORD = Word,
+        DWORD = DWord,
+        SINT = SInt,
+        INT = Int,
+        DINT = DInt,
+        LINT,
+        USINT,
+        UINT,
+        UDINT,
+        ULINT,
+        LWORD,
+        REAL,
+        LREAL,
+        STRING,
+        WSTRING,
+        TIME,
+        DATE,
+        DATE_AND_TIME,
+        TIME_OF_DAY,
+        /// <summary>Any bit string type; a type list starting with it stands for any basic type.</summary>
+        __XWORD
     }
 }
