@@ -1,0 +1,182 @@
+using System;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.XYChart;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>
+    /// The complex elements' code generation (032): each element's initializer, created by its type
+    /// GUID as the visualisation's code generation finds it, writes the function block that hands
+    /// the element's configuration to the runtime.
+    /// </summary>
+    public class ComplexElementsCodeTests
+    {
+        private static T Create<T>(string stTypeGuid)
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(IComplexElementInitializationProvider).Assembly);
+            return (T)PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid(stTypeGuid));
+        }
+
+        /// <summary>
+        /// The XY chart's initializer writes one working structure a curve and an axis, reads each
+        /// curve from its arrays' first element with the array's stride, checks the data's type as
+        /// the chart configurator allows it.
+        /// </summary>
+        [Fact]
+        public void XYChartCodeReadsEachCurveFromItsArrays()
+        {
+            var init = Create<IComplexElementInitializationProvider2>("{C387B6E6-5FD2-4468-875D-03B5F0D6947A}");
+            var packet = new Packet
+            {
+                Axes = new IXYChartPropertiesAxis[] { new Axis { AxisName = "Time", AxisPosition = EXYAxisPosition.EXY_AXIS_X, MaxValue = 100 }, new Axis { AxisName = "Bar", AxisPosition = EXYAxisPosition.EXY_AXIS_LEFT, MaxValue = 2.5 } },
+                Curves = new IXYChartPropertiesCurve[] { new Curve { CurveName = "Pressure", AxisToUse = "Bar", DataXVariable = "PLC_PRG.aT", DataYVariable = "PLC_PRG.aP", DataXVariableBaseType = "INT", DataYVariableBaseType = "REAL", ArrayDimX = 1, ArrayDimY = 1, UpperBorderX1 = 99, UpperBorderY1 = 99 } },
+            };
+
+            init.SetSourcePosition(0x10000);
+            init.Initialize(null, new Elem(), new PacketContainer { Packet = packet }, "XYChart_Init", false);
+            string stDecl = init.GenerateInitFbDeclaration();
+            string stCode = init.GenerateInitFbInitializeImplementation("ElementCall", false);
+
+            Assert.Contains("_curveLocVar : ARRAY [0..0] OF VisuElemXYChart.VisuStructXYChartCurve;", stDecl);
+            Assert.Contains("_aAxisVar : ARRAY [0..1] OF POINTER TO VisuElemXYChart.VisuStructXYChartAxis;", stDecl);
+            Assert.Contains("_fbDataProvider.iNumOfAxes := 2;", stCode);
+            Assert.Contains("pVarAxis^.rMax := 2.5;", stCode);
+            Assert.Contains("_fbDataProviderCurve[0].firstDataY.pVar := ADR(PLC_PRG.aP[0]);", stCode);
+            Assert.Contains("_fbDataProviderCurve[0].firstDataY.diSize := SIZEOF(PLC_PRG.aP[0]);", stCode);
+            Assert.Contains("{IF NOT hastype(variable:PLC_PRG.aP, ARRAY[0..99] OF REAL)}", stCode);
+            Assert.Contains("AND NOT (hastype(variable:PLC_PRG.aP[0],LWORD)) }", stCode);
+        }
+
+        /// <summary>An XY chart handed no configuration generates the error instead of its code.</summary>
+        [Fact]
+        public void XYChartWithoutConfigurationGeneratesItsError()
+        {
+            var init = Create<IComplexElementInitializationProvider>("{C387B6E6-5FD2-4468-875D-03B5F0D6947A}");
+
+            init.Initialize(null, new Elem(), "not a chart", "XYChart_Init", false);
+
+            string stCode = init.GenerateInitFbInitializeImplementation("ElementCall", false);
+            Assert.StartsWith("{error '", stCode);
+            Assert.DoesNotContain("CASE", stCode);
+        }
+
+        private class Elem : IVisualElem
+        {
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public IInputConfiguration InputConfiguration => null;
+            public Guid Identification => Guid.Empty;
+            public string TypeName => "XYChart";
+            public ITypeNodeTree DescriptionTree => null;
+            public bool IsFrame => false;
+            public string InstanceName { get; set; } = "GenElemInst_7";
+            public Guid OwningObjectGuid { get; set; }
+            public IVisualFrameInfo FrameInformation => null;
+            public bool Repaint { get; set; }
+            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+        }
+
+        private class PacketContainer : IXYChartPropertiesPacketContainer
+        {
+            public IXYChartPropertiesPacket Packet { get; set; }
+        }
+
+        private class Packet : IXYChartPropertiesPacket
+        {
+            public string VariableElement { get; set; } = "";
+            public EXYUpdateType UpdateType { get; set; } = EXYUpdateType.EXY_UPD_AUTOMATIC;
+            public string VariableUpdate { get; set; } = "";
+            public string AutoUpdEnaVariable { get; set; } = "";
+            public EXYBackgroundType BackgroundType { get; set; }
+            public INamedStyleColor BackgroundStyleColor { get; set; }
+            public INamedStyleColor BackgroundStyleSecondColor { get; set; }
+            public int BackgroundAlphaColor { get; set; }
+            public IXYGradientViewEx BackgroundGradient { get; set; }
+            public string BackgroundImageID { get; set; } = "";
+            public EXYBackgroundImageStyle BackgroundImageStyle { get; set; }
+            public bool BackgroundUseImageTranspColor { get; set; }
+            public INamedStyleColor BackgroundImageTranspColor { get; set; }
+            public ECursorTypes MainCursorType { get; set; }
+            public EPenStyle MainCursorLine { get; set; }
+            public INamedStyleColor MainCursorStyleColor { get; set; }
+            public string MainCursorPosVariable { get; set; } = "";
+            public EPenStyle SecondCursorLine { get; set; }
+            public INamedStyleColor SecondCursorStyleColor { get; set; }
+            public EGridTypes GridType { get; set; }
+            public EPenStyle GridLine { get; set; }
+            public INamedStyleColor GridStyleColor { get; set; }
+            public EZeroLineTypes ZeroType { get; set; }
+            public EPenStyle ZeroLineStyle { get; set; }
+            public int ZeroLineWidth { get; set; }
+            public INamedStyleColor ZeroStyleColor { get; set; }
+            public IXYChartPropertiesAxis[] Axes { get; set; }
+            public IXYChartPropertiesCurve[] Curves { get; set; }
+        }
+
+        private class Axis : IXYChartPropertiesAxis
+        {
+            public string AxisName { get; set; }
+            public EXYAxisPosition AxisPosition { get; set; }
+            public string VariableAxis { get; set; } = "";
+            public double MinValue { get; set; }
+            public double MaxValue { get; set; }
+            public bool Autoscale { get; set; }
+            public INamedStyleColor AxisColor { get; set; }
+            public EXYAxisBackgroundType BackgroundType { get; set; }
+            public INamedStyleColor BackgroundStyleColor { get; set; }
+            public int BackgroundAlphaColor { get; set; }
+            public IXYGradientViewEx BackgroundGradient { get; set; }
+            public string BackgroundImageID { get; set; } = "";
+            public EXYBackgroundImageStyle BackgroundImageStyle { get; set; }
+            public bool BackgroundUseImageTranspColor { get; set; }
+            public INamedStyleColor BackgroundImageTranspColor { get; set; }
+            public string LabelID { get; set; } = "";
+            public int LabelRotation { get; set; }
+            public IXYNamedFontDescription LabelFont { get; set; }
+            public bool LabelUseColor { get; set; }
+            public INamedStyleColor LabelColor { get; set; }
+            public int Options { get; set; }
+            public IXYChartPropertiesLevelLine[] LevelLines { get; set; } = new IXYChartPropertiesLevelLine[0];
+        }
+
+        private class Curve : IXYChartPropertiesCurve
+        {
+            public string CurveName { get; set; }
+            public string AxisToUse { get; set; }
+            public string CurveVariable { get; set; } = "";
+            public EXYCurveChartType ChartType { get; set; }
+            public bool ChartUseLineColor { get; set; }
+            public INamedStyleColor ChartLineStyleColor { get; set; }
+            public EXYCurveLineType ChartLineLineType { get; set; }
+            public int ChartLineLineWidth { get; set; }
+            public EPenStyle ChartLineLineStyle { get; set; }
+            public EXYPointType ChartLinePointType { get; set; }
+            public EXYChartBarType ChartBarType { get; set; }
+            public INamedStyleColor ChartBarStyleColorMain { get; set; }
+            public INamedStyleColor ChartBarStyleColorAlt { get; set; }
+            public INamedStyleColor ChartBarStyleColorBorder { get; set; }
+            public int Priority { get; set; }
+            public int HeapSize { get; set; }
+            public string ReferenceCurveToUse { get; set; } = "";
+            public INamedStyleColor ReferenceCurveColor { get; set; }
+            public string DataXVariable { get; set; }
+            public string DataXVariableElement { get; set; } = "";
+            public string DataXVariableBaseType { get; set; }
+            public int ArrayDimX { get; set; }
+            public int LowerBorderX1 { get; set; }
+            public int UpperBorderX1 { get; set; }
+            public int LowerBorderX2 { get; set; }
+            public int UpperBorderX2 { get; set; }
+            public string DataYVariable { get; set; }
+            public string DataYVariableElement { get; set; } = "";
+            public string DataYVariableBaseType { get; set; }
+            public int ArrayDimY { get; set; }
+            public int LowerBorderY1 { get; set; }
+            public int UpperBorderY1 { get; set; }
+            public int LowerBorderY2 { get; set; }
+            public int UpperBorderY2 { get; set; }
+            public string ValueVariable { get; set; } = "";
+        }
+    }
+}
