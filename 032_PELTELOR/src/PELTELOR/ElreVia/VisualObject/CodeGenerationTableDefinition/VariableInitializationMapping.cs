@@ -1,5 +1,6 @@
 using System;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
+using PELTELOR.ElreVia.VisualElem;
 namespace PELTELOR.ElreVia.VisualObject.CodeGenerationTableDefinition
 {
     /// <summary>
