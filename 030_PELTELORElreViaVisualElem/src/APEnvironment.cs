@@ -20,6 +20,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
 
+        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectManagerUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

@@ -62,9 +62,124 @@ namespace Tests.Parts
             Assert.DoesNotContain("CASE", stCode);
         }
 
+        /// <summary>
+        /// The trace's initializer hands the runtime the trace packet of its element: its task,
+        /// buffer and variables, recorded on the application the visualisation stands in.
+        /// </summary>
+        [Fact]
+        public void TraceCodeHandsThePacketToTheRuntime()
+        {
+            var init = Create<IComplexElementInitializationProvider2>("{12B4033F-6D14-4D79-B133-64FAE9DCF0CA}");
+            var objects = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            int nProject = Math.Abs(Guid.NewGuid().GetHashCode());
+            var moApp = objects.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "App");
+            var moVisu = objects.AddObject(nProject, moApp.ObjectGuid, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("", ""), "Visu");
+            var packet = new TracePacket { Variables = new ITraceMgrVariable[] { new TraceVariable { VariableName = "PLC_PRG.rTemp" }, new TraceVariable { VariableName = "PLC_PRG.rPress" } } };
+
+            init.SetSourcePosition(0x10000);
+            init.Initialize(moVisu, new Elem(), new TraceContainer { Packet = packet }, "Trace_Init", false);
+            string stDecl = init.GenerateInitFbDeclaration();
+            string stCode = init.GenerateInitFbInitializeImplementation("ElementCall", false);
+
+            Assert.Contains("sApplicationForTraceRecording : STRING[3] := 'App';", stDecl);
+            Assert.Contains("arrTraceMgrVariablesImpl : ARRAY [0..1] OF VisuElemTrace.VisuFbTraceMgrVariable;", stDecl);
+            Assert.Contains("udiBufferEntries := 1000,", stCode);
+            Assert.Contains("traceMgrPacket.m_sTaskName := 'MainTask';", stCode);
+            Assert.Contains("arrTraceMgrVariablesImpl[1].m_sVariableName := 'PLC_PRG.rPress';", stCode);
+            Assert.Contains("psApplication := ADR(sApplicationForTraceRecording));", stCode);
+        }
+
+        /// <summary>
+        /// The trend's initializer reads its variables from the trend recording the element names,
+        /// and offers none of the trace's start, stop, save and load calls.
+        /// </summary>
+        [Fact]
+        public void TrendCodeReadsItsTrendRecording()
+        {
+            var init = Create<IComplexElementInitializationProvider2>("{1A771CC4-865F-472E-B17B-77124793682A}");
+            var objects = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            int nProject = Math.Abs(Guid.NewGuid().GetHashCode());
+            var moApp = objects.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "App");
+            var moVisu = objects.AddObject(nProject, moApp.ObjectGuid, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("", ""), "Visu");
+            var packet = new TracePacket { Variables = new ITraceMgrVariable[] { new TraceVariable { VariableName = "PLC_PRG.rTemp" } } };
+            var elem = new Elem();
+            elem.Members["m_sTrendRecording"] = "Boiler";
+
+            init.SetSourcePosition(0x10000);
+            init.Initialize(moVisu, elem, new TraceContainer { Packet = packet }, "Trend_Init", false);
+            string stDecl = init.GenerateInitFbDeclaration();
+            string stCode = init.GenerateInitFbInitializeImplementation("ElementCall", false);
+
+            Assert.Contains("arrTraceMgrVariablesImpl : ARRAY [0..__GVL__TrendRecording__Boiler.g_iCountVariables - 1] OF VisuElemTrace.VisuFbTraceMgrVariable;", stDecl);
+            Assert.Contains("itfTrendStorageWriter := __GVL__TrendRecording__Boiler.g_TrendRecording_Boiler.m_TrendStorageWriter;", stCode);
+            Assert.DoesNotContain("\n3:", stCode);
+            Assert.DoesNotContain("traceMgrPacket", stDecl);
+        }
+
+        private class TraceContainer : ITraceMgrPacketContainer
+        {
+            public ITraceMgrPacket Packet { get; set; }
+        }
+
+        private class TracePacket : ITraceMgrPacket, IAppearanceSettings, IDiagramSettings
+        {
+            public IAppearanceSettings Appearance => this;
+            public IDiagramSettings Diagram => this;
+            public IAxisSettings TimeAxis { get; } = new TraceAxis { Mode = EAxisScaleMode.OnlyRange, Range = 10000 };
+            public IAxisSettings YAxisCommon { get; } = new TraceAxis { Mode = EAxisScaleMode.StaticRange, MaxVal = 100 };
+            public System.Drawing.Color BgColor => System.Drawing.Color.FromArgb(0xFFFFFF);
+            public string PacketName { get; set; } = "Trace";
+            public string TaskName { get; set; } = "MainTask";
+            public string Comment { get; set; } = "";
+            public ITraceMgrVariable[] Variables { get; set; }
+            public uint BufferEntries { get; set; } = 1000;
+            public uint BufferPerVariable { get; set; } = 1000;
+            public uint EveryNCycles { get; set; } = 1;
+            public uint PacketFlags { get; set; }
+            public string TriggerVariable { get; set; } = "";
+            public string TriggerLevel { get; set; } = "";
+            public int TriggerEdge { get; set; }
+            public uint PostTriggerSamples { get; set; }
+            public string Condition { get; set; } = "";
+        }
+
+        private class TraceAxis : IAxisSettings
+        {
+            public double MinVal { get; set; }
+            public double MaxVal { get; set; }
+            public double Range { get; set; }
+            public EAxisScaleMode Mode { get; set; }
+            public string Description { get; set; } = "";
+            public bool DrawDescription { get; set; }
+            public System.Drawing.Color Color { get; set; } = System.Drawing.Color.Black;
+            public System.Drawing.Color GridColor => System.Drawing.Color.Gray;
+            public bool DrawGrid { get; set; }
+            public IFontDesc Font { get; } = new TraceFont();
+        }
+
+        private class TraceFont : IFontDesc
+        {
+            public string Name => "Arial";
+            public float Size => 12;
+        }
+
+        private class TraceVariable : ITraceMgrVariable
+        {
+            public string VariableName { get; set; }
+            public int GraphColor { get; set; }
+            public EGraphType GraphType { get; set; }
+            public float MaxWarningArea { get; set; }
+            public bool ActivateMaxWarning { get; set; }
+            public int MaxColor { get; set; }
+            public float MinWarningArea { get; set; }
+            public bool ActivateMinWarning { get; set; }
+            public int MinColor { get; set; }
+        }
+
         private class Elem : IVisualElem
         {
-            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public readonly System.Collections.Generic.Dictionary<string, object> Members = new System.Collections.Generic.Dictionary<string, object>();
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => Members.TryGetValue(stMemberId, out object value) ? new Member { Value = value } : null;
             public IInputConfiguration InputConfiguration => null;
             public Guid Identification => Guid.Empty;
             public string TypeName => "XYChart";
@@ -75,6 +190,12 @@ namespace Tests.Parts
             public IVisualFrameInfo FrameInformation => null;
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+        }
+
+        private class Member : IVisualElemMember
+        {
+            public object Value { get; set; }
+            public long Id => 0;
         }
 
         private class PacketContainer : IXYChartPropertiesPacketContainer

@@ -130,6 +130,9 @@ namespace Tests.Parts
             public string CanonicalName { get; }
             public string Identifier => CanonicalName;
             public int FallbackValue => 0;
+            public string Name => CanonicalName;
+            public float Size => 0;
+            public System.Drawing.FontStyle Style => System.Drawing.FontStyle.Regular;
         }
 
         private class Axis : PELTELOR.ElreVia.VisualElem.IAxisSettings3
@@ -189,6 +192,7 @@ namespace Tests.Parts
         private class Diagram : PELTELOR.ElreVia.VisualElem.IDiagramSettings5
         {
             public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo>();
+            public System.Drawing.Color BgColor => System.Drawing.Color.Empty;
         }
 
         private class DiagramVariable : PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo

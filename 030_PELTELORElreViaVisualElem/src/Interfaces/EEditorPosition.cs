@@ -18,6 +18,21 @@ namespace PELTELOR.ElreVia.VisualElem
         ChannelList = eVSEditor_TrendVariableName,
 
         /// <summary>The channel range (the trend variables' visibility), as the visualization names it.</summary>
-        ChannelRange = eVSEditor_TrendVariableVisibility
+        ChannelRange = eVSEditor_TrendVariableVisibility,
+
+        /// <summary>A trace variable's name, as the trace's code generation names it.</summary>
+        VariableName = eVSEditor_TrendVariableName,
+
+        /// <summary>A trace variable's visibility, as the trace's code generation names it.</summary>
+        VisibilityVariableName = eVSEditor_TrendVariableVisibility,
+
+        /// <summary>The trace's trigger variable.</summary>
+        TriggerVariable = 0x3000,
+
+        /// <summary>The trace's recording condition.</summary>
+        Condition = 0x4000,
+
+        /// <summary>A trend variable's additional settings.</summary>
+        AdditionalSettings = 0x5000
     }
 }

@@ -18,6 +18,13 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         /// <summary>The entry's name in the style.</summary>
         string Identifier { get; }
+
+        /// <summary>The font the entry stood for when it was chosen: its name, size and style.</summary>
+        string Name { get; }
+
+        float Size { get; }
+
+        System.Drawing.FontStyle Style { get; }
     }
 
     /// <summary>A font as the element's settings hold it.</summary>

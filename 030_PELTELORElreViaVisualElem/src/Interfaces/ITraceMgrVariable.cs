@@ -39,9 +39,16 @@ namespace PELTELOR.ElreVia.VisualElem
         string VisibilityVariableName { get; set; }
     }
 
-    /// <summary>The fourth version of a trace variable.</summary>
+    /// <summary>A trace variable with a described name and the additional Y axis it is drawn against.</summary>
     public interface ITraceMgrVariable4 : ITraceMgrVariable
     {
+        /// <summary>The text list entry that describes the variable, or empty.</summary>
+        string DescriptionTextID { get; }
+
+        bool DisplayVariableName { get; }
+
+        /// <summary>The description of the additional Y axis it is drawn against, or empty for the common one.</summary>
+        string AttachedYAxis { get; }
     }
 
     /// <summary>A trace variable with its own line style and width.</summary>

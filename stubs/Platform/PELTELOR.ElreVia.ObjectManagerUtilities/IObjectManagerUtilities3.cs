@@ -11,6 +11,12 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
     {
         /// <summary>The objects of the project that are of the type.</summary>
         IList<IObject> GetAllObjects(int nProjectHandle, Type objectType);
+
+        /// <summary>The object itself or the nearest object above it that is of the type, or null.</summary>
+        IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type objectType);
+
+        /// <summary>An application's name behind the names of the applications above it, joined by dots.</summary>
+        string GetFullApplicationName(IMetaObjectStub mosApplication);
     }
 
     [TypeGuid("{41892ae0-6612-4007-9931-dd544013765f}")]
@@ -19,6 +25,28 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
         public IList<IObject> GetAllObjects(int nProjectHandle, Type objectType)
         {
             return new ObjectManager().GetAllObjects(nProjectHandle).Select(m => m.Object).Where(objectType.IsInstanceOfType).ToList();
+        }
+
+        public IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type objectType)
+        {
+            ObjectManager objectManager = new ObjectManager();
+            while (objectGuid != Guid.Empty && objectManager.ExistsObject(nProjectHandle, objectGuid))
+            {
+                IMetaObjectStub mos = objectManager.GetMetaObjectStub(nProjectHandle, objectGuid);
+                if (objectType.IsAssignableFrom(mos.ObjectType))
+                    return mos;
+                objectGuid = mos.ParentObjectGuid;
+            }
+            return null;
+        }
+
+        public string GetFullApplicationName(IMetaObjectStub mosApplication)
+        {
+            if (mosApplication == null)
+                return string.Empty;
+            string stName = mosApplication.Name;
+            IMetaObjectStub mosAbove = FindOwningObject(mosApplication.ProjectHandle, mosApplication.ParentObjectGuid, typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject));
+            return mosAbove == null ? stName : GetFullApplicationName(mosAbove) + "." + stName;
         }
     }
 }

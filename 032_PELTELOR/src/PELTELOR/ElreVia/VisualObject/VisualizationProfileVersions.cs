@@ -38,6 +38,9 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		public static bool GE_V35_10 => GreaterEq(3, 5, 10, 0);
 
+		/// <summary>A profile older than 3.5.10; false without a profile that tells its version.</summary>
+		public static bool LT_V35_10 => ActiveVersion != null && !GE_V35_10;
+
 		public static bool GE_V35_12 => GreaterEq(3, 5, 12, 0);
 	}
 }

@@ -8,7 +8,6 @@ using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.AlarmConfigurationObjects;
-using PELTELOR.ElreVia.StylesCommon;
 using PELTELOR.ElreVia.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete.Trace

@@ -16,7 +16,6 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete.Trace
 	using PELTELOR.ElreVia.VisualObject.StateEnums;
 	using PELTELOR.ElreVia.VisualObject.Trace;
     using PELTELOR.ElreVia.VisualObject.CodeGeneration.Trace;
-    using PELTELOR.ElreVia.TraceConfigInterface;
 
 
     /// <summary>

@@ -7,15 +7,9 @@ using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.VisualElem;
 using System.Windows.Forms;
 using PELTELOR.ElreVia.Utilities;
-using PELTELOR.ElreVia.Core.Reference;
-using PELTELOR.ElreVia.Core.Editor;
-using PELTELOR.ElreVia.DataSourceObject;
 using PELTELOR.ElreVia;
-using PELTELOR.ElreVia.Core.Straton;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
-using PELTELOR.ElreVia.UnitConversionObject;
-using PELTELOR.ElreVia.PlotLib;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete.Trace
 {

@@ -4,11 +4,9 @@ using System.Globalization;
 using System.Diagnostics;
 using System.Windows.Forms;
 
-using PELTELOR.ElreVia.Core.Reference;
 using PELTELOR.ElreVia.Core.Object;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.Core.Application;
-using PELTELOR.ElreVia.Core.Editor;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.Core;
 
