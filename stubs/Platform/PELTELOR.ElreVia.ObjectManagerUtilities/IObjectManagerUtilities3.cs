@@ -17,6 +17,9 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
         /// <summary>An application's name behind the names of the applications above it, joined by dots.</summary>
         string GetFullApplicationName(IMetaObjectStub mosApplication);
+
+        /// <summary>The objects of the type below the parent object (at any depth).</summary>
+        List<IObject> GetAllObjects(int nProjectHandle, Type objectType, Guid gdParent);
     }
 
     [TypeGuid("{41892ae0-6612-4007-9931-dd544013765f}")]
@@ -47,6 +50,20 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
             string stName = mosApplication.Name;
             IMetaObjectStub mosAbove = FindOwningObject(mosApplication.ProjectHandle, mosApplication.ParentObjectGuid, typeof(PELTELOR.ElreVia.ApplicationObject.IApplicationObject));
             return mosAbove == null ? stName : GetFullApplicationName(mosAbove) + "." + stName;
+        }
+
+        public List<IObject> GetAllObjects(int nProjectHandle, Type objectType, Guid gdParent)
+        {
+            ObjectManager om = new ObjectManager();
+            return om.GetAllObjects(nProjectHandle).Where(m => IsBelow(om, m, gdParent)).Select(m => m.Object).Where(objectType.IsInstanceOfType).ToList();
+        }
+
+        private static bool IsBelow(ObjectManager om, IMetaObject mo, Guid gdParent)
+        {
+            for (Guid gd = mo.ParentObjectGuid; om.ExistsObject(mo.ProjectHandle, gd); gd = om.GetObjectToRead(mo.ProjectHandle, gd).ParentObjectGuid)
+                if (gd == gdParent)
+                    return true;
+            return false;
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Diagnostics;
 
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
 using PELTELOR.ElreVia.VisualObject;
@@ -32,10 +33,6 @@ namespace PELTELOR.ElreVia.VisualObject
 		, IVisualManagerObject3, IVisualManagerObject2
 		, IVisualManagerObject, IStructuredLanguageModelProvider
 	{
-		protected IMetaObject _metaObject;
-
-		private FeatureUsageCache _features;
-
 		public bool IsVisualizationUsedInInternalMode
 		{
 			set { _ViewSettings.InternalVisualization = value; }
