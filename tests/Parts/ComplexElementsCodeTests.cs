@@ -116,6 +116,38 @@ namespace Tests.Parts
             Assert.DoesNotContain("traceMgrPacket", stDecl);
         }
 
+        /// <summary>
+        /// The old trace's initializer (before 3.5.2) reads the record of the trace object its
+        /// element names and reserves each variable's buffer in the trace's program.
+        /// </summary>
+        [Fact]
+        public void OldTraceCodeReadsTheRecordOfItsTraceObject()
+        {
+            var init = Create<IComplexElementInitializationProvider>("{2AA5E372-3280-420c-9910-D4225104E0B4}");
+            var objects = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            int nProject = Math.Abs(Guid.NewGuid().GetHashCode());
+            var moApp = objects.AddObject(nProject, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "App");
+            var moVisu = objects.AddObject(nProject, moApp.ObjectGuid, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("", ""), "Visu");
+            var record = new PELTELOR.ElreVia.TraceObject.TraceRecord { stRecordName = "Rec", uiBufferEntries = 500 };
+            record.VariableList.Add(new PELTELOR.ElreVia.TraceObject.TraceVariable { stVariableName = "PLC_PRG.rTemp", bVisible = true });
+            var moTrace = objects.AddObject(nProject, moApp.ObjectGuid, Guid.NewGuid(), new PELTELOR.ElreVia.TraceObject.TraceObject(record), "Trace");
+
+            init.Initialize(moVisu, new Elem(), new NameGuid { Name = "Trace.Rec", Guid = moTrace.ObjectGuid }, "Trace_Init", false);
+            string stDecl = init.GenerateInitFbDeclaration();
+            string stCode = init.GenerateInitFbInitializeImplementation("ElementCall", false);
+
+            Assert.Contains("arrTraceVarInfo : ARRAY[0..0] OF VisuStructTraceVarInfo;", stDecl);
+            Assert.Contains("arrRealVectorY[iCount].ReserveSpace(500);", stCode);
+            Assert.Contains("pTrace^.m_pArrTraceBuffer := ADR(Trace_Rec_Visu.TraceManager.m_arrTraceBuffer);", stCode);
+            Assert.Contains("Trace_Rec_Visu.TraceManager.m_arrTraceVars[0].varInfo.stVariableName", ((IComplexElementVariableListProvider)init).VariableList);
+        }
+
+        private class NameGuid : INameGuidObject
+        {
+            public string Name { get; set; }
+            public Guid Guid { get; set; }
+        }
+
         private class TraceContainer : ITraceMgrPacketContainer
         {
             public ITraceMgrPacket Packet { get; set; }

@@ -1,6 +1,10 @@
 namespace PELTELOR.ElreVia.VisualElem
 {
+    /// <summary>An element's reference to an object of the project: its name and its object GUID.</summary>
     public interface INameGuidObject
     {
+        string Name { get; }
+
+        System.Guid Guid { get; }
     }
 }

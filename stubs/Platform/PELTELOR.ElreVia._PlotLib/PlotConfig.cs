@@ -33,6 +33,7 @@ namespace PELTELOR.ElreVia._PlotLib
         public SubDivisionConfigClass[] psubX = new SubDivisionConfigClass[0];
         public SubDivisionConfigClass[] psubY = new SubDivisionConfigClass[0];
         public string stDescriptionXText;
+        public string stDescriptionYText;
         public Pen pPen;
         public Point pDirection;
         public Point pPosition;
@@ -49,6 +50,7 @@ namespace PELTELOR.ElreVia._PlotLib
     {
         public Pen pPen;
         public Pen pMaximumWarningPen;
+        public Pen pMinimumWarningPen;
         public object oMaximumWarning;
         public object oMinimumWarning;
         public string stTypeName;

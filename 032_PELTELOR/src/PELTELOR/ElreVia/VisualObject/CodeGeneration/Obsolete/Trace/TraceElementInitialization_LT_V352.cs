@@ -23,7 +23,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete.Trace
     {
         private ITraceObject5 _trace;
         private ITraceRecord _tr;
-        private PlotLib _plPlotLib;
+        private _PlotLib.PlotLib _plPlotLib;
         private string _stFbName;
         private bool _bImplictFbName;
 
@@ -130,7 +130,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete.Trace
             ITraceRecord4 recC = _tr as ITraceRecord4;
             Hashtable plotlib = recC != null ? recC.GetLegacyPlotLibConfig() : _tr.htPlotLib;
             
-            _plPlotLib = new PlotLib(plotlib, 0);
+            _plPlotLib = new _PlotLib.PlotLib(plotlib, 0);
 
             // When the screen and the trace object sit under different parents, the trace is
             // reached through the data server; this flag later switches off the local lock calls
