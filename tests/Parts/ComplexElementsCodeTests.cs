@@ -215,6 +215,7 @@ namespace Tests.Parts
             public IInputConfiguration InputConfiguration => null;
             public Guid Identification => Guid.Empty;
             public string TypeName => "XYChart";
+            public string ElementName => TypeName;
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
             public string InstanceName { get; set; } = "GenElemInst_7";
