@@ -160,6 +160,7 @@ namespace Tests.Parts
             public IAxisSettings TimeAxis { get; } = new TraceAxis { Mode = EAxisScaleMode.OnlyRange, Range = 10000 };
             public IAxisSettings YAxisCommon { get; } = new TraceAxis { Mode = EAxisScaleMode.StaticRange, MaxVal = 100 };
             public System.Drawing.Color BgColor => System.Drawing.Color.FromArgb(0xFFFFFF);
+            public IAxisSettings[] AdditionalYAxes => new IAxisSettings[0];
             public string PacketName { get; set; } = "Trace";
             public string TaskName { get; set; } = "MainTask";
             public string Comment { get; set; } = "";
@@ -167,10 +168,10 @@ namespace Tests.Parts
             public uint BufferEntries { get; set; } = 1000;
             public uint BufferPerVariable { get; set; } = 1000;
             public uint EveryNCycles { get; set; } = 1;
-            public uint PacketFlags { get; set; }
+            public PacketFlags PacketFlags { get; set; }
             public string TriggerVariable { get; set; } = "";
             public string TriggerLevel { get; set; } = "";
-            public int TriggerEdge { get; set; }
+            public TriggerEdge TriggerEdge { get; set; }
             public uint PostTriggerSamples { get; set; }
             public string Condition { get; set; } = "";
         }

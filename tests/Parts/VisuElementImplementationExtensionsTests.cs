@@ -193,6 +193,7 @@ namespace Tests.Parts
         {
             public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo>();
             public System.Drawing.Color BgColor => System.Drawing.Color.Empty;
+            public PELTELOR.ElreVia.VisualElem.IAxisSettings[] AdditionalYAxes => null;
         }
 
         private class DiagramVariable : PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo

@@ -9,47 +9,43 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>The trace configuration of a trace or trend element and how it is shown.</summary>
     public interface ITraceMgrPacket
     {
-        IAppearanceSettings Appearance { get; }
-
         string PacketName { get; }
-
-        string TaskName { get; }
-
-        string Comment { get; }
-
-        ITraceMgrVariable[] Variables { get; }
 
         uint BufferEntries { get; }
 
         /// <summary>The size of each variable's recording buffer, in entries.</summary>
         uint BufferPerVariable { get; }
 
-        uint EveryNCycles { get; }
+        IAppearanceSettings Appearance { get; }
 
-        uint PacketFlags { get; }
+        ITraceMgrVariable[] Variables { get; set; }
 
-        /// <summary>The variable whose change triggers the recording, or empty.</summary>
-        string TriggerVariable { get; }
+        string Comment { get; set; }
 
-        string TriggerLevel { get; }
+        string TaskName { get; set; }
 
-        /// <summary>The runtime's trigger edge.</summary>
-        int TriggerEdge { get; }
+        string TriggerVariable { get; set; }
 
-        uint PostTriggerSamples { get; }
+        string TriggerLevel { get; set; }
 
-        /// <summary>The condition that enables the recording, or empty.</summary>
-        string Condition { get; }
+        TriggerEdge TriggerEdge { get; set; }
+
+        uint PostTriggerSamples { get; set; }
+
+        string Condition { get; set; }
+
+        uint EveryNCycles { get; set; }
+
+        PacketFlags PacketFlags { get; set; }
     }
 
-    /// <summary>How a trace is shown: its diagram and its axes.</summary>
+    /// <summary>How a trace is shown: its diagram.</summary>
     public interface IAppearanceSettings
     {
         IDiagramSettings Diagram { get; }
 
         IAxisSettings TimeAxis { get; }
 
-        /// <summary>The Y axis the variables share.</summary>
         IAxisSettings YAxisCommon { get; }
     }
 
@@ -58,35 +54,8 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         /// <summary>The background color (before style colors).</summary>
         System.Drawing.Color BgColor { get; }
-    }
 
-    /// <summary>A diagram whose background may be left unfilled.</summary>
-    public interface IDiagramSettings2 : IDiagramSettings
-    {
-        bool UseBgColor { get; }
-    }
-
-    /// <summary>A diagram whose background color may be an entry of the visualisation's style.</summary>
-    public interface IDiagramSettings3 : IDiagramSettings2
-    {
-        INamedStyleColor BgStyleColor { get; }
-    }
-
-    /// <summary>A diagram with further Y axes and a background drawn as chosen.</summary>
-    public interface IDiagramSettings4 : IDiagramSettings3
-    {
+        /// <summary>The Y axes beside the common one (none for a diagram of one axis).</summary>
         IAxisSettings[] AdditionalYAxes { get; }
-
-        EDiagramBackground DrawBackground { get; }
-    }
-
-    /// <summary>
-    /// When a trace diagram's background is drawn; the names are the runtime enum's literals.
-    /// </summary>
-    public enum EDiagramBackground
-    {
-        None,
-        Yellow,
-        WhenNotTriggered
     }
 }

@@ -1,7 +1,4 @@
-// Stand-in for the host platform: an old trace object of one record, as the object manager holds it; the record
-// holds its variables, buffer size and plot settings as they were set.
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for the host platform: an old trace object of one record, as the object manager holds it.
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.TraceObject
@@ -32,27 +29,5 @@ namespace PELTELOR.ElreVia.TraceObject
 
             public ITraceRecord this[int iIndex] => iIndex == 0 ? _record : throw new System.ArgumentOutOfRangeException(nameof(iIndex));
         }
-    }
-
-    public class TraceRecord : ITraceRecord
-    {
-        public string stRecordName { get; set; }
-
-        public uint uiBufferEntries { get; set; }
-
-        public IList<ITraceVariable> VariableList { get; } = new List<ITraceVariable>();
-
-        public Hashtable htPlotLib { get; } = new Hashtable();
-    }
-
-    public class TraceVariable : ITraceVariable2
-    {
-        public string stVariableName { get; set; }
-
-        public bool bVisible { get; set; }
-
-        public bool bActivateMaxWarning { get; set; }
-
-        public bool bActivateMinWarning { get; set; }
     }
 }

@@ -1,0 +1,10 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>When a diagram's background is drawn.</summary>
+    public enum EDiagramBackground
+    {
+        None,
+        Yellow,
+        WhenNotTriggered
+    }
+}
