@@ -11,6 +11,8 @@ namespace PELTELOR.ElreVia.VisualElem
     /// </summary>
     static class APEnvironment
     {
+        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectManagerUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
+
         public static IEngine9 Engine { get { return s_bag.Value.EngineProvider.Value; } }
 
         public static IVisualizationProfileManager5 VisualProfileMgr { get { return s_bag.Value.VisualProfileMgrProvider.Value; } }
@@ -19,8 +21,6 @@ namespace PELTELOR.ElreVia.VisualElem
         public static IVisualizationTextsLocalization CreateActiveProfileLocalizationHelper() { return s_bag.Value.TextLocalizationHelperProvider.Create(); }
 
         public static PELTELOR.ElreVia.Core.LanguageModel.ICompilerVersionManager6 CompilerVersionMgr { get { return s_bag.Value.CompilerVersionMgrProvider.Value; } }
-
-        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectManagerUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
 
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }

@@ -133,6 +133,7 @@ namespace Tests.Parts
             public string Name => CanonicalName;
             public float Size => 0;
             public System.Drawing.FontStyle Style => System.Drawing.FontStyle.Regular;
+            public object Color => OriginalColor;
         }
 
         private class Axis : PELTELOR.ElreVia.VisualElem.IAxisSettings3
