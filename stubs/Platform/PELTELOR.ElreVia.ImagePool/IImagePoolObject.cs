@@ -1,4 +1,4 @@
-// Stand-in for the host platform: an image pool object, its images by id.
+// Stand-in for the host platform: an image pool object, its images by id and by index.
 using System.Drawing;
 
 namespace PELTELOR.ElreVia.ImagePool
@@ -12,6 +12,11 @@ namespace PELTELOR.ElreVia.ImagePool
 
         /// <summary>Whether the pool holds an image of that id, and its index there.</summary>
         bool ContainsID(string stId, ref int iIndex);
+
+        /// <summary>The number of images in the pool.</summary>
+        int Count { get; }
+
+        IImagePoolItem GetImagePoolItem(int nIndex);
     }
 
     /// <summary>The project's global image pool.</summary>
@@ -25,5 +30,11 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolItem
     {
         string ID { get; }
+
+        /// <summary>The file (or the library's image) the image comes from.</summary>
+        string FileID { get; }
+
+        /// <summary>The image, or null while it is not loaded.</summary>
+        Image Image { get; }
     }
 }
