@@ -38,6 +38,9 @@ namespace PELTELOR.ElreVia.Core.External
 
         byte[] GetPhysicalData();
 
+        /// <summary>The CRC-32 of the file's data (the embedded data, else the linked file's).</summary>
+        long GetChecksum();
+
         /// <summary>Whether the linked file differs from the embedded data.</summary>
         bool NeedUpdate();
 
@@ -102,6 +105,14 @@ namespace PELTELOR.ElreVia.Core.External
         }
 
         public byte[] GetPhysicalData() => _data;
+
+        public long GetChecksum()
+        {
+            var crc = new PELTELOR.ElreVia.Compression.Checksums.Crc32();
+            string stPath = _data == null ? GetAbsolutePath(true) : null;
+            crc.Update(_data ?? (stPath != null ? File.ReadAllBytes(stPath) : new byte[0]));
+            return crc.Value;
+        }
 
         public bool NeedUpdate()
         {

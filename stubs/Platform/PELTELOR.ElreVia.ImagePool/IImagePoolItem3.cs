@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.ImagePool
     public interface IImagePoolItem3 : IImagePoolItem
     {
         IImageInfo ImageInfo { get; }
+
+        /// <summary>A new description of the item's image (one of a vector image is to be disposed).</summary>
+        IImageInfo CreateImageInfo();
     }
 
     public interface IImageInfo
@@ -14,9 +17,18 @@ namespace PELTELOR.ElreVia.ImagePool
         Image Image { get; }
     }
 
-    public interface IImageInfoVectorBased : IImageInfo
+    public interface IImageInfoVectorBased : IImageInfo, System.IDisposable
     {
         /// <summary>A new bitmap of the vector image at its own size.</summary>
         Image RenderIntriniscSize();
+
+        /// <summary>A new bitmap of the vector image at the size, its ratio kept or spread.</summary>
+        Image RenderImage(Size size, ImageScalingMode mode);
+    }
+
+    public enum ImageScalingMode
+    {
+        PreserveRatio,
+        Spread
     }
 }

@@ -49,5 +49,8 @@ namespace PELTELOR.ElreVia.ImagePool
         public Image Image { get; }
 
         public IImageInfo ImageInfo => this;
+
+        /// <summary>The stand-in's items hold bitmaps, so an item describes its image itself.</summary>
+        public IImageInfo CreateImageInfo() => this;
     }
 }

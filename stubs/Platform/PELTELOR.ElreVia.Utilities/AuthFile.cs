@@ -17,6 +17,13 @@ namespace PELTELOR.ElreVia.Utilities
             return new AuthFileStream(path, FileMode.Create, FileAccess.Write);
         }
 
+        public static AuthFileStream Open(string path, FileMode mode, FileAccess access)
+        {
+            return new AuthFileStream(path, mode, access);
+        }
+
+        public static void Delete(string path) => File.Delete(path);
+
         public static void Copy(string sourceFileName, string destFileName, bool overwrite) => File.Copy(sourceFileName, destFileName, overwrite);
     }
 }

@@ -10,6 +10,11 @@ namespace PELTELOR.ElreVia.Utilities
         {
         }
 
+        public ChunkedMemoryStream(int capacity)
+            : base(capacity)
+        {
+        }
+
         /// <summary>A stream holding a copy of the data, positioned at its start; it can grow.</summary>
         public ChunkedMemoryStream(byte[] data)
         {
