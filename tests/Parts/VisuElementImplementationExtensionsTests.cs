@@ -129,6 +129,11 @@ namespace Tests.Parts
             public System.Drawing.Color OriginalColor => System.Drawing.Color.Empty;
             public string CanonicalName { get; }
             public string Identifier => CanonicalName;
+            public int FallbackValue => 0;
+            public string Name => CanonicalName;
+            public float Size => 0;
+            public System.Drawing.FontStyle Style => System.Drawing.FontStyle.Regular;
+            public object Color => OriginalColor;
         }
 
         private class Axis : PELTELOR.ElreVia.VisualElem.IAxisSettings3
@@ -188,6 +193,8 @@ namespace Tests.Parts
         private class Diagram : PELTELOR.ElreVia.VisualElem.IDiagramSettings5
         {
             public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo>();
+            public System.Drawing.Color BgColor => System.Drawing.Color.Empty;
+            public PELTELOR.ElreVia.VisualElem.IAxisSettings[] AdditionalYAxes => null;
         }
 
         private class DiagramVariable : PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo

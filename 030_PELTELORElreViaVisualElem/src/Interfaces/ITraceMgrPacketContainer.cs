@@ -9,6 +9,13 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>The trace configuration of a trace or trend element and how it is shown.</summary>
     public interface ITraceMgrPacket
     {
+        string PacketName { get; }
+
+        uint BufferEntries { get; }
+
+        /// <summary>The size of each variable's recording buffer, in entries.</summary>
+        uint BufferPerVariable { get; }
+
         IAppearanceSettings Appearance { get; }
 
         ITraceMgrVariable[] Variables { get; set; }
@@ -45,5 +52,10 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>The settings of a trace's diagram.</summary>
     public interface IDiagramSettings
     {
+        /// <summary>The background color (before style colors).</summary>
+        System.Drawing.Color BgColor { get; }
+
+        /// <summary>The Y axes beside the common one (none for a diagram of one axis).</summary>
+        IAxisSettings[] AdditionalYAxes { get; }
     }
 }

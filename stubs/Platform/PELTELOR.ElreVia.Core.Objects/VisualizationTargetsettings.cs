@@ -23,5 +23,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         public int VisualizationEditorDeviceImageOffsetX { get; private set; }
 
         public int VisualizationEditorDeviceImageOffsetY { get; private set; }
+
+        /// <summary>Whether the target refuses trend recording; not set, it records.</summary>
+        public bool IsTrendRecordingDisabled { get; private set; }
     }
 }
