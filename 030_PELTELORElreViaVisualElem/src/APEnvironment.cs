@@ -28,6 +28,16 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static PELTELOR.ElreVia.ImagePool.IImagePoolUtilitiesExternAccess CreateImagePoolUtilitiesExternAccess() { return s_bag.Value.ImagePoolUtilitiesExternAccessProvider.Create(); }
 
+        /// <summary>The frame's main window, or null before there is one.</summary>
+        public static System.Windows.Forms.Control FrameForm
+        {
+            get
+            {
+                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
+                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
+            }
+        }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

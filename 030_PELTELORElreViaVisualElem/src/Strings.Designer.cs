@@ -98,5 +98,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("DefaultImagePool_Category", resourceCulture); }
 		}
+
+		internal static string Configure
+		{
+			get { return ResourceManager.GetString("Configure", resourceCulture); }
+		}
 	}
 }

@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.Core
         ITemporaryFileService TemporaryFileService { get; }
 
         IOEMCustomization OEMCustomization { get; }
+
+        ICommandManager CommandManager { get; }
     }
 }
