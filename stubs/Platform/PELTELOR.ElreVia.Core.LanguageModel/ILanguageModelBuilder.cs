@@ -35,12 +35,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
     }
 
-    public interface ILanguageModelBuilder3 : ILanguageModelBuilder
+    public partial interface ILanguageModelBuilder3 : ILanguageModelBuilder
     {
     }
 
     public interface ISequenceStatement2 : ISequenceStatement
     {
-        void AddStatement(IStatement statement);
     }
 }

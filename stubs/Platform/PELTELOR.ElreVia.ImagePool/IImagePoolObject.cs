@@ -11,6 +11,12 @@ namespace PELTELOR.ElreVia.ImagePool
         int Count { get; }
 
         IImagePoolItem GetImagePoolItem(int nIndex);
+
+        /// <summary>The image pool's object.</summary>
+        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; }
+
+        /// <summary>Whether the pool holds an image of that id, and its index there.</summary>
+        bool ContainsID(string stId, ref int iIndex);
     }
 
     /// <summary>The project's global image pool.</summary>

@@ -18,6 +18,15 @@ namespace PELTELOR.ElreVia.ImagePool
 
         public Image GetImageFromID(string stId) => _items.Find(item => item.ID == stId)?.Image;
 
+        public bool ContainsID(string stId, ref int iIndex)
+        {
+            int iFound = _items.FindIndex(item => item.ID == stId);
+            if (iFound < 0)
+                return false;
+            iIndex = iFound;
+            return true;
+        }
+
         public ImagePoolItem Add(string stId, string stFileId, Image image)
         {
             ImagePoolItem item = new ImagePoolItem(stId, stFileId, image);
