@@ -28,6 +28,10 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static PELTELOR.ElreVia.ImagePool.IImagePoolUtilitiesExternAccess CreateImagePoolUtilitiesExternAccess() { return s_bag.Value.ImagePoolUtilitiesExternAccessProvider.Create(); }
 
+        public static IMessageService MessageService { get { return Engine.MessageService; } }
+
+        public static PELTELOR.ElreVia.VisualStyles.IStyleUtilities2 StyleUtilities { get { return s_bag.Value.StyleUtilitiesProvider.Create(); } }
+
         /// <summary>The frame's main window, or null before there is one.</summary>
         public static System.Windows.Forms.Control FrameForm
         {

@@ -103,5 +103,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("Configure", resourceCulture); }
 		}
+
+		internal static string VisisbleIfInvalidVersionConstraint_Error
+		{
+			get { return ResourceManager.GetString("VisisbleIfInvalidVersionConstraint_Error", resourceCulture); }
+		}
 	}
 }

@@ -131,6 +131,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         varConst,
         VarInputConst,
         VarStaticLocal,
+        /// <summary>No operator recognised yet.</summary>
+        Unknown,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,
