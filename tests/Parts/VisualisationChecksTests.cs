@@ -93,6 +93,7 @@ namespace Tests.Parts
             public ITypeNode[] TypeNodes => _roots;
             public void Accept(ITypeNodeVisitor visitor) { }
             public string Name => TypeName;
+            public string ElementName => TypeName;
         }
 
         private class Node : IBasicTypeNode
