@@ -18,5 +18,17 @@ namespace PELTELOR.ElreVia.VisualStyles
 		{
 			return (string)tokens[1];
 		}
+
+		/// <summary>The colour of the named colour's tokens.</summary>
+		public static System.Drawing.Color GetColor(object[] tokens)
+		{
+			return (System.Drawing.Color)tokens[0];
+		}
+
+		/// <summary>The tokens of a named colour: its colour, canonical name and localized name.</summary>
+		public static object[] CreateNamedColor(System.Drawing.Color color, string stCanonicalName, string stLocalizedName)
+		{
+			return new object[] { color, stCanonicalName, stLocalizedName };
+		}
 	}
 }

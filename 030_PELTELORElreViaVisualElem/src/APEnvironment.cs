@@ -32,6 +32,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static PELTELOR.ElreVia.VisualStyles.IStyleUtilities2 StyleUtilities { get { return s_bag.Value.StyleUtilitiesProvider.Create(); } }
 
+        /// <summary>A new checker of the type GUID, or null where none is registered under it.</summary>
+        public static IDynamicEnumMemberVisibilityChecker TryCreateDynamicEnumMemberVisibilityChecker(System.Guid typeGuid) { return s_bag.Value.AnyDynamicEnumMemberVisibilityCheckerProvider.TryCreate(typeGuid); }
+
         /// <summary>The frame's main window, or null before there is one.</summary>
         public static System.Windows.Forms.Control FrameForm
         {

@@ -16,6 +16,23 @@ namespace PELTELOR.ElreVia.VisualElem
             AdditionalFlags = additionalFlags;
         }
 
+        /// <summary>A copy of the template font with another color (a Color, or an INamedStyleColor of the style).</summary>
+        public FontDescription(IFontDescription template, object color)
+        {
+            Name = template.Name;
+            Size = template.Size;
+            Style = template.Style;
+            Color = color;
+            FontDescription templateDescription = template as FontDescription;
+            AdditionalFlags = templateDescription != null ? templateDescription.AdditionalFlags : FontStyleFlags.FS_NORMAL;
+        }
+
+        /// <summary>The font of the system's dialogs in black, for a property that holds no font yet.</summary>
+        public static FontDescription DefaultFont
+        {
+            get { return new FontDescription(SystemFonts.DefaultFont.Name, (int)Math.Round(SystemFonts.DefaultFont.Size), SystemFonts.DefaultFont.Style, System.Drawing.Color.Black, FontStyleFlags.FS_NORMAL); }
+        }
+
         public string Name { get; private set; }
 
         public float Size { get; private set; }

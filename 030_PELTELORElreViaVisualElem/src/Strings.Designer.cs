@@ -108,5 +108,15 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("VisisbleIfInvalidVersionConstraint_Error", resourceCulture); }
 		}
+
+		internal static string NoIDynamicEnumMemberVisibilityChecker_Message
+		{
+			get { return ResourceManager.GetString("NoIDynamicEnumMemberVisibilityChecker_Message", resourceCulture); }
+		}
+
+		internal static string NoGuid_Error
+		{
+			get { return ResourceManager.GetString("NoGuid_Error", resourceCulture); }
+		}
 	}
 }

@@ -28,6 +28,11 @@ namespace PELTELOR.ElreVia.VisualElem
             get { return unchecked((uint)_lValue); }
         }
 
+        public byte AsByte
+        {
+            get { return unchecked((byte)_lValue); }
+        }
+
         /// <summary>Whether the value is a boxed integer of an integral type.</summary>
         public static bool IsNumeric(object value)
         {

@@ -74,5 +74,13 @@ namespace PELTELOR.ElreVia.VisualElem
 			}
 			return found.ToArray();
 		}
+
+		/// <summary>The color a property view color stands for: its named color's color, else its plain color.</summary>
+		internal static System.Drawing.Color GetColorOrNamedColor(PELTELOR.ElreVia.PropertyView.ColorOrNamedColor color)
+		{
+			if (color.NamedColor != null)
+				return PELTELOR.ElreVia.VisualStyles.NamedColorHelper.GetColor(color.NamedColor);
+			return color.Color.Value;
+		}
 	}
 }

@@ -673,12 +673,12 @@ namespace PELTELOR.ElreVia.VisualElem
       {
         if (gradientView.Color_1.NamedColor != null)
         {
-          System.Diagnostics.Debug.Assert(PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.IsNamedColor((object[])gradientView.Color_1.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
+          System.Diagnostics.Debug.Assert(NamedColorHelper.IsNamedColor((object[])gradientView.Color_1.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
           object[] cp = gradientView.Color_1.NamedColor;
           object myColor = new object();
           myColor = new NamedStyleColor(
-            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetColor(cp),
-            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetCanonicalName(cp));
+            NamedColorHelper.GetColor(cp),
+            NamedColorHelper.GetCanonicalName(cp));
           arrayObject.Add(myColor);
         }
       }
@@ -695,11 +695,11 @@ namespace PELTELOR.ElreVia.VisualElem
       {
         if (gradientView.Color_2.NamedColor != null)
         {
-          System.Diagnostics.Debug.Assert(PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.IsNamedColor((object[])gradientView.Color_2.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
+          System.Diagnostics.Debug.Assert(NamedColorHelper.IsNamedColor((object[])gradientView.Color_2.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
           object[] cp = gradientView.Color_2.NamedColor;
           object myColor = new NamedStyleColor(
-            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetColor(cp),
-            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetCanonicalName(cp));
+            NamedColorHelper.GetColor(cp),
+            NamedColorHelper.GetCanonicalName(cp));
           arrayObject.Add(myColor);
         }
       }
@@ -768,7 +768,7 @@ namespace PELTELOR.ElreVia.VisualElem
       set
       {
         // Values of any other type are ignored without raising an error.
-        if (value is CoDeSys.PropertyView.GradientView)
+        if (value is PropertyView.GradientView)
         {
           _gradient = (PropertyView.GradientView)value;
           _objectList = ConvertToArrayObject(_gradient);
@@ -885,7 +885,7 @@ namespace PELTELOR.ElreVia.VisualElem
           // interface, so another implementation would throw. Null or other entries become a new
           // default info, so the count stays equal to the input count.
           if (groupAndInfoObject != null &&
-              groupAndInfoObject is Interfaces.IVisuAccessRightInfo)
+              groupAndInfoObject is IVisuAccessRightInfo)
           {
             info = ((VisuAccessRightInfo)groupAndInfoObject);
           }

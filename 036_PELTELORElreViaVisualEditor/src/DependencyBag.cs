@@ -599,5 +599,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         [InjectSingleInstance(Optional = true)]
         public ISingleInstanceProvider<PELTELOR.ElreVia.ImagePool.IImagePoolUtilitiesExternAccess> ImagePoolUtilitiesExternAccessProvider { get; private set; }
+
+        [InjectAnyInstance]
+        public IAnyInstanceProvider<PELTELOR.ElreVia.VisualElem.IDynamicEnumMemberVisibilityChecker> AnyDynamicEnumMemberVisibilityCheckerProvider { get; private set; }
     }
 }

@@ -129,6 +129,11 @@ namespace Tests.Parts
             public System.Drawing.Color OriginalColor => System.Drawing.Color.Empty;
             public string CanonicalName { get; }
             public string Identifier => CanonicalName;
+            public int FallbackValue => 0;
+            public string Name => CanonicalName;
+            public float Size => 0;
+            public System.Drawing.FontStyle Style => System.Drawing.FontStyle.Regular;
+            public object Color => OriginalColor;
         }
 
         private class Axis : PELTELOR.ElreVia.VisualElem.IAxisSettings3

@@ -13,11 +13,24 @@ namespace PELTELOR.ElreVia.VisualElem
         object Color { get; }
     }
 
+    /// <summary>A font whose size may be fractional.</summary>
+    public interface IFontDescription3 : IFontDescription
+    {
+        double DoubleFontSize { get; set; }
+    }
+
     /// <summary>A font of the visualisation's style, an entry known there by its name.</summary>
-    public interface INamedFontDescription
+    public interface INamedFontDescription : IFontDescription
     {
         /// <summary>The entry's name in the style.</summary>
         string Identifier { get; }
+
+        /// <summary>The font the entry stood for when it was chosen: its name, size and style.</summary>
+        string Name { get; }
+
+        float Size { get; }
+
+        System.Drawing.FontStyle Style { get; }
     }
 
     /// <summary>A font as the element's settings hold it.</summary>

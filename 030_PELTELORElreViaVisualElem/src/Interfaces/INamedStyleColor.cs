@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         /// <summary>The entry's name in the style.</summary>
         string CanonicalName { get; }
+
+        /// <summary>The ARGB value the generated code takes where the style lacks the entry.</summary>
+        int FallbackValue { get; }
     }
 }

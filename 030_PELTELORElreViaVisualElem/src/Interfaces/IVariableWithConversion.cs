@@ -14,5 +14,8 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         /// <summary>The expression's text, or empty.</summary>
         string Expression { get; set; }
+
+        /// <summary>The constant: a number, or the name of an enumeration's value.</summary>
+        object Constant { get; set; }
     }
 }

@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.VisualObject
         ICollection<string> Sizes { get; }
 
         ICollection<string> Styles { get; }
+
+        /// <summary>The font of this machine that is drawn for it.</summary>
+        string WindowsMatchingFontName { get; }
     }
 }
