@@ -35,6 +35,9 @@ namespace PELTELOR.ElreVia.VisualElem
         /// <summary>A new checker of the type GUID, or null where none is registered under it.</summary>
         public static IDynamicEnumMemberVisibilityChecker TryCreateDynamicEnumMemberVisibilityChecker(System.Guid typeGuid) { return s_bag.Value.AnyDynamicEnumMemberVisibilityCheckerProvider.TryCreate(typeGuid); }
 
+        /// <summary>A text list, through which the text lists an object can use are found.</summary>
+        public static PELTELOR.ElreVia.TextList.ITextListObject2 CreateTextList() { return s_bag.Value.TextListObjectProvider.Create(); }
+
         /// <summary>The frame's main window, or null before there is one.</summary>
         public static System.Windows.Forms.Control FrameForm
         {

@@ -82,5 +82,26 @@ namespace PELTELOR.ElreVia.VisualElem
 				return PELTELOR.ElreVia.VisualStyles.NamedColorHelper.GetColor(color.NamedColor);
 			return color.Color.Value;
 		}
+
+		/// <summary>The application the object lies below, or Guid.Empty.</summary>
+		internal static Guid GetApplicationGuid(int nProjectHandle, Guid objectGuid)
+		{
+			if (nProjectHandle < 0 || objectGuid == Guid.Empty)
+				return Guid.Empty;
+			return PELTELOR.ElreVia.VisualObject.Common.GetApplicationGuid(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, objectGuid));
+		}
+
+		/// <summary>The objects of the type that lie below the application.</summary>
+		internal static PELTELOR.ElreVia.Core.Objects.IMetaObjectStub[] FindApplicationObjectsByType(int nProjectHandle, Type type, Guid gdApplication)
+		{
+			System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> found = new System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub>();
+			foreach (PELTELOR.ElreVia.Core.Objects.IMetaObject mo in APEnvironment.ObjectMgr.GetAllObjects(nProjectHandle))
+			{
+				PELTELOR.ElreVia.Core.Objects.IMetaObjectStub stub = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, mo.ObjectGuid);
+				if (type.IsAssignableFrom(stub.ObjectType) && PELTELOR.ElreVia.VisualObject.Common.GetApplicationGuid(stub) == gdApplication)
+					found.Add(stub);
+			}
+			return found.ToArray();
+		}
 	}
 }

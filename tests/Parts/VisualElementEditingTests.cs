@@ -48,5 +48,50 @@ namespace Tests.Parts
             Assert.Equal(new[] { "ImagePool:Pump,Valve" }, listed);
             Assert.Equal("Valve", stChosen);
         }
+
+        /// <summary>
+        /// The text list input assistant of an element's text ID offers a category per text list of the project
+        /// with its rows; the row chosen gives its text.
+        /// </summary>
+        [Fact]
+        public void TextListInputAssistantOffersTheProjectsTextLists()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(InputAssistantImagePoolEditorFactory).Assembly);
+            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
+            if (projects.PrimaryProject == null)
+                CorePlatform.CreateProject();
+            const int nProjectHandle = 962;
+            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(nProjectHandle, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Texts.project"), false), false);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            var list = new PELTELOR.ElreVia.TextList.TextListObject();
+            foreach (string stText in new[] { "Start", "Stop" })
+            {
+                list.AddEmptyRow();
+                list.GetTextListRowAt(list.RowCount - 1).ID = "Id" + stText;
+                list.GetTextListRowAt(list.RowCount - 1).Default = stText;
+            }
+            om.AddObject(nProjectHandle, Guid.Empty, Guid.NewGuid(), list, "Messages");
+            var pou = om.AddObject(nProjectHandle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Visu", ""), "Visu");
+            string[] listed = null;
+            EventHandler choose = null;
+            choose = (sender, e) =>
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Controls.Find("Items", false).Length > 0);
+                if (dialog == null)
+                    return;
+                Application.Idle -= choose;
+                TreeView items = (TreeView)dialog.Controls.Find("Items", false)[0];
+                listed = items.Nodes.Cast<TreeNode>().Select(n => n.Text + ":" + string.Join(",", n.Nodes.Cast<TreeNode>().Select(i => i.Text))).ToArray();
+                items.SelectedNode = items.Nodes[0].Nodes[1];
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            Application.Idle += choose;
+
+            string stChosen = new InputAssistantTextList(nProjectHandle, pou.ObjectGuid).OpenInputAssistantDialog(null);
+
+            Assert.Equal(new[] { "Messages:Start,Stop" }, listed);
+            Assert.Equal("Stop", stChosen);
+        }
     }
 }

@@ -21,6 +21,9 @@ namespace PELTELOR.ElreVia.TextList
     {
         ArrayList Languages { get; }
         int RowCount { get; }
+
+        /// <summary>The number of rows, as the visual elements ask for it.</summary>
+        int Count { get; }
         void AddLanguage(string stLanguage);
         void AddEmptyRow();
         void RemoveRowAt(int nRow);
@@ -58,9 +61,15 @@ namespace PELTELOR.ElreVia.TextList
     }
 
     [TypeGuid("{2bef0454-1bd3-412a-ac2c-af0f31dbc40f}")]
-    public class TextListObject : ITextListObject3, IObject, ICloneable
+    public class TextListObject : ITextListObject3, ITextListObject2, IObject, ICloneable
     {
         private ArrayList _rows = new ArrayList();
+
+        public int Count => RowCount;
+
+        /// <summary>The text lists of the object's project, in the order they were added.</summary>
+        public IMetaObjectStub[] GetAllTextLists(int nProjectHandle, Guid objectGuid) =>
+            new ObjectManager().GetAllObjects(nProjectHandle).Where(mo => mo.Object is ITextListObject).Cast<IMetaObjectStub>().ToArray();
 
         public IMetaObject MetaObject { get; set; }
         public ArrayList Languages { get; private set; } = new ArrayList();

@@ -1,7 +1,12 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the trend recording manager of an application and its recordings.
 namespace PELTELOR.ElreVia.TrendRecordingObjects
 {
     public interface ITrendRecordingManagerObject
     {
+    }
+
+    public interface ITrendRecordingManagerObject3 : ITrendRecordingManagerObject
+    {
+        System.Collections.Generic.IEnumerable<ITrendRecordingObject2> TrendRecord { get; }
     }
 }

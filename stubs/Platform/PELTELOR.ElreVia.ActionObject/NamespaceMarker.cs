@@ -1,0 +1,7 @@
+// Stand-in for the host platform: parts import this host namespace but call nothing of it; the marker makes it exist.
+namespace PELTELOR.ElreVia.ActionObject
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
