@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.VisualElem
     /// A font of the visualisation's style as an element stores it: the entry's name, the font it stood for, and the
     /// element's color for it (a Color, or an INamedStyleColor).
     /// </summary>
-    public class NamedStyleFont : INamedFontDescription
+    public class NamedStyleFont : INamedStyleFont
     {
         public NamedStyleFont(INamedFontDescription namedFont, object color)
         {

@@ -118,5 +118,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("NoGuid_Error", resourceCulture); }
 		}
+
+		internal static string InvalidScaleType_Error
+		{
+			get { return ResourceManager.GetString("InvalidScaleType_Error", resourceCulture); }
+		}
 	}
 }

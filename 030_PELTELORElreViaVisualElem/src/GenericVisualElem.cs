@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+
+namespace PELTELOR.ElreVia.VisualElem
+{
+    /// <summary>
+    /// An element of a visualisation as the element creators fill it: its members by their paths
+    /// ("m_StaticPosition.iX"), each made when it is first written.
+    /// </summary>
+    public class GenericVisualElem : IVisualElemMemberProvider
+    {
+        private readonly Dictionary<string, Member> _members = new Dictionary<string, Member>();
+
+        /// <summary>The member of the path; where it is missing, a new one holding the default value when bCreate is set, else null.</summary>
+        public IVisualElemMember GetVisualElemMember(string stMemberId, bool bCreate, object defaultValue)
+        {
+            Member member;
+            if (!_members.TryGetValue(stMemberId, out member) && bCreate)
+            {
+                member = new Member(_members.Count, defaultValue);
+                _members.Add(stMemberId, member);
+            }
+            return member;
+        }
+
+        private sealed class Member : IVisualElemMember
+        {
+            public Member(long lId, object value)
+            {
+                Id = lId;
+                Value = value;
+            }
+
+            public object Value { get; set; }
+
+            public long Id { get; }
+        }
+    }
+}
