@@ -38,5 +38,10 @@ namespace PELTELOR.ElreVia.VisualElem
         public FontStyle Style { get; }
 
         public object Color { get; }
+
+        public object FontColor
+        {
+            get { return Color; }
+        }
     }
 }

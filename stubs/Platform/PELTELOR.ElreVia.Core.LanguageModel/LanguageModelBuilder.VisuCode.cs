@@ -7,7 +7,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public partial interface ILanguageModelBuilder3
     {
-        IExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands);
+        IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands);
+
+        IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, IEnumerable<IExpression> operands);
 
         IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue);
 
@@ -50,7 +52,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IPragmaIfStatement CreatePragmaIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement);
 
         /// <summary>An operator of a pragma condition (NOT, AND, OR) on one or two operands.</summary>
-        IExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
+        IDefinedExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
 
         /// <summary>A pragma condition's reference to a variable: variable:name.</summary>
         IExpression CreateVariableReference(ISourcePosition position, IExpression variable);
@@ -66,17 +68,62 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>ST code as a sequence of statements.</summary>
         ISequenceStatement2 ParseSTSnippet(string stCode, bool bImplicit);
+
+        /// <summary>A declaration (header and variable sections) as a statement.</summary>
+        IStatement ParseInterfaceSnippet(string stText, bool bImplicit);
+
+        ILanguageModel CreateLanguageModel(System.Guid applicationGuid, System.Guid deviceGuid, System.Guid objectGuid, string stName);
+
+        ILMPOU CreatePou(string stName, System.Guid objectGuid);
+
+        /// <summary>A place in the source given by its combined position (line id, offset in the low 16 bits).</summary>
+        IExprementPosition CreateExprementPosition(long lPosition);
+
+        /// <summary>Attaches a compiler message at the position to the statement: the compiler gives it when it compiles the statement.</summary>
+        void CreateCompilerMessage(IExprementPosition position, IStatement statement, string stText, PELTELOR.ElreVia.Core.Messages.Severity severity, ShowAttribute show);
     }
 
-    /// <summary>A pragma condition defined(...).</summary>
+    /// <summary>A place in the source of a language model node.</summary>
+    public interface IExprementPosition : ISourcePosition
+    {
+    }
+
+    /// <summary>Where the compiler shows a message attached to a statement.</summary>
+    public enum ShowAttribute
+    {
+        /// <summary>Where the statement is reached.</summary>
+        ShowAccess
+    }
+
+    /// <summary>A POU of a structured language model: its declaration and body.</summary>
+    public interface ILMPOU
+    {
+        /// <summary>The POU it stands under (a method's function block); empty for a POU of its own.</summary>
+        System.Guid ParentObjectGuid { get; set; }
+
+        IStatement Interface { get; set; }
+
+        ISequenceStatement Body { get; set; }
+    }
+
+    /// <summary>A condition of conditional compilation: defined(...), hasattribute(...) and their combinations.</summary>
     public interface IDefinedExpression : IExpression
     {
-        IExpression Reference { get; }
+    }
+
+    /// <summary>An operator applied to its operands.</summary>
+    public interface IOperatorExpression : IExpression
+    {
     }
 
     public partial class LanguageModelBuilder
     {
-        public IExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands)
+        public IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, IEnumerable<IExpression> operands)
+        {
+            return CreateOperatorExpression(position, op, operands.ToArray());
+        }
+
+        public IOperatorExpression CreateOperatorExpression(ISourcePosition position, Operator op, params IExpression[] operands)
         {
             string[] texts = operands.Select(o => "(" + o + ")").ToArray();
             string text;
@@ -105,7 +152,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 case Operator.Conditional: text = "SEL(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
                 default: text = op + "(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
             }
-            return new Text(position, text);
+            return new OperatorExpression(position, text);
         }
 
         public IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue)
@@ -135,7 +182,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IStatement CreateExpressionStatement(ISourcePosition position, IExpression expression)
         {
-            return new Text(position, expression + ";");
+            return new ExpressionStatement(position, expression);
         }
 
         public IExpression CreateLiteralExpression(ISourcePosition position, bool value)
@@ -201,12 +248,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new PragmaIfStatement(position, condition, thenStatement, elseStatement);
         }
 
-        public IExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
+        public IDefinedExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
         {
             if (right == null)
-                return new Text(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
+                return new DefinedExpression(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
             string stOp = op == Operator.And ? " AND " : op == Operator.Or ? " OR " : " " + op + " ";
-            return new Text(position, "(" + left + ")" + stOp + "(" + right + ")");
+            return new DefinedExpression(position, "(" + left + ")" + stOp + "(" + right + ")");
         }
 
         public IExpression CreateVariableReference(ISourcePosition position, IExpression variable)
@@ -221,7 +268,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IDefinedExpression CreateDefinedExpression(ISourcePosition position, IExpression reference)
         {
-            return new DefinedExpression(position, reference);
+            return new DefinedExpression(position, "defined(" + reference + ")");
         }
 
         public IExpression CreateHasAttributeExpression(ISourcePosition position, IExpression reference, string stAttribute)
@@ -238,12 +285,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         private sealed class DefinedExpression : Text, IDefinedExpression
         {
-            internal DefinedExpression(ISourcePosition position, IExpression reference) : base(position, "defined(" + reference + ")")
+            internal DefinedExpression(ISourcePosition position, string text) : base(position, text)
             {
-                Reference = reference;
             }
+        }
 
-            public IExpression Reference { get; }
+        private sealed class OperatorExpression : Text, IOperatorExpression
+        {
+            internal OperatorExpression(ISourcePosition position, string text) : base(position, text)
+            {
+            }
         }
 
         private sealed class IfStatement : Text, IIfStatement
@@ -332,6 +383,104 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
 
             public IExpression Condition { get; }
+        }
+
+        public IStatement ParseInterfaceSnippet(string stText, bool bImplicit)
+        {
+            return new Text(null, stText);
+        }
+
+        public ILanguageModel CreateLanguageModel(System.Guid applicationGuid, System.Guid deviceGuid, System.Guid objectGuid, string stName)
+        {
+            return new Model(applicationGuid);
+        }
+
+        public ILMPOU CreatePou(string stName, System.Guid objectGuid)
+        {
+            return new Pou(stName, objectGuid);
+        }
+
+        /// <summary>A model of one application; written as language model XML (its POUs with interface and body).</summary>
+        private sealed class Model : ILanguageModel
+        {
+            private readonly System.Guid _applicationGuid;
+            private readonly List<Pou> _pous = new List<Pou>();
+
+            internal Model(System.Guid applicationGuid)
+            {
+                _applicationGuid = applicationGuid;
+            }
+
+            public void AddPou(ILMPOU pou)
+            {
+                _pous.Add((Pou)pou);
+            }
+
+            public override string ToString()
+            {
+                return new System.Xml.Linq.XElement("language-model", new System.Xml.Linq.XAttribute("application-id", _applicationGuid),
+                    _pous.Select(p => new System.Xml.Linq.XElement("pou", new System.Xml.Linq.XAttribute("id", p.ObjectGuid), new System.Xml.Linq.XAttribute("name", p.Name),
+                        p.ParentObjectGuid == System.Guid.Empty ? null : new System.Xml.Linq.XAttribute("parent-id", p.ParentObjectGuid),
+                        new System.Xml.Linq.XElement("interface", p.Interface?.ToString()), new System.Xml.Linq.XElement("body", p.Body?.ToString())))).ToString();
+            }
+        }
+
+        private sealed class Pou : ILMPOU
+        {
+            internal Pou(string stName, System.Guid objectGuid)
+            {
+                Name = stName;
+                ObjectGuid = objectGuid;
+            }
+
+            internal string Name { get; }
+
+            internal System.Guid ObjectGuid { get; }
+
+            public System.Guid ParentObjectGuid { get; set; }
+
+            public IStatement Interface { get; set; }
+
+            public ISequenceStatement Body { get; set; }
+        }
+
+        public IExprementPosition CreateExprementPosition(long lPosition)
+        {
+            return new ExprementPosition(lPosition);
+        }
+
+        public void CreateCompilerMessage(IExprementPosition position, IStatement statement, string stText, PELTELOR.ElreVia.Core.Messages.Severity severity, ShowAttribute show)
+        {
+            string stKind = severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning ? "warning" : severity == PELTELOR.ElreVia.Core.Messages.Severity.Error ? "error" : "info";
+            ((Text)statement).Messages.Add("{p " + position.PositionCombination + "}{" + stKind + " '" + stText + "'}\n");
+        }
+
+        private sealed class ExprementPosition : IExprementPosition
+        {
+            internal ExprementPosition(long lPosition)
+            {
+                PositionCombination = lPosition;
+            }
+
+            public long Position => PositionCombination >> 16;
+
+            public short PositionOffset => (short)(PositionCombination & 0xFFFF);
+
+            public short Length => 0;
+
+            public System.Guid ObjectGuid => System.Guid.Empty;
+
+            public long PositionCombination { get; }
+        }
+
+        private sealed class ExpressionStatement : Text, IExpressionStatement
+        {
+            internal ExpressionStatement(ISourcePosition position, IExpression expr) : base(position, expr + ";")
+            {
+                Expr = expr;
+            }
+
+            public IExpression Expr { get; }
         }
 
         private sealed class Assignment : Text, IAssignmentExpression

@@ -18,20 +18,17 @@ namespace PELTELOR.ElreVia.ImagePool
 
         public Image GetImageFromID(string stId) => _items.Find(item => item.ID == stId)?.Image;
 
-        public bool ContainsID(string stId, ref int iIndex)
-        {
-            int iFound = _items.FindIndex(item => item.ID == stId);
-            if (iFound < 0)
-                return false;
-            iIndex = iFound;
-            return true;
-        }
-
         public ImagePoolItem Add(string stId, string stFileId, Image image)
         {
             ImagePoolItem item = new ImagePoolItem(stId, stFileId, image);
             _items.Add(item);
             return item;
+        }
+
+        public bool ContainsID(string stId, ref int iIndex)
+        {
+            iIndex = _items.FindIndex(item => item.ID == stId);
+            return iIndex >= 0;
         }
     }
 

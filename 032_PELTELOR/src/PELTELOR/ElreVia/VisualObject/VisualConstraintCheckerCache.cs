@@ -47,8 +47,10 @@ namespace PELTELOR.ElreVia.VisualObject
             CheckRunInformation = new InformationCachedPerCheckRun();
             _checkers = new List<IVisualConstraintChecker>
             {
+                new ColorConstraintChecker(),
                 new GradientConstraintChecker(),
                 new ButtonImagePositionChecker(),
+                new SemiTransparentConstraintChecker(),
                 new RealPaintCoordinatesConstraintChecker(),
                 new UnresolvedStaticImageIDConstraintChecker(),
             };

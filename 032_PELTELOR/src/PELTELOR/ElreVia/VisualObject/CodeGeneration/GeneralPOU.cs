@@ -29,7 +29,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		public Guid LanguageModelGuid { get; set; }
 
 		/// <summary>The statements of the implementation; null until one is assured.</summary>
-		public ISequenceStatement2 Implementation { get; private set; }
+		public ISequenceStatement2 Implementation { get; set; }
 
 		public IEnumerable<VarInfo> Variables
 		{
@@ -71,6 +71,21 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			if (Implementation == null)
 				Implementation = builder.CreateSequenceStatement(null);
 			return Implementation;
+		}
+
+		/// <summary>Adds the POU (its declaration and body) to the language model.</summary>
+		public virtual void AddToLanguageModel(ILanguageModelBuilder3 builder, ILanguageModel languageModel, bool bOmitUpToDateCheck)
+		{
+			AddToLanguageModel(builder, languageModel, Guid.Empty);
+		}
+
+		internal void AddToLanguageModel(ILanguageModelBuilder3 builder, ILanguageModel languageModel, Guid parentGuid)
+		{
+			ILMPOU pou = builder.CreatePou(Name, LanguageModelGuid);
+			pou.ParentObjectGuid = parentGuid;
+			pou.Interface = builder.ParseInterfaceSnippet(DeclarationText, false);
+			pou.Body = AssureImplementation(builder);
+			languageModel.AddPou(pou);
 		}
 
 		/// <summary>The first line of the declaration, e.g. "METHOD Name : BOOL".</summary>
@@ -118,6 +133,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 					return "VAR_INPUT";
 				case Operator.VarInOut:
 					return "VAR_IN_OUT";
+				case Operator.VarStaticLocal:
+					return "VAR_STAT";
 				default:
 					return "VAR";
 			}
