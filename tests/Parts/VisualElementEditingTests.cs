@@ -93,5 +93,22 @@ namespace Tests.Parts
             Assert.Equal(new[] { "Messages:Start,Stop" }, listed);
             Assert.Equal("Stop", stChosen);
         }
+
+        /// <summary>The image pool's category lists only images that have an ID and a file ID.</summary>
+        [Fact]
+        public void ImagePoolCategoryLeavesOutImagesWithoutAFile()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(InputAssistantImagePoolEditorFactory).Assembly);
+            const int nProjectHandle = 963;
+            var pool = new ImagePoolObject();
+            pool.Add("Pump", "pump.png", new Bitmap(16, 16));
+            pool.Add("Unsaved", "", new Bitmap(16, 16));
+            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(nProjectHandle, Guid.Empty, Guid.NewGuid(), pool, "ImagePool");
+
+            var items = new AvailableImagePoolsInputAssistantCategory(nProjectHandle, mo.ObjectGuid, "ImagePool").GetItems(false, nProjectHandle, mo.ObjectGuid);
+
+            Assert.Equal(new[] { "Pump" }, items.Select(item => item.Name).ToArray());
+        }
     }
 }
