@@ -11,6 +11,8 @@ namespace PELTELOR.ElreVia.VisualElem
     /// </summary>
     static class APEnvironment
     {
+        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectManagerUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
+
         public static IEngine9 Engine { get { return s_bag.Value.EngineProvider.Value; } }
 
         public static IVisualizationProfileManager5 VisualProfileMgr { get { return s_bag.Value.VisualProfileMgrProvider.Value; } }

@@ -193,6 +193,8 @@ namespace Tests.Parts
         private class Diagram : PELTELOR.ElreVia.VisualElem.IDiagramSettings5
         {
             public System.Collections.Generic.IList<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo> VariableSettings { get; } = new System.Collections.Generic.List<PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo>();
+            public System.Drawing.Color BgColor => System.Drawing.Color.Empty;
+            public PELTELOR.ElreVia.VisualElem.IAxisSettings[] AdditionalYAxes => null;
         }
 
         private class DiagramVariable : PELTELOR.ElreVia.VisualElem.ITrendVariableDisplayInfo
