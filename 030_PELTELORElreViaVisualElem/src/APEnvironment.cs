@@ -30,6 +30,26 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public static PELTELOR.ElreVia.ImagePool.IImagePoolUtilitiesExternAccess CreateImagePoolUtilitiesExternAccess() { return s_bag.Value.ImagePoolUtilitiesExternAccessProvider.Create(); }
 
+        public static IMessageService MessageService { get { return Engine.MessageService; } }
+
+        public static PELTELOR.ElreVia.VisualStyles.IStyleUtilities2 StyleUtilities { get { return s_bag.Value.StyleUtilitiesProvider.Create(); } }
+
+        /// <summary>A new checker of the type GUID, or null where none is registered under it.</summary>
+        public static IDynamicEnumMemberVisibilityChecker TryCreateDynamicEnumMemberVisibilityChecker(System.Guid typeGuid) { return s_bag.Value.AnyDynamicEnumMemberVisibilityCheckerProvider.TryCreate(typeGuid); }
+
+        /// <summary>A text list, through which the text lists an object can use are found.</summary>
+        public static PELTELOR.ElreVia.TextList.ITextListObject2 CreateTextList() { return s_bag.Value.TextListObjectProvider.Create(); }
+
+        /// <summary>The frame's main window, or null before there is one.</summary>
+        public static System.Windows.Forms.Control FrameForm
+        {
+            get
+            {
+                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
+                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
+            }
+        }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

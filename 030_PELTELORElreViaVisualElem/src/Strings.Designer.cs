@@ -98,5 +98,30 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("DefaultImagePool_Category", resourceCulture); }
 		}
+
+		internal static string Configure
+		{
+			get { return ResourceManager.GetString("Configure", resourceCulture); }
+		}
+
+		internal static string VisisbleIfInvalidVersionConstraint_Error
+		{
+			get { return ResourceManager.GetString("VisisbleIfInvalidVersionConstraint_Error", resourceCulture); }
+		}
+
+		internal static string NoIDynamicEnumMemberVisibilityChecker_Message
+		{
+			get { return ResourceManager.GetString("NoIDynamicEnumMemberVisibilityChecker_Message", resourceCulture); }
+		}
+
+		internal static string NoGuid_Error
+		{
+			get { return ResourceManager.GetString("NoGuid_Error", resourceCulture); }
+		}
+
+		internal static string InvalidScaleType_Error
+		{
+			get { return ResourceManager.GetString("InvalidScaleType_Error", resourceCulture); }
+		}
 	}
 }

@@ -21,6 +21,9 @@ namespace PELTELOR.ElreVia.TextList
     {
         ArrayList Languages { get; }
         int RowCount { get; }
+
+        /// <summary>The number of rows, as the visual elements ask for it.</summary>
+        int Count { get; }
         void AddLanguage(string stLanguage);
         void AddEmptyRow();
         void RemoveRowAt(int nRow);
@@ -61,6 +64,12 @@ namespace PELTELOR.ElreVia.TextList
     public class TextListObject : ITextListObject3, ITextListObject2, IObject, ICloneable
     {
         private ArrayList _rows = new ArrayList();
+
+        public int Count => RowCount;
+
+        /// <summary>The text lists of the object's project, in the order they were added.</summary>
+        public IMetaObjectStub[] GetAllTextLists(int nProjectHandle, Guid objectGuid) =>
+            new ObjectManager().GetAllObjects(nProjectHandle).Where(mo => mo.Object is ITextListObject).Cast<IMetaObjectStub>().ToArray();
 
         public IMetaObject MetaObject { get; set; }
         public ArrayList Languages { get; private set; } = new ArrayList();
