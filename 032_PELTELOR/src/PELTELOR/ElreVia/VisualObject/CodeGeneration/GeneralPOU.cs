@@ -65,6 +65,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				DeclareVariable(vi);
 		}
 
+		private readonly List<IStatement> _declarationMessages = new List<IStatement>();
+
+		/// <summary>A compiler message (a message pragma) written at the end of the declaration.</summary>
+		public void AddDeclarationMessage(IStatement message)
+		{
+			_declarationMessages.Add(message);
+		}
+
 		/// <summary>The compiler's warning of this number is not given for the POU.</summary>
 		public void DisableWarning(int nWarning)
 		{
@@ -122,6 +130,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				}
 				if (stOpen != null)
 					sb.Append("END_VAR\r\n");
+				foreach (IStatement message in _declarationMessages)
+					sb.Append(message).Append("\r\n");
 				return sb.ToString();
 			}
 		}
