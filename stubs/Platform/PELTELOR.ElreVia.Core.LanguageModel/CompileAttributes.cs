@@ -20,5 +20,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_BLOBINITCONST_ONLINECHANGESUPPORT = "blobinit_onlinechangesupport";
 
         public const string ATTRIBUTE_INIT_ON_ONLCHANGE = "init_on_onlchange";
+
+        public const string ATTRIBUTE_SKIP_IMPLEMENTED_ITF_CHECK = "skip_implemented_itf_check";
+
+        public const string ATTRIBUTE_EXPLICIT_INIT_EXIT_HANDLING = "explicit_init_exit_handling";
     }
 }
