@@ -36,6 +36,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         DATE_AND_TIME,
         TIME_OF_DAY,
         /// <summary>Any bit string type; a type list starting with it stands for any basic type.</summary>
-        __XWORD
+        __XWORD,
+        // the mixed-case names the visualisation's code generation converts between (upper-cased, the IEC names)
+        UDInt = UDINT,
+        String = STRING,
+        WString = WSTRING
     }
 }
