@@ -38,6 +38,9 @@ namespace Tests.Parts
             if (!s_bStarted)
             {
                 s_bStarted = true;
+                // the run's other tests share this process: the engine stays the one their platform started
+                CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+                GC.KeepAlive(SystemInstances.Engine);
                 new ComponentManager();
                 using (Stream profile = typeof(MainForm).Assembly.GetManifestResourceStream("PELTELOR.VisualStylesEditor.Resources.Visual Styles Editor.profile"))
                     ComponentManager.Singleton.SetActiveProfile("Visual Style Editor", Profile.FromStream(profile));
