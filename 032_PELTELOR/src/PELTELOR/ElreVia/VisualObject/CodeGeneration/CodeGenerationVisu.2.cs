@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
         /// Entries whose Item2 is false are left in place; only flagged methods lose both their
         /// language model and the method itself.
         /// </summary>
-        private void RemoveUserMgmtLanguageModel(IEnumerable<Tuple<string, bool>> toRemove)
+        private void RemoveUserMgmtLanguageModel(params Tuple<string, bool>[] toRemove)
         {
             foreach (Tuple<string, bool> tuple in toRemove)
             {
