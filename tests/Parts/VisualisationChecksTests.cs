@@ -86,32 +86,24 @@ namespace Tests.Parts
         public void SemiTransparencyIsWarnedAboutWhereTheTargetVisualisationShowsIt()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
-            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9533, "Plant"), true);
-            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
-            Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
-            om.AddObject(9533, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            om.AddObject(9533, gdApplication, gdVisuManager, new Manager { ViewSettings = new VisualManagerViewSettings { SemiTransparentDrawingActive = true } }, "Visualization Manager");
-            om.AddObject(9533, gdVisuManager, Guid.NewGuid(), new TargetVisu(), "TargetVisu");
-            om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
-            var inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(7))), "Inner");
-            var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(8))), "Unused");
-
-            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9533, ApplicationGuid = gdApplication };
-            cache.StartChecks();
-            // the program's PELTELOR component manager is the one joined to the platform's (the visual
-            // styles' tests make one of their own profile)
-            var singleton = typeof(PELTELOR.ElreVia.Core.Components.ComponentManager).GetField("s_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            object own = singleton.GetValue(null);
-            singleton.SetValue(null, null);
-            try
+            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9533 };
+            PELTELOR.ElreVia.Core.Objects.IMetaObject inner;
+            using (new JoinedPlatform())
+            using (new PrimaryProject(9533))
             {
+                var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+                Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
+                om.AddObject(9533, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+                om.AddObject(9533, gdApplication, gdVisuManager, new Manager { ViewSettings = new VisualManagerViewSettings { SemiTransparentDrawingActive = true } }, "Visualization Manager");
+                om.AddObject(9533, gdVisuManager, Guid.NewGuid(), new TargetVisu(), "TargetVisu");
+                om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
+                inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(7))), "Inner");
+                var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(8))), "Unused");
+
+                cache.ApplicationGuid = gdApplication;
+                cache.StartChecks();
                 foreach (var mo in new[] { inner, unused })
                     cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9533, gdApplication, gdVisuManager);
-            }
-            finally
-            {
-                singleton.SetValue(null, own);
             }
 
             VisualError warning = cache.Errors.Single();
@@ -167,8 +159,7 @@ namespace Tests.Parts
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var compiler = (PELTELOR.ElreVia.Core.LanguageModel.CompilerVersionManager)PELTELOR.ElreVia.VisualObject.APEnvironment.CompilerVersionMgr;
             Version version = compiler.Version;
-            var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
-            projects.Add(new PELTELOR.ElreVia.Core.Project.Project(9535, "Plant"), true);
+            var primary = new PrimaryProject(9535);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
             om.AddObject(9535, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
@@ -189,7 +180,48 @@ namespace Tests.Parts
             finally
             {
                 compiler.Version = version;
+                primary.Dispose();
             }
+        }
+
+        /// <summary>The visualisations' project is the primary one while a test runs (as where the program checks them).</summary>
+        private sealed class PrimaryProject : IDisposable
+        {
+            private const System.Reflection.BindingFlags Own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+            private readonly PELTELOR.ElreVia.Core.ProjectManager _projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
+            private readonly PELTELOR.ElreVia.Core.IProject _project;
+            private readonly object _before;
+
+            public PrimaryProject(int nHandle)
+            {
+                _before = typeof(PELTELOR.ElreVia.Core.ProjectManager).GetField("_primaryProject", Own).GetValue(_projects);
+                _project = new PELTELOR.ElreVia.Core.Project.Project(nHandle, "Plant");
+                _projects.Add(_project, true);
+            }
+
+            public void Dispose()
+            {
+                typeof(PELTELOR.ElreVia.Core.ProjectManager).GetField("_primaryProject", Own).SetValue(_projects, _before);
+                ((List<PELTELOR.ElreVia.Core.IProject>)typeof(PELTELOR.ElreVia.Core.ProjectManager).GetField("_projects", Own).GetValue(_projects)).Remove(_project);
+            }
+        }
+
+        /// <summary>
+        /// The program's PELTELOR component manager is the one joined to the platform's; the visual styles'
+        /// tests leave one of their own profile.
+        /// </summary>
+        private sealed class JoinedPlatform : IDisposable
+        {
+            private readonly System.Reflection.FieldInfo _singleton = typeof(PELTELOR.ElreVia.Core.Components.ComponentManager).GetField("s_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            private readonly object _own;
+
+            public JoinedPlatform()
+            {
+                _own = _singleton.GetValue(null);
+                _singleton.SetValue(null, null);
+            }
+
+            public void Dispose() => _singleton.SetValue(null, _own);
         }
 
         private static Node SemiTransparent(short id)
