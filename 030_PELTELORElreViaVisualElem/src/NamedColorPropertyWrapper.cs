@@ -138,7 +138,7 @@ namespace PELTELOR.ElreVia.VisualElem
             if (style.TryGetEntry(color.CanonicalName, out entry) &&
                 entry.Type == VisualizationStyleEntryType.Color)
                 // updated named color:
-                return NamedColorHelper.CreateNamedColor((Color)entry.Value, entry.Name, entry.Name);
+                return NamedColorHelper.CreateNamedColor((Color)entry.Value, entry.Key, entry.LocalizedKey);
             return NamedColorHelper.CreateNamedColor(color.OriginalColor, color.CanonicalName, color.CanonicalName);
         }
         public ArrayList ConvertToArrayObject(object standardObject)

@@ -79,7 +79,7 @@ namespace PELTELOR.ElreVia.VisualElem
 		internal static System.Drawing.Color GetColorOrNamedColor(PELTELOR.ElreVia.PropertyView.ColorOrNamedColor color)
 		{
 			if (color.NamedColor != null)
-				return PELTELOR.ElreVia.VisualStyles.NamedColorHelper.GetColor(color.NamedColor);
+				return PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetColor(color.NamedColor);
 			return color.Color.Value;
 		}
 

@@ -673,12 +673,12 @@ namespace PELTELOR.ElreVia.VisualElem
       {
         if (gradientView.Color_1.NamedColor != null)
         {
-          System.Diagnostics.Debug.Assert(NamedColorHelper.IsNamedColor((object[])gradientView.Color_1.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
+          System.Diagnostics.Debug.Assert(PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.IsNamedColor((object[])gradientView.Color_1.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
           object[] cp = gradientView.Color_1.NamedColor;
           object myColor = new object();
           myColor = new NamedStyleColor(
-            NamedColorHelper.GetColor(cp),
-            NamedColorHelper.GetCanonicalName(cp));
+            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetColor(cp),
+            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetCanonicalName(cp));
           arrayObject.Add(myColor);
         }
       }
@@ -695,11 +695,11 @@ namespace PELTELOR.ElreVia.VisualElem
       {
         if (gradientView.Color_2.NamedColor != null)
         {
-          System.Diagnostics.Debug.Assert(NamedColorHelper.IsNamedColor((object[])gradientView.Color_2.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
+          System.Diagnostics.Debug.Assert(PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.IsNamedColor((object[])gradientView.Color_2.NamedColor), "NamedColorHelper.IsNamedColor(standardObject)");
           object[] cp = gradientView.Color_2.NamedColor;
           object myColor = new NamedStyleColor(
-            NamedColorHelper.GetColor(cp),
-            NamedColorHelper.GetCanonicalName(cp));
+            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetColor(cp),
+            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetCanonicalName(cp));
           arrayObject.Add(myColor);
         }
       }

@@ -49,6 +49,12 @@ namespace PELTELOR.ElreVia.VisualStyles
 		object Value { get; }
 		string Attributes { get; }
 		string Comment { get; }
+
+		/// <summary>The key the entry is stored under (its name).</summary>
+		string Key { get; }
+
+		/// <summary>The entry's localized name; a style stores none per entry, so this is the key.</summary>
+		string LocalizedKey { get; }
 	}
 
 	public interface IVisualizationStyleFont

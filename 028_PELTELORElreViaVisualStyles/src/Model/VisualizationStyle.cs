@@ -67,6 +67,8 @@ namespace PELTELOR.ElreVia.VisualStyles
 		public object Value { get; }
 		public string Attributes { get; }
 		public string Comment { get; }
+		public string Key => Name;
+		public string LocalizedKey => Name;
 	}
 
 	internal class VisualizationStyleFont : IVisualizationStyleFont

@@ -1,4 +1,5 @@
-namespace PELTELOR.ElreVia.VisualStyles
+// Stand-in for the host platform: a style's named colour as the elements store it (colour, canonical name, localized name).
+namespace PELTELOR.ElreVia.Controls.Controls
 {
 	/// <summary>
 	/// A named colour of a style as the elements store it: the tokens colour, canonical name and
