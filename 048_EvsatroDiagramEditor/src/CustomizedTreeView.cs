@@ -285,7 +285,7 @@ namespace Evsatro.DiagramEditor {
         /// 255 characters.
         /// </summary>
         private static void OnObjectAdding(object sender, ObjectAddingEventArgs e) {
-            IMetaObjectStub parent = CodeObject.Stubber.ToStub(e.ProjectHandle, e.ParentObjectGuid);
+            IMetaObjectStub parent = CodeObject.Stubber.ToStub(AP.PrimaryProject, e.ParentObjectGuid);
             if (!NextoDeviceHelper.HasNextoPlcDevice(parent))
                 return;
 

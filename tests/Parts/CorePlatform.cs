@@ -69,12 +69,13 @@ namespace Tests.Parts
             // whose objects the object manager keeps).
             nextHandle = Math.Max(nextHandle, Get<IEngine>().Projects.Projects.Select(p => p.Handle).Concat(om.ProjectHandles).DefaultIfEmpty(0).Max() + 1);
             var project = new TestProject(nextHandle++);
+            // primary first, as the host's new project is before the wizard adds its devices
+            ((ProjectManager)Get<IEngine>().Projects).Add(project, true);
             project.Plc = om.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), plc ?? new DeviceObject(), "PLC", -1);
             project.ActiveApplication = om.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
             var taskConfig = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestTaskConfig(), "Task Configuration", -1);
             project.Task = om.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "MainTask", -1);
             project.Pou = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestPou(), "MainPrg", -1);
-            ((ProjectManager)Get<IEngine>().Projects).Add(project, true);
             return project;
         }
 

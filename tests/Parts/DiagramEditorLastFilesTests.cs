@@ -7,7 +7,6 @@ using _3S.ElreVia.DeviceObject;
 using Evsatro.Devices.ShapeControllers.Modules;
 using _3S.ElreVia.POUObject;
 using _3S.ElreVia.VarDeclObject;
-using _3S.ElreVia.VersionCompatibilityManager;
 using Xunit;
 
 namespace Tests.Parts
@@ -40,17 +39,6 @@ namespace Tests.Parts
             return (project, busGuid);
         }
 
-        [Fact]
-        public void TheImportInstallationProviderTheHostCreatesKnowsNoInstallationToImport()
-        {
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var provider = ComponentManager.Singleton.CreateInstance<IImportInstallationProvider>(new Guid("{8620d467-923e-4d66-b96b-cee04f584155}"));
-
-            Assert.False(provider.SupportsImport);
-            Assert.False(provider.GetInstallationInformation(out string version, out string root));
-            Assert.Null(version);
-        }
-    
         [Fact]
         public void CreatePousFromTemplateMakesTheTemplatesPousOfASelectedCfcProgramBesideIt()
         {

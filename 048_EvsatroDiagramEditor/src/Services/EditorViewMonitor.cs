@@ -12,7 +12,7 @@ namespace Evsatro.DiagramEditor.Services
 	/// </summary>
 	internal class EditorViewMonitor
 	{
-		private readonly CodeBase.CommonInterfaces.IEventManager eventsRouter;
+		private readonly ProjectStructureEventsRouter eventsRouter;
 
 		private readonly ObjectRef[] monitoredObjectRefs;
 		
@@ -23,7 +23,7 @@ namespace Evsatro.DiagramEditor.Services
 		
 		public EditorViewMonitor(IEnumerable<ObjectRef> monitoredObjectRefs)
 		{
-			this.eventsRouter = AP.Deps.EventMgr;
+			this.eventsRouter = new ProjectStructureEventsRouter();
 			this.eventsRouter.TransactionCompleted += OnTransactionCompleted;
 			
 			// A snapshot copy of the refs, so later changes to the caller's collection do not
