@@ -13,5 +13,7 @@ namespace NextoSet {
     ClusterRedundancy = 16,
     /// <summary>The CPU a project made for the target (an instance of it) gets.</summary>
     ForInstance = 32,
+    // The names the wizard's module collectors and power-supply provider read, the same values.
+    None = Standalone, Standard = Standalone, Redundant = SupportRedundancy, Redundancy = SupportRedundancy, RedundancySupport = SupportRedundancy,
   }
 }

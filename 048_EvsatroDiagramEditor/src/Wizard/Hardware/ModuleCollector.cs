@@ -85,7 +85,7 @@ public class ModuleCollector : IModuleCollector
         var redundancyState = GetRedundancyState(targetModel);
         var identification = this.nextoCpuService.Execute(targetModel.DeviceIdentification, redundancyState);
         // A redundant CPU likewise counts as two units.
-        var count = redundancyState == TargetCpuFeatures.SupportRedundancy ? 2 : 1;
+        var count = redundancyState == TargetCpuFeatures.Redundant ? 2 : 1;
         var module = this.hardwareFactory.CreateModuleModel(identification.Type, identification.Id, ModuleType.Cpu);
 
         return this.hardwareFactory.CreateRequiredModule(module, count);
@@ -96,11 +96,11 @@ public class ModuleCollector : IModuleCollector
     /// </summary>
     private TargetCpuFeatures GetRedundancyState(TargetWizard.TargetModels.ITargetModel targetModel)
     {
-        if (!targetModel.Options.Contains(TargetCpuFeatures.SupportRedundancy))
+        if (!targetModel.Options.Contains(TargetCpuFeatures.Redundant))
         {
-            return TargetCpuFeatures.Standalone;
+            return TargetCpuFeatures.None;
         }
 
-        return TargetCpuFeatures.SupportRedundancy;
+        return TargetCpuFeatures.Redundant;
     }
 }

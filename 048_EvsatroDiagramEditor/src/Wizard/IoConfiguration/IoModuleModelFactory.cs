@@ -35,7 +35,7 @@ namespace Evsatro.DiagramEditor.Wizard.IoConfiguration
 
             // Always created as a local module; the name comes from the device description, not
             // the OEM label.
-            var moduleModel = hardwareFactory.CreateModuleModel(40065, deviceId, ModuleType.IO);
+            var moduleModel = hardwareFactory.CreateModuleModel(40065, deviceId, ModuleType.Local);
             var moduleName = moduleModel.DeviceDescription.DeviceInfo.Name;
             return new IoModuleModel(moduleModel, moduleName, text);
         }

@@ -13,6 +13,8 @@ namespace Evsatro.DiagramEditor.Wizard.Hardware
         Cpu,
         Network,
         IO,
-        BusExpansion
+        BusExpansion,
+        /// <summary>A module of the I/O configuration (IoModuleModelFactory); its place (after the others) was chosen.</summary>
+        Local
     }
 }

@@ -58,7 +58,7 @@ namespace Evsatro.DiagramEditor.Wizard.Services.PowerSupply
             // An empty CPU list gives false. The CPU bases are fetched a second time here.
             var targetHasRedundancySupport = getCpuBasesFromTargetId(targetId)
                 .Select(cpuBase => cpuBase.TargetCpuFeatures)
-                .Aggregate(false, (acc, cpuFeat) => acc || cpuFeat.HasFlag(TargetCpuFeatures.SupportRedundancy));
+                .Aggregate(false, (acc, cpuFeat) => acc || cpuFeat.HasFlag(TargetCpuFeatures.RedundancySupport));
 
             return new NextoPowerSupplyEntries(entries, targetHasRedundancySupport);
         }

@@ -76,7 +76,7 @@ internal class CollectModules : ICollectModules
         var redundancyState = this.GetRedundancyState(targetModel);
         var cpuModuleIdentification = this.getNextoCpuIdentification.Execute(targetModel.DeviceIdentification, redundancyState);
         // A redundant CPU likewise takes two modules; a standard one takes one.
-        var cpuModuleCount = redundancyState == TargetCpuFeatures.SupportRedundancy ? 2 : 1;
+        var cpuModuleCount = redundancyState == TargetCpuFeatures.Redundancy ? 2 : 1;
         var moduleModel = this.hardwareFactory.CreateModuleModel(cpuModuleIdentification.Type, cpuModuleIdentification.Id, ModuleType.Cpu);
 
         return this.hardwareFactory.CreateRequiredModule(moduleModel, cpuModuleCount);
@@ -85,11 +85,11 @@ internal class CollectModules : ICollectModules
     private TargetCpuFeatures GetRedundancyState(ITargetModel targetModel)
     {
         // Any target without the Redundancy option is treated as Standard.
-        if (!targetModel.Options.Contains(TargetCpuFeatures.SupportRedundancy))
+        if (!targetModel.Options.Contains(TargetCpuFeatures.Redundancy))
         {
-            return TargetCpuFeatures.Standalone;
+            return TargetCpuFeatures.Standard;
         }
 
-        return TargetCpuFeatures.SupportRedundancy;
+        return TargetCpuFeatures.Redundancy;
     }
 }
