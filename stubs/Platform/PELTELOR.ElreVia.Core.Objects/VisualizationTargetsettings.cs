@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the visualisation settings of a target device (display size, the device image the
-// editor shows). The device descriptions here carry no visualisation settings, so each setting reads as not set.
+// editor shows). No file names the paths these settings have in a device's target settings, so the device (the
+// constructor's argument) is not read and each setting reads as not set.
 using System.Drawing;
 
 namespace PELTELOR.ElreVia.Core.Objects

@@ -1,6 +1,8 @@
 // Stand-in for the host platform: the image pool searcher. It looks through the image pools of the project an object
 // stands in: an id "Pool.Image" names its pool, else the first pool holding the image is found (libraries' pools
-// are not searched).
+// are not searched). Initialize's object is not read: every pool of its project is searched, not only those
+// reachable from the object; bIncludeLibraries is not honoured: which library projects the object's application
+// references the searcher is not told, so no library's pool is searched.
 using System;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;

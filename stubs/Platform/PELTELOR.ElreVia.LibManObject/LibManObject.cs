@@ -23,7 +23,19 @@ namespace PELTELOR.ElreVia.LibManObject
 
         public ILibManItem[] GetAllLibraries(bool bRecursive)
         {
-            return _items.ToArray();
+            if (!bRecursive)
+                return _items.ToArray();
+            // With the references of the libraries below, each once, through the hierarchy (recursion nodes end it).
+            var all = new List<ILibManItem>(_items);
+            var queue = new Queue<LibManNode>(NodesOf(_items, null));
+            while (queue.Count > 0)
+                foreach (LibManNode child in queue.Dequeue().ChildNodes)
+                {
+                    if (!all.Contains(child.Item))
+                        all.Add(child.Item);
+                    queue.Enqueue(child);
+                }
+            return all.ToArray();
         }
 
         public ILibManItem Find(long id)

@@ -1,5 +1,6 @@
-// Stand-in for the host platform: the parameters a located address names. The stand-in's devices map no parameter
-// to an address, so a located address is found in no device of the project.
+// Stand-in for the host platform: the parameters a located address names. What the host answers for a found one (the
+// parameter's module type, instance, offset and size in the device's I/O image) no stand-in device holds, and no file
+// says how such an address names a parameter, so every located address reads as not found in the project.
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 

@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the task mappings of a device object: the channels of the device and
-// of the devices below it that are mapped to a variable, each as the data element a task uses.
+// of the devices below it that are mapped to a variable, each as the data element a task uses. The I/O application
+// asked for is not read: a device here keeps one set of mappings, not one per application.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the library manager of an application, holding library
-// references and placeholders with their attributes and parameter values, and its factory.
+// references and placeholders with their attributes and parameter values, and its factory. GetAllLibraries gives the
+// held references whether recursive or not: this stand-in resolves no reference to the library's own references.
 using System;
 using System.Collections.Generic;
 using _3S.ElreVia.Core.Components;
