@@ -6,21 +6,15 @@ namespace PELTELOR.ElreVia.VisualEditor.OfflinePainting
     using PELTELOR.ElreVia.VisualPaintCommands;
 
     /// <summary>
-    /// Turns a visual element into the drawing commands the editor paints offline. The element
-    /// painter that runs each element type's own drawing code is not in the sources; each element
-    /// is drawn as its frame with its type name, scaled by the editor's factors.
+    /// Turns a visual element into the drawing commands the editor paints offline. It draws each
+    /// element as its outline and type name, scaled by the editor's factors, because the element
+    /// painter that runs each element type's own drawing code is in no file; the constructor's
+    /// project, object and target constraints, which that painter would take, are not kept.
     /// </summary>
     internal class OfflinePaintHelper
     {
-        private readonly int _nProjectHandle;
-        private readonly Guid _objectGuid;
-        private readonly IVisualElemTargetConstraint[] _targetConstraints;
-
         internal OfflinePaintHelper(int nProjectHandle, Guid objectGuid, IVisualElemTargetConstraint[] targetConstraints)
         {
-            _nProjectHandle = nProjectHandle;
-            _objectGuid = objectGuid;
-            _targetConstraints = targetConstraints;
         }
 
         /// <summary>The drawing commands of the element, its rectangle scaled by the factor.</summary>
