@@ -1,4 +1,4 @@
-// Stand-in for the host platform: parts import this host namespace but call nothing of it; the marker makes it exist.
+// The namespace that VisualManagerObject's code generation helpers imports and calls nothing of yet; the marker makes it exist.
 namespace VisuGenerated
 {
     internal static class NamespaceMarker

@@ -1,4 +1,4 @@
-// Stand-in for the host platform: parts import this host namespace but call nothing of it; the marker makes it exist.
+// The namespace that VisualManagerObject and VisualEditor import and calls nothing of yet; the marker makes it exist.
 namespace PELTELOR.ElreVia.VisualStyle
 {
     internal static class NamespaceMarker
