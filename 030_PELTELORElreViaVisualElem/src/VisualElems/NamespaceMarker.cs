@@ -1,0 +1,7 @@
+// The namespace that VisualManagerObject imports and calls nothing of yet; the marker makes it exist.
+namespace VisualElems
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
