@@ -50,6 +50,9 @@ namespace Tests.Parts
                 manager.CreateSystemInstances(null);
                 // The program gives the engine its frame in either mode (its window is made when first shown).
                 manager.InstanceFactory.SystemInstances.OfType<IEngine>().First().Frame = manager.CreateInstance<_3S.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
+                // one platform under two namespaces, as in the program: a test that asked for the other namespace's
+                // engine before this start must not leave it a second one
+                PELTELOR.ElreVia.Core.SystemInstances.Engine = manager.InstanceFactory.SystemInstances.OfType<IEngine>().First() as PELTELOR.ElreVia.Core.IEngine;
             }
             var bag = new Injected<T>();
             ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
