@@ -20,7 +20,7 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(InputAssistantImagePoolEditorFactory).Assembly);
-            const int nProjectHandle = 961;
+            const int nProjectHandle = 971;
             var pool = new ImagePoolObject();
             pool.Add("Pump", "pump.png", new Bitmap(16, 16));
             pool.Add("Valve", "valve.png", new Bitmap(16, 16));
@@ -61,7 +61,7 @@ namespace Tests.Parts
             var projects = (PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects;
             if (projects.PrimaryProject == null)
                 CorePlatform.CreateProject();
-            const int nProjectHandle = 962;
+            const int nProjectHandle = 972;
             projects.Add(new PELTELOR.ElreVia.Core.Project.Project(nProjectHandle, System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Texts.project"), false), false);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             var list = new PELTELOR.ElreVia.TextList.TextListObject();
@@ -100,7 +100,7 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(InputAssistantImagePoolEditorFactory).Assembly);
-            const int nProjectHandle = 963;
+            const int nProjectHandle = 973;
             var pool = new ImagePoolObject();
             pool.Add("Pump", "pump.png", new Bitmap(16, 16));
             pool.Add("Unsaved", "", new Bitmap(16, 16));
