@@ -69,17 +69,10 @@ namespace PELTELOR.ElreVia.LibManObject
         private static LibManObject LibraryManagerOf(IManagedLibrary library)
         {
             ObjectManager om = new ObjectManager();
-            foreach (Core.IProject project in OpenProjects())
+            foreach (Core.IProject project in Core.SystemInstances.Engine.Projects.Projects)
                 if (string.Equals(project.Id, library.DisplayName, StringComparison.OrdinalIgnoreCase))
                     return om.GetAllObjects(project.Handle).Where(mo => mo.ParentObjectGuid == Guid.Empty).Select(mo => mo.Object).OfType<LibManObject>().FirstOrDefault();
             return null;
-        }
-
-        /// <summary>The open projects of the engine the component manager hands out and of the well-known one (one host, two namespaces).</summary>
-        private static IEnumerable<Core.IProject> OpenProjects()
-        {
-            var engines = new[] { Core.Components.ComponentManager.Singleton?.GetSystemInstance(typeof(Core.IEngine)) as Core.IEngine, Core.SystemInstances.Engine };
-            return engines.Where(engine => engine != null).Distinct().SelectMany(engine => engine.Projects.Projects);
         }
 
         private sealed class LibManNode : ILibManNode
