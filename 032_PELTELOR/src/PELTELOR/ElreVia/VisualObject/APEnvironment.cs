@@ -183,5 +183,7 @@ namespace PELTELOR.ElreVia.VisualObject
         public static IVisualizationStylesRepository VisualizationStylesRepository { get { return s_bag.Value.VisualizationStylesRepositoryProvider.Value; } }
 
         public static IXYChartConfigurator XYChartConfigurator { get { return s_bag.Value.XYChartConfiguratorProvider.Value; } }
+
+        public static IComplexElementInitializationProvider CreateComplexElementInitializationProvider(System.Guid typeGuid) { return s_bag.Value.AnyComplexElementInitializationProviderProvider.TryCreate(typeGuid); }
     }
 }

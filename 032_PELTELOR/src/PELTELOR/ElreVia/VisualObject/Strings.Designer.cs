@@ -788,5 +788,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("NoStartVisuDisplayArbitrary", resourceCulture); }
 		}
+
+		internal static string NoActiveVisuProfile_Error
+		{
+			get { return ResourceManager.GetString("NoActiveVisuProfile_Error", resourceCulture); }
+		}
 	}
 }

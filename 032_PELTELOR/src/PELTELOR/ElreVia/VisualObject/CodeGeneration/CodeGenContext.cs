@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
@@ -18,7 +19,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		}
 
 		/// <summary>The context of one run over the visualisation: its interface (null where it declares none), the name generator, the library identifiers, the namespace map and the builder.</summary>
-		public CodeGenContext(IObject visualObject, VisualizationInterfaceInfo interfaceInfo, UniqueIdentifierGenerator identifierGenerator, ILibraryIdentifiers identifiers, ILocalCodegenTypesMap optionalTypesMap, LanguageModelHelper lmHelp)
+		public CodeGenContext(VisualObject visualObject, VisualizationInterfaceInfo interfaceInfo, UniqueIdentifierGenerator identifierGenerator, ILibraryIdentifiers identifiers, ILocalCodegenTypesMap optionalTypesMap, LanguageModelHelper lmHelp)
 		{
 			VisualObject = visualObject;
 			InterfaceInfo = interfaceInfo;
@@ -28,7 +29,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			LMHelp = lmHelp;
 		}
 
-		public IObject VisualObject { get; set; }
+		public VisualObject VisualObject { get; set; }
 
 		public ILibraryIdentifiers Identifiers { get; set; }
 
@@ -65,5 +66,26 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		/// <summary>All elements of the visualisation, nested ones included, in their element number order.</summary>
 		public FlatVisualElementList AllElementsFlat { get; set; }
+
+		/// <summary>The visualisation's version (its object version), which the generated code carries as its checksum.</summary>
+		public long VisualObjectVersion
+		{
+			get { return VisualObject.ObjectVersion; }
+		}
+
+		/// <summary>The major version of the language model the visualisation is generated in.</summary>
+		public MajorLanguageModelVersion MajorLanguageModelVersion
+		{
+			get { return (MajorLanguageModelVersion)VisualObject.MajorLanguageModelVersion; }
+		}
+
+		/// <summary>Whether the generated blocks go into the language model without the up-to-date check (then they carry the version as checksum).</summary>
+		public bool OmitUpToDateCheck { get; set; }
+
+		/// <summary>Opens (bOn) or closes the implicit part of the generated code in the sequence: the pragma implicit on/off.</summary>
+		public void SetImplicitStatement(ISequenceStatement sequence, bool bOn)
+		{
+			sequence.AddStatement(LMHelp.Builder.CreatePragmaStatement2(null, bOn ? "implicit on" : "implicit off"));
+		}
 	}
 }
