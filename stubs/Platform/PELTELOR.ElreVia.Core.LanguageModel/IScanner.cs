@@ -54,6 +54,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
+        void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -160,6 +160,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             s_pous.Remove(objectGuid);
         }
 
+        /// <summary>Drops what was compiled for the object and, where asked, for the objects below it.</summary>
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid, bool bIncludingSubObjects)
+        {
+            RemoveLanguageModelOfObject(nProjectHandle, objectGuid);
+            if (bIncludingSubObjects)
+                foreach (Guid sub in Objects.ObjectManager.SubObjectGuidsOf(nProjectHandle, objectGuid))
+                    RemoveLanguageModelOfObject(nProjectHandle, sub, true);
+        }
+
         private class PreCompileContext : IPreCompileContext9
         {
             public ISignature GetSignature(Guid objectGuid)

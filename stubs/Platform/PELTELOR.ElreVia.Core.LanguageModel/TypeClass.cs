@@ -40,6 +40,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // the mixed-case names the visualisation's code generation converts between (upper-cased, the IEC names)
         UDInt = UDINT,
         String = STRING,
-        WString = WSTRING
+        WString = WSTRING,
+        // the bit-string classes the element-look code converts its parameter from (XWORD from 3.5.5 on, ULOGIC before); values of their own, apart from the names above
+        XWORD = __XWORD + 100,
+        ULOGIC = __XWORD + 101
     }
 }

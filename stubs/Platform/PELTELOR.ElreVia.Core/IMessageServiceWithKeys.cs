@@ -6,5 +6,7 @@ namespace PELTELOR.ElreVia.Core
         void Warning(string stMessage, string stMessageKey, params object[] arguments);
 
         PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey);
+
+        void Information(string stMessage, string stMessageKey, params object[] arguments);
     }
 }

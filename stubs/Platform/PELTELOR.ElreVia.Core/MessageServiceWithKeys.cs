@@ -13,5 +13,10 @@ namespace PELTELOR.ElreVia.Core
         {
             return SystemInstances.MessageService == null ? defaultResult : SystemInstances.MessageService.Prompt(stMessage, choice, defaultResult, stMessageKey);
         }
+
+        public void Information(string stMessage, string stMessageKey, params object[] arguments)
+        {
+            SystemInstances.MessageService?.Information(stMessage, stMessageKey);
+        }
     }
 }

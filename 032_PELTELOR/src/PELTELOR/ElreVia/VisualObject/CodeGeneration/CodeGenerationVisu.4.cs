@@ -7,6 +7,7 @@ using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {

@@ -6,6 +6,7 @@ using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.DeviceObject;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration.ST;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
