@@ -163,5 +163,10 @@ namespace PELTELOR.ElreVia.VisualObject
         }
         #endregion
 
+        /// <summary>Drops the cached lists, so the next look-up reads the library managers anew.</summary>
+        internal void Clear()
+        {
+            _cache.Clear();
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// object, the library identifiers, the factory of the per-run helper objects, the namespace
 	/// map of the function block types and the name generator.
 	/// </summary>
-	internal class CodeGenContext
+	internal partial class CodeGenContext
 	{
 		public CodeGenContext()
 		{

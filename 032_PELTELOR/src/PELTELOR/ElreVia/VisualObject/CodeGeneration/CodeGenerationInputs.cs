@@ -12,6 +12,8 @@ using PELTELOR.ElreVia.VisualObject.CodeGenerationTableDefinition;
 using System.Diagnostics;
 using PELTELOR.ElreVia.VisualObject.Hotkeys;
 using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualElement;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration

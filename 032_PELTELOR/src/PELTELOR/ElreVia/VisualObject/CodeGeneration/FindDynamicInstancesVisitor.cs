@@ -12,6 +12,8 @@ using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 using System.Collections.Generic;
 using System.Linq;
 using PELTELOR.ElreVia.CodeGenerationUtilities;
+using PELTELOR.ElreVia.VisualElement;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
