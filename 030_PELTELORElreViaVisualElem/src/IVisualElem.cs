@@ -44,7 +44,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IVisualElem5 : IVisualElem
 	{
 		/// <summary>The elements nested in this one (a group's elements), or null.</summary>
-		IVisualElem[] NestedElements { get; }
+		IVisualElem[] NestedElements { get; set; }
 
 		/// <summary>The element's members, in their order.</summary>
 		IVisualElemMemberList MemberList { get; }
@@ -62,6 +62,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Has the elements bring themselves up to date with what the flags say changed.</summary>
 		void Update(VisualUpdateFlags flags);
+
+		/// <summary>Takes the element out of the list; false where it is not in it.</summary>
+		bool Remove(IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>

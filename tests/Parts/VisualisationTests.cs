@@ -67,7 +67,7 @@ namespace Tests.Parts
         private class TableElem : System.Collections.Generic.Dictionary<string, object>, IVisualElem5
         {
             public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
-            public IVisualElem[] NestedElements => null;
+            public IVisualElem[] NestedElements { get; set; }
             public System.Guid Identification => System.Guid.Empty;
             public string TypeName => "Table";
             public IVisualElemMemberList MemberList => null;

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.VisualElem
 		int Count { get; }
 
 		IVisualElemMember this[int iIndex] { get; }
+
+		/// <summary>Takes the member out of the list.</summary>
+		void Remove(IVisualElemMember member);
 	}
 }

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 	/// The input of a hotkey that sends a mouse event to its element. Its code is generated with the help of
 	/// an input action (ExecuteMouseEventsDummyInputAction) that declares the variables the mouse event needs.
 	/// </summary>
-	public class ExecuteMouseInputAction
+	public class ExecuteMouseInputAction : PELTELOR.ElreVia.VisualObject.IExecuteMouseAction
 	{
 		private readonly IInputAction _codeGenerationHelp;
 

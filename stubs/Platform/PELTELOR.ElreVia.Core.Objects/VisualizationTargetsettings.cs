@@ -27,5 +27,20 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Whether the target refuses trend recording; not set, it records.</summary>
         public bool IsTrendRecordingDisabled { get; private set; }
+
+        /// <summary>Whether the target is one with a reduced set of elements; not set, it is not.</summary>
+        public bool TargetVisuLight { get; private set; }
+
+        /// <summary>The element properties the target does not support (per element); not set, null.</summary>
+        public System.Collections.Hashtable NotSupportedElementProperties { get; private set; }
+
+        /// <summary>The most points a polygon may have on the target; -1 where not set.</summary>
+        public int MaxNumOfPolygonPoints { get; private set; } = -1;
+
+        /// <summary>The most points a polyline may have on the target; -1 where not set.</summary>
+        public int MaxNumOfPolylinePoints { get; private set; } = -1;
+
+        /// <summary>The colours the target offers; not set, null.</summary>
+        public PELTELOR.ElreVia.VisualObject.IVisualTargetColors TargetColors { get; private set; }
     }
 }

@@ -5,5 +5,11 @@ namespace PELTELOR.ElreVia.VisualObject
 	{
 		/// <summary>Whether the hotkey acts when the key goes down; otherwise when it goes up.</summary>
 		bool ReactToKeyDown { get; }
+
+		/// <summary>The key's canonical name (as RETURN_KEY, TAB, F1), which names its key variable.</summary>
+		string CanonicalKeyName { get; }
+
+		/// <summary>The modifier keys to be held with it.</summary>
+		HotkeyModifiers Modifiers { get; }
 	}
 }

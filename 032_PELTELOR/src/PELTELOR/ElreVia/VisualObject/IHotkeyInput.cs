@@ -22,6 +22,6 @@ namespace PELTELOR.ElreVia.VisualObject
 	public interface IHotkeyInput2 : IHotkeyInput
 	{
 		/// <summary>The groups the hotkey is allowed for (IVisuAccessRightHotkeyInfo); empty or null where it is allowed for all.</summary>
-		System.Collections.Generic.IList<IVisuAccessRightHotkeyInfo> AccessRights { get; }
+		System.Collections.Generic.List<IVisuAccessRightHotkeyInfo> AccessRights { get; }
 	}
 }

@@ -14,6 +14,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	using PELTELOR.ElreVia.TextList;
 	using PELTELOR.ElreVia.Core.LanguageModel.Serialization;
 	using PELTELOR.ElreVia.VisualElemRepository.Profiles;
+	using Utilities = PELTELOR.ElreVia.VisualObject.Utilities;
 
 	/// <summary>
 	/// Generates code for assigning all basic typenodes in visualization elements to

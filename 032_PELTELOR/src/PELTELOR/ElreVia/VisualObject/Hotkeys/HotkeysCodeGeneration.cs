@@ -10,7 +10,7 @@ using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualEditor.Hotkeys;
 using PELTELOR.ElreVia.VisualObject.ActionPouObject;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
-using PELTELOR.ElreVia.VisualObject.CodeGeneration.FunctionBlockTemplates;
+using static PELTELOR.ElreVia.VisualObject.CodeGeneration.FunctionBlockTemplates;
 using PELTELOR.ElreVia.VisualObject.StringList;
 using PELTELOR.ElreVia.VisualObject.VisualElements;
 using PELTELOR.ElreVia.VisualObject.VisualStyles;

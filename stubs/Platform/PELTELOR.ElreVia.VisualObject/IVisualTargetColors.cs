@@ -1,3 +1,4 @@
+// Stand-in for the host platform: the target colours a device's visualisation settings (VisualizationTargetsettings) give.
 namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>The colors a target device can show.</summary>

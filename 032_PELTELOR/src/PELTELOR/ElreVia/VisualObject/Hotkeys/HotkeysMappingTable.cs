@@ -1,0 +1,22 @@
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
+using PELTELOR.ElreVia.Core.LanguageModel;
+
+namespace PELTELOR.ElreVia.VisualObject.Hotkeys
+{
+	/// <summary>
+	/// The key mapping table: the global variable list (written by the visualization manager) holding one variable per
+	/// key the target offers, named by the key's canonical name. Written from its callers (HotkeysCodeGeneration,
+	/// VisualManagerObject).
+	/// </summary>
+	internal static class HotkeysMappingTable
+	{
+		/// <summary>The name of the key mapping global variable list.</summary>
+		internal const string GvlName = "KEYMAP52CCF8F172854";
+
+		/// <summary>The key's variable in the key mapping list: KEYMAP52CCF8F172854.key.</summary>
+		internal static IExpression GetQualifiedKeyVariableExpr(string stCanonicalKeyName, LanguageModelHelper lmHelp)
+		{
+			return lmHelp.Builder.CreateCompoAccessExpression(null, lmHelp.CreateVarExpr(GvlName), lmHelp.CreateVarExpr(stCanonicalKeyName));
+		}
+	}
+}
