@@ -24,5 +24,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public const string ATTRIBUTE_SKIP_IMPLEMENTED_ITF_CHECK = "skip_implemented_itf_check";
 
         public const string ATTRIBUTE_EXPLICIT_INIT_EXIT_HANDLING = "explicit_init_exit_handling";
+
+        public const string ATTRIBUTE_CALL_WITHIN_GLOBAL_INIT_EXIT_SLOT = "call_within_global_init_exit_slot";
     }
 }

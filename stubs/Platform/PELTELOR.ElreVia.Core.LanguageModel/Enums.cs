@@ -133,6 +133,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarStaticLocal,
         /// <summary>No operator recognised yet.</summary>
         Unknown,
+        /// <summary>A variable in its owner's own section (VAR_GLOBAL of a list, VAR of a block).</summary>
+        Public,
+        /// <summary>A call the linker resolves late (its text given as a literal).</summary>
+        Late,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,

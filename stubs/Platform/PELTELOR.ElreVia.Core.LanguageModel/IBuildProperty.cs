@@ -1,7 +1,8 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the build property of an object (the defines it compiles with).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IBuildProperty
     {
+        string CompilerDefines { get; set; }
     }
 }

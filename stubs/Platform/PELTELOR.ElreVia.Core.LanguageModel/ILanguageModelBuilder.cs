@@ -42,5 +42,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ISequenceStatement2 : ISequenceStatement
     {
         void InsertStatement(int iIndex, IStatement statement);
+
+        /// <summary>Appends the statements of the other sequence.</summary>
+        void AddSequenceStatement(ISequenceStatement sequence);
     }
 }

@@ -191,6 +191,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 _statements.Insert(iIndex, statement);
             }
 
+            public void AddSequenceStatement(ISequenceStatement sequence)
+            {
+                _statements.AddRange(sequence.Statements);
+            }
+
             public override string ToString()
             {
                 return string.Join("\n", _statements.Select(s => s.ToString()));

@@ -8,6 +8,25 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The version of the device's runtime system; "0.0.0.0" where the description gives none.</summary>
         internal static readonly TargetSetting RuntimeVersion = new TargetSetting("runtime_version", "0.0.0.0");
 
+        // The image formats a target visualisation shows (read by TargetVisualizationImageFormats).
+        /// <summary>Whether the target visualisation draws SVG images itself.</summary>
+        internal static readonly TargetSetting TargetvisualizationNativeSVGSupport = new TargetSetting("targetvisualization\\native_svg_support", "false");
+
+        /// <summary>Whether it draws every SVG image, not only those of the tiny profile.</summary>
+        internal static readonly TargetSetting TargetvisualizationFullSVGSupport = new TargetSetting("targetvisualization\\full_svg_support", "false");
+
+        /// <summary>The raster format (file extension) an SVG image it cannot draw is converted to.</summary>
+        internal static readonly TargetSetting TargetvisualizationSVGReplacementFormat = new TargetSetting("targetvisualization\\svg_replacement_format", "png");
+
+        /// <summary>The raster format (file extension) the images of the formats to convert are converted to.</summary>
+        internal static readonly TargetSetting TargetvisualizationImageReplacementFormat = new TargetSetting("targetvisualization\\image_replacement_format", "bmp");
+
+        /// <summary>The image files it cannot show, as patterns separated by '|' (e.g. "*.gif|*.tif").</summary>
+        internal static readonly TargetSetting TargetvisualizationImageFormatsToConvert = new TargetSetting("targetvisualization\\image_formats_to_convert", "");
+
+        /// <summary>The bit counts of the bitmaps it shows, separated by ','; empty for all.</summary>
+        internal static readonly TargetSetting TargetvisualizationSupportedBMPBitCounts = new TargetSetting("targetvisualization\\supported_bmp_bitcounts", "");
+
         /// <summary>A setting by its path in the description, with the value it has where the description sets none.</summary>
         internal sealed class TargetSetting
         {
@@ -24,6 +43,13 @@ namespace PELTELOR.ElreVia.VisualObject
             internal string GetStringValue(ITargetSettings settings)
             {
                 return settings.GetStringValue(_stPath, _stDefault);
+            }
+
+            /// <summary>The value as a truth value; the default where the description's value is none.</summary>
+            internal bool GetBoolValue(ITargetSettings settings)
+            {
+                bool bValue;
+                return bool.TryParse(GetStringValue(settings), out bValue) ? bValue : bool.Parse(_stDefault);
             }
         }
     }

@@ -443,7 +443,7 @@ namespace PELTELOR.ElreVia.VisualObject
 				}
 			}
 
-			private void AddToLM(BasePOU pou)
+			private void AddToLM(GeneralPOU pou)
 			{
 				Debug.Assert(pou != null, "pou != null");
 				pou.AddToLanguageModel(_lmHelp.Builder, _lmHelp.LanguageModel, false);

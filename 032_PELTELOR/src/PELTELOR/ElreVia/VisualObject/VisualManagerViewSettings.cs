@@ -80,6 +80,12 @@ namespace PELTELOR.ElreVia.VisualObject
         [DefaultSerialization("PositionY"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
         private string _stPositionY = string.Empty;
 
+        [DefaultSerialization("InternalVisualization"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
+        private bool _bInternalVisualization;
+
+        [DefaultSerialization("UseStandardKeyboardHandling"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
+        private bool _bUseStandardKeyboardHandling;
+
         public string StartVisu
         {
             get { return _stStartVisu; }
@@ -216,6 +222,20 @@ namespace PELTELOR.ElreVia.VisualObject
         {
             get { return _stPositionY; }
             set { _stPositionY = value; }
+        }
+
+        /// <summary>Whether the visualisations run inside the programming system (integrated), not on a client.</summary>
+        public bool InternalVisualization
+        {
+            get { return _bInternalVisualization; }
+            set { _bInternalVisualization = value; }
+        }
+
+        /// <summary>Whether the clients handle the standard keys (tab, arrows, enter) themselves.</summary>
+        public bool UseStandardKeyboardHandling
+        {
+            get { return _bUseStandardKeyboardHandling; }
+            set { _bUseStandardKeyboardHandling = value; }
         }
     }
 }

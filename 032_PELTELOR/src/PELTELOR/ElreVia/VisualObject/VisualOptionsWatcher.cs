@@ -35,5 +35,8 @@ namespace PELTELOR.ElreVia.VisualObject
 			}
 			return ht;
 		}
+
+		/// <summary>Whether the text list files are registered by their bare name in the visualisation folder, not by their full path.</summary>
+		public bool TextListFilesWithoutPath { get; set; }
 	}
 }

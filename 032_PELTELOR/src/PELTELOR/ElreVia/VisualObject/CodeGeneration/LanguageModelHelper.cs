@@ -236,5 +236,20 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			return Builder.CreateDefinedExpression(null, CreateVarExpr(stDefine));
 		}
+
+		/// <summary>The access along the names given: a.b.c.</summary>
+		internal IExpression CreateCompoAccess(params string[] names)
+		{
+			IExpression access = CreateVarExpr(names[0]);
+			for (int i = 1; i < names.Length; i++)
+				access = Builder.CreateCompoAccessExpression(null, access, CreateVarExpr(names[i]));
+			return access;
+		}
+
+		/// <summary>A call, with only input arguments in their order, as a statement.</summary>
+		internal IStatement CreateCallInputsOnly(IExpression callee, params IExpression[] arguments)
+		{
+			return Builder.CreateExpressionStatement(null, Builder.CreateCallExpression(null, callee, arguments));
+		}
 	}
 }

@@ -26,5 +26,33 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			}
 			return false;
 		}
+
+		/// <summary>Drops the language model of a generated function block: its methods' and its own.</summary>
+		internal static void RemoveLanguageModelOfFbDesc(GenericFbDescription fbDesc, int nProjectHandle)
+		{
+			foreach (Guid gdMethod in fbDesc.Methods.Values)
+				RemoveLanguageModelOfObject(nProjectHandle, gdMethod);
+			RemoveLanguageModelOfObject(nProjectHandle, fbDesc.FbGuid);
+		}
+
+		private const string NoPoolObjectsKey = "VisualElements";
+		private const string NoPoolObjectsValue = "NoPoolObjects";
+
+		/// <summary>
+		/// The setting "no pool objects": each application gets its own global text lists and image
+		/// pools, which are then not shared in the project. It stands in the option storage, for the
+		/// project (bProjectSpecific, its own setting where it has one) or in general; off where not set.
+		/// </summary>
+		internal static bool GetNoPoolObjectsProjectSpecific(int nProjectHandle, bool bProjectSpecific)
+		{
+			PELTELOR.ElreVia.Core.Options.IOptionKey key = APEnvironment.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.CurrentUser).CreateSubKey(NoPoolObjectsKey);
+			if (bProjectSpecific)
+			{
+				PELTELOR.ElreVia.Core.Options.IOptionKey projectKey = key.CreateSubKey(nProjectHandle.ToString());
+				if (projectKey.HasValue(NoPoolObjectsValue, typeof(bool)))
+					return (bool)projectKey[NoPoolObjectsValue];
+			}
+			return key.HasValue(NoPoolObjectsValue, typeof(bool)) && (bool)key[NoPoolObjectsValue];
+		}
 	}
 }

@@ -16,10 +16,19 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		internal static void WriteGlobalVarList(XmlWriter writer, Guid guidGvl, string stName, DeclarationHelper declarations,
 			string stMessageGuidPragma, string stOnlineChangeSlot, VisuSignatureFlag flags)
 		{
-			if (writer == null)
-				throw new ArgumentNullException("writer");
 			if (declarations == null)
 				throw new ArgumentNullException("declarations");
+			WriteGlobalVarList(writer, guidGvl, stName, declarations.DeclarationText, stMessageGuidPragma, stOnlineChangeSlot, flags);
+		}
+
+		/// <summary>A global variable list as above, its declarations given as IEC text.</summary>
+		internal static void WriteGlobalVarList(XmlWriter writer, Guid guidGvl, string stName, string stDeclarations,
+			string stMessageGuidPragma, string stOnlineChangeSlot, VisuSignatureFlag flags)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			if (stDeclarations == null)
+				throw new ArgumentNullException("stDeclarations");
 			writer.WriteStartElement("global-interface");
 			writer.WriteAttributeString("id", guidGvl.ToString());
 			writer.WriteAttributeString("name", stName);
@@ -30,7 +39,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				sb.Append(stMessageGuidPragma).Append("\r\n");
 			if (flags != VisuSignatureFlag.None)
 				sb.Append(AttributePragma("visu_signature_flags", ((int)flags).ToString())).Append("\r\n");
-			sb.Append(declarations.DeclarationText);
+			sb.Append(stDeclarations);
 			writer.WriteElementString("interface", sb.ToString());
 			writer.WriteEndElement();
 		}

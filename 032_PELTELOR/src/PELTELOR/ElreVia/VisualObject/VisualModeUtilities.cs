@@ -1,0 +1,45 @@
+using System;
+using PELTELOR.ElreVia.ApplicationObject;
+using PELTELOR.ElreVia.Core.Objects;
+
+namespace PELTELOR.ElreVia.VisualObject
+{
+	/// <summary>
+	/// Written from its callers (the visualisation manager, the visualisation object, the
+	/// collector and the project event watcher): the mode an application's visualisations are
+	/// used in.
+	/// </summary>
+	internal static class VisualModeUtilities
+	{
+		/// <summary>
+		/// Whether the visualisations of the object's application are used in internal mode: the
+		/// setting of the application's visualisation manager (the object itself where it is the
+		/// manager); false where the application has no manager.
+		/// </summary>
+		public static bool IsVisualizationUsedInInternalMode(IMetaObject mo)
+		{
+			if (mo == null)
+				return false;
+			return IsVisualizationUsedInInternalMode(APEnvironment.ObjectMgr.GetMetaObjectStub(mo.ProjectHandle, mo.ObjectGuid));
+		}
+
+		public static bool IsVisualizationUsedInInternalMode(IMetaObjectStub mos)
+		{
+			if (mos == null)
+				return false;
+			VisualManagerObject vmo;
+			if (typeof(VisualManagerObject).IsAssignableFrom(mos.ObjectType))
+			{
+				vmo = APEnvironment.ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid).Object as VisualManagerObject;
+			}
+			else
+			{
+				Guid gdApplication = typeof(IApplicationObject).IsAssignableFrom(mos.ObjectType) ? mos.ObjectGuid : Common.GetApplicationGuid(mos);
+				if (gdApplication == Guid.Empty)
+					return false;
+				vmo = Utilities.FindAccordingVisualManager(mos.ProjectHandle, gdApplication) as VisualManagerObject;
+			}
+			return vmo != null && vmo._ViewSettings != null && vmo._ViewSettings.InternalVisualization;
+		}
+	}
+}
