@@ -150,6 +150,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         GetAddress = AddressOf,
         GetAdr = AddressOf,
         Referencing = Reference,
-        Constant = varConst
+        Constant = varConst,
+        /// <summary>A local variable (VAR), under its IEC name.</summary>
+        VAR = Var
     }
 }

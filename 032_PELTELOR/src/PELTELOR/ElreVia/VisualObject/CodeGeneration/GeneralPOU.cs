@@ -146,6 +146,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			switch (vartype)
 			{
 				case Operator.VarInput:
+				case Operator.VAR_INPUT:
 					return "VAR_INPUT";
 				case Operator.VarInOut:
 					return "VAR_IN_OUT";
