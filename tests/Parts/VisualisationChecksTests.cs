@@ -238,6 +238,9 @@ namespace Tests.Parts
             public ITargetVisualizationViewSettings ViewSettings => this;
             public string StartVisu => "Start";
             public System.Drawing.Size ClientSize => new System.Drawing.Size(800, 600);
+            public bool BestFit => false;
+            public VisualClientSizeMode ClientSizeMode => VisualClientSizeMode.Specific;
+            public int UpdateRate => 200;
         }
 
         private class Frame : IVisualFrameInfo

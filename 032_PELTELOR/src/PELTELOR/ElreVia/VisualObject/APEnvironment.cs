@@ -183,5 +183,9 @@ namespace PELTELOR.ElreVia.VisualObject
         public static IVisualizationStylesRepository VisualizationStylesRepository { get { return s_bag.Value.VisualizationStylesRepositoryProvider.Value; } }
 
         public static IXYChartConfigurator XYChartConfigurator { get { return s_bag.Value.XYChartConfiguratorProvider.Value; } }
+
+        public static IAvailableHotkeysProvider TryCreateAvailableHotkeysProvider(System.Guid typeGuid) { return s_bag.Value.AnyAvailableHotkeysProviderProvider.TryCreate(typeGuid); }
+
+        public static IAvailableTargetConstraintsProvider TryCreateAvailableTargetConstraintsProvider() { return s_bag.Value.AvailableTargetConstraintsProviderProvider != null ? s_bag.Value.AvailableTargetConstraintsProviderProvider.Create() : default(IAvailableTargetConstraintsProvider); }
     }
 }

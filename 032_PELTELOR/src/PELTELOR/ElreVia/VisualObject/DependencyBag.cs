@@ -487,5 +487,9 @@ namespace PELTELOR.ElreVia.VisualObject
 
 
 
+
+        /// <summary>The provider of what the target's visualisation supports, under the GUID the visual editor takes it by.</summary>
+        [InjectSpecificInstance("{2DC330B9-029D-4EEE-98FD-3E4037CDD3BF}", Optional = true)]
+        public ISingleInstanceProvider<IAvailableTargetConstraintsProvider> AvailableTargetConstraintsProviderProvider { get; private set; }
     }
 }

@@ -8,5 +8,12 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The size of the client's window.</summary>
         System.Drawing.Size ClientSize { get; }
+
+        bool BestFit { get; }
+
+        VisualClientSizeMode ClientSizeMode { get; }
+
+        /// <summary>The client's update rate in milliseconds.</summary>
+        int UpdateRate { get; }
     }
 }

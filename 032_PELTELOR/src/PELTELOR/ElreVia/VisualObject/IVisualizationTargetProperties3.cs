@@ -1,6 +1,6 @@
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualizationTargetProperties3
+    public interface IVisualizationTargetProperties3 : IVisualizationTargetProperties2
     {
     }
 }

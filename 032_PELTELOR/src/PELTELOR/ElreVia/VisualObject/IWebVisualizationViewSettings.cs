@@ -8,5 +8,17 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The size of the client's window.</summary>
         System.Drawing.Size ClientSize { get; }
+
+        VisualClientSizeMode ClientSizeMode { get; }
+
+        bool BestFit { get; }
+
+        /// <summary>The client's update rate in milliseconds.</summary>
+        int UpdateRate { get; }
+
+        int CommBufferSize { get; }
+
+        /// <summary>The name of the page that starts the client in the browser.</summary>
+        string HtmFileName { get; }
     }
 }
