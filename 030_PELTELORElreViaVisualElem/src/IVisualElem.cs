@@ -62,6 +62,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Has the elements bring themselves up to date with what the flags say changed.</summary>
 		void Update(VisualUpdateFlags flags);
+
+		/// <summary>Appends the element at the end of the list.</summary>
+		void Add(IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -73,7 +76,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A visualisation's background: an image of an image pool.</summary>
 	public interface IBackgroundSettings
 	{
-		bool UseBackgroundBitmap { get; }
+		bool UseBackgroundBitmap { get; set; }
 
 		/// <summary>The id of the background image, or null or empty for none.</summary>
 		string BackgroundBitmapId { get; set; }
@@ -95,7 +98,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
-	public interface IVisualElem8 : IVisualElem6
+	public interface IVisualElem8 : IVisualElem6, IVisualElemMemberProvider
 	{
 		IInputEvent[] InputEvents { get; }
 

@@ -40,6 +40,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // the mixed-case names the visualisation's code generation converts between (upper-cased, the IEC names)
         UDInt = UDINT,
         String = STRING,
-        WString = WSTRING
+        WString = WSTRING,
+        // the .NET-style names the visualisation's code generation converts between
+        UInt32 = UDINT,
+        Int32 = DINT,
+        /// <summary>A literal of no particular IEC type: its type follows from where it is used.</summary>
+        Data
     }
 }

@@ -52,12 +52,12 @@ namespace PELTELOR.ElreVia.VisualObject
 		/// <summary>
 		/// Uses the object's own project handle as the one matching the application guid.
 		/// </summary>
-		public IStaticElementBuffer GetStaticElementBuffer(IVisualElemList elemList, int nProjectHandle, Guid objectGuid, Guid applicationGuid, LanguageModel.ByteOrder byteOrder)
+		public IStaticElementBuffer GetStaticElementBuffer(IVisualElemList elemList, int nProjectHandle, Guid objectGuid, Guid applicationGuid, Core.LanguageModel.ByteOrder byteOrder)
 		{
 			return GetStaticElementBuffer(elemList, nProjectHandle, objectGuid, applicationGuid, byteOrder, nProjectHandle);
 		}
 
-		public IStaticElementBuffer GetStaticElementBuffer(IVisualElemList elemList, int nProjectHandle, Guid objectGuid, Guid applicationGuid, LanguageModel.ByteOrder byteOrder, int nProjectHandleMatchingApplGuid)
+		public IStaticElementBuffer GetStaticElementBuffer(IVisualElemList elemList, int nProjectHandle, Guid objectGuid, Guid applicationGuid, Core.LanguageModel.ByteOrder byteOrder, int nProjectHandleMatchingApplGuid)
 		{
 			IStaticElementBuffer staticElementBuffer = null;
 			IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, objectGuid);

@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.VisualObject
 			return usage != VisualUsageType.Visu;
 		}
 
-		public static bool IsDialogVisualization(IMetaObject mo)
+		public static bool IsDialogVisualization(this IMetaObject mo)
 		{
 			return IsDialogVisualization(DeriveUsageType(mo));
 		}

@@ -81,7 +81,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
         /// </summary>
         private void AddStaticShapeVariables(bool bDialog)
         {
-            IVisualObject vo = _context.VisualObject;
+            VisualObject vo = _context.VisualObject;
             bool bUseBackgroundColor = false;
             bool bUseBackgroundBitmap = false;
             bool useStaticElements = true;
