@@ -65,6 +65,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Takes the element out of the list; false where it is not in it.</summary>
 		bool Remove(IVisualElem elem);
+
+		/// <summary>Appends the element at the end of the list.</summary>
+		void Add(IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -76,7 +79,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A visualisation's background: an image of an image pool.</summary>
 	public interface IBackgroundSettings
 	{
-		bool UseBackgroundBitmap { get; }
+		bool UseBackgroundBitmap { get; set; }
 
 		/// <summary>The id of the background image, or null or empty for none.</summary>
 		string BackgroundBitmapId { get; set; }
@@ -98,7 +101,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
-	public interface IVisualElem8 : IVisualElem6
+	public interface IVisualElem8 : IVisualElem6, IVisualElemMemberProvider
 	{
 		IInputEvent[] InputEvents { get; }
 

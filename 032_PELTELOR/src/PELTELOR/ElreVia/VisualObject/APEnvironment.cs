@@ -187,5 +187,7 @@ namespace PELTELOR.ElreVia.VisualObject
         public static IAvailableHotkeysProvider TryCreateAvailableHotkeysProvider(System.Guid typeGuid) { return s_bag.Value.AnyAvailableHotkeysProviderProvider.TryCreate(typeGuid); }
 
         public static IAvailableTargetConstraintsProvider TryCreateAvailableTargetConstraintsProvider() { return s_bag.Value.AvailableTargetConstraintsProviderProvider != null ? s_bag.Value.AvailableTargetConstraintsProviderProvider.Create() : default(IAvailableTargetConstraintsProvider); }
+
+        public static IComplexElementInitializationProvider CreateComplexElementInitializationProvider(System.Guid typeGuid) { return s_bag.Value.AnyComplexElementInitializationProviderProvider.TryCreate(typeGuid); }
     }
 }
