@@ -133,6 +133,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarStaticLocal,
         /// <summary>No operator recognised yet.</summary>
         Unknown,
+        /// <summary>A variable in its owner's own section (VAR_GLOBAL of a list, VAR of a block).</summary>
+        Public,
+        /// <summary>A call the linker resolves late (its text given as a literal).</summary>
+        Late,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,
@@ -150,6 +154,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         GetAddress = AddressOf,
         GetAdr = AddressOf,
         Referencing = Reference,
-        Constant = varConst
+        Constant = varConst,
+        /// <summary>A local variable (VAR), under its IEC name.</summary>
+        VAR = Var
     }
 }
