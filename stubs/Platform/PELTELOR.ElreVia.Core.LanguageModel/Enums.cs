@@ -152,6 +152,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Referencing = Reference,
         Constant = varConst,
         /// <summary>A local variable (VAR), under its IEC name.</summary>
-        VAR = Var
+        VAR = Var,
+        /// <summary>The pointer operator (^), under the name declarations are given it.</summary>
+        POINTEROPERATOR = Dereference
     }
 }

@@ -1,7 +1,9 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: an object's build property (whether the object is left out of the build).
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface IBuildProperty3 : IBuildProperty
     {
+        /// <summary>Whether the object is left out of the build of its own application.</summary>
+        bool ExcludeFromBuildLocal { get; }
     }
 }

@@ -27,5 +27,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Whether the target refuses trend recording; not set, it records.</summary>
         public bool IsTrendRecordingDisabled { get; private set; }
+
+        /// <summary>The version of the target's runtime; null when the device gives none.</summary>
+        public System.Version RuntimeVersion { get; private set; }
     }
 }

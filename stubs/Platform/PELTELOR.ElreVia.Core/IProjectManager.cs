@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.Core
     {
         IProject PrimaryProject { get; }
 
-        IEnumerable<IProject> Projects { get; }
+        IProject[] Projects { get; }
 
         /// <summary>The open project of that handle, or null.</summary>
         IProject GetProjectByHandle(int nHandle);
@@ -51,7 +51,7 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>The _3S engine's primary project, where this is the joined host's project manager.</summary>
         public System.Func<IProject> HostPrimaryProject { get; set; }
 
-        public IEnumerable<IProject> Projects => _projects;
+        public IProject[] Projects => _projects.ToArray();
 
         public IProject GetProjectByHandle(int nHandle)
         {

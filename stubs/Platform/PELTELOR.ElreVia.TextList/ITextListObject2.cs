@@ -1,8 +1,8 @@
 // Stand-in for the host platform: a text list as the visual elements see it: it finds the text lists an object of a
-// project can use.
+// project can use; as an object of the project it has its rows and its meta object.
 namespace PELTELOR.ElreVia.TextList
 {
-    public interface ITextListObject2
+    public interface ITextListObject2 : ITextListObject, PELTELOR.ElreVia.Core.Objects.IObject
     {
         PELTELOR.ElreVia.Core.Objects.IMetaObjectStub[] GetAllTextLists(int nProjectHandle, System.Guid objectGuid);
     }

@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.VisualObject
     /// A text list an integer combo box shows (the checks record it for the manager's text list infos):
     /// its name, its object and, where the object is given, the project it stands in.
     /// </summary>
-    internal class ComboboxTextlistInfo : IComboboxTextlistInfo2
+    internal class ComboboxTextlistInfo : IComboboxTextlistInfo3
     {
         public ComboboxTextlistInfo(string stTextlistName, Guid gdTextlist)
         {

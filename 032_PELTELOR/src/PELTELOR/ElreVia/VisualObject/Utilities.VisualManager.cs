@@ -17,5 +17,19 @@ namespace PELTELOR.ElreVia.VisualObject
 			}
 			return null;
 		}
+
+		/// <summary>The device the object stands below (the nearest one up the tree), or null.</summary>
+		public static IMetaObjectStub GetParentDeviceObjectStub(int nProjectHandle, Guid objectGuid)
+		{
+			Guid gdParent = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, objectGuid).ParentObjectGuid;
+			while (gdParent != Guid.Empty)
+			{
+				IMetaObjectStub mosParent = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdParent);
+				if (typeof(PELTELOR.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(mosParent.ObjectType))
+					return mosParent;
+				gdParent = mosParent.ParentObjectGuid;
+			}
+			return null;
+		}
 	}
 }

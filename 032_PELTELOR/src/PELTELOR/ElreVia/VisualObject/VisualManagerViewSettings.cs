@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.VisualObject
     /// the user management's show-dialog functions get their GUIDs once, when the settings are made.
     /// </summary>
     [StorageVersion("3.3.0.0")]
-    public class VisualManagerViewSettings : GenericObject2, IVisualManagerViewSettings14
+    public partial class VisualManagerViewSettings : GenericObject2, IVisualManagerViewSettings14
     {
         [DefaultSerialization("StartVisu"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
         private string _stStartVisu = string.Empty;

@@ -19,6 +19,10 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The dialog use under the name the generated dialog code compares with.</summary>
         LVUSAGE_Dialog = Dialog,
         /// <summary>The plain visualization under the name the code generation compares with.</summary>
-        Normal = Visu
+        Normal = Visu,
+        /// <summary>The dialog use under the name the manager's dialog checks compare with.</summary>
+        dialog = Dialog,
+        /// <summary>The user management's dialogs (login, change password, user management): dialogs too.</summary>
+        userdialog = Dialog
     }
 }

@@ -1,0 +1,13 @@
+using System;
+
+namespace PELTELOR.ElreVia.VisualObject
+{
+	/// <summary>
+	/// The GUIDs this part looks things up by (written from its callers).
+	/// </summary>
+	internal static class Guids
+	{
+		/// <summary>The property of a text list's meta object (ITextListObjectProperty).</summary>
+		public static readonly Guid TextListObjectProperty = new Guid("{5B6B1BCA-5277-44D4-8322-84D903D19515}");
+	}
+}
