@@ -130,6 +130,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         PragmaIf,
         varConst,
         VarInputConst,
+        /// <summary>A variable declared at an address (AT).</summary>
+        VarAt,
         VarStaticLocal,
         /// <summary>No operator recognised yet.</summary>
         Unknown,

@@ -15,5 +15,15 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			_builder = builder;
 		}
+
+		/// <summary>
+		/// The code the recorded actions need once per visualization, which the inputs block's Initialize runs (added
+		/// by CodeGenerationInputs). No input action of this build gives such code beyond its per-element code, so the
+		/// sequence holds no statement.
+		/// </summary>
+		internal IStatement GetResult()
+		{
+			return _builder.CreateSequenceStatement(null);
+		}
 	}
 }

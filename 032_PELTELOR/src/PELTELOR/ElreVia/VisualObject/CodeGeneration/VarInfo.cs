@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// One variable that code generation declares: its name, IEC type, declaration section,
 	/// initial value, source position and attributes.
 	/// </summary>
-	public class VarInfo
+	public partial class VarInfo
 	{
 		public string name;
 		public string type;
