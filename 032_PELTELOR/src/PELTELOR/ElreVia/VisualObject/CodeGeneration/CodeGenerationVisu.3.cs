@@ -448,5 +448,60 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
             // inputs.
             return null;
         }
+
+        /// <summary>
+        /// Written from its caller (GeneratePaint) and the names the class keeps for it: the code
+        /// that draws the visualisation's background (its colour, its bitmap, a dialog's opaque
+        /// face) and the static shapes collected for it, before the elements paint. The flags say
+        /// what is drawn (1 colour, 2 bitmap, 4 dialog); the size is the visualisation's. Nothing
+        /// is drawn where there is neither background nor static shape.
+        /// </summary>
+        private IStatement GeneratePaintBackgroundCode(Method paintMethod)
+        {
+            IBackgroundSettings bg = _context.VisualElemList is IVisualElemList3 ? ((IVisualElemList3)_context.VisualElemList).Background : null;
+            long dwFlags = 0;
+            if (bg != null && bg.UseBackgroundColor)
+                dwFlags |= 1;
+            if (bg != null && bg.UseBackgroundBitmap)
+                dwFlags |= 2;
+            if (_usage != VisualUsageType.Normal && _bDialogIsOpaque)
+                dwFlags |= 4;
+            if (dwFlags == 0 && _variables.ShapeArrayVar == null)
+                return LMBuilder.CreateEmptyStatement(null);
+
+            paintMethod.DeclareVariable(VarInfo.Create(TEMP_BACKGROUND_FLAGS_VAR, "DWORD"));
+            paintMethod.DeclareVariable(VarInfo.Create(TEMP_POINT_VAR, _context.Identifiers.VisuStructPoint));
+            paintMethod.DeclareVariable(VarInfo.Create(TEMP_BACKGROUND_VAR, _context.Identifiers.VisuStructBackgroundAndStaticElementDrawing));
+
+            System.Drawing.Size size = _context.VisuSize;
+            if (System.Drawing.Size.Empty == size)
+                size = _context.VisualObject.CalculateSize();
+            ISequenceStatement2 seq = LMHelp.CreateSequenceStatement();
+            seq.AddStatement(LMBuilder.CreateAssignmentStatement(null, LMHelp.CreateVarExpr(TEMP_BACKGROUND_FLAGS_VAR), LMBuilder.CreateLiteralExpression(null, dwFlags)));
+            seq.AddStatement(LMHelp.CreateAssignStatementLiteral2Compo(TEMP_POINT_VAR, "iX", LMBuilder.CreateLiteralExpression(null, (long)size.Width)));
+            seq.AddStatement(LMHelp.CreateAssignStatementLiteral2Compo(TEMP_POINT_VAR, "iY", LMBuilder.CreateLiteralExpression(null, (long)size.Height)));
+
+            List<IExpression> args = new List<IExpression>
+            {
+                GetNthInputArgument(paintMethod, 0),
+                LMHelp.CreateVarExpr(TEMP_BACKGROUND_FLAGS_VAR),
+                LMBuilder.CreateLiteralExpression(null, (long)(bg != null ? bg.BackgroundColor : 0)),
+                LMBuilder.CreateLiteralExpression(null, bg != null && bg.BackgroundBitmapId != null ? bg.BackgroundBitmapId : string.Empty),
+                LMHelp.CreateVarExpr(TEMP_POINT_VAR),
+                LMBuilder.CreateOperatorExpression(null, Operator.AddressOf, LMHelp.CreateVarExpr(TEMP_BACKGROUND_VAR)),
+            };
+            if (_variables.ShapeArrayVar == null)
+            {
+                seq.AddStatement(LMHelp.CreateFunctionCallStatement(_context.Identifiers.Visu_FctDrawBackgroundAndStaticElements, args.ToArray()));
+            }
+            else
+            {
+                // With static shapes the second form also gets the shapes and their count.
+                args.Add(LMBuilder.CreateOperatorExpression(null, Operator.AddressOf, LMHelp.CreateVarExpr(_variables.ShapeArrayVar)));
+                args.Add(LMBuilder.CreateLiteralExpression(null, long.Parse(_variables.ShapeArrayVarSize)));
+                seq.AddStatement(LMHelp.CreateFunctionCallStatement(_context.Identifiers.Visu_FctDrawBackgroundAndStaticElements2, args.ToArray()));
+            }
+            return seq;
+        }
     }
 }
