@@ -17,7 +17,9 @@ namespace PELTELOR.ElreVia.VisualStyles
 		String,
 		Font,
 		Image,
-		Color
+		Color,
+		UnsignedInt,
+		ReferenceWithGuid
 	}
 
 	/// <summary>
@@ -88,10 +90,15 @@ namespace PELTELOR.ElreVia.VisualStyles
 
 		/// <summary>The entry of that name, if the style has one.</summary>
 		bool TryGetEntry(string stName, out IVisualizationStyleEntry entry);
+
+		/// <summary>The entries of the style, those of its base styles included, as a collection.</summary>
+		ICollection<IVisualizationStyleEntry> StyleEntries { get; }
 	}
 
 	public interface IVisualizationStyle2 : IVisualizationStyle, IVisualizationStyleMetaInformation
 	{
+		/// <summary>The version of the visualisation library the style needs at least, or null where it names none.</summary>
+		Version OptionalRequiredVisuLibraryVersion { get; }
 	}
 
 	/// <summary>

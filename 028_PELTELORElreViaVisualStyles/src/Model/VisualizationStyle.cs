@@ -255,11 +255,19 @@ namespace PELTELOR.ElreVia.VisualStyles
 			entry = GetEntry(stName);
 			return entry != null;
 		}
+
+		public ICollection<IVisualizationStyleEntry> StyleEntries
+		{
+			get { return new List<IVisualizationStyleEntry>(Entries); }
+		}
+
+		/// <summary>The style info's RequiredVisuLibraryVersion, or null where it has none.</summary>
+		public Version OptionalRequiredVisuLibraryVersion { get; internal set; }
 	}
 
 	/// <summary>
 	/// Reads the .visustyle.xml file format:
-	/// &lt;VisualizationStyle&gt;&lt;General&gt;&lt;StyleInfo&gt; Name, Company, Version, optional BaseStyle and Partial &lt;/StyleInfo&gt;&lt;/General&gt;
+	/// &lt;VisualizationStyle&gt;&lt;General&gt;&lt;StyleInfo&gt; Name, Company, Version, optional BaseStyle, Partial and RequiredVisuLibraryVersion &lt;/StyleInfo&gt;&lt;/General&gt;
 	/// &lt;Entries&gt;&lt;Entry Name Type Value Attributes Comment/&gt;&lt;/Entries&gt;
 	/// &lt;Strings&gt;&lt;Language Name/&gt; &lt;String Id&gt;&lt;Text Language&gt;..&lt;/Text&gt;&lt;/String&gt;&lt;/Strings&gt;&lt;/VisualizationStyle&gt;
 	/// </summary>
@@ -317,6 +325,9 @@ namespace PELTELOR.ElreVia.VisualStyles
 			string stBase = Text(info, "BaseStyle");
 			VisualizationStyle style = new VisualizationStyle(new VisualizationStyleIdentification(stCompany, stName, version),
 				string.IsNullOrEmpty(stBase) ? null : stBase, Text(info, "Partial") == "true", stLocation);
+			Version requiredVisuLibraryVersion;
+			if (Version.TryParse(Text(info, "RequiredVisuLibraryVersion") ?? string.Empty, out requiredVisuLibraryVersion))
+				style.OptionalRequiredVisuLibraryVersion = requiredVisuLibraryVersion;
 
 			foreach (XmlElement entry in doc.SelectNodes("/VisualizationStyle/Entries/Entry"))
 			{

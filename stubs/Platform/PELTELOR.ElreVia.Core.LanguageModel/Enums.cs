@@ -150,6 +150,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         GetAddress = AddressOf,
         GetAdr = AddressOf,
         Referencing = Reference,
-        Constant = varConst
+        Constant = varConst,
+        /// <summary>A plain declaration (VAR): the kind a declared variable has until another is set.</summary>
+        Decl = None,
+        VAR_GLOBAL_CONSTANT = varConst
     }
 }

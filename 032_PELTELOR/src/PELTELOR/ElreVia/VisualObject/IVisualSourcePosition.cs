@@ -6,10 +6,14 @@ namespace PELTELOR.ElreVia.VisualObject
     /// </summary>
     public interface IVisualSourcePosition
     {
+        /// <summary>The packed position.</summary>
+        long Position { get; }
     }
 
     public interface IVisualSourcePosition2 : IVisualSourcePosition
     {
+        /// <summary>Sets the number (index or id) of the element the position is in.</summary>
+        void SetElementNumber(short iElementIndexOrID);
     }
 
     public interface IVisualSourcePosition3 : IVisualSourcePosition2

@@ -1,6 +1,7 @@
 using PELTELOR.ElreVia.Core.Device;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.DeviceObject;
+using PELTELOR.ElreVia.VisualPaintCommands;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
@@ -22,6 +23,21 @@ namespace PELTELOR.ElreVia.VisualObject
 			IMetaObject moDevice = APEnvironment.ObjectMgr.GetObjectToRead(mosDevice.ProjectHandle, mosDevice.ObjectGuid);
 			IDeviceObject device = moDevice != null ? moDevice.Object as IDeviceObject : null;
 			return device != null ? device.DeviceIdentification : null;
+		}
+
+		/// <summary>The font style as the number of the paint commands' font flags (FontStyleFlags), e.g. "6" for bold and underline.</summary>
+		public static string ConvertFontStyle(System.Drawing.FontStyle style)
+		{
+			FontStyleFlags flags = FontStyleFlags.FS_NORMAL;
+			if ((style & System.Drawing.FontStyle.Italic) != 0)
+				flags |= FontStyleFlags.FS_ITALIC;
+			if ((style & System.Drawing.FontStyle.Bold) != 0)
+				flags |= FontStyleFlags.FS_BOLD;
+			if ((style & System.Drawing.FontStyle.Underline) != 0)
+				flags |= FontStyleFlags.FS_UNDERLINE;
+			if ((style & System.Drawing.FontStyle.Strikeout) != 0)
+				flags |= FontStyleFlags.FS_STRIKEOUT;
+			return ((uint)flags).ToString();
 		}
 	}
 }

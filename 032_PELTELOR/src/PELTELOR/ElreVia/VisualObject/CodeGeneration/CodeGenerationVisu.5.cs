@@ -19,6 +19,7 @@ using static PELTELOR.ElreVia.VisualObject.CodeGeneration.Attributes;
 using PELTELOR.ElreVia.VisualObject.DynamicInit;
 using PELTELOR.ElreVia.StatementVisitor;
 using VisualElemRepository;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {

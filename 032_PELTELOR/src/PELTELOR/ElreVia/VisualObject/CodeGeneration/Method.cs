@@ -30,5 +30,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			get { return string.IsNullOrEmpty(ReturnType) ? "METHOD " + Name : "METHOD " + Name + " : " + ReturnType; }
 		}
+
+		/// <summary>The visualisation block's method that tells whether an element of a group draws without antialiasing.</summary>
+		internal static class DefineIsAntialiasingInactiveMethod
+		{
+			/// <summary>The method's name, which is also its result variable.</summary>
+			internal const string IsAntialiasingInactive = "IsAntialiasingInactive";
+		}
 	}
 }

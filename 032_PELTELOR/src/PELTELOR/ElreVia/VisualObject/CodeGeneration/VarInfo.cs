@@ -139,7 +139,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			copy.InputAssignmentsOf = InputAssignmentsOf;
 			foreach (KeyValuePair<string, string> a in AttributesEnumeration)
 				copy.AddAttribute(a.Key, a.Value);
+			copy.constant = constant;
 			return copy;
 		}
+
+		/// <summary>The variable is declared in a CONSTANT section.</summary>
+		public bool constant;
 	}
 }

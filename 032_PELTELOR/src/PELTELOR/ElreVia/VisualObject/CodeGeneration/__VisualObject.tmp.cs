@@ -14,6 +14,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 	using PELTELOR.ElreVia.OnlineExpressionInterpreter;
 	using PELTELOR.ElreVia.POUObject.CodeGeneration;
 	using PELTELOR.ElreVia.LanguageModelUtilities.CodeGeneration;
+	using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 	internal partial class CodeGenerationVisu
 	{

@@ -390,7 +390,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
                             _stValue = ((uint)styleEntry.Value).ToString();
                             break;
                         }
-                    case VisualizationStyleEntryType.SignedInt:
+                    case VisualizationStyleEntryType.Int:
                         {
                             stSuffix = "StyleDINT";
                             _stValueComponent = "diValue";

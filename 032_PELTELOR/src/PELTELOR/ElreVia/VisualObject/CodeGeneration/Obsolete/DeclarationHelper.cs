@@ -70,6 +70,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 			get
 			{
 				StringBuilder sb = new StringBuilder();
+				if (QualifiedOnly)
+					sb.Append("{attribute 'qualified_only'}\r\n");
 				string stOpen = null;
 				foreach (Entry e in _entries)
 				{
@@ -84,6 +86,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 				}
 				if (stOpen != null)
 					sb.Append("END_VAR\r\n");
+				if (!string.IsNullOrEmpty(AdditionalDeclarations))
+					sb.Append(AdditionalDeclarations).Append("\r\n");
 				return sb.ToString();
 			}
 		}
@@ -92,6 +96,34 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 		{
 			visitor.visit(this);
 		}
+
+		/// <summary>Declarations written as they are after the variables (IEC text with its own sections), or null.</summary>
+		public string AdditionalDeclarations { get; set; }
+
+		/// <summary>Whether the list's variables are accessed only with the list's name before them.</summary>
+		public bool QualifiedOnly { get; set; }
+
+		/// <summary>Adds the variables, each in the section of its kind (CONSTANT where it is constant).</summary>
+		public void AddVariables(IEnumerable<VarInfo> variables)
+		{
+			foreach (VarInfo vi in variables)
+				AddVariable(vi.vartype, vi.type, vi.name, vi.InitValueString, vi.constant);
+		}
+
+		/// <summary>Marks the name as taken by generated declarations.</summary>
+		public void InvalidateVarName(string stName)
+		{
+			_reservedNames.Add(stName);
+		}
+
+		/// <summary>Marks every name that starts with the prefix as taken by generated declarations.</summary>
+		public void InvalidatePrefix(string stPrefix)
+		{
+			_reservedPrefixes.Add(stPrefix);
+		}
+
+		private readonly HashSet<string> _reservedNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		private readonly List<string> _reservedPrefixes = new List<string>();
 
 		private class Entry
 		{
