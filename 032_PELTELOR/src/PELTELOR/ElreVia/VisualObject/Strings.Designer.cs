@@ -793,5 +793,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("NoActiveVisuProfile_Error", resourceCulture); }
 		}
+
+		internal static string DuplicateElementInstanceName_Error
+		{
+			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
+		}
 	}
 }

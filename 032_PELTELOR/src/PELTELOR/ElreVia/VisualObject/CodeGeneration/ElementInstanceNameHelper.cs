@@ -34,6 +34,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				_countPerArray.TryGetValue(arrayName, out index);
 				_countPerArray[arrayName] = index + 1;
 				_typePerArray[arrayName] = elem.TypeName;
+				if (_entries.ContainsKey(elem.InstanceName))
+					_errorMessages.Add(_lmHelp.CreateMessageStatement(string.Format(Strings.DuplicateElementInstanceName_Error, elem.InstanceName), PELTELOR.ElreVia.Core.Messages.Severity.Error, true));
 				_entries[elem.InstanceName] = new KeyValuePair<string, int>(arrayName, index);
 			}
 		}
@@ -60,5 +62,19 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				return instanceName;
 			return string.Format("{0}[{1}]", entry.Key, entry.Value);
 		}
+
+		/// <summary>Whether two elements have the same instance name.</summary>
+		internal bool HasErrors
+		{
+			get { return _errorMessages.Count > 0; }
+		}
+
+		/// <summary>The compile errors of the instance names used twice, one per repeat.</summary>
+		internal IEnumerable<IStatement> ErrorMessages
+		{
+			get { return _errorMessages; }
+		}
+
+		private readonly List<IStatement> _errorMessages = new List<IStatement>();
 	}
 }

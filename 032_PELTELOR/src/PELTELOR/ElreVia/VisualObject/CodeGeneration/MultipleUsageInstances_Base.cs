@@ -78,6 +78,40 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			}
 		}
 
+		/// <summary>Whether the type node got an instance, so the pointer to it is assigned its address.</summary>
+		public bool IsToAssign(ITypeNode tn)
+		{
+			return tn != null && _typeNode2InstanceMap.ContainsKey(tn);
+		}
+
+		/// <summary>The name of the type node's instance, or null where it has none.</summary>
+		public string GetInstance(ITypeNode tn)
+		{
+			MultipleUsageStructure_Base mus;
+			return tn != null && _typeNode2InstanceMap.TryGetValue(tn, out mus) ? mus.InstanceName : null;
+		}
+
+		/// <summary>The names of the style entries the members of the type node's instance are set to (style colors and fonts), or null for none.</summary>
+		public IEnumerable<string> GetStyleEntryNames(ITypeNode tn)
+		{
+			List<string> names = null;
+			for (int i = 0; tn != null && i < tn.ChildCount; i++)
+			{
+				ITypeNode child = tn.GetChild(i);
+				string stName = child == null ? null
+					: child.Value is INamedStyleColor ? ((INamedStyleColor)child.Value).CanonicalName
+					: child.Value is INamedFontDescription ? ((INamedFontDescription)child.Value).Identifier
+					: null;
+				if (!string.IsNullOrEmpty(stName))
+				{
+					if (names == null)
+						names = new List<string>();
+					names.Add(stName);
+				}
+			}
+			return names;
+		}
+
 		protected readonly IUniqueNameProvider _namesProv;
 		protected readonly Dictionary<ITypeNode, MultipleUsageStructure_Base> _typeNode2InstanceMap =
 			new Dictionary<ITypeNode, MultipleUsageStructure_Base>();

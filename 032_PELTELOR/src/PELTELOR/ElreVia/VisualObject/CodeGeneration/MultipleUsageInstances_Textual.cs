@@ -9,8 +9,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// </summary>
 	internal class MultipleUsageInstances_Textual : MultipleUsageInstances_Base
 	{
-		public MultipleUsageInstances_Textual(DynamicInstancesList_Base list, ILocalCodegenTypesMap optTypesMap)
-			: base(list)
+		public MultipleUsageInstances_Textual(IUniqueNameProvider namesProv, ILocalCodegenTypesMap optTypesMap)
+			: base(namesProv)
 		{
 			_optTypesMap = optTypesMap;
 		}
