@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.VisualObject
     /// the user management's show-dialog functions get their GUIDs once, when the settings are made.
     /// </summary>
     [StorageVersion("3.3.0.0")]
-    public class VisualManagerViewSettings : GenericObject2, IVisualManagerViewSettings14
+    public partial class VisualManagerViewSettings : GenericObject2, IVisualManagerViewSettings14
     {
         [DefaultSerialization("StartVisu"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
         private string _stStartVisu = string.Empty;
@@ -79,6 +79,12 @@ namespace PELTELOR.ElreVia.VisualObject
 
         [DefaultSerialization("PositionY"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
         private string _stPositionY = string.Empty;
+
+        [DefaultSerialization("InternalVisualization"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
+        private bool _bInternalVisualization;
+
+        [DefaultSerialization("UseStandardKeyboardHandling"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
+        private bool _bUseStandardKeyboardHandling;
 
         public string StartVisu
         {
@@ -216,6 +222,20 @@ namespace PELTELOR.ElreVia.VisualObject
         {
             get { return _stPositionY; }
             set { _stPositionY = value; }
+        }
+
+        /// <summary>Whether the visualisations run inside the programming system (integrated), not on a client.</summary>
+        public bool InternalVisualization
+        {
+            get { return _bInternalVisualization; }
+            set { _bInternalVisualization = value; }
+        }
+
+        /// <summary>Whether the clients handle the standard keys (tab, arrows, enter) themselves.</summary>
+        public bool UseStandardKeyboardHandling
+        {
+            get { return _bUseStandardKeyboardHandling; }
+            set { _bUseStandardKeyboardHandling = value; }
         }
     }
 }
