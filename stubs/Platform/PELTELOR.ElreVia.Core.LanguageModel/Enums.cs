@@ -157,6 +157,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         GetAdr = AddressOf,
         Referencing = Reference,
         Constant = varConst,
+        /// <summary>A plain declaration (VAR): the kind a declared variable has until another is set.</summary>
+        Decl = None,
+        VAR_GLOBAL_CONSTANT = varConst,
         /// <summary>A local variable (VAR), under its IEC name.</summary>
         VAR = Var,
         /// <summary>The pointer operator (^), under the name declarations are given it.</summary>
