@@ -14,6 +14,9 @@ namespace PELTELOR.ElreVia.LibManObject
 
         /// <summary>The namespace the library's symbols are reached under.</summary>
         string Namespace { get; }
+
+        /// <summary>The file of the library (its project), or null where it is not there.</summary>
+        PELTELOR.ElreVia.Core.External.IFileReference FileReference { get; }
     }
 
     /// <summary>A reference to a library of the repository.</summary>

@@ -124,6 +124,18 @@ namespace PELTELOR.ElreVia.LibManObject
         public IManagedLibrary ManagedLibrary { get; }
 
         public string Name => ManagedLibrary.DisplayName;
+
+        /// <summary>The file of the open library project whose id is the library's display name, or null.</summary>
+        public Core.External.IFileReference FileReference
+        {
+            get
+            {
+                foreach (Core.IProject project in Core.SystemInstances.Engine.Projects.Projects)
+                    if (string.Equals(project.Id, ManagedLibrary.DisplayName, StringComparison.OrdinalIgnoreCase))
+                        return new Core.External.FileReference(project.Path, null, false);
+                return null;
+            }
+        }
     }
 
     /// <summary>A library of the repository; its display name is "Title, version (Company)".</summary>

@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The version of the device's runtime system; "0.0.0.0" where the description gives none.</summary>
         internal static readonly TargetSetting RuntimeVersion = new TargetSetting("runtime_version", "0.0.0.0");
 
+        /// <summary>Whether the device runs all of an application's code in one task; "false" where the description says nothing.</summary>
+        internal static readonly TargetSetting SingleTasking = new TargetSetting("taskconfiguration\\singletasking", "false");
+
         /// <summary>A setting by its path in the description, with the value it has where the description sets none.</summary>
         internal sealed class TargetSetting
         {

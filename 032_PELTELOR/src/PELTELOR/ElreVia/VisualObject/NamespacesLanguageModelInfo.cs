@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace PELTELOR.ElreVia.VisualObject
 {
 	/// <summary>
@@ -6,5 +8,12 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// </summary>
 	internal class NamespacesLanguageModelInfo
 	{
+		/// <summary>The ambiguous library projects, by project handle, each with the namespaces it is reached under.</summary>
+		internal NamespacesLanguageModelInfo(IDictionary<int, IList<string>> ambiguousProjects)
+		{
+			AmbiguousProjects = ambiguousProjects;
+		}
+
+		internal IDictionary<int, IList<string>> AmbiguousProjects { get; private set; }
 	}
 }
