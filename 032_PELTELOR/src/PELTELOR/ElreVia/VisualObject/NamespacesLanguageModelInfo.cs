@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Text;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
@@ -8,12 +10,25 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// </summary>
 	internal class NamespacesLanguageModelInfo
 	{
-		/// <summary>The ambiguous library projects, by project handle, each with the namespaces it is reached under.</summary>
-		internal NamespacesLanguageModelInfo(IDictionary<int, IList<string>> ambiguousProjects)
+		private readonly List<KeyValuePair<string, string>> _variables = new List<KeyValuePair<string, string>>();
+
+		/// <summary>A variable the manager's common list declares for an ambiguous library: its name and type.</summary>
+		internal void AddVariable(string stName, string stType)
 		{
-			AmbiguousProjects = ambiguousProjects;
+			_variables.Add(new KeyValuePair<string, string>(stName, stType));
 		}
 
-		internal IDictionary<int, IList<string>> AmbiguousProjects { get; private set; }
+		/// <summary>Whether any variable is to be declared.</summary>
+		internal bool SomethingToDeclare
+		{
+			get { return _variables.Count > 0; }
+		}
+
+		/// <summary>Appends the declarations, one line each, to the variable list's text.</summary>
+		internal void DeclareVariables(StringBuilder text, ILibraryIdentifiers idents)
+		{
+			foreach (KeyValuePair<string, string> variable in _variables)
+				text.AppendLine(string.Format("\t{0} : {1};", variable.Key, variable.Value));
+		}
 	}
 }

@@ -37,15 +37,25 @@ namespace PELTELOR.ElreVia.VisualObject
                 handles.Add(projectHandleToSearchFor);
         }
 
-        /// <summary>The registered projects reached under more than one namespace, each with these namespaces.</summary>
+        /// <summary>
+        /// The registered projects reached under more than one namespace: for each of these namespaces a string
+        /// variable holding it, named after the project and the namespace's place (e.g. __VisuNamespace__Lib__1).
+        /// </summary>
         public NamespacesLanguageModelInfo GetLMInfoForAmbigousLibs()
         {
-            Dictionary<int, IList<string>> ambiguous = new Dictionary<int, IList<string>>();
+            NamespacesLanguageModelInfo info = new NamespacesLanguageModelInfo();
             foreach (KeyValuePair<Tuple<int, Guid>, List<int>> entry in _projects)
+            {
                 foreach (KeyValuePair<int, IList<string>> namespaces in GetNamespaces(entry.Key.Item1, entry.Key.Item2, entry.Value))
-                    if (namespaces.Value.Count > 1)
-                        ambiguous[namespaces.Key] = namespaces.Value;
-            return new NamespacesLanguageModelInfo(ambiguous);
+                {
+                    if (namespaces.Value.Count < 2)
+                        continue;
+                    string stProject = new string(APEnvironment.Engine.Projects.GetProjectByHandle(namespaces.Key).Id.Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
+                    for (int i = 0; i < namespaces.Value.Count; i++)
+                        info.AddVariable(string.Format("__VisuNamespace__{0}__{1}", stProject, i), string.Format("STRING({0}) := '{1}'", Math.Max(1, namespaces.Value[i].Length), namespaces.Value[i]));
+                }
+            }
+            return info;
         }
 
         /// <summary>The namespaces each project is reached under from the root project's application.</summary>
