@@ -41,6 +41,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         UDInt = UDINT,
         String = STRING,
         WString = WSTRING,
+        // the bit-string classes the element-look code converts its parameter from (XWORD from 3.5.5 on, ULOGIC before); values of their own, apart from the names above
+        XWORD = __XWORD + 100,
+        ULOGIC = __XWORD + 101,
         // the .NET-style names the visualisation's code generation converts between
         UInt32 = UDINT,
         Int32 = DINT,

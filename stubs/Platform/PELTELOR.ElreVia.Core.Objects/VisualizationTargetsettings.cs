@@ -28,9 +28,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>Whether the target refuses trend recording; not set, it records.</summary>
         public bool IsTrendRecordingDisabled { get; private set; }
 
-        /// <summary>The version of the target's runtime; null when the device gives none.</summary>
-        public System.Version RuntimeVersion { get; private set; }
-
         /// <summary>Whether the target is one with a reduced set of elements; not set, it is not.</summary>
         public bool TargetVisuLight { get; private set; }
 
@@ -45,5 +42,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The colours the target offers; not set, null.</summary>
         public PELTELOR.ElreVia.VisualObject.IVisualTargetColors TargetColors { get; private set; }
+
+        /// <summary>The version of the target's runtime; null when the device gives none.</summary>
+        public System.Version RuntimeVersion { get; private set; }
     }
 }
