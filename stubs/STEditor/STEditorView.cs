@@ -41,6 +41,9 @@ namespace PELTELOR.ElreVia.STEditor
         public int ProjectHandle { get; private set; }
         public Guid ObjectGuid { get; private set; }
 
+        /// <summary>The editor of the view's object (the host asks a view for it).</summary>
+        public IEditor Editor => new ObjectEditor(ProjectHandle, ObjectGuid);
+
         public void SetObject(int nProjectHandle, Guid objectGuid)
         {
             ProjectHandle = nProjectHandle;

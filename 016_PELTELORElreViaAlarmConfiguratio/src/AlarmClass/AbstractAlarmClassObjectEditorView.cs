@@ -42,6 +42,9 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass
 
 		public Guid ObjectGuid { get; private set; }
 
+		/// <summary>The editor of the view's object (the host asks a view for it).</summary>
+		public IEditor Editor => new ObjectEditor(ProjectHandle, ObjectGuid);
+
 		internal IAlarmClassObject AlarmClassToRead => (IAlarmClassObject)APEnvironment.ObjectMgr.GetObjectToRead(ProjectHandle, ObjectGuid).Object;
 
 		public void SetObject(int nProjectHandle, Guid objectGuid)

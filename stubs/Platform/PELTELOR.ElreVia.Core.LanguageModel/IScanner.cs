@@ -54,6 +54,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
+        void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -158,6 +158,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
         {
             s_pous.Remove(objectGuid);
+            s_providedModels.Remove(objectGuid);
+        }
+
+        private static readonly Dictionary<Guid, string> s_providedModels = new Dictionary<Guid, string>();
+
+        /// <summary>The language models the providers put, by the GUID of the provider's object.</summary>
+        public static IDictionary<Guid, string> ProvidedLanguageModels => s_providedModels;
+
+        public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
+        {
+            IObject obj = provider as IObject;
+            Guid objectGuid = obj != null && obj.MetaObject != null ? obj.MetaObject.ObjectGuid : Guid.Empty;
+            s_providedModels[objectGuid] = provider.GetLanguageModel();
         }
 
         private class PreCompileContext : IPreCompileContext9

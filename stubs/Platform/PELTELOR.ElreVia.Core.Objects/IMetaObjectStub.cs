@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The GUIDs of the objects directly below this one.</summary>
         Guid[] SubObjectGuids { get; }
+
+        /// <summary>The position among the parent's children (-1 at the top).</summary>
+        int Index { get; }
     }
 
     public interface IFolderObject : IObject

@@ -3,7 +3,7 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager14 : IObjectManager8
+    public interface IObjectManager14 : IObjectManager8, IObjectManager15
     {
         /// <summary>The GUIDs of all objects of the project.</summary>
         new Guid[] GetAllObjects(int nProjectHandle);

@@ -25,5 +25,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         void Clear();
 
         void SetSavePoint();
+
+        /// <summary>Whether an undo is being run.</summary>
+        bool InUndo { get; }
     }
 }

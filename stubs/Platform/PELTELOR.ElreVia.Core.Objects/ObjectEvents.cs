@@ -14,11 +14,34 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public int ProjectHandle { get; }
         public Guid ObjectGuid { get; }
+
+        /// <summary>The exception a handler cancelled with, or null.</summary>
+        public Exception Exception { get; private set; }
+
+        /// <summary>Refuses the change, telling why.</summary>
+        public new void Cancel(Exception exception)
+        {
+            Exception = exception;
+            base.Cancel = true;
+        }
     }
 
     public class ObjectAddingEventArgs : ObjectCancelEventArgs
     {
         public ObjectAddingEventArgs(int nProjectHandle, Guid objectGuid) : base(nProjectHandle, objectGuid) { }
+
+        public ObjectAddingEventArgs(int nProjectHandle, Guid objectGuid, Guid parentObjectGuid, IObject obj)
+            : base(nProjectHandle, objectGuid)
+        {
+            ParentObjectGuid = parentObjectGuid;
+            Object = obj;
+        }
+
+        /// <summary>The object the new one goes below.</summary>
+        public Guid ParentObjectGuid { get; }
+
+        /// <summary>The object being added.</summary>
+        public IObject Object { get; }
     }
 
     public class ObjectPropertyCancelEventArgs : ObjectCancelEventArgs

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IObjectManager8 : IObjectManager
+    public interface IObjectManager8 : IObjectManager, IObjectManager16
     {
         IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid);
         bool ExistsObject(int nProjectHandle, Guid objectGuid);
@@ -59,11 +59,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public Guid[] SubObjectGuids => ObjectManager.SubObjectGuidsOf(ProjectHandle, ObjectGuid);
 
+        /// <summary>The position among the parent's children (-1 at the top).</summary>
+        public int Index => ParentObjectGuid == Guid.Empty ? -1 : Array.IndexOf(ObjectManager.SubObjectGuidsOf(ProjectHandle, ParentObjectGuid), ObjectGuid);
+
         /// <summary>The meta object of the object above this one, or null at the top.</summary>
         public IMetaObject ParentMetaObject => ParentObjectGuid == Guid.Empty ? null : new ObjectManager().GetObjectToRead(ProjectHandle, ParentObjectGuid);
     }
 
-    public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14
+    public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14, IObjectManager16
     {
         private static readonly List<MetaObject> s_objects = new List<MetaObject>();
 
@@ -79,10 +82,15 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>Adds an object to a project under a parent (Guid.Empty for the top); the object learns its meta object.</summary>
         public IMetaObject AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName)
         {
-            RaiseAdding(nProjectHandle, objectGuid);
+            ObjectAddingEventArgs adding = new ObjectAddingEventArgs(nProjectHandle, objectGuid, parentGuid, obj);
+            ObjectAdding?.Invoke(this, adding);
+            if (adding.Exception != null)
+                throw adding.Exception;
             MetaObject mo = new MetaObject(nProjectHandle, objectGuid, parentGuid, stName, obj);
             obj.GetType().GetProperty("MetaObject")?.GetSetMethod()?.Invoke(obj, new object[] { mo });
             s_objects.Add(mo);
+            StructureOf(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
+            s_objectAdded?.Invoke(this, new ObjectAddedEventArgs(nProjectHandle, objectGuid, false));
             return mo;
         }
 
@@ -103,7 +111,14 @@ namespace PELTELOR.ElreVia.Core.Objects
             if (bDone)
                 stored.IsToModify = false;
             stored.TimeStamp = Math.Max(DateTime.UtcNow.Ticks, stored.TimeStamp + 1);
+            if (bDone)
+            {
+                StructureOf(mo.ProjectHandle).RaiseChanged(PSChangeAction.Set, mo.ObjectGuid);
+                s_objectModified?.Invoke(this, new ObjectModifiedEventArgs(mo.ProjectHandle, mo.ObjectGuid, null));
+            }
         }
+
+        public void SetObject(IMetaObject mo, bool bDone) => SetObject(mo, bDone, null);
 
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);
 
@@ -114,7 +129,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         public void RemoveObject(int nProjectHandle, Guid objectGuid)
         {
             RaiseRemoving(nProjectHandle, objectGuid);
-            s_objects.Remove(Find(nProjectHandle, objectGuid));
+            MetaObject removed = Find(nProjectHandle, objectGuid);
+            StructureOf(nProjectHandle).RaiseChanged(PSChangeAction.Remove, objectGuid);
+            s_objects.Remove(removed);
+            s_objectRemoved?.Invoke(this, new ObjectRemovedEventArgs2(removed, nProjectHandle, objectGuid));
         }
 
         private static MetaObject Find(int nProjectHandle, Guid objectGuid)
@@ -150,5 +168,48 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The GUIDs of the objects whose parent is the given object, in the order they were added.</summary>
         internal static Guid[] SubObjectGuidsOf(int nProjectHandle, Guid objectGuid) =>
             s_objects.Where(m => m.ProjectHandle == nProjectHandle && m.ParentObjectGuid == objectGuid).Select(m => m.ObjectGuid).ToArray();
+    
+        private static ObjectEventHandler s_objectLoaded;
+        private static ObjectEventHandler s_objectAdded;
+        private static ObjectModifiedEventHandler s_objectModified;
+        private static ObjectRemovedEventHandler s_objectRemoved;
+        private static ProjectSavingEventHandler s_projectSaving;
+        private static readonly Dictionary<int, ProjectStructure> s_structures = new Dictionary<int, ProjectStructure>();
+        private static readonly Dictionary<int, UndoManager> s_undoManagers = new Dictionary<int, UndoManager>();
+        private static readonly ProjectConverterFactoryManager s_converterFactoryManager = new ProjectConverterFactoryManager();
+
+        // One store for the process: a handler hears the changes made through any instance.
+        public event ObjectEventHandler ObjectLoaded { add { s_objectLoaded += value; } remove { s_objectLoaded -= value; } }
+        public event ObjectEventHandler ObjectAdded { add { s_objectAdded += value; } remove { s_objectAdded -= value; } }
+        public event ObjectModifiedEventHandler ObjectModified { add { s_objectModified += value; } remove { s_objectModified -= value; } }
+        public event ObjectRemovedEventHandler ObjectRemoved { add { s_objectRemoved += value; } remove { s_objectRemoved -= value; } }
+        public event ProjectSavingEventHandler ProjectSaving { add { s_projectSaving += value; } remove { s_projectSaving -= value; } }
+
+        public IProjectStructure GetProjectStructure(int nProjectHandle) => StructureOf(nProjectHandle);
+
+        private static ProjectStructure StructureOf(int nProjectHandle)
+        {
+            ProjectStructure structure;
+            if (!s_structures.TryGetValue(nProjectHandle, out structure))
+            {
+                structure = new ProjectStructure(nProjectHandle);
+                s_structures[nProjectHandle] = structure;
+            }
+            return structure;
+        }
+
+        public IProjectConverterFactoryManager ProjectConverterFactoryManager => s_converterFactoryManager;
+
+        /// <summary>The undo manager of the project (one per project).</summary>
+        public IUndoManager GetUndoManager(int nProjectHandle)
+        {
+            UndoManager undoManager;
+            if (!s_undoManagers.TryGetValue(nProjectHandle, out undoManager))
+            {
+                undoManager = new UndoManager();
+                s_undoManagers[nProjectHandle] = undoManager;
+            }
+            return undoManager;
+        }
     }
 }

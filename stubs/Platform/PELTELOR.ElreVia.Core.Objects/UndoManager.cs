@@ -55,7 +55,15 @@ namespace PELTELOR.ElreVia.Core.Objects
             if (!CanUndo)
                 return;
             _nPosition--;
-            _actions[_nPosition].Undo();
+            InUndo = true;
+            try
+            {
+                _actions[_nPosition].Undo();
+            }
+            finally
+            {
+                InUndo = false;
+            }
         }
 
         public void Redo()
@@ -79,6 +87,8 @@ namespace PELTELOR.ElreVia.Core.Objects
             _savePoint = CurrentAction;
             _bSavePointLost = false;
         }
+
+        public bool InUndo { get; private set; }
 
         private class CompoundAction : IUndoableAction
         {

@@ -24,5 +24,8 @@ namespace PELTELOR.ElreVia.Core.Project
         public string Path { get; }
         public bool Library { get; }
         public string Id => Path == null ? Name : System.IO.Path.GetFileNameWithoutExtension(Path);
+
+        /// <summary>The path is the one the project was opened from; it does not move.</summary>
+        public event ProjectChangedEventHandler PathChanged { add { } remove { } }
     }
 }

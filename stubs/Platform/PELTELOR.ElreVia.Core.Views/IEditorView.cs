@@ -19,6 +19,9 @@ namespace PELTELOR.ElreVia.Core.Views
         int ProjectHandle { get; }
         Guid ObjectGuid { get; }
         void SetObject(int nProjectHandle, Guid objectGuid);
+
+        /// <summary>The editor the view shows the object in.</summary>
+        IEditor Editor { get; }
     }
 
     public interface IModelessEditorViewFactory
@@ -35,6 +38,11 @@ namespace PELTELOR.ElreVia.Core.Views
     {
         IEditorView EditorViewInFront { get; }
         IView ActiveView { get; }
+
+        /// <summary>The editor views that are open.</summary>
+        IEditorView[] GetEditorViews();
+
+        void CloseView(IView view);
     }
 
     /// <summary>
@@ -52,6 +60,7 @@ namespace PELTELOR.ElreVia.Core.Views
             IEditorView view = factory.Create();
             view.SetObject(nProjectHandle, objectGuid);
             EditorViewInFront = view;
+            _views.Add(view);
             return view;
         }
 
@@ -80,24 +89,50 @@ namespace PELTELOR.ElreVia.Core.Views
             return view;
         }
 
-        private class ObjectEditor : IEditor
-        {
-            public ObjectEditor(int nProjectHandle, Guid objectGuid)
-            {
-                ProjectHandle = nProjectHandle;
-                ObjectGuid = objectGuid;
-            }
-
-            public int ProjectHandle { get; }
-            public Guid ObjectGuid { get; }
-            public Objects.IMetaObject GetObjectToRead() => new Objects.ObjectManager().GetObjectToRead(ProjectHandle, ObjectGuid);
-            public Objects.IMetaObject GetObjectToModify() => new Objects.ObjectManager().GetObjectToModify(ProjectHandle, ObjectGuid);
-        }
-
         public void CloseEditor(IEditorView view)
         {
             if (EditorViewInFront == view)
                 EditorViewInFront = null;
+            _views.Remove(view);
+        }
+
+        private readonly System.Collections.Generic.List<IEditorView> _views = new System.Collections.Generic.List<IEditorView>();
+
+        public IEditorView[] GetEditorViews() => _views.ToArray();
+
+        public void CloseView(IView view)
+        {
+            IEditorView editorView = view as IEditorView;
+            if (editorView != null)
+                CloseEditor(editorView);
+        }
+    }
+
+    /// <summary>An editor that reads and changes its object straight in the object manager.</summary>
+    public class ObjectEditor : IEditor
+    {
+        public ObjectEditor(int nProjectHandle, Guid objectGuid)
+        {
+            ProjectHandle = nProjectHandle;
+            ObjectGuid = objectGuid;
+        }
+
+        public int ProjectHandle { get; }
+        public Guid ObjectGuid { get; }
+        public Objects.IMetaObject GetObjectToRead() => new Objects.ObjectManager().GetObjectToRead(ProjectHandle, ObjectGuid);
+        public Objects.IMetaObject GetObjectToModify() => new Objects.ObjectManager().GetObjectToModify(ProjectHandle, ObjectGuid);
+
+        /// <summary>Ends a change the editor began (the object holds its changes already).</summary>
+        public void Save(bool bCommit)
+        {
+            Objects.IMetaObject mo = GetObjectToRead();
+            if (mo.IsToModify)
+                new Objects.ObjectManager().SetObject(mo, bCommit);
+        }
+
+        /// <summary>The editor holds no copy of the object, so there is nothing to read again.</summary>
+        public void Reload()
+        {
         }
     }
 }

@@ -13,6 +13,12 @@ namespace PELTELOR.ElreVia.Core.Views
         Guid ObjectGuid { get; }
         IMetaObject GetObjectToRead();
         IMetaObject GetObjectToModify();
+
+        /// <summary>Writes the editor's changes to the object (and ends the change when committing).</summary>
+        void Save(bool bCommit);
+
+        /// <summary>Shows the object as it is stored again.</summary>
+        void Reload();
     }
 
     public interface IPropertiesEditorView : IEditor

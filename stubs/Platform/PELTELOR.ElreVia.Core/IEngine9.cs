@@ -8,5 +8,13 @@ namespace PELTELOR.ElreVia.Core
         IOEMCustomization OEMCustomization { get; }
 
         ICommandManager CommandManager { get; }
+
+        /// <summary>Starts a lengthy operation; its progress shows until it is finished.</summary>
+        IProgressCallback StartLengthyOperation();
+
+        Views.IEditorManager EditorManager { get; }
+
+        /// <summary>Has the object's language model made again.</summary>
+        void UpdateLanguageModel(int nProjectHandle, System.Guid objectGuid);
     }
 }

@@ -15,6 +15,19 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The project's file name without its extension.</summary>
         string Id { get; }
+
+        /// <summary>Raised when the project's file moves (saved under another path).</summary>
+        event ProjectChangedEventHandler PathChanged;
+    }
+
+    public delegate void ProjectChangedEventHandler(IProject project);
+
+    public delegate void ProjectImportedEventHandler(IProject project);
+
+    /// <summary>The projects, telling of a project imported into the primary one.</summary>
+    public interface IProjects2 : IProjectManager
+    {
+        event ProjectImportedEventHandler ProjectImported;
     }
 
     public interface IProjectManager

@@ -19,6 +19,8 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The dialog use under the name the generated dialog code compares with.</summary>
         LVUSAGE_Dialog = Dialog,
         /// <summary>The plain visualization under the name the code generation compares with.</summary>
-        Normal = Visu
+        Normal = Visu,
+        /// <summary>The plain visualization as the collector tells it from the dialogs (used as an element, not a dialog).</summary>
+        VisuElement = Visu
     }
 }

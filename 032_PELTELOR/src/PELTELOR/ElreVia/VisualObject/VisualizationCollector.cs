@@ -201,7 +201,7 @@ namespace PELTELOR.ElreVia.VisualObject
 				}
 				// Sorting by project id plus name gives a stable order; older compiler versions
 				// keep dictionary order.
-				if (CodeGeneration.CompilerVersions.GE_V33_2_0)
+				if (CompilerVersions.GE_V33_2_0)
 				{
 					allPoolVisus.Sort(_comparer);
 				}
@@ -327,7 +327,7 @@ namespace PELTELOR.ElreVia.VisualObject
             // dialogs when this is true.
             _bOnlyIntegratedVisu = VisualModeUtilities.IsVisualizationUsedInInternalMode(_mosApp);
 
-            if (CodeGeneration.CompilerVersions.GE_V33_2_0 )
+            if (CompilerVersions.GE_V33_2_0 )
             {
                 // From V3.3.2 every visualization of the application is added as a plain reference
                 // before the roots are walked, so entries exist even for visualizations no root
@@ -339,7 +339,7 @@ namespace PELTELOR.ElreVia.VisualObject
             }
 
             // possible references from hotkey configuration
-            if (CodeGeneration.CompilerVersions.GE_V33_1_0)
+            if (CompilerVersions.GE_V33_1_0)
             {
                 IHotkeysConfiguration hotkeys = GetVisuManagerHotkeyConfigurationIfFound();
                 if (hotkeys != null)
@@ -397,7 +397,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		void AddDefaultDialogReferences(IVisualObjectSearchAlgorithms helper)
 		{
-			if (CodeGeneration.CompilerVersions.GE_V35_4)
+			if (CompilerVersions.GE_V35_4)
 			{
 				// Nothing is looked up unless some element used a default input action, a user
 				// management action or an element type with the RefStandardInputDialogs attribute.
@@ -445,7 +445,7 @@ namespace PELTELOR.ElreVia.VisualObject
 						IVisualManagerViewSettings11 viewSettings11 = visuMgr.ViewSettings as IVisualManagerViewSettings11;
 						// User management dialogs need the newer compiler version and view
 						// settings that expose the dialog names.
-						if (CodeGeneration.CompilerVersions.GE_V35_7 && viewSettings11 != null)
+						if (CompilerVersions.GE_V35_7 && viewSettings11 != null)
 						{
 							string loginDialog = string.IsNullOrEmpty(viewSettings11.LoginDialog) ? "VisuUserManagement.VUM_Login" : viewSettings11.LoginDialog;
 							string changePasswordDialog = string.IsNullOrEmpty(viewSettings11.ChangePasswordDialog) ? "VisuUserManagement.VUM_ChangePassword" : viewSettings11.ChangePasswordDialog;
@@ -615,7 +615,7 @@ namespace PELTELOR.ElreVia.VisualObject
 			Debug.Assert(refExisting != null);
 			// From this compiler version on, any direct or plain reference to a visualization
 			// first seen through a frame makes it count as instantiated.
-			if (CodeGeneration.CompilerVersions.GE_V34)
+			if (CompilerVersions.GE_V34)
 			{
 				// changed behaviour from V3.3 to V3.4, because one of postulations of the InternalMode is that all elements of the 
 				// TopLevelVisualizations are instantiated - even if they are referenced by frames --> See CR00758
@@ -666,7 +666,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
             IVisualObject4 visu4 = vis as IVisualObject4;
             IHotkeysConfiguration hotkeys = visu4 != null ? visu4.Hotkeys : null;
-		    if (CodeGeneration.CompilerVersions.GE_V33_1_0 && hotkeys != null)
+		    if (CompilerVersions.GE_V33_1_0 && hotkeys != null)
             {
                 AddReferencedVisualizationsFromHotkeys(mo.ProjectHandle, htVisited, hotkeys, referencingVisu);
             }
@@ -879,11 +879,11 @@ namespace PELTELOR.ElreVia.VisualObject
 		    // From V3.5.1 the lookup always uses the given base project together with the
 		    // application; before that, only lookups from the application's own project pass the
 		    // application Guid.
-		    if (CodeGeneration.CompilerVersions.GE_V35_1)
+		    if (CompilerVersions.GE_V35_1)
 		    {
 			    return helper2.FindVisualization(stVisu, iBaseProjectHandle, _mosApp.ObjectGuid,out nResultingProject, out gdVis);
 		    }
-			else if (CodeGeneration.CompilerVersions.LT_V33_2_0 || _mosApp.ProjectHandle == iBaseProjectHandle)
+			else if (CompilerVersions.LT_V33_2_0 || _mosApp.ProjectHandle == iBaseProjectHandle)
 			{
                 return helper2.FindVisualization(stVisu, _mosApp.ProjectHandle, _mosApp.ObjectGuid, out nResultingProject, out gdVis);
 			}

@@ -876,11 +876,11 @@ namespace PELTELOR.ElreVia.VisualObject
             try
             {
                 // Pools are rebuilt only when the version crosses V35_1 in either direction.
-                if ((args.PreviousCompilerVersion < CodeGeneration.CompilerVersions.V35_1 &&
-                    args.NewCompilerVersion >= CodeGeneration.CompilerVersions.V35_1)
+                if ((args.PreviousCompilerVersion < CompilerVersions.V35_1 &&
+                    args.NewCompilerVersion >= CompilerVersions.V35_1)
                     ||
-                    (args.PreviousCompilerVersion >= CodeGeneration.CompilerVersions.V35_1 &&
-                    args.NewCompilerVersion < CodeGeneration.CompilerVersions.V35_1))
+                    (args.PreviousCompilerVersion >= CompilerVersions.V35_1 &&
+                    args.NewCompilerVersion < CompilerVersions.V35_1))
                 {
                     Debug.Assert(APEnvironment.Engine.Projects.PrimaryProject != null, "APEnvironment.Engine.Projects.PrimaryProject != null");
                     AssureStyleImagePoolsUpToDate(APEnvironment.Engine.Projects.PrimaryProject.Handle);
