@@ -23,6 +23,8 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The dialog use under the name the manager's dialog checks compare with.</summary>
         dialog = Dialog,
         /// <summary>The user management's dialogs (login, change password, user management): dialogs too.</summary>
-        userdialog = Dialog
+        userdialog = Dialog,
+        /// <summary>The plain visualization as the collector tells it from the dialogs (used as an element, not a dialog).</summary>
+        VisuElement = Visu
     }
 }
