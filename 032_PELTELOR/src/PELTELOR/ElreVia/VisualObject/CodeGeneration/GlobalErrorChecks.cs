@@ -52,6 +52,16 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return seq;
 		}
 
+		/// <summary>Adds the text of a failed check that a generator makes before any code (as the light target's element check).</summary>
+		internal void AddError(string stError)
+		{
+			if (stError == null)
+			{
+				throw new ArgumentNullException(nameof(stError));
+			}
+			_errors.Add(stError);
+		}
+
 		/// <summary>The error where no visualisation profile is active, else null.</summary>
 		internal static string CheckProfileAvailable()
 		{
