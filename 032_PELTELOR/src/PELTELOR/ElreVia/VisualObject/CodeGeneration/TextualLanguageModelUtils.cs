@@ -77,5 +77,29 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				sb.Append(" := ").Append(vi.InitValueExpr);
 			sb.Append(";\r\n");
 		}
+
+		/// <summary>
+		/// Writes a dialog's parameter type as a "dut" element with its id and name (the dialog's name
+		/// with the dialog type's extension) and, as its interface, the structure of the dialog's
+		/// interface variables, those declared at an address left out (as the structured model does).
+		/// </summary>
+		internal static void CreateDutForDialog(XmlWriter writer, string stVisuName, Guid guidDut, VisualizationInterfaceInfo interfaceInfo)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			if (interfaceInfo == null)
+				throw new ArgumentNullException("interfaceInfo");
+			DUT dut = new DUT(stVisuName + Common.DIALOG_DUT_EXTENSION);
+			foreach (VarInfo info in interfaceInfo.Variables)
+			{
+				if (info.vartype != VarInfo.VarType.VARIABLE_AT)
+					dut.DeclareVariable(info.Duplicate());
+			}
+			writer.WriteStartElement("dut");
+			writer.WriteAttributeString("id", guidDut.ToString());
+			writer.WriteAttributeString("name", dut.Name);
+			writer.WriteElementString("interface", dut.DeclarationText);
+			writer.WriteEndElement();
+		}
 	}
 }
