@@ -57,6 +57,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
+
+        /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
+        ILanguageModelBuilder CreateLanguageModelBuilder();
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

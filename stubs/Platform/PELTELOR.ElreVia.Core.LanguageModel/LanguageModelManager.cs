@@ -27,6 +27,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IParser CreateParser(IScanner scanner) => new StParser(scanner, Guid.Empty);
 
+        public ILanguageModelBuilder CreateLanguageModelBuilder() => new LanguageModelBuilder();
+
         /// <summary>Compiles a POU from its documents; it replaces the POU compiled before for the same object or name.</summary>
         public ISignature Compile(Guid objectGuid, ITextDocument declaration, ITextDocument implementation)
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Xml;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
@@ -100,6 +101,62 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			writer.WriteAttributeString("name", dut.Name);
 			writer.WriteElementString("interface", dut.DeclarationText);
 			writer.WriteEndElement();
+		}
+
+		/// <summary>
+		/// Writes a generated block as a "pou" element with its id and name, its declaration as
+		/// interface and its statements as body, and one "method" element per method, alike.
+		/// </summary>
+		internal static void WritePou(XmlWriter writer, FunctionBlock fb)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			if (fb == null)
+				throw new ArgumentNullException("fb");
+			writer.WriteStartElement("pou");
+			writer.WriteAttributeString("id", fb.LanguageModelGuid.ToString());
+			writer.WriteAttributeString("name", fb.Name);
+			writer.WriteElementString("interface", fb.DeclarationText);
+			writer.WriteElementString("body", fb.ImplementationText);
+			foreach (Method method in fb.Methods)
+			{
+				writer.WriteStartElement("method");
+				writer.WriteAttributeString("id", method.LanguageModelGuid.ToString());
+				writer.WriteAttributeString("name", method.Name);
+				writer.WriteElementString("interface", method.DeclarationText);
+				writer.WriteElementString("body", method.ImplementationText);
+				writer.WriteEndElement();
+			}
+			writer.WriteEndElement();
+		}
+
+		/// <summary>The block written as language model XML (see WritePou).</summary>
+		internal static string GetPouText(FunctionBlock fb)
+		{
+			System.IO.StringWriter sw = new System.IO.StringWriter();
+			XmlWriterSettings settings = new XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = ConformanceLevel.Fragment };
+			using (XmlWriter writer = XmlWriter.Create(sw, settings))
+			{
+				WritePou(writer, fb);
+			}
+			return sw.ToString();
+		}
+
+		/// <summary>
+		/// Gives a context made for the textual model (which is asked for without a builder) the
+		/// helper of a structured model, built with a builder of the language model manager; the
+		/// textual model is then written from the blocks generated with it.
+		/// </summary>
+		internal static void AssureLanguageModelHelper(CodeGenContext context)
+		{
+			if (context == null)
+				throw new ArgumentNullException("context");
+			if (context.LMHelp == null)
+			{
+				VisualObject visu = context.VisualObject;
+				ILanguageModelBuilder3 builder = (ILanguageModelBuilder3)APEnvironment.LanguageModelMgr.CreateLanguageModelBuilder();
+				context.LMHelp = new LanguageModelHelper(builder, visu.ApplicationGuid, visu.MetaObject.ObjectGuid, visu.MetaObject.ProjectHandle);
+			}
 		}
 	}
 }
