@@ -38,5 +38,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>Whether the text list files are registered by their bare name in the visualisation folder, not by their full path.</summary>
 		public bool TextListFilesWithoutPath { get; set; }
+
+		/// <summary>Whether the user list of the visualisation's user management goes to the device with the download.</summary>
+		public VisuUserDataDownload UserDataDownload { get; set; }
 	}
 }
