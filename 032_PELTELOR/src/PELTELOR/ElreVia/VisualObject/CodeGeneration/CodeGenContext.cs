@@ -27,6 +27,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			Identifiers = identifiers;
 			OptionalTypesMap = optionalTypesMap;
 			LMHelp = lmHelp;
+			// The run goes over all elements of the visualisation, nested ones included, and makes
+			// its per-run helpers through the factory.
+			AllElementsFlat = new FlatVisualElementList(visualObject.VisualElemList);
+			DescriptionTrees = new DescriptionTreeCache(AllElementsFlat);
+			ObjectFactory = new ObjectFactory(this);
 		}
 
 		public VisualObject VisualObject { get; set; }

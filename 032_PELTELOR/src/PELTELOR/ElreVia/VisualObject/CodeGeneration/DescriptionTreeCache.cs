@@ -39,5 +39,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			}
 			return tree;
 		}
+
+		/// <summary>The cache of all elements of a visualisation, nested ones included (its flat list).</summary>
+		internal DescriptionTreeCache(PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject.FlatVisualElementList elements)
+		{
+			foreach (PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject.FlatVisualElementEntry entry in elements)
+				Add(entry.Element);
+		}
 	}
 }
