@@ -87,12 +87,6 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <summary>Whether the generated blocks go into the language model without the up-to-date check (then they carry the version as checksum).</summary>
 		public bool OmitUpToDateCheck { get; set; }
 
-		/// <summary>The visualisation's language model version as one number: the major version in the high 16 bits, the minor one in the low.</summary>
-		public int LanguageModelVersionCombined
-		{
-			get { return (VisualObject.MajorLanguageModelVersion << 16) | VisualObject.MinorLangageModelVersion; }
-		}
-
 		/// <summary>Opens (bOn) or closes the implicit part of the generated code in the sequence: the pragma implicit on/off.</summary>
 		public void SetImplicitStatement(ISequenceStatement sequence, bool bOn)
 		{
