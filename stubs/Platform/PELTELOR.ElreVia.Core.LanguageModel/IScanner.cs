@@ -60,6 +60,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
         ILanguageModelBuilder CreateLanguageModelBuilder();
+
+        /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
+        void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
