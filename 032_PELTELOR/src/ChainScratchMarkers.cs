@@ -43,7 +43,6 @@ namespace PELTELOR.ElreVia.VisualElem.Resolver { internal static class ScratchMa
 namespace PELTELOR.ElreVia.VisualObject.ActionPouObject { internal static class ScratchMarker39 { } }
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.NestedElements { internal static class ScratchMarker40 { } }
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.ST { internal static class ScratchMarker41 { } }
-namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.StaticElements { internal static class ScratchMarker42 { } }
 namespace PELTELOR.ElreVia.VisualObject.Com { internal static class ScratchMarker43 { } }
 namespace PELTELOR.ElreVia.VisualObject.Declarations { internal static class ScratchMarker44 { } }
 namespace PELTELOR.ElreVia.VisualObject.DynamicInit { internal static class ScratchMarker45 { } }

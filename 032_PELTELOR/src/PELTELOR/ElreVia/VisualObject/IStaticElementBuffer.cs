@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.VisualObject
 	public interface IStaticElementBuffer
 	{
 		int CommandCount { get; }
+
+		/// <summary>The commands' bytes.</summary>
+		byte[] ByteArray { get; }
 	}
 }
