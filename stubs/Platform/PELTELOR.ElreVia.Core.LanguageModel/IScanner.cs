@@ -57,6 +57,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
+
+        /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
+        void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

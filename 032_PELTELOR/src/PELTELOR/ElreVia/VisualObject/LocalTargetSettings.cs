@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The version of the device's runtime system; "0.0.0.0" where the description gives none.</summary>
         internal static readonly TargetSetting RuntimeVersion = new TargetSetting("runtime_version", "0.0.0.0");
 
+        /// <summary>Whether the device runs all of an application's code in one task; "false" where the description says nothing.</summary>
+        internal static readonly TargetSetting SingleTasking = new TargetSetting("taskconfiguration\\singletasking", "false");
+
         // The image formats a target visualisation shows (read by TargetVisualizationImageFormats).
         /// <summary>Whether the target visualisation draws SVG images itself.</summary>
         internal static readonly TargetSetting TargetvisualizationNativeSVGSupport = new TargetSetting("targetvisualization\\native_svg_support", "false");
