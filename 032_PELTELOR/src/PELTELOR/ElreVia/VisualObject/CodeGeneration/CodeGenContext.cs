@@ -27,6 +27,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			Identifiers = identifiers;
 			OptionalTypesMap = optionalTypesMap;
 			LMHelp = lmHelp;
+			ObjectFactory = new ObjectFactory(this);
 		}
 
 		public VisualObject VisualObject { get; set; }
