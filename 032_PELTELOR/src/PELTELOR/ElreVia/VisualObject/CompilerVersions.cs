@@ -168,5 +168,8 @@ namespace PELTELOR.ElreVia.VisualObject
 		/// <summary>The 3.3.1.40 behaviour (masked library paths) is active from that compiler version on.</summary>
 		public static bool V33_1_40_ACTIVE =>
 			APEnvironment.CompilerVersionMgr.CompilerVersionGreaterEq(3, 3, 1, 40);
+
+		/// <summary>The compiler version 3.5.1.0, from which the static element optimization and the profile break apply.</summary>
+		public static readonly System.Version V35_1 = new System.Version(3, 5, 1, 0);
 	}
 }
