@@ -14,5 +14,19 @@ namespace PELTELOR.ElreVia.VisualObject.Hotkeys
 		{
 			return stCanonicalKeyName;
 		}
+
+		/// <summary>Every key of the keyboard but the modifier keys, by its name.</summary>
+		public System.Collections.Generic.IEnumerable<string> AvailableKeys
+		{
+			get
+			{
+				foreach (string stName in System.Enum.GetNames(typeof(System.Windows.Forms.Keys)))
+				{
+					System.Windows.Forms.Keys key = (System.Windows.Forms.Keys)System.Enum.Parse(typeof(System.Windows.Forms.Keys), stName);
+					if ((key & System.Windows.Forms.Keys.Modifiers) == 0 && key != System.Windows.Forms.Keys.KeyCode && key != System.Windows.Forms.Keys.None)
+						yield return stName;
+				}
+			}
+		}
 	}
 }

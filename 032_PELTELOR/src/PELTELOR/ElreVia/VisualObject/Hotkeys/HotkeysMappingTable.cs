@@ -18,5 +18,27 @@ namespace PELTELOR.ElreVia.VisualObject.Hotkeys
 		{
 			return lmHelp.Builder.CreateCompoAccessExpression(null, lmHelp.CreateVarExpr(GvlName), lmHelp.CreateVarExpr(stCanonicalKeyName));
 		}
+
+		/// <summary>
+		/// The declarations of the key mapping list: each key the target offers as a constant named
+		/// by its canonical name (a name of System.Windows.Forms.Keys) holding its key code; none
+		/// where the target offers no keys.
+		/// </summary>
+		internal static string GetMappingTableDeclaration(IAvailableHotkeysProvider provider)
+		{
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			sb.Append("VAR_GLOBAL CONSTANT\r\n");
+			if (provider != null)
+			{
+				foreach (string stKey in provider.AvailableKeys)
+				{
+					System.Windows.Forms.Keys key;
+					if (System.Enum.TryParse(stKey, out key))
+						sb.AppendFormat("\t{0} : DWORD := {1};\r\n", stKey, (int)key);
+				}
+			}
+			sb.Append("END_VAR\r\n");
+			return sb.ToString();
+		}
 	}
 }
