@@ -45,5 +45,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The version of the target's runtime; null when the device gives none.</summary>
         public System.Version RuntimeVersion { get; private set; }
+
+        /// <summary>The byte order of the target's values; Unknown when the device gives none.</summary>
+        public PELTELOR.ElreVia.Core.LanguageModel.ByteOrder ByteOrderDevice { get; private set; }
     }
 }

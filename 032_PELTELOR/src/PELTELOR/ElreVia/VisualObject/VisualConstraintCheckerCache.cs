@@ -1,5 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Text;
+using System.Xml;
+using PELTELOR.ElreVia.Core.LanguageModel;
+using PELTELOR.ElreVia.Utilities;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualStyles;
@@ -11,7 +16,8 @@ namespace PELTELOR.ElreVia.VisualObject
     /// The constraint checks of one visualization manager: runs the constraint checkers over the
     /// elements of each visualization its clients show, keeps what they find per visualization
     /// (and the general findings of the manager), and counts the image pool items the
-    /// visualizations use.
+    /// visualizations use; it writes the findings, and the static elements' drawing commands of the
+    /// visualizations in use, as generated global variable lists.
     /// </summary>
     internal class VisualConstraintCheckerCache : IVisualConstraintCheckerCache4
     {
@@ -187,6 +193,81 @@ namespace PELTELOR.ElreVia.VisualObject
             _objectErrors.Remove(new ProjectObjectKey(nProjectHandle, gdObject));
             foreach (List<IObjectInfo> references in _imageReferences.Values)
                 references.RemoveAll(info => info.ProjectHandle == nProjectHandle && info.ObjectGuid == gdObject);
+        }
+
+        /// <summary>The byte order of the device the checked visualizations run on; set before StartChecks.</summary>
+        public ByteOrder ByteOrder { get; set; }
+
+        /// <summary>Ends the check run StartChecks began: its checkers and what they shared go; the findings stay.</summary>
+        public void EndChecks()
+        {
+            _checkers = null;
+            CheckRunInformation = null;
+        }
+
+        private const string ConstraintErrorsGVLName = "Visu__VisualManager__ConstraintErrors";
+
+        private const string StaticElementDrawingCommandsGVLName = "Visu__VisualManager__StaticElementDrawingCommands";
+
+        /// <summary>The namespace of the lists' GUIDs, which are derived from it, the application and the list's name.</summary>
+        private static readonly Guid s_gdGeneratedListsNamespace = new Guid("{48CD6C05-EEB7-435F-B6B3-97E9142AB5BF}");
+
+        /// <summary>
+        /// Writes the findings as a global variable list of compiler messages, so the application's build gives
+        /// them, each at its place in the visualization it was found in (the general findings at the manager).
+        /// Nothing where there are none, nor where the visualizations run in the programming system (bInternal),
+        /// whose drawing the target's limits do not bind.
+        /// </summary>
+        internal void GetVisualConstraintErrorsGVL(XmlWriter writer, string stMessageGuidPragma, bool bInternal)
+        {
+            if (bInternal)
+                return;
+            StringBuilder sb = new StringBuilder();
+            foreach (VisualError error in Errors)
+            {
+                sb.Append(string.IsNullOrEmpty(error.MessageGuidPragma) ? stMessageGuidPragma : error.MessageGuidPragma);
+                sb.AppendFormat("{{p {0}}}{{{1} '{2}' show_compile}}\r\n", error.Position, error.Severity == VisualErrorSeverity.Error ? "error" : "warning", error.Message);
+            }
+            if (sb.Length == 0)
+                return;
+            TextualLanguageModelUtils.WriteGlobalVarList(writer, GuidHelper.CreateNameBasedGuid(s_gdGeneratedListsNamespace, ApplicationGuid, ConstraintErrorsGVLName),
+                ConstraintErrorsGVLName, "VAR_GLOBAL\r\nEND_VAR\r\n" + sb, stMessageGuidPragma, string.Empty, VisuSignatureFlag.LinkAlways | VisuSignatureFlag.Generated);
+        }
+
+        /// <summary>
+        /// Adds a global variable list with the drawing commands of the static elements of each visualization
+        /// the clients use (each once), drawn in advance in the device's byte order: per visualization whose
+        /// static elements give commands, the commands as bytes and their count. Nothing where none gives
+        /// commands, nor where the visualizations run in the programming system (bInternal), which draws them itself.
+        /// </summary>
+        internal void GetStaticElementDrawingCommandsGVL(LanguageModelHelper lmHelp, string stMessageGuidPragma, bool bInternal, List<VisuRegistrationObject> lstAllUsedVisus)
+        {
+            if (bInternal || lstAllUsedVisus == null)
+                return;
+            StringBuilder sb = new StringBuilder();
+            HashSet<ProjectObjectKey> done = new HashSet<ProjectObjectKey>();
+            StaticElementOptimizer optimizer = new StaticElementOptimizer(true);
+            foreach (VisuRegistrationObject vro in lstAllUsedVisus)
+            {
+                if (!done.Add(new ProjectObjectKey(vro.ProjectHandle, vro.ObjectGuid)))
+                    continue;
+                IVisualObject vo = APEnvironment.ObjectMgr.GetObjectToRead(vro.ProjectHandle, vro.ObjectGuid).Object as IVisualObject;
+                if (vo == null)
+                    continue;
+                StaticElementBuffer buffer = optimizer.GetStaticElementBuffer(vo.VisualElemList, vro.ProjectHandle, vro.ObjectGuid, ApplicationGuid, ByteOrder) as StaticElementBuffer;
+                if (buffer == null || buffer.CommandCount == 0)
+                    continue;
+                byte[] commands = buffer.ByteArray;
+                string stName = vro.PouName.Replace('.', '_');
+                sb.AppendFormat("\t{0}__StaticElementCommands : ARRAY[0..{1}] OF BYTE := [{2}];\r\n", stName, commands.Length - 1, string.Join(",", commands));
+                sb.AppendFormat("\t{0}__StaticElementCommandCount : DINT := {1};\r\n", stName, buffer.CommandCount);
+            }
+            if (sb.Length == 0)
+                return;
+            ILMPOU gvl = lmHelp.Builder.CreatePou(StaticElementDrawingCommandsGVLName, GuidHelper.CreateNameBasedGuid(s_gdGeneratedListsNamespace, ApplicationGuid, StaticElementDrawingCommandsGVLName));
+            gvl.Interface = lmHelp.Builder.ParseInterfaceSnippet(stMessageGuidPragma + "\r\n" + TextualLanguageModelUtils.AttributePragma("qualified_only", null) + "\r\nVAR_GLOBAL CONSTANT\r\n" + sb + "END_VAR\r\n", false);
+            gvl.Body = lmHelp.Builder.CreateSequenceStatement(null);
+            lmHelp.LanguageModel.AddPou(gvl);
         }
 
         private static void CheckNodes(IVisualConstraintChecker checker, ITypeNode node, IVisualElem elem, int iElemIndexOrID)

@@ -195,7 +195,7 @@ namespace PELTELOR.ElreVia.VisualObject
 			// On newer compiler versions the helper supplies exactly the referenced library
 			// projects. Otherwise every open project is scanned and filtered by the referenced
 			// library names collected below.
-			if (CodeGeneration.CompilerVersions.GE_V33_2_0)
+			if (CompilerVersions.GE_V33_2_0)
 			{
 				ReferencedLibrariesHelper refLib = new ReferencedLibrariesHelper();
 				refLib.Initialize(this._metaObject.ProjectHandle, this.ApplicationGuid);
@@ -224,7 +224,7 @@ namespace PELTELOR.ElreVia.VisualObject
 					}
 					// Sorting by the GUID string gives the same order on every build, whatever
 					// order the object manager returns.
-					if (CodeGeneration.CompilerVersions.GE_V34)
+					if (CompilerVersions.GE_V34)
 						lObjList.Sort(
 							delegate(IMetaObjectStub mos1, IMetaObjectStub mos2) 
 							{ 

@@ -5,8 +5,8 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>
     /// The settings of the clients a visualisation manager starts (written from its callers: the manager's merger
-    /// and its settings writer): whether the target visualisation starts, the further settings kept by name, and
-    /// the manager the settings belong to. The "WithoutTargetCheck" getters give the value as it is stored.
+    /// and its settings writer, its constraint checks): whether the target visualisation starts, the further settings kept by name, and
+    /// the manager the settings belong to and its device's byte order. The "WithoutTargetCheck" getters give the value as it is stored.
     /// </summary>
     public partial class VisualManagerViewSettings
     {
@@ -42,5 +42,15 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The manager these settings belong to; set again after each load and copy.</summary>
         internal VisualManagerObject ParentVisualManagerObject { get; set; }
+
+        /// <summary>The byte order of the device the manager's application runs on; Unknown without a manager.</summary>
+        public PELTELOR.ElreVia.Core.LanguageModel.ByteOrder ByteOrderDevice
+        {
+            get
+            {
+                IMetaObject mo = ParentVisualManagerObject != null ? ParentVisualManagerObject.MetaObject : null;
+                return mo != null ? new VisualizationTargetsettings(mo).ByteOrderDevice : PELTELOR.ElreVia.Core.LanguageModel.ByteOrder.Unknown;
+            }
+        }
     }
 }
