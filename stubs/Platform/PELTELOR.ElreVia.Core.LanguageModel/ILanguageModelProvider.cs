@@ -8,6 +8,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ILanguageModel
     {
         void AddPou(ILMPOU pou);
+
+        IEnumerable<ILMPOU> Pous { get; }
+
+        IEnumerable<ILMGlobVarlist> GlobalVariableLists { get; }
+
+        void AddGlobalVariableList(ILMGlobVarlist globalVariableList);
+
+        IEnumerable<ILMDataType> DataTypes { get; }
+
+        void AddDataType(ILMDataType dataType);
     }
 
     public interface ILanguageModelProvider

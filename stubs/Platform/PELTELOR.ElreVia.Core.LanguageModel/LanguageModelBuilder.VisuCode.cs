@@ -401,7 +401,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         }
 
         /// <summary>A model of one application; written as language model XML (its POUs with interface and body).</summary>
-        private sealed class Model : ILanguageModel
+        private sealed partial class Model : ILanguageModel
         {
             private readonly System.Guid _applicationGuid;
             private readonly List<Pou> _pous = new List<Pou>();
@@ -420,12 +420,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             {
                 return new System.Xml.Linq.XElement("language-model", new System.Xml.Linq.XAttribute("application-id", _applicationGuid),
                     _pous.Select(p => new System.Xml.Linq.XElement("pou", new System.Xml.Linq.XAttribute("id", p.ObjectGuid), new System.Xml.Linq.XAttribute("name", p.Name),
-                        p.ParentObjectGuid == System.Guid.Empty ? null : new System.Xml.Linq.XAttribute("parent-id", p.ParentObjectGuid),
-                        new System.Xml.Linq.XElement("interface", p.Interface?.ToString()), new System.Xml.Linq.XElement("body", p.Body?.ToString())))).ToString();
+                        p.ParentObjectGuid == System.Guid.Empty ? null : new System.Xml.Linq.XAttribute("parent-id", p.ParentObjectGuid), p.FurtherAttributes,
+                        new System.Xml.Linq.XElement("interface", p.Interface?.ToString()), new System.Xml.Linq.XElement("body", p.Body?.ToString()))),
+                    _globalVariableLists.Select(g => g.ToXml())).ToString();
             }
         }
 
-        private sealed class Pou : ILMPOU
+        private sealed partial class Pou : ILMPOU
         {
             internal Pou(string stName, System.Guid objectGuid)
             {

@@ -36,5 +36,17 @@ namespace PELTELOR.ElreVia.Utilities
                 return item;
             throw new InvalidOperationException("The sequence is empty.");
         }
+
+        /// <summary>The item at the index (counted from 0); throws where there are fewer items.</summary>
+        public static T Nth<T>(int index, IEnumerable<T> items)
+        {
+            int i = 0;
+            foreach (T item in items)
+            {
+                if (i++ == index)
+                    return item;
+            }
+            throw new ArgumentOutOfRangeException("index");
+        }
     }
 }

@@ -5,6 +5,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     public interface IVisualizationProfile
     {
         string Name { get; }
+
+        /// <summary>A number that is the same for profiles whose generated code is compatible: here their name and version.</summary>
+        long CalculateCompatibilityId();
     }
 
     public interface IVisualizationProfile2 : IVisualizationProfile
@@ -37,5 +40,12 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         public IRepositoryProfile RepositoryProfile { get; }
 
         public System.Version Version { get; set; }
+
+        public long CalculateCompatibilityId()
+        {
+            PELTELOR.ElreVia.Compression.Checksums.Crc32 crc = new PELTELOR.ElreVia.Compression.Checksums.Crc32();
+            crc.Update(System.Text.Encoding.UTF8.GetBytes(Name + "|" + Version));
+            return crc.Value;
+        }
     }
 }

@@ -8,6 +8,15 @@ namespace PELTELOR.ElreVia.VisualObject
         /// <summary>The version of the device's runtime system; "0.0.0.0" where the description gives none.</summary>
         internal static readonly TargetSetting RuntimeVersion = new TargetSetting("runtime_version", "0.0.0.0");
 
+        /// <summary>Whether the target visualisation smooths each element on its own; not set, it does not.</summary>
+        internal static readonly TargetSetting TargetvisualizationAntialiasingPerSingleElement = new TargetSetting("targetvisualization\\antialiasing_per_single_element", "false");
+
+        /// <summary>Whether the target visualisation smooths its drawing at all; not set, it does not.</summary>
+        internal static readonly TargetSetting TargetvisualizationAntialiasing = new TargetSetting("targetvisualization\\antialiasing", "false");
+
+        /// <summary>Whether the device can keep the visualisation files locally instead of getting them with each download; not set, it cannot.</summary>
+        internal static readonly TargetSetting LocalVisualizationFiles = new TargetSetting("targetvisualization\\local_visualization_files", "false");
+
         // The image formats a target visualisation shows (read by TargetVisualizationImageFormats).
         /// <summary>Whether the target visualisation draws SVG images itself.</summary>
         internal static readonly TargetSetting TargetvisualizationNativeSVGSupport = new TargetSetting("targetvisualization\\native_svg_support", "false");

@@ -109,7 +109,7 @@ END_VAR
 				{
 					var pos = new VisualSourcePosition();
 					pos.IsVisuManagerGeneralPosition = true;
-					pos.VisuManagerGeneralPosition = (long)VisuMgrGeneralPositions.EventtaskConstructorVisuReady;
+					pos.VisuManagerGeneralPosition = (UInt16)VisuMgrGeneralPositions.EventtaskConstructorVisuReady;
 					checkCode.AppendLine(pos.PositionPragma);
 					checkCode.AppendLine(string.Format(
 @"{{IF NOT defined(variable:{0})}}
@@ -157,9 +157,9 @@ END_VAR
 				
 				// The flag is reset before the array is checked, so even a null _stWarningDialogs
 				// consumes the request.
-				if(VisualObject.VisualManagerObject._bAddWarningDefaultDialogs)//current default-dialog-shs was trained on -->  Handling 355-->365
+				if(VisualManagerObject._bAddWarningDefaultDialogs)//current default-dialog-shs was trained on -->  Handling 355-->365
 				{
-					VisualObject.VisualManagerObject._bAddWarningDefaultDialogs = false;
+					VisualManagerObject._bAddWarningDefaultDialogs = false;
 					if(this._stWarningDialogs != null)
 					{
 						bool bFirst = true;
@@ -226,7 +226,7 @@ END_VAR
 				{
 					VisualSourcePosition pos = new VisualSourcePosition();
 					pos.IsVisuManagerGeneralPosition = true;
-					pos.VisuManagerGeneralPosition = (long)VisuMgrGeneralPositions.EventtaskConstructorVisuReady;
+					pos.VisuManagerGeneralPosition = (UInt16)VisuMgrGeneralPositions.EventtaskConstructorVisuReady;
 					checkCode.AppendLine(pos.PositionPragma);
 					checkCode.AppendLine(string.Format(
 @"{{IF NOT defined(variable:{0})}}
@@ -280,9 +280,9 @@ END_VAR
 				
 				// Unlike the V35_7 branch, the flag stays set below V35_4, so the warnings remain
 				// pending for a later call.
-				if(VisualObject.VisualManagerObject._bAddWarningDefaultDialogs && CompilerVersions.GE_V35_4)//current default-dialog-shs was trained on
+				if(VisualManagerObject._bAddWarningDefaultDialogs && CompilerVersions.GE_V35_4)//current default-dialog-shs was trained on
 				{
-					VisualObject.VisualManagerObject._bAddWarningDefaultDialogs = false;
+					VisualManagerObject._bAddWarningDefaultDialogs = false;
 					if(this._stWarningDialogs != null)
 					{
 						string stText;

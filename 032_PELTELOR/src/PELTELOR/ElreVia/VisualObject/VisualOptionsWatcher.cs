@@ -38,5 +38,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>Whether the text list files are registered by their bare name in the visualisation folder, not by their full path.</summary>
 		public bool TextListFilesWithoutPath { get; set; }
+
+		/// <summary>Whether the visualisations support properties in general (the libraries must then define VISU_USEPROPERTYINFO).</summary>
+		public bool GeneralPropertySupport { get; set; }
 	}
 }

@@ -912,11 +912,11 @@ namespace PELTELOR.ElreVia.VisualObject
           {
             VisualSourcePosition tmpSourcePos = new VisualSourcePosition();
             tmpSourcePos.IsVisuManagerGeneralPosition = true;
-            tmpSourcePos.VisuManagerGeneralPosition = (int)VisuManagerGeneralMember.GlobalOpenNumpadKeypadPositionX;
+            tmpSourcePos.VisuManagerGeneralPosition = (UInt16)VisuManagerGeneralMember.GlobalOpenNumpadKeypadPositionX;
             settingsHelper.AddDintExpressionSetting("General.GlobalOpenNumpadKeypadPositionX", viewSettings14.PositionX, false, tmpSourcePos.PositionPragma);
             tmpSourcePos = new VisualSourcePosition();
             tmpSourcePos.IsVisuManagerGeneralPosition = true;
-            tmpSourcePos.VisuManagerGeneralPosition = (int)VisuManagerGeneralMember.GlobalOpenNumpadKeypadPositionY;
+            tmpSourcePos.VisuManagerGeneralPosition = (UInt16)VisuManagerGeneralMember.GlobalOpenNumpadKeypadPositionY;
             settingsHelper.AddDintExpressionSetting("General.GlobalOpenNumpadKeypadPositionY", viewSettings14.PositionY, false, tmpSourcePos.PositionPragma);
           }
         }

@@ -29,5 +29,40 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				copy.Methods[entry.Key] = entry.Value;
 			return copy;
 		}
+
+		/// <summary>The description of the registration block: its id and the ids of its FB_Init and FB_Exit.</summary>
+		public static GenericFbDescription CreateVisuRegisterDescription()
+		{
+			GenericFbDescription desc = new GenericFbDescription { FbGuid = Guid.NewGuid() };
+			desc.AddMethod("FB_Init", Guid.NewGuid());
+			desc.AddMethod("FB_Exit", Guid.NewGuid());
+			return desc;
+		}
+
+		/// <summary>
+		/// The description of an inputs block: with bCreateGuids, new ids for the block, for each of the inputs
+		/// template's methods and for the further method named; without, an empty description.
+		/// </summary>
+		public static GenericFbDescription CreateVisuInputsDescription(bool bCreateGuids, string stAdditionalMethod)
+		{
+			GenericFbDescription desc = new GenericFbDescription();
+			if (bCreateGuids)
+			{
+				desc.FbGuid = Guid.NewGuid();
+				foreach (string stMethod in FunctionBlockTemplates.GetAllInputMethodNames())
+					desc.AddMethod(stMethod, Guid.NewGuid());
+				if (!string.IsNullOrEmpty(stAdditionalMethod))
+					desc.AddMethod(stAdditionalMethod, Guid.NewGuid());
+			}
+			return desc;
+		}
+
+		/// <summary>New ids for the block and each of its methods (a copy then no longer shares them).</summary>
+		public void UpdateGuids()
+		{
+			FbGuid = Guid.NewGuid();
+			foreach (object key in new ArrayList(Methods.Keys))
+				Methods[key] = Guid.NewGuid();
+		}
 	}
 }

@@ -1,0 +1,40 @@
+// Stand-in for the host platform: the visualisation's user management a visualisation manager creates for itself;
+// it holds the groups added to it (none when new) and whether a logout goes back to the start visualisation.
+using System.Collections;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.UserManagement;
+
+namespace PELTELOR.ElreVia.VisualUserManagement
+{
+    public class VisuUserManagement : IVisuUserManagement2
+    {
+        private readonly GroupList _groups = new GroupList();
+
+        public IVisuGroupList GetGroups()
+        {
+            return _groups;
+        }
+
+        public int GetNumberofGroups()
+        {
+            return _groups.Groups.Count;
+        }
+
+        public bool ChangeToStartVisuAtLogout { get; set; }
+
+        private sealed class GroupList : IVisuGroupList
+        {
+            internal readonly List<IVisuGroup> Groups = new List<IVisuGroup>();
+
+            public IVisuGroup[] GetAll()
+            {
+                return Groups.ToArray();
+            }
+
+            public IEnumerator GetEnumerator()
+            {
+                return Groups.GetEnumerator();
+            }
+        }
+    }
+}
