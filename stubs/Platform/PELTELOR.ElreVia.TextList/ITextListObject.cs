@@ -43,6 +43,12 @@ namespace PELTELOR.ElreVia.TextList
     {
     }
 
+    public interface ITextListObject4 : ITextListObject3
+    {
+        /// <summary>Writes the list as Dump does, with the separator between the fields.</summary>
+        void Dump(TextWriter writer, char separator);
+    }
+
     public interface ITextListObjectChangeNotifier
     {
     }
@@ -61,7 +67,7 @@ namespace PELTELOR.ElreVia.TextList
     }
 
     [TypeGuid("{2bef0454-1bd3-412a-ac2c-af0f31dbc40f}")]
-    public class TextListObject : ITextListObject3, ITextListObject2, IObject, ICloneable
+    public class TextListObject : ITextListObject4, ITextListObject3, ITextListObject2, IObject, ICloneable
     {
         private ArrayList _rows = new ArrayList();
 
@@ -107,9 +113,15 @@ namespace PELTELOR.ElreVia.TextList
 
         public void Dump(TextWriter writer)
         {
-            writer.WriteLine(string.Join("\t", Languages.Cast<string>()));
+            Dump(writer, '\t');
+        }
+
+        public void Dump(TextWriter writer, char separator)
+        {
+            string stSeparator = separator.ToString();
+            writer.WriteLine(string.Join(stSeparator, Languages.Cast<string>()));
             foreach (ITextListRow row in _rows)
-                writer.WriteLine(string.Join("\t", new[] { Escape(row.ID), Escape(row.Default) }.Concat(row.LanguageTexts.Cast<object>().Select(t => Escape(t as string)))));
+                writer.WriteLine(string.Join(stSeparator, new[] { Escape(row.ID), Escape(row.Default) }.Concat(row.LanguageTexts.Cast<object>().Select(t => Escape(t as string)))));
         }
 
         public void ReadDump(TextReader reader)
