@@ -70,6 +70,19 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IBasicTypeNode : ITypeNode
 	{
 		new object Value { get; set; }
+
+		/// <summary>Whether the value may be an expression (then it is parsed as one), not only a constant.</summary>
+		bool AcceptsExpression { get; }
+
+		/// <summary>The names of the enumeration values the node's type offers; empty for a type that is no enumeration.</summary>
+		string[] EnumValues { get; }
+	}
+
+	/// <summary>A basic type node that knows the enumeration its type is.</summary>
+	public interface IBasicTypeNode3 : IBasicTypeNode2
+	{
+		/// <summary>The enumeration of the node's type, or null where the type is no enumeration.</summary>
+		object EnumInfo { get; }
 	}
 
 	/// <summary>A type node of a structure, whose values are its children's.</summary>
@@ -94,6 +107,11 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A type node of an array; its children are the array's elements.</summary>
 	public interface IArrayTypeNode : ITypeNode
 	{
+		/// <summary>The array's lower bound.</summary>
+		int LowerBound { get; }
+
+		/// <summary>The array's upper bound.</summary>
+		int UpperBound { get; }
 	}
 
 	/// <summary>A type node whose name can be shown in the user's language, from the texts of the library that declares it.</summary>
@@ -155,6 +173,12 @@ namespace PELTELOR.ElreVia.VisualElem
 		InputProperty = 4,
 		OutputProperty = 8,
 		/// <summary>The value is not taken over by the frame parameters method.</summary>
-		IgnoreValueInFrameParametersMethod = 16
+		IgnoreValueInFrameParametersMethod = 16,
+		/// <summary>An optional visualisation parameter whose assignment sets a flag (it is passed as an event list).</summary>
+		OptionalWithFlag = 32,
+		/// <summary>An optional visualisation parameter without a flag (passed as an in-out).</summary>
+		OptionalWithoutFlag = 64,
+		/// <summary>An optional parameter with a flag, nested in a structured parameter.</summary>
+		OptionalWithFlagNested = 128
 	}
 }

@@ -3,7 +3,7 @@ using System.Drawing;
 namespace PELTELOR.ElreVia.VisualElem
 {
     /// <summary>A color of the visualisation's style as an element stores it: the entry's name and the color it stood for.</summary>
-    public class NamedStyleColor : INamedStyleColor
+    public class NamedStyleColor : INamedStyleColor, INamedStyleObject
     {
         public NamedStyleColor(Color originalColor, string stCanonicalName)
         {
@@ -19,6 +19,11 @@ namespace PELTELOR.ElreVia.VisualElem
         public int FallbackValue
         {
             get { return OriginalColor.ToArgb(); }
+        }
+
+        object INamedStyleObject.FallbackValue
+        {
+            get { return FallbackValue; }
         }
     }
 }

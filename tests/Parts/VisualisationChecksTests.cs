@@ -324,6 +324,8 @@ namespace Tests.Parts
             public Node(string stPath, short id) { CompletePath = stPath; IdNumber = id; }
             public List<Node> Children { get; } = new List<Node>();
             public object Value { get; set; }
+            public bool AcceptsExpression => false;
+            public string[] EnumValues => new string[0];
             public ITypeNode Parent => null;
             public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
             public string Name => CompletePath.Split('.').Last();

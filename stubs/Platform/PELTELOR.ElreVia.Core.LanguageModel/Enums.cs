@@ -137,6 +137,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Public,
         /// <summary>A call the linker resolves late (its text given as a literal).</summary>
         Late,
+        // The operators of the visualisation's variable assignments (032), under the names they use.
+        /// <summary>Bitwise AND of integers.</summary>
+        BitAnd,
+        /// <summary>Shift right: SHR(value, bits).</summary>
+        RSHIFT,
+        /// <summary>Assigns a list of event handlers (REF=).</summary>
+        ASSIGN_EVENT_LIST,
+        EXTRACTBUT,
+        PROPERTYINFO,
+        SYSVAR_GET_LAZY,
+        EXTERNALVISUPARAMETER,
+        EXTERNALVISUPARAMETEROPT,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,
@@ -156,6 +168,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Referencing = Reference,
         Constant = varConst,
         /// <summary>A local variable (VAR), under its IEC name.</summary>
-        VAR = Var
+        VAR = Var,
+        OR = Or,
+        AND = And,
+        NOT = Not,
+        SIZEOF = SizeOf,
+        Ref = Reference,
+        ASSIGN = Assign
     }
 }

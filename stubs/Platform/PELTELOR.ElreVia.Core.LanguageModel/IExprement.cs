@@ -22,6 +22,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IExpression : IExprement
     {
+        /// <summary>Whether the expression is a literal.</summary>
+        bool IsLiteral { get; }
     }
 
     public interface IStatement : IExprement

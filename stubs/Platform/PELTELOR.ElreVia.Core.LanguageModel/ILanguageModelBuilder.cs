@@ -14,11 +14,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         IExpression CreateCallExpression(ISourcePosition position, IExpression callee, IExpression[] arguments);
 
-        IExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression);
+        IConversionExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression);
 
         IExpressionStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue);
 
-        IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right);
+        ICompoAccessExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right);
 
         ICaseLabelStatement CreateCaseLabelStatement(ISourcePosition position, System.Collections.Generic.List<IExpression> labels);
 

@@ -54,6 +54,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

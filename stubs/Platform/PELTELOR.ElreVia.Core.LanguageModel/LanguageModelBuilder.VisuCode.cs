@@ -52,10 +52,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IPragmaIfStatement CreatePragmaIfStatement(ISourcePosition position, IExpression condition, IStatement thenStatement, IStatement elseStatement);
 
         /// <summary>An operator of a pragma condition (NOT, AND, OR) on one or two operands.</summary>
-        IDefinedExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
+        IPragmaOperatorExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right);
 
         /// <summary>A pragma condition's reference to a variable: variable:name.</summary>
-        IExpression CreateVariableReference(ISourcePosition position, IExpression variable);
+        IVariableReference CreateVariableReference(ISourcePosition position, IExpression variable);
 
         /// <summary>A pragma condition's reference to a POU: pou:name.</summary>
         IExpression CreatePouReference(ISourcePosition position, IExpression pou);
@@ -144,6 +144,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 case Operator.ParallelOr: text = string.Join(" OR ", texts); break;
                 case Operator.LogicalBinaryOR: text = string.Join(" OR ", texts); break;
                 case Operator.Not: text = "NOT " + texts[0]; break;
+                case Operator.BitAnd: text = string.Join(" AND ", texts); break;
+                case Operator.RSHIFT: text = "SHR(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
                 case Operator.LogicalBinaryNOT: text = "NOT " + texts[0]; break;
                 case Operator.Dereference: text = texts[0] + "^"; break;
                 case Operator.AddressOf: text = "ADR" + texts[0]; break;
@@ -177,7 +179,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IExpression CreateDeRefAccessExpression(ISourcePosition position, IExpression pointer)
         {
-            return new Text(position, pointer + "^");
+            return new DeRefAccess(position, pointer + "^");
         }
 
         public IStatement CreateExpressionStatement(ISourcePosition position, IExpression expression)
@@ -248,17 +250,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new PragmaIfStatement(position, condition, thenStatement, elseStatement);
         }
 
-        public IDefinedExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
+        public IPragmaOperatorExpression CreatePragmaOperatorExpression(ISourcePosition position, Operator op, IExpression left, IExpression right)
         {
             if (right == null)
-                return new DefinedExpression(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
+                return new PragmaOperatorExpression(position, (op == Operator.Not ? "NOT " : op + " ") + "(" + left + ")");
             string stOp = op == Operator.And ? " AND " : op == Operator.Or ? " OR " : " " + op + " ";
-            return new DefinedExpression(position, "(" + left + ")" + stOp + "(" + right + ")");
+            return new PragmaOperatorExpression(position, "(" + left + ")" + stOp + "(" + right + ")");
         }
 
-        public IExpression CreateVariableReference(ISourcePosition position, IExpression variable)
+        public IVariableReference CreateVariableReference(ISourcePosition position, IExpression variable)
         {
-            return new Text(position, "variable:" + variable);
+            return new VariableReference(position, "variable:" + variable);
         }
 
         public IExpression CreatePouReference(ISourcePosition position, IExpression pou)
@@ -286,6 +288,20 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         private sealed class DefinedExpression : Text, IDefinedExpression
         {
             internal DefinedExpression(ISourcePosition position, string text) : base(position, text)
+            {
+            }
+        }
+
+        private sealed class PragmaOperatorExpression : Text, IPragmaOperatorExpression
+        {
+            internal PragmaOperatorExpression(ISourcePosition position, string text) : base(position, text)
+            {
+            }
+        }
+
+        private sealed class VariableReference : Text, IVariableReference
+        {
+            internal VariableReference(ISourcePosition position, string text) : base(position, text)
             {
             }
         }

@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IExpression CreateIndexAccessExpression(ISourcePosition position, IExpression array, IExpression index)
         {
-            return new Text(position, array + "[" + index + "]");
+            return new IndexAccess(position, array + "[" + index + "]");
         }
 
         public IExpression CreateCallExpression(ISourcePosition position, IExpression callee, IExpression[] arguments)
@@ -32,9 +32,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new Text(position, callee + "(" + string.Join(", ", arguments.Select(a => a.ToString())) + ")");
         }
 
-        public IExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression)
+        public IConversionExpression CreateConversionExpression(ISourcePosition position, TypeClass from, TypeClass to, IExpression expression)
         {
-            return new Conversion(position, from.ToString().ToUpperInvariant() + "_TO_" + to.ToString().ToUpperInvariant() + "(" + expression + ")", expression);
+            string stTo = IecTypeName(to);
+            return new Conversion(position, (from == TypeClass.T_ANY_NUM ? "TO_" + stTo : IecTypeName(from) + "_TO_" + stTo) + "(" + expression + ")", expression);
         }
 
         public IExpressionStatement CreateAssignmentStatement(ISourcePosition position, IExpression lvalue, IExpression rvalue)
@@ -42,7 +43,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             return new ExpressionStatement(position, new Assignment(position, lvalue, rvalue));
         }
 
-        public IExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right)
+        public ICompoAccessExpression CreateCompoAccessExpression(ISourcePosition position, IExpression left, IExpression right)
         {
             return new CompoAccess(position, left, right);
         }
@@ -78,7 +79,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 _text = text;
             }
 
-            public ISourcePosition Position { get; }
+            public ISourcePosition Position { get; internal set; }
+
+            /// <summary>Whether the node is a literal.</summary>
+            public virtual bool IsLiteral => false;
 
             /// <summary>The compiler messages attached to the node, written before it.</summary>
             internal List<string> Messages { get; } = new List<string>();

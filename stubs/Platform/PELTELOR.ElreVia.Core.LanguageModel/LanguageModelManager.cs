@@ -17,6 +17,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     [TypeGuid("{46b78f02-d871-41df-a993-382aff8fc20c}")]
     public class LanguageModelManager : ILanguageModelManager22, IPreCompileUtilities7, ICrossReferenceService4
     {
+        public IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode)
+        {
+            return new ConverterToIEC(fConvert, eDisplayMode);
+        }
+
         /// <summary>The compiled POUs of the process, by object GUID.</summary>
         private static readonly Dictionary<Guid, CompiledPou> s_pous = new Dictionary<Guid, CompiledPou>();
 

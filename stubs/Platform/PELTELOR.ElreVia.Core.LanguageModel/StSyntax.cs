@@ -29,6 +29,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         public ISourcePosition Position { get; internal set; }
 
+        /// <summary>Whether the node is a literal.</summary>
+        public virtual bool IsLiteral => false;
+
         internal int Start => ((SourcePosition)Position)?.DocumentOffset ?? -1;
 
         internal int End => Start + (Position?.Length ?? 0);
@@ -48,6 +51,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         internal StLiteralExpression(string stText) { Text = stText; }
         public string Text { get; }
+        public override bool IsLiteral => true;
         public override string ToString() => Text;
     }
 

@@ -45,6 +45,35 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         UInt32 = UDINT,
         Int32 = DINT,
         /// <summary>A literal of no particular IEC type: its type follows from where it is used.</summary>
-        Data
+        Data,
+        // the host's own names (T_...), as the visualisation's variable assignments use them; the new ones numbered
+        // apart, as the member before them may be an alias
+        T_BIT = 64,
+        T_POINTER,
+        T_ENUM,
+        /// <summary>Any numeric type: a conversion from it converts whatever numeric type the value has.</summary>
+        T_ANY_NUM,
+        T_BOOL = Bool,
+        T_BYTE = Byte,
+        T_WORD = Word,
+        T_DWORD = DWord,
+        T_LWORD = LWORD,
+        T_SINT = SInt,
+        T_INT = Int,
+        T_DINT = DInt,
+        T_LINT = LINT,
+        T_USINT = USINT,
+        T_UINT = UINT,
+        T_UDINT = UDINT,
+        T_ULINT = ULINT,
+        T_REAL = REAL,
+        T_LREAL = LREAL,
+        T_STRING = STRING,
+        T_WSTRING = WSTRING,
+        T_TIME = TIME,
+        T_DATE = DATE,
+        T_DATEANDTIME = DATE_AND_TIME,
+        T_TIMEOFDAY = TIME_OF_DAY,
+        Enum = T_ENUM
     }
 }

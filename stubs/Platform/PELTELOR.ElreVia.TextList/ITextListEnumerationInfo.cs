@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.TextList
         object Type { get; }
 
         /// <summary>Whether the enumeration is used as a plain enumeration (not through its texts).</summary>
-        bool UseAsNormalEnum { get; }
+        bool UseAsNormalEnum { get; set; }
+
+        /// <summary>The name of the variable (or enumeration) the texts are chosen by.</summary>
+        string Name { get; }
     }
 }

@@ -16,6 +16,21 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     public interface IVisualizationProfile3 : IVisualizationProfile2
     {
         System.Version Version { get; }
+
+        /// <summary>What the profile says about itself: the version of the language model its elements are described in.</summary>
+        IProfileInfo2 ProfileInfo2 { get; }
+    }
+
+    public interface IProfileInfo2
+    {
+        IVersionInfo LanguageModelVersionInfo { get; }
+    }
+
+    /// <summary>A version as a profile gives it.</summary>
+    public interface IVersionInfo
+    {
+        /// <summary>Whether the version is at least major.minor.</summary>
+        bool GE(int nMajor, int nMinor);
     }
 
     /// <summary>A profile that extends another one with further elements.</summary>
@@ -37,5 +52,27 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         public IRepositoryProfile RepositoryProfile { get; }
 
         public System.Version Version { get; set; }
+
+        /// <summary>The version of the language model the profile's elements are described in; not set, 0.0.</summary>
+        public System.Version LanguageModelVersion { get; set; } = new System.Version(0, 0);
+
+        public IProfileInfo2 ProfileInfo2 => new ProfileInfo(LanguageModelVersion);
+
+        private sealed class ProfileInfo : IProfileInfo2, IVersionInfo
+        {
+            private readonly System.Version _version;
+
+            internal ProfileInfo(System.Version version)
+            {
+                _version = version;
+            }
+
+            public IVersionInfo LanguageModelVersionInfo => this;
+
+            public bool GE(int nMajor, int nMinor)
+            {
+                return _version >= new System.Version(nMajor, nMinor);
+            }
+        }
     }
 }

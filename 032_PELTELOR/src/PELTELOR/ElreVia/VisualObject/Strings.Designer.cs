@@ -793,5 +793,11 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("NoActiveVisuProfile_Error", resourceCulture); }
 		}
+	
+
+		internal static string StyleEntryNotExisting_Warning
+		{
+			get { return ResourceManager.GetString("StyleEntryNotExisting_Warning", resourceCulture); }
+		}
 	}
 }

@@ -28,6 +28,15 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			{
 				return MethodByHotkeyDirection(hotkey.ReactToKeyDown);
 			}
+
+			/// <summary>The key methods' parameter holding the key's code.</summary>
+			internal const string KeyCodeParamVar = "dwKeyCode";
+
+			/// <summary>The key methods' parameter holding the modifier keys held (HotkeyModifiers' bits).</summary>
+			internal const string KeyModifiersParamVar = "dwModifiers";
+
+			/// <summary>The block's input holding the pointer to the visualisation it belongs to.</summary>
+			internal const string ParentVisuVar = "m_pParentVisu";
 		}
 	}
 }

@@ -16,6 +16,15 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			_sb.Append(vi.name.ToUpperInvariant()).Append(':').Append(vi.type.ToUpperInvariant()).Append('\n');
 		}
 
+		/// <summary>
+		/// Adds a visualisation parameter as a frame passes it. How it is passed (the kind) is not part of the
+		/// checksum, so it matches the one of the visualisation's own interface variables.
+		/// </summary>
+		internal void AddVariable(string stName, string stType, PELTELOR.ElreVia.Core.LanguageModel.Operator kind)
+		{
+			AddVariable(VarInfo.Create(stName, stType));
+		}
+
 		internal long CalculateChecksum()
 		{
 			Crc32 crc = new Crc32();

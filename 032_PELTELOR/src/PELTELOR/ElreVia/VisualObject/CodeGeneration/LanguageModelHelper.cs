@@ -251,5 +251,38 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		{
 			return Builder.CreateExpressionStatement(null, Builder.CreateCallExpression(null, callee, arguments));
 		}
+
+		/// <summary>The builder as one that parses with an error text and sets positions; null where the builder is no such one.</summary>
+		internal ILanguageModelBuilder6 Builder6
+		{
+			get { return Builder as ILanguageModelBuilder6; }
+		}
+
+		/// <summary>The pragma condition that the POU carries the attribute: hasattribute(pou:name, 'attribute').</summary>
+		internal IExpression CreatePouHasAttribute(string stPou, string stAttribute)
+		{
+			return Builder.CreateHasAttributeExpression(null, Builder.CreatePouReference(null, CreateVarExpr(stPou)), stAttribute);
+		}
+
+		/// <summary>The pragma condition that the global object (a variable or constant, by its qualified name) is declared: defined(variable:name).</summary>
+		internal IExpression CreateObjectDefined(string stQualifiedName)
+		{
+			return Builder.CreateDefinedExpression(null, Builder.CreateVariableReference(null, CreateObjectExpression(stQualifiedName)));
+		}
+
+		/// <summary>The value of any type converted to a string: TO_STRING(value).</summary>
+		internal IExpression CreateAnyToStringCast(IExpression value)
+		{
+			return CreateFunctionCallExpression("TO_STRING", value);
+		}
+
+		/// <summary>
+		/// The pragma condition that all pool objects (the global text lists and image pools the visualisations use)
+		/// are declared in the application; the build says so by its compiler define.
+		/// </summary>
+		internal IExpression CreateCheckAllPoolObjectsDefined()
+		{
+			return CreateCompilerDefineDefined("VISU_ALLPOOLOBJECTSDEFINED");
+		}
 	}
 }

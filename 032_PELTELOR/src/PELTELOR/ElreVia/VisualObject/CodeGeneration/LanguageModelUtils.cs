@@ -54,5 +54,35 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			}
 			return key.HasValue(NoPoolObjectsValue, typeof(bool)) && (bool)key[NoPoolObjectsValue];
 		}
+	
+
+		/// <summary>
+		/// Whether the node is (or lies below) a table column's variable: such assignments are made per cell by the
+		/// table's code, not by the element's.
+		/// </summary>
+		internal static bool MustOmitColumnVarAssign(PELTELOR.ElreVia.VisualElem.ITypeNode node)
+		{
+			for (PELTELOR.ElreVia.VisualElem.ITypeNode current = node; current != null; current = current.Parent)
+			{
+				if (current.Attributes.HasAttribute("ColumnVariable"))
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>The warning, at the position, that the visualisation's style has no entry of the name.</summary>
+		internal static PELTELOR.ElreVia.Core.LanguageModel.IStatement CreateStyleEntryNotExistingWarning(LanguageModelHelper lmHelp, string stStyleEntry,
+			PELTELOR.ElreVia.Core.LanguageModel.IExprementPosition position)
+		{
+			return lmHelp.CreateMessageStatement(string.Format(Strings.StyleEntryNotExisting_Warning, stStyleEntry),
+				PELTELOR.ElreVia.Core.Messages.Severity.Warning, position != null ? position.PositionCombination : 0, true);
+		}
+
+		/// <summary>The warning, at the position, that the visualisation's style has no entry for the value.</summary>
+		internal static PELTELOR.ElreVia.Core.LanguageModel.IStatement CreateStyleEntryNotExistingWarning(LanguageModelHelper lmHelp, PELTELOR.ElreVia.VisualElem.INamedStyleObject namedObject,
+			PELTELOR.ElreVia.Core.LanguageModel.IExprementPosition position)
+		{
+			return CreateStyleEntryNotExistingWarning(lmHelp, namedObject.CanonicalName, position);
+		}
 	}
 }

@@ -25,5 +25,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			}
 			return bQualified ? NamedStylesGvl + "." + sb : sb.ToString();
 		}
+
+		/// <summary>The constant of a style entry as an expression.</summary>
+		internal static PELTELOR.ElreVia.Core.LanguageModel.IExpression GetNamedObjectIdentifierExpr(string stEntryKey, bool bQualified, LanguageModelHelper lmHelp)
+		{
+			return lmHelp.CreateObjectExpression(GetNamedObjectIdentifier(stEntryKey, bQualified));
+		}
 	}
 }

@@ -15,6 +15,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	using PELTELOR.ElreVia.Core.LanguageModel.Serialization;
 	using PELTELOR.ElreVia.VisualElemRepository.Profiles;
 	using Utilities = PELTELOR.ElreVia.VisualObject.Utilities;
+	using APEnvironment = PELTELOR.ElreVia.VisualObject.APEnvironment;
+	using Strings = PELTELOR.ElreVia.VisualObject.Strings;
 
 	/// <summary>
 	/// Generates code for assigning all basic typenodes in visualization elements to
@@ -657,7 +659,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			}
 			else if (value != null) // _blobInitBuilder != null
 			{
-				if (!this.IsDefaultValue(value, node.Type.Class))
+				if (!IsDefaultValue(value, node.Type.Class))
 				{
 					this._blobInitBuilder.AppendAssignment(this.LMHelp.CreateVarExpr(node.Name), value);
 				}
