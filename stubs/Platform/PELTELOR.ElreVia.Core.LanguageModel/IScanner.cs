@@ -60,6 +60,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
