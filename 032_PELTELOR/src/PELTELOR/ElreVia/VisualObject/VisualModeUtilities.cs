@@ -41,5 +41,14 @@ namespace PELTELOR.ElreVia.VisualObject
 			}
 			return vmo != null && vmo._ViewSettings != null && vmo._ViewSettings.InternalVisualization;
 		}
+
+		/// <summary>The ways the application's visualisations are shown; None for no application.</summary>
+		public static DisplayVariantFlags GetDisplayVariants(int nProjectHandle, Guid gdApplication)
+		{
+			if (gdApplication == Guid.Empty)
+				return DisplayVariantFlags.None;
+			IMetaObjectStub mosApplication = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdApplication);
+			return IsVisualizationUsedInInternalMode(mosApplication) ? DisplayVariantFlags.Internal : DisplayVariantFlags.None;
+		}
 	}
 }
