@@ -793,5 +793,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("NoActiveVisuProfile_Error", resourceCulture); }
 		}
+
+		internal static string VisualManagerObjectName
+		{
+			get { return ResourceManager.GetString("VisualManagerObjectName", resourceCulture); }
+		}
 	}
 }
