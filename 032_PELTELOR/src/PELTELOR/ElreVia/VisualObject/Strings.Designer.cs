@@ -798,5 +798,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("VisualManagerObjectName", resourceCulture); }
 		}
+
+		internal static string DuplicateElementInstanceName_Error
+		{
+			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
+		}
 	}
 }

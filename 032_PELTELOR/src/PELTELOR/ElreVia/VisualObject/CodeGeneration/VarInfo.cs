@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// One variable that code generation declares: its name, IEC type, declaration section,
 	/// initial value, source position and attributes.
 	/// </summary>
-	public class VarInfo
+	public partial class VarInfo
 	{
 		public string name;
 		public string type;
@@ -139,7 +139,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			copy.InputAssignmentsOf = InputAssignmentsOf;
 			foreach (KeyValuePair<string, string> a in AttributesEnumeration)
 				copy.AddAttribute(a.Key, a.Value);
+			copy.constant = constant;
 			return copy;
 		}
+
+		/// <summary>The variable is declared in a CONSTANT section.</summary>
+		public bool constant;
 	}
 }
