@@ -32,6 +32,13 @@ namespace PELTELOR.ElreVia.Core.Components
             return profile;
         }
 
+        /// <summary>The version the profile demands of the plug-in, or null when it names none.</summary>
+        public VersionConstraint GetVersionConstraint(Guid plugInGuid)
+        {
+            VersionConstraint constraint;
+            return _constraints.TryGetValue(plugInGuid, out constraint) ? constraint : null;
+        }
+
         public void SetVersionConstraint(Guid plugInGuid, VersionConstraint constraint)
         {
             _constraints[plugInGuid] = constraint;

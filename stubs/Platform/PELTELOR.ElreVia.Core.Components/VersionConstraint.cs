@@ -8,6 +8,12 @@ namespace PELTELOR.ElreVia.Core.Components
         public abstract bool Accepts(Version version);
     }
 
+    /// <summary>The newest version of the plug-in, whichever it is.</summary>
+    public class NewestVersionConstraint : VersionConstraint
+    {
+        public override bool Accepts(Version version) => true;
+    }
+
     public class ExactVersionConstraint : VersionConstraint
     {
         public ExactVersionConstraint(Version version)

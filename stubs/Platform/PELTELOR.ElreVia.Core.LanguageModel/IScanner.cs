@@ -57,6 +57,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        event CompileEventHandler BeforeCompile;
+
+        event System.EventHandler BeforeClearAll;
+
+        event SimulationModeChangedEventHandler AfterSimulationModeChanged;
+
+        event BeforeMessageOutputEventHandler BeforeMessageOutput;
+
+        event FilterMessageOutputEventHandler FilterMessageOutput;
+
+        event AfterMessageOutputEventHandler AfterMessageOutput;
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -91,5 +91,48 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ICompilerVersionManager6
     {
         bool CompilerVersionGreaterEq(int nMajor, int nMinor, int nServicePack, int nPatch);
+
+        /// <summary>The compiler version the primary project compiles with.</summary>
+        System.Version CompilerVersionToUse();
+
+        /// <summary>The version an OEM shows for the internal one, or null where there is no mapping.</summary>
+        System.Version MapFromInternalToOEM(System.Version internalVersion);
+
+        event CompilerVersionChangingEventHandler CompilerVersionChanging;
+
+        event CompilerVersionChangedEventHandler CompilerVersionChanged;
     }
+
+    public class CompilerVersionChangedEventArgs : System.EventArgs
+    {
+        public CompilerVersionChangedEventArgs(System.Version previousVersion, System.Version newVersion)
+        {
+            PreviousCompilerVersion = previousVersion;
+            NewCompilerVersion = newVersion;
+        }
+
+        public System.Version PreviousCompilerVersion { get; }
+
+        public System.Version NewCompilerVersion { get; }
+    }
+
+    /// <summary>Before the compiler version changes; a handler may refuse the change with an exception.</summary>
+    public class CompilerVersionChangingEventArgs : CompilerVersionChangedEventArgs
+    {
+        public CompilerVersionChangingEventArgs(System.Version previousVersion, System.Version newVersion)
+            : base(previousVersion, newVersion)
+        {
+        }
+
+        public System.Exception Exception { get; private set; }
+
+        public void Cancel(System.Exception exception)
+        {
+            Exception = exception;
+        }
+    }
+
+    public delegate void CompilerVersionChangingEventHandler(object sender, CompilerVersionChangingEventArgs e);
+
+    public delegate void CompilerVersionChangedEventHandler(object sender, CompilerVersionChangedEventArgs e);
 }

@@ -166,6 +166,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The language models the providers put, by the GUID of the provider's object.</summary>
         public static IDictionary<Guid, string> ProvidedLanguageModels => s_providedModels;
 
+        // The stand-in compiles POUs one by one as their documents ask; it runs no application compile, clears no
+        // models wholesale, has no simulation mode and puts out no compile messages, so these are never raised.
+        public event CompileEventHandler BeforeCompile { add { } remove { } }
+        public event EventHandler BeforeClearAll { add { } remove { } }
+        public event SimulationModeChangedEventHandler AfterSimulationModeChanged { add { } remove { } }
+        public event BeforeMessageOutputEventHandler BeforeMessageOutput { add { } remove { } }
+        public event FilterMessageOutputEventHandler FilterMessageOutput { add { } remove { } }
+        public event AfterMessageOutputEventHandler AfterMessageOutput { add { } remove { } }
+
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
             IObject obj = provider as IObject;

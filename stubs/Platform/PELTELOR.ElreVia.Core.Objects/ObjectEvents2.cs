@@ -13,9 +13,18 @@ namespace PELTELOR.ElreVia.Core.Objects
             ObjectGuid = objectGuid;
         }
 
+        public ObjectEventArgs(int nProjectHandle, Guid objectGuid, int nIndex)
+            : this(nProjectHandle, objectGuid)
+        {
+            Index = nIndex;
+        }
+
         public int ProjectHandle { get; }
 
         public Guid ObjectGuid { get; }
+
+        /// <summary>The position of the object among its parent's children; -1 where the event tells none.</summary>
+        public int Index { get; } = -1;
     }
 
     /// <summary>An object was added; pasted ones are added as copies.</summary>
@@ -107,5 +116,19 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Ends a change begun with GetObjectToModify (the tag passed on is none).</summary>
         void SetObject(IMetaObject mo, bool bDone);
+
+        /// <summary>The profile the project is stored with; false (with why) when it has none.</summary>
+        bool GetProfile(int nProjectHandle, out Components.Profile profile, out string stError);
+
+        /// <summary>Asks the user whether the project's storage profile may be raised to the plug-ins now running (for the object); false when refused.</summary>
+        bool UpgradeStorageProfileWithUserInteraction(int nProjectHandle, Guid objectGuid);
+
+        bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName);
+
+        /// <summary>Writes the entry into the stream at its current position.</summary>
+        void GetAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream);
+
+        /// <summary>Stores what the stream holds from its current position on.</summary>
+        void PutAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream);
     }
 }

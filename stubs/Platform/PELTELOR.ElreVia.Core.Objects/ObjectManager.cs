@@ -89,6 +89,8 @@ namespace PELTELOR.ElreVia.Core.Objects
             MetaObject mo = new MetaObject(nProjectHandle, objectGuid, parentGuid, stName, obj);
             obj.GetType().GetProperty("MetaObject")?.GetSetMethod()?.Invoke(obj, new object[] { mo });
             s_objects.Add(mo);
+            if (!s_profiles.ContainsKey(nProjectHandle))
+                s_profiles[nProjectHandle] = Components.ComponentManager.Singleton?.ActiveProfile;
             StructureOf(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
             s_objectAdded?.Invoke(this, new ObjectAddedEventArgs(nProjectHandle, objectGuid, false));
             return mo;
@@ -199,6 +201,45 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
 
         public IProjectConverterFactoryManager ProjectConverterFactoryManager => s_converterFactoryManager;
+
+        private static readonly Dictionary<int, Components.Profile> s_profiles = new Dictionary<int, Components.Profile>();
+        private static readonly Dictionary<Tuple<int, string>, byte[]> s_auxiliaryFileEntries = new Dictionary<Tuple<int, string>, byte[]>();
+
+        /// <summary>The profile active when the project's first object was added.</summary>
+        public bool GetProfile(int nProjectHandle, out Components.Profile profile, out string stError)
+        {
+            stError = null;
+            if (s_profiles.TryGetValue(nProjectHandle, out profile) && profile != null)
+                return true;
+            stError = "The project " + nProjectHandle + " has no storage profile.";
+            return false;
+        }
+
+        /// <summary>The project is stored with the profile the program runs with: the user is asked whether it may be so.</summary>
+        public bool UpgradeStorageProfileWithUserInteraction(int nProjectHandle, Guid objectGuid)
+        {
+            PromptResult answer = SystemInstances.MessageService == null ? PromptResult.No
+                : SystemInstances.MessageService.Prompt("The project is to be stored with the plug-ins now running. Continue?", PromptChoice.YesNo, PromptResult.No, "UpgradeStorageProfile");
+            if (answer != PromptResult.Yes)
+                return false;
+            s_profiles[nProjectHandle] = Components.ComponentManager.Singleton?.ActiveProfile;
+            return true;
+        }
+
+        public bool ExistsAuxiliaryFileEntry(int nProjectHandle, string stName) => s_auxiliaryFileEntries.ContainsKey(Tuple.Create(nProjectHandle, stName));
+
+        public void GetAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream)
+        {
+            byte[] content = s_auxiliaryFileEntries[Tuple.Create(nProjectHandle, stName)];
+            stream.Write(content, 0, content.Length);
+        }
+
+        public void PutAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream)
+        {
+            System.IO.MemoryStream content = new System.IO.MemoryStream();
+            stream.CopyTo(content);
+            s_auxiliaryFileEntries[Tuple.Create(nProjectHandle, stName)] = content.ToArray();
+        }
 
         /// <summary>The undo manager of the project (one per project).</summary>
         public IUndoManager GetUndoManager(int nProjectHandle)

@@ -27,5 +27,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Whether the target refuses trend recording; not set, it records.</summary>
         public bool IsTrendRecordingDisabled { get; private set; }
+
+        /// <summary>Whether the target runs the light target visualisation.</summary>
+        public bool TargetVisuLight { get; private set; }
     }
 }

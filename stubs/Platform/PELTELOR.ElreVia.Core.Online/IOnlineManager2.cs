@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Online
     {
         /// <summary>A watch of the expression in the application; throws where the expression names no variable.</summary>
         IOnlineVarRef CreateWatch(Guid applicationGuid, string stExpression);
+
+        /// <summary>Raised while an application is downloaded.</summary>
+        event DuringApplicationDownloadEventHandler DuringApplicationDownload;
     }
 }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.Core.Options
         bool HasValue(string stValueName, System.Type type);
 
         IOptionKey CreateSubKey(string stSubKeyName);
+
+        /// <summary>The key's name (a sub key's name as it was created).</summary>
+        string Name { get; }
     }
 }

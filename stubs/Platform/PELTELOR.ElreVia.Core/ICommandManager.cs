@@ -11,5 +11,16 @@ namespace PELTELOR.ElreVia.Core
     public interface ICommandManager2 : ICommandManager
     {
         void ExecuteStandardCommand(Guid commandGuid, bool invokedByContextMenu);
+
+        /// <summary>Runs the command of the GUID with the arguments it takes in batch mode.</summary>
+        void ExecuteCommand(Guid commandGuid, string[] arguments);
+    }
+
+    /// <summary>The command manager that tells before and after it runs a command.</summary>
+    public interface ICommandManager3 : ICommandManager2
+    {
+        event EventHandler<CommandExecutingEventArgs> CommandExecuting;
+
+        event EventHandler<CommandExecutedEventArgs> CommandExecuted;
     }
 }

@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.Core
     {
         void Warning(string stMessage, string stMessageKey, params object[] arguments);
 
+        void Error(string stMessage, string stMessageKey, params object[] arguments);
+
         PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey);
     }
 }

@@ -8,6 +8,11 @@ namespace PELTELOR.ElreVia.Core
             SystemInstances.MessageService?.Information(stMessage, stMessageKey);
         }
 
+        public void Error(string stMessage, string stMessageKey, params object[] arguments)
+        {
+            SystemInstances.MessageService?.Error(stMessage, stMessageKey);
+        }
+
         /// <summary>Without a message service the default answer stands.</summary>
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey)
         {

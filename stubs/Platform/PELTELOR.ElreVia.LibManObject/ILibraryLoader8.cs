@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.LibManObject
         void LoadLibrary(string stDisplayName, int nProjectHandle, Guid applicationGuid, bool bSystemLibrary);
 
         void UnloadSystemLibrary(string stDisplayName, int nProjectHandle, Guid applicationGuid);
+
+        /// <summary>Adds the placeholder (resolved to the library of the display name) to the application's library manager.</summary>
+        void LoadPlaceholderLibrary(string stPlaceholderName, string stDefaultDisplayName, int nProjectHandle, Guid applicationGuid, Guid libManGuid, bool bSystemLibrary);
     }
 }

@@ -84,6 +84,7 @@ namespace _3S.ElreVia.Core.Online
             ComponentManager.Singleton.GetSystemInstance<LanguageModelManager>().GetCompiledIds(applicationGuid, out Guid codeId, out Guid dataId);
             string projectPath = ComponentManager.Singleton.GetSystemInstance<IEngine>().Projects.PrimaryProject?.Path;
             ((OnlineApplication)GetApplication(applicationGuid)).Download(System.IO.Path.GetFileNameWithoutExtension(projectPath), codeId, dataId);
+            RaiseDuringApplicationDownload(applicationGuid);
             AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
         }
 
