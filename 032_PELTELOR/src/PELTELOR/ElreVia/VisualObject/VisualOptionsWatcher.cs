@@ -41,5 +41,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>Whether the visualisations support properties in general (the libraries must then define VISU_USEPROPERTYINFO).</summary>
 		public bool GeneralPropertySupport { get; set; }
+
+		/// <summary>Whether the user list of the visualisation's user management goes to the device with the download.</summary>
+		public VisuUserDataDownload UserDataDownload { get; set; }
 	}
 }
