@@ -6,9 +6,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
         string Name { get; }
 
-        /// <summary>A number that is the same for profiles whose generated code is compatible: here their name and version.</summary>
-        long CalculateCompatibilityId();
-
         /// <summary>The libraries the profile names.</summary>
         IVisualizationLibrary[] Libraries { get; }
 
@@ -46,13 +43,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         public IRepositoryProfile RepositoryProfile { get; }
 
         public System.Version Version { get; set; }
-
-        public long CalculateCompatibilityId()
-        {
-            PELTELOR.ElreVia.Compression.Checksums.Crc32 crc = new PELTELOR.ElreVia.Compression.Checksums.Crc32();
-            crc.Update(System.Text.Encoding.UTF8.GetBytes(Name + "|" + Version));
-            return crc.Value;
-        }
 
         public IVisualizationLibrary[] Libraries { get; set; } = new IVisualizationLibrary[0];
 
