@@ -54,6 +54,24 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
+        void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
+
+        /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
+        void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        event CompileEventHandler BeforeCompile;
+
+        event System.EventHandler BeforeClearAll;
+
+        event SimulationModeChangedEventHandler AfterSimulationModeChanged;
+
+        event BeforeMessageOutputEventHandler BeforeMessageOutput;
+
+        event FilterMessageOutputEventHandler FilterMessageOutput;
+
+        event AfterMessageOutputEventHandler AfterMessageOutput;
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -15,13 +15,26 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>The project's file name without its extension.</summary>
         string Id { get; }
+
+        /// <summary>Raised when the project's file moves (saved under another path).</summary>
+        event ProjectChangedEventHandler PathChanged;
+    }
+
+    public delegate void ProjectChangedEventHandler(IProject project);
+
+    public delegate void ProjectImportedEventHandler(IProject project);
+
+    /// <summary>The projects, telling of a project imported into the primary one.</summary>
+    public interface IProjects2 : IProjectManager
+    {
+        event ProjectImportedEventHandler ProjectImported;
     }
 
     public interface IProjectManager
     {
         IProject PrimaryProject { get; }
 
-        IEnumerable<IProject> Projects { get; }
+        IProject[] Projects { get; }
 
         /// <summary>The open project of that handle, or null.</summary>
         IProject GetProjectByHandle(int nHandle);
@@ -51,7 +64,7 @@ namespace PELTELOR.ElreVia.Core
         /// <summary>The _3S engine's primary project, where this is the joined host's project manager.</summary>
         public System.Func<IProject> HostPrimaryProject { get; set; }
 
-        public IEnumerable<IProject> Projects => _projects;
+        public IProject[] Projects => _projects.ToArray();
 
         public IProject GetProjectByHandle(int nHandle)
         {

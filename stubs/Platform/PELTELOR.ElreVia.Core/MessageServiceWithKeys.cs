@@ -8,10 +8,20 @@ namespace PELTELOR.ElreVia.Core
             SystemInstances.MessageService?.Information(stMessage, stMessageKey);
         }
 
+        public void Error(string stMessage, string stMessageKey, params object[] arguments)
+        {
+            SystemInstances.MessageService?.Error(stMessage, stMessageKey);
+        }
+
         /// <summary>Without a message service the default answer stands.</summary>
         public PromptResult Prompt(string stMessage, PromptChoice choice, PromptResult defaultResult, string stMessageKey)
         {
             return SystemInstances.MessageService == null ? defaultResult : SystemInstances.MessageService.Prompt(stMessage, choice, defaultResult, stMessageKey);
+        }
+
+        public void Information(string stMessage, string stMessageKey, params object[] arguments)
+        {
+            SystemInstances.MessageService?.Information(stMessage, stMessageKey);
         }
     }
 }

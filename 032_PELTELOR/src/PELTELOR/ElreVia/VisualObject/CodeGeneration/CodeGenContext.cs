@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	/// object, the library identifiers, the factory of the per-run helper objects, the namespace
 	/// map of the function block types and the name generator.
 	/// </summary>
-	internal class CodeGenContext
+	internal partial class CodeGenContext
 	{
 		public CodeGenContext()
 		{
@@ -27,6 +27,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			Identifiers = identifiers;
 			OptionalTypesMap = optionalTypesMap;
 			LMHelp = lmHelp;
+			ObjectFactory = new ObjectFactory(this);
 		}
 
 		public VisualObject VisualObject { get; set; }
@@ -81,6 +82,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		/// <summary>Whether the generated blocks go into the language model without the up-to-date check (then they carry the version as checksum).</summary>
 		public bool OmitUpToDateCheck { get; set; }
+
+		/// <summary>The visualisation's language model version as one number: the major version in the high 16 bits, the minor one in the low.</summary>
+		public int LanguageModelVersionCombined
+		{
+			get { return (VisualObject.MajorLanguageModelVersion << 16) | VisualObject.MinorLangageModelVersion; }
+		}
 
 		/// <summary>Opens (bOn) or closes the implicit part of the generated code in the sequence: the pragma implicit on/off.</summary>
 		public void SetImplicitStatement(ISequenceStatement sequence, bool bOn)
