@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.LibManObject
             _items.Add(item);
         }
 
+        /// <summary>Takes the reference out; nothing happens where it is not held.</summary>
+        public void Remove(ILibManItem item)
+        {
+            _items.Remove(item);
+        }
+
         public ILibManItem[] GetAllLibraries(bool bRecursive)
         {
             if (!bRecursive)
