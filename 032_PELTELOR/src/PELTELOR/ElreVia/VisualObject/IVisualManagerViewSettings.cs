@@ -19,6 +19,9 @@ namespace PELTELOR.ElreVia.VisualObject
         int PaintBufferSize { get; set; }
 
         int MemoryBufferSize { get; set; }
+
+        /// <summary>Whether the target visualisation starts on the device.</summary>
+        bool OpenTargetvisu { get; set; }
     }
 
     public interface IVisualManagerViewSettings2 : IVisualManagerViewSettings
