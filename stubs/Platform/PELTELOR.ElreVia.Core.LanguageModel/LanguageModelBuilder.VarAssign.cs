@@ -215,6 +215,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IExpression CreateLiteralExpression(ISourcePosition position, long value, TypeClass typeClass)
         {
+            if (typeClass == TypeClass.Data)
+                return new Literal(position, value.ToString(CultureInfo.InvariantCulture), KindOfLiteral.Int, value);
             return new Literal(position, IecTypeName(typeClass) + "#" + value.ToString(CultureInfo.InvariantCulture), KindOfLiteral.Int, value);
         }
 

@@ -6,7 +6,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
         string Name { get; }
 
-        /// <summary>A number that is the same for profiles whose generated code is compatible: here their name and version.</summary>
+        /// <summary>The libraries the profile names.</summary>
+        IVisualizationLibrary[] Libraries { get; }
+
+        /// <summary>An id that two profiles share when visualisations made with one fit the other (same name and libraries).</summary>
         long CalculateCompatibilityId();
     }
 
@@ -56,11 +59,21 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 
         public System.Version Version { get; set; }
 
+        public IVisualizationLibrary[] Libraries { get; set; } = new IVisualizationLibrary[0];
+
+        /// <summary>A stable hash (FNV-1a) of the name and the libraries' company, title and version.</summary>
         public long CalculateCompatibilityId()
         {
-            PELTELOR.ElreVia.Compression.Checksums.Crc32 crc = new PELTELOR.ElreVia.Compression.Checksums.Crc32();
-            crc.Update(System.Text.Encoding.UTF8.GetBytes(Name + "|" + Version));
-            return crc.Value;
+            ulong hash = 14695981039346656037UL;
+            System.Text.StringBuilder text = new System.Text.StringBuilder(Name);
+            foreach (IVisualizationLibrary library in Libraries)
+                text.Append('|').Append(library.Company).Append(',').Append(library.Title).Append(',').Append(library.Version);
+            foreach (char c in text.ToString())
+            {
+                hash ^= c;
+                hash *= 1099511628211UL;
+            }
+            return (long)(hash >> 1);
         }
 
         /// <summary>The version of the language model the profile's elements are described in; not set, 0.0.</summary>
