@@ -41,6 +41,19 @@ namespace PELTELOR.ElreVia.VisualObject
 			return false;
 		}
 
+		/// <summary>Whether a visualisation manager stands below the application; it is handed out (else null).</summary>
+		public static bool IsApplicationWithVisuManager(int nProjectHandle, Guid gdApplication, out VisualManagerObject vmo)
+		{
+			vmo = null;
+			if (!APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, gdApplication))
+				return false;
+			IMetaObjectStub mosManager = FindFirstChildObjectStub<VisualManagerObject>(nProjectHandle, gdApplication);
+			if (mosManager == null)
+				return false;
+			vmo = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mosManager.ObjectGuid).Object as VisualManagerObject;
+			return vmo != null;
+		}
+
 		/// <summary>The visualisation profile that is active, or null.</summary>
 		public static IVisualizationProfile GetActiveVisualizationProfile()
 		{

@@ -23,6 +23,16 @@ namespace PELTELOR.ElreVia.VisualObject
         [DefaultSerialization("TransferFilesToPlc"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
         private bool _bTransferFilesToPlc = true;
 
+        [DefaultSerialization("TransferSvgAndConvertedImages"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Copy)]
+        private bool _bTransferSvgAndConvertedImages;
+
+        /// <summary>Whether an image converted for the target goes to the device together with its original.</summary>
+        public bool TransferSvgAndConvertedImages
+        {
+            get { return _bTransferSvgAndConvertedImages; }
+            set { _bTransferSvgAndConvertedImages = value; }
+        }
+
         /// <summary>The start visualisation of files from before 3.3 (null in newer ones).</summary>
         public string OldStartVisu
         {
