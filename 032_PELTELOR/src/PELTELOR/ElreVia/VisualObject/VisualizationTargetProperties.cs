@@ -7,14 +7,15 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>
     /// The target properties of a visualisation manager: the providers of the hotkeys and of the constraints the
-    /// target offers, taken from the component registry under the type GUIDs the visual editor takes them by, once,
-    /// and again after a refresh or a change of the parent device. Written from its callers.
+    /// target offers, taken from the component registry under the type GUIDs the visual editor takes them by (for the
+    /// hotkeys the provider of all standard keys, as no device setting names another), once, and again after a
+    /// refresh or a change of the parent device. Written from its callers.
     /// </summary>
     [TypeGuid("{997FEDBB-1888-4256-B61C-2933D8056BFD}")]
     [StorageVersion("3.3.1.0")]
     public class VisualizationTargetProperties : GenericObject2, IVisualizationTargetProperties3
     {
-        internal static readonly Guid HotkeysProviderTypeGuid = new Guid("{4d21ce94-afa2-4089-9eeb-9ce07e70b889}");
+        internal static readonly Guid HotkeysProviderTypeGuid = new Guid("{cb73a13e-6ccc-4bc6-8859-f5aa98bb116b}");
 
         private IDeviceIdentification _deviceIdentification;
         private bool _bDetermined;
