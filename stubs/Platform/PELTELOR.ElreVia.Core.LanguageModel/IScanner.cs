@@ -72,6 +72,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event FilterMessageOutputEventHandler FilterMessageOutput;
 
         event AfterMessageOutputEventHandler AfterMessageOutput;
+
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -803,5 +803,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
 		}
+
+		internal static string StyleEntryNotExisting_Warning
+		{
+			get { return ResourceManager.GetString("StyleEntryNotExisting_Warning", resourceCulture); }
+		}
 	}
 }
