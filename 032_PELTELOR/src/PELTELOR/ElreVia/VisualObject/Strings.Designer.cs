@@ -803,7 +803,6 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
 		}
-	
 
 		internal static string StyleEntryNotExisting_Warning
 		{
