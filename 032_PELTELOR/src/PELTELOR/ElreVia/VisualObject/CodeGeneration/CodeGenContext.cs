@@ -27,6 +27,10 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			Identifiers = identifiers;
 			OptionalTypesMap = optionalTypesMap;
 			LMHelp = lmHelp;
+			// The run goes over all elements of the visualisation, nested ones included, and makes
+			// its per-run helpers through the factory.
+			AllElementsFlat = new FlatVisualElementList(visualObject.VisualElemList);
+			DescriptionTrees = new DescriptionTreeCache(AllElementsFlat);
 			ObjectFactory = new ObjectFactory(this);
 		}
 
@@ -78,12 +82,6 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		public MajorLanguageModelVersion MajorLanguageModelVersion
 		{
 			get { return (MajorLanguageModelVersion)VisualObject.MajorLanguageModelVersion; }
-		}
-
-		/// <summary>The language model version that decides in which form a type node carries its attributes (Utilities.NodeHasAttribute).</summary>
-		public MajorLanguageModelVersion LanguageModelVersionCombined
-		{
-			get { return MajorLanguageModelVersion; }
 		}
 
 		/// <summary>Whether the generated blocks go into the language model without the up-to-date check (then they carry the version as checksum).</summary>
