@@ -163,6 +163,37 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
         {
             s_pous.Remove(objectGuid);
+            s_providedModels.Remove(objectGuid);
+        }
+
+        private static readonly Dictionary<Guid, string> s_providedModels = new Dictionary<Guid, string>();
+
+        /// <summary>The language models the providers put, by the GUID of the provider's object.</summary>
+        public static IDictionary<Guid, string> ProvidedLanguageModels => s_providedModels;
+
+        // The stand-in compiles POUs one by one as their documents ask; it runs no application compile, clears no
+        // models wholesale, has no simulation mode and puts out no compile messages, so these are never raised.
+        public event CompileEventHandler BeforeCompile { add { } remove { } }
+        public event EventHandler BeforeClearAll { add { } remove { } }
+        public event SimulationModeChangedEventHandler AfterSimulationModeChanged { add { } remove { } }
+        public event BeforeMessageOutputEventHandler BeforeMessageOutput { add { } remove { } }
+        public event FilterMessageOutputEventHandler FilterMessageOutput { add { } remove { } }
+        public event AfterMessageOutputEventHandler AfterMessageOutput { add { } remove { } }
+
+        public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
+        {
+            IObject obj = provider as IObject;
+            Guid objectGuid = obj != null && obj.MetaObject != null ? obj.MetaObject.ObjectGuid : Guid.Empty;
+            s_providedModels[objectGuid] = provider.GetLanguageModel();
+        }
+
+        /// <summary>Drops what was compiled for the object and, where asked, for the objects below it.</summary>
+        public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid, bool bIncludingSubObjects)
+        {
+            RemoveLanguageModelOfObject(nProjectHandle, objectGuid);
+            if (bIncludingSubObjects)
+                foreach (Guid sub in Objects.ObjectManager.SubObjectGuidsOf(nProjectHandle, objectGuid))
+                    RemoveLanguageModelOfObject(nProjectHandle, sub, true);
         }
 
         private class PreCompileContext : IPreCompileContext9

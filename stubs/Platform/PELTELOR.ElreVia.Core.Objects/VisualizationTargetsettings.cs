@@ -42,5 +42,11 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The colours the target offers; not set, null.</summary>
         public PELTELOR.ElreVia.VisualObject.IVisualTargetColors TargetColors { get; private set; }
+
+        /// <summary>The version of the target's runtime; null when the device gives none.</summary>
+        public System.Version RuntimeVersion { get; private set; }
+
+        /// <summary>The byte order of the target's values; Unknown when the device gives none.</summary>
+        public PELTELOR.ElreVia.Core.LanguageModel.ByteOrder ByteOrderDevice { get; private set; }
     }
 }
