@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public IExpression CreateLiteralExpression(ISourcePosition position, long value, TypeClass type)
         {
             string stValue = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-            return new Text(position, type == TypeClass.Data ? stValue : type.ToString().ToUpperInvariant() + "#" + stValue);
+            return new Text(position, type == TypeClass.Data ? stValue : IecTypeName(type) + "#" + stValue);
         }
     }
 }

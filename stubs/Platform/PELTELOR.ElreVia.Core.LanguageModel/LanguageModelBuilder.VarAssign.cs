@@ -1,7 +1,7 @@
 // Stand-in for the host platform: what the visualisation's variable assignments (032's VarAssignGeneratorVisitor and
 // the hotkeys' code) ask of the language model builder: expressions parsed from their text (a leading position pragma
-// "{p n}" gives the node its position; literals become literal nodes), type tests of pragma conditions, assertions,
-// typed literals and assignments with an operator.
+// "{p n}" gives the node its position; literals become literal nodes), type tests of pragma conditions, assertions
+// and assignments with an operator.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
@@ -27,9 +27,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The pragma that gives the message as an error where the condition does not hold.</summary>
         IPragmaAssertion CreatePragmaAssertion(ISourcePosition position, IExpression condition, string stMessage);
-
-        /// <summary>An integer literal of the type: TYPE#value.</summary>
-        IExpression CreateLiteralExpression(ISourcePosition position, long value, TypeClass typeClass);
 
         /// <summary>An assignment written with the operator (:= for ASSIGN, REF= for ASSIGN_EVENT_LIST).</summary>
         IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue, Operator op);
@@ -211,11 +208,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public IPragmaAssertion CreatePragmaAssertion(ISourcePosition position, IExpression condition, string stMessage)
         {
             return new Assertion(position, condition, stMessage);
-        }
-
-        public IExpression CreateLiteralExpression(ISourcePosition position, long value, TypeClass typeClass)
-        {
-            return new Literal(position, IecTypeName(typeClass) + "#" + value.ToString(CultureInfo.InvariantCulture), KindOfLiteral.Int, value);
         }
 
         public IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue, Operator op)

@@ -30,6 +30,12 @@ namespace PELTELOR.ElreVia.LibManObject
             libMan.Add(new ManagedLibManItem(lId, stTitle, new ManagedLibrary(stTitle, version, stCompany)));
         }
 
+        /// <summary>The placeholder resolves to the library of its default display name, which is added to the application's library manager.</summary>
+        public void LoadPlaceholderLibrary(string stPlaceholderName, string stDefaultDisplayName, int nProjectHandle, Guid applicationGuid, Guid libManGuid, bool bSystemLibrary)
+        {
+            LoadLibrary(stDefaultDisplayName, nProjectHandle, applicationGuid, bSystemLibrary);
+        }
+
         public void UnloadSystemLibrary(string stDisplayName, int nProjectHandle, Guid applicationGuid)
         {
             LibManObject libMan = LibraryManagerOf(nProjectHandle, applicationGuid);

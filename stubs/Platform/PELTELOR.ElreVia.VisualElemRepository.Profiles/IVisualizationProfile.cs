@@ -59,6 +59,23 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 
         public System.Version Version { get; set; }
 
+        public IVisualizationLibrary[] Libraries { get; set; } = new IVisualizationLibrary[0];
+
+        /// <summary>A stable hash (FNV-1a) of the name and the libraries' company, title and version.</summary>
+        public long CalculateCompatibilityId()
+        {
+            ulong hash = 14695981039346656037UL;
+            System.Text.StringBuilder text = new System.Text.StringBuilder(Name);
+            foreach (IVisualizationLibrary library in Libraries)
+                text.Append('|').Append(library.Company).Append(',').Append(library.Title).Append(',').Append(library.Version);
+            foreach (char c in text.ToString())
+            {
+                hash ^= c;
+                hash *= 1099511628211UL;
+            }
+            return (long)(hash >> 1);
+        }
+
         /// <summary>The version of the language model the profile's elements are described in; not set, 0.0.</summary>
         public System.Version LanguageModelVersion { get; set; } = new System.Version(0, 0);
 
@@ -80,18 +97,5 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
                 return _version >= new System.Version(nMajor, nMinor);
             }
         }
-
-        public IVisualizationLibrary[] Libraries { get; set; } = new IVisualizationLibrary[0];
-
-        /// <summary>A stable hash (FNV-1a) of the name and the libraries' company, title and version.</summary>
-        public long CalculateCompatibilityId()
-            ulong hash = 14695981039346656037UL;
-            System.Text.StringBuilder text = new System.Text.StringBuilder(Name);
-            foreach (IVisualizationLibrary library in Libraries)
-                text.Append('|').Append(library.Company).Append(',').Append(library.Title).Append(',').Append(library.Version);
-            foreach (char c in text.ToString())
-                hash ^= c;
-                hash *= 1099511628211UL;
-            return (long)(hash >> 1);
     }
 }
