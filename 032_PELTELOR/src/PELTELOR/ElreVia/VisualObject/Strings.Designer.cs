@@ -803,6 +803,7 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
 		}
+	
 
 		internal static string StyleEntryNotExisting_Warning
 		{
