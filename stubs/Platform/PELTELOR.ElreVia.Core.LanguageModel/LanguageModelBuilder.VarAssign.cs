@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The pragma that gives the message as an error where the condition does not hold.</summary>
         IPragmaAssertion CreatePragmaAssertion(ISourcePosition position, IExpression condition, string stMessage);
 
-        /// <summary>An integer literal of the type: TYPE#value.</summary>
+        /// <summary>An integer literal of the type: TYPE#value, or the plain number for TypeClass.Data.</summary>
         IExpression CreateLiteralExpression(ISourcePosition position, long value, TypeClass typeClass);
 
         /// <summary>An assignment written with the operator (:= for ASSIGN, REF= for ASSIGN_EVENT_LIST).</summary>
@@ -215,7 +215,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IExpression CreateLiteralExpression(ISourcePosition position, long value, TypeClass typeClass)
         {
-            return new Literal(position, IecTypeName(typeClass) + "#" + value.ToString(CultureInfo.InvariantCulture), KindOfLiteral.Int, value);
+            string stValue = value.ToString(CultureInfo.InvariantCulture);
+            return new Literal(position, typeClass == TypeClass.Data ? stValue : IecTypeName(typeClass) + "#" + stValue, KindOfLiteral.Int, value);
         }
 
         public IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue, Operator op)

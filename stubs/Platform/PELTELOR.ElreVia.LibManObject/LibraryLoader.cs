@@ -61,6 +61,31 @@ namespace PELTELOR.ElreVia.LibManObject
             return names.ToArray();
         }
 
+        /// <summary>
+        /// Adds the placeholder, resolved to the library of its default display name ("*" for the version: any, kept
+        /// as none), to the library manager given (else the application's); a placeholder it holds already stays.
+        /// </summary>
+        public void LoadPlaceholderLibrary(string stPlaceholderName, string stDefaultDisplayName, int nProjectHandle, Guid applicationGuid, Guid libManGuid, bool bSystemLibrary)
+        {
+            LibManObject libMan = libManGuid != Guid.Empty
+                ? new ObjectManager().GetObjectToRead(nProjectHandle, libManGuid).Object as LibManObject
+                : LibraryManagerOf(nProjectHandle, applicationGuid);
+            if (libMan == null)
+                throw new InvalidOperationException("No library manager to load the placeholder " + stPlaceholderName + " into");
+            if (libMan.GetAllLibraries(false).Any(item => string.Equals(item.Name, stPlaceholderName, StringComparison.OrdinalIgnoreCase)))
+                return;
+            int iComma = stDefaultDisplayName.IndexOf(',');
+            int iOpen = stDefaultDisplayName.LastIndexOf('(');
+            int iClose = stDefaultDisplayName.LastIndexOf(')');
+            if (iComma < 0 || iOpen < iComma || iClose < iOpen)
+                throw new ArgumentException("Not a library's display name: " + stDefaultDisplayName, nameof(stDefaultDisplayName));
+            string stVersion = stDefaultDisplayName.Substring(iComma + 1, iOpen - iComma - 1).Trim();
+            Version version = stVersion == "*" ? null : Version.Parse(stVersion);
+            long lId = libMan.GetAllLibraries(false).Select(item => item.Id).DefaultIfEmpty(0).Max() + 1;
+            libMan.Add(new ManagedLibManItem(lId, stPlaceholderName, new ManagedLibrary(stDefaultDisplayName.Substring(0, iComma).Trim(), version,
+                stDefaultDisplayName.Substring(iOpen + 1, iClose - iOpen - 1).Trim())));
+        }
+
         private static LibManObject LibraryManagerOf(int nProjectHandle, Guid applicationGuid)
         {
             return new ObjectManager().GetAllObjects(nProjectHandle).Where(mo => mo.ParentObjectGuid == applicationGuid).Select(mo => mo.Object).OfType<LibManObject>().FirstOrDefault();
