@@ -55,14 +55,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
 
-        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
-        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
-
         /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
 
         /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
 
         event CompileEventHandler BeforeCompile;
 
