@@ -174,13 +174,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VAR_GLOBAL_CONSTANT = varConst,
         /// <summary>A local variable (VAR), under its IEC name.</summary>
         VAR = Var,
+        /// <summary>The pointer operator (^), under the name declarations are given it.</summary>
+        POINTEROPERATOR = Dereference,
         OR = Or,
         AND = And,
         NOT = Not,
         SIZEOF = SizeOf,
         Ref = Reference,
-        ASSIGN = Assign,
-        /// <summary>The pointer operator (^), under the name declarations are given it.</summary>
-        POINTEROPERATOR = Dereference
+        ASSIGN = Assign
     }
 }
