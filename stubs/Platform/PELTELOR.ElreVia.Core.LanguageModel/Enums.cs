@@ -139,6 +139,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Public,
         /// <summary>A call the linker resolves late (its text given as a literal).</summary>
         Late,
+        // The operators of the visualisation's variable assignments (032), under the names they use.
+        /// <summary>Bitwise AND of integers.</summary>
+        BitAnd,
+        /// <summary>Shift right: SHR(value, bits).</summary>
+        RSHIFT,
+        /// <summary>Assigns a list of event handlers (REF=).</summary>
+        ASSIGN_EVENT_LIST,
+        EXTRACTBUT,
+        PROPERTYINFO,
+        SYSVAR_GET_LAZY,
+        EXTERNALVISUPARAMETER,
+        EXTERNALVISUPARAMETEROPT,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,
@@ -163,6 +175,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>A local variable (VAR), under its IEC name.</summary>
         VAR = Var,
         /// <summary>The pointer operator (^), under the name declarations are given it.</summary>
-        POINTEROPERATOR = Dereference
+        POINTEROPERATOR = Dereference,
+        OR = Or,
+        AND = And,
+        NOT = Not,
+        SIZEOF = SizeOf,
+        Ref = Reference,
+        ASSIGN = Assign
     }
 }

@@ -17,6 +17,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     [TypeGuid("{46b78f02-d871-41df-a993-382aff8fc20c}")]
     public class LanguageModelManager : ILanguageModelManager22, IPreCompileUtilities7, ICrossReferenceService4
     {
+        public IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode)
+        {
+            return new ConverterToIEC(fConvert, eDisplayMode);
+        }
+
         /// <summary>The compiled POUs of the process, by object GUID.</summary>
         private static readonly Dictionary<Guid, CompiledPou> s_pous = new Dictionary<Guid, CompiledPou>();
 
@@ -167,6 +172,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The language models the providers put, by the GUID of the provider's object.</summary>
         public static IDictionary<Guid, string> ProvidedLanguageModels => s_providedModels;
+
+        // The stand-in compiles POUs one by one as their documents ask; it runs no application compile, clears no
+        // models wholesale, has no simulation mode and puts out no compile messages, so these are never raised.
+        public event CompileEventHandler BeforeCompile { add { } remove { } }
+        public event EventHandler BeforeClearAll { add { } remove { } }
+        public event SimulationModeChangedEventHandler AfterSimulationModeChanged { add { } remove { } }
+        public event BeforeMessageOutputEventHandler BeforeMessageOutput { add { } remove { } }
+        public event FilterMessageOutputEventHandler FilterMessageOutput { add { } remove { } }
+        public event AfterMessageOutputEventHandler AfterMessageOutput { add { } remove { } }
 
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {

@@ -21,6 +21,12 @@ namespace PELTELOR.ElreVia.LibManObject
             _items.Add(item);
         }
 
+        /// <summary>Takes the reference out; nothing happens where it is not held.</summary>
+        public void Remove(ILibManItem item)
+        {
+            _items.Remove(item);
+        }
+
         public ILibManItem[] GetAllLibraries(bool bRecursive)
         {
             if (!bRecursive)
@@ -124,6 +130,18 @@ namespace PELTELOR.ElreVia.LibManObject
         public IManagedLibrary ManagedLibrary { get; }
 
         public string Name => ManagedLibrary.DisplayName;
+
+        /// <summary>The file of the open library project whose id is the library's display name, or null.</summary>
+        public Core.External.IFileReference FileReference
+        {
+            get
+            {
+                foreach (Core.IProject project in Core.SystemInstances.Engine.Projects.Projects)
+                    if (string.Equals(project.Id, ManagedLibrary.DisplayName, StringComparison.OrdinalIgnoreCase))
+                        return new Core.External.FileReference(project.Path, null, false);
+                return null;
+            }
+        }
     }
 
     /// <summary>A library of the repository; its display name is "Title, version (Company)".</summary>
