@@ -75,6 +75,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event FilterMessageOutputEventHandler FilterMessageOutput;
 
         event AfterMessageOutputEventHandler AfterMessageOutput;
+
+        /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
+        ILanguageModelBuilder CreateLanguageModelBuilder();
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
