@@ -60,6 +60,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
+
+        event CompileEventHandler BeforeCompile;
+
+        event System.EventHandler BeforeClearAll;
+
+        event SimulationModeChangedEventHandler AfterSimulationModeChanged;
+
+        event BeforeMessageOutputEventHandler BeforeMessageOutput;
+
+        event FilterMessageOutputEventHandler FilterMessageOutput;
+
+        event AfterMessageOutputEventHandler AfterMessageOutput;
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -794,9 +794,20 @@ namespace PELTELOR.ElreVia.VisualObject
 			get { return ResourceManager.GetString("NoActiveVisuProfile_Error", resourceCulture); }
 		}
 
+		internal static string VisualManagerObjectName
+		{
+			get { return ResourceManager.GetString("VisualManagerObjectName", resourceCulture); }
+		}
+
 		internal static string DuplicateElementInstanceName_Error
 		{
 			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
+		}
+	
+
+		internal static string StyleEntryNotExisting_Warning
+		{
+			get { return ResourceManager.GetString("StyleEntryNotExisting_Warning", resourceCulture); }
 		}
 	}
 }
