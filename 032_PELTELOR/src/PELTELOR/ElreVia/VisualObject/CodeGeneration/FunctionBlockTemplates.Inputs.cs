@@ -65,8 +65,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				new string[] { "EXECUTEMOUSEMOVE", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData" },
 				new string[] { "EXECUTEMOUSEENTER", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData" },
 				new string[] { "EXECUTEMOUSELEAVE", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData" },
-				new string[] { "EXECUTEKEYDOWN", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData" },
-				new string[] { "EXECUTEKEYUP", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData" },
+				new string[] { "EXECUTEKEYDOWN", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData", KeyCodeParamVar, "DWORD", KeyModifiersParamVar, "DWORD" },
+				new string[] { "EXECUTEKEYUP", "", ElemNrVar, "INT", ClientDataVar, "POINTER TO VisuElems.VisuStructClientData", KeyCodeParamVar, "DWORD", KeyModifiersParamVar, "DWORD" },
 			};
 
 			/// <summary>A new copy of the template method of that name (with its inputs), or null.</summary>
