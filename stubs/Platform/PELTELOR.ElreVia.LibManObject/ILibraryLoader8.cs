@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.LibManObject
 
         /// <summary>The display names of the libraries the application's library managers reference.</summary>
         string[] GetReferencedLibraries(int nProjectHandle, Guid applicationGuid, object filter, object context, bool bWithPlaceholders, bool bRecursive);
+
+        /// <summary>Adds the placeholder (resolved to the library of the display name) to the application's library manager.</summary>
+        void LoadPlaceholderLibrary(string stPlaceholderName, string stDefaultDisplayName, int nProjectHandle, Guid applicationGuid, Guid libManGuid, bool bSystemLibrary);
     }
 }
