@@ -1,0 +1,89 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+  using System;
+  using System.Collections;
+  using PELTELOR.ElreVia.Core.Components;
+  using PELTELOR.ElreVia.Core.Objects;
+
+  /// <summary>
+  /// Written from its callers (the visual object creates it by this TypeGuid through its
+  /// environment and stores and clones it as its elements; the code generation, the checks and the
+  /// editor read it): the top-level elements of one visualisation in their order, with the
+  /// visualisation's background.
+  /// </summary>
+  [TypeGuid("{F285C9A3-7019-446b-B98C-CCEC3A0AF8FA}")]
+  [StorageVersion("3.3.0.0")]
+  public class VisualElemList : GenericObject2, IVisualElemList3
+  {
+    [DefaultSerialization("Elements")]
+    [StorageVersion("3.3.0.0")]
+    [DefaultDuplication(DuplicationMethod.NoCopy)]
+    private ArrayList _elements = new ArrayList();
+
+    [DefaultSerialization("Background")]
+    [StorageVersion("3.3.0.0")]
+    [DefaultDuplication(DuplicationMethod.Clone)]
+    private BackgroundSettings _background = new BackgroundSettings();
+
+    public int Count
+    {
+      get { return _elements.Count; }
+    }
+
+    public IVisualElem this[int iIndex]
+    {
+      get { return (IVisualElem)_elements[iIndex]; }
+    }
+
+    public IVisualElem GetVisualElem(int iIndex)
+    {
+      return this[iIndex];
+    }
+
+    /// <summary>The elements are to be painted anew after a change (such as of a nested symbol).</summary>
+    public void Update(VisualUpdateFlags flags)
+    {
+      foreach (IVisualElem elem in _elements)
+        elem.Repaint = true;
+    }
+
+    public bool Remove(IVisualElem elem)
+    {
+      int iIndex = _elements.IndexOf(elem);
+      if (iIndex < 0)
+        return false;
+      _elements.RemoveAt(iIndex);
+      return true;
+    }
+
+    public void Add(IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Add(elem);
+    }
+
+    public IBackgroundSettings Background
+    {
+      get { return _background; }
+    }
+
+    public IEnumerator GetEnumerator()
+    {
+      return _elements.GetEnumerator();
+    }
+
+    /// <summary>A copy holds copies of the elements (where an element can be copied) and of the background.</summary>
+    public override object Clone()
+    {
+      VisualElemList clone = (VisualElemList)base.Clone();
+      clone._elements = new ArrayList();
+      foreach (IVisualElem elem in _elements)
+      {
+        ICloneable cloneable = elem as ICloneable;
+        clone._elements.Add(cloneable != null ? cloneable.Clone() : elem);
+      }
+      return clone;
+    }
+  }
+}
