@@ -55,6 +55,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
 
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
+
         /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
 
@@ -72,9 +75,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event FilterMessageOutputEventHandler FilterMessageOutput;
 
         event AfterMessageOutputEventHandler AfterMessageOutput;
-
-        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
-        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
