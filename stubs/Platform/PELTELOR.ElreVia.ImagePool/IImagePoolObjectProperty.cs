@@ -1,7 +1,9 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the property of an image pool object.
 namespace PELTELOR.ElreVia.ImagePool
 {
     public interface IImagePoolObjectProperty
     {
+        /// <summary>Whether only the images a visualisation uses go to the device.</summary>
+        bool DownloadOnlyUsedImages { get; }
     }
 }

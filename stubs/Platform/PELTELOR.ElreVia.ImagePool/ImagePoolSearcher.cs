@@ -37,5 +37,20 @@ namespace PELTELOR.ElreVia.ImagePool
             }
             return holding;
         }
+
+        public bool LookInGlobalImagePool { get; set; }
+
+        public bool LookInLibraries { get; set; }
+
+        /// <summary>The image pools of the project, in the order SearchForImagePool looks through them.</summary>
+        public System.Collections.Generic.IEnumerable<IMetaObjectStub> GetImagePoolStubsInSearchOrder()
+        {
+            ObjectManager objectManager = new ObjectManager();
+            foreach (IMetaObject mo in objectManager.GetAllObjects(_nProjectHandle))
+            {
+                if (mo.Object is IImagePoolObject)
+                    yield return objectManager.GetMetaObjectStub(mo.ProjectHandle, mo.ObjectGuid);
+            }
+        }
     }
 }

@@ -5,6 +5,11 @@ namespace PELTELOR.ElreVia.Utilities
 {
     public class AuthFileStream : FileStream
     {
+        public AuthFileStream(string path, FileMode mode)
+            : base(path, mode)
+        {
+        }
+
         public AuthFileStream(string path, FileMode mode, FileAccess access)
             : base(path, mode, access)
         {

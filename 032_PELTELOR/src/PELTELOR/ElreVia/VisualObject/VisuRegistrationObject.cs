@@ -15,6 +15,7 @@ namespace PELTELOR.ElreVia.VisualObject
             ProjectHandle = mo.ProjectHandle;
             ObjectGuid = mo.ObjectGuid;
             PouName = Common.GetVisuTypename(mo.Name);
+            VisualizationName = mo.Name;
             Usage = usage;
             ApplicationGuid = applicationGuid;
         }
@@ -56,5 +57,11 @@ namespace PELTELOR.ElreVia.VisualObject
             : this(mo, Utilities.DeriveUsageType(mo), applicationGuid)
         {
         }
+
+        /// <summary>The visualisation's object name.</summary>
+        public string VisualizationName { get; }
+
+        /// <summary>The name of the file the web visualisation's XML of the visualisation is downloaded as; set by the download.</summary>
+        public string XmlFileName { get; set; }
     }
 }
