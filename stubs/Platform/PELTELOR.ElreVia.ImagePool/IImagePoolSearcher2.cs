@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.ImagePool
         bool LookInLibraries { get; set; }
 
         /// <summary>The image pools the search looks in, in the order it looks.</summary>
-        System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> GetImagePoolStubsInSearchOrder();
+        PELTELOR.ElreVia.Core.Objects.IMetaObjectStub[] GetImagePoolStubsInSearchOrder();
     }
 }

@@ -43,14 +43,16 @@ namespace PELTELOR.ElreVia.ImagePool
         public bool LookInLibraries { get; set; }
 
         /// <summary>The image pools of the project, in the order SearchForImagePool looks through them.</summary>
-        public System.Collections.Generic.IEnumerable<IMetaObjectStub> GetImagePoolStubsInSearchOrder()
+        public IMetaObjectStub[] GetImagePoolStubsInSearchOrder()
         {
             ObjectManager objectManager = new ObjectManager();
+            System.Collections.Generic.List<IMetaObjectStub> pools = new System.Collections.Generic.List<IMetaObjectStub>();
             foreach (IMetaObject mo in objectManager.GetAllObjects(_nProjectHandle))
             {
                 if (mo.Object is IImagePoolObject)
-                    yield return objectManager.GetMetaObjectStub(mo.ProjectHandle, mo.ObjectGuid);
+                    pools.Add(objectManager.GetMetaObjectStub(mo.ProjectHandle, mo.ObjectGuid));
             }
+            return pools.ToArray();
         }
     }
 }
