@@ -17,8 +17,11 @@ namespace PELTELOR.ElreVia.TextList
         ArrayList LanguageTexts { get; }
     }
 
-    public interface ITextListObject
+    public interface ITextListObject : ICloneable
     {
+        /// <summary>The text list's object in the project.</summary>
+        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+
         ArrayList Languages { get; }
         int RowCount { get; }
 

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.TextList
     public interface ITextListObject2 : ITextListObject, PELTELOR.ElreVia.Core.Objects.IObject
     {
         PELTELOR.ElreVia.Core.Objects.IMetaObjectStub[] GetAllTextLists(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>The text list's object (one member for both the text list's and the object's).</summary>
+        new PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
     }
 }
