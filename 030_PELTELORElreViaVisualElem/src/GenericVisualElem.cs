@@ -22,6 +22,22 @@ namespace PELTELOR.ElreVia.VisualElem
             return member;
         }
 
+        /// <summary>The member whose id is the CRC id number; where it is missing, a new one of that id (at the path, else
+        /// under the number) holding the default value when bCreate is set, else null.</summary>
+        public IVisualElemMember GetVisualElemMember(long lCRCIdNumber, string stMemberId, bool bCreate, object defaultValue)
+        {
+            foreach (Member existing in _members.Values)
+            {
+                if (existing.Id == lCRCIdNumber)
+                    return existing;
+            }
+            if (!bCreate)
+                return null;
+            Member member = new Member(lCRCIdNumber, defaultValue);
+            _members.Add(stMemberId ?? lCRCIdNumber.ToString(), member);
+            return member;
+        }
+
         private sealed class Member : IVisualElemMember
         {
             public Member(long lId, object value)

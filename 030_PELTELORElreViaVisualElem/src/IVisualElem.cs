@@ -48,6 +48,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's members, in their order.</summary>
 		IVisualElemMemberList MemberList { get; }
+
+		/// <summary>The input events of the element's own inner configuration (besides the ones the user configures).</summary>
+		IInputEvent[] InternalInputEvents { get; }
 	}
 
 	/// <summary>The elements of a visualisation, in their order.</summary>
@@ -97,7 +100,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		None = 0,
 
 		/// <summary>A symbol (a nested visualisation or library element) the elements use changed.</summary>
-		NestedSymbolChanged = 1
+		NestedSymbolChanged = 1,
+
+		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
+		UpdateTextlist = 2
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
@@ -122,6 +128,10 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		/// <summary>The member at the path; with bCreate a missing one is made with the default value, else null.</summary>
 		IVisualElemMember GetVisualElemMember(string stMemberId, bool bCreate, object defaultValue);
+
+		/// <summary>The member of the type node with that CRC id number; with bCreate a missing one is made (at the
+		/// path, where one is given) with the default value, else null.</summary>
+		IVisualElemMember GetVisualElemMember(long lCRCIdNumber, string stMemberId, bool bCreate, object defaultValue);
 	}
 
 	/// <summary>A visual element of the newer interface level, whose nested elements are counted as its own.</summary>

@@ -107,6 +107,7 @@ namespace Tests.Parts
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public IVisualElemMemberList MemberList => null;
             public string ElementName => TypeName;
+            public IInputEvent[] InternalInputEvents => null;
         }
     }
 }

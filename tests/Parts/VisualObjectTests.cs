@@ -62,6 +62,8 @@ namespace Tests.Parts
                 return null;
             }
 
+            public IVisualElemMember GetVisualElemMember(long lCRCIdNumber, string stMemberId, bool bCreate, object defaultValue) => null;
+
             private class Member : IVisualElemMember
             {
                 private readonly Times _times;

@@ -80,6 +80,7 @@ namespace Tests.Parts
             public IVisualFrameInfo FrameInformation => null;
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public IInputEvent[] InternalInputEvents => null;
         }
 
         private class Member : IVisualElemMember

@@ -25,4 +25,15 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IInputActionUsesCodeLiteral
 	{
 	}
+
+	/// <summary>An input action that may be of the default type (one that opens the standard input dialogs).</summary>
+	public interface IInputActionTypeDefault
+	{
+		bool ActionTypeIsDefault { get; }
+	}
+
+	/// <summary>An input action of the visualisation's user management (it opens the user management dialogs).</summary>
+	public interface IInputActionVisuUserMgmt
+	{
+	}
 }

@@ -17,5 +17,8 @@ namespace PELTELOR.ElreVia.VisualElem
     public interface IVisualElem4 : IVisualElem
     {
         IInputConfiguration GetInputConfiguration(ITypeNodeTree descriptionTree);
+
+        /// <summary>New guids for the language model entries the element generates of its own (a copy must not share them).</summary>
+        void UpdateElementSpecificLanguageModelGuids();
     }
 }

@@ -72,9 +72,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event FilterMessageOutputEventHandler FilterMessageOutput;
 
         event AfterMessageOutputEventHandler AfterMessageOutput;
-
-        /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
-        void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

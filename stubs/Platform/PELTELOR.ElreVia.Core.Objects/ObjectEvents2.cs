@@ -30,13 +30,14 @@ namespace PELTELOR.ElreVia.Core.Objects
     /// <summary>An object was added; pasted ones are added as copies.</summary>
     public class ObjectAddedEventArgs : ObjectEventArgs
     {
-        public ObjectAddedEventArgs(int nProjectHandle, Guid objectGuid, bool bPastedObject)
+        public ObjectAddedEventArgs(int nProjectHandle, Guid objectGuid, IObject pastedObject)
             : base(nProjectHandle, objectGuid)
         {
-            PastedObject = bPastedObject;
+            PastedObject = pastedObject;
         }
 
-        public bool PastedObject { get; }
+        /// <summary>The object as it was pasted; null where the object was not pasted.</summary>
+        public IObject PastedObject { get; }
     }
 
     public class ObjectModifiedEventArgs : ObjectEventArgs
@@ -130,5 +131,13 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Stores what the stream holds from its current position on.</summary>
         void PutAuxiliaryFileEntry(int nProjectHandle, string stName, System.IO.Stream stream);
+
+        /// <summary>The object of the meta object, taken for a change (SetObject ends it).</summary>
+        IMetaObject GetObjectToModify(IMetaObject mo);
+
+        /// <summary>Adds the object below the parent (Guid.Empty for the top) under the GUID and name.</summary>
+        IMetaObject AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);
+
+        void RemoveObject(int nProjectHandle, Guid objectGuid);
     }
 }

@@ -92,7 +92,7 @@ namespace PELTELOR.ElreVia.Core.Objects
             if (!s_profiles.ContainsKey(nProjectHandle))
                 s_profiles[nProjectHandle] = Components.ComponentManager.Singleton?.ActiveProfile;
             StructureOf(nProjectHandle).RaiseChanged(PSChangeAction.Add, objectGuid);
-            s_objectAdded?.Invoke(this, new ObjectAddedEventArgs(nProjectHandle, objectGuid, false));
+            s_objectAdded?.Invoke(this, new ObjectAddedEventArgs(nProjectHandle, objectGuid, null));
             return mo;
         }
 
@@ -121,6 +121,8 @@ namespace PELTELOR.ElreVia.Core.Objects
         }
 
         public void SetObject(IMetaObject mo, bool bDone) => SetObject(mo, bDone, null);
+
+        public IMetaObject GetObjectToModify(IMetaObject mo) => GetObjectToModify(mo.ProjectHandle, mo.ObjectGuid);
 
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);
 

@@ -48,8 +48,5 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The byte order of the target's values; Unknown when the device gives none.</summary>
         public PELTELOR.ElreVia.Core.LanguageModel.ByteOrder ByteOrderDevice { get; private set; }
-
-        /// <summary>Whether the target runs the light target visualisation.</summary>
-        public bool TargetVisuLight { get; private set; }
     }
 }

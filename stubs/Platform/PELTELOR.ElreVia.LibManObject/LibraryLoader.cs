@@ -39,6 +39,24 @@ namespace PELTELOR.ElreVia.LibManObject
                 libMan.Remove(item);
         }
 
+        /// <summary>Adds the placeholder (once) to the application's library manager, resolved to the default
+        /// display name's library; a version "*" stands for whichever version is there (none is named).</summary>
+        public void LoadPlaceholderLibrary(string stPlaceholderName, string stDefaultDisplayName, int nProjectHandle, Guid applicationGuid, Guid libManGuid, bool bSystemLibrary)
+        {
+            LibManObject libMan = LibraryManagerOf(nProjectHandle, applicationGuid);
+            if (libMan == null || libMan.GetAllLibraries(false).OfType<IManagedLibManItem>().Any(item => string.Equals(item.Namespace, stPlaceholderName, StringComparison.OrdinalIgnoreCase)))
+                return;
+            int iComma = stDefaultDisplayName.IndexOf(',');
+            int iOpen = stDefaultDisplayName.LastIndexOf('(');
+            int iClose = stDefaultDisplayName.LastIndexOf(')');
+            if (iComma < 0 || iOpen < iComma || iClose < iOpen)
+                throw new ArgumentException("Not a library's display name: " + stDefaultDisplayName, nameof(stDefaultDisplayName));
+            Version version;
+            Version.TryParse(stDefaultDisplayName.Substring(iComma + 1, iOpen - iComma - 1).Trim(), out version);
+            long lId = libMan.GetAllLibraries(false).Select(item => item.Id).DefaultIfEmpty(0).Max() + 1;
+            libMan.Add(new ManagedLibManItem(lId, stPlaceholderName, new ManagedLibrary(stDefaultDisplayName.Substring(0, iComma).Trim(), version, stDefaultDisplayName.Substring(iOpen + 1, iClose - iOpen - 1).Trim())));
+        }
+
         public int GetProjectHandle(string stLibraryPath)
         {
             foreach (Core.IProject project in Core.SystemInstances.Engine.Projects.Projects)

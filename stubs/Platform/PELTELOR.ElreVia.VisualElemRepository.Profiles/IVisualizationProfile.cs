@@ -11,9 +11,6 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 
         /// <summary>The libraries the profile names.</summary>
         IVisualizationLibrary[] Libraries { get; }
-
-        /// <summary>An id that two profiles share when visualisations made with one fit the other (same name and libraries).</summary>
-        long CalculateCompatibilityId();
     }
 
     public interface IVisualizationProfile2 : IVisualizationProfile
@@ -55,20 +52,5 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         }
 
         public IVisualizationLibrary[] Libraries { get; set; } = new IVisualizationLibrary[0];
-
-        /// <summary>A stable hash (FNV-1a) of the name and the libraries' company, title and version.</summary>
-        public long CalculateCompatibilityId()
-        {
-            ulong hash = 14695981039346656037UL;
-            System.Text.StringBuilder text = new System.Text.StringBuilder(Name);
-            foreach (IVisualizationLibrary library in Libraries)
-                text.Append('|').Append(library.Company).Append(',').Append(library.Title).Append(',').Append(library.Version);
-            foreach (char c in text.ToString())
-            {
-                hash ^= c;
-                hash *= 1099511628211UL;
-            }
-            return (long)(hash >> 1);
-        }
     }
 }

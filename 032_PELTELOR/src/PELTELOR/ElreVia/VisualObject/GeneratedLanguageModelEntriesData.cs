@@ -68,5 +68,53 @@ namespace PELTELOR.ElreVia.VisualObject
 			GenericFbDescription old = VisuFbDescription;
 			VisuFbDescription = new GenericFbDescription { FbGuid = old != null ? old.FbGuid : Guid.Empty, FbName = old?.FbName };
 		}
+	
+		// The entries a visualization generated before the visualization manager took them over: its settings
+		// block, its memory manager's init block and its global variable lists. A visualization still holding
+		// them has their language model removed and the entries reset.
+
+		[DefaultSerialization("VisuSettingsPou")]
+		[DefaultDuplication(DuplicationMethod.Clone)]
+		public GenericFbDescription VisuSettingsPou { get; private set; }
+
+		[DefaultSerialization("MemoryManInitPou")]
+		[DefaultDuplication(DuplicationMethod.Clone)]
+		public GenericFbDescription MemoryManInitPou { get; private set; }
+
+		[DefaultSerialization("TheVisuGlobalVarList")]
+		public Guid TheVisuGlobalVarList { get; private set; }
+
+		[DefaultSerialization("GlobalVarList")]
+		public Guid GlobalVarList { get; private set; }
+
+		public void ResetSettingsPou()
+		{
+			VisuSettingsPou = null;
+		}
+
+		public void ResetMemManInitPou()
+		{
+			MemoryManInitPou = null;
+		}
+
+		public void ResetTheVisuGlobalVarList()
+		{
+			TheVisuGlobalVarList = Guid.Empty;
+		}
+
+		public void ResetGlobalVarList()
+		{
+			GlobalVarList = Guid.Empty;
+		}
+
+		/// <summary>New guids for the entries (a copy of a visualization must not share its original's); the
+		/// visualization's block keeps the guid of its object.</summary>
+		public void Update()
+		{
+			VisuInputsPou?.UpdateGuids();
+			VisuRegisterDescription?.UpdateGuids();
+			VisuRegisterGVL = Guid.NewGuid();
+			DialogDutGuid = Guid.NewGuid();
+		}
 	}
 }

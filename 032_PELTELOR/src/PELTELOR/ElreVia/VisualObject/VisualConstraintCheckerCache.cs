@@ -176,6 +176,12 @@ namespace PELTELOR.ElreVia.VisualObject
             _textlistInfos.Clear();
         }
 
+        /// <summary>The manager's settings changed: what was found under the old ones no longer holds.</summary>
+        public void VisuManagerModified(VisualManagerObject visuManager)
+        {
+            Clear();
+        }
+
         /// <summary>Forgets what was found in the modified object.</summary>
         public void Invalidate(IMetaObjectStub mosModified)
         {

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject
 {

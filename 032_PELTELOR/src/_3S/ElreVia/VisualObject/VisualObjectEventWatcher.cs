@@ -22,6 +22,7 @@ using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.TextList;
 using System.Collections;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
