@@ -12,5 +12,20 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			: base(cgContext, complexElementInit)
 		{
 		}
+
+		/// <summary>
+		/// The instance a pointer node points to: the variable of its type, or, where several pointers share that type,
+		/// the pointer's entry of the type's array; null for a pointer that was not registered.
+		/// </summary>
+		internal PELTELOR.ElreVia.Core.LanguageModel.IExpression GetInstance(PELTELOR.ElreVia.VisualElem.IPointerTypeNode node)
+		{
+			PointerNodeEntry entry = node != null ? _pointerNodes[node] : null;
+			TypeEntry typeEntry = entry != null ? _typeEntries[entry.type] : null;
+			if (typeEntry == null)
+				return null;
+			if (typeEntry.count > 1)
+				return _context.LMHelp.CreateLiteralArrayAccess(typeEntry.name, entry.index);
+			return _context.LMHelp.CreateVarExpr(typeEntry.name);
+		}
 	}
 }

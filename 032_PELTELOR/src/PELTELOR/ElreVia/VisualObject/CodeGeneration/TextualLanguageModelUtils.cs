@@ -158,5 +158,42 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				context.LMHelp = new LanguageModelHelper(builder, visu.ApplicationGuid, visu.MetaObject.ObjectGuid, visu.MetaObject.ProjectHandle);
 			}
 		}
+	
+
+		/// <summary>
+		/// Whether the font structure of an element is set from a font of the visualisation's style (edited with the
+		/// font editor, its value a named font of the style); then its initialisation chooses between the style's font
+		/// and the structure's own values (GenerateFontDescriptionInitializationIf).
+		/// </summary>
+		internal static bool HaveToGenerateFontDescription(PELTELOR.ElreVia.VisualElem.IStructuredTypeNode stn, CodeGenContext context)
+		{
+			return stn != null && stn.Value is PELTELOR.ElreVia.VisualElem.INamedFontDescription &&
+				Utilities.NodeHasOldAttribute(stn, CommonAttributes.EditorType, Attributes.EditorType) &&
+				string.Equals(stn.Attributes.GetAttributeValue(Attributes.EditorType), AttributeValues.EditorType.Font, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// The initialisation of a font structure set from a style font: where the style declares the font's constant,
+		/// the structure takes it; else its members take the structure's own values. Null where there is no style font.
+		/// </summary>
+		internal static string GenerateFontDescriptionInitializationIf(PELTELOR.ElreVia.VisualElem.IStructuredTypeNode stn, CodeGenContext context, string stAccess)
+		{
+			PELTELOR.ElreVia.VisualElem.INamedFontDescription namedFont = stn != null ? stn.Value as PELTELOR.ElreVia.VisualElem.INamedFontDescription : null;
+			if (namedFont == null || string.IsNullOrEmpty(namedFont.Identifier))
+				return null;
+			string stConstant = StylesNamedObjectsHelper.GetNamedObjectIdentifier(namedFont.Identifier, true);
+			StringBuilder sb = new StringBuilder();
+			sb.AppendFormat("{{IF defined (variable: {0})}}\n", stConstant);
+			sb.AppendFormat("{0} := {1};\n", stAccess, stConstant);
+			sb.Append("{ELSE}\n");
+			foreach (PELTELOR.ElreVia.VisualElem.ITypeNode child in stn)
+			{
+				PELTELOR.ElreVia.VisualElem.IBasicTypeNode btn = child as PELTELOR.ElreVia.VisualElem.IBasicTypeNode;
+				if (btn != null && btn.Value != null && btn.Value.ToString().Length > 0)
+					sb.AppendFormat("{0}.{1} := {2};\n", stAccess, btn.Name, btn.Value);
+			}
+			sb.Append("{END_IF}\n");
+			return sb.ToString();
+		}
 	}
 }
