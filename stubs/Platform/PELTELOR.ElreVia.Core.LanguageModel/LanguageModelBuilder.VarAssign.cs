@@ -86,7 +86,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Int,
         UnsignedInt,
         Float,
-        String
+        String,
+        // the integer kinds under the names the constant evaluations' callers use
+        SignedNumerical = Int,
+        UnsignedNumerical = UnsignedInt
     }
 
     public interface ILiteralValue
@@ -102,6 +105,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         double Float { get; }
 
         string String { get; }
+
+        /// <summary>Gives the integer value (as SignedLong does).</summary>
+        void GetSignedLong(ref long lValue);
+
+        /// <summary>Gives the unsigned integer value (as UnsignedLong does).</summary>
+        void GetUnsignedLong(ref ulong ulValue);
     }
 
     public interface ILiteralExpression : IExpression
@@ -337,6 +346,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             public double Float => _value is double ? (double)_value : 0;
 
             public string String => _value as string;
+
+            public void GetSignedLong(ref long lValue)
+            {
+                lValue = SignedLong;
+            }
+
+            public void GetUnsignedLong(ref ulong ulValue)
+            {
+                ulValue = UnsignedLong;
+            }
         }
     }
 }

@@ -1,7 +1,8 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the language model utilities service: its pre-compile utilities.
 namespace PELTELOR.ElreVia.LanguageModelUtilities
 {
     public interface ILanguageModelUtilities2
     {
+        IPreCompileUtilities PreCompileUtils { get; }
     }
 }
