@@ -57,5 +57,35 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			bTargetVisuLightOfApplication = tvl.IsTargetVisuLight();
 			return tvl;
 		}
+
+		/// <summary>The namespace of the light programs' GUIDs, which derive from it, the manager and the program's name.</summary>
+		private static readonly Guid s_gdLightProgramNamespace = new Guid("{76045FBD-4DCA-4809-8FB0-6DD2A6480ADA}");
+
+		/// <summary>
+		/// The program of a light target's visualisation manager, in place of the standard lists a full target gets
+		/// (written from its callers: the manager's standard and before-compile language models): a pragma of code
+		/// lines, one per text list and image pool the manager's application uses (its kind and name), which the light
+		/// target loads as the manager's external objects. The before-compile model gets its own program.
+		/// </summary>
+		internal static void GenerateVisuPrgForTargetVisuLight(string stMessageGuidPragma, LanguageModelHelper lmHelp, IMetaObject moVisuManager, System.Collections.Generic.IEnumerable<IMetaObjectStub> imagePoolsAndTextLists, bool bBeforeCompile)
+		{
+			if (lmHelp == null)
+				throw new ArgumentNullException("lmHelp");
+			if (moVisuManager == null)
+				throw new ArgumentNullException("moVisuManager");
+			System.Text.StringBuilder lines = new System.Text.StringBuilder();
+			foreach (IMetaObjectStub mos in imagePoolsAndTextLists)
+			{
+				if (typeof(PELTELOR.ElreVia.TextList.ITextListObject).IsAssignableFrom(mos.ObjectType) || typeof(PELTELOR.ElreVia.TextList.ITextListObjectContainer).IsAssignableFrom(mos.ObjectType))
+					lines.AppendFormat("\r\ntextlist '{0}'", mos.Name);
+				else if (typeof(PELTELOR.ElreVia.ImagePool.IImagePoolObject).IsAssignableFrom(mos.ObjectType))
+					lines.AppendFormat("\r\nimagepool '{0}'", mos.Name);
+			}
+			string stName = bBeforeCompile ? "Visu__VisualManager__TargetVisuLightPrg__BeforeCompile" : "Visu__VisualManager__TargetVisuLightPrg";
+			Core.LanguageModel.ILMPOU prg = lmHelp.Builder.CreatePou(stName, PELTELOR.ElreVia.Utilities.GuidHelper.CreateNameBasedGuid(s_gdLightProgramNamespace, moVisuManager.ObjectGuid, stName));
+			prg.Interface = lmHelp.Builder.ParseInterfaceSnippet(stMessageGuidPragma + "\r\nPROGRAM " + stName + "\r\n", false);
+			prg.Body = lmHelp.CreateSequenceStatement(lmHelp.Builder.CreatePragmaStatement2(null, "visulight_external_objects" + lines));
+			lmHelp.LanguageModel.AddPou(prg);
+		}
 	}
 }
