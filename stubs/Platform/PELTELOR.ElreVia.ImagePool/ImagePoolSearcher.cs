@@ -37,5 +37,22 @@ namespace PELTELOR.ElreVia.ImagePool
             }
             return holding;
         }
+
+        public bool LookInGlobalImagePool { get; set; }
+
+        public bool LookInLibraries { get; set; }
+
+        /// <summary>The image pools of the project, in the order SearchForImagePool looks through them.</summary>
+        public IMetaObjectStub[] GetImagePoolStubsInSearchOrder()
+        {
+            ObjectManager objectManager = new ObjectManager();
+            System.Collections.Generic.List<IMetaObjectStub> pools = new System.Collections.Generic.List<IMetaObjectStub>();
+            foreach (IMetaObject mo in objectManager.GetAllObjects(_nProjectHandle))
+            {
+                if (mo.Object is IImagePoolObject)
+                    pools.Add(objectManager.GetMetaObjectStub(mo.ProjectHandle, mo.ObjectGuid));
+            }
+            return pools.ToArray();
+        }
     }
 }
