@@ -48,5 +48,14 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The byte order of the target's values; Unknown when the device gives none.</summary>
         public PELTELOR.ElreVia.Core.LanguageModel.ByteOrder ByteOrderDevice { get; private set; }
+
+        /// <summary>How the target takes fonts with the download (1: the fonts chosen of those the visualisations use); not set, 0.</summary>
+        public int FontDownloadtype { get; private set; }
+
+        /// <summary>The type GUID of the creator of the target's font files; not set, null.</summary>
+        public string FontDownloadCreatorGuid { get; private set; }
+
+        /// <summary>The web visualisation extensions (script files) the target names; not set, none.</summary>
+        public System.Collections.Generic.IEnumerable<string> WebvisuExtensions { get; private set; } = new string[0];
     }
 }
