@@ -10,10 +10,6 @@ namespace PELTELOR.ElreVia.Core.Online
         ApplicationState ApplicationState { get; }
     }
 
-    public interface IOnlineDevice
-    {
-    }
-
     public interface IOnlineDevice9 : IOnlineDevice
     {
     }

@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.Core.Online
         /// <summary>A watch of the expression in the application; throws where the expression names no variable.</summary>
         IOnlineVarRef CreateWatch(Guid applicationGuid, string stExpression);
 
+        /// <summary>The online device of the device object.</summary>
+        IOnlineDevice GetOnlineDevice(Guid deviceGuid);
+
         /// <summary>Raised while an application is downloaded.</summary>
         event DuringApplicationDownloadEventHandler DuringApplicationDownload;
     }

@@ -7,6 +7,9 @@ namespace PELTELOR.ElreVia.UserManagement
         IVisuGroupList GetGroups();
 
         int GetNumberofGroups();
+
+        /// <summary>The users, or null where the user management keeps none.</summary>
+        IVisuUserList GetUser();
     }
 
     public interface IVisuUserManagement2 : IVisuUserManagement

@@ -22,6 +22,25 @@ namespace PELTELOR.ElreVia.VisualUserManagement
 
         public bool ChangeToStartVisuAtLogout { get; set; }
 
+        private readonly UserList _users = new UserList();
+
+        public IVisuUserList GetUser()
+        {
+            return _users;
+        }
+
+        /// <summary>The users; nothing in the program adds one, so the database written holds none.</summary>
+        private sealed class UserList : IVisuUserList
+        {
+            internal readonly List<string> Users = new List<string>();
+
+            public void Dump(System.IO.TextWriter writer, IVisuGroupList groups, IVisuUserManagement userManagement)
+            {
+                foreach (string stUser in Users)
+                    writer.WriteLine(stUser);
+            }
+        }
+
         private sealed class GroupList : IVisuGroupList
         {
             internal readonly List<IVisuGroup> Groups = new List<IVisuGroup>();

@@ -28,6 +28,7 @@ using PELTELOR.ElreVia.VisualObject.SyncDownload;
 using PELTELOR.ElreVia.VisualObject.WebVisualization;
 using PELTELOR.ElreVia.VisualObject.WebVisualization.Alarms;
 using PELTELOR.ElreVia.Core.Messages;
+using PELTELOR.ElreVia.UserManagement;
 
 
 namespace PELTELOR.ElreVia.VisualObject
@@ -111,7 +112,7 @@ namespace PELTELOR.ElreVia.VisualObject
       if (APEnvironment.Engine.OEMCustomization.HasValue("Visualization", "ImagePoolsIgnoreFilter"))
       {
         _imagePoolIgnoreFilter = APEnvironment.Engine.OEMCustomization.GetValue("Visualization", "ImagePoolsIgnoreFilter") as Func<int, Guid, bool>;
-        Trace.Assert(_imagePoolIgnoreFilter != null, "Invalid return object of OEM customization Visualization/ImagePoolsIgnoreFilter");
+        System.Diagnostics.Trace.Assert(_imagePoolIgnoreFilter != null, "Invalid return object of OEM customization Visualization/ImagePoolsIgnoreFilter");
       }
       if (_imagePoolIgnoreFilter == null)
       {

@@ -1538,7 +1538,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
             foreach (IEditor editor in editors)
             {
-                if (editor is VisualEditor.IVisualEditor || editor is VisualEditor.ICompoundVisualEditor 
+                if (editor is global::PELTELOR.ElreVia.VisualEditor.IVisualEditor || editor is global::PELTELOR.ElreVia.VisualEditor.ICompoundVisualEditor 
                     || editor is ImagePool.IImagePoolEditor)
                 {
                     // Editors are saved before reloading so edits are not lost.

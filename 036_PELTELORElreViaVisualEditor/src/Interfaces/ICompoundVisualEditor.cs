@@ -1,4 +1,4 @@
-namespace PELTELOR.ElreVia.VisualObject.VisualEditor
+namespace PELTELOR.ElreVia.VisualEditor
 {
 	/// <summary>
 	/// The editor that shows a visualisation together with its interface (written from its caller: the project
