@@ -58,8 +58,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
 
+        /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
+        ILanguageModelBuilder CreateLanguageModelBuilder();
+
         /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
+
+        /// <summary>A converter writing values as IEC literals: typed (TYPE#value) where fConvert says so, integers in the display mode's base.</summary>
+        IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode);
 
         event CompileEventHandler BeforeCompile;
 

@@ -17,8 +17,11 @@ namespace PELTELOR.ElreVia.TextList
         ArrayList LanguageTexts { get; }
     }
 
-    public interface ITextListObject
+    public interface ITextListObject : ICloneable
     {
+        /// <summary>The text list's object in the project.</summary>
+        PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+
         ArrayList Languages { get; }
         int RowCount { get; }
 
@@ -43,6 +46,12 @@ namespace PELTELOR.ElreVia.TextList
     {
     }
 
+    public interface ITextListObject4 : ITextListObject3
+    {
+        /// <summary>Writes the list as Dump does, with the separator between the fields.</summary>
+        void Dump(TextWriter writer, char separator);
+    }
+
     public interface ITextListObjectChangeNotifier
     {
     }
@@ -61,7 +70,7 @@ namespace PELTELOR.ElreVia.TextList
     }
 
     [TypeGuid("{2bef0454-1bd3-412a-ac2c-af0f31dbc40f}")]
-    public class TextListObject : ITextListObject3, ITextListObject2, IObject, ICloneable
+    public class TextListObject : ITextListObject4, ITextListObject3, ITextListObject2, IObject, ICloneable
     {
         private ArrayList _rows = new ArrayList();
 
@@ -107,9 +116,15 @@ namespace PELTELOR.ElreVia.TextList
 
         public void Dump(TextWriter writer)
         {
-            writer.WriteLine(string.Join("\t", Languages.Cast<string>()));
+            Dump(writer, '\t');
+        }
+
+        public void Dump(TextWriter writer, char separator)
+        {
+            string stSeparator = separator.ToString();
+            writer.WriteLine(string.Join(stSeparator, Languages.Cast<string>()));
             foreach (ITextListRow row in _rows)
-                writer.WriteLine(string.Join("\t", new[] { Escape(row.ID), Escape(row.Default) }.Concat(row.LanguageTexts.Cast<object>().Select(t => Escape(t as string)))));
+                writer.WriteLine(string.Join(stSeparator, new[] { Escape(row.ID), Escape(row.Default) }.Concat(row.LanguageTexts.Cast<object>().Select(t => Escape(t as string)))));
         }
 
         public void ReadDump(TextReader reader)

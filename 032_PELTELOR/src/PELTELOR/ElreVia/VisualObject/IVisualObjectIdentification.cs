@@ -2,10 +2,10 @@ namespace PELTELOR.ElreVia.VisualObject
 {
     public interface IVisualObjectIdentification
     {
-        /// <summary>The visualization's object.</summary>
+        /// <summary>The visualisation's object guid.</summary>
         System.Guid ObjectGuid { get; }
 
-        /// <summary>The display name of the library the visualization is in; empty for one of the project itself.</summary>
+        /// <summary>The display name of the library holding the visualisation; empty for one of the project itself.</summary>
         string LibraryDisplayName { get; }
     }
 }

@@ -2,26 +2,37 @@ using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
-	/// <summary>
-	/// The web visualisation client below a visualisation manager: the settings its browser client shows the
-	/// visualisations with (written from its caller: the project event watcher, which keeps one main start page
-	/// per application).
-	/// </summary>
-	public class WebVisualizationObject : IWebVisualizationObject, IVisualizationClientObject
-	{
-		public WebVisualizationObject(IWebVisualizationViewSettings viewSettings)
-		{
-			ViewSettings = viewSettings;
-		}
+    /// <summary>
+    /// The web visualisation below a visualisation manager: a client a browser shows, from the visualisation code the
+    /// application runs (so it needs that code downloaded), with its settings. Written from its callers (the project
+    /// event watcher, the start visualisation's rename, the manager's clients and download).
+    /// </summary>
+    [StorageVersion("3.3.0.0")]
+    public class WebVisualizationObject : GenericObject2, IWebVisualizationObject, IVisualizationClientObject, IVisualizationClientObject2
+    {
+        [DefaultSerialization("ViewSettings"), StorageVersion("3.3.0.0"), DefaultDuplication(DuplicationMethod.Deep)]
+        private WebVisualizationViewSettings _viewSettings = new WebVisualizationViewSettings();
 
-		public IWebVisualizationViewSettings ViewSettings { get; }
+        public IMetaObject MetaObject { get; set; }
 
-		public IMetaObject MetaObject { get; set; }
+        public WebVisualizationViewSettings ViewSettings
+        {
+            get { return _viewSettings; }
+        }
 
-		/// <summary>The browser client loads the visualisations from the files downloaded to the device.</summary>
-		public bool RequiresDownloadedVisualization
-		{
-			get { return true; }
-		}
-	}
+        IWebVisualizationViewSettings IWebVisualizationObject.ViewSettings
+        {
+            get { return _viewSettings; }
+        }
+
+        public ICommonVisualizationClientViewSettings CommonViewSettings
+        {
+            get { return _viewSettings; }
+        }
+
+        public bool RequiresDownloadedVisualization
+        {
+            get { return true; }
+        }
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Xml;
+using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
 
 namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
@@ -76,6 +77,123 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			else if (vi.InitValueExpr != null)
 				sb.Append(" := ").Append(vi.InitValueExpr);
 			sb.Append(";\r\n");
+		}
+
+		/// <summary>
+		/// Writes a dialog's parameter type as a "dut" element with its id and name (the dialog's name
+		/// with the dialog type's extension) and, as its interface, the structure of the dialog's
+		/// interface variables, those declared at an address left out (as the structured model does).
+		/// </summary>
+		internal static void CreateDutForDialog(XmlWriter writer, string stVisuName, Guid guidDut, VisualizationInterfaceInfo interfaceInfo)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			if (interfaceInfo == null)
+				throw new ArgumentNullException("interfaceInfo");
+			DUT dut = new DUT(stVisuName + Common.DIALOG_DUT_EXTENSION);
+			foreach (VarInfo info in interfaceInfo.Variables)
+			{
+				if (info.vartype != VarInfo.VarType.VARIABLE_AT)
+					dut.DeclareVariable(info.Duplicate());
+			}
+			writer.WriteStartElement("dut");
+			writer.WriteAttributeString("id", guidDut.ToString());
+			writer.WriteAttributeString("name", dut.Name);
+			writer.WriteElementString("interface", dut.DeclarationText);
+			writer.WriteEndElement();
+		}
+
+		/// <summary>
+		/// Writes a generated block as a "pou" element with its id and name, its declaration as
+		/// interface and its statements as body, and one "method" element per method, alike.
+		/// </summary>
+		internal static void WritePou(XmlWriter writer, FunctionBlock fb)
+		{
+			if (writer == null)
+				throw new ArgumentNullException("writer");
+			if (fb == null)
+				throw new ArgumentNullException("fb");
+			writer.WriteStartElement("pou");
+			writer.WriteAttributeString("id", fb.LanguageModelGuid.ToString());
+			writer.WriteAttributeString("name", fb.Name);
+			writer.WriteElementString("interface", fb.DeclarationText);
+			writer.WriteElementString("body", fb.ImplementationText);
+			foreach (Method method in fb.Methods)
+			{
+				writer.WriteStartElement("method");
+				writer.WriteAttributeString("id", method.LanguageModelGuid.ToString());
+				writer.WriteAttributeString("name", method.Name);
+				writer.WriteElementString("interface", method.DeclarationText);
+				writer.WriteElementString("body", method.ImplementationText);
+				writer.WriteEndElement();
+			}
+			writer.WriteEndElement();
+		}
+
+		/// <summary>The block written as language model XML (see WritePou).</summary>
+		internal static string GetPouText(FunctionBlock fb)
+		{
+			System.IO.StringWriter sw = new System.IO.StringWriter();
+			XmlWriterSettings settings = new XmlWriterSettings { OmitXmlDeclaration = true, ConformanceLevel = ConformanceLevel.Fragment };
+			using (XmlWriter writer = XmlWriter.Create(sw, settings))
+			{
+				WritePou(writer, fb);
+			}
+			return sw.ToString();
+		}
+
+		/// <summary>
+		/// Gives a context made for the textual model (which is asked for without a builder) the
+		/// helper of a structured model, built with a builder of the language model manager; the
+		/// textual model is then written from the blocks generated with it.
+		/// </summary>
+		internal static void AssureLanguageModelHelper(CodeGenContext context)
+		{
+			if (context == null)
+				throw new ArgumentNullException("context");
+			if (context.LMHelp == null)
+			{
+				VisualObject visu = context.VisualObject;
+				ILanguageModelBuilder3 builder = (ILanguageModelBuilder3)APEnvironment.LanguageModelMgr.CreateLanguageModelBuilder();
+				context.LMHelp = new LanguageModelHelper(builder, visu.ApplicationGuid, visu.MetaObject.ObjectGuid, visu.MetaObject.ProjectHandle);
+			}
+		}
+	
+
+		/// <summary>
+		/// Whether the font structure of an element is set from a font of the visualisation's style (edited with the
+		/// font editor, its value a named font of the style); then its initialisation chooses between the style's font
+		/// and the structure's own values (GenerateFontDescriptionInitializationIf).
+		/// </summary>
+		internal static bool HaveToGenerateFontDescription(PELTELOR.ElreVia.VisualElem.IStructuredTypeNode stn, CodeGenContext context)
+		{
+			return stn != null && stn.Value is PELTELOR.ElreVia.VisualElem.INamedFontDescription &&
+				Utilities.NodeHasOldAttribute(stn, CommonAttributes.EditorType, Attributes.EditorType) &&
+				string.Equals(stn.Attributes.GetAttributeValue(Attributes.EditorType), AttributeValues.EditorType.Font, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// The initialisation of a font structure set from a style font: where the style declares the font's constant,
+		/// the structure takes it; else its members take the structure's own values. Null where there is no style font.
+		/// </summary>
+		internal static string GenerateFontDescriptionInitializationIf(PELTELOR.ElreVia.VisualElem.IStructuredTypeNode stn, CodeGenContext context, string stAccess)
+		{
+			PELTELOR.ElreVia.VisualElem.INamedFontDescription namedFont = stn != null ? stn.Value as PELTELOR.ElreVia.VisualElem.INamedFontDescription : null;
+			if (namedFont == null || string.IsNullOrEmpty(namedFont.Identifier))
+				return null;
+			string stConstant = StylesNamedObjectsHelper.GetNamedObjectIdentifier(namedFont.Identifier, true);
+			StringBuilder sb = new StringBuilder();
+			sb.AppendFormat("{{IF defined (variable: {0})}}\n", stConstant);
+			sb.AppendFormat("{0} := {1};\n", stAccess, stConstant);
+			sb.Append("{ELSE}\n");
+			foreach (PELTELOR.ElreVia.VisualElem.ITypeNode child in stn)
+			{
+				PELTELOR.ElreVia.VisualElem.IBasicTypeNode btn = child as PELTELOR.ElreVia.VisualElem.IBasicTypeNode;
+				if (btn != null && btn.Value != null && btn.Value.ToString().Length > 0)
+					sb.AppendFormat("{0}.{1} := {2};\n", stAccess, btn.Name, btn.Value);
+			}
+			sb.Append("{END_IF}\n");
+			return sb.ToString();
 		}
 	}
 }
