@@ -10,5 +10,10 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>Whether the project has finished loading; the flags tell its load state.</summary>
         bool IsLoadProjectFinished(int nProjectHandle, out int nLoadStateFlags);
+
+        /// <summary>Adds an object to a project under a parent (Guid.Empty for the top).</summary>
+        IMetaObject AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);
+
+        void RemoveObject(int nProjectHandle, Guid objectGuid);
     }
 }

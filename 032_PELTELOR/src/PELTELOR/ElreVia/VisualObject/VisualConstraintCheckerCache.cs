@@ -176,6 +176,12 @@ namespace PELTELOR.ElreVia.VisualObject
             _textlistInfos.Clear();
         }
 
+        /// <summary>The manager's settings (its style, its target) changed: what was found against them is forgotten.</summary>
+        public void VisuManagerModified(VisualManagerObject visuManager)
+        {
+            Clear();
+        }
+
         /// <summary>Forgets what was found in the modified object.</summary>
         public void Invalidate(IMetaObjectStub mosModified)
         {

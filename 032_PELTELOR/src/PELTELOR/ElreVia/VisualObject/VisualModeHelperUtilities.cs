@@ -1,10 +1,13 @@
 using System;
+using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.VisualObject
 {
 	/// <summary>
-	/// Helpers about the libraries the visualisation modes need (written from its callers: the
-	/// manager's look for the global client manager library).
+	/// Helpers of the visualisation modes (written from their callers: the manager's look for the
+	/// global client manager library; the project's event watcher, which tells the changes of the
+	/// clients, after which a manager's visualisations are used in internal mode where none of its
+	/// clients needs them downloaded).
 	/// </summary>
 	internal static class VisualModeHelperUtilities
 	{
@@ -28,6 +31,71 @@ namespace PELTELOR.ElreVia.VisualObject
 				}
 			}
 			return null;
+		}
+
+		/// <summary>A client was added below a manager: the manager's mode is worked out again.</summary>
+		public static void VisualizationClientAdded(IMetaObjectStub mosClient)
+		{
+			UpdateMode(mosClient.ProjectHandle, mosClient.ParentObjectGuid, Guid.Empty);
+		}
+
+		/// <summary>A client changed (it may now need its visualisations downloaded, or no longer): its manager's mode is worked out again.</summary>
+		public static void VisualizationClientModified(IMetaObjectStub mosClient)
+		{
+			UpdateMode(mosClient.ProjectHandle, mosClient.ParentObjectGuid, Guid.Empty);
+		}
+
+		/// <summary>
+		/// A client was removed: its manager's mode is worked out again without it, unless it went with an object
+		/// above its manager (bRemovedWithAncestor), which took the manager too.
+		/// </summary>
+		public static void VisualizationClientRemoved(IVisualizationClientObject vco, bool bRemovedWithAncestor)
+		{
+			if (bRemovedWithAncestor || vco == null || vco.MetaObject == null)
+				return;
+			UpdateMode(vco.MetaObject.ProjectHandle, vco.MetaObject.ParentObjectGuid, vco.MetaObject.ObjectGuid);
+		}
+
+		/// <summary>The project became a library: the modes of all its managers are worked out again.</summary>
+		public static void ProjectBecameLibrary(int nProjectHandle)
+		{
+			foreach (Guid gd in APEnvironment.ObjectMgr.GetAllObjects(nProjectHandle))
+				UpdateMode(nProjectHandle, gd, Guid.Empty);
+		}
+
+		/// <summary>
+		/// The manager's visualisations are used in internal mode (they run in the programming system only)
+		/// where none of its clients (but the one left out) needs them downloaded; the manager is changed where
+		/// its setting differs. Nothing where the object is no manager (any more).
+		/// </summary>
+		private static void UpdateMode(int nProjectHandle, Guid gdVisuManager, Guid gdClientLeftOut)
+		{
+			if (gdVisuManager == Guid.Empty || !APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, gdVisuManager))
+				return;
+			IMetaObjectStub mosManager = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdVisuManager);
+			if (!typeof(VisualManagerObject).IsAssignableFrom(mosManager.ObjectType))
+				return;
+			bool bInternal = true;
+			foreach (Guid gdChild in mosManager.SubObjectGuids)
+			{
+				if (gdChild == gdClientLeftOut)
+					continue;
+				IVisualizationClientObject client = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gdChild).Object as IVisualizationClientObject;
+				if (client != null && client.RequiresDownloadedVisualization)
+					bInternal = false;
+			}
+			VisualManagerObject vmo = (VisualManagerObject)APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gdVisuManager).Object;
+			if (vmo._ViewSettings == null || vmo._ViewSettings.InternalVisualization == bInternal)
+				return;
+			IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, gdVisuManager);
+			try
+			{
+				((VisualManagerObject)mo.Object).IsVisualizationUsedInInternalMode = bInternal;
+			}
+			finally
+			{
+				APEnvironment.ObjectMgr.SetObject(mo, true, null);
+			}
 		}
 
 		private static string Title(string stDisplayName)
