@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		private const string InitializeMethod = "Initialize";
 
+		/// <summary>The start of the event methods' names.</summary>
+		private const string EventMethodPrefix = "EXECUTE";
+
 		private readonly IVisualElementInput _input;
 
 		internal ComplexInputFbWrapper(IVisualElementInput input)
@@ -52,14 +55,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			return false;
 		}
 
-		/// <summary>The inputs block's event methods (all its template methods but Initialize) that the block also has.</summary>
+		/// <summary>The inputs block's event methods (its template methods named EXECUTE..., as the input events' methods are) that the block also has.</summary>
 		internal IEnumerable<string> NeededEventMethods
 		{
 			get
 			{
 				foreach (string stMethod in FunctionBlockTemplates.GetAllInputMethodNames())
 				{
-					if (!string.Equals(stMethod, InitializeMethod, StringComparison.OrdinalIgnoreCase) && HasMethod(stMethod))
+					if (stMethod.StartsWith(EventMethodPrefix, StringComparison.OrdinalIgnoreCase) && HasMethod(stMethod))
 					{
 						yield return stMethod;
 					}
