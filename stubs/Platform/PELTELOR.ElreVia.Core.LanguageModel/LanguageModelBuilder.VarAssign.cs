@@ -89,7 +89,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         String,
         // the integer kinds under the names the constant evaluations' callers use
         SignedNumerical = Int,
-        UnsignedNumerical = UnsignedInt
+        UnsignedNumerical = UnsignedInt,
+        SignedInteger = Int,
+        UnsignedInteger = UnsignedInt
     }
 
     public interface ILiteralValue
