@@ -58,9 +58,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>Drops the language model the object gave, and where asked that of the objects below it.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid, bool bIncludingSubObjects);
 
-        /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
-        ILanguageModelBuilder CreateLanguageModelBuilder();
-
         /// <summary>Takes the language model the provider gives (now, or with the next update).</summary>
         void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow);
 
@@ -78,6 +75,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         event FilterMessageOutputEventHandler FilterMessageOutput;
 
         event AfterMessageOutputEventHandler AfterMessageOutput;
+
+        /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
+        ILanguageModelBuilder CreateLanguageModelBuilder();
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
