@@ -13,7 +13,9 @@ namespace PELTELOR.ElreVia.Core.Messages
         Error,
         FatalError,
         Critical = FatalError,
-        Verbose
+        Verbose,
+        /// <summary>A message that reports an exception.</summary>
+        Exception
     }
 
     /// <summary>A message with the number and prefix the compiler gives it.</summary>

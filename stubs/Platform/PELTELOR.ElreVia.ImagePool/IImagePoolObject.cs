@@ -17,6 +17,9 @@ namespace PELTELOR.ElreVia.ImagePool
         int Count { get; }
 
         IImagePoolItem GetImagePoolItem(int nIndex);
+
+        /// <summary>The image at the index (as GetImagePoolItem gives it).</summary>
+        IImagePoolItem this[int nIndex] { get; }
     }
 
     /// <summary>The project's global image pool.</summary>

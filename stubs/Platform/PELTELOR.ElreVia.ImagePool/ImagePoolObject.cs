@@ -16,6 +16,8 @@ namespace PELTELOR.ElreVia.ImagePool
 
         public IImagePoolItem GetImagePoolItem(int nIndex) => _items[nIndex];
 
+        public IImagePoolItem this[int nIndex] => GetImagePoolItem(nIndex);
+
         public Image GetImageFromID(string stId) => _items.Find(item => item.ID == stId)?.Image;
 
         public ImagePoolItem Add(string stId, string stFileId, Image image)

@@ -803,6 +803,11 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }
 		}
+
+		internal static string InvalidStartVisuDisplayArbitrary
+		{
+			get { return ResourceManager.GetString("InvalidStartVisuDisplayArbitrary", resourceCulture); }
+		}
 	
 
 		internal static string StyleEntryNotExisting_Warning

@@ -25,6 +25,12 @@ namespace PELTELOR.ElreVia.VisualObject
 			return device != null ? device.DeviceIdentification : null;
 		}
 
+		/// <summary>The warning that the client's start visualization is not found, so it shows any one of them.</summary>
+		public static string InvalidStartVisuDisplayArbitrary(string stStartVisu)
+		{
+			return string.Format(Strings.InvalidStartVisuDisplayArbitrary, stStartVisu);
+		}
+
 		/// <summary>The font style as the number of the paint commands' font flags (FontStyleFlags), e.g. "6" for bold and underline.</summary>
 		public static string ConvertFontStyle(System.Drawing.FontStyle style)
 		{
