@@ -34,24 +34,6 @@ namespace PELTELOR.ElreVia.VisualObject
 			return service.GetVariables(GetVariablesRequest.ForInputDefinition).Length == 0;
 		}
 
-		/// <summary>Whether a visualisation manager stands directly below the application; visMgr is the first one.</summary>
-		public static bool IsApplicationWithVisuManager(int nProjectHandle, Guid gdApplication, out VisualManagerObject visMgr)
-		{
-			visMgr = null;
-			if (!APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, gdApplication))
-				return false;
-			foreach (Guid gdChild in APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdApplication).SubObjectGuids)
-			{
-				IMetaObjectStub mosChild = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdChild);
-				if (typeof(VisualManagerObject).IsAssignableFrom(mosChild.ObjectType))
-				{
-					visMgr = (VisualManagerObject)APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gdChild).Object;
-					return true;
-				}
-			}
-			return false;
-		}
-
 		/// <summary>The applications at any depth below the device, the visualisation managers and the visualisations below those.</summary>
 		public static void GetAllDeviceApplicationsVisuManagersAndVisualizations(IMetaObjectStub mosDevice, ref List<IMetaObjectStub> lstApplications, ref List<IMetaObjectStub> lstVisuManagers, ref List<IMetaObjectStub> lstVisualizations)
 		{
