@@ -176,7 +176,7 @@ namespace PELTELOR.ElreVia.VisualObject
             _textlistInfos.Clear();
         }
 
-        /// <summary>The manager's settings changed: what was found under the old ones no longer holds.</summary>
+        /// <summary>The manager's settings (its style, its target) changed: what was found against them is forgotten.</summary>
         public void VisuManagerModified(VisualManagerObject visuManager)
         {
             Clear();
