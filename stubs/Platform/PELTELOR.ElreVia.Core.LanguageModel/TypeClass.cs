@@ -49,34 +49,36 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Int32 = DINT,
         /// <summary>A literal of no particular IEC type: its type follows from where it is used.</summary>
         Data,
-        // the host's own names (T_...), as the visualisation's variable assignments use them; the new ones numbered
-        // apart, as the member before them may be an alias
+        // the host's own names (T_...), as the visualisation's variable assignments use them. They are members of
+        // their own (numbered apart, as the member before them may be an alias), not further names of the classes
+        // above: a class's name (ToString) must stay its IEC name, which the generated code writes (the builder
+        // writes a T_ class under its IEC name, see LanguageModelBuilder.IecTypeName).
         T_BIT = 64,
         T_POINTER,
         T_ENUM,
         /// <summary>Any numeric type: a conversion from it converts whatever numeric type the value has.</summary>
         T_ANY_NUM,
-        T_BOOL = Bool,
-        T_BYTE = Byte,
-        T_WORD = Word,
-        T_DWORD = DWord,
-        T_LWORD = LWORD,
-        T_SINT = SInt,
-        T_INT = Int,
-        T_DINT = DInt,
-        T_LINT = LINT,
-        T_USINT = USINT,
-        T_UINT = UINT,
-        T_UDINT = UDINT,
-        T_ULINT = ULINT,
-        T_REAL = REAL,
-        T_LREAL = LREAL,
-        T_STRING = STRING,
-        T_WSTRING = WSTRING,
-        T_TIME = TIME,
-        T_DATE = DATE,
-        T_DATEANDTIME = DATE_AND_TIME,
-        T_TIMEOFDAY = TIME_OF_DAY,
+        T_BOOL,
+        T_BYTE,
+        T_WORD,
+        T_DWORD,
+        T_LWORD,
+        T_SINT,
+        T_INT,
+        T_DINT,
+        T_LINT,
+        T_USINT,
+        T_UINT,
+        T_UDINT,
+        T_ULINT,
+        T_REAL,
+        T_LREAL,
+        T_STRING,
+        T_WSTRING,
+        T_TIME,
+        T_DATE,
+        T_DATEANDTIME,
+        T_TIMEOFDAY,
         Enum = T_ENUM
     }
 }
