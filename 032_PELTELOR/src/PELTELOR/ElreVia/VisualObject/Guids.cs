@@ -18,8 +18,5 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>The namespace of the visualisation objects (the visualisation and its manager), which they give as theirs.</summary>
 		public static readonly Guid VisualNamespace = new Guid("{946B8754-1590-4623-A3A7-EB553FC154B6}");
-
-		/// <summary>The project's workspace object, which messages about the project as a whole name (the GUID 044's ObjectGuids names it by).</summary>
-		public static readonly Guid WorkspaceObject = new Guid("{3c5e8b2a-61f4-4d7e-9a0b-2f1c7d4e8a95}");
 	}
 }

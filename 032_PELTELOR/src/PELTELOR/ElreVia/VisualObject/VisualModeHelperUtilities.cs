@@ -110,43 +110,5 @@ namespace PELTELOR.ElreVia.VisualObject
 			int iClose = stDisplayName.LastIndexOf(')');
 			return iOpen >= 0 && iClose > iOpen ? stDisplayName.Substring(iOpen + 1, iClose - iOpen - 1).Trim() : string.Empty;
 		}
-	
-		// What the project event watcher tells of the visualisation clients (written from its calls): the task the
-		// visualisations run in follows the clients an application's manager has.
-
-		/// <summary>A client was added: its application gets the visualisation task where it needs one.</summary>
-		public static void VisualizationClientAdded(Core.Objects.IMetaObjectStub mosClient)
-		{
-			new VisuTaskUpdater(mosClient.ProjectHandle, mosClient.ObjectGuid).AddVisuTaskIfNeeded();
-		}
-
-		/// <summary>A client's settings changed: as for one added.</summary>
-		public static void VisualizationClientModified(Core.Objects.IMetaObjectStub mosClient)
-		{
-			VisualizationClientAdded(mosClient);
-		}
-
-		/// <summary>
-		/// A client was removed; with bRemovedWithAncestor an object above it (not its manager) went with it and
-		/// so did what it ran in. Otherwise an application whose manager is left without clients loses its task.
-		/// </summary>
-		public static void VisualizationClientRemoved(IVisualizationClientObject client, bool bRemovedWithAncestor)
-		{
-			if (bRemovedWithAncestor || client.MetaObject == null)
-				return;
-			int nProjectHandle = client.MetaObject.ProjectHandle;
-			Guid gdManager = client.MetaObject.ParentObjectGuid;
-			if (!APEnvironment.ObjectMgr.ExistsObject(nProjectHandle, gdManager))
-				return;
-			if (Utilities.FindObjectsByType(nProjectHandle, typeof(IVisualizationClientObject), gdManager).Length == 0)
-				new VisuTaskUpdater(nProjectHandle, gdManager).RemoveVisuTask(false);
-		}
-
-		/// <summary>The project was saved as a library, which runs no visualisations: its applications lose their task.</summary>
-		public static void ProjectBecameLibrary(int nProjectHandle)
-		{
-			foreach (Core.Objects.IMetaObjectStub mosApp in Utilities.FindObjectsByType(nProjectHandle, typeof(ApplicationObject.IApplicationObject)))
-				new VisuTaskUpdater(nProjectHandle, mosApp.ObjectGuid, true).RemoveVisuTask(false);
-		}
 	}
 }
