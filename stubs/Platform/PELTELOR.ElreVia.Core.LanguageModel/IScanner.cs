@@ -78,6 +78,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
         ILanguageModelBuilder CreateLanguageModelBuilder();
+
+        /// <summary>The compile context of the application.</summary>
+        ICompileContext GetCompileContext(System.Guid applicationGuid);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -49,6 +49,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface ISignature
     {
         Guid ObjectGuid { get; }
+
+        /// <summary>The signature's id, by which an expression is typified in it.</summary>
+        Guid Id { get; }
         string Name { get; }
         IVariable[] All { get; }
         IVariable[] AllInputs { get; }

@@ -182,6 +182,27 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public event FilterMessageOutputEventHandler FilterMessageOutput { add { } remove { } }
         public event AfterMessageOutputEventHandler AfterMessageOutput { add { } remove { } }
 
+        /// <summary>The POUs compiled (the stand-in compiles each POU as its documents ask, for any application).</summary>
+        public ICompileContext GetCompileContext(Guid applicationGuid) => new StCompileContext(applicationGuid);
+
+        private sealed class StCompileContext : ICompileContext10
+        {
+            internal StCompileContext(Guid applicationGuid)
+            {
+                ApplicationGuid = applicationGuid;
+            }
+
+            public Guid ApplicationGuid { get; }
+
+            public IScope CreateGlobalIScope() => new GlobalScope();
+
+            public ISignature4[] GetAllSignaturesFlatEx() => s_pous.Values.Select(p => p.Signature).OfType<ISignature4>().ToArray();
+
+            private sealed class GlobalScope : IScope
+            {
+            }
+        }
+
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
             IObject obj = provider as IObject;
@@ -301,6 +322,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public Messages.IMessage[] Messages { get; }
 
         public Guid ObjectGuid { get; }
+
+        /// <summary>A POU's signature is named by its object.</summary>
+        public Guid Id => ObjectGuid;
         public string Name { get; }
         public IVariable[] All { get; }
         public IVariable[] AllInputs => All.Where(v => v.HasFlag(VarFlag.VarInput) || v.HasFlag(VarFlag.VarInOut)).ToArray();

@@ -4,5 +4,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public interface ILanguageModelUtilities2
     {
         IPreCompileUtilities PreCompileUtils { get; }
+
+        ICompileUtilities CompileUtils { get; }
     }
 }

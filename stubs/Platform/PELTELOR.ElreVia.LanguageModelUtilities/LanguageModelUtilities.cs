@@ -3,6 +3,7 @@
 // (TRUE/FALSE, integers with type prefix and base, reals, strings); other text (a name: no
 // declarations are compiled here) stands for itself, a string value.
 using System;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 
@@ -12,6 +13,44 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     public class LanguageModelUtilities : ILanguageModelUtilities2, ILanguageModelUtilities
     {
         public IPreCompileUtilities PreCompileUtils { get; } = new PreCompileUtilities();
+
+        public ICompileUtilities CompileUtils { get; } = new CompileUtilities();
+
+        /// <summary>Parses the expression as the language model builder does; its constant value is the constant
+        /// evaluator's (names stand for themselves: no declarations are compiled here).</summary>
+        private sealed class CompileUtilities : ICompileUtilities
+        {
+            public IExpression ParseAndTypifyExpression(Guid applicationGuid, string stExpression, Guid signatureId, ref IEnumerable<Core.Messages.IMessage> errors)
+            {
+                try
+                {
+                    return new TypifiedExpression(new LanguageModelBuilder().ParseExpression(stExpression), stExpression);
+                }
+                catch (Exception ex)
+                {
+                    errors = new Core.Messages.IMessage[] { new Core.Messages.Message(ex.Message, Core.Messages.Severity.Error) };
+                    return null;
+                }
+            }
+        }
+
+        private sealed class TypifiedExpression : IExpression5
+        {
+            private readonly IExpression _expression;
+            private readonly string _stText;
+
+            internal TypifiedExpression(IExpression expression, string stText)
+            {
+                _expression = expression;
+                _stText = stText;
+            }
+
+            public ISourcePosition Position => _expression.Position;
+
+            public bool IsLiteral => _expression.IsLiteral;
+
+            public ILiteralValue Literal(IScope scope) => new ConstantEvaluator().Evaluate(_stText);
+        }
 
         private sealed class PreCompileUtilities : IPreCompileUtilities4
         {
