@@ -1,12 +1,13 @@
 // Stand-in for the host platform: an image pool object of a project, the images it holds in the order they were
 // added, each with its id, file id and bitmap.
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using PELTELOR.ElreVia.Core.Objects;
 
 namespace PELTELOR.ElreVia.ImagePool
 {
-    public class ImagePoolObject : IImagePoolObject, IObject
+    public class ImagePoolObject : IImagePoolObject2, IObject
     {
         private readonly List<ImagePoolItem> _items = new List<ImagePoolItem>();
 
@@ -32,6 +33,25 @@ namespace PELTELOR.ElreVia.ImagePool
             iIndex = _items.FindIndex(item => item.ID == stId);
             return iIndex >= 0;
         }
+
+        public IImagePoolItem AddImagePoolItem(string stId, string stFile)
+        {
+            Image image = null;
+            if (System.IO.File.Exists(stFile))
+            {
+                try
+                {
+                    image = Image.FromFile(stFile);
+                }
+                catch (Exception e) when (e is OutOfMemoryException || e is ArgumentException)
+                {
+                    // a format the system does not read (e.g. SVG): the item stays unloaded
+                }
+            }
+            return Add(stId, stFile, image);
+        }
+
+        public void Clear() => _items.Clear();
     }
 
     /// <summary>An image of the pool; its image info is the bitmap it holds.</summary>

@@ -189,5 +189,7 @@ namespace PELTELOR.ElreVia.VisualObject
         public static IAvailableTargetConstraintsProvider TryCreateAvailableTargetConstraintsProvider() { return s_bag.Value.AvailableTargetConstraintsProviderProvider != null ? s_bag.Value.AvailableTargetConstraintsProviderProvider.Create() : default(IAvailableTargetConstraintsProvider); }
 
         public static IComplexElementInitializationProvider CreateComplexElementInitializationProvider(System.Guid typeGuid) { return s_bag.Value.AnyComplexElementInitializationProviderProvider.TryCreate(typeGuid); }
+
+        public static PELTELOR.ElreVia.Core.Objects.IObjectFactory CreateImagePoolFactory() { return s_bag.Value.ImagePoolFactoryProvider.Create(); }
     }
 }
