@@ -84,6 +84,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			get { return (MajorLanguageModelVersion)VisualObject.MajorLanguageModelVersion; }
 		}
 
+		/// <summary>The language model version that decides in which form a type node carries its attributes (Utilities.NodeHasAttribute).</summary>
+		public MajorLanguageModelVersion LanguageModelVersionCombined
+		{
+			get { return MajorLanguageModelVersion; }
+		}
+
 		/// <summary>Whether the generated blocks go into the language model without the up-to-date check (then they carry the version as checksum).</summary>
 		public bool OmitUpToDateCheck { get; set; }
 
