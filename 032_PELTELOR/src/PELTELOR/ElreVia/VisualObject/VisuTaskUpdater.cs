@@ -13,7 +13,8 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// </summary>
 	internal class VisuTaskUpdater
 	{
-		private const string VisuTaskName = "VISU_TASK";
+		/// <summary>The name of the task the visualisations run in (where they have one of their own).</summary>
+		internal const string VisuTaskName = "VISU_TASK";
 
 		private readonly int _nProjectHandle;
 		private readonly Guid _gdApplication;
