@@ -50,6 +50,9 @@ namespace PELTELOR.ElreVia.Core.Components
 
         public Profile ActiveProfile { get; private set; }
 
+        /// <summary>The program's folder (the host's, where this one is joined to it; else the folder of the platform assembly).</summary>
+        public string RootFolder => Host != null ? Host.RootFolder : System.IO.Path.GetDirectoryName(typeof(ComponentManager).Assembly.Location);
+
         public bool SameStartupCultureAsOS => true;
 
         public CultureInfo SpecificStartupCulture => CultureInfo.CurrentUICulture;

@@ -81,6 +81,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The compile context of the application.</summary>
         ICompileContext GetCompileContext(System.Guid applicationGuid);
+
+        /// <summary>The ids of the application's code and data as last compiled for download (empty before).</summary>
+        void GetDownloadIds(System.Guid applicationGuid, ref System.Guid codeId, ref System.Guid dataId);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -182,6 +182,23 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public event FilterMessageOutputEventHandler FilterMessageOutput { add { } remove { } }
         public event AfterMessageOutputEventHandler AfterMessageOutput { add { } remove { } }
 
+        /// <summary>The ids the platform's compile gave the application (one compile for both namespaces); left as they
+        /// are where it was not compiled.</summary>
+        public void GetDownloadIds(Guid applicationGuid, ref Guid codeId, ref Guid dataId)
+        {
+            _3S.ElreVia.Core.LanguageModel.LanguageModelManager host = null;
+            _3S.ElreVia.Core.Components.ComponentManager.Singleton?.InstanceFactory.TryGetSystemInstance(out host);
+            if (host == null)
+                return;
+            Guid code, data;
+            host.GetCompiledIds(applicationGuid, out code, out data);
+            if (code != Guid.Empty)
+            {
+                codeId = code;
+                dataId = data;
+            }
+        }
+
         /// <summary>The POUs compiled (the stand-in compiles each POU as its documents ask, for any application).</summary>
         public ICompileContext GetCompileContext(Guid applicationGuid) => new StCompileContext(applicationGuid);
 

@@ -24,6 +24,9 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The meta object of the object above this one, or null at the top.</summary>
         IMetaObject ParentMetaObject { get; }
+
+        /// <summary>A copy of the meta object (the same object, project and place; its properties copied).</summary>
+        object Clone();
     }
 
     public interface IArchivable

@@ -62,6 +62,13 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The position among the parent's children (-1 at the top).</summary>
         public int Index => ParentObjectGuid == Guid.Empty ? -1 : Array.IndexOf(ObjectManager.SubObjectGuidsOf(ProjectHandle, ParentObjectGuid), ObjectGuid);
 
+        public object Clone()
+        {
+            MetaObject copy = new MetaObject(ProjectHandle, ObjectGuid, ParentObjectGuid, Name, Object) { TimeStamp = TimeStamp };
+            copy._properties.AddRange(_properties);
+            return copy;
+        }
+
         /// <summary>The meta object of the object above this one, or null at the top.</summary>
         public IMetaObject ParentMetaObject => ParentObjectGuid == Guid.Empty ? null : new ObjectManager().GetObjectToRead(ProjectHandle, ParentObjectGuid);
     }

@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.DeviceObject
         PELTELOR.ElreVia.Core.Device.IDeviceIdentification DeviceIdentification { get; }
 
         IDeviceInfo DeviceInfo { get; }
+
+        /// <summary>How the device is reached.</summary>
+        ICommunicationSettings CommunicationSettings { get; }
     }
 }

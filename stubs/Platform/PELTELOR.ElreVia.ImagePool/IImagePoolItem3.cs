@@ -10,6 +10,9 @@ namespace PELTELOR.ElreVia.ImagePool
 
         /// <summary>A new description of the item's image (one of a vector image is to be disposed).</summary>
         IImageInfo CreateImageInfo();
+
+        /// <summary>The item's number in its pool (given in the order the items were added).</summary>
+        long ItemId { get; }
     }
 
     public interface IImageInfo

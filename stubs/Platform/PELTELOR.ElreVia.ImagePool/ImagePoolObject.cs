@@ -23,6 +23,7 @@ namespace PELTELOR.ElreVia.ImagePool
         public ImagePoolItem Add(string stId, string stFileId, Image image)
         {
             ImagePoolItem item = new ImagePoolItem(stId, stFileId, image);
+            item.ItemId = _items.Count;
             _items.Add(item);
             return item;
         }
@@ -54,5 +55,7 @@ namespace PELTELOR.ElreVia.ImagePool
 
         /// <summary>The stand-in's items hold bitmaps, so an item describes its image itself.</summary>
         public IImageInfo CreateImageInfo() => this;
+
+        public long ItemId { get; internal set; }
     }
 }

@@ -42,6 +42,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     /// <summary>A profile that extends another one with further elements.</summary>
     public interface IVisualizationExtension : IVisualizationProfile
     {
+        /// <summary>The name of the extension's file (its archive is downloaded under it).</summary>
+        string FileName { get; }
     }
 
     /// <summary>A profile as the stand-in holds it: its name, its repository profile and its version.</summary>

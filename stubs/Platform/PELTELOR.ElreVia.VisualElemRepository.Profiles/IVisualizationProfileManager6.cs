@@ -6,6 +6,9 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
         event VisualizationProfileChangingEventHandler BeforeActiveProfileChanging;
 
+        /// <summary>The extensions active with the profile (none: an empty array).</summary>
+        IVisualizationExtension[] ActiveExtensions { get; }
+
         /// <summary>Brings the visualisation's elements up to the profile.</summary>
         void ExecuteUpdates(Core.Objects.IObject visualization, object context, IVisualizationProfile profile);
 

@@ -26,6 +26,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 
         public event VisualizationProfileChangingEventHandler BeforeActiveProfileChanging;
 
+        public IVisualizationExtension[] ActiveExtensions { get; set; } = new IVisualizationExtension[0];
+
         /// <summary>The stand-in holds one profile, the active one.</summary>
         public IVisualizationProfile FindNewestProfile() => _activeProfile;
 

@@ -5,12 +5,18 @@ namespace PELTELOR.ElreVia.VisualElemRepository
     public interface IRepositoryProfile
     {
         IRepositoryContent2 Content { get; }
+
+        /// <summary>The visualisation profile the repository profile holds the element code of.</summary>
+        Profiles.IVisualizationProfile Profile { get; }
     }
 
     public interface IRepositoryContent2
     {
         /// <summary>The path of the generated assembly, or null for a profile older than such assemblies.</summary>
         string ContentAssembly { get; }
+
+        /// <summary>The path of the archive of the elements' code the browser client (web visualisation) runs.</summary>
+        string ContentJarFile { get; }
     }
 
     public class RepositoryProfile : IRepositoryProfile
@@ -21,6 +27,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         }
 
         public IRepositoryContent2 Content { get; }
+
+        public Profiles.IVisualizationProfile Profile { get; set; }
     }
 
     public class RepositoryContent : IRepositoryContent2
@@ -31,5 +39,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository
         }
 
         public string ContentAssembly { get; }
+
+        public string ContentJarFile { get; set; }
     }
 }

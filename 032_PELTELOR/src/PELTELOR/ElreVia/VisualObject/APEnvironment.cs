@@ -189,5 +189,8 @@ namespace PELTELOR.ElreVia.VisualObject
         public static IAvailableTargetConstraintsProvider TryCreateAvailableTargetConstraintsProvider() { return s_bag.Value.AvailableTargetConstraintsProviderProvider != null ? s_bag.Value.AvailableTargetConstraintsProviderProvider.Create() : default(IAvailableTargetConstraintsProvider); }
 
         public static IComplexElementInitializationProvider CreateComplexElementInitializationProvider(System.Guid typeGuid) { return s_bag.Value.AnyComplexElementInitializationProviderProvider.TryCreate(typeGuid); }
+
+        /// <summary>The profile the program runs with (the plug-ins and the versions it demands of them).</summary>
+        public static Core.Components.Profile Profile { get { return Core.Components.ComponentManager.Singleton.ActiveProfile; } }
     }
 }

@@ -788,7 +788,7 @@ namespace PELTELOR.ElreVia.VisualObject
       DownloadFilesChecker downloadFilesChecker = new DownloadFilesChecker();
 
       // image pools and text lists
-      IMetaObjectStub[] imagePoolsAndTextLists = this._vmo.GetAllImagePoolsAndTextLists();
+      IMetaObjectStub[] imagePoolsAndTextLists = this._vmo.GetAllImagePoolsAndTextLists().ToArray();
       foreach (IMetaObjectStub mos in imagePoolsAndTextLists)
       {
         IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid);

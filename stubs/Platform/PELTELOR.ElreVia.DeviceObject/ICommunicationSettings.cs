@@ -1,0 +1,8 @@
+// Stand-in for the host platform: how a device is reached (its address; null while none is set).
+namespace PELTELOR.ElreVia.DeviceObject
+{
+    public interface ICommunicationSettings
+    {
+        object Address { get; }
+    }
+}
