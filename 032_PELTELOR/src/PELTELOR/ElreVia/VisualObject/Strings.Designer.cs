@@ -229,6 +229,11 @@ namespace PELTELOR.ElreVia.VisualObject
 			get { return ResourceManager.GetString("NoITraceMgrPacketContainer_Error", resourceCulture); }
 		}
 
+		internal static string FontDownloadRangeInvalid_Warning
+		{
+			get { return ResourceManager.GetString("FontDownloadRangeInvalid_Warning", resourceCulture); }
+		}
+
 		internal static string NonUniqueImageFilename_Warning
 		{
 			get { return ResourceManager.GetString("NonUniqueImageFilename_Warning", resourceCulture); }

@@ -182,6 +182,9 @@ namespace PELTELOR.ElreVia.VisualObject
             Clear();
         }
 
+        /// <summary>The fonts (with their character ranges) the checked visualisations use.</summary>
+        public ICollection<VisualElemRepository.Profiles.ISingleFontAndRangeInfo> UsedFontAndRangesInfos { get; } = new List<VisualElemRepository.Profiles.ISingleFontAndRangeInfo>();
+
         /// <summary>Forgets what was found in the modified object.</summary>
         public void Invalidate(IMetaObjectStub mosModified)
         {

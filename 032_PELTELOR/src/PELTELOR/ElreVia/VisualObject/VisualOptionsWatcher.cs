@@ -44,5 +44,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>Whether the user list of the visualisation's user management goes to the device with the download.</summary>
 		public VisuUserDataDownload UserDataDownload { get; set; }
+
+		/// <summary>What the font download may offer (the fonts and ranges it is activated for); null: no font download.</summary>
+		public VisualElemRepository.Profiles.IFontDownloadInfoSet FontDownloadActivationInfo { get; set; }
 	}
 }
