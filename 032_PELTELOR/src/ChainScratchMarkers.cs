@@ -53,5 +53,4 @@ namespace PELTELOR.ElreVia.VisualObject.StringList { internal static class Scrat
 namespace PELTELOR.ElreVia.VisualObject.VisualEditorHelp { internal static class ScratchMarker50 { } }
 namespace PELTELOR.ElreVia.VisualObject.VisualElements { internal static class ScratchMarker51 { } }
 namespace PELTELOR.ElreVia.VisualObject.VisualStyles { internal static class ScratchMarker52 { } }
-namespace PELTELOR.ElreVia.VisualObject.WebVisualization.Alarms { internal static class ScratchMarker53 { } }
 namespace VisualElemRepository { internal static class ScratchMarker54 { } }
