@@ -8,5 +8,8 @@ namespace PELTELOR.ElreVia.VisualElemRepository
 
         /// <summary>The installed complex input implemented by the function block of that name, or null.</summary>
         IVisualElementInput FindInstalledComplexInput(string stImplementationName);
+
+        /// <summary>The elements installed.</summary>
+        IVisualElementIdentification[] AllInstalledElements { get; }
     }
 }

@@ -24,5 +24,16 @@ namespace PELTELOR.ElreVia.VisualObject
 			string stProjectFolder = project != null && !string.IsNullOrEmpty(project.Path) ? Path.GetDirectoryName(project.Path) : null;
 			return new FileReference(stProjectFolder != null && !Path.IsPathRooted(stPath) ? Path.Combine(stProjectFolder, stPath) : stPath, stProjectFolder, false);
 		}
+
+		/// <summary>The paths of the script extensions an element includes (its attribute names them separated by ';' or ',').</summary>
+		public static string[] SplitWebvisuExtensionInclude(string stInclude)
+		{
+			if (string.IsNullOrEmpty(stInclude))
+				return new string[0];
+			string[] stPaths = stInclude.Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+			for (int i = 0; i < stPaths.Length; i++)
+				stPaths[i] = stPaths[i].Trim();
+			return Array.FindAll(stPaths, stPath => stPath.Length > 0);
+		}
 	}
 }
