@@ -109,7 +109,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid)
         {
             MetaObject mo = Find(nProjectHandle, objectGuid);
-            RaiseModificationRequested(nProjectHandle, objectGuid);
+            ObjectCancelEventArgs requested = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
+            ObjectModificationRequested?.Invoke(this, requested);
+            if (requested.Exception != null)
+                throw requested.Exception;
             mo.IsToModify = true;
             return mo;
         }
