@@ -78,6 +78,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>A builder of a new structured language model (for a provider that is asked for its textual model).</summary>
         ILanguageModelBuilder CreateLanguageModelBuilder();
+
+        /// <summary>The compile context of the application.</summary>
+        ICompileContext GetCompileContext(System.Guid applicationGuid);
+
+        /// <summary>The ids of the application's code and data as last compiled for download (empty before).</summary>
+        void GetDownloadIds(System.Guid applicationGuid, ref System.Guid codeId, ref System.Guid dataId);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
