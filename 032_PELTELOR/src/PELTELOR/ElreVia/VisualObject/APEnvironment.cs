@@ -192,5 +192,7 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The profile the program runs with (the plug-ins and the versions it demands of them).</summary>
         public static Core.Components.Profile Profile { get { return Core.Components.ComponentManager.Singleton.ActiveProfile; } }
+
+        public static PELTELOR.ElreVia.Core.Objects.IObjectFactory CreateImagePoolFactory() { return s_bag.Value.ImagePoolFactoryProvider.Create(); }
     }
 }

@@ -1,5 +1,5 @@
 using System;
-using System.IO;
+using System.Collections.Generic;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.VisualStyles;
@@ -7,100 +7,175 @@ using PELTELOR.ElreVia.VisualStyles;
 namespace PELTELOR.ElreVia.VisualObject
 {
 	/// <summary>
-	/// The image pools the images of a visualisation style are kept in, each named "__VisualizationStyle": one
-	/// below the application of a visualisation manager (its style's images) and one at the top of the project
-	/// (the pool's: the style of the project's first manager). Only this helper changes them; the project event
-	/// watcher refuses any other change. Written from its callers (the project event watcher).
+	/// The image pools of the visualisation styles (written from its callers, the project's event watcher): the
+	/// pool "__VisualizationStyle" below a visualisation manager's application holds the images its style names
+	/// (one item per image entry: the entry's name as id, its file), and the project's top-level one those of the
+	/// style of the project's first manager that names one (for the visualisations of the POU pool). The pools
+	/// are made by the helper only; other changes of them are refused.
 	/// </summary>
 	internal class StylesHelper
 	{
 		internal const string StyleImagePoolName = "__VisualizationStyle";
 
-		private static bool s_bModifyingImagePool;
+		/// <summary>Set while the helper itself changes a style image pool.</summary>
+		[ThreadStatic]
+		private static bool s_bUpdating;
 
 		private readonly IVisualManagerObject _visuManager;
 
 		public StylesHelper(IVisualManagerObject visuManager)
 		{
+			if (visuManager == null)
+				throw new ArgumentNullException("visuManager");
 			_visuManager = visuManager;
 		}
 
-		/// <summary>Whether a change of a style image pool is to be refused (it is, unless this helper makes it).</summary>
-		public static bool PreventImagePoolModifications()
-		{
-			return !s_bModifyingImagePool;
-		}
-
-		/// <summary>Adds the style image pool below the manager's application where it has none.</summary>
+		/// <summary>Adds the application's style image pool where the manager's style names images and the application has none.</summary>
 		public void CreateImagePoolIfNecessary()
 		{
-			CreateIfNecessary(_visuManager.MetaObject.ProjectHandle, _visuManager.MetaObject.ParentObjectGuid);
+			IMetaObject moManager = _visuManager.MetaObject;
+			if (moManager != null && FindPool(moManager.ProjectHandle, moManager.ParentObjectGuid) == null)
+				UpdatePool(moManager.ProjectHandle, moManager.ParentObjectGuid, StyleOf(_visuManager));
 		}
 
-		/// <summary>The style image pool below the manager's application holds the images of the manager's style.</summary>
+		/// <summary>The application's style image pool holds exactly the images of the manager's style (none: no pool).</summary>
 		public void AssureImagePoolUpToDate()
 		{
-			FillWithStyleImages(CreateIfNecessary(_visuManager.MetaObject.ProjectHandle, _visuManager.MetaObject.ParentObjectGuid), StyleOf(_visuManager));
+			IMetaObject moManager = _visuManager.MetaObject;
+			if (moManager != null)
+				UpdatePool(moManager.ProjectHandle, moManager.ParentObjectGuid, StyleOf(_visuManager));
 		}
 
-		/// <summary>Adds the style image pool at the top of the project where it has none.</summary>
+		/// <summary>Adds the project's top-level style image pool where the style of its first manager names images and the project has none.</summary>
 		public static void CreatePoolImagePoolIfNecessary(int nProjectHandle)
 		{
-			CreateIfNecessary(nProjectHandle, Guid.Empty);
+			if (FindPool(nProjectHandle, Guid.Empty) == null)
+				UpdatePool(nProjectHandle, Guid.Empty, PoolStyle(nProjectHandle));
 		}
 
-		/// <summary>The style image pool at the top of the project holds the images of the style of the project's first manager.</summary>
+		/// <summary>The project's top-level style image pool holds exactly the images of the style of its first manager that names one.</summary>
 		public static void AssurePoolImagePoolUpToDate(int nProjectHandle)
 		{
-			IMetaObjectStub[] managers = Utilities.FindObjectsByType(nProjectHandle, typeof(IVisualManagerObject));
-			IVisualManagerObject firstManager = managers.Length > 0 ? (IVisualManagerObject)APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, managers[0].ObjectGuid).Object : null;
-			FillWithStyleImages(CreateIfNecessary(nProjectHandle, Guid.Empty), firstManager != null ? StyleOf(firstManager) : null);
+			UpdatePool(nProjectHandle, Guid.Empty, PoolStyle(nProjectHandle));
+		}
+
+		/// <summary>Whether a change of a style image pool is refused: always but while the helper makes it.</summary>
+		public static bool PreventImagePoolModifications()
+		{
+			return !s_bUpdating;
 		}
 
 		private static IVisualizationStyle StyleOf(IVisualManagerObject visuManager)
 		{
-			IVisualManagerViewSettings5 viewSettings = visuManager.ViewSettings as IVisualManagerViewSettings5;
-			if (viewSettings == null || string.IsNullOrEmpty(viewSettings.VisualizationStyle) || APEnvironment.VisualizationStylesRepository == null)
+			IVisualManagerViewSettings5 settings = visuManager.ViewSettings as IVisualManagerViewSettings5;
+			if (settings == null || string.IsNullOrEmpty(settings.VisualizationStyle) || APEnvironment.VisualizationStylesRepository == null)
 				return null;
-			return APEnvironment.VisualizationStylesRepository.FindStyle(viewSettings.VisualizationStyle);
+			return APEnvironment.VisualizationStylesRepository.FindStyle(settings.VisualizationStyle);
 		}
 
-		private static IMetaObjectStub CreateIfNecessary(int nProjectHandle, Guid gdParent)
+		private static IVisualizationStyle PoolStyle(int nProjectHandle)
 		{
-			foreach (IMetaObjectStub mos in Utilities.FindObjectsByType(nProjectHandle, typeof(IImagePoolObject)))
+			foreach (Guid gd in APEnvironment.ObjectMgr.GetAllObjects(nProjectHandle))
 			{
-				if (mos.ParentObjectGuid == gdParent && mos.Name == StyleImagePoolName)
-					return mos;
+				IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gd);
+				if (!typeof(IVisualManagerObject).IsAssignableFrom(mos.ObjectType))
+					continue;
+				IVisualizationStyle style = StyleOf((IVisualManagerObject)APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gd).Object);
+				if (style != null)
+					return style;
 			}
-			IMetaObject moPool = APEnvironment.ObjectMgr.AddObject(nProjectHandle, gdParent, Guid.NewGuid(), new ImagePoolObject(), StyleImagePoolName);
-			return APEnvironment.ObjectMgr.GetMetaObjectStub(moPool.ProjectHandle, moPool.ObjectGuid);
+			return null;
 		}
 
-		/// <summary>Adds each image of the style (an image entry whose file is there) the pool does not hold yet, by the entry's name.</summary>
-		private static void FillWithStyleImages(IMetaObjectStub mosPool, IVisualizationStyle style)
+		/// <summary>The style's image entries: name and file, in the style's order.</summary>
+		private static List<KeyValuePair<string, string>> Images(IVisualizationStyle style)
 		{
-			if (style == null)
-				return;
-			IMetaObject mo = null;
-			s_bModifyingImagePool = true;
-			try
+			List<KeyValuePair<string, string>> images = new List<KeyValuePair<string, string>>();
+			if (style != null)
 			{
-				mo = APEnvironment.ObjectMgr.GetObjectToModify(mosPool.ProjectHandle, mosPool.ObjectGuid);
-				IImagePoolObject pool = (IImagePoolObject)mo.Object;
 				foreach (IVisualizationStyleEntry entry in style.Entries)
 				{
 					IVisualizationStyleImage image = entry.Value as IVisualizationStyleImage;
-					int iIndex = -1;
-					if (entry.Type == VisualizationStyleEntryType.Image && image != null && File.Exists(image.ImageFilePath) && !pool.ContainsID(entry.Name, ref iIndex))
-						pool.AddImagePoolItem(entry.Name, image.ImageFilePath);
+					if (entry.Type == VisualizationStyleEntryType.Image && image != null)
+						images.Add(new KeyValuePair<string, string>(entry.Name, image.ImageFilePath));
+				}
+			}
+			return images;
+		}
+
+		private static IMetaObjectStub FindPool(int nProjectHandle, Guid gdParent)
+		{
+			foreach (Guid gd in APEnvironment.ObjectMgr.GetAllObjects(nProjectHandle))
+			{
+				IMetaObjectStub mos = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gd);
+				if (mos.ParentObjectGuid == gdParent && mos.Name == StyleImagePoolName && typeof(IImagePoolObject).IsAssignableFrom(mos.ObjectType))
+					return mos;
+			}
+			return null;
+		}
+
+		/// <summary>Makes the pool below the parent hold the style's images: added where missing, removed where the style names none, its items set where they differ.</summary>
+		private static void UpdatePool(int nProjectHandle, Guid gdParent, IVisualizationStyle style)
+		{
+			List<KeyValuePair<string, string>> images = Images(style);
+			IMetaObjectStub mosPool = FindPool(nProjectHandle, gdParent);
+			bool bWasUpdating = s_bUpdating;
+			s_bUpdating = true;
+			try
+			{
+				if (images.Count == 0)
+				{
+					if (mosPool != null)
+						APEnvironment.ObjectMgr.RemoveObject(nProjectHandle, mosPool.ObjectGuid);
+					return;
+				}
+				if (mosPool == null)
+				{
+					IObjectFactory factory = APEnvironment.CreateImagePoolFactory();
+					IImagePoolObject2 newPool = factory != null ? factory.CreateObject(null, nProjectHandle) as IImagePoolObject2 : null;
+					if (newPool == null)
+						return;
+					foreach (KeyValuePair<string, string> image in images)
+						newPool.AddImagePoolItem(image.Key, image.Value);
+					APEnvironment.ObjectMgr.AddObject(nProjectHandle, gdParent, Guid.NewGuid(), (IObject)newPool, StyleImagePoolName);
+					return;
+				}
+				IImagePoolObject pool = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, mosPool.ObjectGuid).Object as IImagePoolObject;
+				if (pool == null || HoldsImages(pool, images))
+					return;
+				IMetaObject mo = APEnvironment.ObjectMgr.GetObjectToModify(nProjectHandle, mosPool.ObjectGuid);
+				try
+				{
+					IImagePoolObject2 poolToModify = mo.Object as IImagePoolObject2;
+					if (poolToModify != null)
+					{
+						poolToModify.Clear();
+						foreach (KeyValuePair<string, string> image in images)
+							poolToModify.AddImagePoolItem(image.Key, image.Value);
+					}
+				}
+				finally
+				{
+					APEnvironment.ObjectMgr.SetObject(mo, true, null);
 				}
 			}
 			finally
 			{
-				if (mo != null)
-					APEnvironment.ObjectMgr.SetObject(mo, true);
-				s_bModifyingImagePool = false;
+				s_bUpdating = bWasUpdating;
 			}
+		}
+
+		private static bool HoldsImages(IImagePoolObject pool, List<KeyValuePair<string, string>> images)
+		{
+			if (pool.Count != images.Count)
+				return false;
+			for (int i = 0; i < images.Count; i++)
+			{
+				IImagePoolItem item = pool.GetImagePoolItem(i);
+				if (item.ID != images[i].Key || item.FileID != images[i].Value)
+					return false;
+			}
+			return true;
 		}
 	}
 }
