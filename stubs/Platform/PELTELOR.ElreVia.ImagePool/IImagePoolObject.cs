@@ -20,9 +20,6 @@ namespace PELTELOR.ElreVia.ImagePool
 
         /// <summary>The image at the index (as GetImagePoolItem gives it).</summary>
         IImagePoolItem this[int nIndex] { get; }
-
-        /// <summary>Adds an image of the id, the image the file holds.</summary>
-        IImagePoolItem AddImagePoolItem(string stId, string stImageFilePath);
     }
 
     /// <summary>The project's global image pool.</summary>
