@@ -62,6 +62,13 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The position among the parent's children (-1 at the top).</summary>
         public int Index => ParentObjectGuid == Guid.Empty ? -1 : Array.IndexOf(ObjectManager.SubObjectGuidsOf(ProjectHandle, ParentObjectGuid), ObjectGuid);
 
+        public object Clone()
+        {
+            MetaObject copy = new MetaObject(ProjectHandle, ObjectGuid, ParentObjectGuid, Name, Object) { TimeStamp = TimeStamp };
+            copy._properties.AddRange(_properties);
+            return copy;
+        }
+
         /// <summary>The meta object of the object above this one, or null at the top.</summary>
         public IMetaObject ParentMetaObject => ParentObjectGuid == Guid.Empty ? null : new ObjectManager().GetObjectToRead(ProjectHandle, ParentObjectGuid);
     }
@@ -102,7 +109,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         public IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid)
         {
             MetaObject mo = Find(nProjectHandle, objectGuid);
-            RaiseModificationRequested(nProjectHandle, objectGuid);
+            ObjectCancelEventArgs requested = new ObjectCancelEventArgs(nProjectHandle, objectGuid);
+            ObjectModificationRequested?.Invoke(this, requested);
+            if (requested.Exception != null)
+                throw requested.Exception;
             mo.IsToModify = true;
             return mo;
         }
