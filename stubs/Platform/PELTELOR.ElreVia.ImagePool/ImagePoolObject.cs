@@ -19,7 +19,6 @@ namespace PELTELOR.ElreVia.ImagePool
 
         public IImagePoolItem this[int nIndex] => GetImagePoolItem(nIndex);
 
-        public IImagePoolItem AddImagePoolItem(string stId, string stImageFilePath) => Add(stId, stImageFilePath, Image.FromFile(stImageFilePath));
 
         public Image GetImageFromID(string stId) => _items.Find(item => item.ID == stId)?.Image;
 
