@@ -19,7 +19,6 @@ namespace PELTELOR.ElreVia.ImagePool
 
         public IImagePoolItem this[int nIndex] => GetImagePoolItem(nIndex);
 
-
         public Image GetImageFromID(string stId) => _items.Find(item => item.ID == stId)?.Image;
 
         public ImagePoolItem Add(string stId, string stFileId, Image image)
