@@ -1,4 +1,4 @@
-// Stand-in for the host platform: the device manager over the object manager's device objects (under both namespaces).
+// Stand-in for the host platform: the device manager over the object manager's device objects.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,7 +12,7 @@ namespace _3S.ElreVia.DeviceObject
 {
     [TypeGuid("{6f2b0a51-0c5e-4a59-9a8e-2d8d3c7a41e4}")]
     [SystemInterface("_3S.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager, IDeviceManagerMessageStorage, PELTELOR.ElreVia.DeviceObject.IDeviceManager
+    public class DeviceManager : IDeviceManager, IDeviceManagerMessageStorage
     {
         private static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
@@ -165,16 +165,6 @@ namespace _3S.ElreVia.DeviceObject
         meta.Stub.Object = newDevice;
         ObjectMgr.SetObject(meta, true, null);
         DeviceUpdated?.Invoke(this, new DeviceEventArgs(nProjectHandle, objectGuid, newDevice.DeviceIdentification));
-        _deviceUpdatedOtherNamespace?.Invoke(this, new PELTELOR.ElreVia.DeviceObject.DeviceEventArgs(nProjectHandle, objectGuid));
-    }
-
-    // One platform under two namespaces: the same device manager tells the other namespace's plug-ins of an update.
-    private PELTELOR.ElreVia.DeviceObject.DeviceEventHandler _deviceUpdatedOtherNamespace;
-
-    event PELTELOR.ElreVia.DeviceObject.DeviceEventHandler PELTELOR.ElreVia.DeviceObject.IDeviceManager.DeviceUpdated
-    {
-        add { _deviceUpdatedOtherNamespace += value; }
-        remove { _deviceUpdatedOtherNamespace -= value; }
     }
 
     private static IEnumerable<Guid> Devices(int nProjectHandle)
