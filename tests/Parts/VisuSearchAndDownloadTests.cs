@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using PELTELOR.ElreVia.VisualObject;
 using Xunit;
 
@@ -21,23 +20,13 @@ namespace Tests.Parts
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApp = Guid.NewGuid();
             om.AddObject(961, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            var mo = om.AddObject(961, gdApp, Guid.NewGuid(), new Visu(), "MainVisu");
+            var mo = om.AddObject(961, gdApp, Guid.NewGuid(), new VisualObject(), "MainVisu");
             var search = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualObjectSearchAlgorithms2>(new Guid("{BDF35711-9D78-4929-A9B3-FBEA729D6915}"));
 
             Assert.True(search.FindVisualization("mainvisu", 961, gdApp, out int nProject, out Guid gdVisu));
             Assert.Equal(mo.ObjectGuid, gdVisu);
             Assert.Equal("MainVisu", search.GetVisualizationPathWithContext(nProject, gdVisu, 961, gdApp));
             Assert.False(search.FindVisualization("AlarmVisu", 961, gdApp, out nProject, out gdVisu));
-        }
-
-        // A visualisation as the object manager holds it (the visualisation object is not in the build yet).
-        private class Visu : IVisualObject
-        {
-            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject => null;
-            public PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; set; }
-            public Size Size => Size.Empty;
-            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface => null;
-            public string UniqueIdentifier => null;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using PELTELOR.ElreVia.LibManObject;
 using PELTELOR.ElreVia.VisualObject;
 using Xunit;
@@ -26,8 +25,8 @@ namespace Tests.Parts
             var libMan = new LibManObject();
             libMan.Add(new ManagedLibManItem(1, "Sym", new ManagedLibrary("Symbols", new Version(1, 0, 0, 0), "Vendor")));
             om.AddObject(962, gdApp, Guid.NewGuid(), libMan, "Library Manager");
-            var own = om.AddObject(962, gdApp, Guid.NewGuid(), new Visu(), "LineVisu");
-            var lib = om.AddObject(963, Guid.Empty, Guid.NewGuid(), new Visu(), "ValveSymbol");
+            var own = om.AddObject(962, gdApp, Guid.NewGuid(), new VisualObject(), "LineVisu");
+            var lib = om.AddObject(963, Guid.Empty, Guid.NewGuid(), new VisualObject(), "ValveSymbol");
             var search = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualObjectSearchAlgorithms2>(new Guid("{BDF35711-9D78-4929-A9B3-FBEA729D6915}"));
 
             Assert.Equal("Sym.ValveSymbol", search.GetVisualizationPathWithContext(963, lib.ObjectGuid, 962, gdApp));
@@ -58,20 +57,10 @@ namespace Tests.Parts
             var controlsLibMan = new LibManObject();
             controlsLibMan.Add(new ManagedLibManItem(12, "Gauges", new ManagedLibrary("Gauges", new Version(1, 3, 0, 0), "Vendor")));
             om.AddObject(965, Guid.Empty, Guid.NewGuid(), controlsLibMan, "Library Manager");
-            var gauge = om.AddObject(966, Guid.Empty, Guid.NewGuid(), new Visu(), "RoundGauge");
+            var gauge = om.AddObject(966, Guid.Empty, Guid.NewGuid(), new VisualObject(), "RoundGauge");
             var search = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualObjectSearchAlgorithms2>(new Guid("{BDF35711-9D78-4929-A9B3-FBEA729D6915}"));
 
             Assert.Equal("Ctl.Gauges.RoundGauge", search.GetVisualizationPathWithContext(966, gauge.ObjectGuid, 964, gdApp));
-        }
-
-        // A visualisation as the object manager holds it (the visualisation object is not in the build yet).
-        private class Visu : IVisualObject
-        {
-            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject => null;
-            public PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; set; }
-            public Size Size => Size.Empty;
-            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface => null;
-            public string UniqueIdentifier => null;
         }
     }
 }
