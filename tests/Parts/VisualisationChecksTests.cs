@@ -22,7 +22,7 @@ namespace Tests.Parts
             var gradient = new Node("m_bUseGradient", 3) { Value = true };
             var right = new Node("m_BitmapInfo.m_eHorizontalAlignment", 5) { Value = "RIGHT" };
             var left = new Node("m_BitmapInfo.m_eVerticalAlignment", 6) { Value = "TOP" };
-            var visu = new Visu(new Elem(gradient), new Elem(new Node("m_BitmapInfo", 4) { Children = { right, left } }));
+            var visu = Visu(new Elem(gradient), new Elem(new Node("m_BitmapInfo", 4) { Children = { right, left } }));
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApplication = Guid.NewGuid(), gdVisuManager = Guid.NewGuid();
             om.AddObject(9531, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
@@ -58,8 +58,9 @@ namespace Tests.Parts
             var pool = new PELTELOR.ElreVia.ImagePool.ImagePoolObject();
             pool.Add("Logo", "logo.png", new System.Drawing.Bitmap(4, 4));
             om.AddObject(9532, Guid.Empty, Guid.NewGuid(), pool, "Images");
-            var visu = new Visu(new Elem(Image("Images.Logo", 1), Image("Images.Missing", 2), Image("Other.Logo", 3)));
+            var visu = Visu(new Elem(Image("Images.Logo", 1), Image("Images.Missing", 2), Image("Other.Logo", 3)));
             var mo = om.AddObject(9532, gdVisuManager, Guid.NewGuid(), visu, "Main");
+            var primary = new PrimaryProject(9532);
             try
             {
                 compiler.Version = new Version(3, 5, 8, 0);
@@ -74,6 +75,7 @@ namespace Tests.Parts
             finally
             {
                 compiler.Version = version;
+                primary.Dispose();
             }
         }
 
@@ -96,9 +98,9 @@ namespace Tests.Parts
                 om.AddObject(9533, Guid.Empty, gdApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
                 om.AddObject(9533, gdApplication, gdVisuManager, new Manager { ViewSettings = new VisualManagerViewSettings { SemiTransparentDrawingActive = true } }, "Visualization Manager");
                 om.AddObject(9533, gdVisuManager, Guid.NewGuid(), new TargetVisu(), "TargetVisu");
-                om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
-                inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(7))), "Inner");
-                var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), new Visu(new Elem(SemiTransparent(8))), "Unused");
+                om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
+                inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem(SemiTransparent(7))), "Inner");
+                var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem(SemiTransparent(8))), "Unused");
 
                 cache.ApplicationGuid = gdApplication;
                 cache.StartChecks();
@@ -124,7 +126,7 @@ namespace Tests.Parts
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdVisuManager = Guid.NewGuid();
             om.AddObject(9534, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
-            var visu = new Visu(new Elem(new Node("m_FillColor", 1) { Value = 0x80FF0000u }, new Node("m_FrameColor", 2) { Value = 0xFF00FF00u }));
+            var visu = Visu(new Elem(new Node("m_FillColor", 1) { Value = 0x80FF0000u }, new Node("m_FrameColor", 2) { Value = 0xFF00FF00u }));
             var mo = om.AddObject(9534, gdVisuManager, Guid.NewGuid(), visu, "Main");
             var device = new Device { TargetColors = new Colors(0xFFFF0000u, 0xFF0000FFu) };
 
@@ -166,7 +168,7 @@ namespace Tests.Parts
             om.AddObject(9535, gdApplication, gdVisuManager, new Manager(), "Visualization Manager");
             var colors = om.AddObject(9535, gdApplication, Guid.NewGuid(), new PELTELOR.ElreVia.TextList.TextListObject(), "Colors");
             var combo = new Elem(new Node("m_pDynamicText..stTextList", 1) { Value = "'Colors'" }, new Node("m_SubRange.bShowOnlyExistingTexts", 2) { Value = true }) { ElementName = "ComboBoxInteger" };
-            var mo = om.AddObject(9535, gdApplication, Guid.NewGuid(), new Visu(combo), "Main");
+            var mo = om.AddObject(9535, gdApplication, Guid.NewGuid(), Visu(combo), "Main");
             try
             {
                 compiler.Version = new Version(3, 5, 5, 0);
@@ -281,21 +283,13 @@ namespace Tests.Parts
             public string GetLanguageModel() => null;
         }
 
-        private class Visu : IVisualObject
+        /// <summary>A visualisation holding the elements.</summary>
+        private static VisualObject Visu(params IVisualElem[] elems)
         {
-            public Visu(params IVisualElem[] elems) { VisualElemList = new ElemList(elems); }
-            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
-            public IVisualElemList VisualElemList { get; set; }
-            public System.Drawing.Size Size => new System.Drawing.Size(800, 600);
-            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface => null;
-            public string UniqueIdentifier => "Main";
-        }
-
-        private class ElemList : List<IVisualElem>, IVisualElemList
-        {
-            public ElemList(IEnumerable<IVisualElem> elems) : base(elems) { }
-            public IVisualElem GetVisualElem(int iIndex) => this[iIndex];
-            public void Update(VisualUpdateFlags flags) { }
+            var visu = new VisualObject();
+            foreach (IVisualElem elem in elems)
+                visu.VisualElemList.Add(elem);
+            return visu;
         }
 
         private class Elem : IVisualElem, ITypeNodeTree
