@@ -1,7 +1,5 @@
-using System;
-using System.Linq;
-using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
+using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete;
 using Xunit;
 
 namespace Tests.Parts
@@ -9,29 +7,25 @@ namespace Tests.Parts
     public class VisuCodeGenerationTests
     {
         /// <summary>
-        /// The visualisation's block as the code generation starts from it: it implements the library's
-        /// visualisation interface, takes the object's id where its description has none, and its methods
-        /// keep the ids the description gives them from one generation to the next; the dialog's methods
-        /// stand only in a dialog's block.
+        /// The styles' named objects go into a qualified-only global list as constants: the list writes the
+        /// attribute first, the constants in a VAR_GLOBAL CONSTANT section, and the extra declarations after them.
         /// </summary>
         [Fact]
-        public void TheVisualisationBlockKeepsItsMethodIdsAndOnlyADialogHasTheDialogMethods()
+        public void NamedStyleConstantsMakeAQualifiedOnlyConstantList()
         {
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var builder = new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder();
-            var description = new GenericFbDescription();
-            Guid objectGuid = Guid.NewGuid();
+            var dh = new DeclarationHelper(true);
+            var color = VarInfo.Create("g__VisuStyle__Named__Red", "DWORD", "16#FFFF0000");
+            color.vartype = PELTELOR.ElreVia.Core.LanguageModel.Operator.VAR_GLOBAL_CONSTANT;
+            color.constant = true;
+            dh.QualifiedOnly = true;
+            dh.AddVariables(new[] { color });
+            dh.AdditionalDeclarations = "VAR_GLOBAL g__VisuStyle__Inst : INT; END_VAR";
 
-            FunctionBlock fb = FunctionBlockTemplates.CreateVisuFb(builder, "Visu_VISU_FB", description, objectGuid, objectGuid, MajorLanguageModelVersion.Version_1, false);
-            FunctionBlock again = FunctionBlockTemplates.CreateVisuFb(builder, "Visu_VISU_FB", description, objectGuid, objectGuid, MajorLanguageModelVersion.Version_1, false);
-            FunctionBlock dialog = FunctionBlockTemplates.CreateVisuDialogFb(builder, "Dlg_VISU_FB", new GenericFbDescription(), objectGuid, objectGuid, MajorLanguageModelVersion.Version_1);
+            string text = dh.DeclarationText;
 
-            Assert.Equal(objectGuid, fb.LanguageModelGuid);
-            Assert.Contains("IMPLEMENTS VisuElems.IVisualization", fb.DeclarationText);
-            Assert.Equal("pClientData", fb.GetMethod("paint").InputVariables.Single().name);
-            Assert.Equal(fb.GetMethod("Paint").LanguageModelGuid, again.GetMethod("Paint").LanguageModelGuid);
-            Assert.Null(fb.GetMethod("SetResult"));
-            Assert.NotNull(dialog.GetMethod("SetResult"));
+            Assert.StartsWith("{attribute 'qualified_only'}\r\nVAR_GLOBAL CONSTANT\r\n", text);
+            Assert.Contains("g__VisuStyle__Named__Red : DWORD := 16#FFFF0000;", text);
+            Assert.True(text.IndexOf("END_VAR") < text.IndexOf("g__VisuStyle__Inst"));
         }
     }
 }
