@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IConverterToIEC
     {
-        /// <summary>The value as a literal of the type class: integers as GetInteger writes them, booleans TRUE/FALSE, strings quoted, anything else its invariant text.</summary>
+        /// <summary>The value as a literal of the type class: integers as GetInteger writes them, booleans TRUE/FALSE, texts of a string type quoted (of another type as they are), anything else its invariant text.</summary>
         string GetLiteralText(object value, TypeClass typeClass);
     }
 
@@ -38,7 +38,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 return (bool)value ? "TRUE" : "FALSE";
             if (value is string)
             {
-                string quote = typeClass == TypeClass.WSTRING ? "\"" : "'";
+                // A text is a string literal only for a string type; for another type (an enumeration's value, a
+                // number given as text) it is the literal's text itself.
+                bool bWString = typeClass == TypeClass.WSTRING || typeClass == TypeClass.T_WSTRING;
+                if (!bWString && typeClass != TypeClass.STRING && typeClass != TypeClass.T_STRING)
+                    return (string)value;
+                string quote = bWString ? "\"" : "'";
                 return quote + ((string)value).Replace("$", "$$").Replace(quote, "$" + quote) + quote;
             }
             if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint || value is long || value is ulong)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class VisuHotkeysTests
+    public class VisuAssignmentsAndHotkeysTests
     {
         /// <summary>
         /// A visualisation's hotkey runs its input action in the inputs block's key-down method, under the test of
@@ -38,6 +38,48 @@ namespace Tests.Parts
             Assert.Contains("KEYMAP52CCF8F172854.F1", stCode);
             Assert.Contains("((dwModifiers) AND (7)) = (2)", stCode);
             Assert.Contains("xPressed := TRUE;", stCode);
+        }
+
+        /// <summary>
+        /// The configured value of an element's enumeration node is assigned as the enumeration's qualified literal;
+        /// a value that already names the type (in any case) is taken as it is.
+        /// </summary>
+        [Fact]
+        public void AnEnumerationValueIsAssignedQualifiedByItsType()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 962);
+            var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
+            var node = new EnumNode(lmHelp.Builder.ParseType("COLOR"), "RED", "RED", "GREEN");
+
+            var red = TypeNodeValueAssignmentHelper.GetBasicNodeAssignmentValue(node, context, LazySourcePosition.EmptyPosition, lmHelp, false);
+            node.Value = "color.GREEN";
+            var green = TypeNodeValueAssignmentHelper.GetBasicNodeAssignmentValue(node, context, LazySourcePosition.EmptyPosition, lmHelp, false);
+
+            Assert.Equal("COLOR.RED", red.ToString());
+            Assert.IsAssignableFrom<PELTELOR.ElreVia.Core.LanguageModel.ICompoAccessExpression>(red);
+            Assert.Equal("color.GREEN", green.ToString());
+        }
+
+        private class EnumNode : IBasicTypeNode
+        {
+            public EnumNode(PELTELOR.ElreVia.Core.LanguageModel.IType type, object value, params string[] enumValues) { Type = type; Value = value; EnumValues = enumValues; }
+            public object Value { get; set; }
+            public bool AcceptsExpression => false;
+            public string[] EnumValues { get; }
+            public ITypeNode Parent => null;
+            public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
+            public string Name => "eColor";
+            public string CompletePath => Name;
+            public short IdNumber => 1;
+            public long CRCIdNumber => 1;
+            public AttributeCollection Attributes { get; } = new AttributeCollection();
+            public PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+            public int ChildCount => 0;
+            public ITypeNode GetChild(int iIndex) => null;
+            public void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
+            public IEnumerator<ITypeNode> GetEnumerator() => ((IEnumerable<ITypeNode>)new ITypeNode[0]).GetEnumerator();
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
         }
 
         private class Key : IHotkey
