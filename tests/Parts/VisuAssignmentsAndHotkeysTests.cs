@@ -41,24 +41,56 @@ namespace Tests.Parts
         }
 
         /// <summary>
-        /// The configured value of an element's enumeration node is assigned as the enumeration's qualified literal;
-        /// a value that already names the type (in any case) is taken as it is.
+        /// An enumeration value that already names its type (in any case) is assigned as it is, not qualified again.
         /// </summary>
         [Fact]
-        public void AnEnumerationValueIsAssignedQualifiedByItsType()
+        public void AnEnumerationValueNamingItsTypeIsNotQualifiedAgain()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 962);
             var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
-            var node = new EnumNode(lmHelp.Builder.ParseType("COLOR"), "RED", "RED", "GREEN");
+            var node = new EnumNode(lmHelp.Builder.ParseType("COLOR"), "color.GREEN", "RED", "GREEN");
 
-            var red = TypeNodeValueAssignmentHelper.GetBasicNodeAssignmentValue(node, context, LazySourcePosition.EmptyPosition, lmHelp, false);
-            node.Value = "color.GREEN";
-            var green = TypeNodeValueAssignmentHelper.GetBasicNodeAssignmentValue(node, context, LazySourcePosition.EmptyPosition, lmHelp, false);
+            var value = TypeNodeValueAssignmentHelper.GetBasicNodeAssignmentValue(node, context, LazySourcePosition.EmptyPosition, lmHelp, false);
 
-            Assert.Equal("COLOR.RED", red.ToString());
-            Assert.IsAssignableFrom<PELTELOR.ElreVia.Core.LanguageModel.ICompoAccessExpression>(red);
-            Assert.Equal("color.GREEN", green.ToString());
+            Assert.Equal("color.GREEN", value.ToString());
+        }
+
+        /// <summary>
+        /// The initialisation of an element assigns each configured value of its type nodes to the element instance's
+        /// member: an enumeration value qualified by its type.
+        /// </summary>
+        [Fact]
+        public void TheElementsInitialisationAssignsItsNodesValueToTheInstancesMember()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 963);
+            var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
+            var fb = new FunctionBlock("Visu_VISU_FB");
+            var method = new Method("Initialize", "BOOL");
+            var elem = new Elem();
+            var visitor = new VarAssignGeneratorVisitor(lmHelp.CreateVarExpr("GenElemInst_1"), null, true, new CallerLocation(fb, method, new UniqueVarNameHelper()),
+                false, null, context, null, null, new GeneratedVisuFbVariables(), null, elem, false);
+
+            visitor.visit(new EnumNode(lmHelp.Builder.ParseType("COLOR"), "RED", "RED", "GREEN"));
+
+            Assert.Equal("GenElemInst_1.eColor := COLOR.RED;", visitor.GetAssignments().ToString().Trim());
+        }
+
+        private class Elem : IVisualElem
+        {
+            public Guid Identification => Guid.Empty;
+            public string TypeName => "VisuFbElemSimple";
+            public string ElementName => "Rectangle";
+            public ITypeNodeTree DescriptionTree => null;
+            public bool IsFrame => false;
+            public string InstanceName { get; set; } = "GenElemInst_1";
+            public Guid OwningObjectGuid { get; set; }
+            public IInputConfiguration InputConfiguration => null;
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public IVisualFrameInfo FrameInformation => null;
+            public bool Repaint { get; set; }
+            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
         }
 
         private class EnumNode : IBasicTypeNode
