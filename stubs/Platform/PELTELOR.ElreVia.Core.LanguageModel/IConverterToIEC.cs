@@ -15,10 +15,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IConverterToIEC
     {
-        /// <summary>The value as a literal of the type class: integers as GetInteger writes them, booleans TRUE/FALSE, texts of a string type quoted (of another type as they are), anything else its invariant text.</summary>
+        /// <summary>The value as a literal of the type class: integers in the converter's base, booleans TRUE/FALSE, texts of a string type quoted (of another type as they are), anything else its invariant text.</summary>
         string GetLiteralText(object value, TypeClass typeClass);
     }
-
 
     /// <summary>The converter the language model manager gives: typed (TYPE#value) or plain, in the display mode's base.</summary>
     public class ConverterToIEC : IConverterToIEC
