@@ -84,5 +84,13 @@ namespace PELTELOR.ElreVia.Refactoring
 		public System.Collections.Generic.IEnumerator<ICrossReferenceNode> GetEnumerator() => _nodes.GetEnumerator();
 
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+
+		public System.Collections.Generic.IDictionary<long, ICrossRefCollection> SplitByPositionId()
+		{
+			var split = new System.Collections.Generic.Dictionary<long, ICrossRefCollection>();
+			foreach (var group in System.Linq.Enumerable.GroupBy(_nodes, node => node.Position))
+				split[group.Key] = new CrossRefCollection(System.Linq.Enumerable.ToList(group), _mapper);
+			return split;
+		}
 	}
 }

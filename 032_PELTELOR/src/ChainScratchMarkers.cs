@@ -55,3 +55,4 @@ namespace PELTELOR.ElreVia.VisualObject.VisualElements { internal static class S
 namespace PELTELOR.ElreVia.VisualObject.VisualStyles { internal static class ScratchMarker52 { } }
 namespace PELTELOR.ElreVia.VisualObject.WebVisualization.Alarms { internal static class ScratchMarker53 { } }
 namespace VisualElemRepository { internal static class ScratchMarker54 { } }
+namespace PELTELOR.ElreVia.Core.UniqueReferences { internal static class ScratchMarkerVref0 { } }

@@ -56,7 +56,11 @@ namespace PELTELOR.ElreVia.Core.Refactoring
         string ParameterAssignmentDeclaration { get; }
     }
 
-    public interface IRefactoringReorderVariablesOperation2 : IRefactoringOperation
+    public interface IRefactoringReorderVariablesOperation : IRefactoringOperation
+    {
+    }
+
+    public interface IRefactoringReorderVariablesOperation2 : IRefactoringReorderVariablesOperation
     {
         ISignature Signature { get; }
         IList<IVariable> NewOrder { get; }
@@ -74,6 +78,9 @@ namespace PELTELOR.ElreVia.Core.Refactoring
     {
         IRefactoringOperation this[ICrossReferenceNode node] { get; }
         IRefactoringOperation GetOperationFor(ICrossReferenceNode node);
+
+        /// <summary>The nodes grouped by their position, each group with the same operations.</summary>
+        IDictionary<long, ICrossRefCollection> SplitByPositionId();
     }
 
     public interface ISupportRefactoring
@@ -102,6 +109,9 @@ namespace PELTELOR.ElreVia.Core.Refactoring
     {
         /// <summary>Performs the collection's operations on a text snippet that stands at the position of the object.</summary>
         bool PerformStandardOperationForTextSnippet(RefactoringExecutionPerformerEventArgs refactoringEvent, ICrossRefCollection crossReferences, Guid objectGuid, long lPosition, ref string stText);
+
+        /// <summary>A collection of the nodes, each with the operation.</summary>
+        ICrossRefCollection CreateCrossRefCollection(IEnumerable<ICrossReferenceNode> nodes, IRefactoringOperation operation);
     }
 
     public class RefactoringExecutionPerformerEventArgs : EventArgs

@@ -20,6 +20,9 @@ namespace PELTELOR.ElreVia.ImagePool
 
         /// <summary>The image at the index (as GetImagePoolItem gives it).</summary>
         IImagePoolItem this[int nIndex] { get; }
+
+        /// <summary>The image of that id; null where the pool holds none.</summary>
+        IImagePoolItem GetImagePoolItemFromID(string stId);
     }
 
     /// <summary>The project's global image pool.</summary>

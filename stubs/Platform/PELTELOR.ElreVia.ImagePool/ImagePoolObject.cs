@@ -52,6 +52,8 @@ namespace PELTELOR.ElreVia.ImagePool
         }
 
         public void Clear() => _items.Clear();
+
+        public IImagePoolItem GetImagePoolItemFromID(string stId) => _items.Find(item => item.ID == stId);
     }
 
     /// <summary>An image of the pool; its image info is the bitmap it holds.</summary>

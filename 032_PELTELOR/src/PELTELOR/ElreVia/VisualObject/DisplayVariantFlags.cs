@@ -12,6 +12,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		None = 0,
 
 		/// <summary>In internal mode (VisualModeUtilities.IsVisualizationUsedInInternalMode).</summary>
-		Internal = 0x01
+		Internal = 0x01,
+
+		/// <summary>On a target's WinCE display (the element type checker keeps its type errors only then);
+		/// GetDisplayVariants does not report it, no device here says its display.</summary>
+		WinCE = 0x02
 	}
 }

@@ -1,6 +1,6 @@
 namespace PELTELOR.ElreVia.VisualObject
 {
-    public interface IVisualInformationService2
+    public interface IVisualInformationService2 : IVisualInformationService
     {
     }
 }

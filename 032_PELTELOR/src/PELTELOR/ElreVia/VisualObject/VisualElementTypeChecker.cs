@@ -321,8 +321,8 @@ namespace PELTELOR.ElreVia.VisualObject
 						Guid gdVisuManager = Guid.Empty;
 						if (!gdVisuManager.Equals(this._gdVisuManager))
 						{
-							EDisplayVariant edDisplayVariants = VisualModeUtilities.GetDisplayVariants(this._nProjectHandle, this._gdApplication);
-							if ((int)(EDisplayVariant.WinCE & edDisplayVariants) != 0)
+							DisplayVariantFlags edDisplayVariants = VisualModeUtilities.GetDisplayVariants(this._nProjectHandle, this._gdApplication);
+							if ((int)(DisplayVariantFlags.WinCE & edDisplayVariants) != 0)
 							{
 								List<IObject> lGeneratedVisuManagers = APEnvironment.ObjectManagerUtilities.GetAllObjects(this._nProjectHandle, typeof(ITargetVisualizationObject), this._gdVisuManager);
 								if(lGeneratedVisuManagers != null && 1 == lGeneratedVisuManagers.Count)

@@ -433,7 +433,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
     {
       bElementIdOfSubElement = false;
       // Init wrapper...
-      IFlatVisualElementList flatElements = new FlatVisualElementWrapper();
+      IFlatVisualElementList flatElements = new FlatVisualElements();
       flatElements.Initialize(visualElemList);
       // 1. consider parent element id's first...
       foreach (IVisualElem current in flatElements)

@@ -688,7 +688,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         {
             bElementIdOfSubElement = false;
 
-            IFlatVisualElementList flatVisualElementList = new FlatVisualElementWrapper();
+            IFlatVisualElementList flatVisualElementList = new FlatVisualElements();
             flatVisualElementList.Initialize(visualElemList);
 
             foreach(IVisualElem visualElem in flatVisualElementList)

@@ -11,6 +11,7 @@ using PELTELOR.ElreVia.Core.Refactoring;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 
 using ICrossReferenceNode = PELTELOR.ElreVia.LanguageModelUtilities.ICrossReferenceNode;
 using IVariableVisitor = PELTELOR.ElreVia.LanguageModelUtilities.IVariableVisitor;
