@@ -48,6 +48,8 @@ namespace PELTELOR.ElreVia.Refactoring
 
 		public IRefactoringHelper Helper => _helper;
 
+		public IRefactoringFactories Factories { get; } = new RefactoringFactories();
+
 		public event EventHandler<RefactoringExecutionEventArgs> RefactoringPerforming;
 
 		/// <summary>

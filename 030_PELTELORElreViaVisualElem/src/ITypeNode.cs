@@ -47,7 +47,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IVisualizationNode : ITypeNode
 	{
 		/// <summary>The name of the referenced visualisation.</summary>
-		string ReferencedVisualization { get; }
+		string ReferencedVisualization { get; set; }
 	}
 
 	/// <summary>The type description of an element: the tree of its type nodes.</summary>

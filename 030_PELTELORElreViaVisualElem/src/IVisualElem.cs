@@ -144,6 +144,6 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>The visualisations a frame element shows, by their names.</summary>
 	public interface IVisualFrameInfo
 	{
-		string[] ContainedVisualizations { get; }
+		string[] ContainedVisualizations { get; set; }
 	}
 }

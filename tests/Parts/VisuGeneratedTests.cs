@@ -87,7 +87,7 @@ namespace Tests.Parts
 
         private class Frame : IVisualFrameInfo
         {
-            public string[] ContainedVisualizations => new[] { "Missing" };
+            public string[] ContainedVisualizations { get; set; } = new[] { "Missing" };
         }
 
         private class Elem : IVisualElem6

@@ -246,7 +246,7 @@ namespace Tests.Parts
         private class Frame : IVisualFrameInfo
         {
             public Frame(params string[] visus) { ContainedVisualizations = visus; }
-            public string[] ContainedVisualizations { get; }
+            public string[] ContainedVisualizations { get; set; }
         }
 
         private static Node Image(string stImageId, short id)

@@ -33,6 +33,22 @@ namespace PELTELOR.ElreVia.VisualElem
         Condition = 0x4000,
 
         /// <summary>A trend variable's additional settings.</summary>
-        AdditionalSettings = 0x5000
+        AdditionalSettings = 0x5000,
+
+        /// <summary>The trace's recording condition, as the refactoring names it.</summary>
+        RecordCondition = Condition,
+
+        /// <summary>A trace variable's name, as the refactoring names it.</summary>
+        Variable = VariableName,
+
+        /// <summary>A trace variable's visibility, as the refactoring names it.</summary>
+        VisibilityVariable = VisibilityVariableName,
+
+        /// <summary>The visibility value of a trend variable's display settings (the trend's code generation writes
+        /// it at AdditionalSettings).</summary>
+        RecordCondDefValue = AdditionalSettings,
+
+        /// <summary>The variable name of a trend variable's display settings.</summary>
+        RecordCondDefVariable = 0x6000
     }
 }

@@ -21,7 +21,7 @@ namespace PELTELOR.ElreVia.VisualElem
     }
 
     /// <summary>A complex input whose name can be shown in the user's language.</summary>
-    public interface IComplexInput3 : IComplexInput
+    public interface IComplexInput3 : IComplexInput2
     {
         string LocalizedName { get; }
     }

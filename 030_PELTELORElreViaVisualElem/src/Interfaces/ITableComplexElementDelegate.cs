@@ -14,5 +14,11 @@ namespace PELTELOR.ElreVia.VisualElem
 
         /// <summary>The statement with each occurrence of the token replaced by the replacement.</summary>
         string ReplaceTokenInString(string stStatement, string stToken, string stReplacement);
+
+        /// <summary>Takes the table (or combo box array) element the following calls are about.</summary>
+        void Initialize(IVisualElem elem);
+
+        /// <summary>The number of the element's columns.</summary>
+        int GetColumnCount();
     }
 }

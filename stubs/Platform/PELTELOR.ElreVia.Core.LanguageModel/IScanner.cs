@@ -81,6 +81,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The compile context of the application.</summary>
         ICompileContext GetCompileContext(System.Guid applicationGuid);
+
+        /// <summary>The signature of the object, looked up in the context given (a new one where none is).</summary>
+        ISignature FindSignature(System.Guid objectGuid, ref IPreCompileContext precompileContext);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

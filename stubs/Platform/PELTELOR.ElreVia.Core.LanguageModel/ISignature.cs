@@ -61,6 +61,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Messages.IMessage[] Messages { get; }
 
         bool HasAttribute(string stName);
+
+        /// <summary>The object the signature's messages go to (that of a method or property: its own).</summary>
+        Guid MessageGuid { get; }
     }
 
     public interface ISignature4 : ISignature

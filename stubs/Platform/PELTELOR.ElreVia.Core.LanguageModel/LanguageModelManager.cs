@@ -80,6 +80,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         public IPreCompileContext GetPrecompileContextOfSignature(ISignature signature) => new PreCompileContext();
 
+        public ISignature FindSignature(Guid objectGuid, ref IPreCompileContext precompileContext)
+        {
+            if (precompileContext == null)
+                precompileContext = new PreCompileContext();
+            return precompileContext.GetSignature(objectGuid);
+        }
+
         internal static IEnumerable<StNode> Walk(StNode node)
         {
             if (node == null)
@@ -322,6 +329,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public Messages.IMessage[] Messages { get; }
 
         public Guid ObjectGuid { get; }
+
+        /// <summary>A POU's messages go to its object.</summary>
+        public Guid MessageGuid => ObjectGuid;
 
         /// <summary>A POU's signature is named by its object.</summary>
         public Guid Id => ObjectGuid;

@@ -21,6 +21,8 @@ namespace PELTELOR.ElreVia.Core.Refactoring
 
     public interface IRefactoringRenameVariableOperation : IRefactoringRenameOperation
     {
+        /// <summary>Why the variable is renamed, as the user is told.</summary>
+        string Reason { get; }
     }
 
     public interface IRefactoringRenamePropertyOperation : IRefactoringRenameOperation
@@ -38,6 +40,8 @@ namespace PELTELOR.ElreVia.Core.Refactoring
 
     public interface IRefactoringRenameLanguageModelProvidingObjectOperation : IRefactoringRenameOperation
     {
+        /// <summary>The object that is renamed.</summary>
+        IMetaObjectStub MetaObjectStub { get; }
     }
 
     public interface IRefactoringRemoveVariableOperation : IRefactoringOperation

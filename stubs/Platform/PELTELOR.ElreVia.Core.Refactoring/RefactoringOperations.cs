@@ -14,6 +14,14 @@ namespace PELTELOR.ElreVia.Core.Refactoring
             NewName = stNewName;
         }
 
+        public RenameVariableOperation(ISignature signature, string stOldName, string stReason, string stNewName)
+            : this(signature, stOldName, stNewName)
+        {
+            Reason = stReason;
+        }
+
+        public string Reason { get; }
+
         public ISignature Signature { get; }
         public string OldName { get; }
         public string NewName { get; }
@@ -58,5 +66,22 @@ namespace PELTELOR.ElreVia.Core.Refactoring
         public IList<IVariable> NewOrder { get; }
         public int NewIndexOf(IVariable variable) => NewOrder.IndexOf(variable);
         public string Description => "Reorder the variables of " + Signature.Name;
+    }
+
+    public class RenameSignatureOperation : IRefactoringRenameSignatureOperation
+    {
+        public RenameSignatureOperation(ISignature signature, string stReason, string stNewName)
+        {
+            Signature = signature;
+            OldName = signature.Name;
+            Reason = stReason;
+            NewName = stNewName;
+        }
+
+        public ISignature Signature { get; }
+        public string OldName { get; }
+        public string NewName { get; }
+        public string Reason { get; }
+        public string Description => "Rename " + OldName + " to " + NewName;
     }
 }

@@ -9,6 +9,9 @@ namespace PELTELOR.ElreVia.Refactoring
     {
         IRefactoringHelper Helper { get; }
 
+        /// <summary>Makes the operations a refactoring is asked to perform.</summary>
+        IRefactoringFactories Factories { get; }
+
         event EventHandler<RefactoringExecutionEventArgs> RefactoringPerforming;
     }
 }

@@ -525,7 +525,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         /// </summary>
         private bool IsParameter(string stTraceableVariable)
         {
-            return null != ParamLoc.Parse(stTraceableVariable);
+            return APEnvironment.ParamHelper.IsParamLoc(stTraceableVariable);
         }
         /// <summary>
         /// Rewrites trace settings of an element whose Trace member holds a packet container. The

@@ -1,0 +1,13 @@
+namespace PELTELOR.ElreVia.VisualElem
+{
+	/// <summary>
+	/// An element that gives its members by their type node's CRC id number. Written from its callers (the
+	/// visualisation's refactoring support and refactoring information provider, which fall back to the
+	/// member's path where an element is none).
+	/// </summary>
+	public interface IVisualElem18 : IVisualElem16
+	{
+		/// <summary>The member of the type node with that CRC id number, or null.</summary>
+		IVisualElemMember GetVisualElemMember(long lCRCIdNumber);
+	}
+}
