@@ -236,7 +236,7 @@ namespace Tests.Parts
         {
             public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
             public ITargetVisualizationViewSettings ViewSettings => this;
-            public string StartVisu => "Start";
+            public string StartVisu { get; set; } = "Start";
             public System.Drawing.Size ClientSize => new System.Drawing.Size(800, 600);
             public bool BestFit => false;
             public VisualClientSizeMode ClientSizeMode => VisualClientSizeMode.Specific;

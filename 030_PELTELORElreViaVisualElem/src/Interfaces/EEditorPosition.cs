@@ -49,6 +49,30 @@ namespace PELTELOR.ElreVia.VisualElem
         RecordCondDefValue = AdditionalSettings,
 
         /// <summary>The variable name of a trend variable's display settings.</summary>
-        RecordCondDefVariable = 0x6000
+        RecordCondDefVariable = 0x6000,
+
+        /// <summary>The trace's trigger variable, as the refactoring information names it.</summary>
+        epTriggerVariable = TriggerVariable,
+
+        /// <summary>The trace's recording condition, as the refactoring information names it.</summary>
+        epConditionVariable = Condition,
+
+        /// <summary>A trace variable's name, as the refactoring information names it.</summary>
+        epVariableList = VariableName,
+
+        /// <summary>A trace variable's visibility, as the refactoring information names it.</summary>
+        epVisibilitySwitchVariable = VisibilityVariableName,
+
+        /// <summary>The trace's recording condition, as the cross references name it.</summary>
+        ConditionVariable = Condition,
+
+        /// <summary>A trace variable's name, as the cross references name it.</summary>
+        TraceyMgrVariable = VariableName,
+
+        /// <summary>A trace variable's visibility, as the cross references name it.</summary>
+        TraceyMgrVariableVisibility = VisibilityVariableName,
+
+        /// <summary>The variable name of a trend variable's display settings, as the cross references name it.</summary>
+        TrendElement = RecordCondDefVariable
     }
 }

@@ -369,6 +369,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public IVariable Variable { get; }
         public string AccessText => Access.ToString();
         public string AddressText => Name;
+        public string NameText => Name;
         public bool Shadowed => false;
         public string ShadowedOldText => null;
         public string ShadowedNewText => null;

@@ -65,6 +65,10 @@ namespace PELTELOR.ElreVia.Core.Objects
         int ProjectHandle { get; }
 
         event PSChangedEventHandler Changed;
+
+        /// <summary>The node of the object: anywhere in the project where bRecursive is set, else among the top
+        /// objects; null where it is not there.</summary>
+        IPSNode FindNode(Guid objectGuid, bool bRecursive);
     }
 
     /// <summary>The structure of one project over the object manager's store; the manager tells it each change.</summary>
@@ -78,6 +82,15 @@ namespace PELTELOR.ElreVia.Core.Objects
         public int ProjectHandle { get; }
 
         public event PSChangedEventHandler Changed;
+
+        public IPSNode FindNode(Guid objectGuid, bool bRecursive)
+        {
+            if (ObjectManager.FindObject(ProjectHandle, objectGuid) == null)
+                return null;
+            if (!bRecursive && !ObjectManager.SubObjectGuidsOf(ProjectHandle, Guid.Empty).Contains(objectGuid))
+                return null;
+            return new PSNode(ProjectHandle, objectGuid);
+        }
 
         internal void RaiseChanged(PSChangeAction action, Guid objectGuid)
         {

@@ -37,6 +37,9 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         IVariable Variable { get; }
         string AccessText { get; }
         string AddressText { get; }
+
+        /// <summary>The name as the text at the position spells it.</summary>
+        string NameText { get; }
     }
 
     public interface ICrossReferenceNode2 : ICrossReferenceNode

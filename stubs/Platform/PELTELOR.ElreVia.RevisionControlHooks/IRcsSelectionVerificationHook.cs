@@ -10,7 +10,9 @@ namespace PELTELOR.ElreVia.RevisionControlHooks
         Add,
         Update,
         ExtractBaseVersion,
-        Revert
+        Revert,
+        VerifyOnCommit,
+        OnUserModification
     }
 
     [Flags]
@@ -30,6 +32,21 @@ namespace PELTELOR.ElreVia.RevisionControlHooks
         bool IsDirty { get; }
         string BaseRevisionID { get; }
         string Url { get; }
+
+        /// <summary>Whether the node stands for an object (an IRcsVirtualObjectNode).</summary>
+        bool IsObjectNode { get; }
+        bool IsAdded { get; }
+        bool HasModifiedContent { get; }
+
+        /// <summary>The node above, or null at the root.</summary>
+        IRcsVirtualProjectNode ParentNode { get; }
+    }
+
+    /// <summary>A node that stands for an object of the project.</summary>
+    public interface IRcsVirtualObjectNode : IRcsVirtualProjectNode
+    {
+        int ProjectHandle { get; }
+        Guid ObjectGuid { get; }
     }
 
     public interface IRcsVirtualObjectDataNode : IRcsVirtualProjectNode
@@ -48,6 +65,9 @@ namespace PELTELOR.ElreVia.RevisionControlHooks
         IEnumerable<IRcsVirtualProjectNode> HooksWantToSelect { get; }
         IEnumerable<IRcsVirtualProjectNode> UserWantsToDeSelect { get; }
         IEnumerable<IRcsVirtualProjectNode> HooksWantToDeSelect { get; }
+
+        /// <summary>The project as the revision control sees it (its RootNode is the top).</summary>
+        IRcsVirtualProjectNode VirtualProject { get; }
         void RequestSelection(IRcsVirtualProjectNode node, IRcsVirtualProjectNode reason, string stReason);
         void RequestDeSelection(IRcsVirtualProjectNode node, IRcsVirtualProjectNode reason, string stReason);
     }

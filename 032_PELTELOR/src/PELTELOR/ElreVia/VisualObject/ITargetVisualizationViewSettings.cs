@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.VisualObject
     public interface ITargetVisualizationViewSettings
     {
         /// <summary>The name of the visualization the client starts with.</summary>
-        string StartVisu { get; }
+        string StartVisu { get; set; }
 
         /// <summary>The size of the client's window.</summary>
         System.Drawing.Size ClientSize { get; }

@@ -699,7 +699,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
 
     public bool Supports(Type operation, Type objectType, Type[] embeddedObjectTypes)
     {
-      if (typeof(TargetVisualizationObject).IsAssignableFrom(objectType))
+      if (typeof(ITargetVisualizationObject).IsAssignableFrom(objectType))
       {
         if (
             (null == embeddedObjectTypes) ||
@@ -723,7 +723,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
 
       IDictionary<long, ICrossRefCollection> byPositionId = crossReferences.SplitByPositionId();
 
-      TargetVisualizationObject targetVisuObject = mo.Object as TargetVisualizationObject;
+      ITargetVisualizationObject targetVisuObject = mo.Object as ITargetVisualizationObject;
 
       if (null != targetVisuObject)
       {
