@@ -24,6 +24,8 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>An input action whose code names objects by literal (a visualisation's block, for instance).</summary>
 	public interface IInputActionUsesCodeLiteral
 	{
+		/// <summary>The code snippets the action's code names objects in.</summary>
+		System.Collections.Generic.IEnumerable<IInputCodeSnippet> STCodeObjects { get; }
 	}
 
 	/// <summary>An input action that may be of the default type (one that opens the standard input dialogs).</summary>

@@ -11,7 +11,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Write = 2,
         ReadAddress = 4,
         WriteAddress = 8,
-        Structured = 16
+        Structured = 16,
+
+        /// <summary>Named without reading or writing it (an object's name in a setting).</summary>
+        Used = 32
     }
 
     [Flags]

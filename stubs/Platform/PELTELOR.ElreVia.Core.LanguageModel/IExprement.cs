@@ -37,6 +37,11 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IVariableExpression2 : IVariableExpression
     {
+        /// <summary>The variable the name stands for in the scope, or null.</summary>
+        IVariable GetVariable(IPrecompileScope5 scope);
+
+        /// <summary>The signature the variable is declared in (that of a POU the name names itself), or null.</summary>
+        ISignature GetSignature(IPrecompileScope5 scope);
     }
 
     public interface INullExpression : IExpression

@@ -33,7 +33,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISequenceStatement ParseStatement();
     }
 
-    public interface IParser3 : IParser
+    public interface IParser2 : IParser
+    {
+        IExpression ParseExpression();
+    }
+
+    public interface IParser3 : IParser2
     {
         IStatement ParseVariableDeclarationList();
 
@@ -43,7 +48,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IParser4 : IParser3
     {
-        IExpression ParseExpression();
     }
 
     public interface ILanguageModelManager21
@@ -84,6 +88,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The signature of the object, looked up in the context given (a new one where none is).</summary>
         ISignature FindSignature(System.Guid objectGuid, ref IPreCompileContext precompileContext);
+
+        /// <summary>The precompile context of the application: the signatures its code sees.</summary>
+        IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21

@@ -81,6 +81,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IPreCompileContext9 : IPreCompileContext
     {
+        /// <summary>The signatures of that name.</summary>
+        ISignature[] FindSignature(string stName);
+    }
+
+    /// <summary>A context over all signatures of its code.</summary>
+    public interface ICompileContextCommon
+    {
+        ISignature[] AllSignatures { get; }
     }
 
     public interface IPreCompileUtilities6

@@ -101,6 +101,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
 
             public string Name { get; }
+
+            public IVariable GetVariable(IPrecompileScope5 scope) => (scope as PrecompileScope)?.Find(Name, out _);
+
+            public ISignature GetSignature(IPrecompileScope5 scope)
+            {
+                ISignature signature = null;
+                (scope as PrecompileScope)?.Find(Name, out signature);
+                return signature;
+            }
         }
 
         private sealed class Conversion : Text, IConversionExpression

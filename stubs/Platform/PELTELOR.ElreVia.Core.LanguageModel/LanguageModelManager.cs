@@ -17,6 +17,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     [TypeGuid("{46b78f02-d871-41df-a993-382aff8fc20c}")]
     public class LanguageModelManager : ILanguageModelManager22, IPreCompileUtilities7, ICrossReferenceService4
     {
+        public ISourcePosition CreateSourcePosition(int nProjectHandle, Guid objectGuid, long lPosition, short sOffset, short sLength) => new SourcePosition(lPosition, sOffset, sLength, objectGuid);
+
+        public IAccessInfo2 CreateAccessInfo(ISourcePosition position, AccessFlag access, Guid parentObjectGuid, Guid objectGuid) => new AccessInfo(position, access, parentObjectGuid, objectGuid);
+
+        public ICrossReferenceNode CreateNode(string stName, IAccessInfo2 accessInfo, IVariable variable, ISignature signature, CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType) =>
+            new CrossReferenceNode(stName, accessInfo, variable, signature, searchType, occurence, matchType);
+
+        public IPreCompileContext GetPrecompileContext(Guid applicationGuid)
+        {
+            CompileProjectOf(applicationGuid);
+            return new PreCompileContext();
+        }
+
         public IConverterToIEC GetConverterToIEC(bool fConvert, bool bMessage, DisplayMode eDisplayMode)
         {
             return new ConverterToIEC(fConvert, eDisplayMode);
@@ -100,7 +113,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public void VisitAllVariables(IVariableVisitor visitor, ISignature signature, IPreCompileContext context, IExprement exprement)
         {
             foreach (StVariableExpression variable in Walk(exprement as StNode).OfType<StVariableExpression>())
-                visitor.visit(variable, AccessFlag.Read, null);
+                visitor.visit(variable, AccessFlag.Read, new PrecompileScope(signature, context));
         }
 
         /// <summary>An expression that calls something may change more than its own value.</summary>
@@ -226,8 +239,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                     RemoveLanguageModelOfObject(nProjectHandle, sub, true);
         }
 
-        private class PreCompileContext : IPreCompileContext9
+        private class PreCompileContext : IPreCompileContext9, ICompileContextCommon
         {
+            public ISignature[] FindSignature(string stName) =>
+                s_pous.Values.Where(p => string.Equals(p.Name, stName, StringComparison.OrdinalIgnoreCase)).Select(p => (ISignature)p.Signature).ToArray();
+
+            public ISignature[] AllSignatures => s_pous.Values.Select(p => (ISignature)p.Signature).ToArray();
+
             public ISignature GetSignature(Guid objectGuid)
             {
                 CompileProjectOf(objectGuid);
@@ -356,7 +374,22 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             Variable = variable;
         }
 
+        /// <summary>A node made by the cross reference service for a caller's own reference (a virtual one, say).</summary>
+        internal CrossReferenceNode(string stName, IAccessInfo2 accessInfo, IVariable variable, ISignature signature, CrossRefSearchType searchType, CrossRefOccurence occurence, CrossReferenceMatchType matchType)
+            : this(stName, accessInfo.Position, accessInfo.Access, variable)
+        {
+            _matchType = matchType;
+            Signature = signature;
+            SearchType = searchType;
+            Occurence = occurence;
+        }
+
         private readonly ISourcePosition _position;
+        private readonly CrossReferenceMatchType _matchType = CrossReferenceMatchType.FirstDecl;
+
+        public ISignature Signature { get; }
+        public CrossRefSearchType SearchType { get; } = CrossRefSearchType.Variable;
+        public CrossRefOccurence Occurence { get; }
 
         public string Name { get; }
         public long Position => _position.Position;
@@ -365,7 +398,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public IAccessInfo AccessInfo => this;
         public AccessFlag Access { get; }
         ISourcePosition IAccessInfo.Position => _position;
-        public CrossReferenceMatchType MatchType => CrossReferenceMatchType.FirstDecl;
+        public CrossReferenceMatchType MatchType => _matchType;
         public IVariable Variable { get; }
         public string AccessText => Access.ToString();
         public string AddressText => Name;
@@ -374,5 +407,48 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public string ShadowedOldText => null;
         public string ShadowedNewText => null;
         public override string ToString() => Name + " @" + Position + ":" + PositionOffset + " " + Access;
+    }
+
+    /// <summary>Where and how a reference accesses its name, with the object it stands in and that object's parent.</summary>
+    public class AccessInfo : IAccessInfo2
+    {
+        public AccessInfo(ISourcePosition position, AccessFlag access, Guid parentObjectGuid, Guid objectGuid)
+        {
+            Position = position;
+            Access = access;
+            ParentObjectGuid = parentObjectGuid;
+            ObjectGuid = objectGuid;
+        }
+
+        public AccessFlag Access { get; }
+        public ISourcePosition Position { get; }
+        public Guid ParentObjectGuid { get; }
+        public Guid ObjectGuid { get; }
+    }
+
+    /// <summary>The scope variables are visited in: the signature's own variables, else the POUs of the context by name.</summary>
+    public class PrecompileScope : IPrecompileScope5
+    {
+        private readonly ISignature _signature;
+        private readonly IPreCompileContext _context;
+
+        public PrecompileScope(ISignature signature, IPreCompileContext context)
+        {
+            _signature = signature;
+            _context = context;
+        }
+
+        /// <summary>The variable of the name and the signature it is declared in; for a POU's name, no variable and its signature.</summary>
+        internal IVariable Find(string stName, out ISignature signature)
+        {
+            IVariable variable = _signature?[stName];
+            if (variable != null)
+            {
+                signature = _signature;
+                return variable;
+            }
+            signature = (_context as IPreCompileContext9)?.FindSignature(stName).FirstOrDefault();
+            return null;
+        }
     }
 }

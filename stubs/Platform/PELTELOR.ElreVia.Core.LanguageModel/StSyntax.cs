@@ -40,8 +40,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         internal virtual IEnumerable<StNode> Children => Enumerable.Empty<StNode>();
     }
 
-    public class StVariableExpression : StNode, IVariableExpression
+    public class StVariableExpression : StNode, IVariableExpression2
     {
+        public IVariable GetVariable(IPrecompileScope5 scope) => (scope as PrecompileScope)?.Find(Name, out _);
+
+        public ISignature GetSignature(IPrecompileScope5 scope)
+        {
+            ISignature signature = null;
+            (scope as PrecompileScope)?.Find(Name, out signature);
+            return signature;
+        }
+
         internal StVariableExpression(string stName) { Name = stName; }
         public string Name { get; }
         public override string ToString() => Name;

@@ -4,7 +4,14 @@ using System;
 
 namespace PELTELOR.ElreVia.Core.Objects
 {
-    public interface IMetaObjectStub
+    /// <summary>What is known of an object without loading it: the objects below it.</summary>
+    public interface IObjectStub
+    {
+        /// <summary>The GUIDs of the objects directly below this one.</summary>
+        Guid[] SubObjectGuids { get; }
+    }
+
+    public interface IMetaObjectStub : IObjectStub
     {
         int ProjectHandle { get; }
         Guid ObjectGuid { get; }
@@ -15,9 +22,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The properties the object carries, each found by its TypeGuid.</summary>
         IObjectProperty[] Properties { get; }
         IObjectProperty GetProperty(Guid propertyGuid);
-
-        /// <summary>The GUIDs of the objects directly below this one.</summary>
-        Guid[] SubObjectGuids { get; }
 
         /// <summary>The position among the parent's children (-1 at the top).</summary>
         int Index { get; }

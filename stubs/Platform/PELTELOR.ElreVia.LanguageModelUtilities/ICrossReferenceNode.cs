@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         void visit(IVariableExpression varex, AccessFlag access, IPrecompileScope5 scope);
     }
 
-    public interface ICrossReferenceService4
+    public interface ICrossReferenceService4 : ICrossReferenceService2
     {
         /// <summary>The places the variable of the object's signature is declared and used.</summary>
         IList<ICrossReferenceNode> FindReferences(Guid objectGuid, string stVariableName);

@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
     public interface IObjectManagerUtilities3 : IObjectManagerUtilities
     {
         /// <summary>The objects of the project that are of the type.</summary>
-        IList<IObject> GetAllObjects(int nProjectHandle, Type objectType);
+        IObject[] GetAllObjects(int nProjectHandle, Type objectType);
 
         /// <summary>The object itself or the nearest object above it that is of the type, or null.</summary>
         IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type objectType);
@@ -25,9 +25,9 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
     [TypeGuid("{41892ae0-6612-4007-9931-dd544013765f}")]
     public class ObjectManagerUtilities : IObjectManagerUtilities3
     {
-        public IList<IObject> GetAllObjects(int nProjectHandle, Type objectType)
+        public IObject[] GetAllObjects(int nProjectHandle, Type objectType)
         {
-            return new ObjectManager().GetAllObjects(nProjectHandle).Select(m => m.Object).Where(objectType.IsInstanceOfType).ToList();
+            return new ObjectManager().GetAllObjects(nProjectHandle).Select(m => m.Object).Where(objectType.IsInstanceOfType).ToArray();
         }
 
         public IMetaObjectStub FindOwningObject(int nProjectHandle, Guid objectGuid, Type objectType)

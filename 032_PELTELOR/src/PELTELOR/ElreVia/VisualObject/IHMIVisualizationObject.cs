@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.VisualObject
     {
         /// <summary>The HMI device the client runs on.</summary>
         PELTELOR.ElreVia.Core.Device.IDeviceIdentification HMIDeviceIdentification { get; }
+
+        /// <summary>The settings it shares with the other clients (its start visualisation).</summary>
+        ICommonVisualizationClientViewSettings CommonViewSettings { get; }
     }
 }
