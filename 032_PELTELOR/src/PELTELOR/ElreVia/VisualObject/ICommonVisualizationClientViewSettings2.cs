@@ -7,6 +7,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
     public interface ICommonVisualizationClientViewSettings3 : ICommonVisualizationClientViewSettings2
     {
+        /// <summary>The name of the visualization the client starts with, to be set (the refactoring renames it).</summary>
+        new string StartVisu { get; set; }
     }
 
     public interface ICommonVisualizationClientViewSettings4 : ICommonVisualizationClientViewSettings3

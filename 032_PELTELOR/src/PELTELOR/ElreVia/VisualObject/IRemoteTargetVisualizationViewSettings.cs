@@ -7,6 +7,6 @@ namespace PELTELOR.ElreVia.VisualObject
     public interface IRemoteTargetVisualizationViewSettings
     {
         /// <summary>The name of the visualization the client starts with.</summary>
-        string StartVisu { get; }
+        string StartVisu { get; set; }
     }
 }

@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         {
             // Only HMI visualization objects are supported, and only when no embedded object types
             // are named.
-            if ( typeof( HMIVisualizationObject ).IsAssignableFrom( objectType ) )
+            if ( typeof( IHMIVisualizationObject ).IsAssignableFrom( objectType ) )
             {
                 if ( null == embeddedObjectTypes
                     || 0 == embeddedObjectTypes.Length )
@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
             Dictionary<IVisualElem, object> perElemDoneProcessingRecord = new Dictionary<IVisualElem, object>();
             IDictionary<long, ICrossRefCollection> perPositionCollections = crossReferences.SplitByPositionId();
 
-            HMIVisualizationObject clientObject = mo.Object as HMIVisualizationObject;
+            IHMIVisualizationObject clientObject = mo.Object as IHMIVisualizationObject;
 
             if ( null != clientObject )
             {

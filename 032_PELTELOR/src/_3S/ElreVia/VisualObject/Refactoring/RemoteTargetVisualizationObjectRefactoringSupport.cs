@@ -38,7 +38,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         {
             // Only the remote client object type itself is supported, and only when no embedded
             // object types are named.
-            if ( typeof( RemoteTargetVisualizationClientObject ).IsAssignableFrom( objectType ) )
+            if ( typeof( IRemoteTargetVisualizationObject ).IsAssignableFrom( objectType ) )
             {
                 if ( null == embeddedObjectTypes
                     || 0 == embeddedObjectTypes.Length )
@@ -70,7 +70,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
             Dictionary<IVisualElem, object> perElemDoneProcessingRecord = new Dictionary<IVisualElem, object>();
             IDictionary<long, ICrossRefCollection> perPositionCollections = crossReferences.SplitByPositionId();
             
-            RemoteTargetVisualizationClientObject clientObject = mo.Object as RemoteTargetVisualizationClientObject;
+            IRemoteTargetVisualizationObject clientObject = mo.Object as IRemoteTargetVisualizationObject;
             if ( null != clientObject )
             {
 
