@@ -91,6 +91,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The precompile context of the application: the signatures its code sees.</summary>
         IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
+
+        /// <summary>The ids of the application's code and data as last compiled for download (empty before).</summary>
+        void GetDownloadIds(System.Guid applicationGuid, ref System.Guid codeId, ref System.Guid dataId);
     }
 
     public interface ILanguageModelManager22 : ILanguageModelManager21
