@@ -54,3 +54,4 @@ namespace PELTELOR.ElreVia.VisualObject.VisualEditorHelp { internal static class
 namespace PELTELOR.ElreVia.VisualObject.VisualElements { internal static class ScratchMarker51 { } }
 namespace PELTELOR.ElreVia.VisualObject.VisualStyles { internal static class ScratchMarker52 { } }
 namespace VisualElemRepository { internal static class ScratchMarker54 { } }
+namespace PELTELOR.ElreVia.Core.UniqueReferences { internal static class ScratchMarkerVref0 { } }

@@ -33,7 +33,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         ISequenceStatement ParseStatement();
     }
 
-    public interface IParser3 : IParser
+    public interface IParser2 : IParser
+    {
+        IExpression ParseExpression();
+    }
+
+    public interface IParser3 : IParser2
     {
         IStatement ParseVariableDeclarationList();
 
@@ -43,7 +48,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IParser4 : IParser3
     {
-        IExpression ParseExpression();
     }
 
     public interface ILanguageModelManager21
@@ -81,6 +85,12 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         /// <summary>The compile context of the application.</summary>
         ICompileContext GetCompileContext(System.Guid applicationGuid);
+
+        /// <summary>The signature of the object, looked up in the context given (a new one where none is).</summary>
+        ISignature FindSignature(System.Guid objectGuid, ref IPreCompileContext precompileContext);
+
+        /// <summary>The precompile context of the application: the signatures its code sees.</summary>
+        IPreCompileContext GetPrecompileContext(System.Guid applicationGuid);
 
         /// <summary>The ids of the application's code and data as last compiled for download (empty before).</summary>
         void GetDownloadIds(System.Guid applicationGuid, ref System.Guid codeId, ref System.Guid dataId);

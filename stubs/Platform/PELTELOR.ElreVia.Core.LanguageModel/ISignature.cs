@@ -61,6 +61,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Messages.IMessage[] Messages { get; }
 
         bool HasAttribute(string stName);
+
+        /// <summary>The object the signature's messages go to (that of a method or property: its own).</summary>
+        Guid MessageGuid { get; }
     }
 
     public interface ISignature4 : ISignature
@@ -78,6 +81,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
     public interface IPreCompileContext9 : IPreCompileContext
     {
+        /// <summary>The signatures of that name.</summary>
+        ISignature[] FindSignature(string stName);
+    }
+
+    /// <summary>A context over all signatures of its code.</summary>
+    public interface ICompileContextCommon
+    {
+        ISignature[] AllSignatures { get; }
     }
 
     public interface IPreCompileUtilities6

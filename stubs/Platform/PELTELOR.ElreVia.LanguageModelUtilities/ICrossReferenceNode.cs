@@ -37,6 +37,9 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         IVariable Variable { get; }
         string AccessText { get; }
         string AddressText { get; }
+
+        /// <summary>The name as the text at the position spells it.</summary>
+        string NameText { get; }
     }
 
     public interface ICrossReferenceNode2 : ICrossReferenceNode
@@ -51,7 +54,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         void visit(IVariableExpression varex, AccessFlag access, IPrecompileScope5 scope);
     }
 
-    public interface ICrossReferenceService4
+    public interface ICrossReferenceService4 : ICrossReferenceService2
     {
         /// <summary>The places the variable of the object's signature is declared and used.</summary>
         IList<ICrossReferenceNode> FindReferences(Guid objectGuid, string stVariableName);
