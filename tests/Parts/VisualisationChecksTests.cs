@@ -278,6 +278,7 @@ namespace Tests.Parts
             public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
             public IVisualManagerViewSettings ViewSettings { get; set; } = new VisualManagerViewSettings();
             public IHotkeysConfiguration Hotkeys => null;
+            public string GetLanguageModel() => string.Empty;
         }
 
         private class Visu : IVisualObject

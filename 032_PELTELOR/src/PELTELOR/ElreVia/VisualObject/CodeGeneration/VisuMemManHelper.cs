@@ -18,7 +18,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		/// <summary>
 		/// The block as language model XML: named stName, its memory an array of nMemorySize bytes,
-		/// its FB_Init and FB_Reinit giving the memory to the memory manager (the manager's own
+		/// its FB_Init (run again by FB_Reinit) giving the memory to the memory manager (the manager's own
 		/// instance g_LinearMemMan before visualisation profile 3.5.12, the library's after).
 		/// </summary>
 		internal static string GenerateLanguageModelSnippet(GenericFbDescription fbDesc, string stName, int nMemorySize, ILibraryIdentifiers idents)
@@ -42,7 +42,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			fb.AddMethod(metInit);
 
 			MethodHelper metReinit = new MethodHelper("FB_Reinit", "BOOL");
-			metReinit.Statements = new Statement(stHandOver);
+			metReinit.Statements = new Statement("FB_Init(FALSE, FALSE);");
 			fb.AddMethod(metReinit);
 
 			GenericFbGenerator.AdaptFbToDescription(fb, fbDesc);

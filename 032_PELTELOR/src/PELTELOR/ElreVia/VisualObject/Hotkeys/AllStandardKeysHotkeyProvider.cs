@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.VisualObject.Hotkeys
 			return stCanonicalKeyName;
 		}
 
-		/// <summary>Every key of the keyboard but the modifier keys, by its name.</summary>
+		/// <summary>Every key of the keyboard but the modifier keys, by its canonical name (HotkeysMappingTable).</summary>
 		public System.Collections.Generic.IEnumerable<string> AvailableKeys
 		{
 			get
@@ -24,7 +24,7 @@ namespace PELTELOR.ElreVia.VisualObject.Hotkeys
 				{
 					System.Windows.Forms.Keys key = (System.Windows.Forms.Keys)System.Enum.Parse(typeof(System.Windows.Forms.Keys), stName);
 					if ((key & System.Windows.Forms.Keys.Modifiers) == 0 && key != System.Windows.Forms.Keys.KeyCode && key != System.Windows.Forms.Keys.None)
-						yield return stName;
+						yield return HotkeysMappingTable.GetCanonicalKeyName(stName);
 				}
 			}
 		}
