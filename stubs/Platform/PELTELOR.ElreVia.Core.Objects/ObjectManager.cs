@@ -134,7 +134,8 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         public IMetaObject GetObjectToModify(IMetaObject mo) => GetObjectToModify(mo.ProjectHandle, mo.ObjectGuid);
 
-        public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => Find(nProjectHandle, objectGuid);
+        /// <summary>The object's stub, or null where the project holds no such object (the callers test for null).</summary>
+        public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => s_objects.FirstOrDefault(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid);
 
         public bool ExistsObject(int nProjectHandle, Guid objectGuid) => s_objects.Any(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid);
 
