@@ -19,9 +19,10 @@ namespace Tests.Parts
         public void AHotkeysActionRunsInTheKeyDownMethodUnderItsKeyAndModifiers()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(961, Guid.Empty, Guid.NewGuid(), new VisualObject(), "Visu");
-            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), mo.ObjectGuid, 961);
-            var context = new CodeGenContext { VisualObject = (VisualObject)mo.Object, LMHelp = lmHelp };
+            // the object the hotkeys stand in; the hotkey names no element, so no visualisation's elements are looked up
+            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(981, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), mo.ObjectGuid, Guid.NewGuid(), 981);
+            var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
             var hotkeys = new PELTELOR.ElreVia.VisualObject.VisualEditor.Hotkeys.HotkeyConfiguration();
             hotkeys.ConfiguredHotkeys.Add(new Input(new Key("F1", HotkeyModifiers.Alt), new Action("xPressed := TRUE;")));
             var fb = new FunctionBlock("Visu_VISU_INPUTS");
@@ -30,7 +31,7 @@ namespace Tests.Parts
             var inputs = new InputHandlingFB(fb);
 
             new HotkeysCodeGeneration(hotkeys, mo, inputs, new InputActionsCodeOncePerVisuTable(lmHelp.Builder), new VarInfo[0], new List<string>(), context, false).GenerateCode();
-            var result = inputs.GetCode(961, lmHelp, new InputHandlingVariableDeclarationTable(new VarInfo[0]));
+            var result = inputs.GetCode(981, lmHelp, new InputHandlingVariableDeclarationTable(new VarInfo[0]));
 
             Method method = Assert.Single(result.Methods);
             Assert.Equal("EXECUTEKEYDOWN", method.Name);
@@ -47,7 +48,7 @@ namespace Tests.Parts
         public void AnEnumerationValueNamingItsTypeIsNotQualifiedAgain()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 962);
+            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 982);
             var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
             var node = new EnumNode(lmHelp.Builder.ParseType("COLOR"), "color.GREEN", "RED", "GREEN");
 
@@ -64,7 +65,7 @@ namespace Tests.Parts
         public void TheElementsInitialisationAssignsItsNodesValueToTheInstancesMember()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 963);
+            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 983);
             var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
             var fb = new FunctionBlock("Visu_VISU_FB");
             var method = new Method("Initialize", "BOOL");
