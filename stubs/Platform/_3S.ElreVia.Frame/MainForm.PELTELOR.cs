@@ -204,7 +204,9 @@ namespace _3S.ElreVia.Frame
                             return;
                         }
                         var factory = (PObjects.IObjectFactory)((FactoryItem)factories.SelectedItem).Factory;
-                        if (EditorFrame.AddObject(factory, project.Handle, Guid.Empty, wizardPage, out message) == null)
+                        // below the object of the platform's second namespace selected in the tree, else at the top
+                        Guid parent = (_projectTree.SelectedNode?.Tag as PObjects.IMetaObject)?.ObjectGuid ?? Guid.Empty;
+                        if (EditorFrame.AddObject(factory, project.Handle, parent, wizardPage, out message) == null)
                         {
                             Engine.MessageService.Error(message);
                             return;
