@@ -1,0 +1,7 @@
+// The namespace that the visualisation's code generation imports and calls nothing of; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisuElemRepository.HWvisu.Gauges
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// The namespace that ElementInfoHelper imports and calls nothing of; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.ST
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

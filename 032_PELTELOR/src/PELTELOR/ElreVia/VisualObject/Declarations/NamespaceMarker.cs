@@ -1,0 +1,7 @@
+// The namespace that CodeGenerationVisu imports and calls nothing of; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisualObject.Declarations
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

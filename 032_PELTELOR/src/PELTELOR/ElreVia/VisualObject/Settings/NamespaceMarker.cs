@@ -1,0 +1,7 @@
+// The namespace that __VisualObject imports and calls nothing of; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisualObject.Settings
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// The namespace that HotkeysCodeGeneration imports and calls nothing of; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisualObject.VisualElements
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
