@@ -42,7 +42,11 @@ namespace PELTELOR.ElreVia.VisualObject
             return ((VisualWizardPage)wizardPage).ObjectNameControl.Text;
         }
 
-        /// <summary>A new visualisation; the symbol libraries selected on the page are loaded into (or unloaded from) the library manager first.</summary>
+        /// <summary>
+        /// A new visualisation, of the current language model version (the latest of MajorLanguageModelVersion; a
+        /// stored one keeps the version it was stored with); the symbol libraries selected on the page are loaded
+        /// into (or unloaded from) the library manager first.
+        /// </summary>
         public IObject CreateObject(Control wizardPage, int nProjectHandle)
         {
             VisualWizardPage page = (VisualWizardPage)wizardPage;
@@ -50,7 +54,9 @@ namespace PELTELOR.ElreVia.VisualObject
             {
                 Common.MergeSymbolLibrarysInLibraryManager(page.VisuSymbolLibraryInfos, true);
             }
-            return new VisualObject();
+            VisualObject visu = new VisualObject();
+            visu.MajorLanguageModelVersion = (int)MajorLanguageModelVersion.Version_1;
+            return visu;
         }
     }
 }
