@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the device manager (one for both namespaces) tells the visualisation plug-ins
-// when a device was updated, as it tells its own listeners.
+// when a device of their object manager was updated, as it tells its own listeners.
 using System;
 
 namespace _3S.ElreVia.DeviceObject
@@ -14,9 +14,11 @@ namespace _3S.ElreVia.DeviceObject
             remove { _peltelorDeviceUpdated -= value; }
         }
 
+        /// <summary>The plug-ins of the second namespace hear of a device their object manager holds.</summary>
         private void RaisePeltelorDeviceUpdated(int nProjectHandle, Guid objectGuid)
         {
-            _peltelorDeviceUpdated?.Invoke(this, new PELTELOR.ElreVia.DeviceObject.DeviceEventArgs(nProjectHandle, objectGuid));
+            if (new PELTELOR.ElreVia.Core.Objects.ObjectManager().ExistsObject(nProjectHandle, objectGuid))
+                _peltelorDeviceUpdated?.Invoke(this, new PELTELOR.ElreVia.DeviceObject.DeviceEventArgs(nProjectHandle, objectGuid));
         }
     }
 }
