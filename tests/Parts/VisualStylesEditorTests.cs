@@ -13,8 +13,10 @@ using Xunit;
 namespace Tests.Parts
 {
     [Collection("VisualStyles")]
-    public class VisualStylesEditorTests
+    public class VisualStylesEditorTests : IDisposable
     {
+        public void Dispose() => VisualStylesHost.Stop();
+
         private static T Command<T>(MainForm form) where T : ICommandBase => form.Commands.OfType<T>().Single();
 
         private static MainForm OpenStyle(out string stFile)

@@ -31,6 +31,8 @@ namespace Tests.Parts
     internal static class VisualStylesHost
     {
         internal static readonly StyleMessageRecorder Messages = new StyleMessageRecorder();
+        private static readonly System.Reflection.FieldInfo s_singleton = typeof(ComponentManager).GetField("s_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        private static ComponentManager s_own;
         private static bool s_bStarted;
 
         internal static IVisualizationStylesRepository2 Start()
@@ -47,12 +49,21 @@ namespace Tests.Parts
                 SystemInstances.MessageService = Messages;
                 ComponentManager.Singleton.CreateSystemInstances(null);
                 SystemInstances.Engine.Initialize();
+                s_own = ComponentManager.Singleton;
             }
+            else
+                s_singleton.SetValue(null, s_own);
             Messages.Errors.Clear();
             Messages.Infos.Clear();
             Messages.Answer = PromptResult.Yes;
             return Common.StylesRepository;
         }
+
+        /// <summary>
+        /// After a styles test the run's other tests are in the program again: its component manager is the one joined to
+        /// the platform (a separate program's, as the style editor's, does not stand beside it in one process).
+        /// </summary>
+        internal static void Stop() => s_singleton.SetValue(null, null);
 
         internal static string NewFolder()
         {
@@ -73,8 +84,10 @@ namespace Tests.Parts
     }
 
     [Collection("VisualStyles")]
-    public class VisualStylesTests
+    public class VisualStylesTests : IDisposable
     {
+        public void Dispose() => VisualStylesHost.Stop();
+
         [Fact]
         public void RepositoryInstallsListsFindsAndUninstallsAStyle()
         {

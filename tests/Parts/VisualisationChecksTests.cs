@@ -90,7 +90,6 @@ namespace Tests.Parts
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var cache = new VisualConstraintCheckerCache { ProjectHandle = 9533 };
             PELTELOR.ElreVia.Core.Objects.IMetaObject inner;
-            using (new JoinedPlatform())
             using (new PrimaryProject(9533))
             {
                 var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
@@ -206,24 +205,6 @@ namespace Tests.Parts
                 typeof(PELTELOR.ElreVia.Core.ProjectManager).GetField("_primaryProject", Own).SetValue(_projects, _before);
                 ((List<PELTELOR.ElreVia.Core.IProject>)typeof(PELTELOR.ElreVia.Core.ProjectManager).GetField("_projects", Own).GetValue(_projects)).Remove(_project);
             }
-        }
-
-        /// <summary>
-        /// The program's PELTELOR component manager is the one joined to the platform's; the visual styles'
-        /// tests leave one of their own profile.
-        /// </summary>
-        private sealed class JoinedPlatform : IDisposable
-        {
-            private readonly System.Reflection.FieldInfo _singleton = typeof(PELTELOR.ElreVia.Core.Components.ComponentManager).GetField("s_singleton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            private readonly object _own;
-
-            public JoinedPlatform()
-            {
-                _own = _singleton.GetValue(null);
-                _singleton.SetValue(null, null);
-            }
-
-            public void Dispose() => _singleton.SetValue(null, _own);
         }
 
         private static Node SemiTransparent(short id)
