@@ -520,8 +520,8 @@ namespace Tests.Parts
         public void InputActionVariablesOfOneTypeShareAnArrayAndInitialisedOnesGetTheirOwnName()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(952, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.VisualObject.VisualObject(), "Visu");
-            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext { VisualObject = (PELTELOR.ElreVia.VisualObject.VisualObject)mo.Object };
+            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(952, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Visu", ""), "Visu");
+            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext { VisualObject = new PELTELOR.ElreVia.VisualObject.VisualObject { MetaObject = mo } };
             var flags = new Variable("BOOL", 2, null);
             var counter = new Variable("INT", 1, new[] { "5" });
             var action = new DeclaringAction(flags, counter);
