@@ -65,12 +65,19 @@ namespace Tests.Parts
         }
 
         // A visualisation as the object manager holds it (the visualisation object is not in the build yet).
-        private class Visu : IVisualObject
+        /// <summary>A visualisation as the project's visualisations are (its element list, its elements by kind), with no elements.</summary>
+        private class Visu : IVisualObject6
         {
             public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject => null;
-            public PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; set; }
+            public PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; set; } = new PELTELOR.ElreVia.VisualElem.VisualElemList();
+            public long ProfileCompatibilityId { get; set; }
+            public int UniqueId => 0;
+            public void UpdateLanguageModelGuids() { }
+            public IHotkeysConfiguration Hotkeys => null;
+            public IVisualizationLanguageModelGuidInfo LanguageModelGuidInfo => null;
+            public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem> GetVisualElems(EVisualElemType whichElems) => System.Linq.Enumerable.Cast<PELTELOR.ElreVia.VisualElem.IVisualElem>(VisualElemList);
             public Size Size => Size.Empty;
-            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface => null;
+            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface { get; } = new PELTELOR.ElreVia.TextDocument.TextDocument();
             public string UniqueIdentifier => null;
         }
     }

@@ -281,13 +281,19 @@ namespace Tests.Parts
             public string GetLanguageModel() => null;
         }
 
-        private class Visu : IVisualObject
+        private class Visu : IVisualObject6
         {
             public Visu(params IVisualElem[] elems) { VisualElemList = new ElemList(elems); }
+            public long ProfileCompatibilityId { get; set; }
+            public int UniqueId => 0;
+            public void UpdateLanguageModelGuids() { }
+            public IHotkeysConfiguration Hotkeys => null;
+            public IVisualizationLanguageModelGuidInfo LanguageModelGuidInfo => null;
+            public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem> GetVisualElems(EVisualElemType whichElems) => System.Linq.Enumerable.Cast<PELTELOR.ElreVia.VisualElem.IVisualElem>(VisualElemList);
             public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
             public IVisualElemList VisualElemList { get; set; }
             public System.Drawing.Size Size => new System.Drawing.Size(800, 600);
-            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface => null;
+            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface { get; } = new PELTELOR.ElreVia.TextDocument.TextDocument();
             public string UniqueIdentifier => "Main";
         }
 

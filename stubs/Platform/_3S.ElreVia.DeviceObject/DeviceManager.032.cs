@@ -14,9 +14,11 @@ namespace _3S.ElreVia.DeviceObject
             remove { _peltelorDeviceUpdated -= value; }
         }
 
+        /// <summary>Tells the PELTELOR listeners of a device their object manager holds.</summary>
         private void RaisePeltelorDeviceUpdated(int nProjectHandle, Guid objectGuid)
         {
-            _peltelorDeviceUpdated?.Invoke(this, new PELTELOR.ElreVia.DeviceObject.DeviceEventArgs(nProjectHandle, objectGuid));
+            if (new PELTELOR.ElreVia.Core.Objects.ObjectManager().ExistsObject(nProjectHandle, objectGuid))
+                _peltelorDeviceUpdated?.Invoke(this, new PELTELOR.ElreVia.DeviceObject.DeviceEventArgs(nProjectHandle, objectGuid));
         }
     }
 }
