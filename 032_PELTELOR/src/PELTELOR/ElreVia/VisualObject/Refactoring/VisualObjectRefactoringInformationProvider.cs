@@ -433,7 +433,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
     {
       bElementIdOfSubElement = false;
       // Init wrapper...
-      IFlatVisualElementList flatElements = new FlatVisualElements();
+      IFlatVisualElementList flatElements = new FlatVisualElementWrapper();
       flatElements.Initialize(visualElemList);
       // 1. consider parent element id's first...
       foreach (IVisualElem current in flatElements)

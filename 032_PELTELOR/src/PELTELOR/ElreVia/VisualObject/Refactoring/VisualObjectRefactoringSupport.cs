@@ -688,7 +688,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         {
             bElementIdOfSubElement = false;
 
-            IFlatVisualElementList flatVisualElementList = new FlatVisualElements();
+            IFlatVisualElementList flatVisualElementList = new FlatVisualElementWrapper();
             flatVisualElementList.Initialize(visualElemList);
 
             foreach(IVisualElem visualElem in flatVisualElementList)

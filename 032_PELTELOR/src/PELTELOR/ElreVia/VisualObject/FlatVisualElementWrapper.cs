@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// callers (the static element optimizer); the flattening is FlatVisualElementList's.
 	/// </summary>
 	[TypeGuid("{E9944537-8140-42d4-AEA4-CE359EE646D6}")]
-	public class FlatVisualElements : IFlatVisualElementList, IEnumerable<IVisualElem>
+	public class FlatVisualElementWrapper : IFlatVisualElementList, IEnumerable<IVisualElem>
 	{
 		private readonly List<IVisualElem> _elements = new List<IVisualElem>();
 
