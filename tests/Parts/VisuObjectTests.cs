@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.Views;
 using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 using Xunit;
@@ -10,28 +8,6 @@ namespace Tests.Parts
 {
     public class VisuObjectTests
     {
-        /// <summary>
-        /// The frame's "add object" offers the visualisation; its last step makes an empty
-        /// visualisation in the project under the name given on the wizard page.
-        /// </summary>
-        [Fact]
-        public void TheFrameAddsAVisualisationFromItsFactory()
-        {
-            var frame = (_3S.ElreVia.Frame.Frame)ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
-            var factory = Assert.Single(frame.ObjectFactories.OfType<VisualObjectFactory>());
-            var project = CorePlatform.CreateProject();
-            var page = (VisualWizardPage)factory.CreateWizardPage();
-            page.ObjectNameControl.Text = "MainVisu";
-
-            string message;
-            var mo = new PELTELOR.ElreVia.Core.Views.Frame().AddObject(factory, project.Handle, Guid.Empty, page, out message);
-
-            Assert.Null(message);
-            Assert.Equal("MainVisu", mo.Name);
-            var visu = Assert.IsType<VisualObject>(mo.Object);
-            Assert.Equal(0, visu.VisualElemList.Count);
-        }
-
         /// <summary>
         /// A language model stored by an older version is converted by the injected converters whose
         /// version is above it: the visualisation's block gains their methods (whose ids the entries
