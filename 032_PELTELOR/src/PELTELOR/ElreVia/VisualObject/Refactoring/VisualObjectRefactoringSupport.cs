@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Messages;
 using PELTELOR.ElreVia.VisualObject.CodeGenerationTableDefinition;
+using PELTELOR.ElreVia.ObjectManagerUtilities;
 
 namespace PELTELOR.ElreVia.VisualObject.Refactoring
 {
@@ -525,7 +526,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         /// </summary>
         private bool IsParameter(string stTraceableVariable)
         {
-            return APEnvironment.ParamHelper.IsParamLoc(stTraceableVariable);
+            return null != ParamLoc.Parse(stTraceableVariable);
         }
         /// <summary>
         /// Rewrites trace settings of an element whose Trace member holds a packet container. The
