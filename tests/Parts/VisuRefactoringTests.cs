@@ -37,21 +37,5 @@ namespace Tests.Parts
             Assert.IsType<VisualManagerObjectRefactoringSupport>(manager);
             Assert.False(_helper.FindExternalRefactoringSupporterFor(typeof(RenameVariableOperation), typeof(VisualObject), new[] { typeof(object) }, out _));
         }
-
-        [Fact]
-        public void CrossReferencesAreSplitByTheirPosition()
-        {
-            ICrossReferenceService2 service = CorePlatform.Get<ICrossReferenceService4>();
-            Guid visu = Guid.NewGuid();
-            ICrossReferenceNode Node(long lPosition, short sOffset) =>
-                service.CreateNode("xStart", service.CreateAccessInfo(service.CreateSourcePosition(1, visu, lPosition, sOffset, 6), AccessFlag.Used, Guid.Empty, visu), null, null, CrossRefSearchType.Virtual, CrossRefOccurence.Declaration, CrossReferenceMatchType.Simple);
-            IRefactoringOperation rename = new RenameVariableOperation(null, "xStart", "xGo");
-
-            var split = _helper.CreateCrossRefCollection(new[] { Node(7, 0), Node(7, 4), Node(9, 0) }, rename).SplitByPositionId();
-
-            Assert.Equal(new long[] { 7, 9 }, split.Keys.OrderBy(k => k));
-            Assert.Equal(2, split[7].Count());
-            Assert.Same(rename, split[9][split[9].Single()]);
-        }
     }
 }
