@@ -71,6 +71,45 @@ namespace Tests.Parts
             Assert.Contains("VisuFbElemTable_Instances[0].m_DataArrayVarName := 'PLC_PRG.aValues';", lm);
         }
 
+        /// <summary>
+        /// The checks before compile, as the platform's compile of the application runs them through the project's
+        /// visualisation manager: a visualisation profile whose VisuElems library is for compilers from 3.5.1 on, with a
+        /// 3.5.0 compiler, is an error of the compile naming both, and the manager generates nothing for it.
+        /// </summary>
+        [Fact]
+        public void TheCompileReportsAProfileThatDoesNotFitTheCompiler()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid gdApp = Application(project.Handle, project.ActiveApplication);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            var manager = om.AddObject(project.Handle, gdApp, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+            var webVisu = new WebVisualizationObject();
+            webVisu.ViewSettings.StartVisu = "MainVisu";
+            om.AddObject(project.Handle, manager.ObjectGuid, Guid.NewGuid(), webVisu, "WebVisualization");
+            var visu = new VisualObject();
+            visu.VisualElemList.Add(new Elem("VisuFbElemSimple", "Rectangle", "GenElemInst_1", new Node("m_FillColor", 1, "DWORD", 0xFFFF0000u)));
+            om.AddObject(project.Handle, gdApp, Guid.NewGuid(), visu, "MainVisu");
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            var profiles = (PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfileManager)APEnvironment.VisualizationProfileMgr;
+            profiles.ActiveProfile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile 3.5.4", null)
+            {
+                Libraries = new[] { new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationLibrary("System", "VisuElems", new Version(3, 5, 4, 0)) },
+            };
+            try
+            {
+                ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(gdApp);
+            }
+            finally
+            {
+                profiles.ActiveProfile = null;
+            }
+
+            var message = Assert.Single(storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()), m => m.Text.StartsWith("Inconsistency"));
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.InconsistencyVisuProfileCompilerVersion, "Profile 3.5.4", APEnvironment.CompilerVersionMgr.CompilerVersionToUse()), message.Text);
+            Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, message.Severity);
+            Assert.False(PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels.ContainsKey(manager.ObjectGuid));
+        }
+
         // An element as the editor adds it: its type, its instance name, no inputs, and the type nodes of its
         // description with their values.
         private class Elem : IVisualElem, IInputConfiguration, ITypeNodeTree
@@ -119,12 +158,14 @@ namespace Tests.Parts
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
         }
 
-        private static Guid Application(int nHandle)
+        private static Guid Application(int nHandle) => Application(nHandle, Guid.NewGuid());
+
+        /// <summary>The application in the platform's second namespace, in a project that is the primary one there.</summary>
+        private static Guid Application(int nHandle, Guid gdApp)
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var projects = (PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects;
             projects.Add(new PELTELOR.ElreVia.Core.Project.Project(nHandle, "Plant" + nHandle), true);
-            Guid gdApp = Guid.NewGuid();
             new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(nHandle, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
             return gdApp;
         }

@@ -193,9 +193,34 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>The language models the providers put, by the GUID of the provider's object.</summary>
         public static IDictionary<Guid, string> ProvidedLanguageModels => s_providedModels;
 
-        // The stand-in compiles POUs one by one as their documents ask; it runs no application compile, clears no
-        // models wholesale, has no simulation mode and puts out no compile messages, so these are never raised.
-        public event CompileEventHandler BeforeCompile { add { } remove { } }
+        private static CompileEventHandler s_beforeCompile;
+        private static bool s_bJoinedHostCompile;
+
+        /// <summary>Raised before the platform compiles an application (one compile for both namespaces); the messages
+        /// the handlers add are the compile's.</summary>
+        public event CompileEventHandler BeforeCompile
+        {
+            add
+            {
+                _3S.ElreVia.Core.LanguageModel.LanguageModelManager host = null;
+                if (!s_bJoinedHostCompile && _3S.ElreVia.Core.Components.ComponentManager.Singleton != null && _3S.ElreVia.Core.Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out host))
+                {
+                    host.BeforeCompile += (sender, e) =>
+                    {
+                        BeforeCompileEventArgs args = new BeforeCompileEventArgs(e.ApplicationGuid);
+                        s_beforeCompile?.Invoke(sender, args);
+                        foreach (Messages.IMessage message in args.Messages)
+                            ((_3S.ElreVia.Core.LanguageModel.BeforeCompileEventArgs)e).AddMessage(new Messages.HostMessage(message));
+                    };
+                    s_bJoinedHostCompile = true;
+                }
+                s_beforeCompile += value;
+            }
+            remove { s_beforeCompile -= value; }
+        }
+
+        // The stand-in clears no models wholesale, has no simulation mode and puts out no compile messages of its own,
+        // so these are never raised.
         public event EventHandler BeforeClearAll { add { } remove { } }
         public event SimulationModeChangedEventHandler AfterSimulationModeChanged { add { } remove { } }
         public event BeforeMessageOutputEventHandler BeforeMessageOutput { add { } remove { } }

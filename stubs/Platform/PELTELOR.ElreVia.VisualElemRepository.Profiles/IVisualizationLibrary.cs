@@ -9,4 +9,21 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
 
         System.Version Version { get; }
     }
+
+    /// <summary>A library as a profile names it.</summary>
+    public class VisualizationLibrary : IVisualizationLibrary
+    {
+        public VisualizationLibrary(string stCompany, string stTitle, System.Version version)
+        {
+            Company = stCompany;
+            Title = stTitle;
+            Version = version;
+        }
+
+        public string Company { get; }
+
+        public string Title { get; }
+
+        public System.Version Version { get; }
+    }
 }

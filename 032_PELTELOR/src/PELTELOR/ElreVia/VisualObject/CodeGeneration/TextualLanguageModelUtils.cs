@@ -47,12 +47,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
 		/// <summary>
 		/// The compile error a registration gives when the visualisation was made with another
-		/// visualisation profile than the active one; empty when its profile is not known
-		/// (negative id) or is the active one.
+		/// visualisation profile than the active one (their compatibility ids differ, as the project
+		/// event watcher compares them); empty when its profile is not known (negative id), no profile
+		/// is active, or it is the active one.
 		/// </summary>
 		internal static string GetProfileCompatibilityError(string stPouName, long lProfileCompatibilityId)
 		{
-			if (lProfileCompatibilityId < 0 || lProfileCompatibilityId == VisualizationProfileVersions.VersionId)
+			PELTELOR.ElreVia.VisualElemRepository.Profiles.IVisualizationProfile active = APEnvironment.VisualizationProfileMgr.ActiveProfile;
+			if (lProfileCompatibilityId < 0 || active == null || lProfileCompatibilityId == active.CalculateCompatibilityId())
 				return string.Empty;
 			return string.Format("{{error '{0}: {1}' show_compile}}", Common.GetVisuName(stPouName),
 				((PELTELOR.ElreVia.Core.IEngine)APEnvironment.Engine).ResourceManager.GetString(typeof(Strings), "CannotInsertVisualizationDueToIncompatibleProfile"));
