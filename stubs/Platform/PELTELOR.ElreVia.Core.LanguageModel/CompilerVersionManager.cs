@@ -8,29 +8,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     [TypeGuid("{0B5E2C71-3D84-4F6A-9E15-7A2C4D8B1F36}")]
     public class CompilerVersionManager : ICompilerVersionManager6
     {
-        private Version _version = new Version(3, 5, 0, 0);
+        /// <summary>The compiler version the program compiles with; it is set as the program's setting (no project's
+        /// compiler version setting is changed here), so the change events are not raised.</summary>
+        public Version Version { get; set; } = new Version(3, 5, 0, 0);
 
-        /// <summary>The compiler version; a change is told before (a handler may refuse it) and after.</summary>
-        public Version Version
-        {
-            get { return _version; }
-            set
-            {
-                if (value == _version)
-                    return;
-                CompilerVersionChangingEventArgs changing = new CompilerVersionChangingEventArgs(_version, value);
-                CompilerVersionChanging?.Invoke(this, changing);
-                if (changing.Exception != null)
-                    throw changing.Exception;
-                Version previous = _version;
-                _version = value;
-                CompilerVersionChanged?.Invoke(this, new CompilerVersionChangedEventArgs(previous, value));
-            }
-        }
+        public event CompilerVersionChangingEventHandler CompilerVersionChanging { add { } remove { } }
 
-        public event CompilerVersionChangingEventHandler CompilerVersionChanging;
-
-        public event CompilerVersionChangedEventHandler CompilerVersionChanged;
+        public event CompilerVersionChangedEventHandler CompilerVersionChanged { add { } remove { } }
 
         public Version CompilerVersionToUse() => Version;
 

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.VisualObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class VisuDownloadTests
+    {
+        /// <summary>
+        /// The visualisation collector the manager's instantiation and the download use finds the visualisation
+        /// below the application as directly referenced, and so as one to instantiate.
+        /// </summary>
+        [Fact]
+        public void TheCollectorTakesAVisualisationBelowTheApplicationAsDirectlyReferenced()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdApp = Guid.NewGuid();
+            om.AddObject(971, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            var mo = om.AddObject(971, gdApp, Guid.NewGuid(), new Visu(), "MainVisu");
+
+            var collector = new VisualizationCollector(971, gdApp, true);
+
+            VisualizationReference visu = Assert.Single(collector.AllVisualizations);
+            Assert.Equal(mo.ObjectGuid, visu.ObjectGuid);
+            Assert.True(visu.DirectlyReferenced);
+            Assert.Contains(collector.VisualizationsToInstantiate, v => v.VisualObject == mo.ObjectGuid);
+        }
+
+        /// <summary>
+        /// The project event watcher, a system instance of the platform, tells the elements of a visualisation
+        /// added to the project which visualisation they stand in.
+        /// </summary>
+        [Fact]
+        public void TheEventWatcherTellsTheElementsOfAnAddedVisualisationTheirVisualisation()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var visu = new Visu();
+            var elem = new Elem();
+            ((PELTELOR.ElreVia.VisualElem.VisualElemList)visu.VisualElemList).Add(elem);
+
+            var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(972, Guid.Empty, Guid.NewGuid(), visu, "Faceplate");
+
+            Assert.Equal(mo.ObjectGuid, elem.OwningObjectGuid);
+        }
+
+        private class Elem : PELTELOR.ElreVia.VisualElem.IVisualElem
+        {
+            public Guid Identification { get; } = Guid.NewGuid();
+            public string TypeName => "VisuFbElemSimple";
+            public PELTELOR.ElreVia.VisualElem.ITypeNodeTree DescriptionTree => null;
+            public bool IsFrame => false;
+            public string InstanceName { get; set; }
+            public PELTELOR.ElreVia.VisualElem.IInputConfiguration InputConfiguration => null;
+            public PELTELOR.ElreVia.VisualElem.IVisualElemMember GetVisualElemMember(string stMemberId) => null;
+            public Guid OwningObjectGuid { get; set; }
+            public PELTELOR.ElreVia.VisualElem.IVisualFrameInfo FrameInformation => null;
+            public bool Repaint { get; set; }
+            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public string ElementName => TypeName;
+        }
+
+        /// <summary>A visualisation as the project's visualisations are (its element list, its elements by kind), with no elements.</summary>
+        private class Visu : IVisualObject6
+        {
+            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
+            public PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; set; } = new PELTELOR.ElreVia.VisualElem.VisualElemList();
+            public long ProfileCompatibilityId { get; set; }
+            public int UniqueId => 0;
+            public void UpdateLanguageModelGuids() { }
+            public IHotkeysConfiguration Hotkeys => null;
+            public IVisualizationLanguageModelGuidInfo LanguageModelGuidInfo => null;
+            public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem> GetVisualElems(EVisualElemType whichElems) => VisualElemList.Cast<PELTELOR.ElreVia.VisualElem.IVisualElem>();
+            public System.Drawing.Size Size => System.Drawing.Size.Empty;
+            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface { get; } = new PELTELOR.ElreVia.TextDocument.TextDocument();
+            public string UniqueIdentifier => null;
+        }
+    }
+}
