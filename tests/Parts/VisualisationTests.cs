@@ -521,7 +521,7 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var mo = new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(952, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Visu", ""), "Visu");
-            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext { VisualObject = mo.Object };
+            var context = new PELTELOR.ElreVia.VisualObject.CodeGeneration.CodeGenContext { VisualObject = new PELTELOR.ElreVia.VisualObject.VisualObject { MetaObject = mo } };
             var flags = new Variable("BOOL", 2, null);
             var counter = new Variable("INT", 1, new[] { "5" });
             var action = new DeclaringAction(flags, counter);

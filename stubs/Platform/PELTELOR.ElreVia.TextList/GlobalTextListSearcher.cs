@@ -1,6 +1,9 @@
-// Stand-in for the host platform: the searcher of the text list a text of an object stands in: the project's
-// global text list first (the internal one), then the project's other text lists.
+// Stand-in for the host platform: the searcher of the text lists an object's texts are found in. It looks through the
+// text lists of the project the object stands in, the global text list first; a text is found where a list has a row
+// of that id. Initialize's object is not read (every text list of its project is searched); bIncludeLibraries is not
+// honoured: which library projects the object's application references the searcher is not told.
 using System;
+using System.Linq;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.Objects;
 
@@ -16,38 +19,20 @@ namespace PELTELOR.ElreVia.TextList
             _nProjectHandle = nProjectHandle;
         }
 
+        /// <summary>Whether a text list of the project has a row of that id: which one, and whether it is the global text list.</summary>
         public bool SearchForTextList(string stText, out bool bIsInternal, out string stTextListName)
         {
             bIsInternal = false;
             stTextListName = null;
-            ObjectManager objects = new ObjectManager();
-            IMetaObject found = null;
-            foreach (IMetaObject mo in objects.GetAllObjects(_nProjectHandle))
+            foreach (IMetaObject mo in new ObjectManager().GetAllObjects(_nProjectHandle).OrderBy(m => m.Object is IGlobalTextListObject ? 0 : 1))
             {
-                ITextListObject textList = mo.Object as ITextListObject;
-                if (textList == null || !Holds(textList, stText))
-                    continue;
-                if (textList is IGlobalTextListObject)
+                ITextListObject list = mo.Object as ITextListObject;
+                if (list != null && list.GetTextFromID(stText, string.Empty) != null)
                 {
-                    found = mo;
-                    bIsInternal = true;
-                    break;
-                }
-                if (found == null)
-                    found = mo;
-            }
-            if (found == null)
-                return false;
-            stTextListName = found.Name;
-            return true;
-        }
-
-        private static bool Holds(ITextListObject textList, string stText)
-        {
-            for (int i = 0; i < textList.Count; i++)
-            {
-                if (string.Equals(textList.GetTextListRowAt(i).Default, stText, StringComparison.Ordinal))
+                    bIsInternal = list is IGlobalTextListObject;
+                    stTextListName = mo.Name;
                     return true;
+                }
             }
             return false;
         }
