@@ -18,7 +18,7 @@ namespace Tests.Parts
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApp = Guid.NewGuid();
             om.AddObject(971, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            var mo = om.AddObject(971, gdApp, Guid.NewGuid(), new Visu(), "MainVisu");
+            var mo = om.AddObject(971, gdApp, Guid.NewGuid(), new VisualObject(), "MainVisu");
 
             var collector = new VisualizationCollector(971, gdApp, true);
 
@@ -36,7 +36,7 @@ namespace Tests.Parts
         public void TheEventWatcherTellsTheElementsOfAnAddedVisualisationTheirVisualisation()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var visu = new Visu();
+            var visu = new VisualObject();
             var elem = new Elem();
             ((PELTELOR.ElreVia.VisualElem.VisualElemList)visu.VisualElemList).Add(elem);
 
@@ -59,22 +59,6 @@ namespace Tests.Parts
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public string ElementName => TypeName;
-        }
-
-        /// <summary>A visualisation as the project's visualisations are (its element list, its elements by kind), with no elements.</summary>
-        private class Visu : IVisualObject6
-        {
-            public PELTELOR.ElreVia.Core.Objects.IMetaObject MetaObject { get; set; }
-            public PELTELOR.ElreVia.VisualElem.IVisualElemList VisualElemList { get; set; } = new PELTELOR.ElreVia.VisualElem.VisualElemList();
-            public long ProfileCompatibilityId { get; set; }
-            public int UniqueId => 0;
-            public void UpdateLanguageModelGuids() { }
-            public IHotkeysConfiguration Hotkeys => null;
-            public IVisualizationLanguageModelGuidInfo LanguageModelGuidInfo => null;
-            public System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.VisualElem.IVisualElem> GetVisualElems(EVisualElemType whichElems) => VisualElemList.Cast<PELTELOR.ElreVia.VisualElem.IVisualElem>();
-            public System.Drawing.Size Size => System.Drawing.Size.Empty;
-            public PELTELOR.ElreVia.TextDocument.ITextDocument Interface { get; } = new PELTELOR.ElreVia.TextDocument.TextDocument();
-            public string UniqueIdentifier => null;
         }
     }
 }
