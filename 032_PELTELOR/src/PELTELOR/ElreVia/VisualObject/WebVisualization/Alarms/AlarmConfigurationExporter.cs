@@ -10,7 +10,7 @@ namespace PELTELOR.ElreVia.VisualObject.WebVisualization.Alarms
 	/// <summary>
 	/// The alarm configuration of an application as the web visualisation reads it (written from its caller,
 	/// VisuDownload): its alarm groups (with their text lists) and alarm classes, and the text lists the alarms'
-	/// texts stand in.
+	/// texts stand in. The XML generator the caller hands in is not read: Export writes to the writer it is given.
 	/// </summary>
 	internal class AlarmConfigurationExporter
 	{
