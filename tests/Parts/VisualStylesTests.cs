@@ -43,13 +43,12 @@ namespace Tests.Parts
                 // the run's other tests share this process: the engine stays the one their platform started
                 CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
                 GC.KeepAlive(SystemInstances.Engine);
-                new ComponentManager();
+                s_own = new ComponentManager();
                 using (Stream profile = typeof(MainForm).Assembly.GetManifestResourceStream("PELTELOR.VisualStylesEditor.Resources.Visual Styles Editor.profile"))
                     ComponentManager.Singleton.SetActiveProfile("Visual Style Editor", Profile.FromStream(profile));
                 SystemInstances.MessageService = Messages;
                 ComponentManager.Singleton.CreateSystemInstances(null);
                 SystemInstances.Engine.Initialize();
-                s_own = ComponentManager.Singleton;
             }
             else
                 s_singleton.SetValue(null, s_own);
