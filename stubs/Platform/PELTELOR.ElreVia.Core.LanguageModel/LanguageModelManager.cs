@@ -265,11 +265,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
         }
 
+        /// <summary>A structured provider builds its model with the manager's builder; where it builds none, its textual model is taken.</summary>
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
             IObject obj = provider as IObject;
             Guid objectGuid = obj != null && obj.MetaObject != null ? obj.MetaObject.ObjectGuid : Guid.Empty;
-            s_providedModels[objectGuid] = provider.GetLanguageModel();
+            ILanguageModel model = (provider as IStructuredLanguageModelProvider)?.GetStructuredLanguageModel(new LanguageModelBuilder());
+            s_providedModels[objectGuid] = model != null ? model.ToString() : provider.GetLanguageModel();
         }
 
         /// <summary>Drops what was compiled for the object and, where asked, for the objects below it.</summary>
