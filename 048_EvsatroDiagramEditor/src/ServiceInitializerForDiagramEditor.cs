@@ -130,7 +130,7 @@ namespace Evsatro.DiagramEditor
                     .Service<VerifyNonComplexFieldbusDevicesStrategy>()
                     // .Service<VerifyComunicationTagsStrategy>() (left out: it reads the host symbol configuration through its private types, which the stand-in has not)
                     .Service<VerifyIoChannelsStrategy>()
-                    // .Service<VerifyVisualizationTagsStrategy>() (left out: it reads the host visualization manager through its private types, which the stand-in has not)
+                    .Service<VerifyVisualizationTagsStrategy>()
                 .Add<IPouServiceProvider, PouServiceProvider>()
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>()
                 .Add(_ => AP.Deps.CreateMessager());

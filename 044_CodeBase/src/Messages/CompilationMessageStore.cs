@@ -24,5 +24,14 @@ namespace CodeBase.Messages
         {
             AddMessage(new Message(projectHandle, objectGuid, text, severity, false, position.Position, position.PositionOffset, position.Length));
         }
+
+        /// <summary>Adds each of the messages.</summary>
+        public static void AddMessages(System.Collections.Generic.IEnumerable<IMessage> messages)
+        {
+            foreach (IMessage message in messages)
+            {
+                AddMessage(message);
+            }
+        }
     }
 }

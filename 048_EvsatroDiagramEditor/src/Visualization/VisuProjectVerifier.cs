@@ -14,6 +14,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Evsatro.Resources;
+using IDeviceRepository = _3S.ElreVia.Core.Device.IDeviceRepository;
+using Strings = Evsatro.Resources.Strings;
 
 namespace Evsatro.DiagramEditor.Visualization
 {

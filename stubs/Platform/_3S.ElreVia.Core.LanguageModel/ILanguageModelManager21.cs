@@ -31,5 +31,8 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         /// <summary>The ids of the application's code and data as last compiled; empty before a compile.</summary>
         void GetCompiledIds(System.Guid applicationGuid, out System.Guid codeId, out System.Guid dataId);
+
+        /// <summary>Whether the object's build property leaves it out of the build.</summary>
+        bool IsExcludedFromBuild(int nProjectHandle, System.Guid objectGuid);
     }
 }

@@ -727,5 +727,12 @@ namespace _3S.ElreVia.Core.LanguageModel
             precompileContext = stub == null ? null : GetPrecompileContext(stub.ObjectGuid);
             return precompileContext?.GetSignature(objectGuid);
         }
+
+        /// <summary>Whether the build property the object carries leaves it out of the build.</summary>
+        public bool IsExcludedFromBuild(int nProjectHandle, Guid objectGuid)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            return objects.GetMetaObjectStub(nProjectHandle, objectGuid).Properties.OfType<IBuildProperty>().Any(p => p.ExcludeFromBuild);
+        }
     }
 }

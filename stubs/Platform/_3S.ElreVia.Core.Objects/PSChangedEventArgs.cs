@@ -15,7 +15,11 @@ namespace _3S.ElreVia.Core.Objects
         Moved,
         /// <summary>The names 048's editor view monitor gives an inserted and a removed node.</summary>
         Created = Insert,
-        Deleted = Remove
+        Deleted = Remove,
+        /// <summary>The name 048's visualisation task settings give an inserted node.</summary>
+        Add = Insert,
+        /// <summary>A node's children changed (one was inserted below it or removed).</summary>
+        ChildChanged
     }
 
     [Flags]

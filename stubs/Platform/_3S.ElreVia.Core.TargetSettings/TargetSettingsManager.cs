@@ -16,6 +16,11 @@ namespace _3S.ElreVia.Core.TargetSettings
 
         public ITargetSettings GetTargetSettingsById(IDeviceIdentification deviceIdentification)
         {
+            // No identification (a controller whose device names none) has no settings.
+            if (deviceIdentification == null)
+            {
+                return null;
+            }
             string key = deviceIdentification.Type + "/" + deviceIdentification.Id + "/" + deviceIdentification.Version;
             if (!_settings.TryGetValue(key, out TargetSettings settings))
             {

@@ -3,7 +3,7 @@ using PELTELOR.ElreVia.Core.Objects;
 namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>The HMI visualization client below a visualization manager: it runs on an HMI device.</summary>
-    public interface IHMIVisualizationObject : IObject
+    public interface IHMIVisualizationObject : IObject, _3S.ElreVia.VisualObject.IHMIVisualizationObject
     {
         /// <summary>The HMI device the client runs on.</summary>
         PELTELOR.ElreVia.Core.Device.IDeviceIdentification HMIDeviceIdentification { get; }

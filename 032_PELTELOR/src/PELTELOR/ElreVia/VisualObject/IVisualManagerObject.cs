@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.VisualObject
     /// The visualisation manager of an application: the settings of its visualisations; each later version adds what
     /// its callers read through it.
     /// </summary>
-    public interface IVisualManagerObject : IObject, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider
+    public interface IVisualManagerObject : IObject, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider, _3S.ElreVia.VisualObject.IVisualManagerObject
     {
         IVisualManagerViewSettings ViewSettings { get; }
     }

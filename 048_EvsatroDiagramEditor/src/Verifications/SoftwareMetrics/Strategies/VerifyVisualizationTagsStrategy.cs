@@ -48,7 +48,7 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies
             // The used-variable count is read through reflection from non-public platform types.
             // If those types or members are renamed, the lookups return null and the calls below
             // throw.
-            var visualObjectEventWatcherType = visualManagerStub.ObjectType.Assembly.GetType("_3S.CoDeSys.VisualObject.VisualObjectEventWatcher", throwOnError: false);
+            var visualObjectEventWatcherType = visualManagerStub.ObjectType.Assembly.GetType("PELTELOR.ElreVia.VisualObject.VisualObjectEventWatcher", throwOnError: false);
             BindingFlags staticNonPublicBindingFlags = BindingFlags.Static | BindingFlags.NonPublic;
             MethodInfo getVisualConstraintCheckerCacheMethodInfo = visualObjectEventWatcherType
                 .GetMethod("GetVisualConstraintCheckerCache", staticNonPublicBindingFlags, null, new Type[] { typeof(IMetaObjectStub) }, null);
