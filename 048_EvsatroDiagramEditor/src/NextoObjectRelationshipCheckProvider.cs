@@ -62,7 +62,7 @@ namespace Evsatro.DiagramEditor
             
             bool IsVisuEnabled() => VisuProjectVerifier.IsVisualizationEnabled(projectHandle);
 
-            bool IsImportingSafetyProject() => Deps.ObjectImportedManager?.IsImportingSafetyProject ?? false;
+            bool IsImportingSafetyProject() => AP.ObjectImportedManager?.IsImportingSafetyProject ?? false;
             
             handled = false;
             acceptable = false;

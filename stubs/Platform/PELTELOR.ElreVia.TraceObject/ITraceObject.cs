@@ -2,7 +2,7 @@
 // member of it is called yet.
 namespace PELTELOR.ElreVia.TraceObject
 {
-    public interface ITraceObject
+    public interface ITraceObject : _3S.ElreVia.TraceObject.ITraceObject
     {
     }
 }

@@ -32,4 +32,9 @@ namespace _3S.ElreVia.VisualObject
     public interface IHMIVisualizationObject
     {
     }
+
+    /// <summary>The remote target visualisation client.</summary>
+    public interface IRemoteTargetVisualizationObject
+    {
+    }
 }
