@@ -10,5 +10,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>The commands' bytes.</summary>
 		byte[] ByteArray { get; }
+
+		/// <summary>Adds the first iSize bytes of the buffer, holding iCommandCount commands (the element painter writes them).</summary>
+		void AddBuffer(byte[] buffer, int iSize, int iCommandCount);
 	}
 }
