@@ -12,7 +12,7 @@ namespace _3S.ElreVia.DeviceObject
 {
     [TypeGuid("{6f2b0a51-0c5e-4a59-9a8e-2d8d3c7a41e4}")]
     [SystemInterface("_3S.ElreVia.DeviceObject.IDeviceManager")]
-    public class DeviceManager : IDeviceManager, IDeviceManagerMessageStorage
+    public partial class DeviceManager : IDeviceManager, IDeviceManagerMessageStorage
     {
         private static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
@@ -165,6 +165,7 @@ namespace _3S.ElreVia.DeviceObject
         meta.Stub.Object = newDevice;
         ObjectMgr.SetObject(meta, true, null);
         DeviceUpdated?.Invoke(this, new DeviceEventArgs(nProjectHandle, objectGuid, newDevice.DeviceIdentification));
+        RaisePeltelorDeviceUpdated(nProjectHandle, objectGuid);
     }
 
     private static IEnumerable<Guid> Devices(int nProjectHandle)
