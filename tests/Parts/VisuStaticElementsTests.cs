@@ -50,6 +50,7 @@ namespace Tests.Parts
 
             string lm = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[mo.ObjectGuid];
             Assert.Contains("s_rect1 : VisuElems.VisuFbRectangleShape := (m_ptTopLeft := (iX := 10, iY := 20), m_ptBottomRight := (iX := 40, iY := 60));", lm);
+            Assert.DoesNotContain("60));;", lm);
             Assert.Contains("s_aStaticShapes : ARRAY [0..0] OF VisuElems.IShape := [s_rect1];", lm);
         }
 

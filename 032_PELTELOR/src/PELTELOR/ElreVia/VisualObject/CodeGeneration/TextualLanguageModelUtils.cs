@@ -78,7 +78,10 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				sb.Append(" := ").Append(vi.InitValueString);
 			else if (vi.InitValueExpr != null)
 				sb.Append(" := ").Append(vi.InitValueExpr);
-			sb.Append(";\r\n");
+			// a shape's initial value comes with its closing semicolon (039), others without
+			if (sb[sb.Length - 1] != ';')
+				sb.Append(';');
+			sb.Append("\r\n");
 		}
 
 		/// <summary>
