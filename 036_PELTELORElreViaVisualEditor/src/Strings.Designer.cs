@@ -153,5 +153,15 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			get { return ResourceManager.GetString("Visualization_Name", resourceCulture); }
 		}
+
+		internal static string VisualEditorCommandCategory_Text
+		{
+			get { return ResourceManager.GetString("VisualEditorCommandCategory_Text", resourceCulture); }
+		}
+
+		internal static string VisualEditorCommandCategory_Description
+		{
+			get { return ResourceManager.GetString("VisualEditorCommandCategory_Description", resourceCulture); }
+		}
 	}
 }

@@ -1,15 +1,9 @@
 // Stand-in for the host platform: a command that shows a list of subcommands in its menu.
-using System.Drawing;
-
 namespace _3S.ElreVia.Core.Commands
 {
     public interface IListCommand : ICommand
     {
         string[] Subcommands { get; }
-
-        Icon[] SubcommandIcons { get; }
-
-        int DefaultIndex { get; }
 
         string[] CreateBatchArguments(int nIndex);
     }
