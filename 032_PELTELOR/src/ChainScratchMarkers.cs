@@ -42,11 +42,9 @@ namespace PELTELOR.ElreVia.VisualEditor.MonitoringUI { internal static class Scr
 namespace PELTELOR.ElreVia.VisualEditor.Printing { internal static class ScratchMarker38 { } }
 namespace PELTELOR.ElreVia.VisualEditor.Properties { internal static class ScratchMarker39 { } }
 namespace PELTELOR.ElreVia.VisualEditor.Settings { internal static class ScratchMarker40 { } }
-namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor { internal static class ScratchMarker41 { } }
 namespace PELTELOR.ElreVia.VisualEditor.VisuGenerated { internal static class ScratchMarker42 { } }
 namespace PELTELOR.ElreVia.VisualEditor.VisuRepository { internal static class ScratchMarker43 { } }
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemsViewModel { internal static class ScratchMarker44 { } }
-namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common { internal static class ScratchMarker45 { } }
 namespace PELTELOR.ElreVia.VisualEditorBase { internal static class ScratchMarker46 { } }
 namespace PELTELOR.ElreVia.VisualEditorHelpers { internal static class ScratchMarker47 { } }
 namespace PELTELOR.ElreVia.VisualObjectCompilerUtilities { internal static class ScratchMarker48 { } }
