@@ -139,6 +139,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		/// <summary>The element's number in the visualisation, by which hotkeys name it.</summary>
 		int Id { get; set; }
+
+		/// <summary>The element's editing state in the editor (carried over to the modifiable object's element).</summary>
+		IVisualElemEditState EditState { get; set; }
 	}
 
 	/// <summary>The visualisations a frame element shows, by their names.</summary>
