@@ -38,6 +38,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
 		string ElementName { get; }
+
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -112,6 +115,13 @@ namespace PELTELOR.ElreVia.VisualElem
 		IInputEvent[] InputEvents { get; }
 
 		IVisualElemList GetSubElements();
+
+		/// <summary>Whether the element shows a text the editor may edit in place.</summary>
+		bool SupportsText();
+
+		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
+		/// position in the canvas.</summary>
+		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

@@ -38,5 +38,14 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
+
+        public static PELTELOR.ElreVia.Core.Objects.IUndoManager CreateUndoMgr() { return s_bag.Value.UndoMgrProvider.Create(); }
+
+        public static IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl() { return s_bag.Value.GenericInterfaceExtensionProviderImplProvider != null ? s_bag.Value.GenericInterfaceExtensionProviderImplProvider.Create() : default(IGenericInterfaceExtensionProvider); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITableElementDataArrayUpdater CreateTwoDimensionalArrayComplexPropertyChangeListener() { return s_bag.Value.TwoDimensionalArrayComplexPropertyChangeListenerProvider.Create(); }
+
+        /// <summary>The type of the painter the generated visu assemblies bring; null where no plug-in brings it.</summary>
+        public static System.Type GeneratedAssemblyBasedOfflinePainterTypeOrNull { get { return s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo != null ? s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo.Type : null; } }
     }
 }

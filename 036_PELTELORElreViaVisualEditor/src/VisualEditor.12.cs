@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 	using PELTELOR.ElreVia.LanguageModelUtilities;
 	using PELTELOR.ElreVia.OnlineExpressionInterpreter;
     using PELTELOR.ElreVia.OnlineUI;
-	using OnlineApplicationState = PELTELOR.ElreVia.DeviceObject.OnlineApplicationState;
+	using OnlineApplicationState = PELTELOR.ElreVia.Core.Online.ApplicationState;
 	using PELTELOR.ElreVia.ApplicationObject;
 	using PELTELOR.ElreVia.VisualElemRepository;
 	using PELTELOR.ElreVia.Refactoring;
