@@ -37,6 +37,24 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
+        public static PELTELOR.ElreVia.Core.IMessageServiceWithKeys MessageService { get { return s_bag.Value.MessageServiceProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.ITargetVisuLight CreateTargetVisuLight() { return s_bag.Value.TargetVisuLightProvider.Create(); }
+
+        public static System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IGeneratedObjectProtector> GeneratedObjectProtectors { get { return s_bag.Value.GeneratedObjectProtectorsProvider.Values; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualSourcePosition8 CreateVisualSourcePosition() { return s_bag.Value.VisualSourcePositionProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.IXYChartElementInitialization CreateXYChartElementInitialization() { return s_bag.Value.XYChartElementInitializationProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.IXYChartConfigurator XYChartConfigurator { get { return s_bag.Value.XYChartConfiguratorProvider.Value; } }
+
+        public static PELTELOR.ElreVia.Core.Objects.IArchiveReader CreateBinaryArchiveReader() { return s_bag.Value.BinaryArchiveReaderProvider.Create(); }
+
+        public static PELTELOR.ElreVia.Core.Objects.IArchiveWriter CreateBinaryArchiveWriter() { return s_bag.Value.BinaryArchiveWriterProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITableElementDataArrayUpdater CreateDataArrayComplexPropertyChangeListener() { return s_bag.Value.DataArrayComplexPropertyChangeListenerProvider.Create(); }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
     }
 }

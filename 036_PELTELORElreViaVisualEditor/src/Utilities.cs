@@ -70,5 +70,16 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			return APEnvironment.VisualElementRepository.FindInstalledElement(stTypeName) != null;
 		}
+
+		/// <summary>
+		/// Whether the element holds nested elements (a group); gives the element as IVisualElem5 and its
+		/// nested elements. Written from its callers, which walk the nested elements recursively.
+		/// </summary>
+		public static bool IsNestedElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem, out PELTELOR.ElreVia.VisualElem.IVisualElem5 nestingElem, out PELTELOR.ElreVia.VisualElem.IVisualElem[] nestedElems)
+		{
+			nestingElem = elem as PELTELOR.ElreVia.VisualElem.IVisualElem5;
+			nestedElems = (nestingElem != null) ? nestingElem.NestedElements : null;
+			return nestedElems != null && nestedElems.Length > 0;
+		}
 	}
 }

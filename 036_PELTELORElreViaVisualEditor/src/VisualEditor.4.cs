@@ -170,7 +170,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 
             // Group and ungroup cursors replace the element cursor only while an object drag is in
             // progress.
-            if (_dragInfo.ObjectDrag != DragInformation.ObjectDragMode.None)
+            if (_dragInfo.ObjectDrag != DragType.IDLE)
 			{
 				if (groupOrUngroup)
 				{

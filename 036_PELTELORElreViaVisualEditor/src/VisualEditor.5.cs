@@ -10,6 +10,7 @@ using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElem.XYChart;
 using PELTELOR.ElreVia.VisualObject;
 
 namespace PELTELOR.ElreVia.VisualEditor
@@ -229,7 +230,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                         Debug.Assert(visuElem.InstanceName != null);
                         pn = visuElem.GetPropertyNodeAsObject(visuElem.InstanceName) as IPropertyViewNode;
                     }
-                    else if (pos.IsElementSpecificPosition(ref nConfigPageId))
+                    else if (pos.IsElementSpecificPosition(out nConfigPageId))
                     {
                         // A trace element selects its "Trace" property node as a whole. nLength is
                         // set to 0 so that no text range is selected inside it.
@@ -526,7 +527,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 // paste is then reported as unavailable.
                 try
                 {
-                    IDataObject idataObject = Clipboard.GetDataObject();
+                    IDataObject idataObject = System.Windows.Forms.Clipboard.GetDataObject();
                     return idataObject != null && idataObject.GetDataPresent(typeof(byte[]));
                 }
                 catch
@@ -545,7 +546,7 @@ namespace PELTELOR.ElreVia.VisualEditor
         {
             try
             {
-                IDataObject idataObject = Clipboard.GetDataObject();
+                IDataObject idataObject = System.Windows.Forms.Clipboard.GetDataObject();
                 IMetaObject objToModify = GetObjectToModify();
                 if (idataObject != null && idataObject.GetDataPresent(typeof(byte[])) && objToModify != null)
                 {
@@ -1028,7 +1029,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             }
 
             memStream.Close();
-            Clipboard.SetDataObject(memStream.ToArray());
+            System.Windows.Forms.Clipboard.SetDataObject(memStream.ToArray());
         }
 
         #region IVisualEditor2 Members
