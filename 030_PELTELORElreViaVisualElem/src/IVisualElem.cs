@@ -38,6 +38,20 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
 		string ElementName { get; }
+
+		/// <summary>Has the element bring itself up to date with what the flags say changed.</summary>
+		void Update(VisualUpdateFlags flags);
+
+		/// <summary>Moves the element's modify point (4: the bottom-right corner of a rectangle) from one position to
+		/// another; the start point and the kind of change are the editor's, as the user made it.</summary>
+		void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, ModifyPointAction action);
+
+		/// <summary>Writes the values into the element's property nodes (one value a node); gives back what undoing
+		/// the change writes into the same nodes.</summary>
+		System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values);
+
+		/// <summary>Has the element take over the property changes written into it.</summary>
+		void UpdateChanges();
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -71,6 +85,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
+
+		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
+		void Insert(int iIndex, IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -103,7 +120,13 @@ namespace PELTELOR.ElreVia.VisualElem
 		NestedSymbolChanged = 1,
 
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
-		UpdateTextlist = 2
+		UpdateTextlist = 2,
+
+		/// <summary>The element's position, size or points changed.</summary>
+		GeometryChange = 4,
+
+		/// <summary>What the target (device) allows for the elements changed.</summary>
+		ExternTargetProps = 8
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
@@ -112,6 +135,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		IInputEvent[] InputEvents { get; }
 
 		IVisualElemList GetSubElements();
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

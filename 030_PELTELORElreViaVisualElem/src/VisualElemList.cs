@@ -85,5 +85,12 @@ namespace PELTELOR.ElreVia.VisualElem
       }
       return clone;
     }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
   }
 }

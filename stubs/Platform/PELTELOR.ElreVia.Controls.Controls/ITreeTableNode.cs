@@ -58,5 +58,11 @@ namespace PELTELOR.ElreVia.Controls.Controls
         public int Index { get; }
 
         public ITreeTableNode Node { get; }
+
+        /// <summary>The node that changed (the node under its parent).</summary>
+        public ITreeTableNode Child => Node;
+
+        /// <summary>Where the node that changed sits under its parent.</summary>
+        public int ChildIndex => Index;
     }
 }

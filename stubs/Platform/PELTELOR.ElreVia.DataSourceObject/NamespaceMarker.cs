@@ -1,7 +1,0 @@
-// Stand-in for the host platform: parts import this host namespace but call nothing of it; the marker makes it exist.
-namespace PELTELOR.ElreVia.DataSourceObject
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
