@@ -38,6 +38,18 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
 		string ElementName { get; }
+
+		/// <summary>Whether the element is selected in the editor.</summary>
+		bool Selected { get; set; }
+
+		/// <summary>Raised when the element changed (the editor repaints it).</summary>
+		event VisualElementChangedHandler ElementChanged;
+
+		/// <summary>Brings what the element shows up to date after the change the flags name.</summary>
+		void Update(VisualUpdateFlags flags);
+
+		/// <summary>Moves the element by the offset.</summary>
+		void Offset(int xOff, int yOff);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -71,6 +83,18 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
+
+		/// <summary>The selected elements, in the order of the list.</summary>
+		IVisualElem[] SelectedElements { get; }
+
+		/// <summary>Moves the selected elements by the offset.</summary>
+		void OffsetSelection(int xOff, int yOff);
+
+		/// <summary>Selects all elements, or none.</summary>
+		void SelectAll(bool bSelect);
+
+		/// <summary>The element's index in the list, or -1.</summary>
+		int FindElement(IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -103,7 +127,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		NestedSymbolChanged = 1,
 
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
-		UpdateTextlist = 2
+		UpdateTextlist = 2,
+
+		/// <summary>The element's size or layout changed (its hotkeys, shown in it, for one).</summary>
+		Resize = 4
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>

@@ -85,5 +85,36 @@ namespace PELTELOR.ElreVia.VisualElem
       }
       return clone;
     }
+
+    public IVisualElem[] SelectedElements
+    {
+      get
+      {
+        ArrayList selected = new ArrayList();
+        foreach (IVisualElem elem in _elements)
+        {
+          if (elem.Selected)
+            selected.Add(elem);
+        }
+        return (IVisualElem[])selected.ToArray(typeof(IVisualElem));
+      }
+    }
+
+    public void OffsetSelection(int xOff, int yOff)
+    {
+      foreach (IVisualElem elem in SelectedElements)
+        elem.Offset(xOff, yOff);
+    }
+
+    public void SelectAll(bool bSelect)
+    {
+      foreach (IVisualElem elem in _elements)
+        elem.Selected = bSelect;
+    }
+
+    public int FindElement(IVisualElem elem)
+    {
+      return _elements.IndexOf(elem);
+    }
   }
 }

@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>The trace configuration of a trace or trend element and how it is shown.</summary>
     public interface ITraceMgrPacket
     {
-        string PacketName { get; }
+        string PacketName { get; set; }
 
         uint BufferEntries { get; }
 

@@ -9,5 +9,8 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		/// <summary>The member of the type node with that CRC id number, or null.</summary>
 		IVisualElemMember GetVisualElemMember(long lCRCIdNumber);
+
+		/// <summary>Raised when a hotkey setting of the element changed; carries the element's access rights.</summary>
+		event System.EventHandler<VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights> HotkeysWithAccessRightsChanged;
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the trend recording manager of an application and its recordings.
 namespace PELTELOR.ElreVia.TrendRecordingObjects
 {
-    public interface ITrendRecordingManagerObject
+    public interface ITrendRecordingManagerObject : PELTELOR.ElreVia.Core.Objects.IObject
     {
     }
 
