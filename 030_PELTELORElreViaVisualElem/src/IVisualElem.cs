@@ -39,17 +39,8 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
 		string ElementName { get; }
 
-		/// <summary>Whether the element is selected in the editor.</summary>
-		bool Selected { get; set; }
-
 		/// <summary>Raised when the element changed (the editor repaints it).</summary>
 		event VisualElementChangedHandler ElementChanged;
-
-		/// <summary>Brings what the element shows up to date after the change the flags name.</summary>
-		void Update(VisualUpdateFlags flags);
-
-		/// <summary>Moves the element by the offset.</summary>
-		void Offset(int xOff, int yOff);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -84,17 +75,17 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
 
-		/// <summary>The selected elements, in the order of the list.</summary>
-		IVisualElem[] SelectedElements { get; }
-
 		/// <summary>Moves the selected elements by the offset.</summary>
 		void OffsetSelection(int xOff, int yOff);
 
-		/// <summary>Selects all elements, or none.</summary>
-		void SelectAll(bool bSelect);
-
 		/// <summary>The element's index in the list, or -1.</summary>
 		int FindElement(IVisualElem elem);
+
+		/// <summary>The index of the topmost element at the point, or -1.</summary>
+		int FindElement(int x, int y);
+
+		/// <summary>The number of selected elements.</summary>
+		int SelectionCount { get; }
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>

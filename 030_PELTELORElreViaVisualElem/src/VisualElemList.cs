@@ -86,35 +86,33 @@ namespace PELTELOR.ElreVia.VisualElem
       return clone;
     }
 
-    public IVisualElem[] SelectedElements
-    {
-      get
-      {
-        ArrayList selected = new ArrayList();
-        foreach (IVisualElem elem in _elements)
-        {
-          if (elem.Selected)
-            selected.Add(elem);
-        }
-        return (IVisualElem[])selected.ToArray(typeof(IVisualElem));
-      }
-    }
-
     public void OffsetSelection(int xOff, int yOff)
     {
       foreach (IVisualElem elem in SelectedElements)
         elem.Offset(xOff, yOff);
     }
 
-    public void SelectAll(bool bSelect)
-    {
-      foreach (IVisualElem elem in _elements)
-        elem.Selected = bSelect;
-    }
-
     public int FindElement(IVisualElem elem)
     {
       return _elements.IndexOf(elem);
+    }
+
+    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
+    public int FindElement(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+        this[i].GetRect(ref rect, true, true);
+        if (rect.Contains(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    public int SelectionCount
+    {
+      get { return SelectedElements.Length; }
     }
   }
 }
