@@ -89,10 +89,10 @@ namespace PELTELOR.ElreVia.VisualEditor
         private static void ReadNested(IVisualElem elem, Dictionary<Guid, List<Guid>> children)
         {
             IVisualElem5 elem5 = elem as IVisualElem5;
-            if (elem5 == null || !Utilities.IsGroupElement(elem))
+            if (elem5 == null || elem5.NestedElements == null)
                 return;
             List<Guid> nested = new List<Guid>();
-            foreach (IVisualElem child in elem5.NestedElements ?? new IVisualElem[0])
+            foreach (IVisualElem child in elem5.NestedElements)
             {
                 nested.Add(child.Identification);
                 ReadNested(child, children);
