@@ -55,6 +55,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Has the element take over the property changes written into it.</summary>
 		void UpdateChanges();
+
+		/// <summary>Raised when the element changed (the editor repaints it).</summary>
+		event VisualElementChangedHandler ElementChanged;
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -91,6 +94,18 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
 		void Insert(int iIndex, IVisualElem elem);
+
+		/// <summary>Moves the selected elements by the offset.</summary>
+		void OffsetSelection(int xOff, int yOff);
+
+		/// <summary>The element's index in the list, or -1.</summary>
+		int FindElement(IVisualElem elem);
+
+		/// <summary>The index of the topmost element at the point, or -1.</summary>
+		int FindElement(int x, int y);
+
+		/// <summary>The number of selected elements.</summary>
+		int SelectionCount { get; }
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -129,7 +144,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		GeometryChange = 4,
 
 		/// <summary>What the target (device) allows for the elements changed.</summary>
-		ExternTargetProps = 8
+		ExternTargetProps = 8,
+
+		/// <summary>The element's size or layout changed (its hotkeys, shown in it, for one).</summary>
+		Resize = 16
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
