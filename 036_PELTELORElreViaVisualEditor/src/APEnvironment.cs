@@ -55,6 +55,20 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualElem.ITableElementDataArrayUpdater CreateDataArrayComplexPropertyChangeListener() { return s_bag.Value.DataArrayComplexPropertyChangeListenerProvider.Create(); }
 
+        public static PELTELOR.ElreVia.VisualElem.IVisualElemCreatorFactory CreateVisualElemCreatorFactory() { return s_bag.Value.VisualElemCreatorFactoryProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisuAccessRightHotkeyInfo CreateVisuAccessRightHotkeyInfo() { return s_bag.Value.VisuAccessRightHotkeyInfoProvider.Create(); }
+
+        /// <summary>The frame's main window, or null before there is one.</summary>
+        public static System.Windows.Forms.Control FrameForm
+        {
+            get
+            {
+                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
+                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
+            }
+        }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
         public static PELTELOR.ElreVia.Core.Objects.IUndoManager CreateUndoMgr() { return s_bag.Value.UndoMgrProvider.Create(); }

@@ -11,6 +11,7 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Views;
     using PELTELOR.ElreVia.VisualElem;
     using PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor;
     using PELTELOR.ElreVia.VisualObject;
