@@ -7,7 +7,6 @@ namespace OEPrototyping { internal static class ScratchMarker2 { } }
 namespace OEPrototyping.InputAssistant { internal static class ScratchMarker3 { } }
 namespace ObjectManager { internal static class ScratchMarker4 { } }
 namespace PELTELOR.ElreVia.ControlsContrib { internal static class ScratchMarker5 { } }
-namespace PELTELOR.ElreVia.ControlsContrib.CommandBar { internal static class ScratchMarker6 { } }
 namespace PELTELOR.ElreVia.ControlsContrib.CommandBarsContrib { internal static class ScratchMarker7 { } }
 namespace PELTELOR.ElreVia.Core.Dialogs { internal static class ScratchMarker8 { } }
 namespace PELTELOR.ElreVia.Core.Forms { internal static class ScratchMarker9 { } }

@@ -37,30 +37,68 @@ namespace PELTELOR.ElreVia.Core.Views
     public interface IFrame
     {
         IEditorView EditorViewInFront { get; }
-        IView ActiveView { get; }
+        IView ActiveView { get; set; }
 
         /// <summary>The editor views that are open.</summary>
         IEditorView[] GetEditorViews();
 
         void CloseView(IView view);
+
+        /// <summary>The views that are open (editor views and the others).</summary>
+        IView[] GetViews();
+
+        /// <summary>Creates a view through the view factory registered under the GUID and shows it; null when none is.</summary>
+        IView OpenView(Guid viewFactoryGuid, string parameter);
+
+        /// <summary>Sets an open view's caption again.</summary>
+        void UpdateCaption(IView view);
+
+        /// <summary>Shows the context menu of the commands over the control, at the position in its client coordinates.</summary>
+        void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position);
+
+        event ViewEventHandler ViewOpened;
+
+        event ViewEventHandler ViewClosed;
     }
 
     /// <summary>
     /// The frame of the stand-in engine: it opens an object in the editor view a registered factory accepts, and
     /// keeps the editor in front as the active view.
     /// </summary>
-    public class Frame : IFrame
+    public class Frame : IFrame8
     {
         public IEditorView EditorViewInFront { get; private set; }
 
-        public IView ActiveView => EditorViewInFront;
+        private IView _activeView;
+
+        /// <summary>The view opened or activated last; an editor view set so comes in front.</summary>
+        public IView ActiveView
+        {
+            get { return _activeView; }
+            set
+            {
+                _activeView = value;
+                if (value is IEditorView editorView)
+                    EditorViewInFront = editorView;
+                RaiseActiveViewChanged();
+            }
+        }
+
+        public event EventHandler ActiveViewChanged;
+
+        public void RaiseActiveViewChanged() => ActiveViewChanged?.Invoke(this, EventArgs.Empty);
+
+        public event ViewEventHandler ViewOpened;
+
+        public event ViewEventHandler ViewClosed;
 
         public IEditorView OpenEditor(IModelessEditorViewFactory factory, int nProjectHandle, Guid objectGuid)
         {
             IEditorView view = factory.Create();
             view.SetObject(nProjectHandle, objectGuid);
-            EditorViewInFront = view;
             _views.Add(view);
+            ViewOpened?.Invoke(this, new ViewEventArgs(view));
+            ActiveView = view;
             return view;
         }
 
@@ -89,22 +127,68 @@ namespace PELTELOR.ElreVia.Core.Views
             return view;
         }
 
-        public void CloseEditor(IEditorView view)
-        {
-            if (EditorViewInFront == view)
-                EditorViewInFront = null;
-            _views.Remove(view);
-        }
+        public void CloseEditor(IEditorView view) => CloseView(view);
 
-        private readonly System.Collections.Generic.List<IEditorView> _views = new System.Collections.Generic.List<IEditorView>();
+        private readonly System.Collections.Generic.List<IView> _views = new System.Collections.Generic.List<IView>();
 
-        public IEditorView[] GetEditorViews() => _views.ToArray();
+        public IEditorView[] GetEditorViews() => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<IEditorView>(_views));
 
+        public IView[] GetViews() => _views.ToArray();
+
+        /// <summary>The view is told before it closes, then let go; a view shown in a window of the frame closes it.</summary>
         public void CloseView(IView view)
         {
-            IEditorView editorView = view as IEditorView;
-            if (editorView != null)
-                CloseEditor(editorView);
+            if (!_views.Contains(view))
+                return;
+            (view as IViewSupportsBeforeClose)?.BeforeClose();
+            _views.Remove(view);
+            if (EditorViewInFront == view)
+                EditorViewInFront = null;
+            if (_activeView == view)
+                ActiveView = null;
+            ViewClosed?.Invoke(this, new ViewEventArgs(view));
+            _windows.TryGetValue(view, out Form window);
+            _windows.Remove(view);
+            window?.Close();
+        }
+
+        private readonly System.Collections.Generic.Dictionary<IView, Form> _windows = new System.Collections.Generic.Dictionary<IView, Form>();
+
+        /// <summary>The view factory registered under the GUID makes the view, which is shown in a window of its own.</summary>
+        public IView OpenView(Guid viewFactoryGuid, string parameter)
+        {
+            var factory = Components.ComponentManager.Singleton.GetType(viewFactoryGuid) == null ? null : Components.ComponentManager.Singleton.CreateInstance(viewFactoryGuid) as IViewFactory;
+            if (factory == null)
+                return null;
+            IView view = factory.Create();
+            var window = new Form { Size = new Size(400, 600) };
+            view.Control.Dock = DockStyle.Fill;
+            window.Controls.Add(view.Control);
+            window.Activated += (sender, e) => ActiveView = view;
+            window.FormClosed += (sender, e) => CloseView(view);
+            _windows[view] = window;
+            _views.Add(view);
+            UpdateCaption(view);
+            window.Show();
+            ViewOpened?.Invoke(this, new ViewEventArgs(view));
+            return view;
+        }
+
+        /// <summary>The window that shows the view takes the view's caption.</summary>
+        public void UpdateCaption(IView view)
+        {
+            Form window = view?.Control?.FindForm();
+            System.ComponentModel.PropertyDescriptor caption = view == null ? null : System.ComponentModel.TypeDescriptor.GetProperties(view)["Caption"];
+            if (window != null && caption != null)
+                window.Text = (string)caption.GetValue(view);
+        }
+
+        /// <summary>Makes the frame's context menu of the commands (the main window hands it in).</summary>
+        public Func<ContextMenuStrip> ContextMenuFactory { get; set; }
+
+        public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
+        {
+            ContextMenuFactory?.Invoke().Show(control, position);
         }
     }
 

@@ -22,6 +22,7 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
+            EditorFrame.ContextMenuFactory = ContextCommands;
             JoinDeviceEditor();
         }
 
@@ -103,7 +104,9 @@ namespace _3S.ElreVia.Frame
                     view.Control.Dock = DockStyle.Fill;
                     window.Controls.Add(view.Control);
                     window.FormClosed += (s, e) => EditorFrame.CloseEditor(view);
+                    window.Activated += (s, e) => EditorFrame.ActiveView = view;
                     window.Show(this);
+                    EditorFrame.UpdateCaption(view);
                 }
                 else if (external != null)
                 {

@@ -10,7 +10,7 @@ namespace _3S.ElreVia.OnlineUI
 {
     [TypeGuid("{6f2d8b41-9c37-4e5a-b1d0-83a7c5e2f914}")]
     [SystemInterface("_3S.ElreVia.OnlineUI.IOnlineUIServices")]
-    public class OnlineUIServices : IOnlineUIServices3, ISystemInstanceRequiresInitialization
+    public class OnlineUIServices : IOnlineUIServices3, ISystemInstanceRequiresInitialization, PELTELOR.ElreVia.OnlineUI.IOnlineUIServices
     {
         public void OnAllSystemInstancesAvailable()
         {
@@ -33,6 +33,14 @@ namespace _3S.ElreVia.OnlineUI
             }
             onlineState.OnlineApplication = project.ActiveApplication;
             return true;
+        }
+
+        /// <summary>The same online state, for the views of the PELTELOR namespace.</summary>
+        bool PELTELOR.ElreVia.OnlineUI.IOnlineUIServices.SelectOnlineState(int projectHandle, Guid objectGuid, out PELTELOR.ElreVia.OnlineUI.OnlineState onlineState)
+        {
+            bool bSelected = SelectOnlineState(projectHandle, objectGuid, out OnlineState state);
+            onlineState = new PELTELOR.ElreVia.OnlineUI.OnlineState { OnlineApplication = state.OnlineApplication, InstancePath = state.InstancePath };
+            return bSelected;
         }
     }
 }
