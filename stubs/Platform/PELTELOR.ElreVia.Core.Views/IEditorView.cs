@@ -53,9 +53,6 @@ namespace PELTELOR.ElreVia.Core.Views
         /// <summary>Sets an open view's caption again.</summary>
         void UpdateCaption(IView view);
 
-        /// <summary>Shows the context menu of the commands over the control, at the position in its client coordinates.</summary>
-        void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position);
-
         event ViewEventHandler ViewOpened;
 
         event ViewEventHandler ViewClosed;
@@ -181,14 +178,6 @@ namespace PELTELOR.ElreVia.Core.Views
             System.ComponentModel.PropertyDescriptor caption = view == null ? null : System.ComponentModel.TypeDescriptor.GetProperties(view)["Caption"];
             if (window != null && caption != null)
                 window.Text = (string)caption.GetValue(view);
-        }
-
-        /// <summary>Makes the frame's context menu of the commands (the main window hands it in).</summary>
-        public Func<ContextMenuStrip> ContextMenuFactory { get; set; }
-
-        public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
-        {
-            ContextMenuFactory?.Invoke().Show(control, position);
         }
     }
 

@@ -22,7 +22,6 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
-            EditorFrame.ContextMenuFactory = ContextCommands;
             JoinDeviceEditor();
         }
 
