@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public string Name { get; private set; }
 
-        public float Size { get; private set; }
+        public int Size { get; private set; }
 
         public FontStyle Style { get; private set; }
 

@@ -33,7 +33,7 @@ namespace PELTELOR.ElreVia.VisualElem
 
         public string Name { get; }
 
-        public float Size { get; }
+        public int Size { get; }
 
         public FontStyle Style { get; }
 

@@ -56,5 +56,24 @@ namespace PELTELOR.ElreVia.VisualEditor
             object value = APEnvironment.OptionStorage[KEY_PREFIX + stName];
             return value is bool && (bool)value;
         }
+
+        /// <summary>Whether moved elements snap to the grid.</summary>
+        internal static bool GridActive
+        {
+            get { return GetBool("GridActive"); }
+        }
+
+        /// <summary>Whether the keys go to the visualisation online.</summary>
+        internal static bool KeyboardUsageActive
+        {
+            get { return GetBool("KeyboardUsageActive"); }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "KeyboardUsageActive"] = value; }
+        }
+
+        /// <summary>Keeps the zoom factor the editor of the object was set to.</summary>
+        internal static void SetZoomFactor(System.Guid objectGuid, float fZoomFactor)
+        {
+            APEnvironment.OptionStorage[KEY_PREFIX + "ZoomFactor." + objectGuid] = fZoomFactor;
+        }
     }
 }

@@ -90,7 +90,7 @@ namespace Tests.Parts
         private class Font : PELTELOR.ElreVia.VisualElem.IFontDescription
         {
             public string Name { get; set; }
-            public float Size { get; set; }
+            public int Size { get; set; }
             public System.Drawing.FontStyle Style { get; set; }
             public object Color { get; set; }
         }
@@ -131,7 +131,7 @@ namespace Tests.Parts
             public string Identifier => CanonicalName;
             public int FallbackValue => 0;
             public string Name => CanonicalName;
-            public float Size => 0;
+            public int Size => 0;
             public System.Drawing.FontStyle Style => System.Drawing.FontStyle.Regular;
             public object Color => OriginalColor;
         }

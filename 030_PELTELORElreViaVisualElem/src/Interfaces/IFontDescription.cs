@@ -5,7 +5,7 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         string Name { get; }
 
-        float Size { get; }
+        int Size { get; }
 
         System.Drawing.FontStyle Style { get; }
 
@@ -28,7 +28,7 @@ namespace PELTELOR.ElreVia.VisualElem
         /// <summary>The font the entry stood for when it was chosen: its name, size and style.</summary>
         string Name { get; }
 
-        float Size { get; }
+        int Size { get; }
 
         System.Drawing.FontStyle Style { get; }
     }
