@@ -38,6 +38,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
 		string ElementName { get; }
+
+		/// <summary>Whether the element is selected in the editor.</summary>
+		bool Selected { get; set; }
+
+		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
+		void Offset(int nX, int nY);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -71,6 +77,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
+
+		/// <summary>The selected elements, in their order (those nested in groups after the top-level ones).</summary>
+		IVisualElem[] SelectedElements { get; }
+
+		/// <summary>Selects every top-level element, or deselects every element.</summary>
+		void SelectAll(bool bSelect);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -103,7 +115,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		NestedSymbolChanged = 1,
 
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
-		UpdateTextlist = 2
+		UpdateTextlist = 2,
+
+		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
+		ResolveStyles = 4
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>

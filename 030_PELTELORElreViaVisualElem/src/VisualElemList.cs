@@ -85,5 +85,57 @@ namespace PELTELOR.ElreVia.VisualElem
       }
       return clone;
     }
+
+    public IVisualElem[] SelectedElements
+    {
+      get
+      {
+        System.Collections.Generic.List<IVisualElem> selected = new System.Collections.Generic.List<IVisualElem>();
+        System.Collections.Generic.List<IVisualElem> nested = new System.Collections.Generic.List<IVisualElem>();
+        foreach (IVisualElem elem in _elements)
+        {
+          if (elem.Selected)
+            selected.Add(elem);
+          CollectSelectedNested(elem, nested);
+        }
+        selected.AddRange(nested);
+        return selected.ToArray();
+      }
+    }
+
+    private static void CollectSelectedNested(IVisualElem elem, System.Collections.Generic.List<IVisualElem> selected)
+    {
+      IVisualElem5 elem5 = elem as IVisualElem5;
+      if (elem5 == null || elem5.NestedElements == null)
+        return;
+      foreach (IVisualElem nested in elem5.NestedElements)
+      {
+        if (nested.Selected)
+          selected.Add(nested);
+        CollectSelectedNested(nested, selected);
+      }
+    }
+
+    public void SelectAll(bool bSelect)
+    {
+      foreach (IVisualElem elem in _elements)
+      {
+        elem.Selected = bSelect;
+        if (!bSelect)
+          DeselectNested(elem);
+      }
+    }
+
+    private static void DeselectNested(IVisualElem elem)
+    {
+      IVisualElem5 elem5 = elem as IVisualElem5;
+      if (elem5 == null || elem5.NestedElements == null)
+        return;
+      foreach (IVisualElem nested in elem5.NestedElements)
+      {
+        nested.Selected = false;
+        DeselectNested(nested);
+      }
+    }
   }
 }

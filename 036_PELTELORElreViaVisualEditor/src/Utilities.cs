@@ -70,5 +70,74 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			return APEnvironment.VisualElementRepository.FindInstalledElement(stTypeName) != null;
 		}
+
+		/// <summary>The application the object stands in (032's helper), or Guid.Empty.</summary>
+		public static System.Guid GetApplicationGuid(int nProjectHandle, System.Guid objectGuid)
+		{
+			return PELTELOR.ElreVia.VisualObject.Utilities.GetApplicationGuid(nProjectHandle, objectGuid);
+		}
+
+		/// <summary>The application the object stands in (032's helper), or Guid.Empty.</summary>
+		public static System.Guid GetApplicationGuid(PELTELOR.ElreVia.Core.Objects.IMetaObjectStub mos)
+		{
+			return PELTELOR.ElreVia.VisualObject.Utilities.GetApplicationGuid(mos);
+		}
+
+		/// <summary>The project's only application (032's helper), or Guid.Empty where there is none or more than one.</summary>
+		public static System.Guid GetSingleApplicationGuid(int nProjectHandle)
+		{
+			return PELTELOR.ElreVia.VisualObject.Utilities.GetSingleApplicationGuid(nProjectHandle);
+		}
+
+		/// <summary>The version of the visual elements the project uses (032's helper).</summary>
+		public static System.Version GetCurrentVisuElemsVersion()
+		{
+			return PELTELOR.ElreVia.VisualObject.Utilities.GetCurrentVisuElemsVersion();
+		}
+
+		/// <summary>The first visualization manager of an application at any depth below the device, or Guid.Empty.</summary>
+		public static System.Guid FindVisualManagerUnderDevice(int nProjectHandle, System.Guid gdDevice)
+		{
+			System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> lstApplications = new System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub>();
+			System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> lstVisuManagers = new System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub>();
+			System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub> lstVisualizations = new System.Collections.Generic.List<PELTELOR.ElreVia.Core.Objects.IMetaObjectStub>();
+			PELTELOR.ElreVia.VisualObject.Utilities.GetAllDeviceApplicationsVisuManagersAndVisualizations(APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdDevice), ref lstApplications, ref lstVisuManagers, ref lstVisualizations);
+			return lstVisuManagers.Count > 0 ? lstVisuManagers[0].ObjectGuid : System.Guid.Empty;
+		}
+
+		/// <summary>Whether the element holds other elements: a group, or (unless bGroupOnly) a group box.</summary>
+		public static bool IsGroupElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem)
+		{
+			return IsGroupElement(elem, false);
+		}
+
+		/// <summary>Whether the element holds other elements: a group, or (unless bGroupOnly) a group box.</summary>
+		public static bool IsGroupElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem, bool bGroupOnly)
+		{
+			if (elem == null)
+				return false;
+			return elem.ElementName == "Group" || (!bGroupOnly && elem.ElementName == "GroupBox");
+		}
+
+		/// <summary>The visualizations a frame shows, as references by their names.</summary>
+		public static PELTELOR.ElreVia.VisualElem.IVisualFrameReference[] GetFrameReferenceObjects(PELTELOR.ElreVia.VisualElem.IVisualFrameInfo fi)
+		{
+			string[] visualizations = fi.ContainedVisualizations ?? new string[0];
+			PELTELOR.ElreVia.VisualElem.IVisualFrameReference[] refs = new PELTELOR.ElreVia.VisualElem.IVisualFrameReference[visualizations.Length];
+			for (int i = 0; i < visualizations.Length; i++)
+				refs[i] = new LocalVisualFrameRef(visualizations[i]);
+			return refs;
+		}
+
+		/// <summary>A frame's reference to a visualization by its path (as the frame stores it).</summary>
+		public class LocalVisualFrameRef : PELTELOR.ElreVia.VisualElem.IVisualFrameReference
+		{
+			public LocalVisualFrameRef(string stReferencedVisualization)
+			{
+				ReferencedVisualization = stReferencedVisualization;
+			}
+
+			public string ReferencedVisualization { get; private set; }
+		}
 	}
 }
