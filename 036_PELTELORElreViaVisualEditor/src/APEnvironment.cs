@@ -38,5 +38,9 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
+
+        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectMgrUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
+
+        public static PELTELOR.ElreVia.LanguageModelUtilities.ITokenBasedReplacer CreateTokenBasedReplacer() { return s_bag.Value.TokenBasedReplacerProvider.Create(); }
     }
 }

@@ -56,5 +56,12 @@ namespace PELTELOR.ElreVia.VisualEditor
             object value = APEnvironment.OptionStorage[KEY_PREFIX + stName];
             return value is bool && (bool)value;
         }
+
+        /// <summary>The category the property view shows of the elements' properties (null where none was chosen).</summary>
+        internal static string PropertyViewCategoryFilter
+        {
+            get { return APEnvironment.OptionStorage[KEY_PREFIX + "PropertyViewCategoryFilter"] as string; }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "PropertyViewCategoryFilter"] = value; }
+        }
     }
 }

@@ -995,7 +995,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             Guid gdDataSourceApp = gdAppVisu;
 
             IDataSourceObject dataSourceObject = null;
-            List<IObject> dataSourceObjects = APEnvironment.ObjectMgrUtilities.GetAllObjects(_metaObject.ProjectHandle, typeof(IDataSourceObject));
+            List<IObject> dataSourceObjects = new List<IObject>(APEnvironment.ObjectMgrUtilities.GetAllObjects(_metaObject.ProjectHandle, typeof(IDataSourceObject)));
             if(dataSourceObjects != null && 0 < dataSourceObjects.Count)
             {
                 bool found = false;

@@ -14,6 +14,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
         void SetObject(IMetaObject mo, bool bDone, object tag);
         IMetaObject[] GetAllObjects(int nProjectHandle);
+
+        /// <summary>The object's name behind the names of the objects above it, joined by dots.</summary>
+        string GetFullName(int nProjectHandle, Guid objectGuid);
     }
 
     public class MetaObject : IMetaObject3, IMetaObjectStub
@@ -264,6 +267,14 @@ namespace PELTELOR.ElreVia.Core.Objects
                 s_undoManagers[nProjectHandle] = undoManager;
             }
             return undoManager;
+        }
+
+        public string GetFullName(int nProjectHandle, Guid objectGuid)
+        {
+            IMetaObjectStub mos = GetMetaObjectStub(nProjectHandle, objectGuid);
+            if (mos == null)
+                return string.Empty;
+            return ExistsObject(nProjectHandle, mos.ParentObjectGuid) ? GetFullName(nProjectHandle, mos.ParentObjectGuid) + "." + mos.Name : mos.Name;
         }
     }
 }

@@ -20,6 +20,9 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
         /// <summary>The objects of the type below the parent object (at any depth).</summary>
         List<IObject> GetAllObjects(int nProjectHandle, Type objectType, Guid gdParent);
+
+        /// <summary>Whether both objects have the same nearest object of the type above them (false where one has none).</summary>
+        bool HaveSameParent(IMetaObject mo1, IMetaObject mo2, Type parentType);
     }
 
     [TypeGuid("{41892ae0-6612-4007-9931-dd544013765f}")]
@@ -64,6 +67,13 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
                 if (gd == gdParent)
                     return true;
             return false;
+        }
+
+        public bool HaveSameParent(IMetaObject mo1, IMetaObject mo2, Type parentType)
+        {
+            IMetaObjectStub mosParent1 = FindOwningObject(mo1.ProjectHandle, mo1.ParentObjectGuid, parentType);
+            IMetaObjectStub mosParent2 = FindOwningObject(mo2.ProjectHandle, mo2.ParentObjectGuid, parentType);
+            return mosParent1 != null && mosParent2 != null && mosParent1.ObjectGuid == mosParent2.ObjectGuid;
         }
     }
 }
