@@ -52,6 +52,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Has the element take over the property changes written into it.</summary>
 		void UpdateChanges();
+
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -138,6 +141,13 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
 		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+
+		/// <summary>Whether the element shows a text the editor may edit in place.</summary>
+		bool SupportsText();
+
+		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
+		/// position in the canvas.</summary>
+		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>
