@@ -137,5 +137,12 @@ namespace PELTELOR.ElreVia.VisualElem
         DeselectNested(nested);
       }
     }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
   }
 }

@@ -39,6 +39,10 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
+        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectMgrUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
+
+        public static PELTELOR.ElreVia.LanguageModelUtilities.ITokenBasedReplacer CreateTokenBasedReplacer() { return s_bag.Value.TokenBasedReplacerProvider.Create(); }
+
         public static PELTELOR.ElreVia.Core.Objects.IUndoManager CreateUndoMgr() { return s_bag.Value.UndoMgrProvider.Create(); }
 
         public static IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl() { return s_bag.Value.GenericInterfaceExtensionProviderImplProvider != null ? s_bag.Value.GenericInterfaceExtensionProviderImplProvider.Create() : default(IGenericInterfaceExtensionProvider); }

@@ -57,6 +57,13 @@ namespace PELTELOR.ElreVia.VisualEditor
             return value is bool && (bool)value;
         }
 
+        /// <summary>The category the property view shows of the elements' properties (null where none was chosen).</summary>
+        internal static string PropertyViewCategoryFilter
+        {
+            get { return APEnvironment.OptionStorage[KEY_PREFIX + "PropertyViewCategoryFilter"] as string; }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "PropertyViewCategoryFilter"] = value; }
+        }
+
         /// <summary>Whether moved elements snap to the grid.</summary>
         internal static bool GridActive
         {
