@@ -41,6 +41,20 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Raised when the element changed (the editor repaints it).</summary>
 		event VisualElementChangedHandler ElementChanged;
+
+		/// <summary>Has the element bring itself up to date with what the flags say changed.</summary>
+		void Update(VisualUpdateFlags flags);
+
+		/// <summary>Moves the element's modify point (4: the bottom-right corner of a rectangle) from one position to
+		/// another; the start point and the kind of change are the editor's, as the user made it.</summary>
+		void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, ModifyPointAction action);
+
+		/// <summary>Writes the values into the element's property nodes (one value a node); gives back what undoing
+		/// the change writes into the same nodes.</summary>
+		System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values);
+
+		/// <summary>Has the element take over the property changes written into it.</summary>
+		void UpdateChanges();
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -86,6 +100,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The number of selected elements.</summary>
 		int SelectionCount { get; }
+
+		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
+		void Insert(int iIndex, IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -120,8 +137,14 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
 		UpdateTextlist = 2,
 
+		/// <summary>The element's position, size or points changed.</summary>
+		GeometryChange = 4,
+
+		/// <summary>What the target (device) allows for the elements changed.</summary>
+		ExternTargetProps = 8,
+
 		/// <summary>The element's size or layout changed (its hotkeys, shown in it, for one).</summary>
-		Resize = 4
+		Resize = 16
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
@@ -130,6 +153,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		IInputEvent[] InputEvents { get; }
 
 		IVisualElemList GetSubElements();
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>
@@ -157,6 +183,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		/// <summary>The element's number in the visualisation, by which hotkeys name it.</summary>
 		int Id { get; set; }
+
+		/// <summary>The element's editing state in the editor (carried over to the modifiable object's element).</summary>
+		IVisualElemEditState EditState { get; set; }
 	}
 
 	/// <summary>The visualisations a frame element shows, by their names.</summary>

@@ -114,5 +114,12 @@ namespace PELTELOR.ElreVia.VisualElem
     {
       get { return SelectedElements.Length; }
     }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
   }
 }
