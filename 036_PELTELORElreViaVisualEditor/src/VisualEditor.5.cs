@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.Utilities;
 using PELTELOR.ElreVia.VisualElem;

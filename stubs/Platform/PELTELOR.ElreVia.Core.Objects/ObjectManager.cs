@@ -14,6 +14,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
         void SetObject(IMetaObject mo, bool bDone, object tag);
         IMetaObject[] GetAllObjects(int nProjectHandle);
+        bool IsObjectToModify(IMetaObject metaObject);
     }
 
     public class MetaObject : IMetaObject3, IMetaObjectStub
@@ -133,6 +134,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         public void SetObject(IMetaObject mo, bool bDone) => SetObject(mo, bDone, null);
 
         public IMetaObject GetObjectToModify(IMetaObject mo) => GetObjectToModify(mo.ProjectHandle, mo.ObjectGuid);
+
+        /// <summary>Whether the object was taken for modification and not set back yet.</summary>
+        public bool IsObjectToModify(IMetaObject metaObject) => metaObject.IsToModify;
 
         /// <summary>The object's stub, or null where the project holds no such object (the callers test for null).</summary>
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => s_objects.FirstOrDefault(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid);

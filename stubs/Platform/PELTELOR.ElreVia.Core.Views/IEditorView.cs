@@ -43,6 +43,9 @@ namespace PELTELOR.ElreVia.Core.Views
         IEditorView[] GetEditorViews();
 
         void CloseView(IView view);
+
+        /// <summary>Shows the frame's context menu over the control at the position (control coordinates).</summary>
+        void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position);
     }
 
     /// <summary>
@@ -105,6 +108,16 @@ namespace PELTELOR.ElreVia.Core.Views
             IEditorView editorView = view as IEditorView;
             if (editorView != null)
                 CloseEditor(editorView);
+        }
+
+        /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
+        public void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position)
+        {
+            ContextMenuStrip menu = control.ContextMenuStrip;
+            if (menu == null && control.FindForm() != null)
+                menu = control.FindForm().ContextMenuStrip;
+            if (menu != null)
+                menu.Show(control, position);
         }
     }
 

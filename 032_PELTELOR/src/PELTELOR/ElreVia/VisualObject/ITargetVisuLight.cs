@@ -7,5 +7,11 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>Whether the target has a reduced set of visualisation features.</summary>
         bool IsTargetVisuLight();
+
+        /// <summary>Whether the reduced target supports the element (by its element name).</summary>
+        bool IsSupportedElement(string stElementName);
+
+        /// <summary>Whether the reduced target supports the element's member with the id.</summary>
+        bool IsSupportedElementMember(PELTELOR.ElreVia.VisualElem.IVisualElem elem, long Id, bool bForPropertyView);
     }
 }
