@@ -41,6 +41,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Raised when the element changed (the editor repaints it).</summary>
 		event VisualElementChangedHandler ElementChanged;
+=======
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
 
 		/// <summary>Has the element bring itself up to date with what the flags say changed.</summary>
 		void Update(VisualUpdateFlags flags);
@@ -64,6 +67,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
 		void Offset(int nX, int nY);
+		/// <summary>Raised when the element changed (the editor repaints it).</summary>
+		event VisualElementChangedHandler ElementChanged;
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -103,6 +108,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Selects every top-level element, or deselects every element.</summary>
 		void SelectAll(bool bSelect);
+=======
+		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
+		void Insert(int iIndex, IVisualElem elem);
 
 		/// <summary>Moves the selected elements by the offset.</summary>
 		void OffsetSelection(int xOff, int yOff);
@@ -182,6 +190,14 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
 		/// position in the canvas.</summary>
 		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+>>=======
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+>>>>>>> h-cmd
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>
