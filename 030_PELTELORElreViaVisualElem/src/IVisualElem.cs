@@ -118,6 +118,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Selects every top-level element, or deselects every element.</summary>
 		void SelectAll(bool bSelect);
+
+		/// <summary>Paints the marks of the selected elements (in the visualisation's coordinates).</summary>
+		void PaintSelection(System.Drawing.Graphics grfx);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>

@@ -173,5 +173,20 @@ namespace PELTELOR.ElreVia.VisualElem
         throw new ArgumentNullException("elem");
       _elements.Insert(iIndex, elem);
     }
+
+    /// <summary>Frames each selected element (nested ones too) with a dotted rectangle.</summary>
+    public void PaintSelection(System.Drawing.Graphics grfx)
+    {
+      using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black))
+      {
+        pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+        foreach (IVisualElem elem in SelectedElements)
+        {
+          System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+          elem.GetRect(ref rect, true, true);
+          grfx.DrawRectangle(pen, rect);
+        }
+      }
+    }
   }
 }
