@@ -426,7 +426,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                                 // A size from the active style entry takes precedence over the
                                 // size stored in the named font itself.
                                 if (EditorContext.CurrentlyActiveStyle.TryGetEntry(namedFont.Identifier, out style) &&
-                                    style.Type == VisualizationStyleEntryType.font)
+                                    style.Type == VisualizationStyleEntryType.Font)
                                 {
                                     nFontSizePx = ((IVisualizationStyleFont)style.Value).Size;
                                 }
