@@ -3,8 +3,8 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A visual element of a visualisation.</summary>
 	public interface IVisualElem
 	{
-		/// <summary>The element's identity, kept over copies and saves.</summary>
-		System.Guid Identification { get; }
+		/// <summary>The element's identity, kept over copies and saves (a pasted copy gets a new one).</summary>
+		System.Guid Identification { get; set; }
 
 		/// <summary>The name of the element's type.</summary>
 		string TypeName { get; }
@@ -64,6 +64,20 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
 		void Offset(int nX, int nY);
+
+		/// <summary>The modify point the mouse took (its number) and where it is now.</summary>
+		void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt);
+
+		/// <summary>A mouse message while the element's modify point is dragged in the editor; true once the
+		/// modification is finished (the editor then records it as one undoable action).</summary>
+		bool HandleMouse(System.Windows.Forms.Control editor, MessageType mtType, int x, int y);
+
+		/// <summary>The property node that shows what the key names (a type node's CRC id number, an input action,
+		/// the instance name), or null.</summary>
+		object GetPropertyNodeAsObject(object key);
+
+		/// <summary>The root of the element's property nodes (built on first call).</summary>
+		PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode();
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -118,6 +132,33 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Selects every top-level element, or deselects every element.</summary>
 		void SelectAll(bool bSelect);
+
+		/// <summary>A click at the point: selects the topmost element there (Shift adds it to the selection, Ctrl
+		/// toggles it); a click beside every element without Shift or Ctrl deselects all. True where the click is on a
+		/// selected element (the editor then drags the selection).</summary>
+		bool Select(System.Windows.Forms.Control editor, int x, int y, bool bShift, bool bControl);
+
+		/// <summary>The index of the selected element whose modify point is at the point, or -1.</summary>
+		int FindToModify(int x, int y);
+
+		/// <summary>The index of the selected element at the point whose text is edited in place, with its rectangle,
+		/// or -1.</summary>
+		int FindToEdit(int x, int y, out System.Drawing.Rectangle rect);
+
+		/// <summary>The element whose modify point FindToModify found.</summary>
+		IVisualElem GetVisualElemToModify(int iIndex);
+
+		/// <summary>Selects the elements that lie inside the rectangle (with bShift in addition to the selection).</summary>
+		void SelectRect(ref System.Drawing.Rectangle rect, bool bShift);
+
+		/// <summary>The rectangle around the selected elements (empty for no selection).</summary>
+		void GetSelectionRect(ref System.Drawing.Rectangle rect);
+
+		/// <summary>The cursor over the point, or null for the editor's own.</summary>
+		System.Windows.Forms.Cursor GetCursor(int x, int y, ref CursorState state);
+
+		/// <summary>Whether an element is to be brought up to date with what the flags say changed.</summary>
+		bool IsToUpdate(VisualUpdateFlags flags);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -162,7 +203,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		Resize = 16,
 
 		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
-		ResolveStyles = 32
+		ResolveStyles = 32,
+
+		/// <summary>The area the elements cover is to be painted again.</summary>
+		InvalidateArea = 64
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
@@ -181,6 +225,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
 		/// position in the canvas.</summary>
 		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
+
+		/// <summary>A mouse message while the element is modified in the editor; gives the undoable actions it made and
+		/// whether it needs further messages (the editor then updates cursor and property view).</summary>
+		PELTELOR.ElreVia.Core.Objects.IUndoableAction[] HandleMouse(System.Windows.Forms.Control editor, MessageType mtType, int x, int y, out bool bRequiredFurtherAction);
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

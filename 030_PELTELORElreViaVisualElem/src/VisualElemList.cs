@@ -173,5 +173,105 @@ namespace PELTELOR.ElreVia.VisualElem
         throw new ArgumentNullException("elem");
       _elements.Insert(iIndex, elem);
     }
+
+    public bool Select(System.Windows.Forms.Control editor, int x, int y, bool bShift, bool bControl)
+    {
+      int iIndex = FindElement(x, y);
+      if (iIndex < 0)
+      {
+        if (!bShift && !bControl)
+          SelectAll(false);
+        return false;
+      }
+      IVisualElem elem = this[iIndex];
+      if (bControl)
+        elem.Selected = !elem.Selected;
+      else if (bShift)
+        elem.Selected = true;
+      else if (!elem.Selected)
+      {
+        SelectAll(false);
+        elem.Selected = true;
+      }
+      return elem.Selected;
+    }
+
+    /// <summary>Asks the selected elements from the top whose edit handler takes the click as one on a modify point.</summary>
+    public int FindToModify(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        VisualEditActions.IVisualElemEditHandler handler = this[i] as VisualEditActions.IVisualElemEditHandler;
+        if (this[i].Selected && handler != null && handler.IsClickedToModify(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    /// <summary>A selected element at the point that shows a text is edited in place.</summary>
+    public int FindToEdit(int x, int y, out System.Drawing.Rectangle rect)
+    {
+      rect = System.Drawing.Rectangle.Empty;
+      int iIndex = FindElement(x, y);
+      IVisualElem8 elem8 = (iIndex >= 0) ? this[iIndex] as IVisualElem8 : null;
+      if (elem8 == null || !elem8.Selected || !elem8.SupportsText())
+        return -1;
+      elem8.GetRect(ref rect, true, true);
+      return iIndex;
+    }
+
+    public IVisualElem GetVisualElemToModify(int iIndex)
+    {
+      return this[iIndex];
+    }
+
+    public void SelectRect(ref System.Drawing.Rectangle rect, bool bShift)
+    {
+      System.Drawing.Rectangle rcSelect = System.Drawing.Rectangle.FromLTRB(Math.Min(rect.Left, rect.Right), Math.Min(rect.Top, rect.Bottom), Math.Max(rect.Left, rect.Right), Math.Max(rect.Top, rect.Bottom));
+      if (!bShift)
+        SelectAll(false);
+      foreach (IVisualElem elem in _elements)
+      {
+        System.Drawing.Rectangle rcElem = System.Drawing.Rectangle.Empty;
+        elem.GetRect(ref rcElem, true, true);
+        if (rcSelect.Contains(rcElem))
+          elem.Selected = true;
+      }
+    }
+
+    public void GetSelectionRect(ref System.Drawing.Rectangle rect)
+    {
+      rect = System.Drawing.Rectangle.Empty;
+      foreach (IVisualElem elem in SelectedElements)
+      {
+        System.Drawing.Rectangle rcElem = System.Drawing.Rectangle.Empty;
+        elem.GetRect(ref rcElem, true, true);
+        rect = rect.IsEmpty ? rcElem : System.Drawing.Rectangle.Union(rect, rcElem);
+      }
+    }
+
+    /// <summary>The edit handler's cursor of the topmost element at the point; over a selected element without one the
+    /// move cursor (a drag moves the selection); else none.</summary>
+    public System.Windows.Forms.Cursor GetCursor(int x, int y, ref CursorState state)
+    {
+      int iIndex = FindElement(x, y);
+      if (iIndex < 0)
+        return null;
+      VisualEditActions.IVisualElemEditHandler handler = this[iIndex] as VisualEditActions.IVisualElemEditHandler;
+      if (handler != null)
+        return handler.GetCursor(x, y, ref state);
+      return this[iIndex].Selected ? System.Windows.Forms.Cursors.SizeAll : null;
+    }
+
+    public bool IsToUpdate(VisualUpdateFlags flags)
+    {
+      foreach (IVisualElem elem in _elements)
+      {
+        IVisualElem2 elem2 = elem as IVisualElem2;
+        if (elem2 != null && elem2.IsToUpdate(flags))
+          return true;
+      }
+      return false;
+    }
   }
 }
