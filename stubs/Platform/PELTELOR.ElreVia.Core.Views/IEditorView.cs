@@ -44,9 +44,6 @@ namespace PELTELOR.ElreVia.Core.Views
 
         void CloseView(IView view);
 
-        /// <summary>Shows the frame's context menu over the control at the position (control coordinates).</summary>
-        void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position);
-
         /// <summary>The views that are open (editor views and the others).</summary>
         IView[] GetViews();
 
@@ -55,6 +52,9 @@ namespace PELTELOR.ElreVia.Core.Views
 
         /// <summary>Sets an open view's caption again.</summary>
         void UpdateCaption(IView view);
+
+        /// <summary>Shows the context menu of the commands over the control, at the position in its client coordinates.</summary>
+        void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position);
 
         event ViewEventHandler ViewOpened;
 
@@ -183,14 +183,12 @@ namespace PELTELOR.ElreVia.Core.Views
                 window.Text = (string)caption.GetValue(view);
         }
 
-        /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
-        public void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position)
+        /// <summary>Makes the frame's context menu of the commands (the main window hands it in).</summary>
+        public Func<ContextMenuStrip> ContextMenuFactory { get; set; }
+
+        public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
         {
-            ContextMenuStrip menu = control.ContextMenuStrip;
-            if (menu == null && control.FindForm() != null)
-                menu = control.FindForm().ContextMenuStrip;
-            if (menu != null)
-                menu.Show(control, position);
+            ContextMenuFactory?.Invoke().Show(control, position);
         }
     }
 

@@ -22,6 +22,7 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
+            EditorFrame.ContextMenuFactory = ContextCommands;
             JoinDeviceEditor();
         }
 
