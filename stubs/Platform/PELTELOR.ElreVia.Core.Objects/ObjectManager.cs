@@ -17,6 +17,7 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The object's name behind the names of the objects above it, joined by dots.</summary>
         string GetFullName(int nProjectHandle, Guid objectGuid);
+        bool IsObjectToModify(IMetaObject metaObject);
     }
 
     public class MetaObject : IMetaObject3, IMetaObjectStub
@@ -136,6 +137,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         public void SetObject(IMetaObject mo, bool bDone) => SetObject(mo, bDone, null);
 
         public IMetaObject GetObjectToModify(IMetaObject mo) => GetObjectToModify(mo.ProjectHandle, mo.ObjectGuid);
+
+        /// <summary>Whether the object was taken for modification and not set back yet.</summary>
+        public bool IsObjectToModify(IMetaObject metaObject) => metaObject.IsToModify;
 
         /// <summary>The object's stub, or null where the project holds no such object (the callers test for null).</summary>
         public IMetaObjectStub GetMetaObjectStub(int nProjectHandle, Guid objectGuid) => s_objects.FirstOrDefault(m => m.ProjectHandle == nProjectHandle && m.ObjectGuid == objectGuid);
