@@ -58,6 +58,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
 		string Text { get; set; }
+
+		/// <summary>Whether the element is selected in the editor.</summary>
+		bool Selected { get; set; }
+
+		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
+		void Offset(int nX, int nY);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -106,6 +112,12 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
 		void Insert(int iIndex, IVisualElem elem);
+
+		/// <summary>The selected elements, in their order (those nested in groups after the top-level ones).</summary>
+		IVisualElem[] SelectedElements { get; }
+
+		/// <summary>Selects every top-level element, or deselects every element.</summary>
+		void SelectAll(bool bSelect);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -147,7 +159,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		ExternTargetProps = 8,
 
 		/// <summary>The element's size or layout changed (its hotkeys, shown in it, for one).</summary>
-		Resize = 16
+		Resize = 16,
+
+		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
+		ResolveStyles = 32
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
