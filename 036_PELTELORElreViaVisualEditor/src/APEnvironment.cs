@@ -61,6 +61,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.LanguageModelUtilities.ITokenBasedReplacer CreateTokenBasedReplacer() { return s_bag.Value.TokenBasedReplacerProvider.Create(); }
 
+        public static PELTELOR.ElreVia.LibManObject.ILibraryLoader8 LibraryLoader { get { return s_bag.Value.LibraryLoaderProvider.Value; } }
+
         public static PELTELOR.ElreVia.Core.Objects.IUndoManager CreateUndoMgr() { return s_bag.Value.UndoMgrProvider.Create(); }
 
         public static IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl() { return s_bag.Value.GenericInterfaceExtensionProviderImplProvider != null ? s_bag.Value.GenericInterfaceExtensionProviderImplProvider.Create() : default(IGenericInterfaceExtensionProvider); }
