@@ -38,5 +38,32 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
+
+        public static PELTELOR.ElreVia.VisualStyles.IVisualizationStylesRepository VisualizationStylesRepository { get { return s_bag.Value.VisualizationStylesRepositoryProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualInformationService2 CreateVisualizationInformationService() { return s_bag.Value.VisualizationInformationServiceProvider.Create(); }
+
+        /// <summary>The type guid of an object's build property.</summary>
+        public static System.Guid BuildPropertyTypeGuid { get { return new System.Guid("{24568A24-C491-472c-A21F-EE5D33859FAB}"); } }
+
+        public static PELTELOR.ElreVia.VisualObject.IFlatVisualElementList CreateFlatVisualElementWrapper() { return s_bag.Value.FlatVisualElementWrapperProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementPainter3 CreateGeneratedAssemblyBasedOfflinePainter() { return s_bag.Value.GeneratedAssemblyBasedOfflinePainterProvider.Create(); }
+
+        public static ILanguageModelManager17 LanguageModelMgr { get { return s_bag.Value.LanguageModelMgrProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms3 CreateCachingVisualizationAlgorithmHelper() { return s_bag.Value.CachingVisualizationAlgorithmHelperProvider.Create(); }
+
+        /// <summary>The frame's main window, or null before there is one.</summary>
+        public static System.Windows.Forms.Control FrameForm
+        {
+            get
+            {
+                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
+                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
+            }
+        }
+
+        public static PELTELOR.ElreVia.ImagePool.IImagePoolInputAssistantHelper CreateInputAssistantImagePoolTreeTableViewEditor() { return s_bag.Value.InputAssistantImagePoolTreeTableViewEditorProvider.Create(); }
     }
 }

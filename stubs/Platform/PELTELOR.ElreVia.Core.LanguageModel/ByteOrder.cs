@@ -5,6 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         Unknown,
         IntelWord,
-        MotorolaWord
+        MotorolaWord,
+        /// <summary>The Intel byte order under its other name.</summary>
+        LittleEndian = IntelWord
     }
 }

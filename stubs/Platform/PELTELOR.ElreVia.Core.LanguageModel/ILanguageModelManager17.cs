@@ -1,7 +1,9 @@
-// Stand-in for the host platform: a service the visualisation plug-ins are handed; no member of it is called yet.
+// Stand-in for the host platform: the language model manager as the visual editor is handed it.
 namespace PELTELOR.ElreVia.Core.LanguageModel
 {
     public interface ILanguageModelManager17
     {
+        /// <summary>Whether the object is left out of the build.</summary>
+        bool IsExcludedFromBuild(int nProjectHandle, System.Guid objectGuid);
     }
 }

@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
     }
 
-    public interface ILanguageModelManager21
+    public interface ILanguageModelManager21 : ILanguageModelManager17
     {
         /// <summary>A scanner over the source; the flags say whether comments, pragmas, whitespace and line ends come as tokens.</summary>
         IScanner CreateScanner(string stSource, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespaces, bool bIncludeEndOfLines);

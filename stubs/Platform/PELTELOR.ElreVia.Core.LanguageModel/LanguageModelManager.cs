@@ -331,6 +331,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 return instance == null ? null : s_pous.Values.FirstOrDefault(p => string.Equals(p.Name, instance.TypeName, StringComparison.OrdinalIgnoreCase));
             }
         }
+
+        /// <summary>Whether the object's build property leaves it out of the build.</summary>
+        public bool IsExcludedFromBuild(int nProjectHandle, Guid objectGuid)
+        {
+            IBuildProperty3 buildProperty = new Objects.ObjectManager().GetMetaObjectStub(nProjectHandle, objectGuid).GetProperty(new Guid("{24568A24-C491-472c-A21F-EE5D33859FAB}")) as IBuildProperty3;
+            return buildProperty != null && buildProperty.ExcludeFromBuildLocal;
+        }
     }
 
     public class StVariable : IVariable

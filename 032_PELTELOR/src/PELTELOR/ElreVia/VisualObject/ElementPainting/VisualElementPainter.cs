@@ -77,5 +77,28 @@ namespace PELTELOR.ElreVia.VisualObject.ElementPainting
                 Array.Reverse(b);
             bytes.AddRange(b);
         }
+
+        void IVisualElementPainter3.Initialize(int nProjectHandle, Guid objectGuid)
+        {
+        }
+
+        /// <summary>The element's drawing is static where neither colour it is drawn in is bound to an expression; it is
+        /// painted into the buffer where one is given.</summary>
+        void IVisualElementPainter3.DrawElement(IVisualElem elem, bool bStatic, IStaticElementBuffer buffer, ByteOrder byteOrder, out bool bIsStaticElement)
+        {
+            bIsStaticElement = !IsBoundToExpression(elem, "m_FillColor") && !IsBoundToExpression(elem, "m_FrameColor");
+            if (buffer != null)
+            {
+                bool bRefreshTagsForNonBinds = false;
+                DrawElement(elem, bStatic, buffer, byteOrder, ref bRefreshTagsForNonBinds);
+            }
+        }
+
+        private static bool IsBoundToExpression(IVisualElem elem, string stMember)
+        {
+            IVisualElemMember member = elem.GetVisualElemMember(stMember);
+            IConstantWithOptionalExpression value = member == null ? null : member.Value as IConstantWithOptionalExpression;
+            return value != null && !string.IsNullOrEmpty(value.Expression);
+        }
     }
 }
