@@ -43,7 +43,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 				// The login is only retried when the application found for this visu is the one
 				// the online state names, and it is online and running.
 				if (appGuid != System.Guid.Empty && _onlineState.OnlineApplication == appGuid
-					&& Common.IsApplicationOnline(appGuid, out state)
+					&& Common.IsApplicationOnline(appGuid, ref state)
 					&& state == ApplicationState.Run)
 				{
 					// Clear the flag before AdaptOnlineMode so a reconnect in progress is not
@@ -116,7 +116,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			try
 			{
 				GetObjectToRead();
-				ApplicationState state;
+				ApplicationState state = ApplicationState.Unknown;
 				System.Guid appGuid = GetOnlineAppGuid();
 				// For a pool visualization (no parent object) the application chosen in the online
 				// state overrides the one derived from the object tree.
@@ -129,7 +129,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 					(appGuid != System.Guid.Empty)
 					&& ((_onlineState.OnlineApplication == System.Guid.Empty) ||
 						(_onlineState.OnlineApplication == appGuid))
-					&& Common.IsApplicationOnline(appGuid, out state)
+					&& Common.IsApplicationOnline(appGuid, ref state)
 					&& IsInstantiatableVisualization();
 
 				if(bVisuIsApplicationElementAndValid)
@@ -418,7 +418,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 					ApplicationState state = ApplicationState.Unknown;
 					System.Guid appGuid = GetOnlineAppGuid();
 					if (appGuid != System.Guid.Empty && _nProjectHandle == primaryProjectHandle)
-						if (Common.IsApplicationOnline(appGuid, out state) && IsInstantiatableVisualization() && !IsExcludedFromBuild())
+						if (Common.IsApplicationOnline(appGuid, ref state) && IsInstantiatableVisualization() && !IsExcludedFromBuild())
 						{
 							OnlineState dummy = new OnlineState();
 							dummy.OnlineApplication = appGuid; // VisuApplication ist im selben Projekt, nur UI waehlen lassen
@@ -567,9 +567,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 					int nMinSize = 4;
 					Rectangle rectFrame = Rectangle.Empty;
 					if (elem6 is IVisualElem13)
-						(elem6 as IVisualElem13).GetRect(out rectFrame, false, true, true);
+						(elem6 as IVisualElem13).GetRect(ref rectFrame, false, true, true);
 					else
-						elem6.GetRect(out rectFrame, false, true);
+						elem6.GetRect(ref rectFrame, false, true);
 					// The lower-right corner is moved so the frame keeps its top-left position; a
 					// 4-pixel minimum size is passed to the action.
 					Point ptFrame = new Point(rectFrame.X + rectFrame.Width, rectFrame.Y + rectFrame.Height);

@@ -154,6 +154,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         SYSVAR_GET_LAZY,
         EXTERNALVISUPARAMETER,
         EXTERNALVISUPARAMETEROPT,
+        // The kinds of a visualisation's interface variables that stand below a function block's or a VIP interface (036).
+        INTERNAL_INTERFACE_CHILD_VARIABLE,
+        INTERNAL_INTERFACE_CHILD_STRUCTURE,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,

@@ -14,5 +14,8 @@ namespace PELTELOR.ElreVia.Core.Online
 
         /// <summary>Raised while an application is downloaded.</summary>
         event DuringApplicationDownloadEventHandler DuringApplicationDownload;
+
+        /// <summary>Raised once an application was downloaded.</summary>
+        event AfterApplicationDownloadEventHandler AfterApplicationDownload;
     }
 }

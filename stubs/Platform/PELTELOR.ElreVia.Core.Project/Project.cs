@@ -27,5 +27,7 @@ namespace PELTELOR.ElreVia.Core.Project
 
         /// <summary>The path is the one the project was opened from; it does not move.</summary>
         public event ProjectChangedEventHandler PathChanged { add { } remove { } }
+
+        public System.Guid ActiveApplication { get; set; }
     }
 }

@@ -18,6 +18,9 @@ namespace PELTELOR.ElreVia.Core
 
         /// <summary>Raised when the project's file moves (saved under another path).</summary>
         event ProjectChangedEventHandler PathChanged;
+
+        /// <summary>The application online commands and pool visualisations go to, or Guid.Empty.</summary>
+        System.Guid ActiveApplication { get; }
     }
 
     public delegate void ProjectChangedEventHandler(IProject project);

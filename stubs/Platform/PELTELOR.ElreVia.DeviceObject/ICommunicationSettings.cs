@@ -5,4 +5,10 @@ namespace PELTELOR.ElreVia.DeviceObject
     {
         object Address { get; }
     }
+
+    /// <summary>Communication settings with the cycle in which online values are read.</summary>
+    public interface ICommunicationSettings4 : ICommunicationSettings
+    {
+        int MonitoringIntervalMsec { get; }
+    }
 }

@@ -86,6 +86,7 @@ namespace _3S.ElreVia.Core.Online
             ((OnlineApplication)GetApplication(applicationGuid)).Download(System.IO.Path.GetFileNameWithoutExtension(projectPath), codeId, dataId);
             RaiseDuringApplicationDownload(applicationGuid);
             AfterApplicationDownload2?.Invoke(this, new OnlineDownloadEventArgs(applicationGuid, kindOf));
+            RaiseAfterApplicationDownload(applicationGuid);
         }
 
         /// <summary>A watch of the variable in the application the reference names.</summary>

@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.VisualObject
 		InputOutputOriginal,
 		DialogVariables,
 		OnlyCompilingRelevant,
-		KnownByInterface
+		KnownByInterface,
+		/// <summary>The variables the interface declares itself, as they stand (the frame's parameter check).</summary>
+		OnlyDirectChilds
 	}
 }

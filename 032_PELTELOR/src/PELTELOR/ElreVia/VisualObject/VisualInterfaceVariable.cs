@@ -282,11 +282,12 @@ namespace PELTELOR.ElreVia.VisualObject {
 				throw new Exception("The instance is not initialized correctly");
 			}
 
-			// Only these four requests are accepted; any other value throws.
+			// Only these five requests are accepted; any other value throws.
 			if (req != GetVariablesRequest.All 
 				&& req != GetVariablesRequest.ForDialog
 				&& req != GetVariablesRequest.ForInputDefinition
-				&& req != GetVariablesRequest.ForInputAssignment)
+				&& req != GetVariablesRequest.ForInputAssignment
+				&& req != GetVariablesRequest.OnlyDirectChilds)
 			{
 				throw new ArgumentOutOfRangeException("req");
 			}
