@@ -56,5 +56,29 @@ namespace PELTELOR.ElreVia.VisualEditor
             object value = APEnvironment.OptionStorage[KEY_PREFIX + stName];
             return value is bool && (bool)value;
         }
+
+        /// <summary>The key of the current user's options kept for the persistence guid (the property view's expanded nodes).</summary>
+        internal static PELTELOR.ElreVia.Core.Options.IOptionKey GetOptionKey(System.Guid persistenceGuid)
+        {
+            return APEnvironment.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.CurrentUser).CreateSubKey(persistenceGuid.ToString("B"));
+        }
+
+        /// <summary>The tags the tag toolbox shows, as the toolbox wrote them.</summary>
+        internal static string TagToolBoxTagConfiguration
+        {
+            get { return APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxTagConfiguration"] as string; }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxTagConfiguration"] = value; }
+        }
+
+        /// <summary>The zoom of the tag toolbox.</summary>
+        internal static int TagToolBoxZoomValue
+        {
+            get
+            {
+                object value = APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxZoomValue"];
+                return value is int ? (int)value : 0;
+            }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxZoomValue"] = value; }
+        }
     }
 }

@@ -25,5 +25,28 @@ namespace PELTELOR.ElreVia.VisualEditor
         {
             _bStyleValid = false;
         }
+
+        /// <summary>
+        /// How a frame (a group box) scales its content: by the value of its m_nIsotropicType type node, as the element
+        /// checks read it ("FIXED", "ANISOTROPIC"); None where the element has no such node.
+        /// </summary>
+        internal static PELTELOR.ElreVia.VisualObject.ScaleType DetermineFrameType(PELTELOR.ElreVia.VisualElem.ITypeNodeTree descriptionTree)
+        {
+            if (descriptionTree != null && descriptionTree.TypeNodes != null)
+            {
+                foreach (PELTELOR.ElreVia.VisualElem.ITypeNode node in descriptionTree.TypeNodes)
+                {
+                    if (node.Name == "m_nIsotropicType" && node.Value != null)
+                    {
+                        string stValue = node.Value.ToString();
+                        if (stValue.Equals("FIXED", StringComparison.OrdinalIgnoreCase))
+                            return PELTELOR.ElreVia.VisualObject.ScaleType.Fixed;
+                        if (stValue.Equals("ANISOTROPIC", StringComparison.OrdinalIgnoreCase))
+                            return PELTELOR.ElreVia.VisualObject.ScaleType.Anisotropic;
+                    }
+                }
+            }
+            return PELTELOR.ElreVia.VisualObject.ScaleType.None;
+        }
     }
 }

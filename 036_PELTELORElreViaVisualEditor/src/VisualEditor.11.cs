@@ -517,7 +517,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                     }
 
                     // if an object is dragged redraw property browser to display geometry
-                    if (editor._dragInfo.ObjectDrag != DragInfo.ObjectDragType.None)
+                    if (editor._dragInfo.ObjectDrag != DragType.IDLE)
                         editor.UpdatePropertyView();
                 }
                 finally
