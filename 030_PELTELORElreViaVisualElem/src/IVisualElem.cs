@@ -41,6 +41,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Raised when the element changed (the editor repaints it).</summary>
 		event VisualElementChangedHandler ElementChanged;
+=======
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
 
 		/// <summary>Has the element bring itself up to date with what the flags say changed.</summary>
 		void Update(VisualUpdateFlags flags);
@@ -55,6 +58,17 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Has the element take over the property changes written into it.</summary>
 		void UpdateChanges();
+
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
+
+		/// <summary>Whether the element is selected in the editor.</summary>
+		bool Selected { get; set; }
+
+		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
+		void Offset(int nX, int nY);
+		/// <summary>Raised when the element changed (the editor repaints it).</summary>
+		event VisualElementChangedHandler ElementChanged;
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -88,6 +102,15 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
+
+		/// <summary>The selected elements, in their order (those nested in groups after the top-level ones).</summary>
+		IVisualElem[] SelectedElements { get; }
+
+		/// <summary>Selects every top-level element, or deselects every element.</summary>
+		void SelectAll(bool bSelect);
+=======
+		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
+		void Insert(int iIndex, IVisualElem elem);
 
 		/// <summary>Moves the selected elements by the offset.</summary>
 		void OffsetSelection(int xOff, int yOff);
@@ -137,6 +160,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
 		UpdateTextlist = 2,
 
+		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
+		ResolveStyles = 4
+		UpdateTextlist = 2,
+
 		/// <summary>The element's position, size or points changed.</summary>
 		GeometryChange = 4,
 
@@ -156,6 +183,21 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
 		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+
+		/// <summary>Whether the element shows a text the editor may edit in place.</summary>
+		bool SupportsText();
+
+		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
+		/// position in the canvas.</summary>
+		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+>>=======
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+>>>>>>> h-cmd
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

@@ -14,6 +14,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         IMetaObject GetObjectToModify(int nProjectHandle, Guid objectGuid);
         void SetObject(IMetaObject mo, bool bDone, object tag);
         IMetaObject[] GetAllObjects(int nProjectHandle);
+
+        /// <summary>The object's name behind the names of the objects above it, joined by dots.</summary>
+        string GetFullName(int nProjectHandle, Guid objectGuid);
         bool IsObjectToModify(IMetaObject metaObject);
     }
 
@@ -268,6 +271,14 @@ namespace PELTELOR.ElreVia.Core.Objects
                 s_undoManagers[nProjectHandle] = undoManager;
             }
             return undoManager;
+        }
+
+        public string GetFullName(int nProjectHandle, Guid objectGuid)
+        {
+            IMetaObjectStub mos = GetMetaObjectStub(nProjectHandle, objectGuid);
+            if (mos == null)
+                return string.Empty;
+            return ExistsObject(nProjectHandle, mos.ParentObjectGuid) ? GetFullName(nProjectHandle, mos.ParentObjectGuid) + "." + mos.Name : mos.Name;
         }
     }
 }

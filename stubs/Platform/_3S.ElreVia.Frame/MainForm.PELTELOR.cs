@@ -103,7 +103,9 @@ namespace _3S.ElreVia.Frame
                     view.Control.Dock = DockStyle.Fill;
                     window.Controls.Add(view.Control);
                     window.FormClosed += (s, e) => EditorFrame.CloseEditor(view);
+                    window.Activated += (s, e) => EditorFrame.ActiveView = view;
                     window.Show(this);
+                    EditorFrame.UpdateCaption(view);
                 }
                 else if (external != null)
                 {
