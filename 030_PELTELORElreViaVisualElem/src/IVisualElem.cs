@@ -41,9 +41,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Raised when the element changed (the editor repaints it).</summary>
 		event VisualElementChangedHandler ElementChanged;
-=======
-		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
-		string Text { get; set; }
 
 		/// <summary>Has the element bring itself up to date with what the flags say changed.</summary>
 		void Update(VisualUpdateFlags flags);
@@ -67,8 +64,6 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
 		void Offset(int nX, int nY);
-		/// <summary>Raised when the element changed (the editor repaints it).</summary>
-		event VisualElementChangedHandler ElementChanged;
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -103,15 +98,6 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
 
-		/// <summary>The selected elements, in their order (those nested in groups after the top-level ones).</summary>
-		IVisualElem[] SelectedElements { get; }
-
-		/// <summary>Selects every top-level element, or deselects every element.</summary>
-		void SelectAll(bool bSelect);
-=======
-		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
-		void Insert(int iIndex, IVisualElem elem);
-
 		/// <summary>Moves the selected elements by the offset.</summary>
 		void OffsetSelection(int xOff, int yOff);
 
@@ -126,6 +112,15 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
 		void Insert(int iIndex, IVisualElem elem);
+
+		/// <summary>The selected elements, in their order (those nested in groups after the top-level ones).</summary>
+		IVisualElem[] SelectedElements { get; }
+
+		/// <summary>Selects every top-level element, or deselects every element.</summary>
+		void SelectAll(bool bSelect);
+
+		/// <summary>Paints the marks of the selected elements (in the visualisation's coordinates).</summary>
+		void PaintSelection(System.Drawing.Graphics grfx);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -160,10 +155,6 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
 		UpdateTextlist = 2,
 
-		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
-		ResolveStyles = 4
-		UpdateTextlist = 2,
-
 		/// <summary>The element's position, size or points changed.</summary>
 		GeometryChange = 4,
 
@@ -171,7 +162,10 @@ namespace PELTELOR.ElreVia.VisualElem
 		ExternTargetProps = 8,
 
 		/// <summary>The element's size or layout changed (its hotkeys, shown in it, for one).</summary>
-		Resize = 16
+		Resize = 16,
+
+		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
+		ResolveStyles = 32
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
@@ -190,14 +184,6 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
 		/// position in the canvas.</summary>
 		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
-
-		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
-		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
->>=======
-
-		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
-		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
->>>>>>> h-cmd
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>
