@@ -38,5 +38,13 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
+
+        public static PELTELOR.ElreVia.Core.Views.IDpiAdapter DpiAdapter { get { return s_bag.Value.DpiAdapterProvider.Value; } }
+
+        public static PELTELOR.ElreVia.IECTextEditor.IIECTextEditor2 CreateIECTextEditor() { return s_bag.Value.IECTextEditorProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualizationClientInstantiation CreateVisualizationInstantiation() { return s_bag.Value.VisualizationInstantiationProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IAvailableTargetProvider CreateAllStandardKeysHotkeyProvider() { return s_bag.Value.AllStandardKeysHotkeyProviderProvider.Create(); }
     }
 }

@@ -287,7 +287,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			return _visualEditor.GetHashCode();
 		}
 
-		public IEditorView InterfaceEditorView => _interfaceEditorView;
+		public IIECTextEditor2 InterfaceEditorView => _interfaceEditorView;
 
         public IVisualEditor VisualEditor => _visualEditor;
 

@@ -163,7 +163,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 		/// <summary>
 		/// One resource manager per factory instance, using the resources of Strings.
 		/// </summary>
-		private ResourceManager _resourceMgr = new ResourceManager(typeof(Strings));
+		private System.Resources.ResourceManager _resourceMgr = new System.Resources.ResourceManager(typeof(Strings));
 
 	}
 }
