@@ -38,6 +38,37 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The name of the element's kind as the element list shows it (e.g. "GroupBox").</summary>
 		string ElementName { get; }
+
+		/// <summary>Raised when the element changed (the editor repaints it).</summary>
+		event VisualElementChangedHandler ElementChanged;
+=======
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
+
+		/// <summary>Has the element bring itself up to date with what the flags say changed.</summary>
+		void Update(VisualUpdateFlags flags);
+
+		/// <summary>Moves the element's modify point (4: the bottom-right corner of a rectangle) from one position to
+		/// another; the start point and the kind of change are the editor's, as the user made it.</summary>
+		void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, ModifyPointAction action);
+
+		/// <summary>Writes the values into the element's property nodes (one value a node); gives back what undoing
+		/// the change writes into the same nodes.</summary>
+		System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values);
+
+		/// <summary>Has the element take over the property changes written into it.</summary>
+		void UpdateChanges();
+
+		/// <summary>The element's text (its lines separated by '\n'), as the editor's in-place text edit changes it.</summary>
+		string Text { get; set; }
+
+		/// <summary>Whether the element is selected in the editor.</summary>
+		bool Selected { get; set; }
+
+		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
+		void Offset(int nX, int nY);
+		/// <summary>Raised when the element changed (the editor repaints it).</summary>
+		event VisualElementChangedHandler ElementChanged;
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -71,6 +102,30 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Appends the element at the end of the list.</summary>
 		void Add(IVisualElem elem);
+
+		/// <summary>The selected elements, in their order (those nested in groups after the top-level ones).</summary>
+		IVisualElem[] SelectedElements { get; }
+
+		/// <summary>Selects every top-level element, or deselects every element.</summary>
+		void SelectAll(bool bSelect);
+=======
+		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
+		void Insert(int iIndex, IVisualElem elem);
+
+		/// <summary>Moves the selected elements by the offset.</summary>
+		void OffsetSelection(int xOff, int yOff);
+
+		/// <summary>The element's index in the list, or -1.</summary>
+		int FindElement(IVisualElem elem);
+
+		/// <summary>The index of the topmost element at the point, or -1.</summary>
+		int FindElement(int x, int y);
+
+		/// <summary>The number of selected elements.</summary>
+		int SelectionCount { get; }
+
+		/// <summary>Puts the element into the list at the index (the count appends it).</summary>
+		void Insert(int iIndex, IVisualElem elem);
 	}
 
 	/// <summary>The elements of a visualisation with the visualisation's background.</summary>
@@ -103,7 +158,20 @@ namespace PELTELOR.ElreVia.VisualElem
 		NestedSymbolChanged = 1,
 
 		/// <summary>The text lists the elements' texts are found in are to be looked up again.</summary>
-		UpdateTextlist = 2
+		UpdateTextlist = 2,
+
+		/// <summary>The styles the elements are drawn in are to be looked up again.</summary>
+		ResolveStyles = 4
+		UpdateTextlist = 2,
+
+		/// <summary>The element's position, size or points changed.</summary>
+		GeometryChange = 4,
+
+		/// <summary>What the target (device) allows for the elements changed.</summary>
+		ExternTargetProps = 8,
+
+		/// <summary>The element's size or layout changed (its hotkeys, shown in it, for one).</summary>
+		Resize = 16
 	}
 
 	/// <summary>A visual element with sub-elements (a group's, a table's) and the input events it reacts to.</summary>
@@ -112,6 +180,24 @@ namespace PELTELOR.ElreVia.VisualElem
 		IInputEvent[] InputEvents { get; }
 
 		IVisualElemList GetSubElements();
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+
+		/// <summary>Whether the element shows a text the editor may edit in place.</summary>
+		bool SupportsText();
+
+		/// <summary>A key pressed (bDown) or released while the element is the only selected one, with the last mouse
+		/// position in the canvas.</summary>
+		void HandleKeyboardEvent(bool bDown, System.Windows.Forms.Keys key, System.Windows.Forms.Keys modifiers, int x, int y);
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+>>=======
+
+		/// <summary>Tells the element what the target allows (null for no constraints).</summary>
+		void SetTargetConstraints(IVisualElemTargetConstraint[] constraints);
+>>>>>>> h-cmd
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

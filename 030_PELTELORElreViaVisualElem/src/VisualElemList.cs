@@ -85,5 +85,93 @@ namespace PELTELOR.ElreVia.VisualElem
       }
       return clone;
     }
+
+    public IVisualElem[] SelectedElements
+    {
+      get
+      {
+        System.Collections.Generic.List<IVisualElem> selected = new System.Collections.Generic.List<IVisualElem>();
+        System.Collections.Generic.List<IVisualElem> nested = new System.Collections.Generic.List<IVisualElem>();
+        foreach (IVisualElem elem in _elements)
+        {
+          if (elem.Selected)
+            selected.Add(elem);
+          CollectSelectedNested(elem, nested);
+        }
+        selected.AddRange(nested);
+        return selected.ToArray();
+      }
+    }
+
+    private static void CollectSelectedNested(IVisualElem elem, System.Collections.Generic.List<IVisualElem> selected)
+    {
+      IVisualElem5 elem5 = elem as IVisualElem5;
+      if (elem5 == null || elem5.NestedElements == null)
+        return;
+      foreach (IVisualElem nested in elem5.NestedElements)
+      {
+        if (nested.Selected)
+          selected.Add(nested);
+        CollectSelectedNested(nested, selected);
+      }
+    }
+
+    public void SelectAll(bool bSelect)
+    {
+      foreach (IVisualElem elem in _elements)
+      {
+        elem.Selected = bSelect;
+        if (!bSelect)
+          DeselectNested(elem);
+      }
+    }
+
+    private static void DeselectNested(IVisualElem elem)
+    {
+      IVisualElem5 elem5 = elem as IVisualElem5;
+      if (elem5 == null || elem5.NestedElements == null)
+        return;
+      foreach (IVisualElem nested in elem5.NestedElements)
+      {
+        nested.Selected = false;
+        DeselectNested(nested);
+      }
+    }
+
+    public void OffsetSelection(int xOff, int yOff)
+    {
+      foreach (IVisualElem elem in SelectedElements)
+        elem.Offset(xOff, yOff);
+    }
+
+    public int FindElement(IVisualElem elem)
+    {
+      return _elements.IndexOf(elem);
+    }
+
+    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
+    public int FindElement(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+        this[i].GetRect(ref rect, true, true);
+        if (rect.Contains(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    public int SelectionCount
+    {
+      get { return SelectedElements.Length; }
+    }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
   }
 }

@@ -37,6 +37,24 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementRepository5 VisualElementRepository { get { return s_bag.Value.VisualElementRepositoryProvider.Value; } }
 
+        public static PELTELOR.ElreVia.Core.IMessageServiceWithKeys MessageService { get { return s_bag.Value.MessageServiceProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.ITargetVisuLight CreateTargetVisuLight() { return s_bag.Value.TargetVisuLightProvider.Create(); }
+
+        public static System.Collections.Generic.IEnumerable<PELTELOR.ElreVia.Core.Objects.IGeneratedObjectProtector> GeneratedObjectProtectors { get { return s_bag.Value.GeneratedObjectProtectorsProvider.Values; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualSourcePosition8 CreateVisualSourcePosition() { return s_bag.Value.VisualSourcePositionProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.IXYChartElementInitialization CreateXYChartElementInitialization() { return s_bag.Value.XYChartElementInitializationProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.IXYChartConfigurator XYChartConfigurator { get { return s_bag.Value.XYChartConfiguratorProvider.Value; } }
+
+        public static PELTELOR.ElreVia.Core.Objects.IArchiveReader CreateBinaryArchiveReader() { return s_bag.Value.BinaryArchiveReaderProvider.Create(); }
+
+        public static PELTELOR.ElreVia.Core.Objects.IArchiveWriter CreateBinaryArchiveWriter() { return s_bag.Value.BinaryArchiveWriterProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITableElementDataArrayUpdater CreateDataArrayComplexPropertyChangeListener() { return s_bag.Value.DataArrayComplexPropertyChangeListenerProvider.Create(); }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
         public static PELTELOR.ElreVia.Core.Views.IDpiAdapter DpiAdapter { get { return s_bag.Value.DpiAdapterProvider.Value; } }
@@ -46,5 +64,18 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualObject.IVisualizationClientInstantiation CreateVisualizationInstantiation() { return s_bag.Value.VisualizationInstantiationProvider.Create(); }
 
         public static PELTELOR.ElreVia.VisualObject.IAvailableTargetProvider CreateAllStandardKeysHotkeyProvider() { return s_bag.Value.AllStandardKeysHotkeyProviderProvider.Create(); }
+
+        public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectMgrUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
+
+        public static PELTELOR.ElreVia.LanguageModelUtilities.ITokenBasedReplacer CreateTokenBasedReplacer() { return s_bag.Value.TokenBasedReplacerProvider.Create(); }
+
+        public static PELTELOR.ElreVia.Core.Objects.IUndoManager CreateUndoMgr() { return s_bag.Value.UndoMgrProvider.Create(); }
+
+        public static IGenericInterfaceExtensionProvider TryCreateGenericInterfaceExtensionProviderImpl() { return s_bag.Value.GenericInterfaceExtensionProviderImplProvider != null ? s_bag.Value.GenericInterfaceExtensionProviderImplProvider.Create() : default(IGenericInterfaceExtensionProvider); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITableElementDataArrayUpdater CreateTwoDimensionalArrayComplexPropertyChangeListener() { return s_bag.Value.TwoDimensionalArrayComplexPropertyChangeListenerProvider.Create(); }
+
+        /// <summary>The type of the painter the generated visu assemblies bring; null where no plug-in brings it.</summary>
+        public static System.Type GeneratedAssemblyBasedOfflinePainterTypeOrNull { get { return s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo != null ? s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo.Type : null; } }
     }
 }
