@@ -57,6 +57,14 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
+        public static PELTELOR.ElreVia.Core.Views.IDpiAdapter DpiAdapter { get { return s_bag.Value.DpiAdapterProvider.Value; } }
+
+        public static PELTELOR.ElreVia.IECTextEditor.IIECTextEditor2 CreateIECTextEditor() { return s_bag.Value.IECTextEditorProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualizationClientInstantiation CreateVisualizationInstantiation() { return s_bag.Value.VisualizationInstantiationProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IAvailableTargetProvider CreateAllStandardKeysHotkeyProvider() { return s_bag.Value.AllStandardKeysHotkeyProviderProvider.Create(); }
+
         public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectMgrUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
 
         public static PELTELOR.ElreVia.LanguageModelUtilities.ITokenBasedReplacer CreateTokenBasedReplacer() { return s_bag.Value.TokenBasedReplacerProvider.Create(); }
