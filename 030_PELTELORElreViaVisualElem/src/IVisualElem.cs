@@ -214,6 +214,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's editing state in the editor (carried over to the modifiable object's element).</summary>
 		IVisualElemEditState EditState { get; set; }
+
+		/// <summary>The type node of the element's description that the property node (of the element's property tree) shows, or null.</summary>
+		ITypeNode GetTypeNodeByObject(object node);
 	}
 
 	/// <summary>The visualisations a frame element shows, by their names.</summary>

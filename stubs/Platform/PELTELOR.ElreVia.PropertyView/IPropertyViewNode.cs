@@ -5,6 +5,12 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         /// <summary>The categories the item is listed under, separated by '|'.</summary>
         string Category { get; set; }
+
+        /// <summary>The name of the property the item shows.</summary>
+        string Name { get; }
+
+        /// <summary>What the item's provider keeps with it.</summary>
+        object Tag { get; }
     }
 
     public interface IPropertyViewNode
@@ -14,6 +20,9 @@ namespace PELTELOR.ElreVia.PropertyView
         int ChildCount { get; }
 
         IPropertyViewNode GetChild(int nIndex);
+
+        /// <summary>The node above this one; null for a root node.</summary>
+        IPropertyViewNode ParentNode { get; }
     }
 
     public interface IPropertyViewNode2 : IPropertyViewNode
