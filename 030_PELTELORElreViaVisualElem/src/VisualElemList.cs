@@ -86,6 +86,42 @@ namespace PELTELOR.ElreVia.VisualElem
       return clone;
     }
 
+    public void OffsetSelection(int xOff, int yOff)
+    {
+      foreach (IVisualElem elem in SelectedElements)
+        elem.Offset(xOff, yOff);
+    }
+
+    public int FindElement(IVisualElem elem)
+    {
+      return _elements.IndexOf(elem);
+    }
+
+    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
+    public int FindElement(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+        this[i].GetRect(ref rect, true, true);
+        if (rect.Contains(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    public int SelectionCount
+    {
+      get { return SelectedElements.Length; }
+    }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
+
     public IVisualElem[] SelectedElements
     {
       get
@@ -136,42 +172,6 @@ namespace PELTELOR.ElreVia.VisualElem
         nested.Selected = false;
         DeselectNested(nested);
       }
-    }
-
-    public void OffsetSelection(int xOff, int yOff)
-    {
-      foreach (IVisualElem elem in SelectedElements)
-        elem.Offset(xOff, yOff);
-    }
-
-    public int FindElement(IVisualElem elem)
-    {
-      return _elements.IndexOf(elem);
-    }
-
-    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
-    public int FindElement(int x, int y)
-    {
-      for (int i = _elements.Count - 1; i >= 0; i--)
-      {
-        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
-        this[i].GetRect(ref rect, true, true);
-        if (rect.Contains(x, y))
-          return i;
-      }
-      return -1;
-    }
-
-    public int SelectionCount
-    {
-      get { return SelectedElements.Length; }
-    }
-
-    public void Insert(int iIndex, IVisualElem elem)
-    {
-      if (elem == null)
-        throw new ArgumentNullException("elem");
-      _elements.Insert(iIndex, elem);
     }
 
     /// <summary>Frames each selected element (nested ones too) with a dotted rectangle.</summary>
