@@ -56,5 +56,55 @@ namespace PELTELOR.ElreVia.VisualEditor
             object value = APEnvironment.OptionStorage[KEY_PREFIX + stName];
             return value is bool && (bool)value;
         }
+
+        /// <summary>The key of the current user's options kept for the persistence guid (the property view's expanded nodes).</summary>
+        internal static PELTELOR.ElreVia.Core.Options.IOptionKey GetOptionKey(System.Guid persistenceGuid)
+        {
+            return APEnvironment.OptionStorage.GetRootKey(PELTELOR.ElreVia.Core.Options.OptionRoot.CurrentUser).CreateSubKey(persistenceGuid.ToString("B"));
+        }
+
+        /// <summary>The tags the tag toolbox shows, as the toolbox wrote them.</summary>
+        internal static string TagToolBoxTagConfiguration
+        {
+            get { return APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxTagConfiguration"] as string; }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxTagConfiguration"] = value; }
+        }
+
+        /// <summary>The zoom of the tag toolbox.</summary>
+        internal static int TagToolBoxZoomValue
+        {
+            get
+            {
+                object value = APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxZoomValue"];
+                return value is int ? (int)value : 0;
+            }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "TagToolBoxZoomValue"] = value; }
+        }
+
+        /// <summary>The category the property view shows of the elements' properties (null where none was chosen).</summary>
+        internal static string PropertyViewCategoryFilter
+        {
+            get { return APEnvironment.OptionStorage[KEY_PREFIX + "PropertyViewCategoryFilter"] as string; }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "PropertyViewCategoryFilter"] = value; }
+        }
+
+        /// <summary>Whether moved elements snap to the grid.</summary>
+        internal static bool GridActive
+        {
+            get { return GetBool("GridActive"); }
+        }
+
+        /// <summary>Whether the keys go to the visualisation online.</summary>
+        internal static bool KeyboardUsageActive
+        {
+            get { return GetBool("KeyboardUsageActive"); }
+            set { APEnvironment.OptionStorage[KEY_PREFIX + "KeyboardUsageActive"] = value; }
+        }
+
+        /// <summary>Keeps the zoom factor the editor of the object was set to.</summary>
+        internal static void SetZoomFactor(System.Guid objectGuid, float fZoomFactor)
+        {
+            APEnvironment.OptionStorage[KEY_PREFIX + "ZoomFactor." + objectGuid] = fZoomFactor;
+        }
     }
 }
