@@ -57,9 +57,19 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
+        public static PELTELOR.ElreVia.Core.Views.IDpiAdapter DpiAdapter { get { return s_bag.Value.DpiAdapterProvider.Value; } }
+
+        public static PELTELOR.ElreVia.IECTextEditor.IIECTextEditor2 CreateIECTextEditor() { return s_bag.Value.IECTextEditorProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualizationClientInstantiation CreateVisualizationInstantiation() { return s_bag.Value.VisualizationInstantiationProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IAvailableTargetProvider CreateAllStandardKeysHotkeyProvider() { return s_bag.Value.AllStandardKeysHotkeyProviderProvider.Create(); }
+
         public static PELTELOR.ElreVia.ObjectManagerUtilities.IObjectManagerUtilities3 ObjectMgrUtilities { get { return s_bag.Value.ObjectMgrUtilitiesProvider.Value; } }
 
         public static PELTELOR.ElreVia.LanguageModelUtilities.ITokenBasedReplacer CreateTokenBasedReplacer() { return s_bag.Value.TokenBasedReplacerProvider.Create(); }
+
+        public static PELTELOR.ElreVia.LibManObject.ILibraryLoader8 LibraryLoader { get { return s_bag.Value.LibraryLoaderProvider.Value; } }
 
         public static PELTELOR.ElreVia.Core.Objects.IUndoManager CreateUndoMgr() { return s_bag.Value.UndoMgrProvider.Create(); }
 
@@ -69,5 +79,32 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         /// <summary>The type of the painter the generated visu assemblies bring; null where no plug-in brings it.</summary>
         public static System.Type GeneratedAssemblyBasedOfflinePainterTypeOrNull { get { return s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo != null ? s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo.Type : null; } }
+
+        public static PELTELOR.ElreVia.VisualStyles.IVisualizationStylesRepository VisualizationStylesRepository { get { return s_bag.Value.VisualizationStylesRepositoryProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualInformationService2 CreateVisualizationInformationService() { return s_bag.Value.VisualizationInformationServiceProvider.Create(); }
+
+        /// <summary>The type guid of an object's build property.</summary>
+        public static System.Guid BuildPropertyTypeGuid { get { return new System.Guid("{24568A24-C491-472c-A21F-EE5D33859FAB}"); } }
+
+        public static PELTELOR.ElreVia.VisualObject.IFlatVisualElementList CreateFlatVisualElementWrapper() { return s_bag.Value.FlatVisualElementWrapperProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElemRepository.IVisualElementPainter3 CreateGeneratedAssemblyBasedOfflinePainter() { return s_bag.Value.GeneratedAssemblyBasedOfflinePainterProvider.Create(); }
+
+        public static ILanguageModelManager17 LanguageModelMgr { get { return s_bag.Value.LanguageModelMgrProvider.Value; } }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms3 CreateCachingVisualizationAlgorithmHelper() { return s_bag.Value.CachingVisualizationAlgorithmHelperProvider.Create(); }
+
+        /// <summary>The frame's main window, or null before there is one.</summary>
+        public static System.Windows.Forms.Control FrameForm
+        {
+            get
+            {
+                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
+                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
+            }
+        }
+
+        public static PELTELOR.ElreVia.ImagePool.IImagePoolInputAssistantHelper CreateInputAssistantImagePoolTreeTableViewEditor() { return s_bag.Value.InputAssistantImagePoolTreeTableViewEditorProvider.Create(); }
     }
 }
