@@ -25,4 +25,14 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         string LocalizedName { get; }
     }
+
+    /// <summary>
+    /// Written from its caller (036's VisualEditor, which selects the property node of a source position in a
+    /// complex input): a complex input whose members have property nodes of their own.
+    /// </summary>
+    public interface IComplexInput4 : IComplexInput3
+    {
+        /// <summary>The property node of the member of the type node of that CRC id number, or null.</summary>
+        PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyViewNode(long lCRCIdNumber);
+    }
 }

@@ -18,5 +18,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
         /// <summary>Adds the type names a variable at the position may have; false where any type goes.</summary>
         bool GetVariableTypes(EXYCodeGenPosition position, ArrayList types);
+
+        /// <summary>Whether the element-specific position is one of the chart's configuration fields.</summary>
+        bool IsInConfigPage(ushort nPosition);
     }
 }

@@ -59,5 +59,11 @@ namespace PELTELOR.ElreVia.VisualElem.XYChart
 			}
 			return false;
 		}
+
+		/// <summary>A position CalculatePosition gives: its low byte names a field of the chart.</summary>
+		public bool IsInConfigPage(ushort nPosition)
+		{
+			return System.Enum.IsDefined(typeof(EXYCodeGenPosition), (nPosition & 0xFF) - 1);
+		}
 	}
 }

@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.VisualObject
     public interface IVisualTargetColors
     {
         IVisualTargetColor[] TargetColors { get; }
+
+        /// <summary>The target colors as colors, in the order of TargetColors.</summary>
+        System.Drawing.Color[] Colors { get; }
     }
 }

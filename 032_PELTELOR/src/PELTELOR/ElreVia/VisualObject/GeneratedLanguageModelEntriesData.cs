@@ -11,7 +11,7 @@ namespace PELTELOR.ElreVia.VisualObject
 	/// list, and the global names it defines. Stored with the visualization, so the entries keep their
 	/// guids from one generation (and one save) to the next.
 	/// </summary>
-	public class GeneratedLanguageModelEntriesData : GenericObject2, IVisualizationLanguageModelGuidInfo
+	public class GeneratedLanguageModelEntriesData : GenericObject2, IVisualizationLanguageModelGuidInfo2
 	{
 		private GeneratedLanguageModelEntriesData()
 		{
@@ -115,6 +115,19 @@ namespace PELTELOR.ElreVia.VisualObject
 			VisuRegisterDescription?.UpdateGuids();
 			VisuRegisterGVL = Guid.NewGuid();
 			DialogDutGuid = Guid.NewGuid();
+		}
+
+		/// <summary>The entries made without guids (an object stored without them) get new ones, as the constructor gives them.</summary>
+		public void AssureAllNecessaryGuidsAvailable()
+		{
+			if (VisuInputsPou == null)
+				VisuInputsPou = new GenericFbDescription { FbGuid = Guid.NewGuid() };
+			if (VisuRegisterDescription == null)
+				VisuRegisterDescription = new GenericFbDescription { FbGuid = Guid.NewGuid() };
+			if (VisuRegisterGVL == Guid.Empty)
+				VisuRegisterGVL = Guid.NewGuid();
+			if (DialogDutGuid == Guid.Empty)
+				DialogDutGuid = Guid.NewGuid();
 		}
 	}
 }
