@@ -25,5 +25,12 @@ namespace PELTELOR.ElreVia.VisualEditor
         {
             _bStyleValid = false;
         }
+
+        /// <summary>Drops what was cached for the element after it changed: nothing is kept per element, so what
+        /// was taken from the style is looked up again.</summary>
+        internal void InvalidateElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem)
+        {
+            _bStyleValid = false;
+        }
     }
 }
