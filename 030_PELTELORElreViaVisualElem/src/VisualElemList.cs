@@ -137,5 +137,56 @@ namespace PELTELOR.ElreVia.VisualElem
         DeselectNested(nested);
       }
     }
+
+    public void OffsetSelection(int xOff, int yOff)
+    {
+      foreach (IVisualElem elem in SelectedElements)
+        elem.Offset(xOff, yOff);
+    }
+
+    public int FindElement(IVisualElem elem)
+    {
+      return _elements.IndexOf(elem);
+    }
+
+    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
+    public int FindElement(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+        this[i].GetRect(ref rect, true, true);
+        if (rect.Contains(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    public int SelectionCount
+    {
+      get { return SelectedElements.Length; }
+    }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
+
+    /// <summary>Frames each selected element (nested ones too) with a dotted rectangle.</summary>
+    public void PaintSelection(System.Drawing.Graphics grfx)
+    {
+      using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black))
+      {
+        pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+        foreach (IVisualElem elem in SelectedElements)
+        {
+          System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+          elem.GetRect(ref rect, true, true);
+          grfx.DrawRectangle(pen, rect);
+        }
+      }
+    }
   }
 }

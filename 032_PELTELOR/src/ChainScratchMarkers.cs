@@ -7,7 +7,6 @@ namespace OEPrototyping { internal static class ScratchMarker2 { } }
 namespace OEPrototyping.InputAssistant { internal static class ScratchMarker3 { } }
 namespace ObjectManager { internal static class ScratchMarker4 { } }
 namespace PELTELOR.ElreVia.ControlsContrib { internal static class ScratchMarker5 { } }
-namespace PELTELOR.ElreVia.ControlsContrib.CommandBar { internal static class ScratchMarker6 { } }
 namespace PELTELOR.ElreVia.ControlsContrib.CommandBarsContrib { internal static class ScratchMarker7 { } }
 namespace PELTELOR.ElreVia.Core.Dialogs { internal static class ScratchMarker8 { } }
 namespace PELTELOR.ElreVia.Core.Forms { internal static class ScratchMarker9 { } }
@@ -42,11 +41,9 @@ namespace PELTELOR.ElreVia.VisualEditor.MonitoringUI { internal static class Scr
 namespace PELTELOR.ElreVia.VisualEditor.Printing { internal static class ScratchMarker38 { } }
 namespace PELTELOR.ElreVia.VisualEditor.Properties { internal static class ScratchMarker39 { } }
 namespace PELTELOR.ElreVia.VisualEditor.Settings { internal static class ScratchMarker40 { } }
-namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor { internal static class ScratchMarker41 { } }
 namespace PELTELOR.ElreVia.VisualEditor.VisuGenerated { internal static class ScratchMarker42 { } }
 namespace PELTELOR.ElreVia.VisualEditor.VisuRepository { internal static class ScratchMarker43 { } }
 namespace PELTELOR.ElreVia.VisualEditor.VisualElemsViewModel { internal static class ScratchMarker44 { } }
-namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common { internal static class ScratchMarker45 { } }
 namespace PELTELOR.ElreVia.VisualEditorBase { internal static class ScratchMarker46 { } }
 namespace PELTELOR.ElreVia.VisualEditorHelpers { internal static class ScratchMarker47 { } }
 namespace PELTELOR.ElreVia.VisualObjectCompilerUtilities { internal static class ScratchMarker48 { } }
