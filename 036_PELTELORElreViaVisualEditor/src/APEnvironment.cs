@@ -69,5 +69,26 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         /// <summary>The type of the painter the generated visu assemblies bring; null where no plug-in brings it.</summary>
         public static System.Type GeneratedAssemblyBasedOfflinePainterTypeOrNull { get { return s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo != null ? s_bag.Value.GeneratedAssemblyBasedOfflinePainterTypeInfo.Type : null; } }
+
+        public static PELTELOR.ElreVia.VisualElem.ITraceConfigDialog4 CreateTraceConfigDialog() { return s_bag.Value.TraceConfigDialogProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITrendStorageConfigurator2 CreateStandaloneTrendStorageConfigurator() { return s_bag.Value.StandaloneTrendStorageConfiguratorProvider.Create(); }
+
+        public static PELTELOR.ElreVia.TrendRecordingObjects.ITrendRecordingObject2 CreateTrendRecordingObject() { return s_bag.Value.TrendRecordingObjectProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITraceMgrPacket3 CreateTraceMgrPacket() { return s_bag.Value.TraceMgrPacketProvider.Create(); }
+
+        public static PELTELOR.ElreVia.RuntimeStorage.IStorageSizeLimit CreateStorageSizeLimit() { return s_bag.Value.StorageSizeLimitProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.INameGuidObject CreateNameGuidObject() { return s_bag.Value.NameGuidObjectProvider.Create(); }
+
+        public static PELTELOR.ElreVia.TrendRecordingObjects.ITrendRecordingManagerObject CreateTrendRecordingMgrObject() { return s_bag.Value.TrendRecordingMgrObjectProvider.Create(); }
+
+        public static PELTELOR.ElreVia.TaskConfigUtilities.ITaskConfigUtilities2 CreateTaskConfigUtilities() { return s_bag.Value.TaskConfigUtilitiesProvider.Create(); }
+
+        /// <summary>The initial value provider of the type GUID; null where no plug-in brings it.</summary>
+        public static PELTELOR.ElreVia.VisualElem.IInitialValueProvider TryCreateInitialValueProvider(System.Guid typeGuid) { return s_bag.Value.AnyInitialValueProviderProvider.TryCreate(typeGuid); }
+
+        public static IVisualElemListNodeItemFactory CreateVisualElemListNodeItemFactory() { return s_bag.Value.VisualElemListNodeItemFactoryProvider.Create(); }
     }
 }

@@ -15,5 +15,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 		/// <summary>Adds the node of an element nested in this node's element.</summary>
 		void AppendChild(IVisualElemListNode node);
+
+		/// <summary>What the list shows of the node's element.</summary>
+		IVisualElemListItem Item { get; set; }
 	}
 }

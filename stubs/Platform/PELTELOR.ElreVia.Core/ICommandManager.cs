@@ -6,6 +6,8 @@ namespace PELTELOR.ElreVia.Core
 {
     public interface ICommandManager
     {
+        /// <summary>The registered command of the GUID (one platform under two namespaces), or null.</summary>
+        _3S.ElreVia.Core.Commands.ICommand GetCommand(Guid commandGuid);
     }
 
     public interface ICommandManager2 : ICommandManager

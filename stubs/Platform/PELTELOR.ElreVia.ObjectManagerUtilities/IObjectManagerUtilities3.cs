@@ -23,6 +23,12 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
 
         /// <summary>Whether both objects have the same nearest object of the type above them (false where one has none).</summary>
         bool HaveSameParent(IMetaObject mo1, IMetaObject mo2, Type parentType);
+
+        /// <summary>The object of the type that has the name (compared ignoring case), or null.</summary>
+        IMetaObject FindObject(int nProjectHandle, Type objectType, string stName);
+
+        /// <summary>How many of the object's direct children are of the type.</summary>
+        int GetChildObjectCount(IObject obj, Type objectType);
     }
 
     [TypeGuid("{41892ae0-6612-4007-9931-dd544013765f}")]
@@ -74,6 +80,18 @@ namespace PELTELOR.ElreVia.ObjectManagerUtilities
             IMetaObjectStub mosParent1 = FindOwningObject(mo1.ProjectHandle, mo1.ParentObjectGuid, parentType);
             IMetaObjectStub mosParent2 = FindOwningObject(mo2.ProjectHandle, mo2.ParentObjectGuid, parentType);
             return mosParent1 != null && mosParent2 != null && mosParent1.ObjectGuid == mosParent2.ObjectGuid;
+        }
+
+        public IMetaObject FindObject(int nProjectHandle, Type objectType, string stName)
+        {
+            return new ObjectManager().GetAllObjects(nProjectHandle).FirstOrDefault(m => objectType.IsInstanceOfType(m.Object) && string.Equals(m.Name, stName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public int GetChildObjectCount(IObject obj, Type objectType)
+        {
+            ObjectManager om = new ObjectManager();
+            IMetaObject mo = obj.MetaObject;
+            return mo.SubObjectGuids.Count(gd => objectType.IsAssignableFrom(om.GetMetaObjectStub(mo.ProjectHandle, gd).ObjectType));
         }
     }
 }
