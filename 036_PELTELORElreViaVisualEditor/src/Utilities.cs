@@ -150,5 +150,21 @@ namespace PELTELOR.ElreVia.VisualEditor
 			nestedElems = (nestingElem != null) ? nestingElem.NestedElements : null;
 			return nestedElems != null && nestedElems.Length > 0;
 		}
+
+		/// <summary>
+		/// The object of the project's system text list (the texts of the calendar and date/time picker elements). Its
+		/// guid is fixed, so that a project holds it once.
+		/// </summary>
+		public static readonly System.Guid SystemTextListObject = new System.Guid("{8cdaa658-7305-4a8e-8e88-484ba67d5a53}");
+
+		/// <summary>The standard command that adds the system text list to the project.</summary>
+		public static readonly System.Guid CreateSystemTextListCommand = new System.Guid("{082c262d-3452-4ace-a599-cc7183cd5be9}");
+
+		/// <summary>The element's type as the toolbox names it (in the user's language); the element's kind where its type is not installed.</summary>
+		public static string FindTranslatedElementType(PELTELOR.ElreVia.VisualElem.IVisualElem elem)
+		{
+			PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification ident = APEnvironment.VisualElementRepository.FindInstalledElement(elem.TypeName);
+			return ident != null ? ident.LocalizedName : elem.ElementName;
+		}
 	}
 }

@@ -3,12 +3,15 @@ using System;
 
 namespace PELTELOR.ElreVia.ToolBox
 {
-    public interface IToolBoxView
+    public interface IToolBoxView : PELTELOR.ElreVia.Core.Views.IView
     {
         IToolBoxItem SelectedItem { get; }
 
         /// <summary>Reads the items of the given editor again.</summary>
         void InvalidateItems(IHasToolBoxItems itemProvider);
+
+        /// <summary>Selects the pointer (no item), so that a click in the editor selects rather than draws.</summary>
+        void SelectPointer();
     }
 
     /// <summary>A toolbox view with tabs.</summary>
