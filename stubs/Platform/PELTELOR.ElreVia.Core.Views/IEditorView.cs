@@ -183,7 +183,6 @@ namespace PELTELOR.ElreVia.Core.Views
                 window.Text = (string)caption.GetValue(view);
         }
 
-
         /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
         public void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position)
         {
