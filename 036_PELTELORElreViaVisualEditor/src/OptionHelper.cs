@@ -106,5 +106,34 @@ namespace PELTELOR.ElreVia.VisualEditor
         {
             APEnvironment.OptionStorage[KEY_PREFIX + "ZoomFactor." + objectGuid] = fZoomFactor;
         }
+
+        /// <summary>
+        /// Keeps how the compound editor of the object shows its top panel: whether it is shown, the splitter's place and
+        /// the tab selected.
+        /// </summary>
+        internal static void StoreSplitContainerExState(System.Guid objectGuid, PELTELOR.ElreVia.Controls.Controls.SplitContainerEx splitContainer, System.Windows.Forms.TabControl tabControl)
+        {
+            APEnvironment.OptionStorage[KEY_PREFIX + "TopPanelShown." + objectGuid] = !splitContainer.Panel1Minimized;
+            APEnvironment.OptionStorage[KEY_PREFIX + "SplitterDistance." + objectGuid] = splitContainer.SplitterDistance;
+            APEnvironment.OptionStorage[KEY_PREFIX + "TopPanelTab." + objectGuid] = tabControl.SelectedIndex;
+        }
+
+        /// <summary>Shows the compound editor's top panel as it was kept for the object; never kept, the panel stays hidden.</summary>
+        internal static void RestoreSplitContainerExState(System.Guid objectGuid, PELTELOR.ElreVia.Controls.Controls.SplitContainerEx splitContainer, System.Windows.Forms.TabControl tabControl)
+        {
+            if (!GetBool("TopPanelShown." + objectGuid))
+            {
+                if (!splitContainer.Panel1Minimized)
+                    splitContainer.MinimizePanel1();
+                return;
+            }
+            splitContainer.RestorePanels();
+            object distance = APEnvironment.OptionStorage[KEY_PREFIX + "SplitterDistance." + objectGuid];
+            if (distance is int && (int)distance > 0)
+                splitContainer.SplitterDistance = (int)distance;
+            object tab = APEnvironment.OptionStorage[KEY_PREFIX + "TopPanelTab." + objectGuid];
+            if (tab is int && (int)tab >= 0 && (int)tab < tabControl.TabCount)
+                tabControl.SelectedIndex = (int)tab;
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 
             IVisualInterfaceService visualInterface = APEnvironment.CreateVisualInterfaceService();
             visualInterface.Initialize((IVisualObject)_mo.Object);
-            IVisualInterfaceVariable[] visualInterfaceVariables = visualInterface.GetVariables(GetVariablesRequest.Input);
+            IVisualInterfaceVariable[] visualInterfaceVariables = visualInterface.GetVariables(GetVariablesRequest.ForInputDefinition);
             Debug.Assert(visualInterfaceVariables != null);
 
             // Starts true so that an empty input list yields false; the first input that is not

@@ -48,5 +48,27 @@ namespace PELTELOR.ElreVia.Utilities
             }
             throw new ArgumentOutOfRangeException("index");
         }
+
+        /// <summary>Whether an item fulfils the predicate.</summary>
+        public static bool Exists<T>(IEnumerable<T> items, Predicate<T> predicate)
+        {
+            foreach (T item in items)
+            {
+                if (predicate(item))
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>The first item that fulfils the predicate; the type's default where none does.</summary>
+        public static T Find<T>(Predicate<T> predicate, IEnumerable<T> items)
+        {
+            foreach (T item in items)
+            {
+                if (predicate(item))
+                    return item;
+            }
+            return default(T);
+        }
     }
 }

@@ -7,7 +7,7 @@ using PELTELOR.ElreVia.VisualElem;
 namespace PELTELOR.ElreVia.VisualObject
 {
     /// <summary>A visualization: its elements, its size and its interface declaration.</summary>
-    public interface IVisualObject : IObject, _3S.ElreVia.VisualObject.IVisualObject
+    public interface IVisualObject : IObject, PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider, _3S.ElreVia.VisualObject.IVisualObject
     {
         IVisualElemList VisualElemList { get; set; }
 

@@ -9,12 +9,23 @@ namespace PELTELOR.ElreVia.VisualObject
     /// application's visualisations reach directly (not only through frames or instances), the dialogs alike
     /// (written from its callers: the manager's target instantiation and the web visualisation's download).
     /// </summary>
+    [PELTELOR.ElreVia.Core.Components.TypeGuid("{7ae54be6-cd78-4286-9cbd-383353f06682}")]
     internal class VisualizationInstantiation : IVisualizationClientInstantiation
     {
-        private readonly int _nProjectHandle;
-        private readonly Guid _gdVisuManager;
+        private int _nProjectHandle;
+        private Guid _gdVisuManager;
 
         public VisualizationInstantiation(int nProjectHandle, Guid gdVisuManager)
+        {
+            Initialize(nProjectHandle, gdVisuManager);
+        }
+
+        /// <summary>For the component manager, which creates it by its type guid (the visual editor); Initialize names the manager.</summary>
+        public VisualizationInstantiation()
+        {
+        }
+
+        public void Initialize(int nProjectHandle, Guid gdVisuManager)
         {
             _nProjectHandle = nProjectHandle;
             _gdVisuManager = gdVisuManager;
