@@ -78,6 +78,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The root of the element's property nodes (built on first call).</summary>
 		PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode();
+
+		/// <summary>Sets the element's rectangle, in the visualisation's coordinates.</summary>
+		void SetRect(int x, int y, int nWidth, int nHeight);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
@@ -98,7 +101,7 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		int Count { get; }
 
-		IVisualElem this[int iIndex] { get; }
+		IVisualElem this[int iIndex] { get; set; }
 
 		/// <summary>The element at the index (as the indexer gives it).</summary>
 		IVisualElem GetVisualElem(int iIndex);
@@ -232,6 +235,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>A mouse message while the element is modified in the editor; gives the undoable actions it made and
 		/// whether it needs further messages (the editor then updates cursor and property view).</summary>
 		PELTELOR.ElreVia.Core.Objects.IUndoableAction[] HandleMouse(System.Windows.Forms.Control editor, MessageType mtType, int x, int y, out bool bRequiredFurtherAction);
+
+		/// <summary>Puts the element's centre (its rotation point) into the middle of its rectangle.</summary>
+		void UpdateCenter();
 	}
 
 	/// <summary>One member of a visual element and its value.</summary>

@@ -33,6 +33,7 @@ namespace PELTELOR.ElreVia.VisualElem
     public IVisualElem this[int iIndex]
     {
       get { return (IVisualElem)_elements[iIndex]; }
+      set { _elements[iIndex] = value; }
     }
 
     public IVisualElem GetVisualElem(int iIndex)

@@ -1,9 +1,9 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core.LanguageModel;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
 {
-    using System;
-    using System.Linq;
-    using _3S.ElreVia.Core.LanguageModel;
-
     /// <summary>
     /// The array (its dimensions) that an element's binding names through the multiplier's index
     /// placeholders. The entries share one instance found during the analysis.

@@ -1,7 +1,7 @@
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
 {
-    using PELTELOR.ElreVia.VisualElem;
-
     /// <summary>
     /// Written from its callers: an array configured in a leaf of one of the element's complex
     /// inputs; the leaf is found again by the complex input's index and the node's CRC id.

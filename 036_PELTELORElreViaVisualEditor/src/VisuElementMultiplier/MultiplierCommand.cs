@@ -15,6 +15,8 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
     using PELTELOR.ElreVia.VisualElem;
     using PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor;
     using PELTELOR.ElreVia.VisualObject;
+    using APEnvironment = PELTELOR.ElreVia.VisualEditor.APEnvironment;
+    using Strings = PELTELOR.ElreVia.VisualEditor.Strings;
 
     #region MultiplierCommand
     /// <summary>

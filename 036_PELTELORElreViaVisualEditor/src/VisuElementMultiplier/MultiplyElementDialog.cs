@@ -1,8 +1,8 @@
+using System;
+using System.Windows.Forms;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
 {
-    using System;
-    using System.Windows.Forms;
-
     /// <summary>
     /// Written from its callers: the multiplier's dialog in its plainest form. The user sets the
     /// grid of copies, their offsets, the start indexes and increments within the array's bounds

@@ -1,7 +1,7 @@
+using System.Drawing;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor
 {
-    using System.Drawing;
-
     /// <summary>
     /// Written from its callers: reads and moves the position of the element a creator will
     /// create; the multiplier moves each copy by its place in the grid.

@@ -1,8 +1,8 @@
+using System.Drawing;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor
 {
-    using System.Drawing;
-    using PELTELOR.ElreVia.VisualElem;
-
     /// <summary>
     /// Written from its callers: the position accessor for a creator whose element the multiplier
     /// can move (a rectangular element with a centre); null for others, which disables the command.

@@ -1,10 +1,10 @@
+using System;
+using System.Collections.Generic;
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common
 {
-    using System;
-    using System.Collections.Generic;
-    using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.VisualElem;
-
     /// <summary>
     /// Written from its callers: the base of the editor's wizard commands (the trend wizard). It
     /// gives the command members the wizards share, the element creator factory, and the helpers

@@ -1,8 +1,8 @@
+using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Common
 {
-    using PELTELOR.ElreVia.Core.Objects;
-    using PELTELOR.ElreVia.VisualElem;
-
     /// <summary>
     /// Written from its callers (the wizards' AddActionIfNeeded): sets one member of an element,
     /// found again by its id, and sets the old value back on undo.

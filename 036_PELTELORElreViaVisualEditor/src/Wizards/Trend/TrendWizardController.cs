@@ -1,7 +1,7 @@
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trend
 {
-    using PELTELOR.ElreVia.VisualElem;
-
     /// <summary>Written from its callers: finds the elements attached to a trend by their instance names.</summary>
     internal static class TrendWizardController
     {

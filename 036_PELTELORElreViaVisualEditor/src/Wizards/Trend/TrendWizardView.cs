@@ -1,11 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using PELTELOR.ElreVia.VisualElem;
+
 namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trend
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Drawing;
-    using System.Windows.Forms;
-    using PELTELOR.ElreVia.VisualElem;
-
     /// <summary>
     /// Written from its callers: the trend wizard's dialog in its plainest form. For each element
     /// that can be attached to the trend (date range selector, time selector, legend) the user
