@@ -670,7 +670,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 IVisualObject6 visualObject = metaObject.Object as IVisualObject6;
                 if (null != visualObject)
                 {
-                    IVisualElem[] tracesElemnts = visualObject.GetVisualElems(EVisualElemType.All);
+                    IEnumerable<IVisualElem> tracesElemnts = visualObject.GetVisualElems(EVisualElemType.All);
                     foreach (IVisualElem elem in tracesElemnts)
                     {
                         ITraceMgrPacketContainer container = GetTraceMgrPacketContainerIfElemIsTraceElement(elem);

@@ -3,7 +3,8 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>The value of a trace or trend element's trace member: the element's trace packet.</summary>
     public interface ITraceMgrPacketContainer
     {
-        ITraceMgrPacket Packet { get; }
+        /// <summary>The element's trace packet (the editor's trace configuration puts a new one in).</summary>
+        ITraceMgrPacket Packet { get; set; }
     }
 
     /// <summary>The trace configuration of a trace or trend element and how it is shown.</summary>

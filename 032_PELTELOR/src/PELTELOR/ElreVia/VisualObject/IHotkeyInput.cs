@@ -23,5 +23,8 @@ namespace PELTELOR.ElreVia.VisualObject
 	{
 		/// <summary>The groups the hotkey is allowed for (IVisuAccessRightHotkeyInfo); empty or null where it is allowed for all.</summary>
 		System.Collections.Generic.List<IVisuAccessRightHotkeyInfo> AccessRights { get; }
+
+		/// <summary>Points the hotkey at the element with the id (a pasted element's hotkeys at the pasted copy).</summary>
+		void SetElementId(int iElementId);
 	}
 }

@@ -17,5 +17,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The mask that takes a hotkey's id out of a source position in the hotkeys' range.</summary>
         long IdRangeMask { get; }
+
+        /// <summary>The configured hotkeys that act on the element with the id (IVisualElem6.Id), in their order.</summary>
+        System.Collections.Generic.List<IHotkeyInput> GetHotkeysForElement(int iElementId);
     }
 }

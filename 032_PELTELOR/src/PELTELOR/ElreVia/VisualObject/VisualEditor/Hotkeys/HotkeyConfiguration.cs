@@ -96,5 +96,10 @@ namespace PELTELOR.ElreVia.VisualObject.VisualEditor.Hotkeys
 			}
 			return stText;
 		}
+
+		public List<IHotkeyInput> GetHotkeysForElement(int iElementId)
+		{
+			return _hotkeys.FindAll(hotkey => hotkey.ElementId == iElementId);
+		}
 	}
 }
