@@ -12,5 +12,8 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Raised when a hotkey setting of the element changed; carries the element's access rights.</summary>
 		event System.EventHandler<VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights> HotkeysWithAccessRightsChanged;
+
+		/// <summary>The element's property tree as the project compare and the UI Automation provider show it.</summary>
+		PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNodeForDiff();
 	}
 }

@@ -11,6 +11,12 @@ namespace PELTELOR.ElreVia.PropertyView
 
         /// <summary>What the item's provider keeps with it.</summary>
         object Tag { get; }
+
+        /// <summary>The wrapper that turns the property's stored form into the object shown; null for none.</summary>
+        IPropertyViewObjectWrapper ObjectWrapper { get; }
+
+        /// <summary>The value the item shows (when it has no wrapper).</summary>
+        object DataObject { get; }
     }
 
     public interface IPropertyViewNode
@@ -27,5 +33,11 @@ namespace PELTELOR.ElreVia.PropertyView
 
     public interface IPropertyViewNode2 : IPropertyViewNode
     {
+    }
+
+    public interface IPropertyViewNode3 : IPropertyViewNode2
+    {
+        /// <summary>Where the node stands among its siblings (they are shown ordered by it).</summary>
+        int SortFlag { get; }
     }
 }
