@@ -96,6 +96,7 @@ namespace PELTELOR.ElreVia.Core.Views
         {
             IEditorView view = factory.Create();
             view.SetObject(nProjectHandle, objectGuid);
+            AdaptOnlineState(view);
             _views.Add(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
             ActiveView = view;
@@ -125,6 +126,20 @@ namespace PELTELOR.ElreVia.Core.Views
             view.Initialize(new ObjectEditor(nProjectHandle, objectGuid));
             view.Reload();
             return view;
+        }
+
+        /// <summary>
+        /// A view that follows the online state takes the one the user interface's online services select for it
+        /// (offline where none is selected), as the views open and the user interface logs in and out.
+        /// </summary>
+        public void AdaptOnlineState(IView view)
+        {
+            var hasOnlineMode = view as global::PELTELOR.ElreVia.OnlineUI.IHasOnlineMode;
+            var services = Components.ComponentManager.Singleton.GetSystemInstance(typeof(global::PELTELOR.ElreVia.OnlineUI.IOnlineUIServices)) as global::PELTELOR.ElreVia.OnlineUI.IOnlineUIServices;
+            if (hasOnlineMode == null || services == null)
+                return;
+            global::PELTELOR.ElreVia.OnlineUI.OnlineState state;
+            hasOnlineMode.OnlineState = hasOnlineMode.SelectOnlineState(services, out state) ? state : new global::PELTELOR.ElreVia.OnlineUI.OnlineState();
         }
 
         public void CloseEditor(IEditorView view) => CloseView(view);

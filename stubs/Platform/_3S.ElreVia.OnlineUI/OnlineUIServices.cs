@@ -17,6 +17,18 @@ namespace _3S.ElreVia.OnlineUI
             var onlineManager = ComponentManager.Singleton.GetSystemInstance<OnlineManager>();
             onlineManager.AfterApplicationLogin += (sender, e) => AfterLogin?.Invoke(this, new OnlineUIServicesEventArgs(e.ApplicationGuid));
             onlineManager.AfterApplicationLogout += (sender, e) => AfterLogout?.Invoke(this, new OnlineUIServicesEventArgs(e.ApplicationGuid));
+            AfterLogin += (sender, e) => AdaptOnlineStates();
+            AfterLogout += (sender, e) => AdaptOnlineStates();
+        }
+
+        /// <summary>The open views of the platform's second namespace that follow the online state take it again.</summary>
+        private static void AdaptOnlineStates()
+        {
+            var frame = PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame as PELTELOR.ElreVia.Core.Views.Frame;
+            if (frame == null)
+                return;
+            foreach (PELTELOR.ElreVia.Core.Views.IView view in frame.GetViews())
+                frame.AdaptOnlineState(view);
         }
 
         public event EventHandler<OnlineUIServicesEventArgs> AfterLogin;
