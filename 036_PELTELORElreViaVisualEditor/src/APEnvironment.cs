@@ -59,16 +59,6 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualObject.IVisuAccessRightHotkeyInfo CreateVisuAccessRightHotkeyInfo() { return s_bag.Value.VisuAccessRightHotkeyInfoProvider.Create(); }
 
-        /// <summary>The frame's main window, or null before there is one.</summary>
-        public static System.Windows.Forms.Control FrameForm
-        {
-            get
-            {
-                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
-                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
-            }
-        }
-
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
         public static PELTELOR.ElreVia.Core.Views.IDpiAdapter DpiAdapter { get { return s_bag.Value.DpiAdapterProvider.Value; } }
@@ -110,6 +100,7 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms3 CreateCachingVisualizationAlgorithmHelper() { return s_bag.Value.CachingVisualizationAlgorithmHelperProvider.Create(); }
 
         public static PELTELOR.ElreVia.ImagePool.IImagePoolInputAssistantHelper CreateInputAssistantImagePoolTreeTableViewEditor() { return s_bag.Value.InputAssistantImagePoolTreeTableViewEditorProvider.Create(); }
+
 
         public static PELTELOR.ElreVia.VisualElem.ITraceConfigDialog4 CreateTraceConfigDialog() { return s_bag.Value.TraceConfigDialogProvider.Create(); }
 
