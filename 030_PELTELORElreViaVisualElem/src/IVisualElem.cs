@@ -133,6 +133,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>Selects every top-level element, or deselects every element.</summary>
 		void SelectAll(bool bSelect);
 
+		/// <summary>Paints the marks of the selected elements (in the visualisation's coordinates).</summary>
+		void PaintSelection(System.Drawing.Graphics grfx);
+
 		/// <summary>A click at the point: selects the topmost element there (Shift adds it to the selection, Ctrl
 		/// toggles it); a click beside every element without Shift or Ctrl deselects all. True where the click is on a
 		/// selected element (the editor then drags the selection).</summary>
@@ -259,6 +262,9 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The element's editing state in the editor (carried over to the modifiable object's element).</summary>
 		IVisualElemEditState EditState { get; set; }
+
+		/// <summary>The type node of the element's description that the property node (of the element's property tree) shows, or null.</summary>
+		ITypeNode GetTypeNodeByObject(object node);
 	}
 
 	/// <summary>The visualisations a frame element shows, by their names.</summary>

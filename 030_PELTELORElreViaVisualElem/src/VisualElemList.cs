@@ -86,6 +86,42 @@ namespace PELTELOR.ElreVia.VisualElem
       return clone;
     }
 
+    public void OffsetSelection(int xOff, int yOff)
+    {
+      foreach (IVisualElem elem in SelectedElements)
+        elem.Offset(xOff, yOff);
+    }
+
+    public int FindElement(IVisualElem elem)
+    {
+      return _elements.IndexOf(elem);
+    }
+
+    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
+    public int FindElement(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+        this[i].GetRect(ref rect, true, true);
+        if (rect.Contains(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    public int SelectionCount
+    {
+      get { return SelectedElements.Length; }
+    }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
+
     public IVisualElem[] SelectedElements
     {
       get
@@ -138,40 +174,19 @@ namespace PELTELOR.ElreVia.VisualElem
       }
     }
 
-    public void OffsetSelection(int xOff, int yOff)
+    /// <summary>Frames each selected element (nested ones too) with a dotted rectangle.</summary>
+    public void PaintSelection(System.Drawing.Graphics grfx)
     {
-      foreach (IVisualElem elem in SelectedElements)
-        elem.Offset(xOff, yOff);
-    }
-
-    public int FindElement(IVisualElem elem)
-    {
-      return _elements.IndexOf(elem);
-    }
-
-    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
-    public int FindElement(int x, int y)
-    {
-      for (int i = _elements.Count - 1; i >= 0; i--)
+      using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black))
       {
-        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
-        this[i].GetRect(ref rect, true, true);
-        if (rect.Contains(x, y))
-          return i;
+        pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+        foreach (IVisualElem elem in SelectedElements)
+        {
+          System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+          elem.GetRect(ref rect, true, true);
+          grfx.DrawRectangle(pen, rect);
+        }
       }
-      return -1;
-    }
-
-    public int SelectionCount
-    {
-      get { return SelectedElements.Length; }
-    }
-
-    public void Insert(int iIndex, IVisualElem elem)
-    {
-      if (elem == null)
-        throw new ArgumentNullException("elem");
-      _elements.Insert(iIndex, elem);
     }
 
     public bool Select(System.Windows.Forms.Control editor, int x, int y, bool bShift, bool bControl)

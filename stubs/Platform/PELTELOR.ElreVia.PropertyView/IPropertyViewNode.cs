@@ -5,6 +5,18 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         /// <summary>The categories the item is listed under, separated by '|'.</summary>
         string Category { get; set; }
+
+        /// <summary>The name of the property the item shows.</summary>
+        string Name { get; }
+
+        /// <summary>What the item's provider keeps with it.</summary>
+        object Tag { get; }
+
+        /// <summary>The wrapper that turns the property's stored form into the object shown; null for none.</summary>
+        IPropertyViewObjectWrapper ObjectWrapper { get; }
+
+        /// <summary>The value the item shows (when it has no wrapper).</summary>
+        object DataObject { get; }
     }
 
     public interface IPropertyViewNode
@@ -14,9 +26,18 @@ namespace PELTELOR.ElreVia.PropertyView
         int ChildCount { get; }
 
         IPropertyViewNode GetChild(int nIndex);
+
+        /// <summary>The node above this one; null for a root node.</summary>
+        IPropertyViewNode ParentNode { get; }
     }
 
     public interface IPropertyViewNode2 : IPropertyViewNode
     {
+    }
+
+    public interface IPropertyViewNode3 : IPropertyViewNode2
+    {
+        /// <summary>Where the node stands among its siblings (they are shown ordered by it).</summary>
+        int SortFlag { get; }
     }
 }
