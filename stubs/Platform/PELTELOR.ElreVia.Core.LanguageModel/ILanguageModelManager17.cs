@@ -5,5 +5,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
         /// <summary>Whether the object is left out of the build.</summary>
         bool IsExcludedFromBuild(int nProjectHandle, System.Guid objectGuid);
+
+        /// <summary>Drops what was compiled for the object (it is put again from its provider).</summary>
+        void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
     }
 }
