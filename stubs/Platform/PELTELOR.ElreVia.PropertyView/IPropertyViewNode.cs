@@ -11,6 +11,18 @@ namespace PELTELOR.ElreVia.PropertyView
 
         /// <summary>What the item's provider keeps with it.</summary>
         object Tag { get; }
+
+        /// <summary>The wrapper that turns the property's stored form into the object shown; null for none.</summary>
+        IPropertyViewObjectWrapper ObjectWrapper { get; }
+
+        /// <summary>The value the item shows (when it has no wrapper).</summary>
+        object DataObject { get; }
+
+        /// <summary>How the property view shows and edits the value.</summary>
+        PropertyViewType Type { get; }
+
+        /// <summary>The factory of the editor the value is edited in; null for the property view's own.</summary>
+        IPropertyViewEditorFactory EditorFactory { get; set; }
     }
 
     public interface IPropertyViewNode
@@ -27,5 +39,11 @@ namespace PELTELOR.ElreVia.PropertyView
 
     public interface IPropertyViewNode2 : IPropertyViewNode
     {
+    }
+
+    public interface IPropertyViewNode3 : IPropertyViewNode2
+    {
+        /// <summary>Where the node stands among its siblings (they are shown ordered by it).</summary>
+        int SortFlag { get; }
     }
 }
