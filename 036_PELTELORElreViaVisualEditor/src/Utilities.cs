@@ -166,5 +166,17 @@ namespace PELTELOR.ElreVia.VisualEditor
 			PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification ident = APEnvironment.VisualElementRepository.FindInstalledElement(elem.TypeName);
 			return ident != null ? ident.LocalizedName : elem.ElementName;
 		}
+
+		/// <summary>
+		/// The configured hotkeys that act on the element with the id; with bOnlyMouseEvents those that
+		/// send a mouse event to it (the hotkeys the element's own key settings make), else all of them.
+		/// </summary>
+		public static System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.IHotkeyInput> GetHotkeysForElement(PELTELOR.ElreVia.VisualObject.IHotkeysConfiguration config, int iElementId, bool bOnlyMouseEvents)
+		{
+			System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.IHotkeyInput> hotkeys = config.GetHotkeysForElement(iElementId);
+			if (bOnlyMouseEvents)
+				hotkeys.RemoveAll(hotkey => !(hotkey.InputAction is PELTELOR.ElreVia.VisualObject.IExecuteMouseAction));
+			return hotkeys;
+		}
 	}
 }

@@ -19,6 +19,12 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 		{
 			get { return _codeGenerationHelp; }
 		}
+
+		/// <summary>A copy for a new hotkey, with the same code generation help.</summary>
+		public object Clone()
+		{
+			return new ExecuteMouseInputAction(_codeGenerationHelp);
+		}
 	}
 
 	/// <summary>The input action standing for a hotkey's mouse event in code generation.</summary>

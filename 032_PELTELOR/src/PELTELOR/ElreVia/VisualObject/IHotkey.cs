@@ -7,9 +7,9 @@ namespace PELTELOR.ElreVia.VisualObject
 		bool ReactToKeyDown { get; }
 
 		/// <summary>The key's canonical name (as RETURN_KEY, TAB, F1), which names its key variable.</summary>
-		string CanonicalKeyName { get; }
+		string CanonicalKeyName { get; set; }
 
 		/// <summary>The modifier keys to be held with it.</summary>
-		HotkeyModifiers Modifiers { get; }
+		HotkeyModifiers Modifiers { get; set; }
 	}
 }

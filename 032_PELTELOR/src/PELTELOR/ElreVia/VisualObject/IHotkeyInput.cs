@@ -12,7 +12,7 @@ namespace PELTELOR.ElreVia.VisualObject
 		IHotkey Hotkey { get; }
 
 		/// <summary>What the hotkey does: an IExecuteStandardAction, a mouse input on an element, or null.</summary>
-		object InputAction { get; }
+		IHotkeyAction InputAction { get; }
 
 		/// <summary>The id (IVisualElem6.Id) of the element the hotkey acts on.</summary>
 		int ElementId { get; }
@@ -22,7 +22,7 @@ namespace PELTELOR.ElreVia.VisualObject
 	public interface IHotkeyInput2 : IHotkeyInput
 	{
 		/// <summary>The groups the hotkey is allowed for (IVisuAccessRightHotkeyInfo); empty or null where it is allowed for all.</summary>
-		System.Collections.Generic.List<IVisuAccessRightHotkeyInfo> AccessRights { get; }
+		System.Collections.Generic.List<IVisuAccessRightHotkeyInfo> AccessRights { get; set; }
 
 		/// <summary>Points the hotkey at the element with the id (a pasted element's hotkeys at the pasted copy).</summary>
 		void SetElementId(int iElementId);

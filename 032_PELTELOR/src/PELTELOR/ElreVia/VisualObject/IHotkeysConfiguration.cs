@@ -20,5 +20,17 @@ namespace PELTELOR.ElreVia.VisualObject
 
         /// <summary>The configured hotkeys that act on the element with the id (IVisualElem6.Id), in their order.</summary>
         System.Collections.Generic.List<IHotkeyInput> GetHotkeysForElement(int iElementId);
+
+        /// <summary>Takes the hotkey out of the configuration, by its id.</summary>
+        void RemoveHotkeyInput(long lId);
+
+        /// <summary>Adds the hotkey (as CreateHotkey made it) to the configuration.</summary>
+        void AddHotkeyInput(IHotkeyInput input);
+
+        /// <summary>A new hotkey of the configuration, with a new id, not yet added.</summary>
+        IHotkeyInput CreateHotkey(string stCanonicalKeyName, HotkeyModifiers modifiers, bool bReactToKeyDown, IHotkeyAction action, int nElementId);
+
+        /// <summary>Makes the actions of new hotkeys.</summary>
+        IHotkeyActionFactory ActionFactory { get; }
     }
 }

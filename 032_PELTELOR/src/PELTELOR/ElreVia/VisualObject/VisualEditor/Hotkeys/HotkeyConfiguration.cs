@@ -101,5 +101,31 @@ namespace PELTELOR.ElreVia.VisualObject.VisualEditor.Hotkeys
 		{
 			return _hotkeys.FindAll(hotkey => hotkey.ElementId == iElementId);
 		}
+
+		public void RemoveHotkeyInput(long lId)
+		{
+			_hotkeys.RemoveAll(hotkey => hotkey.Id == lId);
+		}
+
+		public void AddHotkeyInput(IHotkeyInput input)
+		{
+			_hotkeys.Add(input);
+		}
+
+		/// <summary>The new hotkey's id is one above the highest the configuration holds.</summary>
+		public IHotkeyInput CreateHotkey(string stCanonicalKeyName, HotkeyModifiers modifiers, bool bReactToKeyDown, IHotkeyAction action, int nElementId)
+		{
+			long lId = 1;
+			foreach (IHotkeyInput hotkey in _hotkeys)
+			{
+				lId = Math.Max(lId, hotkey.Id + 1);
+			}
+			return new HotkeyInput(lId, stCanonicalKeyName, modifiers, bReactToKeyDown, action, nElementId);
+		}
+
+		public IHotkeyActionFactory ActionFactory
+		{
+			get { return new PELTELOR.ElreVia.VisualEditor.Hotkeys.HotkeyActionFactory(); }
+		}
 	}
 }
