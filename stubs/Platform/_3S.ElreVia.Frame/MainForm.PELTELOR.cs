@@ -105,6 +105,7 @@ namespace _3S.ElreVia.Frame
                     window.Controls.Add(view.Control);
                     window.FormClosed += (s, e) => EditorFrame.CloseEditor(view);
                     window.Activated += (s, e) => EditorFrame.ActiveView = view;
+                    window.VisibleChanged += (s, e) => (view as PViews.INotifyOnVisibilityChanged)?.OnVisibilityChanged(window.Visible);
                     window.Show(this);
                     EditorFrame.UpdateCaption(view);
                 }
