@@ -44,6 +44,9 @@ namespace PELTELOR.ElreVia.STEditor
         /// <summary>The editor of the view's object (the host asks a view for it).</summary>
         public IEditor Editor => new ObjectEditor(ProjectHandle, ObjectGuid);
 
+        /// <summary>The name of the view's object.</summary>
+        public string Caption => Editor.GetObjectToRead().Name;
+
         public void SetObject(int nProjectHandle, Guid objectGuid)
         {
             ProjectHandle = nProjectHandle;

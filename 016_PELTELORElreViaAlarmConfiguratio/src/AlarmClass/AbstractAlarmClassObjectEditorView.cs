@@ -117,6 +117,9 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmClass
 			APEnvironment.ObjectMgr.SetObject(mo, true, null);
 			Fill();
 		}
+
+		/// <summary>The frame shows the object's name over the view.</summary>
+		public string Caption => Editor.GetObjectToRead().Name;
 	}
 }
 namespace PELTELOR.ElreVia.AlarmConfigurationEditors.DatabaseFileAlarmStorage.Export

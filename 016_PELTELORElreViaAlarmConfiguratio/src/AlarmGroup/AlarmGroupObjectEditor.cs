@@ -285,6 +285,9 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup
 			if (--_iUpdate == 0)
 				_alarms.EndUpdate();
 		}
+
+		/// <summary>The frame shows the object's name over the view.</summary>
+		public string Caption => Editor.GetObjectToRead().Name;
 	}
 
 	/// <summary>

@@ -12,6 +12,9 @@ namespace PELTELOR.ElreVia.Core.Views
     public interface IView
     {
         Control Control { get; }
+
+        /// <summary>The text the frame shows over the view.</summary>
+        string Caption { get; }
     }
 
     public interface IEditorView : IView
@@ -192,10 +195,9 @@ namespace PELTELOR.ElreVia.Core.Views
         /// <summary>The window that shows the view takes the view's caption.</summary>
         public void UpdateCaption(IView view)
         {
-            Form window = view?.Control?.FindForm();
-            System.ComponentModel.PropertyDescriptor caption = view == null ? null : System.ComponentModel.TypeDescriptor.GetProperties(view)["Caption"];
-            if (window != null && caption != null)
-                window.Text = (string)caption.GetValue(view);
+            Form window = view.Control?.FindForm();
+            if (window != null)
+                window.Text = view.Caption;
         }
 
         /// <summary>Makes the frame's context menu of the commands (the main window hands it in).</summary>

@@ -17,6 +17,12 @@ namespace PELTELOR.ElreVia.PropertyView
 
         /// <summary>The value the item shows (when it has no wrapper).</summary>
         object DataObject { get; }
+
+        /// <summary>The factory of the editor the view edits the item's value with.</summary>
+        IPropertyViewEditorFactory EditorFactory { get; }
+
+        /// <summary>How the view shows and edits the value.</summary>
+        PropertyViewType Type { get; }
     }
 
     public interface IPropertyViewNode
