@@ -18,11 +18,11 @@ namespace PELTELOR.ElreVia.PropertyView
         /// <summary>The value the item shows (when it has no wrapper).</summary>
         object DataObject { get; }
 
-        /// <summary>The factory of the editor the view edits the item's value with.</summary>
-        IPropertyViewEditorFactory EditorFactory { get; }
-
-        /// <summary>How the view shows and edits the value.</summary>
+        /// <summary>How the property view shows and edits the value.</summary>
         PropertyViewType Type { get; }
+
+        /// <summary>The factory of the editor the value is edited in; null for the property view's own.</summary>
+        IPropertyViewEditorFactory EditorFactory { get; set; }
     }
 
     public interface IPropertyViewNode
