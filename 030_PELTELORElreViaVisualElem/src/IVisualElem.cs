@@ -64,6 +64,10 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>Moves the element by the distances, in the visualisation's coordinates.</summary>
 		void Offset(int nX, int nY);
+
+		/// <summary>Handles the mouse while the element is being drawn in the editor (from the toolbox); true once the
+		/// element is complete.</summary>
+		bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, MessageType mtType, int x, int y);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
