@@ -86,6 +86,42 @@ namespace PELTELOR.ElreVia.VisualElem
       return clone;
     }
 
+    public void OffsetSelection(int xOff, int yOff)
+    {
+      foreach (IVisualElem elem in SelectedElements)
+        elem.Offset(xOff, yOff);
+    }
+
+    public int FindElement(IVisualElem elem)
+    {
+      return _elements.IndexOf(elem);
+    }
+
+    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
+    public int FindElement(int x, int y)
+    {
+      for (int i = _elements.Count - 1; i >= 0; i--)
+      {
+        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+        this[i].GetRect(ref rect, true, true);
+        if (rect.Contains(x, y))
+          return i;
+      }
+      return -1;
+    }
+
+    public int SelectionCount
+    {
+      get { return SelectedElements.Length; }
+    }
+
+    public void Insert(int iIndex, IVisualElem elem)
+    {
+      if (elem == null)
+        throw new ArgumentNullException("elem");
+      _elements.Insert(iIndex, elem);
+    }
+
     public IVisualElem[] SelectedElements
     {
       get
@@ -138,40 +174,119 @@ namespace PELTELOR.ElreVia.VisualElem
       }
     }
 
-    public void OffsetSelection(int xOff, int yOff)
+    /// <summary>Frames each selected element (nested ones too) with a dotted rectangle.</summary>
+    public void PaintSelection(System.Drawing.Graphics grfx)
     {
-      foreach (IVisualElem elem in SelectedElements)
-        elem.Offset(xOff, yOff);
+      using (System.Drawing.Pen pen = new System.Drawing.Pen(System.Drawing.Color.Black))
+      {
+        pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+        foreach (IVisualElem elem in SelectedElements)
+        {
+          System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
+          elem.GetRect(ref rect, true, true);
+          grfx.DrawRectangle(pen, rect);
+        }
+      }
     }
 
-    public int FindElement(IVisualElem elem)
+    public bool Select(System.Windows.Forms.Control editor, int x, int y, bool bShift, bool bControl)
     {
-      return _elements.IndexOf(elem);
+      int iIndex = FindElement(x, y);
+      if (iIndex < 0)
+      {
+        if (!bShift && !bControl)
+          SelectAll(false);
+        return false;
+      }
+      IVisualElem elem = this[iIndex];
+      if (bControl)
+        elem.Selected = !elem.Selected;
+      else if (bShift)
+        elem.Selected = true;
+      else if (!elem.Selected)
+      {
+        SelectAll(false);
+        elem.Selected = true;
+      }
+      return elem.Selected;
     }
 
-    /// <summary>The elements painted last lie on top, so the search runs from the end.</summary>
-    public int FindElement(int x, int y)
+    /// <summary>Asks the selected elements from the top whose edit handler takes the click as one on a modify point.</summary>
+    public int FindToModify(int x, int y)
     {
       for (int i = _elements.Count - 1; i >= 0; i--)
       {
-        System.Drawing.Rectangle rect = System.Drawing.Rectangle.Empty;
-        this[i].GetRect(ref rect, true, true);
-        if (rect.Contains(x, y))
+        VisualEditActions.IVisualElemEditHandler handler = this[i] as VisualEditActions.IVisualElemEditHandler;
+        if (this[i].Selected && handler != null && handler.IsClickedToModify(x, y))
           return i;
       }
       return -1;
     }
 
-    public int SelectionCount
+    /// <summary>A selected element at the point that shows a text is edited in place.</summary>
+    public int FindToEdit(int x, int y, out System.Drawing.Rectangle rect)
     {
-      get { return SelectedElements.Length; }
+      rect = System.Drawing.Rectangle.Empty;
+      int iIndex = FindElement(x, y);
+      IVisualElem8 elem8 = (iIndex >= 0) ? this[iIndex] as IVisualElem8 : null;
+      if (elem8 == null || !elem8.Selected || !elem8.SupportsText())
+        return -1;
+      elem8.GetRect(ref rect, true, true);
+      return iIndex;
     }
 
-    public void Insert(int iIndex, IVisualElem elem)
+    public IVisualElem GetVisualElemToModify(int iIndex)
     {
-      if (elem == null)
-        throw new ArgumentNullException("elem");
-      _elements.Insert(iIndex, elem);
+      return this[iIndex];
+    }
+
+    public void SelectRect(ref System.Drawing.Rectangle rect, bool bShift)
+    {
+      System.Drawing.Rectangle rcSelect = System.Drawing.Rectangle.FromLTRB(Math.Min(rect.Left, rect.Right), Math.Min(rect.Top, rect.Bottom), Math.Max(rect.Left, rect.Right), Math.Max(rect.Top, rect.Bottom));
+      if (!bShift)
+        SelectAll(false);
+      foreach (IVisualElem elem in _elements)
+      {
+        System.Drawing.Rectangle rcElem = System.Drawing.Rectangle.Empty;
+        elem.GetRect(ref rcElem, true, true);
+        if (rcSelect.Contains(rcElem))
+          elem.Selected = true;
+      }
+    }
+
+    public void GetSelectionRect(ref System.Drawing.Rectangle rect)
+    {
+      rect = System.Drawing.Rectangle.Empty;
+      foreach (IVisualElem elem in SelectedElements)
+      {
+        System.Drawing.Rectangle rcElem = System.Drawing.Rectangle.Empty;
+        elem.GetRect(ref rcElem, true, true);
+        rect = rect.IsEmpty ? rcElem : System.Drawing.Rectangle.Union(rect, rcElem);
+      }
+    }
+
+    /// <summary>The edit handler's cursor of the topmost element at the point; over a selected element without one the
+    /// move cursor (a drag moves the selection); else none.</summary>
+    public System.Windows.Forms.Cursor GetCursor(int x, int y, ref CursorState state)
+    {
+      int iIndex = FindElement(x, y);
+      if (iIndex < 0)
+        return null;
+      VisualEditActions.IVisualElemEditHandler handler = this[iIndex] as VisualEditActions.IVisualElemEditHandler;
+      if (handler != null)
+        return handler.GetCursor(x, y, ref state);
+      return this[iIndex].Selected ? System.Windows.Forms.Cursors.SizeAll : null;
+    }
+
+    public bool IsToUpdate(VisualUpdateFlags flags)
+    {
+      foreach (IVisualElem elem in _elements)
+      {
+        IVisualElem2 elem2 = elem as IVisualElem2;
+        if (elem2 != null && elem2.IsToUpdate(flags))
+          return true;
+      }
+      return false;
     }
   }
 }

@@ -71,6 +71,17 @@ namespace PELTELOR.ElreVia.VisualEditor
 			return APEnvironment.VisualElementRepository.FindInstalledElement(stTypeName) != null;
 		}
 
+		/// <summary>
+		/// Whether the element holds nested elements (a group); gives the element as IVisualElem5 and its
+		/// nested elements. Written from its callers, which walk the nested elements recursively.
+		/// </summary>
+		public static bool IsNestedElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem, out PELTELOR.ElreVia.VisualElem.IVisualElem5 nestingElem, out PELTELOR.ElreVia.VisualElem.IVisualElem[] nestedElems)
+		{
+			nestingElem = elem as PELTELOR.ElreVia.VisualElem.IVisualElem5;
+			nestedElems = (nestingElem != null) ? nestingElem.NestedElements : null;
+			return nestedElems != null && nestedElems.Length > 0;
+		}
+
 		/// <summary>The application the object stands in (032's helper), or Guid.Empty.</summary>
 		public static System.Guid GetApplicationGuid(int nProjectHandle, System.Guid objectGuid)
 		{
@@ -138,33 +149,6 @@ namespace PELTELOR.ElreVia.VisualEditor
 			}
 
 			public string ReferencedVisualization { get; private set; }
-		}
-
-		/// <summary>
-		/// Whether the element holds nested elements (a group); gives the element as IVisualElem5 and its
-		/// nested elements. Written from its callers, which walk the nested elements recursively.
-		/// </summary>
-		public static bool IsNestedElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem, out PELTELOR.ElreVia.VisualElem.IVisualElem5 nestingElem, out PELTELOR.ElreVia.VisualElem.IVisualElem[] nestedElems)
-		{
-			nestingElem = elem as PELTELOR.ElreVia.VisualElem.IVisualElem5;
-			nestedElems = (nestingElem != null) ? nestingElem.NestedElements : null;
-			return nestedElems != null && nestedElems.Length > 0;
-		}
-
-		/// <summary>
-		/// The object of the project's system text list (the texts of the calendar and date/time picker elements). Its
-		/// guid is fixed, so that a project holds it once.
-		/// </summary>
-		public static readonly System.Guid SystemTextListObject = new System.Guid("{8cdaa658-7305-4a8e-8e88-484ba67d5a53}");
-
-		/// <summary>The standard command that adds the system text list to the project.</summary>
-		public static readonly System.Guid CreateSystemTextListCommand = new System.Guid("{082c262d-3452-4ace-a599-cc7183cd5be9}");
-
-		/// <summary>The element's type as the toolbox names it (in the user's language); the element's kind where its type is not installed.</summary>
-		public static string FindTranslatedElementType(PELTELOR.ElreVia.VisualElem.IVisualElem elem)
-		{
-			PELTELOR.ElreVia.VisualElemRepository.IVisualElementIdentification ident = APEnvironment.VisualElementRepository.FindInstalledElement(elem.TypeName);
-			return ident != null ? ident.LocalizedName : elem.ElementName;
 		}
 	}
 }
