@@ -99,16 +99,6 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms3 CreateCachingVisualizationAlgorithmHelper() { return s_bag.Value.CachingVisualizationAlgorithmHelperProvider.Create(); }
 
-        /// <summary>The frame's main window, or null before there is one.</summary>
-        public static System.Windows.Forms.Control FrameForm
-        {
-            get
-            {
-                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
-                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
-            }
-        }
-
         public static PELTELOR.ElreVia.ImagePool.IImagePoolInputAssistantHelper CreateInputAssistantImagePoolTreeTableViewEditor() { return s_bag.Value.InputAssistantImagePoolTreeTableViewEditorProvider.Create(); }
 
 
