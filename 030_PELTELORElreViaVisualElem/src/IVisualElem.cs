@@ -78,6 +78,11 @@ namespace PELTELOR.ElreVia.VisualElem
 
 		/// <summary>The root of the element's property nodes (built on first call).</summary>
 		PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode();
+
+
+		/// <summary>Handles the mouse while the element is being drawn in the editor (from the toolbox); true once the
+		/// element is complete.</summary>
+		bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, MessageType mtType, int x, int y);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
