@@ -160,7 +160,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 					int nProject = APEnvironment.Engine.Projects.PrimaryProject.Handle;
 
 					// search for visualization
-					if (la.FindVisualization(value, APEnvironment.Engine.Projects.PrimaryProject.Handle, _onlineRenderer.ApplicationGuid, ref nProject, ref guid))
+					if (la.FindVisualization(value, APEnvironment.Engine.Projects.PrimaryProject.Handle, _onlineRenderer.ApplicationGuid, out nProject, out guid))
 					{
 						// close all opened changed views with matching caption
 						foreach (IEditorView view in APEnvironment.Engine.Frame.GetEditorViews())
