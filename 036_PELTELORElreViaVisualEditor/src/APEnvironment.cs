@@ -55,6 +55,20 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualElem.ITableElementDataArrayUpdater CreateDataArrayComplexPropertyChangeListener() { return s_bag.Value.DataArrayComplexPropertyChangeListenerProvider.Create(); }
 
+        public static PELTELOR.ElreVia.VisualElem.IVisualElemCreatorFactory CreateVisualElemCreatorFactory() { return s_bag.Value.VisualElemCreatorFactoryProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualObject.IVisuAccessRightHotkeyInfo CreateVisuAccessRightHotkeyInfo() { return s_bag.Value.VisuAccessRightHotkeyInfoProvider.Create(); }
+
+        /// <summary>The frame's main window, or null before there is one.</summary>
+        public static System.Windows.Forms.Control FrameForm
+        {
+            get
+            {
+                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
+                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
+            }
+        }
+
         static System.Lazy<DependencyBag> s_bag = new System.Lazy<DependencyBag>(() => new DependencyBag());
 
         public static PELTELOR.ElreVia.Core.Views.IDpiAdapter DpiAdapter { get { return s_bag.Value.DpiAdapterProvider.Value; } }
@@ -95,16 +109,28 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static PELTELOR.ElreVia.VisualObject.IVisualObjectSearchAlgorithms3 CreateCachingVisualizationAlgorithmHelper() { return s_bag.Value.CachingVisualizationAlgorithmHelperProvider.Create(); }
 
-        /// <summary>The frame's main window, or null before there is one.</summary>
-        public static System.Windows.Forms.Control FrameForm
-        {
-            get
-            {
-                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
-                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
-            }
-        }
-
         public static PELTELOR.ElreVia.ImagePool.IImagePoolInputAssistantHelper CreateInputAssistantImagePoolTreeTableViewEditor() { return s_bag.Value.InputAssistantImagePoolTreeTableViewEditorProvider.Create(); }
+
+
+        public static PELTELOR.ElreVia.VisualElem.ITraceConfigDialog4 CreateTraceConfigDialog() { return s_bag.Value.TraceConfigDialogProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITrendStorageConfigurator2 CreateStandaloneTrendStorageConfigurator() { return s_bag.Value.StandaloneTrendStorageConfiguratorProvider.Create(); }
+
+        public static PELTELOR.ElreVia.TrendRecordingObjects.ITrendRecordingObject2 CreateTrendRecordingObject() { return s_bag.Value.TrendRecordingObjectProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.ITraceMgrPacket3 CreateTraceMgrPacket() { return s_bag.Value.TraceMgrPacketProvider.Create(); }
+
+        public static PELTELOR.ElreVia.RuntimeStorage.IStorageSizeLimit CreateStorageSizeLimit() { return s_bag.Value.StorageSizeLimitProvider.Create(); }
+
+        public static PELTELOR.ElreVia.VisualElem.INameGuidObject CreateNameGuidObject() { return s_bag.Value.NameGuidObjectProvider.Create(); }
+
+        public static PELTELOR.ElreVia.TrendRecordingObjects.ITrendRecordingManagerObject CreateTrendRecordingMgrObject() { return s_bag.Value.TrendRecordingMgrObjectProvider.Create(); }
+
+        public static PELTELOR.ElreVia.TaskConfigUtilities.ITaskConfigUtilities2 CreateTaskConfigUtilities() { return s_bag.Value.TaskConfigUtilitiesProvider.Create(); }
+
+        /// <summary>The initial value provider of the type GUID; null where no plug-in brings it.</summary>
+        public static PELTELOR.ElreVia.VisualElem.IInitialValueProvider TryCreateInitialValueProvider(System.Guid typeGuid) { return s_bag.Value.AnyInitialValueProviderProvider.TryCreate(typeGuid); }
+
+        public static IVisualElemListNodeItemFactory CreateVisualElemListNodeItemFactory() { return s_bag.Value.VisualElemListNodeItemFactoryProvider.Create(); }
     }
 }

@@ -56,6 +56,9 @@ namespace PELTELOR.ElreVia.Core.Views
         /// <summary>Sets an open view's caption again.</summary>
         void UpdateCaption(IView view);
 
+        /// <summary>Shows the context menu of the commands over the control, at the position in its client coordinates.</summary>
+        void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position);
+
         event ViewEventHandler ViewOpened;
 
         event ViewEventHandler ViewClosed;
@@ -96,6 +99,7 @@ namespace PELTELOR.ElreVia.Core.Views
         {
             IEditorView view = factory.Create();
             view.SetObject(nProjectHandle, objectGuid);
+            AdaptOnlineState(view);
             _views.Add(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
             ActiveView = view;
@@ -125,6 +129,20 @@ namespace PELTELOR.ElreVia.Core.Views
             view.Initialize(new ObjectEditor(nProjectHandle, objectGuid));
             view.Reload();
             return view;
+        }
+
+        /// <summary>
+        /// A view that follows the online state takes the one the user interface's online services select for it
+        /// (offline where none is selected), as the views open and the user interface logs in and out.
+        /// </summary>
+        public void AdaptOnlineState(IView view)
+        {
+            var hasOnlineMode = view as global::PELTELOR.ElreVia.OnlineUI.IHasOnlineMode;
+            var services = Components.ComponentManager.Singleton.GetSystemInstance(typeof(global::PELTELOR.ElreVia.OnlineUI.IOnlineUIServices)) as global::PELTELOR.ElreVia.OnlineUI.IOnlineUIServices;
+            if (hasOnlineMode == null || services == null)
+                return;
+            global::PELTELOR.ElreVia.OnlineUI.OnlineState state;
+            hasOnlineMode.OnlineState = hasOnlineMode.SelectOnlineState(services, out state) ? state : new global::PELTELOR.ElreVia.OnlineUI.OnlineState();
         }
 
         public void CloseEditor(IEditorView view) => CloseView(view);
@@ -181,6 +199,14 @@ namespace PELTELOR.ElreVia.Core.Views
             System.ComponentModel.PropertyDescriptor caption = view == null ? null : System.ComponentModel.TypeDescriptor.GetProperties(view)["Caption"];
             if (window != null && caption != null)
                 window.Text = (string)caption.GetValue(view);
+        }
+
+        /// <summary>Makes the frame's context menu of the commands (the main window hands it in).</summary>
+        public Func<ContextMenuStrip> ContextMenuFactory { get; set; }
+
+        public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
+        {
+            ContextMenuFactory?.Invoke().Show(control, position);
         }
 
         /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
