@@ -96,6 +96,8 @@ namespace PELTELOR.ElreVia.Core.Views
         {
             IEditorView view = factory.Create();
             view.SetObject(nProjectHandle, objectGuid);
+            // as the _3S frame opens an editor: the object is read into the view's editor
+            view.Editor?.Reload();
             _views.Add(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
             ActiveView = view;

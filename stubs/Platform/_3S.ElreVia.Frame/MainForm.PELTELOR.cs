@@ -103,6 +103,8 @@ namespace _3S.ElreVia.Frame
                     view.Control.Dock = DockStyle.Fill;
                     window.Controls.Add(view.Control);
                     window.FormClosed += (s, e) => EditorFrame.CloseEditor(view);
+                    // the editor of the window in front is the frame's editor view in front (the commands act on it)
+                    window.Activated += (s, e) => EditorFrame.ActiveView = view;
                     window.Activated += (s, e) => EditorFrame.ActiveView = view;
                     window.Show(this);
                     EditorFrame.UpdateCaption(view);
