@@ -23,6 +23,7 @@ namespace _3S.ElreVia.Frame
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
             JoinDeviceEditor();
+            JoinStatusFields();
         }
 
         private ToolStripMenuItem ObjectMenu()
