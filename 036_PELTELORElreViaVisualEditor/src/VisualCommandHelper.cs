@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			List<string> names = new List<string>();
 			if (editor != null)
 			{
-				foreach (ToolBox.ITagToolBoxItem item in editor.GetTagToolBoxItemsWithPreferedImageSize(16))
+				foreach (ToolBox.IToolBoxItem item in editor.ToolBoxItems)
 				{
 					if (item is VisualElemToolBoxItem)
 						names.Add(item.Name);
@@ -65,7 +65,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			VisualEditor editor = CurrentOpenVisualEditorWithinCompoundElementList;
 			if (editor == null)
 				return;
-			foreach (ToolBox.ITagToolBoxItem item in editor.GetTagToolBoxItemsWithPreferedImageSize(16))
+			foreach (ToolBox.IToolBoxItem item in editor.ToolBoxItems)
 			{
 				VisualElemToolBoxItem elemItem = item as VisualElemToolBoxItem;
 				if (elemItem != null && item.Name == stElementName)
