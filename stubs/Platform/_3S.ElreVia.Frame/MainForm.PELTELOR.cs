@@ -22,6 +22,7 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
+            EditorFrame.ContextMenuFactory = ContextCommands;
             JoinDeviceEditor();
             JoinStatusFields();
         }
@@ -107,6 +108,7 @@ namespace _3S.ElreVia.Frame
                     // the editor of the window in front is the frame's editor view in front (the commands act on it)
                     window.Activated += (s, e) => EditorFrame.ActiveView = view;
                     window.Activated += (s, e) => EditorFrame.ActiveView = view;
+                    window.VisibleChanged += (s, e) => (view as PViews.INotifyOnVisibilityChanged)?.OnVisibilityChanged(window.Visible);
                     window.Show(this);
                     EditorFrame.UpdateCaption(view);
                 }
