@@ -11,9 +11,12 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
     using PELTELOR.ElreVia.Core.Components;
     using PELTELOR.ElreVia.Core.Objects;
     using PELTELOR.ElreVia.Core.OnlineHelp;
+    using PELTELOR.ElreVia.Core.Views;
     using PELTELOR.ElreVia.VisualElem;
     using PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.VisualElemPositionAccessor;
     using PELTELOR.ElreVia.VisualObject;
+    using APEnvironment = PELTELOR.ElreVia.VisualEditor.APEnvironment;
+    using Strings = PELTELOR.ElreVia.VisualEditor.Strings;
 
     #region MultiplierCommand
     /// <summary>
