@@ -44,9 +44,6 @@ namespace PELTELOR.ElreVia.Core.Views
 
         void CloseView(IView view);
 
-        /// <summary>Shows the frame's context menu over the control at the position (control coordinates).</summary>
-        void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position);
-
         /// <summary>The views that are open (editor views and the others).</summary>
         IView[] GetViews();
 
