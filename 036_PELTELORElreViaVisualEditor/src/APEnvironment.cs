@@ -133,14 +133,5 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         public static IVisualElemListNodeItemFactory CreateVisualElemListNodeItemFactory() { return s_bag.Value.VisualElemListNodeItemFactoryProvider.Create(); }
 
-        /// <summary>The frame's main window, or null before there is one.</summary>
-        public static System.Windows.Forms.Control FrameForm
-        {
-            get
-            {
-                System.Windows.Forms.IWin32Window frame = s_bag.Value.FrameFormProxy.FrameForm;
-                return frame == null ? null : System.Windows.Forms.Control.FromHandle(frame.Handle);
-            }
-        }
     }
 }
