@@ -48,5 +48,12 @@ namespace PELTELOR.ElreVia.VisualEditor
             }
             return PELTELOR.ElreVia.VisualObject.ScaleType.None;
         }
+
+        /// <summary>Drops what was cached for the element after it changed: nothing is kept per element, so what
+        /// was taken from the style is looked up again.</summary>
+        internal void InvalidateElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem)
+        {
+            _bStyleValid = false;
+        }
     }
 }

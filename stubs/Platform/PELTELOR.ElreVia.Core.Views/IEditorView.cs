@@ -47,6 +47,9 @@ namespace PELTELOR.ElreVia.Core.Views
 
         void CloseView(IView view);
 
+        /// <summary>Shows the frame's context menu over the control at the position (control coordinates).</summary>
+        void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position);
+
         /// <summary>The views that are open (editor views and the others).</summary>
         IView[] GetViews();
 
@@ -99,6 +102,8 @@ namespace PELTELOR.ElreVia.Core.Views
         {
             IEditorView view = factory.Create();
             view.SetObject(nProjectHandle, objectGuid);
+            // as the _3S frame opens an editor: the object is read into the view's editor
+            view.Editor?.Reload();
             AdaptOnlineState(view);
             _views.Add(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
@@ -206,6 +211,16 @@ namespace PELTELOR.ElreVia.Core.Views
         public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
         {
             ContextMenuFactory?.Invoke().Show(control, position);
+        }
+
+        /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
+        public void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position)
+        {
+            ContextMenuStrip menu = control.ContextMenuStrip;
+            if (menu == null && control.FindForm() != null)
+                menu = control.FindForm().ContextMenuStrip;
+            if (menu != null)
+                menu.Show(control, position);
         }
     }
 
