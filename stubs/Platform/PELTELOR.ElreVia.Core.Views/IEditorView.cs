@@ -47,9 +47,6 @@ namespace PELTELOR.ElreVia.Core.Views
 
         void CloseView(IView view);
 
-        /// <summary>Shows the frame's context menu over the control at the position (control coordinates).</summary>
-        void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position);
-
         /// <summary>The views that are open (editor views and the others).</summary>
         IView[] GetViews();
 
@@ -211,16 +208,6 @@ namespace PELTELOR.ElreVia.Core.Views
         public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
         {
             ContextMenuFactory?.Invoke().Show(control, position);
-        }
-
-        /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
-        public void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position)
-        {
-            ContextMenuStrip menu = control.ContextMenuStrip;
-            if (menu == null && control.FindForm() != null)
-                menu = control.FindForm().ContextMenuStrip;
-            if (menu != null)
-                menu.Show(control, position);
         }
     }
 
