@@ -13,7 +13,7 @@ namespace PELTELOR.ElreVia.VisualElem
   /// </summary>
   [TypeGuid("{F285C9A3-7019-446b-B98C-CCEC3A0AF8FA}")]
   [StorageVersion("3.3.0.0")]
-  public class VisualElemList : GenericObject2, IVisualElemList3
+  public class VisualElemList : GenericObject2, IVisualElemList3, IVisualElemList5
   {
     [DefaultSerialization("Elements")]
     [StorageVersion("3.3.0.0")]
@@ -287,6 +287,28 @@ namespace PELTELOR.ElreVia.VisualElem
           return true;
       }
       return false;
+    }
+
+    public int FindToModifyId(int x, int y)
+    {
+      return IdAt(FindToModify(x, y));
+    }
+
+    public int FindToEditId(int x, int y, out System.Drawing.Rectangle rect)
+    {
+      return IdAt(FindToEdit(x, y, out rect));
+    }
+
+    public int FindElementId(int x, int y)
+    {
+      return IdAt(FindElement(x, y));
+    }
+
+    /// <summary>The Id of the element at the index; -1 for none or for an element without an Id.</summary>
+    private int IdAt(int iIndex)
+    {
+      IVisualElem6 elem6 = (iIndex >= 0) ? this[iIndex] as IVisualElem6 : null;
+      return (elem6 != null) ? elem6.Id : -1;
     }
   }
 }
