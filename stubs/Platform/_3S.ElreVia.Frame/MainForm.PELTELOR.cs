@@ -24,6 +24,7 @@ namespace _3S.ElreVia.Frame
             _projectTree.ContextMenuStrip = ContextCommands();
             EditorFrame.ContextMenuFactory = ContextCommands;
             JoinDeviceEditor();
+            JoinStatusFields();
         }
 
         private ToolStripMenuItem ObjectMenu()
@@ -104,7 +105,10 @@ namespace _3S.ElreVia.Frame
                     view.Control.Dock = DockStyle.Fill;
                     window.Controls.Add(view.Control);
                     window.FormClosed += (s, e) => EditorFrame.CloseEditor(view);
+                    // the editor of the window in front is the frame's editor view in front (the commands act on it)
                     window.Activated += (s, e) => EditorFrame.ActiveView = view;
+                    window.Activated += (s, e) => EditorFrame.ActiveView = view;
+                    window.VisibleChanged += (s, e) => (view as PViews.INotifyOnVisibilityChanged)?.OnVisibilityChanged(window.Visible);
                     window.Show(this);
                     EditorFrame.UpdateCaption(view);
                 }
