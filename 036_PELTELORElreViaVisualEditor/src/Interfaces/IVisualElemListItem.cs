@@ -1,7 +1,7 @@
 namespace PELTELOR.ElreVia.VisualEditor
 {
 	/// <summary>
-	/// What the element list shows of one element: its id, name and position. Written from its callers (the visual
+	/// What the element list shows of one element: its id, name, position and type. Written from its callers (the visual
 	/// editor fills it for each element and reads back the id, name and position the user edited in the list).
 	/// </summary>
 	public interface IVisualElemListItem
@@ -14,5 +14,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 		/// <summary>The element's rectangle.</summary>
 		System.Drawing.Rectangle Position { get; set; }
+
+		/// <summary>The element's type as the toolbox names it.</summary>
+		string Type { get; set; }
 	}
 }

@@ -1,14 +1,11 @@
 namespace PELTELOR.ElreVia.VisualEditor
 {
 	/// <summary>
-	/// An element list item that also shows the element's type with its image, its place in the list and whether user
+	/// An element list item that also shows the image of the element's type, its place in the list and whether user
 	/// groups have limited rights on it. Written from its callers (the visual editor's element list nodes).
 	/// </summary>
 	public interface IVisualElemListItem2 : IVisualElemListItem
 	{
-		/// <summary>The element's type as the toolbox names it.</summary>
-		string Type { get; set; }
-
 		/// <summary>The element's place among the elements of its parent.</summary>
 		int Index { get; set; }
 
