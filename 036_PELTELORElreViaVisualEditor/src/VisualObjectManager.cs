@@ -61,7 +61,16 @@ namespace PELTELOR.ElreVia.VisualEditor
         {
             if (item == null)
                 throw new ArgumentNullException("item");
-            IVisualElem elem = APEnvironment.CreateVisualElemCreatorFactory().CreateInstance(item.TypeName).CreateVisualElement(stElemIdentifier);
+            return CreateElementByTypeName(item.TypeName, null, stElemIdentifier, nId, nProjectHandle, gdOwningObject, bInitByDefault, hotkeysProvider, hotkeysConfig);
+        }
+
+        /// <summary>
+        /// Makes an element of the IEC type (e.g. "VisuFbGroup") with the identifier and id, for the object, and hands it
+        /// the hotkeys available and configured.
+        /// </summary>
+        public IVisualElem CreateElementByTypeName(string stTypeName, string stLocalizedSubElementName, string stElemIdentifier, int nId, int nProjectHandle, Guid gdOwningObject, bool bInitByDefault, IAvailableHotkeysProvider hotkeysProvider, IHotkeysConfiguration hotkeysConfig)
+        {
+            IVisualElem elem = APEnvironment.CreateVisualElemCreatorFactory().CreateInstance(stTypeName).CreateVisualElement(stElemIdentifier);
             elem.OwningObjectGuid = gdOwningObject;
             IVisualElem6 elem6 = elem as IVisualElem6;
             if (elem6 != null)
