@@ -60,7 +60,7 @@ namespace PELTELOR.ElreVia.VisualEditor.VisualElemList
 				{
 					IVisualElemListItem item = node.Item;
 					ListViewItem row = new ListViewItem(item == null ? string.Empty : item.Name) { Tag = node, Selected = node.Selected };
-					row.SubItems.Add(item == null ? string.Empty : item.Type);
+					row.SubItems.Add(item is IVisualElemListItem2 ? ((IVisualElemListItem2)item).Type : string.Empty);
 					_list.Items.Add(row);
 				}
 			}

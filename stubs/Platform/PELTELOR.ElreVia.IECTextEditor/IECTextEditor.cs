@@ -36,6 +36,9 @@ namespace PELTELOR.ElreVia.IECTextEditor
 
         public IEditor Editor => _hostEditor;
 
+        /// <summary>The name of the host editor's object.</summary>
+        public string Caption => _hostEditor?.GetObjectToRead()?.Name;
+
         public int ProjectHandle { get; private set; }
 
         public Guid ObjectGuid { get; private set; }
