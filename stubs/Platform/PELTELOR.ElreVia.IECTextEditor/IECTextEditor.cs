@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.IECTextEditor
         public IEditor Editor => _hostEditor;
 
         /// <summary>The name of the host editor's object.</summary>
-        public string Caption => _hostEditor?.GetObjectToRead().Name;
+        public string Caption => _hostEditor?.GetObjectToRead()?.Name;
 
         public int ProjectHandle { get; private set; }
 
