@@ -59,7 +59,8 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
         /// <summary>
         /// The array the binding indexes (the variable `POU.name` before the first index bracket), as
         /// the last build of the object's application declares it; null where the binding names no
-        /// array of one or two dimensions with constant bounds, or the application is not built.
+        /// array or the application is not built. IncompatibleArrayException for an array the copies
+        /// cannot be indexed in (more than two dimensions, bounds that are no constants).
         /// </summary>
         internal static ArrayInformation GetIfArray(int nProjectHandle, Guid objectGuid, string stConfigurationValue)
         {
@@ -77,8 +78,11 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
                 ? signature.All.FirstOrDefault(v => string.Equals(v.Name, path[1].Trim(), StringComparison.OrdinalIgnoreCase))
                 : null;
             IArrayType arrayType = variable != null ? variable.OriginalType as IArrayType : null;
-            if (arrayType == null || arrayType.Dimensions.Length < 1 || arrayType.Dimensions.Length > 2)
+            if (arrayType == null || arrayType.Dimensions.Length < 1)
                 return null;
+            // The copies are indexed in one or two dimensions only.
+            if (arrayType.Dimensions.Length > 2)
+                throw new IncompatibleArrayException();
             long[] lowerBounds = new long[arrayType.Dimensions.Length];
             long[] upperBounds = new long[arrayType.Dimensions.Length];
             for (int i = 0; i < arrayType.Dimensions.Length; ++i)
@@ -86,7 +90,7 @@ namespace PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier
                 ILiteralExpression lower = arrayType.Dimensions[i].LowerBorder as ILiteralExpression;
                 ILiteralExpression upper = arrayType.Dimensions[i].UpperBorder as ILiteralExpression;
                 if (lower == null || upper == null)
-                    return null;
+                    throw new IncompatibleArrayException();
                 lowerBounds[i] = lower.LongValue;
                 upperBounds[i] = upper.LongValue;
             }
