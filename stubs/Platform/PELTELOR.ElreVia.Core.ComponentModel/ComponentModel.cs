@@ -68,7 +68,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 return type == null ? Enumerable.Empty<Type>() : new[] { type };
             }
             IEnumerable<Type> types = manager == null ? Enumerable.Empty<Type>() : manager.GetTypeGuids().Select(manager.GetType);
-            return types.Concat(ComponentManager.LoadableTypes(typeof(ComponentModel).Assembly))
+            return types.Concat(typeof(ComponentModel).Assembly.GetTypes())
                 .Where(t => valueType.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).Distinct();
         }
 

@@ -87,26 +87,10 @@ namespace PELTELOR.ElreVia.Core.Components
             }
         }
 
-        /// <summary>
-        /// The classes of the assembly that load here: one that needs a framework assembly this runtime lacks (Mono has
-        /// no UI Automation) is left out, as the _3S plug-in cache does.
-        /// </summary>
-        internal static Type[] LoadableTypes(Assembly assembly)
-        {
-            try
-            {
-                return assembly.GetTypes();
-            }
-            catch (ReflectionTypeLoadException e)
-            {
-                return e.Types.Where(t => t != null).ToArray();
-            }
-        }
-
         /// <summary>Indexes the classes of an assembly by type GUID and system interface.</summary>
         public void RegisterAssembly(Assembly assembly)
         {
-            foreach (Type type in LoadableTypes(assembly))
+            foreach (Type type in assembly.GetTypes())
             {
                 TypeGuidAttribute typeGuid = TypeGuidAttribute.FromType(type);
                 if (typeGuid == null)
