@@ -12,6 +12,9 @@ namespace PELTELOR.ElreVia.Core.Views
     public interface IView
     {
         Control Control { get; }
+
+        /// <summary>The text the frame shows over the view.</summary>
+        string Caption { get; }
     }
 
     public interface IEditorView : IView
@@ -43,9 +46,6 @@ namespace PELTELOR.ElreVia.Core.Views
         IEditorView[] GetEditorViews();
 
         void CloseView(IView view);
-
-        /// <summary>Shows the frame's context menu over the control at the position (control coordinates).</summary>
-        void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position);
 
         /// <summary>The views that are open (editor views and the others).</summary>
         IView[] GetViews();
@@ -197,10 +197,9 @@ namespace PELTELOR.ElreVia.Core.Views
         /// <summary>The window that shows the view takes the view's caption.</summary>
         public void UpdateCaption(IView view)
         {
-            Form window = view?.Control?.FindForm();
-            System.ComponentModel.PropertyDescriptor caption = view == null ? null : System.ComponentModel.TypeDescriptor.GetProperties(view)["Caption"];
-            if (window != null && caption != null)
-                window.Text = (string)caption.GetValue(view);
+            Form window = view.Control?.FindForm();
+            if (window != null)
+                window.Text = view.Caption;
         }
 
         /// <summary>Makes the frame's context menu of the commands (the main window hands it in).</summary>
@@ -209,16 +208,6 @@ namespace PELTELOR.ElreVia.Core.Views
         public void DisplayContextMenu(Guid contextMenuGuid, Guid[] commandGuids, object contextData, Control control, Point position)
         {
             ContextMenuFactory?.Invoke().Show(control, position);
-        }
-
-        /// <summary>The context menu of the control, else of the window it stands in (the frame's commands), opens at the position.</summary>
-        public void DisplayContextMenu(Guid contextMenuGuid, object commandTarget, object tag, Control control, Point position)
-        {
-            ContextMenuStrip menu = control.ContextMenuStrip;
-            if (menu == null && control.FindForm() != null)
-                menu = control.FindForm().ContextMenuStrip;
-            if (menu != null)
-                menu.Show(control, position);
         }
     }
 
