@@ -109,25 +109,5 @@ namespace PELTELOR.ElreVia.VisualEditor
 
             return !htNotAvailable.ContainsKey(stElementName);
         }
-
-        /// <summary>
-        /// Makes an element of the type with the identifier and id, for the object, and hands it the hotkeys available
-        /// and configured (as for a toolbox item of the type). The localized name of a sub-element type is not needed to
-        /// make it.
-        /// </summary>
-        public IVisualElem CreateElementByTypeName(string stTypeName, string stLocalizedSubElementName, string stElemIdentifier, int nId, int nProjectHandle, Guid gdOwningObject, bool bInitByDefault, IAvailableHotkeysProvider hotkeysProvider, IHotkeysConfiguration hotkeysConfig)
-        {
-            if (stTypeName == null)
-                throw new ArgumentNullException("stTypeName");
-            IVisualElem elem = APEnvironment.CreateVisualElemCreatorFactory().CreateInstance(stTypeName).CreateVisualElement(stElemIdentifier);
-            elem.OwningObjectGuid = gdOwningObject;
-            IVisualElem6 elem6 = elem as IVisualElem6;
-            if (elem6 != null)
-                elem6.Id = nId;
-            IVisualElem7 elem7 = elem as IVisualElem7;
-            if (elem7 != null)
-                elem7.SetHotkeysInformation(hotkeysProvider, hotkeysConfig);
-            return elem;
-        }
     }
 }
