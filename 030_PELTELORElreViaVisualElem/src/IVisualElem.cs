@@ -79,12 +79,14 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>The root of the element's property nodes (built on first call).</summary>
 		PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode();
 
-		/// <summary>Sets the element's rectangle, in the visualisation's coordinates.</summary>
-		void SetRect(int x, int y, int nWidth, int nHeight);
 
 		/// <summary>Handles the mouse while the element is being drawn in the editor (from the toolbox); true once the
 		/// element is complete.</summary>
 		bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, MessageType mtType, int x, int y);
+
+
+		/// <summary>Sets the element's rectangle, in the visualisation's coordinates.</summary>
+		void SetRect(int x, int y, int nWidth, int nHeight);
 	}
 
 	/// <summary>A visual element whose members are found by their member id.</summary>
