@@ -82,7 +82,6 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>Sets the element's rectangle, in the visualisation's coordinates.</summary>
 		void SetRect(int x, int y, int nWidth, int nHeight);
 
-
 		/// <summary>Handles the mouse while the element is being drawn in the editor (from the toolbox); true once the
 		/// element is complete.</summary>
 		bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, MessageType mtType, int x, int y);

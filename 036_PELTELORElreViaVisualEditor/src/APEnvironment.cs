@@ -132,6 +132,5 @@ namespace PELTELOR.ElreVia.VisualEditor
         public static PELTELOR.ElreVia.VisualElem.IInitialValueProvider TryCreateInitialValueProvider(System.Guid typeGuid) { return s_bag.Value.AnyInitialValueProviderProvider.TryCreate(typeGuid); }
 
         public static IVisualElemListNodeItemFactory CreateVisualElemListNodeItemFactory() { return s_bag.Value.VisualElemListNodeItemFactoryProvider.Create(); }
-
     }
 }
