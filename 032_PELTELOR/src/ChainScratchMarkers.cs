@@ -1,11 +1,8 @@
 // WAVE W9 SCRATCH: namespace markers for imports of namespaces no file declares yet.
 // Whoever adds a real type to one of these namespaces deletes its line here; the lead turns what is left into
 // NamespaceMarker.cs files before landing.
-namespace ApplicationObject { internal static class ScratchMarker0 { } }
-namespace ImagePool { internal static class ScratchMarker1 { } }
 namespace OEPrototyping { internal static class ScratchMarker2 { } }
 namespace OEPrototyping.InputAssistant { internal static class ScratchMarker3 { } }
-namespace ObjectManager { internal static class ScratchMarker4 { } }
 namespace PELTELOR.ElreVia.ControlsContrib { internal static class ScratchMarker5 { } }
 namespace PELTELOR.ElreVia.ControlsContrib.CommandBarsContrib { internal static class ScratchMarker7 { } }
 namespace PELTELOR.ElreVia.Core.Dialogs { internal static class ScratchMarker8 { } }
@@ -49,4 +46,3 @@ namespace PELTELOR.ElreVia.VisualEditorHelpers { internal static class ScratchMa
 namespace PELTELOR.ElreVia.VisualObjectCompilerUtilities { internal static class ScratchMarker48 { } }
 namespace PELTELOR.ElreVia.VisualPaintCommands.Printing { internal static class ScratchMarker49 { } }
 namespace PELTELOR.ElreVia.lmo { internal static class ScratchMarker50 { } }
-namespace Utilities { internal static class ScratchMarker51 { } }

@@ -30,8 +30,8 @@ using PELTELOR.ElreVia.ProjectManager;
 using PELTELOR.ElreVia.UtilitiesContrib;
 using PELTELOR.ElreVia.ControlsContrib;
 using PELTELOR.ElreVia.Controls;
-using ImagePool;
-using Utilities;
+using PELTELOR.ElreVia.ImagePool;
+using PELTELOR.ElreVia.Utilities;
 using Microsoft.Win32;
 
 

@@ -22,7 +22,7 @@ using PELTELOR.ElreVia.LanguageModelUtilities;
 using PELTELOR.ElreVia.ObjectManagerUtilities;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.Refactoring;
-using ObjectManager;
+using PELTELOR.ElreVia.ObjectManager;
 using PELTELOR.ElreVia.PropertyView.DefaultProperty;
 using PELTELOR.ElreVia.PropertyView.VisualEditor;
 using PELTELOR.ElreVia.Utilities;
@@ -33,7 +33,7 @@ using PELTELOR.ElreVia.VisualEditor.Properties;
 using PELTELOR.ElreVia.VisualEditor.VisualElemsViewModel;
 using PELTELOR.ElreVia.VisualEditor.Commands;
 using PELTELOR.ElreVia.VisualEditor.GroupedInfo;
-using ApplicationObject;
+using PELTELOR.ElreVia.ApplicationObject;
 using PELTELOR.ElreVia.Core.Components;
 using ICZoom = PELTELOR.ElreVia.Controls.Controls;
 
