@@ -209,12 +209,12 @@ namespace Tests.Parts
             public int MinColor { get; set; }
         }
 
-        private class Elem : IVisualElem
+        private class Elem : TestVisualElem, IVisualElem
         {
             public readonly System.Collections.Generic.Dictionary<string, object> Members = new System.Collections.Generic.Dictionary<string, object>();
             public IVisualElemMember GetVisualElemMember(string stMemberId) => Members.TryGetValue(stMemberId, out object value) ? new Member { Value = value } : null;
             public IInputConfiguration InputConfiguration => null;
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; set; }
             public string TypeName => "XYChart";
             public string ElementName => TypeName;
             public ITypeNodeTree DescriptionTree => null;

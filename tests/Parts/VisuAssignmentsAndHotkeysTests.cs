@@ -78,9 +78,9 @@ namespace Tests.Parts
             Assert.Equal("GenElemInst_1.eColor := COLOR.RED;", visitor.GetAssignments().ToString().Trim());
         }
 
-        private class Elem : IVisualElem
+        private class Elem : TestVisualElem, IVisualElem
         {
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; set; }
             public string TypeName => "VisuFbElemSimple";
             public string ElementName => "Rectangle";
             public ITypeNodeTree DescriptionTree => null;
@@ -119,16 +119,17 @@ namespace Tests.Parts
         {
             public Key(string stKey, HotkeyModifiers modifiers) { CanonicalKeyName = stKey; Modifiers = modifiers; }
             public bool ReactToKeyDown => true;
-            public string CanonicalKeyName { get; }
-            public HotkeyModifiers Modifiers { get; }
+            public string CanonicalKeyName { get; set; }
+            public HotkeyModifiers Modifiers { get; set; }
         }
 
-        private class Input : IHotkeyInput, IExecuteStandardAction
+        private class Input : IHotkeyInput, IExecuteStandardAction, IHotkeyAction
         {
             public Input(IHotkey hotkey, IInputAction action) { Hotkey = hotkey; InputAction = action; }
             public long Id => 1;
             public IHotkey Hotkey { get; }
-            object IHotkeyInput.InputAction => this;
+            IHotkeyAction IHotkeyInput.InputAction => this;
+            public object Clone() => MemberwiseClone();
             public IInputAction InputAction { get; }
             public int ElementId => -1;
         }

@@ -45,9 +45,9 @@ namespace Tests.Parts
             Assert.Equal(mo.ObjectGuid, elem.OwningObjectGuid);
         }
 
-        private class Elem : PELTELOR.ElreVia.VisualElem.IVisualElem
+        private class Elem : TestVisualElem, PELTELOR.ElreVia.VisualElem.IVisualElem
         {
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public PELTELOR.ElreVia.VisualElem.ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;

@@ -90,12 +90,12 @@ namespace Tests.Parts
             public string[] ContainedVisualizations { get; set; } = new[] { "Missing" };
         }
 
-        private class Elem : IVisualElem6
+        private class Elem : TestVisualElem, IVisualElem6
         {
             public IVisualElem[] NestedElements { get; set; }
             public bool IsFrame { get; set; }
             public IVisualFrameInfo FrameInformation { get; set; }
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; set; }
             public string TypeName => "Rectangle";
             public ITypeNodeTree DescriptionTree => null;
             public string InstanceName { get; set; } = "GenElemInst_1";

@@ -112,11 +112,11 @@ namespace Tests.Parts
 
         // An element as the editor adds it: its type, its instance name, no inputs, and the type nodes of its
         // description with their values.
-        private class Elem : IVisualElem, IInputConfiguration, ITypeNodeTree
+        private class Elem : TestVisualElem, IVisualElem, IInputConfiguration, ITypeNodeTree
         {
             private readonly Node[] _nodes;
             public Elem(string typeName, string elementName, string instanceName, params Node[] nodes) { TypeName = typeName; ElementName = elementName; InstanceName = instanceName; _nodes = nodes; }
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName { get; }
             public ITypeNodeTree DescriptionTree => this;
             public bool IsFrame => false;

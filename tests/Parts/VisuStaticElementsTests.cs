@@ -55,11 +55,11 @@ namespace Tests.Parts
         }
 
         // A rectangle element as the editor adds it: its type, its place, its members by their paths.
-        private class Elem : GenericVisualElem, IVisualElem5, IInputConfiguration, ITypeNodeTree
+        private class Elem : TestVisualElem, IVisualElem5, IInputConfiguration, ITypeNodeTree
         {
             private readonly System.Drawing.Rectangle _rect;
             public Elem(System.Drawing.Rectangle rect) { _rect = rect; }
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public ITypeNodeTree DescriptionTree => this;
             public bool IsFrame => false;

@@ -143,6 +143,7 @@ namespace Tests.Parts
         {
             public Colors(params uint[] colors) { TargetColors = colors.Select(c => (IVisualTargetColor)new TargetColor { ColorValue = c }).ToArray(); }
             public IVisualTargetColor[] TargetColors { get; }
+            System.Drawing.Color[] IVisualTargetColors.Colors => null;
         }
 
         private class TargetColor : IVisualTargetColor
@@ -245,6 +246,7 @@ namespace Tests.Parts
             public IVisualTargetFonts TargetFonts => null;
             public IVisualTargetColors TargetColors { get; set; }
             public string AvailableTargetVisualElements => "";
+            public string InteriorRotationElements => "";
             public string NotAvailableTargetVisualElements => "";
             public int MaxNumOfVisualizations => 0;
             public int MaxNumOfElementsPerVisualization => 0;
@@ -273,11 +275,11 @@ namespace Tests.Parts
             return visu;
         }
 
-        private class Elem : IVisualElem, ITypeNodeTree
+        private class Elem : TestVisualElem, IVisualElem, ITypeNodeTree
         {
             private readonly Node[] _roots;
             public Elem(params Node[] roots) { _roots = roots; }
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public ITypeNodeTree DescriptionTree => this;
             public bool IsFrame => FrameInformation != null;

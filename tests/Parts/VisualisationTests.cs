@@ -64,11 +64,12 @@ namespace Tests.Parts
             public void SetValuesGeneric(System.Collections.Hashtable values) => Values = values;
         }
 
-        private class TableElem : System.Collections.Generic.Dictionary<string, object>, IVisualElem5
+        private class TableElem : TestVisualElem, IVisualElem5
         {
-            public IVisualElemMember GetVisualElemMember(string stMemberId) => TryGetValue(stMemberId, out object value) ? new Member(value) : null;
+            public object this[string stMemberId] { set => GetVisualElemMember(stMemberId, true, value); }
+            public IVisualElemMember GetVisualElemMember(string stMemberId) => GetVisualElemMember(stMemberId, false, null);
             public IVisualElem[] NestedElements { get; set; }
-            public System.Guid Identification => System.Guid.Empty;
+            public System.Guid Identification { get; set; }
             public string TypeName => "Table";
             public IVisualElemMemberList MemberList => null;
             public string ElementName => TypeName;
@@ -293,10 +294,10 @@ namespace Tests.Parts
             Assert.Equal("1", counts.GetMaxElementCount(rectangle).ToString());
         }
 
-        private class Elem : IVisualElem
+        private class Elem : TestVisualElem, IVisualElem
         {
             public Elem(string typeName, string instanceName, bool isFrame) { TypeName = typeName; InstanceName = instanceName; IsFrame = isFrame; }
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName { get; }
             public ITypeNodeTree DescriptionTree => null;
             public bool IsFrame { get; }
