@@ -91,11 +91,11 @@ namespace PELTELOR.ElreVia.VisualElem
 		}
 		
 		/// <summary>
-		/// Liefert <see cref="VisualElementHotkeyConfigurationChangedValue.Key"/>.
+		/// Liefert <see cref="VisualElementHotkeyConfigurationChangedValue.KeyName"/>.
 		/// </summary>
 		protected override VisualElementHotkeyConfigurationChangedValue ValueType
 		{
-			get { return VisualElementHotkeyConfigurationChangedValue.Key; }
+			get { return VisualElementHotkeyConfigurationChangedValue.KeyName; }
 		}		
 	}
 	
@@ -109,11 +109,11 @@ namespace PELTELOR.ElreVia.VisualElem
 		}
 		
 		/// <summary>
-		/// Liefert <see cref="VisualElementHotkeyConfigurationChangedValue.Events"/>.
+		/// Liefert <see cref="VisualElementHotkeyConfigurationChangedValue.HotkeyEvents"/>.
 		/// </summary>
 		protected override VisualElementHotkeyConfigurationChangedValue ValueType
 		{
-			get { return VisualElementHotkeyConfigurationChangedValue.Events; }
+			get { return VisualElementHotkeyConfigurationChangedValue.HotkeyEvents; }
 		}		
 		
 		protected override void AssignValueToPropertyNode(IPropertyViewNode pn, object value)
@@ -137,8 +137,8 @@ namespace PELTELOR.ElreVia.VisualElem
 		}
 		
 		/// <summary>
-		/// Liefert <see cref="VisualElementHotkeyConfigurationChangedValue.AltModifier"/>, <see cref="VisualElementHotkeyConfigurationChangedValue.ShiftModifier"/>
-		/// oder <see cref="VisualElementHotkeyConfigurationChangedValue.ControlModifier"/>, abhängig vom Modifier. 
+		/// Liefert <see cref="VisualElementHotkeyConfigurationChangedValue.UseAlt"/>, <see cref="VisualElementHotkeyConfigurationChangedValue.UseShift"/>
+		/// oder <see cref="VisualElementHotkeyConfigurationChangedValue.UseControl"/>, abhängig vom Modifier. 
 		/// </summary>
 		protected override VisualElementHotkeyConfigurationChangedValue ValueType
 		{
@@ -146,9 +146,9 @@ namespace PELTELOR.ElreVia.VisualElem
 			{ 
 				switch(_relevantModifier)
 				{
-					case HotkeyModifiers.Alt: return VisualElementHotkeyConfigurationChangedValue.AltModifier;
-					case HotkeyModifiers.Shift: return VisualElementHotkeyConfigurationChangedValue.ShiftModifier;
-					case HotkeyModifiers.Control: return VisualElementHotkeyConfigurationChangedValue.ControlModifier;
+					case HotkeyModifiers.Alt: return VisualElementHotkeyConfigurationChangedValue.UseAlt;
+					case HotkeyModifiers.Shift: return VisualElementHotkeyConfigurationChangedValue.UseShift;
+					case HotkeyModifiers.Control: return VisualElementHotkeyConfigurationChangedValue.UseControl;
 					// Only Alt, Shift and Control map to a change value; a combined or None
 					// modifier ends up here.
 					default: throw new InvalidOperationException("Unexpected hotkeys modifier");
