@@ -185,7 +185,11 @@ namespace PELTELOR.ElreVia.Core.Views
             view.Control.Dock = DockStyle.Fill;
             window.Controls.Add(view.Control);
             window.Activated += (sender, e) => ActiveView = view;
-            window.FormClosed += (sender, e) => CloseView(view);
+            window.FormClosed += (sender, e) =>
+            {
+                _windows.Remove(view);
+                CloseView(view);
+            };
             _windows[view] = window;
             _views.Add(view);
             UpdateCaption(view);
