@@ -214,7 +214,7 @@ namespace Tests.Parts
             public readonly System.Collections.Generic.Dictionary<string, object> Members = new System.Collections.Generic.Dictionary<string, object>();
             public IVisualElemMember GetVisualElemMember(string stMemberId) => Members.TryGetValue(stMemberId, out object value) ? new Member { Value = value } : null;
             public IInputConfiguration InputConfiguration => null;
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; set; } = Guid.Empty;
             public string TypeName => "XYChart";
             public string ElementName => TypeName;
             public ITypeNodeTree DescriptionTree => null;
@@ -224,6 +224,20 @@ namespace Tests.Parts
             public IVisualFrameInfo FrameInformation => null;
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
+            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
+            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
+            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
+            public void UpdateChanges() { }
+            public string Text { get; set; }
+            public bool Selected { get; set; }
+            public void Offset(int nX, int nY) { }
+            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
+            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public object GetPropertyNodeAsObject(object key) => null;
+            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
+            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public void SetRect(int x, int y, int nWidth, int nHeight) { }
         }
 
         private class Member : IVisualElemMember

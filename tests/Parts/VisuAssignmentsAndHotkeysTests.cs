@@ -80,7 +80,7 @@ namespace Tests.Parts
 
         private class Elem : IVisualElem
         {
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; set; } = Guid.Empty;
             public string TypeName => "VisuFbElemSimple";
             public string ElementName => "Rectangle";
             public ITypeNodeTree DescriptionTree => null;
@@ -92,6 +92,20 @@ namespace Tests.Parts
             public IVisualFrameInfo FrameInformation => null;
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
+            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
+            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
+            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
+            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
+            public void UpdateChanges() { }
+            public string Text { get; set; }
+            public bool Selected { get; set; }
+            public void Offset(int nX, int nY) { }
+            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
+            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public object GetPropertyNodeAsObject(object key) => null;
+            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
+            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public void SetRect(int x, int y, int nWidth, int nHeight) { }
         }
 
         private class EnumNode : IBasicTypeNode
@@ -119,8 +133,8 @@ namespace Tests.Parts
         {
             public Key(string stKey, HotkeyModifiers modifiers) { CanonicalKeyName = stKey; Modifiers = modifiers; }
             public bool ReactToKeyDown => true;
-            public string CanonicalKeyName { get; }
-            public HotkeyModifiers Modifiers { get; }
+            public string CanonicalKeyName { get; set; }
+            public HotkeyModifiers Modifiers { get; set; }
         }
 
         private class Input : IHotkeyInput, IExecuteStandardAction
@@ -128,9 +142,10 @@ namespace Tests.Parts
             public Input(IHotkey hotkey, IInputAction action) { Hotkey = hotkey; InputAction = action; }
             public long Id => 1;
             public IHotkey Hotkey { get; }
-            object IHotkeyInput.InputAction => this;
+            IHotkeyAction IHotkeyInput.InputAction => this;
             public IInputAction InputAction { get; }
             public int ElementId => -1;
+            public object Clone() => MemberwiseClone();
         }
 
         private class Action : IInputAction2

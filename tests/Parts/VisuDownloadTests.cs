@@ -47,7 +47,7 @@ namespace Tests.Parts
 
         private class Elem : PELTELOR.ElreVia.VisualElem.IVisualElem
         {
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public PELTELOR.ElreVia.VisualElem.ITypeNodeTree DescriptionTree => null;
             public bool IsFrame => false;
@@ -59,6 +59,20 @@ namespace Tests.Parts
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public string ElementName => TypeName;
+            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
+            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
+            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
+            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
+            public void UpdateChanges() { }
+            public string Text { get; set; }
+            public bool Selected { get; set; }
+            public void Offset(int nX, int nY) { }
+            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
+            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public object GetPropertyNodeAsObject(object key) => null;
+            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
+            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public void SetRect(int x, int y, int nWidth, int nHeight) { }
         }
     }
 }

@@ -95,7 +95,7 @@ namespace Tests.Parts
             public IVisualElem[] NestedElements { get; set; }
             public bool IsFrame { get; set; }
             public IVisualFrameInfo FrameInformation { get; set; }
-            public Guid Identification => Guid.Empty;
+            public Guid Identification { get; set; } = Guid.Empty;
             public string TypeName => "Rectangle";
             public ITypeNodeTree DescriptionTree => null;
             public string InstanceName { get; set; } = "GenElemInst_1";
@@ -108,6 +108,22 @@ namespace Tests.Parts
             public IVisualElemMemberList MemberList => null;
             public string ElementName => TypeName;
             public IInputEvent[] InternalInputEvents => null;
+            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
+            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
+            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
+            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
+            public void UpdateChanges() { }
+            public string Text { get; set; }
+            public bool Selected { get; set; }
+            public void Offset(int nX, int nY) { }
+            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
+            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public object GetPropertyNodeAsObject(object key) => null;
+            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
+            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public void SetRect(int x, int y, int nWidth, int nHeight) { }
+            public PELTELOR.ElreVia.VisualElem.IVisualElemEditState EditState { get; set; }
+            public PELTELOR.ElreVia.VisualElem.ITypeNode GetTypeNodeByObject(object node) => null;
         }
     }
 }

@@ -116,7 +116,7 @@ namespace Tests.Parts
         {
             private readonly Node[] _nodes;
             public Elem(string typeName, string elementName, string instanceName, params Node[] nodes) { TypeName = typeName; ElementName = elementName; InstanceName = instanceName; _nodes = nodes; }
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName { get; }
             public ITypeNodeTree DescriptionTree => this;
             public bool IsFrame => false;
@@ -135,6 +135,20 @@ namespace Tests.Parts
             public ITypeNode[] TypeNodes => _nodes;
             public string Name => TypeName;
             public void Accept(ITypeNodeVisitor visitor) { foreach (Node node in _nodes) node.Accept(visitor); }
+            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
+            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
+            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
+            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
+            public void UpdateChanges() { }
+            public string Text { get; set; }
+            public bool Selected { get; set; }
+            public void Offset(int nX, int nY) { }
+            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
+            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public object GetPropertyNodeAsObject(object key) => null;
+            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
+            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public void SetRect(int x, int y, int nWidth, int nHeight) { }
         }
 
         private class Node : IBasicTypeNode

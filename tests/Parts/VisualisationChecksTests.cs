@@ -143,6 +143,7 @@ namespace Tests.Parts
         {
             public Colors(params uint[] colors) { TargetColors = colors.Select(c => (IVisualTargetColor)new TargetColor { ColorValue = c }).ToArray(); }
             public IVisualTargetColor[] TargetColors { get; }
+            System.Drawing.Color[] IVisualTargetColors.Colors => TargetColors.Select(c => System.Drawing.Color.FromArgb((int)c.ColorValue)).ToArray();
         }
 
         private class TargetColor : IVisualTargetColor
@@ -254,6 +255,7 @@ namespace Tests.Parts
             public bool SupportSemiTransparentDrawing => false;
             public string AdditionalAvailableTargetVisualElements => "";
             public bool SupportRealPaintCommands => false;
+            public string InteriorRotationElements => "";
         }
 
         private class Manager : IVisualManagerObject2
@@ -277,7 +279,7 @@ namespace Tests.Parts
         {
             private readonly Node[] _roots;
             public Elem(params Node[] roots) { _roots = roots; }
-            public Guid Identification { get; } = Guid.NewGuid();
+            public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemSimple";
             public ITypeNodeTree DescriptionTree => this;
             public bool IsFrame => FrameInformation != null;
@@ -293,6 +295,20 @@ namespace Tests.Parts
             public string Name => TypeName;
             public void Accept(ITypeNodeVisitor visitor) { }
             public string ElementName { get; set; } = "VisuFbElemSimple";
+            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
+            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
+            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
+            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
+            public void UpdateChanges() { }
+            public string Text { get; set; }
+            public bool Selected { get; set; }
+            public void Offset(int nX, int nY) { }
+            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
+            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public object GetPropertyNodeAsObject(object key) => null;
+            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
+            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
+            public void SetRect(int x, int y, int nWidth, int nHeight) { }
         }
 
         private class Node : IBasicTypeNode
