@@ -78,9 +78,9 @@ namespace Tests.Parts
             Assert.Equal("GenElemInst_1.eColor := COLOR.RED;", visitor.GetAssignments().ToString().Trim());
         }
 
-        private class Elem : IVisualElem
+        private class Elem : TestVisualElem, IVisualElem
         {
-            public Guid Identification { get; set; } = Guid.Empty;
+            public Guid Identification { get; set; }
             public string TypeName => "VisuFbElemSimple";
             public string ElementName => "Rectangle";
             public ITypeNodeTree DescriptionTree => null;
@@ -92,20 +92,6 @@ namespace Tests.Parts
             public IVisualFrameInfo FrameInformation => null;
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
-            public event PELTELOR.ElreVia.VisualElem.VisualElementChangedHandler ElementChanged { add { } remove { } }
-            public void Update(PELTELOR.ElreVia.VisualElem.VisualUpdateFlags flags) { }
-            public void ModifyPoint(int nModifyPoint, System.Drawing.Point ptFrom, System.Drawing.Point ptTo, System.Drawing.Point ptStart, PELTELOR.ElreVia.VisualElem.ModifyPointAction action) { }
-            public System.Collections.ArrayList PropertiesChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode[] nodes, System.Collections.ArrayList values) => null;
-            public void UpdateChanges() { }
-            public string Text { get; set; }
-            public bool Selected { get; set; }
-            public void Offset(int nX, int nY) { }
-            public void GetModifyPoint(ref int nModifyPoint, ref System.Drawing.Point pt) { }
-            public bool HandleMouse(System.Windows.Forms.Control editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
-            public object GetPropertyNodeAsObject(object key) => null;
-            public PELTELOR.ElreVia.PropertyView.IPropertyViewNode GetPropertyRootNode() => null;
-            public bool HandleMouseOnCreate(PELTELOR.ElreVia.VisualEditor.IVisualEditor editor, PELTELOR.ElreVia.VisualElem.MessageType mtType, int x, int y) => false;
-            public void SetRect(int x, int y, int nWidth, int nHeight) { }
         }
 
         private class EnumNode : IBasicTypeNode
@@ -137,15 +123,15 @@ namespace Tests.Parts
             public HotkeyModifiers Modifiers { get; set; }
         }
 
-        private class Input : IHotkeyInput, IExecuteStandardAction
+        private class Input : IHotkeyInput, IExecuteStandardAction, IHotkeyAction
         {
             public Input(IHotkey hotkey, IInputAction action) { Hotkey = hotkey; InputAction = action; }
             public long Id => 1;
             public IHotkey Hotkey { get; }
             IHotkeyAction IHotkeyInput.InputAction => this;
+            public object Clone() => MemberwiseClone();
             public IInputAction InputAction { get; }
             public int ElementId => -1;
-            public object Clone() => MemberwiseClone();
         }
 
         private class Action : IInputAction2
