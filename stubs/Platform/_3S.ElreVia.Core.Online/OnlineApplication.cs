@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace _3S.ElreVia.Core.Online
 {
-    public class OnlineApplication : IOnlineApplication9, IOnlineApplication13, IOnlineApplication16
+    public partial class OnlineApplication : IOnlineApplication9, IOnlineApplication13, IOnlineApplication16
     {
         private readonly OnlineManager _manager;
         private readonly Dictionary<string, object> _values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);

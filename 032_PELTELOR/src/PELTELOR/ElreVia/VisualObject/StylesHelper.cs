@@ -65,7 +65,7 @@ namespace PELTELOR.ElreVia.VisualObject
 			return !s_bUpdating;
 		}
 
-		private static IVisualizationStyle StyleOf(IVisualManagerObject visuManager)
+		internal static IVisualizationStyle StyleOf(IVisualManagerObject visuManager)
 		{
 			IVisualManagerViewSettings5 settings = visuManager.ViewSettings as IVisualManagerViewSettings5;
 			if (settings == null || string.IsNullOrEmpty(settings.VisualizationStyle) || APEnvironment.VisualizationStylesRepository == null)
@@ -73,7 +73,7 @@ namespace PELTELOR.ElreVia.VisualObject
 			return APEnvironment.VisualizationStylesRepository.FindStyle(settings.VisualizationStyle);
 		}
 
-		private static IVisualizationStyle PoolStyle(int nProjectHandle)
+		internal static IVisualizationStyle PoolStyle(int nProjectHandle)
 		{
 			foreach (Guid gd in APEnvironment.ObjectMgr.GetAllObjects(nProjectHandle))
 			{
