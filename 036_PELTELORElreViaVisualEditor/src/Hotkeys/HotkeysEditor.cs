@@ -10,7 +10,8 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 	/// <summary>
 	/// The compound visual editor's hotkeys tab (written from its caller, the compound visual editor): a list of the hotkeys
 	/// the host editor's object configures, one row a hotkey with its key, its modifiers and when it acts. A position is
-	/// a hotkey's id; positions compare by the order of their hotkeys in the configuration.
+	/// a hotkey's id; positions compare by the order of their hotkeys in the configuration. The Delete key removes the
+	/// selected hotkey from the object (not while read-only).
 	/// </summary>
 	internal class HotkeysEditor : UserControl, IHotkeysConfigurationEditor2
 	{
@@ -24,18 +25,30 @@ namespace PELTELOR.ElreVia.VisualEditor.Hotkeys
 			_list.Columns.Add(Strings.Hotkey_Configuration, 200);
 			_list.Columns.Add(string.Empty, 150);
 			_list.Columns.Add(string.Empty, 100);
+			_list.KeyDown += OnListKeyDown;
 			Controls.Add(_list);
 		}
 
 		public Control Control => this;
 
-		/// <summary>The list shows the configuration; it changes nothing, so ModificationDone is never raised.</summary>
 		public bool ReadOnly { get; set; }
 
-		public event EventHandler ModificationDone
+		public event EventHandler ModificationDone;
+
+		private void OnListKeyDown(object sender, KeyEventArgs e)
 		{
-			add { }
-			remove { }
+			IHotkeyInput input = _list.SelectedItems.Count == 0 ? null : _list.SelectedItems[0].Tag as IHotkeyInput;
+			if (e.KeyCode != Keys.Delete || ReadOnly || input == null || _hostEditor == null)
+				return;
+			IMetaObject mo = _hostEditor.GetObjectToModify();
+			IHotkeysConfiguration configuration = mo == null ? null : _configurationProvider.GetHotkeysConfiguration(mo.Object);
+			if (configuration == null)
+				return;
+			configuration.RemoveHotkeyInput(input.Id);
+			Reload();
+			if (ModificationDone != null)
+				ModificationDone(this, EventArgs.Empty);
+			e.Handled = true;
 		}
 
 		public void Initialize(IEditor hostEditor, IHotkeysConfigurationProvider configurationProvider, IAvailableHotkeysProvider availableHotkeysProvider)
