@@ -38,6 +38,12 @@ namespace PELTELOR.ElreVia.VisualElem
             return member;
         }
 
+        /// <summary>The paths of the members, in the order they were made (an element's member list, a copy's creator).</summary>
+        public IEnumerable<string> MemberPaths
+        {
+            get { return _members.Keys; }
+        }
+
         private sealed class Member : IVisualElemMember
         {
             public Member(long lId, object value)

@@ -1,0 +1,66 @@
+// Stand-in for the host's element library: the creator of rectangle elements, new ones or copies of a rectangle
+// (all its members by path). A position or centre set on the creator is written over what it copies.
+using System;
+using System.Drawing;
+using PELTELOR.ElreVia.VisualElem;
+
+namespace PELTELOR.ElreVia.VisualElements
+{
+    internal sealed class RectangleElementCreator : IVisualElemCreator, IRectangularElementCreator
+    {
+        private readonly RectangleElement _template;
+        private Rectangle? _position;
+        private Point? _center;
+
+        /// <summary>A creator of copies of the template, or of new rectangles where it is null.</summary>
+        internal RectangleElementCreator(RectangleElement template)
+        {
+            _template = template;
+        }
+
+        public Rectangle Position
+        {
+            get
+            {
+                Rectangle rect = Rectangle.Empty;
+                if (_position != null)
+                    return _position.Value;
+                _template?.GetRect(ref rect, true, false);
+                return rect;
+            }
+            set { _position = value; }
+        }
+
+        public Point Center
+        {
+            get
+            {
+                if (_center != null || _template == null)
+                    return _center ?? Point.Empty;
+                IVisualElemMember x = _template.GetVisualElemMember("m_StaticCenter.iX");
+                IVisualElemMember y = _template.GetVisualElemMember("m_StaticCenter.iY");
+                return new Point(x == null ? 0 : Convert.ToInt32(x.Value), y == null ? 0 : Convert.ToInt32(y.Value));
+            }
+            set { _center = value; }
+        }
+
+        public IVisualElem CreateVisualElement(string stElemIdentifier)
+        {
+            RectangleElement elem = new RectangleElement { InstanceName = stElemIdentifier, Identification = Guid.NewGuid() };
+            if (_template != null)
+            {
+                foreach (string stPath in _template.MemberPaths)
+                    elem.GetVisualElemMember(stPath, true, null).Value = _template.GetVisualElemMember(stPath, false, null).Value;
+                elem.OwningObjectGuid = _template.OwningObjectGuid;
+            }
+            if (_position != null)
+                elem.SetRect(_position.Value.X, _position.Value.Y, _position.Value.Width, _position.Value.Height);
+            if (_center != null)
+            {
+                elem.GetVisualElemMember("m_StaticCenter.iX", true, 0).Value = _center.Value.X;
+                elem.GetVisualElemMember("m_StaticCenter.iY", true, 0).Value = _center.Value.Y;
+            }
+            return elem;
+        }
+    }
+}
