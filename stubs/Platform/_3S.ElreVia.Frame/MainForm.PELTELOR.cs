@@ -59,10 +59,14 @@ namespace _3S.ElreVia.Frame
                     try
                     {
                         object command = commandManager.GetCommandObject(commandGuid);
-                        if (!IsListCommand(command) && Command(command).IsVisible(true))
+                        if (Command(command).IsVisible(true))
                         {
                             var item = new ToolStripMenuItem(Command(command).Name) { Tag = commandGuid, Enabled = Command(command).Enabled };
-                            item.Click += OnCommandClick;
+                            // a list command (the visual editor's add-element) lists its subcommands
+                            if (IsListCommand(command))
+                                AddSubcommands(item);
+                            else
+                                item.Click += OnCommandClick;
                             menu.Items.Add(item);
                         }
                     }
