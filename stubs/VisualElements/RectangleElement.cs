@@ -13,7 +13,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElements
 {
-    public class RectangleElement : GenericVisualElem, IVisualElem6
+    public class RectangleElement : GenericVisualElem, IVisualElem6, IInputConfiguration
     {
         internal const string TYPENAME = "VisuFbElemSimple";
         internal const string ELEMENTNAME = "Rectangle";
@@ -42,10 +42,9 @@ namespace PELTELOR.ElreVia.VisualElements
             get { return ELEMENTNAME; }
         }
 
-        /// <summary>The library's type descriptions are not installed with this stand-in.</summary>
         public ITypeNodeTree DescriptionTree
         {
-            get { return null; }
+            get { return new RectangleDescription(this); }
         }
 
         public bool IsFrame
@@ -55,10 +54,25 @@ namespace PELTELOR.ElreVia.VisualElements
 
         public string InstanceName { get; set; }
 
-        /// <summary>A rectangle reacts to no input unless one is configured; none is.</summary>
+        /// <summary>The inputs configured for the rectangle: none can be configured with this stand-in.</summary>
         public IInputConfiguration InputConfiguration
         {
-            get { return null; }
+            get { return this; }
+        }
+
+        public IInputEvent[] InputEvents
+        {
+            get { return new IInputEvent[0]; }
+        }
+
+        public IComplexInput[] ComplexInputs
+        {
+            get { return new IComplexInput[0]; }
+        }
+
+        public bool StandardInputhandling
+        {
+            get { return false; }
         }
 
         public IVisualElemMember GetVisualElemMember(string stMemberId)
