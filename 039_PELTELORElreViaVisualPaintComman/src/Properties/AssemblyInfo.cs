@@ -1,2 +1,2 @@
-// The element painter of the visualisation (032) writes its paint commands with this part's command codes.
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("032_PELTELOR")]
+// The element painter (the host element library's stand-in) writes its paint commands with this part's command codes.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("VisualElements")]

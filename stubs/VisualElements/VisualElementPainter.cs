@@ -1,3 +1,5 @@
+// Stand-in for the host's element library: its element painter (the repository's painter the editor checks the
+// version of), which paints each element as its frame (the element types' own drawing code is not there).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -5,9 +7,10 @@ using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualElemRepository;
+using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisualPaintCommands;
 
-namespace PELTELOR.ElreVia.VisualObject.ElementPainting
+namespace PELTELOR.ElreVia.VisualElements
 {
     /// <summary>
     /// Paints elements into the static element buffer as paint commands, as the editor's offline
@@ -15,7 +18,7 @@ namespace PELTELOR.ElreVia.VisualObject.ElementPainting
     /// is in no file. An element's fill and frame colours, where it has them (members m_FillColor
     /// and m_FrameColor), come first as SetFill and SetLine, then its rectangle as DrawRect. The
     /// layout of the commands is the one the command reader (039's CommandReaderUtility) reads.
-    /// Written from its callers (StaticElementOptimizer, for the static shapes of the code generation).
+    /// Written from its callers (032's StaticElementOptimizer, for the static shapes of the code generation).
     /// </summary>
     [TypeGuid("{417E3EB5-BBB3-410a-82BD-3FB019091184}")]
     public class VisualElementPainter : IVisualElementPainter7
