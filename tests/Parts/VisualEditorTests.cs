@@ -1,0 +1,213 @@
+using System;
+using System.Linq;
+using PELTELOR.ElreVia.VisualEditor;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElements;
+using PELTELOR.ElreVia.VisualObject;
+using PObjects = PELTELOR.ElreVia.Core.Objects;
+using PViews = PELTELOR.ElreVia.Core.Views;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class VisualEditorTests
+    {
+        /// <summary>
+        /// The frame opens a visualisation with two rectangles through the editor view factory that accepts it: the view
+        /// is the compound editor, holding the visual editor, which shows the visualisation's two elements.
+        /// </summary>
+        [Fact]
+        public void TheFrameOpensAVisualisationInTheCompoundEditor()
+        {
+            var view = Open(out VisualObject visu, Rectangle(10, 10, 40, 20), Rectangle(10, 50, 80, 30));
+            try
+            {
+                var compound = Assert.IsType<CompoundVisualEditor>(view);
+                var editor = Assert.IsType<VisualEditor>(compound.VisualEditor);
+                Assert.Equal(visu.VisualElemList.Cast<IVisualElem>().Select(e => e.Identification),
+                    editor.CurrentVisualElemList.Cast<IVisualElem>().Select(e => e.Identification));
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The interface-editor toggle on the compound editor in front shows the interface tab, and run again hides it.
+        /// </summary>
+        [Fact]
+        public void TheInterfaceToggleSwitchesTheCompoundEditorsTab()
+        {
+            var view = (CompoundVisualEditor)Open(out _);
+            try
+            {
+                Guid toggle = new Guid("{37463FCB-A66A-4C0E-B7D6-409CA3093DE0}");
+                bool before = view.IsTabPageShown(CompoundEditorTabPages.Interface);
+                Commands.ExecuteCommand(toggle, new string[0]);
+                Assert.NotEqual(before, view.IsTabPageShown(CompoundEditorTabPages.Interface));
+                Assert.Equal(!before, ((VisualShowInterfaceEditorCommand)Commands.GetCommandObject(toggle)).Checked);
+                Commands.ExecuteCommand(toggle, new string[0]);
+                Assert.Equal(before, view.IsTabPageShown(CompoundEditorTabPages.Interface));
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The add-element command lists the installed rectangle and adds one to the visualisation in the editor in
+        /// front; undo takes it away again.
+        /// </summary>
+        [Fact]
+        public void TheAddElementCommandAddsARectangleAndUndoTakesItAway()
+        {
+            var view = (CompoundVisualEditor)Open(out _, Rectangle(10, 10, 40, 20));
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                Guid add = new Guid("{DB667872-2795-444C-9846-2B4E579026C4}");
+                var command = (AddVisualElementCommand)Commands.GetCommandObject(add);
+                Assert.Contains("Rectangle", command.Subcommands);
+
+                Commands.ExecuteCommand(add, command.CreateBatchArguments(Array.IndexOf(command.Subcommands, "Rectangle")));
+
+                Assert.Equal(new[] { "VisuFbElemSimple", "VisuFbElemSimple" }, editor.CurrentVisualElemList.Cast<IVisualElem>().Select(e => e.TypeName));
+                editor.UndoManager.Undo();
+                Assert.Equal(1, editor.CurrentVisualElemList.Count);
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        /// <summary>The make-same-width command gives the selected elements the width of the first selected one.</summary>
+        [Fact]
+        public void MakeSameWidthGivesTheSelectedElementsTheFirstOnesWidth()
+        {
+            var view = (CompoundVisualEditor)Open(out _, Rectangle(10, 10, 40, 20), Rectangle(10, 50, 80, 30));
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                editor.CurrentVisualElemList.SelectAll(true);
+
+                Commands.ExecuteCommand(new Guid("{C48E34A3-BCAE-44E0-9241-1289B50C587B}"), new string[0]);
+
+                var rects = editor.CurrentVisualElemList.Cast<IVisualElem>().Select(e => { var r = System.Drawing.Rectangle.Empty; e.GetRect(ref r, true, true); return r; }).ToArray();
+                Assert.Equal(new System.Drawing.Rectangle(10, 50, 40, 30), rects[1]);
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        /// <summary>
+        /// The multiplier copies the selected rectangle, whose text variable indexes an array of the built application
+        /// through the index placeholder, over the array's indices: three in a row (as the dialog is confirmed with
+        /// three copies in X), each beside the one before and each with its own index, the original with the first.
+        /// </summary>
+        [Fact]
+        public void TheMultiplierCopiesAnElementOverArrayIndices()
+        {
+            var elem = Rectangle(10, 10, 40, 20);
+            elem.GetVisualElemMember("m_pTextChanges..pVarText", true, null).Value = "PLC_PRG.aValues[$FIRSTDIM$]";
+            elem.Selected = true;
+            var view = (CompoundVisualEditor)Open(out VisualObject visu, elem);
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                Guid gdApp = visu.MetaObject.ParentObjectGuid;
+                var languageModels = (_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>();
+                Guid pou = Guid.NewGuid();
+                languageModels.LanguageModels[pou] = "<language-model application-id=\"" + gdApp + "\"><pou id=\"" + pou + "\" name=\"PLC_PRG\"><interface>PROGRAM PLC_PRG VAR aValues : ARRAY[0..3] OF INT; END_VAR</interface><body /></pou></language-model>";
+                languageModels.Compile(gdApp);
+                // the user confirms the dialog with three copies in X (a message box in its place is closed, so the test ends)
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                int nTicks = 0;
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<PELTELOR.ElreVia.VisualEditor.VisuElementMultiplier.MultiplyElementDialog>().FirstOrDefault();
+                    if (dialog == null)
+                    {
+                        if (++nTicks > 50)
+                            System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Where(f => f.Modal).ToList().ForEach(f => f.Close());
+                        return;
+                    }
+                    timer.Stop();
+                    Controls(dialog).OfType<System.Windows.Forms.NumericUpDown>().First().Value = 3;
+                    ((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+
+                Commands.ExecuteCommand(new Guid("{984B26EE-E427-4C2F-836F-32A02F9A95E7}"), new string[0]);
+                timer.Dispose();
+
+                var elems = editor.CurrentVisualElemList.Cast<IVisualElem>().ToArray();
+                Assert.Equal(new[] { "PLC_PRG.aValues[0]", "PLC_PRG.aValues[1]", "PLC_PRG.aValues[2]" }, elems.Select(e => e.GetVisualElemMember("m_pTextChanges..pVarText").Value));
+                Assert.Equal(new[] { 10, 50, 90 }, elems.Select(e => { var r = System.Drawing.Rectangle.Empty; e.GetRect(ref r, true, true); return r.X; }));
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control)
+        {
+            foreach (System.Windows.Forms.Control child in control.Controls)
+            {
+                yield return child;
+                foreach (System.Windows.Forms.Control grandChild in Controls(child))
+                    yield return grandChild;
+            }
+        }
+
+        /// <summary>The platform's command manager, which runs the registered commands as the frame's menus do.</summary>
+        private static _3S.ElreVia.Core.CommandManager Commands => (_3S.ElreVia.Core.CommandManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager;
+
+        private static PViews.Frame Frame => (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+
+        private static int s_nId;
+
+        private static RectangleElement Rectangle(int x, int y, int nWidth, int nHeight)
+        {
+            // each with its own number in the visualisation, as the editor gives it when it adds an element
+            var elem = new RectangleElement { Identification = Guid.NewGuid(), Id = ++s_nId };
+            elem.SetRect(x, y, nWidth, nHeight);
+            return elem;
+        }
+
+        /// <summary>As the frame closes an editor's window: the editor is closed and its controls let go (they leave the platform's events).</summary>
+        private static void Close(PViews.IEditorView view)
+        {
+            Frame.CloseEditor(view);
+            view.Control.Dispose();
+        }
+
+        /// <summary>
+        /// A visualisation with the elements below an application (the project's, in the platform's second namespace
+        /// too), opened as the frame opens it: through the editor view factory that accepts it, the editor in front.
+        /// </summary>
+        private static PViews.IEditorView Open(out VisualObject visu, params IVisualElem[] elems)
+        {
+            var project = CorePlatform.CreateProject();
+            ((PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
+            var om = new PObjects.ObjectManager();
+            om.AddObject(project.Handle, Guid.Empty, project.ActiveApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            visu = new VisualObject();
+            foreach (IVisualElem elem in elems)
+                visu.VisualElemList.Add(elem);
+            var mo = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), visu, "Visu");
+            var manager = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
+            var factory = manager.PlugInCache.GetTypesFast(typeof(PViews.IModelessEditorViewFactory).FullName)
+                .Select(g => manager.CreateInstance<PViews.IModelessEditorViewFactory>(g))
+                .First(f => f.AcceptsObjectType(typeof(VisualObject), new Type[0]));
+            var view = Frame.OpenEditor(factory, project.Handle, mo.ObjectGuid);
+            view.Control.CreateControl();
+            return view;
+        }
+    }
+}
