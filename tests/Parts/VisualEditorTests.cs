@@ -104,6 +104,26 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>The size commands take the first selected element as the reference: with one selected they are disabled.</summary>
+        [Fact]
+        public void MakeSameWidthNeedsTwoSelectedElements()
+        {
+            var view = (CompoundVisualEditor)Open(out _, Rectangle(10, 10, 40, 20), Rectangle(10, 50, 80, 30));
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                var command = (VisualMakeSameWidth)Commands.GetCommandObject(new Guid("{C48E34A3-BCAE-44E0-9241-1289B50C587B}"));
+                editor.CurrentVisualElemList.GetVisualElem(0).Selected = true;
+                Assert.False(command.Enabled);
+                editor.CurrentVisualElemList.GetVisualElem(1).Selected = true;
+                Assert.True(command.Enabled);
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
         /// <summary>
         /// The multiplier copies the selected rectangle, whose text variable indexes an array of the built application
         /// through the index placeholder, over the array's indices: three in a row (as the dialog is confirmed with
