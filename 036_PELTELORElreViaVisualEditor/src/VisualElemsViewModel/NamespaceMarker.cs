@@ -1,0 +1,7 @@
+// The namespace that VisualEditor imports and calls nothing of; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisualEditor.VisualElemsViewModel
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the host platform: VisualEditor imports this host namespace but calls nothing of it; the marker makes it exist.
+namespace PELTELOR.ElreVia.Core.WindowFactory
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

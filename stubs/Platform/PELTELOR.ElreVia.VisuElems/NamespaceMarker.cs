@@ -1,0 +1,7 @@
+// Stand-in for the host platform: VisualEditor imports this host namespace but calls nothing of it; the marker makes it exist.
+namespace PELTELOR.ElreVia.VisuElems
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
