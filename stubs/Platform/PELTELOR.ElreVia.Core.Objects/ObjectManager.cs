@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the object manager. It holds the objects of the projects (one store for the
-// process) and announces each change to its handlers before making it.
+// process) and announces each change to its handlers before making it. Its stubs are those the first namespace's
+// object manager finds too (one host under two namespaces).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace PELTELOR.ElreVia.Core.Objects
         bool IsObjectToModify(IMetaObject metaObject);
     }
 
-    public class MetaObject : IMetaObject3, IMetaObjectStub
+    public class MetaObject : IMetaObject3, IMetaObjectStub, _3S.ElreVia.Core.Objects.IMetaObjectStub
     {
         internal MetaObject(int nProjectHandle, Guid objectGuid, Guid parentGuid, string stName, IObject obj)
         {
@@ -75,6 +76,13 @@ namespace PELTELOR.ElreVia.Core.Objects
 
         /// <summary>The meta object of the object above this one, or null at the top.</summary>
         public IMetaObject ParentMetaObject => ParentObjectGuid == Guid.Empty ? null : new ObjectManager().GetObjectToRead(ProjectHandle, ParentObjectGuid);
+
+        // One host under two namespaces: the stub as the first namespace's object manager hands it out.
+        _3S.ElreVia.Core.Objects.IObjectProperty[] _3S.ElreVia.Core.Objects.IMetaObjectStub.Properties => _properties.OfType<_3S.ElreVia.Core.Objects.IObjectProperty>().ToArray();
+
+        Type[] _3S.ElreVia.Core.Objects.IMetaObjectStub.EmbeddedObjectTypes => Object.GetType().GetProperties()
+            .Where(p => typeof(IEmbeddedObject).IsAssignableFrom(p.PropertyType) && p.GetIndexParameters().Length == 0)
+            .Select(p => p.GetValue(Object)).OfType<IEmbeddedObject>().Select(e => e.GetType()).ToArray();
     }
 
     public class ObjectManager : IObjectManager15, IObjectManager8, IObjectManager14, IObjectManager16

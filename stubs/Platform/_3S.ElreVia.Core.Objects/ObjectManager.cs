@@ -107,11 +107,21 @@ namespace _3S.ElreVia.Core.Objects
 
         public bool ExistsObject(int projectHandle, Guid objectGuid) => _objects.ContainsKey((projectHandle, objectGuid));
 
-        public IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid) => Get(projectHandle, objectGuid);
+        /// <summary>One host under two namespaces: an object of the second namespace's store is found here too.</summary>
+        public IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid) =>
+            _objects.ContainsKey((projectHandle, objectGuid)) ? Get(projectHandle, objectGuid)
+            : new PELTELOR.ElreVia.Core.Objects.ObjectManager().GetMetaObjectStub(projectHandle, objectGuid) as IMetaObjectStub ?? Get(projectHandle, objectGuid);
 
-        public Guid[] GetAllObjects(int projectHandle) => _objects.Keys.Where(k => k.Item1 == projectHandle).Select(k => k.Item2).ToArray();
+        /// <summary>The project's objects, then those of the second namespace's store this one does not hold.</summary>
+        public Guid[] GetAllObjects(int projectHandle)
+        {
+            Guid[] own = _objects.Keys.Where(k => k.Item1 == projectHandle).Select(k => k.Item2).ToArray();
+            return own.Concat(new PELTELOR.ElreVia.Core.Objects.ObjectManager().GetAllObjects(projectHandle).Select(m => m.ObjectGuid).Except(own)).ToArray();
+        }
 
-        public IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid) => new MetaObject(Get(projectHandle, objectGuid), false);
+        public IMetaObject GetObjectToRead(int projectHandle, Guid objectGuid) =>
+            _objects.ContainsKey((projectHandle, objectGuid)) || !(new PELTELOR.ElreVia.Core.Objects.ObjectManager().GetMetaObjectStub(projectHandle, objectGuid) is PELTELOR.ElreVia.Core.Objects.MetaObject stored)
+                ? new MetaObject(Get(projectHandle, objectGuid), false) : SecondNamespaceObject.Read(stored);
 
         public IMetaObject GetObjectToModify(int projectHandle, Guid objectGuid)
         {

@@ -190,7 +190,8 @@ namespace _3S.ElreVia.Frame
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
                         IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
-                        if (IsShownInNavigator(stub))
+                        // the second namespace's objects follow with their own nodes
+                        if (!(stub is PELTELOR.ElreVia.Core.Objects.IMetaObject) && IsShownInNavigator(stub))
                             node.Nodes.Add(stub.Name);
                     }
                 }
