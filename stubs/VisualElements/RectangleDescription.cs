@@ -21,9 +21,11 @@ namespace PELTELOR.ElreVia.VisualElements
         };
 
         private readonly TypeNode[] _nodes;
+        private readonly string _stName;
 
         internal RectangleDescription(RectangleElement elem)
         {
+            _stName = elem.TypeName;
             // only the members the element holds (a member is made when it is first written)
             _nodes = s_members.Where(m => elem.GetVisualElemMember(m[0]) != null)
                 .Select(m => new TypeNode(elem.GetVisualElemMember(m[0]), m[0], m[1])).ToArray();
@@ -31,7 +33,7 @@ namespace PELTELOR.ElreVia.VisualElements
 
         public string Name
         {
-            get { return RectangleElement.TYPENAME; }
+            get { return _stName; }
         }
 
         public ITypeNode[] TypeNodes

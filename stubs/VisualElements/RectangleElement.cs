@@ -30,16 +30,31 @@ namespace PELTELOR.ElreVia.VisualElements
         private int _nModifyPoint = -1;
         private Point _ptModify;
 
+        /// <summary>The library's elements that are placed and sized as the rectangle is (a trend's attached elements) are of their own type.</summary>
+        private readonly string _stTypeName;
+        private readonly string _stElementName;
+
+        public RectangleElement()
+            : this(TYPENAME, ELEMENTNAME)
+        {
+        }
+
+        internal RectangleElement(string stTypeName, string stElementName)
+        {
+            _stTypeName = stTypeName;
+            _stElementName = stElementName;
+        }
+
         public Guid Identification { get; set; }
 
         public string TypeName
         {
-            get { return TYPENAME; }
+            get { return _stTypeName; }
         }
 
         public string ElementName
         {
-            get { return ELEMENTNAME; }
+            get { return _stElementName; }
         }
 
         public ITypeNodeTree DescriptionTree

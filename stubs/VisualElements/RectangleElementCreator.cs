@@ -6,9 +6,11 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElements
 {
-    internal sealed class RectangleElementCreator : IVisualElemCreator, IRectangularElementCreator
+    internal class RectangleElementCreator : IVisualElemCreator, IRectangularElementCreator
     {
         private readonly RectangleElement _template;
+        private readonly string _stTypeName = RectangleElement.TYPENAME;
+        private readonly string _stElementName = RectangleElement.ELEMENTNAME;
         private Rectangle? _position;
         private Point? _center;
 
@@ -46,7 +48,7 @@ namespace PELTELOR.ElreVia.VisualElements
 
         public IVisualElem CreateVisualElement(string stElemIdentifier)
         {
-            RectangleElement elem = new RectangleElement { InstanceName = stElemIdentifier, Identification = Guid.NewGuid() };
+            RectangleElement elem = new RectangleElement(_stTypeName, _stElementName) { InstanceName = stElemIdentifier, Identification = Guid.NewGuid() };
             if (_template != null)
             {
                 foreach (string stPath in _template.MemberPaths)
@@ -60,7 +62,28 @@ namespace PELTELOR.ElreVia.VisualElements
                 elem.GetVisualElemMember("m_StaticCenter.iX", true, 0).Value = _center.Value.X;
                 elem.GetVisualElemMember("m_StaticCenter.iY", true, 0).Value = _center.Value.Y;
             }
+            WriteSettings(elem);
             return elem;
+        }
+
+        /// <summary>A creator of elements of another kind placed as the rectangle is, new ones or copies of the template.</summary>
+        protected RectangleElementCreator(RectangleElement template, string stTypeName, string stElementName)
+        {
+            _template = template;
+            _stTypeName = stTypeName;
+            _stElementName = stElementName;
+        }
+
+        /// <summary>A kind's own settings set on the creator, written into the new element's members.</summary>
+        protected virtual void WriteSettings(RectangleElement elem)
+        {
+        }
+
+        /// <summary>Writes the setting into the member where it was set on the creator.</summary>
+        protected static void Write(RectangleElement elem, string stPath, object value)
+        {
+            if (value != null)
+                elem.GetVisualElemMember(stPath, true, null).Value = value;
         }
     }
 }

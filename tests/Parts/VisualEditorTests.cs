@@ -175,6 +175,50 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>
+        /// The trend wizard on the selected trend, its dialog confirmed with all three elements, places a date range
+        /// selector above the trend (the first place offered), a time selector and a legend, each naming the trend,
+        /// and the trend names them.
+        /// </summary>
+        [Fact]
+        public void TheTrendWizardAttachesItsElementsToTheSelectedTrend()
+        {
+            var trend = new TrendElement { Identification = Guid.NewGuid(), Id = ++s_nId, InstanceName = "Trend1", Selected = true };
+            trend.SetRect(100, 100, 400, 200);
+            var view = (CompoundVisualEditor)Open(out _, trend);
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                var timer = new System.Windows.Forms.Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = System.Windows.Forms.Application.OpenForms.OfType<PELTELOR.ElreVia.VisualEditor.Wizards.Trend.TrendWizardView>().FirstOrDefault();
+                    if (dialog == null)
+                        return;
+                    timer.Stop();
+                    foreach (var box in Controls(dialog).OfType<System.Windows.Forms.CheckBox>())
+                        box.Checked = true;
+                    ((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+
+                Commands.ExecuteCommand(new Guid("{543524B5-7950-4C6F-9589-E5913AE3D403}"), new string[0]);
+                timer.Dispose();
+
+                var elems = editor.CurrentVisualElemList.Cast<IVisualElem>().ToArray();
+                Assert.Equal(new[] { "VisuFbElemTrend", "VisuFbElemDateRangeSelector", "VisuFbElemTimeSelector", "VisuFbElemLegendDisplayer" }, elems.Select(e => e.TypeName));
+                Assert.All(elems.Skip(1), e => Assert.Equal("Trend1", e.GetVisualElemMember("m_sAttachedElementInstanceName").Value));
+                Assert.Equal(elems[1].InstanceName, elems[0].GetVisualElemMember("m_AttachedElementInstances.m_sDateRangeSelectorInstanceName").Value);
+                var r = System.Drawing.Rectangle.Empty;
+                elems[1].GetRect(ref r, true, true);
+                Assert.Equal(new System.Drawing.Rectangle(100, 54, 400, 45), r);
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control)
         {
             foreach (System.Windows.Forms.Control child in control.Controls)
