@@ -168,7 +168,7 @@ namespace _3S.ElreVia.Frame
         private static void AddObject(Core.Objects.IObjectFactory factory, int projectHandle)
         {
             var objects = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
-            Guid parent = objects.GetAllObjects(projectHandle).FirstOrDefault(g => objects.ExistsObject(projectHandle, g) && factory.AcceptsParentObject(objects.GetObjectToRead(projectHandle, g).Object));
+            Guid parent = objects.GetAllObjects(projectHandle).FirstOrDefault(g => factory.AcceptsParentObject(objects.GetObjectToRead(projectHandle, g).Object));
             string name = factory.ObjectNameControl?.Text;
             Guid guid = objects.AddObject(projectHandle, parent, Guid.NewGuid(), factory.Create(), string.IsNullOrEmpty(name) ? factory.ObjectBaseName : name, -1);
             factory.ObjectCreated(projectHandle, guid);
