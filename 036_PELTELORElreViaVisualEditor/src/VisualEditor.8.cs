@@ -157,6 +157,10 @@ namespace PELTELOR.ElreVia.VisualEditor
             APEnvironment.VisualizationStylesRepository.InstallationChanged += new EventHandler(OnStylesInstallationChanged);
             APEnvironment.OptionStorage.OptionChanged += new OptionEventHandler(OnOptionChanged);
             APEnvironment.OnlineMgr.AfterApplicationDownload += new AfterApplicationDownloadEventHandler(OnAfterApplicationDownload);
+            // a property view open before the editor is kept as one that opens after it
+            IPropertyView propertyView = FindPropertyView();
+            if (propertyView != null)
+                OnFrameViewOpened(this, new ViewEventArgs((IView)propertyView));
 
             // The initial online state is applied when the handle exists, without forcing deferred
             // execution and without reconnecting.
@@ -712,6 +716,12 @@ namespace PELTELOR.ElreVia.VisualEditor
                     _toolBoxView = (IToolBoxView)e.View;
                 }
             }
+            // The property view is kept the same way; the values changed in it come to OnPropertiesChanged.
+            if (e.View is IPropertyViewEx2 && _propertyView == null)
+            {
+                _propertyView = (IPropertyView)e.View;
+                ((IPropertyViewEx2)_propertyView).ChangedViewProperties += new PropertyViewModelEventHandler(this.OnPropertiesChanged);
+            }
         }
 
         private void OnFrameViewClosed(object sender, ViewEventArgs e)
@@ -724,6 +734,11 @@ namespace PELTELOR.ElreVia.VisualEditor
             if (e.View == _toolBoxView)
             {
                 _toolBoxView = null;
+            }
+            if (e.View == _propertyView)
+            {
+                ((IPropertyViewEx2)_propertyView).ChangedViewProperties -= new PropertyViewModelEventHandler(this.OnPropertiesChanged);
+                _propertyView = null;
             }
         }
 

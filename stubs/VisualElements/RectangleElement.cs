@@ -209,10 +209,24 @@ namespace PELTELOR.ElreVia.VisualElements
                 Repaint = true;
         }
 
-        /// <summary>The rectangle shows no property nodes, so a property change writes nothing.</summary>
+        /// <summary>
+        /// Writes each value to the member of its node (the member's path is the node's tag; a number member takes the
+        /// value as a number) and gives back the values the members held before, in the same order.
+        /// </summary>
         public ArrayList PropertiesChanged(IPropertyViewNode[] nodes, ArrayList values)
         {
-            return new ArrayList();
+            var previous = new ArrayList();
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                var stPath = (string)nodes[i].Item.Tag;
+                previous.Add(GetVisualElemMember(stPath, false, null)?.Value);
+                if (stPath == TEXT)
+                    GetVisualElemMember(TEXT, true, null).Value = values[i];
+                else
+                    SetNumber(stPath, Convert.ToInt32(values[i]));
+            }
+            UpdateCenter();
+            return previous;
         }
 
         public void UpdateChanges()
@@ -225,9 +239,10 @@ namespace PELTELOR.ElreVia.VisualElements
             return null;
         }
 
+        /// <summary>The element's property nodes: its position, size and text.</summary>
         public IPropertyViewNode GetPropertyRootNode()
         {
-            return null;
+            return new RectanglePropertyNode(this, "X", X, "Y", Y, "Width", WIDTH, "Height", HEIGHT, "Text", TEXT);
         }
 
         public ITypeNode GetTypeNodeByObject(object node)

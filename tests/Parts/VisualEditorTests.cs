@@ -192,7 +192,7 @@ namespace Tests.Parts
 
         private static int s_nId;
 
-        private static RectangleElement Rectangle(int x, int y, int nWidth, int nHeight)
+        internal static RectangleElement Rectangle(int x, int y, int nWidth, int nHeight)
         {
             // each with its own number in the visualisation, as the editor gives it when it adds an element
             var elem = new RectangleElement { Identification = Guid.NewGuid(), Id = ++s_nId };
@@ -201,7 +201,7 @@ namespace Tests.Parts
         }
 
         /// <summary>As the frame closes an editor's window: the editor is closed and its controls let go (they leave the platform's events).</summary>
-        private static void Close(PViews.IEditorView view)
+        internal static void Close(PViews.IEditorView view)
         {
             Frame.CloseEditor(view);
             view.Control.Dispose();
@@ -211,7 +211,7 @@ namespace Tests.Parts
         /// A visualisation with the elements below an application (the project's, in the platform's second namespace
         /// too), opened as the frame opens it: through the editor view factory that accepts it, the editor in front.
         /// </summary>
-        private static PViews.IEditorView Open(out VisualObject visu, params IVisualElem[] elems)
+        internal static PViews.IEditorView Open(out VisualObject visu, params IVisualElem[] elems)
         {
             var project = CorePlatform.CreateProject();
             ((PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
