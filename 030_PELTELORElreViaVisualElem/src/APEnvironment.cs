@@ -50,6 +50,9 @@ namespace PELTELOR.ElreVia.VisualElem
             }
         }
 
+        /// <summary>A new checker of the key names typed for hotkeys.</summary>
+        public static PELTELOR.ElreVia.VisualObject.IHotkeysNameChecker CreateHotkeysNameChecker() { return s_bag.Value.HotkeysNameCheckerProvider.Create(); }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

@@ -44,6 +44,40 @@ namespace PELTELOR.ElreVia.VisualElem
             get { return _members.Keys; }
         }
 
+        /// <summary>The element's number in its visualisation (its hotkeys name it by this).</summary>
+        public int Id { get; set; }
+
+        /// <summary>The keys and modifiers the target offers for hotkeys, as the editor handed them; null for none.</summary>
+        public PELTELOR.ElreVia.VisualObject.IAvailableHotkeysProvider HotkeysProvider { get; private set; }
+
+        /// <summary>The visualisation's hotkey configuration, as the editor handed it; null for none.</summary>
+        public PELTELOR.ElreVia.VisualObject.IHotkeysConfiguration HotkeysConfiguration { get; private set; }
+
+        /// <summary>Keeps the hotkeys the editor hands the element.</summary>
+        public void SetHotkeysInformation(PELTELOR.ElreVia.VisualObject.IAvailableHotkeysProvider hotkeysProvider, PELTELOR.ElreVia.VisualObject.IHotkeysConfiguration hotkeysConfig)
+        {
+            HotkeysProvider = hotkeysProvider;
+            HotkeysConfiguration = hotkeysConfig;
+        }
+
+        /// <summary>Raised when a hotkey setting of the element changed.</summary>
+        public event VisualElementHotkeyConfigurationChangedEventHandler HotkeysChanged;
+
+        /// <summary>Raised when a hotkey setting of the element changed; carries the element's access rights.</summary>
+        public event System.EventHandler<VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights> HotkeysWithAccessRightsChanged;
+
+        /// <summary>Tells the element's listeners (the editor) that a hotkey setting changed (the hotkey property helpers call it).</summary>
+        public void RaiseHotkeysChanged(VisualElementHotkeyConfigurationChangedEventArgs e)
+        {
+            HotkeysChanged?.Invoke(this, e);
+        }
+
+        /// <summary>As RaiseHotkeysChanged, with the element's access rights.</summary>
+        public void RaiseHotkeysWithAccessRighsChanged(VisualElementHotkeyConfigurationChangedEventArgsWithAccessRights e)
+        {
+            HotkeysWithAccessRightsChanged?.Invoke(this, e);
+        }
+
         private sealed class Member : IVisualElemMember
         {
             public Member(long lId, object value)

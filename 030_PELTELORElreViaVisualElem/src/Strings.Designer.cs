@@ -123,5 +123,60 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("InvalidScaleType_Error", resourceCulture); }
 		}
+
+		internal static string PropertyNodeInputHotkeys_Name
+		{
+			get { return ResourceManager.GetString("PropertyNodeInputHotkeys_Name", resourceCulture); }
+		}
+
+		internal static string PropertyNodeInputHotkeys_Description
+		{
+			get { return ResourceManager.GetString("PropertyNodeInputHotkeys_Description", resourceCulture); }
+		}
+
+		internal static string PropertyNodeHotkey_Name
+		{
+			get { return ResourceManager.GetString("PropertyNodeHotkey_Name", resourceCulture); }
+		}
+
+		internal static string PropertyNodeHotkey_Description
+		{
+			get { return ResourceManager.GetString("PropertyNodeHotkey_Description", resourceCulture); }
+		}
+
+		internal static string PropertyNodeHotkeyEvents_Name
+		{
+			get { return ResourceManager.GetString("PropertyNodeHotkeyEvents_Name", resourceCulture); }
+		}
+
+		internal static string PropertyNodeHotkeyEvents_Description
+		{
+			get { return ResourceManager.GetString("PropertyNodeHotkeyEvents_Description", resourceCulture); }
+		}
+
+		internal static string HotkeyAmbigous
+		{
+			get { return ResourceManager.GetString("HotkeyAmbigous", resourceCulture); }
+		}
+
+		internal static string HotkeyRaiseMouse_None
+		{
+			get { return ResourceManager.GetString("HotkeyRaiseMouse_None", resourceCulture); }
+		}
+
+		internal static string HotkeyRaiseMouse_Down
+		{
+			get { return ResourceManager.GetString("HotkeyRaiseMouse_Down", resourceCulture); }
+		}
+
+		internal static string HotkeyRaiseMouse_Up
+		{
+			get { return ResourceManager.GetString("HotkeyRaiseMouse_Up", resourceCulture); }
+		}
+
+		internal static string HotkeyRaiseMouse_DownUp
+		{
+			get { return ResourceManager.GetString("HotkeyRaiseMouse_DownUp", resourceCulture); }
+		}
 	}
 }

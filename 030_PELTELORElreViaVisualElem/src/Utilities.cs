@@ -103,5 +103,30 @@ namespace PELTELOR.ElreVia.VisualElem
 			}
 			return found.ToArray();
 		}
+	
+		/// <summary>A new property view node showing an item of the name, description, category, access and type (the
+		/// hotkey property helper builds the element's hotkey nodes with it).</summary>
+		internal static PELTELOR.ElreVia.PropertyView.IPropertyViewNode CreatePropertyViewNode(string stName, string stDescription, string stCategory,
+			PELTELOR.ElreVia.PropertyView.PropertyViewAccess access, PELTELOR.ElreVia.PropertyView.PropertyViewType type)
+		{
+			return CreatePropertyViewNode(stName, stDescription, stCategory, access, type, null, null);
+		}
+
+		/// <summary>As above, the item showing the value and keeping the tag (the handler of its change).</summary>
+		internal static PELTELOR.ElreVia.PropertyView.IPropertyViewNode CreatePropertyViewNode(string stName, string stDescription, string stCategory,
+			PELTELOR.ElreVia.PropertyView.PropertyViewAccess access, PELTELOR.ElreVia.PropertyView.PropertyViewType type, object value, object tag)
+		{
+			PELTELOR.ElreVia.PropertyView.PropertyViewItem item = new PELTELOR.ElreVia.PropertyView.PropertyViewItem();
+			item.Name = stName;
+			item.Description = stDescription;
+			item.Category = stCategory;
+			item.Access = access;
+			item.Type = type;
+			item.DataObject = value;
+			item.Tag = tag;
+			PELTELOR.ElreVia.PropertyView.PropertyViewNode node = new PELTELOR.ElreVia.PropertyView.PropertyViewNode();
+			node.Item = item;
+			return node;
+		}
 	}
 }

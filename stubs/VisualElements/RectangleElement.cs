@@ -1,6 +1,7 @@
 // Stand-in for the host's element library: the plain rectangle element (type "VisuFbElemSimple", element
 // "Rectangle"). Its settings are its members by path (the position and centre the element creators write,
-// "m_StaticPosition.iX" ..., its text "m_StaticTexts.pstText"); the editor's renderer paints it as its rectangle.
+// "m_StaticPosition.iX" ..., its text "m_StaticTexts.pstText"); the editor's renderer paints it as its rectangle. Its
+// property nodes are its hotkey's, built and changed through the element plug-in's hotkey helpers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElements
 {
-    public class RectangleElement : GenericVisualElem, IVisualElem6, IInputConfiguration
+    public class RectangleElement : GenericVisualElem, IVisualElem7, IInputConfiguration
     {
         internal const string TYPENAME = "VisuFbElemSimple";
         internal const string ELEMENTNAME = "Rectangle";
@@ -88,8 +89,6 @@ namespace PELTELOR.ElreVia.VisualElements
         }
 
         public bool Repaint { get; set; }
-
-        public int Id { get; set; }
 
         public IVisualElemEditState EditState { get; set; }
 
@@ -209,10 +208,16 @@ namespace PELTELOR.ElreVia.VisualElements
                 Repaint = true;
         }
 
-        /// <summary>The rectangle shows no property nodes, so a property change writes nothing.</summary>
+        /// <summary>A hotkey node's new value goes to the hotkey helper the node carries; the old values come back.</summary>
         public ArrayList PropertiesChanged(IPropertyViewNode[] nodes, ArrayList values)
         {
-            return new ArrayList();
+            ArrayList oldValues = new ArrayList();
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                if (nodes[i].Item.Tag is VisualElementHotkeysPropertiesChangedHelper helper)
+                    oldValues.Add(helper.HandlePropertiesChanged(nodes[i], this, values[i], null));
+            }
+            return oldValues;
         }
 
         public void UpdateChanges()
@@ -225,9 +230,13 @@ namespace PELTELOR.ElreVia.VisualElements
             return null;
         }
 
+        /// <summary>The rectangle's property nodes: its hotkey's, once the editor handed it the visualisation's hotkeys.</summary>
         public IPropertyViewNode GetPropertyRootNode()
         {
-            return null;
+            PropertyViewNode root = new PropertyViewNode { Item = new PropertyViewItem() };
+            if (HotkeysConfiguration != null)
+                new VisualElementHotkeysHelper(this, HotkeysConfiguration).BuildPropertyNodes(root);
+            return root;
         }
 
         public ITypeNode GetTypeNodeByObject(object node)

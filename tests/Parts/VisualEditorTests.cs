@@ -175,6 +175,49 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>
+        /// A key given to a rectangle's hotkey (its key node, as the editor hands a property change to the element) goes
+        /// into the visualisation's hotkey configuration: the key for the rectangle's mouse action, on key down and up.
+        /// </summary>
+        [Fact]
+        public void AnElementsHotkeyGoesIntoTheVisualisationsHotkeyConfiguration()
+        {
+            var elem = Rectangle(10, 10, 40, 20);
+            var view = (CompoundVisualEditor)Open(out _, elem);
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                var key = elem.GetPropertyRootNode().GetChild(0).GetChild(0);
+
+                // as the editor's property change does: it takes the visualisation for modifying, then hands the value on
+                editor.GetObjectToModify();
+                elem.PropertiesChanged(new[] { key }, new System.Collections.ArrayList { "F1" });
+
+                var inputs = ((IVisualObject4)editor.CurrentVisualObject).Hotkeys.ConfiguredHotkeys.Where(i => i.ElementId == elem.Id).ToArray();
+                Assert.Equal(new[] { "F1", "F1" }, inputs.Select(i => i.Hotkey.CanonicalKeyName));
+                Assert.Equal(new[] { true, false }, inputs.Select(i => i.Hotkey.ReactToKeyDown));
+                Assert.All(inputs, i => Assert.IsAssignableFrom<IExecuteMouseAction>(i.InputAction));
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        /// <summary>The hotkey's key editor takes a key's canonical name and refuses any other text (the hotkey name checker).</summary>
+        [Fact]
+        public void TheHotkeyEditorRefusesANameThatIsNoKey()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var elem = Rectangle(10, 10, 40, 20);
+            elem.SetHotkeysInformation(null, new PELTELOR.ElreVia.VisualObject.VisualEditor.Hotkeys.HotkeyConfiguration());
+            var factory = (HotkeysPropertyEditorFactory)elem.GetPropertyRootNode().GetChild(0).GetChild(0).Item.EditorFactory;
+            var editor = (HotkeysPropertyEditor)factory.CreatePropertyViewEditor(Guid.Empty);
+
+            Assert.Equal("F1", editor.AcceptEdit(null, new System.Windows.Forms.ComboBox { Text = "F1" }));
+            Assert.Throws<ArgumentException>(() => (object)editor.AcceptEdit(null, new System.Windows.Forms.ComboBox { Text = "F99" }));
+        }
+
         private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control)
         {
             foreach (System.Windows.Forms.Control child in control.Controls)

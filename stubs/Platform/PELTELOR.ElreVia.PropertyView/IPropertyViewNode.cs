@@ -10,13 +10,13 @@ namespace PELTELOR.ElreVia.PropertyView
         string Name { get; }
 
         /// <summary>What the item's provider keeps with it.</summary>
-        object Tag { get; }
+        object Tag { get; set; }
 
         /// <summary>The wrapper that turns the property's stored form into the object shown; null for none.</summary>
-        IPropertyViewObjectWrapper ObjectWrapper { get; }
+        IPropertyViewObjectWrapper ObjectWrapper { get; set; }
 
         /// <summary>The value the item shows (when it has no wrapper).</summary>
-        object DataObject { get; }
+        object DataObject { get; set; }
 
         /// <summary>How the property view shows and edits the value.</summary>
         PropertyViewType Type { get; }
@@ -34,7 +34,10 @@ namespace PELTELOR.ElreVia.PropertyView
         IPropertyViewNode GetChild(int nIndex);
 
         /// <summary>The node above this one; null for a root node.</summary>
-        IPropertyViewNode ParentNode { get; }
+        IPropertyViewNode ParentNode { get; set; }
+
+        /// <summary>Adds the node below this one, after the others.</summary>
+        void AppendChild(IPropertyViewNode node);
     }
 
     public interface IPropertyViewNode2 : IPropertyViewNode

@@ -12,5 +12,7 @@ namespace PELTELOR.ElreVia.PropertyView
         Font Font { get; }
 
         Color ForeColor { get; }
+
+        Color BackColor { get; }
     }
 }

@@ -4,6 +4,14 @@ namespace PELTELOR.ElreVia.PropertyView
 {
     public enum PropertyViewType
     {
-        Expression
+        Expression,
+
+        TypeMenu,
+
+        TypeComboListEdit,
+
+        TypeControlEditor,
+
+        TypeCheckBox
     }
 }

@@ -819,5 +819,10 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			get { return ResourceManager.GetString("StyleEntryNotExisting_Warning", resourceCulture); }
 		}
+
+		internal static string InvalidHotkeyName_Error
+		{
+			get { return ResourceManager.GetString("InvalidHotkeyName_Error", resourceCulture); }
+		}
 	}
 }

@@ -28,5 +28,11 @@ namespace PELTELOR.ElreVia.VisualObject.Hotkeys
 				}
 			}
 		}
+
+		/// <summary>The standard keys go with each modifier.</summary>
+		public HotkeyModifiers AvailableModifiers
+		{
+			get { return HotkeyModifiers.Shift | HotkeyModifiers.Alt | HotkeyModifiers.Control; }
+		}
 	}
 }
