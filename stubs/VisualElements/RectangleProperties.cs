@@ -9,7 +9,7 @@ namespace PELTELOR.ElreVia.VisualElements
     internal sealed class RectanglePropertyNode : IPropertyViewNode2, IPropertyViewItem
     {
         private readonly RectangleElement _elem;
-        private readonly List<RectanglePropertyNode> _children = new List<RectanglePropertyNode>();
+        private readonly List<IPropertyViewNode> _children = new List<IPropertyViewNode>();
 
         /// <summary>The root of the element's nodes, with a node for each of the members (name and path).</summary>
         internal RectanglePropertyNode(RectangleElement elem, params string[] namesAndPaths)
@@ -34,18 +34,24 @@ namespace PELTELOR.ElreVia.VisualElements
 
         public IPropertyViewNode GetChild(int nIndex) => _children[nIndex];
 
-        public IPropertyViewNode ParentNode { get; }
+        public IPropertyViewNode ParentNode { get; set; }
+
+        public void AppendChild(IPropertyViewNode node) => _children.Add(node);
 
         public string Category { get; set; } = string.Empty;
 
         public string Name { get; }
 
         /// <summary>The member's path; null for the root.</summary>
-        public object Tag { get; }
+        public object Tag { get; set; }
 
-        public IPropertyViewObjectWrapper ObjectWrapper => null;
+        public IPropertyViewObjectWrapper ObjectWrapper { get; set; }
 
-        public object DataObject => Tag == null ? null : _elem.GetVisualElemMember((string)Tag, false, null)?.Value;
+        public object DataObject
+        {
+            get { return Tag == null ? null : _elem.GetVisualElemMember((string)Tag, false, null)?.Value; }
+            set { _elem.GetVisualElemMember((string)Tag, true, null).Value = value; }
+        }
 
         public PropertyViewType Type => PropertyViewType.Text;
 
