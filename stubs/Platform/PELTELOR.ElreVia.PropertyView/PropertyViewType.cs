@@ -6,6 +6,14 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         Expression,
 
-        Text
+        Text,
+
+        TypeMenu,
+
+        TypeComboListEdit,
+
+        TypeControlEditor,
+
+        TypeCheckBox
     }
 }
