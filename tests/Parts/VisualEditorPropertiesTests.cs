@@ -28,7 +28,7 @@ namespace Tests.Parts
             {
                 var editor = (VisualEditor)view.VisualEditor;
                 var grid = properties.Controls.OfType<DataGridView>().Single();
-                Assert.Equal(new object[] { "X", "Y", "Width", "Height", "Text" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+                Assert.Equal(new object[] { "X", "Y", "Width", "Height", "Text", "Keyboard" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
 
                 grid.Rows[0].Cells[1].Value = "25";
 

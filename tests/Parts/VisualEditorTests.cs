@@ -187,7 +187,7 @@ namespace Tests.Parts
             try
             {
                 var editor = (VisualEditor)view.VisualEditor;
-                var key = elem.GetPropertyRootNode().GetChild(0).GetChild(0);
+                var key = KeyNode(elem);
 
                 // as the editor's property change does: it takes the visualisation for modifying, then hands the value on
                 editor.GetObjectToModify();
@@ -211,7 +211,7 @@ namespace Tests.Parts
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var elem = Rectangle(10, 10, 40, 20);
             elem.SetHotkeysInformation(null, new PELTELOR.ElreVia.VisualObject.VisualEditor.Hotkeys.HotkeyConfiguration());
-            var factory = (HotkeysPropertyEditorFactory)elem.GetPropertyRootNode().GetChild(0).GetChild(0).Item.EditorFactory;
+            var factory = (HotkeysPropertyEditorFactory)KeyNode(elem).Item.EditorFactory;
             var editor = (HotkeysPropertyEditor)factory.CreatePropertyViewEditor(Guid.Empty);
 
             Assert.Equal("F1", editor.AcceptEdit(null, new System.Windows.Forms.ComboBox { Text = "F1" }));
@@ -278,6 +278,13 @@ namespace Tests.Parts
         private static PViews.Frame Frame => (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
 
         private static int s_nId;
+
+        // The key node below the element's keyboard node, the last of its property nodes.
+        private static PELTELOR.ElreVia.PropertyView.IPropertyViewNode KeyNode(IVisualElem elem)
+        {
+            var root = elem.GetPropertyRootNode();
+            return root.GetChild(root.ChildCount - 1).GetChild(0);
+        }
 
         internal static RectangleElement Rectangle(int x, int y, int nWidth, int nHeight)
         {
