@@ -181,4 +181,9 @@ namespace PELTELOR.ElreVia.VisualElem
 		/// <summary>An optional parameter with a flag, nested in a structured parameter.</summary>
 		OptionalWithFlagNested = 128
 	}
+
+	/// <summary>A structured type node whose children's values it also holds as one value (a list in their order, e.g. a font's name, size and style).</summary>
+	public interface IStructuredTypeNodeHasValue : IStructuredTypeNode
+	{
+	}
 }

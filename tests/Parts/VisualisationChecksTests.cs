@@ -186,6 +186,45 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>
+        /// The font check warns of a font the device lacks in that size (its points, 3/4 of the pixels) and style,
+        /// at the font's node, with the size it looked for; a font the device has passes.
+        /// </summary>
+        [Fact]
+        public void FontsTheDeviceLacksAreWarnedAbout()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            Guid gdVisuManager = Guid.NewGuid();
+            om.AddObject(9536, Guid.Empty, gdVisuManager, new Manager(), "Visualization Manager");
+            var mo = om.AddObject(9536, gdVisuManager, Guid.NewGuid(), Visu(new Elem(Font(1, 0u), Font(2, 1u))), "Main");
+            var device = new Device { TargetFonts = new Fonts() };
+
+            var cache = new VisualConstraintCheckerCache { ProjectHandle = 9536 };
+            cache.StartChecks();
+            cache.Check(mo, new IAvailableTargetProvider[] { device }, 9536, Guid.NewGuid(), gdVisuManager);
+
+            VisualError warning = cache.Errors.Single();
+            Assert.Equal(VisualErrorSeverity.Warning, warning.Severity);
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.UnsupportedTargetFont_Error, "Arial", "12", "italic"), warning.Message);
+            Assert.Equal(2, new VisualSourcePosition(warning.Position).TypeNodeId);
+        }
+
+        /// <summary>A font node as an element stores it: name, size in pixels, style flags, color, and one more part.</summary>
+        private static Node Font(short id, uint uiStyle)
+        {
+            return new Node("m_Font", id) { Children = { new Node("n", 0) { Value = "Arial" }, new Node("s", 0) { Value = 16 }, new Node("f", 0) { Value = uiStyle }, new Node("c", 0), new Node("x", 0) } };
+        }
+
+        private class Fonts : IVisualTargetFonts, IVisualTargetFont
+        {
+            public IVisualTargetFont[] TargetFonts => new IVisualTargetFont[] { this };
+            public string FontName => "Arial";
+            public ICollection<string> Sizes => new[] { "12" };
+            public ICollection<string> Styles => new[] { "regular" };
+            public string WindowsMatchingFontName => FontName;
+        }
+
         /// <summary>The visualisations' project is the primary one while a test runs (as where the program checks them).</summary>
         private sealed class PrimaryProject : IDisposable
         {
@@ -243,7 +282,7 @@ namespace Tests.Parts
         // What the device description tells of the target's visualisation.
         private class Device : IAvailableTargetConstraintsProvider8
         {
-            public IVisualTargetFonts TargetFonts => null;
+            public IVisualTargetFonts TargetFonts { get; set; }
             public IVisualTargetColors TargetColors { get; set; }
             public string AvailableTargetVisualElements => "";
             public string InteriorRotationElements => "";

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Diagnostics;
 using System.Drawing;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElemRepository;
 using PELTELOR.ElreVia.VisualStyles;
 using PELTELOR.ElreVia.ImagePool;
 using PELTELOR.ElreVia.Core.Objects;
@@ -189,7 +190,7 @@ namespace PELTELOR.ElreVia.VisualObject
       IReferencedStyleEntry[] referencedEntries = evaluator.AllRequiredStyleEntries();
       foreach (IReferencedStyleEntry entry in referencedEntries)
       {
-        if (entry.Type == VisualizationStyleEntryType.ImageBitmap)
+        if (entry.Type == VisualizationStyleEntryType.Image)
         {
           String stImageId = entry.StyleEntryName;
           // Required ids come from the style, so the search starts from the application.
@@ -199,7 +200,7 @@ namespace PELTELOR.ElreVia.VisualObject
             string sMsg = String.Empty;
             if (this._style != null)
             {
-              String sStyleName = this._style.Identification.LocalizedDisplayName;
+              String sStyleName = this._style.Identification.DisplayName;
               sMsg = String.Format(Strings.RequiredStyleImage_Error, stImageId, sStyleName, elem.ElementName);
             }
             else
@@ -450,7 +451,7 @@ namespace PELTELOR.ElreVia.VisualObject
 						IVisualizationStyleFont styleFont = (IVisualizationStyleFont)entry.Value;
 						fName = styleFont.Name;
 						fSize = styleFont.Size.ToString();
-						fStyle = DeriveStringFontStyle(Utilities.ConvertFontStyle(styleFont.Style));
+						fStyle = DeriveStringFontStyle(uint.Parse(Utilities.ConvertFontStyle(styleFont.Style)));
 					}
 					else
 					{

@@ -45,5 +45,11 @@ namespace PELTELOR.ElreVia.VisualObject
 				flags |= FontStyleFlags.FS_STRIKEOUT;
 			return ((uint)flags).ToString();
 		}
+
+		/// <summary>The font's style as the number of the paint commands' font flags (FontStyleFlags), e.g. 3 for bold italic.</summary>
+		public static uint ConvertFontStyle(PELTELOR.ElreVia.VisualElem.IFontDescription font)
+		{
+			return uint.Parse(ConvertFontStyle(font.Style));
+		}
 	}
 }

@@ -62,6 +62,9 @@ namespace PELTELOR.ElreVia.VisualObject
                 new RealPaintCoordinatesConstraintChecker(),
                 new UnresolvedStaticImageIDConstraintChecker(),
                 new ComboboxIntegerFilteredTextsChecker(),
+                new FontConstraintChecker(),
+                new ImageRefCountChecker(),
+                new StyleImageRefCountChecker(),
             };
         }
 
