@@ -262,6 +262,30 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>
+        /// The frame's login command logs in to the visualisation's application: the open editor goes online (its online
+        /// renderer logs in); the logout command takes it offline again.
+        /// </summary>
+        [Fact]
+        public void TheEditorGoesOnlineAtLoginAndOfflineAtLogout()
+        {
+            var view = (CompoundVisualEditor)Open(out VisualObject visu, Rectangle(10, 10, 40, 20));
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                Commands.ExecuteCommand(new Guid("{5b3f0d72-9c41-4e8a-b6d2-17e8a4c39f05}"), new string[0]);
+                Assert.True(editor.IsOnline());
+                Assert.Equal(visu.MetaObject.ParentObjectGuid, view.OnlineState.OnlineApplication);
+
+                Commands.ExecuteCommand(new Guid("{a7c2e815-4f6b-4d39-8e01-6b5d9f2c7a48}"), new string[0]);
+                Assert.False(editor.IsOnline());
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> Controls(System.Windows.Forms.Control control)
         {
             foreach (System.Windows.Forms.Control child in control.Controls)
