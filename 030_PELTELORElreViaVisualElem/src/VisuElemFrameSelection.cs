@@ -74,7 +74,7 @@ namespace PELTELOR.ElreVia.VisualElem
         [DefaultSerialization("AssignType")]
         [StorageVersion("3.3.0.0")]
         [DefaultDuplication(DuplicationMethod.DuplicateSafely)]
-        public AssignType assignType;
+        public GlobalAssignType assignType;
 
 		[DefaultSerialization("IndExpr")]
 		[StorageVersion("3.3.0.0")]

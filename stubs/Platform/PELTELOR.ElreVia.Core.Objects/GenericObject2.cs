@@ -19,7 +19,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The copy gets a copy of the whole value.</summary>
         Full,
         /// <summary>The copy gets the member's default value.</summary>
-        Empty
+        Empty,
+        /// <summary>The copy gets its own copy of the value (a plain value as it is).</summary>
+        DuplicateSafely
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Field)]
@@ -115,7 +117,7 @@ namespace PELTELOR.ElreVia.Core.Objects
             copy = value;
             if (duplication != null && (duplication.Method == DuplicationMethod.NoCopy || duplication.Method == DuplicationMethod.Empty))
                 return false;
-            if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone || duplication.Method == DuplicationMethod.Complex || duplication.Method == DuplicationMethod.Full))
+            if (duplication != null && (duplication.Method == DuplicationMethod.Deep || duplication.Method == DuplicationMethod.Clone || duplication.Method == DuplicationMethod.Complex || duplication.Method == DuplicationMethod.Full || duplication.Method == DuplicationMethod.DuplicateSafely))
                 copy = DeepCopy(value);
             return true;
         }
