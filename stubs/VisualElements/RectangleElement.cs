@@ -1,6 +1,7 @@
 // Stand-in for the host's element library: the plain rectangle element (type "VisuFbElemSimple", element
 // "Rectangle"). Its settings are its members by path (the position and centre the element creators write,
-// "m_StaticPosition.iX" ..., its text "m_StaticTexts.pstText"); the editor's renderer paints it as its rectangle.
+// "m_StaticPosition.iX" ..., its text "m_StaticTexts.pstText"); the editor's renderer paints it as its rectangle. Its
+// property nodes are its hotkey's, built and changed through the element plug-in's hotkey helpers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +14,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElements
 {
-    public class RectangleElement : GenericVisualElem, IVisualElem6, IInputConfiguration
+    public class RectangleElement : GenericVisualElem, IVisualElem7, IInputConfiguration
     {
         internal const string TYPENAME = "VisuFbElemSimple";
         internal const string ELEMENTNAME = "Rectangle";
@@ -103,8 +104,6 @@ namespace PELTELOR.ElreVia.VisualElements
         }
 
         public bool Repaint { get; set; }
-
-        public int Id { get; set; }
 
         public IVisualElemEditState EditState { get; set; }
 
@@ -224,10 +223,30 @@ namespace PELTELOR.ElreVia.VisualElements
                 Repaint = true;
         }
 
-        /// <summary>The rectangle shows no property nodes, so a property change writes nothing.</summary>
+        /// <summary>
+        /// A hotkey node's new value goes to the hotkey helper the node carries; any other node's to the member of its
+        /// node (the member's path is the node's tag; a number member takes the value as a number). Gives back the
+        /// values held before, in the same order.
+        /// </summary>
         public ArrayList PropertiesChanged(IPropertyViewNode[] nodes, ArrayList values)
         {
-            return new ArrayList();
+            var previous = new ArrayList();
+            for (int i = 0; i < nodes.Length; i++)
+            {
+                if (nodes[i].Item.Tag is VisualElementHotkeysPropertiesChangedHelper helper)
+                {
+                    previous.Add(helper.HandlePropertiesChanged(nodes[i], this, values[i], null));
+                    continue;
+                }
+                var stPath = (string)nodes[i].Item.Tag;
+                previous.Add(GetVisualElemMember(stPath, false, null)?.Value);
+                if (stPath == TEXT)
+                    GetVisualElemMember(TEXT, true, null).Value = values[i];
+                else
+                    SetNumber(stPath, Convert.ToInt32(values[i]));
+            }
+            UpdateCenter();
+            return previous;
         }
 
         public void UpdateChanges()
@@ -240,9 +259,14 @@ namespace PELTELOR.ElreVia.VisualElements
             return null;
         }
 
+        /// <summary>The element's property nodes: its position, size and text, and its hotkey's, once the editor handed
+        /// it the visualisation's hotkeys.</summary>
         public IPropertyViewNode GetPropertyRootNode()
         {
-            return null;
+            var root = new RectanglePropertyNode(this, "X", X, "Y", Y, "Width", WIDTH, "Height", HEIGHT, "Text", TEXT);
+            if (HotkeysConfiguration != null)
+                new VisualElementHotkeysHelper(this, HotkeysConfiguration).BuildPropertyNodes(root);
+            return root;
         }
 
         public ITypeNode GetTypeNodeByObject(object node)
