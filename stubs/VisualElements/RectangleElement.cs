@@ -254,8 +254,21 @@ namespace PELTELOR.ElreVia.VisualElements
             Changed();
         }
 
+        /// <summary>The property node a position names: the root for the element's instance name, else the node of the
+        /// member whose id (its type node's CRC id) the key is; none where the rectangle has no node for it.</summary>
         public object GetPropertyNodeAsObject(object key)
         {
+            IPropertyViewNode root = GetPropertyRootNode();
+            if (key is string && (string)key == InstanceName)
+                return root;
+            if (!(key is long))
+                return null;
+            for (int i = 0; i < root.ChildCount; i++)
+            {
+                IPropertyViewNode node = root.GetChild(i);
+                if (node.Item.Tag is string && GetVisualElemMember((string)node.Item.Tag, false, null)?.Id == (long)key)
+                    return node;
+            }
             return null;
         }
 
