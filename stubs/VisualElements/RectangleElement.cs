@@ -1,7 +1,7 @@
 // Stand-in for the host's element library: the plain rectangle element (type "VisuFbElemSimple", element
 // "Rectangle"). Its settings are its members by path (the position and centre the element creators write,
 // "m_StaticPosition.iX" ..., its text "m_StaticTexts.pstText"); the editor's renderer paints it as its rectangle. Its
-// property nodes are its hotkey's, built and changed through the element plug-in's hotkey helpers.
+// property nodes are its position, size and text and its hotkey's (built and changed through the element plug-in's hotkey helpers).
 using System;
 using System.Collections;
 using System.Collections.Generic;
