@@ -8,7 +8,7 @@ namespace PELTELOR.ElreVia.VisualEditor
     /// appends them at the end of the list): puts the element into the current element list at the
     /// index it was given; undo takes it out again.
     /// </summary>
-    internal sealed class AddVisualElemAction : IUndoableAction
+    internal class AddVisualElemAction : IUndoableAction
     {
         private VisualEditor _editor;
         private IVisualElem _elem;
