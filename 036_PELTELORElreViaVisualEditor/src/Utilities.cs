@@ -73,13 +73,11 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 		/// <summary>
 		/// Whether the element holds nested elements (a group); gives the element as IVisualElem5 and its
-		/// nested elements. Written from its callers, which walk the nested elements recursively.
+		/// nested elements (032's check). Written from its callers, which walk the nested elements recursively.
 		/// </summary>
 		public static bool IsNestedElement(PELTELOR.ElreVia.VisualElem.IVisualElem elem, out PELTELOR.ElreVia.VisualElem.IVisualElem5 nestingElem, out PELTELOR.ElreVia.VisualElem.IVisualElem[] nestedElems)
 		{
-			nestingElem = elem as PELTELOR.ElreVia.VisualElem.IVisualElem5;
-			nestedElems = (nestingElem != null) ? nestingElem.NestedElements : null;
-			return nestedElems != null && nestedElems.Length > 0;
+			return PELTELOR.ElreVia.VisualObject.Utilities.IsNestedElement(elem, out nestingElem, out nestedElems);
 		}
 
 		/// <summary>The application the object stands in (032's helper), or Guid.Empty.</summary>
