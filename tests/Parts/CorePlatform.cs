@@ -47,11 +47,13 @@ namespace Tests.Parts
                 // directory is.
                 var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };
                 manager.InitializePlugInCache(null, null, out _);
+                // one platform under two namespaces, as in the program: an engine of the other namespace that a test
+                // asked for before this start is not the one the system instances made now listen to (the styles
+                // repository waits for the engine's Initialized), nor, below, the one left afterwards
+                PELTELOR.ElreVia.Core.SystemInstances.Engine = null;
                 manager.CreateSystemInstances(null);
                 // The program gives the engine its frame in either mode (its window is made when first shown).
                 manager.InstanceFactory.SystemInstances.OfType<IEngine>().First().Frame = manager.CreateInstance<_3S.ElreVia.Core.Views.IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
-                // one platform under two namespaces, as in the program: a test that asked for the other namespace's
-                // engine before this start must not leave it a second one
                 PELTELOR.ElreVia.Core.SystemInstances.Engine = manager.InstanceFactory.SystemInstances.OfType<IEngine>().First() as PELTELOR.ElreVia.Core.IEngine;
             }
             var bag = new Injected<T>();
