@@ -21,6 +21,13 @@ namespace PELTELOR.ElreVia.VisuGenerated
 
 		internal static IVisualisationParameters3 CreateVisualisationParameters() { return new Assignments.VisualisationParameters(); }
 
+		internal static PELTELOR.ElreVia.Core.Objects.IObjectManager14 ObjectMgr => PELTELOR.ElreVia.VisualObject.APEnvironment.ObjectMgr;
+
+		internal static PELTELOR.ElreVia.ImagePool.IImagePoolSearcher2 CreateImagePoolSearcher() { return PELTELOR.ElreVia.VisualObject.APEnvironment.CreateImagePoolSearcher(); }
+
+		/// <summary>An instance of the class the component manager holds under the type GUID.</summary>
+		internal static object Create(System.Guid typeGuid) { return PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(typeGuid); }
+
 		static System.Lazy<Bag> s_bag = new System.Lazy<Bag>(() => new Bag());
 
 		/// <summary>The services this part creates anew for each use, injected by their type GUIDs.</summary>

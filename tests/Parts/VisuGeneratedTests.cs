@@ -83,6 +83,8 @@ namespace Tests.Parts
             public Guid VisuSearchApplication => Guid.Empty;
             public IVisualizationInstance VisualizationInstance => null;
             public IVisuMessageManager VisuMessageManager => null;
+            public Guid OnlineApplication => Guid.Empty;
+            public IVisuOnlineManager VisuOnlineManager => null;
         }
 
         private class Frame : IVisualFrameInfo

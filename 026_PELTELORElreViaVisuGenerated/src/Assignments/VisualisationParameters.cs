@@ -20,6 +20,28 @@ namespace PELTELOR.ElreVia.VisuGenerated.Assignments
             get { return _assignments; }
         }
 
+        internal bool HasAssignments
+        {
+            get { return _assignments != null && _assignments.Length > 0; }
+        }
+
+        /// <summary>The position of the frame element that assigns the parameters.</summary>
+        internal long SourcePosition { get; set; }
+
+        /// <summary>The visualisation the parameters are handed to (its name and namespace) and those of the visualisation referencing it.</summary>
+        internal string ReferencedVisualization { get; private set; }
+
+        internal string ReferencedNamespace { get; private set; }
+
+        internal VisualisationParameters ParentParameters { get; private set; }
+
+        internal void SetReferencedVisualization(string stVisualization, string stNamespace, VisualisationParameters parentParameters)
+        {
+            ReferencedVisualization = stVisualization;
+            ReferencedNamespace = stNamespace;
+            ParentParameters = parentParameters;
+        }
+
         /// <summary>
         /// The class of an IEC type as a type node names it: the elementary types by their name,
         /// no type for an empty name, every other type (arrays, structures, pointers) as user defined.

@@ -18,6 +18,15 @@ namespace PELTELOR.ElreVia.VisuGenerated
 	public interface IComplexElementCallInitialized
 	{
 		void Initialize(IComplexElementCallInitializeParameters initParams);
+
+		/// <summary>Prepares the dynamic array the element's collection made (the collector calls it after collecting).</summary>
+		void PreprocessDynamicArray(ref object[] array);
+	}
+
+	/// <summary>A complex element call that is also handed the value of its init provider's node.</summary>
+	public interface IComplexElementCallInitialized2 : IComplexElementCallInitialized
+	{
+		void Initialize(IComplexElementCallInitializeParameters initParams, object value);
 	}
 
 	/// <summary>What the runtime hands a complex element call: the visualisation's data and where to report.</summary>
@@ -62,6 +71,11 @@ namespace PELTELOR.ElreVia.VisuGenerated
 		void AddError(string stMessage, long lSourcePosition);
 
 		void AddWarning(string stMessage, long lSourcePosition);
+
+		/// <summary>The messages from now on concern the visualisation (a frame's referenced one), until it is removed.</summary>
+		void SetCurrentVisualization(IVisualisationIEC visualisation);
+
+		void RemoveCurrentVisualization();
 	}
 
 	/// <summary>The IEC instance of a visualisation.</summary>

@@ -17,4 +17,9 @@ namespace PELTELOR.ElreVia.VisuGenerated
 
         double GetValueAsDouble(IGlobalContext globalContext);
     }
+
+    /// <summary>An online manager set up for its visualisation (what a complex element call's parameters hand on).</summary>
+    public interface IVisuOnlineManagerInitialized : IVisuOnlineManager
+    {
+    }
 }

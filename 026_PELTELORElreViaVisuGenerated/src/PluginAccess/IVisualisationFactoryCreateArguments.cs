@@ -19,5 +19,10 @@ namespace PELTELOR.ElreVia.VisuGenerated
         IVisualizationInstance VisualizationInstance { get; }
 
         IVisuMessageManager VisuMessageManager { get; }
+
+        /// <summary>The application whose variables the visualisation's expressions are watched in.</summary>
+        Guid OnlineApplication { get; }
+
+        IVisuOnlineManager VisuOnlineManager { get; }
     }
 }

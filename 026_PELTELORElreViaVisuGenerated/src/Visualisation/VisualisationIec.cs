@@ -20,6 +20,9 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation
 		internal IVisualObjectWrapper VisualObjectWrapper { get; }
 
 		internal IVisualisationFactory VisualisationFactory { get; }
+
+		/// <summary>The parameters the visualisation is shown with (a frame's or a dialog's); null for a screen shown on its own.</summary>
+		internal IVisualisationParameters3 VisualisationParameters { get; set; }
 	}
 
 	/// <summary>A visualisation opened as a dialog; its frame parameters are the variables the dialog is handed.</summary>
@@ -32,5 +35,19 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation
 
 		/// <summary>The dialog's parameters; null where the visualisation has none.</summary>
 		public IVisualisationParameters3 FrameParameters { get; internal set; }
+	}
+
+	/// <summary>
+	/// What stands in a frame's array for a visualisation it references and that is not found (written from its
+	/// caller, TypeNodeCollectorComplete: no file held it); it shows nothing.
+	/// </summary>
+	public sealed class DummyVisualization : IVisualisationIEC
+	{
+		internal DummyVisualization(IVisualisationFactoryCreateArguments createArguments)
+		{
+			CreateArguments = createArguments;
+		}
+
+		internal IVisualisationFactoryCreateArguments CreateArguments { get; }
 	}
 }

@@ -341,7 +341,7 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 				FrameParametersCollector assignmentCollector = new FrameParametersCollector(DetermineSourcePosition(node), CreateArguments.VisuMessageManager, (VisualizationData)CreateArguments.VisualizationInstance.VisualizationData);
 				int iHandle = 0;
 				Guid gdObject = Guid.Empty;
-				if (_visualObjectSearchAlgorithms2.FindVisualization(node.ReferencedVisualization, _createArguments.VisuContainingProjectHandle, _createArguments.VisuSearchApplication, ref iHandle, ref gdObject))
+				if (_visualObjectSearchAlgorithms2.FindVisualization(node.ReferencedVisualization, _createArguments.VisuContainingProjectHandle, _createArguments.VisuSearchApplication, out iHandle, out gdObject))
 				{
 					object instance = _visualizationNodeProcessorDelegate.CreateArrayElement(array, i, iHandle, gdObject, node.ReferencedVisualization);
 					
@@ -459,7 +459,7 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 				IBasicTypeNode tn = typeNode as IBasicTypeNode;
 				if (!string.IsNullOrEmpty(stValue) && tn != null)
 				{
-					string stFailBackVariable = Utilities.ComplexInputsVariableSearcher.DetermineReferencedVariable(tn, this, 0u);
+					string stFailBackVariable = PELTELOR.ElreVia.VisualObject.Utilities.ComplexInputsVariableSearcher.DetermineReferencedVariable(tn, this, 0u);
 					// A null result keeps the original value. An empty string means the input is
 					// served by a complex input, and no update assignment is added at all.
 					if (stFailBackVariable != null)

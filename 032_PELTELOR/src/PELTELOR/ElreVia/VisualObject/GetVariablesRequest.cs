@@ -19,6 +19,8 @@ namespace PELTELOR.ElreVia.VisualObject
 		OnlyCompilingRelevant,
 		KnownByInterface,
 		/// <summary>The variables the interface declares itself, as they stand (the frame's parameter check).</summary>
-		OnlyDirectChilds
+		OnlyDirectChilds,
+		/// <summary>026's frame parameters collector asks under this name for all the variables of the referenced visualisation's interface.</summary>
+		IgnoreVisualObjectGuid = All
 	}
 }
