@@ -117,6 +117,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	/// <summary>A type node whose name can be shown in the user's language, from the texts of the library that declares it.</summary>
 	public interface ITypeNode3 : ITypeNode
 	{
+		/// <summary>Computes the node's CRC id anew from its path with the prefix in front (a sub-element's instance name).</summary>
+		void UpdateCRCIdNumberWithPrefix(string stPrefix);
+
 		/// <summary>Whether the name is looked up in the library's texts.</summary>
 		bool IsLocalizable { get; }
 

@@ -139,6 +139,7 @@ namespace Tests.Parts
             private readonly string _stCode;
             public Action(string stCode) { _stCode = stCode; }
             public bool RequiresElementInstance => false;
+            public string LocalizedName => nameof(Action);
             public string GenerateSTCode(IInputCodeGenerationData data) => _stCode;
         }
     }

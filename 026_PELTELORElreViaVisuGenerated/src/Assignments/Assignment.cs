@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisuGenerated.Assignments
     /// One value of an element's member: the member's id and path and the value set on the
     /// element's IEC instance.
     /// </summary>
-    abstract class Assignment : IAssignment
+    abstract class Assignment : IAssignment2
     {
         [NonSerialized()] protected long _lId;
         [NonSerialized()] protected string _stCompletePath;
@@ -28,6 +28,10 @@ namespace PELTELOR.ElreVia.VisuGenerated.Assignments
             get { return _value; }
         }
 
+        public long SourcePosition { get; private set; }
+
+        public bool ExpressionAllowed { get; private set; }
+
         /// <summary>The IEC type the assignment's value has exactly; set by the collectors.</summary>
         public string ExactType { get; set; }
 
@@ -39,6 +43,8 @@ namespace PELTELOR.ElreVia.VisuGenerated.Assignments
             _lId = lId;
             _value = value;
             _stCompletePath = stCompletePath;
+            ExpressionAllowed = bExpressionAllowed;
+            SourcePosition = lSourcePosition;
         }
     }
 

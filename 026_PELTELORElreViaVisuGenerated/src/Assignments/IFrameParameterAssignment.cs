@@ -7,5 +7,8 @@ namespace PELTELOR.ElreVia.VisuGenerated
 	{
 		/// <summary>The name of the parameter.</summary>
 		string Parameter { get; }
+
+		/// <summary>The value given.</summary>
+		string Value { get; }
 	}
 }

@@ -16,6 +16,17 @@ namespace PELTELOR.ElreVia.VisuGenerated
 		object Value { get; }
 	}
 
+	/// <summary>
+	/// Written from its caller (032's VisualizationChecker, no file held it): an assignment that also tells where its
+	/// value stands in the source and whether the value may be an expression.
+	/// </summary>
+	public interface IAssignment2 : IAssignment
+	{
+		long SourcePosition { get; }
+
+		bool ExpressionAllowed { get; }
+	}
+
 	/// <summary>An assignment whose value is monitored on the device and updated while it runs.</summary>
 	public interface IUpdateAssignment : IAssignment
 	{

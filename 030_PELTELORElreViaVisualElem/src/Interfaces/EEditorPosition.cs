@@ -73,6 +73,18 @@ namespace PELTELOR.ElreVia.VisualElem
         TraceyMgrVariableVisibility = VisibilityVariableName,
 
         /// <summary>The variable name of a trend variable's display settings, as the cross references name it.</summary>
-        TrendElement = RecordCondDefVariable
+        TrendElement = RecordCondDefVariable,
+
+        /// <summary>The trace's trigger variable, as the visualisation checker names it.</summary>
+        eP_TriggerVariable = TriggerVariable,
+
+        /// <summary>The trace's recording condition, as the visualisation checker names it.</summary>
+        eP_NullTriggerCondition = Condition,
+
+        /// <summary>A trace variable's name, as the visualisation checker names it.</summary>
+        eP_TraceVariableName = VariableName,
+
+        /// <summary>A trace variable's visibility, as the visualisation checker names it.</summary>
+        eP_TraceVariableCondition = VisibilityVariableName
     }
 }

@@ -11,6 +11,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IInputAction2 : IInputAction
 	{
 		bool RequiresElementInstance { get; }
+
+		/// <summary>The action's name in the user's language.</summary>
+		string LocalizedName { get; }
 	}
 
 	public interface IInputAction3 : IInputAction2

@@ -6,5 +6,8 @@ namespace PELTELOR.ElreVia.VisualElem
 		string Code { get; }
 
 		byte Tag { get; }
+
+		/// <summary>Whether the code is a statement (else an expression).</summary>
+		bool IsStatement { get; }
 	}
 }

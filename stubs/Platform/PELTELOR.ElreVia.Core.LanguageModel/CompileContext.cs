@@ -9,9 +9,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     {
     }
 
-    public interface ICompileContext
+    public interface ICompileContext : ICompileContextCommon
     {
         Guid ApplicationGuid { get; }
+
+        ISignature GetSignature(Guid objectGuid);
+
+        /// <summary>The signature of the (qualified) name.</summary>
+        ISignature GetSignature(string stName);
+
+        ISignature GetSignatureById(int nSignatureId);
     }
 
     public interface ICompileContext10 : ICompileContext

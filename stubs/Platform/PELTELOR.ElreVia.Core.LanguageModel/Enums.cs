@@ -26,7 +26,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VarInOut = 4,
         Local = 8,
         VarExternal = 16,
-        VarConst = 32
+        VarConst = 32,
+        Global = 64
     }
 
     public enum ELementKind
@@ -157,6 +158,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         // The kinds of a visualisation's interface variables that stand below a function block's or a VIP interface (036).
         INTERNAL_INTERFACE_CHILD_VARIABLE,
         INTERNAL_INTERFACE_CHILD_STRUCTURE,
+        // the ST operators the parser reads that have no other member
+        Xor,
+        Mod,
         Add = Plus,
         Sub = Minus,
         Eq = Equal,

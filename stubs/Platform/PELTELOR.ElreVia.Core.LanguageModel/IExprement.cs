@@ -33,6 +33,15 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     public interface IVariableExpression : IExpression
     {
         string Name { get; }
+
+        /// <summary>The type of the variable the name stands for, once typified (else null).</summary>
+        IType Type { get; }
+
+        /// <summary>The variable's index in its signature, once typified (else -1).</summary>
+        int VariableId { get; }
+
+        /// <summary>The id of the signature the variable is declared in, once typified (else -1).</summary>
+        int SignatureId { get; }
     }
 
     public interface IVariableExpression2 : IVariableExpression

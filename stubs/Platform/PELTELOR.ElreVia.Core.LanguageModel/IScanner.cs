@@ -56,6 +56,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         IScanner CreateScanner(string stSource, bool bIncludeComments, bool bIncludePragmas, bool bIncludeWhitespaces, bool bIncludeEndOfLines);
         IParser CreateParser(IScanner scanner);
 
+        /// <summary>A typifier of the application's names, in the scope of the signature (-1: the application's).</summary>
+        IExpressionTypifier CreateTypifier(System.Guid applicationGuid, int nScopeSignatureId, bool bFlag1, bool bFlag2);
+
         /// <summary>Drops the language model the object gave.</summary>
         void RemoveLanguageModelOfObject(int nProjectHandle, System.Guid objectGuid);
 

@@ -51,8 +51,17 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         Guid ObjectGuid { get; }
 
         /// <summary>The signature's id, by which an expression is typified in it.</summary>
-        Guid Id { get; }
+        int Id { get; }
         string Name { get; }
+
+        /// <summary>The name as declared.</summary>
+        string OrgName { get; }
+
+        /// <summary>The library the signature comes from; empty for the application's own.</summary>
+        string LibraryPath { get; }
+
+        /// <summary>The variable at the index in All.</summary>
+        IVariable this[int nVariableId] { get; }
         IVariable[] All { get; }
         IVariable[] AllInputs { get; }
         IVariable this[string stName] { get; }

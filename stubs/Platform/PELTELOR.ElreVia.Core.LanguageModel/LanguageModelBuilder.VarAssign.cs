@@ -4,6 +4,7 @@
 // typed literals and assignments with an operator.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace PELTELOR.ElreVia.Core.LanguageModel
@@ -68,16 +69,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>An access to an array's element: array[index].</summary>
     public interface IIndexAccessExpression : IExpression
     {
+        IExpression Var { get; }
+
+        IExpression[] Accesses { get; }
     }
 
     /// <summary>An access to what a pointer points to: pointer^.</summary>
     public interface IDeRefAccessExpression : IExpression
     {
+        IExpression Base { get; }
     }
 
     /// <summary>A name looked up in the global scope only: __GLOBAL.name.</summary>
     public interface IGlobalScopeExpression : IExpression
     {
+        IExpression Base { get; }
     }
 
     public enum KindOfLiteral
@@ -172,14 +178,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             if (!s_access.IsMatch(text))
                 return new Text(position, text);
             if (text.EndsWith("^"))
-                return new DeRefAccess(position, text);
+                return new DeRefAccess(position, text) { Base = ParseAccess(null, text.Substring(0, text.Length - 1).Trim()) };
             if (text.EndsWith("]"))
-                return new IndexAccess(position, text);
+            {
+                int open = text.LastIndexOf('[');
+                return new IndexAccess(position, text)
+                {
+                    Var = ParseAccess(null, text.Substring(0, open).Trim()),
+                    Accesses = text.Substring(open + 1, text.Length - open - 2).Split(',').Select(index => ParseExpression(index)).ToArray(),
+                };
+            }
             int dot = text.LastIndexOf('.');
             string left = text.Substring(0, dot).Trim();
             string right = text.Substring(dot + 1).Trim();
             if (string.Equals(left, "__GLOBAL", System.StringComparison.OrdinalIgnoreCase))
-                return new GlobalScope(position, text);
+                return new GlobalScope(position, text) { Base = new Variable(null, right) };
             return new CompoAccess(position, ParseAccess(null, left), new Variable(null, right));
         }
 
@@ -188,6 +201,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             internal DeRefAccess(ISourcePosition position, string text) : base(position, text)
             {
             }
+
+            public IExpression Base { get; internal set; }
         }
 
         private sealed class IndexAccess : Text, IIndexAccessExpression
@@ -195,6 +210,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             internal IndexAccess(ISourcePosition position, string text) : base(position, text)
             {
             }
+
+            public IExpression Var { get; internal set; }
+
+            public IExpression[] Accesses { get; internal set; }
         }
 
         private sealed class GlobalScope : Text, IGlobalScopeExpression
@@ -202,6 +221,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             internal GlobalScope(ISourcePosition position, string text) : base(position, text)
             {
             }
+
+            public IExpression Base { get; internal set; }
         }
 
         public IHasTypeExpression CreateHasTypeExpression(ISourcePosition position, IExpression reference, ICompiledType type)

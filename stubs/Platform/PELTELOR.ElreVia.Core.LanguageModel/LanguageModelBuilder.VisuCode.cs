@@ -114,6 +114,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
     /// <summary>An operator applied to its operands.</summary>
     public interface IOperatorExpression : IExpression
     {
+        Operator Op { get; }
+
+        IExpression[] Operands { get; }
     }
 
     public partial class LanguageModelBuilder
@@ -154,7 +157,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 case Operator.Conditional: text = "SEL(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
                 default: text = op + "(" + string.Join(", ", operands.Select(o => o.ToString())) + ")"; break;
             }
-            return new OperatorExpression(position, text);
+            return new OperatorExpression(position, text) { Op = op, Operands = operands };
         }
 
         public IAssignmentExpression CreateAssignmentExpression(ISourcePosition position, IExpression lvalue, IExpression rvalue)
@@ -311,6 +314,10 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             internal OperatorExpression(ISourcePosition position, string text) : base(position, text)
             {
             }
+
+            public Operator Op { get; internal set; }
+
+            public IExpression[] Operands { get; internal set; }
         }
 
         private sealed class IfStatement : Text, IIfStatement

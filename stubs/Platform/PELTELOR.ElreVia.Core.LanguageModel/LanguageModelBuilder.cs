@@ -102,6 +102,13 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
             public string Name { get; }
 
+            /// <summary>The builder's nodes are not typified.</summary>
+            public IType Type => null;
+
+            public int VariableId => -1;
+
+            public int SignatureId => -1;
+
             public IVariable GetVariable(IPrecompileScope5 scope) => (scope as PrecompileScope)?.Find(Name, out _);
 
             public ISignature GetSignature(IPrecompileScope5 scope)

@@ -256,6 +256,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
             public Guid ApplicationGuid { get; }
 
+            public ISignature[] AllSignatures => SignaturesOf(ApplicationGuid);
+
+            public ISignature GetSignature(Guid objectGuid) => AllSignatures.FirstOrDefault(s => s.ObjectGuid == objectGuid);
+
+            public ISignature GetSignature(string stName) => AllSignatures.FirstOrDefault(s => string.Equals(s.Name, stName, StringComparison.OrdinalIgnoreCase));
+
+            public ISignature GetSignatureById(int nSignatureId) => AllSignatures.FirstOrDefault(s => s.Id == nSignatureId);
+
             public IScope CreateGlobalIScope() => new GlobalScope();
 
             public ISignature4[] GetAllSignaturesFlatEx() => s_pous.Values.Select(p => p.Signature).OfType<ISignature4>().ToArray();
@@ -264,6 +272,19 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             {
             }
         }
+
+        /// <summary>The signatures of the POUs of the application's project, compiled from their current text.</summary>
+        private static ISignature[] SignaturesOf(Guid applicationGuid)
+        {
+            CompileProjectOf(applicationGuid);
+            IMetaObject application = Objects.ObjectManager.FindMetaObject(applicationGuid);
+            return s_pous.Values.Where(p => application != null && Objects.ObjectManager.FindMetaObject(p.Signature.ObjectGuid)?.ProjectHandle == application.ProjectHandle)
+                .Select(p => (ISignature)p.Signature).ToArray();
+        }
+
+        /// <summary>A typifier of the application's POUs, in the scope of the signature (-1: the application's). No file
+        /// says what the two flags select; the stand-in types the same either way.</summary>
+        public IExpressionTypifier CreateTypifier(Guid applicationGuid, int nScopeSignatureId, bool bFlag1, bool bFlag2) => new StTypifier(SignaturesOf(applicationGuid), nScopeSignatureId);
 
         /// <summary>A structured provider builds its model with the manager's builder; where it builds none, its textual model is taken.</summary>
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
@@ -402,9 +423,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// <summary>A POU's messages go to its object.</summary>
         public Guid MessageGuid => ObjectGuid;
 
-        /// <summary>A POU's signature is named by its object.</summary>
-        public Guid Id => ObjectGuid;
+        /// <summary>A POU's signature is named by its object (its id is the object's hash).</summary>
+        public int Id => ObjectGuid.GetHashCode() & int.MaxValue;
         public string Name { get; }
+        public string OrgName => Name;
+
+        /// <summary>The stand-in compiles the project's own POUs only.</summary>
+        public string LibraryPath => string.Empty;
+        public IVariable this[int nVariableId] => All[nVariableId];
         public IVariable[] All { get; }
         public IVariable[] AllInputs => All.Where(v => v.HasFlag(VarFlag.VarInput) || v.HasFlag(VarFlag.VarInOut)).ToArray();
         public IVariable this[string stName] => All.FirstOrDefault(v => string.Equals(v.Name, stName, StringComparison.OrdinalIgnoreCase));

@@ -53,13 +53,21 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         internal StVariableExpression(string stName) { Name = stName; }
         public string Name { get; }
+
+        /// <summary>Set by the typifier (StTypifier).</summary>
+        public IType Type { get; internal set; }
+        public int VariableId { get; internal set; } = -1;
+        public int SignatureId { get; internal set; } = -1;
         public override string ToString() => Name;
     }
 
-    public class StLiteralExpression : StNode, IExpression
+    public class StLiteralExpression : StNode, ILiteralExpression
     {
         internal StLiteralExpression(string stText) { Text = stText; }
         public string Text { get; }
+
+        /// <summary>The value as the language model builder reads the literal.</summary>
+        public ILiteralValue LiteralValue => (new LanguageModelBuilder().ParseExpression(Text) as ILiteralExpression)?.LiteralValue;
         public override bool IsLiteral => true;
         public override string ToString() => Text;
     }
@@ -69,12 +77,23 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public override string ToString() => string.Empty;
     }
 
-    public class StOperatorExpression : StNode, IExpression
+    public class StOperatorExpression : StNode, IOperatorExpression
     {
+        private static readonly Dictionary<string, Operator> s_operators = new Dictionary<string, Operator>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "+", Operator.Plus }, { "-", Operator.Minus }, { "*", Operator.Multiply }, { "/", Operator.Divide }, { "MOD", Operator.Mod },
+            { "=", Operator.Equal }, { "<>", Operator.NotEqual }, { "<", Operator.Less }, { "<=", Operator.LessEqual }, { ">", Operator.Greater },
+            { ">=", Operator.GreaterEqual }, { "AND", Operator.And }, { "OR", Operator.Or }, { "XOR", Operator.Xor }, { "NOT", Operator.Not },
+        };
+
         internal StOperatorExpression(string stOperator, IExpression left, IExpression right) { OperatorText = stOperator; Left = left; Right = right; }
         public string OperatorText { get; }
         public IExpression Left { get; }
         public IExpression Right { get; }
+        public Operator Op => s_operators[OperatorText];
+
+        /// <summary>The right operand alone for a unary operator.</summary>
+        public IExpression[] Operands => Left == null ? new[] { Right } : new[] { Left, Right };
         internal override IEnumerable<StNode> Children => new[] { Left, Right }.OfType<StNode>();
         public override string ToString() => Left == null ? OperatorText + " " + Right : Left + " " + OperatorText + " " + Right;
     }

@@ -79,6 +79,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         T_DATE,
         T_DATEANDTIME,
         T_TIMEOFDAY,
+        /// <summary>A REFERENCE TO type.</summary>
+        Reference,
         Enum = T_ENUM
     }
 }

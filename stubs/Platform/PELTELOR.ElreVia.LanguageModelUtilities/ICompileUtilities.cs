@@ -10,6 +10,6 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
     {
         /// <summary>The expression of the text, typified in the signature of the application; what parsing it
         /// found wrong is added to the errors (and no expression given then).</summary>
-        IExpression ParseAndTypifyExpression(Guid applicationGuid, string stExpression, Guid signatureId, ref IEnumerable<IMessage> errors);
+        IExpression ParseAndTypifyExpression(Guid applicationGuid, string stExpression, int signatureId, ref IEnumerable<IMessage> errors);
     }
 }

@@ -20,7 +20,7 @@ namespace PELTELOR.ElreVia.LanguageModelUtilities
         /// evaluator's (names stand for themselves: no declarations are compiled here).</summary>
         private sealed class CompileUtilities : ICompileUtilities
         {
-            public IExpression ParseAndTypifyExpression(Guid applicationGuid, string stExpression, Guid signatureId, ref IEnumerable<Core.Messages.IMessage> errors)
+            public IExpression ParseAndTypifyExpression(Guid applicationGuid, string stExpression, int signatureId, ref IEnumerable<Core.Messages.IMessage> errors)
             {
                 try
                 {

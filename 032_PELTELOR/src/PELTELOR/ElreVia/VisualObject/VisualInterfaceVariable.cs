@@ -282,12 +282,13 @@ namespace PELTELOR.ElreVia.VisualObject {
 				throw new Exception("The instance is not initialized correctly");
 			}
 
-			// Only these five requests are accepted; any other value throws.
+			// Only these six requests are accepted; any other value throws.
 			if (req != GetVariablesRequest.All 
 				&& req != GetVariablesRequest.ForDialog
 				&& req != GetVariablesRequest.ForInputDefinition
 				&& req != GetVariablesRequest.ForInputAssignment
-				&& req != GetVariablesRequest.OnlyDirectChilds)
+				&& req != GetVariablesRequest.OnlyDirectChilds
+				&& req != GetVariablesRequest.OnlyCompilingRelevant)
 			{
 				throw new ArgumentOutOfRangeException("req");
 			}

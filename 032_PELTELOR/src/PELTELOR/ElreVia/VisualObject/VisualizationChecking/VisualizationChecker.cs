@@ -7,6 +7,8 @@ using PELTELOR.ElreVia.VisuGenerated;
 using PELTELOR.ElreVia.Core;
 using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualElement;
+using PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.VisualObject.CodeGeneration;
 using PELTELOR.ElreVia.VisualObject.HMI;
