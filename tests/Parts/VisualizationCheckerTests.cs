@@ -37,10 +37,90 @@ namespace Tests.Parts
             Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, error.Severity);
         }
 
+        /// <summary>
+        /// The runtime model the checker builds: the screen of the visualisation with the parameters its frame hands the
+        /// visualisation it shows; a parameter given a variable the program does not declare is a compile error.
+        /// </summary>
+        [Fact]
+        public void TheFrameParametersOfTheScreenAreChecked()
+        {
+            var project = CorePlatform.CreateProject();
+            ((PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            om.AddObject(project.Handle, Guid.Empty, project.ActiveApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
+            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM PLC_PRG\nVAR\n\tnLevel : INT;\nEND_VAR", ""), "PLC_PRG");
+            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new VisualObject(), "Tank");
+            var frame = new Frame(new FrameArray("aRefs", "ARRAY[0..0] OF VisuStructRef", new VisuNode("Tank", new Param("nLevel", "PLC_PRG.nLevel"), new Param("nLimit", "PLC_PRG.nLimit"))));
+            var visu = new VisualObject();
+            visu.VisualElemList.Add(frame);
+            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), visu, "MainVisu");
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+
+            ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
+
+            var error = Assert.Single(storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).Where(m => m.Text.Contains("PLC_PRG")));
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "PLC_PRG.nLimit"), error.Text);
+        }
+
+        // A frame: its description is the array of the visualisations it shows.
+        private class Frame : Button
+        {
+            private readonly ITypeNode _root;
+            public Frame(ITypeNode root) : base() { _root = root; }
+            public override ITypeNode[] TypeNodes => new ITypeNode[] { _root };
+            public override void Accept(ITypeNodeVisitor visitor) => _root.Accept(visitor);
+        }
+
+        // A node of an element's description: a member with its type, value and children.
+        private abstract class Node : ITypeNode
+        {
+            private readonly ITypeNode[] _children;
+            private static short s_nId;
+            protected Node(string stName, string stType, params ITypeNode[] children) { Name = stName; Type = new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder().ParseType(stType); _children = children; IdNumber = ++s_nId; }
+            public object Value { get; set; }
+            public ITypeNode Parent => null;
+            public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
+            public string Name { get; }
+            public string CompletePath => Name;
+            public short IdNumber { get; }
+            public long CRCIdNumber => IdNumber;
+            public AttributeCollection Attributes { get; } = new AttributeCollection();
+            public PELTELOR.ElreVia.Core.LanguageModel.IType Type { get; }
+            public int ChildCount => _children.Length;
+            public ITypeNode GetChild(int iIndex) => _children[iIndex];
+            public abstract void Accept(ITypeNodeVisitor visitor);
+            public System.Collections.Generic.IEnumerator<ITypeNode> GetEnumerator() => ((System.Collections.Generic.IEnumerable<ITypeNode>)_children).GetEnumerator();
+            System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+        }
+
+        private class FrameArray : Node, IDynamicArrayNode
+        {
+            public FrameArray(string stName, string stType, params ITypeNode[] children) : base(stName, stType, children) { }
+            public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
+        }
+
+        private class VisuNode : Node, IVisualizationNode
+        {
+            public VisuNode(string stVisualization, params ITypeNode[] parameters) : base("aRefs[0]", "VisuStructRef", parameters) { ReferencedVisualization = stVisualization; }
+            public string ReferencedVisualization { get; set; }
+            public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
+        }
+
+        // A parameter the frame gives the visualisation it shows.
+        private class Param : Node, IBasicTypeNode2
+        {
+            public Param(string stName, string stValue) : base(stName, "INT") { Value = stValue; }
+            public bool AcceptsExpression => true;
+            public string[] EnumValues => new string[0];
+            public BasicTypeNodeFlags Flags => BasicTypeNodeFlags.InputProperty;
+            public bool HasFlag(BasicTypeNodeFlags flag) => (Flags & flag) != 0;
+            public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
+        }
+
         // An element as the editor adds it, with one input event that runs the action.
         private class Button : TestVisualElem, IVisualElem, IInputConfiguration, IInputEvent, ITypeNodeTree
         {
-            public Button(IInputAction action) { Actions = new[] { action }; }
+            public Button(params IInputAction[] actions) { Actions = actions; }
             public IInputAction[] Actions { get; }
             public string MethodName => "OnMouseClick";
             public Guid Identification { get; set; } = Guid.NewGuid();
@@ -59,9 +139,9 @@ namespace Tests.Parts
             public bool Repaint { get; set; }
             public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
             public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
-            public ITypeNode[] TypeNodes => new ITypeNode[0];
+            public virtual ITypeNode[] TypeNodes => new ITypeNode[0];
             public string Name => TypeName;
-            public void Accept(ITypeNodeVisitor visitor) { }
+            public virtual void Accept(ITypeNodeVisitor visitor) { }
         }
     }
 }

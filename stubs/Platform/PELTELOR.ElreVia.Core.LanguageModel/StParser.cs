@@ -136,6 +136,25 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 Take();
         }
 
+        /// <summary>Through the parser's contract a text that does not parse (or has more after the expression) gives no
+        /// tree, as the host's callers expect; the class's own methods throw.</summary>
+        ISequenceStatement IParser.ParseStatement() => ParseWhole(ParseStatement);
+
+        IExpression IParser2.ParseExpression() => ParseWhole(ParseExpression);
+
+        private T ParseWhole<T>(Func<T> parse) where T : class
+        {
+            try
+            {
+                T result = parse();
+                return Current.Type == TokenType.File ? result : null;
+            }
+            catch (FormatException)
+            {
+                return null;
+            }
+        }
+
         /// <summary>An expression; "a := b" gives an assignment.</summary>
         public IExpression ParseExpression()
         {
