@@ -136,8 +136,9 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 
 		/// <summary>
 		/// A node without a value gives nothing. A value that can be an expression (the node accepts one, a
-		/// variable with conversion, a constant with an optional expression) is watched: an update
-		/// assignment, unless only init assignments are collected. Any other value is assigned as it stands.
+		/// variable with conversion, a constant's optional expression where one is set) is watched: an update
+		/// assignment, unless only init assignments are collected. Any other value is assigned as it stands,
+		/// as is the constant of a constant with an optional expression (the initial code takes it).
 		/// </summary>
 		public void visit(IBasicTypeNode node)
 		{
@@ -146,12 +147,21 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 			object value = node.Value;
 			if (value == null || (value is string && ((string)value).Length == 0))
 				return;
-			bool bWatched = IsExpressionAllowed(node) || value is IVariableWithConversion || value is IConstantWithOptionalExpression;
-			if (!bWatched)
+			IConstantWithOptionalExpression constantWithExpression = value as IConstantWithOptionalExpression;
+			if (constantWithExpression != null)
+			{
+				AddAssignment(node, constantWithExpression.Constant);
+				if (string.IsNullOrEmpty(constantWithExpression.Expression))
+					return;
+			}
+			else if (!IsExpressionAllowed(node) && !(value is IVariableWithConversion))
+			{
 				AddAssignment(node, value);
-			else if (IsCollectingInitAssignmentsOnly())
 				return;
-			else if (node.Attributes.HasAttribute("AddressAssign"))
+			}
+			if (IsCollectingInitAssignmentsOnly())
+				return;
+			if (node.Attributes.HasAttribute("AddressAssign"))
 				AddUpdateAssignmentIfNecessaryUnchecked(node, node.CRCIdNumber, node.CompletePath, value, DetermineSourcePosition(node));
 			else
 				AddUpdateAssignmentIfNecessary(node, node.CRCIdNumber, node.CompletePath, value, DetermineSourcePosition(node));
