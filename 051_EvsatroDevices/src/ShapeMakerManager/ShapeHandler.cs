@@ -107,7 +107,13 @@ namespace ShapeMakerManager
             }
             else
             {
-                shape = new NGroup();
+                // A rack is as large as its slots, a module as one slot, another device as an icon.
+                var rack = device as RackBase;
+                shape = new NGroup
+                {
+                    Width = rack != null ? SlotWidth * rack.Slots : device is ModuleBase ? SlotWidth : DefaultIconImageSize.Width,
+                    Height = rack != null || device is ModuleBase ? SlotHeight : DefaultIconImageSize.Height
+                };
                 AddPorts(shape, device);
             }
 
