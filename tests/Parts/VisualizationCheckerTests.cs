@@ -17,22 +17,12 @@ namespace Tests.Parts
         [Fact]
         public void TheCompileReportsAnInputNamingAnUndeclaredVariable()
         {
-            var project = CorePlatform.CreateProject();
-            // the project and its application in the platform's second namespace, the project the primary one there
-            ((PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
-            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
-            om.AddObject(project.Handle, Guid.Empty, project.ActiveApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM PLC_PRG\nVAR\n\tstNext : STRING;\nEND_VAR", ""), "PLC_PRG");
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var visu = new VisualObject();
             visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "PLC_PRG.stNext")));
             visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "PLC_PRG.stMissing")));
-            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), visu, "MainVisu");
-            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
 
-            ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
-
-            var errors = storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).Where(m => m.Text.Contains("PLC_PRG")).ToList();
-            var error = Assert.Single(errors);
+            var error = Assert.Single(Compile("stNext : STRING;", visu));
             Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "PLC_PRG.stMissing"), error.Text);
             Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, error.Severity);
         }
@@ -44,22 +34,34 @@ namespace Tests.Parts
         [Fact]
         public void TheFrameParametersOfTheScreenAreChecked()
         {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var visu = new VisualObject();
+            visu.VisualElemList.Add(new Frame(new FrameArray("aRefs", "ARRAY[0..0] OF VisuStructRef", new VisuNode("Tank", new Param("nLevel", "PLC_PRG.nLevel"), new Param("nLimit", "PLC_PRG.nLimit")))));
+
+            var error = Assert.Single(Compile("nLevel : INT;", visu, new VisualObject()));
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "PLC_PRG.nLimit"), error.Text);
+        }
+
+        /// <summary>
+        /// Compiles the application of a new project (the primary one, in the platform's second namespace too) with the
+        /// program PLC_PRG declaring the variable and the visualisations MainVisu and Tank; gives the compile's messages
+        /// that name PLC_PRG.
+        /// </summary>
+        private static System.Collections.Generic.List<_3S.ElreVia.Core.Messages.IMessage> Compile(string stVariable, VisualObject visu, VisualObject tank = null)
+        {
             var project = CorePlatform.CreateProject();
             ((PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             om.AddObject(project.Handle, Guid.Empty, project.ActiveApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM PLC_PRG\nVAR\n\tnLevel : INT;\nEND_VAR", ""), "PLC_PRG");
-            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new VisualObject(), "Tank");
-            var frame = new Frame(new FrameArray("aRefs", "ARRAY[0..0] OF VisuStructRef", new VisuNode("Tank", new Param("nLevel", "PLC_PRG.nLevel"), new Param("nLimit", "PLC_PRG.nLimit"))));
-            var visu = new VisualObject();
-            visu.VisualElemList.Add(frame);
+            om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM PLC_PRG\nVAR\n\t" + stVariable + "\nEND_VAR", ""), "PLC_PRG");
+            if (tank != null)
+                om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), tank, "Tank");
             om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), visu, "MainVisu");
-            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
 
             ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
 
-            var error = Assert.Single(storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).Where(m => m.Text.Contains("PLC_PRG")));
-            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "PLC_PRG.nLimit"), error.Text);
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            return storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).Where(m => m.Text.Contains("PLC_PRG")).ToList();
         }
 
         // A frame: its description is the array of the visualisations it shows.
