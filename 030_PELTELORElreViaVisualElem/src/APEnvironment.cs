@@ -53,6 +53,15 @@ namespace PELTELOR.ElreVia.VisualElem
         /// <summary>A new checker of the key names typed for hotkeys.</summary>
         public static PELTELOR.ElreVia.VisualObject.IHotkeysNameChecker CreateHotkeysNameChecker() { return s_bag.Value.HotkeysNameCheckerProvider.Create(); }
 
+        /// <summary>A new instance of each input action factory installed.</summary>
+        public static System.Collections.Generic.IEnumerable<IInputActionFactory> CreateInputActionFactories() { return s_bag.Value.InputActionFactoriesProvider.Create(); }
+
+        /// <summary>A new property view editor of the type GUID, or null where none is registered under it.</summary>
+        public static PELTELOR.ElreVia.PropertyView.IPropertyViewEditor CreatePropertyViewEditor(System.Guid guid) { return s_bag.Value.AnyPropertyViewEditorProvider.TryCreate(guid); }
+
+        /// <summary>The property view's factory of nodes and items.</summary>
+        public static PELTELOR.ElreVia.PropertyView.IPropertyViewNodeItemFactory CreatePropertyViewNodeItemFactory() { return s_bag.Value.PropertyViewNodeItemFactoryProvider.Create(); }
+
         static System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag> s_bag = new System.Lazy<PELTELOR.ElreVia.VisualEditor.DependencyBag>(() => new PELTELOR.ElreVia.VisualEditor.DependencyBag());
     }
 }

@@ -78,6 +78,66 @@ namespace PELTELOR.ElreVia.VisualElem
             HotkeysWithAccessRightsChanged?.Invoke(this, e);
         }
 
+        /// <summary>The events configured for the element, each with its actions (InputConfiguration).</summary>
+        private readonly List<IInputEvent> _inputEvents = new List<IInputEvent>();
+
+        private IVisualElemEditiorContext _editorContext;
+
+        /// <summary>The element's input configuration: the events configured for it with their actions.</summary>
+        public IInputConfiguration InputConfiguration
+        {
+            get { return new InputConfigurationImpl(null, _inputEvents.ToArray(), this); }
+        }
+
+        /// <summary>The actions of the event from now on (the event of that method is replaced; without actions it is
+        /// dropped).</summary>
+        public void SetInputActions(IInputEvent inputEvent, IEnumerable<IInputAction> inputActions)
+        {
+            _inputEvents.RemoveAll(e => string.Equals(e.MethodName, inputEvent.MethodName, System.StringComparison.OrdinalIgnoreCase));
+            IInputAction[] actions = new List<IInputAction>(inputActions).ToArray();
+            if (actions.Length > 0)
+                _inputEvents.Add(new InputEvent(actions, inputEvent.MethodName, inputEvent.EventName));
+        }
+
+        /// <summary>Keeps the context of the visualisation the editor edits the element in.</summary>
+        public void SetEditorContext(IVisualElemEditiorContext context)
+        {
+            _editorContext = context;
+        }
+
+        /// <summary>The project of the editor's context; -1 where the editor handed none.</summary>
+        public int ProjectHandleFromEditorContext
+        {
+            get { return _editorContext != null ? _editorContext.ProjectHandle : -1; }
+        }
+
+        /// <summary>Adds a node for each input event the element offers below the root, each with a node for each of
+        /// its configured actions; the event's node is edited in the input configuration dialog.</summary>
+        public void BuildInputPropertyNodes(PELTELOR.ElreVia.PropertyView.IPropertyViewNode root)
+        {
+            InputEventHelper helper = InputEventHelper.CreateInstance(this);
+            helper.AddPropertyViewNodes(root, helper.AvailableEvents, new System.Collections.Hashtable(), new System.Collections.Hashtable());
+        }
+
+        /// <summary>Where the node is an input event's, the actions the value carries become the event's; gives back the
+        /// value that undoes it (the actions before), else null.</summary>
+        public object InputPropertyChanged(PELTELOR.ElreVia.PropertyView.IPropertyViewNode node, object value)
+        {
+            InputEditorData data = value as InputEditorData;
+            if (!(node.Item.Tag is PropertyViewItemTag) || (PropertyViewItemTag)node.Item.Tag != PropertyViewItemTag.InputData || data == null)
+                return null;
+            InputEventHelper helper = InputEventHelper.CreateInstance(this);
+            InputEvent inputEvent = new InputEvent(new IInputAction[0], helper.MethodFromEvent(data.configurationEvent), data.configurationEvent);
+            InputEditorData previous = new InputEditorData { elem = data.elem, configurationEvent = data.configurationEvent };
+            foreach (IInputEvent configured in _inputEvents)
+            {
+                if (string.Equals(configured.MethodName, inputEvent.MethodName, System.StringComparison.OrdinalIgnoreCase))
+                    previous.selectedActions = configured.Actions;
+            }
+            SetInputActions(inputEvent, data.selectedActions);
+            return previous;
+        }
+
         private sealed class Member : IVisualElemMember
         {
             public Member(long lId, object value)

@@ -178,5 +178,30 @@ namespace PELTELOR.ElreVia.VisualElem
 		{
 			get { return ResourceManager.GetString("HotkeyRaiseMouse_DownUp", resourceCulture); }
 		}
+
+		internal static string InputConfigurationEditor_Caption
+		{
+			get { return ResourceManager.GetString("InputConfigurationEditor_Caption", resourceCulture); }
+		}
+
+		internal static string InputConfigurationEditor_Add
+		{
+			get { return ResourceManager.GetString("InputConfigurationEditor_Add", resourceCulture); }
+		}
+
+		internal static string InputConfigurationEditor_Remove
+		{
+			get { return ResourceManager.GetString("InputConfigurationEditor_Remove", resourceCulture); }
+		}
+
+		internal static string InputConfigurationEditor_Ok
+		{
+			get { return ResourceManager.GetString("InputConfigurationEditor_Ok", resourceCulture); }
+		}
+
+		internal static string InputConfigurationEditor_Cancel
+		{
+			get { return ResourceManager.GetString("InputConfigurationEditor_Cancel", resourceCulture); }
+		}
 	}
 }

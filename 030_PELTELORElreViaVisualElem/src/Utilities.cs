@@ -48,6 +48,13 @@ namespace PELTELOR.ElreVia.VisualElem
 			return tree.FindTypeNodesByAttribute(stAttribute);
 		}
 
+		/// <summary>The nodes of the tree that carry the attribute, found by its older name (as 032's NodeHasOldAttribute
+		/// finds it: the flag and the language model version do not narrow it).</summary>
+		internal static ITypeNode[] FindTypeNodesByCommonAttribute(ITypeNodeTree tree, long lAttribute, uint nLanguageModelVersion, string stAttributeName)
+		{
+			return FindTypeNodesByAttribute(tree, stAttributeName);
+		}
+
 		/// <summary>
 		/// The nodes at a dotted path that begins with the node's own name ("m_Arrow.AngleRange" from the node
 		/// m_Arrow): each further part names a child of the nodes found so far.

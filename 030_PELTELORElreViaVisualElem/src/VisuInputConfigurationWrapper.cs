@@ -16,6 +16,10 @@ using PELTELOR.ElreVia.Core;
 using System.Xml;
 using System.Windows.Forms;
 using System.Diagnostics;
+// 032's, which this part's code shares (one assembly).
+using CompilerVersions = PELTELOR.ElreVia.VisualObject.CompilerVersions;
+using CommonAttributes = PELTELOR.ElreVia.VisualObject.CodeGeneration.CommonAttributes;
+using Guids = PELTELOR.ElreVia.VisualObject.Guids;
 
 namespace PELTELOR.ElreVia.VisualElem
 {
@@ -411,7 +415,7 @@ namespace PELTELOR.ElreVia.VisualElem
                 pvnActionItem.EditorGuid = TreeTableViewInputConfigurationWrapper.Guid;
                 pvnActionItem.EditorFactory = new GenericEditorFactory();
                 InputEditorData inputEditorData = new InputEditorData();
-                inputEditorData.elem = _elem;
+                inputEditorData.elem = (IVisualElem)_elem;
                 inputEditorData.configurationEvent = evInfo.Name;
                 // GetActionsByEvent never returns null, which the Length check and the loop below
                 // rely on.
@@ -454,7 +458,7 @@ namespace PELTELOR.ElreVia.VisualElem
                 foreach (IInputAction action in inputEditorData.selectedActions)
                 {
                     InputActionData data = new InputActionData(action,
-                        _elem, _elem.ProjectHandleFromEditorContext, iInputEventIndex, iIAIndex);
+                        (IVisualElem)_elem, _elem.ProjectHandleFromEditorContext, iInputEventIndex, iIAIndex);
                     AddPropertyViewNode(pvnActionNode, action, htObj2PropertyViewNode, htPropertyViewItem2TypeNodeId, data);
                     iIAIndex++;
                     bIncreaseEventInputIndex = true;
@@ -505,7 +509,7 @@ namespace PELTELOR.ElreVia.VisualElem
             {
                 // The cast throws if the installed entry does not implement
                 // IVisualElementIdentification2; a null lookup leaves the event table empty.
-                IVisualElementIdentification2 viseleId = (IVisualElementIdentification2)APEnvironment.VisualElementRepository.FindInstalledElement(elem.TypeName);
+                IVisualElementIdentification2 viseleId = (IVisualElementIdentification2)APEnvironment.VisualElementRepository.FindInstalledElement(((IVisualElem)elem).TypeName);
                 if (viseleId != null)
                 {
                     IAvailableInputEvent[] arrAvailableEvent = viseleId.AvailableInputEvents;

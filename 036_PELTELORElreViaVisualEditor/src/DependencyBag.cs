@@ -602,5 +602,12 @@ namespace PELTELOR.ElreVia.VisualEditor
 
         [InjectAnyInstance]
         public IAnyInstanceProvider<PELTELOR.ElreVia.VisualElem.IDynamicEnumMemberVisibilityChecker> AnyDynamicEnumMemberVisibilityCheckerProvider { get; private set; }
+
+        /// <summary>The property view editors by type GUID (030's GenericEditorFactory makes its editors so).</summary>
+        [InjectAnyInstance]
+        public IAnyInstanceProvider<PELTELOR.ElreVia.PropertyView.IPropertyViewEditor> AnyPropertyViewEditorProvider { get; private set; }
+
+        [InjectSingleInstance]
+        public ISingleInstanceProvider<PELTELOR.ElreVia.PropertyView.IPropertyViewNodeItemFactory> PropertyViewNodeItemFactoryProvider { get; private set; }
     }
 }

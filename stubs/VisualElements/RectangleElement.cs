@@ -1,7 +1,8 @@
 // Stand-in for the host's element library: the plain rectangle element (type "VisuFbElemSimple", element
 // "Rectangle"). Its settings are its members by path (the position and centre the element creators write,
 // "m_StaticPosition.iX" ..., its text "m_StaticTexts.pstText"); the editor's renderer paints it as its rectangle. Its
-// property nodes are its position, size and text and its hotkey's (built and changed through the element plug-in's hotkey helpers).
+// property nodes are its position, size and text, its input events' (built and changed through the element plug-in's
+// GenericVisualElem, which keeps its input configuration) and its hotkey's (built and changed through its hotkey helpers).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +15,7 @@ using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElements
 {
-    public class RectangleElement : GenericVisualElem, IVisualElem7, IInputConfiguration
+    public class RectangleElement : GenericVisualElem, IVisualElem7
     {
         internal const string TYPENAME = "VisuFbElemSimple";
         internal const string ELEMENTNAME = "Rectangle";
@@ -70,25 +71,10 @@ namespace PELTELOR.ElreVia.VisualElements
 
         public string InstanceName { get; set; }
 
-        /// <summary>The inputs configured for the rectangle: none can be configured with this stand-in.</summary>
-        public IInputConfiguration InputConfiguration
-        {
-            get { return this; }
-        }
-
+        /// <summary>The input events configured for the element (its input configuration's).</summary>
         public IInputEvent[] InputEvents
         {
-            get { return new IInputEvent[0]; }
-        }
-
-        public IComplexInput[] ComplexInputs
-        {
-            get { return new IComplexInput[0]; }
-        }
-
-        public bool StandardInputhandling
-        {
-            get { return false; }
+            get { return InputConfiguration.InputEvents; }
         }
 
         public IVisualElemMember GetVisualElemMember(string stMemberId)
@@ -238,6 +224,11 @@ namespace PELTELOR.ElreVia.VisualElements
                     previous.Add(helper.HandlePropertiesChanged(nodes[i], this, values[i], null));
                     continue;
                 }
+                if (nodes[i].Item.Tag is PropertyViewItemTag)
+                {
+                    previous.Add(InputPropertyChanged(nodes[i], values[i]));
+                    continue;
+                }
                 var stPath = (string)nodes[i].Item.Tag;
                 previous.Add(GetVisualElemMember(stPath, false, null)?.Value);
                 if (stPath == TEXT)
@@ -272,11 +263,12 @@ namespace PELTELOR.ElreVia.VisualElements
             return null;
         }
 
-        /// <summary>The element's property nodes: its position, size and text, and its hotkey's, once the editor handed
-        /// it the visualisation's hotkeys.</summary>
+        /// <summary>The element's property nodes: its position, size and text, its input events', and its hotkey's, once
+        /// the editor handed it the visualisation's hotkeys.</summary>
         public IPropertyViewNode GetPropertyRootNode()
         {
             var root = new RectanglePropertyNode(this, "X", X, "Y", Y, "Width", WIDTH, "Height", HEIGHT, "Text", TEXT);
+            BuildInputPropertyNodes(root);
             if (HotkeysConfiguration != null)
                 new VisualElementHotkeysHelper(this, HotkeysConfiguration).BuildPropertyNodes(root);
             return root;

@@ -15,6 +15,7 @@ namespace PELTELOR.ElreVia.VisualElements
         internal RectanglePropertyNode(RectangleElement elem, params string[] namesAndPaths)
         {
             _elem = elem;
+            Item = this;
             Name = elem.ElementName;
             for (int i = 0; i + 1 < namesAndPaths.Length; i += 2)
                 _children.Add(new RectanglePropertyNode(elem, this, namesAndPaths[i], namesAndPaths[i + 1]));
@@ -23,12 +24,13 @@ namespace PELTELOR.ElreVia.VisualElements
         private RectanglePropertyNode(RectangleElement elem, RectanglePropertyNode parent, string stName, string stPath)
         {
             _elem = elem;
+            Item = this;
             ParentNode = parent;
             Name = stName;
             Tag = stPath;
         }
 
-        public IPropertyViewItem Item => this;
+        public IPropertyViewItem Item { get; set; }
 
         public int ChildCount => _children.Count;
 
@@ -40,7 +42,7 @@ namespace PELTELOR.ElreVia.VisualElements
 
         public string Category { get; set; } = string.Empty;
 
-        public string Name { get; }
+        public string Name { get; set; }
 
         /// <summary>The member's path; null for the root.</summary>
         public object Tag { get; set; }
@@ -56,5 +58,15 @@ namespace PELTELOR.ElreVia.VisualElements
         public PropertyViewType Type => PropertyViewType.Text;
 
         public IPropertyViewEditorFactory EditorFactory { get; set; }
+
+        public string Description { get; set; }
+
+        public PropertyViewAccess Access { get; set; }
+
+        public System.Guid EditorGuid { get; set; }
+
+        public System.Guid RendererGuid { get; set; }
+
+        public IPropertyViewRendererFactory RendererFactory { get; set; }
     }
 }

@@ -140,6 +140,8 @@ namespace Tests.Parts
             public Action(string stCode) { _stCode = stCode; }
             public bool RequiresElementInstance => false;
             public string GenerateSTCode(IInputCodeGenerationData data) => _stCode;
+            public void Load(System.Windows.Forms.Control control, int nProjectHandle, Guid gdOwningObject, IVisualElem elem) { }
+            public void Save(System.Windows.Forms.Control control) { }
         }
     }
 }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using PELTELOR.ElreVia.PropertyView;
 using PELTELOR.ElreVia.VisualEditor;
 using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
 using PViews = PELTELOR.ElreVia.Core.Views;
 using Xunit;
 
@@ -28,7 +29,7 @@ namespace Tests.Parts
             {
                 var editor = (VisualEditor)view.VisualEditor;
                 var grid = properties.Controls.OfType<DataGridView>().Single();
-                Assert.Equal(new object[] { "X", "Y", "Width", "Height", "Text", "Keyboard" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+                Assert.Equal(new object[] { "X", "Y", "Width", "Height", "Text", "MOUSEDOWN", "MOUSEENTER", "MOUSELEAVE", "MOUSEMOVE", "MOUSEUP", "Keyboard" }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
 
                 grid.Rows[0].Cells[1].Value = "25";
 
@@ -39,6 +40,71 @@ namespace Tests.Parts
             }
             finally
             {
+                frame.CloseView(properties);
+                VisualEditorTests.Close(view);
+            }
+        }
+
+        /// <summary>
+        /// An input event of the rectangle selected in the editor, its row clicked in the property view, opens the input
+        /// configuration; an action changing to another visualisation, added there, set in its control and confirmed, is
+        /// the event's action in the element's input configuration, and the visualisation's code runs it.
+        /// </summary>
+        [Fact]
+        public void AnActionAddedInTheInputConfigurationOfAnEventIsTheElementsAndItsCodeRunsIt()
+        {
+            // another program's tests (the styles editor) may have made their own PELTELOR component
+            // manager, whose profile lacks this plug-in (its input action factories)
+            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(ChangeVisuInputActionFactory).Assembly);
+            var elem = VisualEditorTests.Rectangle(10, 10, 40, 20);
+            elem.InstanceName = "GenElemInst_1";
+            elem.Selected = true;
+            var view = (CompoundVisualEditor)VisualEditorTests.Open(out VisualObject visu, elem);
+            var frame = (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+            var properties = (PropertyView)frame.OpenView(new Guid("{458169A4-3ABD-4340-AB70-8B75496D76AA}"), null);
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.OfType<InputConfigurationEditor>().FirstOrDefault();
+                if (dialog == null)
+                    return;
+                timer.Stop();
+                ((ComboBox)dialog.Controls["_cbFactories"]).SelectedItem = PELTELOR.ElreVia.VisualElem.Strings.ChangeVisu_Name;
+                ((Button)dialog.Controls["_btnAdd"]).PerformClick();
+                dialog.Controls["_pnlAction"].Controls.OfType<ChangeVisuInputActionControl>().Single().AssignValue = "Main";
+                ((Button)dialog.Controls["_btnOk"]).PerformClick();
+            };
+            try
+            {
+                var editor = (VisualEditor)view.VisualEditor;
+                var grid = properties.Controls.OfType<DataGridView>().Single();
+                var cell = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[0].Value, "MOUSEDOWN")).Cells[1];
+                timer.Start();
+                grid.CurrentCell = cell;
+                grid.BeginEdit(false);
+
+                var inputEvent = Assert.Single(editor.CurrentVisualElemList.GetVisualElem(0).InputConfiguration.InputEvents);
+                Assert.Equal("EXECUTEMOUSEDOWN", inputEvent.MethodName);
+                Assert.IsType<ChangeVisuInputAction>(Assert.Single(inputEvent.Actions));
+
+                var mo = visu.MetaObject;
+                new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(mo.ProjectHandle, mo.ParentObjectGuid, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+                var profiles = (PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfileManager)PELTELOR.ElreVia.VisualObject.APEnvironment.VisualizationProfileMgr;
+                profiles.ActiveProfile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile", null);
+                try
+                {
+                    ((PELTELOR.ElreVia.Core.IEngine9)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine).UpdateLanguageModel(mo.ProjectHandle, mo.ObjectGuid);
+                }
+                finally
+                {
+                    profiles.ActiveProfile = null;
+                }
+                string lm = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[mo.ObjectGuid];
+                Assert.Contains("SetMainVisu(pClientData, 'Main');", lm);
+            }
+            finally
+            {
+                timer.Dispose();
                 frame.CloseView(properties);
                 VisualEditorTests.Close(view);
             }

@@ -571,6 +571,7 @@ namespace Tests.Parts
         {
             public InputEvent(string method, params IInputAction[] actions) { MethodName = method; Actions = actions; }
             public string MethodName { get; }
+            public string EventName => MethodName;
             public IInputAction[] Actions { get; }
         }
 

@@ -11,6 +11,14 @@ namespace PELTELOR.ElreVia.VisualElem
 	public interface IInputAction2 : IInputAction
 	{
 		bool RequiresElementInstance { get; }
+
+		/// <summary>Shows the action's settings in its factory's control (the input configuration's), for the element
+		/// of the project and object given.</summary>
+		void Load(System.Windows.Forms.Control control, int nProjectHandle, System.Guid gdOwningObject, IVisualElem elem);
+
+		/// <summary>Takes the settings of the control over. (Its implementation lists it with IInputAction, whose
+		/// implementers with no settings of their own have none to take.)</summary>
+		void Save(System.Windows.Forms.Control control);
 	}
 
 	public interface IInputAction3 : IInputAction2

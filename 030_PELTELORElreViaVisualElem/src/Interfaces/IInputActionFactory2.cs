@@ -17,6 +17,8 @@ namespace PELTELOR.ElreVia.VisualElem
     /// <summary>Creates input actions of one class, configured through its properties.</summary>
     public interface IInputActionCreator
     {
+        /// <summary>The class of the actions it creates.</summary>
+        System.Type GetActionType();
     }
 
     /// <summary>Creates change-visualisation input actions.</summary>

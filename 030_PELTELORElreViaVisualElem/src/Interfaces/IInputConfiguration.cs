@@ -13,6 +13,12 @@ namespace PELTELOR.ElreVia.VisualElem
         bool StandardInputhandling { get; }
     }
 
+    /// <summary>An input configuration whose events' actions are set through it (on its element).</summary>
+    public interface IInputConfiguration2 : IInputConfiguration
+    {
+        void SetInputActions(IInputEvent intputEvent, System.Collections.Generic.IEnumerable<IInputAction> inputActions);
+    }
+
     /// <summary>A visual element that builds its input configuration from its type description.</summary>
     public interface IVisualElem4 : IVisualElem
     {

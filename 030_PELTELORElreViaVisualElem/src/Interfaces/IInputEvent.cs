@@ -8,6 +8,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		string MethodName { get; }
 
+		/// <summary>The event's name as the element's library names it (the method's name without "EXECUTE").</summary>
+		string EventName { get; }
+
 		IInputAction[] Actions { get; }
 	}
 }

@@ -19,6 +19,9 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The object's name behind the names of the objects above it, joined by dots.</summary>
         string GetFullName(int nProjectHandle, Guid objectGuid);
         bool IsObjectToModify(IMetaObject metaObject);
+
+        /// <summary>Whether the project has finished loading; the flags tell its load state.</summary>
+        bool IsLoadProjectFinished(int nProjectHandle, out int nLoadStateFlags);
     }
 
     public class MetaObject : IMetaObject3, IMetaObjectStub, _3S.ElreVia.Core.Objects.IMetaObjectStub

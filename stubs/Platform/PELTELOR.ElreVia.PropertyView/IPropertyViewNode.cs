@@ -7,7 +7,7 @@ namespace PELTELOR.ElreVia.PropertyView
         string Category { get; set; }
 
         /// <summary>The name of the property the item shows.</summary>
-        string Name { get; }
+        string Name { get; set; }
 
         /// <summary>What the item's provider keeps with it.</summary>
         object Tag { get; set; }
@@ -23,11 +23,23 @@ namespace PELTELOR.ElreVia.PropertyView
 
         /// <summary>The factory of the editor the value is edited in; null for the property view's own.</summary>
         IPropertyViewEditorFactory EditorFactory { get; set; }
+
+        string Description { get; set; }
+
+        PropertyViewAccess Access { get; set; }
+
+        /// <summary>The type GUID the editor factory makes the item's editor by.</summary>
+        System.Guid EditorGuid { get; set; }
+
+        /// <summary>The type GUID the renderer factory makes the item's renderer by.</summary>
+        System.Guid RendererGuid { get; set; }
+
+        IPropertyViewRendererFactory RendererFactory { get; set; }
     }
 
     public interface IPropertyViewNode
     {
-        IPropertyViewItem Item { get; }
+        IPropertyViewItem Item { get; set; }
 
         int ChildCount { get; }
 
@@ -48,5 +60,8 @@ namespace PELTELOR.ElreVia.PropertyView
     {
         /// <summary>Where the node stands among its siblings (they are shown ordered by it).</summary>
         int SortFlag { get; }
+
+        /// <summary>The node's id, by which the property view keeps it (its expansion) across updates.</summary>
+        void SetId(string stId);
     }
 }

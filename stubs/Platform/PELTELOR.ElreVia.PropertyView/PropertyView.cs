@@ -2,6 +2,8 @@
 // in front (the provider's root nodes, one a selected element; a row for each property of the first, its name and
 // value) and follows the editor in front. A value the user types in a row is handed to the listeners of
 // ChangedViewProperties as a change of that property of every root node (the editor writes it to its elements).
+// A row whose item names an editor (its editor factory and GUID) is edited with that editor instead: a click begins
+// the edit of a one-click editor; an edit the editor completes as it begins (a dialog) hands on the value it accepts.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -36,6 +38,8 @@ namespace PELTELOR.ElreVia.PropertyView
             _grid.Columns.Add("Value", "Value");
             _grid.Columns[0].ReadOnly = true;
             _grid.CellValueChanged += OnCellValueChanged;
+            _grid.CellBeginEdit += OnCellBeginEdit;
+            _grid.CellClick += OnCellClick;
             Controls.Add(_grid);
             if (SystemInstances.Engine.Frame is IFrame8 frame)
                 frame.ActiveViewChanged += OnActiveViewChanged;
@@ -161,6 +165,60 @@ namespace PELTELOR.ElreVia.PropertyView
                 values.Add(value);
             }
             ChangedViewProperties?.Invoke(this, new PropertyViewModelEventArgs(nodes.ToArray(), values));
+        }
+
+        /// <summary>The editor the row's item names, where it is one that begins and accepts edits; else null.</summary>
+        private IPropertyViewEditor3 EditorOf(int nRow, out IPropertyViewNodeDescription description)
+        {
+            IPropertyViewItem item = nRow >= 0 && nRow < (_roots.FirstOrDefault()?.ChildCount ?? 0) ? _roots[0].GetChild(nRow).Item : null;
+            description = item == null ? null : new NodeDescription(item.DataObject, _grid.GetCellDisplayRectangle(VALUE_COLUMN, nRow, false), _grid.Font, _grid.ForeColor, _grid.BackColor);
+            return item?.EditorFactory?.CreatePropertyViewEditor(item.EditorGuid) as IPropertyViewEditor3;
+        }
+
+        private void OnCellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            IPropertyViewNodeDescription description = null;
+            IPropertyViewEditor3 editor = e.ColumnIndex == VALUE_COLUMN ? EditorOf(e.RowIndex, out description) : null;
+            if (editor != null && editor.OneClickEdit(description, VALUE_COLUMN))
+                _grid.BeginEdit(false);
+        }
+
+        /// <summary>The row's editor, where it has one, takes the edit instead of the cell's text box.</summary>
+        private void OnCellBeginEdit(object sender, DataGridViewCellCancelEventArgs e)
+        {
+            IPropertyViewNodeDescription description = null;
+            IPropertyViewEditor3 editor = e.ColumnIndex == VALUE_COLUMN ? EditorOf(e.RowIndex, out description) : null;
+            if (editor == null)
+                return;
+            e.Cancel = true;
+            bool bEditComplete = false;
+            Control control = editor.BeginEdit(description, VALUE_COLUMN, '\0', ref bEditComplete);
+            if (control == null || !bEditComplete)
+                return;
+            object value = editor.AcceptEdit(description, control);
+            ChangedViewProperties?.Invoke(this, new PropertyViewModelEventArgs(_roots.Select(r => r.GetChild(e.RowIndex)).ToArray(), new ArrayList(_roots.Select(r => value).ToList())));
+        }
+
+        private sealed class NodeDescription : IPropertyViewNodeDescription
+        {
+            internal NodeDescription(object value, System.Drawing.Rectangle bounds, System.Drawing.Font font, System.Drawing.Color foreColor, System.Drawing.Color backColor)
+            {
+                Value = value;
+                Bounds = bounds;
+                Font = font;
+                ForeColor = foreColor;
+                BackColor = backColor;
+            }
+
+            public object Value { get; }
+
+            public System.Drawing.Rectangle Bounds { get; }
+
+            public System.Drawing.Font Font { get; }
+
+            public System.Drawing.Color ForeColor { get; }
+
+            public System.Drawing.Color BackColor { get; }
         }
 
         protected override void Dispose(bool disposing)

@@ -20,5 +20,11 @@ namespace PELTELOR.ElreVia.PropertyView
         public object DataObject { get; set; }
 
         public IPropertyViewEditorFactory EditorFactory { get; set; }
+
+        public System.Guid EditorGuid { get; set; }
+
+        public System.Guid RendererGuid { get; set; }
+
+        public IPropertyViewRendererFactory RendererFactory { get; set; }
     }
 }

@@ -37,6 +37,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     {
         /// <summary>Whether the version is at least major.minor.</summary>
         bool GE(int nMajor, int nMinor);
+
+        int MajorVersion { get; }
+
+        int MinorVersion { get; }
     }
 
     /// <summary>A profile that extends another one with further elements.</summary>
@@ -98,6 +102,10 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
             {
                 return _version >= new System.Version(nMajor, nMinor);
             }
+
+            public int MajorVersion => _version.Major;
+
+            public int MinorVersion => _version.Minor;
         }
     }
 }

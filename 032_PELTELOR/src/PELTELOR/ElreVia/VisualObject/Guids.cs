@@ -18,5 +18,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
 		/// <summary>The namespace of the visualisation objects (the visualisation and its manager), which they give as theirs.</summary>
 		public static readonly Guid VisualNamespace = new Guid("{946B8754-1590-4623-A3A7-EB553FC154B6}");
+
+		/// <summary>The project information object (the same object 053's ProjectInformation names).</summary>
+		public static readonly Guid ProjectInfoObject = new Guid("{11C0FC3A-9BCF-4dd8-AC38-EFB93363E521}");
 	}
 }

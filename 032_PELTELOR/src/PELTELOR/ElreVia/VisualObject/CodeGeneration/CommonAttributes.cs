@@ -27,5 +27,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		public const long SizeAssignSource = 1L << 17;
 		public const long TypeAssignDest = 1L << 18;
 		public const long TypeAssignSource = 1L << 19;
+		/// <summary>The node whose value turns an element's standard input handling on ("TriggerStandardInput"); the
+		/// flag is chosen here, next after the others (no file gives it).</summary>
+		public const long GenerateEventsSignature = 1L << 20;
 	}
 }

@@ -10,6 +10,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 	using PELTELOR.ElreVia.Core;
 	using PELTELOR.ElreVia.Core.Messages;
 	using PELTELOR.ElreVia.VisualElem;
+	using Common = PELTELOR.ElreVia.VisualObject.Common; // not 030's Common of the same assembly
 	using PELTELOR.ElreVia.Core.LanguageModel;
 	using PELTELOR.ElreVia.TextList;
 	using PELTELOR.ElreVia.Core.LanguageModel.Serialization;

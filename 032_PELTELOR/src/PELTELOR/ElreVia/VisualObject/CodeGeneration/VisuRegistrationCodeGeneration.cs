@@ -9,6 +9,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 	using PELTELOR.ElreVia.Core.LanguageModel ;
 	using PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete ;
 	using PELTELOR.ElreVia.VisualElem ;
+	using Common = PELTELOR.ElreVia.VisualObject.Common; // not 030's Common of the same assembly
 
 	/// <summary>
 	/// Class for generation of language model snippet for registration for one visu type.
