@@ -1,7 +1,9 @@
 // Stand-in for the host's element library: the creator of rectangle elements, new ones or copies of a rectangle
-// (all its members by path). A position or centre set on the creator is written over what it copies.
+// (all its members by path, its configured input events with copies of their actions). A position or centre set on
+// the creator is written over what it copies.
 using System;
 using System.Drawing;
+using System.Linq;
 using PELTELOR.ElreVia.VisualElem;
 
 namespace PELTELOR.ElreVia.VisualElements
@@ -54,6 +56,8 @@ namespace PELTELOR.ElreVia.VisualElements
                 foreach (string stPath in _template.MemberPaths)
                     elem.GetVisualElemMember(stPath, true, null).Value = _template.GetVisualElemMember(stPath, false, null).Value;
                 elem.OwningObjectGuid = _template.OwningObjectGuid;
+                foreach (IInputEvent inputEvent in _template.InputConfiguration.InputEvents)
+                    elem.SetInputActions(inputEvent, inputEvent.Actions.Select(a => a is ICloneable ? (IInputAction)((ICloneable)a).Clone() : a));
             }
             if (_position != null)
                 elem.SetRect(_position.Value.X, _position.Value.Y, _position.Value.Width, _position.Value.Height);

@@ -46,12 +46,53 @@ namespace Tests.Parts
         }
 
         /// <summary>
-        /// An input event of the rectangle selected in the editor, its row clicked in the property view, opens the input
+        /// An input event of the rectangle selected in the editor, its value edited in the property view, opens the input
         /// configuration; an action changing to another visualisation, added there, set in its control and confirmed, is
         /// the event's action in the element's input configuration, and the visualisation's code runs it.
         /// </summary>
         [Fact]
         public void AnActionAddedInTheInputConfigurationOfAnEventIsTheElementsAndItsCodeRunsIt()
+        {
+            EditMouseDown(dialog =>
+            {
+                ((Button)dialog.Controls["_btnAdd"]).PerformClick();
+                dialog.Controls["_pnlAction"].Controls.OfType<ChangeVisuInputActionControl>().Single().AssignValue = "Main";
+                ((Button)dialog.Controls["_btnOk"]).PerformClick();
+            }, (elem, mo) =>
+            {
+                var inputEvent = Assert.Single(elem.InputConfiguration.InputEvents);
+                Assert.Equal("EXECUTEMOUSEDOWN", inputEvent.MethodName);
+                Assert.IsType<ChangeVisuInputAction>(Assert.Single(inputEvent.Actions));
+
+                new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(mo.ProjectHandle, mo.ParentObjectGuid, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+                var profiles = (PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfileManager)PELTELOR.ElreVia.VisualObject.APEnvironment.VisualizationProfileMgr;
+                profiles.ActiveProfile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile", null);
+                try
+                {
+                    ((PELTELOR.ElreVia.Core.IEngine9)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine).UpdateLanguageModel(mo.ProjectHandle, mo.ObjectGuid);
+                }
+                finally
+                {
+                    profiles.ActiveProfile = null;
+                }
+                Assert.Contains("SetMainVisu(pClientData, 'Main');", PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[mo.ObjectGuid]);
+            });
+        }
+
+        /// <summary>The input configuration cancelled leaves the event's actions as they were, though one was added in it.</summary>
+        [Fact]
+        public void ACancelledInputConfigurationLeavesTheEventsActions()
+        {
+            EditMouseDown(dialog =>
+            {
+                ((Button)dialog.Controls["_btnAdd"]).PerformClick();
+                ((Button)dialog.Controls["_btnCancel"]).PerformClick();
+            }, (elem, mo) => Assert.Empty(elem.InputConfiguration.InputEvents));
+        }
+
+        /// <summary>The rectangle's MOUSEDOWN value edited in the property view, the input configuration it opens driven
+        /// as given (its first action kind, the change-visualisation one, chosen), then the check of the editor's element.</summary>
+        private static void EditMouseDown(Action<InputConfigurationEditor> drive, Action<IVisualElem, PELTELOR.ElreVia.Core.Objects.IMetaObject> check)
         {
             // another program's tests (the styles editor) may have made their own PELTELOR component
             // manager, whose profile lacks this plug-in (its input action factories)
@@ -70,37 +111,16 @@ namespace Tests.Parts
                     return;
                 timer.Stop();
                 ((ComboBox)dialog.Controls["_cbFactories"]).SelectedItem = PELTELOR.ElreVia.VisualElem.Strings.ChangeVisu_Name;
-                ((Button)dialog.Controls["_btnAdd"]).PerformClick();
-                dialog.Controls["_pnlAction"].Controls.OfType<ChangeVisuInputActionControl>().Single().AssignValue = "Main";
-                ((Button)dialog.Controls["_btnOk"]).PerformClick();
+                drive(dialog);
             };
             try
             {
-                var editor = (VisualEditor)view.VisualEditor;
                 var grid = properties.Controls.OfType<DataGridView>().Single();
-                var cell = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[0].Value, "MOUSEDOWN")).Cells[1];
                 timer.Start();
-                grid.CurrentCell = cell;
+                grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(r => Equals(r.Cells[0].Value, "MOUSEDOWN")).Cells[1];
                 grid.BeginEdit(false);
 
-                var inputEvent = Assert.Single(editor.CurrentVisualElemList.GetVisualElem(0).InputConfiguration.InputEvents);
-                Assert.Equal("EXECUTEMOUSEDOWN", inputEvent.MethodName);
-                Assert.IsType<ChangeVisuInputAction>(Assert.Single(inputEvent.Actions));
-
-                var mo = visu.MetaObject;
-                new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(mo.ProjectHandle, mo.ParentObjectGuid, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
-                var profiles = (PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfileManager)PELTELOR.ElreVia.VisualObject.APEnvironment.VisualizationProfileMgr;
-                profiles.ActiveProfile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile", null);
-                try
-                {
-                    ((PELTELOR.ElreVia.Core.IEngine9)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine).UpdateLanguageModel(mo.ProjectHandle, mo.ObjectGuid);
-                }
-                finally
-                {
-                    profiles.ActiveProfile = null;
-                }
-                string lm = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[mo.ObjectGuid];
-                Assert.Contains("SetMainVisu(pClientData, 'Main');", lm);
+                check(((VisualEditor)view.VisualEditor).CurrentVisualElemList.GetVisualElem(0), visu.MetaObject);
             }
             finally
             {
