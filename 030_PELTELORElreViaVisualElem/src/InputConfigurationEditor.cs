@@ -154,6 +154,7 @@ namespace PELTELOR.ElreVia.VisualElem
                 return;
             GenericVisualElem elem = ElementToConfigure as GenericVisualElem;
             action.Load(control, elem != null ? elem.ProjectHandleFromEditorContext : -1, ElementToConfigure != null ? ElementToConfigure.OwningObjectGuid : Guid.Empty, ElementToConfigure);
+            control.Dock = DockStyle.Fill;
             _pnlAction.Controls.Add(control);
             _shownAction = action;
         }

@@ -91,9 +91,10 @@ namespace Tests.Parts
         }
 
         /// <summary>The rectangle's MOUSEDOWN value edited in the property view, the input configuration it opens driven
-        /// as given (its first action kind, the change-visualisation one, chosen), then the check of the editor's element.</summary>
+        /// as given (the change-visualisation kind chosen), then the check of the editor's element.</summary>
         private static void EditMouseDown(Action<InputConfigurationEditor> drive, Action<IVisualElem, PELTELOR.ElreVia.Core.Objects.IMetaObject> check)
         {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             // another program's tests (the styles editor) may have made their own PELTELOR component
             // manager, whose profile lacks this plug-in (its input action factories)
             PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(ChangeVisuInputActionFactory).Assembly);
