@@ -53,7 +53,7 @@ namespace PELTELOR.ElreVia.VisualElem
                 inpconfEdit.ElementToConfigure = inpeddata.elem;
                 inpconfEdit.InputActions = APEnvironment.CreateInputActionFactories().ToArray();
                 inpconfEdit.ConfigurationEvent = inpeddata.configurationEvent;
-                inpconfEdit.ConfiguredInputActions = inpeddata.selectedActions;
+                inpconfEdit.ConfiguredInputActions = inpeddata.SelectedActionsCloned;
                 // Passes the element and event so the dialog can also list inputs configured on
                 // other events of the same element.
                 inpconfEdit.AddOtherConfiguredInputs(inpeddata.elem, inpeddata.configurationEvent);

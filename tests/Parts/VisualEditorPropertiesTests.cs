@@ -79,20 +79,29 @@ namespace Tests.Parts
             });
         }
 
-        /// <summary>The input configuration cancelled leaves the event's actions as they were, though one was added in it.</summary>
+        /// <summary>The input configuration cancelled leaves the event's actions as they were, though one was changed and
+        /// one added in it.</summary>
         [Fact]
         public void ACancelledInputConfigurationLeavesTheEventsActions()
         {
+            var action = new ChangeVisuInputAction(ChangeType.Assignment, "Main", string.Empty);
             EditMouseDown(dialog =>
             {
+                var tree = (TreeView)dialog.Controls["_tvEvents"];
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                dialog.Controls["_pnlAction"].Controls.OfType<ChangeVisuInputActionControl>().Single().AssignValue = "Other";
                 ((Button)dialog.Controls["_btnAdd"]).PerformClick();
                 ((Button)dialog.Controls["_btnCancel"]).PerformClick();
-            }, (elem, mo) => Assert.Empty(elem.InputConfiguration.InputEvents));
+            }, (elem, mo) =>
+            {
+                Assert.Same(action, Assert.Single(Assert.Single(elem.InputConfiguration.InputEvents).Actions));
+                Assert.Equal("Main", action.Assign);
+            }, action);
         }
 
-        /// <summary>The rectangle's MOUSEDOWN value edited in the property view, the input configuration it opens driven
-        /// as given (the change-visualisation kind chosen), then the check of the editor's element.</summary>
-        private static void EditMouseDown(Action<InputConfigurationEditor> drive, Action<IVisualElem, PELTELOR.ElreVia.Core.Objects.IMetaObject> check)
+        /// <summary>The rectangle's MOUSEDOWN (with the actions configured) edited in the property view, the input
+        /// configuration it opens driven as given (the change-visualisation kind chosen), then the check of the editor's element.</summary>
+        private static void EditMouseDown(Action<InputConfigurationEditor> drive, Action<IVisualElem, PELTELOR.ElreVia.Core.Objects.IMetaObject> check, params IInputAction[] configured)
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             // another program's tests (the styles editor) may have made their own PELTELOR component
@@ -101,6 +110,8 @@ namespace Tests.Parts
             var elem = VisualEditorTests.Rectangle(10, 10, 40, 20);
             elem.InstanceName = "GenElemInst_1";
             elem.Selected = true;
+            if (configured.Length > 0)
+                elem.SetInputActions(new InputEvent(configured, "EXECUTEMOUSEDOWN", "MOUSEDOWN"), configured);
             var view = (CompoundVisualEditor)VisualEditorTests.Open(out VisualObject visu, elem);
             var frame = (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
             var properties = (PropertyView)frame.OpenView(new Guid("{458169A4-3ABD-4340-AB70-8B75496D76AA}"), null);
