@@ -141,6 +141,8 @@ namespace Tests.Parts
             public bool RequiresElementInstance => false;
             public string LocalizedName => nameof(Action);
             public string GenerateSTCode(IInputCodeGenerationData data) => _stCode;
+            public void Load(System.Windows.Forms.Control control, int nProjectHandle, Guid gdOwningObject, IVisualElem elem) { }
+            public void Save(System.Windows.Forms.Control control) { }
         }
     }
 }

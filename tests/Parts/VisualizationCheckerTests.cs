@@ -125,6 +125,7 @@ namespace Tests.Parts
             public Button(params IInputAction[] actions) { Actions = actions; }
             public IInputAction[] Actions { get; }
             public string MethodName => "OnMouseClick";
+            public string EventName => MethodName;
             public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemButton";
             public string ElementName => "Button";
