@@ -132,5 +132,46 @@ namespace Tests.Parts
             userParameter.Value = "[0, 0]";
             Assert.DoesNotContain("DPV1 not supported: Head", Build());
         }
+
+        [Fact]
+        public void OpcUaInARedundantProjectIsAnErrorInTheSymbolConfigurationAndTheCommunicationManager()
+        {
+            var project = NextoProject();
+            var symbols = new _3S.ElreVia.SymbolConfigObject.SymbolConfigObject { SupportOPCUA = true };
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), symbols, "Symbol Configuration", -1);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.CommunicationManager.CommunicationProtocolObject(), "OPC UA Server", -1);
+
+            var messages = Build();
+            Assert.DoesNotContain("Symbol configuration", messages);
+            Assert.DoesNotContain("Communication manager", messages);
+
+            // the CPU's cluster redundancy switched on, on its connector to the bus
+            var cpuConnector = (Connector)Cpu.Connectors[0];
+            cpuConnector.ConnectorRole = ConnectorRole.Child;
+            cpuConnector.Add(2231369733L, "TRUE");
+            messages = Build();
+            Assert.Contains("Symbol configuration", messages);
+            Assert.Contains("Communication manager", messages);
+
+            symbols.SupportOPCUA = false;
+            Assert.DoesNotContain("Symbol configuration", Build());
+        }
+
+        [Fact]
+        public void ACanBusWhoseBaudRateIsNotInItsListOfRatesIsAnError()
+        {
+            var project = NextoProject();
+            Guid can = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, Guid.NewGuid(), new ExplicitConnector { ModuleType = 15, ConnectorId = 2 }, "CAN", -1);
+            var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 15, Id = "181015", Version = "1.0.0.0" } };
+            // its baud rate, the rates it takes and its mode
+            var connector = new Connector { ModuleType = 15 }.Add(0L, "250").Add(3L, "[125,250,500]").Add(1L, "0");
+            bus.Connectors.Add(connector);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, can, Guid.NewGuid(), bus, "CANbus", -1);
+
+            Assert.DoesNotContain("Baud rate not supported value", Build());
+
+            connector.HostParameterSet.GetParameter(0L).Value = "800";
+            Assert.Contains("Baud rate not supported value", Build());
+        }
     }
 }

@@ -99,5 +99,8 @@ namespace CodeObject
         {
             return deviceIdentification == null ? null : CdsObjectsHelper.AP.Deps.DeviceRepository.GetDevice(deviceIdentification);
         }
+
+        /// <summary>The CAN connectors' module type and the CAN bus device's type below them (051's ParameterHelper.CanConnectorModuleType).</summary>
+        public const int CanConnector = 15;
     }
 }

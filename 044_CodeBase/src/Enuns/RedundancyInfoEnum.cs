@@ -30,6 +30,13 @@ namespace CodeBase.Enuns
         Redundant = ClusterRedundancy,
         // 048's ResetToDefaultsCommand keeps the cluster-redundancy enable parameter on for a project
         // in cluster redundancy (its older copy names the same state RedundancyConfigured).
-        RedundancySlave = ClusterRedundancy
+        RedundancySlave = ClusterRedundancy,
+        // 048's simulation switch replaces a CPU-redundant project's programs by whole texts under this name (the
+        // texts the wizard gives them under CPU redundancy).
+        SmartRedundancy = NxosRedundancy,
+        // The redundancies whose main program the simulation switch edits line by line: the redundancy helper
+        // reports neither (no file tells which controllers run them); numbers chosen (the next free ones).
+        V2Redundancy = RedundantCpu + 1,
+        V3Redundancy
     }
 }

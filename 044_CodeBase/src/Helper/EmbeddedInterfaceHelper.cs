@@ -10,12 +10,12 @@ namespace CodeBase.Helper
     public static class EmbeddedInterfaceHelper
     {
         /// <summary>
-        /// Takes the object for modification only when the text differs; returns whether it did.
+        /// Takes the object for modification only when the text differs (a null text leaves it); returns whether it did.
         /// </summary>
         public static bool UpdateText(IEditor editor, string text)
         {
             var current = ((editor.GetObjectToRead().Object as IPOUObject)?.Interface as ITextVarDeclObject)?.TextDocument;
-            if (current == null || current.Text == text)
+            if (current == null || text == null || current.Text == text)
                 return false;
             var pou = (IPOUObject)editor.GetObjectToModify().Object;
             ((ITextVarDeclObject)pou.Interface).TextDocument.Text = text;

@@ -66,6 +66,9 @@ namespace CodeBase.Helper
             new CdsObjectsHelper.Pous.PouHelper().UpdateST(SystemInstances.ObjectMgr.GetMetaObjectStub(projectHandle, pouGuid), declaration, implementation);
         }
 
+        /// <summary>Writes the POU's declaration and structured text; a null declaration leaves it as it is.</summary>
+        public static void UpdatePouST(IMetaObjectStub pou, string declaration, string implementation) => UpdatePouST(pou.ProjectHandle, pou.ObjectGuid, declaration, implementation);
+
         /// <summary>The name of the folder the POU sits in; null when it sits in none.</summary>
         public static string GetPouFolderName(int projectHandle, string pouName)
         {

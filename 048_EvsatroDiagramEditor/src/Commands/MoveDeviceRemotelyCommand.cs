@@ -19,7 +19,7 @@ namespace Evsatro.DiagramEditor.Commands
     /// </summary>
     public Guid Category
     {
-      get { return Guids.CommandCategoryGuids.ProjectMenuCategoryGuid; }
+      get { return CodeBase.Guids.CommandCategoryGuids.ProjectMenuCategoryGuid; }
     }
 
     /// <summary>

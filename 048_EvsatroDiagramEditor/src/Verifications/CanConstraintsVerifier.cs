@@ -39,9 +39,8 @@ namespace Evsatro.DiagramEditor.Verifications
 				.Where(conn => conn.IsExplicitConnector(CodeObject.Devicer.CanConnector))
 				.FirstOrDefault();
 
-			// If no CAN connector exists, connector is null here and GetChildren is called on it;
-			// the null check only covers a connector with no child.
-			var connChild = connector.GetChildren().FirstOrDefault();
+			// No CAN connector, or one with no child: nothing to check.
+			var connChild = connector?.GetChildren().FirstOrDefault();
 			// Device count and parameters are checked only after the child is confirmed as the
 			// expected CAN device, so an unsupported child reports one error instead of several.
 			if (connChild != null && VerifyIfConnectorChildIsCanBus(connChild))

@@ -6,7 +6,7 @@ namespace Evsatro.DiagramEditor.Verifications
 	using _3S.ElreVia.Core.Components;
 	using _3S.ElreVia.Core.Objects;
 
-	using CODESYS.CommunicationManager;
+	using _3S.ElreVia.CommunicationManager;
 
 	using CodeObject;
 

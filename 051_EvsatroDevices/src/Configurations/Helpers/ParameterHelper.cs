@@ -1455,5 +1455,24 @@ namespace Evsatro.Devices.Configurations.Helpers
         {
             return deviceObject.Connectors.Cast<IConnector>();
         }
+
+        /// <summary>
+        /// The parameters of a device's connector, by device (written from their caller, CanConstraintsVerifier).
+        /// </summary>
+        public static class Devices
+        {
+            /// <summary>The CAN bus device's connector (module type 15).</summary>
+            public static class CAN
+            {
+                /// <summary>The baud rate (project update copies the CAN connector's parameter 0 to it).</summary>
+                public const long Baudrate = ParameterCANBaudRate;
+
+                /// <summary>The list of baud rates the device takes, as "[125,250,500]".</summary>
+                public const long BitrateSettings = ParameterCANPossibleBaudRates;
+
+                /// <summary>The network's mode. No file gives its id: the one chosen clashes with none of the CAN ids above.</summary>
+                public const long Mode = 1;
+            }
+        }
     }
 }
