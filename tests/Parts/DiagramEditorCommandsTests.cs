@@ -174,5 +174,72 @@ namespace Tests.Parts
 
             Assert.Equal("Version 3.75: the first release.", shown.Trim());
         }
+
+        [Fact]
+        public void TheSimulationSwitchGivesACpuRedundantProjectsProgramsTheirSimulationTextsAndBack()
+        {
+            var project = CreateNextoProject();
+            var bus = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = Evsatro.Devices.ShapeControllers.VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } };
+            Guid busGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), bus, "Bus", -1);
+            var cpu = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.0" } };
+            // its CPU redundancy switched on
+            cpu.Connectors.Add(new Connector { ModuleType = 40065 }.Add(2231369739L, "TRUE"));
+            CorePlatform.ObjectMgr.AddObject(project.Handle, busGuid, Guid.NewGuid(), cpu, "CPU", -1);
+            Guid protPrg = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestPou(), "ProtPrg", -1);
+            string Text(Guid pou) => ((_3S.ElreVia.STObject.ISTImplementationObject)((_3S.ElreVia.POUObject.IPOUObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, pou).Object).Implementation).TextDocument.Text;
+            // the OEM's texts of the redundant programs
+            Evsatro.Utilities.ProductInformationInfo.MainPrgImplementationCpuRedundancySimulation = "SimulatedRedundancy();";
+            Evsatro.Utilities.ProductInformationInfo.XtormMainPrgImplementationCpuRedundancy = "Redundancy();";
+            Evsatro.Utilities.ProductInformationInfo.ProtPrgImplementationCpuRedundancySimulation = "SimulatedProtection();";
+            Evsatro.Utilities.ProductInformationInfo.ProtPrgImplementationCpuRedundancy = "Protection();";
+            try
+            {
+                // as the Online menu runs the host's simulation toggle
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.SwitchSimulationModeActiveApplicationCommandGuid, new string[0]);
+                Assert.Equal("SimulatedRedundancy();", Text(project.Pou));
+                Assert.Equal("SimulatedProtection();", Text(protPrg));
+
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.SwitchSimulationModeActiveApplicationCommandGuid, new string[0]);
+                Assert.Equal("Redundancy();", Text(project.Pou));
+                Assert.Equal("Protection();", Text(protPrg));
+            }
+            finally
+            {
+                Evsatro.Utilities.ProductInformationInfo.MainPrgImplementationCpuRedundancySimulation = Evsatro.Utilities.ProductInformationInfo.XtormMainPrgImplementationCpuRedundancy = string.Empty;
+                Evsatro.Utilities.ProductInformationInfo.ProtPrgImplementationCpuRedundancySimulation = Evsatro.Utilities.ProductInformationInfo.ProtPrgImplementationCpuRedundancy = string.Empty;
+            }
+        }
+
+        [Fact]
+        public void MoveDeviceRemotelyMovesAModuleOfTheRackToTheSlotGiven()
+        {
+            CorePlatform.Get<IEngine>();
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            // the product's start: the Lite edition, which covers the NX3008 (its licence read anew)
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.SoftwareInformation.Instance.License = null;
+            DiagramEditorProjectWizardTests.InstallNx3030();
+            DiagramEditorProjectWizardTests.InstallNx3008();
+            try
+            {
+                IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
+                var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
+                var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
+                Guid supply = rack.FindDeviceSlot(0);
+
+                // as a batch or the Project menu runs it: the module's name, its slot and the slot to move it to
+                Commands.ExecuteCommand(new Guid("{FFABD666-A7BA-434F-A54D-E72C7BADE6D5}"), new[] { "NX8000", "0", "4" });
+
+                Assert.False(CorePlatform.ObjectMgr.ExistsObject(project.Handle, supply));
+                var moved = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(4)).Object;
+                Assert.Equal(Evsatro.Devices.ShapeControllers.Modules.NX8000.DeviceIdentificationId, moved.DeviceIdentification.Id);
+            }
+            finally
+            {
+                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
     }
 }

@@ -147,5 +147,28 @@ namespace Tests.Parts
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX8000.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX8000</Name>" + vendor
                 + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
         }
+
+        /// <summary>The NX3008 controller and its CPU module (as the NX3030's), which the Lite edition covers.</summary>
+        internal static void InstallNx3008()
+        {
+            string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
+            string vendor = "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>";
+            File.WriteAllText(Path.Combine(devices, "wizardnx3008target.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + NX3008.TargetIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3008</Name>" + vendor
+                + "<Category>" + DeviceCategories.PlcCategory + "</Category><DriverInfo /><Application /><Connector ModuleType='40064' Role='Parent' />"
+                + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizardnx3008cpu.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3008.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3008</Name>" + vendor
+                + "<Category>43000</Category><Connector ModuleType='63004' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
+        }
+
+        /// <summary>A project the wizard made for the NX3008 with an NX9010 rack holding the NX8000 power supply (slots 0 and 1).</summary>
+        internal static IProject CreateNx3008Project()
+        {
+            var options = new WizardOptions { PlcIdentification = new DeviceIdentification { Type = 4096, Id = NX3008.TargetIdentificationId, Version = Version }, ProjectProfile = "Single", RackDeviceBase = (Evsatro.Devices.ShapeControllers.DevicesBase.RackBase)DeviceBuilder.GetDeviceByName("NX9010") };
+            options.NewModules = new System.Collections.Generic.List<WizardModule> { new WizardModule(Description(NX8000.DeviceIdentificationId)), new WizardModule(Description(NX3008.DeviceIdentificationId)) };
+            options.Programs.Add(new Pou(new OemPou { ProgramName = "MainPrg" }), new _3S.ElreVia.STObject.STImplementationObjectFactory());
+            return new ProjectWizard().Execute("Wizard.project", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), () => options);
+        }
     }
 }
