@@ -173,8 +173,9 @@ namespace Tests.Parts
             string mapping = Param(1, "UINT", "0", "0", "64") + Param(2, "UINT", "0", "0", "65535") + Param(3, "UINT", "1", "1", "125") + Param(4, "UDINT", "0", "0", "65535")
                 + string.Concat(new[] { 5, 6, 7, 8 }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:STRING'><Name>Filter" + id + "</Name><Default>[0, 0, 0, 0]</Default></Parameter>"))
                 + "<Parameter ParameterId='11' Type='std:BOOL'><Name>ReadOnly</Name><Default>FALSE</Default></Parameter>";
-            Write(folder, "mbserver_coil", "0", "<Connector ModuleType='43111' Role='Child'>" + mapping + "</Connector>", "Coil");
-            Write(folder, "mbserver_holding", "1", "<Connector ModuleType='43111' Role='Child'>" + mapping + "</Connector>", "Holding Register");
+            // each kind with its data type (coil 1, holding register 3)
+            Write(folder, "mbserver_coil", "0", "<Connector ModuleType='43111' Role='Child'>" + Param(0, "USINT", "1", "1", "4") + mapping + "</Connector>", "Coil");
+            Write(folder, "mbserver_holding", "1", "<Connector ModuleType='43111' Role='Child'>" + Param(0, "USINT", "3", "1", "4") + mapping + "</Connector>", "Holding Register");
 
             var project = CreateProject();
             return (project, ProfibusDevices.Add(project, project.Plc, 43111, "1026 F001", "MODBUS_Server"));
@@ -194,18 +195,18 @@ namespace Tests.Parts
                 + "<Parameter ParameterId='3' Type='std:STRING'><Name>IpAddress</Name><Default>[192, 168, 15, 1]</Default></Parameter>"
                 + Param(4, "UINT", "502", "1", "65535") + Param(5, "UINT", "1", "1", "8") + Param(8, "UINT", "32", "0", "32") + Param(10, "UINT", "0", "0", "65535")
                 + "</Connector>", "MODBUS Device", "1026 F002", 43112);
-            // A holding register request: index, function (read, write, read/write), read and write data
+            // A holding register request: its data type, index, function (read, write, read/write), read and write data
             // (start, size, IEC address: area, address, bit), period, status address and slave address.
             string iec = "<Component Identifier='area' Type='std:BYTE'><Default>2</Default></Component><Component Identifier='address' Type='std:UDINT'><Default>0</Default></Component>"
                 + "<Component Identifier='bit' Type='std:BYTE'><Default>0</Default></Component>";
-            Write(folder, "mbclient_holding", "1", "<Connector ModuleType='43112' Role='Child'>" + Param(1, "UINT", "0", "0", "64")
+            Write(folder, "mbclient_holding", "1", "<Connector ModuleType='43112' Role='Child'>" + Param(0, "USINT", "3", "1", "4") + Param(1, "UINT", "0", "0", "64")
                 + "<Parameter ParameterId='2' Type='std:DINT'><Name>Function</Name><Default>3</Default><Enum Value='3'>Read</Enum><Enum Value='16'>Write</Enum><Enum Value='23'>ReadWrite</Enum></Parameter>"
                 + Param(3, "UINT", "0", "0", "65535") + Param(4, "UINT", "1", "1", "125") + "<Parameter ParameterId='5' Type='Iec'><Name>ReadIec</Name>" + iec + "</Parameter>"
                 + Param(6, "UINT", "0", "0", "65535") + Param(7, "UINT", "1", "1", "123") + "<Parameter ParameterId='8' Type='Iec'><Name>WriteIec</Name>" + iec.Replace("<Default>2</Default>", "<Default>3</Default>") + "</Parameter>"
                 + Param(9, "UINT", "100", "10", "3600000") + Param(10, "UINT", "0", "0", "65535") + Param(11, "UINT", "1", "0", "255") + "</Connector>", "Holding Register", "1026 F002", 43112);
-            // A request of a device: index, function, read and write data (start, size, IEC), period, status address and slave address.
+            // A request of a device: its data type (coil), index, function, read and write data (start, size, IEC), period, status address and slave address.
             Write(folder, "mbclient_coil", "0", "<Connector ModuleType='43112' Role='Child'>"
-                + string.Concat(Enumerable.Range(1, 11).Select(id => Param(id, "UINT", "1", "0", "65535"))) + "</Connector>", "Coil", "1026 F002", 43112);
+                + string.Concat(Enumerable.Range(0, 12).Select(id => Param(id, "UINT", "1", "0", "65535"))) + "</Connector>", "Coil", "1026 F002", 43112);
 
             var project = CreateProject();
             return (project, ProfibusDevices.Add(project, project.Plc, 43112, "1026 F002", "MODBUS_Client"));

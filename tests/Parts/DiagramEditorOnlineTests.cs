@@ -42,6 +42,7 @@ namespace Tests.Parts
         private static TestProject DownloadedNextoProject()
         {
             var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
             Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.BuildCommandGuid, new string[0]);
             Commands.ExecuteCommand(DownloadCommand, new string[0]);
             return project;
@@ -116,7 +117,7 @@ namespace Tests.Parts
         [Fact]
         public void WithNothingDownloadedTheCrcCommandShowsAnEmptyControllerCodeId()
         {
-            DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(DiagramEditorViewTests.NextoProject());
             Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.BuildCommandGuid, new string[0]);
 
             Assert.Equal(Guid.Empty.ToString(), ShowCrcDialog().Cpu);

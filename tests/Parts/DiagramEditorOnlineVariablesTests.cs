@@ -60,6 +60,7 @@ namespace Tests.Parts
         private OnlineApplication LoggedInProject()
         {
             var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
             var gvl = new GVLObject();
             gvl.TextDocument.Text = Declarations;
             Guid gvlGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), gvl, "GVL", -1);

@@ -105,9 +105,8 @@ namespace Tests.Parts
         [Fact]
         public void CompilingANextoProjectWarnsOfAMainTaskCallingMoreThanMainPrg()
         {
-            CorePlatform.Get<IEngine>();
-            string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new Evsatro.Devices.ShapeControllers.Modules.NX3003()).TargetDeviceId;
-            var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" } });
+            var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
             var task = (_3S.ElreVia.TaskConfig.ITaskObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Task).Object;
             task.POUs.Add(task.CreatePOU("MainPrg"));
             task.POUs.Add(task.CreatePOU("Other"));

@@ -45,7 +45,13 @@ namespace Tests.Parts
             System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices", "editornx3010.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
                 + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child'>"
-                + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter>" + parameters + "</Connector></DeviceDescription>");
+                + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter>" + parameters
+                // its download hash (0), its diagnostics area at %QB0 (64 bytes, none more) and the check of the retain and persistent areas, off (chosen here)
+                + "<Parameter ParameterId='10000' Type='std:LINT'><Name>DownloadHash</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483729' Type='std:UDINT'><Name>DiagAddress</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483730' Type='std:UDINT'><Name>DiagSize</Name><Default>64</Default></Parameter>"
+                + "<Parameter ParameterId='2147483733' Type='std:UDINT'><Name>DiagLength</Name><Default>0</Default></Parameter>"
+                + "<Parameter ParameterId='2231369736' Type='std:BOOL'><Name>CheckAreaRetainPersistent</Name><Default>FALSE</Default></Parameter></Connector></DeviceDescription>");
+            // in the open diagram editor, as the wizard adds it: the editor's configuration holds the CPU's data
+            CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
                 .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", NX3010.DeviceIdentificationId, "1.0.0.0", "CPU" });
             return project.Cpu = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "CPU");

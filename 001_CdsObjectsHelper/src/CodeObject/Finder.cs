@@ -98,11 +98,12 @@ namespace CodeObject
         }
 
         /// <summary>
-        /// Every object below the PLC device; none without one.
+        /// Every object below the PLC device that holds the stub (callers hand in the PLC device, an
+        /// application or any object of it); none without one.
         /// </summary>
         public static IEnumerable<IMetaObjectStub> GetPlcObjectsFrom(this IMetaObjectStub plcDeviceStub)
         {
-            return plcDeviceStub?.GetDescendants() ?? Enumerable.Empty<IMetaObjectStub>();
+            return GetPlcDeviceFrom(plcDeviceStub)?.GetDescendants() ?? Enumerable.Empty<IMetaObjectStub>();
         }
 
         /// <summary>
