@@ -24,10 +24,10 @@ namespace Evsatro.DiagramEditor
 	public class FunctionBlockMethodsInitializations : ISystemInstanceRequiresInitialization
 	{
 		/// <summary>
-		/// Ordinal comparison makes the reserved-name check case-sensitive, so a differently cased
-		/// name such as "gvlvfinit" is not blocked.
+		/// IEC names are case-insensitive, so the reserved-name check ignores case: a differently
+		/// cased name such as "gvlvfinit" is blocked as well.
 		/// </summary>
-		static readonly StringComparer StrCmp = System.StringComparer.Ordinal;
+		static readonly StringComparer StrCmp = System.StringComparer.OrdinalIgnoreCase;
 
 		#region ISystemInstanceRequiresInitialization Members
 		/// <summary>

@@ -173,5 +173,37 @@ namespace Tests.Parts
             connector.HostParameterSet.GetParameter(0L).Value = "800";
             Assert.Contains("Baud rate not supported value", Build());
         }
+
+        [Fact]
+        public void TheBuildOfANextoProjectWithItsCpuModulePutsTheFunctionBlockInitialisationCode()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
+            var models = ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).LanguageModels;
+            // FunctionFBInt, FB_Execute_All_VFinit and GvlVFInit by their ids (an earlier build's are dropped)
+            var ids = new[] { "4ab0ae7a-ab51-467f-80d5-70cae4301f1d", "445038c3-201d-4af6-baed-50c85d947656", "b71a288a-9255-42f2-85d5-2a112982854e" }.Select(id => new Guid(id)).ToArray();
+            foreach (Guid id in ids)
+                models.Remove(id);
+
+            Build();
+
+            Assert.Contains("FunctionFBInt", models[ids[0]]);
+            Assert.Contains("FB_Execute_All_VFinit", models[ids[1]]);
+            Assert.Contains("GvlVFInit", models[ids[2]]);
+        }
+
+        [Fact]
+        public void ANameReservedForTheFunctionBlockInitialisationIsRefusedInAnyCaseWhenAddedOrRenamedTo()
+        {
+            var project = NextoProject();
+
+            var added = Assert.Throws<_3S.ElreVia.Core.Objects.AddObjectConstraintException>(() =>
+                CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.GVLObject.GVLObject(), "gvlvfinit", -1));
+            Assert.Contains("gvlvfinit", added.Message);
+
+            Guid gvl = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.GVLObject.GVLObject(), "GVL", -1);
+            Assert.Throws<Evsatro.Utilities.CancelException>(() => CorePlatform.ObjectMgr.RenameObject(project.Handle, gvl, "FB_EXECUTE_ALL_VFINIT"));
+            Assert.Equal("GVL", CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, gvl).Name);
+        }
     }
 }
