@@ -62,6 +62,8 @@ namespace Evsatro.DiagramEditor
                 .AddAs<NextoSystem.LanguageModel.Actions.IAfterGenerateCodeNextoSystemAction>()
                     .Service<VerifySoftwareMetrics>()
                 .AddAs<NextoSystem.LanguageModel.Actions.IBeforeCompileNextoSystemAction>()
+                    // each build starts with no metrics of the one before
+                    .Service<Verifications.SoftwareMetrics.Messages.ClearMetricsMessage>()
                     // .Service<VerifyCpuForLicense>() (left out: no file holds this class)
                     // .Service<VerifyCpuRedundancyForLicense>() (left out: no file holds this class)
                     // .Service<VerifyRedundancyHalfClusterForLicense>() (left out: no file holds this class)
@@ -133,7 +135,11 @@ namespace Evsatro.DiagramEditor
                     .Service<VerifyVisualizationTagsStrategy>()
                 .Add<IPouServiceProvider, PouServiceProvider>()
                 .Add<IUpdateConfigurationTaskPriority, UpdateConfigurationTaskPriority>()
-                .Add(_ => AP.Deps.CreateMessager());
+                .Add(_ => AP.Deps.CreateMessager())
+                // the metrics post to and clear their own message category
+                .Add<Verifications.SoftwareMetrics.Messages.IMetricsMessager>(_ => new Verifications.SoftwareMetrics.Messages.MetricsMessager())
+                .Add(_ => AP.Deps.MessageStorage)
+                .Add(_ => AP.Deps.MetricsMessageCategory);
 
             // These are resolved once per scope, so services that depend on them within one scope
             // see the same instance.

@@ -132,5 +132,29 @@ namespace Tests.Parts
             userParameter.Value = "[0, 0]";
             Assert.DoesNotContain("DPV1 not supported: Head", Build());
         }
-    }
+
+        [Fact]
+        public void AfterItsCodeIsGeneratedABuildReportsTheSoftwareMetricsOfATargetThatAsksForThem()
+        {
+            var project = NextoProject();
+            var target = ((DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object).DeviceIdentification;
+            // the target's settings (as its info file gives them) ask for the metrics, with no simple fieldbus device allowed
+            bool asked = true;
+            ((OEMSettings.IOEMSettingsBuilder)CorePlatform.Get<OEMSettings.IOEMSettingsManager>()).AddTargetSettings(
+                id => asked && id.Id == target.Id, new System.Collections.Generic.Dictionary<string, object> { ["SoftwareMetrics/Enable"] = "true" });
+            try
+            {
+                Assert.Contains("Verify non complex fieldbus devices info", Build());
+
+                AddModule(project, NX5001Module(3, false), "NX5001");
+                var messages = Build();
+                Assert.Contains("Verify non complex fieldbus devices error", messages);
+                Assert.DoesNotContain("Verify non complex fieldbus devices info", messages);
+            }
+            finally
+            {
+                asked = false;
+            }
+        }
+}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the host platform: the language model manager. It builds no code: a compile
-// tells the before- and after-compile listeners of the application and reports the error pragmas
-// of the application's language models, nothing more. It parses and
+// tells the before- and after-compile listeners of the application (and, where it found no error,
+// the after-code-generation ones) and reports the error pragmas of the application's language
+// models, nothing more. It parses and
 // writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
 // identifiers and direct addresses.
 using System;
@@ -63,6 +64,9 @@ namespace _3S.ElreVia.Core.LanguageModel
             }
             _compileContexts[applicationGuid] = new CompileContext(applicationGuid, ApplicationModels(applicationGuid));
             _compiledIds[applicationGuid] = (IdOf(ApplicationModels(applicationGuid)), IdOf(ApplicationModels(applicationGuid).SelectMany(lm => lm.Descendants("var"))));
+            // Its code is generated (the ids above) where the compile itself found no error.
+            if (!e.Messages.Any(m => m.Severity == Messages.Severity.Error))
+                AfterGenerateCode?.Invoke(this, e);
             AfterCompile?.Invoke(this, e);
         }
 

@@ -7,6 +7,7 @@ using NextoSystem.LanguageModel.Actions;
 using System.Collections.Generic;
 using Evsatro.DiagramEditor.OemSettings;
 using Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Strategies;
+using Evsatro.DiagramEditor.Verifications.SoftwareMetrics.Messages;
 
 namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics
 {
@@ -14,12 +15,12 @@ namespace Evsatro.DiagramEditor.Verifications.SoftwareMetrics
         IAfterGenerateCodeNextoSystemAction
     {
         private readonly IFinder finder;
-        private readonly IMessager messager;
+        private readonly IMetricsMessager messager;
         private readonly IOemCommonFeatures oemCommonFeatures;
         private readonly IEnumerable<ISoftwareMetricVerificationStrategy> verificationStrategies;
         public VerifySoftwareMetrics(
             IFinder finder,
-            IMessager messager,
+            IMetricsMessager messager,
             IOemCommonFeatures oemCommonFeatures,
             IReadOnlyList<ISoftwareMetricVerificationStrategy> verificationStrategies)
         {
