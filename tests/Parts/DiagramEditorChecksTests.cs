@@ -156,5 +156,34 @@ namespace Tests.Parts
                 asked = false;
             }
         }
+
+        [Fact]
+        public void TheDeviceAddCommandPutsNoDeviceBelowTheRightSideOfARedundantProfibusMaster()
+        {
+            var project = NextoProject();
+            var master = AddModule(project, NX5001Module(3, true), "NX5001");
+            // a Profibus master, the right side of its network redundancy
+            master.DeviceInfo = new DeviceInfo { Categories = new[] { 32 } };
+            ((Connector)master.Connectors[0]).Add(2147483658L, "1");
+            // a Profibus head installed
+            string devices = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorChecksTests).Assembly.Location), "Devices");
+            string description = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(devices).FullName, "relationshiphead.xml");
+            System.IO.File.WriteAllText(description, "<DeviceDescription><DeviceIdentification><Type>33</Type><Id>0000 5501</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>Head</Name></DeviceDescription>");
+            var add = CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"));
+            string[] arguments = { project.Handle.ToString(CultureInfo.InvariantCulture), master.MetaObject.ObjectGuid.ToString(), "-1", "33", "0000 5501", "1.0.0.0", "Head" };
+            try
+            {
+                Assert.Throws<_3S.ElreVia.Core.Objects.AddObjectConstraintException>(() => add.ExecuteBatch(arguments));
+                Assert.Empty(CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, master.MetaObject.ObjectGuid).SubObjectGuids);
+
+                master.Connectors[0].HostParameterSet.GetParameter(2147483658L).Value = "0";
+                add.ExecuteBatch(arguments);
+                Assert.Single(CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, master.MetaObject.ObjectGuid).SubObjectGuids);
+            }
+            finally
+            {
+                System.IO.File.Delete(description);
+            }
+        }
 }
 }

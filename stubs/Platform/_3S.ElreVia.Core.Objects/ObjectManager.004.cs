@@ -42,7 +42,8 @@ namespace _3S.ElreVia.Core.Objects
 
         public IObjectRelationshipChecker ObjectRelationshipChecker => this;
 
-        public bool AcceptsParentObject(int nProjectHandle, IObjectFactory factory, IObject parentObject) => factory.AcceptsParentObject(parentObject);
+        public bool AcceptsParentObject(int nProjectHandle, IObjectFactory factory, IObject parentObject) =>
+            ProvidersAcceptParentObject(nProjectHandle, factory.ObjectType, factory.EmbeddedObjectTypes, parentObject, -1) ?? factory.AcceptsParentObject(parentObject);
 
         /// <summary>One view, the project tree, whatever view guid is asked for.</summary>
         public IStructuredView GetStructuredView(int nProjectHandle, Guid structuredViewGuid) => new StructuredView(this, nProjectHandle) { StructuredViewGuid = structuredViewGuid };

@@ -1,7 +1,8 @@
 // Stand-in for the host platform: the command that adds a device to a project. Batch arguments:
 // project handle, parent object guid (empty guid: top level), index (-1: at the end), device type,
 // id, version, [module id (the device is a module),] name. A device plugged below a parent has itself in the slots of its
-// child connectors. A new application comes with its library manager.
+// child connectors. A new application comes with its library manager. A parent that the plug-ins'
+// relationship check providers refuse is not given the device.
 using System;
 using System.Drawing;
 using System.Globalization;
@@ -77,6 +78,9 @@ namespace _3S.ElreVia.DeviceObject
                         slot.Modules = new[] { deviceGuid };
                 }
             }
+            // A parent the plug-ins' relationship checks refuse takes no device.
+            if (parentGuid != Guid.Empty && objectManager.ProvidersAcceptParentObject(projectHandle, device.GetType(), null, objectManager.GetObjectToRead(projectHandle, parentGuid).Object, index) == false)
+                throw new AddObjectConstraintException("The device " + name + " cannot be placed below " + objectManager.GetMetaObjectStub(projectHandle, parentGuid).Name + ".");
             deviceGuid = objectManager.AddObject(projectHandle, parentGuid, deviceGuid, device, name, index);
             foreach (ExplicitConnector connector in device.Connectors.OfType<ExplicitConnector>())
             {
