@@ -208,5 +208,38 @@ namespace Tests.Parts
             Assert.Contains(System.IO.Directory.GetFiles(System.IO.Path.GetTempPath(), "Command Exception *.txt").Select(System.IO.File.ReadAllText),
                 text => text.Contains("Command Name: Logout") && text.Contains("Command Guid: " + CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid));
         }
-    }
+    
+        [Fact]
+        public void ALoginToAControllerUnderTheFirmwareItsDescriptionAsksForIsReported()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            Guid bus = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Plc).SubObjectGuids.Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "Bus");
+            project.Cpu = CorePlatform.ObjectMgr.AddObject(project.Handle, bus, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40065, Id = Evsatro.Devices.ShapeControllers.Modules.NX3010.DeviceIdentificationId, Version = "1.0.0.0" } }, "CPU", -1);
+            var plc = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object;
+            // the controller's description asks for a firmware above the one it runs (its version)
+            var settings = ((_3S.ElreVia.Core.TargetSettings.TargetSettingsManager.TargetSettings)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager>().Settings
+                .GetTargetSettingsById(plc.DeviceIdentification)).Values;
+            settings["mastertool_configuration/minimum_required_firmware"] = "1.0.1.0";
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            var shown = engine.MessageService;
+            var recorded = new RecordingMessageService();
+            engine.SetMessageService(recorded);
+            try
+            {
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
+                Assert.Contains(Evsatro.Resources.Strings.CustomizedLoginActiveApplicationCommand_CheckFirmwareVersion, recorded.Errors);
+
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid, new string[0]);
+                recorded.Errors.Clear();
+                settings["mastertool_configuration/minimum_required_firmware"] = "1.0.0.0";
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
+                Assert.DoesNotContain(Evsatro.Resources.Strings.CustomizedLoginActiveApplicationCommand_CheckFirmwareVersion, recorded.Errors);
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+                settings.Remove("mastertool_configuration/minimum_required_firmware");
+            }
+        }
+}
 }

@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the object manager asks the plug-ins' relationship check providers
 // (the registered classes of that interface, made once) whether a parent accepts an object of a type;
-// the first provider that handles the case decides. The relationship checker and the device-add
-// command ask them before placing an object below a parent.
+// the first provider that handles the case decides. The relationship checker, the device-add command
+// and a move ask them before placing an object below a parent.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,5 @@
 // Stand-in for the host platform: the object manager moves an object below another parent (the
-// project structure's node move).
+// project structure's node move), where the plug-ins' relationship check providers accept it there.
 using System;
 
 namespace _3S.ElreVia.Core.Objects
@@ -9,6 +9,8 @@ namespace _3S.ElreVia.Core.Objects
         internal void MoveObject(int projectHandle, Guid objectGuid, Guid newParentGuid, int index)
         {
             MetaObjectStub stub = Get(projectHandle, objectGuid);
+            if (ProvidersAcceptParentObject(projectHandle, stub.ObjectType, stub.EmbeddedObjectTypes, Get(projectHandle, newParentGuid).Object, index) == false)
+                throw new AddObjectConstraintException("The object " + stub.Name + " cannot be placed below " + Get(projectHandle, newParentGuid).Name + ".");
             stub.Parent?.SubObjects.Remove(objectGuid);
             MetaObjectStub parent = Get(projectHandle, newParentGuid);
             parent.SubObjects.Insert(index < 0 || index > parent.SubObjects.Count ? parent.SubObjects.Count : index, objectGuid);
