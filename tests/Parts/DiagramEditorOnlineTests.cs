@@ -241,5 +241,5 @@ namespace Tests.Parts
                 settings.Remove("mastertool_configuration/minimum_required_firmware");
             }
         }
-}
+    }
 }
