@@ -12,6 +12,9 @@ namespace PELTELOR.ElreVia.VisualElem
 	{
 		bool RequiresElementInstance { get; }
 
+		/// <summary>The action's name in the user's language.</summary>
+		string LocalizedName { get; }
+
 		/// <summary>Shows the action's settings in its factory's control (the input configuration's), for the element
 		/// of the project and object given.</summary>
 		void Load(System.Windows.Forms.Control control, int nProjectHandle, System.Guid gdOwningObject, IVisualElem elem);
