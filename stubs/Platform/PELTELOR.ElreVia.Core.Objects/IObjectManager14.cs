@@ -8,9 +8,6 @@ namespace PELTELOR.ElreVia.Core.Objects
         /// <summary>The GUIDs of all objects of the project.</summary>
         new Guid[] GetAllObjects(int nProjectHandle);
 
-        /// <summary>Whether the project has finished loading; the flags tell its load state.</summary>
-        bool IsLoadProjectFinished(int nProjectHandle, out int nLoadStateFlags);
-
         /// <summary>Adds an object to a project under a parent (Guid.Empty for the top).</summary>
         IMetaObject AddObject(int nProjectHandle, Guid parentGuid, Guid objectGuid, IObject obj, string stName);
 
