@@ -18,7 +18,6 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 	public abstract class TypeNodeCollector : ITypeNodeVisitor, ITypeNodeCollector
 	{
 		protected IVisualisationFactoryCreateArguments _createArguments;
-		protected IDynamicArrayProcessorDelegate _dynamicArrayProcessorDelegate;
 		protected List<IUpdateAssignment> _updateAssignments = new List<IUpdateAssignment>();
 		protected bool _bIgnoreOnlineExpressionErrors;
 		/// <summary>The element whose nodes are collected, found by its position; null where the visual object has none there.</summary>
@@ -51,7 +50,6 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 			if (createArguments == null)
 				throw new ArgumentNullException("createArguments");
 			_createArguments = createArguments;
-			_dynamicArrayProcessorDelegate = dynamicArrayProcessorDelegate;
 		}
 
 		public void CollectAssignments(ITypeNodeTree typeNodes, int iTopLevelPosition, out IAssignment[] initializeAssignments, out IUpdateAssignment[] updateAssignments)
