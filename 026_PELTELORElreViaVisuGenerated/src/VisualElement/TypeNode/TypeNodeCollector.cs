@@ -239,25 +239,23 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 			return true;
 		}
 
-		/// <summary>A style color: its value where the style lacks it is assigned (when bAddAssignment).</summary>
+		/// <summary>A style color: its value where the style lacks it is assigned.</summary>
 		protected bool HandleNamedColorIf(IBasicTypeNode node, bool bAddAssignment)
 		{
 			INamedStyleObject namedObject = node.Value as INamedStyleObject;
 			if (namedObject == null)
 				return false;
-			if (bAddAssignment)
-				AddAssignment(node, namedObject.FallbackValue);
+			AddAssignment(node, namedObject.FallbackValue);
 			return true;
 		}
 
-		/// <summary>A font structure set from a style font: the font is assigned as a whole (when bAddAssignment).</summary>
+		/// <summary>A font structure set from a style font: the font is assigned as a whole.</summary>
 		protected bool HandleFontDescriptionIf(IStructuredTypeNode node, bool bAddAssignment)
 		{
 			if (!(node.Value is INamedFontDescription) || !node.Attributes.HasAttribute("EditorType")
 				|| !string.Equals(node.Attributes.GetAttributeValue("EditorType"), "Font", StringComparison.OrdinalIgnoreCase))
 				return false;
-			if (bAddAssignment)
-				AddAssignment(node, node.Value);
+			AddAssignment(node, node.Value);
 			return true;
 		}
 
