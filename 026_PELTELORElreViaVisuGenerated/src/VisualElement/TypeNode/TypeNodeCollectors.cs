@@ -37,7 +37,7 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 
 		protected override void AddUpdateAssignmentIfNecessary(ITypeNode typeNode, long lId, string stCompletePath, object value, long lSourcePosition, object arrayElement, string stKey)
 		{
-			UpdateAssignment updateAssignment = arrayElement != null ? new ArrayUpdateAssignment(arrayElement, stKey) : new UpdateAssignment();
+			UpdateAssignment updateAssignment = new UpdateAssignment();
 			updateAssignment.Initialize(lId, value, stCompletePath, CreateArguments.VisualizationInstance.VisualizationData, IsExpressionAllowed(typeNode), lSourcePosition, typeNode.Type.Name);
 			_updateAssignments.Add(updateAssignment);
 		}
