@@ -15,7 +15,7 @@ namespace PELTELOR.ElreVia.VisualElem
     [TypeGuid("{8E3B0C52-6D1F-4A7B-9E25-3C4D5F6A7B81}")]
     public class GenericInputActionTreeTableViewEditor : IPropertyViewEditor
     {
-        /// <summary>The type GUID of this class (the node's editor GUID).</summary>
+        /// <summary>The type GUID of this class (the node's editor GUID; chosen here: no file gives it).</summary>
         public static Guid Guid
         {
             get { return ((TypeGuidAttribute)MethodBase.GetCurrentMethod().DeclaringType.GetCustomAttributes(typeof(TypeGuidAttribute), false)[0]).Guid; }
@@ -54,7 +54,7 @@ namespace PELTELOR.ElreVia.VisualElem
     [TypeGuid("{2C7A9D14-5B3E-4F60-8A1D-7E9B0C2D4F36}")]
     public class GenericInputActionTreeTableViewRenderer : IPropertyViewRenderer
     {
-        /// <summary>The type GUID of this class (the node's renderer GUID).</summary>
+        /// <summary>The type GUID of this class (the node's renderer GUID; chosen here: no file gives it).</summary>
         public static Guid Guid
         {
             get { return ((TypeGuidAttribute)MethodBase.GetCurrentMethod().DeclaringType.GetCustomAttributes(typeof(TypeGuidAttribute), false)[0]).Guid; }
