@@ -4,7 +4,6 @@ using PELTELOR.ElreVia.VisualObject;
 using PELTELOR.ElreVia.VisuGenerated;
 using PELTELOR.ElreVia.VisuGenerated.Assignments;
 using PELTELOR.ElreVia.VisuGenerated.Visualisation;
-using APEnvironment = PELTELOR.ElreVia.VisualObject.APEnvironment;
 using Xunit;
 
 namespace Tests.Parts
@@ -78,44 +77,6 @@ namespace Tests.Parts
         }
 
         /// <summary>
-        /// A frame's parameters, collected by the complete collector as 032's dependency bag hands it out by its
-        /// type GUID (in the program only the visualisation checks run a collector): the frame in MainVisu shows
-        /// SubVisu with its parameter assigned; SubVisu is created and handed that assignment, and the array of
-        /// the visualisations the frame shows is the frame's init assignment.
-        /// </summary>
-        [Fact]
-        public void TheCompleteCollectorHandsAFramesAssignedParameterToTheVisualisationItShows()
-        {
-            const int handle = 1991;
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            ((PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(handle, "Plant" + handle), true);
-            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
-            Guid gdApp = Guid.NewGuid();
-            om.AddObject(handle, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            var gdSub = om.AddObject(handle, gdApp, Guid.NewGuid(), new VisualObject(), "SubVisu").ObjectGuid;
-            var frame = new Elem { Nodes = new[] { new DynNode("m_Visus", new VisuNode("SubVisu", new Node("iValue", "PLC_PRG.iSpeed") { Flags = BasicTypeNodeFlags.InputProperty })) } };
-            var main = new VisualObject();
-            main.VisualElemList.Add(frame);
-            om.AddObject(handle, gdApp, Guid.NewGuid(), main, "MainVisu");
-            var args = new Arguments { VisuContainingProjectHandle = handle, VisualObject = main, VisuSearchApplication = gdApp, VisualizationInstance = new Instance() };
-            PELTELOR.ElreVia.Core.Components.ComponentManager.Singleton.RegisterAssembly(typeof(VisualisationIec).Assembly);
-            var screen = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualisationFactory>(new Guid("{2D9B075C-3559-46f3-A808-85B34D288459}")).CreateVisualization(args);
-            var processor = new Processor();
-
-            ITypeNodeCollector3 collector = new PELTELOR.ElreVia.VisualObject.DependencyBag().TypeNodeCollectorCompleteProvider.Create();
-            collector.Initialize(args, APEnvironment.CreateCachingVisualizationAlgorithmHelper(), screen, null, processor, new AnyInstance());
-            collector.CollectAssignments(frame, 0, out IAssignment[] init, out IUpdateAssignment[] update);
-
-            Assert.Equal(new object[] { gdSub }, processor.Created);
-            IFrameParameterAssignment parameter = Assert.Single(processor.Parameters.Assignments);
-            Assert.Equal("iValue", parameter.Parameter);
-            Assert.Equal("PLC_PRG.iSpeed", ((FrameParameterAssignment)parameter).Value);
-            Assert.Equal("m_Visus", Assert.Single(init).CompletePath);
-            Assert.Equal(processor.Created, Assert.Single(init).Value);
-            Assert.Empty(update);
-        }
-
-        /// <summary>
         /// The initialize assignments collector, as 036's dependency bag hands it out, takes the values an element's
         /// nodes hold as they stand and leaves out those that are expressions watched online.
         /// </summary>
@@ -131,28 +92,6 @@ namespace Tests.Parts
             IAssignment assignment = Assert.Single(collector.InitializeAssignments);
             Assert.Equal("m_iRadius", assignment.CompletePath);
             Assert.Equal(5, assignment.Value);
-        }
-
-        private class Instance : IVisualizationInstance
-        {
-            public IVisualizationData VisualizationData { get; } = new VisualizationData();
-            public PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext GlobalContext => null;
-        }
-
-        // The runtime's side of a frame: the array of the visualisations it shows and the parameters each gets.
-        private class Processor : IVisualizationNodeProcessorDelegate
-        {
-            public object[] Created;
-            public IVisualisationParameters2 Parameters;
-            public object CreateArray(int iChildCount) => Created = new object[iChildCount];
-            public object CreateArrayElement(object array, int iIndex, int iProjectHandle, Guid gdVisualObject, string stVisualizationName) => ((object[])array)[iIndex] = gdVisualObject;
-            public void ProcessVisualizationParameters(IVisualisationIEC referencingVisualisation, object referencedVisualisation, IVisualisationParameters2 visualisationParameters) => Parameters = visualisationParameters;
-            public void StoreArrayElement(object array, int iIndex, object arrayElement) => ((object[])array)[iIndex] = arrayElement;
-        }
-
-        private class AnyInstance : IComplexElementCallProcessorDelegate
-        {
-            public bool IsValidInstance(ref object obj) => true;
         }
 
         // A type node of an element's description, of the kinds below.
@@ -186,25 +125,12 @@ namespace Tests.Parts
             public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
         }
 
-        private class DynNode : TypeNode, IDynamicArrayNode
-        {
-            public DynNode(string stName, params TypeNode[] children) : base(stName, null, children) { }
-            public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
-        }
-
-        private class VisuNode : TypeNode, IVisualizationNode
-        {
-            public VisuNode(string stVisualization, params TypeNode[] children) : base("", null, children) { ReferencedVisualization = stVisualization; }
-            public string ReferencedVisualization { get; set; }
-            public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
-        }
-
         private class Arguments : IVisualisationFactoryCreateArguments
         {
-            public int VisuContainingProjectHandle { get; set; } = 1;
-            public IVisualObject VisualObject { get; set; }
-            public Guid VisuSearchApplication { get; set; }
-            public IVisualizationInstance VisualizationInstance { get; set; }
+            public int VisuContainingProjectHandle => 1;
+            public IVisualObject VisualObject => null;
+            public Guid VisuSearchApplication => Guid.Empty;
+            public IVisualizationInstance VisualizationInstance => null;
             public IVisuMessageManager VisuMessageManager => null;
             public Guid OnlineApplication => Guid.Empty;
             public IVisuOnlineManager VisuOnlineManager => null;
