@@ -127,39 +127,30 @@ namespace Tests.Parts
             string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
             Directory.CreateDirectory(devices);
             string vendor = "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>";
-            File.WriteAllText(Path.Combine(devices, "wizardnx3030target.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + NX3030.TargetIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3030</Name>" + vendor
-                + "<Category>" + DeviceCategories.PlcCategory + "</Category><DriverInfo /><Application /><Connector ModuleType='40064' Role='Parent' />"
-                + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
             File.WriteAllText(Path.Combine(devices, "wizardnx3030bus.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40064</Type><Id>" + VickieBusMaster.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>Bus</Name>" + vendor + "<Connector ModuleType='40064' Role='Child' /></DeviceDescription>");
-            File.WriteAllText(Path.Combine(devices, "wizardnx3030cpu.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3030.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3030</Name>" + vendor
-                + "<Category>43000</Category><Connector ModuleType='63030' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
-            File.WriteAllText(Path.Combine(devices, "wizardnx3010target.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + NX3010.TargetIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3010</Name>" + vendor
-                + "<Category>" + DeviceCategories.PlcCategory + "</Category><DriverInfo /><Application /><Connector ModuleType='40064' Role='Parent' />"
-                + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
-            File.WriteAllText(Path.Combine(devices, "wizardnx3010cpu.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3010</Name>" + vendor
-                + "<Category>43000</Category><Connector ModuleType='63010' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
+            InstallController("NX3030", NX3030.TargetIdentificationId, NX3030.DeviceIdentificationId, 63030);
+            InstallController("NX3010", NX3010.TargetIdentificationId, NX3010.DeviceIdentificationId, 63010);
             File.WriteAllText(Path.Combine(devices, "wizardnx8000.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX8000.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX8000</Name>" + vendor
                 + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
         }
 
         /// <summary>The NX3008 controller and its CPU module (as the NX3030's), which the Lite edition covers.</summary>
-        internal static void InstallNx3008()
+        internal static void InstallNx3008() => InstallController("NX3008", NX3008.TargetIdentificationId, NX3008.DeviceIdentificationId, 63004);
+
+        /// <summary>A controller (its target with the bus, and its CPU module on a connector of the module type) installed in the program's device folder.</summary>
+        private static void InstallController(string stName, string stTargetId, string stCpuId, int nModuleType)
         {
             string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
             string vendor = "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>";
-            File.WriteAllText(Path.Combine(devices, "wizardnx3008target.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + NX3008.TargetIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3008</Name>" + vendor
+            File.WriteAllText(Path.Combine(devices, "wizard" + stName.ToLowerInvariant() + "target.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + stTargetId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>" + stName + "</Name>" + vendor
                 + "<Category>" + DeviceCategories.PlcCategory + "</Category><DriverInfo /><Application /><Connector ModuleType='40064' Role='Parent' />"
                 + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
-            File.WriteAllText(Path.Combine(devices, "wizardnx3008cpu.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3008.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX3008</Name>" + vendor
-                + "<Category>43000</Category><Connector ModuleType='63004' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
+            File.WriteAllText(Path.Combine(devices, "wizard" + stName.ToLowerInvariant() + "cpu.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + stCpuId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>" + stName + "</Name>" + vendor
+                + "<Category>43000</Category><Connector ModuleType='" + nModuleType + "' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
         }
 
         /// <summary>A project the wizard made for the NX3008 with an NX9010 rack holding the NX8000 power supply (slots 0 and 1).</summary>
