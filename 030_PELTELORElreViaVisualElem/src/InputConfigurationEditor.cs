@@ -134,10 +134,7 @@ namespace PELTELOR.ElreVia.VisualElem
         {
             if (_cbFactories.SelectedIndex < 0)
                 return;
-            IInputAction action = _factories[_cbFactories.SelectedIndex].CreateInputAction();
-            if (action == null)
-                return;
-            _actions.Add(action);
+            _actions.Add(_factories[_cbFactories.SelectedIndex].CreateInputAction());
             FillEvents();
             _tvEvents.SelectedNode = _tvEvents.Nodes[0].LastNode;
         }
