@@ -18,7 +18,6 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 	public abstract class TypeNodeCollector : ITypeNodeVisitor, ITypeNodeCollector
 	{
 		protected IVisualisationFactoryCreateArguments _createArguments;
-		protected IDynamicArrayProcessorDelegate _dynamicArrayProcessorDelegate;
 		protected List<IUpdateAssignment> _updateAssignments = new List<IUpdateAssignment>();
 		protected bool _bIgnoreOnlineExpressionErrors;
 		/// <summary>The element whose nodes are collected, found by its position; null where the visual object has none there.</summary>
@@ -51,7 +50,6 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 			if (createArguments == null)
 				throw new ArgumentNullException("createArguments");
 			_createArguments = createArguments;
-			_dynamicArrayProcessorDelegate = dynamicArrayProcessorDelegate;
 		}
 
 		public void CollectAssignments(ITypeNodeTree typeNodes, int iTopLevelPosition, out IAssignment[] initializeAssignments, out IUpdateAssignment[] updateAssignments)
@@ -241,25 +239,23 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 			return true;
 		}
 
-		/// <summary>A style color: its value where the style lacks it is assigned (when bAddAssignment).</summary>
+		/// <summary>A style color: its value where the style lacks it is assigned.</summary>
 		protected bool HandleNamedColorIf(IBasicTypeNode node, bool bAddAssignment)
 		{
 			INamedStyleObject namedObject = node.Value as INamedStyleObject;
 			if (namedObject == null)
 				return false;
-			if (bAddAssignment)
-				AddAssignment(node, namedObject.FallbackValue);
+			AddAssignment(node, namedObject.FallbackValue);
 			return true;
 		}
 
-		/// <summary>A font structure set from a style font: the font is assigned as a whole (when bAddAssignment).</summary>
+		/// <summary>A font structure set from a style font: the font is assigned as a whole.</summary>
 		protected bool HandleFontDescriptionIf(IStructuredTypeNode node, bool bAddAssignment)
 		{
 			if (!(node.Value is INamedFontDescription) || !node.Attributes.HasAttribute("EditorType")
 				|| !string.Equals(node.Attributes.GetAttributeValue("EditorType"), "Font", StringComparison.OrdinalIgnoreCase))
 				return false;
-			if (bAddAssignment)
-				AddAssignment(node, node.Value);
+			AddAssignment(node, node.Value);
 			return true;
 		}
 
