@@ -51,8 +51,7 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public ISignature Compile(Guid objectGuid, ITextDocument declaration, ITextDocument implementation)
         {
             StPouDeclarationStatement decl = (StPouDeclarationStatement)new StParser(new StScanner(Snippet(declaration), false, false, false, false), objectGuid).ParseVariableDeclarationList();
-            // a body the stand-in's parser cannot read (an array index, say) gives none
-            StSequenceStatement body = implementation == null ? null : ((IParser)new StParser(new StScanner(Snippet(implementation), false, false, false, false), objectGuid)).ParseStatement() as StSequenceStatement;
+            StSequenceStatement body = implementation == null ? null : (StSequenceStatement)new StParser(new StScanner(Snippet(implementation), false, false, false, false), objectGuid).ParseStatement();
             CompiledPou pou = new CompiledPou(objectGuid, decl, body, declaration, implementation);
             foreach (Guid other in s_pous.Where(p => p.Value.Name != null && string.Equals(p.Value.Name, pou.Name, StringComparison.OrdinalIgnoreCase)).Select(p => p.Key).ToList())
                 s_pous.Remove(other);
