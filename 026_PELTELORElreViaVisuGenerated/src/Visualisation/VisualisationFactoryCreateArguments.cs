@@ -20,7 +20,6 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation
 				VisuContainingProjectHandle = nProjectHandle,
 				VisualObject = (IVisualObject)ObjectManagerAccess.GetObjectToRead(nProjectHandle, gdVisualObject).Object,
 				VisuSearchApplication = gdSearchApplication,
-				InterfaceApplication = gdInterfaceApplication,
 			};
 		}
 	}
@@ -32,9 +31,6 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation
 		public IVisualObject VisualObject { get; internal set; }
 
 		public Guid VisuSearchApplication { get; internal set; }
-
-		/// <summary>The application whose interfaces the visualisation uses (empty where the project's handle says it).</summary>
-		public Guid InterfaceApplication { get; internal set; }
 
 		public IVisualizationInstance VisualizationInstance { get; } = new Instance();
 
