@@ -133,12 +133,9 @@ namespace PELTELOR.ElreVia.VisualObject.VisualizationChecking
         {
             Exprement = snippet.Code;
             IsStatement = snippet.IsStatement;
-            HotkeyId = lHotkeyId;
             VisualSourcePosition position = new VisualSourcePosition { CompilePosition = true, HotkeyPosition = true, IsHotkeyActionPosition = true };
             Position = position.Position | snippet.Tag;
         }
-
-        public long HotkeyId { get; }
 
         public long Position { get; }
 

@@ -8,13 +8,10 @@ namespace PELTELOR.ElreVia.VisualObject.VisualizationChecking
         {
             Value = stValue;
             TypeNodeId = sTypeNodeId;
-            TypeNodeCRCId = lTypeNodeCRCId;
         }
 
         public string Value { get; }
 
         public short TypeNodeId { get; }
-
-        public long TypeNodeCRCId { get; }
     }
 }
