@@ -60,35 +60,24 @@ namespace PELTELOR.ElreVia.VisualObjectChecking
         string SubElementInstanceName { get; }
     }
 
-    /// <summary>An expression the checker found: its tree, whether it compiled and the error found in it, if any.</summary>
+    /// <summary>An expression the checker found, with the error found in it, if any (the host's compile reads the error
+    /// only: the tree and whether it compiled are not kept).</summary>
     public class ExprementInfo
     {
         public ExprementInfo(IExprement exprement, bool bCompiledCorrectly, IMessage message)
         {
-            Exprement = exprement;
-            CompiledCorrectly = bCompiledCorrectly;
             Message = message;
         }
-
-        public IExprement Exprement { get; }
-
-        public bool CompiledCorrectly { get; }
 
         public IMessage Message { get; }
     }
 
-    /// <summary>An expression in which placeholders were replaced: also the replaced tree and the positions replaced.</summary>
+    /// <summary>An expression in which placeholders were replaced (the replaced tree and positions are not kept).</summary>
     public class PlaceholderExpressionInfo : ExprementInfo
     {
         public PlaceholderExpressionInfo(IExprement exprement, bool bCompiledCorrectly, IExprement replaced, IMessage message, System.Collections.Generic.ICollection<long> replacePositions)
             : base(exprement, bCompiledCorrectly, message)
         {
-            Replaced = replaced;
-            ReplacePositions = replacePositions;
         }
-
-        public IExprement Replaced { get; }
-
-        public System.Collections.Generic.ICollection<long> ReplacePositions { get; }
     }
 }
