@@ -15,6 +15,7 @@ using PELTELOR.ElreVia.VisualObjectChecking;
 
 namespace PELTELOR.ElreVia.VisualObjectCheckingHost
 {
+    // its type GUID and system interface name are chosen here (no file gives them)
     [PELTELOR.ElreVia.Core.Components.TypeGuid("{6F0C1E52-3B8A-4C5D-9E21-7A4D0B8F2C13}")]
     [PELTELOR.ElreVia.Core.Components.SystemInterface("PELTELOR.ElreVia.VisualObjectCheckingHost.VisualizationCompileChecks")]
     public class VisualizationCompileChecks : _3S.ElreVia.Core.Components.ISystemInstanceRequiresInitialization
