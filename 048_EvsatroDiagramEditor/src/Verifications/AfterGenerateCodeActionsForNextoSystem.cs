@@ -11,7 +11,8 @@ namespace Evsatro.DiagramEditor.Verifications
 	/// Written from its callers (the after-code-generation actions the service initializer registers,
 	/// as BeforeCompileActionsForNextoSystem runs the before-compile ones): after the code of an
 	/// application is generated, the Nexto-system after-code-generation actions run in the order
-	/// given, in a scope of its controller; on any other target nothing runs.
+	/// given, in a scope of its controller; on any other target nothing runs. Its type GUID and system
+	/// interface name are chosen here (no file gives them).
 	/// </summary>
 	[TypeGuid("{3ffe40fb-8d57-42a0-85e4-49dfa33d956e}")]
 	[SystemInterface("Evsatro.DiagramEditor.Verifications.AfterGenerateCodeActionsForNextoSystem")]
