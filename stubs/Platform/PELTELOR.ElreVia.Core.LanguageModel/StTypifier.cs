@@ -1,7 +1,8 @@
 // Stand-in for the host platform: the typifier of the language model. It gives each name of a parsed expression or
 // statement the variable it stands for in the application's compiled POUs: a name in the scope's signature, else the
 // name of a POU (typed as that POU); a member after "." in the signature of the type left of it; a formal parameter of
-// a call in the signature of what is called. A name that stands for nothing there is an error message.
+// a call in the signature of what is called. A name that stands for nothing there is an error message (its text
+// chosen here: no file gives the host's).
 using System;
 using System.Collections.Generic;
 using System.Linq;
