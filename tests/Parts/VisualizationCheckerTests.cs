@@ -43,11 +43,28 @@ namespace Tests.Parts
         }
 
         /// <summary>
+        /// The placeholders: an input naming a variable of the visualisation's own interface is typed as the variable's
+        /// declared type and not reported; one naming a name neither the interface nor the program declares is.
+        /// </summary>
+        [Fact]
+        public void AnInputNamingTheVisualisationsInterfaceVariableIsNotReported()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var visu = new VisualObject();
+            visu.Interface.Text = "VAR_INPUT\n\tstVisuNext : STRING;\nEND_VAR";
+            visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "stVisuNext")));
+            visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "stVisuMissing")));
+
+            var error = Assert.Single(Compile("nLevel : INT;", visu, stNamed: "stVisu"));
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "stVisuMissing"), error.Text);
+        }
+
+        /// <summary>
         /// Compiles the application of a new project (the primary one, in the platform's second namespace too) with the
         /// program PLC_PRG declaring the variable and the visualisations MainVisu and Tank; gives the compile's messages
-        /// that name PLC_PRG.
+        /// that name PLC_PRG (or the name given).
         /// </summary>
-        private static System.Collections.Generic.List<_3S.ElreVia.Core.Messages.IMessage> Compile(string stVariable, VisualObject visu, VisualObject tank = null)
+        private static System.Collections.Generic.List<_3S.ElreVia.Core.Messages.IMessage> Compile(string stVariable, VisualObject visu, VisualObject tank = null, string stNamed = "PLC_PRG")
         {
             var project = CorePlatform.CreateProject();
             ((PELTELOR.ElreVia.Core.ProjectManager)APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
@@ -61,7 +78,7 @@ namespace Tests.Parts
             ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
 
             var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
-            return storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).Where(m => m.Text.Contains("PLC_PRG")).ToList();
+            return storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).Where(m => m.Text.Contains(stNamed)).ToList();
         }
 
         // A frame: its description is the array of the visualisations it shows.

@@ -108,7 +108,6 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         VISULIB_VAR_EXTERNAL_SYMBOL,
         VISULIB_VAR_CONST,
         VISULIB_INVALID_OP,
-        InterfaceEntry,
         ServerReference,
         ServerInOut,
         InOut,
@@ -191,6 +190,9 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         NOT = Not,
         SIZEOF = SizeOf,
         Ref = Reference,
-        ASSIGN = Assign
+        ASSIGN = Assign,
+        /// <summary>An input of a visualisation's interface: the kind 032's interface parser gives an input is the kind its
+        /// interface info keeps as the interface's entries (its inputs).</summary>
+        InterfaceEntry = VISULIB_VAR_INPUT_INPUT
     }
 }

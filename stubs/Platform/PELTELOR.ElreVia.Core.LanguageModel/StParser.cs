@@ -1,6 +1,6 @@
 // Stand-in for the host platform: the structured text parser of the language model. It reads statements
-// (assignments, calls, IF, WHILE, RETURN), expressions and variable declarations, and gives each node its
-// source position (line id, offset in the line, length).
+// (assignments, calls, IF, WHILE, RETURN), expressions (and the conversion __CAST) and variable declarations, and gives
+// each node its source position (line id, offset in the line, length).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -254,6 +254,8 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
             }
             if (Current.Type != TokenType.Identifier)
                 throw new FormatException("Unexpected '" + Current.Text + "' at offset " + Current.DocumentOffset);
+            if (IsKeyword("__CAST") && _tokens[_nIndex + 1].Type == TokenType.Operator && _tokens[_nIndex + 1].Operator == Operator.LeftParentheses)
+                return ParseCast(start);
             IExpression expression = Span(new StVariableExpression(Take().Text), start);
             while (true)
             {
@@ -271,6 +273,20 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
                 else
                     return expression;
             }
+        }
+
+        /// <summary>"__CAST(value, type)": the value converted to the type named (its first word kept, as declarations keep it).</summary>
+        private IExpression ParseCast(StToken start)
+        {
+            Take();
+            Take();
+            IExpression value = ParseOr();
+            Expect(Operator.Comma);
+            string stTypeName = Current.Text;
+            for (int nDepth = 0; Current.Type != TokenType.File && !(nDepth == 0 && IsOperator(Operator.RightParentheses)); Take())
+                nDepth += IsOperator(Operator.LeftParentheses) || IsOperator(Operator.LeftBracket) ? 1 : IsOperator(Operator.RightParentheses) || IsOperator(Operator.RightBracket) ? -1 : 0;
+            Expect(Operator.RightParentheses);
+            return Span(new StConversionExpression(value, stTypeName), start);
         }
 
         private IExpression ParseCallArguments(IExpression callee, StToken start)

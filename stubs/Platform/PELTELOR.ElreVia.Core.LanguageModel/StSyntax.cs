@@ -139,6 +139,16 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         public override string ToString() => Callee + "(" + string.Join(", ", InputAssigns.Concat(OutputAssigns).OrderBy(a => ((StNode)a).Start)) + ")";
     }
 
+    /// <summary>A value converted to a type ("__CAST(value, type)").</summary>
+    public class StConversionExpression : StNode, IConversionExpression
+    {
+        internal StConversionExpression(IExpression exp, string stTypeName) { Exp = exp; TypeName = stTypeName; }
+        public IExpression Exp { get; }
+        public string TypeName { get; }
+        internal override IEnumerable<StNode> Children => new[] { (StNode)Exp };
+        public override string ToString() => "__CAST(" + Exp + ", " + TypeName + ")";
+    }
+
     public class StExpressionStatement : StNode, IExpressionStatement
     {
         internal StExpressionStatement(IExpression expr) { Expr = expr; }
