@@ -44,25 +44,27 @@ namespace Tests.Parts
 
         /// <summary>
         /// The placeholders: an input naming a variable of the visualisation's own interface is typed as the variable's
-        /// declared type and not reported; one naming a name neither the interface nor the program declares is.
+        /// declared type, and one of a table naming the table's index INDEX as the index; neither is reported. Outside a
+        /// table INDEX names nothing declared and is reported.
         /// </summary>
         [Fact]
-        public void AnInputNamingTheVisualisationsInterfaceVariableIsNotReported()
+        public void AnInputNamingTheVisualisationsInterfaceVariableOrATablesIndexIsNotReported()
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var visu = new VisualObject();
-            visu.Interface.Text = "VAR_INPUT\n\tstVisuNext : STRING;\nEND_VAR";
-            visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "stVisuNext")));
-            visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "stVisuMissing")));
+            visu.Interface.Text = "VAR_INPUT\n\tstNext : STRING;\nEND_VAR";
+            visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "stNext")));
+            visu.VisualElemList.Add(new Table(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "INDEX")));
+            visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "INDEX")));
 
-            var error = Assert.Single(Compile("nLevel : INT;", visu, stNamed: "stVisu"));
-            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "stVisuMissing"), error.Text);
+            var error = Assert.Single(Compile("nLevel : INT;", visu, stNamed: ""), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Error);
+            Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "INDEX"), error.Text);
         }
 
         /// <summary>
         /// Compiles the application of a new project (the primary one, in the platform's second namespace too) with the
         /// program PLC_PRG declaring the variable and the visualisations MainVisu and Tank; gives the compile's messages
-        /// that name PLC_PRG (or the name given).
+        /// that name PLC_PRG (or the name given, all for an empty one).
         /// </summary>
         private static System.Collections.Generic.List<_3S.ElreVia.Core.Messages.IMessage> Compile(string stVariable, VisualObject visu, VisualObject tank = null, string stNamed = "PLC_PRG")
         {
@@ -134,6 +136,14 @@ namespace Tests.Parts
             public BasicTypeNodeFlags Flags => BasicTypeNodeFlags.InputProperty;
             public bool HasFlag(BasicTypeNodeFlags flag) => (Flags & flag) != 0;
             public override void Accept(ITypeNodeVisitor visitor) => visitor.visit(this);
+        }
+
+        // A table: the element the checker knows by its name.
+        private class Table : Button, IVisualElem
+        {
+            public Table(params IInputAction[] actions) : base(actions) { }
+            public new string TypeName => "VisuFbElemTable";
+            public new string ElementName => "Table";
         }
 
         // An element as the editor adds it, with one input event that runs the action.
