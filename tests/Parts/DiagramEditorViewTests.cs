@@ -42,7 +42,8 @@ namespace Tests.Parts
         {
             string racks = "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
                 "<Component Identifier='Rack_" + i + "_Type' Type='std:STRING'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='std:STRING'><Default>0</Default></Component>"));
-            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices", "editornx3010.xml"),
+            string devices = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices")).FullName;
+            System.IO.File.WriteAllText(System.IO.Path.Combine(devices, "editornx3010.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
                 + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child'>"
                 + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter>" + parameters
