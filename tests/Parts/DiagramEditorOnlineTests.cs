@@ -21,6 +21,7 @@ namespace Tests.Parts
     {
         private static readonly Guid DownloadCommand = new Guid("{0e1c5a8f-3d27-4b6e-9f41-7a2b8c6d5e93}");
         private static readonly Guid ApplicationCrcCommand = new Guid("{8e84b691-c09d-43a1-a437-3bf28c7fb5ed}");
+        private static readonly Guid IoSimulatorCommand = new Guid("{1efe406c-21f4-49e6-ac68-9cca923eec19}");
 
         public void Dispose()
         {
@@ -32,6 +33,8 @@ namespace Tests.Parts
                     application.Logout();
                 projects.Close(project);
             }
+            foreach (var view in CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.IoSimulatorFactoryGuid))
+                CorePlatform.Get<IEngine>().Frame.CloseView(view);
             Application.RaiseIdle(EventArgs.Empty);
             CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
         }
@@ -241,6 +244,42 @@ namespace Tests.Parts
                 engine.SetMessageService(shown);
                 settings.Remove("mastertool_configuration/minimum_required_firmware");
             }
+        }
+
+        [Fact]
+        public void InSimulationTheIoSimulatorCommandShowsTheCpusIoAndAnInputClickedIsWrittenToTheController()
+        {
+            // an NX3003 with its integrated I/O connector (an object of its own, as its description gives it) and the integrated I/O list
+            string id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId;
+            string parameters = string.Concat(typeof(Evsatro.Devices.ModuleBindings.CPUs.NX3003IoDigitalInputsOutputsBinding).GetProperties()
+                .SelectMany(property => property.GetCustomAttributes(typeof(CodeBase.DeviceBinding.ParameterBindAttribute), true).Cast<CodeBase.DeviceBinding.ParameterBindAttribute>())
+                .Select(bind => "<Parameter ParameterId='" + bind.Id + "' Type='std:DINT'><Name>P" + bind.Id + "</Name><Default>0</Default></Parameter>"));
+            var project = DiagramEditorViewTests.NextoProject();
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.SwitchSimulationModeActiveApplicationCommandGuid, new string[0]);
+            DiagramEditorViewTests.AddCpu(project, "", id, "<Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>" + parameters + "</Connector>");
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Evsatro.Devices.ModuleBindings.CPUs.IoConnectorCommon.IntegratedIoGvlGuid, new _3S.ElreVia.GVLObject.GVLObject(), "IntegratedIO", -1);
+            Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
+            var command = (IStandardCommand)Commands.GetCommand(IoSimulatorCommand);
+            Assert.True(command.Enabled);
+
+            Commands.ExecuteCommand(IoSimulatorCommand, command.CreateBatchArguments());
+
+            var view = (Evsatro.DiagramEditor.IoSimulator.IoSimulatorWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.IoSimulatorFactoryGuid).Single();
+            var grid = (DataGridView)view.Controls.Find("CPU", true).Single();
+            Assert.Equal(24, grid.RowCount);
+            Assert.StartsWith("I00 (IntegratedIO.DigitalInputs.I00)", (string)grid[0, 0].Value);
+            typeof(DataGridView).GetMethod("OnCellClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(grid, new object[] { new DataGridViewCellEventArgs(1, 0) });
+            Application.DoEvents();
+            Assert.Equal(true, Watch(project, "IntegratedIO.DigitalInputs.I00").Value);
+            Assert.Equal(true, grid[1, 0].Value);
+        }
+
+        [Fact]
+        public void OutsideSimulationTheIoSimulatorCommandIsDisabledWhileLoggedIn()
+        {
+            DownloadedNextoProject();
+
+            Assert.False(((IStandardCommand)Commands.GetCommand(IoSimulatorCommand)).Enabled);
         }
     }
 }

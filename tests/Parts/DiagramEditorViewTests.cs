@@ -38,23 +38,24 @@ namespace Tests.Parts
         /// The controller's CPU module, installed (of the product's vendor, with the racks parameter the
         /// editor keeps up to date) and added below the controller by the host's device-add command.
         /// </summary>
-        internal static Guid AddCpu(TestProject project, string parameters = "")
+        internal static Guid AddCpu(TestProject project, string parameters = "", string id = null, string connectors = "")
         {
+            id = id ?? NX3010.DeviceIdentificationId;
             string racks = "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
                 "<Component Identifier='Rack_" + i + "_Type' Type='std:STRING'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='std:STRING'><Default>0</Default></Component>"));
             string devices = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices")).FullName;
-            System.IO.File.WriteAllText(System.IO.Path.Combine(devices, "editornx3010.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX3010.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
+            System.IO.File.WriteAllText(System.IO.Path.Combine(devices, "editor" + id.Replace(' ', '_') + ".xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
                 + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child'>"
                 + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter>" + parameters
                 // its download hash (0), its diagnostics area at %QB0 (64 bytes, none more) and the check of the retain and persistent areas, off (chosen here)
                 + "<Parameter ParameterId='10000' Type='std:LINT'><Name>DownloadHash</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483729' Type='std:UDINT'><Name>DiagAddress</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483730' Type='std:UDINT'><Name>DiagSize</Name><Default>64</Default></Parameter>"
                 + "<Parameter ParameterId='2147483733' Type='std:UDINT'><Name>DiagLength</Name><Default>0</Default></Parameter>"
-                + "<Parameter ParameterId='2231369736' Type='std:BOOL'><Name>CheckAreaRetainPersistent</Name><Default>FALSE</Default></Parameter></Connector></DeviceDescription>");
+                + "<Parameter ParameterId='2231369736' Type='std:BOOL'><Name>CheckAreaRetainPersistent</Name><Default>FALSE</Default></Parameter></Connector>" + connectors + "</DeviceDescription>");
             // in the open diagram editor, as the wizard adds it: the editor's configuration holds the CPU's data
             CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
-                .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", NX3010.DeviceIdentificationId, "1.0.0.0", "CPU" });
+                .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", id, "1.0.0.0", "CPU" });
             return project.Cpu = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "CPU");
         }
 

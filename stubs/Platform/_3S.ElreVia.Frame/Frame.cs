@@ -72,6 +72,13 @@ namespace _3S.ElreVia.Frame
         /// <summary>Each view is shown in a window of its own beside the main window; closing it closes the view.</summary>
         public IView OpenView(Guid viewFactoryGuid, string parameter)
         {
+            // a view of the factory already open is brought to the front, not made again
+            HeldView open = _views.Find(held => held.Factory == viewFactoryGuid);
+            if (open != null)
+            {
+                open.Window.Activate();
+                return open.View;
+            }
             IView view = ComponentManager.Singleton.InstanceFactory.CreateInstance<IViewFactory>(viewFactoryGuid).Create();
             var opening = new ViewCancelEventArgs(view);
             ViewOpening?.Invoke(this, opening);
