@@ -57,6 +57,33 @@ namespace Tests.Parts
         }
 
         /// <summary>
+        /// The interface editor the toggle shows edits the visualisation's interface: a declaration typed there is the
+        /// stored visualisation's, whose interface service then lists its variable.
+        /// </summary>
+        [Fact]
+        public void ADeclarationTypedInTheInterfaceEditorIsTheVisualisations()
+        {
+            var view = (CompoundVisualEditor)Open(out VisualObject visu);
+            try
+            {
+                if (!view.IsTabPageShown(CompoundEditorTabPages.Interface))
+                    Commands.ExecuteCommand(new Guid("{37463FCB-A66A-4C0E-B7D6-409CA3093DE0}"), new string[0]);
+                var text = view.InterfaceEditorView.Control.Controls.OfType<System.Windows.Forms.TextBox>().Single();
+                text.Text = "VAR_INPUT\r\n\tnLevel : INT;\r\nEND_VAR\r\n";
+
+                var stored = (VisualObject)new PObjects.ObjectManager().GetObjectToRead(view.ProjectHandle, view.ObjectGuid).Object;
+                Assert.Contains("nLevel : INT;", stored.Interface.Text);
+                var service = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualInterfaceService4>(new Guid("{45B724B3-D433-4D3D-BD0D-71042292ED0B}"));
+                service.Initialize(stored);
+                Assert.Contains(service.GetVariables(GetVariablesRequest.All, false), v => v.Name == "NLEVEL");
+            }
+            finally
+            {
+                Close(view);
+            }
+        }
+
+        /// <summary>
         /// The add-element command lists the installed rectangle and adds one to the visualisation in the editor in
         /// front; undo takes it away again.
         /// </summary>
