@@ -1731,7 +1731,8 @@ namespace Evsatro.DiagramEditor
 
                 for (int i = 0; i < count && i < newCount; i++)
                 {
-                    if (!currentIoMapping[i].SequenceEqual(newIoMapping[i]))
+                    // compared as sequences: an unmapped channel gives a null variable, which the arrays' span comparison refuses
+                    if (!Enumerable.SequenceEqual(currentIoMapping[i], newIoMapping[i]))
                     {
                         deviceModified = true;
                         currentIoMapping[i] = newIoMapping[i];

@@ -275,6 +275,42 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheIoSimulatorShowsEachInputBitOfAModuleAddedToTheRackAsAChannel()
+        {
+            CorePlatform.Get<IEngine>();
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.SoftwareInformation.Instance.License = null;
+            DiagramEditorProjectWizardTests.InstallNx3030();
+            DiagramEditorProjectWizardTests.InstallNx3008();
+            // an NX1001 (in the file the editor's tests give theirs) whose first mapped parameter, its mapping binding's first id, is a byte of two input bits
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorOnlineTests).Assembly.Location), "Devices", "editornx1001.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX1001.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX1001</Name><Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>"
+                + "<Category>41110</Category><Connector ModuleType='63010' Role='Child' Interface='Nexto.CYTATRO'><Parameter ParameterId='16777218' Type='BYTE' Channel='Input' IecAddress='%IB10'><Name>Inputs</Name>"
+                + "<Component Identifier='Input 00' Type='BOOL' /><Component Identifier='Input 01' Type='BOOL' /></Parameter></Connector></DeviceDescription>");
+            try
+            {
+                DiagramEditorProjectWizardTests.CreateNx3008Project();
+                // the Project menu's batch command: the module's name and its slot in the rack
+                Commands.ExecuteCommand(new Guid("{773E9882-B157-4640-A6A9-E362A5E391B4}"), new[] { "NX1001", "2" });
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.SwitchSimulationModeActiveApplicationCommandGuid, new string[0]);
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
+
+                Commands.ExecuteCommand(IoSimulatorCommand, ((IStandardCommand)Commands.GetCommand(IoSimulatorCommand)).CreateBatchArguments());
+
+                var view = (Evsatro.DiagramEditor.IoSimulator.IoSimulatorWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.IoSimulatorFactoryGuid).Single();
+                var grid = (DataGridView)view.Controls.Find("NX1001", true).Single();
+                Assert.Equal(new[] { "Input 00", "Input 01" }, grid.Rows.Cast<DataGridViewRow>().Select(row => ((string)row.Cells[0].Value).Substring(0, 8)));
+            }
+            finally
+            {
+                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
+
+        [Fact]
         public void OutsideSimulationTheIoSimulatorCommandIsDisabledWhileLoggedIn()
         {
             DownloadedNextoProject();

@@ -418,6 +418,34 @@ namespace CodeBase.DeviceBinding
                 }
 
                 var listHeader = (ParametersListHeaderAttribute)type.GetCustomAttributes(typeof(ParametersListHeaderAttribute), true).FirstOrDefault();
+                var mappingBind = (IOMappingBindAttribute)type.GetCustomAttributes(typeof(IOMappingBindAttribute), true).FirstOrDefault();
+                if (listHeader == null && mappingBind != null)
+                {
+                    // an I/O mapping binding stands for one channel: each mapped parameter from the first id through the
+                    // search range (its index offset the id after the first), and each bit of it ("index.bit") unless the type says not
+                    var channels = new List<(IDataElement Element, string Index)>();
+                    foreach (IParameter parameter in parameterSet.Cast<IParameter>().Where(p => p.Id >= mappingBind.FirstId && p.Id <= mappingBind.FirstId + mappingBind.SearchRange && p.IoMapping != null).OrderBy(p => p.Id))
+                    {
+                        string index = (parameter.Id - mappingBind.FirstId).ToString(CultureInfo.InvariantCulture);
+                        channels.Add((parameter, index));
+                        for (int bit = 0; parameter.HasSubElements && !type.IsDefined(typeof(DontLoadBitSubelementMappingAttribute), true) && bit < parameter.SubElements.Count; bit++)
+                        {
+                            channels.Add((parameter.SubElements[bit], index + "." + bit));
+                        }
+                    }
+
+                    foreach (var channel in channels.Where(channel => channel.Element.IoMapping != null))
+                    {
+                        IDeviceBinding binding = ReadMapping(type, metaObject, parameterSet, channel.Element, channel.Index, ignoreErrors);
+                        if (binding != null)
+                        {
+                            yield return binding;
+                        }
+                    }
+
+                    continue;
+                }
+
                 if (listHeader == null)
                 {
                     IDeviceBinding binding = Read(type, metaObject, parameterSet, null, -1, ignoreErrors);
@@ -448,6 +476,29 @@ namespace CodeBase.DeviceBinding
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Creates a binding of the type for one I/O channel: the element's name, type, address and
+        /// first mapped variable, and where it sits (see <see cref="IOMappingBindAttribute"/>).
+        /// </summary>
+        private IDeviceBinding ReadMapping(Type type, IMetaObject metaObject, IParameterSet parameterSet, IDataElement element, string indexOffset, bool ignoreErrors)
+        {
+            IDeviceBinding binding = Read(type, metaObject, parameterSet, null, -1, ignoreErrors);
+            if (binding is IIOMappingData mapping)
+            {
+                mapping.IndexOffset = indexOffset;
+                mapping.Channel = element.VisibleName;
+                mapping.Type = element.BaseType;
+                mapping.Address = element.IoMapping.IecAddress;
+                if (element.IoMapping.VariableMappings.Count > 0)
+                {
+                    mapping.Variable = element.IoMapping.VariableMappings[0].Variable;
+                    mapping.IsCreateVariable = element.IoMapping.VariableMappings[0].CreateVariable;
+                }
+            }
+
+            return binding;
         }
 
         /// <summary>
