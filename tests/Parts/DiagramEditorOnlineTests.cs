@@ -284,7 +284,8 @@ namespace Tests.Parts
             DiagramEditorProjectWizardTests.InstallNx3030();
             DiagramEditorProjectWizardTests.InstallNx3008();
             // an NX1001 (in the file the editor's tests give theirs) whose first mapped parameter, its mapping binding's first id, is a byte of two input bits
-            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorOnlineTests).Assembly.Location), "Devices", "editornx1001.xml"),
+            string description = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorOnlineTests).Assembly.Location), "Devices", "editornx1001.xml");
+            System.IO.File.WriteAllText(description,
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX1001.DeviceIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX1001</Name><Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>"
                 + "<Category>41110</Category><Connector ModuleType='63010' Role='Child' Interface='Nexto.CYTATRO'><Parameter ParameterId='16777218' Type='BYTE' Channel='Input' IecAddress='%IB10'><Name>Inputs</Name>"
                 + "<Component Identifier='Input 00' Type='BOOL' /><Component Identifier='Input 01' Type='BOOL' /></Parameter></Connector></DeviceDescription>");
@@ -304,6 +305,8 @@ namespace Tests.Parts
             }
             finally
             {
+                // its id is an EtherCAT slave's the scan tests install under another name
+                System.IO.File.Delete(description);
                 CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
                 Key.LicenseKey.SetDefaultProduct(null);
                 Key.SoftwareInformation.Instance.License = null;
