@@ -213,13 +213,7 @@ namespace Tests.Parts
         [Fact]
         public void MoveDeviceRemotelyMovesAModuleOfTheRackToTheSlotGiven()
         {
-            CorePlatform.Get<IEngine>();
-            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
-            // the product's start: the Lite edition, which covers the NX3008 (its licence read anew)
-            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
-            Key.SoftwareInformation.Instance.License = null;
-            DiagramEditorProjectWizardTests.InstallNx3030();
-            DiagramEditorProjectWizardTests.InstallNx3008();
+            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
             try
             {
                 IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();

@@ -277,12 +277,7 @@ namespace Tests.Parts
         [Fact]
         public void TheIoSimulatorShowsEachInputBitOfAModuleAddedToTheRackAsAChannel()
         {
-            CorePlatform.Get<IEngine>();
-            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
-            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
-            Key.SoftwareInformation.Instance.License = null;
-            DiagramEditorProjectWizardTests.InstallNx3030();
-            DiagramEditorProjectWizardTests.InstallNx3008();
+            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
             // an NX1001 (in the file the editor's tests give theirs) whose first mapped parameter, its mapping binding's first id, is a byte of two input bits
             string description = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorOnlineTests).Assembly.Location), "Devices", "editornx1001.xml");
             System.IO.File.WriteAllText(description,

@@ -136,8 +136,19 @@ namespace Tests.Parts
                 + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
         }
 
-        /// <summary>The NX3008 controller and its CPU module (as the NX3030's), which the Lite edition covers.</summary>
-        internal static void InstallNx3008() => InstallController("NX3008", NX3008.TargetIdentificationId, NX3008.DeviceIdentificationId, 63004);
+        /// <summary>
+        /// The product's start (the Lite edition, its licence read anew) with the NX3008 controller and its CPU module
+        /// (as the NX3030's), which the Lite edition covers, installed beside the NX3030's and NX3010's.
+        /// </summary>
+        internal static void InstallNx3008UnderTheLiteEdition()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.SoftwareInformation.Instance.License = null;
+            InstallNx3030();
+            InstallController("NX3008", NX3008.TargetIdentificationId, NX3008.DeviceIdentificationId, 63004);
+        }
 
         /// <summary>A controller (its target with the bus, and its CPU module on a connector of the module type) installed in the program's device folder.</summary>
         private static void InstallController(string stName, string stTargetId, string stCpuId, int nModuleType)
