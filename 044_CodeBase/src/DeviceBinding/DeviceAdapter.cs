@@ -424,11 +424,12 @@ namespace CodeBase.DeviceBinding
                     // an I/O mapping binding stands for one channel: each mapped parameter from the first id through the
                     // search range (its index offset the id after the first), and each bit of it ("index.bit") unless the type says not
                     var channels = new List<(IDataElement Element, string Index)>();
+                    bool bits = !type.IsDefined(typeof(DontLoadBitSubelementMappingAttribute), true);
                     foreach (IParameter parameter in parameterSet.Cast<IParameter>().Where(p => p.Id >= mappingBind.FirstId && p.Id <= mappingBind.FirstId + mappingBind.SearchRange && p.IoMapping != null).OrderBy(p => p.Id))
                     {
                         string index = (parameter.Id - mappingBind.FirstId).ToString(CultureInfo.InvariantCulture);
                         channels.Add((parameter, index));
-                        for (int bit = 0; parameter.HasSubElements && !type.IsDefined(typeof(DontLoadBitSubelementMappingAttribute), true) && bit < parameter.SubElements.Count; bit++)
+                        for (int bit = 0; bits && parameter.HasSubElements && bit < parameter.SubElements.Count; bit++)
                         {
                             channels.Add((parameter.SubElements[bit], index + "." + bit));
                         }
