@@ -29,5 +29,13 @@ namespace _3S.ElreVia.Core.Objects
             }
             return null;
         }
+
+        /// <summary>Refuses, as the host does, to place the named object of the type below a parent a provider refuses it.</summary>
+        internal void AssureProvidersAccept(int projectHandle, Type objectType, Type[] embeddedObjectTypes, Guid parentGuid, int index, string name)
+        {
+            MetaObjectStub parent = Get(projectHandle, parentGuid);
+            if (ProvidersAcceptParentObject(projectHandle, objectType, embeddedObjectTypes, parent.Object, index) == false)
+                throw new AddObjectConstraintException("The object " + name + " cannot be placed below " + parent.Name + ".");
+        }
     }
 }

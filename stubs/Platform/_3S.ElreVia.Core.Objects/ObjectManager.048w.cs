@@ -9,8 +9,7 @@ namespace _3S.ElreVia.Core.Objects
         internal void MoveObject(int projectHandle, Guid objectGuid, Guid newParentGuid, int index)
         {
             MetaObjectStub stub = Get(projectHandle, objectGuid);
-            if (ProvidersAcceptParentObject(projectHandle, stub.ObjectType, stub.EmbeddedObjectTypes, Get(projectHandle, newParentGuid).Object, index) == false)
-                throw new AddObjectConstraintException("The object " + stub.Name + " cannot be placed below " + Get(projectHandle, newParentGuid).Name + ".");
+            AssureProvidersAccept(projectHandle, stub.ObjectType, stub.EmbeddedObjectTypes, newParentGuid, index, stub.Name);
             stub.Parent?.SubObjects.Remove(objectGuid);
             MetaObjectStub parent = Get(projectHandle, newParentGuid);
             parent.SubObjects.Insert(index < 0 || index > parent.SubObjects.Count ? parent.SubObjects.Count : index, objectGuid);

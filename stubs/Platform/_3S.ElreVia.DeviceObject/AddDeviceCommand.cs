@@ -79,8 +79,8 @@ namespace _3S.ElreVia.DeviceObject
                 }
             }
             // A parent the plug-ins' relationship checks refuse takes no device.
-            if (parentGuid != Guid.Empty && objectManager.ProvidersAcceptParentObject(projectHandle, device.GetType(), null, objectManager.GetObjectToRead(projectHandle, parentGuid).Object, index) == false)
-                throw new AddObjectConstraintException("The device " + name + " cannot be placed below " + objectManager.GetMetaObjectStub(projectHandle, parentGuid).Name + ".");
+            if (parentGuid != Guid.Empty)
+                objectManager.AssureProvidersAccept(projectHandle, device.GetType(), null, parentGuid, index, name);
             deviceGuid = objectManager.AddObject(projectHandle, parentGuid, deviceGuid, device, name, index);
             foreach (ExplicitConnector connector in device.Connectors.OfType<ExplicitConnector>())
             {
