@@ -25,13 +25,20 @@ namespace PELTELOR.ElreVia.VisualElem
         /// class), else the name of the action's class.</summary>
         public static string GetActionName(IInputAction action)
         {
-            foreach (IInputActionFactory factory in APEnvironment.CreateInputActionFactories())
+            IInputActionFactory factory = FactoryOf(action, APEnvironment.CreateInputActionFactories());
+            return factory != null ? factory.Name : action.GetType().Name;
+        }
+
+        /// <summary>The factory of the ones given that creates actions of the action's class, or null.</summary>
+        internal static IInputActionFactory FactoryOf(IInputAction action, System.Collections.Generic.IEnumerable<IInputActionFactory> factories)
+        {
+            foreach (IInputActionFactory factory in factories)
             {
                 IInputActionCreator creator = factory as IInputActionCreator;
                 if (creator != null && creator.GetActionType() == action.GetType())
-                    return factory.Name;
+                    return factory;
             }
-            return action.GetType().Name;
+            return null;
         }
 
         /// <summary>What the action does, as its text gives it.</summary>

@@ -145,7 +145,7 @@ namespace PELTELOR.ElreVia.VisualElem
             _pnlAction.Controls.Clear();
             _shownAction = null;
             IInputAction2 action = e.Node.Parent != null && e.Node.Parent.Tag == _actions ? e.Node.Tag as IInputAction2 : null;
-            IInputActionFactory factory = action == null ? null : Array.Find(_factories, f => f is IInputActionCreator && ((IInputActionCreator)f).GetActionType() == action.GetType());
+            IInputActionFactory factory = action == null ? null : GenericInputActionTreeTableViewEditor.FactoryOf(action, _factories);
             Control control = factory == null ? null : factory.CreateControl();
             if (control == null)
                 return;
