@@ -3,9 +3,8 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using CodeBase.Guids;
 using System;
-using Evsatro.DiagramEditor.Plugin.Atom.CmdMng.CustomizedCommands;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Add Object" customized command. Executes 'Add Object' command

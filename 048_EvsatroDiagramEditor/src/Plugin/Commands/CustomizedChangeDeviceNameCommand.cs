@@ -1,4 +1,3 @@
-extern alias Redundancy;
 
 using System;
 
@@ -7,11 +6,10 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.PlcLogicObject;
-using Redundancy::_3S.ElreVia.RedundancyObject;
-using Evsatro.DiagramEditor.Plugin.Commands.Common;
+using Evsatro.DiagramEditor.Commands.Common;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Rejects device names longer than 49 characters with a warning before the stock rename runs.

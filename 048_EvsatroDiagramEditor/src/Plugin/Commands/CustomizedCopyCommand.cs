@@ -8,16 +8,11 @@ using System;
 using System.Linq;
 using CodeBase.Guids;
 using CodeBase.Messages;
-using _3S.ElreVia.Core.Scripting.LogicalView;
-using _3S.ElreVia.Core.Scripting.ObjectModel;
 using _3S.ElreVia.Core.Objects;
-using Evsatro.DiagramEditor.Plugin.EditorMgr;
-using Evsatro.DiagramEditor.Plugin.Commands;
-using static Evsatro.DiagramEditor.Plugin.Atom.EditorMgr.PageCruProjectArchive;
-using Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads;
+using Evsatro.DiagramEditor.Specials.ModbusTcpHeads;
 using Evsatro.Devices;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Copy" customized command. Validates whether can be copied / duplicated.

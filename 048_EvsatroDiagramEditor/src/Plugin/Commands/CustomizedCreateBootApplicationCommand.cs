@@ -4,9 +4,9 @@ using _3S.ElreVia.Core.Components;
 using CodeBase.Guids;
 using System;
 using Evsatro.Devices;
-using Evsatro.DiagramEditor.Plugin.Exceptions;
+using Evsatro.DiagramEditor.Exceptions;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Create Boot Application" customized command, overrides Online -> Create Boot Application

@@ -2,10 +2,9 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using CodeBase.Guids;
 using System;
-using Evsatro.DiagramEditor.Plugin.Atom.CommandMgr.CustomizedCommands;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Customize" command. Validates whether to show option (rely on application.xml)

@@ -5,13 +5,11 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using System;
 using System.Windows.Forms;
-using Evsatro.DiagramEditor.Plugin.Commands;
 using CodeBase.Guids;
-using Evsatro.DiagramEditor.Plugin.EditorMgr;
-using Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads;
+using Evsatro.DiagramEditor.Specials.ModbusTcpHeads;
 using Evsatro.Devices;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Cut" customized command. Validates whether can be cut and asks confirmation for deleting the selected node.

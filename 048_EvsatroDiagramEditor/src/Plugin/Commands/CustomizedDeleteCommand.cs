@@ -2,8 +2,6 @@ using _3S.ElreVia.ApplicationObject;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.SystemStructure;
-using _3S.ElreVia.Core.VersionInfo;
 using _3S.ElreVia.DeviceObject;
 using System;
 using System.Linq;
@@ -11,7 +9,7 @@ using Evsatro.Devices;
 using Evsatro.Resources;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Replaces CoDeSys's DeleteCommand to add some customization

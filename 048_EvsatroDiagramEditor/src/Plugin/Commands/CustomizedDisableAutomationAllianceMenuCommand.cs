@@ -2,7 +2,7 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using System;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Used to disable "Control Alliance" menus

@@ -1,7 +1,7 @@
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Replaces CoDeSys's DisableDeviceCommand to remove the "Disable device" context menu

@@ -1,3 +1,4 @@
+using _3S.ElreVia;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
@@ -9,7 +10,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Replaces CoDeSys's DocumentCommand to add some customization

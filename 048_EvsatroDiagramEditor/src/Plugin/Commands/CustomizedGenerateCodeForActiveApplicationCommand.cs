@@ -5,10 +5,11 @@ using Diagnostics = System.Diagnostics;
 using System.Globalization;
 using System.Windows.Forms;
 using Evsatro.Devices.FunctionBlocks;
+using Evsatro.Devices.ProjectUpdate;
 using Evsatro.Resources;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Replaces CoDeSys's GenerateCodeForActiveApplicationCommand to add visual progress bar

@@ -1,11 +1,10 @@
 using _3S.ElreVia.Controls;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
-using _3S.ElreVia.Core.VersionInfo;
 using System;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Shows the system file generation menu only when it is enabled in the configuration options

@@ -1,4 +1,3 @@
-extern alias Redundancy;
 
 using System;
 
@@ -11,12 +10,11 @@ using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.PlcLogicObject;
 using _3S.ElreVia.WorkspaceEditor;
-using Redundancy::_3S.ElreVia.RedundancyObject;
 using Evsatro.Utilities;
 using Evsatro.Resources;
 using CodeBase.Guids;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Opens the workspace editor with the page-setup section preselected, instead of running the

@@ -1,8 +1,8 @@
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     using System;
 
-    using Evsatro.DiagramEditor.Plugin.Commands.Common;
+    using Evsatro.DiagramEditor.Commands.Common;
 
     using _3S.ElreVia.Core.Commands;
     using _3S.ElreVia.Core.Components;

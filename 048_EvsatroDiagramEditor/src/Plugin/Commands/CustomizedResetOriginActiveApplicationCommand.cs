@@ -1,4 +1,3 @@
-extern alias Redundancy;
 
 using System;
 
@@ -6,12 +5,11 @@ using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.PlcLogicObject;
-using Redundancy::_3S.ElreVia.RedundancyObject;
 
-using Evsatro.DiagramEditor.Plugin.Commands.Common;
+using Evsatro.DiagramEditor.Commands.Common;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Replaces the stock reset-origin command for the active application and forwards to it only

@@ -1,9 +1,9 @@
 using System;
 using _3S.ElreVia.Core.Commands;
 using _3S.ElreVia.Core.Components;
-using Evsatro.DiagramEditor.Plugin.Commands.Common;
+using Evsatro.DiagramEditor.Commands.Common;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Stop only runs the built-in command when CommandHelper allows it. If it does not, the call

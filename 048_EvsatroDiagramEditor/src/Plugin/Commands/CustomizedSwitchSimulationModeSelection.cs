@@ -4,7 +4,7 @@ using CodeBase.Guids;
 using System.Drawing;
 using System;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// Hides the "switch simulation for selection" command everywhere. Simulation can then only be

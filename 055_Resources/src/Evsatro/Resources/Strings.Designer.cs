@@ -785,6 +785,12 @@ namespace Evsatro.Resources {
             }
         }
 
+        public static string CustomizedDeleteCommand_Confirm {
+            get {
+                return ResourceManager.GetString("CustomizedDeleteCommand_Confirm", resourceCulture);
+            }
+        }
+
         public static string CustomizedForceActiveApplicationCommand_DirectVarNotDeclared {
             get {
                 return ResourceManager.GetString("CustomizedForceActiveApplicationCommand_DirectVarNotDeclared", resourceCulture);
