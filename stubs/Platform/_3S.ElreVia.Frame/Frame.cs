@@ -7,7 +7,7 @@ using _3S.ElreVia.Core.Views;
 namespace _3S.ElreVia.Frame
 {
     [TypeGuid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}")]
-    public class Frame : IFrame, IWinFormWrapper, PELTELOR.ElreVia.Core.Views.IWinFormWrapper, IFrame4
+    public class Frame : IFrame, IWinFormWrapper, PELTELOR.ElreVia.Core.Views.IWinFormWrapper, IFrame4, IFrame3
     {
         private MainForm _form;
 
@@ -117,6 +117,9 @@ namespace _3S.ElreVia.Frame
         }
 
         public event ViewEventHandler ViewOpened;
+
+        /// <summary>Never told: this frame opens no modal editor views.</summary>
+        public event ModalViewCancelEventHandler ModalViewOpening;
 
         public IViewFactoryManager ViewFactoryManager { get; } = new ViewFactoryManager();
 

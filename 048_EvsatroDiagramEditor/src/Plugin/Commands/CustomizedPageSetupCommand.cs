@@ -71,7 +71,7 @@ namespace Evsatro.DiagramEditor.Commands
             // Only workspace editors get the selection; other modal views are left unchanged.
             if (e.View.Editor is IWorkspaceEditor editor)
             {
-                editor.InitializeSelection(ObjectGuids.PageSetupEditorGuid);
+                editor.InitializeSelection(Guids.ObjectGuids.PageSetupEditorGuid);
             }
         }
         #endregion
