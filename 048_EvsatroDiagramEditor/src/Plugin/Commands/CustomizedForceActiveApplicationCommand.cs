@@ -14,7 +14,7 @@ using Evsatro.Resources;
 using Evsatro.Utilities;
 using Diagnostics = System.Diagnostics;
 
-namespace Evsatro.DiagramEditor.Commands
+namespace Evsatro.DiagramEditor.Plugin.Commands
 {
     /// <summary>
     /// Replaces CoDeSys's ForceActiveApplicationCommand to forbid some forces
@@ -100,14 +100,14 @@ namespace Evsatro.DiagramEditor.Commands
             // present can still be changed.
             if (newForceExpressions.Count > 0 && alreadyForcedVariables.Count + newForceExpressions.Count > MaximumForcing)
             {
-                throw new CancelException(Strings.CustomizedForceActiveApplicationCommand_MaximumLimitOfForcing, new object[]{ MaximumForcing });
+                throw new CancelException(Strings.CustomizedForceActiveApplicationCommand_MaximumLimitOfForging, new object[]{ MaximumForcing });
             }
             // The size check adds the bytes already forced to the new bytes. For example, 10000
             // bytes already forced plus 300 new bytes makes 10300, which is over 10240 and is
             // refused.
             if (oldSize + newSize > MaximumForceSize)
             {
-                throw new CancelException(Strings.CustomizedForceActiveApplicationCommand_MaximumSizeOfForcing, new object[]{ MaximumForceSize / KByte });
+                throw new CancelException(Strings.CustomizedForceActiveApplicationCommand_MaximumSizeOfForging, new object[]{ MaximumForceSize / KByte });
             }
 
             // Normal case:

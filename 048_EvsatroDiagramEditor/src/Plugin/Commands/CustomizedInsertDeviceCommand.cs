@@ -1,4 +1,4 @@
-namespace Evsatro.DiagramEditor.Commands
+namespace Evsatro.DiagramEditor.Plugin.Commands
 {
     using System;
     using _3S.ElreVia.Core.Commands;

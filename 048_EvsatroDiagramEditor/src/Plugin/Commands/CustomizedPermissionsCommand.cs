@@ -12,7 +12,7 @@ using _3S.ElreVia.Core.Components;
 using CodeBase.Customization.Oem;
 using Evsatro.Utilities;
 
-namespace Evsatro.DiagramEditor.Commands
+namespace Evsatro.DiagramEditor.Plugin.Commands
 {
     /// <summary>
     /// Shows the user-management permissions dialog and hides permission entries from its action

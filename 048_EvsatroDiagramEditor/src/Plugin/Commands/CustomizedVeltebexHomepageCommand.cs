@@ -4,8 +4,9 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.PInvoke;
 using CodeBase.Guids;
 using System;
+using Evsatro.DiagramEditor.Plugin.Atom.CommandMgr.CustomizedCommands;
 
-namespace Evsatro.DiagramEditor.Commands
+namespace Evsatro.DiagramEditor.Plugin.Commands
 {
     /// <summary>
     /// "Custom Homepage" command: Execute command that does shell the configured website on the system default browser
