@@ -4,9 +4,8 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.PInvoke;
 using CodeBase.Guids;
 using System;
-using Evsatro.DiagramEditor.Plugin.Atom.CommandMgr.CustomizedCommands;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Custom Homepage" command: Execute command that does shell the configured website on the system default browser
@@ -43,7 +42,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
         /// <param name="originalCommand">_3S original command</param>
         public override string GetName(ICommand originalCommand)
         {
-            return MasterToolOEMCustomization.Options.NameMenuHomePage;
+            return AP.Deps.OemFeatures.NameMenuHomepage;
         }
 
         #endregion
@@ -57,7 +56,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
         {
             // Opens the configured start page with the shell's default handler, for example the
             // default browser.
-            Shell32.ShellExecute(IntPtr.Zero, null, MasterToolOEMCustomization.Options.StartPage, null, null, 0);            
+            Shell32.ShellExecute(IntPtr.Zero, null, AP.Deps.OemFeatures.StartPageLink, null, null, 0);            
         }
 
         #endregion
