@@ -96,9 +96,14 @@ namespace PELTELOR.VisualStylesEditor
                 }
                 groupItem.DropDownOpening += (s, e) =>
                 {
-                    foreach (ToolStripItem item in groupItem.DropDownItems)
+                    foreach (ToolStripMenuItem item in groupItem.DropDownItems.OfType<ToolStripMenuItem>())
                         if (item.Tag is ICommandBase command)
+                        {
                             item.Enabled = command.Enabled(this);
+                            // the list (recent files) is read when the menu opens, so the one loaded after the window was made shows
+                            if (command is IListCommand listCommand)
+                                FillSubCommands(item, listCommand);
+                        }
                 };
                 _menu.Items.Add(groupItem);
             }
@@ -114,18 +119,22 @@ namespace PELTELOR.VisualStylesEditor
                 item.ShortcutKeys = (Keys)cmd.OptionalShortcut.Shortcut;
             IListCommand listCommand = cmd as IListCommand;
             if (listCommand != null)
-            {
-                foreach (string stSub in listCommand.SubCommands)
-                {
-                    string stArgs = stSub;
-                    item.DropDownItems.Add(new ToolStripMenuItem(stSub, null, (s, e) => ExecuteCommand(listCommand, stArgs)));
-                }
-            }
+                FillSubCommands(item, listCommand);
             else if (cmd is ICommand)
                 item.Click += (s, e) => ExecuteCommand((ICommand)cmd);
             else if (cmd is ICommandBatchCallable)
                 item.Click += (s, e) => ExecuteCommand((ICommandBatchCallable)cmd);
             return item;
+        }
+
+        private void FillSubCommands(ToolStripMenuItem item, IListCommand listCommand)
+        {
+            item.DropDownItems.Clear();
+            foreach (string stSub in listCommand.SubCommands)
+            {
+                string stArgs = stSub;
+                item.DropDownItems.Add(new ToolStripMenuItem(stSub, null, (s, e) => ExecuteCommand(listCommand, stArgs)));
+            }
         }
 
         internal void ExecuteCommand(ICommand cmd)

@@ -74,7 +74,7 @@ namespace PELTELOR.VisualStylesEditor
 
         private bool OnOk()
         {
-            if (!Path.EndsWith("." + Constants.StylesExtension, StringComparison.OrdinalIgnoreCase))
+            if (!string.IsNullOrWhiteSpace(Path) && !Path.EndsWith("." + Constants.StylesExtension, StringComparison.OrdinalIgnoreCase))
                 Path += "." + Constants.StylesExtension;
             string stError = CheckInput();
             if (stError != null)
