@@ -160,6 +160,9 @@ namespace Evsatro.DiagramEditor
             _customizationValues.Add(LanguageModelManagerSection, "DisabledWarningIds", "422");
             _customizationValues.Add(FileCommandsSection, "LossOfDataWarningBehavior", 0);
             _customizationValues.Add(FileCommandsSection, "LossOfDataWarningBehavior2", 0);
+            // The device editor asks whether each page shows; the OEM customization service's subscribers answer.
+            _customizationValues.Add(DeviceEditorKey, "AppearanceCallback", new Func<object>(() =>
+                new _3S.ElreVia.DeviceEditor.EditorPageAppearanceCallback(AP.Deps.OEMCustomizationService.AppearanceCallback)));
         }
 
         public object GetValue(string stSection, string stKey)

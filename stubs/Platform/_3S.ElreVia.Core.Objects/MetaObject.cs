@@ -1,9 +1,9 @@
-// Stand-in for the host platform: an object of the in-memory object manager, read or taken for modification.
+// Stand-in for the host platform: an object of the in-memory object manager, read or taken for modification (also its stub).
 using System;
 
 namespace _3S.ElreVia.Core.Objects
 {
-    public class MetaObject : IMetaObject2, ICloneable
+    public class MetaObject : IMetaObject2, IMetaObjectStub, ICloneable
     {
         internal MetaObject(MetaObjectStub stub, bool isToModify)
         {
@@ -60,5 +60,9 @@ namespace _3S.ElreVia.Core.Objects
         }
 
         public int Index => Stub.Index;
+
+        public Type ObjectType => Stub.ObjectType;
+
+        public Type[] EmbeddedObjectTypes => Stub.EmbeddedObjectTypes;
     }
 }

@@ -118,8 +118,8 @@ namespace _3S.ElreVia.DeviceEditor
         }
 
         /// <summary>
-        /// The frame shows the object of the project from now on: the pages of the device's editor, a
-        /// tab each (none when no device editor factory matches the device).
+        /// The frame shows the object of the project from now on: the pages of the device's editor that
+        /// show, a tab each (none when no device editor factory matches the device).
         /// </summary>
         public void SetObject(int projectHandle, Guid objectGuid)
         {
@@ -139,7 +139,8 @@ namespace _3S.ElreVia.DeviceEditor
             }
             Control.Controls.Clear();
             var tabs = new System.Windows.Forms.TabControl { Dock = System.Windows.Forms.DockStyle.Fill };
-            foreach (IEditorPage page in (DeviceEditor?.Pages ?? new IEditorPage[0]).Concat(ConnectorEditors.SelectMany(e => e.Pages)))
+            IBaseDeviceEditor[] editors = DeviceEditor == null ? ConnectorEditors : new IBaseDeviceEditor[] { DeviceEditor };
+            foreach (IEditorPage page in editors.SelectMany(e => VisiblePages(projectHandle, objectGuid, e)))
             {
                 var tab = new System.Windows.Forms.TabPage(page.PageName);
                 page.Control.Dock = System.Windows.Forms.DockStyle.Fill;
@@ -147,6 +148,25 @@ namespace _3S.ElreVia.DeviceEditor
                 tabs.TabPages.Add(tab);
             }
             Control.Controls.Add(tabs);
+        }
+
+        /// <summary>
+        /// The pages of the editor that show: each page the OEM customization's appearance callback
+        /// (section "DeviceEditor", key "AppearanceCallback") lets show, all where it gives none.
+        /// </summary>
+        public static System.Collections.Generic.IEnumerable<IEditorPage> VisiblePages(int nProjectHandle, Guid objectGuid, IBaseDeviceEditor editor)
+        {
+            var engine = (_3S.ElreVia.Core.IEngine3)_3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<_3S.ElreVia.Core.IEngine>();
+            var callback = engine.OEMCustomization.GetValue("DeviceEditor", "AppearanceCallback") as EditorPageAppearanceCallback;
+            foreach (IEditorPage page in editor.Pages)
+            {
+                bool bShow = true;
+                callback?.Invoke(nProjectHandle, objectGuid, editor, page, ref bShow);
+                if (bShow)
+                {
+                    yield return page;
+                }
+            }
         }
 
         /// <summary>The device's editor the frame shows, opened by SetObject.</summary>

@@ -1,7 +1,8 @@
-// Stand-in for the host platform: the basic device editor contract of a connector editor.
+// Stand-in for the host platform: the basic device editor contract of a device's or a connector's editor (the one
+// PELTELOR.ElreVia.DeviceEditor names).
 namespace _3S.ElreVia.DeviceEditor
 {
-    public interface IBaseDeviceEditor
+    public interface IBaseDeviceEditor : PELTELOR.ElreVia.DeviceEditor.IBaseDeviceEditor
     {
         IEditorPage[] Pages { get; }
     }

@@ -1,15 +1,13 @@
 // Stand-in for the host platform: an editor for one connector of a device object, shown as pages in the editor frame.
 namespace _3S.ElreVia.DeviceEditor
 {
-    public interface IConnectorEditor
+    public interface IConnectorEditor : IBaseDeviceEditor
     {
         IConnectorEditorFrame ConnectorEditorFrame { get; set; }
 
         int ConnectorId { get; set; }
 
         bool HideGenericEditor { get; }
-
-        IEditorPage[] Pages { get; }
 
         HideParameterDelegate GetParameterFilter();
 

@@ -1,16 +1,9 @@
 // Stand-in for the host platform: a page of a connector editor.
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace _3S.ElreVia.DeviceEditor
 {
-    public interface IEditorPage
+    /// <summary>Its name, icon and control are those of the page PELTELOR.ElreVia.DeviceEditor names.</summary>
+    public interface IEditorPage : PELTELOR.ElreVia.DeviceEditor.IEditorPage
     {
-        string PageName { get; }
-
-        Icon Icon { get; }
-
-        Control Control { get; }
     }
 
     public interface IEditorPage2 : IEditorPage

@@ -1,6 +1,6 @@
 // Stand-in for the host platform: the frame's device editor: a device object of the project tree opens
-// in a window with the pages of its connectors' editors, each made by the connector editor factory
-// that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs); an
+// in a window with the pages of its connectors' editors that show (DeviceEditorFrame.VisiblePages), each
+// made by the connector editor factory that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs); an
 // explicit connector of a device opens in its default editor view.
 using System;
 using System.Linq;
@@ -87,7 +87,7 @@ namespace _3S.ElreVia.Frame
                     return true;
                 }
                 // Each editor makes its pages when it is loaded.
-                ShowPages(stName, CreateConnectorEditors(nProjectHandle, objectGuid, device).SelectMany(editor => { editor.Reload(); return editor.Pages; }));
+                ShowPages(stName, CreateConnectorEditors(nProjectHandle, objectGuid, device).SelectMany(editor => { editor.Reload(); return DeviceEditorFrame.VisiblePages(nProjectHandle, objectGuid, editor); }));
             }
             catch (Exception ex)
             {

@@ -1,5 +1,5 @@
 // Stand-in for the host platform: a device that a device editor factory matches opens in that
-// factory's editor (a window with a tab per editor page; the editor saves its pages into the device
+// factory's editor (a window with a tab per editor page that shows; the editor saves its pages into the device
 // when the window closes; while open it is the object's current editor); other devices open with their connectors' editors.
 using System;
 using System.Collections.Generic;
@@ -22,7 +22,7 @@ namespace _3S.ElreVia.Frame
             // Open on the device, the editor is the current one of the object (the mapping grid edits through it).
             var editors = (global::_3S.ElreVia.Core.EditorManager)Engine.EditorManager;
             editors.OpenEditor(editor.DeviceEditorFrame.Editor);
-            Form window = ShowPages(stName, editor.Pages);
+            Form window = ShowPages(stName, DeviceEditorFrame.VisiblePages(nProjectHandle, objectGuid, editor));
             window.FormClosing += (s, e) => editor.Save(true);
             window.FormClosed += (s, e) => editors.CloseEditor(editor.DeviceEditorFrame.Editor);
             return true;
