@@ -27,7 +27,7 @@ namespace PELTELOR.ElreVia.Core.ComponentModel
                 _3S.ElreVia.Core.IEngine engine = null;
                 if (_frameForm == null)
                     ComponentManager.Singleton?.Host?.InstanceFactory.TryGetSystemInstance(out engine);
-                return _frameForm ?? engine?.Frame as Views.IWinFormWrapper;
+                return _frameForm ?? (engine == null ? null : _3S.ElreVia.Core.SystemInstances.FrameForm as Views.IWinFormWrapper);
             }
             set { _frameForm = value; }
         }

@@ -138,7 +138,7 @@ namespace _3S.ElreVia.Core.ComponentModel
         private sealed class FrameFormProxy : IWinFormWrapperProxy
         {
             public IWinFormWrapper FrameForm =>
-                ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out IEngine engine) ? engine.Frame as IWinFormWrapper : null;
+                ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out IEngine _) ? SystemInstances.FrameForm : null;
         }
     }
 }

@@ -19,7 +19,10 @@ namespace _3S.ElreVia.Core
 
         public static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
-        public static IWinFormWrapper FrameForm => Engine.Frame as IWinFormWrapper;
+        /// <summary>The frame's window; none in a console run (--noUI), whose frame has no window, as the host's console frame.</summary>
+        public static IWinFormWrapper FrameForm => s_bConsole ? null : Engine.Frame as IWinFormWrapper;
+
+        private static readonly bool s_bConsole = new _3S.ElreVia.Utilities.CommandLine().ContainsSwitch("noUI");
 
         public static LanguageModel.ILanguageModelManager LanguageModelMgr => ComponentManager.Singleton.GetSystemInstance<LanguageModel.ILanguageModelManager>();
 
