@@ -32,8 +32,14 @@ namespace _3S.ElreVia.Core.Online
 
         private OnlineDevice _device;
 
-        /// <summary>The device the application runs on: it stands for the device object above the application in its open project.</summary>
-        public IOnlineDevice OnlineDevice => _device ?? (_device = new OnlineDevice { DeviceObjectGuid = DeviceObjectAbove() });
+        /// <summary>
+        /// The device the application runs on: it stands for the device object above the application in its open
+        /// project, and is the online manager's device of that object.
+        /// </summary>
+        public IOnlineDevice OnlineDevice => _device ?? (_device = DeviceOf(DeviceObjectAbove()));
+
+        private OnlineDevice DeviceOf(Guid deviceGuid) => deviceGuid != Guid.Empty && _manager != null
+            ? (OnlineDevice)_manager.GetOnlineDevice(deviceGuid) : new OnlineDevice { DeviceObjectGuid = deviceGuid };
 
         public ApplicationState ApplicationState
         {

@@ -3,6 +3,8 @@
 using System;
 using System.Linq;
 using System.Xml.Linq;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Online;
 
 namespace _3S.ElreVia.DeviceObject
@@ -41,9 +43,26 @@ namespace _3S.ElreVia.DeviceObject
             }
         }
 
+        /// <summary>
+        /// A watch of the parameter on the in-process device of the device object that holds it (the device a
+        /// login connects): it reads and writes the parameter's value there.
+        /// </summary>
         public IOnlineVarRef CreateWatch(bool bClientControlled)
         {
-            throw new InvalidOperationException("The parameter " + Identifier + " cannot be watched.");
+            var objects = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<ObjectManager>().First();
+            foreach (int handle in objects.ProjectHandles)
+            {
+                foreach (Guid guid in objects.GetAllObjects(handle))
+                {
+                    if (objects.GetObjectToRead(handle, guid).Object is DeviceObject device
+                        && device.DeviceParameterSet.Cast<object>().Concat(device.Connectors.SelectMany(c => c.HostParameterSet.Cast<object>())).Contains(this))
+                    {
+                        var online = (OnlineDevice)ComponentManager.Singleton.GetSystemInstance<IOnlineManager>().GetOnlineDevice(guid);
+                        return new OnlineVarRef(Id, online, BaseType.Substring(BaseType.IndexOf(':') + 1), Value);
+                    }
+                }
+            }
+            throw new InvalidOperationException("The parameter " + Identifier + " is on no device of an open project.");
         }
 
         /// <summary>The choice whose value is the given text; null and index -1 if none is.</summary>
