@@ -17,10 +17,10 @@ namespace PELTELOR.ElreVia.PLCopenXML
         internal const string TC6Namespace = "http://www.plcopen.org/xml/tc6_0200";
 
         /// <summary>
-        /// The top objects of the file: library references, data types, unions, interfaces and
-        /// POUs (below the target object), configurations (at the project's top). The tool-specific
-        /// ones come from the project's addData entries named ".../libraries", ".../union" and
-        /// ".../interface".
+        /// The top objects of the file: library references, data types, unions, interfaces, global
+        /// variable lists and POUs (below the target object), configurations (at the project's top).
+        /// The tool-specific ones come from the project's addData entries named ".../libraries",
+        /// ".../union", ".../interface" and ".../globalvars".
         /// </summary>
         internal IList<IPLCopenXMLImportObject> Read(XmlDocument document, IPLCopenXMLImportReporter reporter)
         {
@@ -58,6 +58,8 @@ namespace PELTELOR.ElreVia.PLCopenXML
                 Add(objects, () => new UnionPLCopenXMLImportObject(null, union), reporter);
             foreach (XmlElement itf in AbstractPLCopenXMLImportObject.GetPPXDataElements(project, "/interface"))
                 Add(objects, () => new InterfacePLCopenXMLImportObject(null, itf), reporter);
+            foreach (XmlElement globalVars in AbstractPLCopenXMLImportObject.GetPPXDataElements(project, "/globalvars"))
+                Add(objects, () => new GlobalVarsPLCopenXMLImportObject(null, globalVars), reporter);
             foreach (XmlElement pou in Children(pous, "pou"))
                 Add(objects, () => new POUPLCopenXMLImportObject(null, pou), reporter);
             int index = 0;
