@@ -2,11 +2,13 @@
 // two text boxes; what is typed goes to the POU's text documents, and a change of the documents from elsewhere
 // (a refactoring) shows when the application is idle. As the host's text editors do, it tells the refactoring
 // commands what the caret is on: a variable the POU declares (the name at the caret, or the selected one), else
-// the POU itself.
+// the POU itself; as the host's declaration editor, it deletes the declaration line of a variable a refactoring removes.
 using System;
 using System.Windows.Forms;
+using PELTELOR.ElreVia.Core.Components;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.Core.Refactoring;
 using PELTELOR.ElreVia.Core.Views;
 using PELTELOR.ElreVia.POUObject;
 using PELTELOR.ElreVia.Refactoring;
@@ -22,6 +24,7 @@ namespace PELTELOR.ElreVia.STEditor
         private readonly TextBox _implementation = new TextBox { Multiline = true, AcceptsTab = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill };
         private TextBox _focused;
         private bool _bLoading;
+        private IRefactoringService _refactoring;
 
         public STEditorView()
         {
@@ -52,6 +55,23 @@ namespace PELTELOR.ElreVia.STEditor
             ProjectHandle = nProjectHandle;
             ObjectGuid = objectGuid;
             Reload();
+            if (_refactoring == null && (_refactoring = ComponentManager.Singleton.GetSystemInstance(typeof(IRefactoringService)) as IRefactoringService) != null)
+            {
+                _refactoring.RefactoringPerforming += OnRefactoringPerforming;
+                Disposed += (s, e) => _refactoring.RefactoringPerforming -= OnRefactoringPerforming;
+            }
+        }
+
+        /// <summary>A variable of the POU that a refactoring removes loses its declaration line (the refactoring changes its uses and calls).</summary>
+        private void OnRefactoringPerforming(object sender, RefactoringExecutionEventArgs e)
+        {
+            ISourcePosition position = (e.Operation as IRefactoringRemoveVariableOperation)?.Variable?.SourcePosition;
+            ITextDocument declaration = Document(_declaration);
+            int nLine = position == null || position.ObjectGuid != ObjectGuid || declaration == null ? -1 : declaration.FindLineById(position.Position);
+            if (nLine < 0)
+                return;
+            int nEnd = nLine + 1 < declaration.LineCount ? declaration.GetLineStartOffset(nLine + 1) : declaration.GetLineEndOffset(nLine);
+            declaration.Remove(declaration.GetLineStartOffset(nLine), nEnd - declaration.GetLineStartOffset(nLine));
         }
 
         public RefactoringContextType GetRefactoringContext(out Guid objectGuid, out string stName)
