@@ -7,6 +7,7 @@ using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Messages;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DutObject;
+using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.InterfaceObject;
 using _3S.ElreVia.LibManObject;
 using _3S.ElreVia.MethodObject;
@@ -64,6 +65,15 @@ namespace Tests.Parts
             Assert.Equal("AND", series.BoxType);
             Assert.Equal(new[] { "a", "b" }, series.InputParams.Trees.Select(t => ((IBoxTreeOperand)t).Operand.Text));
             Assert.True(((IBoxTreeOperand)series.InputParams.Trees[1]).Negated);
+        }
+
+        [Fact]
+        public void AGlobalVariableListOfTheProjectLandsInTheApplication()
+        {
+            var project = Import("Project.xml");
+            string declaration = Text(Get<IGVLObject>(project, project.ActiveApplication, "GVL_Plant").Interface);
+            Assert.StartsWith("VAR_GLOBAL", declaration);
+            Assert.Contains("\trSetpoint: REAL;", declaration);
         }
 
         [Fact]

@@ -189,14 +189,19 @@ namespace Tests.Parts
             Assert.Equal("Refactoring", ((ICommandCategory)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(category)).Text);
         }
 
-        [Fact]
-        public void TheVariableAtTheCaretOfAnOpenedPouEditorIsRenamedThere()
+        /// <summary>The frame opens the POU in the editor of the registered factory that accepts it.</summary>
+        private PELTELOR.ElreVia.Core.Views.IEditorView OpenScale()
         {
-            // the frame opens the POU in the editor of the registered factory that accepts it
             _3S.ElreVia.Core.Components.ComponentManager components = _3S.ElreVia.Core.Components.ComponentManager.Singleton;
             PELTELOR.ElreVia.Core.Views.IModelessEditorViewFactory factory = components.PlugInCache.GetTypesFast(typeof(PELTELOR.ElreVia.Core.Views.IModelessEditorViewFactory).FullName)
                 .Select(g => components.CreateInstance<PELTELOR.ElreVia.Core.Views.IModelessEditorViewFactory>(g)).Single(f => f.AcceptsObjectType(typeof(POUObject), new Type[0]));
-            PELTELOR.ElreVia.Core.Views.IEditorView view = new PELTELOR.ElreVia.Core.Views.Frame().OpenEditor(factory, _nProject, _scale);
+            return new PELTELOR.ElreVia.Core.Views.Frame().OpenEditor(factory, _nProject, _scale);
+        }
+
+        [Fact]
+        public void TheVariableAtTheCaretOfAnOpenedPouEditorIsRenamedThere()
+        {
+            PELTELOR.ElreVia.Core.Views.IEditorView view = OpenScale();
             using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
             {
                 form.Controls.Add(view.Control);
@@ -216,6 +221,16 @@ namespace Tests.Parts
                 Assert.Equal("rOut := rIn * rGain; (* scaled *)", body.Text);
                 Assert.Equal("fbScale(rIn := 3, rGain := 2.5, rOut => rResult);", _prgImpl.GetLineText(0));
             }
+        }
+
+        [Fact]
+        public void RemovingAVariableOfAnOpenedPouEditorDeletesItsDeclarationLine()
+        {
+            using (OpenScale().Control)
+                Execute(REMOVE, _scale.ToString(), "rFactor");
+
+            Assert.Equal(new[] { "    rIn : REAL; // raw value", "END_VAR" }, new[] { _scaleDecl.GetLineText(2), _scaleDecl.GetLineText(3) });
+            Assert.Equal("fbScale(rIn := 3, rOut => rResult);", _prgImpl.GetLineText(0));
         }
     }
 }

@@ -1,0 +1,49 @@
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class ConsoleAndOnlineValueTests
+    {
+        [Fact]
+        public void AConsoleRunHasNoWindowSoAScriptSeesNoUserInterface()
+        {
+            string program = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ConsoleAndOnlineValueTests).Assembly.Location), "..", "MasterTool.exe"));
+            string script = ScriptHost.WriteScript("print('ui_present', system.ui_present)\n");
+            var info = new ProcessStartInfo("mono", "\"" + program + "\" --noUI --profile=\"MasterTool IEC XE 3.77\" --runscript=\"" + script + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                WorkingDirectory = Path.GetDirectoryName(program),
+            };
+            using (Process process = Process.Start(info))
+            {
+                string error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.Contains("ui_present False", error);
+            }
+        }
+
+        [Fact]
+        public void AParameterIsReadAndWrittenOnTheDeviceAfterLogin()
+        {
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(ConsoleAndOnlineValueTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "onlineplc.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>4000 0001</Id><Version>1.0.0.0</Version></DeviceIdentification>" +
+                "<Name>Online PLC</Name><DriverInfo /><Application />" +
+                "<Parameter ParameterId='7' Type='std:INT' OnlineAccess='ReadWrite'><Name>Speed</Name><Default>5</Default></Parameter>" +
+                "</DeviceDescription>");
+            Assert.Equal(0, ScriptHost.Run(
+                "proj = projects.create('online.project')\n" +
+                "proj.add('PLC1', 4096, '4000 0001', None, None)\n" +
+                "speed = proj.find('PLC1')[0].device_parameters[7]\n" +
+                "system.commands['online', 'login'].execute()\n" +
+                "print('read', speed.read_online_value(1000))\n" +
+                "speed.write_online_value('55')\n" +
+                "print('written', speed.read_online_value(1000), 'offline', speed.value)\n"));
+            Assert.Equal(new[] { "read 5", "written 55 offline 5" }, ScriptHost.ScriptMessages);
+        }
+    }
+}
