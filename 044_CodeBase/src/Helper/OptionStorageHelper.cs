@@ -11,6 +11,8 @@ namespace CodeBase.Helper
     public class OptionStorageHelper
     {
         private const string IgnoreOutdatedDevdescsValue = "IgnoreOutdatedDevdescsInTheFuture";
+        private const string AddressesValue = "DiagnosticAddresses";
+        private const string SelectedAddressValue = "SelectedDiagnosticAddress";
 
         private readonly Guid _objectGuid;
 
@@ -31,6 +33,24 @@ namespace CodeBase.Helper
             }
 
             set => ObjectKey[IgnoreOutdatedDevdescsValue] = value;
+        }
+
+        /// <summary>
+        /// The diagnostic addresses stored for the object; the first is the active device's, empty
+        /// while none was stored.
+        /// </summary>
+        public string[] LoadAddresses()
+        {
+            IOptionKey key = ObjectKey;
+            return key.HasValue(AddressesValue, typeof(string[])) ? (string[])((string[])key[AddressesValue]).Clone() : new[] { string.Empty };
+        }
+
+        /// <summary>Stores the diagnostic addresses of the object and which of them is selected.</summary>
+        public void StoreAddresses(string[] addresses, int selectedIndex)
+        {
+            IOptionKey key = ObjectKey;
+            key[AddressesValue] = (string[])addresses.Clone();
+            key[SelectedAddressValue] = selectedIndex;
         }
 
         private IOptionKey ObjectKey

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Net;
 using System.Windows.Forms;
 using _3S.ElreVia.ApplicationObject;
 using _3S.ElreVia.Core;
@@ -40,6 +41,8 @@ namespace Evsatro.DiagramEditor.Communication {
     private CpusRedundancyStates _cpusRedundancyStates;
     private bool _obtainingIP;
     private bool _obtainingNetworkConfiguration;
+    private bool _obtainingRunningIPs;
+    private IPAddress[] _runningIPs;
     private bool _obtainingCpusRedundancyStates;
     private bool _settingCluConf;
     private ArrayList _clusterResponseCodeArray;
@@ -59,6 +62,14 @@ namespace Evsatro.DiagramEditor.Communication {
 
     public string ActiveDeviceIP {
       get { return _activeDeviceIP; }
+    }
+
+    /// <summary>
+    /// The addresses the active CPU runs its application on, as last read; a copy, so callers
+    /// cannot change the cached array.
+    /// </summary>
+    public IPAddress[] RunningIPs {
+      get { return _runningIPs == null ? null : (IPAddress[])_runningIPs.Clone(); }
     }
 
     public bool HasErrorOnProjectSync {
@@ -149,6 +160,31 @@ namespace Evsatro.DiagramEditor.Communication {
         // Not reset in a finally block, so an exception out of ExecuteService would leave the flag
         // set and block later calls.
         _obtainingIP = false;
+      }
+    }
+
+    /// <summary>
+    /// Reads the addresses the active CPU runs its application on, without logging in.
+    /// </summary>
+    public void GetAvaliableRunningIPs() {
+      if (_obtainingRunningIPs)
+        return;
+
+      Control mainForm = Control.FromHandle(AP.Deps.FrameForm.Handle);
+
+      if (mainForm.InvokeRequired) {
+        VoidVoidDelegate d = new VoidVoidDelegate(GetAvaliableRunningIPs);
+        mainForm.Invoke(d);
+        return;
+      }
+      lock (this) {
+        try {
+          _obtainingRunningIPs = true;
+          _runningIPs = null;
+          _runningIPs = ExecuteService(new GetRunningIPs(), false) as IPAddress[];
+        } finally {
+          _obtainingRunningIPs = false;
+        }
       }
     }
 

@@ -1,4 +1,4 @@
-namespace Evsatro.DiagramEditor.Plugin
+namespace Evsatro.DiagramEditor
 {
     using System;
     using _3S.ElreVia.DeviceEditor;

@@ -18,7 +18,7 @@ namespace _3S.ElreVia.Core.Options
             OptionKey key;
             if (!_roots.TryGetValue(root, out key))
             {
-                key = new OptionKey(root.ToString());
+                key = new OptionKey(this, root.ToString());
                 _roots[root] = key;
             }
             return key;
@@ -52,6 +52,8 @@ namespace _3S.ElreVia.Core.Options
             new XDocument(options).Save(stream);
         }
 
+        public event OptionEventHandler OptionChanged;
+
         private sealed class OptionKey : IOptionKey
         {
             internal void Save(XElement options, OptionRoot root, string path)
@@ -71,8 +73,11 @@ namespace _3S.ElreVia.Core.Options
             private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
             private readonly Dictionary<string, OptionKey> _subKeys = new Dictionary<string, OptionKey>();
 
-            internal OptionKey(string name)
+            private readonly OptionStorage _storage;
+
+            internal OptionKey(OptionStorage storage, string name)
             {
+                _storage = storage;
                 Name = name;
             }
 
@@ -81,7 +86,11 @@ namespace _3S.ElreVia.Core.Options
             public object this[string valueName]
             {
                 get { object value; return _values.TryGetValue(valueName, out value) ? value : null; }
-                set { _values[valueName] = value; }
+                set
+                {
+                    _values[valueName] = value;
+                    _storage.OptionChanged?.Invoke(_storage, new OptionEventArgs(this, valueName));
+                }
             }
 
             public bool HasValue(string valueName, Type type)
@@ -106,7 +115,7 @@ namespace _3S.ElreVia.Core.Options
                 OptionKey key;
                 if (!_subKeys.TryGetValue(name, out key))
                 {
-                    key = new OptionKey(name);
+                    key = new OptionKey(_storage, name);
                     _subKeys[name] = key;
                 }
                 return key;

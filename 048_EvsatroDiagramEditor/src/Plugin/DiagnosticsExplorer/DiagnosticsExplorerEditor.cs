@@ -12,16 +12,15 @@ using _3S.ElreVia.Core.Options;
 using _3S.ElreVia.Core.Views;
 using _3S.ElreVia.DeviceObject;
 using CodeBase.Helper;
-using Evsatro.DiagramEditor.Plugin.Communication;
-using Evsatro.DiagramEditor.Plugin.Communication.ResumeNetwork;
-using Evsatro.DiagramEditor.Plugin.Interface;
+using Evsatro.DiagramEditor.Communication;
+using Evsatro.DiagramEditor.Communication.ResumeNetwork;
 using Evsatro.Devices;
 using Evsatro.Devices.DeviceData;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using Evsatro.Forms.ModulePages.CPU;
 using Evsatro.Resources;
 
-namespace Evsatro.DiagramEditor.Plugin.DiagnosticsExplorer
+namespace Evsatro.DiagramEditor.DiagnosticsExplorer
 {
     /// <summary>
     /// Diagnostics view that acts as its own editor; it shows the controller page and keeps the
@@ -49,7 +48,7 @@ namespace Evsatro.DiagramEditor.Plugin.DiagnosticsExplorer
         /// </summary>
         static private IPAddress GetActiveIP()
         {
-            if ((int)BehavioralHooks.SelectedNetToDiagExplorer == -1)
+            if ((int)BehavioralHooks.Singleton.SelectedNetToDiagnosticsExplorer == -1)
             {
                 CommunicationServices.Instance.GetAvaliableRunningIPs();
                 var ips = CommunicationServices.Instance.RunningIPs;
@@ -82,7 +81,7 @@ namespace Evsatro.DiagramEditor.Plugin.DiagnosticsExplorer
             else
             {
                 CommunicationServices.Instance.GetActiveNetworkConfigurationPLC();
-                int selectedPlcIndex = (int)BehavioralHooks.SelectedNetToDiagExplorer;
+                int selectedPlcIndex = (int)BehavioralHooks.Singleton.SelectedNetToDiagnosticsExplorer;
                 NetworkConfiguration configuration = CommunicationServices.Instance.ActiveNetworkConfiguration;
                 // The index is not checked against ChannelsCount.
                 return configuration == null || configuration.ChannelsCount <= 0 ? null : configuration.Channels[selectedPlcIndex].IPAddress;

@@ -4,7 +4,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Views;
 using Evsatro.Resources;
 
-namespace Evsatro.DiagramEditor.Plugin.DiagnosticsExplorer
+namespace Evsatro.DiagramEditor.DiagnosticsExplorer
 {
     /// <summary>
     /// Creates the modeless diagnostics view; its name and icons come from the shared diagnostics
@@ -16,12 +16,12 @@ namespace Evsatro.DiagramEditor.Plugin.DiagnosticsExplorer
         #region From IEditorViewFactory
         public string Description
         {
-            get { return ((IEditorViewFactory)this).Name; }
+            get { return ((IModelessEditorViewFactory)this).Name; }
         }
 
         public Icon LargeIcon
         {
-            get { return ((IEditorViewFactory)this).SmallIcon; }
+            get { return ((IModelessEditorViewFactory)this).SmallIcon; }
         }
 
         public string Name

@@ -6,7 +6,7 @@ using _3S.ElreVia.Core.Components;
 using _3S.ElreVia.Core.Objects;
 using Evsatro.Resources;
 
-namespace Evsatro.DiagramEditor.Plugin.DiagnosticsExplorer
+namespace Evsatro.DiagramEditor.DiagnosticsExplorer
 {
     /// <summary>
     /// Factory for the diagnostics item; its name, namespace, type and parent rule all come from

@@ -74,5 +74,12 @@ namespace Evsatro.Resources {
                 return ((System.Drawing.Icon)(obj));
             }
         }
+
+        public static System.Drawing.Icon Diagnostic {
+            get {
+                object obj = ResourceManager.GetObject("Diagnostic", resourceCulture);
+                return ((System.Drawing.Icon)(obj));
+            }
+        }
     }
 }

@@ -3,13 +3,13 @@ using CodeBase.DeviceBinding;
 using CodeBase.Mappings;
 using CodeBase;
 
-namespace Evsatro.DiagramEditor.Plugin.Bindings.EtherCATMaster
+namespace Evsatro.DiagramEditor.Bindings.EtherCATMaster
 {
 	/// <summary>
 	/// Binds devices of type 64 with id "0000 0001" that use the "Common.Ethercat" connector, and
 	/// exposes one diagnostic mapping variable.
 	/// </summary>
-	[DeviceBind(DeviceType, DeviceId, "")]
+	[DeviceBind(DeviceId, "")]
 	[ConnectorBind(DeviceEditorEthercatBinding.ConnectorInterfaceName)]
 	public class DeviceEditorEthercatBinding : IDeviceBinding, IDeviceDiagnostic
 	{

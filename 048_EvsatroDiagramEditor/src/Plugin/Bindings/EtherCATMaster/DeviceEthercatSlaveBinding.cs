@@ -3,17 +3,16 @@ using CodeBase.Mappings;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.DiagramEditor;
-using Evsatro.DiagramEditor.Plugin;
-using Evsatro.DiagramEditor.Plugin.Project;
+using Evsatro.DiagramEditor;
 using System;
 
-namespace Evsatro.DiagramEditor.Plugin.Bindings.EtherCATMaster
+namespace Evsatro.DiagramEditor.Bindings.EtherCATMaster
 {
     /// <summary>
     /// Binds this class to the EtherCAT slave device and connector; the parameter list header below
     /// groups its parameters.
     /// </summary>
-    [DeviceBind(64, "0000 0001", "")]
+    [DeviceBind("0000 0001", "")]
     [ConnectorBind("Common.Ethercat")]
     [ParametersListHeader(ParamListHeader)]
     public class DeviceEthercatSlaveBinding : IDeviceBinding, IDeviceIndexed
