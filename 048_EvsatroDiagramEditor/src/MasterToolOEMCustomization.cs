@@ -156,6 +156,7 @@ namespace Evsatro.DiagramEditor
                     OemDeviceConstraints.IsPlcCompilerVersionAvailable(content) ? content : null));
             _customizationValues.Add(CytatroConstants.OemSection, CytatroConstants.AllowCreateTaskConfigurationKey,
                 new AllowCreateTaskConfiguration());
+            _customizationValues.Add("Modbus.Server", "IsModuleDiagnostic", new ModbusServerDiagnostic());
             // Passed to the host as a string of ids, not as a number.
             _customizationValues.Add(LanguageModelManagerSection, "DisabledWarningIds", "422");
             _customizationValues.Add(FileCommandsSection, "LossOfDataWarningBehavior", 0);
@@ -428,6 +429,15 @@ namespace Evsatro.DiagramEditor
                 }
 
                 return null;
+            }
+        }
+
+        private class ModbusServerDiagnostic : IGetValueProvider
+        {
+            public object GetValue(string section, string key)
+            {
+                // With no primary project, -1 is passed as the project handle.
+                return !Devices.CompactPlcHelper.HasCompactCpu(SystemInstances.Engine.Projects.PrimaryProject?.Handle ?? -1);
             }
         }
 

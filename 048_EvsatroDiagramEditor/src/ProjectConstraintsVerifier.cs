@@ -525,8 +525,10 @@ namespace Evsatro.DiagramEditor
         private static void AddTypesToDataLocationUpdate()
         {
             var locationUpdate = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDataLocationUpdate>();
-            // Registers the SOE binding types so that data location updates also handle those
+            // Registers the EtherCAT and SOE binding types so that data location updates also handle those
             // variables.
+            locationUpdate.AddDeviceBindingType(typeof(Bindings.EtherCATMaster.DeviceEditorEthercatBinding));
+            locationUpdate.AddDeviceBindingType(typeof(Bindings.EtherCATMaster.DeviceEthercatSlaveBinding));
             locationUpdate.AddDeviceBindingType(typeof(SoeVariableVeltebexForNX3030));
             locationUpdate.AddDeviceBindingType(typeof(SoeVariableVeltebexForNX3020));
             locationUpdate.AddDeviceBindingType(typeof(SoeVariableWelderaForNX3020));

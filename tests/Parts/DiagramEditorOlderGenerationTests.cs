@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using Evsatro.DiagramEditor.DiagnosticsExplorer;
@@ -21,22 +22,39 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void TheDiagnosticsExplorerAddedToANextoApplicationOpensOnTheControllersDiagnosticsPage()
+        public void TheDiagnosticsExplorerAddedToANextoProjectOpensFromTheTreeOnTheControllersDiagnosticsPage()
         {
             var project = DiagramEditorViewTests.NextoProject();
             var factory = CorePlatform.ObjectMgr.ObjectFactoryManager.Factories.OfType<DiagnosticsExplorerObjectFactory>().Single();
-            Assert.True(factory.AcceptsParentObject(CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.ActiveApplication).Object));
-            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), factory.ObjectBaseName, -1);
             var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
-            Guid viewFactory = frame.ViewFactoryManager.GetDefaultEditorViewFactory(typeof(DiagnosticsExplorerObject), new Type[0]);
-
-            var view = frame.OpenEditorView(project.Stub(guid), viewFactory, null);
-
-            Assert.IsType<DiagnosticsExplorerEditor>(view);
-            Assert.Equal("Diagnostic Explorer", view.Caption);
-            Assert.IsType<CpuPageControl>(view.Control);
+            // the frame's Add Object: below the first object the factory accepts, the application
+            typeof(_3S.ElreVia.Frame.MainForm).GetMethod("AddObject", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(_3S.ElreVia.Core.Objects.IObjectFactory), typeof(int) }, null)
+                .Invoke(null, new object[] { factory, project.Handle });
+            Guid guid = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "Diagnostic Explorer");
+            Assert.Equal(project.ActiveApplication, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, guid).ParentObjectGuid);
             // one explorer a project: the factory offers no second
             Assert.False(factory.AcceptsParentObject(CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.ActiveApplication).Object));
+
+            frame.Form.RefreshProjectTree();
+            var tree = (TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Form);
+            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Parent.Index == CorePlatform.Get<IEngine>().Projects.Projects.ToList().IndexOf(project) && n.Text == "Diagnostic Explorer");
+            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+
+            var view = frame.GetEditorViews().OfType<DiagnosticsExplorerEditor>().Single();
+            Assert.Equal("Diagnostic Explorer", view.Caption);
+            Assert.IsType<CpuPageControl>(view.Control);
+            frame.CloseView(view);
+        }
+
+        [Fact]
+        public void TheProductTellsTheModbusServerItsDiagnosticsAreModuleDiagnosticsOnANextoController()
+        {
+            DiagramEditorViewTests.NextoProject();
+            var oem = ((IEngine3)CorePlatform.Get<IEngine>()).OEMCustomization;
+
+            Assert.True(oem.HasValue("Modbus.Server", "IsModuleDiagnostic"));
+            Assert.True(oem.GetBoolValue("Modbus.Server", "IsModuleDiagnostic"));
         }
     }
 }

@@ -31,7 +31,7 @@ namespace _3S.ElreVia.Frame
         /// <summary>
         /// Opens the editor of the device object the node of the project tree shows (its tag tells the
         /// project handle and object guid; an untagged node below a project stands at the index of its
-        /// object among the project's objects); false when the object is no device.
+        /// object among the project's objects); false when the object is no device and opens in no editor view.
         /// </summary>
         private bool OpenDevice(TreeNode node)
         {
@@ -65,13 +65,19 @@ namespace _3S.ElreVia.Frame
             var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
             if (device == null)
             {
-                // An explicit connector opens in its default editor view.
+                // An explicit connector opens in its default editor view, and so does another object of an untagged node
+                // where a factory takes it.
                 IMetaObjectStub stub = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetMetaObjectStub(nProjectHandle, objectGuid) : null;
-                if (stub == null || !typeof(IExplicitConnector).IsAssignableFrom(stub.ObjectType))
+                if (stub == null)
                 {
                     return false;
                 }
-                Engine.Frame.OpenEditorView(stub, Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes), null);
+                Guid factory = Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
+                if (!typeof(IExplicitConnector).IsAssignableFrom(stub.ObjectType) && (node.Tag != null || factory == Guid.Empty))
+                {
+                    return false;
+                }
+                Engine.Frame.OpenEditorView(stub, factory, null);
                 return true;
             }
             string stName = node.Text;
