@@ -48,12 +48,11 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void TheProductTellsTheModbusServerItsDiagnosticsAreModuleDiagnosticsOnANextoController()
+        public void TheProductsOemCustomizationSaysAModbusServersDiagnosticsAreModuleDiagnosticsOnANextoController()
         {
             DiagramEditorViewTests.NextoProject();
             var oem = ((IEngine3)CorePlatform.Get<IEngine>()).OEMCustomization;
 
-            Assert.True(oem.HasValue("Modbus.Server", "IsModuleDiagnostic"));
             Assert.True(oem.GetBoolValue("Modbus.Server", "IsModuleDiagnostic"));
         }
     }

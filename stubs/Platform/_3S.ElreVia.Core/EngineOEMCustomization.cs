@@ -36,7 +36,7 @@ namespace _3S.ElreVia.Core
 
         public bool HasValue(string section, string key)
         {
-            return _values.ContainsKey(section + "/" + key) || GetValue(section, key) != null;
+            return _values.ContainsKey(section + "/" + key);
         }
 
         public bool GetBoolValue(string section, string key)
