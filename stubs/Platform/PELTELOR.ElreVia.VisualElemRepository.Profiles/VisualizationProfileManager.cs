@@ -1,5 +1,5 @@
-// Stand-in for the host platform: the visualisation profile manager, holding the active profile and telling
-// when another one becomes active.
+// Stand-in for the host platform: the visualisation profile manager, holding the active profile (the program's
+// profile's until another is set) and telling when another one becomes active.
 using PELTELOR.ElreVia.Core.Components;
 
 namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
@@ -9,16 +9,29 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
     public class VisualizationProfileManager : IVisualizationProfileManager6, IVisualizationProfileManager4
     {
         private IVisualizationProfile _activeProfile;
+        private IVisualizationProfile _programProfile;
 
+        /// <summary>The profile set; where none is, the one of the profile the program runs with (as the host gives it).</summary>
         public IVisualizationProfile ActiveProfile
         {
-            get { return _activeProfile; }
+            get { return _activeProfile ?? ProgramProfile; }
             set
             {
-                IVisualizationProfile oldProfile = _activeProfile;
-                BeforeActiveProfileChanging?.Invoke(this, new VisualizationProfileChangingEventArgs(oldProfile, value));
+                IVisualizationProfile oldProfile = ActiveProfile;
+                BeforeActiveProfileChanging?.Invoke(this, new VisualizationProfileChangingEventArgs(oldProfile, value ?? ProgramProfile));
                 _activeProfile = value;
-                AfterActiveProfileChanged?.Invoke(this, new VisualizationProfileChangedEventArgs(oldProfile, value));
+                AfterActiveProfileChanged?.Invoke(this, new VisualizationProfileChangedEventArgs(oldProfile, ActiveProfile));
+            }
+        }
+
+        private IVisualizationProfile ProgramProfile
+        {
+            get
+            {
+                string stName = ComponentManager.Singleton?.Host?.ActiveProfileName;
+                if (_programProfile == null && stName != null)
+                    _programProfile = new VisualizationProfile(stName, null);
+                return _programProfile;
             }
         }
 
@@ -29,7 +42,7 @@ namespace PELTELOR.ElreVia.VisualElemRepository.Profiles
         public IVisualizationExtension[] ActiveExtensions { get; set; } = new IVisualizationExtension[0];
 
         /// <summary>The stand-in holds one profile, the active one.</summary>
-        public IVisualizationProfile FindNewestProfile() => _activeProfile;
+        public IVisualizationProfile FindNewestProfile() => ActiveProfile;
 
         /// <summary>The stand-in's profiles name no element versions, so a visualisation has nothing to be brought up to.</summary>
         public void ExecuteUpdates(Core.Objects.IObject visualization, object context, IVisualizationProfile profile)

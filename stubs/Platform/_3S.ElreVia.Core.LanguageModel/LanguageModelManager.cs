@@ -1,7 +1,8 @@
 // Stand-in for the host platform: the language model manager. It builds no code: a compile
 // tells the before- and after-compile listeners of the application (and, where it found no error,
-// the after-code-generation ones) and reports the error pragmas of the application's language
-// models, nothing more. It parses and
+// the after-code-generation ones), asks the project's objects of both namespaces that give a language
+// model for theirs (the second namespace's structured-text POUs as they are written) and reports the
+// error pragmas of the application's language models, nothing more. It parses and
 // writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
 // identifiers and direct addresses.
 using System;
@@ -53,6 +54,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             storage.ClearMessages(category);
             var e = new BeforeCompileEventArgs(applicationGuid);
             BeforeCompile?.Invoke(this, e);
+            PutProvidedLanguageModels(applicationGuid);
             AddLateLanguageModel?.Invoke(this, new AddLanguageModelEventArgs(applicationGuid));
             foreach (string error in ErrorPragmas(applicationGuid))
             {
@@ -68,6 +70,68 @@ namespace _3S.ElreVia.Core.LanguageModel
             if (!e.Messages.Any(m => m.Severity == Messages.Severity.Error))
                 AfterGenerateCode?.Invoke(this, e);
             AfterCompile?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// The build asks the objects of the application's project that give a language model for it, in both namespaces
+        /// (one host under two namespaces; the second's models are also that namespace's manager's), and takes the second
+        /// namespace's structured-text POUs below the application (or below none) as they are written, which that
+        /// namespace's manager compiles: one compile context for both.
+        /// </summary>
+        private void PutProvidedLanguageModels(Guid applicationGuid)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            int handle = objects.ProjectHandles.FirstOrDefault(h => objects.ExistsObject(h, applicationGuid));
+            if (!objects.ExistsObject(handle, applicationGuid))
+                handle = PELTELOR.ElreVia.Core.Objects.ObjectManager.FindMetaObject(applicationGuid)?.ProjectHandle ?? handle;
+            foreach (Guid objectGuid in objects.GetAllObjects(handle))
+            {
+                if (objects.GetObjectToRead(handle, objectGuid).Object is ILanguageModelProvider provider)
+                    PutLanguageModel(provider, true);
+            }
+            var second = new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager();
+            foreach (PELTELOR.ElreVia.Core.Objects.IMetaObject mo in new PELTELOR.ElreVia.Core.Objects.ObjectManager().GetAllObjects(handle))
+            {
+                string languageModel = null;
+                if (mo.Object is PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider secondProvider)
+                {
+                    second.PutLanguageModel(secondProvider, true);
+                    languageModel = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[mo.ObjectGuid];
+                }
+                else if (mo.Object is PELTELOR.ElreVia.POUObject.IPOUObject pou && pou.Interface is PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject declaration
+                    && new[] { applicationGuid, Guid.Empty }.Contains(ApplicationAbove(mo)))
+                {
+                    languageModel = new XElement("language-model", new XAttribute("application-id", applicationGuid),
+                        new XElement("pou", new XAttribute("id", mo.ObjectGuid), new XAttribute("name", mo.Name),
+                            new XElement("interface", declaration.TextDocument.Text),
+                            new XElement("body", (pou.Implementation as PELTELOR.ElreVia.STObject.ISTImplementationObject)?.TextDocument.Text))).ToString();
+                }
+                if (!string.IsNullOrEmpty(languageModel))
+                    PutLanguageModel(new TextProvider(languageModel), true);
+            }
+        }
+
+        /// <summary>The application a second-namespace object stands below; Guid.Empty where it stands below none.</summary>
+        private static Guid ApplicationAbove(PELTELOR.ElreVia.Core.Objects.IMetaObject mo)
+        {
+            for (PELTELOR.ElreVia.Core.Objects.IMetaObject parent = mo.ParentMetaObject; parent != null; parent = parent.ParentMetaObject)
+            {
+                if (parent.Object is PELTELOR.ElreVia.ApplicationObject.IApplicationObject)
+                    return parent.ObjectGuid;
+            }
+            return Guid.Empty;
+        }
+
+        private sealed class TextProvider : ILanguageModelProvider
+        {
+            private readonly string _languageModel;
+
+            internal TextProvider(string languageModel)
+            {
+                _languageModel = languageModel;
+            }
+
+            public string GetLanguageModel() => _languageModel;
         }
 
         private readonly Dictionary<Guid, (Guid CodeId, Guid DataId)> _compiledIds = new Dictionary<Guid, (Guid, Guid)>();

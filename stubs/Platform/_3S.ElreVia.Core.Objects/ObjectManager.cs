@@ -100,12 +100,20 @@ namespace _3S.ElreVia.Core.Objects
                 metaObjectProperty.SetValue(obj, new MetaObject(stub, false));
             }
             Changed(projectHandle);
+            // One host under two namespaces: the host's application is one object both namespaces' stores see.
+            if (obj is ApplicationObject.ApplicationObject && !SecondStore.ExistsObject(projectHandle, objectGuid))
+            {
+                SecondStore.AddObject(projectHandle, Guid.Empty, objectGuid, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), name);
+            }
             ObjectAdded?.Invoke(this, new ObjectEventArgs(projectHandle, objectGuid, stub.Index));
             ((ProjectStructure)GetProjectStructure(projectHandle)).OnChanged(new ProjectStructure.Change(PSChangeAction.Insert, new PSNode(this, projectHandle, objectGuid)));
             return objectGuid;
         }
 
-        public bool ExistsObject(int projectHandle, Guid objectGuid) => _objects.ContainsKey((projectHandle, objectGuid));
+        /// <summary>One host under two namespaces: an object GetAllObjects lists exists, in either store.</summary>
+        public bool ExistsObject(int projectHandle, Guid objectGuid) => _objects.ContainsKey((projectHandle, objectGuid)) || SecondStore.ExistsObject(projectHandle, objectGuid);
+
+        private static PELTELOR.ElreVia.Core.Objects.ObjectManager SecondStore => new PELTELOR.ElreVia.Core.Objects.ObjectManager();
 
         /// <summary>One host under two namespaces: an object of the second namespace's store is found here too.</summary>
         public IMetaObjectStub GetMetaObjectStub(int projectHandle, Guid objectGuid) =>
@@ -166,6 +174,10 @@ namespace _3S.ElreVia.Core.Objects
                 parent.SubObjects.Remove(objectGuid);
             }
             _objects.Remove((projectHandle, objectGuid));
+            if (stub.Object is ApplicationObject.ApplicationObject && SecondStore.ExistsObject(projectHandle, objectGuid))
+            {
+                SecondStore.RemoveObject(projectHandle, objectGuid);
+            }
             Changed(projectHandle);
             var removed = new ObjectRemovedEventArgs(new MetaObject(stub, false));
             ObjectRemoved?.Invoke(this, removed);

@@ -190,8 +190,8 @@ namespace _3S.ElreVia.Frame
                     foreach (Guid objectGuid in objectManager.GetAllObjects(project.Handle))
                     {
                         IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
-                        // the second namespace's objects follow with their own nodes
-                        if (!(stub is PELTELOR.ElreVia.Core.Objects.IMetaObject) && IsShownInNavigator(stub))
+                        // the second namespace's objects (an application both stores hold too) follow with their own nodes
+                        if (!(stub is PELTELOR.ElreVia.Core.Objects.IMetaObject) && !new PELTELOR.ElreVia.Core.Objects.ObjectManager().ExistsObject(project.Handle, objectGuid) && IsShownInNavigator(stub))
                             node.Nodes.Add(stub.Name);
                     }
                 }

@@ -1,0 +1,57 @@
+using System;
+using System.Linq;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.LanguageModel;
+using _3S.ElreVia.Core.Objects;
+using PELTELOR.ElreVia.VisualElem;
+using PELTELOR.ElreVia.VisualObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    public class BuildLanguageModelsTests
+    {
+        /// <summary>
+        /// A controller added with its application (the device-add command), a PID from its factory and, through the
+        /// frame's add-object below that application, a visualisation with a rectangle whose mouse-down changes the
+        /// visualisation: the frame's build puts the PID's program and the visualisation's code (made under the
+        /// program's visualisation profile) in the build's language models.
+        /// </summary>
+        [Fact]
+        public void BuildTakesThePidsProgramAndTheVisualisationsCode()
+        {
+            ProfibusDevices.Install();
+            TestProject project = CorePlatform.CreateProject();
+            ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"),
+                new[] { project.Handle.ToString(), Guid.Empty.ToString(), "-1", "4096", "PB 0001", "1.0.0.0", "Controller" });
+            project.ActiveApplication = CorePlatform.ObjectMgr.GetAllObjects(project.Handle)
+                .Single(g => project.Stub(g).ObjectType == typeof(_3S.ElreVia.ApplicationObject.ApplicationObject));
+            // with its task, as the tests' projects have it
+            Guid taskConfig = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new TestTaskConfig(), "Task Configuration", -1);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new TestTask(), "MainTask", -1);
+            var pidFactory = ComponentManager.Singleton.CreateInstance<IObjectFactory>(new Guid("65080a04-205e-4174-ac7b-aa218b8762ce"));
+            Guid pid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), pidFactory.Create(), "PID_1", -1);
+            pidFactory.ObjectCreated(project.Handle, pid);
+            var frame = (PELTELOR.ElreVia.Core.Views.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+            var visuFactory = ((_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame).ObjectFactories.OfType<VisualObjectFactory>().Single();
+            var page = (VisualWizardPage)visuFactory.CreateWizardPage();
+            page.ObjectNameControl.Text = "MainVisu";
+            var visu = frame.AddObject(visuFactory, project.Handle, project.ActiveApplication, page, out string stMessage);
+            var elem = VisualEditorTests.Rectangle(10, 10, 40, 20);
+            elem.InstanceName = "GenElemInst_1";
+            var action = new ChangeVisuInputAction(ChangeType.Assignment, "Main", string.Empty);
+            elem.SetInputActions(new InputEvent(new IInputAction[] { action }, "EXECUTEMOUSEDOWN", "MOUSEDOWN"), new IInputAction[] { action });
+            ((VisualObject)visu.Object).VisualElemList.Add(elem);
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            Assert.Null(stMessage);
+            string[] models = ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).LanguageModels.Values.Distinct()
+                .Where(lm => lm.Contains("application-id=\"" + project.ActiveApplication + "\"")).ToArray();
+            Assert.Contains(models, lm => lm.Contains("PROGRAM PID_1"));
+            Assert.Contains(models, lm => lm.Contains("SetMainVisu(pClientData, 'Main');"));
+        }
+    }
+}
