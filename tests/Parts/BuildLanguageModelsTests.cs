@@ -24,6 +24,7 @@ namespace Tests.Parts
         {
             ProfibusDevices.Install();
             TestProject project = CorePlatform.CreateProject();
+            ((PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
             ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"),
                 new[] { project.Handle.ToString(), Guid.Empty.ToString(), "-1", "4096", "PB 0001", "1.0.0.0", "Controller" });
             project.ActiveApplication = CorePlatform.ObjectMgr.GetAllObjects(project.Handle)
@@ -44,6 +45,9 @@ namespace Tests.Parts
             var action = new ChangeVisuInputAction(ChangeType.Assignment, "Main", string.Empty);
             elem.SetInputActions(new InputEvent(new IInputAction[] { action }, "EXECUTEMOUSEDOWN", "MOUSEDOWN"), new IInputAction[] { action });
             ((VisualObject)visu.Object).VisualElemList.Add(elem);
+            // the visualisation manager added with the visualisation has its client (no factory of the program makes one)
+            PELTELOR.ElreVia.VisualObject.Utilities.IsApplicationWithVisuManager(project.Handle, project.ActiveApplication, out VisualManagerObject manager);
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(project.Handle, manager.MetaObject.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
 
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
 

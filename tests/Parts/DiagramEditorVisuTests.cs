@@ -50,6 +50,7 @@ namespace Tests.Parts
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             om.AddObject(project.Handle, Guid.Empty, project.ActiveApplication, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
             Guid manager = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager").ObjectGuid;
+            om.AddObject(project.Handle, manager, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
             Guid visu = om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new VisualObject(), "MainVisu").ObjectGuid;
             try
             {

@@ -74,7 +74,7 @@ namespace Tests.Parts
         /// <summary>
         /// The checks before compile, as the platform's compile of the application runs them through the project's
         /// visualisation manager: a visualisation profile whose VisuElems library is for compilers from 3.5.1 on, with a
-        /// 3.5.0 compiler, is an error of the compile naming both, and the manager generates nothing for it.
+        /// 3.5.0 compiler, is an error of the compile naming both, and the manager generates no compile's code for it.
         /// </summary>
         [Fact]
         public void TheCompileReportsAProfileThatDoesNotFitTheCompiler()
@@ -90,6 +90,7 @@ namespace Tests.Parts
             visu.VisualElemList.Add(new Elem("VisuFbElemSimple", "Rectangle", "GenElemInst_1", new Node("m_FillColor", 1, "DWORD", 0xFFFF0000u)));
             om.AddObject(project.Handle, gdApp, Guid.NewGuid(), visu, "MainVisu");
             var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            string lm;
             var profiles = (PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfileManager)APEnvironment.VisualizationProfileMgr;
             profiles.ActiveProfile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile 3.5.4", null)
             {
@@ -98,6 +99,8 @@ namespace Tests.Parts
             try
             {
                 ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(gdApp);
+                lm = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[manager.ObjectGuid];
+                ((PELTELOR.ElreVia.Core.IEngine9)APEnvironment.Engine).UpdateLanguageModel(project.Handle, manager.ObjectGuid);
             }
             finally
             {
@@ -107,7 +110,8 @@ namespace Tests.Parts
             var message = Assert.Single(storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()), m => m.Text.StartsWith("Inconsistency"));
             Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.InconsistencyVisuProfileCompilerVersion, "Profile 3.5.4", APEnvironment.CompilerVersionMgr.CompilerVersionToUse()), message.Text);
             Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, message.Severity);
-            Assert.False(PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels.ContainsKey(manager.ObjectGuid));
+            // the build took the manager's model as it gives it outside a compile
+            Assert.Equal(PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[manager.ObjectGuid], lm);
         }
 
         // An element as the editor adds it: its type, its instance name, no inputs, and the type nodes of its

@@ -152,14 +152,15 @@ namespace Tests.Parts
         }
 
         /// <summary>
-        /// The multiplier copies the selected rectangle, whose text variable indexes an array of the built application
-        /// through the index placeholder, over the array's indices: three in a row (as the dialog is confirmed with
+        /// The multiplier copies the selected rectangle, whose text variable indexes an array of a POU of the built
+        /// application through the index placeholder, over the array's indices: three in a row (as the dialog is confirmed with
         /// three copies in X), each beside the one before and each with its own index, the original with the first.
         /// </summary>
         [Fact]
         public void TheMultiplierCopiesAnElementOverArrayIndices()
         {
             var elem = Rectangle(10, 10, 40, 20);
+            elem.InstanceName = "GenElemInst_1";
             elem.GetVisualElemMember("m_pTextChanges..pVarText", true, null).Value = "PLC_PRG.aValues[$FIRSTDIM$]";
             elem.Selected = true;
             var view = (CompoundVisualEditor)Open(out VisualObject visu, elem);
@@ -167,10 +168,13 @@ namespace Tests.Parts
             {
                 var editor = (VisualEditor)view.VisualEditor;
                 Guid gdApp = visu.MetaObject.ParentObjectGuid;
-                var languageModels = (_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>();
-                Guid pou = Guid.NewGuid();
-                languageModels.LanguageModels[pou] = "<language-model application-id=\"" + gdApp + "\"><pou id=\"" + pou + "\" name=\"PLC_PRG\"><interface>PROGRAM PLC_PRG VAR aValues : ARRAY[0..3] OF INT; END_VAR</interface><body /></pou></language-model>";
-                languageModels.Compile(gdApp);
+                // the application's POU, built by the frame's build (the visualisation manager added with the visualisation
+                // has its client)
+                var om = new PObjects.ObjectManager();
+                om.AddObject(visu.MetaObject.ProjectHandle, gdApp, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM PLC_PRG\nVAR\n    aValues : ARRAY[0..3] OF INT;\nEND_VAR", string.Empty), "PLC_PRG");
+                PELTELOR.ElreVia.VisualObject.Utilities.IsApplicationWithVisuManager(visu.MetaObject.ProjectHandle, gdApp, out VisualManagerObject manager);
+                om.AddObject(visu.MetaObject.ProjectHandle, manager.MetaObject.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
+                CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
                 // the user confirms the dialog with three copies in X (a message box in its place is closed, so the test ends)
                 var timer = new System.Windows.Forms.Timer { Interval = 100 };
                 int nTicks = 0;

@@ -286,13 +286,18 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
         /// says what the two flags select; the stand-in types the same either way.</summary>
         public IExpressionTypifier CreateTypifier(Guid applicationGuid, int nScopeSignatureId, bool bFlag1, bool bFlag2) => new StTypifier(SignaturesOf(applicationGuid), nScopeSignatureId);
 
-        /// <summary>A structured provider builds its model with the manager's builder; where it builds none, its textual model is taken.</summary>
+        /// <summary>A structured provider builds its model with the manager's builder; where it builds none, its textual model is taken.
+        /// The platform's language models are one for both namespaces: the model is also the joined host's.</summary>
         public void PutLanguageModel(ILanguageModelProvider provider, bool bUpdateNow)
         {
             IObject obj = provider as IObject;
             Guid objectGuid = obj != null && obj.MetaObject != null ? obj.MetaObject.ObjectGuid : Guid.Empty;
             ILanguageModel model = (provider as IStructuredLanguageModelProvider)?.GetStructuredLanguageModel(new LanguageModelBuilder());
-            s_providedModels[objectGuid] = model != null ? model.ToString() : provider.GetLanguageModel();
+            string stModel = model != null ? model.ToString() : provider.GetLanguageModel();
+            s_providedModels[objectGuid] = stModel;
+            _3S.ElreVia.Core.LanguageModel.LanguageModelManager host = null;
+            _3S.ElreVia.Core.Components.ComponentManager.Singleton?.InstanceFactory.TryGetSystemInstance(out host);
+            host?.PutLanguageModel(stModel);
         }
 
         /// <summary>Drops what was compiled for the object and, where asked, for the objects below it.</summary>

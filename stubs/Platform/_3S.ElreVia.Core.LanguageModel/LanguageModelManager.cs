@@ -53,8 +53,8 @@ namespace _3S.ElreVia.Core.LanguageModel
             var category = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First();
             storage.ClearMessages(category);
             var e = new BeforeCompileEventArgs(applicationGuid);
-            BeforeCompile?.Invoke(this, e);
             PutProvidedLanguageModels(applicationGuid);
+            BeforeCompile?.Invoke(this, e);
             AddLateLanguageModel?.Invoke(this, new AddLanguageModelEventArgs(applicationGuid));
             foreach (string error in ErrorPragmas(applicationGuid))
             {
@@ -73,10 +73,10 @@ namespace _3S.ElreVia.Core.LanguageModel
         }
 
         /// <summary>
-        /// The build asks the objects of the application's project that give a language model for it, in both namespaces
-        /// (one host under two namespaces; the second's models are also that namespace's manager's), and takes the second
-        /// namespace's structured-text POUs below the application (or below none) as they are written, which that
-        /// namespace's manager compiles: one compile context for both.
+        /// Before the compile's listeners put theirs, the build asks the objects of the application's project that give a
+        /// language model for it, in both namespaces (one host under two namespaces: the second namespace's manager hands
+        /// its models on), and takes the second namespace's structured-text POUs below the application (or below none) as
+        /// they are written, which that namespace's manager compiles: one compile context for both.
         /// </summary>
         private void PutProvidedLanguageModels(Guid applicationGuid)
         {
@@ -89,25 +89,20 @@ namespace _3S.ElreVia.Core.LanguageModel
                 if (objects.GetObjectToRead(handle, objectGuid).Object is ILanguageModelProvider provider)
                     PutLanguageModel(provider, true);
             }
-            var second = new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager();
             foreach (PELTELOR.ElreVia.Core.Objects.IMetaObject mo in new PELTELOR.ElreVia.Core.Objects.ObjectManager().GetAllObjects(handle))
             {
-                string languageModel = null;
                 if (mo.Object is PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider secondProvider)
                 {
-                    second.PutLanguageModel(secondProvider, true);
-                    languageModel = PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager.ProvidedLanguageModels[mo.ObjectGuid];
+                    new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager().PutLanguageModel(secondProvider, true);
                 }
                 else if (mo.Object is PELTELOR.ElreVia.POUObject.IPOUObject pou && pou.Interface is PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject declaration
                     && new[] { applicationGuid, Guid.Empty }.Contains(ApplicationAbove(mo)))
                 {
-                    languageModel = new XElement("language-model", new XAttribute("application-id", applicationGuid),
+                    PutLanguageModel(new XElement("language-model", new XAttribute("application-id", applicationGuid),
                         new XElement("pou", new XAttribute("id", mo.ObjectGuid), new XAttribute("name", mo.Name),
                             new XElement("interface", declaration.TextDocument.Text),
-                            new XElement("body", (pou.Implementation as PELTELOR.ElreVia.STObject.ISTImplementationObject)?.TextDocument.Text))).ToString();
+                            new XElement("body", (pou.Implementation as PELTELOR.ElreVia.STObject.ISTImplementationObject)?.TextDocument.Text))).ToString());
                 }
-                if (!string.IsNullOrEmpty(languageModel))
-                    PutLanguageModel(new TextProvider(languageModel), true);
             }
         }
 
@@ -120,18 +115,6 @@ namespace _3S.ElreVia.Core.LanguageModel
                     return parent.ObjectGuid;
             }
             return Guid.Empty;
-        }
-
-        private sealed class TextProvider : ILanguageModelProvider
-        {
-            private readonly string _languageModel;
-
-            internal TextProvider(string languageModel)
-            {
-                _languageModel = languageModel;
-            }
-
-            public string GetLanguageModel() => _languageModel;
         }
 
         private readonly Dictionary<Guid, (Guid CodeId, Guid DataId)> _compiledIds = new Dictionary<Guid, (Guid, Guid)>();
@@ -192,7 +175,12 @@ namespace _3S.ElreVia.Core.LanguageModel
                 if (provider == null)
                     return;
             }
-            string languageModel = provider.GetLanguageModel();
+            PutLanguageModel(provider.GetLanguageModel());
+        }
+
+        /// <summary>A model as its provider wrote it (the second namespace's manager hands on those put to it).</summary>
+        public void PutLanguageModel(string languageModel)
+        {
             // A provider with nothing to publish gives an empty model.
             if (string.IsNullOrEmpty(languageModel))
                 return;
