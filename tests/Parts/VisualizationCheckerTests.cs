@@ -3,6 +3,7 @@ using System.Linq;
 using PELTELOR.ElreVia.VisualElem;
 using PELTELOR.ElreVia.VisualObject;
 using APEnvironment = PELTELOR.ElreVia.VisualObject.APEnvironment;
+using Utilities = PELTELOR.ElreVia.VisualObject.Utilities;
 using Xunit;
 
 namespace Tests.Parts
@@ -57,7 +58,7 @@ namespace Tests.Parts
             visu.VisualElemList.Add(new Table(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "INDEX")));
             visu.VisualElemList.Add(new Button(new ChangeVisuInputAction(ChangeType.AssignExpression, "", "INDEX")));
 
-            var error = Assert.Single(Compile("nLevel : INT;", visu, stNamed: ""), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Error);
+            var error = Assert.Single(Compile("nLevel : INT;", visu, stNamed: "INDEX"), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Error);
             Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.VisuCheck_TypeErrorInExprement, "INDEX"), error.Text);
         }
 
@@ -76,6 +77,9 @@ namespace Tests.Parts
             if (tank != null)
                 om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), tank, "Tank");
             om.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), visu, "MainVisu");
+            // the visualisation manager added with the visualisations has its client
+            Utilities.IsApplicationWithVisuManager(project.Handle, project.ActiveApplication, out VisualManagerObject manager);
+            om.AddObject(project.Handle, manager.MetaObject.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
 
             ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
 
@@ -151,14 +155,16 @@ namespace Tests.Parts
         {
             public Button(params IInputAction[] actions) { Actions = actions; }
             public IInputAction[] Actions { get; }
-            public string MethodName => "OnMouseClick";
-            public string EventName => MethodName;
+            public string MethodName => "EXECUTEMOUSEDOWN";
+            public string EventName => "MOUSEDOWN";
             public Guid Identification { get; set; } = Guid.NewGuid();
             public string TypeName => "VisuFbElemButton";
             public string ElementName => "Button";
             public ITypeNodeTree DescriptionTree => this;
             public bool IsFrame => false;
-            public string InstanceName { get; set; }
+            // each with its own instance name, as the editor gives it
+            public string InstanceName { get; set; } = "GenElemInst_" + ++s_nInstances;
+            private static int s_nInstances;
             public IInputConfiguration InputConfiguration => this;
             public IInputEvent[] InputEvents => new IInputEvent[] { this };
             public IComplexInput[] ComplexInputs => new IComplexInput[0];
