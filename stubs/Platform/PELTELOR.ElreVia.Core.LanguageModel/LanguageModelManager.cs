@@ -181,11 +181,14 @@ namespace PELTELOR.ElreVia.Core.LanguageModel
 
         private static bool IsWritten(StNode body, StVariableExpression use) => Walk(body).OfType<StAssignmentExpression>().Any(a => a.KindOf == ELementKind.ELK_ASSIGN && a.LValue == use);
 
-        /// <summary>Drops what was compiled for the object.</summary>
+        /// <summary>Drops what was compiled for the object (in the joined host's models too).</summary>
         public void RemoveLanguageModelOfObject(int nProjectHandle, Guid objectGuid)
         {
             s_pous.Remove(objectGuid);
             s_providedModels.Remove(objectGuid);
+            _3S.ElreVia.Core.LanguageModel.LanguageModelManager host = null;
+            _3S.ElreVia.Core.Components.ComponentManager.Singleton?.InstanceFactory.TryGetSystemInstance(out host);
+            host?.RemoveLanguageModelOfObject(nProjectHandle, objectGuid);
         }
 
         private static readonly Dictionary<Guid, string> s_providedModels = new Dictionary<Guid, string>();
