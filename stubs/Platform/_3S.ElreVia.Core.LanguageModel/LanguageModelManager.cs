@@ -1,7 +1,8 @@
 // Stand-in for the host platform: the language model manager. It builds no code: a compile
 // tells the before- and after-compile listeners of the application (and, where it found no error,
-// the after-code-generation ones) and reports the error pragmas of the application's language
-// models, nothing more. It parses and
+// the after-code-generation ones), asks the project's objects of both namespaces that give a language
+// model for theirs (the second namespace's structured-text POUs as they are written) and reports the
+// error pragmas of the application's language models, nothing more. It parses and
 // writes IEC literals (2#, 8#, 16#, typed literals such as UINT#5, TRUE/FALSE) and scans
 // identifiers and direct addresses.
 using System;
@@ -52,6 +53,7 @@ namespace _3S.ElreVia.Core.LanguageModel
             var category = ComponentManager.Singleton.InstanceFactory.SystemInstances.OfType<Messages.CompileMessageCategory>().First();
             storage.ClearMessages(category);
             var e = new BeforeCompileEventArgs(applicationGuid);
+            PutProvidedLanguageModels(applicationGuid);
             BeforeCompile?.Invoke(this, e);
             AddLateLanguageModel?.Invoke(this, new AddLanguageModelEventArgs(applicationGuid));
             foreach (string error in ErrorPragmas(applicationGuid))
@@ -68,6 +70,51 @@ namespace _3S.ElreVia.Core.LanguageModel
             if (!e.Messages.Any(m => m.Severity == Messages.Severity.Error))
                 AfterGenerateCode?.Invoke(this, e);
             AfterCompile?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Before the compile's listeners put theirs, the build asks the objects of the application's project that give a
+        /// language model for it, in both namespaces (one host under two namespaces: the second namespace's manager hands
+        /// its models on), and takes the second namespace's structured-text POUs below the application (or below none) as
+        /// they are written, which that namespace's manager compiles: one compile context for both.
+        /// </summary>
+        private void PutProvidedLanguageModels(Guid applicationGuid)
+        {
+            var objects = ComponentManager.Singleton.GetSystemInstance<Objects.ObjectManager>();
+            int handle = objects.ProjectHandles.FirstOrDefault(h => objects.ExistsObject(h, applicationGuid));
+            if (!objects.ExistsObject(handle, applicationGuid))
+                handle = PELTELOR.ElreVia.Core.Objects.ObjectManager.FindMetaObject(applicationGuid)?.ProjectHandle ?? handle;
+            foreach (Guid objectGuid in objects.GetAllObjects(handle))
+            {
+                if (objects.GetObjectToRead(handle, objectGuid).Object is ILanguageModelProvider provider)
+                    PutLanguageModel(provider, true);
+            }
+            foreach (PELTELOR.ElreVia.Core.Objects.IMetaObject mo in new PELTELOR.ElreVia.Core.Objects.ObjectManager().GetAllObjects(handle))
+            {
+                if (mo.Object is PELTELOR.ElreVia.Core.LanguageModel.ILanguageModelProvider secondProvider)
+                {
+                    new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelManager().PutLanguageModel(secondProvider, true);
+                }
+                else if (mo.Object is PELTELOR.ElreVia.POUObject.IPOUObject pou && pou.Interface is PELTELOR.ElreVia.VarDeclObject.ITextVarDeclObject declaration
+                    && new[] { applicationGuid, Guid.Empty }.Contains(ApplicationAbove(mo)))
+                {
+                    PutLanguageModel(new XElement("language-model", new XAttribute("application-id", applicationGuid),
+                        new XElement("pou", new XAttribute("id", mo.ObjectGuid), new XAttribute("name", mo.Name),
+                            new XElement("interface", declaration.TextDocument.Text),
+                            new XElement("body", (pou.Implementation as PELTELOR.ElreVia.STObject.ISTImplementationObject)?.TextDocument.Text))).ToString());
+                }
+            }
+        }
+
+        /// <summary>The application a second-namespace object stands below; Guid.Empty where it stands below none.</summary>
+        private static Guid ApplicationAbove(PELTELOR.ElreVia.Core.Objects.IMetaObject mo)
+        {
+            for (PELTELOR.ElreVia.Core.Objects.IMetaObject parent = mo.ParentMetaObject; parent != null; parent = parent.ParentMetaObject)
+            {
+                if (parent.Object is PELTELOR.ElreVia.ApplicationObject.IApplicationObject)
+                    return parent.ObjectGuid;
+            }
+            return Guid.Empty;
         }
 
         private readonly Dictionary<Guid, (Guid CodeId, Guid DataId)> _compiledIds = new Dictionary<Guid, (Guid, Guid)>();
@@ -128,7 +175,12 @@ namespace _3S.ElreVia.Core.LanguageModel
                 if (provider == null)
                     return;
             }
-            string languageModel = provider.GetLanguageModel();
+            PutLanguageModel(provider.GetLanguageModel());
+        }
+
+        /// <summary>A model as its provider wrote it (the second namespace's manager hands on those put to it).</summary>
+        public void PutLanguageModel(string languageModel)
+        {
             // A provider with nothing to publish gives an empty model.
             if (string.IsNullOrEmpty(languageModel))
                 return;
