@@ -14,14 +14,30 @@ namespace Modbus.Client.Bindings.Verifiers
     internal sealed class RequestsMappedVerifier
     {
         /// <summary>
-        /// The arrays and relation tables below are read but never assigned, so they stay null and
-        /// the first lookup throws.
+        /// The tables a request reads or writes: each read and write function code with the data
+        /// type of the mappings it covers (FC23 reads and writes holding registers).
         /// </summary>
-        private readonly ModbusDataType[] _modbusDataTypesSupported;
-        private readonly ModbusFunction[] _modbusWriteFunctions;
-        private readonly ModbusFunction[] _modbusReadFunctions;
-        private readonly Dictionary<ModbusFunction, ModbusDataType> _relationsWrite;
-        private readonly Dictionary<ModbusFunction, ModbusDataType> _relationsRead;
+        private readonly ModbusDataType[] _modbusDataTypesSupported = { ModbusDataType.Coils, ModbusDataType.InputCoils, ModbusDataType.HoldingRegister, ModbusDataType.InputRegister };
+        private readonly ModbusFunction[] _modbusWriteFunctions = { ModbusFunction.FC05, ModbusFunction.FC06, ModbusFunction.FC15, ModbusFunction.FC16, ModbusFunction.FC23 };
+        private readonly ModbusFunction[] _modbusReadFunctions = { ModbusFunction.FC01, ModbusFunction.FC02, ModbusFunction.FC03, ModbusFunction.FC04, ModbusFunction.FC23 };
+
+        private readonly Dictionary<ModbusFunction, ModbusDataType> _relationsWrite = new Dictionary<ModbusFunction, ModbusDataType>
+        {
+            { ModbusFunction.FC05, ModbusDataType.Coils },
+            { ModbusFunction.FC06, ModbusDataType.HoldingRegister },
+            { ModbusFunction.FC15, ModbusDataType.Coils },
+            { ModbusFunction.FC16, ModbusDataType.HoldingRegister },
+            { ModbusFunction.FC23, ModbusDataType.HoldingRegister },
+        };
+
+        private readonly Dictionary<ModbusFunction, ModbusDataType> _relationsRead = new Dictionary<ModbusFunction, ModbusDataType>
+        {
+            { ModbusFunction.FC01, ModbusDataType.Coils },
+            { ModbusFunction.FC02, ModbusDataType.InputCoils },
+            { ModbusFunction.FC03, ModbusDataType.HoldingRegister },
+            { ModbusFunction.FC04, ModbusDataType.InputRegister },
+            { ModbusFunction.FC23, ModbusDataType.HoldingRegister },
+        };
 
         /// <summary>
         /// Returns the localized description of an enum value, falling back to its name when no
