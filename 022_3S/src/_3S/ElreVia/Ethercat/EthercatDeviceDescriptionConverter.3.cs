@@ -166,7 +166,7 @@ namespace _3S.ElreVia.Ethercat
 			// it also contains K, a parent connector for up to 255 modules is added.
 			if (dev.sdevicePhys.ToUpperInvariant().StartsWith("Y"))
 			{
-				connector = ethercat.AddConnector(ModuleTypeIds.EthSlave, INTERFACE_COMMON_ETHC, slot) as IBuilderConnector2;
+				connector = ethercat.AddConnector(ETCConstants.SLAVE_TYPE, INTERFACE_COMMON_ETHC, slot) as IBuilderConnector2;
 				connector.SetConnectorRole(ConnectorRole.Child);
 				connector.SetExplicit(false);
 				connector.SetHostPath(-1);
@@ -176,7 +176,7 @@ namespace _3S.ElreVia.Ethercat
 				{
 					IBuilderVarAdapter vslot = ethercat.CreateVarAdapter();
 					vslot.SetMax(255);
-					IBuilderConnector2 connector2 = ethercat.AddConnector(ModuleTypeIds.EthSlave, INTERFACE_COMMON_ETHC_MODULE, vslot) as IBuilderConnector2;
+					IBuilderConnector2 connector2 = ethercat.AddConnector(ETCConstants.SLAVE_TYPE, INTERFACE_COMMON_ETHC_MODULE, vslot) as IBuilderConnector2;
 					connector2.SetConnectorRole(ConnectorRole.Parent);
 					connector2.SetExplicit(false);
 					connector2.SetConnectorId(2);
@@ -188,7 +188,7 @@ namespace _3S.ElreVia.Ethercat
 			// the Y and K starts exclude each other.
 			if (dev.sdevicePhys.ToUpperInvariant().StartsWith("K"))
 			{
-				connector = ethercat.AddConnector(ModuleTypeIds.EthSlave, INTERFACE_COMMON_ETHC_MODULE, slot) as IBuilderConnector2;
+				connector = ethercat.AddConnector(ETCConstants.SLAVE_TYPE, INTERFACE_COMMON_ETHC_MODULE, slot) as IBuilderConnector2;
 				connector.SetConnectorRole(ConnectorRole.Child);
 				connector.SetExplicit(false);
 				connector.SetHostPath(-1);
