@@ -16,7 +16,7 @@ namespace Tests.Parts
 {
     public class EthercatTests
     {
-        private const string Esi =
+        internal const string Esi =
             "<EtherCATInfo><Vendor><Id>#x00000A1B</Id><Name>Test Vendor</Name></Vendor>" +
             "<Descriptions><Groups><Group><Type>IO</Type><Name>IO</Name></Group></Groups><Devices>" +
             "<Device Physics=\"YY\"><Type ProductCode=\"#x00001001\" RevisionNo=\"#x00000002\">DIO8</Type>" +
