@@ -2,7 +2,7 @@
 // asks the registered scanner factory that accepts the device's type, has the device's in-process
 // device scan below it (the factory arranges what was found where it arranges a tree), shows the
 // devices found and adds the chosen ones below the device. Batch arguments: project handle, device
-// guid, [names of the found devices to add (none: all)]. A found device no installed description
+// guid, [names of the found devices to add, one each (none: all)]. A found device no installed description
 // matches is shown, not added.
 using System;
 using System.Collections.Generic;
@@ -75,11 +75,12 @@ namespace _3S.ElreVia.DeviceScan
                 throw new BatchTooFewArgumentsException(BATCH_COMMAND, arguments.Length, 2);
             int projectHandle = int.Parse(arguments[0], CultureInfo.InvariantCulture);
             Guid deviceGuid = new Guid(arguments[1]);
-            string[] names = arguments.Skip(2).ToArray();
+            List<string> names = arguments.Skip(2).ToList();
             var add = new AddDeviceCommand();
             foreach (IScannedDevice device in Scan(projectHandle, deviceGuid))
             {
-                if (device.DevDesc != null && (names.Length == 0 || names.Contains(device.DeviceName)))
+                // Each name given takes one found device of that name.
+                if (device.DevDesc != null && (arguments.Length == 2 || names.Remove(device.DeviceName)))
                 {
                     var ident = device.DevDesc.DeviceIdentification;
                     add.ExecuteBatch(new[] { arguments[0], deviceGuid.ToString(), "-1", ident.Type.ToString(CultureInfo.InvariantCulture), ident.Id, ident.Version, device.DeviceName });
