@@ -1,6 +1,6 @@
 // Stand-in for the host's element library: the creator of rectangle elements, new ones or copies of a rectangle
 // (all its members by path, its configured input events with copies of their actions). A position or centre set on
-// the creator is written over what it copies.
+// the creator is written over what it copies; a new rectangle with no position set gets a plain default size.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -13,6 +13,7 @@ namespace PELTELOR.ElreVia.VisualElements
         private readonly RectangleElement _template;
         private readonly string _stTypeName = RectangleElement.TYPENAME;
         private readonly string _stElementName = RectangleElement.ELEMENTNAME;
+        private static readonly Rectangle s_defaultPosition = new Rectangle(0, 0, 100, 50);
         private Rectangle? _position;
         private Point? _center;
 
@@ -59,8 +60,9 @@ namespace PELTELOR.ElreVia.VisualElements
                 foreach (IInputEvent inputEvent in _template.InputConfiguration.InputEvents)
                     elem.SetInputActions(inputEvent, inputEvent.Actions.Select(a => a is ICloneable ? (IInputAction)((ICloneable)a).Clone() : a));
             }
-            if (_position != null)
-                elem.SetRect(_position.Value.X, _position.Value.Y, _position.Value.Width, _position.Value.Height);
+            Rectangle? position = _position ?? (_template == null ? s_defaultPosition : (Rectangle?)null);
+            if (position != null)
+                elem.SetRect(position.Value.X, position.Value.Y, position.Value.Width, position.Value.Height);
             if (_center != null)
             {
                 elem.GetVisualElemMember("m_StaticCenter.iX", true, 0).Value = _center.Value.X;

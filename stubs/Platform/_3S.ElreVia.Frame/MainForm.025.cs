@@ -17,7 +17,12 @@ namespace _3S.ElreVia.Frame
     {
         private void JoinDeviceEditor()
         {
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node);
+            // A device or explicit connector opens in the device editor, any other object in its editor.
+            _projectTree.NodeMouseDoubleClick += (s, e) =>
+            {
+                if (!OpenDevice(e.Node))
+                    OpenObject(e.Node.Tag);
+            };
             // A device added (from a script, a command or a plug-in) shows in the tree at once.
             ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) =>
             {
@@ -30,37 +35,22 @@ namespace _3S.ElreVia.Frame
 
         /// <summary>
         /// Opens the editor of the device object the node of the project tree shows (its tag tells the
-        /// project handle and object guid; an untagged node below a project stands at the index of its
-        /// object among the project's objects); false when the object is no device.
+        /// project handle and object guid); false when the object is no device.
         /// </summary>
         private bool OpenDevice(TreeNode node)
         {
             int nProjectHandle;
             Guid objectGuid;
             var objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            if (node.Tag != null)
+            try
             {
-                try
-                {
-                    dynamic tag = node.Tag;
-                    nProjectHandle = tag.ProjectHandle;
-                    objectGuid = tag.ObjectGuid;
-                }
-                catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException)
-                {
-                    return false;
-                }
+                dynamic tag = node.Tag;
+                nProjectHandle = tag.ProjectHandle;
+                objectGuid = tag.ObjectGuid;
             }
-            else
+            catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException)
             {
-                IProject project = node.Parent == null ? null : Engine.Projects.Projects.ElementAtOrDefault(node.Parent.Index);
-                Guid[] objects = project == null ? new Guid[0] : objectManager.GetAllObjects(project.Handle).ToArray();
-                if (node.Index >= objects.Length)
-                {
-                    return false;
-                }
-                nProjectHandle = project.Handle;
-                objectGuid = objects[node.Index];
+                return false;
             }
             var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
             if (device == null)

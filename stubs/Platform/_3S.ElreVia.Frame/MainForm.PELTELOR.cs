@@ -20,7 +20,6 @@ namespace _3S.ElreVia.Frame
 
         private void JoinSecondNamespace()
         {
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenObject(e.Node.Tag);
             _projectTree.ContextMenuStrip = ContextCommands();
             EditorFrame.ContextMenuFactory = ContextCommands;
             JoinDeviceEditor();
@@ -83,14 +82,11 @@ namespace _3S.ElreVia.Frame
         /// <summary>Opens the object in the first editor view factory that accepts its type: in a window, or outside the frame.</summary>
         private void OpenObject(object tag)
         {
-            if (tag is Core.Objects.IMetaObjectStub stub)
-            {
-                OpenObject(stub);
-                return;
-            }
             var mo = tag as PObjects.IMetaObject;
             if (mo == null)
             {
+                if (tag is Core.Objects.IMetaObjectStub stub)
+                    OpenObject(stub);
                 return;
             }
             try

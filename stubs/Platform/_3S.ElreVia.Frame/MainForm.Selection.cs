@@ -9,7 +9,7 @@ namespace _3S.ElreVia.Frame
 {
     public partial class MainForm
     {
-        /// <summary>An untagged node below a project stands at the index of its object among the project's objects.</summary>
+        /// <summary>A node below a project carries its object's stub.</summary>
         private static void SelectNode(System.Windows.Forms.TreeNode treeNode)
         {
             IMetaObjectStub stub = treeNode.Tag as IMetaObjectStub;
@@ -21,9 +21,6 @@ namespace _3S.ElreVia.Frame
             IObjectManager13 objectManager;
             if (ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out objectManager))
             {
-                Guid[] guids = treeNode.Parent == null || treeNode.Tag != null ? new Guid[0] : objectManager.GetAllObjects(project.Handle);
-                if (stub == null && treeNode.Parent != null && treeNode.Parent.Index == System.Linq.Enumerable.ToList(Engine.Projects.Projects).IndexOf(project) && treeNode.Index < guids.Length)
-                    stub = objectManager.GetMetaObjectStub(project.Handle, guids[treeNode.Index]);
                 if (stub != null && stub.ProjectHandle == project.Handle)
                     node = objectManager.GetStructuredView(project.Handle, Guid.Empty).GetNode(stub.ObjectGuid);
             }

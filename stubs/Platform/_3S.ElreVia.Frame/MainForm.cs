@@ -32,7 +32,11 @@ namespace _3S.ElreVia.Frame
             BuildMenu();
             UpdateCaption();
 
-            Engine.Projects.PrimaryProjectSwitched += (oldProject, newProject) => { RefreshProjectTree(); UpdateCaption(); };
+            Engine.Projects.PrimaryProjectSwitched += (oldProject, newProject) => { RefreshProjectTree(); UpdateCaption(); UpdateMenus(); };
+            ((Core.Views.IFrame4)Engine.Frame).ViewOpened += (s, e) => UpdateMenus();
+            Engine.Frame.ViewClosed += (s, e) => UpdateMenus();
+            EditorFrame.ActiveViewChanged += (s, e) => UpdateMenus();
+            EditorFrame.ViewClosed += (s, e) => UpdateMenus();
             ComponentManager.Singleton.GetSystemInstance<IMessageStorage>().MessageAdded += OnMessageAdded;
             Shown += (s, e) => (Engine as Engine)?.ReportUIReady();
             CreateNavigatorExtensions();
@@ -41,6 +45,7 @@ namespace _3S.ElreVia.Frame
             _projectTree.MouseDown += (s, e) => _projectTree.SelectedNode = _projectTree.GetNodeAt(e.Location) ?? _projectTree.SelectedNode;
             _projectTree.AfterSelect += (s, e) => SelectNode(e.Node);
             _menu.Items.Insert(_menu.Items.Count - 1, RepositoryMenu());
+            UpdateMenus();
         }
 
         private static IEngine Engine => ComponentManager.Singleton.GetSystemInstance<IEngine>();
@@ -51,7 +56,7 @@ namespace _3S.ElreVia.Frame
             Text = string.IsNullOrEmpty(project) ? Application.ProductName : System.IO.Path.GetFileName(project) + " - " + Application.ProductName;
         }
 
-        /// <summary>One menu per command category, one item per visible command, by name.</summary>
+        /// <summary>One menu per command category, one item per command, by name (shown where visible when the menu opens).</summary>
         private void BuildMenu()
         {
             var commandManager = (CommandManager)Engine.CommandManager;
@@ -64,10 +69,6 @@ namespace _3S.ElreVia.Frame
                 try
                 {
                     command = commandManager.GetCommandObject(commandGuid);
-                    if (!Command(command).IsVisible(false))
-                    {
-                        continue;
-                    }
                     name = Command(command).Name;
                     category = Command(command).Category;
                 }
@@ -131,6 +132,7 @@ namespace _3S.ElreVia.Frame
         {
             foreach (ToolStripMenuItem item in ((ToolStripMenuItem)sender).DropDownItems.OfType<ToolStripMenuItem>().Where(i => i.Tag is Guid))
             {
+                item.Available = IsVisible((Guid)item.Tag);
                 try
                 {
                     item.Enabled = Command(((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
@@ -140,6 +142,26 @@ namespace _3S.ElreVia.Frame
                     item.Enabled = false;
                 }
             }
+        }
+
+        private static bool IsVisible(Guid commandGuid)
+        {
+            try
+            {
+                return Command(((CommandManager)Engine.CommandManager).GetCommandObject(commandGuid)).IsVisible(false);
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>A menu shows while it holds an item of its own or a visible command (asked again as the views and the project change).</summary>
+        private void UpdateMenus()
+        {
+            foreach (ToolStripMenuItem menu in _menu.Items.OfType<ToolStripMenuItem>())
+                menu.Available = menu.DropDownItems.OfType<ToolStripMenuItem>().Any(item => !(item.Tag is Guid) || IsVisible((Guid)item.Tag));
+            _menu.PerformLayout();
         }
 
         /// <summary>Runs the command as the host does: it makes its arguments, then executes with them.</summary>
@@ -192,7 +214,7 @@ namespace _3S.ElreVia.Frame
                         IMetaObjectStub stub = objectManager.GetMetaObjectStub(project.Handle, objectGuid);
                         // the second namespace's objects follow with their own nodes
                         if (!(stub is PELTELOR.ElreVia.Core.Objects.IMetaObject) && IsShownInNavigator(stub))
-                            node.Nodes.Add(stub.Name);
+                            node.Nodes.Add(new TreeNode(stub.Name) { Tag = stub });
                     }
                 }
                 AddSecondNamespaceObjects(node, project.Handle);
