@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.Components;
+using _3S.ElreVia.Core.Objects;
+using _3S.ElreVia.DeviceObject;
+using Xunit;
+
+namespace Tests.Parts
+{
+    /// <summary>The frame's project tree and menus, as a user reaches them in the main window.</summary>
+    public class FrameTests : IDisposable
+    {
+        private readonly _3S.ElreVia.Frame.Frame _frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
+
+        private static PELTELOR.ElreVia.Core.Views.Frame EditorFrame => (PELTELOR.ElreVia.Core.Views.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+
+        public void Dispose()
+        {
+            foreach (var view in _frame.GetViews())
+                _frame.CloseView(view);
+            foreach (var view in EditorFrame.GetEditorViews())
+                EditorFrame.CloseEditor(view);
+            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
+            foreach (var project in projects.Projects)
+                projects.Close(project);
+            Application.RaiseIdle(EventArgs.Empty);
+        }
+
+        /// <summary>The node of the object of the name below the project's node, double-clicked.</summary>
+        private void DoubleClick(TestProject project, string name)
+        {
+            _frame.Form.RefreshProjectTree();
+            var tree = (TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_frame.Form);
+            TreeNode node = tree.Nodes[CorePlatform.Get<IEngine>().Projects.Projects.ToList().IndexOf(project)].Nodes.Cast<TreeNode>().Single(n => n.Text == name);
+            typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
+        }
+
+        [Fact]
+        public void ADoubleClickOpensTheObjectOfTheNodeOfEitherNamespaceWhereTheNavigatorHidesAnObjectBeforeIt()
+        {
+            var project = CorePlatform.CreateProject(new DeviceObject
+            {
+                DeviceIdentification = new DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3010.TargetIdentificationId, Version = "1.0.0.0" },
+                DeviceInfo = new DeviceInfo { Name = "NX3010", Categories = new[] { Evsatro.Devices.DeviceCategories.PlcCategory } }
+            });
+            // 048's navigator filter hides the Modbus task of a Nexto project
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Stub(project.Task).ParentObjectGuid, Guid.NewGuid(), new TestTask(), "ATModbus_1", -1);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.LibManObject.LibManObject(), "Library Manager", -1);
+            var factory = ComponentManager.Singleton.CreateInstance<IObjectFactory>(new Guid("65080a04-205e-4174-ac7b-aa218b8762ce"));
+            Guid pid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), "PID_1", -1);
+            factory.ObjectCreated(project.Handle, pid);
+            Guid pou = Guid.NewGuid();
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(project.Handle, Guid.Empty, pou, new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Prg\nVAR\nEND_VAR", ""), "Prg");
+
+            DoubleClick(project, "PID_1");
+            DoubleClick(project, "Prg");
+
+            Assert.Equal(pid, _frame.GetEditorViews().OfType<Veltebex.PIDControl.PIDControlEditor>().Single().Editor.ObjectGuid);
+            Assert.Equal(pou, EditorFrame.GetEditorViews().OfType<PELTELOR.ElreVia.STEditor.STEditorView>().Single().ObjectGuid);
+        }
+
+        [Fact]
+        public void TheVisualisationMenuAndItsInterfaceCommandShowOnceAVisualisationIsOpenedFromTheTree()
+        {
+            var project = CorePlatform.CreateProject();
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.VisualObject.VisualObject(), "Visu");
+            Guid showInterface = PELTELOR.ElreVia.Core.Components.TypeGuidAttribute.FromType(typeof(PELTELOR.ElreVia.VisualEditor.VisualShowInterfaceEditorCommand)).Guid;
+            ToolStripMenuItem item = _frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>()).Single(i => Equals(i.Tag, showInterface));
+            var menu = (ToolStripMenuItem)item.OwnerItem;
+            Assert.False(menu.Available);
+
+            DoubleClick(project, "Visu");
+            menu.ShowDropDown();
+
+            Assert.True(menu.Available);
+            Assert.True(item.Available);
+            menu.HideDropDown();
+        }
+    }
+}
