@@ -17,7 +17,12 @@ namespace _3S.ElreVia.Frame
     {
         private void JoinDeviceEditor()
         {
-            _projectTree.NodeMouseDoubleClick += (s, e) => OpenDevice(e.Node);
+            // A device or explicit connector opens in the device editor, any other object in its editor.
+            _projectTree.NodeMouseDoubleClick += (s, e) =>
+            {
+                if (!OpenDevice(e.Node))
+                    OpenObject(e.Node.Tag);
+            };
             // A device added (from a script, a command or a plug-in) shows in the tree at once.
             ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) =>
             {
@@ -30,54 +35,33 @@ namespace _3S.ElreVia.Frame
 
         /// <summary>
         /// Opens the editor of the device object the node of the project tree shows (its tag tells the
-        /// project handle and object guid; an untagged node below a project stands at the index of its
-        /// object among the project's objects); false when the object is no device and opens in no editor view.
+        /// project handle and object guid); false when the object is no device.
         /// </summary>
         private bool OpenDevice(TreeNode node)
         {
             int nProjectHandle;
             Guid objectGuid;
             var objectManager = ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
-            if (node.Tag != null)
+            try
             {
-                try
-                {
-                    dynamic tag = node.Tag;
-                    nProjectHandle = tag.ProjectHandle;
-                    objectGuid = tag.ObjectGuid;
-                }
-                catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException)
-                {
-                    return false;
-                }
+                dynamic tag = node.Tag;
+                nProjectHandle = tag.ProjectHandle;
+                objectGuid = tag.ObjectGuid;
             }
-            else
+            catch (Microsoft.CSharp.RuntimeBinder.RuntimeBinderException)
             {
-                IProject project = node.Parent == null ? null : Engine.Projects.Projects.ElementAtOrDefault(node.Parent.Index);
-                Guid[] objects = project == null ? new Guid[0] : objectManager.GetAllObjects(project.Handle).ToArray();
-                if (node.Index >= objects.Length)
-                {
-                    return false;
-                }
-                nProjectHandle = project.Handle;
-                objectGuid = objects[node.Index];
+                return false;
             }
             var device = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetObjectToRead(nProjectHandle, objectGuid)?.Object as IDeviceObject : null;
             if (device == null)
             {
-                // An explicit connector opens in its default editor view, and so does another object of an untagged node
-                // where a factory takes it.
+                // An explicit connector opens in its default editor view.
                 IMetaObjectStub stub = objectManager.ExistsObject(nProjectHandle, objectGuid) ? objectManager.GetMetaObjectStub(nProjectHandle, objectGuid) : null;
-                if (stub == null)
+                if (stub == null || !typeof(IExplicitConnector).IsAssignableFrom(stub.ObjectType))
                 {
                     return false;
                 }
-                Guid factory = Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes);
-                if (!typeof(IExplicitConnector).IsAssignableFrom(stub.ObjectType) && (node.Tag != null || factory == Guid.Empty))
-                {
-                    return false;
-                }
-                Engine.Frame.OpenEditorView(stub, factory, null);
+                Engine.Frame.OpenEditorView(stub, Engine.Frame.ViewFactoryManager.GetDefaultEditorViewFactory(stub.ObjectType, stub.EmbeddedObjectTypes), null);
                 return true;
             }
             string stName = node.Text;
