@@ -5,7 +5,7 @@
 // the POU itself; as the host's declaration editor, it deletes the declaration line of a variable a refactoring removes.
 using System;
 using System.Windows.Forms;
-using PELTELOR.ElreVia.Core.Components;
+using PELTELOR.ElreVia.Core.ComponentModel;
 using PELTELOR.ElreVia.Core.LanguageModel;
 using PELTELOR.ElreVia.Core.Objects;
 using PELTELOR.ElreVia.Core.Refactoring;
@@ -55,7 +55,10 @@ namespace PELTELOR.ElreVia.STEditor
             ProjectHandle = nProjectHandle;
             ObjectGuid = objectGuid;
             Reload();
-            if (_refactoring == null && (_refactoring = ComponentManager.Singleton.GetSystemInstance(typeof(IRefactoringService)) as IRefactoringService) != null)
+            // the refactoring service as the plug-ins get it through the component model (009's commands perform with it)
+            Services services = new Services();
+            ComponentModel.Singleton.InjectDependencies(services, typeof(Services));
+            if (_refactoring == null && (_refactoring = services.Refactoring.Value) != null)
             {
                 _refactoring.RefactoringPerforming += OnRefactoringPerforming;
                 Disposed += (s, e) => _refactoring.RefactoringPerforming -= OnRefactoringPerforming;
@@ -72,6 +75,16 @@ namespace PELTELOR.ElreVia.STEditor
                 return;
             int nEnd = nLine + 1 < declaration.LineCount ? declaration.GetLineStartOffset(nLine + 1) : declaration.GetLineEndOffset(nLine);
             declaration.Remove(declaration.GetLineStartOffset(nLine), nEnd - declaration.GetLineStartOffset(nLine));
+        }
+
+        private sealed class Services : IDependencyInjectable
+        {
+            [InjectSingleInstance(Shared = true)]
+            public ISharedSingleInstanceProvider<IRefactoringService> Refactoring { get; private set; }
+
+            public void InjectionComplete()
+            {
+            }
         }
 
         public RefactoringContextType GetRefactoringContext(out Guid objectGuid, out string stName)
