@@ -21,8 +21,12 @@ namespace Tests.Parts
         {
             foreach (var view in _frame.GetViews())
                 _frame.CloseView(view);
+            // as the closed window disposes it (an editor left open would still follow the styles installation)
             foreach (var view in EditorFrame.GetEditorViews())
+            {
                 EditorFrame.CloseEditor(view);
+                view.Control.Dispose();
+            }
             var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
             foreach (var project in projects.Projects)
                 projects.Close(project);
