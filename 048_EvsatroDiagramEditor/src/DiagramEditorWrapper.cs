@@ -467,14 +467,24 @@ namespace Evsatro.DiagramEditor {
                 return;
             }
             DiagramEditorWrapper editor = FindCorrectEditor(e.ProjectHandle, e.ObjectGuid);
+            _3S.ElreVia.Core.Objects.IMetaObjectStub stub = ((_3S.ElreVia.Core.Objects.IObjectManager)AP.Deps.ObjectMgr).GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
+            _3S.ElreVia.DeviceObject.IDeviceObject deviceObject = typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(stub.ObjectType)
+                ? ((_3S.ElreVia.Core.Objects.IObjectManager)AP.Deps.ObjectMgr).GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as _3S.ElreVia.DeviceObject.IDeviceObject : null;
+            // A module added while no editor is open (by a script, from the tree) goes into its target's
+            // editor, opened for it as the wizard opens it before it adds its modules: the editor's
+            // configuration holds every module, as its later passes (the cables' auto connection) expect.
+            if (editor==null && deviceObject!=null && (deviceObject.DeviceIdentification.Type==40065 || deviceObject.DeviceIdentification.Type==32)
+                && System.Array.IndexOf(Evsatro.Devices.Configurations.Helpers.DeviceHelper.Vendors, deviceObject.DeviceInfo.Vendor)>=0)
+             {
+                AP.Deps.DiagramEditorService.OpenDiagramEditorIfNeeded(e.ProjectHandle);
+                editor = FindCorrectEditor(e.ProjectHandle, e.ObjectGuid);
+            }
             if (editor!=null)
              {
                 editor.ObjectAddedHandler(e.ObjectGuid);
                 return;
             }
-            _3S.ElreVia.Core.Objects.IMetaObjectStub stub = ((_3S.ElreVia.Core.Objects.IObjectManager)AP.Deps.ObjectMgr).GetMetaObjectStub(e.ProjectHandle, e.ObjectGuid);
-            if (typeof(_3S.ElreVia.DeviceObject.IDeviceObject).IsAssignableFrom(stub.ObjectType)) {
-                _3S.ElreVia.DeviceObject.IDeviceObject deviceObject = ((_3S.ElreVia.Core.Objects.IObjectManager)AP.Deps.ObjectMgr).GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as _3S.ElreVia.DeviceObject.IDeviceObject;
+            if (deviceObject!=null) {
                 if (Evsatro.Devices.ProfibusHelper.IsProfibus(deviceObject.DeviceInfo.Categories) || deviceObject.DeviceIdentification.Id==Evsatro.Devices.ShapeControllers.Modules.NX5000.DeviceIdentificationId) {
                     _3S.ElreVia.Core.IProject primaryProject = ((_3S.ElreVia.Core.IEngine)AP.Deps.Engine).Projects.PrimaryProject;
                     editor = FindCorrectEditor(primaryProject.Handle, ((_3S.ElreVia.Core.Objects.IObject)Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(primaryProject.Handle)).MetaObject.ObjectGuid);

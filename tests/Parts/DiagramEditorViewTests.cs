@@ -38,7 +38,7 @@ namespace Tests.Parts
         /// The controller's CPU module, installed (of the product's vendor, with the racks parameter the
         /// editor keeps up to date) and added below the controller by the host's device-add command.
         /// </summary>
-        internal static Guid AddCpu(TestProject project, string parameters = "", string id = null, string connectors = "")
+        internal static Guid AddCpu(TestProject project, string parameters = "", string id = null, string connectors = "", bool openEditor = true)
         {
             id = id ?? NX3010.DeviceIdentificationId;
             string racks = "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
@@ -53,7 +53,8 @@ namespace Tests.Parts
                 + "<Parameter ParameterId='2147483733' Type='std:UDINT'><Name>DiagLength</Name><Default>0</Default></Parameter>"
                 + "<Parameter ParameterId='2231369736' Type='std:BOOL'><Name>CheckAreaRetainPersistent</Name><Default>FALSE</Default></Parameter></Connector>" + connectors + "</DeviceDescription>");
             // in the open diagram editor, as the wizard adds it: the editor's configuration holds the CPU's data
-            CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            if (openEditor)
+                CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
                 .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", id, "1.0.0.0", "CPU" });
             return project.Cpu = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "CPU");
