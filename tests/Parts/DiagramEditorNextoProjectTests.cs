@@ -36,5 +36,28 @@ namespace Tests.Parts
             var editor = DiagramEditorWrapper.FindCorrectEditor(project.Handle, project.Cpu);
             Assert.NotNull(editor.Configuration.GetDevice(project.Cpu));
         }
+        [Fact]
+        public void TheNet1OfAnNx3008OfTheSecondEthernetVersionOpensInItsEthernetPage()
+        {
+            string id = Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId;
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", "eth1cpu.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.4.0.0</Version></DeviceIdentification><Name>eth1cpu</Name>"
+                + "<Connector ModuleType='60000' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='NET 1'>"
+                + string.Concat(new[] { "0", "192.168.15.1", "255.255.255.0", "192.168.15.253" }.Select((value, i) =>
+                    "<Parameter ParameterId='" + i + "' Type='" + (i == 0 ? "std:DINT" : "std:STRING") + "'><Name>P" + i + "</Name><Default>" + value + "</Default></Parameter>"))
+                // its switch's bridge priority, a choice
+                + "<Parameter ParameterId='23' Type='std:DINT'><Name>P23</Name><Default>32768</Default><Enum Value='32768'>32768</Enum></Parameter></Connector></DeviceDescription>");
+            var project = CorePlatform.CreateProject();
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", id, "1.4.0.0", "CPU" });
+            var net1 = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Select(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g)).Single(s => s.Name == "NET 1");
+
+            // as the frame opens an explicit connector double-clicked in its tree
+            var frame = CorePlatform.Get<IEngine>().Frame;
+            var view = (_3S.ElreVia.DeviceEditor.DeviceEditorFrame)frame.OpenEditorView(net1, frame.ViewFactoryManager.GetDefaultEditorViewFactory(net1.ObjectType, net1.EmbeddedObjectTypes), null);
+
+            Assert.IsType<Evsatro.DiagramEditor.Components.Ethernet.ModulePages.EthConnectorEditor>(view.ConnectorEditors.Single());
+            Assert.Equal("192.168.15.1", view.Control.Controls.Find("ipAddress", true).Single().Text);
+        }
     }
 }
