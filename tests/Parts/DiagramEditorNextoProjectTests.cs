@@ -59,5 +59,27 @@ namespace Tests.Parts
             Assert.IsType<Evsatro.DiagramEditor.Components.Ethernet.ModulePages.EthConnectorEditor>(view.ConnectorEditors.Single());
             Assert.Equal("192.168.15.1", view.Control.Controls.Find("ipAddress", true).Single().Text);
         }
+        [Fact]
+        public void TheBuildOfAnNx3008OutsideARackReportsItsSlotAndTheOpenedProjectsCodeIsGenerated()
+        {
+            // the NX3008's target, whose description gives the size of its output area
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", "nx3008target.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification>"
+                + "<Name>NX3008</Name><TargetSetting Name='memory-layout\\output-size'>65536</TargetSetting></DeviceDescription>");
+            var project = DiagramEditorViewTests.NextoProject(Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId);
+            DiagramEditorViewTests.AddCpu(project, id: Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId, name: "NX3008", moduleType: 63004);
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
+            var built = storage.Categories.SelectMany(storage.GetMessages).Select(m => m.Text).ToList();
+            // as after an open: the frame goes idle and the project's code is generated
+            Evsatro.Devices.CoDeSysDeviceHelper.IsGenerateCode = true;
+            Application.RaiseIdle(EventArgs.Empty);
+
+            Assert.Contains(Evsatro.Resources.Strings.CpuDataBase_CpuSlotError, built);
+            Assert.DoesNotContain(Evsatro.Resources.Strings.CpuDataBase_DiagMemSizeExceeded, built);
+            Assert.False(Evsatro.Devices.CoDeSysDeviceHelper.IsGenerateCode);
+            Assert.DoesNotContain(storage.Categories.SelectMany(storage.GetMessages), m => m.Text.StartsWith("Internal Error"));
+        }
     }
 }

@@ -23,11 +23,11 @@ namespace Tests.Parts
         }
 
         /// <summary>A Nexto project: a controller a Nexto set knows as target and its bus device.</summary>
-        internal static TestProject NextoProject()
+        internal static TestProject NextoProject(string target = NX3010.TargetIdentificationId)
         {
             var project = CorePlatform.CreateProject(new DeviceObject
             {
-                DeviceIdentification = new DeviceIdentification { Type = 4096, Id = NX3010.TargetIdentificationId, Version = "1.0.0.0" },
+                DeviceIdentification = new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" },
                 DeviceInfo = new DeviceInfo { Name = "NX3010", Categories = new[] { Evsatro.Devices.DeviceCategories.PlcCategory } }
             });
             CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40064, Id = VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } }, "Bus", -1);
@@ -38,15 +38,15 @@ namespace Tests.Parts
         /// The controller's CPU module, installed (of the product's vendor, with the racks parameter the
         /// editor keeps up to date) and added below the controller by the host's device-add command.
         /// </summary>
-        internal static Guid AddCpu(TestProject project, string parameters = "", string id = null, string connectors = "", bool openEditor = true)
+        internal static Guid AddCpu(TestProject project, string parameters = "", string id = null, string connectors = "", bool openEditor = true, string name = "NX3010", int moduleType = 63010)
         {
             id = id ?? NX3010.DeviceIdentificationId;
             string racks = "<Component Identifier='NumOfRacks' Type='std:STRING'><Default>0</Default></Component>" + string.Concat(Enumerable.Range(0, 32).Select(i =>
                 "<Component Identifier='Rack_" + i + "_Type' Type='std:STRING'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='std:STRING'><Default>0</Default></Component>"));
             string devices = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices")).FullName;
             System.IO.File.WriteAllText(System.IO.Path.Combine(devices, "editor" + id.Replace(' ', '_') + ".xml"),
-                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX3010</Name>"
-                + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='63010' Role='Child'>"
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + name + "</Name>"
+                + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>43000</Category><Connector ModuleType='" + moduleType + "' Role='Child'>"
                 + "<Parameter ParameterId='2147483763' Type='TRacks'><Name>Racks</Name>" + racks + "</Parameter>" + parameters
                 // its download hash (0), its diagnostics area at %QB0 (64 bytes, none more) and the check of the retain and persistent areas, off (chosen here)
                 + "<Parameter ParameterId='10000' Type='std:LINT'><Name>DownloadHash</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483729' Type='std:UDINT'><Name>DiagAddress</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483730' Type='std:UDINT'><Name>DiagSize</Name><Default>64</Default></Parameter>"

@@ -24,6 +24,7 @@
 //     </Parameter>
 //     <AdditionalFile Key="Common.File.EDS.NativeDescription">Adapter.eds</AdditionalFile> ... (beside the description)
 //     <Type Name="localTypes:Pair">STRUCT First : INT; Second : INT; END_STRUCT</Type> ... (the local types)
+//     <TargetSetting Name="memory-layout\output-size">65536</TargetSetting> ... (the target settings of the device type)
 //   </DeviceDescription>
 using System.Collections.Generic;
 using System.Linq;
@@ -97,6 +98,10 @@ namespace _3S.ElreVia.Core.Device
             {
                 Types[(string)type.Attribute("Name")] = type.Value;
             }
+            foreach (XElement setting in root.Elements("TargetSetting"))
+            {
+                TargetSettings[(string)setting.Attribute("Name")] = setting.Value.Trim();
+            }
         }
 
         public IDeviceInfo DeviceInfo { get; }
@@ -126,5 +131,8 @@ namespace _3S.ElreVia.Core.Device
 
         /// <summary>The local types the description declares, by name.</summary>
         public IDictionary<string, string> Types { get; } = new Dictionary<string, string>();
+
+        /// <summary>The target settings the description sets for its device type, by path.</summary>
+        public IDictionary<string, string> TargetSettings { get; } = new Dictionary<string, string>();
     }
 }

@@ -25,6 +25,12 @@ namespace _3S.ElreVia.Core.TargetSettings
             if (!_settings.TryGetValue(key, out TargetSettings settings))
             {
                 settings = new TargetSettings();
+                // the values the installed description of the device sets (its TargetSetting elements)
+                if (ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>()?.GetDevice(deviceIdentification) is DeviceDescription description)
+                {
+                    foreach (KeyValuePair<string, string> setting in description.TargetSettings)
+                        settings.Values[setting.Key] = setting.Value;
+                }
                 _settings[key] = settings;
             }
             return settings;

@@ -681,7 +681,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     // Category 33 marks a Profibus slave. Its station address is read from
                     // parameter 327681 on connector 0, and int.Parse throws if that value is not
                     // an integer.
-                    if (device.DeviceObject != null && device.DeviceObject.DeviceInfo.Categories[0] == ProfibusType)
+                    if (device.DeviceObject != null && device.DeviceObject.DeviceInfo.Categories.FirstOrDefault() == ProfibusType)
                     {
                         address = int.Parse(((IDataElement)device.DeviceObject.Connectors[0].HostParameterSet.GetParameter(327681)).Value, CultureInfo.InvariantCulture);
 

@@ -63,7 +63,7 @@ namespace Evsatro.Devices.DeviceData.Modules
       {
         // With that supply the CPU belongs in slot 2, otherwise in slot 0. Verify reports any
         // other slot.
-        return Rack.HasConnectedNX8000PowerSupply ? 2 : 0;
+        return Rack?.HasConnectedNX8000PowerSupply == true ? 2 : 0;
       }
     }
 
@@ -74,7 +74,7 @@ namespace Evsatro.Devices.DeviceData.Modules
       {
         // Without the supply the base value is negated, so a base of 500 gives -500; with the
         // supply the result is 0.
-        return Rack.HasConnectedNX8000PowerSupply ? 0 : -base.CurrentConsumption;
+        return Rack?.HasConnectedNX8000PowerSupply == true ? 0 : -base.CurrentConsumption;
       }
     }
 
