@@ -81,5 +81,57 @@ namespace Tests.Parts
             Assert.False(Evsatro.Devices.CoDeSysDeviceHelper.IsGenerateCode);
             Assert.DoesNotContain(storage.Categories.SelectMany(storage.GetMessages), m => m.Text.StartsWith("Internal Error"));
         }
+        [Fact]
+        public void AnNx3008ProjectOfAnOlderVersionOpenedFromTheFrameAsksWhetherToUpdateItAndOpens()
+        {
+            var engine = CorePlatform.Get<IEngine>();
+            var commands = (CommandManager)engine.CommandManager;
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            // the question of the open, answered as a user does
+            string question = null;
+            System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (sender, e) =>
+            {
+                foreach (var dialog in Application.OpenForms.OfType<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    question = All(dialog).OfType<Label>().Single().Text;
+                    All(dialog).OfType<Button>().Single(b => b.Text == Evsatro.Resources.Strings.BehavioralHooks_Cancel).PerformClick();
+                }
+            };
+            try
+            {
+                // a project saved by an older version of the product (under its profile)
+                string profiles = System.IO.Path.Combine(_3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInsFolder, "Profiles");
+                System.IO.File.Copy(System.IO.Path.Combine(profiles, "MasterTool IEC XE 3.77.profile"), System.IO.Path.Combine(profiles, "MasterTool IEC XE 3.10.profile"), true);
+                _3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfileName = "MasterTool IEC XE 3.10";
+                var project = ((ProjectManager)engine.Projects).CreateProject(System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")), "Nx3008.project", ProjectAttributes.Primary);
+                var plc = CorePlatform.ObjectMgr.AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new _3S.ElreVia.DeviceObject.DeviceObject
+                {
+                    DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId, Version = "1.0.0.0" },
+                    DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "NX3008", Categories = new[] { Evsatro.Devices.DeviceCategories.PlcCategory } }
+                }, "NX3008", -1);
+                _3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfileName = "MasterTool IEC XE 3.77";
+                ((Project)project).ActiveApplication = CorePlatform.ObjectMgr.AddObject(project.Handle, plc, Guid.NewGuid(), new TestApplication(), "Application", -1);
+                CorePlatform.ObjectMgr.AddObject(project.Handle, plc, Guid.NewGuid(), new _3S.ElreVia.DeviceObject.DeviceObject { DeviceIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 40064, Id = Evsatro.Devices.ShapeControllers.VickieBusMaster.DeviceIdentificationId, Version = "1.0.0.0" } }, "Bus", -1);
+                DiagramEditorViewTests.AddCpu(new TestProject(project.Handle) { Plc = plc }, id: Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId, name: "NX3008", moduleType: 63004);
+                commands.ExecuteCommand(new Guid("{0e1415d3-e28c-46ec-93b1-10a1d470f9df}"), new string[0]);
+                commands.ExecuteCommand(CodeBase.Guids.CommandGuids.CloseCommandGuid, new string[0]);
+                timer.Start();
+
+                commands.ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalOpenCommandGuid, new[] { project.Path, Guid.Empty.ToString() });
+
+                Assert.StartsWith(Evsatro.Resources.Strings.ProjectValidator_OldVersionProduct.Split('{')[0], question);
+                Assert.Same(project, engine.Projects.PrimaryProject);
+            }
+            finally
+            {
+                timer.Dispose();
+                _3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfileName = "MasterTool IEC XE 3.77";
+                System.IO.File.Delete(System.IO.Path.Combine(_3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInsFolder, "Profiles", "MasterTool IEC XE 3.10.profile"));
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
     }
 }
