@@ -1295,6 +1295,8 @@ namespace Evsatro.DiagramEditor {
                      {
                         CreateNewDevice(deviceObject.DeviceInfo.Name, objectId);
                         SetDisabledDevice(((_3S.ElreVia.Core.Objects.IObject)deviceObject).MetaObject.ProjectHandle, ((_3S.ElreVia.Core.Objects.IObject)deviceObject).MetaObject.ObjectGuid, true);
+                        // the library's bands follow the modules as for a device dropped from it (a CPU added unblocks the I/O bands)
+                        UpdateLibraryBrowser();
                     }
                 }
             }

@@ -133,5 +133,32 @@ namespace Tests.Parts
                 Key.SoftwareInformation.Instance.License = null;
             }
         }
+        [Fact]
+        public void ACpuAddedWhileTheEditorIsOpenUnblocksTheLibrarysIoBandsAndAnIoModuleAddedIsDrawn()
+        {
+            string id = Evsatro.Devices.ShapeControllers.Modules.NX2001.DeviceIdentificationId;
+            // the NX2001 as the product's modules are described: type 40065, of its vendor
+            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", "nx2001.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX2001</Name>"
+                + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>41120</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
+            var project = DiagramEditorViewTests.NextoProject();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
+            var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
+            System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
+            var ioBand = All(library).OfType<Nevron.UI.WinForm.Controls.NLibraryGroup>().Single(g => (int)g.Tag == 41100);
+            // blocked as the editor blocks the I/O bands of a project with no CPU
+            LibraryBrowserWrapper.InstanciaLib.BlockLibraryBands(true, 41200, 41100);
+
+            DiagramEditorViewTests.AddCpu(project);
+            Guid module = ProfibusDevices.Add(project, project.Cpu, 40065, id, "NX2001");
+
+            Assert.True(ioBand.Enabled);
+            Assert.Contains(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>(), s => s.UniqueId == module);
+        }
     }
 }
