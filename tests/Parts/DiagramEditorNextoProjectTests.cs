@@ -160,5 +160,35 @@ namespace Tests.Parts
             Assert.True(ioBand.Enabled);
             Assert.Contains(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>(), s => s.UniqueId == module);
         }
+        [Fact]
+        public void ACpuDraggedWithTheMouseOntoARacksFirstSlotIsSeatedInIt()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            DiagramEditorViewTests.AddCpu(project);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
+            var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
+            editor.View.Drop(DiagramEditorViewTests.FindMaster(library, "NX9010"), new Nevron.GraphicsCore.NPointF(100, 400));
+            var shapes = editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().ToList();
+            var cpu = shapes.Single(s => s.UniqueId == project.Cpu);
+            var rack = shapes.Single(s => s.Name == "NX9010");
+            var slot = rack.Ports.OfType<Nevron.Diagram.NPort>().Where(p => !p.IsOutward).OrderBy(p => p.Location.X).First();
+            var port = cpu.Ports.OfType<Nevron.Diagram.NPort>().First(p => p.IsOutward);
+
+            // the drawing fitted to the view's corner (the CPU is there), then pressed in the CPU and released with its port a few units beside the slot
+            editor.View.Fit();
+            var from = new System.Drawing.Point((int)((cpu.Bounds.X + cpu.Bounds.Width / 2) * editor.View.ScaleX), (int)((cpu.Bounds.Y + cpu.Bounds.Height / 2) * editor.View.ScaleX));
+            var to = new System.Drawing.Point(from.X + (int)((slot.Location.X - port.Location.X + 3) * editor.View.ScaleX), from.Y + (int)((slot.Location.Y - port.Location.Y + 2) * editor.View.ScaleX));
+            foreach (var (name, point) in new[] { ("OnMouseDown", from), ("OnMouseMove", to), ("OnMouseUp", to) })
+                typeof(Control).GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(editor.View, new object[] { new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0) });
+
+            var rackData = (Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)editor.Configuration.GetDevice(rack.UniqueId);
+            Assert.Equal(project.Cpu, rackData.GetDeviceList()[0]);
+        }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the diagram library (Nevron.Diagram.WinForm): the view that shows a drawing
 // document. It draws each shape of the active layer as a plain box with its text and each
-// connector as a line (GDI+); a click selects a shape, a drag moves it, a double click is reported; a library master dropped on it is inserted as copies.
+// connector as a line (GDI+); a click selects a shape, a drag moves it (gluing its ports as a drop does), a double click is reported; a library master dropped on it is inserted as copies.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -328,7 +328,11 @@ namespace Nevron.Diagram.WinForm
                 float dy = _dragged.Protection.MoveY ? 0 : (e.Y - _dragStart.Y) / ScaleX;
                 if (dx != 0 || dy != 0)
                 {
+                    // moved in one transaction; a free outward port brought near another shape's inward port is glued to it, as on a drop
+                    Document.StartTransaction("Move");
                     _dragged.Location = new NPointF(_dragOrigin.X + dx, _dragOrigin.Y + dy);
+                    Glue(_dragged);
+                    Document.Commit();
                 }
             }
             _dragged = null;
