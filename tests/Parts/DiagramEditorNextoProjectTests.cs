@@ -13,8 +13,19 @@ namespace Tests.Parts
     /// </summary>
     public class DiagramEditorNextoProjectTests : IDisposable
     {
+        private readonly System.Collections.Generic.List<string> installed = new System.Collections.Generic.List<string>();
+
+        /// <summary>Installs a device description in the program's device folder, for this test only.</summary>
+        private void Install(string file, string description)
+        {
+            string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", file);
+            System.IO.File.WriteAllText(path, description);
+            installed.Add(path);
+        }
+
         public void Dispose()
         {
+            installed.ForEach(System.IO.File.Delete);
             var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
             foreach (var view in frame.GetEditorViews().ToList())
                 frame.CloseView(view);
@@ -40,7 +51,7 @@ namespace Tests.Parts
         public void TheNet1OfAnNx3008OfTheSecondEthernetVersionOpensInItsEthernetPage()
         {
             string id = Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId;
-            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", "eth1cpu.xml"),
+            Install("eth1cpu.xml",
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.4.0.0</Version></DeviceIdentification><Name>eth1cpu</Name>"
                 + "<Connector ModuleType='60000' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='NET 1'>"
                 + string.Concat(new[] { "0", "192.168.15.1", "255.255.255.0", "192.168.15.253" }.Select((value, i) =>
@@ -63,7 +74,7 @@ namespace Tests.Parts
         public void TheBuildOfAnNx3008OutsideARackReportsItsSlotAndTheOpenedProjectsCodeIsGenerated()
         {
             // the NX3008's target, whose description gives the size of its output area
-            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", "nx3008target.xml"),
+            Install("nx3008target.xml",
                 "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId + "</Id><Version>1.0.0.0</Version></DeviceIdentification>"
                 + "<Name>NX3008</Name><TargetSetting Name='memory-layout\\output-size'>65536</TargetSetting></DeviceDescription>");
             var project = DiagramEditorViewTests.NextoProject(Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId);
@@ -138,7 +149,7 @@ namespace Tests.Parts
         {
             string id = Evsatro.Devices.ShapeControllers.Modules.NX2001.DeviceIdentificationId;
             // the NX2001 as the product's modules are described: type 40065, of its vendor
-            System.IO.File.WriteAllText(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", "nx2001.xml"),
+            Install("nx2001.xml",
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + id + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX2001</Name>"
                 + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>41120</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
             var project = DiagramEditorViewTests.NextoProject();
@@ -189,6 +200,37 @@ namespace Tests.Parts
 
             var rackData = (Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)editor.Configuration.GetDevice(rack.UniqueId);
             Assert.Equal(project.Cpu, rackData.GetDeviceList()[0]);
+        }
+        [Fact]
+        public void TheWizardOffersAnNx3008ItsProfilesAndItsIoPageTheRowsOfTheNxModules()
+        {
+            CorePlatform.Get<IEngine>();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            string[] modules = { "NX1001", "NX1005", "NX2001", "NX2020", "NX6000", "NX6100", "NX6020" };
+            // the I/O modules of the NX and NJ families installed, as the product's descriptions give them
+            foreach (string name in modules.Concat(new[] { "NJ1001", "NJ1005", "NJ2001", "NJ6000", "NJ6010", "NJ6011", "NJ6100" }))
+                Install("wizard" + name + ".xml",
+                    "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + Evsatro.Devices.DeviceBuilder.GetDeviceByName(name).DeviceId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + name + "</Name>"
+                    + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Connector ModuleType='1' Role='Child'>"
+                    // its I/O points and the slots it takes
+                    + "<Parameter ParameterId='2231369731' Type='std:DINT'><Name>IoPoints</Name><Default>16</Default></Parameter><Parameter ParameterId='2231369729' Type='std:DINT'><Name>Slots</Name><Default>1</Default></Parameter></Connector></DeviceDescription>");
+            var profiles = new Evsatro.Forms.Wizard.ProfileConfigurationControl();
+            var io = new Evsatro.Forms.Wizard.IOConfigurationControl();
+            using (var form = new Form { ShowInTaskbar = false })
+            {
+                var wizard = new Evsatro.Forms.BaseForms.Wizard.WizardControl();
+                wizard.PagesContainer.Controls.AddRange(new Control[] { profiles, io });
+                form.Controls.Add(wizard);
+                form.Show();
+
+                // the profiles the NX3008's CPU takes; the NX3008 chosen on the page before
+                profiles.FillProfilesComboBox(new Evsatro.Devices.ShapeControllers.Modules.NX3008().IsProfileAvailableForCpu);
+                io.PlcIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId, Version = "1.0.0.0" };
+
+                Assert.Equal("Single", profiles.Profile);
+                System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
+                Assert.Equal(modules, All(io).Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Name, "^Module[0-9]$")).OrderBy(c => c.Name).Select(c => c.Text));
+            }
         }
     }
 }

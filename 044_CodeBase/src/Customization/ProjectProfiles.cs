@@ -178,6 +178,10 @@ namespace CodeBase.Customization
             LoadProfileKind(ProjectProfileKinds.Custom, profile.CustomProfile);
             LoadProfileKind(ProjectProfileKinds.Machine, profile.MachineProfile);
             LoadProfileKind(ProjectProfileKinds.Rtu, profile.RtuProfile);
+            LoadProfileKind(ProjectProfileKinds.Safety, profile.SafetyProfile);
+            LoadProfileKind(ProjectProfileKinds.User, profile.UserProfile);
+            LoadProfileKind(ProjectProfileKinds.Redundancy, profile.RedundancyProfile);
+            LoadProfileKind(ProjectProfileKinds.ModbusTcpHead, profile.ModbusTcpHeadProfile);
             // Every profile that is not RTU counts as PLC, so a profile is always one of the two.
             LoadProfileKind(ProjectProfileKinds.Plc, profile.RtuProfile == false);
 

@@ -15,6 +15,16 @@ namespace CodeBase.Customization.Serializable
 
         public bool RtuProfile { get; set; }
 
+        /// <summary>Gets or sets whether the profile is one the CPU modules take (the profile kind their CPUs accept).</summary>
+        public bool SafetyProfile { get; set; }
+
+        /// <summary>Gets or sets whether the profile is one the compact controllers take.</summary>
+        public bool UserProfile { get; set; }
+
+        public bool RedundancyProfile { get; set; }
+
+        public bool ModbusTcpHeadProfile { get; set; }
+
         /// <summary>Gets or sets the tasks and POUs of the common task page.</summary>
         [System.Xml.Serialization.XmlArrayItem("Task", typeof(OemTask)), System.Xml.Serialization.XmlArrayItem("Pou", typeof(OemPou))]
         public object[] CommonObjects { get; set; }
