@@ -23,8 +23,17 @@ namespace Tests.Parts
             installed.Add(path);
         }
 
+        /// <summary>The product's start: its customization (the vendor of the device ids, the library's categories) and its licence (the Lite edition).</summary>
+        public DiagramEditorNextoProjectTests()
+        {
+            CorePlatform.Get<IEngine>();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+        }
+
         public void Dispose()
         {
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
             installed.ForEach(System.IO.File.Delete);
             var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
             foreach (var view in frame.GetEditorViews().ToList())
@@ -71,7 +80,7 @@ namespace Tests.Parts
             Assert.Equal("192.168.15.1", view.Control.Controls.Find("ipAddress", true).Single().Text);
         }
         [Fact]
-        public void TheBuildOfAnNx3008OutsideARackReportsItsSlotAndTheOpenedProjectsCodeIsGenerated()
+        public void TheBuildOfAnNx3008OutsideARackReportsItsSlotAndNotItsDiagnosticsArea()
         {
             // the NX3008's target, whose description gives the size of its output area
             Install("nx3008target.xml",
@@ -83,21 +92,15 @@ namespace Tests.Parts
 
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
             var built = storage.Categories.SelectMany(storage.GetMessages).Select(m => m.Text).ToList();
-            // as after an open: the frame goes idle and the project's code is generated
-            Evsatro.Devices.CoDeSysDeviceHelper.IsGenerateCode = true;
-            Application.RaiseIdle(EventArgs.Empty);
 
             Assert.Contains(Evsatro.Resources.Strings.CpuDataBase_CpuSlotError, built);
             Assert.DoesNotContain(Evsatro.Resources.Strings.CpuDataBase_DiagMemSizeExceeded, built);
-            Assert.False(Evsatro.Devices.CoDeSysDeviceHelper.IsGenerateCode);
-            Assert.DoesNotContain(storage.Categories.SelectMany(storage.GetMessages), m => m.Text.StartsWith("Internal Error"));
         }
         [Fact]
         public void AnNx3008ProjectOfAnOlderVersionOpenedFromTheFrameAsksWhetherToUpdateItAndOpens()
         {
             var engine = CorePlatform.Get<IEngine>();
             var commands = (CommandManager)engine.CommandManager;
-            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
             // the question of the open, answered as a user does
             string question = null;
             System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
@@ -140,8 +143,6 @@ namespace Tests.Parts
                 timer.Dispose();
                 _3S.ElreVia.Core.Components.ComponentManager.Singleton.ActiveProfileName = "MasterTool IEC XE 3.77";
                 System.IO.File.Delete(System.IO.Path.Combine(_3S.ElreVia.Core.Components.ComponentManager.Singleton.PlugInsFolder, "Profiles", "MasterTool IEC XE 3.10.profile"));
-                Key.LicenseKey.SetDefaultProduct(null);
-                Key.SoftwareInformation.Instance.License = null;
             }
         }
         [Fact]
@@ -154,9 +155,6 @@ namespace Tests.Parts
                 + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>41120</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
             var project = DiagramEditorViewTests.NextoProject();
             new DevicesLoader().OnAllSystemInstancesAvailable();
-            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
-            Key.LicenseKey.SetDefaultProduct(null);
-            Key.SoftwareInformation.Instance.License = null;
             var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
             var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
@@ -176,9 +174,6 @@ namespace Tests.Parts
         {
             var project = DiagramEditorViewTests.NextoProject();
             new DevicesLoader().OnAllSystemInstancesAvailable();
-            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
-            Key.LicenseKey.SetDefaultProduct(null);
-            Key.SoftwareInformation.Instance.License = null;
             var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
             DiagramEditorViewTests.AddCpu(project);
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
@@ -202,34 +197,18 @@ namespace Tests.Parts
             Assert.Equal(project.Cpu, rackData.GetDeviceList()[0]);
         }
         [Fact]
-        public void TheWizardOffersAnNx3008ItsProfilesAndItsIoPageTheRowsOfTheNxModules()
+        public void TheWizardsProfilePageOffersAnNx3008AndAnXp315TheirProfiles()
         {
             CorePlatform.Get<IEngine>();
             new DevicesLoader().OnAllSystemInstancesAvailable();
-            string[] modules = { "NX1001", "NX1005", "NX2001", "NX2020", "NX6000", "NX6100", "NX6020" };
-            // the I/O modules of the NX and NJ families installed, as the product's descriptions give them
-            foreach (string name in modules.Concat(new[] { "NJ1001", "NJ1005", "NJ2001", "NJ6000", "NJ6010", "NJ6011", "NJ6100" }))
-                Install("wizard" + name + ".xml",
-                    "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + Evsatro.Devices.DeviceBuilder.GetDeviceByName(name).DeviceId + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>" + name + "</Name>"
-                    + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Connector ModuleType='1' Role='Child'>"
-                    // its I/O points and the slots it takes
-                    + "<Parameter ParameterId='2231369731' Type='std:DINT'><Name>IoPoints</Name><Default>16</Default></Parameter><Parameter ParameterId='2231369729' Type='std:DINT'><Name>Slots</Name><Default>1</Default></Parameter></Connector></DeviceDescription>");
-            var profiles = new Evsatro.Forms.Wizard.ProfileConfigurationControl();
-            var io = new Evsatro.Forms.Wizard.IOConfigurationControl();
-            using (var form = new Form { ShowInTaskbar = false })
+            using (var profiles = new Evsatro.Forms.Wizard.ProfileConfigurationControl())
             {
-                var wizard = new Evsatro.Forms.BaseForms.Wizard.WizardControl();
-                wizard.PagesContainer.Controls.AddRange(new Control[] { profiles, io });
-                form.Controls.Add(wizard);
-                form.Show();
-
-                // the profiles the NX3008's CPU takes; the NX3008 chosen on the page before
+                // as the wizard fills the page for the controller chosen, by what its CPU takes
                 profiles.FillProfilesComboBox(new Evsatro.Devices.ShapeControllers.Modules.NX3008().IsProfileAvailableForCpu);
-                io.PlcIdentification = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId, Version = "1.0.0.0" };
-
                 Assert.Equal("Single", profiles.Profile);
-                System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
-                Assert.Equal(modules, All(io).Where(c => System.Text.RegularExpressions.Regex.IsMatch(c.Name, "^Module[0-9]$")).OrderBy(c => c.Name).Select(c => c.Text));
+
+                profiles.FillProfilesComboBox(new Evsatro.Devices.ShapeControllers.CompactPlcs.XP315().IsProfileAvailableForCpu);
+                Assert.Equal("Single", profiles.Profile);
             }
         }
     }

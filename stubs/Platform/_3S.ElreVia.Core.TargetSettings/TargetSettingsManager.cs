@@ -25,13 +25,13 @@ namespace _3S.ElreVia.Core.TargetSettings
             if (!_settings.TryGetValue(key, out TargetSettings settings))
             {
                 settings = new TargetSettings();
-                // the values the installed description of the device sets (its TargetSetting elements)
-                if (ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>()?.GetDevice(deviceIdentification) is DeviceDescription description)
-                {
-                    foreach (KeyValuePair<string, string> setting in description.TargetSettings)
-                        settings.Values[setting.Key] = setting.Value;
-                }
                 _settings[key] = settings;
+            }
+            // the values the installed description of the device sets (its TargetSetting elements), a description installed meanwhile too
+            if (ComponentManager.Singleton.GetSystemInstance<IDeviceRepository>()?.GetDevice(deviceIdentification) is DeviceDescription description)
+            {
+                foreach (KeyValuePair<string, string> setting in description.TargetSettings)
+                    settings.Values[setting.Key] = setting.Value;
             }
             return settings;
         }

@@ -48,7 +48,9 @@ namespace Evsatro.DiagramEditor.Components.Ethernet
                 .Select(GetParentRef)
                 .Distinct()
                 .Select(Stubber.ToStub)
-                .Select(NextoDeviceHelper.GetNextoCpuDeviceFrom))
+                .Select(NextoDeviceHelper.GetNextoCpuDeviceFrom)
+                // an NX5000 of no Nexto controller (no CPU found) has no ports of a CPU to tell of
+                .Where(cpuStub => cpuStub != null))
             {
                 var verifierInfo = verifier.GetEthConnectorInfosToNX5000From(nextoCpuStub);
                 NX5000Changed?.Invoke(this, verifierInfo.EthConnectors);
