@@ -50,6 +50,13 @@ namespace PELTELOR.ElreVia.STEditor
         /// <summary>The name of the view's object.</summary>
         public string Caption => Editor.GetObjectToRead().Name;
 
+        /// <summary>The text boxes handle the standard commands by their own keys; the frame's commands are not taken.</summary>
+        public bool CanExecuteStandardCommand(Guid commandGuid) => false;
+
+        public void ExecuteStandardCommand(Guid commandGuid)
+        {
+        }
+
         public void SetObject(int nProjectHandle, Guid objectGuid)
         {
             ProjectHandle = nProjectHandle;

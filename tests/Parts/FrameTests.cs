@@ -80,5 +80,34 @@ namespace Tests.Parts
             Assert.True(item.Available);
             menu.HideDropDown();
         }
+
+        [Fact]
+        public void EditUndoTakesARectangleAddedToAVisualisationOpenedFromTheTreeAwayAndRedoBringsItBack()
+        {
+            var project = CorePlatform.CreateProject();
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.VisualObject.VisualObject(), "Visu");
+            DoubleClick(project, "Visu");
+            var editor = (PELTELOR.ElreVia.VisualEditor.VisualEditor)EditorFrame.GetEditorViews().OfType<PELTELOR.ElreVia.VisualEditor.CompoundVisualEditor>().Single().VisualEditor;
+            var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+            Guid add = new Guid("{DB667872-2795-444C-9846-2B4E579026C4}");
+            var command = (PELTELOR.ElreVia.VisualEditor.AddVisualElementCommand)commands.GetCommandObject(add);
+            commands.ExecuteCommand(add, command.CreateBatchArguments(Array.IndexOf(command.Subcommands, "Rectangle")));
+
+            Click("Undo");
+            Assert.Equal(0, editor.CurrentVisualElemList.Count);
+            Click("Redo");
+            Assert.Equal(1, editor.CurrentVisualElemList.Count);
+        }
+
+        /// <summary>The enabled item of the name in the frame's Edit menu, clicked once the menu is open.</summary>
+        private void Click(string name)
+        {
+            var menu = _frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Edit");
+            menu.ShowDropDown();
+            ToolStripMenuItem item = menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == name);
+            Assert.True(item.Enabled);
+            item.PerformClick();
+            menu.HideDropDown();
+        }
     }
 }

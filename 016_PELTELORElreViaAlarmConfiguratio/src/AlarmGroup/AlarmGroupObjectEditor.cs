@@ -288,6 +288,13 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup
 
 		/// <summary>The frame shows the object's name over the view.</summary>
 		public string Caption => Editor.GetObjectToRead().Name;
+
+		/// <summary>The view's controls edit by their own keys; the frame's standard commands are not taken.</summary>
+		public bool CanExecuteStandardCommand(Guid commandGuid) => false;
+
+		public void ExecuteStandardCommand(Guid commandGuid)
+		{
+		}
 	}
 
 	/// <summary>

@@ -15,6 +15,12 @@ namespace PELTELOR.ElreVia.Core.Views
 
         /// <summary>The text the frame shows over the view.</summary>
         string Caption { get; }
+
+        /// <summary>Whether the view can execute the standard command of the GUID (undo, redo, ...) now.</summary>
+        bool CanExecuteStandardCommand(Guid commandGuid);
+
+        /// <summary>Executes the standard command of the GUID on what the view shows.</summary>
+        void ExecuteStandardCommand(Guid commandGuid);
     }
 
     public interface IEditorView : IView

@@ -50,6 +50,13 @@ namespace PELTELOR.ElreVia.PropertyView
 
         public string Caption => "Properties";
 
+        /// <summary>The grid edits its values by its own keys; the frame's standard commands are not taken.</summary>
+        public bool CanExecuteStandardCommand(Guid commandGuid) => false;
+
+        public void ExecuteStandardCommand(Guid commandGuid)
+        {
+        }
+
         public event PropertyViewModelEventHandler ChangedViewProperties;
 
         /// <summary>Reads the root nodes of the provider again and shows the properties of the first.</summary>

@@ -8,6 +8,12 @@ namespace _3S.ElreVia.Core.Views
         string Caption { get; }
 
         System.Windows.Forms.Control Control { get; }
+
+        /// <summary>Whether the view can execute the standard command of the GUID (undo, redo, ...) now.</summary>
+        bool CanExecuteStandardCommand(Guid commandGuid);
+
+        /// <summary>Executes the standard command of the GUID on what the view shows.</summary>
+        void ExecuteStandardCommand(Guid commandGuid);
     }
 
     public interface IFrame

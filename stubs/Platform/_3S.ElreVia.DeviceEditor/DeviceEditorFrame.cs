@@ -20,6 +20,13 @@ namespace _3S.ElreVia.DeviceEditor
         /// <summary>The frame's own panel, where the pages are shown.</summary>
         public System.Windows.Forms.Control Control { get; } = new System.Windows.Forms.Panel();
 
+        /// <summary>The frame takes no standard command (its pages are shown by the frame's window, not in this view).</summary>
+        public bool CanExecuteStandardCommand(Guid commandGuid) => false;
+
+        public void ExecuteStandardCommand(Guid commandGuid)
+        {
+        }
+
         public event _3S.ElreVia.DeviceObject.ParameterChangedEventHandler ParameterChanged;
 
         /// <summary>The device object the frame shows (or the device of the explicit connector it shows), read or taken for modification.</summary>

@@ -46,6 +46,9 @@ namespace _3S.ElreVia.Frame
         /// <summary>The open view whose window was activated last; null when none is open.</summary>
         public IView ActiveView => _activeView;
 
+        /// <summary>A view of the platform's second namespace came in front (one host under two namespaces): none of this frame's is active.</summary>
+        internal void LeaveActiveView() => _activeView = null;
+
         /// <summary>That view when it is an editor view.</summary>
         public IEditorView EditorViewInFront => _activeView as IEditorView;
 

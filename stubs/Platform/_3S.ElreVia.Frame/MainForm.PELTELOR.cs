@@ -22,6 +22,7 @@ namespace _3S.ElreVia.Frame
         {
             _projectTree.ContextMenuStrip = ContextCommands();
             EditorFrame.ContextMenuFactory = ContextCommands;
+            EditorFrame.ActiveViewChanged += (s, e) => { if (EditorFrame.ActiveView != null) ((Frame)Engine.Frame).LeaveActiveView(); };
             JoinDeviceEditor();
             JoinStatusFields();
         }
