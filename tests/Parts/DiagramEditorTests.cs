@@ -98,7 +98,9 @@ namespace Tests.Parts
         public void UpdatingAnEthernetModuleSwitchesOnTheEnableParameterItsNewDescriptionAdds()
         {
             DeviceObject old = Nx5000("1.0.1.11", false);
-            TestProject project = CorePlatform.CreateProjectWithCpu(new DeviceObject());
+            // an Ethernet module of a Nexto controller with its CPU
+            TestProject project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project, openEditor: false);
             Guid module = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), old, "NX5000", -1);
             DeviceObject updated = Nx5000("1.0.1.12", true);
 

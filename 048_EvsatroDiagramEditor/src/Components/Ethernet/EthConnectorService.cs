@@ -48,9 +48,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet
                 .Select(GetParentRef)
                 .Distinct()
                 .Select(Stubber.ToStub)
-                .Select(NextoDeviceHelper.GetNextoCpuDeviceFrom)
-                // an NX5000 of no Nexto controller (no CPU found) has no ports of a CPU to tell of
-                .Where(cpuStub => cpuStub != null))
+                .Select(NextoDeviceHelper.GetNextoCpuDeviceFrom))
             {
                 var verifierInfo = verifier.GetEthConnectorInfosToNX5000From(nextoCpuStub);
                 NX5000Changed?.Invoke(this, verifierInfo.EthConnectors);
