@@ -51,6 +51,11 @@ namespace Evsatro.Devices
         /// </summary>
         public static ReadOnlyCollection<string> Connectors { get; } = new ReadOnlyCollection<string>(new[] { "COM 1", "COM 2", "NET A", "NET B", "NET 1", "NET 2", "NET 3", "NET 4", "NET 5", "NET 6" });
 
+        /// <summary>
+        /// The names of a CPU's Ethernet connector nodes (the older copy's list).
+        /// </summary>
+        public static ReadOnlyCollection<string> EthernetConnectors { get; } = new ReadOnlyCollection<string>(new[] { "NET A", "NET B", "NET 1", "NET 2", "NET 3", "NET 4", "NET 5", "NET 6" });
+
         public static IDeviceObject CreateMapping(IModuleIdentification moduleIdentification)
         {
             // The numeric Type is formatted with the invariant culture, so the text does not

@@ -1393,6 +1393,28 @@ public static class ProfibusHelper
         return allProfibusDevices.Count + 1;
     }
 
+    /// <summary>
+    /// The number of modules of the project's PROFIBUS slaves: each child of a slave counts as one.
+    /// </summary>
+    public static int GetNumberOfDpModulesInProject(int projectHandle)
+    {
+        return AP.Deps.ObjectMgr.GetAllDevices(projectHandle, DeviceObjectTypeConstants.Profibus)
+            .Sum(slave => slave.MetaObject.SubObjectGuids.Count());
+    }
+
+    /// <summary>
+    /// The most PROFIBUS modules a project may hold, read from the newest NX5001 description once the
+    /// project holds a master; int.MaxValue (no limit) when the parameter is missing or not a number.
+    /// </summary>
+    public static int GetMaximumDpModulesInProject(int projectHandle)
+    {
+        IConnector nextoCpuConnector = CoDeSysDeviceHelper.GetDevicesByCategory(projectHandle, DeviceObjectTypeConstants.IProfibusMaster).Any()
+            ? CoDeSysDeviceHelper.GetNewestDeviceDescription(DeviceObjectTypeConstants.IProfibusMaster, NX5001.DeviceIdentificationId).Connectors.GetConnector("Nexto.CYTATRO", null)
+            : null;
+        IParameter8 maximum = ParameterHelper.GetConnectorParameter(2231369805, nextoCpuConnector);
+        return maximum != null && int.TryParse(maximum.Value, out int maxDpModules) ? maxDpModules : int.MaxValue;
+    }
+
     private static IEnumerable<IDeviceObject> GetProfibusDevices(int projectHandle)
     {
         return CoDeSysDeviceHelper.GetDevicesByCategoryFrom(

@@ -23,5 +23,40 @@ namespace Tests.Parts
             foreach (ICustomizedCommand customization in customizations)
                 Assert.Equal(customization.GetType(), commands.GetCustomizedCommand(customization.OriginalCommandGuid).GetType());
         }
+
+        [Fact]
+        public void AddingAModbusTcpHeadThroughTheDeviceAddCommandDeclaresItsMappedGvl()
+        {
+            // an NX5100 head installed: its head connector, its diagnostics range (1 register) and the client's one mapping
+            string folder = System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorCustomizedCommandsTests).Assembly.Location), "Devices")).FullName;
+            string description = System.IO.Path.Combine(folder, "nx5100head.xml");
+            string client = string.Concat(new[] { 0, 1, 3, 4, 5, 6, 7, 8, 9 }.Select(id => Parameter(id, "std:INT", "0")))
+                + Parameter(10000, "THeader", Component("FirstParameterId", "10002") + Component("MaxCount", "32"))
+                + Parameter(10002, "TMapping", Component("VariableName", "SLOT00_NX5100_Diagnostic") + Component("DataType", "4") + Component("StartAddress", "20001") + Component("Size", "1") + Component("QualityVariableName", string.Empty));
+            System.IO.File.WriteAllText(description, "<DeviceDescription><DeviceIdentification><Type>43112</Type><Id>1026 F012</Id><Version>1.0.0.0</Version><ModuleId>1</ModuleId></DeviceIdentification>"
+                + "<Name>NX5100</Name><Category>43112</Category><Connector ModuleType='43112' Role='Child' Interface='Nexto.NX5100_DEVICE'><Slot /></Connector>"
+                + "<Connector ModuleType='43113' Role='Parent' Interface='Nexto.MB_CLIENT'>" + Parameter(2147488055, "std:INT", "1") + "</Connector>"
+                + "<Connector ModuleType='43114' Role='Parent' Interface='Pelrito.MB_CLIENT'>" + client + "</Connector></DeviceDescription>");
+            try
+            {
+                var project = CorePlatform.CreateProject();
+                ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(CodeBase.Guids.CommandGuids.AddDeviceCommandGuid,
+                    new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "43112", "1026 F012", "1.0.0.0", "1", "NX5100_Head" });
+
+                var gvl = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, Evsatro.DiagramEditor.Specials.ModbusTcpHeads.UpdateClientIoMappings.MappedGvlGuid);
+                Assert.Equal("IoModbusMapped", gvl.Name);
+                Assert.Equal(project.ActiveApplication, gvl.ParentObjectGuid);
+            }
+            finally
+            {
+                System.IO.File.Delete(description);
+            }
+        }
+
+        private static string Parameter(long id, string type, string content) =>
+            "<Parameter ParameterId='" + id + "' Type='" + type + "'><Name>P" + id + "</Name>" + (type.StartsWith("std:") ? "<Default>" + content + "</Default>" : content) + "</Parameter>";
+
+        private static string Component(string name, string value) =>
+            "<Component Identifier='" + name + "' Type='std:INT'><Default>" + value + "</Default>" + (name == "StartAddress" ? "<Min>0</Min><Max>65535</Max>" : string.Empty) + "</Component>";
     }
 }

@@ -37,11 +37,12 @@ namespace CodeBase.Extensions
                 .Select(stub => (IDeviceObject)objectMgr.GetObjectToRead(projectHandle, stub.ObjectGuid).Object);
         }
 
-        /// <summary>The devices of the project with the device id, of the version when one is given.</summary>
-        public static IEnumerable<IMetaObjectStub> GetAllDevicesAsStub(this IObjectManager objectMgr, int projectHandle, string deviceId, string version)
+        /// <summary>The devices of the project with the device id, the modules of the module id when one is given (the NX5100 head is
+        /// module "1" of its device id).</summary>
+        public static IEnumerable<IMetaObjectStub> GetAllDevicesAsStub(this IObjectManager objectMgr, int projectHandle, string deviceId, string moduleId)
         {
             return objectMgr.GetAllDevices(projectHandle, deviceId)
-                .Where(device => version == null || device.DeviceIdentification.Version == version)
+                .Where(device => moduleId == null || (device.DeviceIdentification as _3S.ElreVia.Core.Device.IModuleIdentification)?.ModuleId == moduleId)
                 .Select(device => objectMgr.GetMetaObjectStub(projectHandle, device.MetaObject.ObjectGuid));
         }
 

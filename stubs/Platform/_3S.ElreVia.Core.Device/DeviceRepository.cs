@@ -147,5 +147,10 @@ namespace _3S.ElreVia.Core.Device
         {
             return new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = type, Id = id, Version = version };
         }
+
+        public IModuleIdentification CreateModuleIdentification(int type, string id, string version, string moduleId)
+        {
+            return new _3S.ElreVia.DeviceObject.ModuleIdentification { Type = type, Id = id, Version = version, ModuleId = moduleId };
+        }
     }
 }

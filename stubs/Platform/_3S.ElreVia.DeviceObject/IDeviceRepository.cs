@@ -8,6 +8,8 @@ namespace _3S.ElreVia.DeviceObject
     {
         IDeviceIdentification CreateDeviceIdentification(int type, string id, string version);
 
+        IModuleIdentification CreateModuleIdentification(int type, string id, string version, string moduleId);
+
         /// <summary>The places the descriptions are installed in.</summary>
         IRepositorySource[] Sources { get; }
     }

@@ -5,25 +5,20 @@ using _3S.ElreVia.DeviceObject;
 using _3S.ElreVia.NavigatorControl;
 using System;
 using System.Windows.Forms;
-using Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads;
+using Evsatro.DiagramEditor.Specials.ModbusTcpHeads;
 using Evsatro.Devices;
 using Evsatro.Devices.Configurations.Helpers;
 using Evsatro.Devices.DeviceData.DevicesBase;
 using CodeBase.Guids;
-using Evsatro.DiagramEditor.Plugin.Attributes;
-using Services;
-using Antlr.Runtime.Misc;
-using Evsatro.DiagramEditor.Plugin.Communication;
 using System.Diagnostics.PerformanceData;
 using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.Core.Messages;
 using Evsatro.Utilities;
 using System.ComponentModel.Design;
-using Evsatro.DiagramEditor.Plugin.DiagramEditor.ToolWindows.ObjectsWindow;
 using System.Linq;
 using System.Globalization;
 
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     /// <summary>
     /// "Add Device" customized command. Validates whether can be inserted and executes 'Add Device' command
@@ -130,7 +125,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                             selectedObject.ProjectHandle,
                             selectedObject.ParentObjectGuid);
                         
-                        if (CoDeSysDeviceHelper.HasNX5000(parentObject.Object as IDeviceObject))
+                        if (CoDeSysDeviceHelper.IsNX5000(parentObject.Object as IDeviceObject))
                         {
                             var singlePortParameter = ParameterHelper.GetConnectorParameter(
                                 2147483658L,

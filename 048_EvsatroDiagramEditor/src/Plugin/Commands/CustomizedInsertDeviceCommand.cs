@@ -1,4 +1,4 @@
-namespace Evsatro.DiagramEditor.Plugin.Commands
+namespace Evsatro.DiagramEditor.Commands
 {
     using System;
     using _3S.ElreVia.Core.Commands;

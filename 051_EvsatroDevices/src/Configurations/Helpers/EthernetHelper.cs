@@ -50,6 +50,19 @@ namespace Evsatro.Devices.Configurations.Helpers
 
         private static string[] _hiddenNets = {"NET A", "NET B"};
 
+        /// <summary>
+        /// The first connector of the pair the connector is the second of ("NET 2" gives "NET 1");
+        /// any other name gives an empty string.
+        /// </summary>
+        public static string GetFirstConnector(string connectorName) {
+            switch (connectorName) {
+                case "NET 2": return "NET 1";
+                case "NET 4": return "NET 3";
+                case "NET 6": return "NET 5";
+                default: return string.Empty;
+            }
+        }
+
         public static bool IsEthernetConnector(IMetaObjectStub connectorStub) =>
             Devicer.IsExplicitConnector(connectorStub, ConnectorModuleType);
 

@@ -27,11 +27,12 @@ using _3S.ElreVia.GVLObject;
 using _3S.ElreVia.ImplementationObject;
 using _3S.ElreVia.VarDeclObject;
 using _3S.ElreVia.Core.Messages;
+using CodeObject;
 
-namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
+namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 {
 	[TypeGuidAttribute("8c9ad30a-598e-45b2-bf62-4739970a0473")]
-	[SystemInterfaceAttribute("Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads.UpdateClientIoMappings")]
+	[SystemInterfaceAttribute("Evsatro.DiagramEditor.Specials.ModbusTcpHeads.UpdateClientIoMappings")]
 	public class UpdateClientIoMappings: ISystemInstanceRequiresInitialization
 	{
 		#region Internal Types
@@ -110,7 +111,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			// True only when this module was collected by GetNewDevices in the current pass and
 			// the category still has devices. Only new modules get GVL declarations; Modbus
 			// mappings are produced for every module.
-			var isNewModule = projectHandle.GetDevicesByCategory(43112).Where(device => _devices.Contains(module)).Any();
+			var isNewModule = CoDeSysDeviceHelper.GetDevicesByCategory(projectHandle, 43112).Where(device => _devices.Contains(module)).Any();
 			#region Diagnostics
 
 			// The diagnostic register count is read from the head's client connector for the head
@@ -288,7 +289,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			var nx5100MetaObjectStub = SystemInstances.ObjectMgr.GetAllDevicesAsStub(primaryProjectHandle, "1026 F012", "1").FirstOrDefault();
 			// The order of this enumeration must match the order in which GetVariableMapping was
 			// called, because the i-th mapping group is bound to the i-th module below.
-			var modules = primaryProjectHandle.GetDevicesByCategory(43112)
+			var modules = CoDeSysDeviceHelper.GetDevicesByCategory(primaryProjectHandle, 43112)
 												  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
 												  .Where(a => a.nx5100Connector != null)
 												  .Select(a => a.device);
@@ -361,7 +362,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			{
 				var inputRequest = Activator.CreateInstance(typeof(ModbusClientNX5100RequestBinding)) as BaseRequestBinding;
 				inputRequest.SetDeviceBinding(metaObject);
-				inputRequest.FunctionCode = ModbusFunction.ReadInput;
+				inputRequest.FunctionCode = ModbusFunction.FC04;
 				inputRequest.Polling = 100;
 				inputRequest.WriteDataSize = 1;
 				inputRequest.WriteDataStartAddress = 1;
@@ -374,7 +375,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			{
 				var holdingRegister = Activator.CreateInstance(typeof(ModbusClientNX5100RequestBinding)) as BaseRequestBinding;
 				holdingRegister.SetDeviceBinding(metaObject);
-				holdingRegister.FunctionCode = ModbusFunction.WriteMultipleHoldings;
+				holdingRegister.FunctionCode = ModbusFunction.FC16;
 				holdingRegister.Polling = 100;
 				holdingRegister.WriteDataSize = modbusRegistersSize;
 				holdingRegister.WriteDataStartAddress = 10001;
@@ -387,7 +388,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			{
 				var inputBit = Activator.CreateInstance(typeof(ModbusClientNX5100RequestBinding)) as BaseRequestBinding;
 				inputBit.SetDeviceBinding(metaObject);
-				inputBit.FunctionCode = ModbusFunction.ReadInput;
+				inputBit.FunctionCode = ModbusFunction.FC04;
 				inputBit.Polling = 100;
 				inputBit.WriteDataSize = 1;
 				inputBit.WriteDataStartAddress = 1;
@@ -608,7 +609,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 		public void OnAllSystemInstancesAvailable()
 		{
 			//register event for compilation
-			ComponentManager.Singleton.GetSystemInstance<IEventManager>().OnBeforeCompile += (s, e) =>
+			ComponentManager.Singleton.GetSystemInstance<IEventManager>().BeforeCompile += (s, e) =>
 			{
 				GenerateRequestMapping();
 			};
@@ -617,7 +618,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 				GenerateRequestMapping();
 			};
 
-			ComponentManager.Singleton.GetSystemInstance<IEventManager>().OnBeforeCompile += (s, e) =>
+			ComponentManager.Singleton.GetSystemInstance<IEventManager>().BeforeCompile += (s, e) =>
 			{
 				ManagerModbusDevice();
 			};
@@ -660,7 +661,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 		private static void UpdateAllIoMappings(IProject project)
 		{
 			var generator = new Generator();
-			var modules = project.Handle.GetDevicesByCategory(43112)
+			var modules = CoDeSysDeviceHelper.GetDevicesByCategory(project.Handle, 43112)
 												  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
 												  .Where(a => a.nx5100Connector != null && a.device.DeviceInfo.Name.StartsWith("NX5100", StringComparison.Ordinal))
 												  .Select(a => a.device);
@@ -672,7 +673,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			// Create Head GVL
 			generator.GetVariableMapping("NX5100", project.Handle, modules.First(), 0);
 
-			var devices = project.Handle.GetDevicesByCategory(43112)
+			var devices = CoDeSysDeviceHelper.GetDevicesByCategory(project.Handle, 43112)
 												  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
 												  .Where(a => a.nx5100Connector != null && !a.device.DeviceInfo.Name.StartsWith("NX5100", StringComparison.Ordinal))
 												  .Select(a => a.device);
@@ -701,7 +702,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 
 		private static void GetNewDevices()
 		{
-			var devices = SystemInstances.Engine.Projects.PrimaryProject.Handle.GetDevicesByCategory(43112)
+			var devices = CoDeSysDeviceHelper.GetDevicesByCategory(SystemInstances.Engine.Projects.PrimaryProject.Handle, 43112)
 							  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
 							  .Where(a => a.nx5100Connector != null)
 							  .Select(a => a.device);
@@ -821,7 +822,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 				{
 					IsUpdating = true;
 					var generator = new Generator();
-					var modules = primaryProject.Handle.GetDevicesByCategory(43112)
+					var modules = CoDeSysDeviceHelper.GetDevicesByCategory(primaryProject.Handle, 43112)
 													  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
 													  .Where(a => a.nx5100Connector != null && a.device.DeviceInfo.Name.StartsWith("NX5100", StringComparison.Ordinal))
 													  .Select(a => a.device);
@@ -850,7 +851,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 				// The symbol client and the device below it use fixed GUIDs, so their existence is
 				// checked by GUID and they are created at most once.
 				var modbusDevice = project.Handle.GetDevice(ModbusDeviceGuid);
-				var nx5100Device = project.Handle.GetDevicesByCategory(43112)
+				var nx5100Device = CoDeSysDeviceHelper.GetDevicesByCategory(project.Handle, 43112)
 												 .Where(dev => dev.Connectors.GetConnector(NX5100Connector) != null)
 												 .FirstOrDefault();
 
@@ -860,15 +861,15 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 					var modbusDeviceIdentification = CoDeSysDeviceHelper.GetNewestDeviceDescription(43112, "1026 F012").DeviceIdentification;
 					// The symbol client goes under the gateway's parent, and the Modbus device
 					// goes under that client.
-					project.Handle.CreateAndAddDeviceToProject(gatewayDevice.MetaObject.ParentObjectGuid, modbusDeviceIdentification, UpdateClientIoMappings.ModbusSymbolClientName, ModbusSymbolClientGuid);
-					var moduleIdentification = ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance<IDeviceRepository>().CreateModuleIdentification(43112, "1026 F012", nx5100Device.DeviceIdentification.Version, "0");
-					project.Handle.CreateAndAddDeviceToProject(ModbusSymbolClientGuid, moduleIdentification, UpdateClientIoMappings.ModbusDeviceName, ModbusDeviceGuid);
+					CoDeSysDeviceHelper.CreateAndAddDeviceToProject(project.Handle, gatewayDevice.MetaObject.ParentObjectGuid, modbusDeviceIdentification, UpdateClientIoMappings.ModbusSymbolClientName, ModbusSymbolClientGuid);
+					var moduleIdentification = ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance<_3S.ElreVia.DeviceObject.IDeviceRepository>().CreateModuleIdentification(43112, "1026 F012", nx5100Device.DeviceIdentification.Version, "0");
+					CoDeSysDeviceHelper.CreateAndAddDeviceToProject(project.Handle, ModbusSymbolClientGuid, moduleIdentification, UpdateClientIoMappings.ModbusDeviceName, ModbusDeviceGuid);
 					modbusDevice = project.Handle.GetDevice(ModbusDeviceGuid);
 				}
 
 				if (nx5100Device != null && modbusDevice != null)
 				{
-					var nx5100Devices = project.Handle.GetDevicesByCategory(43112)
+					var nx5100Devices = CoDeSysDeviceHelper.GetDevicesByCategory(project.Handle, 43112)
 													  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
 													  .Where(a => a.nx5100Connector != null)
 													  .Select(a => a.device);
@@ -932,7 +933,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 						mappingDevice.AddDeviceBindType(typeof(ModbusClientDeviceBinding));
 						mappingDevice.AddDeviceBindType(typeof(ModbusClientDeviceMappingBinding));
 						mappingDevice.AddDeviceBindType(typeof(ModbusClientDeviceRequestBinding));
-						mappingDevice.SaveDevices(mappings, SaveMode.Save, true);
+						mappingDevice.SaveDevices(mappings, SaveMode.Default, true);
 					}
 
 					// IP Config
@@ -946,7 +947,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 					// read wins.
 					foreach (var connector in nx5100Device.Connectors)
 					{
-						foreach (var parameter in connector.HostParameterSet)
+						foreach (IParameter parameter in connector.HostParameterSet)
 						{
 							if (parameter.Id == 3)
 							{
@@ -969,7 +970,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 
 					foreach (var connector in modbusDevice.Connectors)
 					{
-						foreach (var parameter in connector.HostParameterSet)
+						foreach (IParameter parameter in connector.HostParameterSet)
 						{
 							if (parameter.Id == 3)
 							{
@@ -999,7 +1000,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 					// none, an empty value is written to the symbol client.
 					foreach (var connector in gateway.Connectors)
 					{
-						foreach (var hostparameter in connector.HostParameterSet)
+						foreach (IParameter hostparameter in connector.HostParameterSet)
 						{
 							if (hostparameter.VisibleName == "Connection Mode")
 							{
@@ -1010,7 +1011,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 
 					foreach (var connector in nx5100mb.Connectors)
 					{
-						foreach (var hostparameter in connector.HostParameterSet)
+						foreach (IParameter hostparameter in connector.HostParameterSet)
 						{
 							if (hostparameter.VisibleName == "Connection Mode")
 							{
@@ -1057,7 +1058,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 			var project = SystemInstances.Engine.Projects.PrimaryProject;
 			if (project != null)
 			{
-				var nx5100Device = project.Handle.GetDevicesByCategory(43112)
+				var nx5100Device = CoDeSysDeviceHelper.GetDevicesByCategory(project.Handle, 43112)
 												 .Where(dev => dev.Connectors.GetConnector(NX5100Connector) != null)
 												 .FirstOrDefault();
 				
@@ -1072,7 +1073,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 					// places modules in the same slots as the mapping variables.
 					var subslot = 2;
 					var moduleList = new List<string>();
-					var devices = project.Handle.GetDevicesByCategory(43112)
+					var devices = CoDeSysDeviceHelper.GetDevicesByCategory(project.Handle, 43112)
 													.Where(dev => dev.Connectors.GetConnector(NX5100Connector) != null &&
 																dev != nx5100Device);
 					
@@ -1094,7 +1095,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 						var template = string.Empty;
 						var transpant = StructuredText;
 						var projectLanguage = ComponentManager.Singleton.CreateInstance<IImplementationObjectFactory>(transpant).Name;
-						var machineProfile = CodeBase.Customization.Oem.GetString(CodeBase.Customization.Oem.Profiles.MachineProfiles.FirstOrDefault());
+						var machineProfile = CodeBase.Customization.Oem.GetString(CodeBase.Customization.Oem.Profiles.GetProfiles(name => CodeBase.Customization.Oem.Profiles.IsProfileKind(name, CodeBase.Customization.ProjectProfileKinds.Machine)).FirstOrDefault()?.Name);
 						var nx5100Project = Path.GetDirectoryName(project.Path) + @"\" + Path.GetFileNameWithoutExtension(project.Path) + "NX5100.project";
 
 						// The final subslot picks the rack template by size. Above 24 no template
@@ -1131,7 +1132,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 
 						foreach (var connector in nx5100Device.Connectors)
 						{
-							foreach (var parameter in connector.HostParameterSet)
+							foreach (IParameter parameter in connector.HostParameterSet)
 							{
 								if (parameter.Id == 3)
 								{
@@ -1204,7 +1205,7 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
 
 		private static bool HasModbusNX5100ClientDevice(int projectHandle)
 		{
-			foreach (var device in projectHandle.GetDevicesByCategory(43112))
+			foreach (var device in CoDeSysDeviceHelper.GetDevicesByCategory(projectHandle, 43112))
 			{
 				if (device.Connectors.GetConnector(NX5100Connector) != null)
 				{
