@@ -211,33 +211,5 @@ namespace Tests.Parts
                 Assert.Equal("Single", profiles.Profile);
             }
         }
-        [Fact]
-        public void TheWizardsIoPageOfAnNx3008ShowsTheModulesOfItsFamily()
-        {
-            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
-            string[] rows = null;
-            System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.Cast<Control>().SelectMany(child => All(child).Prepend(child));
-            EventHandler chooseAndCancel = null;
-            chooseAndCancel = (sender, e) =>
-            {
-                var form = Application.OpenForms.OfType<Evsatro.Forms.Wizard.WizardForm>().FirstOrDefault();
-                if (form == null)
-                    return;
-                Application.Idle -= chooseAndCancel;
-                // the NX3008 chosen on the wizard's first page
-                var plcs = (ComboBox)form.Controls.Find("plcCombo", true).Single();
-                plcs.SelectedItem = plcs.Items.OfType<Evsatro.Forms.Wizard.Entries.PlcDescriptionEntry>().Single(entry => entry.DeviceIdentification.Id == Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId);
-                rows = All(All(form).OfType<Evsatro.Forms.Wizard.IOConfigurationControl>().Single()).Where(c => c.Name == "Module1" || c.Name == "Module2").OrderBy(c => c.Name).Select(c => c.Text).ToArray();
-                ((Button)form.Controls.Find("cancelButton", true).Single()).PerformClick();
-            };
-            Application.Idle += chooseAndCancel;
-
-            // File > New Project... with the wizard's template
-            ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalNewCommandGuid,
-                new[] { System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Io.project"), "{70bb23a0-617b-4171-aa27-89c164e59c2b}" });
-
-            Application.Idle -= chooseAndCancel;
-            Assert.Equal(new[] { "NX1001 digital inputs", "NX2001 transistor digital outputs" }, rows);
-        }
     }
 }

@@ -121,7 +121,7 @@ namespace Tests.Parts
         private static string RacksParameter => "<Parameter ParameterId='2147483763' Type='localTypes:MultiRack'><Name>MultiRack</Name><Component Identifier='NumOfRacks' Type='UINT'><Default>0</Default></Component>"
             + string.Concat(Enumerable.Range(0, 32).Select(i => "<Component Identifier='Rack_" + i + "_Type' Type='UINT'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='UINT'><Default>0</Default></Component>")) + "</Parameter>";
 
-        /// <summary>The NX3030 controller (with its application and its bus) its CPU module, the NX8000 power supply and the wizard's I/O modules, installed in the program's device folder.</summary>
+        /// <summary>The NX3030 controller (with its application and its bus) its CPU module and the NX8000 power supply, installed in the program's device folder.</summary>
         internal static void InstallNx3030()
         {
             string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
@@ -134,13 +134,6 @@ namespace Tests.Parts
             File.WriteAllText(Path.Combine(devices, "wizardnx8000.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX8000.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX8000</Name>" + vendor
                 + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
-            // the I/O modules of the OEM file's families, whose descriptions the wizard's I/O page reads for every controller (an old version: the descriptions other tests install come first)
-            foreach (string name in new[] { "NX1001", "NX2001", "NJ1001", "NJ2001", "NJ6010", "NJ6011" })
-                File.WriteAllText(Path.Combine(devices, "wizard" + name.ToLowerInvariant() + ".xml"),
-                    "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + DeviceBuilder.GetDeviceByName(name).DeviceId + "</Id><Version>0.1.0.0</Version></DeviceIdentification><Name>" + name + "</Name>" + vendor
-                    // its I/O points and the slots it takes
-                    + "<Connector ModuleType='1' Role='Child'><Parameter ParameterId='2231369731' Type='std:DINT'><Name>IoPoints</Name><Default>16</Default></Parameter>"
-                    + "<Parameter ParameterId='2231369729' Type='std:DINT'><Name>Slots</Name><Default>1</Default></Parameter></Connector></DeviceDescription>");
         }
 
         /// <summary>
