@@ -238,8 +238,23 @@ namespace Tests.Parts
 
             AddPid(project, "PID_1");
 
-            Assert.Equal(new[] { "#NextoPID", "#SysTime", "#CAA Types", "#CAA ResMan", "#CAA MemBlockMan", "#CAA Callback", "#CAA File" },
+            Assert.Equal(new[] { "NextoPID", "SysTime", "CAA Types", "CAA ResMan", "CAA MemBlockMan", "CAA Callback", "CAA File" },
                 Array.ConvertAll(libMan.GetAllLibraries(false), item => ((IPlaceholderLibManItem)item).PlaceholderName));
+        }
+
+        /// <summary>The libraries whose namespace is their placeholder's name stay once through a second PID and the frame's build.</summary>
+        [Fact]
+        public void ASecondPidAndABuildAddNoLibraryTwice()
+        {
+            TestProject project = CreateProject();
+            var libMan = (LibManObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, Finder.GetLibManFrom(project.Stub(project.ActiveApplication)).ObjectGuid).Object;
+            AddPid(project, "PID_1");
+            AddPid(project, "PID_2");
+
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            Assert.Single(libMan.GetAllLibraries(false), item => item.Namespace == "NextoPID");
+            Assert.Single(libMan.GetAllLibraries(false), item => item.Namespace == "SysTime");
         }
 
         private static ITaskObject[] PidTasks(TestProject project)

@@ -22,11 +22,14 @@ namespace CodeBase.Helper
             return false;
         }
 
-        /// <summary>Adds a placeholder library to the manager the editor holds for modification.</summary>
+        /// <summary>
+        /// Adds a placeholder library to the manager the editor holds for modification; a name starting with "#"
+        /// marks a placeholder, whose placeholder name is the name without its "#".
+        /// </summary>
         public static void AddLibrary(IEditor editor, string placeholderName)
         {
             var libMan = (ILibManObject)editor.GetObjectToModify().Object;
-            libMan.Add(libMan.CreatePlaceholderLibManItem(placeholderName, null));
+            libMan.Add(libMan.CreatePlaceholderLibManItem(placeholderName.Trim('#'), null));
         }
 
         /// <summary>
