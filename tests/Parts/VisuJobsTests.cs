@@ -47,7 +47,8 @@ namespace Tests.Parts
         {
             Guid gdApp = Application(Handle + 1);
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
-            om.AddObject(Handle + 1, gdApp, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+            var manager = om.AddObject(Handle + 1, gdApp, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+            om.AddObject(Handle + 1, manager.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
             var visu = new VisualObject();
             visu.VisualElemList.Add(new Elem("VisuFbElemSimple", "Rectangle", "GenElemInst_1", new Node("m_FillColor", 1, "DWORD", 0xFFFF0000u)));
             visu.VisualElemList.Add(new Elem("VisuFbElemTable", "Table", "GenElemInst_2", new Node("m_DataArrayVarName", 2, "STRING", "PLC_PRG.aValues")));

@@ -23,12 +23,13 @@ namespace Tests.Parts
 
         /// <summary>
         /// The manager's language model holds the block whose global instance gives the visualisations their memory
-        /// (of the size its settings say) and the key map list with the code of each standard key.
+        /// (of the size its settings say) and the key map list with the code of each standard key (for its web client).
         /// </summary>
         [Fact]
         public void TheManagersCodeHoldsTheMemoryBlockOfItsSizeAndTheKeyMap()
         {
             VisualManagerObject vmo = CreateManager(971);
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(971, vmo.MetaObject.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
             vmo._ViewSettings.MemoryBufferSize = 1000;
 
             string lm = vmo.GetLanguageModel();
@@ -41,12 +42,11 @@ namespace Tests.Parts
             Assert.Contains("TAB : DWORD := 9;", lm);
         }
 
-        /// <summary>A manager set to internal mode puts its application's visualisations in that mode and gives no code.</summary>
+        /// <summary>A manager with no client that needs its visualisations downloaded puts its application's visualisations in internal mode and gives no code.</summary>
         [Fact]
         public void AManagerInInternalModeGivesNoCode()
         {
             VisualManagerObject vmo = CreateManager(972);
-            vmo.IsVisualizationUsedInInternalMode = true;
 
             Assert.True(VisualModeUtilities.IsVisualizationUsedInInternalMode(vmo.MetaObject.ParentMetaObject));
             Assert.Equal(string.Empty, vmo.GetLanguageModel());

@@ -25,7 +25,8 @@ namespace Tests.Parts
             var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
             Guid gdApp = Guid.NewGuid();
             om.AddObject(Handle, Guid.Empty, gdApp, new PELTELOR.ElreVia.ApplicationObject.ApplicationObject(), "Application");
-            om.AddObject(Handle, gdApp, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+            var manager = om.AddObject(Handle, gdApp, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+            om.AddObject(Handle, manager.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
             var visu = new VisualObject();
             var rectangle = new Elem(new System.Drawing.Rectangle(10, 20, 30, 40));
             rectangle.GetVisualElemMember(StaticElementOptimizer.StaticElementMemberPath, true, true);

@@ -64,7 +64,9 @@ namespace Tests.Parts
                 Assert.Equal("EXECUTEMOUSEDOWN", inputEvent.MethodName);
                 Assert.IsType<ChangeVisuInputAction>(Assert.Single(inputEvent.Actions));
 
-                new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(mo.ProjectHandle, mo.ParentObjectGuid, Guid.NewGuid(), new VisualManagerObject(), "Visualization Manager");
+                // the manager added with the visualisation gets its client
+                PELTELOR.ElreVia.VisualObject.Utilities.IsApplicationWithVisuManager(mo.ProjectHandle, mo.ParentObjectGuid, out VisualManagerObject manager);
+                new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(mo.ProjectHandle, manager.MetaObject.ObjectGuid, Guid.NewGuid(), new WebVisualizationObject(), "WebVisualization");
                 var profiles = (PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfileManager)PELTELOR.ElreVia.VisualObject.APEnvironment.VisualizationProfileMgr;
                 profiles.ActiveProfile = new PELTELOR.ElreVia.VisualElemRepository.Profiles.VisualizationProfile("Profile", null);
                 try

@@ -804,6 +804,11 @@ namespace PELTELOR.ElreVia.VisualObject
 			get { return ResourceManager.GetString("VisualManagerObjectName", resourceCulture); }
 		}
 
+		internal static string WebVisualizationObjectName
+		{
+			get { return ResourceManager.GetString("WebVisualizationObjectName", resourceCulture); }
+		}
+
 		internal static string DuplicateElementInstanceName_Error
 		{
 			get { return ResourceManager.GetString("DuplicateElementInstanceName_Error", resourceCulture); }

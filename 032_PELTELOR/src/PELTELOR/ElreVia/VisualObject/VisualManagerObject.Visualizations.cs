@@ -35,7 +35,7 @@ namespace PELTELOR.ElreVia.VisualObject
 	{
 		public bool IsVisualizationUsedInInternalMode
 		{
-			set { _ViewSettings.InternalVisualization = value; }
+			set { _ViewSettings.InternalVisualization = value; _bIsVisualizationUsedInInternalMode = value; }
 		}
 
 		internal VisualManagerViewSettings _ViewSettings

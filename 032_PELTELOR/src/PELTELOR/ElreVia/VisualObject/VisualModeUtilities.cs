@@ -12,9 +12,10 @@ namespace PELTELOR.ElreVia.VisualObject
 	internal static class VisualModeUtilities
 	{
 		/// <summary>
-		/// Whether the visualisations of the object's application are used in internal mode: the
-		/// setting of the application's visualisation manager (the object itself where it is the
-		/// manager); false where the application has no manager.
+		/// Whether the visualisations of the object's application are used in internal mode, as the
+		/// object tree gives it: the application's visualisation manager (the object itself where it
+		/// is the manager) has no client that needs them downloaded; false where the application has
+		/// no manager.
 		/// </summary>
 		public static bool IsVisualizationUsedInInternalMode(IMetaObject mo)
 		{
@@ -39,7 +40,15 @@ namespace PELTELOR.ElreVia.VisualObject
 					return false;
 				vmo = Utilities.FindAccordingVisualManager(mos.ProjectHandle, gdApplication) as VisualManagerObject;
 			}
-			return vmo != null && vmo._ViewSettings != null && vmo._ViewSettings.InternalVisualization;
+			if (vmo == null)
+				return false;
+			foreach (Guid gdChild in vmo.MetaObject.SubObjectGuids)
+			{
+				IVisualizationClientObject client = APEnvironment.ObjectMgr.GetObjectToRead(vmo.MetaObject.ProjectHandle, gdChild).Object as IVisualizationClientObject;
+				if (client != null && client.RequiresDownloadedVisualization)
+					return false;
+			}
+			return true;
 		}
 
 		/// <summary>The ways the application's visualisations are shown; None for no application.</summary>
