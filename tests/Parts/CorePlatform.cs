@@ -43,6 +43,9 @@ namespace Tests.Parts
             if (ComponentManager.Singleton == null || !ComponentManager.Singleton.InstanceFactory.SystemInstances.Any())
             {
                 SetupProduct();
+                // The tests generate no code after a project opens (the product's option for debugging), so no idle
+                // compile runs into another test; the test of that job asks for it.
+                Evsatro.Utilities.ConfigurationOptions.NotGenerateCodeAfterOpenProjectRegistry.Value = true;
                 // The plug-ins are the assemblies beside the tests, wherever the runner's base
                 // directory is.
                 var manager = ComponentManager.Singleton ?? new ComponentManager5(System.IO.Path.GetDirectoryName(typeof(CorePlatform).Assembly.Location)) { ActiveProfileName = "MasterTool IEC XE 3.77" };

@@ -146,6 +146,36 @@ namespace Tests.Parts
             }
         }
         [Fact]
+        public void AnNx3008ProjectOpenedFromTheFrameHasItsCodeGeneratedOnceOnTheFollowingIdles()
+        {
+            var engine = CorePlatform.Get<IEngine>();
+            var commands = (CommandManager)engine.CommandManager;
+            var project = DiagramEditorViewTests.NextoProject(Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId);
+            DiagramEditorViewTests.AddCpu(project, id: Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId, name: "NX3008", moduleType: 63004);
+            commands.ExecuteCommand(CodeBase.Guids.CommandGuids.CloseCommandGuid, new string[0]);
+            int compiles = 0;
+            _3S.ElreVia.Core.LanguageModel.CompileEventHandler count = (sender, e) => compiles++;
+            var languageModels = CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>();
+            languageModels.AfterCompile += count;
+            // the product's own setting (its tests' platform generates no code after an open)
+            Evsatro.Utilities.ConfigurationOptions.NotGenerateCodeAfterOpenProjectRegistry.Value = false;
+            try
+            {
+                commands.ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalOpenCommandGuid, new[] { project.Path, Guid.Empty.ToString() });
+                Application.RaiseIdle(EventArgs.Empty);
+                Application.RaiseIdle(EventArgs.Empty);
+            }
+            finally
+            {
+                Evsatro.Utilities.ConfigurationOptions.NotGenerateCodeAfterOpenProjectRegistry.Value = true;
+                languageModels.AfterCompile -= count;
+            }
+
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            Assert.Equal(1, compiles);
+            Assert.DoesNotContain(storage.Categories.SelectMany(storage.GetMessages), m => m.Text.Contains(typeof(NullReferenceException).FullName));
+        }
+        [Fact]
         public void ACpuAddedWhileTheEditorIsOpenUnblocksTheLibrarysIoBandsAndAnIoModuleAddedIsDrawn()
         {
             string id = Evsatro.Devices.ShapeControllers.Modules.NX2001.DeviceIdentificationId;

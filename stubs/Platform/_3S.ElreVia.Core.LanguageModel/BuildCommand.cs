@@ -14,9 +14,9 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public Guid Category => new Guid("{4ae9d01e-405b-477d-bca8-3a189b6c072a}");
 
-        public string Name => "Build";
+        public virtual string Name => "Build";
 
-        public string Description => "Compiles the active application";
+        public virtual string Description => "Compiles the active application";
 
         public string ToolTipText => Name;
 
@@ -26,7 +26,7 @@ namespace _3S.ElreVia.Core.LanguageModel
 
         public bool Enabled => ActiveApplication != Guid.Empty;
 
-        public string[] BatchCommand => new[] { "build" };
+        public virtual string[] BatchCommand => new[] { "build" };
 
         public string[] CreateBatchArguments() => new string[0];
 
