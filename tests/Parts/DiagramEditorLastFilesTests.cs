@@ -112,6 +112,7 @@ namespace Tests.Parts
         public void TheWizardsIoConfigurationOfANextoTargetOffersTheNxAndNjModuleFamilies()
         {
             string target = Evsatro.Devices.VickieDevices.VickieDeviceHelper.ToTargetCpuPair(new NX3003()).TargetDeviceId;
+            DiagramEditorProjectWizardTests.InstallWizardModules();
             var manager = CorePlatform.Get<Evsatro.DiagramEditor.Wizard.IoConfiguration.IIoConfigurationManager>();
 
             var families = manager.GetIoConfigurationModuleFamilies(new DeviceIdentification { Type = 4096, Id = target, Version = "1.0.0.0" });

@@ -147,13 +147,14 @@ namespace Tests.Parts
             var repository = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IDeviceRepository>();
             string folder = ((_3S.ElreVia.Core.Device.DeviceRepository)repository).Folder;
             string file = Path.Combine(folder, "ScanTestDIO8.xml");
+            // the scan matches a slave of the vendor's type by the product number after the vendor id, so the number is one no other description has (1001 is the NX1001's)
             Directory.CreateDirectory(folder);
-            File.WriteAllText(file, "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>0A1B 1001</Id>" +
+            File.WriteAllText(file, "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>0A1B 7D01</Id>" +
                 "<Version>2</Version></DeviceIdentification><Name>Digital IO 8</Name></DeviceDescription>");
             try
             {
                 var scanner = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.DeviceScan.IDeviceScannerTree>(new Guid("{71fecf42-365a-4cab-a32d-f344341ed56c}"));
-                var found = new _3S.ElreVia.DeviceScan.ScannedDevice { DeviceType = ETCConstants.SLAVE_TYPE, DeviceTypeName = "0A1B 1001" };
+                var found = new _3S.ElreVia.DeviceScan.ScannedDevice { DeviceType = ETCConstants.SLAVE_TYPE, DeviceTypeName = "0A1B 7D01" };
 
                 var tree = scanner.ScanDevicesToTree(new List<_3S.ElreVia.DeviceScan.IScannedDevice> { found });
 

@@ -95,11 +95,12 @@ namespace Tests.Parts
 
         /// <summary>
         /// The wizard form as the project wizard opens it (controllers and redundant controllers, the
-        /// redundant profile, the options saved last: none here), with the soft controller installed.
+        /// redundant profile, the options saved last: none here), with the soft controller and the I/O modules every run reads installed.
         /// </summary>
         private static WizardForm OpenWizard()
         {
             InstallSoftPlc();
+            DiagramEditorProjectWizardTests.InstallWizardModules();
             var form = new WizardForm { ShowInTaskbar = false };
             form.LoadWizard(new Evsatro.DiagramEditor.VeltebexDeviceFilter(0x1000, 0x1006), true, CodeBase.Customization.Oem.Profiles.RedundantProfile);
             form.Options = new Evsatro.Devices.Wizard.WizardOptions();
