@@ -106,6 +106,37 @@ namespace Tests.Parts
             Assert.Null(engine.Projects.PrimaryProject);
         }
 
+        [Fact]
+        public void TheFramesWizardGivesAnNx3008ItsProfileAndTheIoRowsOfItsFamily()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            string[] rows = null;
+            string profile = null;
+            EventHandler chooseAndCancel = null;
+            chooseAndCancel = (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<Evsatro.Forms.Wizard.WizardForm>().FirstOrDefault();
+                if (form == null)
+                    return;
+                Application.Idle -= chooseAndCancel;
+                // the NX3008 chosen on the wizard's first page
+                var plcs = (ComboBox)form.Controls.Find("plcCombo", true).Single();
+                plcs.SelectedItem = plcs.Items.OfType<Evsatro.Forms.Wizard.Entries.PlcDescriptionEntry>().Single(entry => entry.DeviceIdentification.Id == NX3008.TargetIdentificationId);
+                rows = All(All(form).OfType<Evsatro.Forms.Wizard.IOConfigurationControl>().Single()).Where(c => c.Name == "Module1" || c.Name == "Module2").OrderBy(c => c.Name).Select(c => c.Text).ToArray();
+                profile = All(form).OfType<Evsatro.Forms.Wizard.ProfileConfigurationControl>().Single().Profile;
+                ((Button)form.Controls.Find("cancelButton", true).Single()).PerformClick();
+            };
+            Application.Idle += chooseAndCancel;
+
+            // File > New Project... with the wizard's template
+            ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalNewCommandGuid,
+                new[] { Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Io.project"), ProjectWizardGuid.ToString() });
+
+            Application.Idle -= chooseAndCancel;
+            Assert.Equal("Single", profile);
+            Assert.Equal(new[] { "NX1001 digital inputs", "NX2001 transistor digital outputs" }, rows);
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions; a current one, whose MainPrg is no legacy one).</summary>
@@ -121,7 +152,7 @@ namespace Tests.Parts
         private static string RacksParameter => "<Parameter ParameterId='2147483763' Type='localTypes:MultiRack'><Name>MultiRack</Name><Component Identifier='NumOfRacks' Type='UINT'><Default>0</Default></Component>"
             + string.Concat(Enumerable.Range(0, 32).Select(i => "<Component Identifier='Rack_" + i + "_Type' Type='UINT'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='UINT'><Default>0</Default></Component>")) + "</Parameter>";
 
-        /// <summary>The NX3030 controller (with its application and its bus) its CPU module and the NX8000 power supply, installed in the program's device folder.</summary>
+        /// <summary>The NX3030 controller (with its application and its bus) its CPU module, the NX8000 power supply and the wizard's I/O modules, installed in the program's device folder.</summary>
         internal static void InstallNx3030()
         {
             string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
@@ -134,6 +165,24 @@ namespace Tests.Parts
             File.WriteAllText(Path.Combine(devices, "wizardnx8000.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + NX8000.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>NX8000</Name>" + vendor
                 + "<Category>48000</Category><Connector ModuleType='63010' Role='Child' /></DeviceDescription>");
+            InstallWizardModules();
+        }
+
+        /// <summary>
+        /// The I/O modules of the OEM file's families, whose descriptions every wizard run reads (the product's set has them), installed
+        /// in an old version (the descriptions other tests install come first). Install them before the first wizard run: the run keeps the families it read.
+        /// </summary>
+        internal static void InstallWizardModules()
+        {
+            string devices = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices")).FullName;
+            // each in its category (digital inputs, digital outputs, other I/O), as the product's descriptions are
+            foreach (var (name, category) in new[] { ("NX1001", 41110), ("NX2001", 41120), ("NJ1001", 41110), ("NJ2001", 41120), ("NJ6010", 41130), ("NJ6011", 41130) })
+                File.WriteAllText(Path.Combine(devices, "wizard" + name.ToLowerInvariant() + ".xml"),
+                    "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + DeviceBuilder.GetDeviceByName(name).DeviceId + "</Id><Version>0.1.0.0</Version></DeviceIdentification><Name>" + name + "</Name>"
+                    + "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor><Category>" + category + "</Category>"
+                    // its I/O points and the slots it takes
+                    + "<Connector ModuleType='1' Role='Child'><Parameter ParameterId='2231369731' Type='std:DINT'><Name>IoPoints</Name><Default>16</Default></Parameter>"
+                    + "<Parameter ParameterId='2231369729' Type='std:DINT'><Name>Slots</Name><Default>1</Default></Parameter></Connector></DeviceDescription>");
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Evsatro.Devices.ShapeControllers.Modules
     /// CPU Shape Controller
     /// </summary>
     /// <seealso cref="ModuleBase" />
-    public abstract class CpuModule : ModuleBase, ICpuBase
+    public abstract class CpuModule : ModuleBase, ICpuBase, IProfileConstraints
     {
         /// <summary>
         /// The device type identifier for CPUs.
