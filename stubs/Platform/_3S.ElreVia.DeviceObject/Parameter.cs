@@ -115,6 +115,9 @@ namespace _3S.ElreVia.DeviceObject
                 parameter.OnlineAccess = online;
                 parameter.CanWatch = online != AccessRight.None;
             }
+            // its custom items: the elements its Custom element holds
+            foreach (XElement item in description.Elements("Custom").Elements())
+                ((CustomItemList)parameter.CustomItems).Add(item.ToString(), -1);
             AddComponents(parameter, description);
             return parameter;
         }
