@@ -126,10 +126,10 @@ namespace Tests.Parts
             var repository = ComponentManager.Singleton.InstanceFactory.GetSystemInstance<_3S.ElreVia.Core.Device.IDeviceRepository>();
             string file = Path.Combine(((_3S.ElreVia.Core.Device.DeviceRepository)repository).Folder, "ScanDIO8.xml");
             Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllText(file, "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>0A1B 1001</Id>" +
+            File.WriteAllText(file, "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>0A1B 7D01</Id>" +
                 "<Version>2</Version></DeviceIdentification><Name>Digital IO 8</Name></DeviceDescription>");
             Guid master = AddMaster(project);
-            var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 1001", Version = "2" } };
+            var slave = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 7D01", Version = "2" } };
             CorePlatform.ObjectMgr.AddObject(project.Handle, master, Guid.NewGuid(), slave, "DIO8_1", -1);
             project.SelectedSVNodes = new[] { CorePlatform.ObjectMgr.GetStructuredView(project.Handle, Guid.Empty).GetNode(master) };
             try
