@@ -137,6 +137,42 @@ namespace Tests.Parts
             Assert.Equal(new[] { "NX1001 digital inputs", "NX2001 transistor digital outputs" }, rows);
         }
 
+        [Fact]
+        public void TheFramesWizardRefusesIoPointsPastTheLiteEditionsLimit()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            bool nextWithPoints = true, nextWithoutPoints = false;
+            EventHandler enter = null;
+            enter = (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<Evsatro.Forms.Wizard.WizardForm>().FirstOrDefault();
+                if (form == null)
+                    return;
+                Application.Idle -= enter;
+                // the NX3008 on its first rack (NX9001), 20 digital inputs on the I/O page: the unlicensed (Lite) edition's
+                // limit, which no file gives, stops the wizard there until the points are taken back
+                var plcs = (ComboBox)form.Controls.Find("plcCombo", true).Single();
+                plcs.SelectedItem = plcs.Items.OfType<Evsatro.Forms.Wizard.Entries.PlcDescriptionEntry>().Single(entry => entry.DeviceIdentification.Id == NX3008.TargetIdentificationId);
+                var points = (NumericUpDown)All(form).Single(c => c.Name == "numericUpDown1");
+                points.Value = 20;
+                Button next = (Button)form.Controls.Find("nextButton", true).Single();
+                while (next.Enabled && !points.Visible)
+                    next.PerformClick();
+                nextWithPoints = next.Enabled;
+                points.Value = 0;
+                nextWithoutPoints = next.Enabled;
+                ((Button)form.Controls.Find("cancelButton", true).Single()).PerformClick();
+            };
+            Application.Idle += enter;
+
+            ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalNewCommandGuid,
+                new[] { Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Io.project"), ProjectWizardGuid.ToString() });
+
+            Application.Idle -= enter;
+            Assert.False(nextWithPoints);
+            Assert.True(nextWithoutPoints);
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions; a current one, whose MainPrg is no legacy one).</summary>
@@ -196,11 +232,13 @@ namespace Tests.Parts
             MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
             Key.SoftwareInformation.Instance.License = null;
             InstallNx3030();
-            InstallController("NX3008", NX3008.TargetIdentificationId, NX3008.DeviceIdentificationId, 63004);
+            // its racks (the wizard offers those the CPU names) and at most four of them
+            InstallController("NX3008", NX3008.TargetIdentificationId, NX3008.DeviceIdentificationId, 63004, "<Connector ModuleType='63004' Role='Parent'><Parameter ParameterId='2147483762' Type='std:DINT'><Default>4</Default></Parameter></Connector>"
+                + "<Connector ModuleType='40065' Role='Child'><Parameter ParameterId='2231369728' Type='std:DINT'><Default>0</Default><Custom><NX9001 /><NX9002 /></Custom></Parameter></Connector>");
         }
 
         /// <summary>A controller (its target with the bus, and its CPU module on a connector of the module type) installed in the program's device folder.</summary>
-        private static void InstallController(string stName, string stTargetId, string stCpuId, int nModuleType)
+        private static void InstallController(string stName, string stTargetId, string stCpuId, int nModuleType, string stConnectors = "")
         {
             string devices = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorProjectWizardTests).Assembly.Location), "Devices");
             string vendor = "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>";
@@ -210,7 +248,7 @@ namespace Tests.Parts
                 + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
             File.WriteAllText(Path.Combine(devices, "wizard" + stName.ToLowerInvariant() + "cpu.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + stCpuId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>" + stName + "</Name>" + vendor
-                + "<Category>43000</Category><Connector ModuleType='" + nModuleType + "' Role='Child'>" + RacksParameter + "</Connector></DeviceDescription>");
+                + "<Category>43000</Category><Connector ModuleType='" + nModuleType + "' Role='Child'>" + RacksParameter + "</Connector>" + stConnectors + "</DeviceDescription>");
         }
 
         /// <summary>A project the wizard made for the NX3008 with an NX9010 rack holding the NX8000 power supply (slots 0 and 1).</summary>
