@@ -14,8 +14,14 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class DiagramEditorTests
+    public class DiagramEditorTests : IDisposable
     {
+        /// <summary>
+        /// The projects are closed and the program idles, as after the other diagram editor tests: a CPU added
+        /// leaves 048's cable connection pending for the next idle, which is not to run in another test's project.
+        /// </summary>
+        public void Dispose() => new DiagramEditorViewTests().Dispose();
+
         private static OnlineDevice DeviceOfNewProject()
         {
             var project = CorePlatform.CreateProject();
