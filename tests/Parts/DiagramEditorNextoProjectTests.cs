@@ -150,6 +150,9 @@ namespace Tests.Parts
         {
             var engine = CorePlatform.Get<IEngine>();
             var commands = (CommandManager)engine.CommandManager;
+            // no project open but this one, as after the program's start (048's open asks the host for the code where one was)
+            foreach (var open in ((ProjectManager)engine.Projects).Projects)
+                ((ProjectManager)engine.Projects).Close(open);
             var project = DiagramEditorViewTests.NextoProject(Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId);
             DiagramEditorViewTests.AddCpu(project, id: Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId, name: "NX3008", moduleType: 63004);
             commands.ExecuteCommand(CodeBase.Guids.CommandGuids.CloseCommandGuid, new string[0]);
