@@ -63,6 +63,20 @@ namespace PELTELOR.ElreVia.VisualObject
 				UpdateMode(nProjectHandle, gd, Guid.Empty);
 		}
 
+		/// <summary>Whether none of the manager's clients (its sub-objects, but the one left out) needs its visualisations downloaded.</summary>
+		public static bool NoClientNeedsDownload(int nProjectHandle, Guid[] gdSubObjects, Guid gdClientLeftOut)
+		{
+			foreach (Guid gdChild in gdSubObjects)
+			{
+				if (gdChild == gdClientLeftOut)
+					continue;
+				IVisualizationClientObject client = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gdChild).Object as IVisualizationClientObject;
+				if (client != null && client.RequiresDownloadedVisualization)
+					return false;
+			}
+			return true;
+		}
+
 		/// <summary>
 		/// The manager's visualisations are used in internal mode (they run in the programming system only)
 		/// where none of its clients (but the one left out) needs them downloaded; the manager is changed where
@@ -75,15 +89,7 @@ namespace PELTELOR.ElreVia.VisualObject
 			IMetaObjectStub mosManager = APEnvironment.ObjectMgr.GetMetaObjectStub(nProjectHandle, gdVisuManager);
 			if (!typeof(VisualManagerObject).IsAssignableFrom(mosManager.ObjectType))
 				return;
-			bool bInternal = true;
-			foreach (Guid gdChild in mosManager.SubObjectGuids)
-			{
-				if (gdChild == gdClientLeftOut)
-					continue;
-				IVisualizationClientObject client = APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gdChild).Object as IVisualizationClientObject;
-				if (client != null && client.RequiresDownloadedVisualization)
-					bInternal = false;
-			}
+			bool bInternal = NoClientNeedsDownload(nProjectHandle, mosManager.SubObjectGuids, gdClientLeftOut);
 			VisualManagerObject vmo = (VisualManagerObject)APEnvironment.ObjectMgr.GetObjectToRead(nProjectHandle, gdVisuManager).Object;
 			if (vmo._ViewSettings == null || vmo._ViewSettings.InternalVisualization == bInternal)
 				return;

@@ -40,15 +40,7 @@ namespace PELTELOR.ElreVia.VisualObject
 					return false;
 				vmo = Utilities.FindAccordingVisualManager(mos.ProjectHandle, gdApplication) as VisualManagerObject;
 			}
-			if (vmo == null)
-				return false;
-			foreach (Guid gdChild in vmo.MetaObject.SubObjectGuids)
-			{
-				IVisualizationClientObject client = APEnvironment.ObjectMgr.GetObjectToRead(vmo.MetaObject.ProjectHandle, gdChild).Object as IVisualizationClientObject;
-				if (client != null && client.RequiresDownloadedVisualization)
-					return false;
-			}
-			return true;
+			return vmo != null && VisualModeHelperUtilities.NoClientNeedsDownload(vmo.MetaObject.ProjectHandle, vmo.MetaObject.SubObjectGuids, Guid.Empty);
 		}
 
 		/// <summary>The ways the application's visualisations are shown; None for no application.</summary>
