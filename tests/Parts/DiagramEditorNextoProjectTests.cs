@@ -19,6 +19,7 @@ namespace Tests.Parts
         private void Install(string file, string description)
         {
             string path = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorNextoProjectTests).Assembly.Location), "Devices", file);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
             System.IO.File.WriteAllText(path, description);
             installed.Add(path);
         }
@@ -56,8 +57,10 @@ namespace Tests.Parts
             var editor = DiagramEditorWrapper.FindCorrectEditor(project.Handle, project.Cpu);
             Assert.NotNull(editor.Configuration.GetDevice(project.Cpu));
         }
-        [Fact]
-        public void TheNet1OfAnNx3008OfTheSecondEthernetVersionOpensInItsEthernetPage()
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void TheNet1OfAnNx3008OfTheSecondEthernetVersionOpensInItsEthernetPage(bool withBridgePriority)
         {
             string id = Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId;
             Install("eth1cpu.xml",
@@ -65,8 +68,8 @@ namespace Tests.Parts
                 + "<Connector ModuleType='60000' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='NET 1'>"
                 + string.Concat(new[] { "0", "192.168.15.1", "255.255.255.0", "192.168.15.253" }.Select((value, i) =>
                     "<Parameter ParameterId='" + i + "' Type='" + (i == 0 ? "std:DINT" : "std:STRING") + "'><Name>P" + i + "</Name><Default>" + value + "</Default></Parameter>"))
-                // its switch's bridge priority, a choice
-                + "<Parameter ParameterId='23' Type='std:DINT'><Name>P23</Name><Default>32768</Default><Enum Value='32768'>32768</Enum></Parameter></Connector></DeviceDescription>");
+                // its switch's bridge priority, a choice, which a description may lack (the binding lets it)
+                + (withBridgePriority ? "<Parameter ParameterId='23' Type='std:DINT'><Name>P23</Name><Default>32768</Default><Enum Value='32768'>32768</Enum></Parameter>" : "") + "</Connector></DeviceDescription>");
             var project = CorePlatform.CreateProject();
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
                 .ExecuteBatch(new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "40065", id, "1.4.0.0", "CPU" });
@@ -78,6 +81,7 @@ namespace Tests.Parts
 
             Assert.IsType<Evsatro.DiagramEditor.Components.Ethernet.ModulePages.EthConnectorEditor>(view.ConnectorEditors.Single());
             Assert.Equal("192.168.15.1", view.Control.Controls.Find("ipAddress", true).Single().Text);
+            Assert.Equal(withBridgePriority ? 1 : 0, ((ComboBox)view.Control.Controls.Find("bridgePriorityCombo", true).Single()).Items.Count);
         }
         [Fact]
         public void TheBuildOfAnNx3008OutsideARackReportsItsSlotAndNotItsDiagnosticsArea()

@@ -537,6 +537,7 @@ namespace CodeBase.DeviceBinding
                 {
                     if (bind.IgnoreWhenNonExistent)
                     {
+                        descriptions.Remove(property.Name);
                         if (bind.DefaultValue != null)
                         {
                             property.SetValue(binding, bind.DefaultValue, null);

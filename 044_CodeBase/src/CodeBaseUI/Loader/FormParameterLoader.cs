@@ -113,7 +113,9 @@ namespace CodeBaseUI.Loader
                 bool enumeration = description != null && description.IsEnumerationType;
                 combo.DisplayMember = enumeration ? nameof(_3S.ElreVia.DeviceObject.IEnumerationValue.VisibleName) : nameof(Item.Text);
                 combo.ValueMember = enumeration ? nameof(_3S.ElreVia.DeviceObject.IEnumerationValue.Value) : nameof(Item.Value);
-                combo.DataSource = enumeration ? (object)description.EnumerationValues : Items(property.PropertyType);
+                // a parameter the binding lets be missing (IgnoreWhenNonExistent) that the device lacks has no values
+                bool missing = description == null && property.GetCustomAttributes(typeof(ParameterBindAttribute), true).Cast<ParameterBindAttribute>().Any(bind => bind.IgnoreWhenNonExistent);
+                combo.DataSource = enumeration ? (object)description.EnumerationValues : missing ? null : Items(property.PropertyType);
             }
 
             if (_readOnly)
