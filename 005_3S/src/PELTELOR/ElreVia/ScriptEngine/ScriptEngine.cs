@@ -169,7 +169,13 @@ namespace PELTELOR.ElreVia.ScriptEngine
                 engine7.ConsoleReady -= OnReady;
 
             _primaryThread = Thread.CurrentThread;
-            RunCommandLineScript(Environment.GetCommandLineArgs());
+            int nExitCode = RunCommandLineScript(Environment.GetCommandLineArgs());
+            // a console run ends with the script's exit code, as system.exit ends it
+            if (nExitCode != 0 && APEnvironment.FrameForm == null)
+            {
+                APEnvironment.Engine.Shutdown();
+                Environment.Exit(nExitCode);
+            }
         }
 
         /// <summary>
