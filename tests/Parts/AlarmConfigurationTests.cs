@@ -137,8 +137,8 @@ namespace Tests.Parts
             new ImportAlarmsCommand().Import(stFile, new IAlarmClassObject[] { (IAlarmClassObject)_class.Object }, out alarms, out texts);
 
             Assert.Empty(alarms);
-            Assert.Contains(MessagesOf(ImportMessageCategory.Singleton), m => m.StartsWith("Error Colour"));
-            Assert.Contains(MessagesOf(ImportMessageCategory.Singleton), m => m.StartsWith("Error ObservationType"));
+            Assert.Contains(MessagesOf(ImportMessageCategory.Singleton), m => m.StartsWith("Unknown column Colour"));
+            Assert.Contains(MessagesOf(ImportMessageCategory.Singleton), m => m.StartsWith("Required column ObservationType missing"));
         }
 
         [Fact]

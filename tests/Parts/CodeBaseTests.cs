@@ -72,8 +72,8 @@ namespace Tests.Parts
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(BuildCommand.Guid).ExecuteBatch(new string[0]);
 
             var storage = CorePlatform.Get<IMessageStorage>();
-            var errors = storage.Categories.SelectMany(storage.GetMessages).Where(m => m.Severity == Severity.Error && m.Text.StartsWith("Error ")).Select(m => m.Text);
-            Assert.Equal(new[] { "Error Other" }, errors);
+            var errors = storage.Categories.SelectMany(storage.GetMessages).Where(m => m.Severity == Severity.Error && m.Text.EndsWith(" is not allowed in a redundant project")).Select(m => m.Text);
+            Assert.Equal(new[] { "Task Other is not allowed in a redundant project" }, errors);
         }
 
         [Fact]

@@ -84,13 +84,13 @@ namespace Tests.Parts
 
             var messages = Build();
             Assert.Contains("Redundancy license error", messages);
-            Assert.Contains("Redundant mininum baud rate", messages);
+            Assert.Contains("NX5001_1: a redundant PROFIBUS master needs a baud rate of at least 187.5 kbit/s", messages);
 
             // 6 is 1.5 Mbit/s
             ((Parameter)first.Connectors[1].HostParameterSet.GetParameter(327680L)).SubElements["baudrate"].Value = "6";
             messages = Build();
             Assert.Contains("Redundancy license error", messages);
-            Assert.DoesNotContain("Redundant mininum baud rate", messages);
+            Assert.DoesNotContain("NX5001_1: a redundant PROFIBUS master needs a baud rate of at least 187.5 kbit/s", messages);
 
             // the first no longer redundant: no pair is left to check
             first.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value = "FALSE";
@@ -108,10 +108,10 @@ namespace Tests.Parts
             CorePlatform.ObjectMgr.AddObject(project.Handle, nx5000.MetaObject.ObjectGuid, Guid.NewGuid(), new ExplicitConnector { ConnectorId = 1 }, "NET", -1);
 
             // the expansion licence's text (no licence is found here)
-            Assert.Contains("Error message", Build());
+            Assert.Contains(Build(), m => m.StartsWith("The license does not allow these expansion modules"));
 
             CorePlatform.ObjectMgr.RemoveObject(project.Handle, nx5000.MetaObject.ObjectGuid);
-            Assert.DoesNotContain("Error message", Build());
+            Assert.DoesNotContain(Build(), m => m.StartsWith("The license does not allow these expansion modules"));
         }
 
         [Fact]

@@ -61,7 +61,7 @@ namespace Tests.Parts
             Commands.ExecuteCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid, new string[0]);
 
             string[] texts = CorePlatform.Get<IMessageStorage>().GetMessages(category).Select(m => m.Text).ToArray();
-            Assert.Contains("Coil input status", texts);
+            Assert.Contains("Coils and input status take BIT or BOOL variables only", texts);
             Assert.Contains("The range 65535..65536 is outside the limits 0..65535.", texts);
         }
 

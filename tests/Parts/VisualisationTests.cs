@@ -218,7 +218,7 @@ namespace Tests.Parts
 
             var category = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<PELTELOR.ElreVia.Core.Messages.IMessageCategory>(new Guid("{43B2A435-15ED-43D5-9569-9D75337E96EE}"));
 
-            Assert.Equal("Visual object conversion message category text", category.Text);
+            Assert.Equal("Visualization conversion", category.Text);
         }
 
         /// <summary>
@@ -235,7 +235,7 @@ namespace Tests.Parts
             reporting.ReportMissing("Gauge42", 7, Guid.NewGuid(), PELTELOR.ElreVia.Core.Messages.Severity.Warning);
 
             var messages = PELTELOR.ElreVia.VisualEditor.APEnvironment.MessageStorage.GetMessages(new PELTELOR.ElreVia.VisualEditor.VisualMessageCategory());
-            Assert.Single(messages, m => m.Text == "Pattern Gauge42" && m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning);
+            Assert.Single(messages, m => m.Text == "Visualization element Gauge42 not installed" && m.Severity == PELTELOR.ElreVia.Core.Messages.Severity.Warning);
         }
 
         /// <summary>
