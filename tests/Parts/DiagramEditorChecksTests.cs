@@ -83,18 +83,18 @@ namespace Tests.Parts
             AddModule(project, NX5001Module(5, false), "NX5001_2");
 
             var messages = Build();
-            Assert.Contains("Redundancy license error", messages);
+            Assert.Contains("No license for the redundancy", messages);
             Assert.Contains("NX5001_1: a redundant PROFIBUS master needs a baud rate of at least 187.5 kbit/s", messages);
 
             // 6 is 1.5 Mbit/s
             ((Parameter)first.Connectors[1].HostParameterSet.GetParameter(327680L)).SubElements["baudrate"].Value = "6";
             messages = Build();
-            Assert.Contains("Redundancy license error", messages);
+            Assert.Contains("No license for the redundancy", messages);
             Assert.DoesNotContain("NX5001_1: a redundant PROFIBUS master needs a baud rate of at least 187.5 kbit/s", messages);
 
             // the first no longer redundant: no pair is left to check
             first.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value = "FALSE";
-            Assert.DoesNotContain("Redundancy license error", Build());
+            Assert.DoesNotContain("No license for the redundancy", Build());
         }
 
         [Fact]
@@ -144,12 +144,12 @@ namespace Tests.Parts
                 id => asked && id.Id == target.Id, new System.Collections.Generic.Dictionary<string, object> { ["SoftwareMetrics/Enable"] = "true" });
             try
             {
-                Assert.Contains("Verify non complex fieldbus devices info", Build());
+                Assert.Contains("Simple fieldbus devices: 0 of 0 used", Build());
 
                 AddModule(project, NX5001Module(3, false), "NX5001");
                 var messages = Build();
-                Assert.Contains("Verify non complex fieldbus devices error", messages);
-                Assert.DoesNotContain("Verify non complex fieldbus devices info", messages);
+                Assert.Contains("The project uses 1 simple fieldbus devices; the controller allows at most 0", messages);
+                Assert.DoesNotContain("Simple fieldbus devices: 0 of 0 used", messages);
             }
             finally
             {

@@ -114,7 +114,7 @@ namespace Tests.Parts
             ((_3S.ElreVia.Core.LanguageModel.LanguageModelManager)CorePlatform.Get<_3S.ElreVia.Core.LanguageModel.ILanguageModelManager>()).Compile(project.ActiveApplication);
 
             var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
-            Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Warning && m.Text == "Main task pou calls error");
+            Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Severity == _3S.ElreVia.Core.Messages.Severity.Warning && m.Text == "The MainTask should call only MainPrg");
         }
 
         [Fact]

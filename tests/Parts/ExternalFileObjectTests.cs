@@ -79,7 +79,7 @@ namespace Tests.Parts
             IMetaObject empty = _om.AddObject(_project, _device, Guid.NewGuid(), new ExternalFileObject(), "Nothing");
             IExternalEditorViewFactory open = (IExternalEditorViewFactory)ComponentManager.Singleton.CreateInstance(new Guid("{05BF6522-82CA-4331-95A5-EA41C8BAFF8F}"));
             open.Create((IMetaObjectStub)empty);
-            Assert.Equal("Referenced file not existing Nothing", VisualStylesHost.Messages.Errors.Last());
+            Assert.Equal("The file that Nothing refers to does not exist", VisualStylesHost.Messages.Errors.Last());
         }
 
         [Fact]

@@ -19,9 +19,9 @@ namespace Tests.Parts
             Assert.Empty(ProfibusSlaveHostTests.Build());
 
             address.Value = "2";
-            Assert.Equal(new[] { "Error station address in use S2 2" }, ProfibusSlaveHostTests.Build());
+            Assert.Equal(new[] { "S2: the station address 2 is already in use" }, ProfibusSlaveHostTests.Build());
             address.Value = "7";
-            Assert.Equal(new[] { "Error station address above hsa S2 7 Master 3" }, ProfibusSlaveHostTests.Build());
+            Assert.Equal(new[] { "S2: the station address 7 is above the highest station address 3 of Master" }, ProfibusSlaveHostTests.Build());
         }
 
         [Fact]
@@ -70,7 +70,7 @@ namespace Tests.Parts
                 "plug(slave, 33, 'PB 0004', 'M1', 'IN10')\n" +
                 "system.commands['online', 'download'].execute()\n" +
                 "print('written', app.OnlineDevice.Values[2147483651])\n"));
-            Assert.Equal(new[] { "Comfirm bus init Master Yes", "written True", "Config changed Master No", "written False" }, ScriptHost.ScriptMessages);
+            Assert.Equal(new[] { "Initialize the bus of Master? Yes", "written True", "The bus configuration of Master has changed. Initialize the bus? No", "written False" }, ScriptHost.ScriptMessages);
         }
 
         [Fact]
@@ -82,7 +82,7 @@ namespace Tests.Parts
                 "app.Reset(ResetOption.Original)\n" +
                 "print('warm')\n" +
                 "app.Reset(ResetOption.Warm)\n"));
-            Assert.Equal(new[] { "Comfirm bus init Master Yes", "original", "warm", "Comfirm bus init Master Yes" }, ScriptHost.ScriptMessages);
+            Assert.Equal(new[] { "Initialize the bus of Master? Yes", "original", "warm", "Initialize the bus of Master? Yes" }, ScriptHost.ScriptMessages);
         }
     }
 }

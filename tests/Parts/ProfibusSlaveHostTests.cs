@@ -31,7 +31,7 @@ namespace Tests.Parts
             Assert.Empty(Build());
 
             ProfibusDevices.Add(project, slave, ProfibusDevices.Slave, "PB 0004", "M1", "IN10");
-            Assert.Equal(new[] { "Error max inputs 4" }, Build());
+            Assert.Equal(new[] { "The input data exceed the maximum of 4 bytes" }, Build());
         }
 
         [Fact]

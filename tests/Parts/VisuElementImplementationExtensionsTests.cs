@@ -44,8 +44,8 @@ namespace Tests.Parts
             errors.SetMoreVariablesInTraceThanConfigured(true);
 
             Assert.Equal(2, errors.GetErrorCount(null));
-            Assert.Equal("Trace too many variables error", errors.GetFirstError(null));
-            Assert.Equal("Trace invalid filename load error trace.txt", errors.GetNextError(null));
+            Assert.Equal("The trace holds more variables than are configured", errors.GetFirstError(null));
+            Assert.Equal("The trace cannot be loaded from the file name trace.txt", errors.GetNextError(null));
             Assert.Equal(string.Empty, errors.GetNextError(null));
         }
 

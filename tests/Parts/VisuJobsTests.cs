@@ -108,7 +108,7 @@ namespace Tests.Parts
                 profiles.ActiveProfile = null;
             }
 
-            var message = Assert.Single(storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()), m => m.Text.StartsWith("Inconsistency"));
+            var message = Assert.Single(storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()), m => m.Text.StartsWith("The visualization profile "));
             Assert.Equal(string.Format(PELTELOR.ElreVia.VisualObject.Strings.InconsistencyVisuProfileCompilerVersion, "Profile 3.5.4", APEnvironment.CompilerVersionMgr.CompilerVersionToUse()), message.Text);
             Assert.Equal(_3S.ElreVia.Core.Messages.Severity.Error, message.Severity);
             // the build took the manager's model as it gives it outside a compile

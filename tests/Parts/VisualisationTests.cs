@@ -204,7 +204,7 @@ namespace Tests.Parts
 
             var position = PELTELOR.ElreVia.VisualObject.VisualSourcePosition.GetCompilePositionForInputLine(4);
 
-            Assert.Equal("Visual source position visualization input pattern 5", position.ToString());
+            Assert.Equal("Visualization input, line 5", position.ToString());
         }
 
         /// <summary>
@@ -488,7 +488,7 @@ namespace Tests.Parts
             var init = pou.Elements("method").Single(m => (string)m.Attribute("name") == "FB_Init");
             Assert.Contains("bInitRetains : BOOL;", (string)init.Element("interface"));
             string body = ((string)init.Element("body")).Replace("\r", "");
-            Assert.Contains("{IF NOT defined(pou:Main__vis)}\n{messageguid 'x'}{p 2}{error 'Start visu not existing pattern Main' show_compile}", body);
+            Assert.Contains("{IF NOT defined(pou:Main__vis)}\n{messageguid 'x'}{p 2}{error 'The start visualization Main does not exist' show_compile}", body);
             Assert.Contains("{IF NOT defined(variable:__VisuInitInstantiation_Instance.__VisuInstance_Main__vis)}", body);
             Assert.Contains("g_VisuManager.SetStartVisu(__VisuInitInstantiation_Instance.__VisuInstance_Main__vis);", body);
         }

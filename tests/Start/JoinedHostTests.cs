@@ -19,7 +19,7 @@ namespace Tests.Start
             var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
             var frame = (Frame)ComponentManager.Singleton.CreateInstance<IFrame>(new Guid("{F9E83065-701C-4cb4-90D4-DDC4C1FB8EB6}"));
 
-            Assert.Equal("Export alarms command name", commands.GetBatchCommand(new[] { "AlarmConfig", "exportAlarms" }).Name);
+            Assert.Equal("Export alarms...", commands.GetBatchCommand(new[] { "AlarmConfig", "exportAlarms" }).Name);
             Assert.Single(frame.ObjectFactories.OfType<ExternalFileObjectFactory>());
         }
     }
