@@ -202,6 +202,23 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>Installs the ESI file of <see cref="Esi"/> under the name, its slave with the product number; gives the repository and the slave's identification.</summary>
+        internal static (_3S.ElreVia.Core.Device.DeviceRepository, _3S.ElreVia.Core.Device.IDeviceIdentification) InstallEsi(string name, int productCode)
+        {
+            CorePlatform.Get<IEngine>();
+            var repository = (_3S.ElreVia.Core.Device.DeviceRepository)ComponentManager.Singleton.InstanceFactory.GetSystemInstance<_3S.ElreVia.Core.Device.IDeviceRepository>();
+            string file = Path.Combine(Path.GetTempPath(), name + ".xml");
+            File.WriteAllText(file, Esi.Replace("#x00001001", "#x" + productCode.ToString("X8")));
+            try
+            {
+                return (repository, repository.InstallFile(file).Single());
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         /// <summary>A master below the PLC with two slaves below it; gives the master's guid.</summary>
         private static Guid AddNetwork(TestProject project)
         {
@@ -237,6 +254,41 @@ namespace Tests.Parts
             Assert.Equal("EtherCAT_Master", config.Element("Master").Element("Info").Element("Name").Value);
             Assert.Equal(new[] { "DIO8_1:1001:2587", "DIO8_2:1002:2587" }, config.Elements("Slave").Select(
                 s => s.Element("Info").Element("Name").Value + ":" + s.Element("Info").Element("PhysAddr").Value + ":" + s.Element("Info").Element("VendorId").Value));
+        }
+
+        [Fact]
+        public void TheExportedNetworkHoldsAnEsiSlaveWithItsSyncManagers()
+        {
+            var project = CorePlatform.CreateProject();
+            Guid masterGuid = AddNetwork(project);
+            // a product number that no other test's description has
+            var (repository, installed) = InstallEsi("ExportDIO8", 0x4901);
+            string file = Path.Combine(Path.GetTempPath(), "EtherCAT_Master.xml");
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            IMessageService shown = engine.MessageService;
+            var errors = new Errors();
+            engine.SetMessageService(errors);
+            try
+            {
+                ((CommandManager)engine.CommandManager).GetBatchCommand(new[] { "device", "add" }).ExecuteBatch(new[] { project.Handle.ToString(), masterGuid.ToString(), "-1", installed.Type.ToString(), installed.Id, installed.Version, "DIO8_3" });
+                project.SelectedSVNodes = new[] { CorePlatform.ObjectMgr.GetStructuredView(project.Handle, Guid.Empty).GetNode(masterGuid) };
+
+                ((CommandManager)engine.CommandManager).GetBatchCommand(new[] { "export", "xml" }).ExecuteBatch(new[] { file });
+
+                Assert.Empty(errors.Shown);
+                var slaves = XDocument.Load(file).Root.Element("Config").Elements("Slave").ToArray();
+                Assert.Equal(new[] { "DIO8_1", "DIO8_2", "DIO8_3" }, slaves.Select(s => s.Element("Info").Element("Name").Value));
+                // the ESI file's sync managers (start address, PDO index)
+                Assert.Equal(new[] { "Outputs:4096:5632", "Inputs:4352:6656" }, new[] { "Sm0", "Sm1" }.Select(n => slaves[2].Element("ProcessData").Element(n))
+                    .Select(sm => sm.Element("Type").Value + ":" + sm.Element("StartAddress").Value + ":" + sm.Element("Pdo").Value));
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+                ((_3S.ElreVia.Core.ProjectManager)engine.Projects).Close(project);
+                File.Delete(file);
+                File.Delete(Path.Combine(repository.Folder, "ExportDIO8_0.xml"));
+            }
         }
 
         [Fact]

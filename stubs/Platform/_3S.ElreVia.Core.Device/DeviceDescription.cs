@@ -11,7 +11,7 @@
 //        object of its own below the device, an <Adapter /> holds the devices plugged below it;
 //        InterfaceName="NET 1" is the interface's name as the user sees it, which names that object)
 //       (a <ParameterSection><Name>Connectors</Name><Parameter ... /> ...</ParameterSection> holds the
-//        parameters of a named section)
+//        parameters of a named section, those of its nested sections too)
 //     <DriverInfo />                       (only PLC devices have one)
 //     <Application />                      (a PLC that gets an application when it is added)
 //     <FixedDevice Type="40064" Id="..." Version="..." Name="Bus" /> ... (devices the device brings below it)
@@ -24,6 +24,9 @@
 //     </Parameter>
 //     <AdditionalFile Key="Common.File.EDS.NativeDescription">Adapter.eds</AdditionalFile> ... (beside the description)
 //     <Type Name="localTypes:Pair">STRUCT First : INT; Second : INT; END_STRUCT</Type> ... (the local types)
+//     (a converter's description: <Types namespace="localTypes"><StructType name="Sync"><Component identifier="length"
+//      type="std:UINT" /> ...</StructType></Types>, whose parameters of such a type give the components' values as
+//      <Default><Element name="length">1</Element></Default>; see Parameter.FromDescription)
 //     <TargetSetting Name="memory-layout\output-size">65536</TargetSetting> ... (the target settings of the device type)
 //   </DeviceDescription>
 using System.Collections.Generic;
@@ -69,7 +72,7 @@ namespace _3S.ElreVia.Core.Device
                 foreach (XElement section in connector.Elements("ParameterSection"))
                 {
                     ParameterSection madeSection = made.AddSection((string)section.Element("Name"));
-                    foreach (XElement parameter in section.Elements("Parameter"))
+                    foreach (XElement parameter in section.Descendants("Parameter"))
                     {
                         Parameter madeParameter = Parameter.FromDescription(parameter);
                         madeParameter.Section = madeSection;

@@ -122,13 +122,24 @@ namespace _3S.ElreVia.DeviceObject
             return parameter;
         }
 
-        /// <summary>The Component elements of the description as sub-elements, each with its own components.</summary>
+        /// <summary>
+        /// The Component elements of the description as sub-elements, each with its own components. Of a type that
+        /// the description's Types section declares as a structure (a converter's description:
+        /// <c>&lt;Types namespace="localTypes"&gt;&lt;StructType name="Sync"&gt;&lt;Component identifier="length" type="std:UINT"&gt;</c>,
+        /// the type named with or without that namespace), the components are the type's, each valued by the
+        /// description's <c>&lt;Default&gt;&lt;Element name="length"&gt;1&lt;/Element&gt;</c>, else by its own default.
+        /// </summary>
         private static void AddComponents(Parameter parent, XElement description)
         {
-            foreach (XElement component in description.Elements("Component"))
+            XElement types = description.AncestorsAndSelf().Last().Element("Types");
+            string type = (string)(description.Attribute("Type") ?? description.Attribute("type"));
+            XElement structType = types?.Elements("StructType").FirstOrDefault(t => type == (string)t.Attribute("name") || type == (string)types.Attribute("namespace") + ":" + (string)t.Attribute("name"));
+            foreach (XElement component in description.Elements("Component").Concat(structType?.Elements("Component") ?? Enumerable.Empty<XElement>()))
             {
-                string value = (string)component.Element("Default") ?? string.Empty;
-                Parameter element = parent.AddSubElement((string)component.Attribute("Identifier"), (string)component.Attribute("Type") ?? string.Empty, value);
+                string identifier = (string)(component.Attribute("Identifier") ?? component.Attribute("identifier"));
+                string value = (string)description.Element("Default")?.Elements("Element").FirstOrDefault(e => (string)e.Attribute("name") == identifier)
+                    ?? (string)component.Element("Default") ?? string.Empty;
+                Parameter element = parent.AddSubElement(identifier, (string)(component.Attribute("Type") ?? component.Attribute("type")) ?? string.Empty, value);
                 element.DefaultValue = value;
                 element.MinValue = (string)component.Element("Min");
                 element.MaxValue = (string)component.Element("Max");
