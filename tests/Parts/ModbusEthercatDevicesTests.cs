@@ -66,7 +66,7 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void ASlaveAddedFromAnEsiFileOpensInTheEtherCATEditor()
+        public void ASlaveAddedFromAnEsiFileOpensInTheEtherCATEditorWithItsSyncManagersAndProcessData()
         {
             var project = CorePlatform.CreateProject();
             var repository = (_3S.ElreVia.Core.Device.DeviceRepository)ComponentManager.Singleton.InstanceFactory.GetSystemInstance<_3S.ElreVia.Core.Device.IDeviceRepository>();
@@ -82,10 +82,19 @@ namespace Tests.Parts
                 var factory = ComponentManager.Singleton.CreateInstance<_3S.ElreVia.DeviceEditor.IConnectorEditorFactory>(new Guid("{6886aefa-d93a-4694-9062-e3b0360b2998}"));
 
                 Assert.Equal(1000, factory.GetMatch(device, device.Connectors[0]));
-                Assert.Equal("EthercatSlaveConnectorEditor", factory.Create(device, device.Connectors[0], null).GetType().Name);
+                // the frame's device editor: the pages of the best-fitting connector editor, reloaded
+                var editor = _3S.ElreVia.Frame.MainForm.CreateConnectorEditors(project.Handle, slave, device).Single();
+                editor.Reload();
+                var pages = _3S.ElreVia.DeviceEditor.DeviceEditorFrame.VisiblePages(project.Handle, slave, editor).ToArray();
+
+                Assert.Equal("EthercatSlaveConnectorEditor", editor.GetType().Name);
+                Assert.Equal(new[] { "Slave", "FMMU / Sync Manager", "Process Data", "Startup SDOs" }, pages.Select(p => p.PageName));
+                Assert.Equal(new[] { "16#1000 16#1100", "", "Inputs In", "Outputs Out" }, pages.Skip(1).Take(2).SelectMany(p => All(p.Control).OfType<ListView>())
+                    .Select(list => string.Join(" ", list.Items.Cast<ListViewItem>().Select(i => i.Text))));
             }
             finally
             {
+                ((_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(project);
                 File.Delete(Path.Combine(repository.Folder, "DIO8_0.xml"));
                 File.Delete(file);
             }
@@ -143,6 +152,35 @@ namespace Tests.Parts
             finally
             {
                 File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ScanWithAnEsiDescriptionInstalledAddsTheEsiAndTheHandMadeSlaves()
+        {
+            var project = CorePlatform.CreateProject();
+            // product numbers that no other test's description has
+            var (repository, installed) = EthercatTests.InstallEsi("ScanEsiDIO8", 0x4902);
+            string file = Path.Combine(repository.Folder, "ScanHandMadeDIO8.xml");
+            File.WriteAllText(file, "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>0A1B 7D49</Id>" +
+                "<Version>2</Version></DeviceIdentification><Name>Hand IO</Name></DeviceDescription>");
+            Guid master = AddMaster(project);
+            try
+            {
+                CorePlatform.ObjectMgr.AddObject(project.Handle, master, Guid.NewGuid(), new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = ETCConstants.SLAVE_TYPE, Id = "0A1B 7D49", Version = "2" } }, "Hand_1", -1);
+                Commands.GetBatchCommand(new[] { "device", "add" }).ExecuteBatch(new[] { project.Handle.ToString(CultureInfo.InvariantCulture), master.ToString(), "-1", installed.Type.ToString(CultureInfo.InvariantCulture), installed.Id, installed.Version, "DIO8_1" });
+
+                Commands.GetBatchCommand(new[] { "device", "scan" }).ExecuteBatch(new[] { project.Handle.ToString(CultureInfo.InvariantCulture), master.ToString() });
+
+                var below = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, master).SubObjectGuids.Select(g => CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, g))
+                    .Select(o => o.Name + ":" + ((DeviceObject)o.Object).DeviceIdentification.Id);
+                Assert.Equal(new[] { "Hand_1:0A1B 7D49", "DIO8_1:" + installed.Id, "Hand_IO:0A1B 7D49", "Digital_IO_8:" + installed.Id }, below);
+            }
+            finally
+            {
+                ((_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(project);
+                File.Delete(file);
+                File.Delete(Path.Combine(repository.Folder, "ScanEsiDIO8_0.xml"));
             }
         }
 

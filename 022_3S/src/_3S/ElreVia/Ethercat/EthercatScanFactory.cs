@@ -179,11 +179,11 @@ namespace _3S.ElreVia.Ethercat
 
                 foreach (IDeviceDescription devDesc in allDevices)
                 {
-                    if (VerifyTypeIsVeltebex(device.device.DeviceType) && VerifyTypeIsVeltebex(devDesc.DeviceIdentification.Type))
+                    if (VerifyTypeIsVeltebex(device.device.DeviceType) && VerifyTypeIsVeltebex(devDesc.DeviceIdentification.Type) && devDesc.DeviceIdentification.Id.Contains(" ") && device.device.DeviceTypeName.Contains(" "))
                     {
-                        // Both Ids must contain a space; with no space, Split gives one element
-                        // and [1] throws. Example: for Ids "X ABC1" and "Y ABC", ABC1 starts with
-                        // ABC, so it matches.
+                        // Where both Ids contain a space, the parts after it are compared; Ids with
+                        // none (the ESI converter's) are compared whole below. Example: for Ids
+                        // "X ABC1" and "Y ABC", ABC1 starts with ABC, so it matches.
                         if (devDesc.DeviceIdentification.Id.ToUpperInvariant().Split(' ')[1].StartsWith(device.device.DeviceTypeName.ToUpperInvariant().Split(' ')[1]))
                         {
                             // Every match is collected, but the last one found decides the name,
