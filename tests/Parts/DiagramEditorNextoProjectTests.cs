@@ -93,8 +93,9 @@ namespace Tests.Parts
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
             var built = storage.Categories.SelectMany(storage.GetMessages).Select(m => m.Text).ToList();
 
-            Assert.Contains(Evsatro.Resources.Strings.CpuDataBase_CpuSlotError, built);
-            Assert.DoesNotContain(Evsatro.Resources.Strings.CpuDataBase_DiagMemSizeExceeded, built);
+            // outside a rack the CPU is asked for slot 0 of rack 0
+            Assert.Contains(string.Format(System.Globalization.CultureInfo.InvariantCulture, Evsatro.Resources.Strings.CpuDataBase_CpuSlotError, 0, 0), built);
+            Assert.DoesNotContain(built, m => m.StartsWith(Evsatro.Resources.Strings.CpuDataBase_DiagMemSizeExceeded.Split('{')[0], StringComparison.Ordinal));
         }
         [Fact]
         public void AnNx3008ProjectOfAnOlderVersionOpenedFromTheFrameAsksWhetherToUpdateItAndOpens()

@@ -72,7 +72,7 @@ namespace Tests.Parts
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
             var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
             return storage.GetMessages(new _3S.ElreVia.Core.Messages.CompileMessageCategory()).OfType<CodeBase.Messages.Message>()
-                .Where(m => m.ProjectHandle == handle && m.Severity == _3S.ElreVia.Core.Messages.Severity.Error && m.Text == Evsatro.Resources.Strings.VisuProjectVerifier_VisuObjectNotSupported)
+                .Where(m => m.ProjectHandle == handle && m.Severity == _3S.ElreVia.Core.Messages.Severity.Error && m.Text.StartsWith(Evsatro.Resources.Strings.VisuProjectVerifier_VisuObjectNotSupported.Split('{')[0], StringComparison.Ordinal))
                 .Select(m => m.ObjectGuid).OrderBy(g => g).ToArray();
         }
     }
