@@ -445,6 +445,9 @@ namespace Evsatro.DiagramEditor
         private void OnApplicationIdle(object sender, EventArgs e)
         {
             ProcessPendingProfibusChanges();
+            // The remap the older update asks for (CustomizedUpdateProject sets the flag) is done on
+            // this idle, pending changes or not, so the code generation after an open waits no longer.
+            _EvsatroProfibusHelper.IsNeedRemapProfibusNetwork = false;
         }
 
         /// <summary>
