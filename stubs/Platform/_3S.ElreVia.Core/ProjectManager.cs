@@ -54,14 +54,20 @@ namespace _3S.ElreVia.Core
 
         private readonly List<IProject> _closed = new List<IProject>();
 
-        /// <summary>Closes the project; another open one, if any, becomes the primary project.</summary>
+        /// <summary>
+        /// Closes the project, told to the object manager before and after (while it is still the primary
+        /// project); another open one, if any, becomes the primary project.
+        /// </summary>
         public void Close(IProject project)
         {
+            Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.IObjectManager objects);
+            (objects as Objects.ObjectManager)?.ReportProjectClosing(project.Handle);
             _projects.Remove(project);
             _closed.Add(project);
             // the editor views of its objects close with it
             if (Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out IEngine engine) && engine.Frame is Frame.Frame frame)
                 frame.CloseEditorViewsOf(project.Handle);
+            (objects as Objects.ObjectManager)?.ReportProjectClosed(project.Handle);
             if (PrimaryProject == project)
             {
                 IProject next = _projects.FirstOrDefault();
