@@ -11,8 +11,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class BuildLanguageModelsTests
+    public class BuildLanguageModelsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// A controller added with its application (the device-add command), a PID from its factory and, through the
         /// frame's add-object below that application, a visualisation with a rectangle whose mouse-down changes the

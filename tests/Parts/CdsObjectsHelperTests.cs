@@ -21,8 +21,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class CdsObjectsHelperTests
+    public class CdsObjectsHelperTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void BuildRunsTheRegisteredVerifiersWithTheCompiledApplication()
         {

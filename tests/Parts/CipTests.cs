@@ -23,6 +23,7 @@ namespace Tests.Parts
         {
             s_written.ForEach(File.Delete);
             s_written.Clear();
+            CorePlatform.CloseAll();
         }
 
         private const string EdsKey = "Common.File.EDS.NativeDescription";

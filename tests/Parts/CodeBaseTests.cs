@@ -16,8 +16,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class CodeBaseTests
+    public class CodeBaseTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static readonly string ProgramFolder = Path.GetDirectoryName(Path.GetDirectoryName(typeof(CodeBaseTests).Assembly.Location));
 
         [Fact]

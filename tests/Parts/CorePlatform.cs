@@ -102,6 +102,24 @@ namespace Tests.Parts
 
         public static IMetaObjectStub Stub(this TestProject project, Guid objectGuid) => ObjectMgr.GetMetaObjectStub(project.Handle, objectGuid);
 
+        /// <summary>
+        /// What a test leaves, taken away as the user does it: the frame's editor views and the open projects
+        /// closed, then the frame goes idle, and the work left pending finds no project; the protections a Nexto
+        /// project set, taken back.
+        /// </summary>
+        public static void CloseAll()
+        {
+            var frame = (_3S.ElreVia.Frame.Frame)Get<IEngine>().Frame;
+            var projects = (ProjectManager)Get<IEngine>().Projects;
+            foreach (var view in frame.GetEditorViews().ToList())
+                frame.CloseView(view);
+            // each as the primary project, whose diagram editor closes with it
+            while (projects.PrimaryProject != null)
+                projects.Close(projects.PrimaryProject);
+            System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
+            Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+        }
+
         private sealed class Injected<T> : IDependencyInjectable
         {
             [InjectSingleInstance(Shared = true, Optional = false)]

@@ -12,8 +12,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class DeviceBindingTests
+    public class DeviceBindingTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void ARejectedValueIsReportedOnTheDeviceAndNotSaved()
         {

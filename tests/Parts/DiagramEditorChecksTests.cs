@@ -16,13 +16,7 @@ namespace Tests.Parts
     public class DiagramEditorChecksTests : IDisposable
     {
         /// <summary>The projects are closed after each test and the program idles with none open.</summary>
-        public void Dispose()
-        {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         private static Guid Bus;
 

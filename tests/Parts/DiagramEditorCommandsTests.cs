@@ -28,10 +28,7 @@ namespace Tests.Parts
         public void Dispose()
         {
             _engine.SetMessageService(_shown);
-            var projects = (ProjectManager)_engine.Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
         }
 
         private static CommandManager Commands => (CommandManager)CorePlatform.Get<IEngine>().CommandManager;

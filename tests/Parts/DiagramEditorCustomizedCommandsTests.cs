@@ -8,8 +8,10 @@ using Xunit;
 namespace Tests.Parts
 {
     /// <summary>048's customizations of the host's commands, older generation and newer, as the command manager joins them.</summary>
-    public class DiagramEditorCustomizedCommandsTests
+    public class DiagramEditorCustomizedCommandsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void EachCustomizationIsTheOneTheCommandManagerHandsOutForItsOriginal()
         {

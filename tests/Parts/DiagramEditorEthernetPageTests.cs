@@ -38,13 +38,7 @@ namespace Tests.Parts
         private static string Parameter(long id, string type, string value) =>
             "<Parameter ParameterId='" + id + "' Type='" + type + "'><Name>P" + id + "</Name><Default>" + value + "</Default><Min>1</Min><Max>1000</Max></Parameter>";
 
-        public void Dispose()
-        {
-            foreach (var view in frame.GetEditorViews().Where(v => v.Editor?.ProjectHandle == project.Handle).ToList())
-                frame.CloseView(view);
-            ((ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         /// <summary>The port's node in the frame's project tree, double-clicked; the editor view it opened.</summary>
         private DeviceEditorFrame DoubleClickNet1()

@@ -41,8 +41,7 @@ namespace Tests.Parts
         {
             foreach (Form window in Application.OpenForms.Cast<Form>().Where(f => f.Text == "General").ToList())
                 window.Close();
-            ((ProjectManager)CorePlatform.Get<IEngine>().Projects).Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
         }
 
         /// <summary>The device's node in the frame's project tree, double-clicked; the tree table of the window it opened.</summary>

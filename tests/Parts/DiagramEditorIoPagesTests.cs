@@ -20,13 +20,7 @@ namespace Tests.Parts
     {
         public void Dispose()
         {
-            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
-            foreach (var view in frame.GetEditorViews().OfType<DeviceEditorFrame>().ToList())
-                frame.CloseView(view);
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
             // the wizard's projects would take this XP315 for theirs
             File.Delete(Description);
         }

@@ -29,10 +29,7 @@ namespace Tests.Parts
         {
             // other tests' Nexto projects get no quality list
             PlcSettings.Values.Remove(InstallGvlIoQualities);
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
         }
 
         private static TestProject NextoProject() => CorePlatform.CreateProject(new DeviceObject

@@ -17,13 +17,7 @@ namespace Tests.Parts
     public class DiagramEditorLastFilesTests : IDisposable
     {
         /// <summary>The projects are closed after each test and the program idles with none open.</summary>
-        public void Dispose()
-        {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            System.Windows.Forms.Application.RaiseIdle(EventArgs.Empty);
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         /// <summary>A Nexto project built in the object manager: the NX3003's target with its bus, the CPU module on the bus.</summary>
         private static (TestProject, Guid) NextoProject()

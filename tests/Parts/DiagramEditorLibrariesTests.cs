@@ -10,14 +10,7 @@ namespace Tests.Parts
 {
     public class DiagramEditorLibrariesTests : IDisposable
     {
-        public void Dispose()
-        {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         [Fact]
         public void AnAddedModuleOfTheLibraryListGetsItsLibraryInTheApplication()

@@ -26,10 +26,7 @@ namespace Tests.Parts
         {
             Application.Idle -= _dialogs;
             _pages.ForEach(page => page.Dispose());
-            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
         }
 
         [Fact]

@@ -35,14 +35,7 @@ namespace Tests.Parts
             Key.LicenseKey.SetDefaultProduct(null);
             Key.SoftwareInformation.Instance.License = null;
             installed.ForEach(System.IO.File.Delete);
-            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
-            foreach (var view in frame.GetEditorViews().ToList())
-                frame.CloseView(view);
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+            CorePlatform.CloseAll();
         }
 
         [Fact]
@@ -134,6 +127,8 @@ namespace Tests.Parts
                 timer.Start();
 
                 commands.ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalOpenCommandGuid, new[] { project.Path, Guid.Empty.ToString() });
+                // the frame goes idle after the open, which asked for the code of the opened project
+                Application.RaiseIdle(EventArgs.Empty);
 
                 Assert.StartsWith(Evsatro.Resources.Strings.ProjectValidator_OldVersionProduct.Split('{')[0], question);
                 Assert.Same(project, engine.Projects.PrimaryProject);
@@ -150,9 +145,6 @@ namespace Tests.Parts
         {
             var engine = CorePlatform.Get<IEngine>();
             var commands = (CommandManager)engine.CommandManager;
-            // no project open but this one, as after the program's start (048's open asks the host for the code where one was)
-            foreach (var open in ((ProjectManager)engine.Projects).Projects)
-                ((ProjectManager)engine.Projects).Close(open);
             var project = DiagramEditorViewTests.NextoProject(Evsatro.Devices.ShapeControllers.Modules.NX3008.TargetIdentificationId);
             DiagramEditorViewTests.AddCpu(project, id: Evsatro.Devices.ShapeControllers.Modules.NX3008.DeviceIdentificationId, name: "NX3008", moduleType: 63004);
             commands.ExecuteCommand(CodeBase.Guids.CommandGuids.CloseCommandGuid, new string[0]);
@@ -177,6 +169,17 @@ namespace Tests.Parts
             var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
             Assert.Equal(1, compiles);
             Assert.DoesNotContain(storage.Categories.SelectMany(storage.GetMessages), m => m.Text.Contains(typeof(NullReferenceException).FullName));
+        }
+        [Fact]
+        public void AfterAProjectUpdateAProjectOpenedFromTheFrameStillHasItsCodeGenerated()
+        {
+            // 049's command, whose legacy step (048's older update) asks for a Profibus remap before the next code generation
+            ProjectUpdateTests.Start();
+            ((_3S.ElreVia.Core.Commands.IStandardCommand)_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance(new Guid("{53C84388-0B4D-4D13-B782-ADAE04118CF9}")))
+                .ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" });
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(CodeBase.Guids.CommandGuids.CloseCommandGuid).ExecuteBatch(new string[0]);
+
+            AnNx3008ProjectOpenedFromTheFrameHasItsCodeGeneratedOnceOnTheFollowingIdles();
         }
         [Fact]
         public void ACpuAddedWhileTheEditorIsOpenUnblocksTheLibrarysIoBandsAndAnIoModuleAddedIsDrawn()

@@ -12,14 +12,7 @@ namespace Tests.Parts
     /// <summary>048's classes that only its older generation held, as the host reaches them.</summary>
     public class DiagramEditorOlderGenerationTests : IDisposable
     {
-        public void Dispose()
-        {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         [Fact]
         public void TheDiagnosticsExplorerAddedToANextoProjectOpensFromTheTreeOnTheControllersDiagnosticsPage()

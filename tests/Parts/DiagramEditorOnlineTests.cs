@@ -31,12 +31,10 @@ namespace Tests.Parts
                 var application = CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication);
                 if (application.IsLoggedIn)
                     application.Logout();
-                projects.Close(project);
             }
             foreach (var view in CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.IoSimulatorFactoryGuid))
                 CorePlatform.Get<IEngine>().Frame.CloseView(view);
-            Application.RaiseIdle(EventArgs.Empty);
-            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+            CorePlatform.CloseAll();
         }
 
         private static CommandManager Commands => (CommandManager)CorePlatform.Get<IEngine>().CommandManager;

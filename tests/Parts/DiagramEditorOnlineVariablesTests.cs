@@ -46,10 +46,8 @@ namespace Tests.Parts
                 var application = CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication);
                 if (application.IsLoggedIn)
                     application.Logout();
-                projects.Close(project);
             }
-            Application.RaiseIdle(EventArgs.Empty);
-            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
+            CorePlatform.CloseAll();
             if (file != null)
                 File.Delete(file);
         }
@@ -60,6 +58,8 @@ namespace Tests.Parts
         private OnlineApplication LoggedInProject()
         {
             var project = DiagramEditorViewTests.NextoProject();
+            // in a folder, as a saved project is: the export's save dialog opens there, wherever another dialog was
+            project.Path = Path.GetFullPath(project.Path);
             DiagramEditorViewTests.AddCpu(project);
             var gvl = new GVLObject();
             gvl.TextDocument.Text = Declarations;
@@ -73,7 +73,7 @@ namespace Tests.Parts
             Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.BuildCommandGuid, new string[0]);
             Commands.ExecuteCommand(DownloadCommand, new string[0]);
             // the file the import command reads, beside the project
-            file = Path.GetFullPath(Path.GetFileNameWithoutExtension(project.Path) + "_OnlineVarsRef" + Evsatro.DiagramEditor.ExportImportOnlineVariables.ExportImportOnlineVarsService.Extension);
+            file = Path.ChangeExtension(project.Path, null) + "_OnlineVarsRef" + Evsatro.DiagramEditor.ExportImportOnlineVariables.ExportImportOnlineVarsService.Extension;
             return (OnlineApplication)CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication);
         }
 

@@ -18,8 +18,10 @@ namespace Tests.Parts
     /// 048's device editors, opened by the host's device editor frame for devices that the device-add
     /// command makes from descriptions in the program folder.
     /// </summary>
-    public class DiagramEditorPagesTests
+    public class DiagramEditorPagesTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static void Install()
         {
             string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorPagesTests).Assembly.Location), "Devices");

@@ -24,11 +24,9 @@ namespace Tests.Parts
         public void Dispose()
         {
             ((IObjectManager)CorePlatform.ObjectMgr).ObjectModified -= OnModified;
+            // the remap pass the changes left pending runs on the idle that follows them, while their project is open
             Application.RaiseIdle(EventArgs.Empty);
-            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
         }
 
         /// <summary>A Profibus master (category 32) with a slave (category 33) at station 5 below it.</summary>

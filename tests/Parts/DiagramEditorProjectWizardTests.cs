@@ -39,10 +39,7 @@ namespace Tests.Parts
 
         public void Dispose()
         {
-            var engine = CorePlatform.Get<IEngine>();
-            foreach (var project in engine.Projects.Projects.ToList())
-                ((ProjectManager)engine.Projects).Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
             // the wizard keeps the diagnostic variables of the projects it creates apart
             CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
             Key.LicenseKey.SetDefaultProduct(null);

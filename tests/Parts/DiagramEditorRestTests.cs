@@ -13,13 +13,7 @@ namespace Tests.Parts
     public class DiagramEditorRestTests : IDisposable
     {
         /// <summary>The projects are closed after each test and the program idles with none open.</summary>
-        public void Dispose()
-        {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         [Fact]
         public void TheBillOfMaterialsAddedToTheApplicationOpensInItsEditorAndListsTheProjectsRacks()

@@ -5,8 +5,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class DiagramEditorSpecialsTests
+    public class DiagramEditorSpecialsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void AModbusComPortIsSetToReconnectAndOtherDevicesAreLeftAlone()
         {

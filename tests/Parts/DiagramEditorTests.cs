@@ -20,7 +20,7 @@ namespace Tests.Parts
         /// The projects are closed and the program idles, as after the other diagram editor tests: a CPU added
         /// leaves 048's cable connection pending for the next idle, which is not to run in another test's project.
         /// </summary>
-        public void Dispose() => new DiagramEditorViewTests().Dispose();
+        public void Dispose() => CorePlatform.CloseAll();
 
         private static OnlineDevice DeviceOfNewProject()
         {

@@ -12,15 +12,7 @@ namespace Tests.Parts
 {
     public class DiagramEditorViewTests : IDisposable
     {
-        public void Dispose()
-        {
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-            // a Nexto project, once primary, has the product guard its application and objects in every project
-            CorePlatform.Get<Protocols.PreventModification.IPreventObjectModification>().ResetAllProtections();
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         /// <summary>A Nexto project: a controller a Nexto set knows as target and its bus device.</summary>
         internal static TestProject NextoProject(string target = NX3010.TargetIdentificationId)

@@ -14,8 +14,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class EthercatTests
+    public class EthercatTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         internal const string Esi =
             "<EtherCATInfo><Vendor><Id>#x00000A1B</Id><Name>Test Vendor</Name></Vendor>" +
             "<Descriptions><Groups><Group><Type>IO</Type><Name>IO</Name></Group></Groups><Devices>" +

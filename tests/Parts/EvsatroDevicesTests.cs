@@ -7,8 +7,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class EvsatroDevicesTests
+    public class EvsatroDevicesTests : System.IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void OldVersionMapGivesTheSoftwareVersionOfAnOutdatedFirmware()
         {

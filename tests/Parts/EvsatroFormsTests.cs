@@ -10,8 +10,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class EvsatroFormsTests
+    public class EvsatroFormsTests : System.IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static T Find<T>(Control form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
 
         [Fact]

@@ -15,8 +15,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class EvsatroUtilitiesTests
+    public class EvsatroUtilitiesTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static string WriteOemFile(string body)
         {
             var path = Path.Combine(Path.GetTempPath(), "oem-" + Guid.NewGuid().ToString("N") + ".xml");

@@ -14,8 +14,10 @@ using Xunit;
 namespace Tests.Parts
 {
     [Collection("VisualStyles")]
-    public class ExternalFileObjectTests
+    public class ExternalFileObjectTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static int s_nextHandle = 700;
         private readonly int _project = s_nextHandle++;
         private readonly ObjectManager _om = new ObjectManager();

@@ -27,10 +27,7 @@ namespace Tests.Parts
                 EditorFrame.CloseEditor(view);
                 view.Control.Dispose();
             }
-            var projects = (ProjectManager)CorePlatform.Get<IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
+            CorePlatform.CloseAll();
         }
 
         /// <summary>The node of the object of the name below the project's node, double-clicked.</summary>

@@ -9,8 +9,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class HadronDevicesTests
+    public class HadronDevicesTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void APowerSupplyModuleSuppliesTheCurrentItsDeviceNames()
         {
@@ -70,7 +72,7 @@ namespace Tests.Parts
 
     public class HadronDevicesEditorTests : IDisposable
     {
-        public void Dispose() => new DiagramEditorViewTests().Dispose();
+        public void Dispose() => CorePlatform.CloseAll();
 
         [Fact]
         public void APowerSupplyDroppedOnTheEditorIsAddedBelowTheCpuWithItsShapeAndData()

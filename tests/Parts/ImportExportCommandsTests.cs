@@ -10,8 +10,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ImportExportCommandsTests
+    public class ImportExportCommandsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static readonly Guid ExportCommand = new Guid("{9ecea188-cfc9-4df2-848c-5650593715a9}");
         private static readonly Guid ImportCommand = new Guid("{89ff3723-f506-45f3-832b-ec13d57e20c3}");
 

@@ -7,8 +7,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class LicenseTests
+    public class LicenseTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void TheHistoryIsSavedIntoTheProjectAndLoadedBack()
         {

@@ -10,8 +10,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ModbusClientEditorTests
+    public class ModbusClientEditorTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void TheSlaveEditorOfAClientShowsItsPagesAndSavesAChangedPort()
         {

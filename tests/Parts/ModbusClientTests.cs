@@ -13,8 +13,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ModbusClientTests
+    public class ModbusClientTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void AMappingOfAnIntegerToCoilsIsRejectedByTheDataTypeVerifier()
         {

@@ -18,8 +18,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ModbusEthercatDevicesTests
+    public class ModbusEthercatDevicesTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static CommandManager Commands => (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
 
         [Fact]

@@ -15,13 +15,7 @@ namespace Tests.Parts
         /// idle-time cable connection finds no editor to open: the projects are closed after each
         /// test, and the program idles with none open.
         /// </summary>
-        public void Dispose()
-        {
-            var projects = (_3S.ElreVia.Core.ProjectManager)CorePlatform.Get<_3S.ElreVia.Core.IEngine>().Projects;
-            foreach (var project in projects.Projects)
-                projects.Close(project);
-            Application.RaiseIdle(EventArgs.Empty);
-        }
+        public void Dispose() => CorePlatform.CloseAll();
 
         [Fact]
         public void TheServerEditorSavesItsPortFiltersAndAdvancedSettings()

@@ -6,8 +6,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ModbusServerExportTests
+    public class ModbusServerExportTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void TheServerRegisteredAtStartIsWrittenByTheDeviceExport()
         {

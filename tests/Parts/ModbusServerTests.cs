@@ -11,8 +11,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ModbusServerTests
+    public class ModbusServerTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void AMappingOfARealToCoilsIsReportedAsNotFittingItsTable()
         {

@@ -4,8 +4,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class NextoSystemTests
+    public class NextoSystemTests : System.IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void RedundancyIsReadFromTheCpuOfTheObject()
         {

@@ -5,8 +5,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class OEMCustomizationsTests
+    public class OEMCustomizationsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void ASubscriberHidesAPageOfTheDeviceItIsToldOf()
         {

@@ -20,8 +20,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class PLCopenXMLTests
+    public class PLCopenXMLTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static readonly Guid ImportCommand = new Guid("{d1a7f3c2-84e5-4b9a-a06f-3c52e8b1d947}");
 
         private static readonly ResourceManager Texts = new ResourceManager("PELTELOR.ElreVia.PLCopenXML.Properties.Resources", typeof(ImportPLCopenXMLCommand).Assembly);

@@ -20,8 +20,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class PidControlTests
+    public class PidControlTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// One sample a second: PV 10 up to sample 32, then a ramp PV = i - 22 up to sample 99.
         /// The MV step of 10 follows sample 30. By hand: Gs = (mean of the last 30 PVs - 10) / 10

@@ -6,8 +6,10 @@ namespace Tests.Parts
 {
     // Runs 040's controller as the host does: devices added with the device-add command below a DP
     // master (station 1, hsa 2), compiled with the build command, downloaded from a script.
-    public class ProfibusMasterHostTests
+    public class ProfibusMasterHostTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void CompileReportsSlavesWhoseAddressIsTakenOrAboveHsa()
         {

@@ -11,8 +11,10 @@ namespace Tests.Parts
 {
     // Runs 019's controller as the host does: the platform of the test folder creates the system
     // instances, devices are added with the device-add command, and the build command compiles.
-    public class ProfibusSlaveHostTests
+    public class ProfibusSlaveHostTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         internal static string[] Build()
         {
             var storage = CorePlatform.Get<IMessageStorage>();

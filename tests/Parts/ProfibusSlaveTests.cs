@@ -9,8 +9,10 @@ using Xunit;
 namespace Tests.Parts
 {
     // 019's classes are internal; the tests reach them by name.
-    public class ProfibusSlaveTests
+    public class ProfibusSlaveTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static readonly Assembly Part = Assembly.Load("019_3SElreViaDeviceEditorProfibusSla");
 
         private static object Create(string name) => Activator.CreateInstance(Part.GetType("_3S.ElreVia.DeviceEditorProfibusSlave." + name), true);

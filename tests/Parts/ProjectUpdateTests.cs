@@ -14,8 +14,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ProjectUpdateTests
+    public class ProjectUpdateTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void TheBatchArgumentsGiveTheUpdateContextWithTheDevicesBeforeTheUpdate()
         {
@@ -73,6 +75,9 @@ namespace Tests.Parts
             try
             {
                 command.ExecuteBatch(new[] { "4700 0001", "1.0.0.0", "Basic", "noui" });
+                // the frame goes idle after the reopen: the remap the legacy update asked for, then the code the open asked for
+                Application.RaiseIdle(EventArgs.Empty);
+                Application.RaiseIdle(EventArgs.Empty);
             }
             finally
             {
@@ -181,6 +186,8 @@ namespace Tests.Parts
             try
             {
                 Assert.Equal(UpdateControl.Continue, action.Execute(context));
+                // the frame goes idle after the reopen, which asked for the code of the project
+                Application.RaiseIdle(EventArgs.Empty);
             }
             finally
             {
@@ -233,7 +240,7 @@ namespace Tests.Parts
         /// <summary>
         /// A primary project with an older controller; the program runs with a profile.
         /// </summary>
-        private static TestProject Start()
+        internal static TestProject Start()
         {
             TargetWizardTests.InstallDevices();
             var project = CorePlatform.CreateProject(new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 4096, Id = "4700 0001", Version = "0.9.0.0" } });

@@ -19,8 +19,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class ProtocolsTests
+    public class ProtocolsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         [Fact]
         public void Iec104CategoriesHangBelowEachOtherInTheCatalogue()
         {

@@ -19,8 +19,10 @@ using Xunit;
 namespace Tests.Parts
 {
     [Collection("VisualStyles")]
-    public class RefactoringTests
+    public class RefactoringTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static readonly Guid RENAME = new Guid("{3E7A1C52-94D0-4B6F-8E21-6A0C5D9B7F13}");
         private static readonly Guid REMOVE = new Guid("{8B4D2F61-0C3E-4A97-B5D8-2E1F6C7A9043}");
         private static readonly Guid ADD = new Guid("{D16C9E84-5A2B-4F70-93E6-7B0A4C1D8F25}");

@@ -21,8 +21,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class TargetWizardTests
+    public class TargetWizardTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private static readonly DeviceIdentification Master = new DeviceIdentification { Type = 0x40, Id = "M", Version = "1.0" };
         private static readonly DeviceIdentification Slave = new DeviceIdentification { Type = 0x41, Id = "S", Version = "2.0" };
 

@@ -8,8 +8,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class UpdateMappingVariablesTests
+    public class UpdateMappingVariablesTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private const long ListHeaderId = 2147487744L;
 
         /// <summary>

@@ -5,8 +5,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class VisuDownloadTests
+    public class VisuDownloadTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// The visualisation collector the manager's instantiation and the download use finds the visualisation
         /// below the application as directly referenced, and so as one to instantiate.

@@ -9,8 +9,10 @@ using Xunit;
 namespace Tests.Parts
 {
     /// <summary>The runtime model built from a visualisation (026): screens, dialogs, update assignments, element counts.</summary>
-    public class VisuGeneratedTests
+    public class VisuGeneratedTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// The factory, created by its type GUID as the visualisation's dependency bags inject it,
         /// builds a screen on its arguments; a dialog without a visual object has no parameters.

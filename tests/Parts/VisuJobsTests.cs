@@ -8,8 +8,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class VisuJobsTests
+    public class VisuJobsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         private const int Handle = 981;
 
         /// <summary>

@@ -10,8 +10,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class VisualEditorPropertiesTests
+    public class VisualEditorPropertiesTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// The property view the frame opens (as the editor opens it when an element is selected) shows the properties
         /// of the rectangle selected in the editor in front; a value typed there goes through the editor to the

@@ -10,8 +10,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class VisualEditorTests
+    public class VisualEditorTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// The frame opens a visualisation with two rectangles through the editor view factory that accepts it: the view
         /// is the compound editor, holding the visual editor, which shows the visualisation's two elements.

@@ -5,8 +5,10 @@ using Xunit;
 
 namespace Tests.Parts
 {
-    public class VisualElementsTests
+    public class VisualElementsTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// The localized property names service, a system instance of the element plug-in, reads a
         /// name from the texts of its library in the program's language; a text the library lacks

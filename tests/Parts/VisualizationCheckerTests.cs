@@ -9,8 +9,10 @@ using Xunit;
 namespace Tests.Parts
 {
     /// <summary>032's VisualizationChecker {B384ACD6}, as the platform's compile runs it on the application's visualisations.</summary>
-    public class VisualizationCheckerTests
+    public class VisualizationCheckerTests : IDisposable
     {
+        public void Dispose() => CorePlatform.CloseAll();
+
         /// <summary>
         /// The checks before compile: a button's input action switches to the visualisation a variable names that the
         /// program does not declare; the compile of the application reports the expression as the checker words it.
