@@ -28,12 +28,12 @@ namespace Tests.Parts
             var factory = CorePlatform.ObjectMgr.ObjectFactoryManager.Factories.OfType<DiagnosticsExplorerObjectFactory>().Single();
             var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
             // the frame's Add Object: below the first object the factory accepts, the application
-            typeof(_3S.ElreVia.Frame.MainForm).GetMethod("AddObject", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(_3S.ElreVia.Core.Objects.IObjectFactory), typeof(int) }, null)
-                .Invoke(null, new object[] { factory, project.Handle });
+            MethodInfo addObject = typeof(_3S.ElreVia.Frame.MainForm).GetMethod("AddObject", BindingFlags.NonPublic | BindingFlags.Static, null, new[] { typeof(_3S.ElreVia.Core.Objects.IObjectFactory), typeof(int) }, null);
+            addObject.Invoke(null, new object[] { factory, project.Handle });
+            // one explorer a project: the factory refuses a second below every object, and the frame adds none
+            addObject.Invoke(null, new object[] { factory, project.Handle });
             Guid guid = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Single(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name == "Diagnostic Explorer");
             Assert.Equal(project.ActiveApplication, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, guid).ParentObjectGuid);
-            // one explorer a project: the factory offers no second
-            Assert.False(factory.AcceptsParentObject(CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.ActiveApplication).Object));
 
             frame.Form.RefreshProjectTree();
             var tree = (TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(frame.Form);

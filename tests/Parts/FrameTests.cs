@@ -103,13 +103,37 @@ namespace Tests.Parts
             Assert.Equal(1, editor.CurrentVisualElemList.Count);
         }
 
-        /// <summary>The enabled item of the name in the frame's Edit menu, clicked once the menu is open.</summary>
-        private void Click(string name)
+        [Fact]
+        public void EditUndoFollowsTheWindowInFrontWhicheverNamespaceItsEditorHas()
+        {
+            var project = CorePlatform.CreateProject();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.LibManObject.LibManObject(), "Library Manager", -1);
+            var factory = ComponentManager.Singleton.CreateInstance<IObjectFactory>(new Guid("65080a04-205e-4174-ac7b-aa218b8762ce"));
+            factory.ObjectCreated(project.Handle, CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), "PID_1", -1));
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.VisualObject.VisualObject(), "Visu");
+
+            // the PID editor in front (the menu shows for it) takes no undo, the visualisation opened after it does
+            DoubleClick(project, "PID_1");
+            Click("Undo", enabled: false);
+            DoubleClick(project, "Visu");
+            var editor = (PELTELOR.ElreVia.VisualEditor.VisualEditor)EditorFrame.GetEditorViews().OfType<PELTELOR.ElreVia.VisualEditor.CompoundVisualEditor>().Single().VisualEditor;
+            var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+            Guid add = new Guid("{DB667872-2795-444C-9846-2B4E579026C4}");
+            var command = (PELTELOR.ElreVia.VisualEditor.AddVisualElementCommand)commands.GetCommandObject(add);
+            commands.ExecuteCommand(add, command.CreateBatchArguments(Array.IndexOf(command.Subcommands, "Rectangle")));
+            Click("Undo");
+
+            Assert.Equal(0, editor.CurrentVisualElemList.Count);
+        }
+
+        /// <summary>The item of the name in the frame's Edit menu (the menu shown), clicked once the menu is open.</summary>
+        private void Click(string name, bool enabled = true)
         {
             var menu = _frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Edit");
+            Assert.True(menu.Available);
             menu.ShowDropDown();
             ToolStripMenuItem item = menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == name);
-            Assert.True(item.Enabled);
+            Assert.Equal(enabled, item.Enabled);
             item.PerformClick();
             menu.HideDropDown();
         }

@@ -136,8 +136,11 @@ namespace Nevron.UI.WinForm.Controls
 
         public event NodeEventHandler NodeSelected;
 
+        /// <summary>Lists the document's masters; a list disposed with its closed window shows nothing.</summary>
         internal void Show(NLibraryDocument document)
         {
+            if (IsDisposed)
+                return;
             Items.Clear();
             LargeImageList.Images.Clear();
             foreach (NMaster master in document)

@@ -49,6 +49,13 @@ namespace _3S.ElreVia.Frame
         /// <summary>A view of the platform's second namespace came in front (one host under two namespaces): none of this frame's is active.</summary>
         internal void LeaveActiveView() => _activeView = null;
 
+        /// <summary>The view came in front: it is the one host's active view, and the second namespace's frame has none.</summary>
+        private void Activate(IView view)
+        {
+            _activeView = view;
+            ((PELTELOR.ElreVia.Core.Views.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame).ActiveView = null;
+        }
+
         /// <summary>That view when it is an editor view.</summary>
         public IEditorView EditorViewInFront => _activeView as IEditorView;
 
@@ -102,7 +109,7 @@ namespace _3S.ElreVia.Frame
         /// </summary>
         private void Hold(IView view, Guid factoryGuid, System.Windows.Forms.Form window)
         {
-            window.Activated += (sender, e) => _activeView = view;
+            window.Activated += (sender, e) => Activate(view);
             window.FormClosing += (sender, e) =>
             {
                 var closing = new ViewCancelEventArgs(view);
@@ -128,7 +135,7 @@ namespace _3S.ElreVia.Frame
 
         /// <summary>
         /// The editor view, set to the object, is told as opening (a handler may cancel it: null), then
-        /// shown in a window of its own, as the project tree opens objects, and held as open.
+        /// shown in a window of its own, as the project tree opens objects, and held as open, in front.
         /// </summary>
         public IEditorView OpenEditorView(Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter)
         {
@@ -137,6 +144,7 @@ namespace _3S.ElreVia.Frame
             if (IsOpeningCancelled(view))
                 return null;
             Hold(view, editorViewFactoryGuid, Form.ShowEditorView(view, stub));
+            Activate(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
             return view;
         }

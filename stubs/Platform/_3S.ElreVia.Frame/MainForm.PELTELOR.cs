@@ -142,7 +142,7 @@ namespace _3S.ElreVia.Frame
             }
         }
 
-        /// <summary>Shows an editor view of the object in a window of its own; closing the window closes the editor.</summary>
+        /// <summary>Shows an editor view of the object in a window of its own; closing the window saves and closes the editor.</summary>
         internal Form ShowEditorView(Core.Views.IEditorView view, Core.Objects.IMetaObjectStub stub)
         {
             // A view that is its own editor is held as such, else the editor it hands out.
@@ -152,20 +152,23 @@ namespace _3S.ElreVia.Frame
             var window = new Form { Text = stub.Name, Size = new Size(800, 500), ContextMenuStrip = ContextCommands() };
             view.Control.Dock = DockStyle.Fill;
             window.Controls.Add(view.Control);
-            window.FormClosed += (s, e) => Engine.EditorManager.CloseEditor(editor);
+            window.FormClosed += (s, e) => { editor.Save(true); Engine.EditorManager.CloseEditor(editor); };
             window.Show(this);
             return window;
         }
 
         /// <summary>
         /// The _3S factories' step: the factory makes the object, which goes under the first object of the project
-        /// that the factory accepts as parent (the project itself when it accepts none), named by the factory's name
-        /// control or else its base name; then the factory is told it was created.
+        /// that the factory accepts as parent (at the project's top when it accepts no parent object; nothing is added
+        /// when it accepts neither), named by the factory's name control or else its base name; then the factory is told
+        /// it was created.
         /// </summary>
         private static void AddObject(Core.Objects.IObjectFactory factory, int projectHandle)
         {
             var objects = ComponentManager.Singleton.GetSystemInstance<Core.Objects.IObjectManager>();
             Guid parent = objects.GetAllObjects(projectHandle).FirstOrDefault(g => factory.AcceptsParentObject(objects.GetObjectToRead(projectHandle, g).Object));
+            if (parent == Guid.Empty && !factory.AcceptsParentObject(null))
+                return;
             string name = factory.ObjectNameControl?.Text;
             Guid guid = objects.AddObject(projectHandle, parent, Guid.NewGuid(), factory.Create(), string.IsNullOrEmpty(name) ? factory.ObjectBaseName : name, -1);
             factory.ObjectCreated(projectHandle, guid);
