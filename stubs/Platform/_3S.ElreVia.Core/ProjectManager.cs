@@ -56,17 +56,17 @@ namespace _3S.ElreVia.Core
 
         /// <summary>
         /// Closes the project, told to the object manager before and after (while it is still the primary
-        /// project); another open one, if any, becomes the primary project.
+        /// project), its editor views first; another open one, if any, becomes the primary project.
         /// </summary>
         public void Close(IProject project)
         {
             Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.IObjectManager objects);
             (objects as Objects.ObjectManager)?.ReportProjectClosing(project.Handle);
-            _projects.Remove(project);
-            _closed.Add(project);
-            // the editor views of its objects close with it
+            // the editor views of its objects close with it, while it is still open (they save into it)
             if (Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out IEngine engine) && engine.Frame is Frame.Frame frame)
                 frame.CloseEditorViewsOf(project.Handle);
+            _projects.Remove(project);
+            _closed.Add(project);
             (objects as Objects.ObjectManager)?.ReportProjectClosed(project.Handle);
             if (PrimaryProject == project)
             {
