@@ -68,9 +68,11 @@ namespace Tests.Parts
             Assert.Equal("UserPOUs", Parent(objects, objects.Single(s => s.Name == "UserPrg" && typeof(IPOUObject).IsAssignableFrom(s.ObjectType))).Name);
             Assert.Equal(new[] { "Disables", "Qualities", "ReqDiagnostics" }, objects.Where(s => Parent(objects, s)?.Name == "UserGVLs").Select(s => s.Name).OrderBy(n => n));
             Assert.Contains(objects, s => typeof(ITaskConfigObject).IsAssignableFrom(s.ObjectType) && s.ParentObjectGuid == project.ActiveApplication);
-            // the diagram shows the CPU module
+            // the diagram shows the CPU module in front of its rack, which goes to the back
             var editor = ((_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame).GetEditorViews().OfType<DiagramEditorWrapper>().Single(e => e.ProjectHandle == project.Handle);
-            Assert.Contains(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>(), s => s.UniqueId == cpu.ObjectGuid);
+            var shapes = editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().ToList();
+            Assert.Equal(0, shapes.Single(s => (s.Text ?? s.Name) == "NX9010").ZOrder);
+            Assert.True(shapes.Single(s => s.UniqueId == cpu.ObjectGuid).ZOrder > 0);
         }
 
         [Fact]

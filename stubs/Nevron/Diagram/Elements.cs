@@ -257,7 +257,19 @@ namespace Nevron.Diagram
 
         public string Text { get; set; }
 
-        public int ZOrder { get; set; }
+        /// <summary>The shape's place among what holds it (0 the back, painted first); set, the shape moves there.</summary>
+        public int ZOrder
+        {
+            get { return (ParentNode as NDiagramElementCollection)?.Children.ToList().IndexOf(this) ?? 0; }
+            set
+            {
+                if (ParentNode is NDiagramElementCollection parent)
+                {
+                    parent.DetachChild(this);
+                    parent.InsertChild(value, this);
+                }
+            }
+        }
 
         public NAbilities Protection { get; set; }
 
