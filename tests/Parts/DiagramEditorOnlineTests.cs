@@ -228,14 +228,17 @@ namespace Tests.Parts
             engine.SetMessageService(recorded);
             try
             {
+                // the message names the firmware the controller runs, this version and the firmware it needs
+                string Reported(string minimum) => string.Format(CultureInfo.InvariantCulture, Evsatro.Resources.Strings.CustomizedLoginActiveApplicationCommand_CheckFirmwareVersion,
+                    new Version(plc.DeviceIdentification.Version), Key.SoftwareInformation.CurrentVersion.StaggedLongVersion, minimum);
                 Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
-                Assert.Contains(Evsatro.Resources.Strings.CustomizedLoginActiveApplicationCommand_CheckFirmwareVersion, recorded.Errors);
+                Assert.Contains(Reported("1.0.1.0"), recorded.Errors);
 
                 Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LogoutActiveApplicationCommandGuid, new string[0]);
                 recorded.Errors.Clear();
                 settings["mastertool_configuration/minimum_required_firmware"] = "1.0.0.0";
                 Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
-                Assert.DoesNotContain(Evsatro.Resources.Strings.CustomizedLoginActiveApplicationCommand_CheckFirmwareVersion, recorded.Errors);
+                Assert.DoesNotContain(Reported("1.0.0.0"), recorded.Errors);
             }
             finally
             {

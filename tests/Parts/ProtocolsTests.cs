@@ -33,7 +33,7 @@ namespace Tests.Parts
 
             Assert.Equal(new[] { 43415, 43410, 43400 }, new[] { client.Category, ethernet.Category, iec104.Category });
             Assert.Equal(Guid.Empty, iec104.ParentDeviceCategory);
-            Assert.Equal("Iec104 ethernet client", client.Name);
+            Assert.Equal("IEC 104 Ethernet client", client.Name);
         }
 
         [Fact]
