@@ -19,8 +19,14 @@ using Xunit;
 namespace Tests.Parts
 {
     [Collection("VisualStyles")]
-    public class AlarmConfigurationTests
+    public class AlarmConfigurationTests : IDisposable
     {
+        public void Dispose()
+        {
+            CorePlatform.CloseAll();
+            VisualStylesHost.Stop();
+        }
+
         private static int s_nextHandle = 500;
         private readonly ObjectManager _om = new ObjectManager();
         private readonly Frame _frame = (Frame)SystemInstances.Engine.Frame;

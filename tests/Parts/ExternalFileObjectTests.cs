@@ -16,7 +16,11 @@ namespace Tests.Parts
     [Collection("VisualStyles")]
     public class ExternalFileObjectTests : IDisposable
     {
-        public void Dispose() => CorePlatform.CloseAll();
+        public void Dispose()
+        {
+            CorePlatform.CloseAll();
+            VisualStylesHost.Stop();
+        }
 
         private static int s_nextHandle = 700;
         private readonly int _project = s_nextHandle++;
