@@ -53,7 +53,7 @@ namespace _3S.ElreVia.Frame
         private void Activate(IView view)
         {
             _activeView = view;
-            ((PELTELOR.ElreVia.Core.Views.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame).ActiveView = null;
+            MainForm.EditorFrame.ActiveView = null;
         }
 
         /// <summary>That view when it is an editor view.</summary>

@@ -16,7 +16,7 @@ namespace _3S.ElreVia.Frame
 {
     public partial class MainForm
     {
-        private static PViews.Frame EditorFrame => (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
+        internal static PViews.Frame EditorFrame => (PViews.Frame)PELTELOR.ElreVia.Core.SystemInstances.Engine.Frame;
 
         private void JoinSecondNamespace()
         {
