@@ -123,7 +123,7 @@ namespace Modbus.Client {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Read data size exceeds the modbus protocol (max. 255 bytes).
+        ///   Looks up a localized string similar to {0}: the read data size must be between {1} and {2}.
         /// </summary>
         internal static string MaxDataSizeVerifier_ReadDataSize {
             get {
@@ -132,7 +132,7 @@ namespace Modbus.Client {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Write data size exceeds the modbus protocol (max. 255 bytes).
+        ///   Looks up a localized string similar to {0}: the write data size must be between {1} and {2}.
         /// </summary>
         internal static string MaxDataSizeVerifier_WriteDataSize {
             get {
@@ -339,7 +339,7 @@ namespace Modbus.Client {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Device({0}) has {1} simultaneous requests. The Modbus Protocol limits the number of simultaneous requests to {2}..
+        ///   Looks up a localized string similar to {0}: its devices have {1} simultaneous requests, at most {2} are allowed.
         /// </summary>
         internal static string ProjectConstraintVerifier_MaxSimultaneousRequests {
             get {
@@ -348,7 +348,7 @@ namespace Modbus.Client {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Request is not mapped.
+        ///   Looks up a localized string similar to Request &apos;{0}&apos; is not mapped: its addresses need a {1} mapping.
         /// </summary>
         internal static string RequestsMappedVerifier_RequestNotMapped {
             get {

@@ -57,7 +57,7 @@ namespace Tests.Parts
             ((LanguageModelManager)CorePlatform.Get<ILanguageModelManager>()).Compile(project.ActiveApplication);
 
             var storage = CorePlatform.Get<IMessageStorage>();
-            Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Text == "Max simultaneous requests Client 200 128" && m.Severity == Severity.Error);
+            Assert.Contains(storage.Categories.SelectMany(storage.GetMessages), m => m.Text == "Client: its devices have 200 simultaneous requests, at most 128 are allowed" && m.Severity == Severity.Error);
         }
 
         [Fact]

@@ -49,7 +49,7 @@ namespace Tests.Parts
 
             var verifier = typeof(ModbusMasterDeviceBinding).GetCustomAttributes(typeof(RequestsVerifierAttribute), true).Cast<RequestsVerifierAttribute>().Single();
             Assert.False(verifier.Verifier(device));
-            Assert.StartsWith("Request not mapped Write holding registers ", verifier.FullMessage);
+            Assert.StartsWith("Request 'Write holding registers' is not mapped: its addresses need a ", verifier.FullMessage);
             Assert.False(verifier.MoveNext());
         }
 
