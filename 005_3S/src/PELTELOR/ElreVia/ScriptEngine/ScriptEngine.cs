@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Components;
 using IronPython.Runtime;
@@ -160,7 +161,11 @@ namespace PELTELOR.ElreVia.ScriptEngine
                 engine7.ConsoleReady += OnReady;
         }
 
-        /// <summary>The frame or the console is ready: the script given on the command line runs, once.</summary>
+        /// <summary>
+        /// The frame or the console is ready: the script given on the command line runs, once. With a frame it runs
+        /// from the frame's message loop, on its thread, once every UIReady handler (the start's closing of its
+        /// splash) has returned.
+        /// </summary>
         private void OnReady()
         {
             APEnvironment.Engine.UIReady -= OnReady;
@@ -168,6 +173,14 @@ namespace PELTELOR.ElreVia.ScriptEngine
             if (engine7 != null)
                 engine7.ConsoleReady -= OnReady;
 
+            if (APEnvironment.FrameForm != null)
+                Control.FromHandle(APEnvironment.FrameForm.Handle).BeginInvoke(new Action(RunReadyScript));
+            else
+                RunReadyScript();
+        }
+
+        private void RunReadyScript()
+        {
             _primaryThread = Thread.CurrentThread;
             int nExitCode = RunCommandLineScript(Environment.GetCommandLineArgs());
             // a console run ends with the script's exit code, as system.exit ends it
