@@ -123,6 +123,21 @@ namespace Tests.Parts
             Assert.Equal(0, editor.CurrentVisualElemList.Count);
         }
 
+        [Fact]
+        public void ADevicesPagesOpenedFromTheTreeAreTheViewInFrontTillClosedThenTheDiagramEditorIsAgain()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
+
+            DoubleClick(project, "CPU");
+            var pages = Assert.IsType<_3S.ElreVia.DeviceEditor.DeviceEditorFrame>(_frame.ActiveView);
+            Assert.Equal(project.Cpu, pages.ObjectGuid);
+            _frame.CloseView(pages);
+
+            Assert.DoesNotContain(pages, _frame.GetViews());
+            Assert.IsType<Evsatro.DiagramEditor.DiagramEditorWrapper>(_frame.ActiveView);
+        }
+
         /// <summary>The item of the name in the frame's Edit menu (the menu shown), clicked once the menu is open.</summary>
         private void Click(string name, bool enabled = true)
         {

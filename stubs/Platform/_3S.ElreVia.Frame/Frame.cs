@@ -24,6 +24,20 @@ namespace _3S.ElreVia.Frame
             public IView View;
             public System.Windows.Forms.Form Window;
             public Guid Factory;
+            /// <summary>When its window was activated last (0: never).</summary>
+            public int Activation;
+        }
+
+        private int _activations;
+
+        /// <summary>Of the open views that match, the one whose window was activated last; null when none was.</summary>
+        private IView ActivatedLast(Predicate<IView> match)
+        {
+            HeldView last = null;
+            foreach (HeldView open in _views)
+                if (open.Activation > 0 && match(open.View) && (last == null || open.Activation > last.Activation))
+                    last = open;
+            return last?.View;
         }
 
         /// <summary>The window of the open view; views are told apart as the objects they are, whatever their own equality says.</summary>
@@ -43,7 +57,7 @@ namespace _3S.ElreVia.Frame
 
         private IView _activeView;
 
-        /// <summary>The open view whose window was activated last; null when none is open.</summary>
+        /// <summary>The open view whose window was activated last; null when none is open or the second namespace's is in front.</summary>
         public IView ActiveView => _activeView;
 
         /// <summary>A view of the platform's second namespace came in front (one host under two namespaces): none of this frame's is active.</summary>
@@ -53,11 +67,12 @@ namespace _3S.ElreVia.Frame
         private void Activate(IView view)
         {
             _activeView = view;
+            _views.Find(open => ReferenceEquals(open.View, view)).Activation = ++_activations;
             MainForm.EditorFrame.ActiveView = null;
         }
 
-        /// <summary>That view when it is an editor view.</summary>
-        public IEditorView EditorViewInFront => _activeView as IEditorView;
+        /// <summary>While a view of this frame is in front, the open editor view activated last (a view that edits no object leaves it in front).</summary>
+        public IEditorView EditorViewInFront => _activeView == null ? null : (IEditorView)ActivatedLast(view => view is IEditorView);
 
         public void UpdateCaption()
         {
@@ -119,8 +134,9 @@ namespace _3S.ElreVia.Frame
             window.FormClosed += (sender, e) =>
             {
                 _views.RemoveAll(open => ReferenceEquals(open.View, view));
+                // the open view activated before it comes in front again, as the host brings the next document in front
                 if (_activeView == view)
-                    _activeView = null;
+                    _activeView = ActivatedLast(open => true);
                 ViewClosed?.Invoke(this, new ViewEventArgs(view));
             };
             _views.Add(new HeldView { View = view, Window = window, Factory = factoryGuid });
@@ -143,10 +159,16 @@ namespace _3S.ElreVia.Frame
             view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
             if (IsOpeningCancelled(view))
                 return null;
-            Hold(view, editorViewFactoryGuid, Form.ShowEditorView(view, stub));
+            HoldOpened(view, editorViewFactoryGuid, Form.ShowEditorView(view, stub));
+            return view;
+        }
+
+        /// <summary>Holds the editor view shown in the window (its factory's) as open and in front, and tells it as opened.</summary>
+        internal void HoldOpened(IEditorView view, Guid editorViewFactoryGuid, System.Windows.Forms.Form window)
+        {
+            Hold(view, editorViewFactoryGuid, window);
             Activate(view);
             ViewOpened?.Invoke(this, new ViewEventArgs(view));
-            return view;
         }
 
         /// <summary>Tells the view as opening; true when a handler cancelled it.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for the host platform: the frame's device editor: a device object of the project tree opens
 // in a window with the pages of its connectors' editors that show (DeviceEditorFrame.VisiblePages), each
-// made by the connector editor factory that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs); an
-// explicit connector of a device opens in its default editor view.
+// made by the connector editor factory that fits the connector best, unless a device editor factory matches the device (MainForm.DeviceEditor.cs),
+// the window held as the frame's view of the device editor; an explicit connector of a device opens in its default editor view.
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -68,16 +68,16 @@ namespace _3S.ElreVia.Frame
             try
             {
                 // The device's editor view is told as opening first; a plug-in may open another editor instead.
-                if (((Frame)Engine.Frame).IsOpeningCancelled(new DeviceEditorFrame(nProjectHandle, objectGuid)))
+                var view = new DeviceEditorFrame(nProjectHandle, objectGuid);
+                var frame = (Frame)Engine.Frame;
+                if (frame.IsOpeningCancelled(view))
                 {
                     return true;
                 }
-                if (OpenDeviceEditor(nProjectHandle, objectGuid, stName))
-                {
-                    return true;
-                }
-                // Each editor makes its pages when it is loaded.
-                ShowPages(stName, CreateConnectorEditors(nProjectHandle, objectGuid, device).SelectMany(editor => { editor.Reload(); return DeviceEditorFrame.VisiblePages(nProjectHandle, objectGuid, editor); }));
+                // Each editor makes its pages when it is loaded; the window is held as the device editor's view.
+                Form window = OpenDeviceEditor(nProjectHandle, objectGuid, stName)
+                    ?? ShowPages(stName, CreateConnectorEditors(nProjectHandle, objectGuid, device).SelectMany(editor => { editor.Reload(); return DeviceEditorFrame.VisiblePages(nProjectHandle, objectGuid, editor); }));
+                frame.HoldOpened(view, TypeGuidAttribute.FromType(typeof(DeviceEditorViewFactory)).Guid, window);
             }
             catch (Exception ex)
             {

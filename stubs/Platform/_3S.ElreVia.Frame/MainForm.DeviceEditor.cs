@@ -11,13 +11,13 @@ namespace _3S.ElreVia.Frame
 {
     public partial class MainForm
     {
-        /// <summary>False when no device editor factory matches the device.</summary>
-        private bool OpenDeviceEditor(int nProjectHandle, Guid objectGuid, string stName)
+        /// <summary>The editor's window; null when no device editor factory matches the device.</summary>
+        private Form OpenDeviceEditor(int nProjectHandle, Guid objectGuid, string stName)
         {
             IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(nProjectHandle, objectGuid);
             if (editor == null)
             {
-                return false;
+                return null;
             }
             // Open on the device, the editor is the current one of the object (the mapping grid edits through it).
             var editors = (global::_3S.ElreVia.Core.EditorManager)Engine.EditorManager;
@@ -25,7 +25,7 @@ namespace _3S.ElreVia.Frame
             Form window = ShowPages(stName, DeviceEditorFrame.VisiblePages(nProjectHandle, objectGuid, editor));
             window.FormClosing += (s, e) => editor.Save(true);
             window.FormClosed += (s, e) => editors.CloseEditor(editor.DeviceEditorFrame.Editor);
-            return true;
+            return window;
         }
 
         /// <summary>Shows the pages in a window of their own, a tab per page.</summary>
