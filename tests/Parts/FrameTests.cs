@@ -127,6 +127,10 @@ namespace Tests.Parts
         public void ADevicesPagesOpenedFromTheTreeAreTheViewInFrontTillClosedThenTheDiagramEditorIsAgain()
         {
             var project = DiagramEditorViewTests.NextoProject();
+            // the product's start sets the library's categories, which the diagram editor's library shows once in front again
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
             DiagramEditorViewTests.AddCpu(project);
 
             DoubleClick(project, "CPU");
