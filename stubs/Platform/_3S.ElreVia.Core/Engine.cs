@@ -40,6 +40,11 @@ namespace _3S.ElreVia.Core
         public void Initialize()
         {
             Initialized = true;
+            // the registered OEM customization providers are made once as the engine starts, before any value is asked
+            foreach (Guid provider in ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IOEMCustomizationProvider).FullName))
+            {
+                ComponentManager.Singleton.InstanceFactory.CreateInstance<IOEMCustomizationProvider>(provider);
+            }
             _peltelor.Initialize();
         }
 
