@@ -117,6 +117,41 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheEditorsUndoAndRedoTakeADroppedOrDeletedModuleOutOfTheProjectAndBackAsOutOfTheDiagram()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "editornx1001.xml"), "<DeviceDescription><DeviceIdentification><Type>40100</Type><Id>" + NX1001.DeviceIdentificationId
+                + "</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>NX1001</Name><Category>41110</Category><Connector ModuleType='1' Role='Child' /></DeviceDescription>");
+            var project = NextoProject();
+            new DevicesLoader().OnAllSystemInstancesAvailable();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            var editor = (DiagramEditorWrapper)CorePlatform.Get<IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+            AddCpu(project);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
+            var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
+            editor.View.Drop(FindMaster(library, "NX1001"), new Nevron.GraphicsCore.NPointF(300, 40));
+            Func<Guid[]> modules = () => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids;
+            Guid module = modules().Single();
+
+            // Edit > Undo and Redo of the drop, as the frame runs them in the editor in front
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditUndoCommandGuid);
+            Assert.Empty(modules());
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditRedoCommandGuid);
+            Assert.Equal(new[] { module }, modules());
+
+            // the module, renamed, deleted in the diagram and the delete undone
+            CorePlatform.ObjectMgr.RenameObject(project.Handle, module, "Inputs");
+            editor.View.Selection.SingleSelect(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().Single(s => s.UniqueId == module));
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.DeleteCommandGuid);
+            Assert.Empty(modules());
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditUndoCommandGuid);
+            Assert.Equal("Inputs", CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, modules().Single()).Name);
+        }
+
+        [Fact]
         public void ADoubleClickedCpuOpensInItsDeviceEditorWhichSavesAChangedParameter()
         {
             var project = NextoProject();

@@ -131,9 +131,9 @@ namespace Nevron.Diagram
 
         public NDiagramElement ElementCopy { get; }
 
-        public override void Undo(NHistoryService historyService) => _parent.DetachChild(ElementCopy);
+        public override void Undo(NHistoryService historyService) => historyService.Replay(true, () => _parent.RemoveChild(ElementCopy));
 
-        public override void Redo(NHistoryService historyService) => _parent.InsertChild(int.MaxValue, ElementCopy);
+        public override void Redo(NHistoryService historyService) => historyService.Replay(false, () => _parent.AddChild(ElementCopy));
     }
 
     /// <summary>An element taken out of a collection; undoing puts it back where it was.</summary>
@@ -151,9 +151,9 @@ namespace Nevron.Diagram
 
         public NDiagramElement ElementCopy { get; }
 
-        public override void Undo(NHistoryService historyService) => _parent.InsertChild(_index, ElementCopy);
+        public override void Undo(NHistoryService historyService) => historyService.Replay(true, () => _parent.InsertChild(_index, ElementCopy, true));
 
-        public override void Redo(NHistoryService historyService) => _parent.DetachChild(ElementCopy);
+        public override void Redo(NHistoryService historyService) => historyService.Replay(false, () => _parent.RemoveChild(ElementCopy));
     }
 
     /// <summary>A property of an element changed; undoing sets the value it had before.</summary>

@@ -135,10 +135,13 @@ namespace Nevron.Diagram
             element.ParentNode = null;
         }
 
-        internal void InsertChild(int index, NDiagramElement element)
+        /// <summary>Puts the element at the index; told, the document hears of it as of an added child.</summary>
+        internal void InsertChild(int index, NDiagramElement element, bool told = false)
         {
             element.ParentNode = this;
             _items.Insert(Math.Min(index, _items.Count), element);
+            if (told)
+                Document?.ElementInserted(this, element);
         }
 
         internal void DetachChild(NDiagramElement element)

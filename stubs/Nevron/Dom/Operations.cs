@@ -146,6 +146,27 @@ namespace Nevron.Dom
             OperationRecorded?.Invoke(this, new NOperationEventArgs(operation));
         }
 
+        /// <summary>
+        /// Runs an operation's undo (or redo) with the service undoing (redoing) meanwhile, however
+        /// the operation is called (048's undo action calls it itself): nothing it does is recorded,
+        /// and the node events it raises come while the service undoes (redoes).
+        /// </summary>
+        internal void Replay(bool undo, Action action)
+        {
+            bool undoing = IsUndoing, redoing = IsRedoing;
+            IsUndoing = undo;
+            IsRedoing = !undo;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                IsUndoing = undoing;
+                IsRedoing = redoing;
+            }
+        }
+
         public void Undo()
         {
             if (UndoStack.Count == 0)

@@ -23,14 +23,16 @@ namespace _3S.ElreVia.Frame
                 if (!OpenDevice(e.Node))
                     OpenObject(e.Node.Tag);
             };
-            // A device added (from a script, a command or a plug-in) shows in the tree at once.
-            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) =>
+            // A device added or removed (from a script, a command or a plug-in) shows in the tree at once.
+            Action refresh = () =>
             {
                 if (InvokeRequired)
                     BeginInvoke(new Action(RefreshProjectTree));
                 else
                     RefreshProjectTree();
             };
+            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectAdded += (s, e) => refresh();
+            ComponentManager.Singleton.GetSystemInstance<IObjectManager>().ObjectRemoved += (s, e) => refresh();
         }
 
         /// <summary>
