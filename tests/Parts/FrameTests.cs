@@ -142,6 +142,27 @@ namespace Tests.Parts
             Assert.IsType<Evsatro.DiagramEditor.DiagramEditorWrapper>(_frame.ActiveView);
         }
 
+        [Fact]
+        public void AModulesPagesCloseWithTheModuleRemovedAndTheDiagramEditorIsInFrontAgain()
+        {
+            HadronDevicesTests.InstallPowerSupplies();
+            var project = DiagramEditorViewTests.NextoProject();
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            Key.LicenseKey.SetDefaultProduct(null);
+            Key.SoftwareInformation.Instance.License = null;
+            DiagramEditorViewTests.AddCpu(project);
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{B3FFC7BE-394A-4e9c-8E85-2FE445849EF6}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), project.Cpu.ToString(), "-1", "40065", "074B HX8120", "1.0.0.0", "HX8120" });
+            IMetaObjectStub module = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids.Single());
+            // as the diagram editor's Edit object opens it
+            var pages = _frame.OpenEditorView(module, _frame.ViewFactoryManager.GetDefaultEditorViewFactory(module.ObjectType, module.EmbeddedObjectTypes), null);
+
+            CorePlatform.ObjectMgr.RemoveObject(project.Handle, module.ObjectGuid);
+
+            Assert.DoesNotContain(pages, _frame.GetViews());
+            Assert.IsType<Evsatro.DiagramEditor.DiagramEditorWrapper>(_frame.ActiveView);
+        }
+
         /// <summary>The item of the name in the frame's Edit menu (the menu shown), clicked once the menu is open.</summary>
         private void Click(string name, bool enabled = true)
         {

@@ -16,6 +16,21 @@ namespace _3S.ElreVia.Frame
 
         public IntPtr Handle => Form.Handle;
 
+        /// <summary>
+        /// The editor views of a removed object close with it, as the host closes them (each object below it goes
+        /// with a removal of its own, so the views of those close too).
+        /// </summary>
+        public Frame()
+        {
+            if (ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Core.Objects.IObjectManager objectManager))
+                objectManager.ObjectRemoved += (sender, e) =>
+                {
+                    foreach (IEditorView view in GetEditorViews())
+                        if (view.Editor?.ProjectHandle == e.MetaObject.ProjectHandle && view.Editor.ObjectGuid == e.MetaObject.ObjectGuid)
+                            CloseView(view);
+                };
+        }
+
         /// <summary>The open views in the order they were opened, each with its window and the factory that made it.</summary>
         private readonly System.Collections.Generic.List<HeldView> _views = new System.Collections.Generic.List<HeldView>();
 
