@@ -116,8 +116,8 @@ namespace Tests.Parts
             Assert.Equal(shapes.Single(s => s.Name == "NX1001").UniqueId, rack.GetDeviceList()[1]);
         }
 
-        [Fact]
-        public void TheEditorsUndoAndRedoTakeADroppedOrDeletedModuleOutOfTheProjectAndBackAsOutOfTheDiagram()
+        /// <summary>The diagram editor of a Nexto project with an NX1001 dropped from the library browser below its CPU.</summary>
+        private static DiagramEditorWrapper EditorWithADroppedModule(out Func<Guid[]> modules, out Guid module)
         {
             string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorViewTests).Assembly.Location), "Devices");
             System.IO.Directory.CreateDirectory(folder);
@@ -133,8 +133,15 @@ namespace Tests.Parts
             CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{5dbced76-44c3-4238-b2ea-82c85092cd63}")).ExecuteBatch(new string[0]);
             var library = (LibraryBrowserWrapper)CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.LibraryBrowserFactoryGuid)[0];
             editor.View.Drop(FindMaster(library, "NX1001"), new Nevron.GraphicsCore.NPointF(300, 40));
-            Func<Guid[]> modules = () => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids;
-            Guid module = modules().Single();
+            modules = () => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Cpu).SubObjectGuids;
+            module = modules().Single();
+            return editor;
+        }
+
+        [Fact]
+        public void TheEditorsUndoAndRedoTakeADroppedOrDeletedModuleOutOfTheProjectAndBackAsOutOfTheDiagram()
+        {
+            var editor = EditorWithADroppedModule(out Func<Guid[]> modules, out Guid module);
 
             // Edit > Undo and Redo of the drop, as the frame runs them in the editor in front
             editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditUndoCommandGuid);
@@ -143,12 +150,25 @@ namespace Tests.Parts
             Assert.Equal(new[] { module }, modules());
 
             // the module, renamed, deleted in the diagram and the delete undone
-            CorePlatform.ObjectMgr.RenameObject(project.Handle, module, "Inputs");
+            CorePlatform.ObjectMgr.RenameObject(editor.ProjectHandle, module, "Inputs");
             editor.View.Selection.SingleSelect(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().Single(s => s.UniqueId == module));
             editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.DeleteCommandGuid);
             Assert.Empty(modules());
             editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditUndoCommandGuid);
-            Assert.Equal("Inputs", CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, modules().Single()).Name);
+            Assert.Equal("Inputs", CorePlatform.ObjectMgr.GetMetaObjectStub(editor.ProjectHandle, modules().Single()).Name);
+        }
+
+        [Fact]
+        public void TheEditorsCutTakesAModuleOutOfTheProjectAndItsUndoBringsItBack()
+        {
+            var editor = EditorWithADroppedModule(out Func<Guid[]> modules, out Guid module);
+
+            editor.View.Selection.SingleSelect(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().Single(s => s.UniqueId == module));
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditCutCommandGuid);
+            Assert.Empty(modules());
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditUndoCommandGuid);
+            Assert.Equal(new[] { module }, modules());
+            System.Windows.Forms.Clipboard.Clear();
         }
 
         [Fact]

@@ -19,6 +19,8 @@ namespace Nevron.Diagram.Batches
         public NTransactionResult Delete(bool selectedOnly)
         {
             var result = new NTransactionResult("Delete");
+            // the removals are a transaction of their own (in a cut, the cut's first operation)
+            _document.StartTransaction("Delete");
             foreach (INNode node in _nodes)
             {
                 try
@@ -31,6 +33,7 @@ namespace Nevron.Diagram.Batches
                     result.Status = TransactionResultStatus.Failed;
                 }
             }
+            _document.Commit();
             return result;
         }
     }
