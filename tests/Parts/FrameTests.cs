@@ -147,6 +147,7 @@ namespace Tests.Parts
         {
             HadronDevicesTests.InstallPowerSupplies();
             var project = DiagramEditorViewTests.NextoProject();
+            new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
             MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
             Key.LicenseKey.SetDefaultProduct(null);
             Key.SoftwareInformation.Instance.License = null;
