@@ -172,6 +172,20 @@ namespace Tests.Parts
             Assert.True(nextWithoutPoints);
         }
 
+        /// <summary>048's Create Project Remotely (legacy arguments, as a script runs it) creates the NX3008's project through the wizard and rewrites its diagram's configuration kept in the project.</summary>
+        [Fact]
+        public void CreateProjectRemotelyCreatesAnNx3008ProjectAndSavesItsConfiguration()
+        {
+            InstallNx3008UnderTheLiteEdition();
+
+            ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(new Guid("{30D37A32-3641-4763-8A45-A08A2CBE3377}"),
+                new[] { "NX3008", "NX9001", "Single", "Structured Text (ST)", "--ForceLegacyMethod" });
+
+            int handle = CorePlatform.Get<IEngine>().Projects.PrimaryProject.Handle;
+            var configuration = Evsatro.Devices.DeviceData.Configuration.GetAvailableConfigurations(handle).Single();
+            Assert.Contains(Evsatro.Devices.DeviceData.Configuration.GetAuxiliaryFileName(configuration.TargetId), CorePlatform.ObjectMgr.GetAuxiliaryFileEntries(handle));
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions; a current one, whose MainPrg is no legacy one).</summary>

@@ -854,6 +854,8 @@ namespace Evsatro.DiagramEditor.Wizard
                 ?? Evsatro.Devices.CoDeSysDeviceHelper.GetCpuIdentificationByPlc(Evsatro.Devices.NextoDeviceHelper.GetNextoPlcDeviceIdentificationFrom(nextoBusStub), options.IsClusterRedundancyEnable);
             var cpu = Evsatro.Devices.CoDeSysDeviceHelper.CreateAndAddDeviceToProject(nextoBusStub.ProjectHandle, nextoBusStub.ObjectGuid, cpuIdentification);
             CreateHardware(Deps.Stubber.ToStub(nextoBusStub.ProjectHandle, cpu.MetaObject.ObjectGuid), editor, options);
+            // The new project keeps its diagram (devices and positions), which Configuration.SaveToStream(null) rewrites.
+            editor.Save(true);
         }
     }
 }
