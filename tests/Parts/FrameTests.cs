@@ -31,10 +31,11 @@ namespace Tests.Parts
         }
 
         /// <summary>The node of the object of the name below the project's node, double-clicked.</summary>
-        private void DoubleClick(TestProject project, string name)
+        private static void DoubleClick(TestProject project, string name)
         {
-            _frame.Form.RefreshProjectTree();
-            var tree = (TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_frame.Form);
+            var form = ((_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame).Form;
+            form.RefreshProjectTree();
+            var tree = (TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
             TreeNode node = tree.Nodes[CorePlatform.Get<IEngine>().Projects.Projects.ToList().IndexOf(project)].Nodes.Cast<TreeNode>().Single(n => n.Text == name);
             typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
@@ -140,6 +141,31 @@ namespace Tests.Parts
 
             Assert.DoesNotContain(pages, _frame.GetViews());
             Assert.IsType<Evsatro.DiagramEditor.DiagramEditorWrapper>(_frame.ActiveView);
+        }
+
+        /// <summary>In a program of its own, as the frame's UIReady gives the engine 048's hooks, which open the diagram editor for the bus.</summary>
+        [Fact]
+        public void TheBusDoubleClickedOpensTheDiagramEditorAndAgainBringsThatOneInFront()
+        {
+            Assert.True(ScriptHost.InDomainOfItsOwn("started frame with a Nexto project").WithTheFrameShown(DoubleClickTheBusTwice));
+        }
+
+        private static bool DoubleClickTheBusTwice()
+        {
+            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
+            var project = DiagramEditorViewTests.NextoProject();
+            // the product's start sets the library's categories, which the library opened with the diagram editor shows
+            MasterTool.MasterToolOEMCustomization.ConfigureCustomization();
+            DoubleClick(project, "Bus");
+            var editor = frame.GetViews(CodeBase.Guids.ObjectGuids.DiagramEditorFactoryGuid).Single();
+            // the controller's pages in front of it
+            DoubleClick(project, "PLC");
+
+            DoubleClick(project, "Bus");
+
+            bool inFront = frame.GetViews(CodeBase.Guids.ObjectGuids.DiagramEditorFactoryGuid).Single() == editor && frame.ActiveView == editor;
+            CorePlatform.CloseAll();
+            return inFront;
         }
 
         [Fact]

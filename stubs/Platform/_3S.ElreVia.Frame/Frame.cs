@@ -166,10 +166,21 @@ namespace _3S.ElreVia.Frame
 
         /// <summary>
         /// The editor view, set to the object, is told as opening (a handler may cancel it: null), then
-        /// shown in a window of its own, as the project tree opens objects, and held as open, in front.
+        /// shown in a window of its own, as the project tree opens objects, and held as open, in front. An editor view
+        /// of the factory already open on the object is brought in front instead, as the host does.
         /// </summary>
         public IEditorView OpenEditorView(Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter)
         {
+            HeldView open = _views.Find(held => held.Factory == editorViewFactoryGuid && held.View is IEditorView editorView
+                && editorView.Editor?.ProjectHandle == stub.ProjectHandle && editorView.Editor.ObjectGuid == stub.ObjectGuid);
+            if (open != null)
+            {
+                // raised also where no window manager activates it (Xvfb)
+                open.Window.BringToFront();
+                open.Window.Activate();
+                Activate(open.View);
+                return (IEditorView)open.View;
+            }
             IEditorView view = ComponentManager.Singleton.CreateInstance<IModelessEditorViewFactory>(editorViewFactoryGuid).Create();
             view.SetObject(stub.ProjectHandle, stub.ObjectGuid);
             if (IsOpeningCancelled(view))
