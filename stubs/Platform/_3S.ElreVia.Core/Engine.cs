@@ -1,5 +1,6 @@
 // Stand-in for the host platform: the engine, the system instance that holds the frame, the message service, the commands and the projects.
 using System;
+using System.Linq;
 using _3S.ElreVia.Core.Components;
 
 using _3S.ElreVia.Core.Views;
@@ -41,10 +42,7 @@ namespace _3S.ElreVia.Core
         {
             Initialized = true;
             // the registered OEM customization providers are made once as the engine starts, before any value is asked
-            foreach (Guid provider in ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IOEMCustomizationProvider).FullName))
-            {
-                ComponentManager.Singleton.InstanceFactory.CreateInstance<IOEMCustomizationProvider>(provider);
-            }
+            EngineOEMCustomization.CreateProviders().ToList();
             _peltelor.Initialize();
         }
 

@@ -29,9 +29,14 @@ namespace _3S.ElreVia.Core
             {
                 return value;
             }
+            return CreateProviders().Select(provider => provider.GetValue(section, key)).FirstOrDefault(v => v != null);
+        }
+
+        /// <summary>The registered OEM customization providers, each made anew as it is enumerated.</summary>
+        internal static IEnumerable<IOEMCustomizationProvider> CreateProviders()
+        {
             return ComponentManager.Singleton.PlugInCache.GetTypesFast(typeof(IOEMCustomizationProvider).FullName)
-                .Select(guid => ComponentManager.Singleton.InstanceFactory.CreateInstance<IOEMCustomizationProvider>(guid).GetValue(section, key))
-                .FirstOrDefault(v => v != null);
+                .Select(guid => ComponentManager.Singleton.InstanceFactory.CreateInstance<IOEMCustomizationProvider>(guid));
         }
 
         public bool HasValue(string section, string key)

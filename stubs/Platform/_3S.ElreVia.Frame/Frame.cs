@@ -26,10 +26,14 @@ namespace _3S.ElreVia.Frame
                 objectManager.ObjectRemoved += (sender, e) =>
                 {
                     foreach (IEditorView view in GetEditorViews())
-                        if (view.Editor?.ProjectHandle == e.MetaObject.ProjectHandle && view.Editor.ObjectGuid == e.MetaObject.ObjectGuid)
+                        if (Edits(view, e.MetaObject.ProjectHandle, e.MetaObject.ObjectGuid))
                             CloseView(view);
                 };
         }
+
+        /// <summary>Whether the editor view edits the object of the project.</summary>
+        private static bool Edits(IEditorView view, int projectHandle, Guid objectGuid) =>
+            view.Editor?.ProjectHandle == projectHandle && view.Editor.ObjectGuid == objectGuid;
 
         /// <summary>The open views in the order they were opened, each with its window and the factory that made it.</summary>
         private readonly System.Collections.Generic.List<HeldView> _views = new System.Collections.Generic.List<HeldView>();
@@ -172,7 +176,7 @@ namespace _3S.ElreVia.Frame
         public IEditorView OpenEditorView(Core.Objects.IMetaObjectStub stub, Guid editorViewFactoryGuid, string parameter)
         {
             HeldView open = _views.Find(held => held.Factory == editorViewFactoryGuid && held.View is IEditorView editorView
-                && editorView.Editor?.ProjectHandle == stub.ProjectHandle && editorView.Editor.ObjectGuid == stub.ObjectGuid);
+                && Edits(editorView, stub.ProjectHandle, stub.ObjectGuid));
             if (open != null)
             {
                 // raised also where no window manager activates it (Xvfb)
