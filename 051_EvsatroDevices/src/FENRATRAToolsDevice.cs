@@ -87,7 +87,7 @@ namespace Evsatro.Devices
                 {
                     var resObj = AP.ObjectMgr.GetObjectToRead(thisProjet.Handle, objModuleGUID).Object as IDeviceObject;
 
-                    if (!resObj.Disable)
+                    if (resObj.Disable)
                     {
                         IDeviceObject deviceObj = AP.ObjectMgr.GetObjectToModify(thisProjet.Handle, objModuleGUID).Object as IDeviceObject;
 
@@ -153,7 +153,7 @@ namespace Evsatro.Devices
             {
                 // The rack entry is removed before the project object, and the address update
                 // below runs after both.
-                rackData.RemoveDevice(mdata,(int)slot);
+                rackData.RemoveDevice(mdata);
             }
             // Remove the device from the project (GUI Configuration)
             AP.ObjectMgr.RemoveObject(thisProjet.Handle, deviceContainerGuid);
@@ -227,7 +227,7 @@ namespace Evsatro.Devices
             {
                 var resObj = AP.ObjectMgr.GetObjectToRead(thisProjet.Handle, deviceContainerGuid).Object as IDeviceObject;
 
-                if (!resObj.Disable)
+                if (resObj.Disable)
                 {
                     IDeviceObject deviceObj = AP.ObjectMgr.GetObjectToModify(thisProjet.Handle, deviceContainerGuid).Object as IDeviceObject;
 

@@ -207,8 +207,9 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>Add, Move and Delete Device Remotely, with the diagram editor the wizard opened (which adds each module disabled): the modules placed are enabled, and a two-slot module leaves no slot behind.</summary>
         [Fact]
-        public void MoveDeviceRemotelyMovesAModuleOfTheRackToTheSlotGiven()
+        public void AddMoveAndDeleteDeviceRemotelyPlaceEnabledModulesAndFreeEverySlotOfATwoSlotOne()
         {
             DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
             try
@@ -216,14 +217,22 @@ namespace Tests.Parts
                 IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
                 var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
                 var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
-                Guid supply = rack.FindDeviceSlot(0);
+                IDeviceObject InSlot(int slot) => (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(slot)).Object;
 
-                // as a batch or the Project menu runs it: the module's name, its slot and the slot to move it to
-                Commands.ExecuteCommand(new Guid("{FFABD666-A7BA-434F-A54D-E72C7BADE6D5}"), new[] { "NX8000", "0", "4" });
+                // as a script or batch runs them: the module's name, its slot (and the slot to move it to)
+                Commands.ExecuteCommand(new Guid("{773E9882-B157-4640-A6A9-E362A5E391B4}"), new[] { "NX8000", "2" });
+                Guid added = rack.FindDeviceSlot(2);
+                Assert.False(InSlot(2).Disable);
 
-                Assert.False(CorePlatform.ObjectMgr.ExistsObject(project.Handle, supply));
-                var moved = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(4)).Object;
-                Assert.Equal(Evsatro.Devices.ShapeControllers.Modules.NX8000.DeviceIdentificationId, moved.DeviceIdentification.Id);
+                Commands.ExecuteCommand(new Guid("{FFABD666-A7BA-434F-A54D-E72C7BADE6D5}"), new[] { "NX8000", "2", "4" });
+                Assert.False(CorePlatform.ObjectMgr.ExistsObject(project.Handle, added));
+                Assert.Equal(new[] { Guid.Empty, Guid.Empty }, new[] { rack.FindDeviceSlot(2), rack.FindDeviceSlot(3) });
+                Assert.Equal(rack.FindDeviceSlot(4), rack.FindDeviceSlot(5));
+                Assert.Equal(Evsatro.Devices.ShapeControllers.Modules.NX8000.DeviceIdentificationId, InSlot(4).DeviceIdentification.Id);
+                Assert.False(InSlot(4).Disable);
+
+                Commands.ExecuteCommand(new Guid("{66EE93EE-57E7-4EAC-B575-486448A6995E}"), new[] { "NX8000", "4" });
+                Assert.Equal(new[] { Guid.Empty, Guid.Empty }, new[] { rack.FindDeviceSlot(4), rack.FindDeviceSlot(5) });
             }
             finally
             {
