@@ -28,31 +28,45 @@ namespace Tests.Parts
         }
 
         [Fact]
-        public void ClusterDialogKeepsTheSubnetOfTheOctetsGiven()
+        public void ClusterDialogShowsTheControllersAddressAndSubnetAndThePlcCodeWrittenToIt()
         {
-            // A Nexto project whose controller reports its address, its cluster octets and PLC code, and its synchronisation.
+            // A Nexto project whose CPU's NET 1 is at 10.1.2.3, the address of the controller it stands for.
             var project = DiagramEditorViewTests.NextoProject();
             System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices"));
             new Evsatro.DiagramEditor.DevicesLoader().OnAllSystemInstancesAvailable();
             // the CPU module is added in the open diagram editor (the cables' auto connection works in it)
             CorePlatform.Get<Evsatro.DiagramEditor.IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
-            DiagramEditorViewTests.AddCpu(project);
+            DiagramEditorViewTests.AddCpu(project, connectors: "<Connector ModuleType='60000' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='NET 1'>"
+                + "<Parameter ParameterId='1' Type='std:STRING'><Name>IP</Name><Default>[10, 1, 2, 3]</Default></Parameter></Connector>");
             // the controller's description asks for the firmware it runs, which the command checks first
             var plc = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.Plc).Object as _3S.ElreVia.DeviceObject.IDeviceObject;
-            ((_3S.ElreVia.Core.TargetSettings.TargetSettingsManager.TargetSettings)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager>().Settings
-                .GetTargetSettingsById(plc.DeviceIdentification)).Values["mastertool_configuration/minimum_required_firmware"] = plc.DeviceIdentification.Version;
-            var device = (_3S.ElreVia.Core.Online.OnlineDevice)CorePlatform.Get<_3S.ElreVia.Core.Online.IOnlineManager8>().GetApplication(project.ActiveApplication).OnlineDevice;
-            device.ServiceValues[(0x10260001, 1)] = System.Text.Encoding.UTF8.GetBytes("127.0.0.1");
-            device.ServiceValues[(270925826, 0)] = new byte[] { 192, 168, 15, 2 };
-            device.ServiceValues[(270925827, 255)] = new byte[] { 1 };
+            var settings = ((_3S.ElreVia.Core.TargetSettings.TargetSettingsManager.TargetSettings)CorePlatform.Get<_3S.ElreVia.Core.TargetSettings.ITargetSettingsManager>().Settings
+                .GetTargetSettingsById(plc.DeviceIdentification)).Values;
+            settings["mastertool_configuration/minimum_required_firmware"] = plc.DeviceIdentification.Version;
+            var engine = (_3S.ElreVia.Core.IEngine2)CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var shown = engine.MessageService;
+            // the write's prompt answered with its default, Yes
+            engine.SetMessageService(new RecordingMessageService());
+            var command = new System.Guid("{f3bd5205-2485-46ab-8336-d6ccbad6a960}");
             try
             {
-                byte[] subnet = ShowDialogOfCommand<ClusterForm, byte[]>(new System.Guid("{f3bd5205-2485-46ab-8336-d6ccbad6a960}"), form => form.IPTbSubNet);
+                var read = ShowDialogOfCommand<ClusterForm, (string Title, byte[] Subnet)>(command, form =>
+                {
+                    var seen = (form.Text, form.IPTbSubNet);
+                    // PLC B, written to the PLC
+                    form.CbOptionPLC = 2;
+                    form.btnWritePLC.PerformClick();
+                    return seen;
+                });
 
-                Assert.Equal(new byte[] { 192, 168, 15, 0 }, subnet);
+                Assert.EndsWith(" - 10.1.2.3", read.Title);
+                Assert.Equal(new byte[] { 10, 1, 2, 0 }, read.Subnet);
+                Assert.Equal(2, ShowDialogOfCommand<ClusterForm, int>(command, form => form.CbOptionPLC));
             }
             finally
             {
+                engine.SetMessageService(shown);
+                settings.Remove("mastertool_configuration/minimum_required_firmware");
                 CloseProjects();
             }
         }
