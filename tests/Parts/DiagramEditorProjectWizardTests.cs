@@ -15,6 +15,8 @@ using Evsatro.Devices.ShapeControllers.Modules;
 using Evsatro.Devices.Wizard;
 using Evsatro.DiagramEditor;
 using Evsatro.DiagramEditor.Wizard;
+using IntegrationTools.ArchitexToMasterTool;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Tests.Parts
@@ -58,7 +60,7 @@ namespace Tests.Parts
             IProject project = new ProjectWizard().Execute("Wizard.project", folder, () => options);
 
             var objects = CorePlatform.ObjectMgr.GetAllObjects(project.Handle).Select(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g)).ToList();
-            var plc = objects.Single(s => s.ParentObjectGuid == Guid.Empty);
+            var plc = objects.Single(s => s.ParentObjectGuid == Guid.Empty && typeof(IDeviceObject).IsAssignableFrom(s.ObjectType));
             Assert.Equal(NX3030.TargetIdentificationId, DeviceId(plc));
             var bus = objects.Single(s => s.ParentObjectGuid == plc.ObjectGuid && s.Name == "Bus");
             var cpu = objects.Single(s => s.ParentObjectGuid == bus.ObjectGuid);
@@ -184,6 +186,34 @@ namespace Tests.Parts
             int handle = CorePlatform.Get<IEngine>().Projects.PrimaryProject.Handle;
             var configuration = Evsatro.Devices.DeviceData.Configuration.GetAvailableConfigurations(handle).Single();
             Assert.Contains(Evsatro.Devices.DeviceData.Configuration.GetAuxiliaryFileName(configuration.TargetId), CorePlatform.ObjectMgr.GetAuxiliaryFileEntries(handle));
+        }
+
+        /// <summary>
+        /// 048's Update Project Configuration (as a script runs it) on the project Create Project Remotely made: the next run
+        /// updates the program in its folder that the first one made, and a run with another profile records it in the project.
+        /// </summary>
+        [Fact]
+        public void UpdateProjectConfigurationUpdatesTheProgramItMadeAndRecordsAnotherProfile()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+            commands.ExecuteCommand(new Guid("{30D37A32-3641-4763-8A45-A08A2CBE3377}"), new[] { "NX3008", "NX9001", "Single", "Structured Text (ST)", "--ForceLegacyMethod" });
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            string integration = Path.Combine(folder, "integration.json"), pous = Path.Combine(folder, "pous.json");
+            File.WriteAllText(integration, JsonConvert.SerializeObject(new ProjectIntegration { POUsFilePath = pous }));
+            void Run(string profile, string code)
+            {
+                File.WriteAllText(pous, JsonConvert.SerializeObject(new[] { new PouIntegration { Name = "POU_A", Folder = "IntegrationPOUs", VarDeclarationContent = "PROGRAM POU_A", CodeContent = code } }));
+                commands.ExecuteCommand(new Guid("{EC26AAF9-1A64-4D34-8E90-4EA779952C43}"), new[] { "NX9001", profile, "10", "false", integration });
+            }
+
+            Run("Single", "x := 1;");
+            Run("Machine", "x := 2;");
+
+            int handle = CorePlatform.Get<IEngine>().Projects.PrimaryProject.Handle;
+            var pou = (IPOUObject)CorePlatform.ObjectMgr.GetObjectToRead(handle, Assert.Single(CorePlatform.ObjectMgr.GetAllObjects(handle, "POU_A"))).Object;
+            Assert.Equal("x := 2;", ((_3S.ElreVia.STObject.STImplementationObject)pou.Implementation).TextDocument.Text);
+            Assert.Equal("Machine", Evsatro.Devices.ProjectUpdate.ProjectUpdate.GetCurrentProfile(handle));
         }
 
         private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));

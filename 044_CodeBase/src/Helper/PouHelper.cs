@@ -9,12 +9,13 @@ using CodeObject;
 namespace CodeBase.Helper
 {
     /// <summary>
-    /// The POUs of the active application by name: whether one is there in a project, and the
-    /// POU object of the primary project's (none when the application lacks it).
+    /// The POUs by name: whether one is there in a project (wherever it sits, as <see cref="GetPou"/>
+    /// finds it), and the POU object of the primary project's active application (none when the
+    /// application lacks it).
     /// </summary>
     public static class PouHelper
     {
-        public static bool ExistsPou(int projectHandle, string pouName) => Finder.GetActiveApplication(projectHandle).ExistsPouFrom(pouName);
+        public static bool ExistsPou(int projectHandle, string pouName) => GetPou(projectHandle, pouName) != null;
 
         public static IPOUObject GetPOUObject(string pouName) => Finder.GetActiveApplication().GetPouFrom(pouName)?.To<IPOUObject>();
 

@@ -38,8 +38,8 @@ namespace _3S.ElreVia.Core
         }
 
         /// <summary>
-        /// Makes the project's folder and opens a new empty project there; the Primary attribute
-        /// makes it the primary project.
+        /// Makes the project's folder and opens a new project there, empty but for its project information;
+        /// the Primary attribute makes it the primary project.
         /// </summary>
         public IProject CreateProject(string location, string fileName, params System.Guid[] attributes)
         {
@@ -49,6 +49,8 @@ namespace _3S.ElreVia.Core
             var project = new Project(_projects.Concat(_closed).Select(p => p.Handle).Concat(objects?.ProjectHandles ?? new int[0]).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));
             project.Attributes.AddRange(attributes);
             Add(project, attributes.Contains(ProjectAttributes.Primary));
+            // as the host's, a new project holds its project information from the start
+            objects?.AddObject(project.Handle, System.Guid.Empty, ProjectInfoObject.ProjectInfoObject.ObjectGuid, new ProjectInfoObject.ProjectInfoObject(), "Project Information", -1);
             return project;
         }
 
