@@ -131,7 +131,8 @@ namespace Evsatro.Devices
 			}
 		}
 
-		public static bool IsNoUI => AP.Deps.BehavioralHooks.IsNoUI;
+		/// <summary>The program runs without its user interface: the console start (--noUI), as the older copy of this helper says.</summary>
+		public static bool IsNoUI => ProductCommandLine.ContainsSwitchNoUI;
 
 		[Obsolete("MULTI-TARGET.")]
 		public static bool IsLoggedIn

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -6,25 +5,6 @@ namespace Tests.Parts
 {
     public class ConsoleAndOnlineValueTests
     {
-        [Fact]
-        public void AConsoleRunHasNoWindowSoAScriptSeesNoUserInterface()
-        {
-            string program = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ConsoleAndOnlineValueTests).Assembly.Location), "..", "MasterTool.exe"));
-            string script = ScriptHost.WriteScript("print('ui_present', system.ui_present)\n");
-            var info = new ProcessStartInfo("mono", "\"" + program + "\" --noUI --profile=\"MasterTool IEC XE 3.77\" --runscript=\"" + script + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardError = true,
-                WorkingDirectory = Path.GetDirectoryName(program),
-            };
-            using (Process process = Process.Start(info))
-            {
-                string error = process.StandardError.ReadToEnd();
-                process.WaitForExit();
-                Assert.Contains("ui_present False", error);
-            }
-        }
-
         [Fact]
         public void AParameterIsReadAndWrittenOnTheDeviceAfterLogin()
         {

@@ -29,7 +29,7 @@ namespace Evsatro.DiagramEditor.Wizard
             _projectHandle = project.Handle;
 
             // The controller brings its application and its bus device, as its description says.
-            IDeviceObject plcDevice = CoDeSysDeviceHelper.CreateAndAddDeviceToProject(project.Handle, Guid.Empty, options.PlcIdentification);
+            IDeviceObject plcDevice = CoDeSysDeviceHelper.CreateAndAddDeviceToProject(project.Handle, Guid.Empty, options.PlcIdentification, "Device");
             _applicationObjectGuid = project.ActiveApplication;
             _taskConfigObjectGuid = CreateObjectToApplication(TaskConfigurationFactoryGuid, "Task Configuration").MetaObject.ObjectGuid;
 

@@ -37,13 +37,18 @@ namespace _3S.ElreVia.Core
             }
         }
 
+        /// <summary>The extension of the host's project files.</summary>
+        public const string ProjectExtension = ".project";
+
         /// <summary>
         /// Makes the project's folder and opens a new empty project there; the Primary attribute
-        /// makes it the primary project.
+        /// makes it the primary project. A file name without an extension takes the project extension.
         /// </summary>
         public IProject CreateProject(string location, string fileName, params System.Guid[] attributes)
         {
             System.IO.Directory.CreateDirectory(location);
+            if (!System.IO.Path.HasExtension(fileName))
+                fileName += ProjectExtension;
             // A handle no project of this run held: the object manager keeps a closed project's objects.
             Components.ComponentManager.Singleton.InstanceFactory.TryGetSystemInstance(out Objects.ObjectManager objects);
             var project = new Project(_projects.Concat(_closed).Select(p => p.Handle).Concat(objects?.ProjectHandles ?? new int[0]).DefaultIfEmpty(0).Max() + 1, System.IO.Path.Combine(location, fileName));

@@ -19,10 +19,8 @@ namespace _3S.ElreVia.Core
 
         public static IObjectManager ObjectMgr => ComponentManager.Singleton.GetSystemInstance<IObjectManager>();
 
-        /// <summary>The frame's window; none in a console run (--noUI), whose frame has no window, as the host's console frame.</summary>
-        public static IWinFormWrapper FrameForm => s_bConsole ? null : Engine.Frame as IWinFormWrapper;
-
-        private static readonly bool s_bConsole = new _3S.ElreVia.Utilities.CommandLine().ContainsSwitch("noUI");
+        /// <summary>The frame's window; a console run's (--noUI) is made when first asked for and never shown.</summary>
+        public static IWinFormWrapper FrameForm => Engine.Frame as IWinFormWrapper;
 
         public static LanguageModel.ILanguageModelManager LanguageModelMgr => ComponentManager.Singleton.GetSystemInstance<LanguageModel.ILanguageModelManager>();
 

@@ -158,7 +158,16 @@ namespace PELTELOR.ElreVia.ScriptEngine
             APEnvironment.Engine.UIReady += OnReady;
             var engine7 = APEnvironment.Engine as IEngine7;
             if (engine7 != null)
-                engine7.ConsoleReady += OnReady;
+                engine7.ConsoleReady += OnConsoleReady;
+        }
+
+        /// <summary>Whether the console is what became ready (its frame's window is never shown).</summary>
+        private bool _bConsole;
+
+        private void OnConsoleReady()
+        {
+            _bConsole = true;
+            OnReady();
         }
 
         /// <summary>
@@ -171,9 +180,9 @@ namespace PELTELOR.ElreVia.ScriptEngine
             APEnvironment.Engine.UIReady -= OnReady;
             var engine7 = APEnvironment.Engine as IEngine7;
             if (engine7 != null)
-                engine7.ConsoleReady -= OnReady;
+                engine7.ConsoleReady -= OnConsoleReady;
 
-            if (APEnvironment.FrameForm != null)
+            if (!_bConsole)
                 Control.FromHandle(APEnvironment.FrameForm.Handle).BeginInvoke(new Action(RunReadyScript));
             else
                 RunReadyScript();
@@ -184,7 +193,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
             _primaryThread = Thread.CurrentThread;
             int nExitCode = RunCommandLineScript(Environment.GetCommandLineArgs());
             // a console run ends with the script's exit code, as system.exit ends it
-            if (nExitCode != 0 && APEnvironment.FrameForm == null)
+            if (nExitCode != 0 && _bConsole)
             {
                 APEnvironment.Engine.Shutdown();
                 Environment.Exit(nExitCode);
