@@ -166,7 +166,9 @@ namespace Tests.Parts
         public void VerifyBeforeCompile(IVerifyContext context)
         {
             Before.Add(context);
-            context.Messager.Add(context.Finder.GetTask("MainTask").ToObjectRef(), Severity.Warning, "{0} checked", "MainTask");
+            // a project without a MainTask (one the wizard made) is built without this report
+            if (context.Finder.GetTask("MainTask") is { } mainTask)
+                context.Messager.Add(mainTask.ToObjectRef(), Severity.Warning, "{0} checked", "MainTask");
         }
 
         public void VerifyAfterCompile(IVerifyContext context) => After.Add(context);

@@ -172,6 +172,21 @@ namespace Tests.Parts
             Assert.True(nextWithoutPoints);
         }
 
+        /// <summary>The profile chosen in the wizard is recorded in the CPU's connector, where Build finds it.</summary>
+        [Fact]
+        public void TheWizardRecordsTheChosenProfileWhereBuildFindsIt()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            int handle = CreateNx3008Project("Machine").Handle;
+            var cpu = CorePlatform.ObjectMgr.GetAllObjects(handle).Select(g => CorePlatform.ObjectMgr.GetObjectToRead(handle, g).Object).OfType<IDeviceObject>().Single(d => d.DeviceIdentification.Id == NX3008.DeviceIdentificationId);
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(_3S.ElreVia.Core.LanguageModel.BuildCommand.Guid).ExecuteBatch(new string[0]);
+
+            Assert.Equal("'Machine'", cpu.Connectors.Cast<IConnector>().Single(c => c.HostParameterSet.Contains(ProfileParameter)).HostParameterSet.GetParameter(ProfileParameter).Value);
+            Assert.DoesNotContain(Evsatro.Resources.Strings.ProjectConstraintsVerifier_ProfileDoesNotExistError, storage.Categories.SelectMany(storage.GetMessages).Select(m => m.Text));
+        }
+
         /// <summary>048's Create Project Remotely (legacy arguments, as a script runs it) creates the NX3008's project through the wizard and rewrites its diagram's configuration kept in the project.</summary>
         [Fact]
         public void CreateProjectRemotelyCreatesAnNx3008ProjectAndSavesItsConfiguration()
@@ -191,6 +206,9 @@ namespace Tests.Parts
         /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions; a current one, whose MainPrg is no legacy one).</summary>
         private const string Version = "1.4.0.10";
 
+        /// <summary>The CPU connector's parameter that holds the project's profile.</summary>
+        private const long ProfileParameter = 2147605047;
+
         private static IDeviceDescription Description(string moduleId) => CorePlatform.Get<_3S.ElreVia.Core.Device.IDeviceRepository>().GetDevice(new DeviceIdentification { Type = 40065, Id = moduleId, Version = Version });
 
         private static string DeviceId(IMetaObjectStub stub) => (CorePlatform.ObjectMgr.GetObjectToRead(stub.ProjectHandle, stub.ObjectGuid).Object as IDeviceObject)?.DeviceIdentification.Id;
@@ -208,7 +226,7 @@ namespace Tests.Parts
             Directory.CreateDirectory(devices);
             string vendor = "<Vendor>" + Evsatro.Devices.Configurations.Helpers.DeviceHelper.VendorEvsatro + "</Vendor>";
             File.WriteAllText(Path.Combine(devices, "wizardnx3030bus.xml"),
-                "<DeviceDescription><DeviceIdentification><Type>40064</Type><Id>" + VickieBusMaster.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>Bus</Name>" + vendor + "<Connector ModuleType='40064' Role='Child' /></DeviceDescription>");
+                "<DeviceDescription><DeviceIdentification><Type>40064</Type><Id>" + VickieBusMaster.DeviceIdentificationId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>Bus</Name>" + vendor + "<Connector ModuleType='40064' Role='Child' Interface='Nexto.MII' /></DeviceDescription>");
             InstallController("NX3030", NX3030.TargetIdentificationId, NX3030.DeviceIdentificationId, 63030);
             InstallController("NX3010", NX3010.TargetIdentificationId, NX3010.DeviceIdentificationId, 63010);
             File.WriteAllText(Path.Combine(devices, "wizardnx8000.xml"),
@@ -261,13 +279,18 @@ namespace Tests.Parts
                 + "<FixedDevice Type='40064' Id='" + VickieBusMaster.DeviceIdentificationId + "' Version='" + Version + "' Name='Bus' /></DeviceDescription>");
             File.WriteAllText(Path.Combine(devices, "wizard" + stName.ToLowerInvariant() + "cpu.xml"),
                 "<DeviceDescription><DeviceIdentification><Type>40065</Type><Id>" + stCpuId + "</Id><Version>" + Version + "</Version></DeviceIdentification><Name>" + stName + "</Name>" + vendor
-                + "<Category>43000</Category><Connector ModuleType='" + nModuleType + "' Role='Child'>" + RacksParameter + "</Connector>" + stConnectors + "</DeviceDescription>");
+                + "<Category>43000</Category><Connector ModuleType='" + nModuleType + "' Role='Child'>" + RacksParameter
+                + "<Parameter ParameterId='" + ProfileParameter + "' Type='std:STRING'><Name>CurrentProjectProfileParameter</Name><Default>''</Default></Parameter>"
+                // its diagnostics area at %QB0 (64 bytes) and the check of the retain and persistent areas, off, which Build reads
+                + "<Parameter ParameterId='2147483729' Type='std:UDINT'><Name>DiagAddress</Name><Default>0</Default></Parameter><Parameter ParameterId='2147483730' Type='std:UDINT'><Name>DiagSize</Name><Default>64</Default></Parameter>"
+                + "<Parameter ParameterId='2147483733' Type='std:UDINT'><Name>DiagLength</Name><Default>0</Default></Parameter>"
+                + "<Parameter ParameterId='2231369736' Type='std:BOOL'><Name>CheckAreaRetainPersistent</Name><Default>FALSE</Default></Parameter></Connector>" + stConnectors + "</DeviceDescription>");
         }
 
         /// <summary>A project the wizard made for the NX3008 with an NX9010 rack holding the NX8000 power supply (slots 0 and 1).</summary>
-        internal static IProject CreateNx3008Project()
+        internal static IProject CreateNx3008Project(string profile = "Single")
         {
-            var options = new WizardOptions { PlcIdentification = new DeviceIdentification { Type = 4096, Id = NX3008.TargetIdentificationId, Version = Version }, ProjectProfile = "Single", RackDeviceBase = (Evsatro.Devices.ShapeControllers.DevicesBase.RackBase)DeviceBuilder.GetDeviceByName("NX9010") };
+            var options = new WizardOptions { PlcIdentification = new DeviceIdentification { Type = 4096, Id = NX3008.TargetIdentificationId, Version = Version }, ProjectProfile = profile, RackDeviceBase = (Evsatro.Devices.ShapeControllers.DevicesBase.RackBase)DeviceBuilder.GetDeviceByName("NX9010") };
             options.NewModules = new System.Collections.Generic.List<WizardModule> { new WizardModule(Description(NX8000.DeviceIdentificationId)), new WizardModule(Description(NX3008.DeviceIdentificationId)) };
             options.Programs.Add(new Pou(new OemPou { ProgramName = "MainPrg" }), new _3S.ElreVia.STObject.STImplementationObjectFactory());
             return new ProjectWizard().Execute("Wizard.project", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")), () => options);

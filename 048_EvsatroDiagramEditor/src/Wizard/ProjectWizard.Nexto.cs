@@ -62,6 +62,10 @@ namespace Evsatro.DiagramEditor.Wizard
                 hardware.SetNewModules(options.NewModules);
                 new HardwareWizard().InstallHardware(busStub, hardware);
             }
+
+            // With the CPU module in the project, its connector records the chosen profile and the
+            // profile actions run, as the target wizard's profile action does.
+            AP.Deps.RunReferencedScope.Execute(ObjectRef.ToObjectRef(plcDevice), services => services.GetService<TargetProfile.IUpdateTargetProfile>().Execute(options.ProjectProfile));
         }
     }
 }
