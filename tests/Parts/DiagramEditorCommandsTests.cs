@@ -208,6 +208,33 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AModuleAddedRemotelyIsDrawnInItsRackSlotAfterTheDiagramsRefresh()
+        {
+            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
+            try
+            {
+                IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
+                var editor = (Evsatro.DiagramEditor.DiagramEditorWrapper)CorePlatform.Get<Evsatro.DiagramEditor.IDiagramEditorService>().OpenDiagramEditorIfNeeded(project.Handle);
+                Commands.ExecuteCommand(new Guid("{773E9882-B157-4640-A6A9-E362A5E391B4}"), new[] { "NX2001", "4" });
+
+                editor.ForceRefresh();
+
+                var shapes = editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().ToList();
+                var rack = (Evsatro.Devices.DeviceData.DevicesBase.RackDataBase)editor.Configuration.GetRacks().First();
+                var slot = (Nevron.Diagram.NPort)shapes.Single(s => s.UniqueId == rack.UniqueId).Ports.GetChildAt(4);
+                var port = shapes.Single(s => s.UniqueId == rack.FindDeviceSlot(4)).Ports.OfType<Nevron.Diagram.NPort>().Single();
+                Assert.Same(slot, port.InwardPort);
+                Assert.Equal(slot.Location.X, port.Location.X);
+            }
+            finally
+            {
+                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
+
+        [Fact]
         public void MoveDeviceRemotelyMovesAModuleOfTheRackToTheSlotGiven()
         {
             DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();

@@ -31,17 +31,33 @@ namespace Nevron.Diagram
         public NSizeF Offset { get; set; }
 
         /// <summary>
-        /// Glues this (outward) point to an inward port. The document is asked first (Connecting,
-        /// which may cancel) and told afterwards (Connected), the outward point's id first.
+        /// Glues this (outward) point to an inward port, off the port it was glued to; a port glued
+        /// to a port brings its shape there, so the two meet (a plug follows its port). The document
+        /// is asked first (Connecting, which may cancel) and told afterwards (Connected), the outward
+        /// point's id first. Glued already, nothing changes.
         /// </summary>
         public bool Connect(NConnectionPoint inward)
         {
+            if (InwardPort == inward)
+            {
+                return true;
+            }
             NDocument document = Document ?? inward.Document;
             if (document != null && !document.EventSinkService.OnConnecting(document, UniqueId, inward.UniqueId))
             {
                 return false;
             }
+            if (InwardPort != null)
+            {
+                Unlink(InwardPort);
+            }
             Link(inward);
+            NShape shape = this is NPort ? Shape : null;
+            NPointF from = Location, to = inward.Location;
+            if (shape != null && (from.X != to.X || from.Y != to.Y))
+            {
+                shape.Location = new NPointF(shape.Location.X + to.X - from.X, shape.Location.Y + to.Y - from.Y);
+            }
             document?.EventSinkService.OnConnected(document, UniqueId, inward.UniqueId);
             return true;
         }

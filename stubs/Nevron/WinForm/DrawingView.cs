@@ -410,7 +410,6 @@ namespace Nevron.Diagram.WinForm
                     .OrderBy(p => Distance(p.Location, at)).FirstOrDefault();
                 if (target != null)
                 {
-                    dropped.Location = new NPointF(dropped.Location.X + target.Location.X - at.X, dropped.Location.Y + target.Location.Y - at.Y);
                     port.Connect(target);
                 }
             }

@@ -1,10 +1,15 @@
 namespace DevicesShapeMakers.ShapeMakers.DevicesBase
 {
     using System;
+    using System.Globalization;
+    using System.Linq;
     using DevicesShapeMakers.ShapeMakers.Connectors;
     using DevicesShapeMakers.Wrappers;
+    using Evsatro.Devices.DeviceData.DevicesBase;
+    using Evsatro.Devices.ShapeControllers.DevicesBase;
     using Nevron.Diagram;
     using Nevron.Dom;
+    using Nevron.Filters;
     using ShapeMakerManager.Wrappers;
 
     /// <summary>
@@ -76,6 +81,17 @@ namespace DevicesShapeMakers.ShapeMakers.DevicesBase
         }
 
         /// <summary>
+        /// Plugs the start plug into the port of the device the cable comes from, then the end plug
+        /// into the port of the device it goes to; a device not in the diagram leaves its end alone.
+        /// </summary>
+        public override void RestoreConnections(FindShapeByUniqueIdDelegate findShape)
+        {
+            CableDataBase data = ((CableBase)DeviceBaseWrapper.Device).Data;
+            RestoreConnection(findShape, Connector.StartPlug, data.FromDevice, data.FromDevicePort);
+            RestoreConnection(findShape, Connector.EndPlug, data.ToDevice, data.ToDevicePort);
+        }
+
+        /// <summary>
         /// Links a cable plug to a device port: the end plug records the "to" device, any other
         /// plug the "from" device.
         /// </summary>
@@ -100,6 +116,24 @@ namespace DevicesShapeMakers.ShapeMakers.DevicesBase
             Connector.Protection = new NAbilities(AbilitiesMask.Delete | AbilitiesMask.ShowTracker);
             Connector.Name = DeviceBaseWrapper.Device.Name;
             Connector.Text = DeviceBaseWrapper.Device.Name;
+        }
+
+        /// <summary>
+        /// Plugs a plug into the device's cable port of the stored number: the device's "Connector:"
+        /// ports sorted by the number their names end with, so port 2 is the second ("Connector:Out_2").
+        /// </summary>
+        private static void RestoreConnection(FindShapeByUniqueIdDelegate findShape, NPlug plug, DeviceDataBase device, int port)
+        {
+            NShape deviceShape = device == null ? null : findShape(device.UniqueId);
+            if (deviceShape != null)
+            {
+                // A stored port of 0, or one larger than the connector count, throws ArgumentOutOfRangeException.
+                NPort connector = deviceShape.Descendants(new NInstanceOfTypeFilter(typeof(NPort)), -1).Cast<NPort>()
+                    .Where(p => p.Name.StartsWith("Connector:", StringComparison.Ordinal))
+                    .OrderBy(p => int.Parse(p.Name.Split('_')[1], NumberStyles.Integer, CultureInfo.InvariantCulture))
+                    .ElementAt(port - 1);
+                plug.Connect(connector);
+            }
         }
     }
 }

@@ -1,6 +1,8 @@
 namespace DevicesShapeMakers.ShapeMakers.DevicesBase
 {
     using DevicesShapeMakers.Wrappers;
+    using Evsatro.Devices.ShapeControllers.DevicesBase;
+    using Nevron.Diagram;
     using ShapeMakerManager.Wrappers;
 
     /// <summary>
@@ -24,6 +26,24 @@ namespace DevicesShapeMakers.ShapeMakers.DevicesBase
         public void RemoveDisconnectedSignal()
         {
             Disconnected = false;
+        }
+
+        /// <summary>
+        /// Plugs the module's outward port into the port of its rack's slot.
+        /// </summary>
+        public override void RestoreConnections(FindShapeByUniqueIdDelegate findShape)
+        {
+            var moduleData = ((ModuleBase)DeviceBaseWrapper.Device).ModuleData;
+            if (moduleData?.Rack != null)
+            {
+                NShape rackShape = findShape(moduleData.Rack.UniqueId);
+                if (rackShape != null)
+                {
+                    // The rack's child port index is taken as the slot number, so the rack's port
+                    // order must follow its slot order.
+                    OutwardConnector.Port.Connect(rackShape.Ports.GetChildAt(moduleData.RackSlot) as NPort);
+                }
+            }
         }
     }
 }
