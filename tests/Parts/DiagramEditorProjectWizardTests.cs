@@ -246,7 +246,7 @@ namespace Tests.Parts
         private static IMetaObjectStub Parent(System.Collections.Generic.List<IMetaObjectStub> objects, IMetaObjectStub stub) => objects.SingleOrDefault(s => s.ObjectGuid == stub.ParentObjectGuid);
 
         /// <summary>The CPU's rack configuration (the number of racks, each rack's type and number), which the diagram editor writes.</summary>
-        private static string RacksParameter => "<Parameter ParameterId='2147483763' Type='localTypes:MultiRack'><Name>MultiRack</Name><Component Identifier='NumOfRacks' Type='UINT'><Default>0</Default></Component>"
+        internal static string RacksParameter => "<Parameter ParameterId='2147483763' Type='localTypes:MultiRack'><Name>MultiRack</Name><Component Identifier='NumOfRacks' Type='UINT'><Default>0</Default></Component>"
             + string.Concat(Enumerable.Range(0, 32).Select(i => "<Component Identifier='Rack_" + i + "_Type' Type='UINT'><Default>0</Default></Component><Component Identifier='Rack_" + i + "_ID' Type='UINT'><Default>0</Default></Component>")) + "</Parameter>";
 
         /// <summary>The NX3030 controller (with its application and its bus) its CPU module, the NX8000 power supply and the wizard's I/O modules, installed in the program's device folder.</summary>
