@@ -190,16 +190,28 @@ namespace Tests.Parts
             Assert.IsType<Evsatro.DiagramEditor.DiagramEditorWrapper>(_frame.ActiveView);
         }
 
-        /// <summary>The item of the name in the frame's Edit menu (the menu shown), clicked once the menu is open.</summary>
-        private void Click(string name, bool enabled = true)
+        [Fact]
+        public void OnlineSimulationShowsItsCheckMarkOnceChosenAndNoneOnceChosenAgain()
         {
-            var menu = _frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == "Edit");
+            CorePlatform.CreateProject();
+
+            Assert.False(Click("Simulation", menuText: "Online"));
+            Assert.True(Click("Simulation", menuText: "Online"));
+            Assert.False(Click("Simulation", menuText: "Online"));
+        }
+
+        /// <summary>The item of the name in the frame's Edit menu or the one named (the menu shown), clicked once the menu is open; whether it showed its check mark.</summary>
+        private bool Click(string name, bool enabled = true, string menuText = "Edit")
+        {
+            var menu = _frame.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().Single(m => m.Text == menuText);
             Assert.True(menu.Available);
             menu.ShowDropDown();
             ToolStripMenuItem item = menu.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text == name);
             Assert.Equal(enabled, item.Enabled);
+            bool checkMark = item.Checked;
             item.PerformClick();
             menu.HideDropDown();
+            return checkMark;
         }
     }
 }

@@ -136,6 +136,9 @@ namespace _3S.ElreVia.Frame
                 try
                 {
                     item.Enabled = Command(((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
+                    // A toggle shows its check mark; a customization of it gives the mark in its place.
+                    var toggle = ((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag) as _3S.ElreVia.Core.Commands.IToggleCommand;
+                    item.Checked = toggle != null && (((CommandManager)Engine.CommandManager).GetCustomizedCommand((Guid)item.Tag) is _3S.ElreVia.Core.Commands.ICustomizedToggleCommand customized ? customized.GetChecked(toggle) : toggle.Checked);
                 }
                 catch (Exception)
                 {
