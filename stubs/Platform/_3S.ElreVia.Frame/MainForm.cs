@@ -135,10 +135,12 @@ namespace _3S.ElreVia.Frame
                 item.Available = IsVisible((Guid)item.Tag);
                 try
                 {
-                    item.Enabled = Command(((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag)).Enabled;
+                    var commandManager = (CommandManager)Engine.CommandManager;
+                    object command = commandManager.GetCommandObject((Guid)item.Tag);
+                    item.Enabled = Command(command).Enabled;
                     // A toggle shows its check mark; a customization of it gives the mark in its place.
-                    var toggle = ((CommandManager)Engine.CommandManager).GetCommandObject((Guid)item.Tag) as _3S.ElreVia.Core.Commands.IToggleCommand;
-                    item.Checked = toggle != null && (((CommandManager)Engine.CommandManager).GetCustomizedCommand((Guid)item.Tag) is _3S.ElreVia.Core.Commands.ICustomizedToggleCommand customized ? customized.GetChecked(toggle) : toggle.Checked);
+                    var toggle = command as _3S.ElreVia.Core.Commands.IToggleCommand;
+                    item.Checked = toggle != null && (commandManager.GetCustomizedCommand((Guid)item.Tag) is _3S.ElreVia.Core.Commands.ICustomizedToggleCommand customized ? customized.GetChecked(toggle) : toggle.Checked);
                 }
                 catch (Exception)
                 {
