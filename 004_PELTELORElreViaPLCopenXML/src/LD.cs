@@ -59,10 +59,11 @@ namespace PELTELOR.ElreVia.PLCopenXML
 
         INWLTypeProvider _typeProvider;
         /// <summary>
-        /// Caches the results of both IsBoolean and IsWired in one map keyed by operand or box id,
-        /// so the two lookups share entries for the same id.
+        /// Caches the results of IsBoolean keyed by operand id; IsWired results are kept in a
+        /// separate map keyed by box id.
         /// </summary>
         LDictionary<long, bool> _booleanOrWired;
+        LDictionary<long, bool> _wired = new LDictionary<long, bool>();
 
         
         /// <summary>
@@ -569,7 +570,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
             Debug.Assert(ibtb != null);
             bool wired = false;
             //lookup result first
-            if (!this._booleanOrWired.TryGetValue(ibtb.Id, out wired))
+            if (!this._wired.TryGetValue(ibtb.Id, out wired))
             {
                 //now do the work
                 if (_typeProvider != null)
@@ -579,7 +580,7 @@ namespace PELTELOR.ElreVia.PLCopenXML
                 //store result for reuse
                 if (ibtb.Id != -1)
                 {
-                    this._booleanOrWired[ibtb.Id] = wired;
+                    this._wired[ibtb.Id] = wired;
                 }
             }
             return wired;
