@@ -175,8 +175,8 @@ namespace PELTELOR.ElreVia.PLCopenXML
                 guid = APEnvironment.ObjectMgr.AddObject(nProjectHandle, parentObjectGuid, Guid.NewGuid(), libManObject, s_stName, -1);
             }
 
-            // Guid.Empty is returned whether or not the manager was found or created here.
-            return Guid.Empty;
+            // The GUID of the manager that was found or created here is returned.
+            return guid;
         }
 
         /// <summary>
