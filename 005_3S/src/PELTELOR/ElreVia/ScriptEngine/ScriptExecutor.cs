@@ -479,16 +479,13 @@ namespace PELTELOR.ElreVia.ScriptEngine
         {
             if (_scriptDebuggerShutdown != null)
             {
-                if(!_executorFlags.HasFlag(ScriptExecutorFlags.DebuggerInteractiveConsole))
+                try
                 {
-                    try
-                    {
-                        _scriptDebuggerShutdown();
-                    }
-                    catch (Exception ex)
-                    {
-                        AddScriptMessage(Severity.Error, string.Format(Resources.ErrorWhileInitializingDebugger, ex));
-                    }
+                    _scriptDebuggerShutdown();
+                }
+                catch (Exception ex)
+                {
+                    AddScriptMessage(Severity.Error, string.Format(Resources.ErrorWhileInitializingDebugger, ex));
                 }
             }
         }
