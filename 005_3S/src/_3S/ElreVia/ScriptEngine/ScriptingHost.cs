@@ -422,7 +422,7 @@ namespace PELTELOR.ElreVia.ScriptEngine
     /// <inheritdoc />
     public string[] BatchCommand
     {
-      get { return new string[0]; }
+      get { return _batchCommand; }
     }
     #endregion
 
