@@ -189,7 +189,7 @@ namespace PELTELOR.ElreVia.Refactoring
 			{
 				cutOffset = startOffset+newLineToken.SourceOffset+newLineToken.Length;
 				didCutTrailingNewlines = true;
-				needToSearchPrecedingComma = (commaToken != null);
+				needToSearchPrecedingComma = (commaToken == null);
 				return;
 			}
 			// The cut ends just after the trailing comma, so the remaining parameters stay
@@ -435,8 +435,8 @@ namespace PELTELOR.ElreVia.Refactoring
 		}
 
 		/// <summary>
-		/// Each matcher owns one CheckVariableVisitor, and its flag never resets to false. Once any
-		/// check has hit, later checks on the same matcher also report true.
+		/// Each check uses a fresh CheckVariableVisitor, so a hit in one check does not carry over
+		/// to later checks on the same matcher.
 		/// </summary>
 		internal struct LmmMatcher
 		{
@@ -444,7 +444,7 @@ namespace PELTELOR.ElreVia.Refactoring
 
 			readonly IPreCompileContext9 _pcc;
 
-			readonly CheckVariableVisitor _visitor;
+			readonly ISourcePosition _position;
 
 			public LmmMatcher(ISourcePosition position, ISignature4 signature, IPreCompileContext9 pcc)
 			{
@@ -462,7 +462,7 @@ namespace PELTELOR.ElreVia.Refactoring
 				}
 				this._signature = signature;
 				this._pcc = pcc;
-				this._visitor = new CheckVariableVisitor(position);
+				this._position = position;
 			}
 
 			internal bool ExpressionMatchesVariablePosition(IExprement expression)
@@ -471,8 +471,9 @@ namespace PELTELOR.ElreVia.Refactoring
 				{
 					throw new ArgumentNullException("expression");
 				}
-				((IPreCompileUtilities6)Common.PreCompileUtilities7).VisitAllVariables(this._visitor, this._signature, this._pcc, expression);
-				return this._visitor.ContainsVariable;
+				CheckVariableVisitor visitor = new CheckVariableVisitor(this._position);
+				((IPreCompileUtilities6)Common.PreCompileUtilities7).VisitAllVariables(visitor, this._signature, this._pcc, expression);
+				return visitor.ContainsVariable;
 			}
 
 			/// <summary>
@@ -604,7 +605,7 @@ namespace PELTELOR.ElreVia.Refactoring
 							return expression;
 						}
 					}
-					if (this.ExpressionMatchesVariablePosition(ifStatement.IfElse))
+					if (ifStatement.IfElse != null && this.ExpressionMatchesVariablePosition(ifStatement.IfElse))
 					{
 						expression = this.FindMatchingSubExpressionForControlStatements(ifStatement.IfElse);
 						if (expression != null)
