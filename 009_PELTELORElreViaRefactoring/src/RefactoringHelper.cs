@@ -122,7 +122,10 @@ namespace PELTELOR.ElreVia.Refactoring
                 {
                     // The document offset is the line start plus the offset within the line. The
                     // removal then uses the length that GetContentString may have widened.
-                    int offset = textDocument.GetLineStartOffset(nLine) + positionOffset;
+                    long lLineId;
+                    short sWordOffset;
+                    PositionHelper.SplitPosition(lPosition, out lLineId, out sWordOffset);
+                    int offset = textDocument.GetLineStartOffset(nLine) + sWordOffset;
                     textDocument.Remove(offset, length);
                     textDocument.Insert(offset, stNewText);
                     bModified = true;
@@ -466,8 +469,7 @@ namespace PELTELOR.ElreVia.Refactoring
                             return null;
                         int nWordStart = TextUtilities.FindWordStart(stLine, (int)sPositionOffset, null);
                         int nWordEnd = TextUtilities.FindWordEnd(stLine, (int)(sPositionOffset + 1), null);
-                        int nLineStart = textDocument.GetLineStartOffset(nLine);
-                        nPosition = PositionHelper.CombinePosition(lPosition, (short)(nWordStart - nLineStart));
+                        nPosition = PositionHelper.CombinePosition(lPosition, (short)nWordStart);
                         nLength = nWordEnd - nWordStart;
                         stText = stLine.Substring(nWordStart, nLength);
                     }
