@@ -83,12 +83,14 @@ namespace PELTELOR.ElreVia.Refactoring
         public void Insert(int nOffset, string stText)
         {
             StringBuilder sb = new StringBuilder();
-            // Inserting into an empty or null snippet leaves it empty rather than creating text.
+            // Inserting into an empty or null snippet makes the inserted text the whole snippet.
             if (!String.IsNullOrEmpty(_stSTSnippet))
             {
                 sb.Append(_stSTSnippet);
                 sb.Insert(nOffset, stText);
             }
+            else
+                sb.Append(stText);
             _stSTSnippet = sb.ToString();
         }
 
