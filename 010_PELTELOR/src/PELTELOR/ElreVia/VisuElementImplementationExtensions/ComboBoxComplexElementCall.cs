@@ -359,11 +359,14 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 		private void UpdateSelectionText(IVisualElementIEC pVisElement, IGlobalContext globalContext, IVisuStructElementCallParam elemCallParams)
 		{
 			IVisuFbAnalyzeTextVarsConverted analyzer = null;
-			// Counts position in dictionary enumeration and compares it to the selected column;
-			// this relies on enumeration following insertion order.
-			int columnIndex = 0;
+			// Pairs each provider with the column key stored alongside it and compares that key to
+			// the selected column; this relies on enumeration following insertion order.
+			int[] columnKeys = new int[_selectionText.Count];
+			_selectionText.Keys.CopyTo(columnKeys, 0);
+			int position = 0;
 			foreach (IGenericSetterProvider provider in _selectionTextAssignments.Keys)
 			{
+				int columnIndex = columnKeys[position++];
 				if (columnIndex == _iSelectedColumn && (analyzer = provider as IVisuFbAnalyzeTextVarsConverted) != null)
 				{
 					if (_selectionText.ContainsKey(columnIndex))
@@ -378,7 +381,6 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 						}
 					}
 				}
-				columnIndex++;
 			}
 		}
 
