@@ -168,7 +168,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 				// line.
 				int w = 0;
 				StringBuilder currentWord = new StringBuilder();
-				for (; length < iMaxLength && w < words.Length; w++) // die letzte gewonnene width bis zum Umbruch
+				for (; w < words.Length; w++) // die letzte gewonnene width bis zum Umbruch
 				{
 					if (0 < length)
 					{
@@ -182,7 +182,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
                     size = TextRenderer.MeasureText(s, font, size, TextFormatFlags.NoPadding);
 					textSize = size;
 					sHeight = (short)textSize.Height;
-					if (textSize.Width <= iMaxLength)
+					if (textSize.Width <= iMaxLength || length == 0)
 					{
 						currentString = s;
 						iLength = textSize.Width;
@@ -196,9 +196,8 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 						}
 						// another line needed
 						sCountLines++;
-						// A single word wider than iMaxLength would be retried forever with an
-						// empty current line; see the loop condition, which exits once length
-						// reaches iMaxLength.
+						// A single word wider than iMaxLength is taken alone as a line above, so
+						// it is never stepped back here with an empty current line.
 						w--;
 
 						// last substring becomes longest substring
@@ -248,7 +247,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions
 
 		internal static string ToIecString(string stString)
 		{
-			if (!stString.EndsWith(NULL_CHAR))
+			if (!stString.EndsWith(NULL_CHAR, StringComparison.Ordinal))
 			{
 				stString += NULL_CHAR;
 			}
