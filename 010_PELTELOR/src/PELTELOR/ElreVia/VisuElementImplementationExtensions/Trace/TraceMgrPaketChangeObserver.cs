@@ -18,9 +18,9 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
             bool bChanged = false;
             if (!bChanged)
             {
-                // A running packet that is null while the new one exists counts as changed; both
-                // null, or only the new one null, throws below.
-                bChanged = (traceMgrPacketRun == null) && (traceMgrPacketNew != null);
+                // A running packet that is null, or a new configuration that is null, counts as
+                // changed.
+                bChanged = (traceMgrPacketRun == null) || (traceMgrPacketNew == null);
             }
             int iVariableCount = 0;
             if (!bChanged)
