@@ -649,6 +649,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.VisuFbAnalyzeTwoD
 					(iType == TypeClass.DWord) ||
 					(iType == TypeClass.LWord) ||
 					(iType == TypeClass.SInt) ||
+					(iType == TypeClass.USInt) ||
 					(iType == TypeClass.Int) ||
 					(iType == TypeClass.DInt) ||
 					(iType == TypeClass.LInt) ||
