@@ -39,7 +39,7 @@ namespace MasterLogging
             : (obj is LogProperty property) ? this == property : false;
 
         public bool Equals(LogProperty other)
-            => this.Name == other.Name && this.Value == other.Value;
+            => this.Name == other.Name && object.Equals(this.Value, other.Value);
 
         public override int GetHashCode() => (this.Name, this.Value).GetHashCode();
 
