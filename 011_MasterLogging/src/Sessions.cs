@@ -44,7 +44,15 @@ namespace MasterLogging
         /// Ends the innermost session with no properties, then marks it canceled. Writers use the
         /// mark to leave out that session's lines.
         /// </summary>
-        public void Cancel() => EndSession(Array.Empty<LogProperty>()).Cancel();
+        public void Cancel()
+        {
+            // Cancel with no open session is ignored.
+            if (stack.Count == 0)
+            {
+                return;
+            }
+            EndSession(Array.Empty<LogProperty>()).Cancel();
+        }
 
         private Session EndSession(LogProperty[] properties)
         {
