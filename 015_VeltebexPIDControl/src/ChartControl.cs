@@ -920,11 +920,16 @@ namespace Veltebex.PIDControl
                             // count of loaded samples, not from the last saved cycle.
                             SampleCounter = _xPoints.Count;
 
-                            // The file needs at least one data line here, because _xPoints[0] is
-                            // read.
+                            // A file with no data lines keeps the current axis range, because
+                            // there is no _xPoints[0] to read.
                             double xMin;
                             double xMax;
-                            if (XCycle)
+                            if (_xPoints.Count == 0)
+                            {
+                                xMin = _chart.ChartAreas[0].AxisX.Minimum;
+                                xMax = _chart.ChartAreas[0].AxisX.Maximum;
+                            }
+                            else if (XCycle)
                             {
                                 xMin = _xPoints[0].Cycle;
                                 xMax = _xPoints[_xPoints.Count - 1].Cycle;
@@ -938,7 +943,7 @@ namespace Veltebex.PIDControl
                             SetXMinMax(xMin, xMax);
                             // While _fileOpened is true, NewChangeAxisXMode spans the whole loaded
                             // range instead of the current scroll window.
-                            _fileOpened = true;
+                            _fileOpened = _xPoints.Count > 0;
                         }
                     }
                 }
@@ -956,6 +961,11 @@ namespace Veltebex.PIDControl
             if (file != null)
             {
                 NewClearChart();
+                var firstValue = FirstXPoint();
+                if ((firstValue < 0) && (firstValue != Single.MinValue))
+                {
+                    RemoveFirstSample();
+                }
                 string line;
                 var i = 0;
                 while ((line = file.ReadLine()) != null)
@@ -1209,7 +1219,7 @@ namespace Veltebex.PIDControl
                         {
                             xMax = _xPoints[_indMax].Time;
                         }
-                        SetXMinMax(_indMin, xMax);
+                        SetXMinMax(XCycle ? _xPoints[_indMin].Cycle : _xPoints[_indMin].Time, xMax);
                         DisplacementFlag = true;
                     }
                 }
@@ -1252,7 +1262,7 @@ namespace Veltebex.PIDControl
                     if (NPointsInChart > NPointsShown)
                     {
                         _chart.ChartAreas[0].AxisX.Minimum = firstValue;
-                        _chart.ChartAreas[0].AxisX.Maximum = Math.Round(xMax - xMin, 3);
+                        _chart.ChartAreas[0].AxisX.Maximum = Math.Round(firstValue + xMax - xMin, 3);
 
                         DisplacementFlag = true;
                     }
@@ -1375,9 +1385,9 @@ namespace Veltebex.PIDControl
                     {
                         var lastXPoint = LastXPoint();
                         _chart.ChartAreas[0].AxisX.Maximum = Math.Round(lastXPoint, 3);
-                        // This subtracts a point count from the axis value, which matches the
-                        // window width only in cycle mode.
-                        _chart.ChartAreas[0].AxisX.Minimum = Math.Round(lastXPoint - NPointsShown, 3);
+                        // This subtracts the window width, in cycles or in seconds, from the
+                        // last axis value.
+                        _chart.ChartAreas[0].AxisX.Minimum = Math.Round(lastXPoint - (XCycle ? NPointsShown : NPointsShown * SampleTimeSeconds()), 3);
 
                         _displacementFlag = true;
                     }
@@ -1522,9 +1532,9 @@ namespace Veltebex.PIDControl
                     var xMin = _chart.ChartAreas[0].AxisX.Minimum;
                     if (firstValue > xMin)
                     {
-                        // This shows the window from the first point up to the point at index 50,
-                        // so at least 51 points are needed.
-                        var xMax = IndexedXPoint(50);
+                        // This shows the window from the first point up to the point at index
+                        // NPointsShown, or up to the last point if fewer are stored.
+                        var xMax = IndexedXPoint(Math.Min(NPointsShown, NPointsInChart - 1));
 
                         _chart.ChartAreas[0].AxisX.Minimum = Math.Round(firstValue, 3);
                         _chart.ChartAreas[0].AxisX.Maximum = Math.Round(xMax, 3);
