@@ -105,9 +105,10 @@ namespace Veltebex.PIDControl.Classes.Helper
             else if (listRegister.Count != 0)
             {
                 ulong accumulatedTime = TimeRecorded(listRegister);
-                // The subtraction is unsigned. If the summed Dt values exceed the header span, it
-                // wraps around instead of going negative.
-                ms = Convert.ToUInt64(difference.TotalMilliseconds) - accumulatedTime;
+                // The subtraction is unsigned. If the summed Dt values exceed the header span, the
+                // timeline starts at 0.
+                ulong spanMs = Convert.ToUInt64(difference.TotalMilliseconds);
+                ms = spanMs > accumulatedTime ? spanMs - accumulatedTime : 0;
             }
 
             lstChart.Add(RegisterToChart(listRegister[0], ms));
@@ -158,10 +159,10 @@ namespace Veltebex.PIDControl.Classes.Helper
                         b.Close();
 
                         // The CSV lines are built before the temp file is deleted, and the file is
-                        // deleted before the CSV is written to disk.
+                        // deleted only after the CSV is written to disk.
                         List<string> listCsv = ListRegisterToString(listRegister, header);
-                        DeleteTempFile(tempLogFileName);
                         SaveCsvToDisk(logFileName, listCsv, pidName);
+                        DeleteTempFile(tempLogFileName);
                     }
                     else
                     {
@@ -270,6 +271,7 @@ namespace Veltebex.PIDControl.Classes.Helper
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
