@@ -13,7 +13,7 @@ namespace Veltebex.PIDControl
          IToken token;
          IScanner scanner = AP.Deps.LanguageModelMgr.CreateScanner(stName, true, true, true, true);
 
-         return scanner != null && scanner.Match(TokenType.EOF, true, out token) > 0;
+         return scanner != null && scanner.Match(TokenType.Identifier, true, out token) > 0 && scanner.GetNext(ref token) == TokenType.EOF;
       }
    }
 }
