@@ -47,6 +47,7 @@ namespace Veltebex.PIDControl.Logs
         /// </summary>
         private int _threadFileCopiedSample = 1000; // Log time sample
         private int _currentRow;
+        private int _fileCopiedRow;
         
         private string _logSaveFileName = null;
 
@@ -212,6 +213,8 @@ namespace Veltebex.PIDControl.Logs
                 _listOnlineVariables[_currentRow].SaveFlag = false;
                 _listOnlineVariables[_currentRow].FileCopied = false;
                 _listOnlineVariables[_currentRow].TempLogFileName = tempLogFileName;
+                _fileCopiedRow = _currentRow;
+                StopFileCopiedThread();
                 SendLogCommand(Convert.ToInt32(ELogCommand.ReadToCsv));
 
                 _logSaveFileName = sfd.FileName;
@@ -351,6 +354,8 @@ namespace Veltebex.PIDControl.Logs
             _listOnlineVariables[_currentRow].TempLogFileName = tempLogFileName;
             // The result reaches listeners through the static OnReadLog event once the wait thread
             // sees FileCopied.
+            _fileCopiedRow = _currentRow;
+            StopFileCopiedThread();
             SendLogCommand(Convert.ToInt32(ELogCommand.ReadToScreen));
             
             _threadFileCopied = new Thread(new ThreadStart(FileCopiedThreadMethod));
@@ -380,7 +385,7 @@ namespace Veltebex.PIDControl.Logs
             }
 
             // Taken before rebinding. If the list has shrunk below it, the selection moves to the
-            // row above.
+            // last row.
             int lastRow = (logPIDControllersDataGrid.CurrentRow != null ? logPIDControllersDataGrid.CurrentRow.Index :0);
             _refreshingBindSource = true;
 
@@ -391,7 +396,7 @@ namespace Veltebex.PIDControl.Logs
                 return;
 
             if (_listPIDLogObject.Count - 1 < lastRow)
-                logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[lastRow - 1].Cells[0];
+                logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[_listPIDLogObject.Count - 1].Cells[0];
             else
                 logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[lastRow].Cells[0];
             _refreshingBindSource = false;
@@ -445,7 +450,7 @@ namespace Veltebex.PIDControl.Logs
         {
             // Validates the user input and change the value
             // in PID Source code.
-            if (!this.OnlineApplication.IsLoggedIn)
+            if (!this.OnlineApplication.IsLoggedIn && !_refreshingBindSource)
             { 
                 SetPersistentVariable(sender);
             }
@@ -514,6 +519,7 @@ namespace Veltebex.PIDControl.Logs
             // Closing this view ends what its constructor subscribed to, so no later login starts its poll again.
             if (e.View != null && e.View.Control == this)
             {
+                StopFileCopiedThread();
                 AP.Deps.Engine.Frame.ViewClosed -= new ViewEventHandler(OnFrameViewClosed);
                 AP.Deps.OnlineMgr.AfterApplicationLogin -= new AfterApplicationLoginEventHandler(OnAfterApplicationLogin);
                 AP.Deps.OnlineMgr.BeforeApplicationLogout -= new BeforeApplicationLogoutEventHandler(OnBeforeApplicationLogout);
@@ -1017,8 +1023,8 @@ namespace Veltebex.PIDControl.Logs
         {
             // The command still held in LogCommand decides where the copied file goes: ReadToCsv
             // means save to the chosen path; anything else means send to the chart.
-            if (_listOnlineVariables[_currentRow].FileCopied == true)
-                if (_listOnlineVariables[_currentRow].LogCommand == Convert.ToInt32(ELogCommand.ReadToCsv))
+            if (_listOnlineVariables[_fileCopiedRow].FileCopied == true)
+                if (_listOnlineVariables[_fileCopiedRow].LogCommand == Convert.ToInt32(ELogCommand.ReadToCsv))
                     ManageTempLogFileToSave();
                 else
                     ManageTempLogFileToChart();
@@ -1028,8 +1034,8 @@ namespace Veltebex.PIDControl.Logs
         {
             _threadFileCopied.Abort();
 
-            string logPidId = _listOnlineVariables[_currentRow].LocalId.ToString();
-            uint logMaxSize = (uint)_listOnlineVariables[_currentRow].LogMaxSize;
+            string logPidId = _listOnlineVariables[_fileCopiedRow].LocalId.ToString();
+            uint logMaxSize = (uint)_listOnlineVariables[_fileCopiedRow].LogMaxSize;
 
             List<ChartSamplePacket> list = LogFileHelper.ReadLogFile(logPidId, logMaxSize);
             ReadLog(logPidId, list);
@@ -1039,14 +1045,20 @@ namespace Veltebex.PIDControl.Logs
         {
             _threadFileCopied.Abort();
 
-            string logPidId = _listOnlineVariables[_currentRow].LocalId.ToString();
-            uint logMaxSize = (uint)_listOnlineVariables[_currentRow].LogMaxSize;
-            string logLinkName = _listOnlineVariables[_currentRow].Name;
+            string logPidId = _listOnlineVariables[_fileCopiedRow].LocalId.ToString();
+            uint logMaxSize = (uint)_listOnlineVariables[_fileCopiedRow].LogMaxSize;
+            string logLinkName = _listOnlineVariables[_fileCopiedRow].Name;
 
             LogFileHelper.SaveLogFile(_logSaveFileName, logPidId, logMaxSize, logLinkName);
-            _listOnlineVariables[_currentRow].SaveFlag = true;
+            _listOnlineVariables[_fileCopiedRow].SaveFlag = true;
         }
         
+        private void StopFileCopiedThread()
+        {
+            if (_threadFileCopied != null && _threadFileCopied.IsAlive)
+                _threadFileCopied.Abort();
+        }
+
         private void InitializeOnlineVariables()
         {
             _listOnlineVariables.Clear();
