@@ -18,9 +18,9 @@ public static class ObjectMgrHelper
     [Obsolete("MULTI-TARGET. Don't use. Re-evaluate the code.")]
 	public static IEnumerable<IMetaObjectStub> FindAllObjectsAsStub<T>(int projectHandle) where T : IObject
 	{
-		// A null stub from the enumeration would throw here when ObjectType is read.
+		// Null stubs from the enumeration are skipped before ObjectType is read.
 		foreach (IMetaObjectStub mos in GetAllObjectsAsStub(projectHandle))
-			if (typeof(T).IsAssignableFrom(mos.ObjectType))
+			if (mos != null && typeof(T).IsAssignableFrom(mos.ObjectType))
 				yield return mos;
 	}
 
