@@ -179,12 +179,26 @@ namespace Veltebex.PIDControl
 				{
 
 					// A block that does not want automatic association but already has a matching
-					// task causes that whole task to be removed, not just the block's entry.
+					// task has only its own entry removed from that task; tasks left empty are
+					// removed after the loop.
 					if (!pid.AutomaticTask && task != null)
 					{
-						IMetaObject taskMetaEditable = AP.Deps.ObjectMgr.GetObjectToModify(projectHandle, task.MetaObject.ObjectGuid);
-						AP.Deps.ObjectMgr.SetObject(taskMetaEditable, true);
-						AP.Deps.ObjectMgr.RemoveObject(taskMetaEditable.ProjectHandle, taskMetaEditable.ObjectGuid);
+						if (PIDControlTaskMgr.ContainsPou(task, pid.MetaObject.Name))
+						{
+							IMetaObject taskMetaEditable = AP.Deps.ObjectMgr.GetObjectToModify(projectHandle, task.MetaObject.ObjectGuid);
+							ITaskObject taskObjEditable = taskMetaEditable.Object as ITaskObject;
+
+							int index = -1;
+							foreach (IPouObject curItem in taskObjEditable.POUs)
+							{
+								if (curItem.Name == pid.MetaObject.Name)
+									index = taskObjEditable.POUs.IndexOf(curItem);
+							}
+							if (index != -1)
+								taskObjEditable.POUs.RemoveAt(index);
+
+							AP.Deps.ObjectMgr.SetObject(taskMetaEditable, true);
+						}
 					}
 
 					else
