@@ -262,12 +262,12 @@ namespace Veltebex.PIDControl
             }
         }
         /// <summary>
-        /// Truncates to Precision decimals from an "F6" string, so Precision above 6 makes
-        /// Substring run past the string and throw.
+        /// Truncates to Precision decimals from an "F12" string, the same width used by
+        /// BuildPrecisionList.
         /// </summary>
         private double SubDecimal(double value)
         {
-            string sNumber = value.ToString("F6", CultureInfo.InvariantCulture);
+            string sNumber = value.ToString("F12", CultureInfo.InvariantCulture);
             int DotPosition = sNumber.IndexOf('.');
             return Convert.ToDouble(sNumber.Substring(0, DotPosition + Precision + 1), CultureInfo.InvariantCulture);
         }
