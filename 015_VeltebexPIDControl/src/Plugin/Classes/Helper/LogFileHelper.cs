@@ -61,8 +61,9 @@ namespace Veltebex.PIDControl.Plugin.Classes.Helper
             //Como está na metade do loop, falta o ultimo registro
             listRegister.Add(ReadRegister(binaryReader));
             binaryReader.Close();
+            var chart = ListRegisterToChart(listRegister, header);
             DeleteTempFile(fileName);
-            return ListRegisterToChart(listRegister, header);
+            return chart;
           }
 
           binaryReader.Close();
@@ -114,9 +115,10 @@ namespace Veltebex.PIDControl.Plugin.Classes.Helper
       else if (listRegister.Count != 0)
       {
         var timeRecorded = TimeRecorded(listRegister);
-        // Throws OverflowException when the recorded deltas exceed the header span, since the
-        // result is unsigned; the caller's catch then returns null.
-        counter = Convert.ToUInt64(difference.TotalMilliseconds) - timeRecorded;
+        // The result is unsigned: when the recorded deltas exceed the header span, the timeline
+        // starts at 0.
+        var spanMs = Convert.ToUInt64(difference.TotalMilliseconds);
+        counter = spanMs > timeRecorded ? spanMs - timeRecorded : 0;
       }
 
       // Throws on an empty list, but the reader always adds at least one register.
@@ -172,9 +174,9 @@ namespace Veltebex.PIDControl.Plugin.Classes.Helper
             // copy left.
             var listRegisterStr = ListRegisterToString(listRegister, header);
 
-            DeleteTempFile(fileName);
-
             SaveCsvToDisk(logFileName, listRegisterStr, pidName);
+
+            DeleteTempFile(fileName);
           }
           else
           {
@@ -212,7 +214,8 @@ namespace Veltebex.PIDControl.Plugin.Classes.Helper
       else if (listRegister.Count != 0)
       {
         var timeRecorded = TimeRecorded(listRegister);
-        counter = Convert.ToUInt64(difference.TotalMilliseconds) - timeRecorded;
+        var spanMs = Convert.ToUInt64(difference.TotalMilliseconds);
+        counter = spanMs > timeRecorded ? spanMs - timeRecorded : 0;
       }
 
       listRegister[0].Hour = date.AddMilliseconds(counter);
@@ -298,7 +301,7 @@ namespace Veltebex.PIDControl.Plugin.Classes.Helper
       }
       catch (Exception)
       {
-
+        throw;
       }
     }
 
