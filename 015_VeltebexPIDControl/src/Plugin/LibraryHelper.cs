@@ -64,6 +64,7 @@ namespace Veltebex.PIDControl
         public static void InstallLibrary(string pathToLibFile, int projectHandle)
         {
             ILibManObject libMan = null;
+            Guid libManGuid = Guid.Empty;
 
             foreach (Guid objectGuid in SystemInstances.ObjectMgr.GetAllObjects(projectHandle))
             {
@@ -74,6 +75,7 @@ namespace Veltebex.PIDControl
                 {
                     libMan = SystemInstances.ObjectMgr.GetObjectToRead(projectHandle, objectGuid).Object
                         as ILibManObject;
+                    libManGuid = objectGuid;
                     break;
                 }
             }
@@ -85,7 +87,9 @@ namespace Veltebex.PIDControl
                 if (lib != null)
                 {
                     ILibManItem item = libMan.CreateManagedLibManItem(lib);
-                    libMan.Add(item);
+                    IMetaObject obj = SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, libManGuid);
+                    ((ILibManObject)obj.Object).Add(item);
+                    SystemInstances.ObjectMgr.SetObject(obj, true, null);
                 }
             }
         }
