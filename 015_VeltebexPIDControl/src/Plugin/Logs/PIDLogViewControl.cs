@@ -121,7 +121,18 @@ namespace Veltebex.PIDControl.Plugin.Logs
 
         private void OnObjectRemoved(object sender, ObjectRemovedEventArgs e)
         {
-            RefreshPidList();
+            if (!OnlineApplication.IsLoggedIn && _viewLoaded)
+            {
+                RefreshPidList();
+            }
+        }
+
+        private void StopFileCopiedThread()
+        {
+            if (_threadFileCopied != null && _threadFileCopied.IsAlive)
+            {
+                _threadFileCopied.Abort();
+            }
         }
 
         #endregion
@@ -211,7 +222,9 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 _logSaveFileName = saveFileDialog.FileName;
                 // This thread polls once per second until the device reports FileCopied. It then
                 // aborts itself in ManageTempLogFileToSave or ManageTempLogFileToChart.
+                StopFileCopiedThread();
                 _threadFileCopied = new Thread(FileCopiedThreadMethod);
+                _threadFileCopied.IsBackground = true;
                 _threadFileCopied.Start();
             }
         }
@@ -283,8 +296,11 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 }
             }
 
-            List<CpuLogFileInfo> listOldLogFiles = GetListOfOldLogFiles(listLogFiles);
-            AddOldFilesToPidLogObjectList(listOldLogFiles);
+            BeginInvoke((MethodInvoker)(() =>
+            {
+                List<CpuLogFileInfo> listOldLogFiles = GetListOfOldLogFiles(listLogFiles);
+                AddOldFilesToPidLogObjectList(listOldLogFiles);
+            }));
         }
 
         /// <summary>
@@ -373,7 +389,9 @@ namespace Veltebex.PIDControl.Plugin.Logs
             _listOnlineVariables[_currentRow].TempLogFileName = copyLogFileName;
             SendLogCommand(Convert.ToInt32(ELogCommand.ReadToScreen));
 
+            StopFileCopiedThread();
             _threadFileCopied = new Thread(FileCopiedThreadMethod);
+            _threadFileCopied.IsBackground = true;
             _threadFileCopied.Start();
         }
 
@@ -418,10 +436,10 @@ namespace Veltebex.PIDControl.Plugin.Logs
             // With no rows there is no cell to select, so the method returns early.
             if (_listPIDLogObject.Count == 0) { return; }
 
-            // If the list shrank below the old selection, the selection moves up one row.
+            // If the list shrank below the old selection, the selection moves to the last row.
             if (_listPIDLogObject.Count - 1 < pidIndex)
             {
-                logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[pidIndex - 1].Cells[0];
+                logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[_listPIDLogObject.Count - 1].Cells[0];
             }
             else
             {
