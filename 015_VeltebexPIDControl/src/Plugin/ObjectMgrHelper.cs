@@ -32,11 +32,10 @@ namespace Veltebex.PIDControl.Plugin
         /// <returns>IEnumerable&lt;IMetaObjectStub&gt;.</returns>
         public static IEnumerable<IMetaObjectStub> FindAllObjectsAsStub<T>(int projectHandle) where T : IObject
         {
-            // Reads ObjectType on every stub, so a null stub from GetAllObjectsAsStub would throw
-            // here.
+            // Null stubs from GetAllObjectsAsStub are skipped before ObjectType is read.
             foreach (IMetaObjectStub mosMatch in GetAllObjectsAsStub(projectHandle))
             {
-                if (typeof(T).IsAssignableFrom(mosMatch.ObjectType))
+                if (mosMatch != null && typeof(T).IsAssignableFrom(mosMatch.ObjectType))
                 {
                     yield return mosMatch;
                 }
@@ -273,11 +272,14 @@ namespace Veltebex.PIDControl.Plugin
             IMetaObjectStub actualObject = ObjectMgr.GetMetaObjectStub(projectHandle, objectGuid);
 
             Type searchObjectType = typeof(T);
-            // There is no exit other than a match, so an object with no such ancestor keeps
-            // climbing until the stub lookup for a missing parent fails.
+            // Climbing stops at the root; an object with no such ancestor yields null.
             while (true) // There should be a break or a return when actualObject finds its parent.
             {
                 Guid parentGuid = actualObject.ParentObjectGuid;
+                if (parentGuid == Guid.Empty)
+                {
+                    return null;
+                }
                 IMetaObjectStub mosParentTemp = ObjectMgr.GetMetaObjectStub(projectHandle, parentGuid);
 
                 // Check if object type is "substring" compatible with searchObject
