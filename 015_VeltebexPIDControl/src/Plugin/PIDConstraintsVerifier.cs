@@ -296,9 +296,10 @@ namespace Veltebex.PIDControl.Plugin
                 return;
 
             int projectHandle = nProject.Handle;
-            // If no PID has this name, automaticPidControl is null and RemoveAutoPidsFromUserTasks
-            // reads its MetaObject.
+            // If no PID has this name, there is nothing to remove from the user tasks.
             PIDControlObject automaticPidControl = FindPidControl(FindAllPidObjects(projectHandle), pidName);
+            if (automaticPidControl == null)
+                return;
             RemoveAutoPidsFromUserTasks(projectHandle, automaticPidControl);
         }
 
@@ -315,12 +316,14 @@ namespace Veltebex.PIDControl.Plugin
                 foreach (IPouObject pou in task.POUs)
                     if (pou.Name == oldName)
                     {
-                        // The pou being renamed comes from the read copy of the task; mo.Object is
-                        // a separate modifiable copy.
+                        // The POU is renamed in the modifiable copy of the task, which SetObject
+                        // commits.
                         var mo = SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, task.MetaObject.ObjectGuid);
 
-                        var tasks = mo.Object;
-                        pou.Name = newName;
+                        var tasks = mo.Object as TaskConfig.ITaskObject;
+                        foreach (IPouObject modPou in tasks.POUs)
+                            if (modPou.Name == oldName)
+                                modPou.Name = newName;
                         SystemInstances.ObjectMgr.SetObject(mo, true, null);
                         // Stops after the first task that holds a POU named oldName, so at most
                         // one task is updated.
@@ -493,14 +496,19 @@ namespace Veltebex.PIDControl.Plugin
                 }
                 else if (pidControl.AutomaticTask || pidControlTask != null)
                 {
-                    // A PID without automatic assignment whose task name exists loses that task,
-                    // which removes the task for every PID sharing it.
+                    // A PID without automatic assignment whose task name exists is taken out of
+                    // that task; other PIDs sharing it keep the task.
                     if (!pidControl.AutomaticTask && pidControlTask != null)
                     {
                         var mo = SystemInstances.ObjectMgr.GetObjectToModify(projectHandle, pidControlTask.MetaObject.ObjectGuid);
-                        var tasks = mo.Object;
+                        var tasks = mo.Object as TaskConfig.ITaskObject;
+                        int indexOf = -1;
+                        foreach (TaskConfig.IPouObject pouFound in tasks.POUs)
+                            if (pouFound.Name == pidControl.MetaObject.Name)
+                                indexOf = (tasks.POUs as IList).IndexOf(pouFound);
+                        if (indexOf != -1)
+                            (tasks.POUs as IList).RemoveAt(indexOf);
                         SystemInstances.ObjectMgr.SetObject(mo, true, null);
-                        SystemInstances.ObjectMgr.RemoveObject(mo.ProjectHandle, mo.ObjectGuid);
                     }
                     else
                     {
