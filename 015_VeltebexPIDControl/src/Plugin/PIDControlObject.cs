@@ -63,9 +63,9 @@ namespace Veltebex.PIDControl
 
             var engine = SystemInstances.Engine as IEngine3;
             IOEMCustomization oemSave = (engine != null) ? engine.OEMCustomization : null;
-            // oemSave is null when the engine is not an IEngine3, and this call then throws. The
+            // oemSave is null when the engine is not an IEngine3, and the default is then kept. The
             // default for AutomaticTask is true, and the customization can only turn it off.
-            if (oemSave.HasValue("PIDControl", "EnableAutomaticTaskAssociation"))
+            if (oemSave != null && oemSave.HasValue("PIDControl", "EnableAutomaticTaskAssociation"))
             {
                 if (!oemSave.GetBoolValue("PIDControl", "EnableAutomaticTaskAssociation"))
                 {
