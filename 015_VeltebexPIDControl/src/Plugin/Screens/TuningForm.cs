@@ -181,8 +181,12 @@ namespace Veltebex.PIDControl.Plugin.Screens
         private void TuningForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             // Runs on every close path, including Escape and the write confirmation, so gathered
-            // samples are always discarded when the dialog closes. This path does not restore the
-            // backed-up mode or setpoint.
+            // samples are always discarded when the dialog closes. An active run also has its
+            // backed-up mode and setpoint restored.
+            if (this._pidForm.ExecutingTuning)
+            {
+                RestoreBackupConditions();
+            }
             this._pidForm.ExecutingTuning = false;
             this._pidForm.ContTuning = 0;
             this._pidForm.ListTuning.Clear();
