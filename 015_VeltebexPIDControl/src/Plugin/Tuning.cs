@@ -449,12 +449,12 @@ namespace Veltebex.PIDControl.Plugin
 
 
         /// <summary>
-        /// Truncates to Precision decimals using a 6-decimal text form. With Precision above 6,
-        /// Substring runs past the end and throws.
+        /// Truncates to Precision decimals using a 12-decimal text form, which covers every
+        /// precision up to the maximum of 10.
         /// </summary>
         private double SubDecimal(double value)
         {
-            string formatedValue = value.ToString("F6", CultureInfo.InvariantCulture);
+            string formatedValue = value.ToString("F12", CultureInfo.InvariantCulture);
             int decimalPos = formatedValue.IndexOf('.');
             return Convert.ToDouble(formatedValue.Substring(0, decimalPos + Precision + 1), CultureInfo.InvariantCulture);
         }
