@@ -139,6 +139,7 @@ namespace Veltebex.PIDControl.Screens
 
         private void TuningForm_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (_pidForm.ExecutingTuning) RestoreBackupConditions();
             _pidForm.ExecutingTuning = false;
             _pidForm.ContTuning = 0;
             _pidForm.ListTuning.Clear();
