@@ -241,6 +241,14 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Actions.Alarm
 						RemoveMessages(_alarmsToInsert[i].NodeToInsert.Alarm, _iCountMessageColumnsToAddInPastedAlarms);
 					}
 				}
+				else if (0 < _iCountMessageColumnsToDeleteInPastedAlarms)
+				{
+					// message columns removed from the inserted alarms are added back again
+					for (int i = 0; i < _alarmsToInsert.Length; i++)
+					{
+						AddMessages(_alarmsToInsert[i].NodeToInsert.Alarm, _iCountMessageColumnsToDeleteInPastedAlarms);
+					}
+				}
 
 				//
 				// if latch variables were added to the existing or to the inserted alarms, we have to remove them again now
