@@ -374,12 +374,12 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands
                                     {
                                         if (EExportColumns.Latch1 <= columns[f].ColumnType && columns[f].ColumnType <= EExportColumns.Latch8)
                                         {
-                                            // Latch1 maps to latch position 3 because positions 1
-                                            // and 2 are the fixed LatchVariable1/LatchVariable2
-                                            // properties; e.g. the column two after Latch1 gives
-                                            // position 5. maxLatch starts at 2, so with no
-                                            // extended latch columns no extra variables are added.
-                                            int iLatchPos = (3 + (int)columns[f].ColumnType - (int)EExportColumns.Latch1);
+                                            // Latch1 maps to latch position 1 and Latch2 to 2, the
+                                            // fixed LatchVariable1/LatchVariable2 properties; e.g.
+                                            // the column two after Latch1 gives position 3.
+                                            // maxLatch starts at 2, so with no extended latch
+                                            // columns no extra variables are added.
+                                            int iLatchPos = (1 + (int)columns[f].ColumnType - (int)EExportColumns.Latch1);
                                             maxLatch = Math.Max(maxLatch, iLatchPos);
                                         }
                                         else if (EExportColumns.AddMsg1Default <= columns[f].ColumnType && columns[f].ColumnType <= EExportColumns.AddMsg7Default)
@@ -511,7 +511,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands
                                                         // requires to come before Details. If that row's
                                                         // type name was unknown, observationType stays null
                                                         // and the details are not parsed.
-                                                        if (observationType != null)
+                                                        if (observationType != null && importable != null)
                                                         {
                                                             // importable is null when the type does not
                                                             // implement ISupportSimpleCsvImport; that case has
@@ -664,7 +664,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands
 
                                                     if (EExportColumns.Latch1 <= columns[f].ColumnType && columns[f].ColumnType <= EExportColumns.Latch8)
                                                     {
-                                                        int iLatchPos = (3 + (int)columns[f].ColumnType - (int)EExportColumns.Latch1);
+                                                        int iLatchPos = (1 + (int)columns[f].ColumnType - (int)EExportColumns.Latch1);
                                                         ala3.SetLatchVariable(iLatchPos, splitLine[f]);
                                                     }
                                                     else if (EExportColumns.AddMsg1Default <= columns[f].ColumnType && columns[f].ColumnType <= EExportColumns.AddMsg7Default)
@@ -681,7 +681,7 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands
                                                         // with maxMessage above 1, so the ID column must
                                                         // come before the additional message columns in each
                                                         // row.
-                                                        if (whichMsg < rowMessagesAdd.Length)
+                                                        if (rowMessagesAdd != null && whichMsg < rowMessagesAdd.Length)
                                                         {
                                                             rowMessagesAddMsg = rowMessagesAdd[whichMsg];
                                                         }
