@@ -1,6 +1,7 @@
 namespace ImportExport.Commands
 {
     using System;
+    using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;
     using System.Drawing;
     using System.IO;
@@ -115,8 +116,8 @@ namespace ImportExport.Commands
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // All paths are packed into one argument, e.g. "C:\a.txt" and "C:\b.txt" become
-                // "C:\a.txt;C:\b.txt". Windows paths cannot contain ';', so ExecuteBatch can split
-                // them apart again.
+                // "C:\a.txt;C:\b.txt". A file name may contain ';' too; ExecuteBatch joins such
+                // parts back when it splits them apart again.
                 string fileNames = string.Join(";", openFileDialog.FileNames);
                 return new string[] { fileNames };
             }
@@ -141,10 +142,25 @@ namespace ImportExport.Commands
             // other shape imports nothing.
             if (arguments.Length == 1)
             {
-                string[] fileNames = arguments[0].Split(new char[] { ';' });
+                // A part that is no rooted path and follows one naming no existing file is joined
+                // back to it, so "C:\a;b.txt" stays one name.
+                List<string> fileNames = new List<string>();
+                foreach (string part in arguments[0].Split(new char[] { ';' }))
+                {
+                    int last = fileNames.Count - 1;
+                    if (last >= 0 && !Path.IsPathRooted(part) && !File.Exists(fileNames[last]))
+                    {
+                        fileNames[last] += ";" + part;
+                    }
+                    else
+                    {
+                        fileNames.Add(part);
+                    }
+                }
+
                 // Files are imported in name order, not selection order. The comparison ignores
                 // case, e.g. "b.txt", "A.txt" becomes "A.txt", "b.txt".
-                Array.Sort(fileNames, StringComparer.OrdinalIgnoreCase);
+                fileNames.Sort(StringComparer.OrdinalIgnoreCase);
 
                 foreach (string fileName in fileNames)
                 {
@@ -164,6 +180,7 @@ namespace ImportExport.Commands
                     // skipped. This loop does not undo files imported before the failure.
                     if (!string.IsNullOrEmpty(errorMessage))
                     {
+                        SystemInstances.Engine.MessageService.Error(errorMessage);
                         break;
                     }
                 }
