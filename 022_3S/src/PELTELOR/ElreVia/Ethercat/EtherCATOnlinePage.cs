@@ -269,7 +269,7 @@ namespace _3S.ElreVia.Ethercat {
 				if (DialogResult.OK == dlg.ShowDialog()) {
 					Stream fileStream = null;
 					if (File.Exists(openFileDialog1.FileName))
-						fileStream = File.Open(openFileDialog1.FileName, System.IO.FileMode.Open);
+						fileStream = File.Open(openFileDialog1.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 					if (fileStream != null) {
 						try{
 							byte [] byData = new byte[fileStream.Length];
@@ -289,7 +289,10 @@ namespace _3S.ElreVia.Ethercat {
 							}
 							OnOffButtons(true);
 
-						} catch {}
+						} catch (Exception ex) {
+							OnOffButtons(true);
+							APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+						}
 					}
 				}
 			}
@@ -316,7 +319,9 @@ namespace _3S.ElreVia.Ethercat {
 								FileStream fs = File.Create(saveFileDialog1.FileName);
 								fs.Write(byData, 0, byData.Length);
 								fs.Close();
-							} catch {}
+							} catch (Exception ex) {
+								APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+							}
 						}
 
 						if (! string.IsNullOrEmpty(message)) {
@@ -326,7 +331,10 @@ namespace _3S.ElreVia.Ethercat {
 						}
 						OnOffButtons(true);
 
-					} catch {}
+					} catch (Exception ex) {
+						OnOffButtons(true);
+						APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+					}
 				}
 			}
 		}
@@ -348,8 +356,8 @@ namespace _3S.ElreVia.Ethercat {
 						_progress.Maximum = 1536;
 						// This flag switches progressTimerCallback into tick-and-wrap mode. It
 						// must be set before the transfer starts and cleared afterwards. If an
-						// exception is thrown, the catch leaves it set and the buttons stay
-						// disabled.
+						// exception is thrown, the catch clears it and enables the buttons
+						// again.
 						_bIsEEpromUpDownload = true;
 						string message;
 						IDeviceObject dev = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
@@ -361,7 +369,11 @@ namespace _3S.ElreVia.Ethercat {
 						}
 						_bIsEEpromUpDownload = false;
 						OnOffButtons(true);
-					} catch {}
+					} catch (Exception ex) {
+						_bIsEEpromUpDownload = false;
+						OnOffButtons(true);
+						APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+					}
 				}
 			}
 		}
@@ -428,7 +440,11 @@ namespace _3S.ElreVia.Ethercat {
 					_bIsEEpromUpDownload = false;
 					OnOffButtons(true);
 
-				} catch {}
+				} catch (Exception ex) {
+					_bIsEEpromUpDownload = false;
+					OnOffButtons(true);
+					APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+				}
 			}
 		}
 
@@ -436,7 +452,8 @@ namespace _3S.ElreVia.Ethercat {
 			string stFBName = string.Empty;
 
 			_numVars = _varname.Length;
-			_ovr = new IOnlineVarRef[_numVars];
+			if (_ovr == null || _ovr.Length != _numVars)
+				_ovr = new IOnlineVarRef[_numVars];
 
 			IDeviceObject dev = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
 			if (dev != null) {
@@ -682,15 +699,17 @@ namespace _3S.ElreVia.Ethercat {
 			if (connSlave.HostParameterSet.Contains(ETCConstants.ETC_PRODUCTCODESLAVE))
 			{
 				text = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_PRODUCTCODESLAVE).Value;
-				// On a parse failure TryParse yields 0, so 0 is written into the image.
-				uint.TryParse(text,
+				// The value is read through the IEC converter, like the vendor id.
+				ConvertHelper.ConvertToUInt32(languageConverter,
+																			text,
 																			out product_code);
 				BitConverter.GetBytes(product_code).CopyTo(byData, 20);
 			}
 			if (connSlave.HostParameterSet.Contains(ETCConstants.ETC_REVNUMBEROFSLAVE))
 			{
 				text = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_REVNUMBEROFSLAVE).Value;
-				uint.TryParse(text,
+				ConvertHelper.ConvertToUInt32(languageConverter,
+																			text,
 																			out revision_number);
 				BitConverter.GetBytes(revision_number).CopyTo(byData, 24);
 			}
