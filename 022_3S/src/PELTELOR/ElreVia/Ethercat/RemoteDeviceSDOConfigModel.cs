@@ -275,10 +275,9 @@ namespace _3S.ElreVia.Ethercat
                     // dereferenced above, so a null parameter fails earlier than this line.
                     if (item.parameter != null && item.parameter.SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_VALUE))
                     {
-                        // Item.parameter.Section is dereferenced here without a null check. A
-                        // parameter with no section that still carries an SDO value element
-                        // reaches this line and throws.
-                        if (item.parameter.Section.Name == "SDOs")
+                        // A parameter with no section that still carries an SDO value element
+                        // takes the else branch below.
+                        if (item.parameter.Section != null && item.parameter.Section.Name == "SDOs")
                         {
                             // For the "SDOs" section the parameter node itself becomes a root, so
                             // its value sub-elements appear as its children rather than under a
