@@ -786,7 +786,7 @@ namespace _3S.ElreVia.Ethercat
 
                 
                 IConnector connector = this.ConnectorEditorFrame.GetConnector(ConnectorId, false);   // do not create, if device is newly inserted
-                if (connector.HostParameterSet.Contains((long)ETCConstants.ETC_COMPLETEACCESS))
+                if (connector != null && connector.HostParameterSet.Contains((long)ETCConstants.ETC_COMPLETEACCESS))
                 {
                     IParameter iParameter = connector.HostParameterSet.GetParameter((long)ETCConstants.ETC_COMPLETEACCESS);
                     if(!String.IsNullOrEmpty(iParameter.Value))
@@ -797,14 +797,18 @@ namespace _3S.ElreVia.Ethercat
                     }
                 }
 
+                // Channel 0 is selected before the tables are rebuilt, so the write-back of a
+                // previously shown channel lands in the tables that are about to be replaced.
+                rdbtnCh0.Checked = true;
                 // ShowSDOList counts MAX_SDO up from here; without the reset, each reload would
                 // add another channel's worth to the stride.
                 MAX_SDO = 0;
                 ShowSDOList();
                 AddGlobalList();
-                // The controls are filled through rdbtnCh0_CheckedChanged; this raises the event
-                // only if channel 0 was not already checked.
-                rdbtnCh0.Checked = true;
+                // The controls are filled from the fresh tables, whichever channel was shown.
+                this.SDO_Offset = 0;
+                this.txtSdooffset.Text = this.SDO_Offset.ToString();
+                FillAllControls(0);
             }
             finally
             {
