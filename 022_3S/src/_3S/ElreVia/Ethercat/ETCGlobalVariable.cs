@@ -974,6 +974,8 @@ namespace _3S.ElreVia.Ethercat
                                     if (bCorrection)
                                     {
                                         taskobj.Priority = "0";
+                                        taskobj.IntervalUnit = stUnit;
+                                        taskobj.Interval = cycletime;
                                     }
 
                                     if (bAlreadyOpen)
