@@ -132,7 +132,7 @@ namespace _3S.ElreVia.Ethercat
 					IMetaObject masterobj = AP.Deps.ObjectMgr.GetObjectToRead(nProjectHandle, tempguid);
 
 					if (masterobj.Object is IExplicitConnector)
-						return masterobj as IExplicitConnector;
+						return masterobj.Object as IExplicitConnector;
 
 					foreach (IConnector con in ((IDeviceObject)masterobj.Object).Connectors)
 					{
