@@ -33,6 +33,7 @@ namespace _3S.ElreVia.Ethercat
         private static IDeviceManagerBuffer _EtcMasterBuffer;
         private static IDeviceManagerBuffer _EtcSlaveBuffer;
         private static IDeviceManagerBuffer _logicalDeviceBuffer;
+        private static bool _bCheckingAllMasters;
 
         private IUndoManager2 _undoMgr;
         private bool _bUndoActive;
@@ -315,9 +316,12 @@ namespace _3S.ElreVia.Ethercat
                 _bUndoActive = false;
             }
 
-            _undoMgr.AfterEndCompoundAction -= _undoMgr_AfterEndCompoundAction;
-            _undoMgr.ActionUndone -= _undoMgr_ActionUndone;
-            _undoMgr.ActionRedone -= _undoMgr_ActionRedone;
+            if (_undoMgr != null)
+            {
+                _undoMgr.AfterEndCompoundAction -= _undoMgr_AfterEndCompoundAction;
+                _undoMgr.ActionUndone -= _undoMgr_ActionUndone;
+                _undoMgr.ActionRedone -= _undoMgr_ActionRedone;
+            }
         }
 
         private void ObjectMgr_ObjectRenamed(object sender, ObjectRenamedEventArgs e)
@@ -682,9 +686,10 @@ namespace _3S.ElreVia.Ethercat
                     }
                 }
 
-                // This clears the whole EtherCAT message category, including messages added for
-                // other masters before this call.
-                AP.Deps.MessageStorage.ClearMessages(EtherCATMessageCategory.Instance);
+                // Outside a project-wide check this clears the whole EtherCAT message category,
+                // including messages added for other masters before this call.
+                if (!_bCheckingAllMasters)
+                    AP.Deps.MessageStorage.ClearMessages(EtherCATMessageCategory.Instance);
                
                 CheckAliasFSoEAddress(masterdevice.MetaObject.ProjectHandle, masterdevice.MetaObject.ObjectGuid, bAutoConfig);
                                 
@@ -729,31 +734,40 @@ namespace _3S.ElreVia.Ethercat
                 }
 
                 var activeApplication = AP.Deps.ObjectMgr.GetAllObjects(iProjectHandle);
-                foreach (var g in activeApplication)
+                AP.Deps.MessageStorage.ClearMessages(EtherCATMessageCategory.Instance);
+                _bCheckingAllMasters = true;
+                try
                 {
-                    // Objects are compared by root, so devices in other top-level trees are
-                    // skipped.
-                    var host = GetHostStub(iProjectHandle, g);
-                    if (hostStub.ObjectGuid != host.ObjectGuid)
+                    foreach (var g in activeApplication)
                     {
-                        continue;
-                    }
-
-                    IMetaObjectStub metaObjectStub = AP.Deps.ObjectMgr.GetMetaObjectStub(iProjectHandle, g);
-                    if (typeof(IDeviceObject).IsAssignableFrom(metaObjectStub.ObjectType)
-                        && !typeof(IHiddenObject).IsAssignableFrom(metaObjectStub.ObjectType))
-                    {
-                        bool bMeasure = true;
-                        ETCHelper.CheckDeviceProperties(metaObjectStub, ref bMeasure, ETCConstants.MASTER_TYPE);
-                        if (bMeasure)
+                        // Objects are compared by root, so devices in other top-level trees are
+                        // skipped.
+                        var host = GetHostStub(iProjectHandle, g);
+                        if (hostStub.ObjectGuid != host.ObjectGuid)
                         {
-                            IMetaObject metaObject = AP.Deps.ObjectMgr.GetObjectToRead(iProjectHandle, g);
-                            if (typeof(IDeviceObject).IsAssignableFrom(metaObject.Object.GetType()))
+                            continue;
+                        }
+
+                        IMetaObjectStub metaObjectStub = AP.Deps.ObjectMgr.GetMetaObjectStub(iProjectHandle, g);
+                        if (typeof(IDeviceObject).IsAssignableFrom(metaObjectStub.ObjectType)
+                            && !typeof(IHiddenObject).IsAssignableFrom(metaObjectStub.ObjectType))
+                        {
+                            bool bMeasure = true;
+                            ETCHelper.CheckDeviceProperties(metaObjectStub, ref bMeasure, ETCConstants.MASTER_TYPE);
+                            if (bMeasure)
                             {
-                                CheckData((IDeviceObject)metaObject.Object);
+                                IMetaObject metaObject = AP.Deps.ObjectMgr.GetObjectToRead(iProjectHandle, g);
+                                if (typeof(IDeviceObject).IsAssignableFrom(metaObject.Object.GetType()))
+                                {
+                                    CheckData((IDeviceObject)metaObject.Object);
+                                }
                             }
                         }
                     }
+                }
+                finally
+                {
+                    _bCheckingAllMasters = false;
                 }
             }
         }
