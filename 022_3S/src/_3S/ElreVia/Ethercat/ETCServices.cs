@@ -20,6 +20,7 @@ namespace _3S.ElreVia.Ethercat
         private IOnlineDevice _onlineDevice;
         private object _ConnectObject = new object();
         private bool _bSharedConnect;
+        private bool _bOwnConnect;
         private Guid _masterGuid = Guid.Empty; ///< Device-guid of the master device
         private Guid _slaveGuid = Guid.Empty;  ///< Device-guid of the slave device
         private ushort _uiSlaveAddress;		    ///< Slave address of slave device
@@ -122,7 +123,7 @@ namespace _3S.ElreVia.Ethercat
                     if (onlineDevice3 != null)
                         onlineDevice3.SharedDisconnect(_ConnectObject);
                 }
-                else
+                else if (_bOwnConnect)
                     _onlineDevice.Disconnect();
             }
             catch
@@ -133,6 +134,7 @@ namespace _3S.ElreVia.Ethercat
                 // Cleared even if disconnecting throws, so the next send looks up the device
                 // again.
                 _onlineDevice = null;
+                _bOwnConnect = false;
             }
         }
 
@@ -241,7 +243,10 @@ namespace _3S.ElreVia.Ethercat
                     }
                     // Falls back to a plain connection when no shared connection was made.
                     if (!_onlineDevice.IsConnected)
+                    {
                         _onlineDevice.Connect();
+                        _bOwnConnect = true;
+                    }
                 }
             }
             catch (Exception ex)
@@ -281,9 +286,11 @@ namespace _3S.ElreVia.Ethercat
                                         String strVersion = null;
                                         String strLanguage = null;
                                         ((ILibraryLoader3)APEnvironment.LibraryLoader).ParseDisplayName(referencedLibraryDisplayName, ref strVendor, ref strVersion, ref strLanguage);
-                                        // Throws if the parsed version string is not a valid
-                                        // version.
-                                        System.Version vEtercatLibraryVersion = new System.Version(strVersion);
+                                        // Skips the library if the parsed version string is not a
+                                        // valid version.
+                                        System.Version vEtercatLibraryVersion;
+                                        if (!System.Version.TryParse(strVersion, out vEtercatLibraryVersion))
+                                            continue;
                                         System.Version vMinimalLibraryVersion1 = new System.Version(3, 4, 2, 0); // Version 3.4.1.0 and lower
                                         System.Version vMinimalLibraryVersion2 = new System.Version(0, 34, 2, 0); // Version 0.34.x.x and lower
                                         if ((0 < vEtercatLibraryVersion.Major && vEtercatLibraryVersion < vMinimalLibraryVersion1) ||
