@@ -337,16 +337,16 @@ namespace _3S.ElreVia.Ethercat
                                                         EthercatCopyInfo copyInfo = new EthercatCopyInfo();
 
                                                         copyInfo.uiBitSize = uiSendOffsetBitSize;
-                                                        copyInfo.uiDstOffset = cmd.uiStartOffset;
-                                                        copyInfo.uiSrcOffset = uiReceiveOffset;
+                                                        copyInfo.uiDstOffset = uiReceiveOffset;
+                                                        copyInfo.uiSrcOffset = cmd.uiStartOffset;
                                                         dataTmp.liCopyInfos.Add(copyInfo);
 
                                                         // Copy the the EL6900 sending data to the external device.
                                                         copyInfo = new EthercatCopyInfo();
 
                                                         copyInfo.uiBitSize = uiReceiveOffsetBitSize;
-                                                        copyInfo.uiDstOffset = uiSendOffset;
-                                                        copyInfo.uiSrcOffset = cmd.uiStartOffset;
+                                                        copyInfo.uiDstOffset = cmd.uiStartOffset;
+                                                        copyInfo.uiSrcOffset = uiSendOffset;
                                                         dataTmp.liCopyInfos.Add(copyInfo);
                                                         
                                                         // Update the offset
@@ -3401,6 +3401,7 @@ namespace _3S.ElreVia.Ethercat
                     // is the number of mailbox state slaves.
                     normalCmd = FillCycleFrameCmd(orderStates2, EtherCATExportXML.ECatCommands.CMD_LRD, _uiImageMailboxStartAddress, (_iMailboxOffset + 7) / 8, "cyclic cmd", _iNumberMailboxFMMUSlaves, iImageOff, iImageOff, null);
                     AddCyclicCmd(normalCmd, frames);
+                    iImageOff += (_iMailboxOffset + 7) / 8;
                 }
 
                 if(_uiSyncWindowMonitoring > 0)
