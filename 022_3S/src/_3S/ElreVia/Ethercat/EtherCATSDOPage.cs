@@ -1117,7 +1117,7 @@ namespace _3S.ElreVia.Ethercat
 								
 								// Each comma-separated part fills one byte in order; more parts
 								// than iLen bytes would index past bValues and end the export in
-								// the empty catch below.
+								// the catch below.
 								String[] strArr = item.sValue.Split(SplitSequence);
 								for (int i = 0; i < strArr.Length; ++i)
 									ConvertHelper.ConvertToByte(converter, strArr[i], out bValues[i]);
@@ -1153,7 +1153,10 @@ namespace _3S.ElreVia.Ethercat
 						fileStream.Close();
 					}
 				}
-				catch { }
+				catch (Exception ex)
+				{
+					MessageBox.Show(this, ex.Message, PageName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				}
 			}
 		}
 
