@@ -274,6 +274,7 @@ namespace _3S.ElreVia.Ethercat
 				{
 					_OnlineManager.AfterDeviceLogin += OnCustomizedOnlineManagerAfterDeviceLogin;
 					_OnlineManager.AfterDeviceLogout += OnCustomizedOnlineManagerAfterDeviceLogout;
+					_attachedToLegacyOnlineMgr = true;
 
 					if (_OnlineManager.IsOnline(device.MetaObject.ObjectGuid))
 					{
@@ -300,6 +301,7 @@ namespace _3S.ElreVia.Ethercat
 			{
 				_OnlineManager.AfterDeviceLogin -= OnCustomizedOnlineManagerAfterDeviceLogin;
 				_OnlineManager.AfterDeviceLogout -= OnCustomizedOnlineManagerAfterDeviceLogout;
+				_attachedToLegacyOnlineMgr = false;
 			}
 
 			
