@@ -1071,6 +1071,7 @@ namespace _3S.ElreVia.Ethercat
                     }
                     else
                     {
+                        sSync1CylceTime = iSync1CylceTime.ToString();
                         IParameter para1 = CreateSyncParameter(conThis, ETCConstants.ETC_DC_SYNC1CYCLETIME, ETCConstants.ETC_NAME_DC_SYNC1CYCLETIME, "std:DWORD");
                         if (para1 != null)
                             para1.Value = sSync1CylceTime;
@@ -1295,7 +1296,8 @@ namespace _3S.ElreVia.Ethercat
 
             // Index 0 of _varname is empty and is never watched; loops start at 1.
             _numVars = _varname.Length;
-            _ovr = new IOnlineVarRef[_numVars];
+            if (_ovr == null || _ovr.Length != _numVars)
+                _ovr = new IOnlineVarRef[_numVars];
 
             IDeviceObject device = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
             if (device != null)
