@@ -203,8 +203,8 @@ namespace _3S.ElreVia.Ethercat
 			if (dev.liSlotInfo.Count > 0)
 			{
 				// Id 1 is the child connector and, when present, id 2 is the K parent connector,
-				// so slot connectors also starting at 2 can share that id.
-				int connectorId = 2;
+				// so slot connectors start after the last id already taken.
+				int connectorId = (dev.sdevicePhys.ToUpperInvariant().StartsWith("Y") && dev.sdevicePhys.ToUpperInvariant().Contains("K")) ? 3 : 2;
 
 				IBuilderStringRef ifName = builder.AddStringRef(ETCConstants.LANG_E, "EtherCATModule", "Module");
 				foreach(ETCSlot slotInfo in dev.liSlotInfo)
@@ -1207,8 +1207,8 @@ namespace _3S.ElreVia.Ethercat
 				{
 					// A manager matches if its type equals the FMMU type or shares the first two
 					// letters, so "Outputs" and "Out..." both match; a type shorter than two
-					// characters throws.
-					if ((sim.sType.ToUpperInvariant() == fmmu.sType.ToUpperInvariant()) || (sim.sType.ToUpperInvariant().Substring(0, 2) == fmmu.sType.ToUpperInvariant().Substring(0, 2)))
+					// characters matches only by equality.
+					if ((sim.sType.ToUpperInvariant() == fmmu.sType.ToUpperInvariant()) || ((sim.sType.Length >= 2) && (fmmu.sType.Length >= 2) && (sim.sType.ToUpperInvariant().Substring(0, 2) == fmmu.sType.ToUpperInvariant().Substring(0, 2))))
 					{
 						// With an explicit Sm index only that manager position is taken; without
 						// one every matching manager is a candidate.
@@ -1254,9 +1254,9 @@ namespace _3S.ElreVia.Ethercat
 					pID = pFmmuRef.AddParameter((int)paraAddr, "FMMU", fmmuName, valueType);
 				}
 
-				// refsm is read here before the null check below, so an FMMU with no matching
-				// manager throws at this point.
+				// An FMMU with no matching manager is skipped here.
 				if (
+					(refsm != null) &&
 					(refsm.sType.ToUpperInvariant() != "MBOXSTATE") && 
 					(refsm.sType.ToUpperInvariant() != "OUTPUTS") && 
 					(refsm.sType.ToUpperInvariant() != "INPUTS") && 
