@@ -79,9 +79,13 @@ namespace _3S.ElreVia.Ethercat
                 XmlNode VendorNode = modulexml["Vendor"];
 
 
-                // Each non-comment child of Devices becomes one device description. The earlier
-                // check only covers a missing EtherCATInfo root, not a missing Descriptions or
-                // Devices node.
+                // Each non-comment child of Devices becomes one device description. A missing
+                // Descriptions or Devices node is reported like a missing EtherCATInfo root.
+                if (devicesNode == null)
+                {
+                    Deps.Engine.MessageService.Error(Strings.NotEtherCATXML);
+                    return;
+                }
                 foreach (XmlNode tempcompnode in devicesNode)
                 {
                     if (tempcompnode is XmlComment)
@@ -346,7 +350,7 @@ namespace _3S.ElreVia.Ethercat
                             // each OpMode.
                             if (OpNode["Name"].InnerText != null)
                                 temp.sName = OpNode["Name"].InnerText;
-                            if (OpNode["Desc"].InnerText != null)
+                            if (OpNode["Desc"] != null)
                                 temp.sDesc = OpNode["Desc"].InnerText;
                             if (OpNode["AssignActivate"].InnerText != null)
                                 temp.sAssignActivate = OpNode["AssignActivate"].InnerText;
@@ -698,7 +702,7 @@ namespace _3S.ElreVia.Ethercat
                                         // name in the dictionary DataTypes. The first match with a
                                         // BaseType supplies the base type. With no match, the DT
                                         // name itself goes to ConvertTypes.
-                                        if (temp4.ToUpperInvariant().StartsWith("DT"))
+                                        if (temp4.ToUpperInvariant().StartsWith("DT") && dataTypesList != null)
                                         {
                                             foreach (XmlNode dtForDT in dataTypesList)
                                             {
@@ -985,7 +989,7 @@ namespace _3S.ElreVia.Ethercat
                                     if (node["DataType"].InnerText != null)
                                     {
                                         string temp4 = node["DataType"].InnerText;
-                                        if (temp4.ToUpperInvariant().StartsWith("DT"))
+                                        if (temp4.ToUpperInvariant().StartsWith("DT") && dataTypesList != null)
                                         {
                                             foreach (XmlNode dtForDT in dataTypesList)
                                             {
