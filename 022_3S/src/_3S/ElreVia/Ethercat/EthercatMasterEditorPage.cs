@@ -474,7 +474,11 @@ namespace _3S.ElreVia.Ethercat
             IConnector con = _ParentFrame.GetConnector(ConnectorId, false);
 
             if (con == null)
+            {
+                ResumeLayout();
+                _bReloadActive = false;
                 return;
+            }
 
             _checkBroadcast.Enabled = true;
 
@@ -742,7 +746,8 @@ namespace _3S.ElreVia.Ethercat
 
             _numVars = _varname.Length;
 
-            _ovr = new IOnlineVarRef[_numVars];
+            if (_ovr == null || _ovr.Length != _numVars)
+                _ovr = new IOnlineVarRef[_numVars];
 
            
 
