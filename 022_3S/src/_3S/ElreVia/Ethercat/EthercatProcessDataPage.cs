@@ -1138,13 +1138,19 @@ namespace _3S.ElreVia.Ethercat
 				{
 					IConnector connector = ConnectorEditorFrame.GetConnector(ConnectorId, true);
 					int iCount = 0;
+					List<int> indices = new List<int>();
 					foreach (ListViewItem item in _lvPDOList.SelectedItems)
 					{
 						int index;
-						// Each selected row's index is lowered by the number of rows already
-						// deleted, and column 5 gives the position to remove.
-						int.TryParse(_lvPDOList.Items[item.Index-iCount].SubItems[5].Text,out index);
-					
+						// Column 5 of each selected row gives the position to remove; positions
+						// are removed from the highest down so the others stay valid.
+						int.TryParse(item.SubItems[5].Text,out index);
+						indices.Add(index);
+					}
+					indices.Sort();
+					indices.Reverse();
+					foreach (int index in indices)
+					{
 						if (connector != null)
 						{
 							_loadsave.DeletePDOItem(_PDOItems,(PDOITEM)_PDOItems[index],connector);
