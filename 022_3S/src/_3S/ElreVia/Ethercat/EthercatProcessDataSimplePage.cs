@@ -293,9 +293,8 @@ namespace _3S.ElreVia.Ethercat
                     _lvOutputs.Items.Add(new ListViewItem(item.sName));
                     for (int i = 0; i < item.iPdoEntryCount; i++)
                     {
-                        // Only entries actually present in Entry are added as rows. If Entry holds
-                        // fewer items than iPdoEntryCount, fewer rows exist than the stride
-                        // assumes, and later objects' row indices shift.
+                        // Entries missing from Entry are shown as placeholder rows, so the row
+                        // count always matches the stride.
                         if (i < item.Entry.Count)
                         {
                             PDOITEMENTRY entry = item.Entry[i];
@@ -315,6 +314,11 @@ namespace _3S.ElreVia.Ethercat
                                 columns = new string[] { "---", "", "" };
                             }
                             _lvOutputs.Items.Add(new ListViewItem(columns));
+                            _lvOutputs.SetIndexDisabledState(iRow + i + 1, false);
+                        }
+                        else
+                        {
+                            _lvOutputs.Items.Add(new ListViewItem(new string[] { "---", "" }));
                             _lvOutputs.SetIndexDisabledState(iRow + i + 1, false);
                         }
                     }
@@ -451,8 +455,8 @@ namespace _3S.ElreVia.Ethercat
                     _lvInputs.Items.Add(new ListViewItem(item.sName));
                     for (int i = 0; i < item.iPdoEntryCount; i++)
                     {
-                        // Unlike the outputs view, columns stays null when an entry is missing, so
-                        // no row is added. The stride then assumes rows that do not exist.
+                        // A missing entry gets a placeholder row, so the row count always matches
+                        // the stride.
                         string[] columns = null;
                         if (i < item.Entry.Count)
                         {
@@ -466,6 +470,10 @@ namespace _3S.ElreVia.Ethercat
                             {
                                 columns = new string[] { "---", "", "" };
                             }
+                        }
+                        else
+                        {
+                            columns = new string[] { "---", "" };
                         }
                         if (columns != null)
                         {
