@@ -73,9 +73,8 @@ namespace _3S.ElreVia.Ethercat
         {
             MessageBox.Show("OK");
 
-            // The format takes two arguments but only one is passed, so string.Format throws a
-            // FormatException here.
-            return string.Format("{0} {1}", paramlist[0]);
+            // The format takes the first additional parameter only.
+            return string.Format("{0}", paramlist[0]);
         }
 
         public bool GetMatch(int iDeviceType)
