@@ -117,7 +117,7 @@ namespace _3S.ElreVia.Ethercat
                 }
 
                 //Check if NullDevice productcode is 0
-                if ((prodconnector.HostParameterSet.Contains(ETCConstants.ETC_PRODUCTCODESLAVE))
+                if ((prodconnector != null) && (prodconnector.HostParameterSet.Contains(ETCConstants.ETC_PRODUCTCODESLAVE))
                     && (prodconnector.HostParameterSet.GetParameter(ETCConstants.ETC_PRODUCTCODESLAVE).Value == "0"))
                 {
                     bNullDevice = true;
@@ -125,7 +125,7 @@ namespace _3S.ElreVia.Ethercat
 
                 bool bHasCanOpen = XmlHelper.HasCanOpen();
                 bool bHasSercos = XmlHelper.HasSercos();
-                bool bHasModularDevice = ModularDeviceManager.Instance.CheckModularDevice(prodconnector.GetDeviceObject());
+                bool bHasModularDevice = (prodconnector != null) && ModularDeviceManager.Instance.CheckModularDevice(prodconnector.GetDeviceObject());
                 // Forced to true, so the CheckModularDevice result above has no effect and the SDO
                 // branch below is always entered.
                 bHasModularDevice = true;
