@@ -722,7 +722,10 @@ namespace _3S.ElreVia.Ethercat
 		{
 			string stName = string.Empty;
 			_numVars = _varname.Length;
-            _ovr = new IOnlineVarRef[_numVars];
+            if (_ovr == null || _ovr.Length != _numVars)
+            {
+                _ovr = new IOnlineVarRef[_numVars];
+            }
             IDeviceObject device = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
             if (device != null)
             {
@@ -2718,6 +2721,7 @@ namespace _3S.ElreVia.Ethercat
                     }
                     else
                     {
+                        sSync1CylceTime = uiValue.ToString();
                         IParameter para = CreateSyncParameter(con, ETCConstants.ETC_DC_SYNC1CYCLETIME, ETCConstants.ETC_NAME_DC_SYNC1CYCLETIME, "std:DWORD");
                         if (para != null)
                         {
