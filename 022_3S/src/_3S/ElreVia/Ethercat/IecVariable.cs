@@ -214,8 +214,8 @@ namespace _3S.ElreVia.Ethercat
 		public int Bit
 		{
 			// Casting a null int? throws InvalidOperationException, so this may only be read when
-			// a bit was given, which in practice means size X. CompareTo and ToString check IsBit
-			// before reading it.
+			// a bit was given, which in practice means size X. CompareTo and ToString check whether
+			// a bit was given before reading it.
 			get { return (int)_bit; }
 		}
 
@@ -509,8 +509,8 @@ namespace _3S.ElreVia.Ethercat
 				// The address is widened to long before multiplying so that large addresses times
 				// 8 do not wrap in int arithmetic.
 				long totalBits = ((long)iecvar.Address * BitsPerAddress) + iecvar.Bit + count;
-				newAddress = totalBits / BitsPerAddress;
-				newBit = totalBits % BitsPerAddress;
+				newAddress = (totalBits < 0 ? totalBits - (BitsPerAddress - 1) : totalBits) / BitsPerAddress;
+				newBit = totalBits - (newAddress * BitsPerAddress);
 			}
 			else
 			{
@@ -546,10 +546,10 @@ namespace _3S.ElreVia.Ethercat
 		{
 			char locMy = this.Location;
 			int addrMy = this.Address;
-			int bitMy = this.IsBit ? this.Bit : -1;
+			int bitMy = this._bit ?? -1;
 			char locOther = other.Location;
 			int addrOther = other.Address;
-			int bitOther = other.IsBit ? other.Bit : -1;
+			int bitOther = other._bit ?? -1;
 
 			int locComparison = locMy.CompareTo(locOther);
 			int addrComparison = addrMy.CompareTo(addrOther);
@@ -639,7 +639,7 @@ namespace _3S.ElreVia.Ethercat
 		{
 			var culture = CultureInfo.InvariantCulture;
 
-			if (!this.IsBit) return String.Format(culture, "%{0}{1}{2}", Location, Size, Address);
+			if (!this._bit.HasValue) return String.Format(culture, "%{0}{1}{2}", Location, Size, Address);
 			else return String.Format(culture, "%{0}{1}{2}.{3}", Location, Size, Address, Bit);
 		}
 		#endregion
