@@ -281,14 +281,26 @@ namespace _3S.ElreVia.Ethercat
         }
 
         /// <summary>
-        /// Counts the channels an entry list produces. Sizes 1, 8, 16 and 32 give one channel each;
-        /// any other size gives one channel per bit. For example, sizes 8, 4 and 16 give 1 + 4 + 1
-        /// = 6.
+        /// Counts the channels an entry list produces. A typed entry gives one channel, or one per
+        /// bit when its type is BIT. For untyped entries, sizes 1, 8, 16 and 32 give one channel
+        /// each; any other size gives one channel per bit. For example, untyped sizes 8, 4 and 16
+        /// give 1 + 4 + 1 = 6.
         /// </summary>
         private void CalcInOutParamCount(PDOITEM item, ref int iCount)
         {
             foreach (PDOITEMENTRY entry in item.Entry)
             {
+                string stDataType = entry.sDataType == null ? string.Empty : entry.sDataType.ToUpperInvariant();
+                if (stDataType == "BIT" || stDataType == "BOOL")
+                {
+                    iCount += entry.uiSize > 1 ? (int)entry.uiSize : 1;
+                    continue;
+                }
+                if (stDataType != string.Empty)
+                {
+                    iCount++;
+                    continue;
+                }
                 switch (entry.uiSize)
                 {
                     case 1:
@@ -625,7 +637,7 @@ namespace _3S.ElreVia.Ethercat
                                     if (ipCurrentEntry == null)
                                     {
                                         // choose correct datatype
-                                        if (entry.sDataType.ToLower().StartsWith("localtypes:"))
+                                        if (entry.sDataType != null && entry.sDataType.ToLower().StartsWith("localtypes:"))
                                         {
                                             // A type from localTypes is used exactly as stored.
                                             // Everything else gets the "std:" prefix.
@@ -1575,9 +1587,10 @@ namespace _3S.ElreVia.Ethercat
                     {
                         con.HostParameterSet.RemoveParameter(ETCConstants.ETC_RXPDO_ENTRIES + i * ETCConstants.ETX_RXPDO_INCREMENT);
                         DeleteExcludes(item.Type, i, con);
-                        if (item.iPdoEntryCount > 0)
+                        foreach (PDOITEM temp in PDOItems)
                         {
-                            DeleteAllEntries(PDOItems, item, con);
+                            if (temp.Type == item.Type && temp.iConfigIndex == i && temp.iPdoEntryCount > 0)
+                                DeleteAllEntries(PDOItems, temp, con);
                         }
                     }
                     con.HostParameterSet.GetParameter(ETCConstants.ETC_NORXPDO).Value = "0";
@@ -1591,9 +1604,10 @@ namespace _3S.ElreVia.Ethercat
                     {
                         con.HostParameterSet.RemoveParameter(ETCConstants.ETC_TXPDO_ENTRIES + i * ETCConstants.ETX_RXPDO_INCREMENT);
                         DeleteExcludes(item.Type, i, con);
-                        if (item.iPdoEntryCount > 0)
+                        foreach (PDOITEM temp in PDOItems)
                         {
-                            DeleteAllEntries(PDOItems, item, con);
+                            if (temp.Type == item.Type && temp.iConfigIndex == i && temp.iPdoEntryCount > 0)
+                                DeleteAllEntries(PDOItems, temp, con);
                         }
                     }
                     con.HostParameterSet.GetParameter(ETCConstants.ETC_NOTXPDO).Value = "0";
