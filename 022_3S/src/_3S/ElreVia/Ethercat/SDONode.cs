@@ -201,10 +201,12 @@ namespace _3S.ElreVia.Ethercat
                                     return new RealCellTreeTableViewCellData(_node.sValue, dMin, dMax, RealRangeConverter);
                                 }
 
-                                // A bound that fails to parse is set to 0 by TryParse, not left at
-                                // the default.
-                                long.TryParse(valueElement.MinValue, out lMin);
-                                long.TryParse(valueElement.MaxValue, out lMax);
+                                // A bound that fails to parse keeps its earlier value.
+                                long lParsed;
+                                if (long.TryParse(valueElement.MinValue, out lParsed))
+                                    lMin = lParsed;
+                                if (long.TryParse(valueElement.MaxValue, out lParsed))
+                                    lMax = lParsed;
                             }
                         }
 
