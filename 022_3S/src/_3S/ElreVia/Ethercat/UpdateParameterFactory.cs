@@ -91,6 +91,7 @@ namespace _3S.ElreVia.Ethercat
 						}
 						else
 						{
+							_bKeepSettings = false;
 							//resetting the settings
 							while (connector.HostParameterSet.Count > 0)
 							{
