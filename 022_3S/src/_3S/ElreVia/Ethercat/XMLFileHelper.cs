@@ -53,7 +53,7 @@ namespace _3S.ElreVia.Ethercat
         private Stream _stream;
         private CanEdsFile _edsFile;
 
-        private static bool _bEDSFileMissing;
+        private bool _bEDSFileMissing;
 
         public IDeviceObject Device
         {
@@ -1432,7 +1432,7 @@ namespace _3S.ElreVia.Ethercat
                         }
                         if (param.SubElements.Contains(ETCConstants.SERCOS_PARAMETER_SOE_TRANSITION))
                         {
-                            IDataElement eleTrans = param.SubElements[ETCConstants.CAN_PARAMETER_SDO_TRANSITION];
+                            IDataElement eleTrans = param.SubElements[ETCConstants.SERCOS_PARAMETER_SOE_TRANSITION];
                             if (eleTrans.IsEnumeration)
                             {
                                 item.sTransition = eleTrans.EnumerationValue.VisibleName;
@@ -1700,7 +1700,8 @@ namespace _3S.ElreVia.Ethercat
 
         /// <summary>
         /// Writes _sdoList back to the SDO section. Parameters that are not downloaded only get
-        /// their value updated and do not take a slot. The stored count is not changed here.
+        /// their value updated and do not take a slot. The stored count is set to the number of
+        /// regular items.
         /// </summary>
         public void SaveSDOToConfig()
         {
@@ -1715,6 +1716,23 @@ namespace _3S.ElreVia.Ethercat
                 if (stConfigCnt != null && stConfigCnt != "")
                 {
                     int.TryParse(stConfigCnt, out iNbrSDO);
+                }
+            }
+            int iNewNbrSDO = 0;
+            foreach (SDOITEM sdo in _sdoList)
+            {
+                if (!sdo.bIsNoDownableParameter)
+                {
+                    iNewNbrSDO++;
+                }
+            }
+            // Removes the slots beyond the new number of regular items that were written before.
+            for (int i = iNewNbrSDO; i < iNbrSDO; i++)
+            {
+                Int64 lAddr = ETCConstants.ETC_SDO_START_ADDRESS + i;
+                if (con.HostParameterSet.Contains(lAddr))
+                {
+                    con.HostParameterSet.RemoveParameter(lAddr);
                 }
             }
             //Add all the items
@@ -1739,15 +1757,20 @@ namespace _3S.ElreVia.Ethercat
                     // failed silently. That case is caught only by the paramset null check.
                     IStringRef availableRef = tab.CreateStringRef("", "", "");
                     IStringRef visibleRef = tab.CreateStringRef("", "", ETCConstants.ETC_NAME_NUMBER_OF_SDO_CONFIGS);
+                    IParameter param;
                     if (!paramset.Contains(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS))
                     {
-                        paramset.AddParameter(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, visibleRef, availableRef,
+                        param = paramset.AddParameter(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, visibleRef, availableRef,
                                                 AccessRight.ReadOnly, AccessRight.ReadWrite,
                                                 ChannelType.None, "std:UINT", section);
                     }
                     else
                     {
-                        paramset.GetParameter(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS);
+                        param = paramset.GetParameter(ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS);
+                    }
+                    if (param != null)
+                    {
+                        param.Value = iNewNbrSDO.ToString();
                     }
                     uint iDif = 0;
                     int iLine = 0;
@@ -2000,8 +2023,7 @@ namespace _3S.ElreVia.Ethercat
                 {
                     try
                     {
-                        // The missing flag is static, so after one failed open no instance in the
-                        // process tries an EDS file again.
+                        // After one failed open, this instance does not try its EDS file again.
                         if (!_bEDSFileMissing)
                         {
                             _stream = eds.OpenFileStream();
