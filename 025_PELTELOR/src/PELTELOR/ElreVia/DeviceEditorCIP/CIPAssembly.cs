@@ -348,12 +348,19 @@ namespace _3S.ElreVia.DeviceEditorCIP
                                     stListMemberReference.Add(stW);
                                 }
 
-                                // A referenced assembly contributes all its parameters, with their
-                                // original offsets.
+                                // A referenced assembly contributes all its parameters, shifted to
+                                // the offset where the previous member ended.
                                 CIPAssembly RefAssembly = edsfile.GetAssembly(stW);
                                 if (RefAssembly != null)
                                 {
-                                    AssemblyParameters.AddRange(RefAssembly.AssemblyParameters);
+                                    foreach (CIPParameter refParamW in RefAssembly.AssemblyParameters)
+                                    {
+                                        CIPParameter refCloneW = new CIPParameter();
+                                        refCloneW.Clone(refParamW);
+                                        refCloneW.IsGenericParameter = refParamW.IsGenericParameter;
+                                        refCloneW.uiOffset = uiOldBitSize + refParamW.uiOffset;
+                                        AssemblyParameters.Add(refCloneW);
+                                    }
                                 }
 
 
@@ -370,7 +377,7 @@ namespace _3S.ElreVia.DeviceEditorCIP
                                     paramW.uiBitSize = uiBitSize - uiOldBitSize;
                                     AssemblyParameters.Add(paramW);
                                 }
-                                else // no parameter. there is padding between parameters
+                                else if (RefAssembly == null) // no parameter. there is padding between parameters
                                 {
                                     // An empty or unknown reference is padding; its bits are
                                     // filled with unused BYTE channels and the remainder with
@@ -428,8 +435,11 @@ namespace _3S.ElreVia.DeviceEditorCIP
             }
             else
             {
-                // Truncates, unlike SetAssemblyParameters: 12 bits give 1 byte here, not 2.
-                uiSize = uiBitSize / 8;
+                // Rounds up like SetAssemblyParameters: 12 bits give 2 bytes; without member sizes the parsed size is kept.
+                if (uiBitSize > 0)
+                {
+                    uiSize = (uiBitSize + 7) / 8;
+                }
                 return true;
             }
         }
