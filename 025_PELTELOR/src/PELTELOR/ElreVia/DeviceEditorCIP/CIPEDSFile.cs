@@ -555,9 +555,9 @@ namespace _3S.ElreVia.DeviceEditorCIP
                     }
                     foreach (var item in Assemblies)
                     {
-                        // If a proxied assembly has no matching proxy, assem is null here. The
-                        // loop then dereferences it, as long as a Normal assembly exists.
-                        if (item.Value.Type == AssemblyType.Normal && item.Value.ContainsMember(assem.AssemblyKey))
+                        // If a proxied assembly has no matching proxy, assem is null here and no
+                        // Normal assembly is matched.
+                        if (assem != null && item.Value.Type == AssemblyType.Normal && item.Value.ContainsMember(assem.AssemblyKey))
                         {
                             outAss = item.Value;
                             break;
