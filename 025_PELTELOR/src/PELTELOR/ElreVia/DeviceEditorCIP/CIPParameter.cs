@@ -173,7 +173,7 @@ namespace _3S.ElreVia.DeviceEditorCIP
 				// A bit size of 0 gives 0.
 				if (this.uiBitSize > 0)
 				{
-					ulDefaultMaximum = (ulong)(Math.Pow(2, this.uiBitSize) - 1);
+					ulDefaultMaximum = this.uiBitSize >= 64 ? ulong.MaxValue : (ulong)(Math.Pow(2, this.uiBitSize) - 1);
 				}
 				return IECParser.ParseULong(stMaximum, ulDefaultMaximum);
 			}
@@ -190,7 +190,7 @@ namespace _3S.ElreVia.DeviceEditorCIP
 				if (this.uiBitSize > 0)
 				{
 					// Two's-complement maximum, e.g. 16 bits gives 32767.
-					lDefaultMaximum = (long)(Math.Pow(2, this.uiBitSize - 1.0) - 1);
+					lDefaultMaximum = this.uiBitSize >= 64 ? long.MaxValue : (long)(Math.Pow(2, this.uiBitSize - 1.0) - 1);
 				}
 
                 return IECParser.ParseLong(stMaximum, lDefaultMaximum);
