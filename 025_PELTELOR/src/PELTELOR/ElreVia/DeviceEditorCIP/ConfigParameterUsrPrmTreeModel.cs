@@ -298,12 +298,14 @@ namespace _3S.ElreVia.DeviceEditorCIP
             set { _default = value; }
         }
         /// <summary>
-        /// After this call the data image and the default image are the same dictionary, so later
-        /// edits also change what the default column shows.
+        /// After this call the data image holds its own copy of the default image, so later
+        /// edits do not change what the default column shows.
         /// </summary>
         public void SetToDefault()
         {
-            this._dataImage = this._default;
+            this._dataImage = new Dictionary<int, byte[]>();
+            foreach (KeyValuePair<int, byte[]> entry in this._default)
+                this._dataImage[entry.Key] = (entry.Value != null) ? (byte[])entry.Value.Clone() : null;
         }
 
         public bool Symbolic
