@@ -45,8 +45,8 @@ namespace _3S.ElreVia.DeviceEditorCIP
         }
 
         /// <summary>
-        /// Compares host parameters connector by connector; any error, such as newDevice having
-        /// fewer connectors, counts as changed.
+        /// Compares host parameters connector by connector; a different number of connectors, or
+        /// any error, counts as changed.
         /// </summary>
         public static bool CheckChanged(IDeviceObject oldDevice, IDeviceObject newDevice)
         {
@@ -54,6 +54,10 @@ namespace _3S.ElreVia.DeviceEditorCIP
 
             try
             {
+                if (oldDevice.Connectors.Count != newDevice.Connectors.Count)
+                {
+                    return true;
+                }
                 for (int i = 0; i < oldDevice.Connectors.Count; i++)
                 {
                     IConnector oldConnector = oldDevice.Connectors[i];
