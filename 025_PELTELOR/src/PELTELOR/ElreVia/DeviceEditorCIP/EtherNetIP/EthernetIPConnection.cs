@@ -1681,7 +1681,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			lines.Add(string.Format("0x{0},", uiEDSTriggerTransportMask.ToString("X8")));
 			lines.Add(string.Format("0x{0},", uiEDSConnectionParams.ToString("X8")));
 
-			string value = bOTRPIValid ? uiOTRPI.ToString() : string.Empty;
+			string value = bOTRPIValid ? (uiOTRPI * 1000).ToString() : string.Empty;
 			string value2 = bOTSizeValid ? this.uiOTSize.ToString() : string.Empty;
 			// If both size and format are empty, a 0 is written so the size field is not left
 			// empty.
@@ -1691,7 +1691,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			}
 			lines.Add(string.Format("{0},{1},{2},", value, value2, stOTFormat));
 
-			value = bTORPIValid ? uiTORPI.ToString() : string.Empty;
+			value = bTORPIValid ? (uiTORPI * 1000).ToString() : string.Empty;
 			value2 = bTOSizeValid ? this.uiTOSize.ToString() : string.Empty;
 			if (string.IsNullOrEmpty(value2) && string.IsNullOrEmpty(stTOFormat))
 			{
