@@ -128,6 +128,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
                         ArrayList list = new ArrayList();
                         list.Add(connection);
                         SaveAllConnectionsToConfig(_con, list);
+                        CreateConnectionMapping(_con, list);
                         break;
                     }
                 }
@@ -159,7 +160,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
                             connection.TOConnectionType = ConnectionType.POINT2POINT;
                             connection.TORealTimeFormat = connection.TORealTimeFormatEDS;
                             connection.OTRealTimeFormat = connection.OTRealTimeFormatEDS;
-                            ArrayList list = new ArrayList();
+                            ArrayList list = ReadAllConnectionsFromConfig(_con);
                             list.Add(connection);
                             SaveAllConnectionsToConfig(_con, list);
                             CreateConnectionMapping(_con, list);
