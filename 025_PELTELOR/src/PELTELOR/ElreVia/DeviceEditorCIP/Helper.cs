@@ -134,8 +134,8 @@ namespace _3S.ElreVia.DeviceEditorCIP
                 {
                     // Steps from the first child through its following siblings, so only devices
                     // directly under the scanner are compared.
-                    iterator.MoveToFirstChild();
-                    while (iterator.MoveToNextSibling())
+                    if (iterator.MoveToFirstChild())
+                    do
                     {
                         if (iterator.Current.IsConnector)
                         {
@@ -155,7 +155,7 @@ namespace _3S.ElreVia.DeviceEditorCIP
                                 }
                             }
                         }
-                    }
+                    } while (iterator.MoveToNextSibling());
                 }
             }
             return true;
