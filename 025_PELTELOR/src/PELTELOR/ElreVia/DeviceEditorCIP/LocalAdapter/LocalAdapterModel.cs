@@ -54,7 +54,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.VendorName != value)
                 {
                     _deviceInformation.VendorName = value;
-                    NotifyPropertyChanged("_deviceInformation.VendorName");
+                    NotifyPropertyChanged("VendorName");
                 }
             }
         }
@@ -68,7 +68,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.VendorID != value)
                 {
                     _deviceInformation.VendorID = value;
-                    NotifyPropertyChanged("_deviceInformation.VendorID");
+                    NotifyPropertyChanged("VendorID");
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.DeviceType != value)
                 {
                     _deviceInformation.DeviceType = value;
-                    NotifyPropertyChanged("_deviceInformation.DeviceType");
+                    NotifyPropertyChanged("DeviceType");
                 }
             }
         }
@@ -96,7 +96,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.ProductCode != value)
                 {
                     _deviceInformation.ProductCode = value;
-                    NotifyPropertyChanged("_deviceInformation.ProductCode");
+                    NotifyPropertyChanged("ProductCode");
                 }
             }
         }
@@ -110,7 +110,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.ProductName != value)
                 {
                     _deviceInformation.ProductName = value;
-                    NotifyPropertyChanged("_deviceInformation.ProductName");
+                    NotifyPropertyChanged("ProductName");
                 }
             }
         }
@@ -124,7 +124,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.MajorRevision != value)
                 {
                     _deviceInformation.MajorRevision = value;
-                    NotifyPropertyChanged("_deviceInformation.MajorRevision");
+                    NotifyPropertyChanged("MajorRevision");
                 }
             }
         }
@@ -138,7 +138,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.MinorRevision != value)
                 {
                     _deviceInformation.MinorRevision = value;
-                    NotifyPropertyChanged("_deviceInformation.MinorRevision");
+                    NotifyPropertyChanged("MinorRevision");
                 }
             }
         }
