@@ -37,12 +37,16 @@ namespace _3S.ElreVia.DeviceEditorCIP
                     try
                     {
                         // Little-endian: byte i is shifted into bits 8*i. The shift is done on
-                        // int, so the fourth byte lands in the sign bit and sizes beyond 4 bytes
-                        // cannot be combined correctly.
-                        tmp = data[lOffset + i] << (i * 8);
+                        // long, so values of up to 8 bytes are combined correctly.
+                        tmp = (long)data[lOffset + i] << (i * 8);
                     }
                     catch { }
                     val |= tmp;
+                }
+                // A signed 4-byte value keeps its sign, e.g. FF FF FF FF gives -1.
+                if (type.IsSigned && type.Size == 4)
+                {
+                    val = (int)val;
                 }
                 return val;
             }
