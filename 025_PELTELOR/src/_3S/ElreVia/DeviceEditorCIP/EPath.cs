@@ -340,9 +340,9 @@ namespace _3S.ElreVia.DeviceEditorCIP
 				        // +1 covers that byte itself.
 				        if (sSegment.byFormat == 0)
 				        {
-					        // This byte is parsed as decimal, not hex, unlike the other places
+					        // This byte is parsed as hex, like the other places
 					        // that read a length.
-					        byte byTemp = byte.Parse(values[(int)iByte + 1]);
+					        byte byTemp = byte.Parse(values[(int)iByte + 1], System.Globalization.NumberStyles.AllowHexSpecifier);
 					        byte byType2 = (byte)((byTemp & 0xE0) >> 5);
 					        byLength = (byte)(byTemp & 0x1F);
 
@@ -697,9 +697,9 @@ namespace _3S.ElreVia.DeviceEditorCIP
         {
             ePathType = original.ePathType;
 
-            // The segment list is shared with the original, not copied, so changes to one list
-            // show up in both paths.
-            Segments = original.Segments;
+            // The segment list is copied, so changes to one list do not show up in the other
+            // path.
+            Segments = original.Segments == null ? null : new List<CIPSegment>(original.Segments);
         }
 
         /// <summary>
@@ -725,8 +725,8 @@ namespace _3S.ElreVia.DeviceEditorCIP
                 }
 
                 byte logicalPartFormat = 0;
-                // This keeps bits 2 to 4, the logical type. A size code in bits 0 and 1 would make
-                // the value differ from 0, 1, 3 or 4, so only 1-byte entries match these checks.
+                // This keeps bits 2 to 4, the logical type; the size code in bits 0 and 1 is
+                // shifted out, so 1-, 2- and 4-byte entries all match these checks.
                 logicalPartFormat = (byte)(obj.byFormat >> 2);
 
                 if(logicalPartFormat == 0){
@@ -739,11 +739,11 @@ namespace _3S.ElreVia.DeviceEditorCIP
                             if (byte.Parse(obj.astSegment[0], System.Globalization.NumberStyles.HexNumber) == 0)
                                 continue;
                             else{
-                                lastClassValue |= (ushort)(byte.Parse(obj.astSegment[obj.astSegment.Length - j - 1], System.Globalization.NumberStyles.HexNumber)<<(j * 2));
+                                lastClassValue |= (ushort)(byte.Parse(obj.astSegment[j], System.Globalization.NumberStyles.HexNumber)<<(j * 8));
                                 break;
                             }
                         }
-                        lastClassValue |= (ushort)(byte.Parse(obj.astSegment[obj.astSegment.Length - j - 1], System.Globalization.NumberStyles.HexNumber)<<(j * 2));
+                        lastClassValue |= (ushort)(byte.Parse(obj.astSegment[j], System.Globalization.NumberStyles.HexNumber)<<((bIsPadded ? j - 1 : j) * 8));
                     }
                     logical = true;
                 }//class
@@ -759,11 +759,11 @@ namespace _3S.ElreVia.DeviceEditorCIP
                                 if (byte.Parse(obj.astSegment[0], System.Globalization.NumberStyles.HexNumber) == 0)
                                     continue;
                                 else{
-                                    newInstance |= (uint)byte.Parse(obj.astSegment[obj.astSegment.Length - k - 1], System.Globalization.NumberStyles.HexNumber)<<(k * 2);
+                                    newInstance |= (uint)byte.Parse(obj.astSegment[k], System.Globalization.NumberStyles.HexNumber)<<(k * 8);
                                     break;
                                 }
                             }
-                            newInstance |= (uint)byte.Parse(obj.astSegment[obj.astSegment.Length - k - 1], System.Globalization.NumberStyles.HexNumber)<<(k * 2);
+                            newInstance |= (uint)byte.Parse(obj.astSegment[k], System.Globalization.NumberStyles.HexNumber)<<((bIsPadded ? k - 1 : k) * 8);
                         }
                         if(i+1 < Segments.Count && Segments[i+1].eType == EPath.CIPSegmentType.LOGICAL_SEGMENT && (Segments[i+1].byFormat>>2) == 0x4){
                              for(int l=0; l < Segments[i+1].astSegment.Length; l++){
@@ -771,12 +771,12 @@ namespace _3S.ElreVia.DeviceEditorCIP
                                     if (byte.Parse(Segments[i+1].astSegment[0], System.Globalization.NumberStyles.HexNumber) == 0)
                                         continue;
                                     else{
-                                        newAttribut |= (ushort)(byte.Parse(Segments[i+1].astSegment[obj.astSegment.Length - l - 1], System.Globalization.NumberStyles.HexNumber)<<(l * 2));
+                                        newAttribut |= (ushort)(byte.Parse(Segments[i+1].astSegment[l], System.Globalization.NumberStyles.HexNumber)<<(l * 8));
                                         break;
                                     }
                                 }
-                                if(Segments[i+1].astSegment.Length > (obj.astSegment.Length - l - 1))
-                                    newAttribut |= (ushort)(byte.Parse(Segments[i+1].astSegment[obj.astSegment.Length - l - 1], System.Globalization.NumberStyles.HexNumber)<<(l * 2));
+                                if(Segments[i+1].astSegment.Length > l)
+                                    newAttribut |= (ushort)(byte.Parse(Segments[i+1].astSegment[l], System.Globalization.NumberStyles.HexNumber)<<((bIsPadded ? l - 1 : l) * 8));
                              }
                              foundAttribut = true;
                         }
