@@ -198,6 +198,10 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
 				{
 					connection.stTOFormat = connection.ProducingAssembly?.AssemblyKey ?? string.Empty;
 				}
+				else
+				{
+					connection.stTOFormat = string.Empty;
+				}
 
 				if (string.IsNullOrEmpty(connection.stTOFormat) == false)
 				{
