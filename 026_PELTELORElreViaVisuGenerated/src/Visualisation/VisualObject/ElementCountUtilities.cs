@@ -40,9 +40,8 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject
 				throw new ArgumentNullException( "elem" );
 			}
 			
-			// Only IVisualElem6 instances yield a non-null value, so container elements of earlier
-			// interface levels count as plain elements.
-			IVisualElem5 v5 = elem as IVisualElem6;
+			// Elements that do not implement IVisualElem5 yield null and count as plain elements.
+			IVisualElem5 v5 = elem as IVisualElem5;
 			if (elem.IsFrame)
 			{
                 #region For frames we have to count the contained visualizations
