@@ -220,7 +220,7 @@ namespace PELTELOR.ElreVia.VisualStyles
 			reposCast.Install(newStyle, stream, stLocation);
 
 			// create the complete style and return the new readonly style
-			IVisualizationStyle2 newReadOnlyStyle = this.FindStyleUnchecked(newStyle.Identification);
+			IVisualizationStyle2 newReadOnlyStyle = this.FindStyleUnchecked(newStyle.Identification, repository);
 
 			RaiseStyleInstalled(repository, newReadOnlyStyle);
 
