@@ -72,10 +72,9 @@ namespace PELTELOR.ElreVia.VisualElem
                 emSize = f.AsInt;
             }
             TypeSafeInteger styleFlags = new TypeSafeInteger(al[2]);
-            // Reading index 4 needs five items, but validation only checks for three, so a three-
-            // or four-item list throws here.
-            TypeSafeInteger color = new TypeSafeInteger(al[4]);
-            return new FontDescription((string)al[0], emSize, FontFlagUtilities.FontStyleFromFontStyleFlags(styleFlags.AsUInt), Color.FromArgb(color.AsInt), FontStyleFlags.FS_NORMAL);
+            // The color sits at index 4; a three- or four-item list carries no color and uses black.
+            Color fontColor = al.Count > 4 ? Color.FromArgb(new TypeSafeInteger(al[4]).AsInt) : Color.Black;
+            return new FontDescription((string)al[0], emSize, FontFlagUtilities.FontStyleFromFontStyleFlags(styleFlags.AsUInt), fontColor, FontStyleFlags.FS_NORMAL);
         }
 
         internal static bool IsArrayListFontConfiguration(ArrayList al)
