@@ -85,9 +85,8 @@ namespace PELTELOR.ElreVia.VisualElem
 		public FrameSelectionControl()
 		{
 			InitializeComponent();
-			// The global control is added even though the local radio button starts checked; the
-			// shown control only follows the radio buttons after the first UpdateShownControl.
-			_pnConfiguration.Controls.Add(_globalSelection);
+			// The shown control follows the radio buttons from the start.
+			UpdateShownControl();
 		}
 
 		public void InitializeIntellisense(int nProjectHandle, Guid gdOwningObj)
