@@ -34,6 +34,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 				addVariables.AddRange(packetToModify.Variables);
 
 				List<TraceMgrVariableDiffNode> lMembers = new List<TraceMgrVariableDiffNode>();
+				List<TraceMgrVariableDiffNode> lInserted = new List<TraceMgrVariableDiffNode>();
 
 				bool bInsert = false;
 				bool bDelete = false;
@@ -47,6 +48,7 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 					bInsert2 = true;
 
 					lMembers.Add(node);
+					lInserted.Add(node);
 				}
 				foreach (TraceMgrVariableDiffNode node in deletions)
 				{
@@ -65,6 +67,10 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 					{
 						foreach (TraceMgrVariableDiffNode node in lMembers)
 						{
+							if (!lInserted.Contains(node))
+							{
+								continue;
+							}
 							// An index at or past the end appends instead of inserting, so
 							// List.Insert never gets an index above Count.
 							if (node.VirtualIndex >= addVariables.Count)
@@ -82,6 +88,10 @@ namespace PELTELOR.ElreVia.VisualElem.Trace.Compare.Nodes
 					{
 						foreach (TraceMgrVariableDiffNode node in lMembers)
 						{
+							if (lInserted.Contains(node))
+							{
+								continue;
+							}
 							// RemoveAt takes each member's VirtualIndex as it stands; the
 							// comparer's order decides whether earlier removals shift later
 							// indexes.
