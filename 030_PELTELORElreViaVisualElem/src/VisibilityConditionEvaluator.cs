@@ -48,8 +48,8 @@ namespace PELTELOR.ElreVia.VisualElem
                 string[] stItems = this._stAttrValue.Split(',');
                 if (1 <= stItems.Length)
                 {
-                    // Only the keyword is matched case-insensitively; the later items such as
-                    // "NOT", "TRUE" and "TARGETVISULIGHT" are compared case-sensitively.
+                    // The keyword and the "NOT" item are matched case-insensitively; the later
+                    // items such as "TRUE" and "TARGETVISULIGHT" are compared case-sensitively.
                     switch (stItems[0].ToUpperInvariant())
                     {
                         // VisibleIf=ValueOfNodeWithAttr,typeattributId,valueType,value[,not][,hideCompleteSubTree][,workspace]
@@ -109,7 +109,7 @@ namespace PELTELOR.ElreVia.VisualElem
                                             // With "NOT", a null node value counts as equal to an
                                             // empty expected value and hides the node. Without
                                             // "NOT", a null value never hides it.
-                                            if (stNot.Equals("NOT"))
+                                            if (stNot.Equals("NOT", StringComparison.InvariantCultureIgnoreCase))
                                             {
                                                 if (tn.Value != null &&
                                                     tn.Value.ToString() == stValue)
@@ -370,10 +370,9 @@ namespace PELTELOR.ElreVia.VisualElem
                 {
                     target = searchResultWs[0];
                 }
-                else
+                else if (this._descriptionTree != null)
                 {
-                    // There is no null check on the description tree here, unlike the top-level
-                    // branch.
+                    // Fall back to the description tree when it is available.
                     ITypeNode[] searchResultGlobalTypes = this._descriptionTree.FindTypeNodesByAttribute(stAttr);
                     if (searchResultGlobalTypes != null && searchResultGlobalTypes.Length > 0)
                     {
