@@ -728,11 +728,23 @@ namespace PELTELOR.ElreVia.VisualElem
       arrayObject.Add(nHelligkeit);
 
       // Helligkeitsfarbe
-      if (gradientView.Color_Brightness.Color != null)
+      if (gradientView.Color_Brightness.Color != null &&
+          gradientView.Color_Brightness.NamedColor == null)
       {
         System.Drawing.Color color = Utilities.GetColorOrNamedColor(gradientView.Color_Brightness);
         int nValue3 = color.ToArgb();
         arrayObject.Add((uint)nValue3);
+      }
+      else
+      {
+        if (gradientView.Color_Brightness.NamedColor != null)
+        {
+          object[] cp = gradientView.Color_Brightness.NamedColor;
+          object myColor = new NamedStyleColor(
+            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetColor(cp),
+            PELTELOR.ElreVia.Controls.Controls.NamedColorHelper.GetCanonicalName(cp));
+          arrayObject.Add(myColor);
+        }
       }
 
       return arrayObject;
