@@ -233,8 +233,8 @@ namespace PELTELOR.ElreVia.VisualObject
 
             var result = new List<NodeAndProjectHandle>();
             var dictProjectHandle2ProjectId = new Dictionary<int, string>();
-            // A duplicate handle in the input makes the Add below throw, because the dictionary
-            // receives the same key twice.
+            // A duplicate handle in the input is stored once, because the dictionary entry below is
+            // set by key.
             var hashSetToSearchFor = new HashSet<int>(projectHandlesToSearchFor);
 
             foreach (int projectHandle in projectHandlesToSearchFor)
@@ -242,7 +242,7 @@ namespace PELTELOR.ElreVia.VisualObject
                 var prj = APEnvironment.Engine.Projects.GetProjectByHandle(projectHandle);
                 if (prj != null)
                 {
-                    dictProjectHandle2ProjectId.Add(projectHandle, prj.Id);
+                    dictProjectHandle2ProjectId[projectHandle] = prj.Id;
                 }
             }
 
@@ -275,8 +275,12 @@ namespace PELTELOR.ElreVia.VisualObject
                         foreach (int iSearchedProjectHandle in hashSetToSearchFor)
                         {
                             // A handle without a project was never added to the dictionary, so
-                            // this indexer throws for it.
-                            string iComparisonProjectId = dictProjectHandle2ProjectId[iSearchedProjectHandle];
+                            // it is skipped here.
+                            string iComparisonProjectId;
+                            if (!dictProjectHandle2ProjectId.TryGetValue(iSearchedProjectHandle, out iComparisonProjectId))
+                            {
+                                continue;
+                            }
                             if (String.Equals(node.ManagedLibrary.DisplayName, iComparisonProjectId, System.StringComparison.OrdinalIgnoreCase))
                             {
                                 // If two searched project ids were equal apart from case, this Add
