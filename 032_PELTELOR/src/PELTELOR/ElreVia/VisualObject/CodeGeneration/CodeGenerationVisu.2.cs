@@ -61,7 +61,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
             loopStatements.Add(ifLocalGroupIsNotSet);
 
             IAssignmentExpression loopVarInitialization = LMBuilder.CreateAssignmentExpression(null, LMHelp.CreateVarExpr(LOOP_VAR), LMBuilder.CreateLiteralExpression(null, 0L));
-            IExpression condition = LMBuilder.CreateOperatorExpression(null, Operator.Lesser, DUP(iCurrentAdditionalUserGroupCountVar),
+            IExpression condition = LMBuilder.CreateOperatorExpression(null, Operator.Minus, DUP(iCurrentAdditionalUserGroupCountVar),
                                 LMBuilder.CreateLiteralExpression(null, 1L));
             IForStatement forStatement = LMBuilder.CreateForStatement(null, loopVarInitialization, condition, LMBuilder.CreateLiteralExpression(null, 1L), LMBuilder.CreateSequenceStatement(null, loopStatements));
             List<IStatement> ifLocalGroupIsNotSetStatements = new List<IStatement>();
