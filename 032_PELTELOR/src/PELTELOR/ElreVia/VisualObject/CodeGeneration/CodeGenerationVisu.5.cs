@@ -644,11 +644,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <returns>A sequence of Tuples where IVisualElem5 represents a group and the group index of this group.</returns>
 		IEnumerable<Tuple<IVisualElem5, int>> CollectAllGroups()
 		{
-			// The first group receives index -1, and each later group the next integer. Groups are
+			// The first group receives index 0, and each later group the next integer. Groups are
 			// numbered root by root, with each root's subgroups taken depth first from a stack.
 			// Because of this, every caller sees the same pairing of group and index as long as
 			// VisualElemList does not change.
-			int groupIndex = -2; // will become base element
+			int groupIndex = -1; // will become base element
 
 			foreach (IVisualElem5 rootElem in _context.VisualElemList.Cast<IVisualElem5>())
 			{
