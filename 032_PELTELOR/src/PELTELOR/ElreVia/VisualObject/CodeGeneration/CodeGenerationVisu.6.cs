@@ -315,10 +315,10 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                     "FB_Init",
                     new IExpression[] { LMHelp.Value_TRUE_Literal, LMHelp.Value_FALSE_Literal });
 
-                ISequenceStatement2 defaultInitSeq = LMHelp.CreateSequenceStatement(p_assignment, m_init);
+                IStatement remainSuccessAssignment = LMBuilder.CreateAssignmentStatement(null, ReturnValue, LMHelp.CreateObjectExpression(_elemInfoIdents.ResultOk));
+                ISequenceStatement2 defaultInitSeq = LMHelp.CreateSequenceStatement(p_assignment, m_init, remainSuccessAssignment);
 
-                // Unlike the other cases, this branch assigns no result, so the default set at the
-                // start of GetResult stays in effect.
+                // Like the other cases, this branch reports ResultOk after the init call.
                 return CreateCase(_elemInfoIdents.DialogStructDefaultInit, defaultInitSeq);
             }
 
