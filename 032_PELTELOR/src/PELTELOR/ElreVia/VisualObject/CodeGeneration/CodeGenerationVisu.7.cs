@@ -25,7 +25,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                 {
                     var visuElems = _codeGen._context.VisualElemList;
                     int count = visuElems.Count;
-                    for (int i = 0; i < count - 1; i++)
+                    for (int i = 0; i < count; i++)
                     {
                         // string.Equals here is an ordinal, case-sensitive comparison, and it
                         // throws if InstanceName is null.
