@@ -98,6 +98,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                                 // 0. The id is written back into the right info itself.
                                 if (info.GroupId == -1)
                                 {
+                                    bExistingGroupFound = false;
                                     if (ListGroupIdAndName.Count > 0)
                                     {
                                         foreach (GroupIdAndName groupIdAndName in ListGroupIdAndName)
