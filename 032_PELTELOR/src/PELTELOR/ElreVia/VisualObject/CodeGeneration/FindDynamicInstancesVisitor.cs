@@ -647,7 +647,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		private ITypeNode GetPointerChildNode(IPointerTypeNode node)
 		{
 			IEnumerator childEnumerator = node.GetEnumerator();
-			Debug.Assert(childEnumerator.MoveNext());
+			bool hasChild = childEnumerator.MoveNext();
+			Debug.Assert(hasChild);
 
 			ITypeNode childNode = (ITypeNode)childEnumerator.Current;
 
