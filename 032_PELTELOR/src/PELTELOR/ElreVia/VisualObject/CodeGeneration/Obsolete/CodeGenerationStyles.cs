@@ -401,8 +401,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
                         {
                             stSuffix = "StyleString";
                             _stValueComponent = "pstrValue";
-                            // The string value is embedded between quotes without escaping.
-                            _stValue = string.Format("ADR('{0}')", styleEntry.Value);
+                            // The string value is embedded between quotes with IEC escape characters masked.
+                            _stValue = string.Format("ADR('{0}')", Utilities.MaskIecEscapeCharacters(Convert.ToString(styleEntry.Value)));
                             break;
                         }
                     case VisualizationStyleEntryType.Font:
