@@ -930,14 +930,13 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
                 for (int i = 0; i < cols.Length; i++)
                 {
                     iColIndex = cols[i];
-                    // The mapped index is looked up but the rectangle uses the editor column
-                    // index; the lookup also throws if the column was never visited in the
-                    // declaration.
+                    // The rectangle uses the mapped collapsed index; the lookup also throws if
+                    // the column was never visited in the declaration.
                     int newColumnIndex = _mapColIndex[iColIndex];
 
                     if (_columnInputActions.HasInputAction(ColumnInputAction.EXECUTEMOUSEDOWN, iColIndex))
                     {
-                        addRectanglesStatementsBuilder.Append(String.Format("pElementCallParam^.pMgr^.AddRectangleTransformed(16#80, pTable^.protColumnGetSurroundingRectColumnStatic({0}), FALSE);", iColIndex));
+                        addRectanglesStatementsBuilder.Append(String.Format("pElementCallParam^.pMgr^.AddRectangleTransformed(16#80, pTable^.protColumnGetSurroundingRectColumnStatic({0}), FALSE);", newColumnIndex));
                     }
                 }
             }
@@ -952,7 +951,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration.Obsolete
 
                     if(_columnComplexInputs.HasComplexInput(ColumnComplexInput.TAP, iColIndex))
                     {
-                        addRectanglesStatementsBuilder.Append(String.Format("pElementCallParam^.pMgr^.AddRectangleTransformed(16#80, pTable^.protColumnGetSurroundingRectColumnStatic({0}), FALSE);", iColIndex));
+                        addRectanglesStatementsBuilder.Append(String.Format("pElementCallParam^.pMgr^.AddRectangleTransformed(16#80, pTable^.protColumnGetSurroundingRectColumnStatic({0}), FALSE);", newColumnIndex));
                     }
                 }
             }
