@@ -634,10 +634,10 @@ END_IF");
             // 0 to nLength; with 100 buffer entries nLength is 99 and i runs over 100 values.
             cw.AppendWithoutPrefix("FOR i := nStarting TO nLength + nStarting DO");
             cw.AppendWithoutPrefix("nIndexWrite := i - nStarting;");
-            // Reading wraps with MOD nLength, so index nLength maps back to 0; with nStarting 40
-            // and nLength 99, i = 99 reads 0 and i = 139 reads 40. The oldest sample written by
-            // the counter therefore lands at plot position 0.
-            cw.AppendWithoutPrefix("nIndexRead := i MOD nLength;");
+            // Reading wraps with MOD (nLength + 1), so index nLength + 1 maps back to 0; with
+            // nStarting 40 and nLength 99, i = 100 reads 0 and i = 139 reads 39. The oldest sample
+            // written by the counter therefore lands at plot position 0.
+            cw.AppendWithoutPrefix("nIndexRead := i MOD (nLength + 1);");
             cw.AppendWithoutPrefix("// set data for X axis");
             if (CompilerVersions.GE_V35_1 && _bTraceOverDataserver)
             {
@@ -677,7 +677,7 @@ END_IF");
             cw.AppendWithoutPrefix("ELSE");
             cw.AppendWithoutPrefix("FOR i := nStarting TO nLength + nStarting DO");
             cw.AppendWithoutPrefix("nIndexWrite := i - nStarting;");
-            cw.AppendWithoutPrefix("nIndexRead := i MOD nLength;");
+            cw.AppendWithoutPrefix("nIndexRead := i MOD (nLength + 1);");
             cw.AppendWithoutPrefix("IF {0}.TraceManager.m_arrTraceVars[0].bSet THEN", _stTracePrgName);
             if (CompilerVersions.GE_V35_1 && _bTraceOverDataserver)
             {
