@@ -74,6 +74,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 				{
 					return null;
 				}
+				if (value == null)
+					value = string.Empty;
 			}
 			if (value is IExpression)
 			{
