@@ -266,7 +266,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 		/// <returns>complex inputs</returns>
 		public IComplexInput[] DetermineComplexInputs(IBasicTypeNode node)
 		{
-			return _elem.InputConfiguration.ComplexInputs;
+			return _complexInputs;
 		}
 
 		/// <summary>
@@ -807,11 +807,11 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 						string convertngExpression;
 						if (VisualizationProfileVersions.GE_V35_12)
 						{
-							convertngExpression = String.Format("({0}{1})*4.0/3)", sSubValuePosPragma, fontSize.Expression);
+							convertngExpression = String.Format("(({0}{1})*4.0/3)", sSubValuePosPragma, fontSize.Expression);
 						}
 						else
 						{
-							convertngExpression = String.Format("({0}{1})*4/3)", sSubValuePosPragma, fontSize.Expression);
+							convertngExpression = String.Format("(({0}{1})*4/3)", sSubValuePosPragma, fontSize.Expression);
 						}
 						value = this.LMBuilder.ParseExpression(convertngExpression);
 					}
