@@ -35,6 +35,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 			// Runs after the chained constructor set the flag to true, so single-visu callers keep
 			// the per-visu __VisuInit names instead of the common instantiation names.
 			_bUseCommonRegistrationPou = false;
+			_fbdesc.FbName = FbName;
 		}
 
 		public VisuRegistrationCodeGeneration(GenericFbDescription desc, Guid gdGvl, List<VisuRegistrationObject> visusToRegister, string stMsgGuidPragma,
@@ -75,7 +76,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 			_stsExitCodes = stsExitCodes;
 			_stMsgGuidPragma = stMsgGuidPragma;
 			_fbdesc = desc ;
-			// Overwrites the caller's description object, so the name must be final here; FbName
+			// Overwrites the caller's description object; FbName
 			// depends on _bUseCommonRegistrationPou, which is already set above.
 			_fbdesc.FbName = FbName;
 			_bBeforDownload = bBeforDownload ;
@@ -242,12 +243,13 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration {
 				fbReinit.Declaration.AddVariable(Operator.Integer, "STRING(255)", "sTextlistPath");
 			}
 			StatementList statements = new StatementList () ;
+			statements.AddStatement ("{implicit on}") ;
 			if(_stsInitCodes != null) {
 				foreach(string stInitCode in _stsInitCodes) {
 					statements.AddStatement(stInitCode);
 				}
 			}
-			// This closes an implicit block that this method itself never opened.
+			// This closes the implicit block opened above.
 			statements.AddStatement ("{implicit off}") ;
 			fbReinit.Statements = statements ;
 			fb.AddMethod (fbReinit) ;
