@@ -253,12 +253,12 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGenerationAlarmTableDefinition
             _iArrayUpperBoundIndexAlarmGroupInformation = iCountAlarms - 1;
             // Used as an inclusive upper bound, so the storage arrays have one element more than
             // this value. For example, a value of 20 gives 21 elements.
-            _iArrayUpperBoundIndexAlarmStorage = _alarmTableComplexElementDelegate.GetMaximumNumberOfVisibleRows();
+            _iArrayUpperBoundIndexAlarmStorage = _alarmTableComplexElementDelegate != null ? _alarmTableComplexElementDelegate.GetMaximumNumberOfVisibleRows() : 0;
 
             string stArraysAlarmGroups = CreateAlarmGroupDeclarations();
             string stArraysAlarmClasses = CreateAlarmClassDeclarations();
-            byte byPriorityFrom = _alarmTableComplexElementDelegate.GetPriorityFrom();
-            byte byPriorityTo = _alarmTableComplexElementDelegate.GetPriorityTo();
+            byte byPriorityFrom = _alarmTableComplexElementDelegate != null ? _alarmTableComplexElementDelegate.GetPriorityFrom() : (byte)0;
+            byte byPriorityTo = _alarmTableComplexElementDelegate != null ? _alarmTableComplexElementDelegate.GetPriorityTo() : (byte)0;
             string stOptionalStubArrayDeclAlarmGroup = String.Empty;
             if (CompilerVersions.GE_V35_1)
             {
@@ -1187,7 +1187,7 @@ pAlarmTabularElement := pVisElement;
         private int _iArrayUpperBoundIndexRowSpan = 0;
         private string _stAlarmGroupsCheckPragma = null;
         private string _stAlarmClassesCheckPragma = null;
-        private AlarmFontDescription[] _usedFonts = null;
+        private AlarmFontDescription[] _usedFonts = new AlarmFontDescription[] {};
         private int _iMaxUsedLatchVarIndex = 0;
         private int _iMaxCountLatchVariables = 0;
         private List<string> _lstCompileErrors = new List<string>();
