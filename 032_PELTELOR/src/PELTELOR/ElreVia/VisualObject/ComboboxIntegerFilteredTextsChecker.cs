@@ -220,8 +220,8 @@ namespace PELTELOR.ElreVia.VisualObject
                     {
                         return;
                     }
-                    // For a path A.B.C this takes B, the second segment, not the last one.
-                    stTextlistToCheck = pathSplit[1];
+                    // For a path A.B.C this takes C, the last segment.
+                    stTextlistToCheck = pathSplit[pathSplit.Length - 1];
 
                     int iFoundPrjHandle;
                     Guid gdFoundGuid;
