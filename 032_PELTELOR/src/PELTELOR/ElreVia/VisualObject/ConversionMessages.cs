@@ -50,7 +50,7 @@ namespace PELTELOR.ElreVia.VisualObject
 		private int _iProjectHandle;
 		private Guid _objGuid;
 		/// <summary>
-		/// Error unless a severity is passed; only the client error message passes one.
+		/// Error unless a severity is passed; the client error and conversion done messages pass one.
 		/// </summary>
 		private Severity _severity = Severity.Error;
 		protected VisualObjectConversionMessageBase(string stMsg, int iProj, Guid objGuid)
@@ -141,12 +141,12 @@ namespace PELTELOR.ElreVia.VisualObject
 	}
 
 	/// <summary>
-	/// Reports a finished conversion, but with the base's default Error severity.
+	/// Reports a finished conversion with Information severity.
 	/// </summary>
 	public class VisualObjectConversionDoneMessage : VisualObjectConversionMessageBase, IMessage
 	{
 		public VisualObjectConversionDoneMessage(string stMsg, int iProjHandle, Guid objGuid)
-			: base(stMsg, iProjHandle, objGuid)
+			: base(stMsg, iProjHandle, objGuid, Severity.Information)
 		{
 		}
 	}
