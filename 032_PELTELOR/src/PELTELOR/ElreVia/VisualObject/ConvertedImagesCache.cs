@@ -244,7 +244,7 @@ namespace PELTELOR.ElreVia.VisualObject
                 CloseOurselfsStreamWrapper stream = new CloseOurselfsStreamWrapper();
                 // A raster image is only written when the format is Bmp. For any other format the
                 // stream stays empty and is still cached.
-                if (bConvertRasterImage)
+                if (vectorImage == null)
                 {
                     Image image = imagePoolItem.ImageInfo.Image;
                     if (format == ImageFormat.Bmp)
@@ -485,6 +485,7 @@ namespace PELTELOR.ElreVia.VisualObject
                     _afsCacheStream.Close();
                 }
 
+                _path2image.Clear();
                 DeleteFile(ZipFileName);
             }
         }
