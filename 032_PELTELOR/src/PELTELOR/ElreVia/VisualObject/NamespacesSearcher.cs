@@ -149,7 +149,7 @@ namespace PELTELOR.ElreVia.VisualObject
             List<List<string>> symbolNamespacesList = new List<List<string>>();
 
             // Set while the item just visited was a publishing container, so that container's own
-            // namespace is not added to the shortened paths; those paths skip it.
+            // namespace is removed from the newest shortened path; that path skips it.
             bool lastItemIsSymbolNamespace = false;
             for (; libNode != null; libNode = libNode.ParentNode)
             {
@@ -161,12 +161,14 @@ namespace PELTELOR.ElreVia.VisualObject
 
                 // The walk goes leaf to root, so each list grows outward and is reversed before
                 // joining.
-                if (!lastItemIsSymbolNamespace)
+                if (lastItemIsSymbolNamespace)
                 {
-                    foreach (var list in symbolNamespacesList)
-                    {
-                        list.Add(lmi.Namespace);
-                    }
+                    List<string> lastList = symbolNamespacesList[symbolNamespacesList.Count - 1];
+                    lastList.RemoveAt(lastList.Count - 1);
+                }
+                foreach (var list in symbolNamespacesList)
+                {
+                    list.Add(lmi.Namespace);
                 }
 
                 lastItemIsSymbolNamespace = false;
@@ -175,7 +177,7 @@ namespace PELTELOR.ElreVia.VisualObject
                     extendedAttr.PublishSymbolsInContainer)
                 {
                     // A snapshot taken after the container's namespace was added; the next
-                    // iteration then skips that container so it is left out of this path.
+                    // iteration then removes that container so it is left out of this path.
                     symbolNamespacesList.Add(new List<string>(resultList));
                     lastItemIsSymbolNamespace = true;
                 }
