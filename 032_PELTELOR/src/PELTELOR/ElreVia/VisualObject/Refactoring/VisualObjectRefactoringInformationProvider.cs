@@ -103,7 +103,11 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
                     }
 
                     ushort usElementSpecificPosition = 0;
-                    if (pos.IsTypeNodePosition)
+                    if (null == elemToModify)
+                    {
+                      // No element matches the position, so nothing is changed for it.
+                    }
+                    else if (pos.IsTypeNodePosition)
                     {
                       visitedOne |= PerformTypeNodeRefactoring(pos, elemToModify, helper, refactoringEvent, _crossRefCollection, mo.ObjectGuid, crossRef);
                     }
