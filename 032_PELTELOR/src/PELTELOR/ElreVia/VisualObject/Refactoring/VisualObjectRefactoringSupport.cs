@@ -102,8 +102,12 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
 
                                     ushort usElementSpecificPos = 0;
 
+                                    // element no longer exists, nothing to rewrite
+                                    if (elemToModify == null)
+                                    {
+                                    }
                                     // typenode
-                                    if (visuPosition.IsTypeNodePosition)
+                                    else if (visuPosition.IsTypeNodePosition)
                                     {
                                         bPerformed |= PerformTypeNodeRefactoring(visuPosition, elemToModify, renameOp, node);
 
@@ -747,6 +751,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
             }
 
             //search in inputs
+            if (elem.InputConfiguration != null)
             foreach (IComplexInput input in elem.InputConfiguration.ComplexInputs)
             {
                 foreach (ITypeNode tnRoot in input.DescriptionTree.TypeNodes)
@@ -770,6 +775,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
                     //search through complex inputs
                     foreach (IVisualElem obj in subElementList)
                     {
+                        if (obj.InputConfiguration != null)
                         foreach (IComplexInput input in obj.InputConfiguration.ComplexInputs)
                         {
                             foreach (ITypeNode tnRoot in input.DescriptionTree.TypeNodes)
