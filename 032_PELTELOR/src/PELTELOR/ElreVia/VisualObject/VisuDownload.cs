@@ -338,8 +338,10 @@ namespace PELTELOR.ElreVia.VisualObject
         {
           // Both names are lower-cased so that copying a file onto itself is detected without
           // regard to case; the copy also uses the lower-case names.
-          string source = fileName.ToLowerInvariant();
-          string target = Path.Combine(stPath, Path.GetFileName(fileName)).ToLowerInvariant();
+          string stLocalPath, stTargetPath;
+          SplitFilePath(fileName, out stLocalPath, out stTargetPath);
+          string source = stLocalPath.ToLowerInvariant();
+          string target = Path.Combine(stPath, Path.GetFileName(stTargetPath)).ToLowerInvariant();
           if (!source.Equals(target))
           {
             // Existing files are overwritten.
@@ -950,9 +952,9 @@ namespace PELTELOR.ElreVia.VisualObject
       string supportedBMPBitCounts = targetVisuImageFormats.SupportedBMPBitCounts;
       if (fr.RelativePath.EndsWith(".bmp", StringComparison.OrdinalIgnoreCase) && !string.IsNullOrEmpty(supportedBMPBitCounts))
       {
+        Image img = null;
         try
         {
-          Image img = null;
           if (!fr.Embedded)
           {
             string st = fr.GetAbsolutePath(true);
@@ -1013,6 +1015,11 @@ namespace PELTELOR.ElreVia.VisualObject
         }
         catch (Exception)
         {
+        }
+        finally
+        {
+          if (img != null)
+            img.Dispose();
         }
 
         return false;
@@ -1200,8 +1207,8 @@ namespace PELTELOR.ElreVia.VisualObject
       long autoId = -1;
       IEnumerable<IMessage> errors = null;
 
-      // The loop stops one row short of Count, so the last row is neither numbered nor parsed.
-      for (int i = 0; i < textList.Count - 1; ++i)
+      // The loop covers every row, so each row is numbered or parsed.
+      for (int i = 0; i < textList.Count; ++i)
       {
         ITextListRow tlr = textList.GetTextListRowAt(i);
         if (string.IsNullOrEmpty(tlr.ID))
