@@ -264,13 +264,13 @@ namespace PELTELOR.ElreVia.VisualObject
 							IVisualElemMember memberMoveBottomY = elem.GetVisualElemMember("m_pRelativeAnimation..MoveBottomRightBy.iY");
 							// Any non-empty scale, rotate or move expression counts as an
 							// animation, which a fixed-size image does not allow.
-							if((memberScaleBy != null && !string.IsNullOrEmpty(memberScaleBy.Value.ToString()))
-								|| (memberRotateBy != null && !string.IsNullOrEmpty(memberRotateBy.Value.ToString()))
-								|| (memberRotation != null && !string.IsNullOrEmpty(memberRotation.Value.ToString()))
-								|| (memberMoveTopX != null && !string.IsNullOrEmpty(memberMoveTopX.Value.ToString()))
-								|| (memberMoveTopY != null && !string.IsNullOrEmpty(memberMoveTopY.Value.ToString()))
-								|| (memberMoveBottomX != null && !string.IsNullOrEmpty(memberMoveBottomX.Value.ToString()))
-								|| (memberMoveBottomY != null && !string.IsNullOrEmpty(memberMoveBottomY.Value.ToString())))
+							if((memberScaleBy != null && memberScaleBy.Value != null && !string.IsNullOrEmpty(memberScaleBy.Value.ToString()))
+								|| (memberRotateBy != null && memberRotateBy.Value != null && !string.IsNullOrEmpty(memberRotateBy.Value.ToString()))
+								|| (memberRotation != null && memberRotation.Value != null && !string.IsNullOrEmpty(memberRotation.Value.ToString()))
+								|| (memberMoveTopX != null && memberMoveTopX.Value != null && !string.IsNullOrEmpty(memberMoveTopX.Value.ToString()))
+								|| (memberMoveTopY != null && memberMoveTopY.Value != null && !string.IsNullOrEmpty(memberMoveTopY.Value.ToString()))
+								|| (memberMoveBottomX != null && memberMoveBottomX.Value != null && !string.IsNullOrEmpty(memberMoveBottomX.Value.ToString()))
+								|| (memberMoveBottomY != null && memberMoveBottomY.Value != null && !string.IsNullOrEmpty(memberMoveBottomY.Value.ToString())))
 							{
 								string sMsg = Strings.ImageScaleTypeFixedAnimation_Error;
 								this._errorHandler.AddError(VisualErrorSeverity.Error, sMsg, this.GetSourcePosition(iElemIndexOrID, node));
