@@ -40,7 +40,7 @@ namespace PELTELOR.ElreVia.VisualObject
         {
             List<string> arrayInit = new List<string>();
             int iPrimaryProjectHandle = APEnvironment.Engine.Projects.PrimaryProject.Handle;
-            Dictionary<string, int> dictProjectIdToHandle = new Dictionary<string, int>();
+            Dictionary<string, int> dictProjectIdToHandle = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             foreach (var info in infosTextlist)
             {
                 IMetaObject textListObj = null;
