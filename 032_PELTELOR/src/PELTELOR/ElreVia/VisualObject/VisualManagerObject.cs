@@ -299,12 +299,11 @@ namespace PELTELOR.ElreVia.VisualObject
                         CompilerVersions.GE_V35_10 &&
                         localOrRemoteVisuUserManagement is IVisuUserManagement3)
                     {
-                        // The values are read from VisuUserMgmt, not from
-                        // localOrRemoteVisuUserManagement, which passed the IVisuUserManagement3
-                        // check. With a remote user management the two can be different objects.
-                        bApplyLoninRestrictions = ((IVisuUserManagement3)VisuUserMgmt).ApplyLoginRestrictions;
-                        iMaxNumberOfAutenthicationAttempts = ((IVisuUserManagement3)VisuUserMgmt).MaxNumberOfAutenthicationAttempts;
-                        iUserLockout = ((IVisuUserManagement3)VisuUserMgmt).UserLockout;
+                        // The values are read from localOrRemoteVisuUserManagement, which passed
+                        // the IVisuUserManagement3 check.
+                        bApplyLoninRestrictions = ((IVisuUserManagement3)localOrRemoteVisuUserManagement).ApplyLoginRestrictions;
+                        iMaxNumberOfAutenthicationAttempts = ((IVisuUserManagement3)localOrRemoteVisuUserManagement).MaxNumberOfAutenthicationAttempts;
+                        iUserLockout = ((IVisuUserManagement3)localOrRemoteVisuUserManagement).UserLockout;
                         
                         // The dummy variable name is built only when both values have been read,
                         // that is, neither is still at its -1 default. Otherwise the name stays
