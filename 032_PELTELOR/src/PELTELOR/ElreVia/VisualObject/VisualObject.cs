@@ -962,10 +962,9 @@ public void Replace(long nPosition, int nLength, string stReplacement)
 
             PositionHelper.SplitPosition(nPosition, out nPositionWithoutOffset, out shOffset);
 
-            // Unlike the offset split above, classification here uses the full position including
-            // the offset part.
+            // Classification uses only the base position, without the offset part.
             VisualSourcePosition position = new VisualSourcePosition();
-            position.Position = nPosition;
+            position.Position = nPositionWithoutOffset;
             if (position.HotkeyPosition)
             {
                 IFindReplace find = _hotKeys as IFindReplace;
