@@ -398,8 +398,8 @@ namespace PELTELOR.ElreVia.VisualObject.WebVisualization
                 foreach(SQLiteResultRow row in rs)
                 {
                     // This comparison is string equality on the stored style name, done through
-                    // the == operator. A missing row also means UpdateRequired.
-                    if (!(row.GetValue(0) == stCurrentStyle)) 
+                    // object.Equals. A missing row also means UpdateRequired.
+                    if (!object.Equals(row.GetValue(0), stCurrentStyle)) 
                             break;                     
                     
                     result = UpToDateResult.UpToDate;
