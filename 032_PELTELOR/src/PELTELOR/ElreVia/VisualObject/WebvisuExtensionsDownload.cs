@@ -86,13 +86,13 @@ namespace PELTELOR.ElreVia.VisualObject
                 // do not use ToLower or something similar to have a default comparing. The Attributname within the
                 // XML-Files has the denominatin: 'includeWebvisualizationExtensions'.
                 IVisualElementIdentification5 elem = allInstalledElements[i] as IVisualElementIdentification5;
-                // The attribute name must be written in exactly this lowercase form.
-                if (elem == null || !elem.HasAttribute("includewebvisualizationextensions"))
+                // The attribute name must be written in exactly this mixed-case form.
+                if (elem == null || !elem.HasAttribute("includeWebvisualizationExtensions"))
                 {
                     continue;
                 }
 
-                string modulePathesString = elem.GetAttributeValue("includewebvisualizationextensions");
+                string modulePathesString = elem.GetAttributeValue("includeWebvisualizationExtensions");
                 foreach (string path in Utilities.SplitWebvisuExtensionInclude(modulePathesString))
                 {
                     yield return path;
