@@ -205,6 +205,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                                 && "BOOL".Equals((childNode).Attributes.GetAttributeValue("ConfigurationType"))) 
                             {
                                 // check if optional default is preset
+                                defaultChecked = false;
                                 if ((childNode).Attributes.HasAttribute("ConfigurationDefault"))
                                 {
                                     // The ConfigurationDefault comparison ignores case, so "True"
