@@ -209,7 +209,10 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
                 {
                     // double colon rename is only done inside an evaluation
                     iStartOfSubstrInsideExpr = node.PositionOffset + ( "param::" ).Length;
-                    stTargetSubStr = stExpression.Substring( iStartOfSubstrInsideExpr, iOldNameLength );
+                    if ( stExpression.Length >= iStartOfSubstrInsideExpr + iOldNameLength )
+                    {
+                        stTargetSubStr = stExpression.Substring( iStartOfSubstrInsideExpr, iOldNameLength );
+                    }
                 }
                 else
                 {
