@@ -98,14 +98,18 @@ namespace PELTELOR.ElreVia.VisualObject
             // gdApp must name an application object in iProjectHandleApp; it is not checked
             // against the visualization's own application. This overload always uses the uncached
             // naming, even in the caching subclass.
+            if (gdApp == Guid.Empty)
+            {
+                return VisuNameUtilsBefore33.GetFullVisuname(mos);
+            }
             IMetaObjectStub mosApp = APEnvironment.ObjectMgr.GetMetaObjectStub(
                 iProjectHandleApp, gdApp);
             if (!typeof(IApplicationObject).IsAssignableFrom(mosApp.ObjectType))
             {
                 throw new ArgumentException("Object identification does not point to a visualization");
             }
-            // The application stub is always resolved and passed, so unlike the newer helper,
-            // Guid.Empty is not treated as "no application" here.
+            // A non-empty application id is always resolved and passed; Guid.Empty is treated as
+            // "no application" above.
             return VisuNameUtilsBefore33.GetFullVisuname(mos, mosApp);
         }
 
