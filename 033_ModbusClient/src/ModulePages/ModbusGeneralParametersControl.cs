@@ -198,10 +198,10 @@ namespace Modbus.Client.ModulePages
                         var devAdapter = new DeviceAdapter();
                         devAdapter.AddDeviceBindType(typeof(ModbusClientDeviceBinding));
 
-                        // Every child is assumed to load as a ModbusClientDeviceBinding; a child
-                        // of another type gives null here, and reading its property then throws.
+                        // A child that does not load as a ModbusClientDeviceBinding gives null
+                        // here and is not collected.
                         var device = devAdapter.LoadDevices(dev).FirstOrDefault() as ModbusClientDeviceBinding;
-                        if (device.MaximumSimultaneousRequest != 1)
+                        if (device != null && device.MaximumSimultaneousRequest != 1)
                         {
                             // Only children not already at 1 are collected, so devices that
                             // already comply are neither listed nor rewritten.
