@@ -202,7 +202,8 @@ namespace MasterTool
             }
             catch (Exception ex)
             {
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                    Debugger.Break();
                 // Any exception escaping start-up or Run ends here and is written to a crash file
                 // instead of being rethrown.
                 CrashReport.AutoSaveExceptionFile(ex);
