@@ -242,9 +242,23 @@ namespace PELTELOR.ElreVia.VisualEditor
 
 		public bool IsTabPageShown(CompoundEditorTabPages tabPage)
 		{
-			// The tab counts as shown only if the top panel is expanded. The enum value must equal
-			// the tab index, which follows the order the constructor adds the tabs.
-			return !_splitContainer.Panel1Minimized && _tabTopPanel.SelectedIndex == (int)tabPage;
+			// The tab counts as shown only if the top panel is expanded. The enum value is mapped
+			// to the tab page by the editor access stored in the tab tag.
+			int nIndex = GetTabIndex(tabPage);
+			return !_splitContainer.Panel1Minimized && nIndex >= 0 && _tabTopPanel.SelectedIndex == nIndex;
+		}
+
+		private int GetTabIndex(CompoundEditorTabPages tabPage)
+		{
+			foreach (TabPage tPage in _tabTopPanel.TabPages)
+			{
+				object tag = tPage.Tag;
+				if ((tabPage == CompoundEditorTabPages.Interface && tag is TabPageIViewEditorAccess) ||
+					(tabPage == CompoundEditorTabPages.Hotkeys && tag is TabPageHotKeyEditorAccess) ||
+					(tabPage == CompoundEditorTabPages.VisualElemList && tag is TabPageVisualElemListEditorAccess))
+					return _tabTopPanel.TabPages.IndexOf(tPage);
+			}
+			return -1;
 		}
 
 		public void HideTopPanel()
@@ -257,7 +271,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			// Show panel
 			_splitContainer.RestorePanels();
-			_tabTopPanel.SelectedIndex = (int)tabPage;
+			int nIndex = GetTabIndex(tabPage);
+			if (nIndex >= 0)
+				_tabTopPanel.SelectedIndex = nIndex;
 			// Opening a tab stores the layout, so the next editor for this object opens on the
 			// same tab.
 			OptionHelper.StoreSplitContainerExState(_visualEditor.ObjectGuid, _splitContainer, _tabTopPanel);
@@ -338,9 +354,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 			if (pos1.HotkeyPosition && pos2.HotkeyPosition)
 				return _hotKeysEditor.ComparePositions(nPosition1, nPosition2);
 
-			// Plain object positions are ordered by their numeric difference. The result is cast
-			// to int, so only the sign is meant to be read.
-			return (int)(nPosition1 - nPosition2);
+			// Plain object positions are ordered by their numeric value. Only the sign of the
+			// result is meant to be read.
+			return nPosition1.CompareTo(nPosition2);
 		}
 
 		public void GetSelection(out long nPosition, out int nLength)
