@@ -174,7 +174,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 			{
 				return;
 			}
-			if (_bOnline && OptionHelper.BestFit)
+			if (bOnline && _bOnline && OptionHelper.BestFit)
 			{
 				iX = iX - _rectToClip.Left;
 				iY = iY - _rectToClip.Top;
