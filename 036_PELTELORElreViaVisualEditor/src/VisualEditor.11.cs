@@ -204,7 +204,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 		{
 			return GetCurrentlySelectedElementIdentsWithOnlineHelp()
 				.SelectMany(onlineHelp => (onlineHelp is PELTELOR.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic2)
-					? (IEnumerable<string>)((PELTELOR.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic2)onlineHelp).GetOnlineHelpUrls()
+					? ((IEnumerable<string>)((PELTELOR.ElreVia.Core.OnlineHelp.IHasAssociatedOnlineHelpTopic2)onlineHelp).GetOnlineHelpUrls() ?? Enumerable.Empty<string>())
 					: new[] { onlineHelp.GetOnlineHelpUrl() });
 		}
 
