@@ -737,7 +737,7 @@ namespace PELTELOR.ElreVia.VisualEditor
             try
             {
                 base.OnKeyUp(e);
-                HandleKeyQueued(false, e.KeyData, e.Modifiers);
+                HandleKeyQueued(false, e.KeyCode, e.Modifiers);
             }
             catch (Exception exc)
             {
