@@ -486,12 +486,18 @@ namespace PELTELOR.ElreVia.VisualEditor
             {
                 // Copies before deleting. If copying throws, the error is reported and nothing is
                 // deleted.
-                Copy();
+                Cursor = Cursors.WaitCursor;
+                CopyToClipboard();
+                _nPasteOffset = 0;
                 Delete();
             }
             catch (Exception ex)
             {
                 APEnvironment.MessageService.Error(ex.Message, "VisualEditor_Cut_Error");
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
             }
         }
 
