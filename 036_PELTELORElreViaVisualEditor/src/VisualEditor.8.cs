@@ -444,7 +444,7 @@ namespace PELTELOR.ElreVia.VisualEditor
         private void UpdateTransparencyValue(IVisualManagerObject vmo)
         {
             bool supportSemiTransparentDrawing = false;
-            if (_targetConstraintsProvider != null && _targetConstraintsProvider is IAvailableTargetConstraintsProvider2)
+            if (_targetConstraintsProvider != null && _targetConstraintsProvider is IAvailableTargetConstraintsProvider7)
             {
                 supportSemiTransparentDrawing = ((IAvailableTargetConstraintsProvider7)_targetConstraintsProvider).SupportSemiTransparentDrawing;
             }
