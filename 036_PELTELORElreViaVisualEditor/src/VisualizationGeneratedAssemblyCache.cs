@@ -108,6 +108,10 @@ namespace PELTELOR.ElreVia.VisualEditor
         /// <exception cref="System.ArgumentNullException">Thrown if <paramref name="profileName"/> is <c>null</c>.</exception>
         public IGeneratedAssemblyAccess GetExtensionAssemblyAccess(string extensionProfileName, string profileName)
         {
+            if (GetAssembly(profileName) == null)
+            {
+                return null;
+            }
             IGeneratedAssemblyAccess assemblyAccess;
             _dictExtensionAccessCache.TryGetValue(GetExtensionKey(extensionProfileName, profileName), out assemblyAccess);
             return assemblyAccess;
