@@ -103,7 +103,8 @@ namespace PELTELOR.ElreVia.VisualEditor
             // Only the first client that requires a downloaded screen is consulted; clients after
             // it are not checked.
             IMetaObjectStub target = FindFirstTargetClient(gdVisuManager);
-            Debug.Assert(target != null);
+            if (target == null)
+                return false;
 
             foreach (IVisualObjectId visualizationId in vcii.GetActiveVisualizationsForClient(target.ProjectHandle, target.ObjectGuid))
             {
