@@ -133,9 +133,9 @@ namespace PELTELOR.VisualStylesEditor.Commands
                     }
             // Both paths are lowercased and split on '\' into segments, so the test is per whole
             // segment: "c:\styles" is not a parent of "c:\stylesold\a.xml", because "styles"
-            // differs from "stylesold" at index 1. A trailing backslash on the parent yields an
-            // empty last segment, which must then match an empty or missing segment in the child.
-            string[] parent = NormalizePath(parentFolderAbsolute, true).Split(new char[] { '\\' });
+            // differs from "stylesold" at index 1. A trailing backslash on the parent is trimmed
+            // before splitting, so it adds no empty last segment.
+            string[] parent = NormalizePath(parentFolderAbsolute, true).TrimEnd('\\').Split(new char[] { '\\' });
             string[] child = NormalizePath(childFolderToCheckAbsolute, true).Split(new char[] { '\\' });
             // A parent with more segments than the child can never contain it; this also keeps
             // child[i] in range in the loop below.
