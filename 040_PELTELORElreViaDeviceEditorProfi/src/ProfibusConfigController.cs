@@ -251,11 +251,14 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Config
         void ConfirmOnline(Guid appGuid, IDataElement2 param, bool initBus)
         {
             IOnlineDevice2 onlineDevice = null;
+            bool wasConnected = true;
             try
             {
 
                 // Connection to the application's device object
                 onlineDevice = APEnvironment.OnlineMgr.GetApplication(appGuid).OnlineDevice as IOnlineDevice2;
+                if (onlineDevice != null)
+                    wasConnected = onlineDevice.IsConnected;
                 // Only watchable parameters can be written through a watch reference. The
                 // reference is released after the write.
                 if (param != null && param.CanWatch)
@@ -283,11 +286,11 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Config
             }
             finally
             {
-                // The connection opened for this write is always closed again. Errors during
+                // A connection opened during this write is closed again. Errors during
                 // disconnect are ignored so they do not hide the outcome reported above.
                 try
                 {
-                    if (onlineDevice != null && onlineDevice.IsConnected)
+                    if (onlineDevice != null && !wasConnected && onlineDevice.IsConnected)
                     {
                         onlineDevice.Disconnect();
                     }
@@ -668,6 +671,10 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Config
                                     break;
                                 }
                             }
+                        }
+                        else
+                        {
+                            stationAdresses.Add(stationAddress);
                         }
 
                         ProfibusData data = new ProfibusData();
