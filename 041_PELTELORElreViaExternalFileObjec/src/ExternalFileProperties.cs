@@ -585,6 +585,8 @@ namespace PELTELOR.ElreVia.ExternalFileObject
 					_linkRadioButton.Checked = true;
 				}
 
+				UpdateControlStates();
+
 				// AutoReload
 				switch (externalFileObject.FileReference.AutoUpdateMode)
 				{
