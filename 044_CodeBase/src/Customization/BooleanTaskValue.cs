@@ -97,9 +97,8 @@ namespace CodeBase.Customization
         /// <returns>Converted value.</returns>
         public bool Convert(string value)
         {
-            // The first accepted value is parsed, not the argument, so the result is the same for
-            // any input and the argument only appears in the exception message.
-            if (!bool.TryParse(_acceptedValues.Values[0], out var result))
+            // The argument is parsed; text that is not a boolean raises an ArgumentException.
+            if (!bool.TryParse(value, out var result))
             {
                 throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "The value {0} isn't a boolean.", value));
             }
