@@ -198,12 +198,18 @@ namespace CodeBase.Grid
         {
             result = null;
             // Empty text converts to the enum's first value through ToEnum; anything else must
-            // match a localized description or a name. An unmatched name makes Enum.Parse throw
-            // instead of returning false.
+            // match a localized description or a name. An unmatched name returns false.
             if (type.IsEnum)
             {
-                object enumObject = ToEnum(type, value.ToString());
-                result = Convert.ChangeType(enumObject, type, CultureInfo.InvariantCulture);
+                try
+                {
+                    object enumObject = ToEnum(type, value.ToString());
+                    result = Convert.ChangeType(enumObject, type, CultureInfo.InvariantCulture);
+                }
+                catch (ArgumentException)
+                {
+                    result = null;
+                }
             }
             else if (type == typeof(bool))
             {
@@ -700,7 +706,7 @@ namespace CodeBase.Grid
                         // Paste in an empty space
                         if (currentRowIndex == this._deviceDataTable.Rows.Count)
                         {
-                            if (currentRowIndex < maxCountParameter)
+                            if (maxCountParameter == 0 || currentRowIndex < maxCountParameter)
                             {
                                 DataRow dataRow = this._deviceDataTable.NewRow();
                                 int startingColumnIndex = CurrentCell == null ? 0 : CurrentCell.OwningColumn.DisplayIndex;
@@ -818,7 +824,7 @@ namespace CodeBase.Grid
         protected override void Dispose(bool disposing)
         {
             // These handlers mirror the ones added in the constructor.
-            if (disposing)
+            if (disposing && ComponentManager.Singleton != null && ComponentManager.Singleton.IsSystemInstanceAvailable<ILanguageModelManager>())
             {
                 var languageModelMgr = SystemInstances.LanguageModelMgr as ILanguageModelManager21;
                 languageModelMgr.SignatureInserted -= this.MarkAllRows;
