@@ -168,7 +168,7 @@ namespace Protocols.AdjustingMappings
                 AppendLine(builderImp, "FOR count := 0 TO {0} BY 1 DO", mappings.Length - 1);
                 // The adjuster's statement template receives the current element expression as its
                 // {0}.
-                AppendLine(builderImp, mappingAdjustArgs.GetMappingArguments(mapping));
+                AppendLine(builderImp, "{0}", mappingAdjustArgs.GetMappingArguments(mapping));
                 AppendLine(builderImp, "END_FOR");
             }
             return builderImp.ToString();
