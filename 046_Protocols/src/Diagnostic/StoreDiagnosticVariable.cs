@@ -55,6 +55,8 @@ namespace Protocols.Diagnostic
         private bool _isNeedUpdate;
 
         private bool _isUpdating;
+
+        private string _lastMissingDiagnosticGvls;
         /// <summary>
         /// Splits "Gvl.Var" so only the part after the dot is written into the GVL text.
         /// </summary>
@@ -419,13 +421,16 @@ namespace Protocols.Diagnostic
                         new { diagGvlName, diagGvlGuid = GetDiagnosticGvlGuidFrom(appStub, diagGvlName) });
 
 
-                // Any listed diagnostic GVL that does not exist forces an update.
+                // Any listed diagnostic GVL that does not exist forces an update, unless the same GVLs
+                // were already missing after the last update.
                 var diagGvlGuidEmpty = diagGvlGuidsAll.Select(a => a.diagGvlGuid == Guid.Empty);
+                Func<string> getMissingState = () => projectHandle + ":" + appStub.ObjectGuid + ":" +
+                    string.Join(",", diagGvlGuidsAll.Where(a => a.diagGvlGuid == Guid.Empty).Select(a => a.diagGvlName));
 
                 var isMissing =
                     diagGvlGuidEmpty.Aggregate(false, (accumulate, source) => accumulate | source);
 
-                this._isNeedUpdate |= isMissing;
+                this._isNeedUpdate |= isMissing && getMissingState() != this._lastMissingDiagnosticGvls;
 
                 if (this._isNeedUpdate)
                 {
@@ -433,6 +438,7 @@ namespace Protocols.Diagnostic
                     // Cleared after Update even if Update returned early or reported a permission
                     // error.
                     this._isNeedUpdate = false;
+                    this._lastMissingDiagnosticGvls = getMissingState();
                 }
             }
         }
