@@ -61,6 +61,9 @@ namespace TargetWizard.TargetPages.FieldbusWizardPage.FieldbusModels
             // Otherwise it is nested under the interface element.
             if (fieldbusInterface == null || SelectedDevice.Type == 0x40)
             {
+                // A slave chosen without a count is written once; a count set on it is kept.
+                if (selectedDevice is FieldbusSlaveModel { Count: 0 })
+                    selectedDevice.SetAsSelected();
                 entryPortModel.Add(SelectedDevice.ProcessFieldbusXml());
             }
             else
