@@ -88,6 +88,12 @@ public class SelectTargetPageInfoViewModel : INotifyPropertyChanged
         // Earlier entries win. Matching is on the exact extension string.
         var extensionsPriority = new[] { ".jpg", ".png", ".jpeg", ".gif", ".bmp" };
 
+        if (!Directory.Exists(productPath))
+        {
+            TargetImage = null;
+            return;
+        }
+
         // A folder holding both "a.png" and "b.jpg" yields "b.jpg". Files with other extensions
         // are ignored.
         var imageFile =
