@@ -169,11 +169,15 @@ public class SelectTargetViewModel :
         {
             FilteredFamilies.Add(family);
 
-            // When the family name itself matches, its target list is left as is rather than
+            // When the family name itself matches, its full target list is shown rather than
             // narrowed.
             if (!family.Name.ToUpperInvariant().Contains(filterText.ToUpperInvariant()))
             {
                 family.Filter(filterText);
+            }
+            else
+            {
+                family.ResetFilter();
             }
         }
     }
