@@ -643,8 +643,6 @@ namespace Evsatro.DiagramEditor.Base.Controls
         /// </summary>
         public void ExecuteEditorDelete()
         {
-            _isDeleting = true;
-
             var actualdevices = ToDevicesDatas(View.Selection.Nodes);
 
             foreach (var device in actualdevices)
@@ -679,6 +677,8 @@ namespace Evsatro.DiagramEditor.Base.Controls
                     }
                 }
             }
+
+            _isDeleting = true;
 
             NNodeList nodes = new NNodeList(View.Selection.Nodes);
             InternalExecuteEditorDelete(nodes);
@@ -830,11 +830,11 @@ namespace Evsatro.DiagramEditor.Base.Controls
                 viewPrint.Fit();
                 Rectangle printArea = new Rectangle(0, 0, viewPrint.Width, viewPrint.Height);
 
-                Bitmap bm = new Bitmap(printArea.Width, printArea.Height);
-                viewPrint.DrawToBitmap(bm, printArea);
-                Image image = Image.FromHbitmap(bm.GetHbitmap());
-
-                graphics.DrawImage(image, rect, printArea, GraphicsUnit.Pixel);
+                using (Bitmap bm = new Bitmap(printArea.Width, printArea.Height))
+                {
+                    viewPrint.DrawToBitmap(bm, printArea);
+                    graphics.DrawImage(bm, rect, printArea, GraphicsUnit.Pixel);
+                }
             }
         }
         #endregion "Public Members"
