@@ -394,6 +394,10 @@ namespace Evsatro.DiagramEditor.Base.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                LibraryBrowserWrapper.BeforeVisibilityUpdate -= SaveCategory;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
