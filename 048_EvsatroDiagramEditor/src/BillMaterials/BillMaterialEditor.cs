@@ -79,7 +79,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
                     var billMaterial = GetBillMaterialsObject();
 
                     ProductOptions productOptions = 0;
-                    if (billMaterial.ShowBlindModules)
+                    if (billMaterial != null && billMaterial.ShowBlindModules)
                     {
                         productOptions |= ProductOptions.IncludeBlindModules;
                     }
@@ -88,12 +88,12 @@ namespace Evsatro.DiagramEditor.BillMaterials
                     // is.
                     productOptions |= ProductOptions.ExcludeBlindModulesSpacing;
                     
-                    if (billMaterial.ShowRedundantBillMaterials)
+                    if (billMaterial != null && billMaterial.ShowRedundantBillMaterials)
                     {
                         productOptions |= ProductOptions.IncludeRedundancy;
                     }
 
-                    if (billMaterial.ShowSingleModeTransceiver)
+                    if (billMaterial != null && billMaterial.ShowSingleModeTransceiver)
                     {
                         productOptions |= ProductOptions.UseSingleModeTransceiver;
                     }
