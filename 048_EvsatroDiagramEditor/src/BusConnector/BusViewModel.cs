@@ -104,9 +104,10 @@ public class BusViewModel : INotifyPropertyChanged
         var cpuDir = Path.Combine(path, $"{deviceIdentification.Type}", deviceIdentification.Id, deviceIdentification.Version);
 
         // The first file ending in "-Frontal.png" is taken as the CPU image.
-        var files = Directory.GetFiles(cpuDir, "*-Frontal.png");
+        var files = Directory.Exists(cpuDir) ? Directory.GetFiles(cpuDir, "*-Frontal.png") : Array.Empty<string>();
+        var file = files.FirstOrDefault();
 
-        return new BitmapImage(new Uri(files.FirstOrDefault()!, UriKind.Absolute));
+        return file == null ? null! : new BitmapImage(new Uri(file, UriKind.Absolute));
     }
 
     private void OnZoom(object? parameter)
