@@ -33,9 +33,9 @@ namespace Evsatro.DiagramEditor.Commands
         public void ExecuteBatch(string[] arguments)
         {
             int port = 0;
-            // Needs two arguments; "abc" or null as the port fails TryParse, so AddDevice receives
+            // A missing port, or "abc" or null as the port, leaves ok false, so AddDevice receives
             // 2 instead of the parsed 0.
-            var ok = int.TryParse(arguments[1], out port);
+            var ok = arguments.Length > 1 && int.TryParse(arguments[1], out port);
             FENRATRAToolsDevice.AddDevice(arguments[0], ok ? port : 2);
         }
         public string[] CreateBatchArguments() { return new string[] { Name }; }
