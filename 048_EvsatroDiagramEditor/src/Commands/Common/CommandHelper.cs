@@ -73,7 +73,7 @@ namespace Evsatro.DiagramEditor.Commands.Common
 
             bool CheckHalfClusterRedundancyRestrictions()
             {
-                if (cpusRedStates.AskedCpuState == RedundantState.Active)
+                if (cpusRedStates != null && cpusRedStates.AskedCpuState == RedundantState.Active)
                 {
                     var cpuDeviceObject = AP.NextoSystem.GetCpuDeviceFrom(referenceStub).To<IDeviceObject>();
                     var cpuDevice = (Devices.DeviceData.DevicesBase.ICpuDevice)Evsatro.Devices.DeviceData.Configuration
@@ -105,7 +105,7 @@ namespace Evsatro.DiagramEditor.Commands.Common
 
             bool CheckHalfClusterRedundancyRestrictionsForBreakpoints()
             {
-                if (cpusRedStates.AskedCpuState == RedundantState.Active &&
+                if (cpusRedStates != null && cpusRedStates.AskedCpuState == RedundantState.Active &&
                         cpusRedStates.RemoteCpuState == RedundantState.Standby)
                 {
                     AP.Deps.Engine.MessageService.Error(StringsLocal.CommandHelper_BreakpointCanceled);
