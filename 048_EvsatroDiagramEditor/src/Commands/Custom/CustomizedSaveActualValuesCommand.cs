@@ -36,7 +36,10 @@ namespace Evsatro.DiagramEditor.Commands.Custom
             {
                 // This can return null if no recipe manager exists even after the command runs.
                 var recipeManagerStub = GetRecipeManagerStubForNextoPlcs();
-                EnableRecipesInPlc(recipeManagerStub);
+                if (recipeManagerStub != null)
+                {
+                    EnableRecipesInPlc(recipeManagerStub);
+                }
             }
         }
 
