@@ -82,11 +82,16 @@ namespace Evsatro.DiagramEditor.Commands
 #pragma warning restore CS0618
                     // Messages go to the console while the command runs.
                     AP.Deps.Engine.SetMessageService(new ConsoleMessageService());
-                    // If this call throws, the next line is skipped and the console service stays
-                    // installed.
-                    originalCommand.ExecuteBatch(arguments);
-                    // Puts back the message service saved above.
-                    AP.Deps.Engine.SetMessageService(messageService);
+                    // If this call throws, the saved message service is still put back.
+                    try
+                    {
+                        originalCommand.ExecuteBatch(arguments);
+                    }
+                    finally
+                    {
+                        // Puts back the message service saved above.
+                        AP.Deps.Engine.SetMessageService(messageService);
+                    }
                 }
                 catch (Exception)
                 {
@@ -94,8 +99,8 @@ namespace Evsatro.DiagramEditor.Commands
                     var message = string.Format(
                         CultureInfo.InvariantCulture,
                         Strings.ErrorReplaceDevice);
-                    // Uses the message service current at this point, which is still the console
-                    // one when the command threw.
+                    // Uses the message service current at this point, which is the restored one
+                    // when the command threw.
                     AP.Deps.Engine.MessageService.Error(message);
                 }
 
