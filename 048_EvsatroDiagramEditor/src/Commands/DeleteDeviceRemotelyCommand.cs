@@ -33,9 +33,8 @@ namespace Evsatro.DiagramEditor.Commands
         public void ExecuteBatch(string[] arguments)
         {
             int port = 0;
-            // arguments must hold at least two entries or indexing throws; a non-numeric or null
-            // port string makes TryParse return false, so port 2 is used.
-            var ok = int.TryParse(arguments[1], out port);
+            // a missing, non-numeric or null port string leaves ok false, so port 2 is used.
+            var ok = arguments.Length > 1 && int.TryParse(arguments[1], out port);
             FENRATRAToolsDevice.DeleteDevice(arguments[0], ok ? port : 2);
         }
         public string[] CreateBatchArguments() { return new string[] { Name }; }
