@@ -108,9 +108,9 @@ namespace Evsatro.DiagramEditor.Commands
       int placeOnRackPosition = 0;
 
       // A position that does not parse as an integer, including an empty string, means insertion
-      // at the last position. Fewer than three arguments throws.
-      bool isToParseRackPositionParameter = Int32.TryParse(arguments[1], out rackPosition);
-      bool isToParsePlaceOnRackPositionParameter = Int32.TryParse(arguments[2], out placeOnRackPosition);
+      // at the last position. A missing position argument also means insertion at the last position.
+      bool isToParseRackPositionParameter = arguments.Length > 1 && Int32.TryParse(arguments[1], out rackPosition);
+      bool isToParsePlaceOnRackPositionParameter = arguments.Length > 2 && Int32.TryParse(arguments[2], out placeOnRackPosition);
 
       FENRATRAToolsDevice.MoveDevice(
             arguments[0],
