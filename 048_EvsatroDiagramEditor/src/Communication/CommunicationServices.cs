@@ -301,13 +301,16 @@ namespace Evsatro.DiagramEditor.Communication {
 
         device.SharedConnect(this);
 
-        object ret = service.Execute(device);
+        object ret;
+        try {
+          ret = service.Execute(device);
+        } finally {
+          // Runs also if Execute throws, and the logout below runs with it.
+          device.SharedDisconnect(this);
 
-        // Skipped if Execute throws, and then the logout below is skipped as well.
-        device.SharedDisconnect(this);
-
-        if (!wasLoggedIn) {
-          app.Logout();
+          if (!wasLoggedIn) {
+            app.Logout();
+          }
         }
 
         return ret;
