@@ -9,7 +9,7 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings
     {
         public Factories(DeviceBinding.IDeviceAdapter deviceAdapter)
         {
-            EthConnectorsFactory = new EthConnectorsFactory();
+            EthConnectorsFactory = new EthConnectorsFactory(deviceAdapter);
             EthConnectorBindFactory = new EthConnectorBindFactory(deviceAdapter);
         }
 
