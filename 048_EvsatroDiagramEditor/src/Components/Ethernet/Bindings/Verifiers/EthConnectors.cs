@@ -66,10 +66,15 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
                 return null;
             }
 
-            // Neighbours are idSize apart, so with idSize 2 the port after number 4 is 6. For a
-            // port not in the list the id starts from -1, so the result is whatever sits at -1
-            // plus the offset.
-            var id = GetId(ethConnectorBind) + (offset * this.idSize);
+            // Neighbours are idSize apart, so with idSize 2 the port after number 4 is 6. A
+            // port not in the list has no neighbours, so the result is null.
+            var baseId = GetId(ethConnectorBind);
+            if (baseId == -1)
+            {
+                return null;
+            }
+
+            var id = baseId + (offset * this.idSize);
 
             return GetById(id);
         }
