@@ -40,6 +40,7 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption {
       AP.Deps.ObjectMgr.ObjectAdded += new ObjectEventHandler(this.OnObjectMgr_ObjectAdded);
       AP.Deps.ObjectMgr.ObjectModified += new ObjectModifiedEventHandler(this.OnObjectMgr_ObjectModified);
       AP.Deps.ObjectMgr.ObjectRemoved += new ObjectRemovedEventHandler(this.OnObjectMgr_ObjectRemoved);
+      this.Disposed += this.OnPageDisposed;
       
       _editor = editor;
       // Makes the first idle pass after construction fill the page.
@@ -89,6 +90,13 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption {
     private void OnObjectMgr_ObjectAdded(object sender, ObjectEventArgs e) {
       _needUpdate = true;
     }
+
+    private void OnPageDisposed(object sender, EventArgs e) {
+      Application.Idle -= this.OnApplicationIdle;
+      AP.Deps.ObjectMgr.ObjectAdded -= new ObjectEventHandler(this.OnObjectMgr_ObjectAdded);
+      AP.Deps.ObjectMgr.ObjectModified -= new ObjectModifiedEventHandler(this.OnObjectMgr_ObjectModified);
+      AP.Deps.ObjectMgr.ObjectRemoved -= new ObjectRemovedEventHandler(this.OnObjectMgr_ObjectRemoved);
+    }
     #endregion
 
     #region Idle
@@ -114,7 +122,11 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption {
       // are.
       if (this._editor.ObjectGuid != Guid.Empty) {
         Control.ControlCollection controls = mainPanel.Controls;
+        Control[] oldControls = controls.Cast<Control>().ToArray();
         controls.Clear();
+        foreach (Control oldControl in oldControls) {
+          oldControl.Dispose();
+        }
         IEnumerable<IDeviceObject> allprofinetdevices = this._editor.ProtocolProducts;
         if(allprofinetdevices != null) {
           foreach (IDeviceObject controller in allprofinetdevices) {
