@@ -131,8 +131,12 @@ namespace Evsatro.DiagramEditor {
 
         private void OnActiveApplicationChanged(IProject project) {
             IMetaObjectStub activeApplication = CodeObject.Finder.GetActiveApplication(project);
-            // GetActiveApplication is assumed to return a stub here; with no active application
-            // this line throws.
+            // GetActiveApplication returns null when there is no active application; the field is
+            // then hidden.
+            if (activeApplication == null) {
+                this.SetVisibility(false);
+                return;
+            }
             IOnlineApplication onlineApplication = AP.Deps.OnlineMgr.GetApplication(activeApplication.ObjectGuid);
             if (onlineApplication.IsLoggedIn) {
                 this.ActiveOnlineApplication = onlineApplication;
