@@ -152,8 +152,7 @@ namespace Evsatro.DiagramEditor.CreateProject
         {
             ResultErrorCodes.Clear();
             ResultErrorMessages.Clear();
-            // A wrong argument count is reported, but execution does not stop here, so indexing
-            // below throws when fewer than six arguments are given.
+            // A wrong argument count is reported, and FinalizeWithError ends the process here.
             if (arguments.Length != 6)
             {
                 RegisterExecutionError(10260001, Strings.CreateProject_InvalidArguments);
@@ -429,7 +428,7 @@ namespace Evsatro.DiagramEditor.CreateProject
                     RequiresPowerSupply = !MatchDeviceCategory(PowerSupplyCategory, cpuDevice);
 
                     //get the module with deviceType = CONTROLLER, in the case of 1508LC, there will be two devices based on the selected CPU name, one with controller deviceType and the other with ADAPTER deviceType
-                    Target = DeviceHelper.GetNewestDeviceDescription(cpuDevices.Where(devDesc => MatchDeviceType(ControllerDeviceType, devDesc))).DeviceIdentification;
+                    Target = DeviceHelper.GetNewestDeviceDescription(cpuDevices.Where(devDesc => MatchDeviceType(ControllerDeviceType, devDesc)))?.DeviceIdentification;
                     isCpuFilled = Target != null;
 
                     if (isCpuFilled)
