@@ -35,6 +35,20 @@ namespace Tests.Parts
             Assert.Same(device.Packets["Trace"], changed);
         }
 
+        /// <summary>A word wider than the element takes a line of its own, and the measured text keeps its terminator.</summary>
+        [Fact]
+        public void AWordWiderThanTheElementTakesALineOfItsOwn()
+        {
+            char[] text = null;
+            short sCountLines = 0;
+            var measuring = System.Threading.Tasks.Task.Run(() => text = new PELTELOR.ElreVia.VisuElementImplementationExtensions.StringMeasurer().MeasureStringApprox(
+                null, "Setpoint Temperature\0".ToCharArray(), false, 64, "Arial", 12, 0, 5, out _, out _, out sCountLines, null));
+
+            Assert.True(measuring.Wait(System.TimeSpan.FromSeconds(10)), "the measuring ends");
+            Assert.Equal("Setpoint\r\nTemperature\0", new string(text));
+            Assert.Equal(2, sCountLines);
+        }
+
         /// <summary>The trace's errors are listed in their order with the texts of the part's resources.</summary>
         [Fact]
         public void ErrorContainerListsTheTraceErrorsInOrder()
