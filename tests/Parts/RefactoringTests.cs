@@ -91,6 +91,14 @@ namespace Tests.Parts
             Assert.Equal("  rOut := rIn * rFactor; (* scaled *)", _scaleImpl.GetLineText(0));
         }
 
+        /// <summary>A position without length names the word around its offset, on any line of the document: that word is replaced.</summary>
+        [Fact]
+        public void ReplaceTextWithoutLengthReplacesTheWordAroundTheOffset()
+        {
+            Assert.True(_helper.ReplaceText("rFactor", "rGain", _scaleDecl, _scaleDecl.GetLineId(3), 7, 0));
+            Assert.Equal("    rGain : REAL := 1.0;", _scaleDecl.GetLineText(3));
+        }
+
         [Fact]
         public void RemovingAParameterDropsItFromTheCallAndMarksItsUse()
         {
