@@ -99,6 +99,15 @@ namespace Tests.Parts
             Assert.Equal("    rGain : REAL := 1.0;", _scaleDecl.GetLineText(3));
         }
 
+        /// <summary>A snippet that is the variable alone (as an input action's text) holds the new name after the rename.</summary>
+        [Fact]
+        public void ReplaceTextInASnippetOfTheVariableAloneGivesTheNewName()
+        {
+            var snippet = new STSnippetTextDocument("rFactor");
+            Assert.True(_helper.ReplaceText("rFactor", "rGain", snippet, snippet.GetLineId(0), 0, 7));
+            Assert.Equal("rGain", snippet.Text);
+        }
+
         [Fact]
         public void RemovingAParameterDropsItFromTheCallAndMarksItsUse()
         {
