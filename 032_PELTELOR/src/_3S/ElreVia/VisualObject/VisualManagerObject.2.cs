@@ -854,7 +854,7 @@ namespace PELTELOR.ElreVia.VisualObject
           var properties = _targetProperties as IVisualizationTargetProperties2;
           if (properties != null)
           {
-            var availablePropertiesTmp = (IAvailableTargetConstraintsProvider7)properties.AvailableTargetConstraints;
+            var availablePropertiesTmp = properties.AvailableTargetConstraints as IAvailableTargetConstraintsProvider7;
             if (availablePropertiesTmp != null && availablePropertiesTmp.SupportSemiTransparentDrawing)
             {
               featureFlag |= (long)VisuFeatureFlag.SemiTransparentDrawing;
