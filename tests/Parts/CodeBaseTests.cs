@@ -63,6 +63,14 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ABooleanTaskSettingTakesItsConfiguredDefault()
+        {
+            var watchdogEnable = new BooleanTaskValue(new OemValue { Value = "true;false", Default = "false" });
+
+            Assert.False(watchdogEnable.DefaultValue);
+        }
+
+        [Fact]
         public void RedundantProjectVerifierReportsEachTaskNotAllowed()
         {
             var project = CorePlatform.CreateProject();

@@ -76,6 +76,14 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheBusInitAnswerLeavesTheLoggedInApplicationsDeviceConnected()
+        {
+            ProfibusDevices.Install();
+            Assert.Equal(0, ScriptHost.Run(Project + "print('connected', app.OnlineDevice.IsConnected)\n"));
+            Assert.Equal(new[] { "Initialize the bus of Master? Yes", "connected True" }, ScriptHost.ScriptMessages);
+        }
+
+        [Fact]
         public void OnlyAResetOtherThanOriginalAsksForBusInit()
         {
             ProfibusDevices.Install();

@@ -47,6 +47,19 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ASlaveChosenOnAnEntryPortWithoutInterfaceIsWrittenOnce()
+        {
+            var factory = new WizardFieldbusFactory();
+            var slave = factory.CreateSlave("Remote IO", Slave, maxCount: 4);
+            var port = new EntryPortModel(factory.CreateEntryPoint("COM 1", new IWizardFieldbusMaster[0], new[] { slave }));
+
+            // as the page's combo box chooses it: no count is set
+            port.SelectedDevice = port.FieldbusDevices.Single(d => d.DisplayName == "Remote IO");
+
+            Assert.Equal(new[] { "Remote_IO" }, port.ProcessEntryPortXml().Elements("Fieldbus").Select(f => (string)f.Attribute("Name")));
+        }
+
+        [Fact]
         public void AProjectIsBuiltFromTheWizardXml()
         {
             InstallDevices();
