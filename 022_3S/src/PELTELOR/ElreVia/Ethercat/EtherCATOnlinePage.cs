@@ -346,7 +346,7 @@ namespace _3S.ElreVia.Ethercat {
 			if (DialogResult.OK == openFileDialog1.ShowDialog()) {
 				Stream fileStream = null;
 				if (File.Exists(openFileDialog1.FileName))
-					fileStream = File.Open(openFileDialog1.FileName, System.IO.FileMode.Open);
+					fileStream = File.Open(openFileDialog1.FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 				if (fileStream != null) {
 					try{
 						byte [] byData = new byte[fileStream.Length];
@@ -430,7 +430,9 @@ namespace _3S.ElreVia.Ethercat {
 							FileStream fs = File.Create(saveFileDialog1.FileName);
 							fs.Write(byData, 0, byData.Length);
 							fs.Close();
-						} catch {}
+						} catch (Exception ex) {
+							APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+						}
 					}
 
 					if (! string.IsNullOrEmpty(message)) {
@@ -742,7 +744,12 @@ namespace _3S.ElreVia.Ethercat {
 				OnOffButtons(true);
 
 			}
-			catch {}
+			catch (Exception ex)
+			{
+				_bIsEEpromUpDownload = false;
+				OnOffButtons(true);
+				APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+			}
 		}
 	}
 }
