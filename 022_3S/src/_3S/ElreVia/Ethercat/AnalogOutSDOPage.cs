@@ -1200,22 +1200,26 @@ namespace _3S.ElreVia.Ethercat
 				}
             
 				IConnector connector = ConnectorEditorFrame.GetConnector(ConnectorId, false);
-                if (connector.HostParameterSet.Contains(ETCConstants.ETC_COMPLETEACCESS))
+                if (connector != null && connector.HostParameterSet.Contains(ETCConstants.ETC_COMPLETEACCESS))
                 {
                     IParameter param = connector.HostParameterSet.GetParameter(ETCConstants.ETC_COMPLETEACCESS);
                     // A value that does not parse leaves _bCompleteAccessAvailable false.
                     if (!string.IsNullOrEmpty(param.Value))
                         bool.TryParse(param.Value, out _bCompleteAccessAvailable);
                 }
+                // Channel 0 is selected before the tables are rebuilt, so the write-back of a
+                // previously shown channel lands in the tables that are about to be replaced.
+                rdbtnCh0.Checked = true;
                 // GetValue increments MAX_SDO, so it must start at 0 before the list is read.
                 MAX_SDO = 0;
                 ShowSDOList();
                 // HashChannel_Glb is filled by ShowSDOList, so the start address can only be shown
                 // after it.
                 AddGlobalList();
-                // Checking channel 0 raises its handler, which fills the controls from the fresh
-                // tables. The event is raised only if channel 0 was not already checked.
-                rdbtnCh0.Checked = true;
+                // The controls are filled from the fresh tables, whichever channel was shown.
+                SDO_Offset = 0;
+                txtSdooffset.Text = SDO_Offset.ToString();
+                FillAllControls(0);
             }
             finally
             {
