@@ -853,8 +853,8 @@ namespace Evsatro.Utilities.IecVar
                 // Bits are counted as a linear index in long, e.g. %MX3.6 + 3 gives 3*8+6+3 = 33,
                 // which is address 4, bit 1.
                 long total = iecvar.Address * 8L + iecvar.Bit + count;
-                newAddress = total / 8;
-                newBit = total % 8;
+                newAddress = (total < 0 ? total - 7 : total) / 8;
+                newBit = total - (newAddress * 8);
             }
             else
             {
