@@ -134,6 +134,27 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AThirdLatchVariableIsImportedIntoTheThirdSlot()
+        {
+            AlarmGroupObjectEditorController controller = OpenGroup();
+            foreach (IAlarm alarm in controller.AlarmGroupObjectToRead.Alarms)
+            {
+                ((IAlarm3)alarm).AddLatchVariable();
+                ((IAlarm3)alarm).SetLatchVariable(3, "bLatch" + alarm.ID);
+            }
+            string stFile = Path.Combine(VisualStylesHost.NewFolder(), "latches.csv");
+            Assert.True(new ExportAlarmsCommand().Export(controller.AlarmGroupObjectToRead, stFile));
+
+            IAlarm[] alarms;
+            ITextListObject texts;
+            Assert.True(new ImportAlarmsCommand().Import(stFile, controller.AlarmClasses, out alarms, out texts));
+            IAlarm3 imported = (IAlarm3)alarms.Single(a => a.ID == "1");
+
+            Assert.Equal(3, imported.CountLatchVariables);
+            Assert.Equal("bLatch1", imported.GetLatchVariable(3));
+        }
+
+        [Fact]
         public void AMalformedCsvIsReportedAndNotImported()
         {
             string stFile = Path.Combine(VisualStylesHost.NewFolder(), "bad.csv");

@@ -103,12 +103,42 @@ namespace Tests.Parts
             Write(folder, "b.txt", "Server B", 0);
             Write(folder, "c.txt", "Server A", 2502);
 
-            // The files go in by name: a is imported, b is rejected and stops the import before c.
-            commands.ExecuteCommand(ImportCommand, new[] { string.Join(";", new[] { "c.txt", "a.txt", "b.txt" }.Select(file => Path.Combine(folder, file))) });
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            var shown = engine.MessageService;
+            var recorded = new RecordingMessageService();
+            engine.SetMessageService(recorded);
+            try
+            {
+                // The files go in by name: a is imported, b is rejected and stops the import before c.
+                commands.ExecuteCommand(ImportCommand, new[] { string.Join(";", new[] { "c.txt", "a.txt", "b.txt" }.Select(file => Path.Combine(folder, file))) });
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
             Directory.Delete(folder, true);
 
             Assert.Equal("1502", TestServerBinding.Parameter(project, first, 1).Value);
             Assert.Equal("502", TestServerBinding.Parameter(project, second, 1).Value);
+            // the rejection is told to the user
+            Assert.Single(recorded.Errors);
+        }
+
+        [Fact]
+        public void AFileWhoseNameHoldsASemicolonIsImported()
+        {
+            var commands = (ICommandManager2)CorePlatform.Get<IEngine>().CommandManager;
+            ComponentManager.Singleton.InstanceFactory.GetSystemInstance<IStoreExportableDeviceBinding>().Add(typeof(TestServerBinding));
+            var project = CorePlatform.CreateProject();
+            var first = AddServer(project, "Server A");
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            Write(folder, "a;1.txt", "Server A", 1502);
+
+            commands.ExecuteCommand(ImportCommand, new[] { Path.Combine(folder, "a;1.txt") });
+            Directory.Delete(folder, true);
+
+            Assert.Equal("1502", TestServerBinding.Parameter(project, first, 1).Value);
         }
 
         private static void Write(string folder, string file, string device, int port) =>
