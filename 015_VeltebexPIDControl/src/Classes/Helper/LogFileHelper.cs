@@ -197,7 +197,8 @@ namespace Veltebex.PIDControl.Classes.Helper
             else if (listRegister.Count != 0)
             {
                 ulong accumulatedTime = TimeRecorded(listRegister);
-                ms = Convert.ToUInt64(difference.TotalMilliseconds) - accumulatedTime;
+                ulong spanMs = Convert.ToUInt64(difference.TotalMilliseconds);
+                ms = spanMs > accumulatedTime ? spanMs - accumulatedTime : 0;
             }
 
             listRegister[0].Hour = firstRegister.AddMilliseconds(ms);
