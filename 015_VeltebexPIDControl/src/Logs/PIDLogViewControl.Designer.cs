@@ -69,7 +69,7 @@ namespace Veltebex.PIDControl.Logs
             this.mainTableLayoutPanel.ColumnCount = 2;
             this.mainTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
             this.mainTableLayoutPanel.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 50F));
-            this.mainTableLayoutPanel.Controls.Add(this.logPIDControllersDataGrid, 1, 0);
+            this.mainTableLayoutPanel.Controls.Add(this.logPIDControllersDataGrid, 0, 1);
             this.mainTableLayoutPanel.Controls.Add(this.buttonsFlowLayout, 0, 2);
             this.mainTableLayoutPanel.Controls.Add(this.logDescriptionGroupBox, 0, 0);
             this.mainTableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
