@@ -141,7 +141,10 @@ namespace Veltebex.PIDControl.Logs
 
         private void OnObjectRemoved(object sender, ObjectRemovedEventArgs e)
         {
-            RefreshPidList();
+            if (!OnlineApplication.IsLoggedIn && _viewLoaded == true)
+            {
+                RefreshPidList();
+            }
         }
 
         private void logEnableCheckBox_Click(object sender, EventArgs e)
@@ -219,6 +222,7 @@ namespace Veltebex.PIDControl.Logs
 
                 _logSaveFileName = sfd.FileName;
                 _threadFileCopied = new Thread(new ThreadStart(FileCopiedThreadMethod));
+                _threadFileCopied.IsBackground = true;
                 _threadFileCopied.Start();
             }
         }
@@ -274,8 +278,11 @@ namespace Veltebex.PIDControl.Logs
                     listLogFiles.Add(new CpuLogFileInfo(dire[i].Name, dire[i].GetFileSize()));
                 }
             }
-            List<CpuLogFileInfo> listOldLogFiles = GetListOfOldLogFiles(listLogFiles);
-            AddOldFilesToPidLogObjectList(listOldLogFiles);
+            BeginInvoke((MethodInvoker)(() =>
+            {
+                List<CpuLogFileInfo> listOldLogFiles = GetListOfOldLogFiles(listLogFiles);
+                AddOldFilesToPidLogObjectList(listOldLogFiles);
+            }));
         }
 
         private void AddOldFilesToPidLogObjectList(List<CpuLogFileInfo> listOldLogFiles)
@@ -359,6 +366,7 @@ namespace Veltebex.PIDControl.Logs
             SendLogCommand(Convert.ToInt32(ELogCommand.ReadToScreen));
             
             _threadFileCopied = new Thread(new ThreadStart(FileCopiedThreadMethod));
+            _threadFileCopied.IsBackground = true;
             _threadFileCopied.Start();
         }
 
