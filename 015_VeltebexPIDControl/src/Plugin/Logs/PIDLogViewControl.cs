@@ -28,6 +28,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
         private Thread _logThread;
         private Thread _threadFileCopied;
         private Int32 _currentRow;
+        private Int32 _fileCopiedRow;
         private int _threadLogSample = 500;
         private int _threadFileCopiedSample = 1000;
         private string _logSaveFileName;
@@ -215,6 +216,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 _listOnlineVariables[_currentRow].SaveFlag = false;
                 _listOnlineVariables[_currentRow].FileCopied = false;
                 _listOnlineVariables[_currentRow].TempLogFileName = copyLogFileName;
+                _fileCopiedRow = _currentRow;
                 SendLogCommand(Convert.ToInt32(ELogCommand.ReadToCsv));
 
                 // The chosen target path is kept in a field because the copy finishes later, on
@@ -387,6 +389,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
             _listOnlineVariables[_currentRow].SaveFlag = false;
             _listOnlineVariables[_currentRow].FileCopied = false;
             _listOnlineVariables[_currentRow].TempLogFileName = copyLogFileName;
+            _fileCopiedRow = _currentRow;
             SendLogCommand(Convert.ToInt32(ELogCommand.ReadToScreen));
 
             StopFileCopiedThread();
@@ -498,7 +501,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void OnValueChange(object sender, EventArgs e)
         {
-            if (!OnlineApplication.IsLoggedIn)
+            if (!OnlineApplication.IsLoggedIn && !_refreshingBindSource)
             {
                 SetPersistentVariable(sender);
             }
@@ -572,6 +575,11 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void OnFrameViewClosed(object sender, ViewEventArgs e)
         {
+            if (e.View != null && e.View.Control == this)
+            {
+                StopFileCopiedThread();
+            }
+
             if (_logThread != null)
             {
                 if (_logThread.IsAlive)
@@ -1143,9 +1151,9 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void FileCopiedFlag()
         {
-            if (_listOnlineVariables[_currentRow].FileCopied)
+            if (_listOnlineVariables[_fileCopiedRow].FileCopied)
             {
-                if (_listOnlineVariables[_currentRow].LogCommand == Convert.ToInt32(ELogCommand.ReadToCsv))
+                if (_listOnlineVariables[_fileCopiedRow].LogCommand == Convert.ToInt32(ELogCommand.ReadToCsv))
                 {
                     ManageTempLogFileToSave();
                 }
@@ -1160,8 +1168,8 @@ namespace Veltebex.PIDControl.Plugin.Logs
         {
             // The thread is aborted before the file is read.
             _threadFileCopied.Abort();
-            var pidGuid = _listOnlineVariables[_currentRow].LocalId.ToString();
-            var fileMaxSize = (uint)_listOnlineVariables[_currentRow].LogMaxSize;
+            var pidGuid = _listOnlineVariables[_fileCopiedRow].LocalId.ToString();
+            var fileMaxSize = (uint)_listOnlineVariables[_fileCopiedRow].LogMaxSize;
             var readList = LogFileHelper.ReadLogFile(pidGuid, fileMaxSize);
             ReadLog(pidGuid, readList);
         }
@@ -1169,12 +1177,12 @@ namespace Veltebex.PIDControl.Plugin.Logs
         private void ManageTempLogFileToSave()
         {
             _threadFileCopied.Abort();
-            var pidGuid = _listOnlineVariables[_currentRow].LocalId.ToString();
-            var fileMaxSize = (uint)_listOnlineVariables[_currentRow].LogMaxSize;
-            var pidName = _listOnlineVariables[_currentRow].Name;
+            var pidGuid = _listOnlineVariables[_fileCopiedRow].LocalId.ToString();
+            var fileMaxSize = (uint)_listOnlineVariables[_fileCopiedRow].LogMaxSize;
+            var pidName = _listOnlineVariables[_fileCopiedRow].Name;
 
             LogFileHelper.SaveLogFile(_logSaveFileName, pidGuid, fileMaxSize, pidName);
-            _listOnlineVariables[_currentRow].SaveFlag = true;
+            _listOnlineVariables[_fileCopiedRow].SaveFlag = true;
         }
 
         /// <summary>
