@@ -329,6 +329,9 @@ namespace Veltebex.PIDControl
 			int projectHandle = project.Handle;
 			IEnumerable<PIDControlObject> pidControls = FindAllPidObjects(projectHandle);
 			PIDControlObject automaticPidControl = FindPidControl(pidControls, pidName);
+			// If no PID has this name, there is nothing to remove from the user tasks.
+			if (automaticPidControl == null)
+				return;
 
 			RemoveAutoPidsFromUserTasks(projectHandle, automaticPidControl);
 		}
@@ -392,8 +395,7 @@ namespace Veltebex.PIDControl
 
 				foreach (IPouObject pou in taskObject.POUs)
 				{
-					// Comparison uses ordinal equality; a null control passed in from a missing
-					// name throws here.
+					// Comparison uses ordinal equality.
 					if (pou.Name == automaticPidControl.MetaObject.Name)
 					{
 						removePous.Add(pou);
