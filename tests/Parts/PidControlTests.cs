@@ -154,6 +154,35 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void PidLogWhoseRecordsOutlastTheHeaderSpanStartsAtZero()
+        {
+            string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
+            var at = new DateTime(2024, 3, 1, 10, 0, 0);
+            // The controller's clock drifted: the later records span 300 ms, the header only 100 ms.
+            WriteLog(LogPath(id), at, at.AddMilliseconds(100), 56 + 3 * 16, (5, 50, 40, 10), (100, 50, 41, 11), (200, 50, 42, 12));
+
+            List<ChartSamplePacket> samples = ReadLog(id, 4096);
+
+            Assert.Equal(new ulong[] { 0, 100, 300 }, samples.ConvertAll(s => s.Ms));
+        }
+
+        [Fact]
+        public void PidLogWhoseRecordsOutlastTheHeaderSpanIsSaved()
+        {
+            string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
+            string csv = Path.Combine(Path.GetTempPath(), id + ".csv");
+            var at = new DateTime(2024, 3, 1, 10, 0, 0);
+            WriteLog(LogPath(id), at, at.AddMilliseconds(100), 56 + 2 * 16, (5, 50, 40, 10), (250, 50, 41, 11));
+
+            LogFileHelper.GetMethod("SaveLogFile").Invoke(null, new object[] { csv, id, 100u, "PID_1" });
+
+            string[] lines = File.ReadAllLines(csv);
+            File.Delete(csv);
+            Assert.StartsWith("0;0;", lines[2]);
+            Assert.StartsWith("1;250;", lines[3]);
+        }
+
+        [Fact]
         public void PidLogShorterThanOneRecordIsNotRead()
         {
             string id = "pidlogtest-" + Guid.NewGuid().ToString("N");
@@ -214,6 +243,16 @@ namespace Tests.Parts
             Assert.Contains("SAMPLE_TIME := 0.1", model);
             var gvl = (IGVLObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, RetainList(project).ObjectGuid).Object;
             Assert.Contains("PIDControl_MaxMV : ARRAY[1..1] OF REAL := [30000];", ((ITextVarDeclObject)gvl.Interface).TextDocument.Text);
+        }
+
+        [Fact]
+        public void PidObjectTakesAnIdentifierAsItsName()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject pid = AddPid(project, "PID_1");
+
+            Assert.True(pid.CheckName("PID_2"));
+            Assert.False(pid.CheckName("PID 2"));
         }
 
         [Fact]
@@ -341,6 +380,17 @@ namespace Tests.Parts
             Assert.Equal(0, control.SampleCounter);
         }
 
+        [Fact]
+        public void TrendChartLoadsASavedFileWithoutSamples()
+        {
+            var control = new ChartControl(NewChart());
+            control.InitializeChart(true, 50, 5);
+
+            Assert.True(control.NewLoadPoints(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes("[#@#PID#@#]-LOOP.CSV Chart File\n")))));
+            Assert.Equal(0, control.SampleCounter);
+            Assert.False(control.FileOpened);
+        }
+
         /// <summary>The PID's editor from its registered editor factory, as the frame opens it.</summary>
         private static PIDControlEditor OpenEditor(TestProject project, PIDControlObject pid)
         {
@@ -432,6 +482,37 @@ namespace Tests.Parts
                 Assert.Equal(expected.GetTi, tuning.Ti, 9);
                 Assert.Equal(expected.GetTd, tuning.Td, 9);
                 Assert.False(control.ExecutingTuning);
+            }
+        }
+
+        [Fact]
+        public void ClosingTheTuningDialogDuringARunRestoresTheLoop()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject pid = AddPid(project, "PID_1");
+            PIDControlEditor editor = OpenEditor(project, pid);
+            var control = (PIDControlEditorControl)editor.Control;
+            var app = (OnlineApplication)CorePlatform.Get<IOnlineManager>().GetApplication(project.ActiveApplication);
+            app.Login(false);
+            app.SetValue("PID_1.MANUAL", false);
+            app.SetValue("PID_1.SP", 50.0);
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            editor.OnlineState = new _3S.ElreVia.OnlineUI.OnlineState { OnlineApplication = project.ActiveApplication };
+
+            using (var form = new System.Windows.Forms.Form())
+            using (var tuning = new Veltebex.PIDControl.Screens.TuningForm(control))
+            {
+                form.Controls.Add(control);
+                form.Show();
+                tuning.Show();
+                tuning.startButton_Click(null, EventArgs.Empty);
+                Assert.True(control.VarManual);
+
+                tuning.Close();
+
+                Assert.False(control.VarManual);
+                Assert.Equal(50.0, control.VarSP, 6);
             }
         }
     }
