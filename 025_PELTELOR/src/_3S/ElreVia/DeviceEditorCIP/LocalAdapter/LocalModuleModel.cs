@@ -89,7 +89,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.VendorName != value)
                 {
                     _deviceInformation.VendorName = value;
-                    NotifyPropertyChanged("_deviceInformation.VendorName");
+                    NotifyPropertyChanged("VendorName");
                 }
             }
         }
@@ -106,7 +106,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.VendorID != value)
                 {
                     _deviceInformation.VendorID = value;
-                    NotifyPropertyChanged("_deviceInformation.VendorID");
+                    NotifyPropertyChanged("VendorID");
                 }
             }
         }
@@ -123,7 +123,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.DeviceType != value)
                 {
                     _deviceInformation.DeviceType = value;
-                    NotifyPropertyChanged("_deviceInformation.DeviceType");
+                    NotifyPropertyChanged("DeviceType");
                 }
             }
         }
@@ -140,7 +140,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.ProductCode != value)
                 {
                     _deviceInformation.ProductCode = value;
-                    NotifyPropertyChanged("_deviceInformation.ProductCode");
+                    NotifyPropertyChanged("ProductCode");
                 }
             }
         }
@@ -156,7 +156,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.ProductName != value)
                 {
                     _deviceInformation.ProductName = value;
-                    NotifyPropertyChanged("_deviceInformation.ProductName");
+                    NotifyPropertyChanged("ProductName");
                 }
             }
         }
@@ -173,7 +173,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.MajorRevision != value)
                 {
                     _deviceInformation.MajorRevision = value;
-                    NotifyPropertyChanged("_deviceInformation.MajorRevision");
+                    NotifyPropertyChanged("MajorRevision");
                 }
             }
         }
@@ -190,7 +190,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 if (_deviceInformation.MinorRevision != value)
                 {
                     _deviceInformation.MinorRevision = value;
-                    NotifyPropertyChanged("_deviceInformation.MinorRevision");
+                    NotifyPropertyChanged("MinorRevision");
                 }
             }
         }
