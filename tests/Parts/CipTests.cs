@@ -178,6 +178,48 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AConnectionPointOfTwoBytesInThePathNamesItsAssembly()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path)
+                .Replace("Assem150 = \"Outputs\"", "Assem300 = \"Outputs 300\", \"\", 1, 0x0000,,, 8,Param2;\n        Assem150 = \"Outputs\"")
+                .Replace("Param1,1,Assem150,", "Param1,1,,")
+                .Replace("\"20 04 24 01 2C 96 2C 64\"", "\"20 04 24 01 2D 2C 01 2C 64\""));
+
+            var eds = new CIPEDSFile(path);
+
+            Assert.Same(eds.GetAssembly("Assem300"), eds.ConnectionManager.Connections.Single().ConsumingAssembly);
+        }
+
+        [Fact]
+        public void AnAssemblyThatNamesAnotherTakesItsParametersAfterThePreviousMember()
+        {
+            string path = Write("Adapter.eds");
+            File.WriteAllText(path, File.ReadAllText(path).Replace("Assem150 = \"Outputs\"",
+                "Assem101 = \"Both\", \"\", 3, 0x0000,,, 8,Param2, 16,Assem100;\n        Assem150 = \"Outputs\""));
+
+            CIPAssembly both = new CIPEDSFile(path).GetAssembly("Assem101");
+
+            Assert.Equal(new uint[] { 0, 8, 16 }, both.AssemblyParameters.Select(p => p.uiOffset).ToArray());
+        }
+
+        [Fact]
+        public void TheExportedDescriptionKeepsTheConnectionsInterval()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            Guid adapter = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), Adapter(), "Adapter", -1);
+            string exported = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".eds");
+            s_written.Add(exported);
+
+            CorePlatform.Get<IEngine>().CommandManager.GetCommand(new Guid("{8C2B6E1F-3D47-4A95-B0E2-6F1D9C7A4B83}"))
+                .ExecuteBatch(new[] { project.Handle.ToString(), adapter.ToString(), exported });
+
+            var connection = new CIPEDSFile(exported).ConnectionManager.Connections.Single();
+            Assert.Equal(10u, connection.uiOTRPI);
+            Assert.Equal(10u, connection.uiTORPI);
+        }
+
+        [Fact]
         public void TargetEditorPagesAddAConnectionAndChangeItsAssembly()
         {
             TestProject project = CorePlatform.CreateProject();
