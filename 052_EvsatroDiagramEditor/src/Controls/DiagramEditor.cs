@@ -789,11 +789,11 @@ namespace Evsatro.DiagramEditor.Controls
                 drawingView.Fit();
 
                 var bounds = new Rectangle(0, 0, drawingView.Width, drawingView.Height);
-                var bitmap = new Bitmap(bounds.Width, bounds.Height);
-                drawingView.DrawToBitmap(bitmap, bounds);
-                var image = Image.FromHbitmap(bitmap.GetHbitmap());
-
-                graphics.DrawImage(image, rect, bounds, GraphicsUnit.Pixel);
+                using (var bitmap = new Bitmap(bounds.Width, bounds.Height))
+                {
+                    drawingView.DrawToBitmap(bitmap, bounds);
+                    graphics.DrawImage(bitmap, rect, bounds, GraphicsUnit.Pixel);
+                }
             }
         }
 
