@@ -60,8 +60,8 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
                     var obj = GetBillMaterialsObject();
 
                     // If the object cannot be read for lack of permission, GetBillMaterialsObject
-                    // returns null and this line throws.
-                    foreach (var product in ProductHelper.GetInstalledProducts(_projectHandle, obj.ShowBlindModules, true, obj.ShowRedundantBillMaterials))
+                    // returns null and both options count as off.
+                    foreach (var product in ProductHelper.GetInstalledProducts(_projectHandle, obj != null && obj.ShowBlindModules, true, obj != null && obj.ShowRedundantBillMaterials))
                     {
                         // Products are merged by name only, so two products with the same name and
                         // different descriptions become one row that keeps the first description.
