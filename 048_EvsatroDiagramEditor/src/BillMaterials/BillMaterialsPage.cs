@@ -156,9 +156,13 @@ namespace Evsatro.DiagramEditor.BillMaterials
 
                 var billMaterialsObject = _editor.GetBillMaterialsObject(isToModify: false);
 
-                cbBlindModules.Checked = billMaterialsObject.ShowBlindModules;
-                cbRedundant.Checked = billMaterialsObject.ShowRedundantBillMaterials;
-                cbUseSingleModeTransceiver.Checked = billMaterialsObject.ShowSingleModeTransceiver;
+                // Without permission to read the object it is null and the boxes stay as they are.
+                if (billMaterialsObject != null)
+                {
+                    cbBlindModules.Checked = billMaterialsObject.ShowBlindModules;
+                    cbRedundant.Checked = billMaterialsObject.ShowRedundantBillMaterials;
+                    cbUseSingleModeTransceiver.Checked = billMaterialsObject.ShowSingleModeTransceiver;
+                }
             }
             finally
             {
@@ -202,6 +206,12 @@ namespace Evsatro.DiagramEditor.BillMaterials
             }
 
             var billMaterialsObject = _editor.GetBillMaterialsObject(isToModify: false);
+
+            // Without permission to read the object it is null and nothing is written.
+            if (billMaterialsObject == null)
+            {
+                return;
+            }
 
             // Nothing is written, or created, unless a box differs from the stored value.
             if (billMaterialsObject.ShowBlindModules != cbBlindModules.Checked ||
