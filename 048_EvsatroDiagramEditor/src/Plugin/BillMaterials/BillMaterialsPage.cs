@@ -143,8 +143,12 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
 
                 BillMaterialsObject obj = _editor.GetBillMaterialsObject(false);
 
-                cbBlindModules.Checked = obj.ShowBlindModules;
-                cbRedundant.Checked = obj.ShowRedundantBillMaterials;
+                // Without permission to read the object it is null and the boxes stay as they are.
+                if (obj != null)
+                {
+                    cbBlindModules.Checked = obj.ShowBlindModules;
+                    cbRedundant.Checked = obj.ShowRedundantBillMaterials;
+                }
             }
             finally
             {
@@ -179,6 +183,10 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
             // The read-only object is compared first. The modifiable one is only requested when a
             // value differs, and if that request returns null the read-only object is used.
             BillMaterialsObject obj = _editor.GetBillMaterialsObject(false);
+
+            // Without permission to read the object it is null and nothing is written.
+            if (obj == null)
+                return;
 
             if (obj.ShowBlindModules != cbBlindModules.Checked ||
                 obj.ShowRedundantBillMaterials != cbRedundant.Checked)
