@@ -32,12 +32,12 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
         public void RemovedFromUI() { }
 
         /// <summary>
-        /// Arguments: device, then index; an unparsable index becomes 2.
+        /// Arguments: device, then index; a missing or unparsable index becomes 2.
         /// </summary>
         public void ExecuteBatch(string[] arguments)
         {
             int index = 0;
-            bool isIndex = int.TryParse(arguments[1], out index);
+            bool isIndex = arguments.Length > 1 && int.TryParse(arguments[1], out index);
 
             FENRATRAToolsDevice.DeleteDevice(arguments[0], isIndex ? index : 2);
         }
