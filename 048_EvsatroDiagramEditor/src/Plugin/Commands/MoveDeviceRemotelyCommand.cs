@@ -32,14 +32,13 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
         public void RemovedFromUI() { }
 
         /// <summary>
-        /// Arguments: device, old index, new index; unparsable indices fall back to 2. Fewer than
-        /// three arguments throws.
+        /// Arguments: device, old index, new index; missing or unparsable indices fall back to 2.
         /// </summary>
         public void ExecuteBatch(string[] arguments)
         {
             int oldIndex = 0, newIndex = 0;
-            bool isOld = int.TryParse(arguments[1], out oldIndex);
-            bool isNew = int.TryParse(arguments[2], out newIndex);
+            bool isOld = arguments.Length > 1 && int.TryParse(arguments[1], out oldIndex);
+            bool isNew = arguments.Length > 2 && int.TryParse(arguments[2], out newIndex);
 
             // Both indices default to 2 independently.
             FENRATRAToolsDevice.MoveDevice(arguments[0],isOld ? oldIndex : 2 , isNew ? newIndex : 2);
