@@ -566,15 +566,22 @@ namespace Evsatro.DiagramEditor.Plugin.Communication
                 }
 
                 // Connect and disconnect are bracketed around Execute. If Execute throws, the
-                // disconnect and logout below are skipped.
+                // disconnect and logout below still run.
                 device.SharedConnect(this);
-                object toReturn = service.Execute(device);
-                device.SharedDisconnect(this);
-
-                // log-out
-                if (!wasLoggedIn)
+                object toReturn;
+                try
                 {
-                    application.Logout();
+                    toReturn = service.Execute(device);
+                }
+                finally
+                {
+                    device.SharedDisconnect(this);
+
+                    // log-out
+                    if (!wasLoggedIn)
+                    {
+                        application.Logout();
+                    }
                 }
 
                 return toReturn;
