@@ -121,7 +121,13 @@ namespace Evsatro.DiagramEditor.Plugin.ConfigAndConsumption
             if (_editor.ObjectGuid != Guid.Empty)
             {
                 ControlCollection cc = mainPanel.Controls;
+                Control[] oldControls = new Control[cc.Count];
+                cc.CopyTo(oldControls, 0);
                 cc.Clear();
+                foreach (Control oldControl in oldControls)
+                {
+                    oldControl.Dispose();
+                }
 
                     foreach (IDeviceObject device in _editor.ProfibusMastersProducts)
                     {
@@ -183,6 +189,13 @@ namespace Evsatro.DiagramEditor.Plugin.ConfigAndConsumption
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Application.Idle -= new EventHandler(this.OnApplicationIdle);
+                SystemInstances.ObjectMgr.ObjectAdded -= new ObjectEventHandler(this.OnObjectMgr_ObjectAdded);
+                SystemInstances.ObjectMgr.ObjectModified -= new ObjectModifiedEventHandler(this.OnObjectMgr_ObjectModified);
+                SystemInstances.ObjectMgr.ObjectRemoved -= new ObjectRemovedEventHandler(this.OnObjectMgr_ObjectRemoved);
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
