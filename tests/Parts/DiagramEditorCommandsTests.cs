@@ -268,5 +268,29 @@ namespace Tests.Parts
                 Key.SoftwareInformation.Instance.License = null;
             }
         }
+
+        /// <summary>Add Device Remotely given the module's name alone, as its own batch arguments hold no slot: the module goes to slot 2.</summary>
+        [Fact]
+        public void AddDeviceRemotelyWithoutASlotPlacesTheModuleInSlotTwo()
+        {
+            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
+            try
+            {
+                IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
+                var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
+                var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
+
+                Commands.ExecuteCommand(new Guid("{773E9882-B157-4640-A6A9-E362A5E391B4}"), new[] { "NX8000" });
+
+                var added = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(2)).Object;
+                Assert.Equal(Evsatro.Devices.ShapeControllers.Modules.NX8000.DeviceIdentificationId, added.DeviceIdentification.Id);
+            }
+            finally
+            {
+                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
     }
 }

@@ -183,6 +183,30 @@ namespace Tests.Parts
             Assert.Equal(new byte[] { 1, 2, 20, 27, 3, 4, 5, 0 }, (byte[])services.ExecuteService(new ClockServices(string.Empty, 0)));
         }
 
+        /// <summary>A service that fails (the clock's date text is no date) is reported, and the login made for it is logged out again.</summary>
+        [Fact]
+        public void AFailingServiceLogsOutTheLoginMadeForIt()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
+            var application = CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication);
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            var shown = engine.MessageService;
+            var recorded = new RecordingMessageService();
+            engine.SetMessageService(recorded);
+            try
+            {
+                Assert.Null(CommunicationServices.Instance.ExecuteService(new ClockServices("31.13.2026 10:00:00", 1)));
+
+                Assert.NotEmpty(recorded.Errors);
+                Assert.False(application.IsLoggedIn);
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
         [Fact]
         public void TheStatusBarShowsTheClientsConnectedToTheControllerWhileLoggedIn()
         {
