@@ -496,6 +496,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         }
       }
 
+      if (elem.InputConfiguration != null)
       foreach (IComplexInput complexCandidateInput in elem.InputConfiguration.ComplexInputs)
       {
         foreach (ITypeNode typeNode in complexCandidateInput.DescriptionTree.TypeNodes)
@@ -525,6 +526,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
             //nested subelems: MyGroup1%1%1>ForeGround"
 
             // for each subelement check the complexInputs inluding their TypeNodes/VisualElemMembers
+            if (subElement.InputConfiguration != null)
             foreach (IComplexInput complexCandidateInput in subElement.InputConfiguration.ComplexInputs)
             {
               foreach (ITypeNode typeNode in complexCandidateInput.DescriptionTree.TypeNodes)
