@@ -380,6 +380,31 @@ namespace Tests.Parts
         }
 
         /// <summary>
+        /// The registration code's FB_Reinit replays the init code the manager hands over (its text lists' and
+        /// images' registrations) inside an implicit block it opens and closes, as FB_Init does.
+        /// </summary>
+        [Fact]
+        public void TheRegistrationCodesReinitRunsTheInitCodeInsideAnImplicitBlock()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var om = new PELTELOR.ElreVia.Core.Objects.ObjectManager();
+            var mo = om.AddObject(952, Guid.Empty, Guid.NewGuid(), new PELTELOR.ElreVia.POUObject.POUObject("PROGRAM Main", ""), "Main");
+            var visu = new PELTELOR.ElreVia.VisualObject.VisuRegistrationObject(mo, PELTELOR.ElreVia.VisualObject.VisualUsageType.Embedded, Guid.NewGuid());
+            var desc = new PELTELOR.ElreVia.VisualObject.CodeGeneration.GenericFbDescription { FbGuid = Guid.NewGuid() };
+            desc.AddMethod("FB_Init", Guid.NewGuid());
+            desc.AddMethod("FB_Exit", Guid.NewGuid());
+            var generation = new PELTELOR.ElreVia.VisualObject.CodeGeneration.VisuRegistrationCodeGeneration(desc, Guid.NewGuid(),
+                new System.Collections.Generic.List<PELTELOR.ElreVia.VisualObject.VisuRegistrationObject> { visu }, "", false,
+                null, new[] { "RegisterTextList();" }, null, true, Identifiers.Create(), -1);
+
+            var lm = System.Xml.Linq.XElement.Parse("<language-model>" + generation.LanguageModelEntry + "</language-model>");
+
+            var reinit = lm.Element("pou").Elements("method").Single(m => (string)m.Attribute("name") == "FB_Reinit");
+            string[] lines = ((string)reinit.Element("body")).Replace("\r", "").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(new[] { "{implicit on}", "RegisterTextList();", "{implicit off}" }, lines.Select(l => l.Trim()));
+        }
+
+        /// <summary>
         /// The visualisation settings block: one getter per kind of setting that has settings, each
         /// answering its keys and the caller's default for any other key; no getter for a kind
         /// without settings.
