@@ -773,7 +773,7 @@ namespace Evsatro.DiagramEditor
                 {
                     // A CPU that is not a rack module produces only its own files. Rack CPUs
                     // include every module placed in a rack, or every module in the configuration
-                    // when disconnected modules are not excluded from verification.
+                    // when disconnected modules are excluded from verification.
                     if (!(cpuData is ModuleDataBase))
                     {
                         return new[] { (DeviceDataBase)cpuData };
