@@ -91,6 +91,23 @@ namespace Tests.Parts
             Assert.Equal("  rOut := rIn * rFactor; (* scaled *)", _scaleImpl.GetLineText(0));
         }
 
+        /// <summary>A position without length names the word around its offset, on any line of the document: that word is replaced.</summary>
+        [Fact]
+        public void ReplaceTextWithoutLengthReplacesTheWordAroundTheOffset()
+        {
+            Assert.True(_helper.ReplaceText("rFactor", "rGain", _scaleDecl, _scaleDecl.GetLineId(3), 7, 0));
+            Assert.Equal("    rGain : REAL := 1.0;", _scaleDecl.GetLineText(3));
+        }
+
+        /// <summary>A snippet that is the variable alone (as an input action's text) holds the new name after the rename.</summary>
+        [Fact]
+        public void ReplaceTextInASnippetOfTheVariableAloneGivesTheNewName()
+        {
+            var snippet = new STSnippetTextDocument("rFactor");
+            Assert.True(_helper.ReplaceText("rFactor", "rGain", snippet, snippet.GetLineId(0), 0, 7));
+            Assert.Equal("rGain", snippet.Text);
+        }
+
         [Fact]
         public void RemovingAParameterDropsItFromTheCallAndMarksItsUse()
         {

@@ -28,6 +28,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
         private Thread _logThread;
         private Thread _threadFileCopied;
         private Int32 _currentRow;
+        private Int32 _fileCopiedRow;
         private int _threadLogSample = 500;
         private int _threadFileCopiedSample = 1000;
         private string _logSaveFileName;
@@ -121,7 +122,18 @@ namespace Veltebex.PIDControl.Plugin.Logs
 
         private void OnObjectRemoved(object sender, ObjectRemovedEventArgs e)
         {
-            RefreshPidList();
+            if (!OnlineApplication.IsLoggedIn && _viewLoaded)
+            {
+                RefreshPidList();
+            }
+        }
+
+        private void StopFileCopiedThread()
+        {
+            if (_threadFileCopied != null && _threadFileCopied.IsAlive)
+            {
+                _threadFileCopied.Abort();
+            }
         }
 
         #endregion
@@ -204,6 +216,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 _listOnlineVariables[_currentRow].SaveFlag = false;
                 _listOnlineVariables[_currentRow].FileCopied = false;
                 _listOnlineVariables[_currentRow].TempLogFileName = copyLogFileName;
+                _fileCopiedRow = _currentRow;
                 SendLogCommand(Convert.ToInt32(ELogCommand.ReadToCsv));
 
                 // The chosen target path is kept in a field because the copy finishes later, on
@@ -211,7 +224,9 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 _logSaveFileName = saveFileDialog.FileName;
                 // This thread polls once per second until the device reports FileCopied. It then
                 // aborts itself in ManageTempLogFileToSave or ManageTempLogFileToChart.
+                StopFileCopiedThread();
                 _threadFileCopied = new Thread(FileCopiedThreadMethod);
+                _threadFileCopied.IsBackground = true;
                 _threadFileCopied.Start();
             }
         }
@@ -283,8 +298,11 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 }
             }
 
-            List<CpuLogFileInfo> listOldLogFiles = GetListOfOldLogFiles(listLogFiles);
-            AddOldFilesToPidLogObjectList(listOldLogFiles);
+            BeginInvoke((MethodInvoker)(() =>
+            {
+                List<CpuLogFileInfo> listOldLogFiles = GetListOfOldLogFiles(listLogFiles);
+                AddOldFilesToPidLogObjectList(listOldLogFiles);
+            }));
         }
 
         /// <summary>
@@ -371,9 +389,12 @@ namespace Veltebex.PIDControl.Plugin.Logs
             _listOnlineVariables[_currentRow].SaveFlag = false;
             _listOnlineVariables[_currentRow].FileCopied = false;
             _listOnlineVariables[_currentRow].TempLogFileName = copyLogFileName;
+            _fileCopiedRow = _currentRow;
             SendLogCommand(Convert.ToInt32(ELogCommand.ReadToScreen));
 
+            StopFileCopiedThread();
             _threadFileCopied = new Thread(FileCopiedThreadMethod);
+            _threadFileCopied.IsBackground = true;
             _threadFileCopied.Start();
         }
 
@@ -418,10 +439,10 @@ namespace Veltebex.PIDControl.Plugin.Logs
             // With no rows there is no cell to select, so the method returns early.
             if (_listPIDLogObject.Count == 0) { return; }
 
-            // If the list shrank below the old selection, the selection moves up one row.
+            // If the list shrank below the old selection, the selection moves to the last row.
             if (_listPIDLogObject.Count - 1 < pidIndex)
             {
-                logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[pidIndex - 1].Cells[0];
+                logPIDControllersDataGrid.CurrentCell = logPIDControllersDataGrid.Rows[_listPIDLogObject.Count - 1].Cells[0];
             }
             else
             {
@@ -480,7 +501,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void OnValueChange(object sender, EventArgs e)
         {
-            if (!OnlineApplication.IsLoggedIn)
+            if (!OnlineApplication.IsLoggedIn && !_refreshingBindSource)
             {
                 SetPersistentVariable(sender);
             }
@@ -554,6 +575,11 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void OnFrameViewClosed(object sender, ViewEventArgs e)
         {
+            if (e.View != null && e.View.Control == this)
+            {
+                StopFileCopiedThread();
+            }
+
             if (_logThread != null)
             {
                 if (_logThread.IsAlive)
@@ -1125,9 +1151,9 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void FileCopiedFlag()
         {
-            if (_listOnlineVariables[_currentRow].FileCopied)
+            if (_listOnlineVariables[_fileCopiedRow].FileCopied)
             {
-                if (_listOnlineVariables[_currentRow].LogCommand == Convert.ToInt32(ELogCommand.ReadToCsv))
+                if (_listOnlineVariables[_fileCopiedRow].LogCommand == Convert.ToInt32(ELogCommand.ReadToCsv))
                 {
                     ManageTempLogFileToSave();
                 }
@@ -1142,8 +1168,8 @@ namespace Veltebex.PIDControl.Plugin.Logs
         {
             // The thread is aborted before the file is read.
             _threadFileCopied.Abort();
-            var pidGuid = _listOnlineVariables[_currentRow].LocalId.ToString();
-            var fileMaxSize = (uint)_listOnlineVariables[_currentRow].LogMaxSize;
+            var pidGuid = _listOnlineVariables[_fileCopiedRow].LocalId.ToString();
+            var fileMaxSize = (uint)_listOnlineVariables[_fileCopiedRow].LogMaxSize;
             var readList = LogFileHelper.ReadLogFile(pidGuid, fileMaxSize);
             ReadLog(pidGuid, readList);
         }
@@ -1151,12 +1177,12 @@ namespace Veltebex.PIDControl.Plugin.Logs
         private void ManageTempLogFileToSave()
         {
             _threadFileCopied.Abort();
-            var pidGuid = _listOnlineVariables[_currentRow].LocalId.ToString();
-            var fileMaxSize = (uint)_listOnlineVariables[_currentRow].LogMaxSize;
-            var pidName = _listOnlineVariables[_currentRow].Name;
+            var pidGuid = _listOnlineVariables[_fileCopiedRow].LocalId.ToString();
+            var fileMaxSize = (uint)_listOnlineVariables[_fileCopiedRow].LogMaxSize;
+            var pidName = _listOnlineVariables[_fileCopiedRow].Name;
 
             LogFileHelper.SaveLogFile(_logSaveFileName, pidGuid, fileMaxSize, pidName);
-            _listOnlineVariables[_currentRow].SaveFlag = true;
+            _listOnlineVariables[_fileCopiedRow].SaveFlag = true;
         }
 
         /// <summary>

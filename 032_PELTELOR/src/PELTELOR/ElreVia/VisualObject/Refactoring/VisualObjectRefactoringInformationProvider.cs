@@ -103,7 +103,11 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
                     }
 
                     ushort usElementSpecificPosition = 0;
-                    if (pos.IsTypeNodePosition)
+                    if (null == elemToModify)
+                    {
+                      // No element matches the position, so nothing is changed for it.
+                    }
+                    else if (pos.IsTypeNodePosition)
                     {
                       visitedOne |= PerformTypeNodeRefactoring(pos, elemToModify, helper, refactoringEvent, _crossRefCollection, mo.ObjectGuid, crossRef);
                     }
@@ -492,6 +496,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
         }
       }
 
+      if (elem.InputConfiguration != null)
       foreach (IComplexInput complexCandidateInput in elem.InputConfiguration.ComplexInputs)
       {
         foreach (ITypeNode typeNode in complexCandidateInput.DescriptionTree.TypeNodes)
@@ -521,6 +526,7 @@ namespace PELTELOR.ElreVia.VisualObject.Refactoring
             //nested subelems: MyGroup1%1%1>ForeGround"
 
             // for each subelement check the complexInputs inluding their TypeNodes/VisualElemMembers
+            if (subElement.InputConfiguration != null)
             foreach (IComplexInput complexCandidateInput in subElement.InputConfiguration.ComplexInputs)
             {
               foreach (ITypeNode typeNode in complexCandidateInput.DescriptionTree.TypeNodes)
