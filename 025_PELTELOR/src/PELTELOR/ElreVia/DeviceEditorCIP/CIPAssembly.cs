@@ -357,7 +357,6 @@ namespace _3S.ElreVia.DeviceEditorCIP
                                     {
                                         CIPParameter refCloneW = new CIPParameter();
                                         refCloneW.Clone(refParamW);
-                                        refCloneW.IsGenericParameter = refParamW.IsGenericParameter;
                                         refCloneW.uiOffset = uiOldBitSize + refParamW.uiOffset;
                                         AssemblyParameters.Add(refCloneW);
                                     }

@@ -405,6 +405,7 @@ namespace _3S.ElreVia.DeviceEditorCIP
             uiJumpLine = original.uiJumpLine;
             stValue = original.stValue;
             stComment = original.stComment;
+            IsGenericParameter = original.IsGenericParameter;
 
             this.stParameterName = original.stParameterName; // last name of parameter
             this.uiOffset = original.uiOffset; // offset in instance
