@@ -119,7 +119,7 @@ namespace Tests.Parts
 
         // An element as the editor adds it: its type, its instance name, no inputs, and the type nodes of its
         // description with their values.
-        private class Elem : TestVisualElem, IVisualElem, IInputConfiguration, ITypeNodeTree
+        internal class Elem : TestVisualElem, IVisualElem, IInputConfiguration, ITypeNodeTree
         {
             private readonly Node[] _nodes;
             public Elem(string typeName, string elementName, string instanceName, params Node[] nodes) { TypeName = typeName; ElementName = elementName; InstanceName = instanceName; _nodes = nodes; }
@@ -144,7 +144,7 @@ namespace Tests.Parts
             public void Accept(ITypeNodeVisitor visitor) { foreach (Node node in _nodes) node.Accept(visitor); }
         }
 
-        private class Node : IBasicTypeNode
+        internal class Node : IBasicTypeNode
         {
             public Node(string stPath, short id, string stType, object value) { CompletePath = stPath; IdNumber = id; Type = new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder().ParseType(stType); Value = value; }
             public object Value { get; set; }

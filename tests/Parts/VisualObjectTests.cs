@@ -60,37 +60,13 @@ namespace Tests.Parts
         {
             CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
             var visu = new PELTELOR.ElreVia.VisualObject.VisualObject();
-            var elem = new Elem { InstanceName = "GenElemInst_1" };
+            var elem = new VisuJobsTests.Elem("VisuFbElemSimple", "Rectangle", "GenElemInst_1");
             visu.VisualElemList.Add(elem);
             var block = Assert.Single(((PELTELOR.ElreVia.Core.Objects.IFindReplace)visu).GetSearchableTextBlocks(), b => b.Text == "GenElemInst_1");
 
             visu.Replace(PELTELOR.ElreVia.Utilities.PositionHelper.CombinePosition(block.PositionIds[1], 3), 4, "Lamp");
 
             Assert.Equal("GenLampInst_1", elem.InstanceName);
-        }
-
-        // An element as the editor adds it: a name, no type nodes and no inputs.
-        private class Elem : TestVisualElem, IVisualElem, IInputConfiguration, ITypeNodeTree
-        {
-            public Guid Identification { get; set; } = Guid.NewGuid();
-            public string TypeName => "VisuFbElemSimple";
-            public ITypeNodeTree DescriptionTree => this;
-            public bool IsFrame => false;
-            public string InstanceName { get; set; }
-            public IInputConfiguration InputConfiguration => this;
-            public IInputEvent[] InputEvents => new IInputEvent[0];
-            public IComplexInput[] ComplexInputs => new IComplexInput[0];
-            public bool StandardInputhandling => false;
-            public IVisualElemMember GetVisualElemMember(string stMemberId) => null;
-            public Guid OwningObjectGuid { get; set; }
-            public IVisualFrameInfo FrameInformation => null;
-            public bool Repaint { get; set; }
-            public void GetRect(ref System.Drawing.Rectangle rect, bool bAbsolute, bool bIncludeBorder) { }
-            public string ElementName => "Rectangle";
-            public ITypeNode[] FindTypeNodesByAttribute(string stAttribute) => new ITypeNode[0];
-            public ITypeNode[] TypeNodes => new ITypeNode[0];
-            public string Name => TypeName;
-            public void Accept(ITypeNodeVisitor visitor) { }
         }
 
         /// <summary>An element's time members m_Times.m_Times.m_paTimes.[i].m_liTime, one per entry.</summary>
