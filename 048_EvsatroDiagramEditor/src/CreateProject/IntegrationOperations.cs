@@ -52,8 +52,8 @@ namespace Evsatro.DiagramEditor.CreateProject
 
             /// <summary>
             /// Loads lazily: the saved list is read from the project only while the in-memory list
-            /// is empty, so once any guid has been added in this session the stored list is never
-            /// merged in.
+            /// is empty, and adding a guid goes through this property so the stored list is loaded
+            /// first.
             /// </summary>
             public static List<Guid> All
             {
@@ -75,7 +75,10 @@ namespace Evsatro.DiagramEditor.CreateProject
 
             public static void Add(Guid guid)
             {
-                objectsToSuspend.Add(guid);
+                if (!All.Contains(guid))
+                {
+                    All.Add(guid);
+                }
             }
 
             /// <summary>
@@ -84,7 +87,7 @@ namespace Evsatro.DiagramEditor.CreateProject
             /// </summary>
             public static void SaveToProject(IProject project)
             {
-                string stringToSave = JsonConvert.SerializeObject(objectsToSuspend);
+                string stringToSave = JsonConvert.SerializeObject(All);
 
                 using (var memoryStream = new MemoryStream())
                 {
@@ -126,7 +129,7 @@ namespace Evsatro.DiagramEditor.CreateProject
         /// or M and a size letter X, D, B, W or L. A declaration that matches puts its object on
         /// the suspend list.
         /// </summary>
-        private const string DirectAddresingRegexPattern = " (AT|at) {1,}%[IQM][XDBWL]\\d{1,}\\.?\\d{1}?";
+        private const string DirectAddresingRegexPattern = " (AT|at) {1,}%[IQM][XDBWL]\\d{1,}\\.?\\d?";
 
         private const long ProfibusMasterRedundancyParamId = 2147483654L;
         private const int ProfibusBusConnectorId = 33;
