@@ -412,9 +412,8 @@ namespace Evsatro.DiagramEditor.DevicesConstraints
             var imported = ImportIncludeFilters(filterElement.XPathSelectElements("./IncludeFilter/ImportIncludes"))
                 .SelectMany(i => i.Includes);
             var nameFilter = GetStringValueOrNull(filterElement, "Name");
-            // With no Name, no local includes and no MaxChildrenCount, the filter is made only of
-            // imported includes.
-            if (nameFilter == null && filtersIncludes == null && !maxChildrenCount.HasValue)
+            // With no Name and no local includes, the filter is made only of imported includes.
+            if (nameFilter == null && filtersIncludes == null)
             {
                 return AP.Deps.DeviceConstraintsFactory.CreateFilter(imported, maxChildrenCount);
             }
