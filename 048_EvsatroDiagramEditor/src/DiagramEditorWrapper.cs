@@ -602,13 +602,15 @@ namespace Evsatro.DiagramEditor {
             UpdateLibraryBrowser();
         }
         /// <summary>
-        /// ViewClosing and DisableCommands are not detached here.
+        /// ViewClosing and DisableCommands are detached here as well.
         /// </summary>
         protected override void Dispose(bool disposing) {
             base.Dispose(disposing);
             if (disposing)
              {
                 ((_3S.ElreVia.Core.IEngine)AP.Deps.Engine).Frame.ViewOpening -= new _3S.ElreVia.Core.Views.ViewCancelEventHandler(ViewOpenedHandler);
+                ((_3S.ElreVia.Core.Views.IFrame4)(object)((_3S.ElreVia.Core.IEngine)AP.Deps.Engine).Frame).ViewClosing -= new _3S.ElreVia.Core.Views.ViewCancelEventHandler(ViewClosing);
+                ((_3S.ElreVia.Core.ICommandManager11)AP.CommandManager).QueryCommandEnabled -= new System.EventHandler<_3S.ElreVia.Core.QueryCommandEnabledEventArgs>(DisableCommands);
                 ((_3S.ElreVia.Core.IEngine)AP.Deps.Engine).Frame.ViewClosed -= new _3S.ElreVia.Core.Views.ViewEventHandler(ViewClosedHandler);
                 ((_3S.ElreVia.Core.Objects.IObjectManager)AP.Deps.ObjectMgr).ObjectRemoving -= new _3S.ElreVia.Core.Objects.ObjectCancelEventHandler(ObjectMgr_ObjectRemoving);
                 DiagramEditorWrapper.UndoManagerHelper.RemoveEventHandler(new System.EventHandler(UndoManager_AfterEndCompoundAction));
@@ -1041,8 +1043,8 @@ namespace Evsatro.DiagramEditor {
                     engine.BeginSuppressUpdateLanguageModel();
                 }
                 // A pasted shape whose source object still exists is copied through the structured
-                // view, so the copy keeps the source's settings. If the source is gone, a fresh
-                // device is created from the shape's type, id and version.
+                // view, so the copy keeps the source's settings. If the source is gone, a saved
+                // copy is used when present, else a fresh device is created from type, id and version.
                 if (e.IsDeviceFromPaste && !e.IsDeviceFromUndo)
                  {
                     System.Guid originalId = e.OriginalUniqueId;
@@ -1065,9 +1067,9 @@ namespace Evsatro.DiagramEditor {
                         }
                         if ((object)e.Device.Data.SavedMetaObjectCopy!=null)
                          {
-                            // Even when a saved copy exists, a new device object is built from
-                            // type, id and version, and the copy is only discarded.
-                            _3S.ElreVia.DeviceObject.IDeviceObject copiedDeviceObject = AP.Deps.DeviceHelper.CreateDevice(e.Device.DeviceType, e.Device.DeviceId, e.Device.DeviceVersion);
+                            // The saved copy supplies the device object, so its settings are
+                            // kept, and the copy is then cleared.
+                            _3S.ElreVia.DeviceObject.IDeviceObject copiedDeviceObject = e.Device.Data.SavedMetaObjectCopy.Object as _3S.ElreVia.DeviceObject.IDeviceObject;
                             e.Device.Data.SavedMetaObjectCopy = (_3S.ElreVia.Core.Objects.IMetaObject)null;
                             AddDeviceToProject(copiedDeviceObject, e.Device.Data);
                         }
@@ -1091,6 +1093,7 @@ namespace Evsatro.DiagramEditor {
                             // While set, AfterEndCompoundAction pops the compound this paste
                             // produces from the undo stack.
                             _ignorePasteFromStreamAction = true;
+                            try {
                             stream.Seek(0L, System.IO.SeekOrigin.Begin);
                             structuredView.PasteFromStream(structuredView.GetNode(ParentDeviceId), stream, null, (object s, _3S.ElreVia.Core.Objects.StructuredViewPasteConflictEventArgs args)=> {
                                 // On a name or id conflict the guid the object manager assigned to
@@ -1099,7 +1102,10 @@ namespace Evsatro.DiagramEditor {
                                 return;
                             })
                             ;
-                            _ignorePasteFromStreamAction = false;
+                            }
+                            finally {
+                                _ignorePasteFromStreamAction = false;
+                            }
                             // With no conflict the new id has to come from ObjectAddedHandler. If
                             // neither supplied one, the paste is treated as failed and rolled
                             // back.
