@@ -1007,10 +1007,11 @@ namespace Evsatro.DiagramEditor
                                 {
                                     connected = true;
                                 }
-                                // connected is not reset per master, so once a match is found
-                                // every later master in the list is also reset.
+                                // connected is cleared once handled, so only the master whose
+                                // slot matches this partner is reset.
                                 if (connected)
                                 {
+                                    connected = false;
                                     bool checkNX = false;
                                     IMetaObject masterObj = AP.Deps.ObjectMgr.GetObjectToModify(master.MetaObject);
                                     IParameter projectCpuRedundancyMember = ParameterHelper.GetConnectorParameter(ProjectCpuRedundancyMemberParameterId, (masterObj.Object as IDeviceObject).Connectors[0]);
