@@ -210,7 +210,6 @@ namespace Evsatro.Devices
                                                 // same, so a Special Paste of several objects
                                                 // creates variables only when needed.
                                                 isChanged = (currentAddress == nextAddress); // if paste in multi-selection (Special Paste), variable are created only if needed
-                                                inDirection = true;
                                                 if (inC)
                                                 {
                                                     bNewDevIEC_In = false;
