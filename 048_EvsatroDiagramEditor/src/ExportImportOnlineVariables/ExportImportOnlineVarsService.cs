@@ -115,7 +115,9 @@ namespace Evsatro.DiagramEditor.ExportImportOnlineVariables
 
             // Adds the owning signature's name as a prefix unless the expression already holds it;
             // for example "x" under "PLC_PRG" gives "PLC_PRG.x".
-            return name.Contains(orgName) ? name : $"{orgName}.{name}";
+            return name.StartsWith($"{orgName}.", StringComparison.Ordinal) || name.Contains($".{orgName}.")
+                ? name
+                : $"{orgName}.{name}";
         }
 
         public static ISignature GetSignature(IOnlineVarRef onlineVar)
