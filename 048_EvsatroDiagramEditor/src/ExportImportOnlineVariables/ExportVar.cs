@@ -15,7 +15,7 @@ namespace Evsatro.DiagramEditor.ExportImportOnlineVariables
             SignatureName = signature.OrgName;
             // The expression is prefixed with the signature name only when it does not already
             // contain it, e.g. "x" becomes "PLC_PRG.x", while "PLC_PRG.x" stays as is.
-            Name = strExpresion.Contains(SignatureName) ? strExpresion : SignatureName + "."+ strExpresion;
+            Name = strExpresion.Split('.').Contains(SignatureName) ? strExpresion : SignatureName + "."+ strExpresion;
             Type = onlineVar.Expression.Type.Class.ToString();
             Value = onlineVar.Value.ToString();
             IsForced = onlineVar.Forced;
