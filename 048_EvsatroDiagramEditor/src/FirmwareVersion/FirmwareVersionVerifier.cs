@@ -62,11 +62,15 @@ namespace Evsatro.DiagramEditor.FirmwareVersion {
       try {
         // Connects only long enough to read the target identification, then disconnects.
         onlineDevice.Connect();
-        string name;
-        string serverTag;
-        string description;
-        deviceIdentification = onlineDevice.GetTargetIdent(out name, out serverTag, out description);
-        onlineDevice.Disconnect();
+        try {
+          string name;
+          string serverTag;
+          string description;
+          deviceIdentification = onlineDevice.GetTargetIdent(out name, out serverTag, out description);
+        }
+        finally {
+          onlineDevice.Disconnect();
+        }
 
       }
       catch (OnlineManagerException ex) {
