@@ -42,7 +42,7 @@ public static class GatewayConfiguration
         // Nothing is saved when the gateway and address already match, which avoids needless
         // project writes.
         if (plcDevice.CommunicationSettings.Gateway != gatewayGuid
-            || !plcDevice.CommunicationSettings.Address.Equals(address))
+            || !Equals(plcDevice.CommunicationSettings.Address, address))
         {
             // The device is fetched again with the flag set to true before it is changed and
             // saved.
