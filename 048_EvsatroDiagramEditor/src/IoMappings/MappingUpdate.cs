@@ -185,18 +185,11 @@ namespace Evsatro.DiagramEditor.IoMappings
 
         static IEnumerable<MappingBinding> ConvertIoMappingVarBind(IMetaObject metaObject, IEnumerable<IoMappingVariable> mappings, IMappingVariable mappingVariable)
         {
-            // Orders channels by a flat bit position. For byte 2, bit 5 the position is 2*8+5=21.
-            // A channel without bits keeps its byte number. Because of that, byte-level and
-            // bit-level entries can share positions, and the stable OrderBy then keeps their
-            // insertion order.
+            // Orders channels by their position, then the bits of a channel by their offset, so a
+            // channel without bits sorts after every bit of the channels before it, however wide.
             var indexedMappings = mappings
-                .Select(mapping => new
-                                       {
-                                           mapping,
-                                           index = mapping.Bit == null ? mapping.Byte : mapping.Byte*8 + mapping.Bit.Value
-                                       })
-                .OrderBy(a => a.index)
-                .Select(a => a.mapping)
+                .OrderBy(mapping => mapping.Byte)
+                .ThenBy(mapping => mapping.Bit ?? 0)
                 ;
 
             // The device's list is rewritten from its first entry, one entry per channel in this order.
