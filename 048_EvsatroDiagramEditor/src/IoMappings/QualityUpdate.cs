@@ -268,21 +268,26 @@ namespace Evsatro.DiagramEditor.IoMappings
                             // refilled, so dependent references are not rewritten for the
                             // transient empty state.
                             preventUpdatingReferences.Suspend(gvlGuid);
-                            helper.ClearGvl();
-
-                            foreach (IOQualityVariable var in variables)
+                            try
                             {
-                                _lastSavedVariables.Add(var.VariableName);
-                                // Zero-based array; for example 16 points gives bounds 0..15.
-                                var dim = new ArrayDimensionPair(0, var.NumberOfIOPoints - 1);
-                                var.VariableName = helper.CreateArray(var.VariableName, "LibDataTypes.QUALITY", dim);
-                                SetQualityVariable(_projectHandle, var);
-                            }
+                                helper.ClearGvl();
 
-                            // These two calls sit outside a finally, so an exception in the loop
-                            // leaves the transaction open and the suspension active.
-                            helper.CloseTransaction();
-                            preventUpdatingReferences.Resume(gvlGuid);
+                                foreach (IOQualityVariable var in variables)
+                                {
+                                    _lastSavedVariables.Add(var.VariableName);
+                                    // Zero-based array; for example 16 points gives bounds 0..15.
+                                    var dim = new ArrayDimensionPair(0, var.NumberOfIOPoints - 1);
+                                    var.VariableName = helper.CreateArray(var.VariableName, "LibDataTypes.QUALITY", dim);
+                                    SetQualityVariable(_projectHandle, var);
+                                }
+                            }
+                            finally
+                            {
+                                // These two calls run in a finally, so an exception in the loop
+                                // still closes the transaction and ends the suspension.
+                                helper.CloseTransaction();
+                                preventUpdatingReferences.Resume(gvlGuid);
+                            }
                         }
                     }
                 }
