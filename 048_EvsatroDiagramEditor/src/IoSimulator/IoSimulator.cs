@@ -45,7 +45,7 @@ namespace Evsatro.DiagramEditor.IoSimulator
             // be null and UpdateValues cannot post.
             _syncContext = SynchronizationContext.Current;
 
-            AP.Deps.OnlineMgr.AfterApplicationDownload2 += (s, e) => SetIoSimulator();
+            AP.Deps.OnlineMgr.AfterApplicationDownload2 += OnAfterApplicationDownload2;
             AP.Deps.OnlineMgr.AfterApplicationLogout += OnAfterApplicationLogout;
 
             System.Windows.Forms.Application.Idle += OnApplicationIdle;
@@ -748,6 +748,11 @@ namespace Evsatro.DiagramEditor.IoSimulator
             ClearIoSimulator();
         }
 
+        void OnAfterApplicationDownload2(object sender, EventArgs e)
+        {
+            SetIoSimulator();
+        }
+
         void ClearIoSimulator()
         {
             tableLayoutPanel1.Controls.Clear();
@@ -1069,6 +1074,12 @@ namespace Evsatro.DiagramEditor.IoSimulator
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                AP.Deps.OnlineMgr.AfterApplicationDownload2 -= OnAfterApplicationDownload2;
+                AP.Deps.OnlineMgr.AfterApplicationLogout -= OnAfterApplicationLogout;
+                System.Windows.Forms.Application.Idle -= OnApplicationIdle;
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
