@@ -37,6 +37,13 @@ namespace Evsatro.DiagramEditor
             AP.Deps.Engine.Frame.ViewClosed += ViewClosedHandler;
             AP.Deps.Engine.Projects.BeforePrimaryProjectSwitched += BeforePrimaryProjectSwitched;
             Load += LibraryBrowserWrapper_Load;
+            Disposed += LibraryBrowserWrapper_Disposed;
+        }
+
+        private void LibraryBrowserWrapper_Disposed(object sender, EventArgs e)
+        {
+            AP.Deps.Engine.Frame.ViewClosed -= ViewClosedHandler;
+            AP.Deps.Engine.Projects.BeforePrimaryProjectSwitched -= BeforePrimaryProjectSwitched;
         }
 
         public static LibraryBrowserWrapper InstanciaLib { get; set; }
