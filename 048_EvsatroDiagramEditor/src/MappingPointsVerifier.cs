@@ -126,7 +126,7 @@ namespace Evsatro.DiagramEditor
         /// A limit of -1 means unlimited. Only the general limit set: compares the project point
         /// count alone. Only the direct limit set: compares direct points alone against that limit.
         /// Both set: the project count plus direct points are compared against the general limit.
-        /// Neither set: 0 is compared against -1, which reports an error.
+        /// Neither set: nothing is compared and the check passes.
         /// </summary>
         private static bool VerifyMappedPointsLimit(Verifications.IVerifier verifier, int directMappingsCount = 0)
         {
@@ -145,7 +145,7 @@ namespace Evsatro.DiagramEditor
                 totalMappingsPoints += directMappingsCount;
             }
 
-            if (totalMappingsPoints > maxPointsValue)
+            if ((isLimitedPoints || isLimitedDirectPoints) && totalMappingsPoints > maxPointsValue)
             {
                 // The message differs depending on whether direct points were part of the sum.
                 var errorMessage = isLimitedDirectPoints ?
