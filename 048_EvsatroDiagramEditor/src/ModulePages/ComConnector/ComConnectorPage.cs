@@ -266,9 +266,8 @@ namespace Evsatro.DiagramEditor.ModulePages.ComConnector
                 return;
 
             var metaObj = AP.Deps.ObjectMgr.GetObjectToRead(e.ProjectHandle, e.ObjectGuid);
-            // The cast assumes the stored connector is explicit; a non-explicit connector would
-            // make this a null dereference.
-            if ((this._connector as IExplicitConnector).MetaObject.Equals(metaObj))
+            // Only an explicit connector is compared; a non-explicit connector is not reloaded here.
+            if ((this._connector as IExplicitConnector)?.MetaObject.Equals(metaObj) == true)
             {
                 IConnector connector = metaObj.Object as IConnector;
                 this._isReloading = true;
@@ -430,9 +429,12 @@ namespace Evsatro.DiagramEditor.ModulePages.ComConnector
                 string threshold = GetThreshold(this._control.GetBaudrateValue);
 
                 IExplicitConnector connector = this._connector as IExplicitConnector;
-                // The threshold is written straight to the connector read for display, not to a
-                // copy opened for modification.
-                ParameterHelper.GetConnectorParameter(9L, connector).Value = threshold;
+                // The threshold is written to a copy opened for modification, not to the connector
+                // read for display.
+                IMetaObject metaObj = AP.Deps.ObjectMgr.GetObjectToModify((connector != null) ? connector.MetaObject : this._connector.GetDeviceObject().MetaObject);
+                IConnector copyBlock = metaObj.Object as IConnector;
+                ParameterHelper.GetConnectorParameter(9L, copyBlock).Value = threshold;
+                AP.Deps.ObjectMgr.SetObject(metaObj, true, this._editor);
             }
         }
 
