@@ -114,6 +114,10 @@ namespace Evsatro.DiagramEditor.ModulePages
             DiagramEditor.ResetSelection();
 
             var controls = this.mainPanel.Controls;
+            for (int i = controls.Count - 1; i >= 0; i--)
+            {
+                controls[i].Dispose();
+            }
             controls.Clear();
 
             var info = new RackInformationControl();
@@ -156,6 +160,13 @@ namespace Evsatro.DiagramEditor.ModulePages
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Application.Idle -= OnApplicationIdle;
+                AP.Deps.ObjectMgr.ObjectAdded -= ObjectMgr_ObjectAdded;
+                AP.Deps.ObjectMgr.ObjectModified -= this.ObjectMgr_ObjectModified;
+                AP.Deps.ObjectMgr.ObjectRemoved -= this.ObjectMgr_ObjectRemoved;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
