@@ -136,21 +136,22 @@ namespace Evsatro.DiagramEditor.ModulePages.GeneralParameters
                     _view.EndUpdate();
                 }
 
-                // This reassigns parent, so the node returned is always the root-level node and
-                // never the one created under the section.
-                parent = new TreeTableNode(item, this, _deviceEditor);
-                UnderlyingModel.AddRootNode(parent);
+                // A root-level node is created only when the parameter has no section node shown
+                // in the model; otherwise the node created under the section is returned.
+                if (item.Parameter.Section == null || !showSections)
+                {
+                    parent = new TreeTableNode(item, this, _deviceEditor);
+                    UnderlyingModel.AddRootNode(parent);
+                }
 
                 // Only parameters with a "Value" sub-element with sub-elements get child rows, one
                 // for each non-hidden sub-element.
                 if (item.Parameter != null && item.Parameter.SubElements.Contains("Value"))
                 {
 
-                    // For the "SDOs" section the same node is added to the root a second time
-                    // before its children are added.
+                    // For the "SDOs" section the children are added to the node created above.
                     if (item.Parameter.Section != null && item.Parameter.Section.Name.Equals("SDOs"))
                     {
-                        UnderlyingModel.AddRootNode(parent);
                         IDataElement de = item.Parameter.SubElements["Value"];
                         if (de.HasSubElements)
                         {
