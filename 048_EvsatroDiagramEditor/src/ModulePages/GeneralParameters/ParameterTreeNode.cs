@@ -5,8 +5,8 @@ using _3S.ElreVia.Controls.Controls;
 namespace Evsatro.DiagramEditor.ModulePages.GeneralParameters
 {
     /// <summary>
-    /// Base node that keeps its children in an ArrayList, with a parent link visible only through
-    /// the class's own Parent property.
+    /// Base node that keeps its children in an ArrayList, with a parent link visible through
+    /// the class's own Parent property and through the interface.
     /// </summary>
     public class ParameterTreeNode : ITreeTableNode
     {
@@ -37,12 +37,11 @@ namespace Evsatro.DiagramEditor.ModulePages.GeneralParameters
         #region ITreeTableNode Members
 
         /// <summary>
-        /// Through the interface every node looks like a root, so the view never sees a parent
-        /// here.
+        /// Through the interface the view sees the stored parent, or null for a root.
         /// </summary>
         ITreeTableNode ITreeTableNode.Parent
         {
-            get { return null; }
+            get { return _parent; }
         }
 
         public virtual ITreeTableNode GetChild(int index)
@@ -80,9 +79,8 @@ namespace Evsatro.DiagramEditor.ModulePages.GeneralParameters
 
         public virtual void SwapChildren(int index1, int index2)
         {
-            // Both children must be TreeTableNode instances, or the cast throws. The indices must
-            // be valid, or the ArrayList throws.
-            TreeTableNode child1 = (TreeTableNode)_children[index1];
+            // The indices must be valid, or the ArrayList throws.
+            object child1 = _children[index1];
             _children[index1] = _children[index2];
             _children[index2] = child1;
         }
