@@ -733,8 +733,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                 ModbusCommonData mapping = configuration.GetDevice(parentDevice.MetaObject.ObjectGuid) as ModbusCommonData;
                 int position = 0;
                 // The first Modbus device entry ends the search: the sub-object whose Index equals
-                // index is returned, and when no Index matches, pos stays 0, so the first
-                // sub-object is returned instead of null.
+                // index is returned, or null when no Index matches.
                 foreach (ModbusMappingData item in mapping.GetMappings(true, true)) {
                     if (item.IsModbusDevice) {
                         var subObjects = new List<IMetaObject>();
@@ -742,7 +741,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                             subObjects.Add(AP.Deps.ObjectMgr.GetObjectToRead(parentDevice.MetaObject.ProjectHandle, subObjectGuid));
                         }
 
-                        int pos = 0;
+                        int pos = -1;
                         position = 0;
                         for (; position < subObjects.Count; position++) {
                             if (subObjects[position].Index == index) {
@@ -750,7 +749,7 @@ namespace Evsatro.DiagramEditor.ModulePages {
                                 break;
                             }
                         }
-                        return subObjects[pos] != null ? subObjects[pos].Object as IDeviceObject : null;
+                        return (pos >= 0) && (subObjects[pos] != null) ? subObjects[pos].Object as IDeviceObject : null;
                     }
                     else if (index == item.MappingIndex) {
                         return item.DeviceObject;
