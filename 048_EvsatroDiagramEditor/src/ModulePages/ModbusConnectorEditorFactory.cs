@@ -35,7 +35,14 @@ namespace Evsatro.DiagramEditor.ModulePages
         }
 
         // Detect if this is a known built-in Modbus device
-        return new ModbusConnectorEditor(DetectModbusDevice(deviceObject, connector));
+        IDeviceIdentification modbusDeviceId = DetectModbusDevice(deviceObject, connector);
+        if (modbusDeviceId == null)
+        {
+          // No editor for this device
+          return null;
+        }
+
+        return new ModbusConnectorEditor(modbusDeviceId);
       }
 
       // No editor for this device
