@@ -262,8 +262,8 @@ namespace Evsatro.DiagramEditor.ModulePages
         {
           this.OpenEditRequestMapping(device, isRead, editMode);
 
-          // In add mode the whole undo history is cleared, not just the last step added by the
-          // mapping dialog.
+          // In add mode only the last step added by the mapping dialog is removed from the undo
+          // history.
           if (!editMode)
           {
             IUndoManager undoManager = AP.Deps.ObjectMgr.GetUndoManager(projectHandle);
@@ -271,7 +271,7 @@ namespace Evsatro.DiagramEditor.ModulePages
             //OpenEditRequestMapping causes an Undo step to have been added
             //When cancelling the original action, remove the last undo step, as editName saves this popup
             if (undoManager.CanUndo)
-              undoManager.Clear();
+              ((IUndoManager4)undoManager).RemoveLastAction();
           }
         }
       }
