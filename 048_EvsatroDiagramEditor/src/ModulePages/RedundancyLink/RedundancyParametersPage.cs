@@ -188,7 +188,7 @@ namespace Evsatro.DiagramEditor.ModulePages.RedundancyLink
                     formRedundancy.EnableOKButton(false);
                 // Saves only when the dialog closes with OK.
                 if (formRedundancy.ShowDialog(AP.Deps.FrameForm) == System.Windows.Forms.DialogResult.OK)
-                    formRedundancy.Save(GetConnector(false));
+                    formRedundancy.Save(GetConnector(true));
             }
         }
         #endregion Event handler
