@@ -129,6 +129,7 @@ namespace Evsatro.DiagramEditor
             // While devices are being updated, tasks are left as they are.
             if (CoDeSysDeviceHelper.IsUpdateDevice)
             {
+                _isInCommand = false;
                 return;
             }
 
@@ -149,7 +150,7 @@ namespace Evsatro.DiagramEditor
                 }
             }
 
-            // Cleared on every finished command, including the early return case below, so state
+            // Cleared on every finished command, including the early return case above, so state
             // never carries over.
             _isInCommand = false;
         }
