@@ -399,13 +399,13 @@ namespace Evsatro.DiagramEditor
 	            IParameter networkRedundancyParam = ParameterHelper.GetConnectorParameter(NetworkRedundancyId, deviceObjectToBeDeleted.Connectors[0]);
 				IParameter modeRedundancyParam = ParameterHelper.GetConnectorParameter(RedundantMasterId, deviceObjectToBeDeleted.Connectors[0]);
 
-	            // Either parameter being missing on the master's first connector throws here.
-	            if (networkRedundancyParam.Value == "1" || modeRedundancyParam.Value == "1")
+	            // A parameter missing on the master's first connector counts as disabled.
+	            if ((networkRedundancyParam != null && networkRedundancyParam.Value == "1") || (modeRedundancyParam != null && modeRedundancyParam.Value == "1"))
 				{
 					List<IDeviceObject> deletingMaster = new List<IDeviceObject>();
 					List<IDeviceObject> masterWithRedundancyConfig = new List<IDeviceObject>();
 
-					if (networkRedundancyParam.Value == "1")
+					if (networkRedundancyParam != null && networkRedundancyParam.Value == "1")
 					{
 						deletingMaster.Add(deviceObjectToBeDeleted);
 
@@ -451,7 +451,7 @@ namespace Evsatro.DiagramEditor
 					}
 					// When the deleted master is the redundant one, network redundancy is switched
 					// off on the master it pairs with.
-					if (modeRedundancyParam.Value == "1")
+					if (modeRedundancyParam != null && modeRedundancyParam.Value == "1")
 					{
 						masterWithRedundancyConfig.Add(deviceObjectToBeDeleted);
 
@@ -479,8 +479,8 @@ namespace Evsatro.DiagramEditor
 								{
 									containMaster = true;
 								}
-								// containMaster is not reset per master, so once a pair is found,
-								// every later master in the list is also switched off.
+								// containMaster is reset after each switch-off, so only the master
+								// that pairs with this redundant master is switched off.
 								if (containMaster)
 								{
 									Editor editorMaster = new Editor(Master.MetaObject);
@@ -495,6 +495,7 @@ namespace Evsatro.DiagramEditor
 
 									}
 									editorMaster.Save(true);
+									containMaster = false;
 								}
 							}
 						}
