@@ -1010,8 +1010,8 @@ public static bool IsValidProject(IProject project)
       }
 
       /// <summary>
-      /// Sets Enabled to true but then attaches the same handler as DisableField, and that handler
-      /// disables the control on its next Enabled change.
+      /// Sets Enabled to true after removing the handler that DisableField attaches, so the control
+      /// stays enabled.
       /// </summary>
       private static void EnableField<T>(UserControl taskWindow, string controlName, ITaskValue<T> taskValue, string value)
       {
@@ -1021,8 +1021,8 @@ public static bool IsValidProject(IProject project)
 
          if (taskValue.IsReadOnly && taskValue.ValidadeValue(value))
          {
+            control.EnabledChanged -= ControlEnabledChanged;
             control.Enabled = true;
-            control.EnabledChanged += ControlEnabledChanged;
             return;
          }
 
@@ -2355,8 +2355,8 @@ public static bool IsValidProject(IProject project)
 
       /// <summary>
       /// Widens both sync limits when they drift, then copies Sync1 into the parameter of the
-      /// active device. The editor variable stays null when no view is active, and the null check
-      /// that follows then throws.
+      /// active device. The editor variable stays null when no view is active, and nothing is
+      /// copied then.
       /// </summary>
       private void num1_ValueChanged(object sender, EventArgs e)
       {
@@ -2386,7 +2386,7 @@ public static bool IsValidProject(IProject project)
             }
          }
 
-         if(editor.Editor != null)
+         if(editor != null && editor.Editor != null)
          {
             IMetaObject metaObject = editor.Editor.GetObjectToRead();
 
