@@ -453,13 +453,13 @@ namespace Evsatro.DiagramEditor.Plugin
             if (connectedPoints != null && connectedPoints.Count > 0)
             {
                 // A port already plugged into another cable is moved over to this one. If it
-                // already holds this plug, the port is left out of the used list.
-                if (((NPlug)connectedPoints[0]).InwardPort.UniqueId != plug.UniqueId)
+                // already holds this plug, it is left as it is and still counted as used.
+                if (((NPlug)connectedPoints[0]).UniqueId != plug.UniqueId)
                 {
                     plug.Disconnect();
                     plug.Connect(port);
-                    AddToUsedBusExpansionPort(port.UniqueId);
                 }
+                AddToUsedBusExpansionPort(port.UniqueId);
             }
             else
             {
