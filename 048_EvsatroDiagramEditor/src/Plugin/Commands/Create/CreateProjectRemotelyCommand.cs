@@ -87,10 +87,10 @@ namespace Evsatro.DiagramEditor.Plugin.Commands.Create {
             var forceLegacyMethod = arguments.Contains(CreateProjectRemotelyCommand.ForceLegacyMethodSwitch, StringComparer.OrdinalIgnoreCase);
 
             if (Evsatro.Utilities.ProductOEMCustomization.IsWelderaElectronics || forceLegacyMethod) {
-                // The legacy path reads the first four arguments by position, so fewer than four
-                // throws IndexOutOfRangeException and the switch itself may occupy one of those
-                // slots.
-                this.createProject.RunLegacy(arguments[0], arguments[1], arguments[2], arguments[3]);
+                // The legacy path reads the first four arguments other than the switch by position,
+                // so fewer than four throws IndexOutOfRangeException.
+                var legacyArguments = arguments.Where(a => !string.Equals(a, CreateProjectRemotelyCommand.ForceLegacyMethodSwitch, StringComparison.OrdinalIgnoreCase)).ToArray();
+                this.createProject.RunLegacy(legacyArguments[0], legacyArguments[1], legacyArguments[2], legacyArguments[3]);
             }
             else {
                 this.createProject.Run(arguments);
