@@ -174,7 +174,7 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                         // If the right side is not a variable expression, the cast gives null
                         // here.
                         IVariableExpression varExpRight = compAccessExp.Right as IVariableExpression;
-                        if (varExpRight.GetVariable(scope) != null)
+                        if (varExpRight != null && varExpRight.GetVariable(scope) != null)
                         {
                             return GetIecRange(varExpRight, scope);
                         }
