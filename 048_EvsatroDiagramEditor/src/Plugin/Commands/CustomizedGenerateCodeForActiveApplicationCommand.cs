@@ -48,19 +48,28 @@ namespace Evsatro.DiagramEditor.Commands
             // The in-progress flag is set just before generation and cleared right after it.
             _generateCodeInProgress = true;
 
-            SetProgress(40);
-            SetProgress(50);
-            System.GC.Collect();
+            IProject project;
+            try
+            {
+                SetProgress(40);
+                SetProgress(50);
+                System.GC.Collect();
 
-            // get project before compiling, because may (!!) be closed after compiling
-            IProject project = SystemInstances.Engine.Projects.PrimaryProject;
+                // get project before compiling, because may (!!) be closed after compiling
+                project = SystemInstances.Engine.Projects.PrimaryProject;
 
-            // Delete all VF init POU and GVL
-            ExecuteAllVFInitLanguageModelProvider.RemoveVFInitPouAndGvl(project.Handle);
+                // Delete all VF init POU and GVL
+                ExecuteAllVFInitLanguageModelProvider.RemoveVFInitPouAndGvl(project.Handle);
 
-            // If this throws, the flag stays set and the form stays open, because there is no
-            // finally block.
-            originalCommand.ExecuteBatch(arguments);
+                // If this throws, the flag is cleared and the form is closed before rethrowing.
+                originalCommand.ExecuteBatch(arguments);
+            }
+            catch
+            {
+                _generateCodeInProgress = false;
+                CloseWaitForm();
+                throw;
+            }
 
             System.GC.Collect();
             _generateCodeInProgress = false;
