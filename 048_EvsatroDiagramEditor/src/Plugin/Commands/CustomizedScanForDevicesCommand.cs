@@ -137,16 +137,23 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                     // A new watch is created on the stop-bus variable to clear the flag after the
                     // scan.
                     stopBusWatch = onlineManager.CreateWatch(stopBusVarRef);
+                    i = 0;
+                    while (i < 20)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(20);
+                        i++;
+                    }
 
                     if (stopBusWatch.State == VarRefState.Ok && stopBusWatch.Value.GetType() == typeof(bool))
                     {
                         stopBusWatch.PreparedValue = false;
                     }
 
-                    stopBusWatch.Release();
                     // The second write sends the prepared false value; if the watch was not Ok,
                     // nothing new was prepared for it.
                     writeValue.ExecuteBatch(new string[0]);
+                    stopBusWatch.Release();
                 }
             }
 
