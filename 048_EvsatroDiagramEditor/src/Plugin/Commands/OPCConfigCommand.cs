@@ -174,7 +174,15 @@ namespace Evsatro.DiagramEditor.Plugin.Commands
                 string configPath = string.Empty;
 
                 // Gets the constant configuration (not acquired from some PLC) path to use for OPC-Server
-                configPath = Registry.LocalMachine.OpenSubKey(OPCPlcConfig.RegistryKeyPath).GetValue("INIFileName").ToString();
+                RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(OPCPlcConfig.RegistryKeyPath);
+                object iniFileName = registryKey == null ? null : registryKey.GetValue("INIFileName");
+                if (iniFileName == null)
+                {
+                    MessageBox.Show(SystemInstances.FrameForm, Strings.OpcConfig_InvalidActivePath, Name, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+
+                configPath = iniFileName.ToString();
 
                 // Only creates the initial configuration if there is not a configuration for OPC
                 if (!File.Exists(configPath)
