@@ -128,8 +128,8 @@ namespace Evsatro.DiagramEditor.Plugin.Communication.ResumeNetwork
                 }
             }
 
-            // Two dynamic-IP channels are equal whatever their addresses. This means Equals can be
-            // true while GetHashCode differs.
+            // Two dynamic-IP channels are equal whatever their addresses, so GetHashCode gives them
+            // all the same value.
             if (IsIpDinamic && network.IsIpDinamic)
             {
                 return true;
@@ -145,7 +145,18 @@ namespace Evsatro.DiagramEditor.Plugin.Communication.ResumeNetwork
         {
             // Folds each field into the hash by multiplying by 23, starting from 17.
             // IpPlcANoActive is left out. A null address here throws.
-            return unchecked((((((((17 * 23) + Id.GetHashCode()) * 23 + HasClusterIp.GetHashCode()) * 23 + ClusterMethod.GetHashCode()) * 23 + IPAddress.GetHashCode()) * 23 + Gateway.GetHashCode()) * 23 + SubnetMask.GetHashCode()) * 23 + IpPlcBActive.GetHashCode()) * 23 + IpPlcBNoActive.GetHashCode();
+            if (IsIpDinamic)
+            {
+                return 17;
+            }
+
+            int hash = unchecked((((((17 * 23) + Id.GetHashCode()) * 23 + HasClusterIp.GetHashCode()) * 23 + IPAddress.GetHashCode()) * 23 + Gateway.GetHashCode()) * 23 + SubnetMask.GetHashCode());
+            if (HasClusterIp)
+            {
+                hash = unchecked(((hash * 23 + ClusterMethod.GetHashCode()) * 23 + IpPlcBActive.GetHashCode()) * 23 + IpPlcBNoActive.GetHashCode());
+            }
+
+            return hash;
         }
         #endregion
     }
