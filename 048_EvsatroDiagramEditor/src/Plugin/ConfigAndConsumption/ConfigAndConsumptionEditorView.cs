@@ -148,11 +148,12 @@ namespace Evsatro.DiagramEditor.Plugin.ConfigAndConsumption
         public IPrintPainterEx CreatePrintPainter(long nPosition, int nLength)
         {
             var product = new Utilities.Print.PrintJob(((IEditorView) this).Editor.GetObjectToRead().Name);
-            // This list is never cleared, so masters found in earlier racks are printed again
-            // under every later rack.
+            // This list is cleared for each rack, so only the masters found in the current rack
+            // are printed under it.
             var profibusModules = new List<Devices.DeviceData.DevicesBase.ModuleDataBase>();
             foreach (Rack rack in _editor.RacksProducts)
             {
+                profibusModules.Clear();
                 var products = rack.Modules;
                 // Racks without modules print no title or table.
                 if (products.Count > 0)
