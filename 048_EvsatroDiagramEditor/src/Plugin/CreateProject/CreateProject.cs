@@ -62,6 +62,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         private List<GvlIntegration> _requiredGVLs = new List<GvlIntegration>();
         private List<PouIntegration> _requiredPOUs = new List<PouIntegration>();
         private List<WizardModule> _newModules = new List<WizardModule>();
+        private Guid _defaultLanguage = CodeBase.Guids.ObjectGuids.STImplementationObjectFactoryGuid;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="CreateProject" /> class.
@@ -390,6 +391,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
                             ComponentManager.Singleton.CreateInstance<IImplementationObjectFactory>(typeId);
                         if (language.Equals(implementationObjectFactory.Name))
                         {
+                            this._defaultLanguage = typeId;
                             isValid = true;
                             break;
                         }
@@ -467,7 +469,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
             options = StorageHelper.RestoreWizardOptions(false);
 
             options.ProjectProfile = this.Profile;
-            options.DefaultLanguageForAllPous = CodeBase.Guids.ObjectGuids.STImplementationObjectFactoryGuid;
+            options.DefaultLanguageForAllPous = this._defaultLanguage;
             options.PlcIdentification = this.Target;
             options.PowerSupplyIdentification = CoDeSysDeviceHelper.GetNewestDeviceDescription(
                 PowerSupplyType,
