@@ -47,7 +47,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         // Checking every object each time the Integration file creates or modifies it would slow the integration,
         // so the guid of any object using the Direct Adressing pattern is stored for suspending later.
         // Direct Adressing pattern finds an expression of type "AT %IX6"
-        private const string DirectAddresingRegexPattern = @" (AT|at) {1,}%[IQM][XDBWL]\d{1,}\.?\d{1}?";
+        private const string DirectAddresingRegexPattern = @" (AT|at) {1,}%[IQM][XDBWL]\d{1,}(\.\d{1})?";
         // Optional Profibus Redundancy
         private static readonly List<Guid> RedundantProfibusMasterGuids = new List<Guid>();
 
@@ -279,7 +279,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
 
                 DiagramEditorWrapper diagram = SystemInstances.Engine.Frame?.ActiveView as DiagramEditorWrapper;
                 // Redraws the active diagram once after all modules are placed.
-                diagram.ForceRefresh();
+                diagram?.ForceRefresh();
             }
         }
 
@@ -697,7 +697,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         {
             DiagramEditorWrapper diagram = SystemInstances.Engine.Frame?.ActiveView as DiagramEditorWrapper;
             RackBase oldRackDevice = DeviceBuilder.FindDevice(oldRackData) as RackBase;
-            if (cpu != null && cpu.Configuration != null && oldRackDevice != null && newRackTemplate != null)
+            if (diagram != null && cpu != null && cpu.Configuration != null && oldRackDevice != null && newRackTemplate != null)
             {
                 // The old rack's position is kept, so the new rack appears where the old one was.
                 NPointF position = oldRackDevice.Shape.Location;
