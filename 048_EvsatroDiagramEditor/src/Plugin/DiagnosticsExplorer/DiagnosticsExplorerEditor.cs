@@ -298,8 +298,8 @@ namespace Evsatro.DiagramEditor.DiagnosticsExplorer
 
         public override int GetHashCode()
         {
-            // Hashes mutable fields and the meta object, which throws while nothing is cached.
-            return (((((unchecked(17 * 23) + _projectHandle.GetHashCode()) * 23 + _objectGuid.GetHashCode()) * 23 + _metaObject.GetHashCode()) * 23 + _isLoading.GetHashCode()) * 23 + _helper.GetHashCode()) * 23 + _control.GetHashCode();
+            // Hashes the same fields that Equals compares.
+            return unchecked((17 * 23 + _projectHandle.GetHashCode()) * 23 + _objectGuid.GetHashCode());
         }
         #endregion
 
