@@ -885,6 +885,10 @@ namespace Evsatro.DiagramEditor.Plugin
                 SystemInstances.Engine.Frame.ViewOpening -= ViewOpenedHandler;
                 SystemInstances.Engine.Frame.ViewClosed -= ViewClosedHandler;
                 SystemInstances.ObjectMgr.ObjectRemoving -= ObjectMgr_ObjectRemoving;
+                if (ReferenceEquals(diagramEditorWrapperInstance, this))
+                {
+                    diagramEditorWrapperInstance = null;
+                }
                 UndoManagerHelper.RemoveEventHandler(UndoManager_AfterEndCompoundAction);
                 BindToLibraryBrowser(true);
             }
@@ -1604,7 +1608,7 @@ namespace Evsatro.DiagramEditor.Plugin
 
                             if (e.Device.Data.SavedMetaObjectCopy != null)
                             {
-                                IDeviceObject deviceObject = CoDeSysDeviceHelper.CreateDevice(e.Device.DeviceType.ToString(CultureInfo.InvariantCulture), e.Device.DeviceId, e.Device.DeviceVersion);
+                                IDeviceObject deviceObject = (e.Device.Data.SavedMetaObjectCopy.Object as IDeviceObject);
                                 e.Device.Data.SavedMetaObjectCopy = null;
                                 AddDeviceToProject(deviceObject, e.Device.Data);
                             }
@@ -1726,7 +1730,7 @@ namespace Evsatro.DiagramEditor.Plugin
                 && DeviceCategories.HasCategory(categories, 41000))
             {
                 Message.ShowMessage(string.Format(CultureInfo.InvariantCulture, Resources.DiagramEditorWrapper_NumMaximoIOModules, MasterToolOEMCustomization.Options.ProductName));
-                LibraryBrowserWrapper.InstanciaLib.BlockLibraryBands(new int[] { 41200, 41100 }, true);
+                LibraryBrowserWrapper.InstanciaLib?.BlockLibraryBands(new int[] { 41200, 41100 }, true);
             }
         }
 
