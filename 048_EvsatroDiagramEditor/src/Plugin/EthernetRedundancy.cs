@@ -827,9 +827,9 @@ namespace Evsatro.DiagramEditor.Plugin {
             foreach (IDeviceObject moduleDisabled in listNetworkRedundancyPosition1) {
               bool itIsTrue = false;
               IParameter rackCurrentAddressUnitModule = ParameterHelper.GetConnectorParameter(0x4011_0000, moduleDisabled.Connectors[0]);
-              // itIsTrue is not reset for each candidate master, so after the first match every
-              // later module in the list is also reset.
+              // itIsTrue is reset for each candidate master, so only the matching module is reset.
               foreach (IDeviceObject moduleRemove in listNetworkRedundancy) {
+                itIsTrue = false;
                 IParameter rackCurrentAddressUnitModuleAdd = ParameterHelper.GetConnectorParameter(0x4011_0000, moduleRemove.Connectors[0]);
                 if (int.Parse(rackCurrentAddressUnitModule.Value, NumberStyles.Integer, CultureInfo.InvariantCulture) - (int)new NX5000().Slots == int.Parse(rackCurrentAddressUnitModuleAdd.Value, NumberStyles.Integer, CultureInfo.InvariantCulture)) {
                   itIsTrue = true;
@@ -897,7 +897,15 @@ namespace Evsatro.DiagramEditor.Plugin {
       // event.
       if (_modifiedEthernet) {
         lock (this) {
-          CompareDiffHelper.LookingForCompareDiffView();
+          try {
+            CompareDiffHelper.LookingForCompareDiffView();
+          }
+          catch (CancelledByUserException) {
+            VeltebexMessageBox.ShowError(Strings.CpuParametersPage_CompareViewOpenError);
+            _modifiedEthernet = false;
+            guidMasterEthernet.Clear();
+            return;
+          }
           // The loop runs over a copy because OnObjectModified calls SetObject. SetObject raises
           // ObjectModified again, and that handler adds to guidMasterEthernet while the loop is
           // running. Those re-raised events are ignored only for NX5000 devices, and only because
