@@ -47,7 +47,7 @@ namespace Evsatro.DiagramEditor.Plugin.Gateway
         {
             // Writes only when the gateway or address differs, avoiding a needless save of the
             // device object.
-            if (plcDevice.CommunicationSettings.Gateway != gatewayGuid || !plcDevice.CommunicationSettings.Address.Equals(address))
+            if (plcDevice.CommunicationSettings.Gateway != gatewayGuid || !Equals(plcDevice.CommunicationSettings.Address, address))
             {
                 // The device is fetched again with the second argument true before modifying and
                 // saving; the passed-in instance is used only for the comparison.
@@ -313,9 +313,13 @@ namespace Evsatro.DiagramEditor.Plugin.Gateway
         {
             if (ip == null)
             {
-                // Throws NullReferenceException when NET1 has no valid IP address, since
+                // Removes nothing when NET1 has no valid IP address, since
                 // GetIpAddressFromNet1 then returns null.
-                ip = GetIpAddressFromNet1(SystemInstances.Engine.Projects.PrimaryProject.Handle).ToString();
+                ip = GetIpAddressFromNet1(SystemInstances.Engine.Projects.PrimaryProject.Handle)?.ToString();
+                if (ip == null)
+                {
+                    return;
+                }
             }
 
             foreach (var gtw in GetGateways(ip))
