@@ -88,18 +88,14 @@ namespace Evsatro.DiagramEditor.Plugin.IoMappings
         }
 
         /// <summary>
-        /// Sort key is the absolute bit position for bit channels and the byte number for whole
-        /// bytes, e.g. byte 2 bit 5 gives 21 while byte 2 alone gives 2.
+        /// Sorted by channel position, then by bit offset within the channel, so a whole channel
+        /// follows every bit of the channels before it, however wide.
         /// </summary>
         private static IEnumerable<MappingBinding> ConvertIoMappingVarBind(IMetaObject metaObject, IEnumerable<IoMappingVariable> mappings, MappingVariable mappingVariable)
         {
-            //order io mappings by bit number or by byte number
-            var orderedIoMappings = mappings.Select(mapping => new
-            {
-                mapping,
-                index = mapping.Bit != null ? mapping.Byte * 8 + mapping.Bit.Value : mapping.Byte
-            }).OrderBy(a => a.index)
-            .Select(a => a.mapping);
+            //order io mappings by byte number, then by bit number
+            var orderedIoMappings = mappings.OrderBy(mapping => mapping.Byte)
+            .ThenBy(mapping => mapping.Bit ?? 0);
 
             foreach (var ioMapping in orderedIoMappings)
             {
