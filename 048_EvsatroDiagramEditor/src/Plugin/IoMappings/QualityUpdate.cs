@@ -273,6 +273,7 @@ namespace Evsatro.DiagramEditor.Plugin.IoMappings
                             // stored name is replaced before the module's parameter is bound to
                             // it.
                             variable.VariableName = gvlHelper.CreateArray(variable.VariableName, "LibDataTypes.QUALITY", arrayBounds);
+                            variable.AccessName = string.Join(".", "IOQualities", variable.VariableName);
 
                             SetQualityVariable(this._projectHandle, variable);
                         }
