@@ -52,7 +52,7 @@ namespace Evsatro.DiagramEditor.Plugin.IoSimulator
             _syncContext = SynchronizationContext.Current;
 
             // download notification -> update IO-Simulator
-            AP.OnlineMgr.AfterApplicationDownload2 += (s, e) => SetIoSimulator();
+            AP.OnlineMgr.AfterApplicationDownload2 += OnAfterApplicationDownload;
 
             // when we log out of a project, clear the simulator table
             AP.OnlineMgr.AfterApplicationLogout += OnAfterApplicationLogout;
@@ -441,6 +441,10 @@ namespace Evsatro.DiagramEditor.Plugin.IoSimulator
         private void OnAfterApplicationLogout(object sender, OnlineEventArgs e)
             => ClearIoSimulator();
 
+        // download notification -> update IO-Simulator
+        private void OnAfterApplicationDownload(object sender, EventArgs e)
+            => SetIoSimulator();
+
         // when we log out remove all the previous controls
         private void ClearIoSimulator()
         {
@@ -778,6 +782,12 @@ namespace Evsatro.DiagramEditor.Plugin.IoSimulator
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                AP.OnlineMgr.AfterApplicationDownload2 -= OnAfterApplicationDownload;
+                AP.OnlineMgr.AfterApplicationLogout -= OnAfterApplicationLogout;
+                Application.Idle -= OnApplicationIdle;
             }
             base.Dispose(disposing);
         }
