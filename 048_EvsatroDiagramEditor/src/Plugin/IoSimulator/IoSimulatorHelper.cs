@@ -86,12 +86,12 @@ namespace Evsatro.DiagramEditor.Plugin.IoSimulator
                 {
                     case InputTypeEnumReduced.Voltage_0_10_V:
                         scaleValuesMinValue = 0;
-                        scaleValuesMaxnValue = 20;
+                        scaleValuesMaxnValue = 10;
                         break;
 
                     case InputTypeEnumReduced.Voltage_m10_p10_V:
-                        scaleValuesMinValue = -20;
-                        scaleValuesMaxnValue = 20;
+                        scaleValuesMinValue = -10;
+                        scaleValuesMaxnValue = 10;
                         break;
 
                     case InputTypeEnumReduced.Current_4_20_mA:
