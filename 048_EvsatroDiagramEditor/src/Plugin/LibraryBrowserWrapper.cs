@@ -24,8 +24,7 @@ namespace Evsatro.DiagramEditor.Plugin
 		/// </summary>
 		public LibraryBrowserWrapper()
 		{
-            // Subscribed for the lifetime of the process; nothing in this class ever unsubscribes,
-            // so each instance keeps receiving frame events.
+            // Subscribed until this view itself is closed; the close handler then unsubscribes.
             SystemInstances.Engine.Frame.ViewOpened += new ViewEventHandler(ViewOpenedHandler);
             SystemInstances.Engine.Frame.ViewClosed += new ViewEventHandler(ViewClosedHandler);
 
@@ -285,7 +284,7 @@ namespace Evsatro.DiagramEditor.Plugin
                 SystemInstances.Engine.Frame.OpenView(ObjectGuids.LibraryBrowserFactoryGuid, null);
                 this.Enabled = true;
             }
-            else
+            else if (e.View is IEditorView)
             {
                 this.Enabled = false;
             }
@@ -293,6 +292,14 @@ namespace Evsatro.DiagramEditor.Plugin
 
         private void ViewClosedHandler(object sender, ViewEventArgs e)
         {
+            if (e != null && ReferenceEquals(e.View, this))
+            {
+                SystemInstances.Engine.Frame.ViewOpened -= new ViewEventHandler(ViewOpenedHandler);
+                SystemInstances.Engine.Frame.ViewClosed -= new ViewEventHandler(ViewClosedHandler);
+                SystemInstances.Engine.Projects.BeforePrimaryProjectSwitched -= new PrimaryProjectSwitchedEventHandler(BeforePrimaryProjectSwitched);
+                return;
+            }
+
             // Read before the controller check so the visibility decision uses the editor now in
             // front, after the close.
             IEditorView activeView = SystemInstances.Engine.Frame.EditorViewInFront;
