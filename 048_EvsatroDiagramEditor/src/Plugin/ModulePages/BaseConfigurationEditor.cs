@@ -157,20 +157,19 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages {
 
     /// <summary>
     /// Before an editor view closes, validates the live user controls of this editor's own pages so
-    /// pending edits are committed, then unsubscribes. The handler unsubscribes after the first
-    /// closing view of any kind, even if that view is not this editor's.
+    /// pending edits are committed, then unsubscribes. The handler unsubscribes only when the
+    /// closing view hosts this editor.
     /// </summary>
     private void OnViewClosing(object sender, ViewCancelEventArgs e) {
 
       IDeviceEditorFrame2 frame = e.View as IDeviceEditorFrame2;
 
       if (frame != null) {
-        // A null Pages makes Contains throw when any device editor frame closes before pages were
-        // created.
+        // Pages stay null until Reload creates them; no page matches before then.
         var editorPages = Pages;
 
         foreach (var pageControl in frame.BaseDeviceEditors.SelectMany(baseDeviceEditor => baseDeviceEditor.Pages, (baseDeviceEditor, page) => new { baseDeviceEditor, page })
-          .Where(a => editorPages.Contains(a.page))
+          .Where(a => editorPages != null && editorPages.Contains(a.page))
           .Select(a => new { a, pageControl = a.page.Control as UserControl })
           .Where(a => a.pageControl != null && !a.a.page.Control.IsDisposed && !a.a.page.Control.Disposing)
           .Select(a => a.pageControl)) {
@@ -178,7 +177,9 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages {
         }
       }
 
-      AP.Frame.ViewClosing -= OnViewClosing;
+      if (frame != null && frame.BaseDeviceEditors.Any(editor => ReferenceEquals(editor, this))) {
+        AP.Frame.ViewClosing -= OnViewClosing;
+      }
     }
   }
 }
