@@ -237,9 +237,9 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages.ComConnector
 			{
 				IMetaObject metaObject = SystemInstances.ObjectMgr.GetObjectToRead(e.ProjectHandle, e.ObjectGuid);
 			
-				// The cast assumes an explicit connector. Any other connector type throws
-				// NullReferenceException here.
-				if ((_connector as IExplicitConnector).MetaObject.Equals(metaObject))
+				// Only an explicit connector is compared with the modified object. Other connector
+				// types are skipped.
+				if ((_connector as IExplicitConnector)?.MetaObject.Equals(metaObject) == true)
 				{
 					IConnector connector = metaObject.Object as IConnector;
 					Reload(connector);
@@ -377,11 +377,15 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages.ComConnector
 				IParameter parameterThreshold = ParameterHelper.GetConnectorParameter(9, this._connector);
 				string threshold = GetThreshold(_control.GetBaudrateValue);
 
-				IConnector connector = (_connector as IExplicitConnector);
+				IMetaObject metaObject = SystemInstances.ObjectMgr.GetObjectToModify(
+					(_connector as IExplicitConnector) != null ?
+					(_connector as IExplicitConnector).MetaObject :
+					_connector.GetDeviceObject().MetaObject);
+				IConnector connector = metaObject.Object as IConnector;
 
-				// Writes to the object obtained for reading. No GetObjectToModify or SetObject
-				// call follows here.
+				// Writes to the modifiable copy and stores it.
 				ParameterHelper.GetConnectorParameter(9, connector).Value = threshold;
+				SystemInstances.ObjectMgr.SetObject(metaObject, true, _editor);
 			}
 		}
 
