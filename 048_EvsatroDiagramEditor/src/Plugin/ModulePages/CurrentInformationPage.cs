@@ -45,6 +45,7 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
 			SystemInstances.ObjectMgr.ObjectAdded += ObjectMgr_ObjectAdded;
 			SystemInstances.ObjectMgr.ObjectModified += ObjectMgr_ObjectModified;
 			SystemInstances.ObjectMgr.ObjectRemoved += ObjectMgr_ObjectRemoved;
+			Disposed += OnPageDisposed;
 			_needUpdate = true;
 		}
 
@@ -127,6 +128,8 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
 
 			// The panel is emptied before each rebuild, so it shows at most one rack. When no rack
 			// is found for the object it stays empty.
+			for (int i = controls.Count - 1; i >= 0; i--)
+				controls[i].Dispose();
 			controls.Clear();
 
 			var rackInformationControl = new RackInformationControl();
@@ -135,6 +138,10 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
 			{
 				rackInformationControl.SetRack(rack, false);
 				controls.Add(rackInformationControl);
+			}
+			else
+			{
+				rackInformationControl.Dispose();
 			}
 			ResumeLayout(true);
 		}
@@ -165,6 +172,14 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
 				Reload();
 				_needUpdate = false;
 			}
+		}
+
+		private void OnPageDisposed(object sender, EventArgs e)
+		{
+			Application.Idle -= OnApplicationIdle;
+			SystemInstances.ObjectMgr.ObjectAdded -= ObjectMgr_ObjectAdded;
+			SystemInstances.ObjectMgr.ObjectModified -= ObjectMgr_ObjectModified;
+			SystemInstances.ObjectMgr.ObjectRemoved -= ObjectMgr_ObjectRemoved;
 		}
 	}
 }
