@@ -1099,7 +1099,7 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
                         {
                             mappingMeta.Add(SystemInstances.ObjectMgr.GetObjectToRead(parentDevice.MetaObject.ProjectHandle, id));
                         }
-                        int indexOfMapping = 0;
+                        int indexOfMapping = -1;
                         for (index_ = 0; index_ < mappingMeta.Count; index_++)
                         {
                             if (mappingMeta[index_].Index == index)
@@ -1109,7 +1109,7 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
                             }
                         }
 
-                        if (mappingMeta[indexOfMapping] == null)
+                        if (indexOfMapping == -1 || mappingMeta[indexOfMapping] == null)
                             return null;
                         else
                             return mappingMeta[indexOfMapping].Object as IDeviceObject;
