@@ -120,10 +120,10 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
                         form.ValidateInstanceName += (deviceName) =>
                         {
                             bool valid = mapping.DeviceObject.CheckName(deviceName);
-                            // A name ending in an underscore is rejected. An empty name would
-                            // throw on the index here.
-                            bool trailingUnderscore = deviceName[deviceName.Length - 1] == '_';
-                            return valid && !trailingUnderscore;
+                            // A name ending in an underscore is rejected. An empty name is
+                            // rejected as well.
+                            bool trailingUnderscore = deviceName.Length > 0 && deviceName[deviceName.Length - 1] == '_';
+                            return valid && deviceName.Length > 0 && !trailingUnderscore;
                         };
 
                         form.CheckUniqueInstanceName += (deviceName) => 
