@@ -153,7 +153,11 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages.RedundancyLink
 
                 if (form.ShowDialog(SystemInstances.FrameForm) == DialogResult.OK)
                 {
-                    form.Save(GetConnector(false));
+                    IConnector connector = GetConnector(true);
+                    if (connector != null)
+                    {
+                        form.Save(connector);
+                    }
                 }
             }
         }
