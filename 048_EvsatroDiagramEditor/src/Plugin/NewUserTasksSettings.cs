@@ -134,10 +134,13 @@ namespace Evsatro.DiagramEditor.Plugin
                 {
                     var obj = (ITaskObject)SystemInstances.ObjectMgr.GetObjectToModify(_projectHandle, _objectGuid).Object;
                     // System tasks are left as they are; only user tasks get default values.
-                    if (obj != null && !BehavioralHooks.IsSymtemTask(obj.Name))
+                    if (obj != null)
                     {
                         var isChanged = false;
-                        isChanged = BehavioralHooks.SetDefaultValuesInTask(obj);
+                        if (!BehavioralHooks.IsSymtemTask(obj.Name))
+                        {
+                            isChanged = BehavioralHooks.SetDefaultValuesInTask(obj);
+                        }
 
                         // SetObject is always called to release the object taken for modification;
                         // isChanged tells the manager whether anything really changed.
