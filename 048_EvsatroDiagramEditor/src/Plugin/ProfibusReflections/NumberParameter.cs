@@ -34,6 +34,7 @@ namespace Evsatro.DiagramEditor.Plugin.ProfibusReflections
                 }
                 else
                 {
+                    _numericValue = default(T);
                     valid = true;
                     return;
                 }
