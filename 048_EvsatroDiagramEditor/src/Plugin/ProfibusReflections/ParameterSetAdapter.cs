@@ -331,7 +331,7 @@ namespace Evsatro.DiagramEditor.Plugin.ProfibusReflections
         public static readonly string USInt = PREFIX_STD + BaseTypes.USInt;
         public static readonly string Word = PREFIX_STD + BaseTypes.Word;
 
-        private static readonly string PREFIX_STD = "std:";
+        private const string PREFIX_STD = "std:";
 
         /// <summary>
         /// Builds "std:" plus the array name with a zero-based upper bound, so a length of 2 gives
