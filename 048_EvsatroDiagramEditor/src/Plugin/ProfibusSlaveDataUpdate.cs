@@ -200,9 +200,9 @@ namespace Evsatro.DiagramEditor.Plugin
                             }
                         }
 
-                        // The comparison is exact, so any value other than min, higher or lower,
-                        // is overwritten with the factors for min.
-                        if (currentWd == min)
+                        // A value at or above min is kept; only a lower value is overwritten with
+                        // the factors for min.
+                        if (currentWd >= min)
                         {
                             // BUSINESS LOGIC - Bklyn-2237
                             // We will not Call ApplyRedundantProfibusSlaveSettingsDataCallback and write Fact1, Fact2, StationStatus and UserPrmData to the Slave if the 
