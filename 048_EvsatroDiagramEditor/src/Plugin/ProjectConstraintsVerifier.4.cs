@@ -441,10 +441,10 @@ namespace Evsatro.DiagramEditor.Plugin
                                 IMetaObject mo1 = SystemInstances.ObjectMgr.GetObjectToRead(SystemInstances.Engine.Projects.PrimaryProject.Handle, r1.ObjectId);
                                 IMetaObject mo2 = SystemInstances.ObjectMgr.GetObjectToRead(SystemInstances.Engine.Projects.PrimaryProject.Handle, r2.ObjectId);
 
-                                // The null check covers only mo1. mo2 is dereferenced directly.
+                                // Both objects are checked for null before they are dereferenced.
                                 if (mo1 != null && (((IDeviceObject)mo1.Object).DeviceInfo.Categories.IsProfibusModule() || ((IDeviceObject)mo1.Object).IsProfibusGenericModule()
-                                        || ((IDeviceObject)mo2.Object).DeviceInfo.Categories.IsProfibusModule() || ((IDeviceObject)mo2.Object).IsProfibusGenericModule()
-                                        || ((IDeviceObject)mo1.Object).DeviceInfo.Categories.IsProfibusSlave() || ((IDeviceObject)mo2.Object).DeviceInfo.Categories.IsProfibusSlave()))
+                                        || (mo2 != null && (((IDeviceObject)mo2.Object).DeviceInfo.Categories.IsProfibusModule() || ((IDeviceObject)mo2.Object).IsProfibusGenericModule()))
+                                        || ((IDeviceObject)mo1.Object).DeviceInfo.Categories.IsProfibusSlave() || (mo2 != null && ((IDeviceObject)mo2.Object).DeviceInfo.Categories.IsProfibusSlave())))
                                 {
                                     var warning = NotifyError(r1.ObjectId, string.Format(CultureInfo.InvariantCulture, "{0} {1}", errorMessage, Strings.ProjectConstraintsVerifier_ProfibusOverlappingMessage));
                                     SetMessageData(warning, r1.ObjectIdModbus);
