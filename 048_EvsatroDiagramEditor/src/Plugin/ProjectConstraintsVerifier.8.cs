@@ -717,7 +717,7 @@ namespace Evsatro.DiagramEditor.Plugin
         private void OnDeviceUpdated(object sender, _3S.ElreVia.DeviceObject.DeviceEventArgs e)
         {
             // No validation runs while the device helper flags an ongoing device update.
-            if (!CoDeSysDeviceHelper.IsUpdateDevice)
+            if (!CoDeSysDeviceHelper.IsUpdateDevice && Engine.Frame != null)
             {
                 var diagramEditor = Engine.Frame.EditorViewInFront as DiagramEditorWrapper;
                 CommonEventsValidation(diagramEditor, new CommonObjectEventArgs(CommonEventType.Modified, e.ProjectHandle, e.ObjectGuid, e.DeviceIdentification));
