@@ -232,7 +232,7 @@ namespace Evsatro.DiagramEditor.Plugin.ScanNetwork
 
         private int GetIpAddress(IPTextBox ip)
         {
-            return BitConverter.ToInt32(System.Net.IPAddress.Parse(ip.Text).GetAddressBytes(), 0);
+            return BitConverter.ToInt32(System.Net.IPAddress.Parse(ip.Text).GetAddressBytes().Reverse().ToArray(), 0);
         }
 
         private void OnApplyButtonClick(object sender, EventArgs e)
@@ -341,6 +341,9 @@ namespace Evsatro.DiagramEditor.Plugin.ScanNetwork
                 ApplySelectedDeviceToNet1((NdpDevice)devicesListBox.SelectedItem);
                 operationSucess = true;
             }
+            catch (OperationCanceledException)
+            {
+            }
             catch (Exception exception)
             {
                 ShowError(exception.Message);
@@ -367,7 +370,7 @@ namespace Evsatro.DiagramEditor.Plugin.ScanNetwork
             {
                 if(VeltebexMessageBox.ShowQuestion(Strings.ScanNetwork_ApplingDiferentCpInfo, MessageBoxButtons.YesNo) == DialogResult.No)
                 {
-                    return;
+                    throw new OperationCanceledException();
                 }
             }
 
@@ -402,7 +405,14 @@ namespace Evsatro.DiagramEditor.Plugin.ScanNetwork
                 NdpDevice selectedNdpDevice = (NdpDevice)devicesListBox.SelectedItem;
 
                 //Performs config on controller to guarantee 
-                ApplySelectedDeviceToNet1(selectedNdpDevice);
+                try
+                {
+                    ApplySelectedDeviceToNet1(selectedNdpDevice);
+                }
+                catch (OperationCanceledException)
+                {
+                    return;
+                }
 
                 //Obtains controller object
                 IDeviceObject cpuObject = Evsatro.Devices.CoDeSysDeviceHelper.GetNextoPlcDevice(_3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject.Handle, false);
@@ -606,6 +616,13 @@ namespace Evsatro.DiagramEditor.Plugin.ScanNetwork
                             ReportScanProgress(adapterIndex, adapters.Length, firstDeviceIndex + deviceIndex + 1, devicesCount);
                         }
                     }
+                }
+                catch (Exception)
+                {
+                    RunOnUiThread(delegate
+                    {
+                        ShowError(Strings.EasyConnection_Error);
+                    });
                 }
                 finally
                 {
