@@ -167,8 +167,8 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
                             var deviceToolCard = (IDeviceObject5)CoDeSysDeviceHelper.GetNextoPlcDevice(primaryProject.Handle, false);
 
                             // When the device has a distinct simulation identification, simulation
-                            // commands stay visible; they are still disabled by the enabled
-                            // handler below.
+                            // commands stay visible; the enabled handler below leaves them enabled
+                            // as well.
                             if (deviceToolCard.DeviceIdentification.Id != deviceToolCard.DeviceIdentificationNoSimulation.Id)
                             {
                                 // Use Standard DeviceCommand
@@ -193,8 +193,17 @@ namespace Evsatro.DiagramEditor.Plugin.Specials.ModbusTcpHeads
                 {
                     if (CommandsToHideAndDisable.Contains(e.CommandGuid))
                     {
-                        // Disabling does not check the simulation exception, so simulation
-                        // commands are disabled even when left visible.
+                        // Simulation commands left visible as standard device commands stay enabled.
+                        if (SimulationCommands.Contains(e.CommandGuid))
+                        {
+                            var deviceToolCard = (IDeviceObject5)CoDeSysDeviceHelper.GetNextoPlcDevice(primaryProject.Handle, false);
+                            if (deviceToolCard.DeviceIdentification.Id != deviceToolCard.DeviceIdentificationNoSimulation.Id)
+                            {
+                                // Use Standard DeviceCommand
+                                return;
+                            }
+                        }
+
                         e.SetWillBeDisabled();
                     }
                 }
