@@ -71,6 +71,8 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 			private readonly ValueChange _variableNameChange = new ValueChange();
 			private readonly ValueChange _headerChange = new ValueChange();
 			private readonly List<ModbusClientMapping> _mappings = new List<ModbusClientMapping>();
+			private readonly List<IDeviceObject> _mappedModules = new List<IDeviceObject>();
+			private IDeviceObject _currentModule;
 			private int _maxVarNameLength;
 			private int _maxVarAddressLength;
 
@@ -108,6 +110,7 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 			// SplitMappings relies on that fixed width, so the slot must stay below 100 and model
 			// names at six characters.
 			string variableNamePrefix = string.Format(CultureInfo.InvariantCulture, "SLOT{0:00}_{1}_", slot, deviceModelName);
+			_currentModule = module;
 			// True only when this module was collected by GetNewDevices in the current pass and
 			// the category still has devices. Only new modules get GVL declarations; Modbus
 			// mappings are produced for every module.
@@ -287,22 +290,16 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 
 			var primaryProjectHandle = project.Handle;
 			var nx5100MetaObjectStub = SystemInstances.ObjectMgr.GetAllDevicesAsStub(primaryProjectHandle, "1026 F012", "1").FirstOrDefault();
-			// The order of this enumeration must match the order in which GetVariableMapping was
-			// called, because the i-th mapping group is bound to the i-th module below.
-			var modules = CoDeSysDeviceHelper.GetDevicesByCategory(primaryProjectHandle, 43112)
-												  .Select(device => new { device, nx5100Connector = device.Connectors.GetConnector(NX5100Connector) })
-												  .Where(a => a.nx5100Connector != null)
-												  .Select(a => a.device);
-
+			// Modules are bound below from _mappedModules, in the order their mappings were
+			// added, so the i-th mapping group goes to the i-th recorded module.
 			// The groups come out in the order mappings were added, one group per run of equal
 			// 13-character prefixes.
 			var deviceMappings = SplitMappings(_mappings);
 
-			// If there are more modules than groups, ElementAt throws. Modules without mappings
-			// (e.g. mixed) are not skipped.
-			for (var i = 0; i < modules.Count(); i++)
+			// Only modules that produced mappings are recorded, one per group.
+			for (var i = 0; i < _mappedModules.Count; i++)
 			{
-				AddMappings(nx5100MetaObjectStub.ObjectGuid, deviceMappings.ElementAt(i), modules.ElementAt(i).MetaObject);
+				AddMappings(nx5100MetaObjectStub.ObjectGuid, deviceMappings.ElementAt(i), _mappedModules[i].MetaObject);
 			}
 		}
 
@@ -326,7 +323,12 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 																	 device.GetType().ToString().EndsWith("MappingBinding", StringComparison.Ordinal));
 			// Properties are looked up by name on the first binding's type and then applied to
 			// all. Every mapping binding type must expose DataStartAddress and DataSize.
-			var propertyDescriptor = TypeDescriptor.GetProperties(devicesFromProject.FirstOrDefault().GetType());
+			var firstBinding = devicesFromProject.FirstOrDefault();
+			if (firstBinding == null)
+			{
+				return;
+			}
+			var propertyDescriptor = TypeDescriptor.GetProperties(firstBinding.GetType());
 
 			var modbusBitsSize = 0;
 			var modbusRegistersSize = 0;
@@ -544,6 +546,10 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
 				// both read as input registers.
 				ModbusDataType dataType = modbusAllocation.Equals(ModbusAllocation.Output) ? ModbusDataType.HoldingRegister : ModbusDataType.InputRegister;
 				_mappings.Add(new ModbusClientMapping{VarName = varName, ModbusDataType = dataType, SlaveAddress = address});
+				if (!_mappedModules.Contains(_currentModule))
+				{
+					_mappedModules.Add(_currentModule);
+				}
 				// Advances by registers per element times element count. For example, an INT array
 				// of 8 at 10001 moves the next output address to 10009.
 				_modbusOffsets[modbusAllocation] += GetHoldingRegisterCount(baseType) * count;
