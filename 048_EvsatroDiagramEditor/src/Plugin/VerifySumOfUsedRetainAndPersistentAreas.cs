@@ -48,8 +48,8 @@ namespace Evsatro.DiagramEditor.Plugin
         #region  Private Properties
 
         /// <summary>
-        /// Static, so it is shared by all instances and never reset here once set. A later project
-        /// without persistent variables still gets the 44 added to its limit.
+        /// Static, so it is shared by all instances. It is set anew each time the symbolic areas
+        /// are summed, so a later project without persistent variables gets no 44 added.
         /// </summary>
         private static bool _projectContainsPersistentVars;
 
@@ -132,23 +132,23 @@ namespace Evsatro.DiagramEditor.Plugin
                         }
 
                         ushort ar = variable.DataLocation.Area;
-                        // Each area keeps the end of the last variable visited, not the largest
-                        // end. The result therefore assumes that the last variable in iteration
-                        // order lies highest. For example, retain ends at 100 and persistent at
+                        // Each area keeps the largest end among its variables, whatever the
+                        // iteration order. For example, retain ends at 100 and persistent at
                         // 40, giving a sum of 140.
                         switch (ar)
                         {
                             case RetainMemoryId:
-                                retainOffset = size;
+                                retainOffset = Math.Max(retainOffset, size);
                                 break;
                             case PersistentMemoryId:
-                                persistentOffset = size;
+                                persistentOffset = Math.Max(persistentOffset, size);
                                 break;
                         }
                     }
                 }
             }
 
+            _projectContainsPersistentVars = false;
             if (persistentOffset > 0)
             {
                 _projectContainsPersistentVars = true;
