@@ -460,8 +460,8 @@ namespace Evsatro.DiagramEditor
 								IParameter diagMasterParameter = ParameterHelper.GetConnectorParameter(1074855936, diagMaster.Connectors[0]);
 								// Here the outer loop holds diagnostics-enabled masters and the
 								// inner loop holds redundant ones, so the subtraction is applied
-								// to the diagnostic side, as elsewhere. Once exist turns true it
-								// stays true for the rest of the inner loop.
+								// to the diagnostic side, as elsewhere. exist is cleared again
+								// once a match has been handled.
 								if ((Int32.Parse(redMasterParameter.Value, NumberStyles.Integer, CultureInfo.InvariantCulture) - (int)(new NX5001()).Slots) == Int32.Parse(diagMasterParameter.Value, NumberStyles.Integer, CultureInfo.InvariantCulture))
 								{
 									exist = true;
@@ -480,6 +480,7 @@ namespace Evsatro.DiagramEditor
 										}
 									}
 									editor.Save(true);
+									exist = false;
 								}
 							}
 						}
