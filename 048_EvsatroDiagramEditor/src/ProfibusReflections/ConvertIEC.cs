@@ -184,7 +184,7 @@ namespace Evsatro.DiagramEditor.ProfibusReflections
         /// </summary>
         public static bool TryParseString(string iec, out string value)
         {
-            if (iec != null && iec.StartsWith("'", StringComparison.Ordinal) && iec.EndsWith("'", StringComparison.Ordinal))
+            if (iec != null && iec.Length >= 2 && iec.StartsWith("'", StringComparison.Ordinal) && iec.EndsWith("'", StringComparison.Ordinal))
             {
                 value = iec.Substring(1, iec.Length - 2);
                 return true;
