@@ -616,9 +616,10 @@ namespace Evsatro.DiagramEditor
             foreach (IMetaObjectStub mos in _list)
             {
                 IDeviceObject device = _EvsatroObjectMgrHelper.GetObject(mos) as IDeviceObject;
-                // The chain starts at %QB<start address>. Each slave with diagnostics must begin
+                // The chain starts at %QB<start address> when one is set. Each slave with diagnostics must begin
                 // where the previous one ended.
-                _EvsatroIecVar.IecVariable prevEndIecVariable = new _EvsatroIecVar.IecVariable('Q', 'B', GetStartAddressSlaveDiagnosticValue(device));
+                int startAddress = GetStartAddressSlaveDiagnosticValue(device);
+                _EvsatroIecVar.IecVariable prevEndIecVariable = startAddress != 0 ? new _EvsatroIecVar.IecVariable('Q', 'B', startAddress) : null;
                 double progressSubMaster = _currentWaitFormProgress;
 
                 List<IDeviceObject> childs = new List<IDeviceObject>(GetNX5001Descendants(mos));
