@@ -299,6 +299,7 @@ namespace Evsatro.DiagramEditor {
             if (_addProfibusSlave || _modfiedProfibusMaster) {
                 lock (this) {
                     if (_addProfibusSlave) {
+                        _addProfibusSlave = false;
                         if (project is not null && AP.Deps.ObjectMgr.ExistsObject(project.Handle, _guidProfibusSlave)) {
                             UpdateProfibusSlaveData(_guidProfibusSlave, project.Handle);
                         }
@@ -308,6 +309,7 @@ namespace Evsatro.DiagramEditor {
                         _isPasting = false;
                     }
                     else if (_modfiedProfibusMaster) {
+                        _modfiedProfibusMaster = false;
                         if (!_isRenamingProfibusMaster) {
                             if (project is not null && AP.Deps.ObjectMgr.ExistsObject(project.Handle, _guidProfibusMaster)) {
                                 IDeviceObject master = CoDeSysDeviceHelper.GetDevice(project.Handle, _guidProfibusMaster);
