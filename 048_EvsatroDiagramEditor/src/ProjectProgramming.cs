@@ -121,9 +121,9 @@ namespace Evsatro.DiagramEditor
             // has focus at that moment.
             var isNavigatorControlActiveView = ((IEngine)Deps.Engine).Frame.ActiveView is INavigatorControl;
 
-            // The override applies to every stub except a legacy UserPrg or StartPrg shown while
-            // the navigator is the active view; there the original option is kept.
-            return !(ProjectProgramming.IsLegacyUserPrg(stub) || ProjectProgramming.IsLegacyStartPrg(stub)) || !isNavigatorControlActiveView;
+            // The override applies only to a legacy UserPrg or StartPrg, and not while the
+            // navigator is the active view; there the original option is kept.
+            return (ProjectProgramming.IsLegacyUserPrg(stub) || ProjectProgramming.IsLegacyStartPrg(stub)) && !isNavigatorControlActiveView;
         }
 
         public ModificationOption Override(ModificationOption original)
