@@ -403,8 +403,8 @@ namespace Evsatro.DiagramEditor.ScanNetwork
 
         /// <summary>
         /// Asks the user to confirm when the scanned device's Id differs from the project's target,
-        /// and returns false if they decline. Arguments go to the command in this order: DHCP flag,
-        /// IP, mask, gateway.
+        /// and returns false if they decline. Arguments go to the command in this order: NET number
+        /// (1), IP, mask, gateway.
         /// </summary>
         private bool ApplySelectedDeviceToNet1(NdpDevice deviceSelected)
         {
@@ -423,11 +423,11 @@ namespace Evsatro.DiagramEditor.ScanNetwork
                 }
             }
 
-            var enableDhcp = "1";
+            var netNumber = "1";
             var ipAddress = deviceSelected.IpAddress;
             var submask = deviceSelected.SubnetMask;
             var gateway = deviceSelected.Gateway;
-            var commands = new[] {enableDhcp, ipAddress, submask, gateway};
+            var commands = new[] {netNumber, ipAddress, submask, gateway};
             AP.Deps.Engine.CommandManager.GetCommand(new Guid("{95507369-B7BD-44DF-88C9-B38DD0AD6AC7}"))
               .ExecuteBatch(commands);
 
@@ -474,7 +474,10 @@ namespace Evsatro.DiagramEditor.ScanNetwork
 
                 var selectedDevice = GetSelectedNdpDevice();
 
-                ApplySelectedDeviceToNet1(selectedDevice);
+                if (!ApplySelectedDeviceToNet1(selectedDevice))
+                {
+                    return;
+                }
 
                 var device = AP.Deps.Engine.Projects.PrimaryProject.Handle.GetNextoPlcDevice();
                 const string baseName = GatewayBaseName;
