@@ -40,7 +40,7 @@ namespace Evsatro.DiagramEditor.Services.Mastertool.Versions
 
             string versionsFile = this.loadVersionsFile.Execute();
             string verisonTotal = version.ToString();
-            string escapedVersion = "v" + Regex.Escape(verisonTotal) + @"(?:-(\w*\.*\d*))?";
+            string escapedVersion = "v" + Regex.Escape(verisonTotal) + @"(?!\.?\d)(?:-(\w*\.*\d*))?";
 
             MatchCollection matches = Regex.Matches(versionsFile, escapedVersion, RegexOptions.Multiline);
 
