@@ -85,6 +85,8 @@ namespace Evsatro.DiagramEditor
                 // type or ID.
                 for (int i = rackIndex; i < MaxRacksCount; ++i)
                     SetRackConfiguration(cpuEditor, selectConnector, i, 0, "0");
+                if (!hasMainRack)
+                    SetRackConfiguration(cpuEditor, selectConnector, 0, 0, "0");
 
                 successfull = true;
             }
