@@ -44,7 +44,7 @@ namespace Evsatro.DiagramEditor.Verifications.COM
             // the raw enumeration values, and the second item of each pair is the visible name.
             var (dataBitsKey, dataBits) = GetParameterKeyValue(connector, 4);
             var (stopBitsKey, stopBits) = GetParameterKeyValue(connector, 5);
-            string parity_key = GetParameterKeyValue(connector, 3).Item2;
+            string parity_key = GetParameterKeyValue(connector, 3).Item1;
             var container = connector.MetaObject;
             var incorrectConnector = (container.ProjectHandle, container.ObjectGuid);
 
