@@ -356,6 +356,10 @@ namespace Evsatro.DiagramEditor.Verifications.ImproperRedundantAllocations
 			{
 				if (variable.Signature.Name == "GLOBAL__INIT")
 				{
+					if (previousVariable != null)
+					{
+						yield return previousVariable;
+					}
 					previousVariable = null;
 				}
 
