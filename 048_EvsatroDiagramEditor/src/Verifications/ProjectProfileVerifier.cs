@@ -103,7 +103,7 @@ namespace Evsatro.DiagramEditor.Verifications
 
             // The task interval is compared in microseconds, so a 4 ms interval becomes 4000
             // before matching the constraint default.
-            var taskIntervalInMilliseconds = interval * 1000;
+            var taskIntervalInMilliseconds = string.Equals(taskObject.IntervalUnit, MicrosecondsUnit, StringComparison.OrdinalIgnoreCase) ? interval : interval * 1000;
             if (intervalTaskValue.DefaultValue != taskIntervalInMilliseconds)
             {
                 // The default goes back to milliseconds for the message, e.g. 8000 becomes 8.
