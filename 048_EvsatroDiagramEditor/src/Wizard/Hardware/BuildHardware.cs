@@ -142,10 +142,11 @@ internal class BuildHardware : IBuildHardware
 
             var updatedRuleModuleQuantity = context.UpdateRules(rules, currentRequiredModule);
 
-            // If the rules reject the update, the module is not placed and is also not carried
-            // over, because i already passed it.
+            // If the rules reject the update, the module is not placed and is carried over whole
+            // to the next rack.
             if (updatedRuleModuleQuantity == false)
             {
+                lastProcessedRemainingModule = requiredModule;
                 break;
             }
 
