@@ -99,7 +99,7 @@ internal class CurrentDistributeRule : IDistributeRule
         var type = model.ModuleType;
 
         var (consumedCurrent, suppliedCurrent) = GetTotalCurrents(requiredModule);
-        // The supplied current is not multiplied by the count, unlike the consumed current.
+        // Both the supplied and the consumed currents are multiplied by the count.
         var modificator = this.TotalCurrent + suppliedCurrent - consumedCurrent;
 
         if (this.useExtendedSuppliedCurrent)
@@ -128,7 +128,7 @@ internal class CurrentDistributeRule : IDistributeRule
 
         var model = requiredModule.Model;
         int consumed = model.ConsumedCurrent * count;
-        int supplied = model.SuppliedCurrent;
+        int supplied = model.SuppliedCurrent * count;
 
         return (consumed, supplied);
     }
