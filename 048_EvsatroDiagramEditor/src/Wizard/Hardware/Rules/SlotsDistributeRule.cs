@@ -10,7 +10,7 @@ using Contexts;
 /// Représente une règle de répartition des hardware.
 /// </summary>
 /// <seealso cref="IDistributeRule" />
-internal class SlotsDistributeRule : IDistributeRule
+internal class SlotsDistributeRule : IDistributeRule, ISlotsDistributeRule
 {
     /// <summary>
     /// Initialise une nouvelle instance de la classe <see cref="SlotsDistributeRule"/>.
