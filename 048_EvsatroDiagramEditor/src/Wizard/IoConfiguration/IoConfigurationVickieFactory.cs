@@ -34,10 +34,11 @@ namespace Evsatro.DiagramEditor.Wizard.IoConfiguration
         private IIoConfigurationModuleFamily CreateIoConfigurationModuleFamily(string moduleFamilyKey)
         {
             var familyName = GetModuleFamilyName(moduleFamilyKey);
-            // A module name with no device found makes DeviceBuilder's result null and would throw
-            // on DeviceId here.
+            // A module name with no device found makes DeviceBuilder's result null, so such
+            // entries are skipped before DeviceId is read.
             var ioModules = GetModuleNames(moduleFamilyKey)
                 .Select(moduleName => new { moduleName, moduleBase = DeviceBuilder.GetDeviceByName(moduleName) })
+                .Where(a => a.moduleBase != null)
                 .Select(a => new { a.moduleName, a.moduleBase.DeviceId })
                 .Select(a => new { a.DeviceId, text = GetModuleDisplayText(a.moduleName) })
                 .Select(a => Deps.IoModuleModelFactory.Create(a.DeviceId, a.text));
