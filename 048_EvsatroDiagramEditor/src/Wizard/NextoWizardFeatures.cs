@@ -98,7 +98,7 @@ namespace Evsatro.DiagramEditor.Wizard
 			// Select the count parameter value from the maximum number of extensions which can be added at the CPU
 			string usedDeviceCounts =
 				(from item in connAndParam
-				 select item.param.Value).FirstOrDefault();
+				 select item.param?.Value).FirstOrDefault();
 
             // A missing or non-numeric parameter value leaves the count at zero, which callers
             // read as no rack support.
