@@ -55,7 +55,7 @@ namespace Evsatro.DiagramEditor.Wizard.Programs
             // both.
             if (isRedundantPrimary)
             {
-                preMainGroup.AddChildProgram("MainPrg", "ActivePrg", false, languagesToStartPous);
+                preMainGroup.AddChildProgram("MainPrg", "ActivePrg", false, languagesToCyclicPous);
             }
             else
             {
