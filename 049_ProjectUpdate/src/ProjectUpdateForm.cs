@@ -192,7 +192,7 @@ public class ProjectUpdateForm : Form
 
         this.cbDeviceModel.SelectedIndex = matchedDevices.Any()
             ? this.cbDeviceModel.Items.IndexOf(matchedDevices.FirstOrDefault())
-            : 0;
+            : this.cbDeviceModel.Items.Count > 0 ? 0 : -1;
     }
 
     private void RefreshRtsFields()
