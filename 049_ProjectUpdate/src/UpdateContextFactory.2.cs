@@ -139,7 +139,7 @@ namespace ProjectUpdate
             {
               // Keeps descriptions whose version compares at or above the target's, for example
               // 3.77 and 3.76 against a 3.76 target, dropping older ones.
-              bool versionIsBiggerOrEqual = targetId.CompareVersion(description.Version, _3S.ElreVia.Core.Objects.ObjectCompareFeedBack.Empty) >= 0;
+              bool versionIsBiggerOrEqual = targetId.CompareVersion(description.Version, _3S.ElreVia.Core.Objects.ObjectCompareFeedBack.Empty) <= 0;
               if (versionIsBiggerOrEqual)
                 lis.Add(description);
             }
