@@ -201,7 +201,7 @@ namespace Evsatro.Devices
                 IProject project = AP.Engine.Projects.PrimaryProject;
                 // The online application is only queried when an active application is set;
                 // Guid.Empty short-circuits to false.
-                return project.ActiveApplication != Guid.Empty && AP.OnlineMgr.GetApplication(project.ActiveApplication).IsLoggedIn;
+                return project != null && project.ActiveApplication != Guid.Empty && AP.OnlineMgr.GetApplication(project.ActiveApplication).IsLoggedIn;
             }
         }
 
@@ -990,6 +990,11 @@ namespace Evsatro.Devices
             // "Module" and "Module_1" taken and "Module_2" free, a request for "Module_5" returns
             // "Module_2".
             int number = 1;
+            if (!CheckUniqueIdentifier(projectHandle, result) && !ScansAsIdentifier(string.Format("{0}_{1}", name, number)))
+            {
+                throw new ArgumentException("The base name does not form a valid identifier.", nameof(baseName));
+            }
+
             // A candidate is accepted only when it is non-empty, no other device in the project
             // has that name, and the language scanner reads it as an identifier.
             while (!CheckUniqueIdentifier(projectHandle, result))
@@ -1716,6 +1721,7 @@ namespace Evsatro.Devices
                             if (descendents.BinarySearch(ca) >= 0)
                             {
                                 yield return device;
+                                break;
                             }
                         }
                     }
@@ -2401,6 +2407,23 @@ namespace Evsatro.Devices
 
             scanner.GetNext(out token);
 
+            return token.Type.Equals(TokenType.ID);
+        }
+
+        /// <summary>
+        /// Checks whether the text scans as an identifier.
+        /// </summary>
+        /// <param name="identifier">
+        /// The identifier.
+        /// </param>
+        /// <returns>
+        /// TRUE if the first token is an identifier.
+        /// </returns>
+        private static bool ScansAsIdentifier(string identifier)
+        {
+            IToken token;
+            IScanner scanner = AP.LanguageModelMgr.CreateScanner(identifier, false, false, false, false);
+            scanner.GetNext(out token);
             return token.Type.Equals(TokenType.ID);
         }
 
