@@ -775,8 +775,8 @@ namespace Evsatro.Devices
            string deviceName,
            IDeviceObject deviceObject)
         {
-            // Without a name, one is derived from the device info. A given name is only made
-            // unique; it is not cleaned into an IEC identifier.
+            // Without a name, one is derived from the device info. A given name is made unique,
+            // and cleaned into an IEC identifier only when suffixing cannot make it one.
             if (string.IsNullOrEmpty(deviceName))
             {
                 deviceName = GetObjectName(deviceObject.DeviceInfo, projectHandle);
@@ -970,12 +970,23 @@ namespace Evsatro.Devices
         /// <returns>The final unique name to be use.</returns>
         public static string CreateUniqueIdentifier(int projectHandle, string baseName)
         {
+            if (!string.IsNullOrEmpty(baseName))
+            {
+                IToken token;
+                string firstCandidate = string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", baseName, baseName.EndsWith("_", StringComparison.OrdinalIgnoreCase) ? string.Empty : "_", "01");
+                SystemInstances.LanguageModelMgr.CreateScanner(firstCandidate, false, false, false, false).GetNext(out token);
+                if (token.Type != TokenType.Identifier)
+                {
+                    baseName = CoDeSysDeviceHelper.BuildIecIdentifier(baseName);
+                }
+            }
+
             var result = baseName;
             int i = 1;
 
             // Suffixes count up from _01, then _02, and so on. A base name that already ends in
-            // "_" gets no extra underscore. A name that is not a valid identifier never becomes
-            // unique, so the loop would not end.
+            // "_" gets no extra underscore. A name that suffixing cannot make a valid identifier
+            // is first rebuilt as an IEC identifier.
             while (!CoDeSysDeviceHelper.CheckUniqueIdentifier(projectHandle, result))
             {
                 result = string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", baseName, baseName.EndsWith("_", StringComparison.OrdinalIgnoreCase) ? string.Empty : "_", i.ToString(CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture).PadLeft(2, '0'));
