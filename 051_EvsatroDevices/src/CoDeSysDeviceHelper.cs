@@ -140,7 +140,7 @@ namespace Evsatro.Devices
 			get
 			{
 				var primaryProj = AP.Deps.Engine.Projects.PrimaryProject;
-				return primaryProj.ActiveApplication != Guid.Empty &&
+				return primaryProj != null && primaryProj.ActiveApplication != Guid.Empty &&
 					AP.Deps.OnlineMgr.GetApplication(primaryProj.ActiveApplication).IsLoggedIn;
 			}
 		}
