@@ -411,8 +411,9 @@ namespace Evsatro.Devices.Configurations.Helpers
                         // devices with offsets 2000 and 500 give 3000.
                         var taskIntervalWithDevices = deviceModulesOffset + ((nbChildEthercat - 1) * cycleTimesOffset);
                         // Reads the interval again from a fresh read copy instead of the
-                        // taskInterval parsed above, so an empty interval throws here.
-                        var originCycleTime = Convert.ToInt32((ObjectMgrHelper.GetObjectToRead(configurationTask.MetaObject) as ITaskObject).Interval, CultureInfo.InvariantCulture) - constCycleTimeByNbEthercatDevices;
+                        // taskInterval parsed above; an empty interval is taken as 0.
+                        var originInterval = (ObjectMgrHelper.GetObjectToRead(configurationTask.MetaObject) as ITaskObject).Interval;
+                        var originCycleTime = (string.IsNullOrWhiteSpace(originInterval) ? 0 : Convert.ToInt32(originInterval, CultureInfo.InvariantCulture)) - constCycleTimeByNbEthercatDevices;
                         if (originCycleTime != taskIntervalWithDevices)
                         {
                             ITaskObject configTask = ObjectMgrHelper.GetObjectToModify(configurationTask.MetaObject) as ITaskObject;
