@@ -1370,7 +1370,7 @@ namespace Evsatro.Devices.Configurations.Helpers
         /// <returns>The size.</returns>
         public static decimal GetParameterSize(IParameter param)
         {
-            // This stays 0 when the element has a base type that is not listed (REAL, STRING and
+            // This stays 0 when the element has a base type that is not listed (STRING and
             // so on), and when the parameter is not an IDataElement2.
             decimal ret = 0;
             var dataElement = param as IDataElement2;
@@ -1399,6 +1399,7 @@ namespace Evsatro.Devices.Configurations.Helpers
                     case "UDINT":
                     case "DINT":
                     case "DWORD":
+                    case "REAL":
                         ret = 4;
                         break;
                     case "ULINT":
