@@ -439,8 +439,8 @@ namespace Evsatro.Devices.Configurations.Helpers
         {
             if (nextoCpuDevice == null)
             {
-                // A null device yields BothRedundancy, not NoRedundancy.
-                return RedundancyInfoEnum.BothRedundancy;
+                // A null device yields NoRedundancy.
+                return RedundancyInfoEnum.NoRedundancy;
             }
 
             var hasClusterParameter = IsClusterRedundantEnabled(nextoCpuDevice);
