@@ -26,10 +26,10 @@ namespace Evsatro.Devices
     private static readonly StringComparer DeviceIdCmp = DeviceIdentificationEqualityComparer.StrCmp;
     private static readonly List<Type> _externalTypes = new List<Type>();
     /// <summary>
-    /// Built once, on first read, from DeviceList at that moment. Devices registered after that
-    /// first read are not in CpusCollection.
+    /// Built on first read from DeviceList at that moment, and rebuilt on the next read after
+    /// more devices are registered.
     /// </summary>
-    private static readonly Lazy<ICpuBase[]> LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
+    private static Lazy<ICpuBase[]> LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
 
     private static List<DeviceBase> _addedDevices = new List<DeviceBase>();
     private static ReadOnlyCollection<DeviceBase> _deviceList;
@@ -259,9 +259,8 @@ namespace Evsatro.Devices
       if (device == null)
         return null;
 
-      // The registered Name is looked up as a class name. This succeeds only for devices whose
-      // Name equals their type name.
-      return CreateDeviceFromTypeName(device.Name, deviceUniqueId, configuration);
+      // The registered device found by id is used directly, whatever its Name.
+      return CreateDeviceFromDeviceBase(device, deviceUniqueId, configuration);
     }
 
     /// <summary>
@@ -454,6 +453,7 @@ namespace Evsatro.Devices
 
         // Clears the cached list so DeviceList rebuilds it with the new devices.
         _deviceList = null;
+        LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
       }
     }
 
