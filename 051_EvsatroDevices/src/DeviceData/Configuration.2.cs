@@ -38,6 +38,9 @@ namespace Evsatro.Devices.DeviceData
 
         private static XmlSerializer _serializer;
 
+        private static readonly List<WeakReference> LiveConfigurations = new List<WeakReference>();
+        private static bool _sharedHandlersAttached;
+
         #endregion
 
         #region Private types and objects
@@ -86,23 +89,51 @@ namespace Evsatro.Devices.DeviceData
             _deletedDevices = new List<DeviceDataBase>();
             _projectHandle = -1;
 
-            // These subscriptions are on a shared manager that keeps a reference to this instance,
-            // so the finalizer that removes them cannot run while they are attached.
-            SystemInstances.ObjectMgr.ObjectModified += ObjectMgr_ObjectModified;
-            SystemInstances.ObjectMgr.ObjectPropertyModified += ObjectMgr_ObjectPropertyModified;
+            // The shared manager holds only static handlers, which reach this instance through a
+            // weak reference, so the instance can still be collected.
+            lock (LiveConfigurations)
+            {
+                LiveConfigurations.RemoveAll(w => !w.IsAlive);
+                LiveConfigurations.Add(new WeakReference(this));
+                if (!_sharedHandlersAttached)
+                {
+                    _sharedHandlersAttached = true;
+                    SystemInstances.ObjectMgr.ObjectModified += Shared_ObjectModified;
+                    SystemInstances.ObjectMgr.ObjectPropertyModified += Shared_ObjectPropertyModified;
 
-            SystemInstances.ObjectMgr.ObjectModificationRequested += ObjectMgr_ObjectModificationRequested;
+                    SystemInstances.ObjectMgr.ObjectModificationRequested += Shared_ObjectModificationRequested;
+                }
+            }
         }
 
-        /// <summary>
-        /// Class destructor.
-        /// </summary>
-        ~Configuration()
+        private static void Shared_ObjectModified(object sender, ObjectModifiedEventArgs e)
         {
-            SystemInstances.ObjectMgr.ObjectModified -= ObjectMgr_ObjectModified;
-            SystemInstances.ObjectMgr.ObjectPropertyModified -= ObjectMgr_ObjectPropertyModified;
+            NotifyLiveConfigurations(e.ProjectHandle, e.ObjectGuid);
+        }
 
-            SystemInstances.ObjectMgr.ObjectModificationRequested -= ObjectMgr_ObjectModificationRequested;
+        private static void Shared_ObjectPropertyModified(object sender, ObjectPropertyEventArgs e)
+        {
+            NotifyLiveConfigurations(e.ProjectHandle, e.ObjectGuid);
+        }
+
+        private static void Shared_ObjectModificationRequested(object sender, ObjectCancelEventArgs e)
+        {
+            NotifyLiveConfigurations(e.ProjectHandle, e.ObjectGuid);
+        }
+
+        private static void NotifyLiveConfigurations(int projectHandle, Guid objectId)
+        {
+            Configuration[] targets;
+            lock (LiveConfigurations)
+            {
+                LiveConfigurations.RemoveAll(w => !w.IsAlive);
+                targets = LiveConfigurations.Select(w => w.Target as Configuration).Where(c => c != null).ToArray();
+            }
+
+            foreach (Configuration configuration in targets)
+            {
+                configuration.ObjectModifiedHandler(projectHandle, objectId);
+            }
         }
 
         #endregion
