@@ -30,6 +30,8 @@ namespace Evsatro.Devices.DeviceData
     public const string AuxiliaryFilePrefix = "veltebex.config.";
 
     static readonly ConfigurationCache Cache = new ConfigurationCache();
+    static readonly List<WeakReference> Instances = new List<WeakReference>();
+    static bool _instancesSubscribed;
     static XmlSerializer _serializer;
 
     readonly Dictionary<Guid, DeviceDataBase> _activeDevices;
@@ -46,18 +48,44 @@ namespace Evsatro.Devices.DeviceData
       // Holds -1 until SetProjectHandleAndTargetId assigns a project.
       _projectHandle = -1;
 
-      // Every instance subscribes to the object manager, so edits made outside this class mark
-      // matching devices dirty.
-      AP.Deps.ObjectMgr.ObjectModified += ObjectMgr_ObjectModified;
-      AP.Deps.ObjectMgr.ObjectPropertyModified += ObjectMgr_ObjectPropertyModified;
-      AP.Deps.ObjectMgr.ObjectModificationRequested += ObjectMgr_ObjectModificationRequested;
+      // Every instance is registered with one shared subscription to the object manager, so edits
+      // made outside this class mark matching devices dirty.
+      RegisterInstance(this);
     }
 
-    ~Configuration()
+    private static void RegisterInstance(Configuration configuration)
     {
-      AP.Deps.ObjectMgr.ObjectModified -= ObjectMgr_ObjectModified;
-      AP.Deps.ObjectMgr.ObjectPropertyModified -= ObjectMgr_ObjectPropertyModified;
-      AP.Deps.ObjectMgr.ObjectModificationRequested -= ObjectMgr_ObjectModificationRequested;
+      lock (Instances)
+      {
+        if (!_instancesSubscribed)
+        {
+          AP.Deps.ObjectMgr.ObjectModified += (sender, e) => { foreach (Configuration c in LiveInstances()) c.ObjectMgr_ObjectModified(sender, e); };
+          AP.Deps.ObjectMgr.ObjectPropertyModified += (sender, e) => { foreach (Configuration c in LiveInstances()) c.ObjectMgr_ObjectPropertyModified(sender, e); };
+          AP.Deps.ObjectMgr.ObjectModificationRequested += (sender, e) => { foreach (Configuration c in LiveInstances()) c.ObjectMgr_ObjectModificationRequested(sender, e); };
+          _instancesSubscribed = true;
+        }
+
+        Instances.Add(new WeakReference(configuration));
+      }
+    }
+
+    private static List<Configuration> LiveInstances()
+    {
+      List<Configuration> live = new List<Configuration>();
+      lock (Instances)
+      {
+        Instances.RemoveAll(r => !(r.Target is Configuration));
+        foreach (WeakReference reference in Instances)
+        {
+          Configuration configuration = reference.Target as Configuration;
+          if (configuration != null)
+          {
+            live.Add(configuration);
+          }
+        }
+      }
+
+      return live;
     }
 
     public int ProjectHandle
