@@ -383,8 +383,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                 {
                     foreach (Guid devChildGuid in connector.MetaObject.SubObjectGuids)
                     {
-                        childMetaObj = SystemInstances.ObjectMgr.GetObjectToRead(dev.ProjectHandle, devChildGuid);
-                        var device = childMetaObj.Object as IDeviceObject;
+                        var devMetaObj = SystemInstances.ObjectMgr.GetObjectToRead(dev.ProjectHandle, devChildGuid);
+                        var device = devMetaObj.Object as IDeviceObject;
                         if (device != null)
                         {
                             // With onlyModbus false every device is returned that has a connector
@@ -411,8 +411,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     }
                 }
 
-                // After the inner loop childMetaObj may point to the last device under the
-                // connector and not to the child itself, so recursion follows that object.
+                // Recursion follows the child itself, so devices nested under every device below
+                // a connector are reached.
                 if (childMetaObj.SubObjectGuids.Length > 0)
                 {
                     foreach (var x in GetConnectedDevicesRecursive(moduleType, onlyModbus, childMetaObj))
@@ -441,8 +441,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                 {
                     foreach (Guid devChildGuid in connector.MetaObject.SubObjectGuids)
                     {
-                        childMetaObj = SystemInstances.ObjectMgr.GetObjectToRead(dev.ProjectHandle, devChildGuid);
-                        var devObj = childMetaObj.Object as IDeviceObject;
+                        var devMetaObj = SystemInstances.ObjectMgr.GetObjectToRead(dev.ProjectHandle, devChildGuid);
+                        var devObj = devMetaObj.Object as IDeviceObject;
                         if (devObj != null && ModbusDataBase.IsModbusDeviceId(devObj.DeviceIdentification.Id))
                         {
                             var devCategories = from category in categories
@@ -459,8 +459,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     }
                 }
 
-                // As in GetConnectedDevicesRecursive, childMetaObj may by now be the last device
-                // under a connector.
+                // As in GetConnectedDevicesRecursive, recursion follows the child itself.
                 if (childMetaObj.SubObjectGuids.Length > 0)
                 {
                     foreach (var x in GetConnectedModbusDevicesByCategory(childMetaObj, categories))
@@ -906,7 +905,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         protected void VerifyAddressSlavesProfibus(IVerifier verifier)
         {
             int staddr = 0;
-            Dictionary<int, DeviceDataBase> devs = new Dictionary<int, DeviceDataBase>();
+            Dictionary<Tuple<Guid, int>, DeviceDataBase> devs = new Dictionary<Tuple<Guid, int>, DeviceDataBase>();
             Dictionary<Guid, int> hsas = new Dictionary<Guid, int>();
             foreach (DeviceDataBase dev in this.Configuration)
             {
@@ -956,11 +955,12 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                             }
                         }
 
-                        // Only the first device seen with a given address is stored, so a clash is
-                        // found only against that device and only when both share a parent.
-                        if (devs.ContainsKey(staddr))
+                        // The first device seen with a given address on each parent is stored, and
+                        // later devices with that address on the same parent clash with it.
+                        var devKey = Tuple.Create(dev.ParentUniqueId, staddr);
+                        if (devs.ContainsKey(devKey))
                         {
-                            var dev2Meta = SystemInstances.ObjectMgr.GetObjectToRead(prjHandle, devs[staddr].MetaObject.ObjectGuid);
+                            var dev2Meta = SystemInstances.ObjectMgr.GetObjectToRead(prjHandle, devs[devKey].MetaObject.ObjectGuid);
                             if (dev2Meta.ParentObjectGuid == dev.ParentUniqueId)
                             {
                                 message = string.Format(CultureInfo.InvariantCulture, Strings.NX5001_ErrosSameAddress, dev.DeviceName, dev2Meta.Name);
@@ -969,7 +969,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                         }
                         else
                         {
-                            devs.Add(staddr, dev);
+                            devs.Add(devKey, dev);
                         }
 
                         if (redundant)
