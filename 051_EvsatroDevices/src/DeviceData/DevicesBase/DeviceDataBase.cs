@@ -476,7 +476,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         {
             if ((this is IProfibusDevice) && DeviceObject != null)
             {
-                ProfibusHelper.IsProfibusModule(DeviceObject.DeviceInfo.Categories);
+                return ProfibusHelper.IsProfibusModule(DeviceObject.DeviceInfo.Categories);
             }
 
             return true;
