@@ -811,9 +811,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 					}
 				}
 
-				// Ranges are only checked for slave and server devices. For other devices the
-				// groups are built and then discarded.
-				if (modbus is ModbusRtuSlaveData || modbus is ModbusTcpServerData)
+				// Ranges are checked for every group of slave, server, master and client devices.
+				if (modbus is ModbusRtuSlaveData || modbus is ModbusTcpServerData || modbus is ModbusRtuMasterData || modbus is ModbusTcpClientData)
 				{
 					VerifyMappingsRange(verifier, verifyModbusMappingsMaster);
 				}
