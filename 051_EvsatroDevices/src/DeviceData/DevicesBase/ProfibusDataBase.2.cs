@@ -35,7 +35,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         private static readonly Regex SoftwareReleaseId = new Regex(@"Software_Release\s*=\s*""(?<Value>.*?)""", RegexOptions.IgnoreCase);
         private static readonly Regex SyncModeId = new Regex(@"Sync_Mode_supp\s*=\s*(?<Value>[0-1]*)", RegexOptions.IgnoreCase);
         private static readonly Regex FreezeModeId = new Regex(@"Freeze_Mode_supp\s*=\s*(?<Value>[0-1]*)", RegexOptions.IgnoreCase);
-        private static readonly Regex MaxUserPrmDataLenId = new Regex(@"Max_User_Prm_Data_Len\s*=\s*(?<Value>[0-1]*)", RegexOptions.IgnoreCase);
+        private static readonly Regex MaxUserPrmDataLenId = new Regex(@"Max_User_Prm_Data_Len\s*=\s*(?<Value>[0-9]*)", RegexOptions.IgnoreCase);
         private static readonly Regex ParameterId = new Regex(@"\<Parameter\s*ParameterId=""327680""\s*type=""local:TSlavePrmData""\>\s*(?<Value>.*?)\s*\</Parameter\>", RegexOptions.IgnoreCase);
         private static readonly Regex StationStatusElementId = new Regex(@"\<Element\s*name=""stationStatus""\>\s*(?<Value>[0-9]*?)\s*\</Element\>", RegexOptions.IgnoreCase);
         private static readonly Regex DPV1Support = new Regex(@"DPV1_Slave\s*=\s*(?<Value>[0-1]*)", RegexOptions.IgnoreCase);
