@@ -102,7 +102,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         /// Regex matcher for max user prm data len id string.
         /// </summary>
         private static readonly Regex MaxUserPrmDataLenId = new Regex(
-            "Max_User_Prm_Data_Len\\s*=\\s*(?<Value>[0-1]*)",
+            "Max_User_Prm_Data_Len\\s*=\\s*(?<Value>[0-9]*)",
             RegexOptions.IgnoreCase);
 
         /// <summary>
@@ -554,8 +554,12 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                                         // new number replaces the old one only inside that
                                         // element; the Replace on the next line then swaps every
                                         // identical copy of that element text in the document.
-                                        var updatedValue = matcher.ToString().Replace(statusValue, revisionId.ToString(CultureInfo.InvariantCulture));
-                                        doc.InnerXml = doc.InnerXml.Replace(matcher.ToString(), updatedValue);
+                                        if (!string.IsNullOrEmpty(statusValue))
+                                        {
+                                            var updatedValue = matcher.ToString().Replace(statusValue, revisionId.ToString(CultureInfo.InvariantCulture));
+                                            doc.InnerXml = doc.InnerXml.Replace(matcher.ToString(), updatedValue);
+                                        }
+
                                         matcher = UserPrmDataGroupElementsId.Match(doc.InnerXml);
                                         string userPrmDataGroupElements = matcher.Groups["Value"].Value;
 
