@@ -696,7 +696,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 
 			posConsumptition += this.CurrentConsumption;
 
-			if (minConsumption + posConsumptition < 0)
+			if ((long)minConsumption + posConsumptition < 0)
 			{
 				var error = string.Format(
 					CultureInfo.InvariantCulture,
