@@ -612,10 +612,9 @@ namespace Evsatro.Devices.DeviceData.Modules.Modbus
                 {
                     if (deviceObject.MetaObject != null)
                     {
-                        // This is overwritten for every device that has a meta object. The output
-                        // branch below therefore tests the identification of the last device
-                        // scanned, not this mapping's own.
-                        deviceType = deviceObject.DeviceIdentification.Id;
+                        // The output branch below tests this mapping's own device type, not the
+                        // identification of the device being scanned.
+                        deviceType = DeviceId;
 
                         IMetaObject metaObject = SystemInstances.ObjectMgr.GetObjectToRead(projHandle, deviceObject.MetaObject.ObjectGuid);
                         if (ModbusHelper.IsModbus(metaObject.Object as IDeviceObject))
