@@ -701,7 +701,7 @@ namespace Evsatro.Devices.DeviceData.Modules.Modbus
                                                                                                  FunctionTypeParameterId,
                                                                                                  deviceConnector).Value,
                                                                                              culture));
-                    return iecRead == IsReadFuncionType(functionType);
+                    return functionType == ModbusFunctionType.ReadWrite || iecRead == IsReadFuncionType(functionType);
                 }
 
                 // Slave mappings only take part in the %Q (write) calculation.
