@@ -212,7 +212,7 @@ namespace Evsatro.Devices.DeviceData.Modules
                    ethernetCommunicationParameter.SubElements["ETHERNET_INTERFACE"].Value, 
                    CultureInfo.InvariantCulture);
 
-                if (soeServiceIsEnabled && soeEthernetInterface > 1)
+                if (soeServiceIsEnabled && soeEnableDisable != 0 && soeEthernetInterface > 1)
                 {
                     verifier.NotifyError(DeviceObject.MetaObject.ObjectGuid, Strings.NX3030Data_SoeServiceInvalidEthernetInterface);
                 }
@@ -221,7 +221,7 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         private void PrepareLayout(IVerifier verifier)
         {
-            // Non-redundant CPUs allow one Profibus interface; redundant ones allow up to three.
+            // Non-redundant CPUs allow two Profibus interfaces; redundant ones allow up to four.
             int redundantCpuMaxCount = 2;
 
             // reset all nodes so nothing will be seen unless demanded
@@ -249,7 +249,7 @@ namespace Evsatro.Devices.DeviceData.Modules
                 verifier.BlockLibraryBands(new[] { 43000 }, true);
             }
 
-            // Blocks Profibus once the count reaches redundantCpuMaxCount: 1 normally, 4 with
+            // Blocks Profibus once the count reaches redundantCpuMaxCount: 2 normally, 4 with
             // redundancy.
             verifier.BlockLibraryDevices(
                 new[] { CpuDataBase.ProfibusDeviceId },
