@@ -240,7 +240,7 @@ namespace Evsatro.Devices.DeviceData.Modules
                     if (dev != null)
                     {
                         ModuleDataBase modDev = Configuration.FindDevice(dev.MetaObject) as ModuleDataBase;
-                        if (modDev is IBusExpansion)
+                        if (modDev is IBusExpansion && modDev != this)
                         {
                             IConnector masterToolDeviceInterface = ParameterHelper.GetMasterToolConnector(dev);
                             if (masterToolDeviceInterface != null && !masterToolDeviceInterface.IsExplicit)
