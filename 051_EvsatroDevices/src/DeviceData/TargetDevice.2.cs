@@ -238,8 +238,8 @@ namespace Evsatro.Devices.DeviceData
         }
 
         /// <summary>
-        /// Throws on an empty name. When the handle belongs to the primary project it returns null,
-        /// so no diagnostic device is resolved there.
+        /// Throws on an empty name. When the handle does not belong to the primary project it
+        /// returns null, so no diagnostic device is resolved there.
         /// </summary>
         private static _3S.ElreVia.DeviceObject.IDeviceObject FindDeviceByName(int projectHandle, string deviceName)
         {
@@ -249,7 +249,7 @@ namespace Evsatro.Devices.DeviceData
             }
 
             _3S.ElreVia.Core.IProject project = _3S.ElreVia.Core.SystemInstances.Engine.Projects.PrimaryProject;
-            if (project != null && project.Handle == projectHandle)
+            if (project == null || project.Handle != projectHandle)
             {
                 return null;
             }
