@@ -236,7 +236,7 @@ namespace Evsatro.Devices.DeviceData
 
       var primaryProject = AP.Deps.Engine.Projects.PrimaryProject;
 
-      if (primaryProject != null && primaryProject.Handle == projectHandle)
+      if (primaryProject == null || primaryProject.Handle != projectHandle)
       {
         return null;
       }
