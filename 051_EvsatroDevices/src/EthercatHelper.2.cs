@@ -259,7 +259,7 @@ namespace Evsatro.Devices
             {
                 // Only direct children are checked, and only by device type 64, so the master ID
                 // is not compared here.
-                if ((AP.ObjectMgr.GetObjectToRead(AP.Engine.Projects.PrimaryProject.Handle, node).Object as IDeviceObject).DeviceIdentification.Type == EthercatMasterDeviceType)
+                if ((AP.ObjectMgr.GetObjectToRead(AP.Engine.Projects.PrimaryProject.Handle, node).Object as IDeviceObject)?.DeviceIdentification.Type == EthercatMasterDeviceType)
                 {
                     return true;
                 }
