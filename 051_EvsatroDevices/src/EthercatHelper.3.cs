@@ -135,7 +135,7 @@ namespace Evsatro.Devices
             {
                 IMetaObject tmp = SystemInstances.ObjectMgr.GetObjectToRead(SystemInstances.Engine.Projects.PrimaryProject.Handle, subObjects);
                 IDeviceObject tmpDevObj = tmp.Object as IDeviceObject;
-                if (tmpDevObj.DeviceIdentification.Type == DeviceTypeMaster)
+                if (tmpDevObj != null && tmpDevObj.DeviceIdentification.Type == DeviceTypeMaster)
                 {
                     return true;
                 }
@@ -178,12 +178,12 @@ namespace Evsatro.Devices
                     return;
                 }
 
-                // The name lookup wins over the stored guid whenever they differ, including when
+                // The name lookup wins over the stored guid whenever they differ, unless
                 // the name is not found and gives an empty guid.
                 Guid oldTaskGuid = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo.BusCycleTask);
 
                 // only search new if Guid do not exist in assigned project
-                driverInfo.BusCycleTaskGuid = oldTaskGuid.Equals(driverInfo.BusCycleTaskGuid) ? driverInfo.BusCycleTaskGuid : oldTaskGuid;
+                driverInfo.BusCycleTaskGuid = (oldTaskGuid.Equals(driverInfo.BusCycleTaskGuid) || oldTaskGuid.Equals(Guid.Empty)) ? driverInfo.BusCycleTaskGuid : oldTaskGuid;
 
                 // test if current guid exists and if filter call back permits
                 IMetaObjectStub taskStub = SystemInstances.ObjectMgr.GetMetaObjectStub(SystemInstances.Engine.Projects.PrimaryProject.Handle, driverInfo.BusCycleTaskGuid);
