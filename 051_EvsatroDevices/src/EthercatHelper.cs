@@ -102,11 +102,11 @@ namespace Evsatro.Devices
         /// </summary>
         public static IEnumerable<IMetaObjectStub> GetEthercatConnectorsFrom(IMetaObjectStub referenceStub)
         {
-            // The filter below is deferred by LINQ, so HasEthercatMaster runs each time the result
-            // is enumerated, not here.
+            // The filter below is deferred by LINQ, so each connector's children are checked each
+            // time the result is enumerated, not here.
             IMetaObjectStub nexro = referenceStub.GetNextoCpuDeviceFrom();
             IEnumerable<IMetaObjectStub> ethStubs = nexro.GetEthernetConnectors();
-            return ethStubs.Where(ethStub => HasEthercatMaster(ethStub));
+            return ethStubs.Where(ethStub => ethStub.GetChildren().Any(child => EthercatMaster.DeviceLook.IsDevice(child) || EthercatMasterMotion.DeviceLook.IsDevice(child)));
         }
 
         /// <summary>
