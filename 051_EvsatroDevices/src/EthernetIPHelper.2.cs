@@ -598,7 +598,7 @@ namespace Evsatro.Devices
                     {
                         var metaObject = ObjectMgr.GetObjectToModify(idoEthIPScanner.MetaObject);
 
-                        var scannerSN = (metaObject.Object as IDeviceObject).Connectors[countConector].HostParameterSet.GetParameter((int)EtherNetScannerMacAddressId);
+                        var scannerSN = (metaObject.Object as IDeviceObject).GetConnectors((int)GenericDeviceType.EthernetIPScannerV2).ToArray()[countConector].HostParameterSet.GetParameter((int)EtherNetScannerMacAddressId);
 
                         bool hasChanged = false;
 
@@ -653,8 +653,8 @@ namespace Evsatro.Devices
             var parent = ObjectMgr.GetObjectToRead(device.MetaObject.ProjectHandle, device.MetaObject.ParentObjectGuid).Object as IDeviceObject;
 
             return parent != null &&
-                 (parent.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPScannerSubmodule ||
-                 parent.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPLocalAdapterSubmodule);
+                 (device.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPScannerSubmodule ||
+                 device.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPLocalAdapterSubmodule);
         }
 
         /// <summary>
@@ -671,10 +671,11 @@ namespace Evsatro.Devices
             }
 
             var parent = ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ParentObjectGuid).Object as IDeviceObject;
+            var device = ObjectMgr.GetObjectToRead(mos.ProjectHandle, mos.ObjectGuid).Object as IDeviceObject;
 
-            return parent != null &&
-                 (parent.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPScannerSubmodule ||
-                 parent.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPLocalAdapterSubmodule);
+            return parent != null && device != null &&
+                 (device.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPScannerSubmodule ||
+                 device.DeviceIdentification.Type == (int)GenericDeviceType.EthernetIPLocalAdapterSubmodule);
         }
 
         /// <summary>
@@ -792,6 +793,7 @@ namespace Evsatro.Devices
                 {
                     // update Main task
                     UpdateTaskPous(mosTask, ioCycleEthIpPousNames, EthernetIPHelper.IOCyclePouSuffix);
+                    taskObject = (ObjectMgr.GetObjectToRead(mosTask.ProjectHandle, mosTask.ObjectGuid).Object as ITaskObject);
 
                     // Only the first compatibility error is kept.
                     if (string.IsNullOrEmpty(errorMessage))
