@@ -152,7 +152,7 @@ namespace Evsatro.Devices
                     if (connectors[i].HostParameterSet.GetParameter(2005L) != null)
                     {
                         IMetaObject metaObj = projectMgr.GetObjectToModify(idoEthIPScanner.MetaObject);
-                        IParameter serialParam = (metaObj.Object as IDeviceObject).Connectors[i].HostParameterSet.GetParameter(2005L);
+                        IParameter serialParam = (metaObj.Object as IDeviceObject).GetConnectors(EthernetScannerType).ToArray()[i].HostParameterSet.GetParameter(2005L);
                         bool changed = false;
 
                         // The first 4 characters are dropped and the rest is parsed as hex. For
