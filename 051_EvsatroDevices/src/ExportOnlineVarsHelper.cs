@@ -399,6 +399,7 @@ namespace Evsatro.Devices
                     {
                         if (var.Forced.Equals(varRef.Forced))
                         {
+                            hasVar = true;
                             continue;
                         }
                     }
@@ -433,8 +434,8 @@ namespace Evsatro.Devices
 
             // Integer percentage of collected entries against the expected count, e.g. 150 entries
             // of 600 expected gives 25. Array expansion can push the count past the expected
-            // value, so this can exceed 100.
-            SetProgress(100 * _onlineVarExportList.Count / _numVarsLoad);
+            // value, so the value is capped at 100.
+            SetProgress(Math.Min(100, 100 * _onlineVarExportList.Count / _numVarsLoad));
 
             // Checked after every add, so the message can appear on each callback until
             // _errorInExport blocks later ones at the top of the method.
@@ -450,9 +451,8 @@ namespace Evsatro.Devices
             }
 
             // The run ends either when the expected total is over the limit or when the collected
-            // count equals the expected count exactly. Overshooting that count without equalling
-            // it leaves the wait form open.
-            if (_numVarsLoad > limitVarsLoad || _numVarsLoad.Equals(_onlineVarExportList.Count))
+            // count reaches or passes the expected count.
+            if (_numVarsLoad > limitVarsLoad || _onlineVarExportList.Count >= _numVarsLoad)
             {
                 if (_numVarsLoad > limitVarsLoad)
                 {
@@ -529,9 +529,9 @@ namespace Evsatro.Devices
                 }
             }
 
-            // Returns true when the limit is exceeded, even though the summary says the opposite.
-            // A byte-limit hit returns false, just like staying within the limit.
-            return entireNumberOfVars > limitVarsLoad;
+            // Returns true when the count stays within the limit.
+            // A byte-limit hit returns false, just like exceeding the limit.
+            return entireNumberOfVars <= limitVarsLoad;
         }
 
         /// <summary>
@@ -594,6 +594,7 @@ namespace Evsatro.Devices
 
                         if (newStructSign3 == null || itemVarRef.State != VarRefState.Ok || _errorInExport)
                         {
+                            itemVarRef.Release();
                             j++;
                             continue;
                         }
@@ -601,6 +602,7 @@ namespace Evsatro.Devices
                         GetTypeUserDef(newStructSign3, itemVarRef, onlineApp.ApplicationGuid, sign.Name);
                     }
 
+                    itemVarRef.Release();
                     j++;
                 }
             }
@@ -622,6 +624,8 @@ namespace Evsatro.Devices
                     // still consume their index.
                     _onlineVarExportList.Add(new OnlineVarExportType(memberVarRef.Expression.ToString(), signName, value.GetValue(i).ToString(), memberVarRef.Forced, varRef.Expression.Type.Class.ToString()));
                 }
+
+                memberVarRef.Release();
             }
         }
 
