@@ -81,9 +81,12 @@ namespace Evsatro.Devices
                         SystemInstances.ObjectMgr.SetObject(((IObject)modifyObject).MetaObject, true, null);
                     }
                 }
-                // Address update and save run even when thisModule is null from the cast above.
-                thisModule.UpdateEthercatAddress();
-                thisModule.Save();
+                // Address update and save run only when the cast above produced module data.
+                if (thisModule != null)
+                {
+                    thisModule.UpdateEthercatAddress();
+                    thisModule.Save();
+                }
             }
 
 
@@ -134,10 +137,13 @@ namespace Evsatro.Devices
 
 
             // The object is removed from the project after it has been taken out of the rack; the
-            // module data is still updated and saved afterwards.
+            // module data, when found, is still updated and saved afterwards.
             SystemInstances.ObjectMgr.RemoveObject(project.Handle, moduleOjbDelete);
-            moduleDelete.UpdateEthercatAddress();
-            moduleDelete.Save();
+            if (moduleDelete != null)
+            {
+                moduleDelete.UpdateEthercatAddress();
+                moduleDelete.Save();
+            }
 
             project.Save();
             foreach (IEditor activeEditors in SystemInstances.Engine.EditorManager.GetEditors())
@@ -178,7 +184,7 @@ namespace Evsatro.Devices
             Guid moduleOjbMove = rackInstance.FindDeviceSlot(slotOld);
             ModuleDataBase moduleMove = Configuration.FindDevice(moduleOjbMove, project.Handle) as ModuleDataBase;
 
-            if (moduleMove != null)
+            if (moduleMove != null && wizardModule != null)
             {
                 int Slots = (int)(DeviceBuilder.FindDevice(moduleMove) as ModuleBase).Slots;
                 // wizardModule is the last match from the loop above; it is null when no
@@ -202,8 +208,11 @@ namespace Evsatro.Devices
                     SystemInstances.ObjectMgr.SetObject(((IObject)modifyObject).MetaObject, true, null);
                 }
             }
-            moduleMove.UpdateEthercatAddress();
-            moduleMove.Save();
+            if (moduleMove != null)
+            {
+                moduleMove.UpdateEthercatAddress();
+                moduleMove.Save();
+            }
 
             project.Save();
             foreach (IEditor activeEditors in SystemInstances.Engine.EditorManager.GetEditors())
