@@ -99,7 +99,8 @@ namespace Evsatro.Devices
 
                 // Addresses are recomputed once for each added module, after it has been placed in
                 // the rack data.
-                mdata.UpdateEthercatAddressAndSave();
+                if (mdata != null)
+                    mdata.UpdateEthercatAddressAndSave();
             }
 
             // The project is saved first, then every open editor is saved with true.
@@ -157,7 +158,8 @@ namespace Evsatro.Devices
             }
             // Remove the device from the project (GUI Configuration)
             AP.ObjectMgr.RemoveObject(thisProjet.Handle, deviceContainerGuid);
-            mdata.UpdateEthercatAddressAndSave();
+            if (mdata != null)
+                mdata.UpdateEthercatAddressAndSave();
             thisProjet.Save();
 
             foreach (var editorForDevice in AP.Engine.EditorManager.GetEditors())
@@ -210,7 +212,7 @@ namespace Evsatro.Devices
             // A move is a DeleteDevice at slotOld followed by an AddDevice at slotNew. Both calls
             // save the project and the editors themselves, and the module at slotNew is a newly
             // created project object.
-            if (mdata != null)
+            if (mdata != null && wummRemote != null)
             {
                 ModuleBase moduleShape = DeviceBuilder.FindDevice(mdata) as ModuleBase;
 
@@ -237,7 +239,8 @@ namespace Evsatro.Devices
                 }
             }
 
-            mdata.UpdateEthercatAddressAndSave();
+            if (mdata != null)
+                mdata.UpdateEthercatAddressAndSave();
             thisProjet.Save();
 
             foreach (var editorForDevice in AP.Engine.EditorManager.GetEditors())
