@@ -153,7 +153,7 @@ namespace Evsatro.Devices.FunctionBlocks
                     "\r\nEND_VAR",
                     string.Empty);
 
-                // AddRef, Release, QueryInterface, FB_Exit and FB_Reinit are emitted with empty
+                // AddRef, Release, QueryInterface and FB_Reinit are emitted with empty
                 // bodies to satisfy the declared interfaces and function block methods.
                 yield return CreateMethod(fbGuid, "AddRef", "56576831-61b5-48dc-961d-2589c578082a", "METHOD AddRef : DINT", string.Empty);
 
@@ -217,7 +217,8 @@ namespace Evsatro.Devices.FunctionBlocks
                     "\r\nVAR_INPUT" +
                     "\r\n\tbInCopyCode: BOOL;" +
                     "\r\nEND_VAR",
-                    string.Empty);
+                    "\r\nUnregisterEvent(m_hEvent_All_VFinit_NextoRetain, m_hEvent_All_VFinit_NextoRetainCallback);" +
+                    "\r\nUnregisterEvent(m_hEvent_All_VFinit_MemRetain, m_hEvent_All_VFinit_MemRetainCallback);");
 
                 // FB_Init registers both callbacks when the instance is initialized, so each
                 // retain component later posting its event runs Execute_All_VFInit once per post.
