@@ -261,7 +261,9 @@ METHOD FB_Exit : BOOL
 VAR_INPUT
     bInCopyCode: BOOL;
 END_VAR",
-                    string.Empty);
+                    @"
+UnregisterEvent(m_hEvent_All_VFinit_NextoRetain, m_hEvent_All_VFinit_NextoRetainCallback);
+UnregisterEvent(m_hEvent_All_VFinit_MemRetain, m_hEvent_All_VFinit_MemRetainCallback);");
 
                 // Both registrations run whenever the instance initialises. Each call writes to
                 // its own pair of handle fields, and UnregisterEvent expects those same pairs
