@@ -243,7 +243,9 @@ namespace Evsatro.Devices.FunctionBlocks
                         {
                             "bInCopyCode: BOOL;"
                         })),
-                    string.Empty);
+                    CodeBuilder.JoinLines(
+                        "UnregisterEvent(m_hEvent_All_VFinit_NextoRetain, m_hEvent_All_VFinit_NextoRetainCallback);",
+                        "UnregisterEvent(m_hEvent_All_VFinit_MemRetain, m_hEvent_All_VFinit_MemRetainCallback);"));
 
                 // Both registrations run whenever the instance initialises. Each call writes to
                 // its own pair of handle fields, and UnregisterEvent expects those same pairs
