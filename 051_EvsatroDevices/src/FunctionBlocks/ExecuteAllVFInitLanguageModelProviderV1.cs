@@ -128,7 +128,14 @@ namespace Evsatro.Devices.FunctionBlocks
                 // off, both callbacks still fire but call an empty method.
                 yield return CreateFunctionBlockMethod(fbGuid, "Execute_All_VFInit", "f4d5b1d7-c5f8-475f-b127-0c3ef472d266", CodeBuilder.DeclareMethodHeader("Execute_All_VFInit", null), CreateVFInitLanguageModel());
 
-                yield return CreateFunctionBlockMethod(fbGuid, "FB_Exit", "0a47f552-dc72-409e-8098-a8dabbb2324f", CodeBuilder.JoinLines(CodeBuilder.DeclareMethodHeader("FB_Exit", "BOOL"), CodeBuilder.DeclareVariables(VarFlag.Input, "bInCopyCode: BOOL;")), string.Empty);
+                yield return CreateFunctionBlockMethod(
+                    fbGuid,
+                    "FB_Exit",
+                    "0a47f552-dc72-409e-8098-a8dabbb2324f",
+                    CodeBuilder.JoinLines(CodeBuilder.DeclareMethodHeader("FB_Exit", "BOOL"), CodeBuilder.DeclareVariables(VarFlag.Input, "bInCopyCode: BOOL;")),
+                    CodeBuilder.JoinLines(
+                        "UnregisterEvent(hEventHandle := m_hEvent_All_VFinit_NextoRetain, hCallbackHandle := m_hEvent_All_VFinit_NextoRetainCallback);",
+                        "UnregisterEvent(hEventHandle := m_hEvent_All_VFinit_MemRetain, hCallbackHandle := m_hEvent_All_VFinit_MemRetainCallback);"));
 
                 yield return CreateFunctionBlockMethod(
                     fbGuid,
@@ -136,8 +143,8 @@ namespace Evsatro.Devices.FunctionBlocks
                     "3164c542-56bc-42cc-a9de-15f96c4414bf",
                     CodeBuilder.JoinLines(CodeBuilder.DeclareMethodHeader("FB_Init", "BOOL"), CodeBuilder.DeclareVariables(VarFlag.Input, "bInitRetains  :   BOOL;", "bInCopyCode   :   BOOL;")),
                     CodeBuilder.JoinLines(
-                        "RegisterEvent(EVT_Execute_All_VFInitNextoRetain, CMPID_CmpNextoRetain, THIS^, m_hEvent_All_VFinit_NextoRetain, m_hEvent_All_VFinit_NextoRetainCallback);",
-                        "RegisterEvent(EVT_Execute_All_VFInitMemRetain, CMPID_CmpMemRetain, THIS^, m_hEvent_All_VFinit_MemRetain, m_hEvent_All_VFinit_MemRetainCallback);"));
+                        "RegisterEvent(dwEventId := EVT_Execute_All_VFInitNextoRetain, dwComponentId := CMPID_CmpNextoRetain, pICallback := THIS^, hEventHandle => m_hEvent_All_VFinit_NextoRetain, hCallbackHandle => m_hEvent_All_VFinit_NextoRetainCallback);",
+                        "RegisterEvent(dwEventId := EVT_Execute_All_VFInitMemRetain, dwComponentId := CMPID_CmpMemRetain, pICallback := THIS^, hEventHandle => m_hEvent_All_VFinit_MemRetain, hCallbackHandle => m_hEvent_All_VFinit_MemRetainCallback);"));
 
                 yield return CreateFunctionBlockMethod(fbGuid, "FB_Reinit", "a43a0e3e-3434-447b-9e78-1751d60102f6", CodeBuilder.DeclareMethodHeader("FB_Reinit", "BOOL"), string.Empty);
 
@@ -148,7 +155,7 @@ namespace Evsatro.Devices.FunctionBlocks
                     CodeBuilder.JoinLines(
                         CodeBuilder.DeclareMethodHeader("RegisterEvent", "BOOL"),
                         CodeBuilder.DeclareVariables(VarFlag.Input, "dwEventId         :   DWORD;", "dwComponentId     :   DWORD;", "pICallback        :   ICmpEventCallback;"),
-                        CodeBuilder.DeclareVariables(VarFlag.Static, "hEventHandle      :   __UXINT;", "hCallbackHandle   :   __UXINT;"),
+                        CodeBuilder.DeclareVariables(VarFlag.Output, "hEventHandle      :   __UXINT;", "hCallbackHandle   :   __UXINT;"),
                         CodeBuilder.DeclareVariables(VarFlag.Output, "Result            :   UDINT;")),
                     CodeBuilder.JoinLines(
                         "hEventHandle := EventOpen(dwEventId, dwComponentId, Result);",
@@ -174,7 +181,7 @@ namespace Evsatro.Devices.FunctionBlocks
                     "c8179f5f-1fa4-4ce5-8d9e-46f3bc9cd4c9",
                     CodeBuilder.JoinLines(
                         CodeBuilder.DeclareMethodHeader("UnregisterEvent", "BOOL"),
-                        CodeBuilder.DeclareVariables(VarFlag.Static, "hEventHandle      :   __UXINT;", "hCallbackHandle   :   __UXINT;"),
+                        CodeBuilder.DeclareVariables(VarFlag.Input, "hEventHandle      :   __UXINT;", "hCallbackHandle   :   __UXINT;"),
                         CodeBuilder.DeclareVariables(VarFlag.Output, "Result            :   UDINT;")),
                     CodeBuilder.JoinLines(
                         "//Unregister callback",
