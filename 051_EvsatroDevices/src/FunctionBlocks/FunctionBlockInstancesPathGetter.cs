@@ -81,11 +81,11 @@ namespace Evsatro.Devices.FunctionBlocks
 
         private IVariable[] GetUserdefVariables(ISignature sign)
         {
-            // Keeps user-defined types except function block types, sorted by name so the output
+            // Keeps user-defined types except pointers, sorted by name so the output
             // order is stable between runs.
             var variables = sign.All
                 .Where(variable => ((IType)variable.OriginalType.BaseType).Class.Equals(TypeClass.Userdef))
-                .Where(variable => !((_3S.ElreVia.Core.LanguageModel.IType)variable.OriginalType).Class.Equals(_3S.ElreVia.Core.LanguageModel.TypeClass.FB))
+                .Where(variable => !((_3S.ElreVia.Core.LanguageModel.IType)variable.OriginalType).Class.Equals(_3S.ElreVia.Core.LanguageModel.TypeClass.Pointer))
                 .OrderBy(variable => variable.OrgName);
 
             // In functions and actions every such variable is kept. Elsewhere only variables that

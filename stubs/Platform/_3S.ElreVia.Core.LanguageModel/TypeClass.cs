@@ -62,6 +62,8 @@ namespace _3S.ElreVia.Core.LanguageModel
         T_LDATE,
         T_LDT,
         T_LTOD,
+        /// <summary>A POINTER TO type.</summary>
+        Pointer,
         T_BOOL = Bool,
         T_BIT = Bit,
         T_REAL = Real,
