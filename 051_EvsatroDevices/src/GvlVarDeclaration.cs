@@ -145,10 +145,10 @@ namespace Evsatro.Devices
       Match m = Regex.Match(declaration, pattern, RegexOptions.IgnoreCase);
       if (m.Success)
       {
-        // Example: "DG_CPU AT %QB100 : T_DIAG;" gives Address "AT %QB100 " (group 1, with the AT
-        // keyword and trailing space) and Type "T_DIAG". Without an AT clause, Address is an empty
+        // Example: "DG_CPU AT %QB100 : T_DIAG;" gives Address "%QB100" (group 2, the bare
+        // address) and Type "T_DIAG". Without an AT clause, Address is an empty
         // string, not null.
-        var ret = new GvlVarDeclaration(varName) { Address = m.Groups[1].Value,
+        var ret = new GvlVarDeclaration(varName) { Address = m.Groups[2].Value,
                                                      Type = m.Groups[3].Value
                                                    };
         return ret;
