@@ -14,6 +14,6 @@ namespace Evsatro.Devices.ModuleBindings.Enums
     public enum OutputTypeEnum2
     {
         NotConfigured,
-        Voltage_0_to_p10Vdc, Current_p4_to_p20mA = 3, Current_0_to_p20mA = 3, Current_0_to_20mA = 2, Voltage_n10_to_p10Vdc = 2,
+        Voltage_0_to_p10Vdc, Voltage_n10_to_p10Vdc, Current_0_to_p20mA, Current_0_to_20mA = Current_0_to_p20mA, Current_p4_to_p20mA,
     }
 }
