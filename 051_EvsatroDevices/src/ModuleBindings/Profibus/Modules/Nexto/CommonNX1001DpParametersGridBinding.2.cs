@@ -53,10 +53,10 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Nexto
                     _userParameterBytes = new byte[_userParameterSize];
                 }
 
-                // Bits 0-1 of byte 1 are always written as 0 here, whatever OperatingMode holds.
-                // The setter still reads those bits back into OperatingMode, so a loaded mode
-                // never reaches the output string.
-                OperatingOverBytes.SetValueToByte(ref _userParameterBytes[1], 0, 2, 0);
+                // Bits 0-1 of byte 1 hold OperatingMode.
+                // The setter reads those bits back into OperatingMode, so a loaded mode
+                // reaches the output string.
+                OperatingOverBytes.SetValueToByte(ref _userParameterBytes[1], 0, 2, (int)OperatingMode);
 
                 //Second byte is for enabling the input filter.
                 OperatingOverBytes.SetValueToByte(ref _userParameterBytes[2], 0, (int)Input00FilterEnableMask);
