@@ -2,7 +2,7 @@ using _3S.ElreVia.Core.Objects;
 
 using CodeBase;
 
-using DeviceBinding;
+using CodeBase.DeviceBinding;
 
 
 using Evsatro.Devices.Configurations.Helpers;
