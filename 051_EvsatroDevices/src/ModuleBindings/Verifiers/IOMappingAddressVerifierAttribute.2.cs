@@ -110,7 +110,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
 
                 // The typed address has to contain the prefix of the assigned address; for
                 // example, if the device has %IW0, then "%QW5" is rejected.
-                if (address.Contains(correctAddressRange.ToString()))
+                if (address.IndexOf(correctAddressRange.ToString(), StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     // The regex already allows only digits, so this fails only when the first
                     // number is larger than int.MaxValue.
