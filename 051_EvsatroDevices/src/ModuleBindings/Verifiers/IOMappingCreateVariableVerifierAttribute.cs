@@ -37,7 +37,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
             }
 
             var ioMappingAbstract = deviceBinding as IOMappingAbstract;
-            if (!ioMappingAbstract.Mapping.Equals("New") && !ioMappingAbstract.Mapping.Equals("Existent") && !string.IsNullOrWhiteSpace(ioMappingAbstract.Mapping))
+            if (!string.IsNullOrWhiteSpace(ioMappingAbstract.Mapping) && !ioMappingAbstract.Mapping.Equals("New") && !ioMappingAbstract.Mapping.Equals("Existent"))
             {
                 // The message lists the rejected value and the two allowed ones.
                 string message = string.Format(CultureInfo.InvariantCulture, Strings.IOMappingCreateVariableVerifier_InvalidValueMessage, ioMappingAbstract.Mapping, Property.GetPropertyName(() => ioMappingAbstract.Mapping), "New", "Existent");
