@@ -183,7 +183,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
                 message = string.Format(CultureInfo.InvariantCulture, Strings.IOMappingIndexOffset_InvalidIndexOffsetMessage,
                                         ioMapp.IndexOffset,
                                         ((System.Linq.Expressions.Expression<Func<string>>)(() => ioMapp.IndexOffset)).GetPropertyName(),
-                                        deviceBinding.MetaObject.Name);
+                                        deviceBinding.MetaObject?.Name);
             }
             else
             {
