@@ -144,7 +144,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
 
                 // Reached when the index is out of range or does not parse, or when no connector
                 // was found.
-                messageFormat = string.Format(CultureInfo.InvariantCulture, Resources.Strings.IOMappingIndexOffset_InvalidIndexOffsetMessage, ioMapp.IndexOffset, Property.GetPropertyName<string>(() => ioMapp.IndexOffset), deviceBinding.MetaObject.Name);
+                messageFormat = string.Format(CultureInfo.InvariantCulture, Resources.Strings.IOMappingIndexOffset_InvalidIndexOffsetMessage, ioMapp.IndexOffset, Property.GetPropertyName<string>(() => ioMapp.IndexOffset), deviceBinding.MetaObject?.Name);
             }
             else
             {
