@@ -33,7 +33,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
         }
 
         /// <summary>
-        /// AcceptEmptyValue is never read in Verifier.
+        /// Gets or sets a value indicating whether an empty or null value is accepted by Verifier.
         /// </summary>
         public bool AcceptEmptyValue { get; set; }
 
@@ -78,7 +78,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
             var value = property.GetValue(deviceBinding, null) as string;
 
             // Both the shape check and the parse must pass for the address to be accepted.
-            if (IpAddressRegex.IsMatch(value) && NetworkHelper.GetIPAddress(value) != null)
+            if (string.IsNullOrEmpty(value) ? this.AcceptEmptyValue : (IpAddressRegex.IsMatch(value) && NetworkHelper.GetIPAddress(value) != null))
             {
                 return true;
             }
