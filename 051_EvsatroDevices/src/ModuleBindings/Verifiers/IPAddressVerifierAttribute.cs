@@ -13,7 +13,7 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
     /// <summary>
     /// Checks the string property named in the constructor, which is read by reflection. The value
     /// must match the four-group digit pattern, with spaces or tabs allowed around it, and
-    /// NetworkHelper.GetIPAddress must also accept it.
+    /// NetworkHelper.GetIPAddress must also accept it, unless it is empty and AcceptEmptyValue is set.
     /// </summary>
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class IPAddressVerifierAttribute : Attribute, ILegacyDeviceVerifier, IDeviceMessage
@@ -42,6 +42,11 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
         {
             var value = deviceBinding.GetType().GetProperty(this.IPAddressPropertyName, BindingFlags.Public | BindingFlags.Instance)
                 .GetValue(deviceBinding, null) as string;
+
+            if (this.AcceptEmptyValue && string.IsNullOrEmpty(value))
+            {
+                return true;
+            }
 
             if (IpAddressRegex.IsMatch(value) && NetworkHelper.GetIPAddress(value) != null)
             {
