@@ -166,6 +166,11 @@ namespace Evsatro.Devices
             }
 
             var nextoBusStub = GetNextoBusDeviceFrom(referenceStub);
+            if (nextoBusStub == null)
+            {
+                yield break;
+            }
+
             IMetaObjectStub nextoCpu = null;
             foreach (var m in nextoBusStub.GetChildren())
             {
