@@ -65,7 +65,7 @@ namespace Evsatro.Devices.Products
         /// <summary>
         /// The Nexto code regular expression.
         /// </summary>
-        private static readonly Regex ProfibusNextoCode = new Regex("NX[0-9]{4}", RegexOptions.IgnoreCase);
+        private static readonly Regex ProfibusNextoCode = new Regex("N[XJ][0-9]{4}", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// Gets the rack from module.
