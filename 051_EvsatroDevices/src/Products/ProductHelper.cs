@@ -101,9 +101,8 @@ namespace Evsatro.Devices.Products
                     // Modules are listed before the rack that holds them.
                     if (item is Rack rack)
                     {
-                        // Any Rack numbered 0 qualifies. That includes a VirtualRack and the empty
-                        // Rack returned when no CPU is found, because their constructors pass
-                        // number 0.
+                        // Any Rack numbered 0 qualifies. A VirtualRack and the empty Rack returned
+                        // when no CPU is found have no number, so they do not.
                         isFirstRack = rack.RackNumber == 0;
                         foreach (Module module in rack.Modules)
                         {
@@ -152,7 +151,7 @@ namespace Evsatro.Devices.Products
                 return GetProductsForRacklessCpu(activeApplication);
             }
 
-            // Without a CPU device the result is one empty Rack: number 0, no slots and no
+            // Without a CPU device the result is one empty Rack: no number, no slots and no
             // modules.
             return cpuStub == default(IMetaObjectStub)
                 ? new List<Rack>
@@ -523,7 +522,7 @@ namespace Evsatro.Devices.Products
         /// <summary>
         /// The Nexto virtual modules regex code.
         /// </summary>
-        private static readonly Regex ProfibusNextoCode = new Regex("NX[0-9]{4}", RegexOptions.IgnoreCase);
+        private static readonly Regex ProfibusNextoCode = new Regex("N[XJ][0-9]{4}", RegexOptions.IgnoreCase);
 
         /// <summary>
         /// Internal class used to group all required business into single class.
