@@ -64,8 +64,8 @@ namespace Evsatro.Devices.Products
         public Rack(int rackNumber, string name, string description, int consumption, int slots, string connectorCoverName, string connectorCoverDescription, string leftRightSideRackEndsName, string leftRightSideRackEndsDescription)
             : base(name, description)
         {
-            // The number is always set here, so RackExists is true for every rack built through
-            // these constructors, the empty one included.
+            // The number is always set here; the shorter constructors clear it afterwards, so
+            // RackExists is false for racks built through them, the empty one included.
             _rackNumber = rackNumber;
             _consumption = consumption;
             _slots = slots;
@@ -89,6 +89,7 @@ namespace Evsatro.Devices.Products
         public Rack(string name, string description, int consumption, int slots)
             : this(0, name, description, consumption, slots, string.Empty, string.Empty, string.Empty, string.Empty)
         {
+            _rackNumber = null;
         }
 
         /// <summary>
