@@ -65,8 +65,8 @@ namespace Evsatro.Devices.Products
         public Rack(int rackNumber, string name, string description, int consumption, int slots, string connectorCoverName, string connectorCoverDescription, string leftRightSideRackEndsName, string leftRightSideRackEndsDescription)
             : base(name, description)
         {
-            // Every constructor ends here and assigns a number, so _rackNumber always has a value
-            // for instances built by the shown constructors. The shorter overloads pass 0.
+            // Every constructor ends here and assigns a number. The shorter overloads pass 0
+            // and then clear it, so a rack built with them has no number.
             _rackNumber = rackNumber;
             _consumption = consumption;
             _slots = slots;
@@ -87,6 +87,7 @@ namespace Evsatro.Devices.Products
         public Rack(string name, string description, int consumption, int slots)
             : this(default(int), name, description, consumption, slots, string.Empty, string.Empty, string.Empty, string.Empty)
         {
+            _rackNumber = null;
         }
 
         /// <summary>
@@ -105,9 +106,8 @@ namespace Evsatro.Devices.Products
         {
             get
             {
-                // -1 stands for a rack without a number. The shorter constructors pass 0, not
-                // null, so a rack built with them reports 0 and counts as rack 0 wherever
-                // RackNumber == 0 is tested.
+                // -1 stands for a rack without a number, such as one built by the shorter
+                // constructors.
                 return !_rackNumber.HasValue ? -1 : _rackNumber.Value;
             }
         }
