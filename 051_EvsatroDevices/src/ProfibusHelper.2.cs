@@ -2533,12 +2533,10 @@ namespace Evsatro.Devices
                             // If the device is module, gets the size
                             if (module.MetaObject.Name.Equals(device.MetaObject.Name))
                             {
-                                // The module's own size is added before returning, so the returned
-                                // address lies just past its block. Example: base 100, master
-                                // internal 8, earlier slaves 0, slave 6, earlier module 2, module
-                                // 4 gives addr 120 and size 4.
+                                // The returned address is the start of the module's block.
+                                // Example: base 100, master internal 8, earlier slaves 0, slave 6,
+                                // earlier module 2, module 4 gives addr 116 and size 4.
                                 size = ProfibusHelper.GetSlaveModuleSize(doc, module);
-                                addr = addr + ProfibusHelper.GetSlaveModuleSize(doc, module);
                                 return;
                             }
 
