@@ -1024,7 +1024,7 @@ public static class ProfibusHelper
                     moduleSlotSize = expectedCurrent;
                     current = -rackLatencyIndex;
                 }
-                else if (subElements.Contains(descendant.DeviceInfo.OrderNumber) &&
+                else if (subElements is not null && subElements.Contains(descendant.DeviceInfo.OrderNumber) &&
                          subElements[descendant.DeviceInfo.OrderNumber].SubElements.Count > 0)
                 {
                     moduleSlotSize = int.TryParse(
