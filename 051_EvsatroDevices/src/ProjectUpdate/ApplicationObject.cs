@@ -163,8 +163,9 @@ namespace Evsatro.Devices.ProjectUpdate
         /// <param name="archiveReporter">Collector object for messages.</param>
         internal static void PerformExport(ISVNode[] nodes, string destination, Profile profile, string profileName, IArchiveReporter archiveReporter)
         {
-            // No nodes means no file content is written and no progress operation is started.
-            if (nodes == null || nodes.Length == 0)
+            // No nodes, or a missing node, means no file content is written and no progress
+            // operation is started.
+            if (nodes == null || nodes.Length == 0 || Array.IndexOf(nodes, null) >= 0)
             {
                 return;
             }
