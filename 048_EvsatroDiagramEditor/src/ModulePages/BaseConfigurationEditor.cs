@@ -24,7 +24,7 @@ namespace Evsatro.DiagramEditor.ModulePages
         #region *********************** Constructor ***********************
         /// <summary>
         /// Every editor subscribes to view closing at construction; the handler removes itself
-        /// after the first closing view.
+        /// once the device editor frame that shows this editor closes.
         /// </summary>
         protected BaseConfigurationEditor()
             : base()
@@ -135,8 +135,8 @@ namespace Evsatro.DiagramEditor.ModulePages
         /// </summary>
         void OnViewClosing(object sender, ViewCancelEventArgs e)
         {
-            // Only device editor frames are inspected, but the handler is still unsubscribed for
-            // any other closing view.
+            // Only device editor frames are inspected, and the handler stays subscribed until the
+            // frame that shows this editor closes.
             if (e.View is IDeviceEditorFrame2 dframe)
             {
                 // get all (including beside references to sub devices) editor pages 
@@ -159,9 +159,10 @@ namespace Evsatro.DiagramEditor.ModulePages
                         ctrl.ValidateChildren();
                     }
                 }
+                //now we can unlatch our handler
+                if (dframe.BaseDeviceEditors.Contains(this))
+                    ((_3S.ElreVia.Core.Views.IFrame4)AP.Deps.Engine.Frame).ViewClosing -= OnViewClosing;
             }
-            //now we can unlatch our handler
-            ((_3S.ElreVia.Core.Views.IFrame4)AP.Deps.Engine.Frame).ViewClosing -= OnViewClosing;
         }
         #endregion
     }
