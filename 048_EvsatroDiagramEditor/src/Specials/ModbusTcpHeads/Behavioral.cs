@@ -173,10 +173,19 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
             };
 
             // Uses the same rule as visibility, so a command that is hidden is also refused if
-            // invoked some other way.
+            // invoked some other way, and a simulation command left visible stays enabled.
             AP.CommandManager.QueryCommandEnabled += delegate (object s, QueryCommandEnabledEventArgs e) {
                 if (IsRemovableCommandWhenHasModbusHead(AP.PrimaryProject, e.CommandGuid))
                 {
+                    if (SimulationCommands.Contains(e.CommandGuid))
+                    {
+                        IDeviceObject5 dev = AP.NextoSystem.GetTargetDeviceFrom(CodeObject.Finder.GetActiveApplication(AP.PrimaryProject)).To<IDeviceObject5>(false);
+                        if (dev.DeviceIdentification.Id != dev.DeviceIdentificationNoSimulation.Id)
+                        {
+                            return;
+                        }
+                    }
+
                     e.SetWillBeDisabled();
                 }
             };
