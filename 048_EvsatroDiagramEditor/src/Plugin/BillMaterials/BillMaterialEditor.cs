@@ -190,9 +190,8 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
             {
                 int hash = 17;
 
-                // The hash includes the cached meta object, which Equals ignores, so two equal
-                // editors can hash differently and the hash changes after Reload or Save.
-                hash = hash * 23 + (_metaObject != null ? _metaObject.GetHashCode() : 0);
+                // The hash uses only the fields that Equals compares, so it ignores the cached
+                // meta object.
                 hash = hash * 23 + _objectGuid.GetHashCode();
                 hash = hash * 23 + _projectHandle.GetHashCode();
 
