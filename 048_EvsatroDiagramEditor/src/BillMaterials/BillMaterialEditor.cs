@@ -202,10 +202,9 @@ namespace Evsatro.DiagramEditor.BillMaterials
 
         public override int GetHashCode()
         {
-            // The hash includes the cached object, so it changes after Reload, Save or a fetch
-            // even though Equals ignores that field.
-            int hash = (17 * 23) + (_metaObject != null ? _metaObject.GetHashCode() : 0);
-            hash = (hash * 23) + ObjectGuid.GetHashCode();
+            // Only the fields Equals compares; the cached object is left out, so the hash stays the
+            // same after Reload, Save or a fetch.
+            int hash = (17 * 23) + ObjectGuid.GetHashCode();
             hash = (hash * 23) + _projectHandle.GetHashCode();
             return hash;
         }
