@@ -120,8 +120,9 @@ namespace Evsatro.DiagramEditor.Wizard.Hardware
 
                 if (!Update(rules, reqModule))
                 {
-                    // A failed update drops this entry entirely when it was not split, because it
-                    // is counted but not remembered.
+                    // A failed update places nothing of this entry; it goes back whole as the
+                    // remainder.
+                    dirtyModule = inputReqModules;
                     break;
                 }
 
