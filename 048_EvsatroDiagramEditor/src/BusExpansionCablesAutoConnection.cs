@@ -400,13 +400,13 @@ namespace Evsatro.DiagramEditor
 			if (points != null && points.Count > 0)
 			{
 				// Only reconnects when a different plug occupies the port; the port is recorded as
-				// used only when it is connected here.
-				if (((NPlug)points[0]).InwardPort.UniqueId != plug.UniqueId)
+				// used either way.
+				if (((NPlug)points[0]).UniqueId != plug.UniqueId)
 				{
 					plug.Disconnect();
 					plug.Connect(port);
-					AddToUsedBusExpansionPort(port.UniqueId);
 				}
+				AddToUsedBusExpansionPort(port.UniqueId);
 			}
 			else
 			{
