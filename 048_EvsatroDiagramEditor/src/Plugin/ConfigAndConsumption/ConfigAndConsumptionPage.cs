@@ -166,12 +166,12 @@ namespace Evsatro.DiagramEditor.Plugin.ConfigAndConsumption
                 }
                 // Keep DeselectAllObjects and ResetSelection paired around the enumeration of
                 // RacksProducts.
-                this.DiagramEditor.DeselectAllObjects();
+                this.DiagramEditor?.DeselectAllObjects();
                 foreach (Rack product in _editor.RacksProducts)
                 {
                     racks.Add(product);
                 }
-                this.DiagramEditor.ResetSelection();
+                this.DiagramEditor?.ResetSelection();
 
                 // Ascending RackNumber combined with the reverse add puts the lowest rack number
                 // at the top, e.g. racks 0,1,2 show top-down as 0,1,2.
