@@ -177,11 +177,11 @@ namespace Evsatro.DiagramEditor.Plugin.ProfibusReflections
 
         /// <summary>
         /// Removes one pair of single quotes with no unescaping, so 'ab' gives ab; a single lone
-        /// quote is too short for this and throws.
+        /// quote is too short for this and gives false.
         /// </summary>
         public static bool TryParseString(string iec, out string value)
         {
-            if (iec != null &&
+            if (iec != null && iec.Length >= 2 &&
                 iec.StartsWith("'", StringComparison.Ordinal) &&
                 iec.EndsWith("'", StringComparison.Ordinal))
             {
