@@ -143,11 +143,14 @@ namespace Evsatro.DiagramEditor.Create
             // an earlier run do not carry over. The old instance stays subscribed to the compile
             // events.
             createProject = new CreateProject.CreateProject();
-            // The switch is searched anywhere in the arguments, ignoring case, but legacy mode
-            // still reads the CPU, rack, profile and language from the first four positions.
+            // The switch is searched anywhere in the arguments, ignoring case, and legacy mode
+            // reads the CPU, rack, profile and language from the first four other arguments.
             bool isLegacyModeEnabled = arguments.Contains(ForceLegacyMethodSwitch, StringComparer.OrdinalIgnoreCase);
             if (ProductOEMCustomization.IsWelderaElectronics || isLegacyModeEnabled)
-                createProject.RunLegacy(arguments[0], arguments[1], arguments[2], arguments[3]);
+            {
+                string[] legacyArguments = arguments.Where(a => !string.Equals(a, ForceLegacyMethodSwitch, StringComparison.OrdinalIgnoreCase)).ToArray();
+                createProject.RunLegacy(legacyArguments[0], legacyArguments[1], legacyArguments[2], legacyArguments[3]);
+            }
             else
                 createProject.Run(arguments);
             // Assumes a primary project and at least one configuration exist after the run; both a
