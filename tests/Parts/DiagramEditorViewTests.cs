@@ -172,6 +172,23 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AModuleCutAndPastedBackKeepsItsSettings()
+        {
+            var editor = EditorWithADroppedModule(out Func<Guid[]> modules, out Guid module);
+            // the module excluded from the build, a setting its device description does not give
+            var meta = CorePlatform.ObjectMgr.GetObjectToModify(editor.ProjectHandle, module);
+            ((DeviceObject)meta.Object).Exclude = true;
+            CorePlatform.ObjectMgr.SetObject(meta, true, null);
+
+            editor.View.Selection.SingleSelect(editor.View.Document.ActiveLayer.OfType<Nevron.Diagram.NShape>().Single(s => s.UniqueId == module));
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.EditCutCommandGuid);
+            editor.ExecuteStandardCommand(CodeBase.Guids.CommandGuids.PasteCommandGuid);
+            System.Windows.Forms.Clipboard.Clear();
+
+            Assert.True(((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(editor.ProjectHandle, modules().Single()).Object).Exclude);
+        }
+
+        [Fact]
         public void ADoubleClickedCpuOpensInItsDeviceEditorWhichSavesAChangedParameter()
         {
             var project = NextoProject();
