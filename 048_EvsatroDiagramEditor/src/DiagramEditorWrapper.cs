@@ -613,6 +613,10 @@ namespace Evsatro.DiagramEditor {
                 ((_3S.ElreVia.Core.ICommandManager11)AP.CommandManager).QueryCommandEnabled -= new System.EventHandler<_3S.ElreVia.Core.QueryCommandEnabledEventArgs>(DisableCommands);
                 ((_3S.ElreVia.Core.IEngine)AP.Deps.Engine).Frame.ViewClosed -= new _3S.ElreVia.Core.Views.ViewEventHandler(ViewClosedHandler);
                 ((_3S.ElreVia.Core.Objects.IObjectManager)AP.Deps.ObjectMgr).ObjectRemoving -= new _3S.ElreVia.Core.Objects.ObjectCancelEventHandler(ObjectMgr_ObjectRemoving);
+                if ((object)diagramEditorWrapperInstance==(object)this)
+                 {
+                    diagramEditorWrapperInstance = null;
+                }
                 DiagramEditorWrapper.UndoManagerHelper.RemoveEventHandler(new System.EventHandler(UndoManager_AfterEndCompoundAction));
                 BindToLibraryBrowser(true);
             }
