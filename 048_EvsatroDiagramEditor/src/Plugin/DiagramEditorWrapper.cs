@@ -883,8 +883,10 @@ namespace Evsatro.DiagramEditor.Plugin
             if (disposing)
             {
                 SystemInstances.Engine.Frame.ViewOpening -= ViewOpenedHandler;
+                ((IFrame4)SystemInstances.Engine.Frame).ViewClosing -= ViewClosing;
                 SystemInstances.Engine.Frame.ViewClosed -= ViewClosedHandler;
                 SystemInstances.ObjectMgr.ObjectRemoving -= ObjectMgr_ObjectRemoving;
+                System.Windows.Forms.Application.Idle -= OnApplicationIdle;
                 if (ReferenceEquals(diagramEditorWrapperInstance, this))
                 {
                     diagramEditorWrapperInstance = null;
@@ -1634,9 +1636,11 @@ namespace Evsatro.DiagramEditor.Plugin
                                 Guid newDeviceId = originalGuid;
                                 // Set before PasteFromStream so the compound undo action that the
                                 // paste produces is popped by UndoManager_AfterEndCompoundAction
-                                // instead of being left on the undo stack; it is cleared right
-                                // after the paste returns.
+                                // instead of being left on the undo stack; it is cleared when
+                                // the paste returns or throws.
                                 _ignorePasteFromStreamAction = true;
+                                try
+                                {
                                 memoryStream.Seek(0, SeekOrigin.Begin);
 
                                 sourceView.PasteFromStream(
@@ -1645,8 +1649,11 @@ namespace Evsatro.DiagramEditor.Plugin
                                     null,
                                     new StructuredViewPasteConflictEventHandler(delegate (object s, StructuredViewPasteConflictEventArgs args) { newDeviceId = args.Conflicts[0].NewObjectGuid; })
                                 );
-
-                                _ignorePasteFromStreamAction = false;
+                                }
+                                finally
+                                {
+                                    _ignorePasteFromStreamAction = false;
+                                }
 
                                 // When there was no paste conflict, the id recorded by
                                 // ObjectAddedHandler is used instead. If neither was set, the
