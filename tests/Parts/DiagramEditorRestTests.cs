@@ -150,5 +150,35 @@ namespace Tests.Parts
             Assert.True(command.IsVisible(false));
             Assert.Throws<BatchTooManyArgumentsException>(() => command.ExecuteBatch(new[] { "x" }));
         }
+
+        [Fact]
+        public void RemovingAnNx5000PartnerTakesTheRedundancyFromItsOwnMasterOnly()
+        {
+            var project = CorePlatform.CreateProjectWithCpu(new DeviceObject());
+            // NX5000s with their redundancy member flag (default off), active flag and slot
+            Func<string, string, string, Guid> nx5000 = (member, active, slot) =>
+            {
+                var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 40065, Id = Evsatro.Devices.ShapeControllers.Modules.NX5000.DeviceIdentificationId, Version = "1.0.0.0" } };
+                device.Connectors.Add(new Connector { ModuleType = 40065 }.Add(new Parameter { Id = 2147483654L, Value = member, DefaultValue = "0" }).Add(2147483658L, active).Add(1074855936L, slot));
+                return CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), device, "NX5000", -1);
+            };
+            Guid master = nx5000("1", "0", "2"), otherMaster = nx5000("1", "0", "8"), partner = nx5000("0", "1", "4");
+            Func<Guid, string> member = guid => ((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid).Object).Connectors[0].HostParameterSet.GetParameter(2147483654L).Value;
+
+            var engine = (IEngine2)CorePlatform.Get<IEngine>();
+            var shown = engine.MessageService;
+            engine.SetMessageService(new RecordingMessageService());
+            try
+            {
+                CorePlatform.ObjectMgr.RemoveObject(project.Handle, partner);
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+
+            Assert.Equal("0", member(master));
+            Assert.Equal("1", member(otherMaster));
+        }
     }
 }
