@@ -1083,7 +1083,17 @@ namespace Evsatro.DiagramEditor
             {
                 lock (this)
                 {
-                    CompareDiffHelper.LookingForCompareDiffView();
+                    try
+                    {
+                        CompareDiffHelper.LookingForCompareDiffView();
+                    }
+                    catch (CancelledByUserException)
+                    {
+                        AP.Deps.Engine.MessageService.Error(Strings.CpuParametersPage_CompareViewOpenError);
+                        _modifiedEthernet = false;
+                        guidMasterEthernet.Clear();
+                        return;
+                    }
 
                     foreach (Guid masterObj in new List<Guid>(guidMasterEthernet))
                     {
