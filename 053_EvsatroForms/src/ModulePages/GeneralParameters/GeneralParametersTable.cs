@@ -139,14 +139,18 @@ namespace Evsatro.Forms.ModulePages.GeneralParameters
                     _view.EndUpdate();
                 }
 
-                node = new TreeTableNode(item, this, _deviceEditor);
-                UnderlyingModel.AddRootNode(node);
+                // A root-level node is created only when the parameter has no section node shown
+                // in the model; otherwise the node created under the section is returned.
+                if (item.Parameter.Section == null || !showSections)
+                {
+                    node = new TreeTableNode(item, this, _deviceEditor);
+                    UnderlyingModel.AddRootNode(node);
+                }
+
                 if (item.Parameter != null && item.Parameter.SubElements.Contains("Value"))
                 {
                     if (item.Parameter.Section != null && item.Parameter.Section.Name.Equals("SDOs"))
                     {
-                        UnderlyingModel.AddRootNode(node);
-
                         // A "Value" sub-element with its own sub-elements is shown as child rows,
                         // skipping hidden ones.
                         IDataElement valueChild = item.Parameter.SubElements["Value"];
