@@ -39,21 +39,21 @@ namespace Tests.Parts
 
         public void Dispose()
         {
-            foreach (Form window in Application.OpenForms.Cast<Form>().Where(f => f.Text == "General").ToList())
+            foreach (Form window in Application.OpenForms.Cast<Form>().Where(f => f.Text == "General" || f.Text == "Drive").ToList())
                 window.Close();
             CorePlatform.CloseAll();
         }
 
         /// <summary>The device's node in the frame's project tree, double-clicked; the tree table of the window it opened.</summary>
-        private TreeTableView DoubleClickDevice()
+        private TreeTableView DoubleClickDevice(string name = "General")
         {
             var form = frame.Form;
             form.RefreshProjectTree();
             var tree = (TreeView)typeof(_3S.ElreVia.Frame.MainForm).GetField("_projectTree", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Parent.Index == CorePlatform.Get<IEngine>().Projects.Projects.ToList().IndexOf(project) && n.Text == "General");
+            var node = tree.Nodes.Cast<TreeNode>().SelectMany(n => n.Nodes.Cast<TreeNode>()).Single(n => n.Parent.Index == CorePlatform.Get<IEngine>().Projects.Projects.ToList().IndexOf(project) && n.Text == name);
             typeof(TreeView).GetMethod("OnNodeMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
-            Form window = Application.OpenForms.Cast<Form>().Single(f => f.Text == "General");
+            Form window = Application.OpenForms.Cast<Form>().Single(f => f.Text == name);
             return (TreeTableView)window.Controls.Find("treeTableView1", true).Single();
         }
 
@@ -74,6 +74,23 @@ namespace Tests.Parts
 
             Assert.Equal("250", Parameter(1).Value);
             Assert.Equal("3", Parameter(2).Value);
+        }
+
+        [Fact]
+        public void AParameterOfTheSdosSectionShowsInOneRow()
+        {
+            // a drive whose SDO (of the description's SDOs section) holds its value's components
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorGeneralParametersTests).Assembly.Location), "Devices", "generalsdos.xml"),
+                "<DeviceDescription><DeviceIdentification><Type>40</Type><Id>PG 0008</Id><Version>1.0.0.0</Version></DeviceIdentification><Name>generalsdos</Name>"
+                + "<Connector ModuleType='40' Role='Child'><AllowedPage>AllParametersPage</AllowedPage><ParameterSection><Name>SDOs</Name>"
+                + "<Parameter ParameterId='3' Type='TSdo'><Name>Acceleration</Name><Component Identifier='Value' Type='TSdoValue'>"
+                + "<Component Identifier='Index' Type='std:UINT'><Default>24707</Default></Component><Component Identifier='Data' Type='std:UDINT'><Default>500</Default></Component>"
+                + "</Component></Parameter></ParameterSection></Connector></DeviceDescription>");
+            ProfibusDevices.Add(project, project.Plc, 40, "PG 0008", "Drive");
+
+            TreeTableView table = DoubleClickDevice("Drive");
+
+            Assert.Single(table.Nodes, n => n.CellValues[0] as string == "Acceleration");
         }
 
         [Fact]
