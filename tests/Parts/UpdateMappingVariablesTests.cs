@@ -52,6 +52,44 @@ namespace Tests.Parts
             Assert.Equal("%QB0", saved.HostParameterSet.GetParameter(ListHeaderId + 2).SubElements["AccessName"].Value);
         }
 
+        /// <summary>
+        /// A channel of 16 input bits and an output channel after it: the output's entry follows
+        /// every bit of the channel before it.
+        /// </summary>
+        [Fact]
+        public void AWholeChannelIsWrittenAfterEveryBitOfTheChannelBeforeIt()
+        {
+            var project = CorePlatform.CreateProject();
+            CorePlatform.Get<IIoModulesList>().AddIoModule("TEST IO 0001");
+            var connector = new Connector { Interface = "Nexto.CYTATRO" };
+            var header = new Parameter { Id = ListHeaderId };
+            header.AddSubElement("FirstParameterId", "DWORD", (ListHeaderId + 1).ToString());
+            header.AddSubElement("MaxCount", "DWORD", "17");
+            connector.Add(header);
+            for (int i = 1; i <= 17; i++)
+            {
+                var entry = new Parameter { Id = ListHeaderId + i };
+                entry.AddSubElement("AccessName", "STRING", string.Empty);
+                connector.Add(entry);
+            }
+
+            var inputs = new Parameter { Id = 1000, ChannelType = ChannelType.Input, IoMapping = new IoMapping { IecAddress = "%IW0" } };
+            for (int bit = 0; bit < 16; bit++)
+                inputs.AddSubElement("I" + bit, "BOOL", "FALSE").IoMapping = new IoMapping { IecAddress = "%IX" + bit / 8 + "." + bit % 8 };
+            connector.Add(inputs);
+            connector.Add(new Parameter { Id = 1001, ChannelType = ChannelType.Output, IoMapping = new IoMapping { IecAddress = "%QB0" } });
+            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST IO 0001" } };
+            device.Connectors.Add(connector);
+            var module = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), device, "Inputs", -1);
+
+            var bag = new UpdateBag();
+            ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
+            bag.Provider.Create().Execute(CorePlatform.Get<IDeviceAdapterFactory>(), project.Stub(project.ActiveApplication));
+
+            var saved = (IConnector)((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module).Object).Connectors[0];
+            Assert.Equal("%QB0", saved.HostParameterSet.GetParameter(ListHeaderId + 17).SubElements["AccessName"].Value);
+        }
+
         private sealed class UpdateBag : IDependencyInjectable
         {
             [InjectSingleInstance(Shared = false)]
