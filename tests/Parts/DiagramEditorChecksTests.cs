@@ -222,6 +222,14 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ABuildForATargetThatLimitsNoPointsReportsNoPointLimitExceeded()
+        {
+            NextoProject();
+
+            Assert.DoesNotContain(Build(), m => m.StartsWith("Points verifier limit exceeded"));
+        }
+
+        [Fact]
         public void TheBuildOfANextoProjectWithItsCpuModulePutsTheFunctionBlockInitialisationCode()
         {
             var project = DiagramEditorViewTests.NextoProject();
