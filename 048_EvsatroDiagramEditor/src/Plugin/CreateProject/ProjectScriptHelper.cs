@@ -56,8 +56,8 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         private static class ObjectsToSuspend
         {
             /// <summary>
-            /// Cache that backs All. It is loaded from the project only while empty, so once it
-            /// holds entries the project file is not read again.
+            /// Cache that backs All. It is loaded from the project only while empty; Add goes
+            /// through All, so the stored list is loaded before the first guid is added.
             /// </summary>
             private static List<Guid> objectsToSuspend = new List<Guid>();
             private const string ObjectsToSuspendFileName = "ObjectsToSuspend_061f9c95";
@@ -80,7 +80,8 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
             }
             public static void Add(Guid guid)
             {
-                objectsToSuspend.Add(guid);
+                if (!All.Contains(guid))
+                    All.Add(guid);
             }
             /// <summary>
             /// Written as a JSON array of guids into a project auxiliary file under
@@ -88,7 +89,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
             /// </summary>
             public static void SaveToProject(IProject project)
             {
-                string data = JsonConvert.SerializeObject(objectsToSuspend);
+                string data = JsonConvert.SerializeObject(All);
                 using (var stream = new MemoryStream())
                 {
                     using (var stringWriter = new StreamWriter(stream))
