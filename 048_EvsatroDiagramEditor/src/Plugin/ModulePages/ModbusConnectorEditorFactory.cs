@@ -18,9 +18,11 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
             {
                 if (deviceObject.DeviceIdentification is IModuleIdentification)
                     return null;
-                // DetectModbusDevice may return null here, which makes the editor constructor
-                // throw on the null id.
-                return new ModbusConnectorEditor(DetectModbusDevice(deviceObject, connector));
+                // A device that is none of the built-in Modbus devices gets no editor.
+                IDeviceIdentification modbusDeviceId = DetectModbusDevice(deviceObject, connector);
+                if (modbusDeviceId == null)
+                    return null;
+                return new ModbusConnectorEditor(modbusDeviceId);
             }
             return null;
         }
