@@ -170,11 +170,10 @@ namespace Evsatro.DiagramEditor.ModulePages
             });
             dlg.ValidateInstanceName += (deviceName) => {
               bool returnVal = deviceData.DeviceObject.CheckName(deviceName);  // Check for Standard Characters
-              // Indexes the last character, so an empty name throws here unless the dialog rejects
-              // empty names first.
-              bool trailing_ = deviceName[deviceName.Length - 1] == '_';  // check for trailing '_'
+              // An empty name is rejected as well.
+              bool trailing_ = deviceName.Length > 0 && deviceName[deviceName.Length - 1] == '_';  // check for trailing '_'
 
-              return returnVal && !trailing_;
+              return returnVal && deviceName.Length > 0 && !trailing_;
             };
             // Keeping the current name, compared without regard to case, always counts as unique.
             dlg.CheckUniqueInstanceName += (deviceName) =>
