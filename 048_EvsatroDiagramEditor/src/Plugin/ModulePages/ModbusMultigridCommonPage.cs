@@ -186,13 +186,13 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
                 else
                 {
                     OpenEditRequestMapping(device, isRead, editMode);
-                    // Outside edit mode, the undo history is cleared after the request mapping
-                    // dialog.
+                    // Outside edit mode, only the last step added by the request mapping dialog is
+                    // removed from the undo history.
                     if (!editMode)
                     {
                         _3S.ElreVia.Core.Objects.IUndoManager undoMgr = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetUndoManager(projectHandle);
                         if (undoMgr.CanUndo)
-                            undoMgr.Clear();
+                            ((_3S.ElreVia.Core.Objects.IUndoManager4)undoMgr).RemoveLastAction();
                     }
                 }
             }
