@@ -105,6 +105,20 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void EditOnAnEmptyRowOfAClientsDeviceGridAddsADeviceAndLeavesTheFirstAlone()
+        {
+            var (project, client) = AddClient();
+            ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            var page = Open(project, client).Pages.Single().Control;
+
+            OnDialogs(form => ((TextBox)form.Controls.Find("instanceName", true).Single()).Text = "Valve", "okButton");
+            Find<DataGridView>(page.Controls.Find("mappingGrid", true).Single()).Rows[1].Selected = true;
+            Click(page.Controls.Find("mappingGrid", true).Single(), "editButton");
+
+            Assert.Equal(new[] { "Pump", "Valve" }, CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, client).SubObjectGuids.Select(g => CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, g).Name));
+        }
+
+        [Fact]
         public void ARequestAddedToAClientsDeviceThroughTheRequestDialogIsSavedAndShownInTheDeviceGrid()
         {
             var (project, client) = AddClient();
