@@ -34,6 +34,8 @@ namespace Tests.Parts
             }
             foreach (var view in CorePlatform.Get<IEngine>().Frame.GetViews(CodeBase.Guids.ObjectGuids.IoSimulatorFactoryGuid))
                 CorePlatform.Get<IEngine>().Frame.CloseView(view);
+            // the mappings the simulators closed put in the shared store, which only a simulator's next download clears
+            _3S.ElreVia.Core.Components.ComponentManager.Singleton.GetSystemInstance<Evsatro.DiagramEditor.IoSimulator.IStoreIoSimulatorMapping>().Clear();
             CorePlatform.CloseAll();
         }
 
