@@ -147,11 +147,11 @@ namespace Evsatro.DiagramEditor.Plugin
                         SystemInstances.ObjectMgr.SetObject(obj.MetaObject, isChanged, null);
                     }
                 }
-
-                // While a device update is running, the flag is left set, so a task recorded
-                // earlier is still handled after the next command.
-                _isInCommand = false;
             }
+
+            // Cleared after every finished command, a device update's too, so a task recorded
+            // earlier is not handled after the next command.
+            _isInCommand = false;
         }
     }
 }
