@@ -121,19 +121,24 @@ namespace Evsatro.DiagramEditor.Communication.ResumeNetwork
         }
 
         /// <summary>
-        /// This hash mixes in fields that Equals ignores for dynamic-IP channels (addresses, Id,
-        /// cluster values). Two channels that are equal by Equals can therefore hash differently.
+        /// Uses only fields that Equals compares: all dynamic-IP channels hash alike, and the
+        /// cluster values count only with a cluster IP.
         /// </summary>
         public override int GetHashCode()
         {
-            return (((((((17 * 23 + Id.GetHashCode()) * 23 +
+            if (this.IsIpDinamic)
+                return 17;
+
+            int hash = ((((17 * 23 + Id.GetHashCode()) * 23 +
                    HasClusterIp.GetHashCode()) * 23 +
-                   ClusterMethod.GetHashCode()) * 23 +
                    IPAddress.GetHashCode()) * 23 +
                    Gateway.GetHashCode()) * 23 +
-                   SubnetMask.GetHashCode()) * 23 +
+                   SubnetMask.GetHashCode();
+            if (this.HasClusterIp)
+                hash = ((hash * 23 + ClusterMethod.GetHashCode()) * 23 +
                    IpPlcBActive.GetHashCode()) * 23 +
                    IpPlcBNoActive.GetHashCode();
+            return hash;
         }
     }
 }
