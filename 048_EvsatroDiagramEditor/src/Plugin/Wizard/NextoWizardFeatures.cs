@@ -54,7 +54,7 @@ namespace Evsatro.DiagramEditor.Plugin.Wizard
 				.Cast<IConnector>()
 				.Where(connector => connector.ModuleType == cpuData.CPUConnectorModuleType && connector.ConnectorRole == ConnectorRole.Parent)
 				.Select(connector => new {connector, param = connector.HostParameterSet.GetParameter(2147483762L)})
-				.Select(a => ((IDataElement) a.param).Value)
+				.Select(a => ((IDataElement) a.param)?.Value)
 				.FirstOrDefault(), out int maximumRacks);
 
 			// The lite licence caps racks at one; Math.Min keeps a smaller parsed value, so 0
