@@ -166,6 +166,7 @@ namespace Evsatro.DiagramEditor.ProfibusReflections
                 }
                 else
                 {
+                    _numericValue = default(T);
                     valid = true;
                 }
             }
