@@ -79,8 +79,7 @@ namespace Evsatro.Forms.ModulePages.GeneralParameters
             if (UnderlyingModel.Sentinel.ChildCount > 0)
             {
                 ITreeTableNode node = UnderlyingModel.Sentinel.GetChild(0);
-                // ParameterTreeNode reports a null parent through ITreeTableNode, so for these
-                // rows the sentinel index is used.
+                // A root row has no parent, so for these rows the sentinel index is used.
                 int index = node.Parent != null ? node.Parent.GetIndex(node) : UnderlyingModel.Sentinel.GetIndex(node);
                 RaiseStructureChanged(new TreeTableModelEventArgs(null, index, node));
             }
@@ -225,10 +224,9 @@ namespace Evsatro.Forms.ModulePages.GeneralParameters
         public virtual int ChildCount => _children.Count;
 
         /// <summary>
-        /// Through the interface every node reports no parent. Only the typed Parent property links
-        /// a row to its section or owner.
+        /// Through the interface the view sees the stored parent, or null for a root row.
         /// </summary>
-        ITreeTableNode ITreeTableNode.Parent => null;
+        ITreeTableNode ITreeTableNode.Parent => _parent;
 
         [SuppressMessage("Microsoft.Naming", "CA1725:ParameterNamesShouldMatchBaseDeclaration", Justification = "Hungarian notation is unnecessary.")]
         public virtual ITreeTableNode GetChild(int index)
