@@ -381,8 +381,10 @@ namespace Evsatro.DiagramEditor.Plugin
       {
         IDeviceObject profibusMaster = ObjectMgrHelper.GetObject(profibusMasterMos) as IDeviceObject;
         
-        // Chaining starts at the master's stored start address in the %Q byte area.
-        var previousDiagSlave = new IecVariable('Q', 'B', GetStartAddressSlaveDiagnosticValue(profibusMaster));
+        // Chaining starts at the master's stored start address in the %Q byte area, when one is
+        // stored (0 means none).
+        Int32 startAddress = GetStartAddressSlaveDiagnosticValue(profibusMaster);
+        var previousDiagSlave = startAddress != 0 ? new IecVariable('Q', 'B', startAddress) : null;
         // remap each slave
         double currMasterProgress = _currentWaitFormProgress;
         var deviceDescendants = new List<IDeviceObject>(GetNX5001Descendants(profibusMasterMos));
