@@ -335,6 +335,7 @@ namespace Evsatro.DiagramEditor.Plugin
                     // the next idle call.
                     if (_addProfibusSlave)
                     {
+                        _addProfibusSlave = false;
                         if (project != null &&
                             _3S.ElreVia.Core.SystemInstances.ObjectMgr.ExistsObject(project.Handle, _guidProfibusSlave))
                         {
@@ -346,6 +347,7 @@ namespace Evsatro.DiagramEditor.Plugin
                     }
                     else
                     {
+                        _modfiedProfibusMaster = false;
                         if (project != null &&
                             _3S.ElreVia.Core.SystemInstances.ObjectMgr.ExistsObject(project.Handle, _guidProfibusMaster))
                         {
