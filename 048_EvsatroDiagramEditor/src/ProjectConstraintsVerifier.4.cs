@@ -348,16 +348,15 @@ namespace Evsatro.DiagramEditor
                             var deviceInfo2 = AP.Deps.ObjectMgr
                                 .GetObjectToRead(AP.Deps.Engine.Projects.PrimaryProject.Handle, nextIecRef.ObjectId);
 
-                            // The second object is cast without its own null check, so the
-                            // Profibus test assumes that when the first object resolves, the
-                            // second resolves too.
+                            // The second object is checked for null on its own, so an
+                            // unresolved second object only leaves out its Profibus test.
                             if(deviceInfo!=null){
                                 if (ProfibusHelper.IsProfibusModule(((IDeviceObject)deviceInfo.Object).DeviceInfo.Categories) ||
                                     ProfibusHelper.IsProfibusGenericModule((IDeviceObject)deviceInfo.Object) ||
-                                    ProfibusHelper.IsProfibusModule(((IDeviceObject)deviceInfo2.Object).DeviceInfo.Categories) ||
-                                    ProfibusHelper.IsProfibusGenericModule((IDeviceObject)deviceInfo2.Object) ||
+                                    (deviceInfo2 != null && (ProfibusHelper.IsProfibusModule(((IDeviceObject)deviceInfo2.Object).DeviceInfo.Categories) ||
+                                    ProfibusHelper.IsProfibusGenericModule((IDeviceObject)deviceInfo2.Object))) ||
                                     ProfibusHelper.IsProfibusSlave(((IDeviceObject)deviceInfo.Object).DeviceInfo.Categories) ||
-                                    ProfibusHelper.IsProfibusSlave(((IDeviceObject)deviceInfo2.Object).DeviceInfo.Categories))
+                                    (deviceInfo2 != null && ProfibusHelper.IsProfibusSlave(((IDeviceObject)deviceInfo2.Object).DeviceInfo.Categories)))
                                 {
                                     var message1 = NotifyError(iecRef.ObjectId, string.Format(CultureInfo.InvariantCulture, "{0} {1}", message, Strings.ProjectConstraintsVerifier_ProfibusOverlappingMessage));
                                     SetMessageData(message1, iecRef.ObjectIdModbus);
