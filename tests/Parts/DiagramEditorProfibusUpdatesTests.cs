@@ -80,6 +80,43 @@ namespace Tests.Parts
             Assert.Equal("0", sizes[1].Value);
         }
 
+        /// <summary>An NX5001 Profibus master at the slot, its network redundancy and diagnostics off.</summary>
+        private DeviceObject AddNX5001(string name, int slot)
+        {
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 32, Id = Evsatro.Devices.ShapeControllers.Modules.NX5001.DeviceIdentificationId, Version = "1.0.0.0" }, DeviceInfo = new DeviceInfo { Categories = new[] { 32 } } };
+            master.Connectors.Add(new Connector { ModuleType = 40065 }.Add(2147483654L, "0").Add(2147483658L, "0").Add(1074855936L, slot.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+            CorePlatform.ObjectMgr.AddObject(_project.Handle, _project.Cpu, Guid.NewGuid(), master, name, -1);
+            return master;
+        }
+
+        [Fact]
+        public void RemovingADiagnosticsMasterSwitchesOffTheNetworkRedundancyOfItsPairOnly()
+        {
+            var engine = (_3S.ElreVia.Core.IEngine2)CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var shown = engine.MessageService;
+            engine.SetMessageService(new Evsatro.Utilities.ConsoleMessageService());
+            try
+            {
+                _project = CorePlatform.CreateProjectWithCpu(new DeviceObject());
+                int slots = (int)new Evsatro.Devices.ShapeControllers.Modules.NX5001().Slots;
+                var paired = AddNX5001("Paired", 3);
+                var unpaired = AddNX5001("Unpaired", 7);
+                var diagnostics = AddNX5001("Diagnostics", 3 + slots);
+                paired.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value = "1";
+                unpaired.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value = "1";
+                diagnostics.Connectors[0].HostParameterSet.GetParameter(2147483658L).Value = "1";
+
+                CorePlatform.ObjectMgr.RemoveObject(_project.Handle, diagnostics.MetaObject.ObjectGuid);
+
+                Assert.Equal("0", paired.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value);
+                Assert.Equal("1", unpaired.Connectors[0].HostParameterSet.GetParameter(2147483654L).Value);
+            }
+            finally
+            {
+                engine.SetMessageService(shown);
+            }
+        }
+
         [Fact]
         public void TheInternalPointsMatchFindsACompatibleCpuAndItsConnector()
         {
