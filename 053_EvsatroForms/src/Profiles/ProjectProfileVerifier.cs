@@ -93,9 +93,9 @@ namespace Evsatro.Forms.Profiles
                 .Find(t => t.TaskName.Equals("Profinet_IOTask", StringComparison.OrdinalIgnoreCase))
                 .GetInterval();
             
-            // The entered interval is in ms while the profile stores µs, so 10 ms becomes 10000
-            // for the comparison.
-            var intervalMs = interval * 1000;
+            // The profile stores µs, so an interval in ms is scaled, 10 ms becoming 10000; one
+            // in µs is compared as it is.
+            var intervalMs = string.Equals(taskObject.IntervalUnit, MicrosecondsUnit, StringComparison.OrdinalIgnoreCase) ? interval : interval * 1000;
             
             if(tasks.DefaultValue != intervalMs)
             {
