@@ -291,7 +291,7 @@ namespace Evsatro.DiagramEditor.CreateProject
                     }
                 }
 
-                (AP.Frame?.ActiveView as DiagramEditorWrapper).ForceRefresh();
+                (AP.Frame?.ActiveView as DiagramEditorWrapper)?.ForceRefresh();
             }
         }
 
@@ -576,7 +576,7 @@ namespace Evsatro.DiagramEditor.CreateProject
             DiagramEditorWrapper wrapper = AP.Frame?.ActiveView as DiagramEditorWrapper;
 
             RackBase oldRackView = DeviceBuilder.FindDevice(oldRackData) as RackBase;
-            if (cpu != null && cpu.Configuration != null && oldRackView != null && newRackTemplate != null)
+            if (wrapper != null && cpu != null && cpu.Configuration != null && oldRackView != null && newRackTemplate != null)
             {
                 PointF oldRackPosition = oldRackView.Shape.Location;
                 cpu.Configuration.RemoveDevice(oldRackData);
