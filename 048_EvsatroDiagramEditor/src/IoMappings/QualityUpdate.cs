@@ -278,6 +278,7 @@ namespace Evsatro.DiagramEditor.IoMappings
                                     // Zero-based array; for example 16 points gives bounds 0..15.
                                     var dim = new ArrayDimensionPair(0, var.NumberOfIOPoints - 1);
                                     var.VariableName = helper.CreateArray(var.VariableName, "LibDataTypes.QUALITY", dim);
+                                    var.AccessName = string.Join(".", "IOQualities", var.VariableName);
                                     SetQualityVariable(_projectHandle, var);
                                 }
                             }
