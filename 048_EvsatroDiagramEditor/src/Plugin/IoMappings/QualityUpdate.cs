@@ -254,32 +254,36 @@ namespace Evsatro.DiagramEditor.Plugin.IoMappings
                         // protection suspended; both are undone in reverse order afterwards.
                         gvlHelper.OpenTransaction(_projectHandle, id);
                         iPreventObjectModification.Suspend(id);
-
-                        // The list is rebuilt from scratch each time rather than patched, so
-                        // variable order follows the sorted module order.
-                        gvlHelper.ClearGvl();
-
-                        foreach (var variable in variables)
+                        try
                         {
-                            // The requested name is recorded before CreateArray can change it, so
-                            // the next comparison uses the names built from module names.
-                            this._lastSavedVariables.Add(variable.VariableName);
+                            // The list is rebuilt from scratch each time rather than patched, so
+                            // variable order follows the sorted module order.
+                            gvlHelper.ClearGvl();
 
-                            // Bounds are 0 to NumberOfIOPoints - 1, so a module reporting 16
-                            // points gets an array of indices 0..15; a value of -1 from skipped
-                            // loading would give an upper bound of -2.
-                            var arrayBounds = new[] {new ArrayDimensionPair(0, variable.NumberOfIOPoints - 1)};
-                            // CreateArray may return a different name than requested, so the
-                            // stored name is replaced before the module's parameter is bound to
-                            // it.
-                            variable.VariableName = gvlHelper.CreateArray(variable.VariableName, "LibDataTypes.QUALITY", arrayBounds);
-                            variable.AccessName = string.Join(".", "IOQualities", variable.VariableName);
+                            foreach (var variable in variables)
+                            {
+                                // The requested name is recorded before CreateArray can change it, so
+                                // the next comparison uses the names built from module names.
+                                this._lastSavedVariables.Add(variable.VariableName);
 
-                            SetQualityVariable(this._projectHandle, variable);
+                                // Bounds are 0 to NumberOfIOPoints - 1, so a module reporting 16
+                                // points gets an array of indices 0..15; a value of -1 from skipped
+                                // loading would give an upper bound of -2.
+                                var arrayBounds = new[] {new ArrayDimensionPair(0, variable.NumberOfIOPoints - 1)};
+                                // CreateArray may return a different name than requested, so the
+                                // stored name is replaced before the module's parameter is bound to
+                                // it.
+                                variable.VariableName = gvlHelper.CreateArray(variable.VariableName, "LibDataTypes.QUALITY", arrayBounds);
+                                variable.AccessName = string.Join(".", "IOQualities", variable.VariableName);
+
+                                SetQualityVariable(this._projectHandle, variable);
+                            }
                         }
-
-                        gvlHelper.CloseTransaction();
-                        iPreventObjectModification.Resume(id);
+                        finally
+                        {
+                            gvlHelper.CloseTransaction();
+                            iPreventObjectModification.Resume(id);
+                        }
                     }
                 }
             }
