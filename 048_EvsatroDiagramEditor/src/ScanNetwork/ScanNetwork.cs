@@ -878,6 +878,10 @@ namespace Evsatro.DiagramEditor.ScanNetwork
 
                         UpdateDevicesLabel();
                     }
+                    catch (Exception)
+                    {
+                        PostToUiThread(() => ShowError(Evsatro.Resources.Strings.EasyConnection_Error));
+                    }
                     finally
                     {
                         // Runs even if the scan throws, so Refresh is always re-enabled. The flag
