@@ -11,7 +11,7 @@ using Contexts;
 /// Représente une règle de répartition de modules liée au courant.
 /// </summary>
 /// <seealso cref="IDistributeRule" />
-internal class CurrentDistributeRule : IDistributeRule
+internal class CurrentDistributeRule : IDistributeRule, ICurrentDistributeRule
 {
     private readonly bool useExtendedSuppliedCurrent;
     /// <summary>
