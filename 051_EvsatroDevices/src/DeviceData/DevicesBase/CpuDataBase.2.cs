@@ -1090,11 +1090,11 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     }
                     else
                     {
-                        // Bits per character are data bits + one parity bit (unless parity is "0")
+                        // Bits per character are data bits + one parity bit (unless raw parity is "0")
                         // + stop bits. So 8 + 1 + 2 = 11 passes and 9 + 1 + 2 = 12 fails.
                         // decimal.Parse also accepts a fractional stop-bit text such as "1.5".
                         decimal dataBitsValue = decimal.Parse(dataBits, CultureInfo.InvariantCulture);
-                        decimal parityBitValue = parity == "0" ? 0 : 1; // If the parity type is no parity the value is 0 otherwise is 1;
+                        decimal parityBitValue = parityParam.Value == "0" ? 0 : 1; // If the parity type is no parity the value is 0 otherwise is 1;
                         decimal stopBitValue = decimal.Parse(stopBits, CultureInfo.InvariantCulture);
 
                         if (dataBitsValue + stopBitValue + parityBitValue > MaxSerialDataBits)

@@ -1476,8 +1476,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     else
                     {
                         decimal decDataBits = decimal.Parse(dataBits, CultureInfo.InvariantCulture);
-                        // Any stop-bit text other than "0" counts as a single bit.
-                        decimal decStopBits = stopBits != "0" ? 1 : 0;
+                        // Any raw value of parameter 3 (parity) other than "0" counts as a single bit.
+                        decimal decStopBits = parameterStopBits.Value != "0" ? 1 : 0;
                         decimal decParity = decimal.Parse(parity, CultureInfo.InvariantCulture);
 
                         // e.g. 8 data bits + 2 parity + 1 stop bit = 11 passes; one more bit would
