@@ -34,8 +34,8 @@ namespace Evsatro.DiagramEditor
         private const ushort RetainMemoryId = 1;
         private const ushort PersistentMemoryId = 2;
         /// <summary>
-        /// Static and only ever set to true, so once a persistent variable has been seen the
-        /// overhead stays in effect for later checks within the process.
+        /// Static; set anew each time the symbolic areas are summed, so a later project without
+        /// persistent variables gets no overhead.
         /// </summary>
         private static bool _projectContainsPersistentVars = false;
 
@@ -108,6 +108,7 @@ namespace Evsatro.DiagramEditor
 
             // Records persistent usage for VerifySumCPAreaMemory, which must run after this method
             // to see the current result.
+            _projectContainsPersistentVars = false;
             if (sumOfUsedPersistentSignArea > 0)
                 _projectContainsPersistentVars = true;
 
