@@ -55,6 +55,27 @@ namespace Tests.Parts
             }
         }
 
+        [Fact]
+        public void AModbusTcpHeadWithoutDiagnosticsIsAddedThroughTheDeviceAddCommand()
+        {
+            // an NX5100 head with no diagnostics range: it maps no variable, so there is no mapping group to bind
+            string description = System.IO.Path.Combine(System.IO.Directory.CreateDirectory(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(DiagramEditorCustomizedCommandsTests).Assembly.Location), "Devices")).FullName, "nx5100headnodiag.xml");
+            System.IO.File.WriteAllText(description, "<DeviceDescription><DeviceIdentification><Type>43112</Type><Id>1026 F012</Id><Version>1.0.0.1</Version><ModuleId>1</ModuleId></DeviceIdentification>"
+                + "<Name>NX5100</Name><Category>43112</Category><Connector ModuleType='43112' Role='Child' Interface='Nexto.NX5100_DEVICE'><Slot /></Connector></DeviceDescription>");
+            try
+            {
+                var project = CorePlatform.CreateProject();
+                ((ICommandManager2)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(CodeBase.Guids.CommandGuids.AddDeviceCommandGuid,
+                    new[] { project.Handle.ToString(), project.Plc.ToString(), "-1", "43112", "1026 F012", "1.0.0.1", "1", "NX5100_Head" });
+
+                Assert.Equal("IoModbusMapped", CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, Evsatro.DiagramEditor.Specials.ModbusTcpHeads.UpdateClientIoMappings.MappedGvlGuid).Name);
+            }
+            finally
+            {
+                System.IO.File.Delete(description);
+            }
+        }
+
         private static string Parameter(long id, string type, string content) =>
             "<Parameter ParameterId='" + id + "' Type='" + type + "'><Name>P" + id + "</Name>" + (type.StartsWith("std:") ? "<Default>" + content + "</Default>" : content) + "</Parameter>";
 
