@@ -231,6 +231,32 @@ namespace Tests.Parts
             Assert.Equal("Machine", Evsatro.Devices.ProjectUpdate.ProjectUpdate.GetCurrentProfile(handle));
         }
 
+        /// <summary>048's Update Project Configuration (as a script runs it) places a new module of its modules file on the rack while another view than the diagram editor is in front.</summary>
+        [Fact]
+        public void UpdateProjectConfigurationAddsANewModuleWhileTheDiagramEditorIsNotInFront()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+            commands.ExecuteCommand(new Guid("{30D37A32-3641-4763-8A45-A08A2CBE3377}"), new[] { "NX3008", "NX9001", "Single", "Structured Text (ST)", "--ForceLegacyMethod" });
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            string integration = Path.Combine(folder, "integration.json"), modules = Path.Combine(folder, "modules.json");
+            File.WriteAllText(integration, JsonConvert.SerializeObject(new ProjectIntegration { ModulesFilePath = modules }));
+            // the modules on the rack kept where they are, and a new digital input module after them
+            int handle = CorePlatform.Get<IEngine>().Projects.PrimaryProject.Handle;
+            var rack = Evsatro.Devices.DeviceData.Configuration.GetAvailableConfigurations(handle).Single().GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
+            var placed = rack.Slots.GroupBy(slot => slot.Value).Select(g => new DeviceIntegration { IntegrationGuid = g.Key, Name = CorePlatform.ObjectMgr.GetMetaObjectStub(handle, g.Key).Name, RackSlot = g.First().Key });
+            File.WriteAllText(modules, JsonConvert.SerializeObject(placed.Append(new DeviceIntegration { Name = "DI_1", DeviceIdentificationId = DeviceBuilder.GetDeviceByName("NX1001").DeviceId, RackSlot = rack.Slots.Keys.Max() + 1 })));
+
+            // the bus's device editor in front
+            var frame = (_3S.ElreVia.Frame.Frame)CorePlatform.Get<IEngine>().Frame;
+            var bus = CorePlatform.ObjectMgr.GetMetaObjectStub(handle, Assert.Single(CorePlatform.ObjectMgr.GetAllObjects(handle, "Bus")));
+            frame.OpenEditorView(bus, frame.ViewFactoryManager.GetDefaultEditorViewFactory(bus.ObjectType, bus.EmbeddedObjectTypes), null);
+
+            commands.ExecuteCommand(new Guid("{EC26AAF9-1A64-4D34-8E90-4EA779952C43}"), new[] { "NX9001", "Single", "10", "false", integration });
+
+            Assert.Single(CorePlatform.ObjectMgr.GetAllObjects(handle, "DI_1"));
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> All(Control control) => control.Controls.OfType<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
 
         /// <summary>The version of the descriptions these tests install (other tests install the same devices in other versions; a current one, whose MainPrg is no legacy one).</summary>
