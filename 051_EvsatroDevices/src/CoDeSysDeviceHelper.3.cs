@@ -204,9 +204,8 @@ namespace Evsatro.Devices
             get
             {
                 IProject project = SystemInstances.Engine.Projects.PrimaryProject;
-                // This assumes a primary project exists; without one it throws instead of
-                // returning false.
-                return project.ActiveApplication != Guid.Empty && SystemInstances.OnlineMgr.GetApplication(project.ActiveApplication).IsLoggedIn;
+                // Without a primary project this is false.
+                return project != null && project.ActiveApplication != Guid.Empty && SystemInstances.OnlineMgr.GetApplication(project.ActiveApplication).IsLoggedIn;
             }
         }
 
