@@ -1464,8 +1464,7 @@ namespace Evsatro.Devices
 
             var deviceType = typeof(IDeviceObject);
             // The category and all its descendants are sorted so that BinarySearch can be used. A
-            // device is yielded once for each of its categories that matches, so one device may
-            // appear more than once.
+            // device is yielded once, at its first matching category.
             List<int> descendents = new List<int>(DeviceCategories.GetCategoryDescendents(category));
             descendents.Add(category);
             descendents.Sort();
@@ -1486,6 +1485,7 @@ namespace Evsatro.Devices
                             if (descendents.BinarySearch(deviceCategory) >= 0)
                             {
                                 yield return device;
+                                break;
                             }
                         }
                     }
