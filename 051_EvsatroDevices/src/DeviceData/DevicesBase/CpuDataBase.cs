@@ -642,7 +642,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         protected void VerifyAddressSlavesProfibus(IVerifier verifier)
         {
             int address = 0;
-            Dictionary<int, DeviceDataBase> visited = new Dictionary<int, DeviceDataBase>();
+            Dictionary<Tuple<Guid, int>, DeviceDataBase> visited = new Dictionary<Tuple<Guid, int>, DeviceDataBase>();
             Dictionary<Guid, int> fatherAddress = new Dictionary<Guid, int>();
 
             // This is a single pass, so a slave is only compared with NX5001 masters already
@@ -703,12 +703,13 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                             }
                         }
 
-                        // visited keeps the first device seen at each address. A later device with
-                        // the same address is reported only when that first device has the same
-                        // parent, so equal addresses under different masters are allowed.
-                        if (visited.ContainsKey(address))
+                        // visited keeps the first device seen at each address on each parent. A
+                        // later device with the same address on the same parent is reported, so
+                        // equal addresses under different masters are allowed.
+                        var visitedKey = Tuple.Create(device.ParentUniqueId, address);
+                        if (visited.ContainsKey(visitedKey))
                         {
-                            IMetaObject aux = AP.Deps.ObjectMgr.GetObjectToRead(prim.Handle, visited[address].MetaObject.ObjectGuid);
+                            IMetaObject aux = AP.Deps.ObjectMgr.GetObjectToRead(prim.Handle, visited[visitedKey].MetaObject.ObjectGuid);
 
                             if (aux.ParentObjectGuid == device.ParentUniqueId)
                             {
@@ -722,7 +723,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                         }
                         else
                         {
-                            visited.Add(address, device);
+                            visited.Add(visitedKey, device);
                         }
 
                         // In redundancy master mode a slave also may not use the address just
