@@ -755,11 +755,11 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         [SuppressMessage("Microsoft.Usage", "CA1806:DoNotIgnoreMethodResults", Justification = "Can be safely ignored")]
         protected void VerifyAddressSlavesProfibus(IVerifier verifier)
         {
-            // address2 keeps the first device seen for each station address, and
+            // address2 keeps the first device seen for each parent and station address, and
             // lastElementAddress maps each NX5001 to its own fdlAdd. Both fill during iteration,
             // so a slave is compared only with NX5001 devices enumerated before it.
             int address = 0;
-            Dictionary<int, DeviceDataBase> address2 = new Dictionary<int, DeviceDataBase>();
+            Dictionary<Tuple<Guid, int>, DeviceDataBase> address2 = new Dictionary<Tuple<Guid, int>, DeviceDataBase>();
             Dictionary<Guid, int> lastElementAddress = new Dictionary<Guid, int>();
             foreach (DeviceDataBase device in this.Configuration)
             {
@@ -806,11 +806,12 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                             }
                         }
 
-                        // Only the first device with a given address is stored. A later duplicate
-                        // is reported only when it shares that first device's parent.
-                        if (address2.ContainsKey(address))
+                        // The first device with a given address on each parent is stored. A later
+                        // duplicate on the same parent is reported.
+                        var addressKey = Tuple.Create(device.ParentUniqueId, address);
+                        if (address2.ContainsKey(addressKey))
                         {
-                            var parentMeta = AP.ObjectMgr.GetObjectToRead(project.Handle, address2[address].MetaObject.ObjectGuid);
+                            var parentMeta = AP.ObjectMgr.GetObjectToRead(project.Handle, address2[addressKey].MetaObject.ObjectGuid);
                             if (parentMeta.ParentObjectGuid == device.ParentUniqueId)
                             {
                                 verifyHsaMessage = string.Format(CultureInfo.InvariantCulture, Resources.NX5001_ErrosSameAddress, device.DeviceName, parentMeta.Name);
@@ -819,7 +820,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                         }
                         else
                         {
-                            address2.Add(address, device);
+                            address2.Add(addressKey, device);
                         }
 
                         // In redundant projects, the address one below the parent's is also taken.
