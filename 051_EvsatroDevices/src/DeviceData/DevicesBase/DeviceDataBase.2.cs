@@ -634,7 +634,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
         {
             if (this is IProfibusDevice && this.DeviceObject != null)
             {
-                ProfibusHelper.IsProfibusModule(this.DeviceObject.DeviceInfo.Categories);
+                return ProfibusHelper.IsProfibusModule(this.DeviceObject.DeviceInfo.Categories);
             }
 
             return true;
