@@ -806,8 +806,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 
                 foreach (ModbusMappingData mapping1 in listToCompare)
                 {
-                    // Children of every mapping in the group are collected, and only slave or
-                    // server devices then check those children's ranges together.
+                    // Children of every mapping in the group are collected, and their ranges
+                    // are then checked together.
                     foreach (ModbusMappingData mapping2 in this.GetMappings(false))
                     {
                         if (mapping1.UniqueId == mapping2.ParentUniqueId)
@@ -817,7 +817,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     }
                 }
 
-                if (modbus is ModbusRtuSlaveData || modbus is ModbusTcpServerData)
+                if (modbus is ModbusRtuSlaveData || modbus is ModbusTcpServerData || modbus is ModbusRtuMasterData || modbus is ModbusTcpClientData)
                 {
                     VerifyMappingsRange(verifier, mappingsList);
                 }
