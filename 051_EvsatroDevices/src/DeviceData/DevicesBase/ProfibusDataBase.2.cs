@@ -490,10 +490,13 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 
                                             // Step 1
                                             // Insert in the right position
-                                            string newParameterGroup = match.ToString().Replace(groupElementStationStatus, statusStationValue.ToString(CultureInfo.InvariantCulture));
-                                            // Replaces the old stationStatus element text
-                                            // throughout the document with the updated value.
-                                            deviceXml.InnerXml = deviceXml.InnerXml.Replace(match.ToString(), newParameterGroup);
+                                            if (!string.IsNullOrEmpty(groupElementStationStatus))
+                                            {
+                                                string newParameterGroup = match.ToString().Replace(groupElementStationStatus, statusStationValue.ToString(CultureInfo.InvariantCulture));
+                                                // Replaces the old stationStatus element text
+                                                // throughout the document with the updated value.
+                                                deviceXml.InnerXml = deviceXml.InnerXml.Replace(match.ToString(), newParameterGroup);
+                                            }
 
                                             // Step 2.1
                                             match = UserPrmDataGroupElementsId.Match(deviceXml.InnerXml);
