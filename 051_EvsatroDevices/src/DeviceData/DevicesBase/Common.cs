@@ -888,9 +888,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
             positiveConsumption += this.CurrentConsumption;
 
             // Error when the load outweighs the best supply; e.g. supply 3000 and load -3500 sum
-            // to -500. With no non-redundant supply, int.MaxValue plus the load gives no error
-            // unless the load makes it overflow.
-            if (negativeConsumption + positiveConsumption < 0)
+            // to -500. With no non-redundant supply, int.MaxValue plus the load gives no error.
+            if ((long)negativeConsumption + positiveConsumption < 0)
             {
                 string errorString = string.Format(CultureInfo.InvariantCulture, Strings.RackDataBase_ConsumptionOverflow, string.Format(CultureInfo.InvariantCulture, "Rack {0}", this.Number), -positiveConsumption, negativeConsumption);
                 verifier.NotifyError(this.UniqueId, errorString);
