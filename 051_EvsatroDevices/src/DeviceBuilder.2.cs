@@ -380,8 +380,8 @@ namespace Evsatro.Devices
                 return null;
             }
 
-            // Goes through the name so generic and reflected devices use the same creation path.
-            return CreateDeviceFromTypeName(device.Name, deviceUniqueId, configuration);
+            // The registered device found by id is used directly, whatever its Name.
+            return CreateDeviceFromDeviceBase(device, deviceUniqueId, configuration);
         }
 
         public static DeviceBase CreateDeviceFromData(DeviceDataBase deviceData)
