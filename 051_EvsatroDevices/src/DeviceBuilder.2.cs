@@ -27,8 +27,8 @@ namespace Evsatro.Devices
         [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Needs to explicitly add static items at initialization")]
         static DeviceBuilder()
         {
-            // The CPU array is built on first read of CpusCollection and never refreshed, so
-            // devices added later through AddExternalAssembly or AddRepositoryDeviceInformation
+            // The CPU array is built on first read of CpusCollection and rebuilt on the next read
+            // after AddExternalAssembly; devices added later through AddRepositoryDeviceInformation
             // are left out if CpusCollection was read before they were added.
             LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
             TargetVendorIds = new ReadOnlyCollection<string>(new[] { "1026", "160E" });
@@ -191,7 +191,7 @@ namespace Evsatro.Devices
 
         #region fields
 
-        private static readonly Lazy<ICpuBase[]> LazyCpus;
+        private static Lazy<ICpuBase[]> LazyCpus;
         private static List<DeviceBase> _deviceList;
         private static Assembly _externalAssembly;
 
@@ -257,6 +257,7 @@ namespace Evsatro.Devices
             // assembly adds duplicate prototypes, and only the last assembly is kept in
             // ExternalAssembly.
             AddDeviceBaseFromAssembly(assembly);
+            LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
         }
 
         /// <summary>
