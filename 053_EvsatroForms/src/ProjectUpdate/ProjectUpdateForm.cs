@@ -208,8 +208,9 @@ namespace Evsatro.Forms.ProjectUpdate
                 .Select(a => a.device);
 
             // Picks the first sorted entry whose description name is contained in plcName, or else
-            // index 0. Setting the index raises OnSelectDeviceChanged, which fills the RTS fields.
-            cbDeviceModel.SelectedIndex = result.Any() ? cbDeviceModel.Items.IndexOf(result.FirstOrDefault()) : 0;
+            // index 0, or none when the list is empty. Setting the index raises
+            // OnSelectDeviceChanged, which fills the RTS fields.
+            cbDeviceModel.SelectedIndex = result.Any() ? cbDeviceModel.Items.IndexOf(result.FirstOrDefault()) : cbDeviceModel.Items.Count > 0 ? 0 : -1;
         }
 
         private void RefreshRtsFields()
