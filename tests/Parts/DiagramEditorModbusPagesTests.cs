@@ -143,6 +143,21 @@ namespace Tests.Parts
             Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => "200".Equals(c.Value?.ToString())));
         }
 
+        [Fact]
+        public void TheNextWriteAddressOfARequestLiesPastTheWriteDataOfAReadWriteRequest()
+        {
+            var (project, client) = AddClient();
+            Guid device = ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            Guid request = ProfibusDevices.Add(project, device, 43112, "1026 F002", "Pump_Mapping_000", "1");
+            // A read/write request whose write data, 10 holding registers, take %QB4096..%QB4115.
+            var parameters = ProfibusDevices.Connector(project, request, 43112).HostParameterSet;
+            parameters.GetParameter(2).Value = "23";
+            parameters.GetParameter(7).Value = "10";
+            parameters.GetParameter(8).SubElements[1].Value = "4096";
+
+            Assert.Equal("%QW4116", new Evsatro.Devices.DeviceData.Modules.Modbus.ModbusMappingData().GetNextIECAddress(false, Evsatro.Devices.Modbus.ModbusDataType.HoldingRegister));
+        }
+
         /// <summary>The connector editor the frame's device editor opens for the device (as a double-click in its tree does), loaded.</summary>
         private ModbusConnectorEditor Open(TestProject project, Guid device)
         {
