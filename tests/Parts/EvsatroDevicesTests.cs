@@ -318,6 +318,33 @@ namespace Tests.Parts
             Assert.Equal("[0, 1, 0, 4, 2, 0, 0, 0, 0, 0, 0]", ProfibusDevices.Connector(project, module, 36).HostParameterSet.GetParameter(327681).SubElements["userParameter"].Value);
         }
 
+        [Fact]
+        public void InstallingAProfibusSlaveWithUserParameterDataGivesItsDescriptionTheSyncBitAndTheUserParameters()
+        {
+            // The repository's folder of the slave's type, with the slave's GSD file (5 bytes of user
+            // parameter data, sync mode) and device.xml.
+            string parent = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            string folder = System.IO.Path.Combine(parent + @"\33", "0815 0001", "1.2.3");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "slave.gsd"), "#Profibus_DP\nRevision = \"1\"\nHardware_Release = \"2\"\nSoftware_Release = \"3\"\nSync_Mode_supp = 1\nMax_User_Prm_Data_Len = 5\n");
+            string xml = System.IO.Path.Combine(folder, "device.xml");
+            System.IO.File.WriteAllText(xml, "<DeviceDescription><Types namespace='local'><StructType name='TSlavePrmData'><Component identifier='stationStatus' type='std:BYTE' /></StructType></Types>"
+                + "<Parameter ParameterId='327680' type='local:TSlavePrmData'><Default><Element name='stationStatus'>0</Element></Default></Parameter></DeviceDescription>");
+            try
+            {
+                var slave = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 33, Id = "0815 0001", Version = "1.2.3" };
+                Evsatro.Devices.DeviceData.DevicesBase.ProfibusDataBase.DescriptionInstalled(null, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(slave, new _3S.ElreVia.DeviceObject.RepositorySource(new System.Uri(parent).AbsoluteUri)));
+
+                var elements = System.Xml.Linq.XDocument.Load(xml).Descendants("Element").ToList();
+                Assert.Equal("32", elements.Single(e => (string)e.Attribute("name") == "stationStatus").Value);
+                Assert.Contains(elements, e => (string)e.Attribute("name") == "userPrmData");
+            }
+            finally
+            {
+                System.IO.Directory.Delete(parent + @"\33", true);
+            }
+        }
+
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:BYTE'><Default>" + value + "</Default></Component>";
 
