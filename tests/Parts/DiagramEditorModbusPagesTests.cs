@@ -158,6 +158,30 @@ namespace Tests.Parts
             Assert.Equal("%QW4116", new Evsatro.Devices.DeviceData.Modules.Modbus.ModbusMappingData().GetNextIECAddress(false, Evsatro.Devices.Modbus.ModbusDataType.HoldingRegister));
         }
 
+        [Fact]
+        public void TheVerificationOfAClientReportsTwoRequestsOfADeviceReadingOverlappingRegisters()
+        {
+            var (project, client) = AddClient();
+            Guid device = ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            ProfibusDevices.Add(project, device, 43112, "1026 F002", "Pump_Mapping_000", "1");
+            ProfibusDevices.Add(project, device, 43112, "1026 F002", "Pump_Mapping_000", "1");
+            // Registers 0..9 and 5..14 of the same device.
+            var requests = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, device).SubObjectGuids;
+            for (int index = 0; index < 2; index++)
+            {
+                var parameters = ProfibusDevices.Connector(project, requests[index], 43112).HostParameterSet;
+                parameters.GetParameter(1).Value = index.ToString();
+                parameters.GetParameter(3).Value = (index * 5).ToString();
+                parameters.GetParameter(4).Value = "10";
+            }
+
+            var data = (Evsatro.Devices.DeviceData.Modules.Modbus.ModbusTcpClientData)Evsatro.Devices.DeviceData.DevicesBase.DeviceDataBase.GetConfiguration(project.Handle, client).GetDevice(client);
+            data.Verify(CorePlatform.Get<Evsatro.DiagramEditor.ProjectConstraintsVerifier>(), false);
+
+            var storage = CorePlatform.Get<_3S.ElreVia.Core.Messages.IMessageStorage>();
+            Assert.Contains(string.Format(Evsatro.Resources.Strings.ModbusDataBase_MappingDataRangeNotValidMC, "read", "holding register", 0, 1, "Pump"), storage.Categories.SelectMany(storage.GetMessages).Select(m => m.Text));
+        }
+
         /// <summary>The connector editor the frame's device editor opens for the device (as a double-click in its tree does), loaded.</summary>
         private ModbusConnectorEditor Open(TestProject project, Guid device)
         {
@@ -211,9 +235,9 @@ namespace Tests.Parts
         {
             string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorModbusPagesTests).Assembly.Location), "Devices");
             Directory.CreateDirectory(folder);
-            // The client: its reconnection time, protocol (RTU over TCP or not) and the number of devices it reaches.
+            // The client: its task cycle, reconnection time, protocol (RTU over TCP or not) and the number of devices it reaches.
             Write(folder, "mbclient", null, "<Category>43112</Category><Connector ModuleType='43112' Role='Child'>"
-                + Param(2, "UINT", "0", "0", "65535") + "<Parameter ParameterId='4' Type='std:BOOL'><Name>RtuOverTcp</Name><Default>FALSE</Default></Parameter>"
+                + Param(1, "UINT", "50", "5", "100") + Param(2, "UINT", "0", "0", "65535") + "<Parameter ParameterId='4' Type='std:BOOL'><Name>RtuOverTcp</Name><Default>FALSE</Default></Parameter>"
                 + Param(8, "UINT", "8", "0", "8") + "</Connector>", "Modbus Client", "1026 F002", 43112);
             // A device it reaches: its index, disabling mappings (a %QD output), address, port, requests at once and number of requests.
             Write(folder, "mbclient_device", "4", "<Connector ModuleType='43112' Role='Child'>" + Param(1, "UINT", "0", "0", "64")
