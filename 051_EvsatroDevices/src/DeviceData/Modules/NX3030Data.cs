@@ -160,8 +160,8 @@ namespace Evsatro.Devices.DeviceData.Modules
 
         #region private methods
         /// <summary>
-        /// Reports an error when the SOE service on Ethernet channel 1 is enabled while the CPU's
-        /// ETHERNET_INTERFACE is above 1. Values 0 and 1 are accepted.
+        /// Reports an error when the SOE service on Ethernet channel 1 is enabled, and enabled in the
+        /// CPU's SOE settings, while the CPU's ETHERNET_INTERFACE is above 1. Values 0 and 1 are accepted.
         /// </summary>
         private void VerifySoeService(IVerifier verifier)
         {
@@ -184,7 +184,7 @@ namespace Evsatro.Devices.DeviceData.Modules
                 int soeServiceEnableDisableValue = int.Parse(cpuParameters.SubElements["SOE_SERVICE_ENABLE_DISABLE"].Value, CultureInfo.InvariantCulture);
                 int ethernetInterface = int.Parse(cpuParameters.SubElements["ETHERNET_INTERFACE"].Value, CultureInfo.InvariantCulture);
 
-                if ((isServiceSOEEnableValue == true) && (ethernetInterface > 1 ))
+                if ((isServiceSOEEnableValue == true) && (soeServiceEnableDisableValue != 0) && (ethernetInterface > 1 ))
                     verifier.NotifyError(DeviceObject.MetaObject.ObjectGuid, Strings.NX3030Data_SoeServiceInvalidEthernetInterface);
             }
         }
