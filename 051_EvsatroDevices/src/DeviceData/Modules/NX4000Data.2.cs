@@ -310,7 +310,7 @@ namespace Evsatro.Devices.DeviceData.Modules
                     {
                         ModuleDataBase subData = Configuration.FindDevice(subObject.MetaObject) as ModuleDataBase;
 
-                        if (subData is IBusExpansion)
+                        if (subData is IBusExpansion && subData != this)
                         {
                             IConnector connectorExp = ParameterHelper.GetMasterToolConnector(subObject);
 
