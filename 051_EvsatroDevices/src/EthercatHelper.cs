@@ -222,7 +222,7 @@ namespace Evsatro.Devices
             foreach (Guid guidObj in metaObj.SubObjectGuids)
             {
                 IDeviceObject deviceObj = AP.Deps.ObjectMgr.GetObjectToRead(AP.Deps.Engine.Projects.PrimaryProject.Handle, guidObj).Object as IDeviceObject;
-                if (deviceObj.DeviceIdentification.Type == (int)DeviceTypes.Master)
+                if (deviceObj != null && deviceObj.DeviceIdentification.Type == (int)DeviceTypes.Master)
                 {
                     return true;
                 }
