@@ -318,10 +318,10 @@ namespace Evsatro.Devices
                 if (!driverInfo.BusCycleTaskGuid.Equals(Guid.Empty))
                 {
                     // The task name takes precedence: the stored GUID is replaced with whatever
-                    // the name resolves to now.
+                    // the name resolves to now, unless no task has that name.
                     Guid currBusCycleGuid = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo.BusCycleTask);
 
-                    driverInfo.BusCycleTaskGuid = currBusCycleGuid.Equals(driverInfo.BusCycleTaskGuid) ? driverInfo.BusCycleTaskGuid : currBusCycleGuid;
+                    driverInfo.BusCycleTaskGuid = (currBusCycleGuid.Equals(driverInfo.BusCycleTaskGuid) || currBusCycleGuid.Equals(Guid.Empty)) ? driverInfo.BusCycleTaskGuid : currBusCycleGuid;
 
                     IMetaObjectStub metaObjectStub = AP.ObjectMgr.GetMetaObjectStub(AP.Engine.Projects.PrimaryProject.Handle, driverInfo.BusCycleTaskGuid);
 

@@ -267,10 +267,10 @@ namespace Evsatro.Devices
                     return;
                 }
 
-                // Both branches of the conditional keep taskGuidByName, so the guid always ends up
-                // being the one resolved from BusCycleTask's name.
+                // The guid resolved from BusCycleTask's name replaces the stored one, unless no
+                // task has that name.
                 Guid taskGuidByName = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo5.BusCycleTask);
-                driverInfo5.BusCycleTaskGuid = taskGuidByName.Equals(driverInfo5.BusCycleTaskGuid) ? driverInfo5.BusCycleTaskGuid : taskGuidByName;
+                driverInfo5.BusCycleTaskGuid = (taskGuidByName.Equals(driverInfo5.BusCycleTaskGuid) || taskGuidByName.Equals(Guid.Empty)) ? driverInfo5.BusCycleTaskGuid : taskGuidByName;
 
                 IMetaObjectStub taskStub = AP.Deps.ObjectMgr.GetMetaObjectStub(AP.Deps.Engine.Projects.PrimaryProject.Handle, driverInfo5.BusCycleTaskGuid);
 
