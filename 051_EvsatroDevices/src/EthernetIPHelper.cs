@@ -225,7 +225,7 @@ namespace Evsatro.Devices
         [SuppressMessage("Microsoft.Design", "CA1011:ConsiderPassingBaseTypesAsParameters", Justification = "The IDeviceObject type is correct here")]
         public static bool IsEthernetIPSubmodule(IDeviceObject device)
         {
-            // A top-level object is never a submodule. Otherwise the parent's type decides.
+            // A top-level object is never a submodule. Otherwise the device's own type decides.
             if (device.MetaObject.ParentObjectGuid.Equals(Guid.Empty))
             {
                 return false;
@@ -234,7 +234,7 @@ namespace Evsatro.Devices
             {
                 // A parent that is not a device gives false.
                 IDeviceObject parent = AP.Deps.ObjectMgr.GetObjectToRead(device.MetaObject.ProjectHandle, device.MetaObject.ParentObjectGuid).Object as IDeviceObject;
-                return parent != null && (parent.DeviceIdentification.Type == (int)Evsatro.Devices.DeviceTypes.ScannerSubmodule || parent.DeviceIdentification.Type == (int)Evsatro.Devices.DeviceTypes.AdapterSubmmodule);
+                return parent != null && (device.DeviceIdentification.Type == (int)Evsatro.Devices.DeviceTypes.ScannerSubmodule || device.DeviceIdentification.Type == (int)Evsatro.Devices.DeviceTypes.AdapterSubmmodule);
             }
         }
 
@@ -243,7 +243,7 @@ namespace Evsatro.Devices
         /// </summary>
         public static bool IsEthernetIPSubmodule(IMetaObjectStub mos)
         {
-            // Unlike the IDeviceObject overload, this checks the stub's own type. The parent guid
+            // Like the IDeviceObject overload, this checks the stub's own type. The parent guid
             // only rules out top-level objects.
             if (mos.ParentObjectGuid.Equals(Guid.Empty))
             {
