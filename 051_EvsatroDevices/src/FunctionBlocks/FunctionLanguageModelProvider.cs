@@ -169,7 +169,7 @@ namespace Evsatro.Devices.FunctionBlocks
                     foreach (var variablesStructs in sign.All.Where(nameVars => nameVars.Type.Class.Equals(TypeClass.Userdef)).OrderBy(nameVars => nameVars.OrgName).ToList())
                     {
                         textPaths = GetFullPathOfFBsInstances(allSigns.Where(nameUserDefs =>
-                            nameUserDefs.Name.Equals(variablesStructs.Type.ToString())).OrderBy(nameUserDefs => nameUserDefs.OrgName).ToArray(), allSigns, textPaths, funcBlocksList,
+                            nameUserDefs.Name.Equals(variablesStructs.Type.ToString().ToUpperInvariant())).OrderBy(nameUserDefs => nameUserDefs.OrgName).ToArray(), allSigns, textPaths, funcBlocksList,
                             string.IsNullOrEmpty(completeParentPath) ? sign.OrgName + "." + variablesStructs.OrgName + "." : completeParentPath + variablesStructs.OrgName + ".", firstParent == null ? sign : firstParent);
                     }
 
