@@ -230,6 +230,27 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AnEthercatMasterOnTheSecondEthernetPortWhoseClockIsShorterThanItsBusCycleTaskIsAnError()
+        {
+            var project = NextoProject();
+            // NET 1 holds nothing, NET 2 the EtherCAT master
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, Guid.NewGuid(), new ExplicitConnector { ModuleType = 60000, ConnectorId = 2 }, "NET 1", -1);
+            var net2Connector = new ExplicitConnector { ModuleType = 60000, ConnectorId = 3 };
+            // the interface name its EtherCAT master takes
+            net2Connector.Add(18L, "NET 2");
+            Guid net2 = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, Guid.NewGuid(), net2Connector, "NET 2", -1);
+            Guid taskConfig = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Task).ParentObjectGuid;
+            Guid task = CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskObject { Interval = "T#10ms", IntervalUnit = "ms" }, "EtherCAT_Task", -1);
+            var master = new DeviceObject { DeviceIdentification = new DeviceIdentification { Type = 64, Id = Evsatro.Devices.EthercatHelper.EthercatMasterId, Version = "1.0.0.0" } };
+            master.DriverInfo = new DriverInfo { BusCycleTask = "EtherCAT_Task", BusCycleTaskGuid = task };
+            // its distributed clock of 1000 us, under the task's 10 ms
+            master.Connectors.Add(new Connector { ModuleType = 64, Device = master }.Add(805326848L, "1000"));
+            CorePlatform.ObjectMgr.AddObject(project.Handle, net2, Guid.NewGuid(), master, "EtherCAT_Master", -1);
+
+            Assert.Contains("The EtherCAT distributed clock cycle is shorter than the interval of the task EtherCAT_Task.", Build());
+        }
+
+        [Fact]
         public void TheBuildOfANextoProjectWithItsCpuModulePutsTheFunctionBlockInitialisationCode()
         {
             var project = DiagramEditorViewTests.NextoProject();
