@@ -237,6 +237,25 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheInitFunctionBlockUnregistersAtItsExitTheEventsItsInitRegistered()
+        {
+            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject();
+            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 1, ModuleType = 40 });
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+
+            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.ExecuteAllVFInitLanguageModelFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
+            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+            string Body(string method) => (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == method).Element("body");
+
+            // FB_Init keeps each event's handles in the block, and FB_Exit hands the same ones back.
+            foreach (string handles in new[] { "m_hEvent_All_VFinit_NextoRetain", "m_hEvent_All_VFinit_MemRetain" })
+            {
+                Assert.Contains("hEventHandle => " + handles + ", hCallbackHandle => " + handles + "Callback);", Body("FB_Init"));
+                Assert.Contains("UnregisterEvent(hEventHandle := " + handles + ", hCallbackHandle := " + handles + "Callback);", Body("FB_Exit"));
+            }
+        }
+
+        [Fact]
         public void AProfibusHeadReadsAndWritesItsGroupFlagsAsBitsOfOneByte()
         {
             var project = CorePlatform.CreateProject();
