@@ -251,6 +251,25 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AnNx3030WhoseSoeServiceIsDisabledIsNotRefusedForItsSoeEthernetInterface()
+        {
+            var project = DiagramEditorViewTests.NextoProject(NX3030.TargetIdentificationId);
+            // the CPU's SOE settings (the service disabled, NET 2 chosen) and its NET 1, whose SOE status is on
+            string soe = "<Parameter ParameterId='2147484930' Type='TSoe'><Name>Soe</Name><Component Identifier='SOE_SERVICE_ENABLE_DISABLE' Type='std:USINT'><Default>0</Default></Component>"
+                + "<Component Identifier='ETHERNET_INTERFACE' Type='std:USINT'><Default>2</Default></Component><Component Identifier='Q_RETAIN_SIZE' Type='std:UINT'><Default>0</Default></Component></Parameter>";
+            string net1 = "<Connector ModuleType='60000' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='NET 1'><Parameter ParameterId='0' Type='std:DINT'><Name>Channel</Name><Default>4</Default></Parameter>"
+                + "<Parameter ParameterId='1' Type='std:STRING'><Name>Ip</Name><Default>[192, 168, 15, 1]</Default></Parameter><Parameter ParameterId='6' Type='std:BOOL'><Name>Soe</Name><Default>TRUE</Default></Parameter></Connector>";
+            Guid cpu = DiagramEditorViewTests.AddCpu(project, soe, NX3030.DeviceIdentificationId, net1, name: "NX3030", moduleType: 63030);
+            const string error = "The SOE service is enabled on an Ethernet interface that does not support it.";
+
+            Assert.DoesNotContain(error, Build());
+
+            var device = (DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, cpu).Object;
+            device.Connectors.Cast<IConnector>().Single(c => c.ModuleType == 63030).HostParameterSet.GetParameter(2147484930L).SubElements["SOE_SERVICE_ENABLE_DISABLE"].Value = "1";
+            Assert.Contains(error, Build());
+        }
+
+        [Fact]
         public void TheBuildOfANextoProjectWithItsCpuModulePutsTheFunctionBlockInitialisationCode()
         {
             var project = DiagramEditorViewTests.NextoProject();
