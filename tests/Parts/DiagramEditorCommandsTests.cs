@@ -269,6 +269,29 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>Move Device Remotely from a slot that holds no module: nothing is moved, and the command ends without an error.</summary>
+        [Fact]
+        public void MoveDeviceRemotelyFromAnEmptySlotMovesNothing()
+        {
+            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
+            try
+            {
+                IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
+                var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
+                var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
+
+                Commands.ExecuteCommand(new Guid("{FFABD666-A7BA-434F-A54D-E72C7BADE6D5}"), new[] { "NX8000", "2", "4" });
+
+                Assert.Equal(new[] { Guid.Empty, Guid.Empty }, new[] { rack.FindDeviceSlot(2), rack.FindDeviceSlot(4) });
+            }
+            finally
+            {
+                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
+                Key.LicenseKey.SetDefaultProduct(null);
+                Key.SoftwareInformation.Instance.License = null;
+            }
+        }
+
         /// <summary>Add Device Remotely given the module's name alone, as its own batch arguments hold no slot: the module goes to slot 2.</summary>
         [Fact]
         public void AddDeviceRemotelyWithoutASlotPlacesTheModuleInSlotTwo()
