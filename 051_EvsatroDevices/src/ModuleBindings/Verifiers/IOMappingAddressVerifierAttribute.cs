@@ -72,9 +72,9 @@ namespace Evsatro.Devices.ModuleBindings.Verifiers
             {
                 StringBuilder expectedAddress = new StringBuilder(inputOrOutputAddressRegex.Match(ioMappingDataElement.IoMapping.IecAddress).Value);
 
-                // Contains is case-sensitive even though the format match is not. For example
-                // "%iw3" fails against an expected "%IW".
-                if (!address.Contains(expectedAddress.ToString()))
+                // The prefix is compared without regard to case, as the format match is. For
+                // example "%iw3" passes against an expected "%IW".
+                if (address.IndexOf(expectedAddress.ToString(), StringComparison.OrdinalIgnoreCase) < 0)
                 {
                     return this.ErrorMessage(string.Format(CultureInfo.InvariantCulture, Strings.IOMappingAddressVerifier_InvalidAddressMessge, ioMapp.Address, Property.GetPropertyName(() => ioMapp.Address), expectedAddress.ToString()));
                 }
