@@ -143,6 +143,11 @@ namespace Evsatro.Devices
 
 				//Nexto modules.
 				var busDeviceStub = GetNextoBusDeviceFrom(referenceStub);
+				if (busDeviceStub is null)
+				{
+					yield break;
+				}
+
 				IMetaObjectStub nextoCpu = null;
 				foreach (var childStub in busDeviceStub.GetChildren())
 				{
