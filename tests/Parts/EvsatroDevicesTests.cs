@@ -200,6 +200,34 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheProfibusProductListPlacesTheModulesOfAHeadWithoutExpansionListAndLeavesOutItsVirtualModule()
+        {
+            var project = CorePlatform.CreateProjectWithCpu(new _3S.ElreVia.DeviceObject.DeviceObject());
+            var master = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "Master", Categories = new[] { DeviceCategory.Profibus } } };
+            master.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ModuleType = 32, ConnectorRole = _3S.ElreVia.DeviceObject.ConnectorRole.Master });
+            var masterGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), master, "Master", -1);
+            // A Nexto head whose rack parameters are there but whose expansion-module list (P15032) has no sub-elements.
+            var slots = new _3S.ElreVia.DeviceObject.SlotAdapter(System.Guid.NewGuid(), System.Guid.NewGuid());
+            var connector = new _3S.ElreVia.DeviceObject.Connector { ModuleType = 35, ConnectorRole = _3S.ElreVia.DeviceObject.ConnectorRole.Parent }
+                .Add(327681, "1").Add(2231369729, "2").Add(2147487760, string.Empty).Add(2231369728, "0");
+            connector.AdapterList.Add(slots);
+            var head = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "Head", OrderNumber = "NX5110" } };
+            head.Connectors.Add(connector);
+            var headGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, masterGuid, System.Guid.NewGuid(), head, "Head", -1);
+            // NJ9999 is the Nexto-Jet virtual placeholder module.
+            foreach (var (guid, order) in new[] { (slots.Modules[0], "NJ9999"), (slots.Modules[1], "NX2020") })
+            {
+                var module = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = order, OrderNumber = order } };
+                CorePlatform.ObjectMgr.AddObject(project.Handle, headGuid, guid, module, order, -1);
+            }
+
+            var products = Evsatro.Devices.Products.ProductHelper.GetProfibusProducts(project.Handle, false, false).ToList();
+
+            Assert.Equal(new[] { "NX5110", "NJ9999", "NX2020" }, Assert.IsType<Evsatro.Devices.Products.Rack>(products[0]).Modules.Select(m => m.Name));
+            Assert.Equal(new[] { "NX5110", "NX2020" }, products.Skip(1).Select(p => p.Name));
+        }
+
+        [Fact]
         public void TheCallbackProviderBuildsItsListAndFunctionBlockWithItsMethodsAndRefusesNoApplication()
         {
             var project = CorePlatform.CreateProject();
