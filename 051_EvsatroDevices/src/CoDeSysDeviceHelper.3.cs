@@ -204,9 +204,8 @@ namespace Evsatro.Devices
             get
             {
                 IProject project = SystemInstances.Engine.Projects.PrimaryProject;
-                // This assumes a primary project exists; without one it throws instead of
-                // returning false.
-                return project.ActiveApplication != Guid.Empty && SystemInstances.OnlineMgr.GetApplication(project.ActiveApplication).IsLoggedIn;
+                // Without a primary project this is false.
+                return project != null && project.ActiveApplication != Guid.Empty && SystemInstances.OnlineMgr.GetApplication(project.ActiveApplication).IsLoggedIn;
             }
         }
 
@@ -775,8 +774,8 @@ namespace Evsatro.Devices
            string deviceName,
            IDeviceObject deviceObject)
         {
-            // Without a name, one is derived from the device info. A given name is only made
-            // unique; it is not cleaned into an IEC identifier.
+            // Without a name, one is derived from the device info. A given name is made unique,
+            // and cleaned into an IEC identifier only when suffixing cannot make it one.
             if (string.IsNullOrEmpty(deviceName))
             {
                 deviceName = GetObjectName(deviceObject.DeviceInfo, projectHandle);
@@ -970,12 +969,23 @@ namespace Evsatro.Devices
         /// <returns>The final unique name to be use.</returns>
         public static string CreateUniqueIdentifier(int projectHandle, string baseName)
         {
+            if (!string.IsNullOrEmpty(baseName))
+            {
+                IToken token;
+                string firstCandidate = string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", baseName, baseName.EndsWith("_", StringComparison.OrdinalIgnoreCase) ? string.Empty : "_", "01");
+                SystemInstances.LanguageModelMgr.CreateScanner(firstCandidate, false, false, false, false).GetNext(out token);
+                if (token.Type != TokenType.Identifier)
+                {
+                    baseName = CoDeSysDeviceHelper.BuildIecIdentifier(baseName);
+                }
+            }
+
             var result = baseName;
             int i = 1;
 
             // Suffixes count up from _01, then _02, and so on. A base name that already ends in
-            // "_" gets no extra underscore. A name that is not a valid identifier never becomes
-            // unique, so the loop would not end.
+            // "_" gets no extra underscore. A name that suffixing cannot make a valid identifier
+            // is first rebuilt as an IEC identifier.
             while (!CoDeSysDeviceHelper.CheckUniqueIdentifier(projectHandle, result))
             {
                 result = string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", baseName, baseName.EndsWith("_", StringComparison.OrdinalIgnoreCase) ? string.Empty : "_", i.ToString(CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture).PadLeft(2, '0'));
@@ -1454,8 +1464,7 @@ namespace Evsatro.Devices
 
             var deviceType = typeof(IDeviceObject);
             // The category and all its descendants are sorted so that BinarySearch can be used. A
-            // device is yielded once for each of its categories that matches, so one device may
-            // appear more than once.
+            // device is yielded once, at its first matching category.
             List<int> descendents = new List<int>(DeviceCategories.GetCategoryDescendents(category));
             descendents.Add(category);
             descendents.Sort();
@@ -1476,6 +1485,7 @@ namespace Evsatro.Devices
                             if (descendents.BinarySearch(deviceCategory) >= 0)
                             {
                                 yield return device;
+                                break;
                             }
                         }
                     }

@@ -102,11 +102,11 @@ namespace Evsatro.Devices
         /// </summary>
         public static IEnumerable<IMetaObjectStub> GetEthercatConnectorsFrom(IMetaObjectStub referenceStub)
         {
-            // The filter below is deferred by LINQ, so HasEthercatMaster runs each time the result
-            // is enumerated, not here.
+            // The filter below is deferred by LINQ, so each connector's children are checked each
+            // time the result is enumerated, not here.
             IMetaObjectStub nexro = referenceStub.GetNextoCpuDeviceFrom();
             IEnumerable<IMetaObjectStub> ethStubs = nexro.GetEthernetConnectors();
-            return ethStubs.Where(ethStub => HasEthercatMaster(ethStub));
+            return ethStubs.Where(ethStub => ethStub.GetChildren().Any(child => EthercatMaster.DeviceLook.IsDevice(child) || EthercatMasterMotion.DeviceLook.IsDevice(child)));
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace Evsatro.Devices
             foreach (Guid guidObj in metaObj.SubObjectGuids)
             {
                 IDeviceObject deviceObj = AP.Deps.ObjectMgr.GetObjectToRead(AP.Deps.Engine.Projects.PrimaryProject.Handle, guidObj).Object as IDeviceObject;
-                if (deviceObj.DeviceIdentification.Type == (int)DeviceTypes.Master)
+                if (deviceObj != null && deviceObj.DeviceIdentification.Type == (int)DeviceTypes.Master)
                 {
                     return true;
                 }
@@ -267,10 +267,10 @@ namespace Evsatro.Devices
                     return;
                 }
 
-                // Both branches of the conditional keep taskGuidByName, so the guid always ends up
-                // being the one resolved from BusCycleTask's name.
+                // The guid resolved from BusCycleTask's name replaces the stored one, unless no
+                // task has that name.
                 Guid taskGuidByName = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo5.BusCycleTask);
-                driverInfo5.BusCycleTaskGuid = taskGuidByName.Equals(driverInfo5.BusCycleTaskGuid) ? driverInfo5.BusCycleTaskGuid : taskGuidByName;
+                driverInfo5.BusCycleTaskGuid = (taskGuidByName.Equals(driverInfo5.BusCycleTaskGuid) || taskGuidByName.Equals(Guid.Empty)) ? driverInfo5.BusCycleTaskGuid : taskGuidByName;
 
                 IMetaObjectStub taskStub = AP.Deps.ObjectMgr.GetMetaObjectStub(AP.Deps.Engine.Projects.PrimaryProject.Handle, driverInfo5.BusCycleTaskGuid);
 

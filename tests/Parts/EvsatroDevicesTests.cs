@@ -200,6 +200,34 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheProfibusProductListPlacesTheModulesOfAHeadWithoutExpansionListAndLeavesOutItsVirtualModule()
+        {
+            var project = CorePlatform.CreateProjectWithCpu(new _3S.ElreVia.DeviceObject.DeviceObject());
+            var master = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "Master", Categories = new[] { DeviceCategory.Profibus } } };
+            master.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ModuleType = 32, ConnectorRole = _3S.ElreVia.DeviceObject.ConnectorRole.Master });
+            var masterGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, System.Guid.NewGuid(), master, "Master", -1);
+            // A Nexto head whose rack parameters are there but whose expansion-module list (P15032) has no sub-elements.
+            var slots = new _3S.ElreVia.DeviceObject.SlotAdapter(System.Guid.NewGuid(), System.Guid.NewGuid());
+            var connector = new _3S.ElreVia.DeviceObject.Connector { ModuleType = 35, ConnectorRole = _3S.ElreVia.DeviceObject.ConnectorRole.Parent }
+                .Add(327681, "1").Add(2231369729, "2").Add(2147487760, string.Empty).Add(2231369728, "0");
+            connector.AdapterList.Add(slots);
+            var head = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = "Head", OrderNumber = "NX5110" } };
+            head.Connectors.Add(connector);
+            var headGuid = CorePlatform.ObjectMgr.AddObject(project.Handle, masterGuid, System.Guid.NewGuid(), head, "Head", -1);
+            // NJ9999 is the Nexto-Jet virtual placeholder module.
+            foreach (var (guid, order) in new[] { (slots.Modules[0], "NJ9999"), (slots.Modules[1], "NX2020") })
+            {
+                var module = new _3S.ElreVia.DeviceObject.DeviceObject { DeviceInfo = new _3S.ElreVia.DeviceObject.DeviceInfo { Name = order, OrderNumber = order } };
+                CorePlatform.ObjectMgr.AddObject(project.Handle, headGuid, guid, module, order, -1);
+            }
+
+            var products = Evsatro.Devices.Products.ProductHelper.GetProfibusProducts(project.Handle, false, false).ToList();
+
+            Assert.Equal(new[] { "NX5110", "NJ9999", "NX2020" }, Assert.IsType<Evsatro.Devices.Products.Rack>(products[0]).Modules.Select(m => m.Name));
+            Assert.Equal(new[] { "NX5110", "NX2020" }, products.Skip(1).Select(p => p.Name));
+        }
+
+        [Fact]
         public void TheCallbackProviderBuildsItsListAndFunctionBlockWithItsMethodsAndRefusesNoApplication()
         {
             var project = CorePlatform.CreateProject();
@@ -234,6 +262,25 @@ namespace Tests.Parts
             model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
             Assert.Equal("FunctionFBInt();", (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == "Execute_All_VFInit").Element("body"));
             Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
+        }
+
+        [Fact]
+        public void TheInitFunctionBlockUnregistersAtItsExitTheEventsItsInitRegistered()
+        {
+            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject();
+            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 1, ModuleType = 40 });
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+
+            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.ExecuteAllVFInitLanguageModelFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
+            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
+            string Body(string method) => (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == method).Element("body");
+
+            // FB_Init keeps each event's handles in the block, and FB_Exit hands the same ones back.
+            foreach (string handles in new[] { "m_hEvent_All_VFinit_NextoRetain", "m_hEvent_All_VFinit_MemRetain" })
+            {
+                Assert.Contains("hEventHandle => " + handles + ", hCallbackHandle => " + handles + "Callback);", Body("FB_Init"));
+                Assert.Contains("UnregisterEvent(hEventHandle := " + handles + ", hCallbackHandle := " + handles + "Callback);", Body("FB_Exit"));
+            }
         }
 
         [Fact]
@@ -316,6 +363,33 @@ namespace Tests.Parts
             adapter.SaveDevice(grid);
 
             Assert.Equal("[0, 1, 0, 4, 2, 0, 0, 0, 0, 0, 0]", ProfibusDevices.Connector(project, module, 36).HostParameterSet.GetParameter(327681).SubElements["userParameter"].Value);
+        }
+
+        [Fact]
+        public void InstallingAProfibusSlaveWithUserParameterDataGivesItsDescriptionTheSyncBitAndTheUserParameters()
+        {
+            // The repository's folder of the slave's type, with the slave's GSD file (5 bytes of user
+            // parameter data, sync mode) and device.xml.
+            string parent = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            string folder = System.IO.Path.Combine(parent + @"\33", "0815 0001", "1.2.3");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "slave.gsd"), "#Profibus_DP\nRevision = \"1\"\nHardware_Release = \"2\"\nSoftware_Release = \"3\"\nSync_Mode_supp = 1\nMax_User_Prm_Data_Len = 5\n");
+            string xml = System.IO.Path.Combine(folder, "device.xml");
+            System.IO.File.WriteAllText(xml, "<DeviceDescription><Types namespace='local'><StructType name='TSlavePrmData'><Component identifier='stationStatus' type='std:BYTE' /></StructType></Types>"
+                + "<Parameter ParameterId='327680' type='local:TSlavePrmData'><Default><Element name='stationStatus'>0</Element></Default></Parameter></DeviceDescription>");
+            try
+            {
+                var slave = new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 33, Id = "0815 0001", Version = "1.2.3" };
+                Evsatro.Devices.DeviceData.DevicesBase.ProfibusDataBase.DescriptionInstalled(null, new _3S.ElreVia.DeviceObject.DeviceRepositoryEventArgs(slave, new _3S.ElreVia.DeviceObject.RepositorySource(new System.Uri(parent).AbsoluteUri)));
+
+                var elements = System.Xml.Linq.XDocument.Load(xml).Descendants("Element").ToList();
+                Assert.Equal("32", elements.Single(e => (string)e.Attribute("name") == "stationStatus").Value);
+                Assert.Contains(elements, e => (string)e.Attribute("name") == "userPrmData");
+            }
+            finally
+            {
+                System.IO.Directory.Delete(parent + @"\33", true);
+            }
         }
 
         private static string Component(string name, string value) =>

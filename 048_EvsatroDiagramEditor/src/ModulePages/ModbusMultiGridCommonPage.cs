@@ -170,11 +170,10 @@ namespace Evsatro.DiagramEditor.ModulePages
             });
             dlg.ValidateInstanceName += (deviceName) => {
               bool returnVal = deviceData.DeviceObject.CheckName(deviceName);  // Check for Standard Characters
-              // Indexes the last character, so an empty name throws here unless the dialog rejects
-              // empty names first.
-              bool trailing_ = deviceName[deviceName.Length - 1] == '_';  // check for trailing '_'
+              // An empty name is rejected as well.
+              bool trailing_ = deviceName.Length > 0 && deviceName[deviceName.Length - 1] == '_';  // check for trailing '_'
 
-              return returnVal && !trailing_;
+              return returnVal && deviceName.Length > 0 && !trailing_;
             };
             // Keeping the current name, compared without regard to case, always counts as unique.
             dlg.CheckUniqueInstanceName += (deviceName) =>
@@ -262,8 +261,8 @@ namespace Evsatro.DiagramEditor.ModulePages
         {
           this.OpenEditRequestMapping(device, isRead, editMode);
 
-          // In add mode the whole undo history is cleared, not just the last step added by the
-          // mapping dialog.
+          // In add mode only the last step added by the mapping dialog is removed from the undo
+          // history.
           if (!editMode)
           {
             IUndoManager undoManager = AP.Deps.ObjectMgr.GetUndoManager(projectHandle);
@@ -271,7 +270,7 @@ namespace Evsatro.DiagramEditor.ModulePages
             //OpenEditRequestMapping causes an Undo step to have been added
             //When cancelling the original action, remove the last undo step, as editName saves this popup
             if (undoManager.CanUndo)
-              undoManager.Clear();
+              ((IUndoManager4)undoManager).RemoveLastAction();
           }
         }
       }

@@ -134,21 +134,24 @@ namespace Evsatro.DiagramEditor.Plugin
                 {
                     var obj = (ITaskObject)SystemInstances.ObjectMgr.GetObjectToModify(_projectHandle, _objectGuid).Object;
                     // System tasks are left as they are; only user tasks get default values.
-                    if (obj != null && !BehavioralHooks.IsSymtemTask(obj.Name))
+                    if (obj != null)
                     {
                         var isChanged = false;
-                        isChanged = BehavioralHooks.SetDefaultValuesInTask(obj);
+                        if (!BehavioralHooks.IsSymtemTask(obj.Name))
+                        {
+                            isChanged = BehavioralHooks.SetDefaultValuesInTask(obj);
+                        }
 
                         // SetObject is always called to release the object taken for modification;
                         // isChanged tells the manager whether anything really changed.
                         SystemInstances.ObjectMgr.SetObject(obj.MetaObject, isChanged, null);
                     }
                 }
-
-                // While a device update is running, the flag is left set, so a task recorded
-                // earlier is still handled after the next command.
-                _isInCommand = false;
             }
+
+            // Cleared after every finished command, a device update's too, so a task recorded
+            // earlier is not handled after the next command.
+            _isInCommand = false;
         }
     }
 }

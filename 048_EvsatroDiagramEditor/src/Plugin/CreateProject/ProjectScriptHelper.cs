@@ -47,7 +47,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         // Checking every object each time the Integration file creates or modifies it would slow the integration,
         // so the guid of any object using the Direct Adressing pattern is stored for suspending later.
         // Direct Adressing pattern finds an expression of type "AT %IX6"
-        private const string DirectAddresingRegexPattern = @" (AT|at) {1,}%[IQM][XDBWL]\d{1,}\.?\d{1}?";
+        private const string DirectAddresingRegexPattern = @" (AT|at) {1,}%[IQM][XDBWL]\d{1,}(\.\d{1})?";
         // Optional Profibus Redundancy
         private static readonly List<Guid> RedundantProfibusMasterGuids = new List<Guid>();
 
@@ -56,8 +56,8 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         private static class ObjectsToSuspend
         {
             /// <summary>
-            /// Cache that backs All. It is loaded from the project only while empty, so once it
-            /// holds entries the project file is not read again.
+            /// Cache that backs All. It is loaded from the project only while empty; Add goes
+            /// through All, so the stored list is loaded before the first guid is added.
             /// </summary>
             private static List<Guid> objectsToSuspend = new List<Guid>();
             private const string ObjectsToSuspendFileName = "ObjectsToSuspend_061f9c95";
@@ -80,7 +80,8 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
             }
             public static void Add(Guid guid)
             {
-                objectsToSuspend.Add(guid);
+                if (!All.Contains(guid))
+                    All.Add(guid);
             }
             /// <summary>
             /// Written as a JSON array of guids into a project auxiliary file under
@@ -88,7 +89,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
             /// </summary>
             public static void SaveToProject(IProject project)
             {
-                string data = JsonConvert.SerializeObject(objectsToSuspend);
+                string data = JsonConvert.SerializeObject(All);
                 using (var stream = new MemoryStream())
                 {
                     using (var stringWriter = new StreamWriter(stream))
@@ -279,7 +280,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
 
                 DiagramEditorWrapper diagram = SystemInstances.Engine.Frame?.ActiveView as DiagramEditorWrapper;
                 // Redraws the active diagram once after all modules are placed.
-                diagram.ForceRefresh();
+                diagram?.ForceRefresh();
             }
         }
 
@@ -697,7 +698,7 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
         {
             DiagramEditorWrapper diagram = SystemInstances.Engine.Frame?.ActiveView as DiagramEditorWrapper;
             RackBase oldRackDevice = DeviceBuilder.FindDevice(oldRackData) as RackBase;
-            if (cpu != null && cpu.Configuration != null && oldRackDevice != null && newRackTemplate != null)
+            if (diagram != null && cpu != null && cpu.Configuration != null && oldRackDevice != null && newRackTemplate != null)
             {
                 // The old rack's position is kept, so the new rack appears where the old one was.
                 NPointF position = oldRackDevice.Shape.Location;

@@ -120,10 +120,10 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
                         form.ValidateInstanceName += (deviceName) =>
                         {
                             bool valid = mapping.DeviceObject.CheckName(deviceName);
-                            // A name ending in an underscore is rejected. An empty name would
-                            // throw on the index here.
-                            bool trailingUnderscore = deviceName[deviceName.Length - 1] == '_';
-                            return valid && !trailingUnderscore;
+                            // A name ending in an underscore is rejected. An empty name is
+                            // rejected as well.
+                            bool trailingUnderscore = deviceName.Length > 0 && deviceName[deviceName.Length - 1] == '_';
+                            return valid && deviceName.Length > 0 && !trailingUnderscore;
                         };
 
                         form.CheckUniqueInstanceName += (deviceName) => 
@@ -186,13 +186,13 @@ namespace Evsatro.DiagramEditor.Plugin.ModulePages
                 else
                 {
                     OpenEditRequestMapping(device, isRead, editMode);
-                    // Outside edit mode, the undo history is cleared after the request mapping
-                    // dialog.
+                    // Outside edit mode, only the last step added by the request mapping dialog is
+                    // removed from the undo history.
                     if (!editMode)
                     {
                         _3S.ElreVia.Core.Objects.IUndoManager undoMgr = _3S.ElreVia.Core.SystemInstances.ObjectMgr.GetUndoManager(projectHandle);
                         if (undoMgr.CanUndo)
-                            undoMgr.Clear();
+                            ((_3S.ElreVia.Core.Objects.IUndoManager4)undoMgr).RemoveLastAction();
                     }
                 }
             }

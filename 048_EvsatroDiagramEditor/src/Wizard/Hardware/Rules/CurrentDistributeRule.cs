@@ -11,7 +11,7 @@ using Contexts;
 /// Représente une règle de répartition de modules liée au courant.
 /// </summary>
 /// <seealso cref="IDistributeRule" />
-internal class CurrentDistributeRule : IDistributeRule
+internal class CurrentDistributeRule : IDistributeRule, ICurrentDistributeRule
 {
     private readonly bool useExtendedSuppliedCurrent;
     /// <summary>
@@ -99,7 +99,7 @@ internal class CurrentDistributeRule : IDistributeRule
         var type = model.ModuleType;
 
         var (consumedCurrent, suppliedCurrent) = GetTotalCurrents(requiredModule);
-        // The supplied current is not multiplied by the count, unlike the consumed current.
+        // Both the supplied and the consumed currents are multiplied by the count.
         var modificator = this.TotalCurrent + suppliedCurrent - consumedCurrent;
 
         if (this.useExtendedSuppliedCurrent)
@@ -128,7 +128,7 @@ internal class CurrentDistributeRule : IDistributeRule
 
         var model = requiredModule.Model;
         int consumed = model.ConsumedCurrent * count;
-        int supplied = model.SuppliedCurrent;
+        int supplied = model.SuppliedCurrent * count;
 
         return (consumed, supplied);
     }
