@@ -260,20 +260,8 @@ namespace Tests.Parts
             // The init function block's method calls it, as the CPU's option asks.
             provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.ExecuteAllVFInitLanguageModelFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
             model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
-            Assert.Equal("FunctionFBInt();", (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == "Execute_All_VFInit").Element("body"));
-            Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
-        }
-
-        [Fact]
-        public void TheInitFunctionBlockUnregistersAtItsExitTheEventsItsInitRegistered()
-        {
-            var cpu = new _3S.ElreVia.DeviceObject.DeviceObject();
-            cpu.Connectors.Add(new _3S.ElreVia.DeviceObject.Connector { ConnectorId = 1, ModuleType = 40 });
-            var project = CorePlatform.CreateProjectWithCpu(cpu);
-
-            var provider = (_3S.ElreVia.Core.LanguageModel.IStructuredLanguageModelProvider)Evsatro.Devices.FunctionBlocks.ExecuteAllVFInitLanguageModelFactory.Create(project.Stub(project.Plc), project.ActiveApplication);
-            var model = System.Xml.Linq.XElement.Parse(((_3S.ElreVia.Core.LanguageModel.ILanguageModelProvider)provider.GetStructuredLanguageModel(new _3S.ElreVia.Core.LanguageModel.LanguageModelBuilder())).GetLanguageModel());
             string Body(string method) => (string)model.Elements("pou").Single(p => (string)p.Attribute("name") == method).Element("body");
+            Assert.Equal("FunctionFBInt();", Body("Execute_All_VFInit"));
 
             // FB_Init keeps each event's handles in the block, and FB_Exit hands the same ones back.
             foreach (string handles in new[] { "m_hEvent_All_VFinit_NextoRetain", "m_hEvent_All_VFinit_MemRetain" })
@@ -281,6 +269,8 @@ namespace Tests.Parts
                 Assert.Contains("hEventHandle => " + handles + ", hCallbackHandle => " + handles + "Callback);", Body("FB_Init"));
                 Assert.Contains("UnregisterEvent(hEventHandle := " + handles + ", hCallbackHandle := " + handles + "Callback);", Body("FB_Exit"));
             }
+
+            Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
         }
 
         [Fact]
