@@ -22,32 +22,10 @@ namespace Tests.Parts
         [Fact]
         public void BeforeALoginEachChannelsVariableIsWrittenIntoTheModulesMappingList()
         {
-            var project = CorePlatform.CreateProject();
-            CorePlatform.Get<IIoModulesList>().AddIoModule("TEST IO 0001");
-            var connector = new Connector { Interface = "Nexto.CYTATRO" };
-            var header = new Parameter { Id = ListHeaderId };
-            header.AddSubElement("FirstParameterId", "DWORD", (ListHeaderId + 1).ToString());
-            header.AddSubElement("MaxCount", "DWORD", "2");
-            connector.Add(header);
-            foreach (var entry in new[] { new Parameter { Id = ListHeaderId + 1 }, new Parameter { Id = ListHeaderId + 2 } })
-            {
-                entry.AddSubElement("AccessName", "STRING", string.Empty);
-                connector.Add(entry);
-            }
-
             var pump = new Parameter { Id = 1000, ChannelType = ChannelType.Input, IoMapping = new IoMapping { IecAddress = "%IB0" } };
             pump.IoMapping.VariableMappings.AddMapping("Pump", false);
-            connector.Add(pump);
-            connector.Add(new Parameter { Id = 1001, ChannelType = ChannelType.Output, IoMapping = new IoMapping { IecAddress = "%QB0" } });
-            var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST IO 0001" } };
-            device.Connectors.Add(connector);
-            var module = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), device, "Inputs", -1);
+            var saved = UpdateModule(2, pump, new Parameter { Id = 1001, ChannelType = ChannelType.Output, IoMapping = new IoMapping { IecAddress = "%QB0" } });
 
-            var bag = new UpdateBag();
-            ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
-            bag.Provider.Create().Execute(CorePlatform.Get<IDeviceAdapterFactory>(), project.Stub(project.ActiveApplication));
-
-            var saved = (IConnector)((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module).Object).Connectors[0];
             Assert.Equal("Pump", saved.HostParameterSet.GetParameter(ListHeaderId + 1).SubElements["AccessName"].Value);
             Assert.Equal("%QB0", saved.HostParameterSet.GetParameter(ListHeaderId + 2).SubElements["AccessName"].Value);
         }
@@ -59,25 +37,36 @@ namespace Tests.Parts
         [Fact]
         public void AWholeChannelIsWrittenAfterEveryBitOfTheChannelBeforeIt()
         {
+            var inputs = new Parameter { Id = 1000, ChannelType = ChannelType.Input, IoMapping = new IoMapping { IecAddress = "%IW0" } };
+            for (int bit = 0; bit < 16; bit++)
+                inputs.AddSubElement("I" + bit, "BOOL", "FALSE").IoMapping = new IoMapping { IecAddress = "%IX" + bit / 8 + "." + bit % 8 };
+            var saved = UpdateModule(17, inputs, new Parameter { Id = 1001, ChannelType = ChannelType.Output, IoMapping = new IoMapping { IecAddress = "%QB0" } });
+
+            Assert.Equal("%QB0", saved.HostParameterSet.GetParameter(ListHeaderId + 17).SubElements["AccessName"].Value);
+        }
+
+        /// <summary>
+        /// Adds to a new project an I/O module whose mapping list has <paramref name="count"/> empty entries, followed by the
+        /// given channels, runs the update on the application as before a login, and gives back the module's saved connector.
+        /// </summary>
+        private static IConnector UpdateModule(int count, params Parameter[] channels)
+        {
             var project = CorePlatform.CreateProject();
             CorePlatform.Get<IIoModulesList>().AddIoModule("TEST IO 0001");
             var connector = new Connector { Interface = "Nexto.CYTATRO" };
             var header = new Parameter { Id = ListHeaderId };
             header.AddSubElement("FirstParameterId", "DWORD", (ListHeaderId + 1).ToString());
-            header.AddSubElement("MaxCount", "DWORD", "17");
+            header.AddSubElement("MaxCount", "DWORD", count.ToString());
             connector.Add(header);
-            for (int i = 1; i <= 17; i++)
+            for (int i = 1; i <= count; i++)
             {
                 var entry = new Parameter { Id = ListHeaderId + i };
                 entry.AddSubElement("AccessName", "STRING", string.Empty);
                 connector.Add(entry);
             }
 
-            var inputs = new Parameter { Id = 1000, ChannelType = ChannelType.Input, IoMapping = new IoMapping { IecAddress = "%IW0" } };
-            for (int bit = 0; bit < 16; bit++)
-                inputs.AddSubElement("I" + bit, "BOOL", "FALSE").IoMapping = new IoMapping { IecAddress = "%IX" + bit / 8 + "." + bit % 8 };
-            connector.Add(inputs);
-            connector.Add(new Parameter { Id = 1001, ChannelType = ChannelType.Output, IoMapping = new IoMapping { IecAddress = "%QB0" } });
+            foreach (var channel in channels)
+                connector.Add(channel);
             var device = new DeviceObject { DeviceIdentification = new DeviceIdentification { Id = "TEST IO 0001" } };
             device.Connectors.Add(connector);
             var module = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), device, "Inputs", -1);
@@ -86,8 +75,7 @@ namespace Tests.Parts
             ComponentModel.Singleton.InjectDependencies(bag, bag.GetType());
             bag.Provider.Create().Execute(CorePlatform.Get<IDeviceAdapterFactory>(), project.Stub(project.ActiveApplication));
 
-            var saved = (IConnector)((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module).Object).Connectors[0];
-            Assert.Equal("%QB0", saved.HostParameterSet.GetParameter(ListHeaderId + 17).SubElements["AccessName"].Value);
+            return (IConnector)((IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, module).Object).Connectors[0];
         }
 
         private sealed class UpdateBag : IDependencyInjectable
