@@ -238,12 +238,8 @@ namespace Tests.Parts
         [Fact]
         public void AddMoveAndDeleteDeviceRemotelyPlaceEnabledModulesAndFreeEverySlotOfATwoSlotOne()
         {
-            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
-            try
+            OnNx3008Rack((project, rack) =>
             {
-                IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
-                var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
-                var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
                 IDeviceObject InSlot(int slot) => (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(slot)).Object;
 
                 // as a script or batch runs them: the module's name, its slot (and the slot to move it to)
@@ -260,53 +256,43 @@ namespace Tests.Parts
 
                 Commands.ExecuteCommand(new Guid("{66EE93EE-57E7-4EAC-B575-486448A6995E}"), new[] { "NX8000", "4" });
                 Assert.Equal(new[] { Guid.Empty, Guid.Empty }, new[] { rack.FindDeviceSlot(4), rack.FindDeviceSlot(5) });
-            }
-            finally
-            {
-                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
-                Key.LicenseKey.SetDefaultProduct(null);
-                Key.SoftwareInformation.Instance.License = null;
-            }
+            });
         }
 
         /// <summary>Move Device Remotely from a slot that holds no module: nothing is moved, and the command ends without an error.</summary>
         [Fact]
         public void MoveDeviceRemotelyFromAnEmptySlotMovesNothing()
         {
-            DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
-            try
+            OnNx3008Rack((project, rack) =>
             {
-                IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
-                var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
-                var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
-
                 Commands.ExecuteCommand(new Guid("{FFABD666-A7BA-434F-A54D-E72C7BADE6D5}"), new[] { "NX8000", "2", "4" });
 
                 Assert.Equal(new[] { Guid.Empty, Guid.Empty }, new[] { rack.FindDeviceSlot(2), rack.FindDeviceSlot(4) });
-            }
-            finally
-            {
-                CorePlatform.Get<Protocols.Diagnostic.IStoreDiagnosticVariable>().SetIsSeparateDiagnosticVariablesToProject(false);
-                Key.LicenseKey.SetDefaultProduct(null);
-                Key.SoftwareInformation.Instance.License = null;
-            }
+            });
         }
 
         /// <summary>Add Device Remotely given the module's name alone, as its own batch arguments hold no slot: the module goes to slot 2.</summary>
         [Fact]
         public void AddDeviceRemotelyWithoutASlotPlacesTheModuleInSlotTwo()
         {
+            OnNx3008Rack((project, rack) =>
+            {
+                Commands.ExecuteCommand(new Guid("{773E9882-B157-4640-A6A9-E362A5E391B4}"), new[] { "NX8000" });
+
+                var added = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(2)).Object;
+                Assert.Equal(Evsatro.Devices.ShapeControllers.Modules.NX8000.DeviceIdentificationId, added.DeviceIdentification.Id);
+            });
+        }
+
+        /// <summary>Runs <paramref name="test"/> on a new NX3008 project of the Lite edition and its CPU's first rack, then resets what the wizard set.</summary>
+        private static void OnNx3008Rack(Action<IProject, Evsatro.Devices.DeviceData.DevicesBase.RackDataBase> test)
+        {
             DiagramEditorProjectWizardTests.InstallNx3008UnderTheLiteEdition();
             try
             {
                 IProject project = DiagramEditorProjectWizardTests.CreateNx3008Project();
                 var cpu = Evsatro.Devices.CoDeSysDeviceHelper.GetCpuDevice(project.Handle).MetaObject.ObjectGuid;
-                var rack = Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First();
-
-                Commands.ExecuteCommand(new Guid("{773E9882-B157-4640-A6A9-E362A5E391B4}"), new[] { "NX8000" });
-
-                var added = (IDeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, rack.FindDeviceSlot(2)).Object;
-                Assert.Equal(Evsatro.Devices.ShapeControllers.Modules.NX8000.DeviceIdentificationId, added.DeviceIdentification.Id);
+                test(project, Evsatro.Devices.DeviceData.Configuration.FindConfigurationForTarget(project.Handle, cpu).GetRacks().Cast<Evsatro.Devices.DeviceData.DevicesBase.RackDataBase>().First());
             }
             finally
             {
