@@ -27,10 +27,6 @@ namespace Evsatro.Devices
         [SuppressMessage("Microsoft.Performance", "CA1810:InitializeReferenceTypeStaticFieldsInline", Justification = "Needs to explicitly add static items at initialization")]
         static DeviceBuilder()
         {
-            // The CPU array is built on first read of CpusCollection and rebuilt on the next read
-            // after AddExternalAssembly; devices added later through AddRepositoryDeviceInformation
-            // are left out if CpusCollection was read before they were added.
-            LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
             TargetVendorIds = new ReadOnlyCollection<string>(new[] { "1026", "160E" });
 
             // The list must exist before AddDeviceBaseFromAssembly fills it and before anything
@@ -191,7 +187,10 @@ namespace Evsatro.Devices
 
         #region fields
 
-        private static Lazy<ICpuBase[]> LazyCpus;
+        // The CPU array is built on first read of CpusCollection and rebuilt on the next read
+        // after AddExternalAssembly; devices added later through AddRepositoryDeviceInformation
+        // are left out if CpusCollection was read before they were added.
+        private static ICpuBase[] _cpus;
         private static List<DeviceBase> _deviceList;
         private static Assembly _externalAssembly;
 
@@ -212,7 +211,7 @@ namespace Evsatro.Devices
         /// <summary>
         /// Collection of CPUs.
         /// </summary>
-        public static IReadOnlyCollection<ICpuBase> CpusCollection { get { return LazyCpus.Value; } }
+        public static IReadOnlyCollection<ICpuBase> CpusCollection { get { return _cpus ?? (_cpus = DeviceList.OfType<ICpuBase>().ToArray()); } }
 
         /// <summary>
         /// Collection of device ids which are considered as target.
@@ -257,7 +256,7 @@ namespace Evsatro.Devices
             // assembly adds duplicate prototypes, and only the last assembly is kept in
             // ExternalAssembly.
             AddDeviceBaseFromAssembly(assembly);
-            LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
+            _cpus = null;
         }
 
         /// <summary>

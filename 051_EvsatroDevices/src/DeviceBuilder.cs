@@ -29,7 +29,7 @@ namespace Evsatro.Devices
     /// Built on first read from DeviceList at that moment, and rebuilt on the next read after
     /// more devices are registered.
     /// </summary>
-    private static Lazy<ICpuBase[]> LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
+    private static ICpuBase[] _cpus;
 
     private static List<DeviceBase> _addedDevices = new List<DeviceBase>();
     private static ReadOnlyCollection<DeviceBase> _deviceList;
@@ -123,7 +123,7 @@ namespace Evsatro.Devices
     /// <summary>
     /// Get CPU devices enumerable
     /// </summary>
-    public static IReadOnlyCollection<ICpuBase> CpusCollection => LazyCpus.Value;
+    public static IReadOnlyCollection<ICpuBase> CpusCollection => _cpus ?? (_cpus = DeviceList.OfType<ICpuBase>().ToArray());
 
     /// <summary>
     /// Gets the external types.
@@ -453,7 +453,7 @@ namespace Evsatro.Devices
 
         // Clears the cached list so DeviceList rebuilds it with the new devices.
         _deviceList = null;
-        LazyCpus = new Lazy<ICpuBase[]>(() => DeviceList.OfType<ICpuBase>().ToArray());
+        _cpus = null;
       }
     }
 
