@@ -207,7 +207,8 @@ FUNCTION FunctionFBInt : INT";
                         // Recurse into every signature whose Name matches the structure's type,
                         // extending the path with the member name and a dot. firstParent stays the
                         // outermost declaring object through every level.
-                        textPaths = GetFullPathOfFBsInstances(allSigns.Where(nameUserDefs => nameUserDefs.Name.Equals(variablesDUTs.Type.ToString().ToUpperInvariant())).OrderBy(nameUserDefs => nameUserDefs.OrgName).ToList().ToArray(), allSigns, textPaths, funcBlocksList, completeParentPath.Equals(string.Empty) ? (declObj.OrgName + "." + variablesDUTs.OrgName + ".") : completeParentPath + variablesDUTs.OrgName + ".", (firstParent == null) ? declObj : firstParent);
+                        var typeName = variablesDUTs.Type.ToString().ToUpperInvariant();
+                        textPaths = GetFullPathOfFBsInstances(allSigns.Where(nameUserDefs => nameUserDefs.Name.Equals(typeName)).OrderBy(nameUserDefs => nameUserDefs.OrgName).ToList().ToArray(), allSigns, textPaths, funcBlocksList, completeParentPath.Equals(string.Empty) ? (declObj.OrgName + "." + variablesDUTs.OrgName + ".") : completeParentPath + variablesDUTs.OrgName + ".", (firstParent == null) ? declObj : firstParent);
                     }
 
                     // Reset after each object so the next top-level signature starts from its own

@@ -168,8 +168,9 @@ namespace Evsatro.Devices.FunctionBlocks
                     // signature stays G.
                     foreach (var variablesStructs in sign.All.Where(nameVars => nameVars.Type.Class.Equals(TypeClass.Userdef)).OrderBy(nameVars => nameVars.OrgName).ToList())
                     {
+                        var typeName = variablesStructs.Type.ToString().ToUpperInvariant();
                         textPaths = GetFullPathOfFBsInstances(allSigns.Where(nameUserDefs =>
-                            nameUserDefs.Name.Equals(variablesStructs.Type.ToString().ToUpperInvariant())).OrderBy(nameUserDefs => nameUserDefs.OrgName).ToArray(), allSigns, textPaths, funcBlocksList,
+                            nameUserDefs.Name.Equals(typeName)).OrderBy(nameUserDefs => nameUserDefs.OrgName).ToArray(), allSigns, textPaths, funcBlocksList,
                             string.IsNullOrEmpty(completeParentPath) ? sign.OrgName + "." + variablesStructs.OrgName + "." : completeParentPath + variablesStructs.OrgName + ".", firstParent == null ? sign : firstParent);
                     }
 
