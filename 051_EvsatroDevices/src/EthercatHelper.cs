@@ -106,7 +106,7 @@ namespace Evsatro.Devices
             // time the result is enumerated, not here.
             IMetaObjectStub nexro = referenceStub.GetNextoCpuDeviceFrom();
             IEnumerable<IMetaObjectStub> ethStubs = nexro.GetEthernetConnectors();
-            return ethStubs.Where(ethStub => ethStub.GetChildren().Any(child => EthercatMaster.DeviceLook.IsDevice(child) || EthercatMasterMotion.DeviceLook.IsDevice(child)));
+            return ethStubs.Where(HasEthercatMasterChild);
         }
 
         /// <summary>
@@ -118,9 +118,14 @@ namespace Evsatro.Devices
         {
             IMetaObjectStub nexro = AP.NextoSystem.GetCpuDeviceFrom(referenceStub);
             IEnumerable<IMetaObjectStub> ethStubs = nexro.GetEthernetConnectors();
-            // Only direct children of each Ethernet connector are inspected, and either master
-            // kind counts. A CPU with no Ethernet connectors gives false.
-            return ethStubs.Any(ethStub => ethStub.GetChildren().Any(child => EthercatMaster.DeviceLook.IsDevice(child) || EthercatMasterMotion.DeviceLook.IsDevice(child)));
+            // A CPU with no Ethernet connectors gives false.
+            return ethStubs.Any(HasEthercatMasterChild);
+        }
+
+        // Only direct children of the Ethernet connector are inspected, and either master kind counts.
+        private static bool HasEthercatMasterChild(IMetaObjectStub ethStub)
+        {
+            return ethStub.GetChildren().Any(child => EthercatMaster.DeviceLook.IsDevice(child) || EthercatMasterMotion.DeviceLook.IsDevice(child));
         }
 
         /// <summary>Recursive method to retrieve all the devices in hierarchy from Master.</summary>
