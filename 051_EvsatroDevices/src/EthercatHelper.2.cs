@@ -321,7 +321,7 @@ namespace Evsatro.Devices
                     // the name resolves to now, unless no task has that name.
                     Guid currBusCycleGuid = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo.BusCycleTask);
 
-                    driverInfo.BusCycleTaskGuid = (currBusCycleGuid.Equals(driverInfo.BusCycleTaskGuid) || currBusCycleGuid.Equals(Guid.Empty)) ? driverInfo.BusCycleTaskGuid : currBusCycleGuid;
+                    driverInfo.BusCycleTaskGuid = currBusCycleGuid.Equals(Guid.Empty) ? driverInfo.BusCycleTaskGuid : currBusCycleGuid;
 
                     IMetaObjectStub metaObjectStub = AP.ObjectMgr.GetMetaObjectStub(AP.Engine.Projects.PrimaryProject.Handle, driverInfo.BusCycleTaskGuid);
 

@@ -183,7 +183,7 @@ namespace Evsatro.Devices
                 Guid oldTaskGuid = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo.BusCycleTask);
 
                 // only search new if Guid do not exist in assigned project
-                driverInfo.BusCycleTaskGuid = (oldTaskGuid.Equals(driverInfo.BusCycleTaskGuid) || oldTaskGuid.Equals(Guid.Empty)) ? driverInfo.BusCycleTaskGuid : oldTaskGuid;
+                driverInfo.BusCycleTaskGuid = oldTaskGuid.Equals(Guid.Empty) ? driverInfo.BusCycleTaskGuid : oldTaskGuid;
 
                 // test if current guid exists and if filter call back permits
                 IMetaObjectStub taskStub = SystemInstances.ObjectMgr.GetMetaObjectStub(SystemInstances.Engine.Projects.PrimaryProject.Handle, driverInfo.BusCycleTaskGuid);

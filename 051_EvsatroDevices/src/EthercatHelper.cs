@@ -275,7 +275,7 @@ namespace Evsatro.Devices
                 // The guid resolved from BusCycleTask's name replaces the stored one, unless no
                 // task has that name.
                 Guid taskGuidByName = CoDeSysDeviceHelper.GetTaskGuidByName(driverInfo5.BusCycleTask);
-                driverInfo5.BusCycleTaskGuid = (taskGuidByName.Equals(driverInfo5.BusCycleTaskGuid) || taskGuidByName.Equals(Guid.Empty)) ? driverInfo5.BusCycleTaskGuid : taskGuidByName;
+                driverInfo5.BusCycleTaskGuid = taskGuidByName.Equals(Guid.Empty) ? driverInfo5.BusCycleTaskGuid : taskGuidByName;
 
                 IMetaObjectStub taskStub = AP.Deps.ObjectMgr.GetMetaObjectStub(AP.Deps.Engine.Projects.PrimaryProject.Handle, driverInfo5.BusCycleTaskGuid);
 
