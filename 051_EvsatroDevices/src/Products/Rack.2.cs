@@ -61,11 +61,9 @@ namespace Evsatro.Devices.Products
         /// <param name="connectorCoverDescription">The connector cover description.</param>
         /// <param name="leftRightSideRackEndsName">Name of the left right side rack ends.</param>
         /// <param name="leftRightSideRackEndsDescription">The left right side rack ends description.</param>
-        public Rack(int rackNumber, string name, string description, int consumption, int slots, string connectorCoverName, string connectorCoverDescription, string leftRightSideRackEndsName, string leftRightSideRackEndsDescription)
+        public Rack(int? rackNumber, string name, string description, int consumption, int slots, string connectorCoverName, string connectorCoverDescription, string leftRightSideRackEndsName, string leftRightSideRackEndsDescription)
             : base(name, description)
         {
-            // The number is always set here; the shorter constructors clear it afterwards, so
-            // RackExists is false for racks built through them, the empty one included.
             _rackNumber = rackNumber;
             _consumption = consumption;
             _slots = slots;
@@ -87,9 +85,8 @@ namespace Evsatro.Devices.Products
         /// <param name="consumption">The consumption.</param>
         /// <param name="slots">The slots.</param>
         public Rack(string name, string description, int consumption, int slots)
-            : this(0, name, description, consumption, slots, string.Empty, string.Empty, string.Empty, string.Empty)
+            : this(null, name, description, consumption, slots, string.Empty, string.Empty, string.Empty, string.Empty)
         {
-            _rackNumber = null;
         }
 
         /// <summary>

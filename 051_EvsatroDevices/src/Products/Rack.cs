@@ -62,11 +62,9 @@ namespace Evsatro.Devices.Products
         /// <param name="connectorCoverDescription">The connector cover description.</param>
         /// <param name="leftRightSideRackEndsName">The left right side rack ends name.</param>
         /// <param name="leftRightSideRackEndsDescription">The left right side rack ends description.</param>
-        public Rack(int rackNumber, string name, string description, int consumption, int slots, string connectorCoverName, string connectorCoverDescription, string leftRightSideRackEndsName, string leftRightSideRackEndsDescription)
+        public Rack(int? rackNumber, string name, string description, int consumption, int slots, string connectorCoverName, string connectorCoverDescription, string leftRightSideRackEndsName, string leftRightSideRackEndsDescription)
             : base(name, description)
         {
-            // Every constructor ends here and assigns a number. The shorter overloads pass 0
-            // and then clear it, so a rack built with them has no number.
             _rackNumber = rackNumber;
             _consumption = consumption;
             _slots = slots;
@@ -85,9 +83,8 @@ namespace Evsatro.Devices.Products
         /// <param name="consumption">The consumption of the rack.</param>
         /// <param name="slots">The number of slots.</param>
         public Rack(string name, string description, int consumption, int slots)
-            : this(default(int), name, description, consumption, slots, string.Empty, string.Empty, string.Empty, string.Empty)
+            : this(null, name, description, consumption, slots, string.Empty, string.Empty, string.Empty, string.Empty)
         {
-            _rackNumber = null;
         }
 
         /// <summary>
