@@ -85,7 +85,7 @@ namespace Evsatro.Devices.FunctionBlocks
             // order is stable between runs.
             var variables = sign.All
                 .Where(variable => ((IType)variable.OriginalType.BaseType).Class.Equals(TypeClass.Userdef))
-                .Where(variable => !((_3S.ElreVia.Core.LanguageModel.IType)variable.OriginalType).Class.Equals(_3S.ElreVia.Core.LanguageModel.TypeClass.Pointer))
+                .Where(variable => !variable.OriginalType.Class.Equals(TypeClass.Pointer))
                 .OrderBy(variable => variable.OrgName);
 
             // In functions and actions every such variable is kept. Elsewhere only variables that
