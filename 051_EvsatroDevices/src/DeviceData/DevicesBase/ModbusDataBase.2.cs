@@ -817,10 +817,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                     }
                 }
 
-                if (modbus is ModbusRtuSlaveData || modbus is ModbusTcpServerData || modbus is ModbusRtuMasterData || modbus is ModbusTcpClientData)
-                {
-                    VerifyMappingsRange(verifier, mappingsList);
-                }
+                VerifyMappingsRange(verifier, mappingsList);
 
                 // Both lists are reused for the next group, so they are cleared here.
                 mappingsList.Clear();

@@ -811,11 +811,8 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 					}
 				}
 
-				// Ranges are checked for every group of slave, server, master and client devices.
-				if (modbus is ModbusRtuSlaveData || modbus is ModbusTcpServerData || modbus is ModbusRtuMasterData || modbus is ModbusTcpClientData)
-				{
-					VerifyMappingsRange(verifier, verifyModbusMappingsMaster);
-				}
+				// The ranges of each group's mappings are checked together.
+				VerifyMappingsRange(verifier, verifyModbusMappingsMaster);
 
 				verifyModbusMappingsMaster.Clear();
 				clients0InOldDevice.Clear();
