@@ -74,15 +74,17 @@ namespace Evsatro.Devices.DeviceData
       List<Configuration> live = new List<Configuration>();
       lock (Instances)
       {
-        Instances.RemoveAll(r => !(r.Target is Configuration));
-        foreach (WeakReference reference in Instances)
+        // One pass in registration order: live instances are collected, dead references dropped.
+        Instances.RemoveAll(reference =>
         {
           Configuration configuration = reference.Target as Configuration;
           if (configuration != null)
           {
             live.Add(configuration);
           }
-        }
+
+          return configuration == null;
+        });
       }
 
       return live;
