@@ -903,36 +903,6 @@ namespace Evsatro.Devices.DeviceData
         #region Event handlers
 
         /// <summary>
-        /// Handles the CoDeSys object property modification message.
-        /// </summary>
-        /// <param name="sender">The event sender object.</param>
-        /// <param name="e">The <see cref="ObjectPropertyEventArgs" /> instance containing the event data.</param>
-        private void ObjectMgr_ObjectPropertyModified(object sender, ObjectPropertyEventArgs e)
-        {
-            ObjectModifiedHandler(e.ProjectHandle, e.ObjectGuid);
-        }
-
-        /// <summary>
-        /// Handles the CoDeSys object modified message.
-        /// </summary>
-        /// <param name="sender">The event sender object.</param>
-        /// <param name="e">The <see cref="ObjectModifiedEventArgs" /> instance containing the event data.</param>
-        private void ObjectMgr_ObjectModified(object sender, ObjectModifiedEventArgs e)
-        {
-            ObjectModifiedHandler(e.ProjectHandle, e.ObjectGuid);
-        }
-
-        /// <summary>
-        /// Handles the CoDeSys object modification request message.
-        /// </summary>
-        /// <param name="sender">The event sender object.</param>
-        /// <param name="e">The <see cref="ObjectCancelEventArgs" /> instance containing the event data.</param>
-        private void ObjectMgr_ObjectModificationRequested(object sender, ObjectCancelEventArgs e)
-        {
-            ObjectModifiedHandler(e.ProjectHandle, e.ObjectGuid);
-        }
-
-        /// <summary>
         /// Handles the modification of a CoDeSys object.
         /// </summary>
         /// <param name="projectHandle">The affected project handle.</param>
