@@ -998,20 +998,12 @@ namespace Evsatro.DiagramEditor
 
                         foreach (IDeviceObject slave in listSlavesDevice)
                         {
-                            bool connected = false;
                             IParameter Rack = ParameterHelper.GetConnectorParameter(RackAndSlotParameterId, slave.Connectors[0]);
                             foreach (IDeviceObject master in listMastersDevice)
                             {
                                 IParameter rackMaster = ParameterHelper.GetConnectorParameter(RackAndSlotParameterId, master.Connectors[0]);
                                 if (int.Parse(Rack.Value, NumberStyles.Integer, CultureInfo.InvariantCulture) - 2 == int.Parse(rackMaster.Value, NumberStyles.Integer, CultureInfo.InvariantCulture))
                                 {
-                                    connected = true;
-                                }
-                                // connected is cleared once handled, so only the master whose
-                                // slot matches this partner is reset.
-                                if (connected)
-                                {
-                                    connected = false;
                                     bool checkNX = false;
                                     IMetaObject masterObj = AP.Deps.ObjectMgr.GetObjectToModify(master.MetaObject);
                                     IParameter projectCpuRedundancyMember = ParameterHelper.GetConnectorParameter(ProjectCpuRedundancyMemberParameterId, (masterObj.Object as IDeviceObject).Connectors[0]);

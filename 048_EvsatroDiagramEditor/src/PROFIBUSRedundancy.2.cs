@@ -471,17 +471,10 @@ namespace Evsatro.DiagramEditor
 						foreach (IDeviceObject MasterSub in masterWithRedundancyConfig)
 						{
 							IParameter slotParamSub = ParameterHelper.GetConnectorParameter(StationAddressId, MasterSub.Connectors[0]);
-							bool containMaster = false;
 							foreach (IDeviceObject Master in deletingMaster)
 							{
 								IParameter slotParamMaster = ParameterHelper.GetConnectorParameter(StationAddressId, Master.Connectors[0]);
 								if ((int.Parse(slotParamSub.Value, NumberStyles.Integer, CultureInfo.InvariantCulture) - (int)new NX5001().Slots) == int.Parse(slotParamMaster.Value, NumberStyles.Integer, CultureInfo.InvariantCulture))
-								{
-									containMaster = true;
-								}
-								// containMaster is reset after each switch-off, so only the master
-								// that pairs with this redundant master is switched off.
-								if (containMaster)
 								{
 									Editor editorMaster = new Editor(Master.MetaObject);
 									IParameter networkRedundancyParameter = ParameterHelper.GetConnectorParameter(NetworkRedundancyId, Master.Connectors[0]);
@@ -495,7 +488,6 @@ namespace Evsatro.DiagramEditor
 
 									}
 									editorMaster.Save(true);
-									containMaster = false;
 								}
 							}
 						}

@@ -454,20 +454,13 @@ namespace Evsatro.DiagramEditor
 						foreach (IDeviceObject redMaster in mastersWithEnableDiagnostic)
 						{
 							IParameter redMasterParameter = ParameterHelper.GetConnectorParameter(1074855936, redMaster.Connectors[0]);
-							Boolean exist = false;
 							foreach (IDeviceObject diagMaster in mastersWithRedundancy)
 							{
 								IParameter diagMasterParameter = ParameterHelper.GetConnectorParameter(1074855936, diagMaster.Connectors[0]);
 								// Here the outer loop holds diagnostics-enabled masters and the
 								// inner loop holds redundant ones, so the subtraction is applied
-								// to the diagnostic side, as elsewhere. exist is cleared again
-								// once a match has been handled.
+								// to the diagnostic side, as elsewhere.
 								if ((Int32.Parse(redMasterParameter.Value, NumberStyles.Integer, CultureInfo.InvariantCulture) - (int)(new NX5001()).Slots) == Int32.Parse(diagMasterParameter.Value, NumberStyles.Integer, CultureInfo.InvariantCulture))
-								{
-									exist = true;
-								}
-
-								if (exist)
 								{
 									Editor editor = new Editor(diagMaster.MetaObject);
 									IParameter diagMasterRedundancyParameter = ParameterHelper.GetConnectorParameter(2147483654L, diagMaster.Connectors[0]);
@@ -480,7 +473,6 @@ namespace Evsatro.DiagramEditor
 										}
 									}
 									editor.Save(true);
-									exist = false;
 								}
 							}
 						}

@@ -825,17 +825,10 @@ namespace Evsatro.DiagramEditor.Plugin {
             }
 
             foreach (IDeviceObject moduleDisabled in listNetworkRedundancyPosition1) {
-              bool itIsTrue = false;
               IParameter rackCurrentAddressUnitModule = ParameterHelper.GetConnectorParameter(0x4011_0000, moduleDisabled.Connectors[0]);
-              // itIsTrue is reset for each candidate master, so only the matching module is reset.
               foreach (IDeviceObject moduleRemove in listNetworkRedundancy) {
-                itIsTrue = false;
                 IParameter rackCurrentAddressUnitModuleAdd = ParameterHelper.GetConnectorParameter(0x4011_0000, moduleRemove.Connectors[0]);
                 if (int.Parse(rackCurrentAddressUnitModule.Value, NumberStyles.Integer, CultureInfo.InvariantCulture) - (int)new NX5000().Slots == int.Parse(rackCurrentAddressUnitModuleAdd.Value, NumberStyles.Integer, CultureInfo.InvariantCulture)) {
-                  itIsTrue = true;
-                }
-
-                if (itIsTrue) {
                   bool modified = false;
                   IMetaObject devDisabled = ObjectMgr.GetObjectToModify(moduleRemove.MetaObject);
                   IParameter networkRedundancyParameterDisabled = ParameterHelper.GetConnectorParameter(0x8000_0006, (devDisabled.Object as IDeviceObject).Connectors[0]);
