@@ -731,7 +731,6 @@ namespace Evsatro.DiagramEditor.ModulePages {
             List<Configuration> configurations = new List<Configuration>(Configuration.FindConfigurationsForDevice(parentDevice.MetaObject.ObjectGuid, parentDevice.MetaObject.ProjectHandle));
             foreach (Configuration configuration in configurations) {
                 ModbusCommonData mapping = configuration.GetDevice(parentDevice.MetaObject.ObjectGuid) as ModbusCommonData;
-                int position = 0;
                 // The first Modbus device entry ends the search: the sub-object whose Index equals
                 // index is returned, or null when no Index matches.
                 foreach (ModbusMappingData item in mapping.GetMappings(true, true)) {
@@ -741,15 +740,12 @@ namespace Evsatro.DiagramEditor.ModulePages {
                             subObjects.Add(AP.Deps.ObjectMgr.GetObjectToRead(parentDevice.MetaObject.ProjectHandle, subObjectGuid));
                         }
 
-                        int pos = -1;
-                        position = 0;
-                        for (; position < subObjects.Count; position++) {
-                            if (subObjects[position].Index == index) {
-                                pos = position;
-                                break;
+                        foreach (IMetaObject subObject in subObjects) {
+                            if (subObject.Index == index) {
+                                return subObject.Object as IDeviceObject;
                             }
                         }
-                        return (pos >= 0) && (subObjects[pos] != null) ? subObjects[pos].Object as IDeviceObject : null;
+                        return null;
                     }
                     else if (index == item.MappingIndex) {
                         return item.DeviceObject;
