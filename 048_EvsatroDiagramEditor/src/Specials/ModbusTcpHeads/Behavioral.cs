@@ -147,45 +147,17 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
             };
 
             AP.CommandManager.QueryCommandVisible += delegate (object s, QueryCommandVisibleEventArgs e) {
-                IProject project = AP.PrimaryProject;
-
-                if (!IsRemovableCommandWhenHasModbusHead(project, e.CommandGuid))
+                if (IsHiddenAndDisabledCommand(AP.PrimaryProject, e.CommandGuid))
                 {
-                    return;
+                    e.SetWillBeHidden();
                 }
-
-                // For the simulation commands, differing identifications mean the device is
-                // currently simulating, so the command stays visible.
-                if (SimulationCommands.Contains(e.CommandGuid))
-                {
-                    IMetaObjectStub plc = CodeObject.Finder.GetActiveApplication(project);
-                    // Assumes the primary project has an active application with a target device;
-                    // without one, dev is null and the identification check throws.
-                    IDeviceObject5  dev = AP.NextoSystem.GetTargetDeviceFrom(plc).To<IDeviceObject5>(false);
-
-                    if (dev.DeviceIdentification.Id != dev.DeviceIdentificationNoSimulation.Id)
-                    {
-                        return;
-                    }
-                }
-
-                e.SetWillBeHidden();
             };
 
             // Uses the same rule as visibility, so a command that is hidden is also refused if
             // invoked some other way, and a simulation command left visible stays enabled.
             AP.CommandManager.QueryCommandEnabled += delegate (object s, QueryCommandEnabledEventArgs e) {
-                if (IsRemovableCommandWhenHasModbusHead(AP.PrimaryProject, e.CommandGuid))
+                if (IsHiddenAndDisabledCommand(AP.PrimaryProject, e.CommandGuid))
                 {
-                    if (SimulationCommands.Contains(e.CommandGuid))
-                    {
-                        IDeviceObject5 dev = AP.NextoSystem.GetTargetDeviceFrom(CodeObject.Finder.GetActiveApplication(AP.PrimaryProject)).To<IDeviceObject5>(false);
-                        if (dev.DeviceIdentification.Id != dev.DeviceIdentificationNoSimulation.Id)
-                        {
-                            return;
-                        }
-                    }
-
                     e.SetWillBeDisabled();
                 }
             };
@@ -226,6 +198,31 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
                         Evsatro.Resources.Strings.UpdateIoMappings_SupportOnlyIoModules,
                         plcObj.DeviceInfo.Name)));
             }
+        }
+
+        private static bool IsHiddenAndDisabledCommand(IProject project, Guid commandGuid)
+        {
+            if (!IsRemovableCommandWhenHasModbusHead(project, commandGuid))
+            {
+                return false;
+            }
+
+            // For the simulation commands, differing identifications mean the device is
+            // currently simulating, so the command stays visible and enabled.
+            if (SimulationCommands.Contains(commandGuid))
+            {
+                IMetaObjectStub plc = CodeObject.Finder.GetActiveApplication(project);
+                // Assumes the primary project has an active application with a target device;
+                // without one, dev is null and the identification check throws.
+                IDeviceObject5  dev = AP.NextoSystem.GetTargetDeviceFrom(plc).To<IDeviceObject5>(false);
+
+                if (dev.DeviceIdentification.Id != dev.DeviceIdentificationNoSimulation.Id)
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         private static bool IsRemovableCommandWhenHasModbusHead(IProject project, Guid commandGuid)
