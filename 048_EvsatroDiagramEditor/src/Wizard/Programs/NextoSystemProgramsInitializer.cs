@@ -53,14 +53,7 @@ namespace Evsatro.DiagramEditor.Wizard.Programs
             IProgramGroupBuilder preMainGroup = mainGroup.AddChildProgram("MainPrg", "StartPrg", false, languagesToStartPous);
             // A redundant primary gets ActivePrg in place of UserPrg, so the project never has
             // both.
-            if (isRedundantPrimary)
-            {
-                preMainGroup.AddChildProgram("MainPrg", "ActivePrg", false, languagesToCyclicPous);
-            }
-            else
-            {
-                preMainGroup.AddChildProgram("MainPrg", "UserPrg", false, languagesToCyclicPous);
-            }
+            preMainGroup.AddChildProgram("MainPrg", isRedundantPrimary ? "ActivePrg" : "UserPrg", false, languagesToCyclicPous);
 
             // NonSkippedPrg exists for every redundant project whatever its role, and is limited
             // to ST languages.
