@@ -518,7 +518,7 @@ namespace Evsatro.DiagramEditor
             // runs only for updates from outside that process.
             if (!CoDeSysDeviceHelper.IsUpdateDevice)
             {
-                var diagramEditor = ((IEngine)AP.Deps.Engine).Frame != null ? ((IEngine)AP.Deps.Engine).Frame.EditorViewInFront as DiagramEditorWrapper : null;
+                var diagramEditor = ((IEngine)AP.Deps.Engine).Frame?.EditorViewInFront as DiagramEditorWrapper;
                 CommonEventsValidation(diagramEditor, new CommonObjectEventArgs(CommonEventType.Updated, e.ProjectHandle, e.ObjectGuid, e.DeviceIdentification));
             }
         }
