@@ -75,9 +75,10 @@ namespace Evsatro.DiagramEditor.CreateProject
 
             public static void Add(Guid guid)
             {
-                if (!All.Contains(guid))
+                var all = All;
+                if (!all.Contains(guid))
                 {
-                    All.Add(guid);
+                    all.Add(guid);
                 }
             }
 

@@ -80,8 +80,9 @@ namespace Evsatro.DiagramEditor.Plugin.CreateProject
             }
             public static void Add(Guid guid)
             {
-                if (!All.Contains(guid))
-                    All.Add(guid);
+                var all = All;
+                if (!all.Contains(guid))
+                    all.Add(guid);
             }
             /// <summary>
             /// Written as a JSON array of guids into a project auxiliary file under
