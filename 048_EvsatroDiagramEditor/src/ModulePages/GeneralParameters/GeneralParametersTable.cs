@@ -148,33 +148,14 @@ namespace Evsatro.DiagramEditor.ModulePages.GeneralParameters
                 // for each non-hidden sub-element.
                 if (item.Parameter != null && item.Parameter.SubElements.Contains("Value"))
                 {
-
-                    // For the "SDOs" section the children are added to the node created above.
-                    if (item.Parameter.Section != null && item.Parameter.Section.Name.Equals("SDOs"))
+                    IDataElement de = item.Parameter.SubElements["Value"];
+                    if (de.HasSubElements)
                     {
-                        IDataElement de = item.Parameter.SubElements["Value"];
-                        if (de.HasSubElements)
+                        foreach (IDataElement subElement in de.SubElements)
                         {
-                            foreach (IDataElement subElement in de.SubElements)
+                            if (!ParameterHelper.IsHidden(subElement))
                             {
-                                if (!ParameterHelper.IsHidden(subElement))
-                                {
-                                    AddNodeChild(subElement, parent, item.Parameter);
-                                }
-                            }
-                        }
-                    }
-                    else
-                    {
-                        IDataElement de = item.Parameter.SubElements["Value"];
-                        if (de.HasSubElements)
-                        {
-                            foreach (IDataElement subElement in de.SubElements)
-                            {
-                                if (!ParameterHelper.IsHidden(subElement))
-                                {
-                                    AddNodeChild(subElement, parent, item.Parameter);
-                                }
+                                AddNodeChild(subElement, parent, item.Parameter);
                             }
                         }
                     }

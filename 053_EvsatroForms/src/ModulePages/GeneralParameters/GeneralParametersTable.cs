@@ -148,35 +148,17 @@ namespace Evsatro.Forms.ModulePages.GeneralParameters
 
                 if (item.Parameter != null && item.Parameter.SubElements.Contains("Value"))
                 {
-                    if (item.Parameter.Section != null && item.Parameter.Section.Name.Equals("SDOs"))
-                    {
-                        // A "Value" sub-element with its own sub-elements is shown as child rows,
-                        // skipping hidden ones.
-                        IDataElement valueChild = item.Parameter.SubElements["Value"];
+                    // A "Value" sub-element with its own sub-elements is shown as child rows,
+                    // skipping hidden ones.
+                    IDataElement valueChild = item.Parameter.SubElements["Value"];
 
-                        if (valueChild.HasSubElements)
-                        {
-                            foreach (IDataElement subElem in valueChild.SubElements)
-                            {
-                                if (!ParameterHelper.IsHidden(subElem))
-                                {
-                                    AddNodeChild(subElem, node, item.Parameter);
-                                }
-                            }
-                        }
-                    }
-                    else
+                    if (valueChild.HasSubElements)
                     {
-                        IDataElement valueChild = item.Parameter.SubElements["Value"];
-
-                        if (valueChild.HasSubElements)
+                        foreach (IDataElement subElem in valueChild.SubElements)
                         {
-                            foreach (IDataElement subElem in valueChild.SubElements)
+                            if (!ParameterHelper.IsHidden(subElem))
                             {
-                                if (!ParameterHelper.IsHidden(subElem))
-                                {
-                                    AddNodeChild(subElem, node, item.Parameter);
-                                }
+                                AddNodeChild(subElem, node, item.Parameter);
                             }
                         }
                     }
