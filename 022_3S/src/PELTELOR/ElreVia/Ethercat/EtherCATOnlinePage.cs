@@ -229,6 +229,10 @@ namespace _3S.ElreVia.Ethercat {
 			_btWriteEEpromXML.Enabled = bOn;
 		}
 
+		private static void AddErrorMessage(string text) {
+			APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(text, Severity.Error, System.Guid.Empty, 0));
+		}
+
 		private void SetOpMode(EtcOpModes opMode) {
 			IDeviceObject dev = ConnectorEditorFrame.GetAssociatedDeviceObject(false);
 			try {
@@ -284,14 +288,13 @@ namespace _3S.ElreVia.Ethercat {
                             APEnvironment.EthercatService.FoEDownload(null, dev, dlg.Password, dlg.FileName, byData, out message, new EtherCATProgressCallback(progressTimerCallback));
 							if (! string.IsNullOrEmpty(message)) {
 								// emit errormessage
-								EtherCATMessage etMsg = new EtherCATMessage(message, Severity.Error, System.Guid.Empty, 0);
-								APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, etMsg);
+								AddErrorMessage(message);
 							}
 							OnOffButtons(true);
 
 						} catch (Exception ex) {
 							OnOffButtons(true);
-							APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+							AddErrorMessage(ex.Message);
 						}
 					}
 				}
@@ -320,20 +323,19 @@ namespace _3S.ElreVia.Ethercat {
 								fs.Write(byData, 0, byData.Length);
 								fs.Close();
 							} catch (Exception ex) {
-								APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+								AddErrorMessage(ex.Message);
 							}
 						}
 
 						if (! string.IsNullOrEmpty(message)) {
 							// emit errormessage
-							EtherCATMessage etMsg = new EtherCATMessage(message, Severity.Error, System.Guid.Empty, 0);
-							APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, etMsg);
+							AddErrorMessage(message);
 						}
 						OnOffButtons(true);
 
 					} catch (Exception ex) {
 						OnOffButtons(true);
-						APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+						AddErrorMessage(ex.Message);
 					}
 				}
 			}
@@ -364,15 +366,14 @@ namespace _3S.ElreVia.Ethercat {
                         APEnvironment.EthercatService.EEpromDownload(null, dev, byData, out message, new EtherCATProgressCallback(progressTimerCallback));
 						if (! string.IsNullOrEmpty(message)) {
 							// emit errormessage
-							EtherCATMessage etMsg = new EtherCATMessage(message, Severity.Error, System.Guid.Empty, 0);
-							APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, etMsg);
+							AddErrorMessage(message);
 						}
 						_bIsEEpromUpDownload = false;
 						OnOffButtons(true);
 					} catch (Exception ex) {
 						_bIsEEpromUpDownload = false;
 						OnOffButtons(true);
-						APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+						AddErrorMessage(ex.Message);
 					}
 				}
 			}
@@ -431,13 +432,12 @@ namespace _3S.ElreVia.Ethercat {
 							fs.Write(byData, 0, byData.Length);
 							fs.Close();
 						} catch (Exception ex) {
-							APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+							AddErrorMessage(ex.Message);
 						}
 					}
 
 					if (! string.IsNullOrEmpty(message)) {
-						EtherCATMessage etMsg = new EtherCATMessage(message, Severity.Error, System.Guid.Empty, 0);
-						APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, etMsg);
+						AddErrorMessage(message);
 					}
 					_bIsEEpromUpDownload = false;
 					OnOffButtons(true);
@@ -445,7 +445,7 @@ namespace _3S.ElreVia.Ethercat {
 				} catch (Exception ex) {
 					_bIsEEpromUpDownload = false;
 					OnOffButtons(true);
-					APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+					AddErrorMessage(ex.Message);
 				}
 			}
 		}
@@ -733,12 +733,7 @@ namespace _3S.ElreVia.Ethercat {
 				if (!string.IsNullOrEmpty(message))
 				{
 					// emit errormessage
-					EtherCATMessage etMsg = new EtherCATMessage(message, 
-																											Severity.Error, 
-																											System.Guid.Empty, 
-																											0);
-					APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, 
-																																	etMsg);
+					AddErrorMessage(message);
 				}
 				_bIsEEpromUpDownload = false;
 				OnOffButtons(true);
@@ -748,7 +743,7 @@ namespace _3S.ElreVia.Ethercat {
 			{
 				_bIsEEpromUpDownload = false;
 				OnOffButtons(true);
-				APEnvironment.MessageStorage.AddMessage(EtherCATMessageCategory.Instance, new EtherCATMessage(ex.Message, Severity.Error, System.Guid.Empty, 0));
+				AddErrorMessage(ex.Message);
 			}
 		}
 	}
