@@ -1137,7 +1137,6 @@ namespace _3S.ElreVia.Ethercat
 				try
 				{
 					IConnector connector = ConnectorEditorFrame.GetConnector(ConnectorId, true);
-					int iCount = 0;
 					List<int> indices = new List<int>();
 					foreach (ListViewItem item in _lvPDOList.SelectedItems)
 					{
@@ -1158,7 +1157,6 @@ namespace _3S.ElreVia.Ethercat
 						_bReload = false;
 
 						_PDOItems.RemoveAt(index);
-						iCount++;
 					}
 				}
 				catch

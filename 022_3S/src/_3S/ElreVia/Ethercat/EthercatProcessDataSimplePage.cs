@@ -457,7 +457,7 @@ namespace _3S.ElreVia.Ethercat
                     {
                         // A missing entry gets a placeholder row, so the row count always matches
                         // the stride.
-                        string[] columns = null;
+                        string[] columns;
                         if (i < item.Entry.Count)
                         {
                             PDOITEMENTRY entry = item.Entry[i];
@@ -475,11 +475,8 @@ namespace _3S.ElreVia.Ethercat
                         {
                             columns = new string[] { "---", "" };
                         }
-                        if (columns != null)
-                        {
-                            _lvInputs.Items.Add(new ListViewItem(columns));
-                            _lvInputs.SetIndexDisabledState(iRow + i + 1, false);
-                        }
+                        _lvInputs.Items.Add(new ListViewItem(columns));
+                        _lvInputs.SetIndexDisabledState(iRow + i + 1, false);
                     }
                     _lvInputs.SetIndexDisabledState(iRow, false);
                     if (_iInputSync.Contains(item.iSm))
