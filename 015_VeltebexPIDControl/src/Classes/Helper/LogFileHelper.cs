@@ -251,28 +251,21 @@ namespace Veltebex.PIDControl.Classes.Helper
 
         private static void SaveCsvToDisk(string logFileName, List<string> listRegister, string pidName)
         {
-            try
+            // Writes with the system ANSI code page and overwrites any existing file.
+            using (var fs = new StreamWriter(logFileName, false, Encoding.Default))
             {
-                // Writes with the system ANSI code page and overwrites any existing file.
-                using (var fs = new StreamWriter(logFileName, false, Encoding.Default))
+                string pidNo = "[#@#PID#@#]-" + pidName + " Log File";
+                string register = "Amostra;Ms;Hora;PA;VA;VM";
+
+                fs.WriteLine(pidNo);
+                fs.WriteLine(register);
+
+                for (int i = 0; i < listRegister.Count; i++)
                 {
-                    string pidNo = "[#@#PID#@#]-" + pidName + " Log File";
-                    string register = "Amostra;Ms;Hora;PA;VA;VM";
-
-                    fs.WriteLine(pidNo);
-                    fs.WriteLine(register);
-
-                    for (int i = 0; i < listRegister.Count; i++)
-                    {
-                        fs.WriteLine(listRegister[i]);
-                    }
-
-                    fs.Close();
+                    fs.WriteLine(listRegister[i]);
                 }
-            }
-            catch (Exception)
-            {
-                throw;
+
+                fs.Close();
             }
         }
 

@@ -277,31 +277,24 @@ namespace Veltebex.PIDControl.Plugin.Classes.Helper
 
     private static void SaveCsvToDisk(string logFileName, List<string> listRegister, string pidName)
     {
-      try
+      // Encoding.Default writes in the system ANSI code page, so non-ASCII PID names depend on
+      // the machine.
+      using (var file = new StreamWriter(logFileName, false, Encoding.Default))
       {
-        // Encoding.Default writes in the system ANSI code page, so non-ASCII PID names depend on
-        // the machine.
-        using (var file = new StreamWriter(logFileName, false, Encoding.Default))
+        // This marker line and the column header come before the data rows; readers of the CSV
+        // expect this order.
+        string pidHeaderName = "[#@#PID#@#]-" + pidName + " Log File";
+        string logHeader = "Amostra;Ms;Hora;PA;VA;VM";
+
+        file.WriteLine(pidHeaderName);
+        file.WriteLine(logHeader);
+
+        for (int i = 0; i < listRegister.Count; i++)
         {
-          // This marker line and the column header come before the data rows; readers of the CSV
-          // expect this order.
-          string pidHeaderName = "[#@#PID#@#]-" + pidName + " Log File";
-          string logHeader = "Amostra;Ms;Hora;PA;VA;VM";
-
-          file.WriteLine(pidHeaderName);
-          file.WriteLine(logHeader);
-
-          for (int i = 0; i < listRegister.Count; i++)
-          {
-            file.WriteLine(listRegister[i]);
-          }
-
-          file.Close();
+          file.WriteLine(listRegister[i]);
         }
-      }
-      catch (Exception)
-      {
-        throw;
+
+        file.Close();
       }
     }
 
