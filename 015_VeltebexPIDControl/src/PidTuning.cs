@@ -219,8 +219,7 @@ namespace Veltebex.PIDControl
             foreach (SamplePoint SP in In)
             {
                 // Truncates rather than rounds: with Precision 2, 1.23789 becomes 1.23.
-                int DotPosition = SP.PvValue.ToString("F12", CultureInfo.InvariantCulture).IndexOf('.');
-                double PVrounded = Convert.ToDouble(SP.PvValue.ToString("F12", CultureInfo.InvariantCulture).Substring(0, DotPosition + Precision + 1), CultureInfo.InvariantCulture);
+                double PVrounded = SubDecimal(SP.PvValue);
                 SamplePoint pv = new SamplePoint(SP.Time, PVrounded);
                 InPrecision.Add(pv);
             }

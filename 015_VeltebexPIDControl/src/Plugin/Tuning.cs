@@ -440,8 +440,7 @@ namespace Veltebex.PIDControl.Plugin
 
             foreach (SamplePoint p in In)
             {
-                int decimalPos = p.PvValue.ToString("F12", CultureInfo.InvariantCulture).IndexOf('.');
-                double subDValue = Convert.ToDouble(p.PvValue.ToString("F12", CultureInfo.InvariantCulture).Substring(0, decimalPos + Precision + 1), CultureInfo.InvariantCulture);
+                double subDValue = SubDecimal(p.PvValue);
                 SamplePoint pointCopy = new SamplePoint(p.Time, subDValue);
                 InPrecision.Add(pointCopy);
             }
