@@ -511,12 +511,12 @@ namespace PELTELOR.ElreVia.AlarmConfigurationEditors.AlarmGroup.Commands
                                                         // requires to come before Details. If that row's
                                                         // type name was unknown, observationType stays null
                                                         // and the details are not parsed.
+                                                        // importable is null when the type does not
+                                                        // implement ISupportSimpleCsvImport; that case has
+                                                        // already been reported as an error at the
+                                                        // ObservationType column.
                                                         if (observationType != null && importable != null)
                                                         {
-                                                            // importable is null when the type does not
-                                                            // implement ISupportSimpleCsvImport; that case has
-                                                            // already been reported as an error at the
-                                                            // ObservationType column.
                                                             ICollection<IMessage> errorsAndWarnings = importable.FillFromCsv(remainingTokens, line, startpos);
                                                             if (errorsAndWarnings != null)
                                                             {
