@@ -415,22 +415,16 @@ namespace Protocols.Diagnostic
             {
                 var projectHandle = appStub.ProjectHandle;
 
-                var diagGvlGuidsAll = GetDiagnosticVariablesGvlNamesFrom(appStub)
-                    .Select(
-                        diagGvlName =>
-                        new { diagGvlName, diagGvlGuid = GetDiagnosticGvlGuidFrom(appStub, diagGvlName) });
-
+                Func<List<string>> getMissingGvlNames = () => GetDiagnosticVariablesGvlNamesFrom(appStub)
+                    .Where(diagGvlName => GetDiagnosticGvlGuidFrom(appStub, diagGvlName) == Guid.Empty)
+                    .ToList();
+                Func<List<string>, string> getMissingState = missingGvlNames =>
+                    projectHandle + ":" + appStub.ObjectGuid + ":" + string.Join(",", missingGvlNames);
 
                 // Any listed diagnostic GVL that does not exist forces an update, unless the same GVLs
                 // were already missing after the last update.
-                var diagGvlGuidEmpty = diagGvlGuidsAll.Select(a => a.diagGvlGuid == Guid.Empty);
-                Func<string> getMissingState = () => projectHandle + ":" + appStub.ObjectGuid + ":" +
-                    string.Join(",", diagGvlGuidsAll.Where(a => a.diagGvlGuid == Guid.Empty).Select(a => a.diagGvlName));
-
-                var isMissing =
-                    diagGvlGuidEmpty.Aggregate(false, (accumulate, source) => accumulate | source);
-
-                this._isNeedUpdate |= isMissing && getMissingState() != this._lastMissingDiagnosticGvls;
+                var missing = getMissingGvlNames();
+                this._isNeedUpdate |= missing.Count > 0 && getMissingState(missing) != this._lastMissingDiagnosticGvls;
 
                 if (this._isNeedUpdate)
                 {
@@ -438,7 +432,7 @@ namespace Protocols.Diagnostic
                     // Cleared after Update even if Update returned early or reported a permission
                     // error.
                     this._isNeedUpdate = false;
-                    this._lastMissingDiagnosticGvls = getMissingState();
+                    this._lastMissingDiagnosticGvls = getMissingState(getMissingGvlNames());
                 }
             }
         }
