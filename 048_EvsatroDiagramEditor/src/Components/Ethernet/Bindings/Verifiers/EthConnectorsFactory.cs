@@ -24,12 +24,6 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
             this.factory = new EthConnectorBindFactory(adapter);
         }
 
-        public EthConnectorsFactory()
-            : this(EthConnectorHelper.CreateDeviceAdapter())
-        {
-
-        }
-
         /// <summary>
         /// Gap between neighbouring port numbers: 2 for the NX5000 family, 1 for every other
         /// module.
