@@ -61,13 +61,8 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.Bindings.Verifiers
 
         public EthConnectorBinding GetByOffset(EthConnectorBinding ethConnectorBind, int offset)
         {
-            if (ethConnectorBind == null)
-            {
-                return null;
-            }
-
-            // Neighbours are idSize apart, so with idSize 2 the port after number 4 is 6. A
-            // port not in the list has no neighbours, so the result is null.
+            // Neighbours are idSize apart, so with idSize 2 the port after number 4 is 6. A null
+            // port, or one not in the list, has no neighbours, so the result is null.
             var baseId = GetId(ethConnectorBind);
             if (baseId == -1)
             {
