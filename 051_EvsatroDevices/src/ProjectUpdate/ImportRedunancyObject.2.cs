@@ -816,8 +816,6 @@ namespace Evsatro.Devices.ProjectUpdate
                                         objStream = structuredView.CreateObjectStream();
                                         objStream.Read(fs, Evsatro.Utilities.CodesysGuids.GUID_XMLARCHIVEREADER);
                                     }
-
-                                    throw;
                                 }
                                 finally
                                 {
