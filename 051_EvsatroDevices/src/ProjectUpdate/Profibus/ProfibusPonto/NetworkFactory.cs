@@ -170,7 +170,7 @@ namespace Evsatro.Devices.ProjectUpdate.Profibus.ProfibusPonto
 
             if (currentDataElement.HasSubElements)
             {
-                for (var i = 0; i < currentDataElement.SubElements.Count; i++)
+                for (var i = 0; i < currentDataElement.SubElements.Count && i < cachedDataElement.SubElements.Count; i++)
                 {
                     var currentSubElement = currentDataElement.SubElements[i];
                     var cachedSubElement = cachedDataElement.SubElements[i];
