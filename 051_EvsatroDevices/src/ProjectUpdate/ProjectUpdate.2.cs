@@ -616,10 +616,10 @@ namespace Evsatro.Devices.ProjectUpdate
             var devDescs = AP.DeviceRepository.GetAllDevices().Cast<IDeviceDescription>();
             var comparer = new DeviceVersionComparer();
             string deviceId = devObject.DeviceIdentification.Id;
-            // Matches by id only, ignoring case and type. Last needs at least one description with
-            // this id in the repository.
+            // Matches by id only, ignoring case and type. Returns null when the repository has no
+            // description with this id.
             return devDescs.Where(devDesc => devDesc.DeviceIdentification.Id.Equals(deviceId, StringComparison.OrdinalIgnoreCase))
-                .OrderBy(devDesc => devDesc.DeviceIdentification.Version, comparer).Last();
+                .OrderBy(devDesc => devDesc.DeviceIdentification.Version, comparer).LastOrDefault();
         }
 
         /// <summary>
@@ -2174,6 +2174,9 @@ namespace Evsatro.Devices.ProjectUpdate
 
                     if (!TryCreateFieldbus(ref fieldbusNode))
                     {
+                        // Paste the device back on the connector
+                        ms.Seek(0, SeekOrigin.Begin);
+                        connStub.ToPSNode().PasteFromStream(ms, null, null);
                         return;
                     }
 
