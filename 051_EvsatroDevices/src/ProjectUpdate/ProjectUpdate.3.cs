@@ -414,6 +414,20 @@ namespace Evsatro.Devices.ProjectUpdate
             compatibility?.SetVersionSelectionMode(VersionSelectionMode.Latest);
             compatibility?.CheckVersioning(SystemInstances.Engine.Projects.PrimaryProject.Handle);
 
+            // Both checks come before the redundancy export and library removal below, so
+            // declining returns before either is removed.
+            if (!CheckCpuUpdateRestrictions(deviceId, version, isNoUICommand))
+            {
+                return;
+            }
+
+            // With isNoUICommand the confirmation dialog is skipped entirely, and so is the
+            // archive save and the safety-object deletion that ShowConfirmationMessage performs.
+            if (!isNoUICommand && !ShowConfirmationMessage())
+            {
+                return;
+            }
+
             // Removing VDM
             var libManObject = SystemInstances.ObjectMgr.GetDescendants(project.Handle, project.ActiveApplication, false).OfType<ILibManObject7>().FirstOrDefault();
 
@@ -485,21 +499,6 @@ namespace Evsatro.Devices.ProjectUpdate
                         cpuIo = connector.HostParameterSet;
                         break;
                 }
-            }
-
-            // Both checks come after the redundancy export and library removal above. Declining at
-            // this point returns without re-importing the exported redundancy configuration or
-            // restoring the removed library.
-            if (!CheckCpuUpdateRestrictions(deviceId, version, isNoUICommand))
-            {
-                return;
-            }
-
-            // With isNoUICommand the confirmation dialog is skipped entirely, and so is the
-            // archive save and the safety-object deletion that ShowConfirmationMessage performs.
-            if (!isNoUICommand && !ShowConfirmationMessage())
-            {
-                return;
             }
 
             OpenWaitForm();
@@ -657,13 +656,14 @@ namespace Evsatro.Devices.ProjectUpdate
                 bool isBusMaster = Evsatro.Devices.DeviceData.Configuration.FindDevice(device.MetaObject) is BaseBusMasterData;
                 bool isCpu = DeviceCategories.HasCategory(device.DeviceInfo.Categories, 43000);
 
-                // Bus masters are replaced with the first repository description that has the same
-                // id, whatever its version, and then skipped by the generic path below.
+                // Bus masters are replaced with the newest repository description that has the same
+                // id, and then skipped by the generic path below.
                 if (isBusMaster)
                 {
+                    var newestBusMaster = CoDeSysDeviceHelper.GetNewestDeviceDescription(device.DeviceIdentification.Type, device.DeviceIdentification.Id);
                     foreach (IDeviceDescription dd in ComponentManager.Singleton.InstanceFactory.GetSystemInstance<_3S.ElreVia.DeviceObject.IDeviceRepository>().GetAllDevices())
                     {
-                        if (dd.DeviceIdentification.Id == device.DeviceIdentification.Id)
+                        if (newestBusMaster != null && dd.DeviceIdentification.Id == device.DeviceIdentification.Id && dd.DeviceIdentification.Type == newestBusMaster.DeviceIdentification.Type && dd.DeviceIdentification.Version == newestBusMaster.DeviceIdentification.Version)
                         {
                             _guidInUpdating = metaObject.ObjectGuid;
                             UpdateDeviceObject(project.Handle, metaObject.ObjectGuid, dd.DeviceIdentification.Type, dd.DeviceIdentification.Id, null, dd.DeviceIdentification.Version);
@@ -781,8 +781,13 @@ namespace Evsatro.Devices.ProjectUpdate
                     foreach (Guid grandChildGuid in child.MetaObject.SubObjectGuids)
                     {
                         var grandChild = CoDeSysDeviceHelper.GetDevice(project.Handle, grandChildGuid);
-                        // grandChild is not null-checked here, unlike child, so a sub-object that
-                        // is not a device makes GetDevice return null and this line throws.
+                        // A sub-object that is not a device makes GetDevice return null and is
+                        // skipped, like child.
+                        if (grandChild == null)
+                        {
+                            continue;
+                        }
+
                         foreach (IConnector connector in grandChild.Connectors)
                         {
                             var parameter = ParameterHelper.GetConnectorParameter(10, connector);
@@ -816,6 +821,11 @@ namespace Evsatro.Devices.ProjectUpdate
                     foreach (Guid grandChildGuid in child.MetaObject.SubObjectGuids)
                     {
                         var grandChild = CoDeSysDeviceHelper.GetDevice(project.Handle, grandChildGuid);
+                        if (grandChild == null)
+                        {
+                            continue;
+                        }
+
                         var grandChildModuleIdentification = grandChild.DeviceIdentification as IModuleIdentification;
                         _guidInUpdating = grandChild.MetaObject.ObjectGuid;
                         UpdateDeviceObject(project.Handle, grandChild.MetaObject.ObjectGuid, grandChild.DeviceIdentification.Type, grandChild.DeviceIdentification.Id, grandChildModuleIdentification != null ? grandChildModuleIdentification.ModuleId.ToString() : null, newerDevDesc.DeviceIdentification.Version);
@@ -1523,10 +1533,10 @@ namespace Evsatro.Devices.ProjectUpdate
                         {
                             if (p.ChannelType == ChannelType.Input || p.ChannelType == ChannelType.Output)
                             {
-                                // Matches by reference, so it is true only if the new connector
-                                // returns the same parameter instance as the old one. Any mapping
-                                // is switched to manual addressing either way.
-                                bool contains = oldParams.Values.ToList().Contains(p);
+                                // Matches by parameter id, so it is true whenever the old connector
+                                // had the same parameter. Any mapping is switched to manual
+                                // addressing either way.
+                                bool contains = oldParams.ContainsKey(p.Id);
 
                                 var deviceProfibusObject = SystemInstances.ObjectMgr.GetObjectToModify(deviceMasterProfibusCreated.MetaObject);
                                 var oldVar = ParameterHelper.GetConnectorParameter(p.Id, ParameterHelper.GetConnector(deviceProfibusObject.Object as IDeviceObject, connector.ModuleType));
