@@ -799,7 +799,7 @@ namespace Evsatro.Devices.ProjectUpdate
         {
             if (redundancyEditor.GetObject(readOnly: false).WriteSubsequentFlagOnlyBeforeCompile)
             {
-                redundancyEditor.GetObject(readOnly: true).WriteSubsequentFlagOnlyBeforeCompile = false;
+                redundancyEditor.GetObject(readOnly: false).WriteSubsequentFlagOnlyBeforeCompile = false;
             }
         }
 
