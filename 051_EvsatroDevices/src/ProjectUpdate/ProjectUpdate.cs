@@ -281,10 +281,11 @@ namespace Evsatro.Devices.ProjectUpdate
                         // The configuration is exported before the redundancy object is removed.
                         // ImportRedundancyConfiguration restores it after the CPU has been
                         // replaced.
-                        UpdateRedundancyConfiguration.ExportRedundancyConfiguration(redundancyMetaObject);
-
-                        // Remove RedundancyObject from CPU node.
-                        AP.Deps.ObjectMgr.RemoveObject(project.Handle, redundancyMetaObject.ObjectGuid);
+                        // Remove RedundancyObject from CPU node, only when it was exported.
+                        if (UpdateRedundancyConfiguration.ExportRedundancyConfiguration(redundancyMetaObject))
+                        {
+                            AP.Deps.ObjectMgr.RemoveObject(project.Handle, redundancyMetaObject.ObjectGuid);
+                        }
                     }
                 }
             }

@@ -31,7 +31,11 @@ namespace Evsatro.Devices.ProjectUpdate
 
         private static string selectedPath;
 
-        public static void ExportRedundancyConfiguration(IMetaObject imoRed)
+        /// <summary>
+        /// Returns false, and exports nothing, when no navigator shows the object's node; the
+        /// caller then keeps the object.
+        /// </summary>
+        public static bool ExportRedundancyConfiguration(IMetaObject imoRed)
         {
             IProject project = AP.Deps.Engine.Projects.PrimaryProject;
             Application = null;
@@ -66,6 +70,12 @@ namespace Evsatro.Devices.ProjectUpdate
                 }
             }
 
+            if (rgsvnDevice[0] == null)
+            {
+                selectedPath = null;
+                return false;
+            }
+
             // The global active profile is the default. The primary project's own profile replaces
             // it when a project is open.
             Profile compilerProfile = ComponentManager.Singleton.ActiveProfile;
@@ -81,11 +91,12 @@ namespace Evsatro.Devices.ProjectUpdate
             // This reporter ignores cancel and warning messages from the archive writer.
             IArchiveReporter archiveReporter = new ArchiveReporter();
             PerformExport(rgsvnDevice, selectedPath, compilerProfile, profileName, archiveReporter);
+            return true;
         }
 
         /// <summary>
         /// Reads back the file written by the last export. selectedPath is null if no export has
-        /// run in this process.
+        /// run in this process or the last one found no node, and then nothing is imported.
         /// </summary>
         public static void ImportRedundancyConfiguration()
         {
