@@ -83,6 +83,9 @@ namespace Evsatro.Devices.Redundancy
                 // M area.
                 IParameter parameter = ParameterHelper.GetParameter(10L, DeviceObject, ModuleType);
 
+                if (parameter == null)
+                    return 0;
+
                 return Convert.ToInt32(parameter.MaxValue, CultureInfo.InvariantCulture);
             }
         }
@@ -93,6 +96,9 @@ namespace Evsatro.Devices.Redundancy
             {
                 IParameter parameter = ParameterHelper.GetParameter(12L, DeviceObject, ModuleType);
 
+                if (parameter == null)
+                    return 0;
+
                 return Convert.ToInt32(parameter.MaxValue, CultureInfo.InvariantCulture);
             }
         }
@@ -102,6 +108,9 @@ namespace Evsatro.Devices.Redundancy
             get
             {
                 IParameter parameter = ParameterHelper.GetParameter(11L, DeviceObject, ModuleType);
+
+                if (parameter == null)
+                    return 0;
 
                 return Convert.ToInt32(parameter.MaxValue, CultureInfo.InvariantCulture);
             }
