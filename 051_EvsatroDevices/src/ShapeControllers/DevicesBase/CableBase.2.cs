@@ -108,9 +108,9 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
                     ////Both plugs are used
                     if (remainingPort.InwardPort != null)
                     {
-                        // This dereferences portBeingConnected.Port, which the check above allowed
-                        // to be null, so a null port throws here when the other plug is in use.
-                        if (remainingPort.InwardPort.UniqueId == portBeingConnected.Port.UniqueId)
+                        // portBeingConnected.Port, which the check above allows to be null, cannot
+                        // match the other plug's port when it is null.
+                        if (portBeingConnected.Port != null && remainingPort.InwardPort.UniqueId == portBeingConnected.Port.UniqueId)
                         {
                             return false;
                         }
@@ -118,7 +118,7 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
                 }
 
                 ////Is this cable well connected?
-                NNodeList connectedPoints = portBeingConnected.Port.ConnectedPoints;
+                NNodeList connectedPoints = portBeingConnected.Port != null ? portBeingConnected.Port.ConnectedPoints : null;
                 ////Counting all nodes and considering itself
                 bool hasMinimalConnections = connectedPoints != null && connectedPoints.Count > 0;
                 bool isWellConnected = false;
