@@ -257,8 +257,8 @@ namespace Evsatro.Forms.Controls
                 }
                 else 
                 {
-                    // Text set by the control itself is parsed with the invariant culture.
-                    var value = decimal.Parse(this.Text, CultureInfo.InvariantCulture);
+                    // Text set by the control itself reflects the control's value.
+                    var value = this.Value;
                     if (value > this.Minimum && value < this.Maximum)
                     {
                         this.userEditError = NumericUpDownUserEditError.NoError;
