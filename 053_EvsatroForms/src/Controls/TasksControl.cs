@@ -178,13 +178,17 @@ namespace Evsatro.Forms.Controls
                     }
                     else
                     {
+                        if (!controlsToSetVisible.ContainsKey(wizardObject.LanguageControl.Parent))
+                        {
+                            controlsToSetVisible.Add(wizardObject.LanguageControl.Parent, 0);
+                        }
+
                         WizardUtil.SetControlsVisibility(true, wizardObject.LabelControl, wizardObject.LanguageControl);
                     }
                 }
             }
 
-            // Only tables with at least one hidden object are in this map; visibility of other
-            // groups is not touched here.
+            // Every object table is in this map, with zero when none of its objects is hidden.
             foreach (var pair in controlsToSetVisible)
             {
                 // The key is the object table and its Parent is the group table, so the header
