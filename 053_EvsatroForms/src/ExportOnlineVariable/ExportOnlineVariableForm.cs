@@ -128,7 +128,7 @@ namespace Evsatro.Forms.ExportOnlineVariable
                 {
                     // Objects whose editing is prevented are left out of the list.
                     if (!preventObjectModification.HasFlag(ModificationOption.EditPreventedByTemporaryOption) && !preventObjectModification.HasFlag(ModificationOption.EditPrevented)
-                        && !ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ICodeIndicatorService>().GetState(obj).HasFlag(CodeIndicatorState.Erroneous | CodeIndicatorState.Obsolete))
+                        && (ComponentManager.Singleton.InstanceFactory.GetSystemInstance<ICodeIndicatorService>().GetState(obj) & (CodeIndicatorState.Erroneous | CodeIndicatorState.Obsolete)) == 0)
                     {
                         // The signature is looked up by object name. Objects with no signature are
                         // skipped.
