@@ -37,9 +37,9 @@ namespace Evsatro.Forms.Grids
 				// The args are built from the full keyData, so handlers still see the modifiers.
 				KeyEventArgs e = new KeyEventArgs(keyData);
 				this.OnKeyDown(e);
-				// Default command processing is skipped only when a handler sets Handled.
-				// Otherwise the key continues to the base class as usual.
-				if (e.Handled)
+				// Default command processing is skipped when a handler sets Handled, or when the grid is
+				// read-only, since KeyDown has already been raised here. Otherwise the key continues to the base class as usual.
+				if (e.Handled || this.ReadOnly)
 				{
 					return true;
 				}
