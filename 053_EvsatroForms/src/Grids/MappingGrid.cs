@@ -149,7 +149,7 @@ namespace Evsatro.Forms.Grids
                     }
                 }
 
-                return NoHaveFreeIndex;
+                return grid.Rows.Count > 0 ? grid.Rows.Count : NoHaveFreeIndex;
             }
         }
 
@@ -511,7 +511,10 @@ namespace Evsatro.Forms.Grids
             else if (e.KeyCode == Keys.Delete)
             {
                 e.Handled = true;
-                OnRemoveButtonClick();
+                if (removeButton.Enabled)
+                {
+                    OnRemoveButtonClick();
+                }
             }
         }
 

@@ -417,7 +417,7 @@ namespace Evsatro.Forms.Grids
                 return "0";
             }
 
-            // This is the first row whose second cell is empty, or "-1" when every row is filled.
+            // This is the first row whose second cell is empty, or the row count when every row is filled.
             return _mappingGrid.NumFilledRows.ToString(CultureInfo.InvariantCulture);
         }
     }
