@@ -173,7 +173,7 @@ namespace Evsatro.Forms.ModulePages.CPU
 
                                                     var moduleState = ParameterHelper.GetConnectorParameter(2147483660L, connector);
 
-                                                    if(moduleState.SubElements.Contains("Value"))
+                                                    if(moduleState != null && moduleState.SubElements.Contains("Value"))
                                                     {
                                                         if(moduleState.SubElements["Value"].Value != "0")
                                                         {
@@ -463,7 +463,8 @@ namespace Evsatro.Forms.ModulePages.CPU
                         metaObject = AP.Deps.ObjectMgr.GetObjectToModify(metaObject.ProjectHandle, metaObject.ObjectGuid);
                     }
 
-                    parameter.Value = value;
+                    var modifiableConnector = ParameterHelper.GetMasterToolConnector(metaObject.Object as IDeviceObject);
+                    modifiableConnector.HostParameterSet.GetParameter(parameterId)[subElementName].Value = value;
                 }
             }
         }
