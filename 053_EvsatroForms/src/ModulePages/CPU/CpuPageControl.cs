@@ -94,7 +94,7 @@ namespace Evsatro.Forms.ModulePages.CPU
                 try
                 {
                     string address = sourceAddress.SelectedItem as string;
-                    if (sourceAddress.SelectedIndex == 0)
+                    if (sourceAddress.SelectedIndex == 0 && ActiveDeviceIPRegex.IsMatch(address))
                     {
                         // Entry 0 shows the label, so only the address part is navigated to.
                         address = ActiveDeviceIPRegex.Match(address).Groups[0].Value;
@@ -192,7 +192,10 @@ namespace Evsatro.Forms.ModulePages.CPU
                 this.sourceAddress.Items.CopyTo(addresses, 0);
 
                 // Stores the bare address for the active device, not the label shown in the list.
-                addresses[0] = ActiveDeviceIPRegex.Match(addresses[0]).Groups[0].Value;
+                if (ActiveDeviceIPRegex.IsMatch(addresses[0]))
+                {
+                    addresses[0] = ActiveDeviceIPRegex.Match(addresses[0]).Groups[0].Value;
+                }
                 this.StoreAddresses(this, new StoreAddressEventArgs(addresses, index));
                 this.sourceAddress.SelectedIndex = index;
             }
