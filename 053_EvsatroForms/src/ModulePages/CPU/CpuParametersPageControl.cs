@@ -4,6 +4,7 @@ using System.Diagnostics.Contracts;
 using System.Diagnostics.Tracing;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using _3S.ElreVia;
 using _3S.ElreVia.Core;
@@ -347,14 +348,31 @@ namespace Evsatro.Forms.ModulePages.CPU
         {
             var allEnabledProjectProperties = new[]
             {
-                this.cbWatchDog.Visible,
-                this.cbConsistRetainPersistent.Visible,
-                this.cbMessagePerTask.Visible,
-                this.cbGenerateFbInit.Visible,
-                this.buttonMemoryCard.Visible,
+                IsOwnVisibleSet(this.cbWatchDog),
+                IsOwnVisibleSet(this.cbConsistRetainPersistent),
+                IsOwnVisibleSet(this.cbMessagePerTask),
+                IsOwnVisibleSet(this.cbGenerateFbInit),
+                IsOwnVisibleSet(this.buttonMemoryCard),
             };
 
             return allEnabledProjectProperties.Any(visible => visible);
+        }
+
+        /// <summary>
+        /// Reads the control's own Visible flag, independent of whether its parents are shown.
+        /// </summary>
+        private static bool IsOwnVisibleSet(Control control)
+        {
+            var getState = typeof(Control).GetMethod("GetState", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (getState == null)
+            {
+                // Mono's Control has no GetState; it keeps the flag in a field of its own.
+                return (bool)typeof(Control).GetField("is_visible", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+            }
+
+            var flagType = getState.GetParameters()[0].ParameterType;
+            var flag = flagType.IsEnum ? Enum.ToObject(flagType, 2) : (object)2;
+            return (bool)getState.Invoke(control, new[] { flag });
         }
 
         /// <summary>
