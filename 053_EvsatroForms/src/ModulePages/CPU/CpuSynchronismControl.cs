@@ -82,7 +82,10 @@ namespace Evsatro.Forms.ModulePages.CPU
                 // Invariant culture keeps '.' as the decimal separator whatever the user's locale.
                 parEl.SubElements["PERIOD_FOR_SNTP_SYNCHRONIZATION"].Value = this.nudSntpPeriod.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
                 parEl.SubElements["MIN_ERROR_BEFORE_CLOCK_UPDATE"].Value = this.nudSntpMinError.Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-                parEl.SubElements["TIMEZONE"].Value = timezone;
+                if (Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(2147605042L, conn) != null)
+                {
+                    parEl.SubElements["TIMEZONE"].Value = timezone;
+                }
                 parEl.SubElements["IP_ADD_OF_FIRST_SNTP_SERVER"].Value = Devices.Configurations.Helpers.ParameterHelper.FromIPAddress(this.iptbSntpFirstServer.Text);
                 parEl.SubElements["IP_ADD_OF_SECOND_SNTP_SERVER"].Value = Devices.Configurations.Helpers.ParameterHelper.FromIPAddress(this.ipTextBox2.Text);
             }
