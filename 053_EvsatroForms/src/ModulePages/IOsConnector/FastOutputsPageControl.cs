@@ -204,6 +204,13 @@ namespace Evsatro.Forms.ModulePages.IOsConnector
         public void Reload()
         {
             this._loader.Reload();
+            if (this._isNextoXp)
+            {
+                this._loader.IsSuspendValueChangedEvents = true;
+                this.OnFastOutputConfig00ControlSelectedValueChanged(null, null);
+                this.OnFastOutputConfig02ControlSelectedValueChanged(null, null);
+                this._loader.IsSuspendValueChangedEvents = false;
+            }
         }
 
         [SuppressMessage("Microsoft.Performance", "CA1804:RemoveUnusedLocals", Justification = "The variable is used.")]
