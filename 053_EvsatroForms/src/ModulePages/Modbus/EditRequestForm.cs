@@ -439,7 +439,7 @@ namespace Evsatro.Forms.ModulePages.Modbus
 					okButton.Enabled = !_writeRequestData.HasError;
 					break;
 				case ModbusFunctionType.ReadWrite:
-					// Read/write leaves the OK button's state unchanged.
+					okButton.Enabled = !_readRequestData.HasError && !_writeRequestData.HasError;
 					break;
 				case ModbusFunctionType.MaskWrite:
 					okButton.Enabled = !_maskWriteRequestData.HasError;
