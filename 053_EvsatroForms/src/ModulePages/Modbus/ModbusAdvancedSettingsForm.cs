@@ -117,9 +117,12 @@ namespace Evsatro.Forms.ModulePages.Modbus
             {
                 case "1026 F001":
                     IDataElement connectionInactivityParameter = ParameterHelper.GetConnectorParameter(ParameterConnectionInactivity, connector);
-                    IDataElement dontBindToNet = ParameterHelper.GetConnectorParameter(ParameterNoBindToNet, connector);
                     connectionInactivityParameter.Value = connectionInativityTimeoutNud.Value.ToString(CultureInfo.InvariantCulture);
-                    dontBindToNet.Value = allowCommunicationThroughInterfaces.Checked.ToString(CultureInfo.InvariantCulture);
+                    if (AP.Deps.ModbusBindingControlProvider.IsModbusBindingControlAcceptedByDevice(Stubber.ToStub(connector.GetDeviceObject())))
+                    {
+                        IDataElement dontBindToNet = ParameterHelper.GetConnectorParameter(ParameterNoBindToNet, connector);
+                        dontBindToNet.Value = allowCommunicationThroughInterfaces.Checked.ToString(CultureInfo.InvariantCulture);
+                    }
                     taskCycleParameter.Value = taskCycleNud.Value.ToString(CultureInfo.InvariantCulture);
                     break;
 
