@@ -88,10 +88,15 @@ namespace Evsatro.Forms.Profiles
                 return;
             }
 
-            NumericTaskValue tasks = Oem.GetAllRegexTasks(profileName)
+            var profinetTask = Oem.GetAllRegexTasks(profileName)
                 .ToList()
-                .Find(t => t.TaskName.Equals("Profinet_IOTask", StringComparison.OrdinalIgnoreCase))
-                .GetInterval();
+                .Find(t => t.TaskName.Equals("Profinet_IOTask", StringComparison.OrdinalIgnoreCase));
+            if (profinetTask == null)
+            {
+                return;
+            }
+
+            NumericTaskValue tasks = profinetTask.GetInterval();
             
             // The profile stores µs, so an interval in ms is scaled, 10 ms becoming 10000; one
             // in µs is compared as it is.
