@@ -723,11 +723,11 @@ namespace Evsatro.Forms.Util
 
             if (channelType == ChannelType.None)
             {
-                // The current value is capped at Maximum but not raised to Minimum, so a value
-                // below Minimum throws.
+                // The current value is capped at Maximum and raised to Minimum, so it always
+                // stays within the control's range.
                 if (ConvertParamStringToDecimal(dataElement.Value, numberStyles) < nud.Maximum)
                 {
-                    nud.Value = ConvertParamStringToDecimal(dataElement.Value, numberStyles);
+                    nud.Value = Math.Max(ConvertParamStringToDecimal(dataElement.Value, numberStyles), nud.Minimum);
                 }
                 else
                 {
