@@ -599,7 +599,7 @@ namespace Evsatro.Forms.Util
 
 					#region Set New Values In Device Bindings
 					_deviceBindingsDigitalInputsQuery = new List<IDeviceBinding>();
-					foreach (var item in _digitalInputs)
+					foreach (var item in _digitalInputs ?? Enumerable.Empty<MappingsDefaultValues>())
 					{
 						CommonIoMappingsDigitalInputsBinding commonIoMappingsDigitalInputsBinding = new CommonIoMappingsDigitalInputsBinding();
 						// The first model type assignable to the selected binding type wins. When
