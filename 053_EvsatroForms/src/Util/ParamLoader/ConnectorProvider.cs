@@ -123,7 +123,7 @@ namespace Evsatro.Forms.Util.ParamLoader
             var address = (int)this.startAddress.Value;
             // Bit addressing is used only when the start control shows decimal places.
             var useBit = this.startAddress.DecimalPlaces > 0;
-            var bit = (int)(this.startAddress.Value - address);
+            var bit = (int)((this.startAddress.Value - address) * (decimal)Math.Pow(10, this.startAddress.DecimalPlaces));
 
             var iecVar = useBit ?
                 new IecVariable(this.locationType, this.sizeType, address, bit, false) :
