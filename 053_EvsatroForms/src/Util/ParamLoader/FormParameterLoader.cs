@@ -87,6 +87,7 @@ namespace Evsatro.Forms.Util.ParamLoader
             }
 
             this._usedRanges.Clear();
+            this._parameters.Clear();
         }
 
         /// <summary>
