@@ -59,6 +59,7 @@ namespace Evsatro.Forms.Util.ParamLoader
             base.Release();
 
             this.Nud.ValueChanged -= new EventHandler(this.OnValueChanged);
+            this.Nud.ValueChanged -= new EventHandler(this.Nud_ValueChanged);
         }
 
         [SuppressMessage(
@@ -148,17 +149,18 @@ namespace Evsatro.Forms.Util.ParamLoader
                 new NudUserEdit(dataElementToRead.VisibleName, this.Control as NumericUpDownExtended);
             }
 
+            this.Nud.ValueChanged -= new EventHandler(this.Nud_ValueChanged);
             if (!isReal)
             {
                 this.Nud.ValueChanged += new EventHandler(this.Nud_ValueChanged);
             }
 
-            // Values at or above Maximum are shown as Maximum.
+            // Values at or above Maximum are shown as Maximum, and values below Minimum as Minimum.
             if (this.ChannelType == ChannelType.None)
             {
                 if (ConvertParamStringToDecimal(dataElementToRead.Value, numberStyles) < this.Nud.Maximum)
                 {
-                    this.Nud.Value = ConvertParamStringToDecimal(dataElementToRead.Value, numberStyles);
+                    this.Nud.Value = Math.Max(ConvertParamStringToDecimal(dataElementToRead.Value, numberStyles), this.Nud.Minimum);
                 }
                 else
                 {
