@@ -188,9 +188,9 @@ namespace Evsatro.Forms.Wizard
 
         public string ExpansionCableType
         {
-            // Hidden or without expansion support, this returns the first combo item's display
-            // text instead of a code from _cableTypes.
-            get => IsHiddenPage || !HasBusExpansionSupport ? cableTypeCombo.Items[0].ToString() : _expansionCableType;
+            // Hidden or without expansion support, this returns the code of the first combo item
+            // from _cableTypes.
+            get => IsHiddenPage || !HasBusExpansionSupport ? _cableTypes[cableTypeCombo.Items[0].ToString()] : _expansionCableType;
 
             private set => _expansionCableType = value;
         }
