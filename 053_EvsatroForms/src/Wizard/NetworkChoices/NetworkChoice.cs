@@ -708,7 +708,7 @@ namespace Evsatro.Forms.Wizard.NetworkChoices
 
                 // This one device id starts with one Profibus network when cluster redundancy is
                 // on; every other case starts at zero.
-                if (PlcIdentification.Id == "1026 A030" && IsClusterRedundantEnabled)
+                if (PlcIdentification != null && PlcIdentification.Id == "1026 A030" && IsClusterRedundantEnabled)
                 {
                     chooseNumberNetsNud.Value = 1;
                 }
