@@ -114,9 +114,12 @@ namespace Evsatro.Forms.Wizard.NetworkChoices
 					if (comboBox.Items?.Contains(alreadyDefined) == true)
 					{
 						comboBox.Items.Remove(alreadyDefined);
-						// Removing the selected entry leaves no selection, so the first option is
-						// selected again.
-						comboBox.SelectedIndex = 0;
+						// Removing the selected entry leaves no selection, so the first option, if
+						// any, is selected again.
+						if (comboBox.Items.Count > 0)
+						{
+							comboBox.SelectedIndex = 0;
+						}
 					}
 
 					comboBox.Enabled = true;
