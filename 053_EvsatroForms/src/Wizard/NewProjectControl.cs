@@ -205,7 +205,7 @@ namespace Evsatro.Forms.Wizard
         public bool IsCpuRedundancyEnabled
         {
             get => GetBooleanComboBoxValue(this.cpuRedundancyConfigurationCombo);
-            set => this.SelectModeRedundancy(!value);
+            set => this.SelectCpuRedundancy(value);
         }
 
         /// <summary>Gets or sets a value indicating whether OPC redundancy is enabled.</summary>
@@ -213,7 +213,7 @@ namespace Evsatro.Forms.Wizard
         public bool IsOpcRedundancyEnabled
         {
             get => this.HasOpcRedundancySelected && GetBooleanComboBoxValue(this.opcRedundancyEnableCombo);
-            set => this.SelectOpcRedundancy(opcRedundancy: !value);
+            set => this.SelectOpcRedundancy(opcRedundancy: value);
         }
 
         /// <summary>Gets the interface for the cpu identification information.</summary>
@@ -925,7 +925,7 @@ namespace Evsatro.Forms.Wizard
                 return null;
             }
             var currentFirmwareRts = currentFirmwareRtsItems.First();
-            return DeviceHelper.GetNewestDeviceDescriptionByVersionRange(deviceIdentification.Type, currentFirmwareRts.Id, currentFirmwareRts.Version).DeviceIdentification;
+            return DeviceHelper.GetNewestDeviceDescriptionByVersionRange(deviceIdentification.Type, currentFirmwareRts.Id, currentFirmwareRts.Version)?.DeviceIdentification;
         }
 
         /// <summary>Refreshes the rack combo fields.</summary>
