@@ -61,7 +61,7 @@ namespace Evsatro.Forms.Wizard
 			}
 
 			// The strictest plug-in wins: limits of 4 and 2 give 2.
-			return _instances.Value.Select(w => w.GetMaximumRacksToPlc(plcIdentification)).Min();
+			return _instances.Value.Select(w => w.GetMaximumRacksToPlc(plcIdentification)).DefaultIfEmpty().Min();
 		}
 
 		/// <inheritdoc />
