@@ -51,10 +51,10 @@ namespace Evsatro.Forms.Controls {
             if (numericUpDownUserEditError == NumericUpDownUserEditError.NoError) {
                 base.UpdateEditText();
             } else if (numericUpDownUserEditError == NumericUpDownUserEditError.ValueOutOfRange) {
-                decimal num = decimal.Parse(this.Text, CultureInfo.InvariantCulture);
+                decimal num = decimal.Parse(this.Text, CultureInfo.CurrentCulture);
                 // Example: with Minimum 0 and Maximum 100, text "150" becomes "100" and "-5"
                 // becomes "0".
-                this.Text = Math.Min(Math.Max(num, this.Minimum), this.Maximum).ToString(CultureInfo.InvariantCulture);
+                this.Text = Math.Min(Math.Max(num, this.Minimum), this.Maximum).ToString(CultureInfo.CurrentCulture);
             } else {
                 this.Text = this.Minimum.ToString(CultureInfo.InvariantCulture);
             }
