@@ -144,7 +144,7 @@ namespace Evsatro.Utilities.IecVar
 
         public override int GetHashCode()
         {
-            return maploc.GetHashCode();
+            return maploc.Keys.Aggregate(maploc.Count, (h, k) => h ^ k.GetHashCode());
         }
         #endregion Equals And Hash
         #endregion Public Methods
