@@ -147,8 +147,9 @@ namespace Evsatro.Utilities
         /// <returns>The server configuration.</returns>
         public string GetServerConfig()
         {
-            // _plcs is not cleared, so each further call appends the PLCn lines again. For 2 PLCs
+            // _plcs is rebuilt from empty on each call. For 2 PLCs
             // the lines are "PLC0=PLC1" and "PLC1=PLC2".
+            _plcs = string.Empty;
             for (int i = 0; i < _numPLCs; i++)
             {
                 var indexPlc = i + 1;
