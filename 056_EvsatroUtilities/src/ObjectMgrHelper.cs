@@ -40,9 +40,9 @@ namespace Evsatro.Utilities
             // Based on all objects of the project.
             foreach (IMetaObjectStub child in GetAllObjectsAsStub(projectHandle))
             {
-                // This dereferences each stub, so a null entry from GetAllObjectsAsStub throws
-                // here instead of being filtered out.
-                if (typeof(T).IsAssignableFrom(child.ObjectType))
+                // This dereferences each stub, so a null entry from GetAllObjectsAsStub is
+                // filtered out first.
+                if (child != null && typeof(T).IsAssignableFrom(child.ObjectType))
                 {
                     yield return child;
                 }
