@@ -188,8 +188,8 @@ namespace Evsatro.Utilities
         /// <returns>true if path is valid. false otherwise.</returns>
         public static bool TryParse(string networkPath, out PlcNetworkPath plcNetworkPath)
         {
-            // This returns false only when the pattern does not match. An IP address that matches
-            // the pattern but is not valid still throws.
+            // This returns false when the pattern does not match or when an IP address that matches
+            // the pattern is not valid.
             plcNetworkPath = Parse(networkPath, false);
             return plcNetworkPath != null;
         }
@@ -213,10 +213,15 @@ namespace Evsatro.Utilities
 
                 IPAddress address;
                 // The pattern accepts octets such as 999, so IPAddress.TryParse rejects those
-                // here. This throws even when exceptions are not allowed.
+                // here. This throws only when exceptions are allowed.
                 if (!IPAddress.TryParse(ipAddressGroup.Value, out address))
                 {
-                    throw new PlcNetworkPathException(Strings.PlcNetworkPath_InvalidIpAddress);
+                    if (canThrowException)
+                    {
+                        throw new PlcNetworkPathException(Strings.PlcNetworkPath_InvalidIpAddress);
+                    }
+
+                    return null;
                 }
 
                 // The model is upper-cased and the flags are compared in upper case, so "nx1001"
