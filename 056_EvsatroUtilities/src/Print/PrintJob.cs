@@ -84,10 +84,11 @@ namespace Evsatro.Utilities.Print
             // Init this print.
             if (!this.IsPrinting)
             {
-                // The first call starts from object zero; the flag is never reset, so a second
-                // print run continues past the end.
+                // The first call starts from object zero; the flag is cleared when the run
+                // completes, so a later print run starts over.
                 this._isPrinting = true;
                 this._currentObjectIndex = 0;
+                this._pageCount = 1;
             }
 
             // For each object to print.
@@ -104,7 +105,7 @@ namespace Evsatro.Utilities.Print
                 if (hasNextPage == true)
                 {
                     // If cannot fit on page.
-                    if (wasPrinted == false && this._pageCount > 1)
+                    if (wasPrinted == false && beforePrintHeight == 0 && this._pageCount > 1)
                     {
                         // An object that cannot place anything on a fresh page would loop forever,
                         // so this stops the job; an empty first page is tolerated.
@@ -124,6 +125,7 @@ namespace Evsatro.Utilities.Print
             }
 
             this._pageCount++;
+            this._isPrinting = false;
             nConsumedHeight = context.ConsumedHeight;
             // False tells the caller every object is done.
             return false;
