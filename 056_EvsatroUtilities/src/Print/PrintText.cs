@@ -44,12 +44,12 @@ namespace Evsatro.Utilities.Print
 
       if (isCenter)
       {
-        // Left and right positions are measured from zero rather than from PageRect.X.
-        rect.X = (pageSize.Width - size.Width) / 2;
+        // Left and right positions are measured from PageRect.X.
+        rect.X = pageSize.X + ((pageSize.Width - size.Width) / 2);
       }
       else if (isRight)
       {
-        rect.X = pageSize.Width - size.Width;
+        rect.X = pageSize.X + pageSize.Width - size.Width;
       }
 
       ctx.Graphics.DrawString(this._text, this._textFont, this._textBrush, rect.Location);
