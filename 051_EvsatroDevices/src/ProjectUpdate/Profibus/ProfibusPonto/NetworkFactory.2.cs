@@ -145,9 +145,9 @@ namespace Evsatro.Devices.ProjectUpdate.Profibus.ProfibusPonto
 
             if (currentDataElement.HasSubElements)
             {
-                // Sub-elements are paired by index, so the cached element needs at least as many
-                // as the current one.
-                for (int i = 0; i < currentDataElement.SubElements.Count; i++)
+                // Sub-elements are paired by index; those beyond the cached element's count keep
+                // their new values.
+                for (int i = 0; i < currentDataElement.SubElements.Count && i < cachedDataElement.SubElements.Count; i++)
                 {
                     IDataElement currentSubDataElement = currentDataElement.SubElements[i];
                     IDataElement cachedSubDataElement = cachedDataElement.SubElements[i];
