@@ -655,6 +655,15 @@ namespace Evsatro.Devices.ProjectUpdate
 
             ObjectRef redundancyRef = GetRedundancyObjectFrom(application);
 
+            // Asked before the libraries and the redundancy object are changed below, so declining
+            // leaves them as they were. In no-UI mode the update goes ahead even when connectors
+            // would be lost. ShowMissingConnectorsDialog also returns true there without prompting.
+            bool updateAllowed = CheckCpuUpdateRestrictions(targetDeviceId, targetDeviceVersion, isNoUICommand) || isNoUICommand;
+            if (!updateAllowed)
+            {
+                return;
+            }
+
             // Each library found under its old name is removed and added under its new name. A
             // library that is not present is left alone.
             EditorHelper.TryModifyAndSaveObject(
@@ -752,9 +761,7 @@ namespace Evsatro.Devices.ProjectUpdate
                 }
             }
 
-            // In no-UI mode the update goes ahead even when connectors would be lost.
-            // ShowMissingConnectorsDialog also returns true there without prompting.
-            if (CheckCpuUpdateRestrictions(targetDeviceId, targetDeviceVersion, isNoUICommand) || isNoUICommand)
+            if (updateAllowed)
             {
                 OpenWaitForm();
 
