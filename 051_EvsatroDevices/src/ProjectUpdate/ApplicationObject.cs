@@ -86,7 +86,8 @@ namespace Evsatro.Devices.ProjectUpdate
         /// Select the configuration of the selected redundancy to export.
         /// </summary>
         /// <param name="imoRed">Redundancy selected by the user.</param>
-        public static void ExportRedundancyConfiguration(IMetaObject imoRed)
+        /// <returns>False, with nothing exported, when no navigator shows the object's node.</returns>
+        public static bool ExportRedundancyConfiguration(IMetaObject imoRed)
         {
             IProject project = SystemInstances.Engine.Projects.PrimaryProject;
             // Application is cleared on every export and stays null if no navigator view shows a
@@ -125,6 +126,12 @@ namespace Evsatro.Devices.ProjectUpdate
                 }
             }
 
+            if (node[0] == null)
+            {
+                selectedPath = null;
+                return false;
+            }
+
             // Starts from the active profile, which is replaced by the primary project's own
             // profile when the object manager supports IObjectManager7.
             Profile profile = ComponentManager.Singleton.ActiveProfile;
@@ -139,6 +146,7 @@ namespace Evsatro.Devices.ProjectUpdate
             selectedPath = Path.GetTempFileName();
             IArchiveReporter archiveReporter = new ArchiveReporter();
             PerformExport(node, selectedPath, profile, profileName, archiveReporter);
+            return true;
         }
 
         /// <summary>

@@ -609,7 +609,8 @@ namespace Evsatro.Devices.ProjectUpdate
         /// This methodology export redundancy configuration.
         /// </summary>
         /// <param name="imoRed">Meta object of redundancy.</param>
-        public static void ExportRedundancyConfiguration(IMetaObject imoRed)
+        /// <returns>False, with nothing exported, when no navigator shows the object's node.</returns>
+        public static bool ExportRedundancyConfiguration(IMetaObject imoRed)
         {
             var primaryProject = AP.Engine.Projects.PrimaryProject;
             // Application is reset so that a node found by an earlier export is not kept when the
@@ -645,6 +646,12 @@ namespace Evsatro.Devices.ProjectUpdate
                 }
             }
 
+            if (selectedItems[0] == null)
+            {
+                selectedPath = null;
+                return false;
+            }
+
             // These start as the component manager's active profile. When a primary project
             // exists, that project's own profile replaces them.
             var prof = ComponentManager.Singleton.ActiveProfile;
@@ -661,6 +668,7 @@ namespace Evsatro.Devices.ProjectUpdate
 
             IArchiveReporter rep = new ArchiveReporter();
             PerformExport(selectedItems, selectedPath, prof, profName, rep);
+            return true;
         }
 
         /// <summary>

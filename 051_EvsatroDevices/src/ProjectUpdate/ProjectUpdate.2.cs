@@ -703,9 +703,11 @@ namespace Evsatro.Devices.ProjectUpdate
                     if ((redundancyObjectToModify != null) && AP.ObjectMgr.ExistsObject(project.Handle, redundancyObjectToModify.ObjectGuid))
                     {
                         // The configuration is exported before the object is removed, and it is
-                        // imported again after the update below.
-                        UpdateRedundancyConfiguration.ExportRedundancyConfiguration(redundancyObjectToModify);
-                        AP.ObjectMgr.RemoveObject(project.Handle, redundancyObjectToModify.ObjectGuid);
+                        // imported again after the update below. An object not exported is kept.
+                        if (UpdateRedundancyConfiguration.ExportRedundancyConfiguration(redundancyObjectToModify))
+                        {
+                            AP.ObjectMgr.RemoveObject(project.Handle, redundancyObjectToModify.ObjectGuid);
+                        }
                     }
                 }
             }

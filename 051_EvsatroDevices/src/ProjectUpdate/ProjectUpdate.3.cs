@@ -459,8 +459,11 @@ namespace Evsatro.Devices.ProjectUpdate
                         continue;
                     }
 
-                    UpdateRedundancyConfiguration.ExportRedundancyConfiguration(metaObject);
-                    SystemInstances.ObjectMgr.RemoveObject(project.Handle, metaObject.ObjectGuid);
+                    // An object that could not be exported is kept.
+                    if (UpdateRedundancyConfiguration.ExportRedundancyConfiguration(metaObject))
+                    {
+                        SystemInstances.ObjectMgr.RemoveObject(project.Handle, metaObject.ObjectGuid);
+                    }
                 }
             }
 
