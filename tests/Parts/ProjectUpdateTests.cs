@@ -237,6 +237,17 @@ namespace Tests.Parts
             Assert.True(((_3S.ElreVia.Core.Online.IBootApplicationSettings2)application.BootApplicationSettings).CreateBootApplicationOnDownload);
         }
 
+        [Fact]
+        public void ARedundancyObjectThatNoNavigatorShowsIsNotExportedAndNothingIsImportedBack()
+        {
+            var project = Start();
+            var guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.Redundancy.RedundancyObject(), "Redundancy Configuration", -1);
+
+            Assert.False(UpdateRedundancyConfiguration.ExportRedundancyConfiguration(CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid)));
+            UpdateRedundancyConfiguration.ImportRedundancyConfiguration();
+            Assert.True(CorePlatform.ObjectMgr.ExistsObject(project.Handle, guid));
+        }
+
         /// <summary>
         /// A primary project with an older controller; the program runs with a profile.
         /// </summary>
