@@ -344,6 +344,24 @@ namespace Tests.Parts
             Assert.Equal("Lamp", ((Evsatro.Devices.ModuleBindings.CPUs.CommonIoMappingsDigitalOutputsBinding)gvl.DeviceBindingsDigitalOutputsQuery.Single()).VariableName);
         }
 
+        [Fact]
+        public void SynchronismPageKeepsTheSntpTimeZoneOfADeviceWithoutATimeZoneParameter()
+        {
+            var sntp = new _3S.ElreVia.DeviceObject.Parameter { Id = 2147484929 };
+            foreach (var name in new[] { "SNTP_SERVICE_ENABLE_DISABLE", "PERIOD_FOR_SNTP_SYNCHRONIZATION", "MIN_ERROR_BEFORE_CLOCK_UPDATE", "IP_ADD_OF_FIRST_SNTP_SERVER", "IP_ADD_OF_SECOND_SNTP_SERVER" })
+                sntp.AddSubElement(name, "std:UDINT", "0");
+            sntp.AddSubElement("TIMEZONE", "std:STRING", "-03.00");
+            var conn = new _3S.ElreVia.DeviceObject.Connector().Add(sntp);
+
+            using (var page = new Evsatro.Forms.ModulePages.CPU.CpuSynchronismControl())
+            {
+                page.Reload(conn);
+                page.Save(conn);
+            }
+
+            Assert.Equal("-03.00", sntp.SubElements["TIMEZONE"].Value);
+        }
+
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:STRING'><Default>" + value + "</Default></Component>";
 
