@@ -192,6 +192,31 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ACpuParametersPageReloadedWhileHiddenStillShowsTheCpusProjectParameters()
+        {
+            string id = Evsatro.Devices.ShapeControllers.Modules.NX3030.DeviceIdentificationId;
+            string folder = Path.Combine(Path.GetDirectoryName(typeof(DiagramEditorPagesTests).Assembly.Location), "Devices");
+            Directory.CreateDirectory(folder);
+            Write(folder, "watchdogcpu", 40066, id, "<Connector ModuleType='63004' Role='Child'>"
+                + "<Parameter ParameterId='2231369734' Type='std:BOOL'><Name>WatchDog</Name><Default>TRUE</Default></Parameter></Connector>");
+            var (project, device) = AddDevice(40066, id, "Cpu");
+
+            IDeviceEditor editor = DeviceEditorFrame.OpenDeviceEditor(project.Handle, device);
+            using (var window = new Form())
+            {
+                window.Controls.AddRange(editor.Pages.Select(p => p.Control).ToArray());
+                window.Show();
+                var page = editor.Pages.OfType<Evsatro.DiagramEditor.ModulePages.CPU.CpuParametersPage>().Single().Control;
+                // Another page is on display while the editor reloads.
+                page.Visible = false;
+                editor.Reload();
+                page.Visible = true;
+
+                Assert.True(page.Controls.Find("projectParamGroup", true).Single().Visible);
+            }
+        }
+
+        [Fact]
         public void TheRtdInputsOfAnXp315ShowOneRowOfTypeAndFilterPerChannelAndSaveAChosenFilter()
         {
             string id = Evsatro.Devices.ShapeControllers.CompactPlcs.XP315.DeviceIdentificationId;
