@@ -123,10 +123,10 @@ namespace Evsatro.Devices.DeviceData.Modules
         {
             get
             {
-                // Parameter 10 has no null fallback here, unlike the offset getter that uses the
-                // same parameter. A missing parameter throws NullReferenceException, and a
-                // MaxValue that is not numeric throws a FormatException.
-                return Convert.ToInt32(ParameterHelper.GetParameter(10, this.DeviceObject, ModuleType).MaxValue, CultureInfo.InvariantCulture);
+                // Like the offset getter that uses the same parameter, a missing parameter gives 0.
+                // A MaxValue that is not numeric throws a FormatException.
+                IParameter parameter = ParameterHelper.GetParameter(10, this.DeviceObject, ModuleType);
+                return parameter != null ? Convert.ToInt32(parameter.MaxValue, CultureInfo.InvariantCulture) : 0;
             }
         }
 
@@ -200,7 +200,8 @@ namespace Evsatro.Devices.DeviceData.Modules
         {
             get
             {
-                return Convert.ToInt32(ParameterHelper.GetParameter(12, this.DeviceObject, ModuleType).MaxValue, CultureInfo.InvariantCulture);
+                IParameter parameter = ParameterHelper.GetParameter(12, this.DeviceObject, ModuleType);
+                return parameter != null ? Convert.ToInt32(parameter.MaxValue, CultureInfo.InvariantCulture) : 0;
             }
         }
 
@@ -214,7 +215,8 @@ namespace Evsatro.Devices.DeviceData.Modules
         {
             get
             {
-                return Convert.ToInt32(ParameterHelper.GetParameter(11, this.DeviceObject, ModuleType).MaxValue, CultureInfo.InvariantCulture);
+                IParameter parameter = ParameterHelper.GetParameter(11, this.DeviceObject, ModuleType);
+                return parameter != null ? Convert.ToInt32(parameter.MaxValue, CultureInfo.InvariantCulture) : 0;
             }
         }
 
