@@ -188,6 +188,31 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void WizardFreeTaskPageShowsARedundantOnlyProgramAgainWhenRedundancyIsTurnedBackOn()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var st = new System.Guid("cc393387-a21c-4f68-a3e3-84c36951965d");
+            var pou = new CodeBase.Customization.Pou(new CodeBase.Customization.Serializable.OemPou
+            {
+                ProgramName = "RedundantPrg",
+                GroupString = "Free task",
+                OnlyRedundantProject = true,
+                IncludedLanguages = new[] { new CodeBase.Customization.Serializable.OemIncludedLanguage { Value = st.ToString() } },
+                ExcludedLanguages = new CodeBase.Customization.Serializable.OemExcludedLanguage[0]
+            });
+
+            using (var page = new Evsatro.Forms.Wizard.FreeTaskProgramControl())
+            {
+                page.LoadObjects(new[] { pou }, true, false);
+                page.UpdateControlsState("Redundancy", false, false);
+                Assert.False(pou.LabelControl.Visible);
+
+                page.UpdateControlsState("Redundancy", true, false);
+                Assert.True(pou.LabelControl.Visible);
+            }
+        }
+
+        [Fact]
         public void ModbusMappingGridLeavesTheReadAreaOfAWriteRequestBlank()
         {
             // A request writing holding registers (function 16), with a read start the device keeps.
@@ -206,6 +231,34 @@ namespace Tests.Parts
                 var row = Find<DataGridView>((Control)grid, "grid").Rows[0];
                 Assert.Equal(new object[] { "0", string.Empty, "200" }, row.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
             }
+        }
+
+        [Fact]
+        public void ModbusMappingGridIgnoresDeleteWhileRemoveIsDisabled()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            // A request reading holding registers (function 3), so its row holds a read start.
+            var request = new _3S.ElreVia.DeviceObject.Connector().Add(2, "3").Add(3, "100").Add(6, "200");
+            var removed = false;
+
+            using (var page = new Evsatro.Forms.ModbusPageControl("1026 F002"))
+            {
+                // The page disables remove this way while logged in.
+                page.QueryButtonsEnabled += (s, e) => e.Cancel = true;
+                var grid = page.MappingGridConfig;
+                grid.CommandButtonsClick += (s, e) => removed = true;
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(grid));
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(3L, Evsatro.Forms.Grids.ParameterColumn.GetColumnValueOrEmpty));
+                grid.LoadHeaderNames(request);
+                grid.InitRows(1);
+                grid.SetupMappingRow(request);
+
+                var view = Find<DataGridView>((Control)grid, "grid");
+                view.Rows[0].Selected = true;
+                typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view, new object[] { new KeyEventArgs(Keys.Delete) });
+            }
+
+            Assert.False(removed);
         }
 
         [Fact]
