@@ -212,6 +212,13 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
         public void Reload()
         {
             _loader.Reload();
+            if (_isNextoXp)
+            {
+                _loader.IsSuspendValueChangedEvents = true;
+                OnFastOutputConfig00ControlSelectedValueChanged(null, null);
+                OnFastOutputConfig02ControlSelectedValueChanged(null, null);
+                _loader.IsSuspendValueChangedEvents = false;
+            }
         }
 
         public void Save(IConnector connector)
