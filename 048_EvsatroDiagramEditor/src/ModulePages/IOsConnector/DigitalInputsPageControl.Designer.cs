@@ -409,7 +409,7 @@ namespace Evsatro.DiagramEditor.ModulePages.IOsConnector
             // 
             resources.ApplyResources(this.tableLayoutPanel1, "tableLayoutPanel1");
             this.digitalInputFilterGBLayout.SetColumnSpan(this.tableLayoutPanel1, 4);
-            this.tableLayoutPanel1.Controls.Add(this.filterTimeControl, 0, 0);
+            this.tableLayoutPanel1.Controls.Add(this.filterTimeControl, 1, 0);
             this.tableLayoutPanel1.Controls.Add(this.filterTimeLabel, 0, 0);
             this.tableLayoutPanel1.Controls.Add(this.filterNotesLayout, 1, 1);
             this.tableLayoutPanel1.Name = "tableLayoutPanel1";
