@@ -754,7 +754,7 @@ namespace Evsatro.Forms.Util
 
 					#region Set New Values In Device Bindings
 					_deviceBindingsDigitalOutputsQuery = new List<IDeviceBinding>();
-					foreach (var item in _digitalOutputs)
+					foreach (var item in _digitalOutputs ?? Enumerable.Empty<MappingsDefaultValues>())
 					{
 						CommonIoMappingsDigitalOutputsBinding commonIoMappingsDigitalOutputsBinding = new CommonIoMappingsDigitalOutputsBinding();
 						if (typeof(NX3003IoMappingsDigitalOutputsBinding).IsAssignableFrom(_digitalOutputsType))
@@ -904,7 +904,7 @@ namespace Evsatro.Forms.Util
 
 					#region Set New Values In Device Bindings
 					_deviceBindingsAnalogInputsQuery = new List<IDeviceBinding>();
-					foreach (var item in _analogInputs)
+					foreach (var item in _analogInputs ?? Enumerable.Empty<MappingsDefaultValues>())
 					{
 						// Unlike the other categories, there is no common fallback here. A type
 						// that matches none of these models adds nothing, so the list stays empty
@@ -1055,7 +1055,7 @@ namespace Evsatro.Forms.Util
 
 					#region Set New Values In Device Bindings
 					_deviceBindingsAnalogOutputsQuery = new List<IDeviceBinding>();
-					foreach (var item in _analogOutputs)
+					foreach (var item in _analogOutputs ?? Enumerable.Empty<MappingsDefaultValues>())
 					{
 						CommonIoMappingsAnalogOutputsBinding commonIoMappingsAnalogOutputsBinding = new CommonIoMappingsAnalogOutputsBinding();
 						if (typeof(XP325IoMappingsAnalogOutputsBinding).IsAssignableFrom(_analogOutputsType))
@@ -1189,7 +1189,7 @@ namespace Evsatro.Forms.Util
 
 					#region Set New Values In Device Bindings
 					_deviceBindingsRtdInputsQuery = new List<IDeviceBinding>();
-					foreach (var item in _rtdInputs)
+					foreach (var item in _rtdInputs ?? Enumerable.Empty<MappingsDefaultValues>())
 					{
 						CommonIoMappingsRtdInputsBinding commonIoMappingsRtdInputsBinding = new CommonIoMappingsRtdInputsBinding();
 						if (typeof(XP315IoMappingsRtdInputsBinding).IsAssignableFrom(_rtdInputsType))
