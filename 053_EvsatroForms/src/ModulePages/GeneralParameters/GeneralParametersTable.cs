@@ -552,13 +552,13 @@ namespace Evsatro.Forms.ModulePages.GeneralParameters
                                     if (valueChild.BaseType.ToUpperInvariant().Equals("REAL"))
                                     {
                                         double tmpMin;
-                                        if (!double.TryParse(valueChild.MinValue, out tmpMin))
+                                        if (!double.TryParse(valueChild.MinValue, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpMin))
                                         {
                                             tmpMin = double.MinValue;
                                         }
 
                                         double tmpMax;
-                                        if (!double.TryParse(valueChild.MaxValue, out tmpMax))
+                                        if (!double.TryParse(valueChild.MaxValue, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpMax))
                                         {
                                             tmpMax = double.MaxValue;
                                         }
