@@ -107,6 +107,20 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void AFastOutputReloadedInPtoModeLeavesItsPairedOutputOnlyTheDigitalMode()
+        {
+            var (project, cpu) = AddXp315();
+            var view = DoubleClick(project, "Nexto.IO");
+            var paired = (ComboBox)view.Control.Controls.Find("fastOutputConfig01Control", true).Single();
+            Assert.Equal(2, paired.Items.Count);
+
+            IoConnector(project, cpu).HostParameterSet.GetParameter(IoConnectorCommon.FastOutputConfigurationFirstParameterId).Value = "2";
+            view.ConnectorEditors.OfType<IOsConnectorEditor>().Single().Reload();
+
+            Assert.Equal(1, paired.Items.Count);
+        }
+
+        [Fact]
         public void AVariableNamedInTheDigitalInputMappingsIsSavedIntoItsListEntry()
         {
             var (project, cpu) = AddXp315();
