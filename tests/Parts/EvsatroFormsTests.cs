@@ -415,6 +415,28 @@ namespace Tests.Parts
             Assert.Equal("-03.00", sntp.SubElements["TIMEZONE"].Value);
         }
 
+        [Fact]
+        public void IntegratedIoGvlBuildsNoMappingsForACpuWhoseIoConnectorHasNeitherMappingsNorAListHeader()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId + "</Id>"
+                + "<Version>1.0.0.1</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
+                + "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>"
+                + "</Connector></DeviceDescription>");
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
+                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.1" }));
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
+
+            var gvl = new Evsatro.Forms.Util.IntegratedIoGvl(project);
+            gvl.InsertDefaultData();
+
+            Assert.Empty(gvl.DeviceBindingsDigitalInputsQuery);
+            Assert.Empty(gvl.DeviceBindingsDigitalOutputsQuery);
+        }
+
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:STRING'><Default>" + value + "</Default></Component>";
 
