@@ -216,7 +216,7 @@ namespace Evsatro.Utilities.IecVar
         /// </summary>
         /// <param name="iecVar">The IEC variable.</param>
         public IecVariable(IecVariable iecVar)
-            : this(iecVar._location, iecVar._size, iecVar._address, iecVar._bit)
+            : this(iecVar._location, iecVar._size, iecVar._address, iecVar._bit, true)
         {
         }
 
