@@ -486,11 +486,10 @@ namespace Evsatro.Utilities.IecVar
                 throw new ArgumentException("Direct variable size not defined.");
             }
 
-            // Non-bit sizes pass bit 0, which the constructor only accepts when isForcedValue is
-            // true.
+            // Non-bit sizes pass bit 0 only when isForcedValue is true, and no bit otherwise.
             return isBit
                 ? new IecVariable(location, size, directVariable.Components[0], directVariable.Components[1], isForcedValue)
-                : new IecVariable(location, size, directVariable.Components[0], 0, isForcedValue);
+                : new IecVariable(location, size, directVariable.Components[0], isForcedValue ? 0 : (int?)null, isForcedValue);
         }
 
         /// <summary>
