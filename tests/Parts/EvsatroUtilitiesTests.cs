@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Printing;
 using _3S.ElreVia.LibManObject;
 using Evsatro.Utilities;
@@ -100,6 +101,13 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void DirectWordVariableConvertsToItsIecAddress()
+        {
+            var word = new TestDirectVariable { Location = DirectVariableLocation.Memory, Size = DirectVariableSize.Word, Components = new[] { 10 } };
+            Assert.Equal("%MW10", IecVariable.ConvertFrom(word).ToString());
+        }
+
+        [Fact]
         public void LicenceModeTableRefusesADeviceWithoutTheRunningMode()
         {
             LicensePermissions.AddDevicesAllowedByLicense(LicensePermissions.AllLicenses, "NX-TEST");
@@ -169,6 +177,15 @@ namespace Tests.Parts
                 Assert.Throws<NotEngouhWidthException>(() => tooWide.PrintPage(page, out _));
             }
         }
+    }
+
+    internal sealed class TestDirectVariable : IDirectVariable
+    {
+        public DirectVariableLocation Location { get; set; }
+
+        public DirectVariableSize Size { get; set; }
+
+        public int[] Components { get; set; }
     }
 
     internal sealed class TestPrintContext : IPrintContext
