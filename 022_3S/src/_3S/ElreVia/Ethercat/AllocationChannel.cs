@@ -91,7 +91,7 @@ namespace _3S.ElreVia.Ethercat
 		{
 			foreach (var objectStub in GetAllObjectsAsStub(projectHandle))
 			{
-				if (typeof(T).IsAssignableFrom(objectStub.ObjectType))
+				if (objectStub != null && typeof(T).IsAssignableFrom(objectStub.ObjectType))
 				{
 					yield return objectStub;
 				}
