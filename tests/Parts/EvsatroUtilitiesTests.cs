@@ -177,6 +177,38 @@ namespace Tests.Parts
                 Assert.Throws<NotEngouhWidthException>(() => tooWide.PrintPage(page, out _));
             }
         }
+
+        [Fact]
+        public void PrintJobPrintsAgainAndMovesAnObjectToTheNextPageAfterEarlierOnes()
+        {
+            using (var bitmap = new Bitmap(400, 200))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                var page = new TestPrintContext { Graphics = graphics, ThisPageRect = new Rectangle(0, 0, 400, 200) };
+                var job = new PrintJob("Racks", new IPrintableObject[] { new PrintText("Rack 0", SystemFonts.DefaultFont, Brushes.Black), new PrintSpace(200), new PrintText("Rack 1", SystemFonts.DefaultFont, Brushes.Black), new PrintSpace(200), new PrintText("Rack 2", SystemFonts.DefaultFont, Brushes.Black) });
+                int Pages()
+                {
+                    var pages = 1;
+                    while (job.PrintPage(page, out _))
+                    {
+                        pages++;
+                    }
+
+                    return pages;
+                }
+
+                Assert.Equal(3, Pages());
+                Assert.Equal(3, Pages());
+            }
+        }
+
+        [Fact]
+        public void PlcNetworkPathTryParseRefusesAnInvalidIpAddress()
+        {
+            Assert.False(PlcNetworkPath.TryParse("NX3010_192.168.15.300", out PlcNetworkPath path));
+            Assert.Null(path);
+            Assert.True(PlcNetworkPath.TryParse("NX3010_192.168.15.30", out path));
+        }
     }
 
     internal sealed class TestDirectVariable : IDirectVariable
