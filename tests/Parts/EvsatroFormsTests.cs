@@ -152,6 +152,23 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void SoePageShowsAKeepAliveIntervalStoredBelowItsRangeAtTheRangesMinimum()
+        {
+            // the SOE parameter's keep-alive interval (1 to 60) stored as 0
+            var soe = new _3S.ElreVia.DeviceObject.Parameter { Id = 2147484930L };
+            var keepAlive = soe.AddSubElement("KEEP_ALIVE_INTERVAL", "INT", "0");
+            keepAlive.MinValue = "1";
+            keepAlive.MaxValue = "60";
+            keepAlive.DefaultValue = "10";
+
+            using (var page = new Evsatro.Forms.ModulePages.CPU.CpuSoeConfigurationControl())
+            {
+                page.Reload(new ConnectorOf(new _3S.ElreVia.DeviceObject.Connector().Add(soe)));
+                Assert.Equal(1, Find<NumericUpDown>(page, "keepAliveIntervalNud").Value);
+            }
+        }
+
+        [Fact]
         public void ConsumptionPromptClosesAtOnceOnceNotToBeShownAgain()
         {
             using (var prompt = new Evsatro.Forms.PromptBox { ShowInTaskbar = false })
@@ -473,6 +490,15 @@ namespace Tests.Parts
             }
             Assert.True(shown);
             return result;
+        }
+
+        private sealed class ConnectorOf : Evsatro.Forms.Util.ParamLoader.IConnectorProvider
+        {
+            private readonly _3S.ElreVia.DeviceObject.IConnector _connector;
+
+            public ConnectorOf(_3S.ElreVia.DeviceObject.IConnector connector) => _connector = connector;
+
+            public _3S.ElreVia.DeviceObject.IConnector GetConnector(bool isToModify) => _connector;
         }
 
         private static void CloseProjects()
