@@ -139,6 +139,33 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheFramesWizardGivesAnNx3008WithoutBusExpansionTheNotConnectedCableCode()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            string cable = null;
+            EventHandler chooseAndCancel = null;
+            chooseAndCancel = (sender, e) =>
+            {
+                var form = Application.OpenForms.OfType<Evsatro.Forms.Wizard.WizardForm>().FirstOrDefault();
+                if (form == null)
+                    return;
+                Application.Idle -= chooseAndCancel;
+                var plcs = (ComboBox)form.Controls.Find("plcCombo", true).Single();
+                plcs.SelectedItem = plcs.Items.OfType<Evsatro.Forms.Wizard.Entries.PlcDescriptionEntry>().Single(entry => entry.DeviceIdentification.Id == NX3008.TargetIdentificationId);
+                cable = form.Options.ExpansionCableType;
+                ((Button)form.Controls.Find("cancelButton", true).Single()).PerformClick();
+            };
+            Application.Idle += chooseAndCancel;
+
+            ((CommandManager)CorePlatform.Get<IEngine>().CommandManager).ExecuteCommand(Evsatro.Utilities.CodesysGuids.OriginalNewCommandGuid,
+                new[] { Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "Cable.project"), ProjectWizardGuid.ToString() });
+
+            Application.Idle -= chooseAndCancel;
+            // the code the bus expansion module's cable parameter takes, not the combo's text
+            Assert.Equal("0", cable);
+        }
+
+        [Fact]
         public void TheFramesWizardRefusesIoPointsPastTheLiteEditionsLimit()
         {
             InstallNx3008UnderTheLiteEdition();
