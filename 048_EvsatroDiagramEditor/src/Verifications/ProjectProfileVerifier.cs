@@ -99,6 +99,11 @@ namespace Evsatro.DiagramEditor.Verifications
             }
 
             var taskConfiguration = Oem.GetTaskConstraint("Profinet_IOTask");
+            if (taskConfiguration == null)
+            {
+                return;
+            }
+
             NumericTaskValue intervalTaskValue = taskConfiguration.GetInterval();
 
             // The task interval is compared in microseconds, so a 4 ms interval becomes 4000
