@@ -144,6 +144,33 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheRequestDialogRefusesAReadWriteRequestWhoseReadDataEndsPastTheLastAddress()
+        {
+            var (project, client) = AddClient();
+            ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            var page = Open(project, client).Pages.Single().Control;
+
+            bool refused = false;
+            OnDialogs(form =>
+            {
+                if (form is AddMappingForm add)
+                    Find<ListBox>(add).SelectedIndex = Find<ListBox>(add).Items.Cast<System.Collections.Generic.KeyValuePair<string, string>>().ToList().FindIndex(i => i.Value == "Holding Register");
+                else if (form is EditRequestForm request)
+                {
+                    // Read/write, its read data starting at the last word address.
+                    request.functionTypeCombo.SelectedIndex = 2;
+                    request.ReadRequestData.IecVariableAddress.Value = int.MaxValue;
+                    refused = !((Button)request.Controls.Find("okButton", true).Single()).Enabled;
+                    request.ReadRequestData.IecVariableAddress.Value = 0;
+                }
+            }, "btnOk", "okButton");
+            Find<DataGridView>(page.Controls.Find("mappingGrid", true).Single()).Rows[0].Selected = true;
+            Click(page.Controls.Find("deviceMappingGrid", true).Single(), "addButton");
+
+            Assert.True(refused);
+        }
+
+        [Fact]
         public void TheNextWriteAddressOfARequestLiesPastTheWriteDataOfAReadWriteRequest()
         {
             var (project, client) = AddClient();
