@@ -230,6 +230,16 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ABuildWithAProfinetIoTaskThatNoTaskConstraintMatchesEndsAndReportsItsWatchdog()
+        {
+            var project = NextoProject();
+            Guid taskConfig = CorePlatform.ObjectMgr.GetMetaObjectStub(project.Handle, project.Task).ParentObjectGuid;
+            CorePlatform.ObjectMgr.AddObject(project.Handle, taskConfig, Guid.NewGuid(), new _3S.ElreVia.TaskConfig.TaskObject { Interval = "4", IntervalUnit = "ms", Watchdog = { Enabled = true } }, "Profinet_IOTask", -1);
+
+            Assert.Contains(string.Format(Evsatro.Resources.Strings.ProjectProfileVerifier_WatchDogError, "Profinet_IOTask"), Build());
+        }
+
+        [Fact]
         public void AnEthercatMasterOnTheSecondEthernetPortWhoseClockIsShorterThanItsBusCycleTaskIsAnError()
         {
             var project = NextoProject();
