@@ -171,6 +171,24 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ARequestWhosePeriodIsStoredBelowItsMinimumOpensWithTheMinimumAndKeepsItOnOk()
+        {
+            var (project, client) = AddClient();
+            Guid device = ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            Guid request = ProfibusDevices.Add(project, device, 43112, "1026 F002", "Pump_Mapping_000", "1");
+            // 5 ms, under the 10 ms the description allows at least
+            ProfibusDevices.Connector(project, request, 43112).HostParameterSet.GetParameter(9).Value = "5";
+            var page = Open(project, client).Pages.Single().Control;
+
+            OnDialogs(form => { }, "okButton");
+            Find<DataGridView>(page.Controls.Find("mappingGrid", true).Single()).Rows[0].Selected = true;
+            Find<DataGridView>(page.Controls.Find("deviceMappingGrid", true).Single()).Rows[0].Selected = true;
+            Click(page.Controls.Find("deviceMappingGrid", true).Single(), "editButton");
+
+            Assert.Equal("10", ProfibusDevices.Connector(project, request, 43112).HostParameterSet.GetParameter(9).Value);
+        }
+
+        [Fact]
         public void TheNextWriteAddressOfARequestLiesPastTheWriteDataOfAReadWriteRequest()
         {
             var (project, client) = AddClient();
