@@ -78,6 +78,21 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheAdvancedSettingsOfAServerWhoseTargetOffersNoBindingControlKeepItsStoredBinding()
+        {
+            var (project, server) = AddServer();
+            // its task cycle, inactivity time and binding, stored while the target offered binding control
+            ((Connector)ProfibusDevices.Connector(project, server, 43111)).Add(new Parameter { Id = 1, Value = "50", VisibleName = "TaskCycle" })
+                .Add(new Parameter { Id = 6, Value = "30", VisibleName = "Inactivity" }).Add(7, "True");
+            var page = Open(project, server).Pages.Single().Control;
+
+            OnDialogs(form => { }, "okButton");
+            Click(page, "advancedButton");
+
+            Assert.Equal("True", ProfibusDevices.Connector(project, server, 43111).HostParameterSet.GetParameter(7).Value);
+        }
+
+        [Fact]
         public void AModbusClientAddsADeviceThroughItsDialogWhichRefusesANameThatIsNoIdentifier()
         {
             var (project, client) = AddClient();
