@@ -78,6 +78,21 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TheAdvancedSettingsOfAServerWhoseTargetOffersNoBindingControlKeepItsStoredBinding()
+        {
+            var (project, server) = AddServer();
+            // its task cycle, inactivity time and binding, stored while the target offered binding control
+            ((Connector)ProfibusDevices.Connector(project, server, 43111)).Add(new Parameter { Id = 1, Value = "50", VisibleName = "TaskCycle" })
+                .Add(new Parameter { Id = 6, Value = "30", VisibleName = "Inactivity" }).Add(7, "True");
+            var page = Open(project, server).Pages.Single().Control;
+
+            OnDialogs(form => { }, "okButton");
+            Click(page, "advancedButton");
+
+            Assert.Equal("True", ProfibusDevices.Connector(project, server, 43111).HostParameterSet.GetParameter(7).Value);
+        }
+
+        [Fact]
         public void AModbusClientAddsADeviceThroughItsDialogWhichRefusesANameThatIsNoIdentifier()
         {
             var (project, client) = AddClient();
@@ -141,6 +156,51 @@ namespace Tests.Parts
             Assert.Equal("200", mapping.Connectors[0].HostParameterSet.GetParameter(3).Value);
             var grid = Find<DataGridView>(page.Controls.Find("deviceMappingGrid", true).Single());
             Assert.Contains(grid.Rows.Cast<DataGridViewRow>(), r => r.Cells.Cast<DataGridViewCell>().Any(c => "200".Equals(c.Value?.ToString())));
+        }
+
+        [Fact]
+        public void TheRequestDialogRefusesAReadWriteRequestWhoseReadDataEndsPastTheLastAddress()
+        {
+            var (project, client) = AddClient();
+            ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            var page = Open(project, client).Pages.Single().Control;
+
+            bool refused = false;
+            OnDialogs(form =>
+            {
+                if (form is AddMappingForm add)
+                    Find<ListBox>(add).SelectedIndex = Find<ListBox>(add).Items.Cast<System.Collections.Generic.KeyValuePair<string, string>>().ToList().FindIndex(i => i.Value == "Holding Register");
+                else if (form is EditRequestForm request)
+                {
+                    // Read/write, its read data starting at the last word address.
+                    request.functionTypeCombo.SelectedIndex = 2;
+                    request.ReadRequestData.IecVariableAddress.Value = int.MaxValue;
+                    refused = !((Button)request.Controls.Find("okButton", true).Single()).Enabled;
+                    request.ReadRequestData.IecVariableAddress.Value = 0;
+                }
+            }, "btnOk", "okButton");
+            Find<DataGridView>(page.Controls.Find("mappingGrid", true).Single()).Rows[0].Selected = true;
+            Click(page.Controls.Find("deviceMappingGrid", true).Single(), "addButton");
+
+            Assert.True(refused);
+        }
+
+        [Fact]
+        public void ARequestWhosePeriodIsStoredBelowItsMinimumOpensWithTheMinimumAndKeepsItOnOk()
+        {
+            var (project, client) = AddClient();
+            Guid device = ProfibusDevices.Add(project, client, 43112, "1026 F002", "Pump", "4");
+            Guid request = ProfibusDevices.Add(project, device, 43112, "1026 F002", "Pump_Mapping_000", "1");
+            // 5 ms, under the 10 ms the description allows at least
+            ProfibusDevices.Connector(project, request, 43112).HostParameterSet.GetParameter(9).Value = "5";
+            var page = Open(project, client).Pages.Single().Control;
+
+            OnDialogs(form => { }, "okButton");
+            Find<DataGridView>(page.Controls.Find("mappingGrid", true).Single()).Rows[0].Selected = true;
+            Find<DataGridView>(page.Controls.Find("deviceMappingGrid", true).Single()).Rows[0].Selected = true;
+            Click(page.Controls.Find("deviceMappingGrid", true).Single(), "editButton");
+
+            Assert.Equal("10", ProfibusDevices.Connector(project, request, 43112).HostParameterSet.GetParameter(9).Value);
         }
 
         [Fact]

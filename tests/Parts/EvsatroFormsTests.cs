@@ -152,6 +152,23 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void SoePageShowsAKeepAliveIntervalStoredBelowItsRangeAtTheRangesMinimum()
+        {
+            // the SOE parameter's keep-alive interval (1 to 60) stored as 0
+            var soe = new _3S.ElreVia.DeviceObject.Parameter { Id = 2147484930L };
+            var keepAlive = soe.AddSubElement("KEEP_ALIVE_INTERVAL", "INT", "0");
+            keepAlive.MinValue = "1";
+            keepAlive.MaxValue = "60";
+            keepAlive.DefaultValue = "10";
+
+            using (var page = new Evsatro.Forms.ModulePages.CPU.CpuSoeConfigurationControl())
+            {
+                page.Reload(new ConnectorOf(new _3S.ElreVia.DeviceObject.Connector().Add(soe)));
+                Assert.Equal(1, Find<NumericUpDown>(page, "keepAliveIntervalNud").Value);
+            }
+        }
+
+        [Fact]
         public void ConsumptionPromptClosesAtOnceOnceNotToBeShownAgain()
         {
             using (var prompt = new Evsatro.Forms.PromptBox { ShowInTaskbar = false })
@@ -188,6 +205,31 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void WizardFreeTaskPageShowsARedundantOnlyProgramAgainWhenRedundancyIsTurnedBackOn()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var st = new System.Guid("cc393387-a21c-4f68-a3e3-84c36951965d");
+            var pou = new CodeBase.Customization.Pou(new CodeBase.Customization.Serializable.OemPou
+            {
+                ProgramName = "RedundantPrg",
+                GroupString = "Free task",
+                OnlyRedundantProject = true,
+                IncludedLanguages = new[] { new CodeBase.Customization.Serializable.OemIncludedLanguage { Value = st.ToString() } },
+                ExcludedLanguages = new CodeBase.Customization.Serializable.OemExcludedLanguage[0]
+            });
+
+            using (var page = new Evsatro.Forms.Wizard.FreeTaskProgramControl())
+            {
+                page.LoadObjects(new[] { pou }, true, false);
+                page.UpdateControlsState("Redundancy", false, false);
+                Assert.False(pou.LabelControl.Visible);
+
+                page.UpdateControlsState("Redundancy", true, false);
+                Assert.True(pou.LabelControl.Visible);
+            }
+        }
+
+        [Fact]
         public void ModbusMappingGridLeavesTheReadAreaOfAWriteRequestBlank()
         {
             // A request writing holding registers (function 16), with a read start the device keeps.
@@ -206,6 +248,34 @@ namespace Tests.Parts
                 var row = Find<DataGridView>((Control)grid, "grid").Rows[0];
                 Assert.Equal(new object[] { "0", string.Empty, "200" }, row.Cells.Cast<DataGridViewCell>().Select(c => c.Value));
             }
+        }
+
+        [Fact]
+        public void ModbusMappingGridIgnoresDeleteWhileRemoveIsDisabled()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            // A request reading holding registers (function 3), so its row holds a read start.
+            var request = new _3S.ElreVia.DeviceObject.Connector().Add(2, "3").Add(3, "100").Add(6, "200");
+            var removed = false;
+
+            using (var page = new Evsatro.Forms.ModbusPageControl("1026 F002"))
+            {
+                // The page disables remove this way while logged in.
+                page.QueryButtonsEnabled += (s, e) => e.Cancel = true;
+                var grid = page.MappingGridConfig;
+                grid.CommandButtonsClick += (s, e) => removed = true;
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(grid));
+                grid.AddColumn(new Evsatro.Forms.Grids.ParameterColumn(3L, Evsatro.Forms.Grids.ParameterColumn.GetColumnValueOrEmpty));
+                grid.LoadHeaderNames(request);
+                grid.InitRows(1);
+                grid.SetupMappingRow(request);
+
+                var view = Find<DataGridView>((Control)grid, "grid");
+                view.Rows[0].Selected = true;
+                typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(view, new object[] { new KeyEventArgs(Keys.Delete) });
+            }
+
+            Assert.False(removed);
         }
 
         [Fact]
@@ -344,6 +414,46 @@ namespace Tests.Parts
             Assert.Equal("Lamp", ((Evsatro.Devices.ModuleBindings.CPUs.CommonIoMappingsDigitalOutputsBinding)gvl.DeviceBindingsDigitalOutputsQuery.Single()).VariableName);
         }
 
+        [Fact]
+        public void SynchronismPageKeepsTheSntpTimeZoneOfADeviceWithoutATimeZoneParameter()
+        {
+            var sntp = new _3S.ElreVia.DeviceObject.Parameter { Id = 2147484929 };
+            foreach (var name in new[] { "SNTP_SERVICE_ENABLE_DISABLE", "PERIOD_FOR_SNTP_SYNCHRONIZATION", "MIN_ERROR_BEFORE_CLOCK_UPDATE", "IP_ADD_OF_FIRST_SNTP_SERVER", "IP_ADD_OF_SECOND_SNTP_SERVER" })
+                sntp.AddSubElement(name, "std:UDINT", "0");
+            sntp.AddSubElement("TIMEZONE", "std:STRING", "-03.00");
+            var conn = new _3S.ElreVia.DeviceObject.Connector().Add(sntp);
+
+            using (var page = new Evsatro.Forms.ModulePages.CPU.CpuSynchronismControl())
+            {
+                page.Reload(conn);
+                page.Save(conn);
+            }
+
+            Assert.Equal("-03.00", sntp.SubElements["TIMEZONE"].Value);
+        }
+
+        [Fact]
+        public void IntegratedIoGvlBuildsNoMappingsForACpuWhoseIoConnectorHasNeitherMappingsNorAListHeader()
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId + "</Id>"
+                + "<Version>1.0.0.1</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
+                + "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>"
+                + "</Connector></DeviceDescription>");
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
+                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.1" }));
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
+
+            var gvl = new Evsatro.Forms.Util.IntegratedIoGvl(project);
+            gvl.InsertDefaultData();
+
+            Assert.Empty(gvl.DeviceBindingsDigitalInputsQuery);
+            Assert.Empty(gvl.DeviceBindingsDigitalOutputsQuery);
+        }
+
         private static string Component(string name, string value) =>
             "<Component Identifier='" + name + "' Type='std:STRING'><Default>" + value + "</Default></Component>";
 
@@ -380,6 +490,15 @@ namespace Tests.Parts
             }
             Assert.True(shown);
             return result;
+        }
+
+        private sealed class ConnectorOf : Evsatro.Forms.Util.ParamLoader.IConnectorProvider
+        {
+            private readonly _3S.ElreVia.DeviceObject.IConnector _connector;
+
+            public ConnectorOf(_3S.ElreVia.DeviceObject.IConnector connector) => _connector = connector;
+
+            public _3S.ElreVia.DeviceObject.IConnector GetConnector(bool isToModify) => _connector;
         }
 
         private static void CloseProjects()

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using _3S.ElreVia.Core;
+using _3S.ElreVia.Core.LanguageModel;
 using _3S.ElreVia.Core.Printing;
 using _3S.ElreVia.LibManObject;
 using Evsatro.Utilities;
@@ -100,6 +101,13 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void DirectWordVariableConvertsToItsIecAddress()
+        {
+            var word = new TestDirectVariable { Location = DirectVariableLocation.Memory, Size = DirectVariableSize.Word, Components = new[] { 10 } };
+            Assert.Equal("%MW10", IecVariable.ConvertFrom(word).ToString());
+        }
+
+        [Fact]
         public void LicenceModeTableRefusesADeviceWithoutTheRunningMode()
         {
             LicensePermissions.AddDevicesAllowedByLicense(LicensePermissions.AllLicenses, "NX-TEST");
@@ -169,6 +177,47 @@ namespace Tests.Parts
                 Assert.Throws<NotEngouhWidthException>(() => tooWide.PrintPage(page, out _));
             }
         }
+
+        [Fact]
+        public void PrintJobPrintsAgainAndMovesAnObjectToTheNextPageAfterEarlierOnes()
+        {
+            using (var bitmap = new Bitmap(400, 200))
+            using (var graphics = Graphics.FromImage(bitmap))
+            {
+                var page = new TestPrintContext { Graphics = graphics, ThisPageRect = new Rectangle(0, 0, 400, 200) };
+                var job = new PrintJob("Racks", new IPrintableObject[] { new PrintText("Rack 0", SystemFonts.DefaultFont, Brushes.Black), new PrintSpace(200), new PrintText("Rack 1", SystemFonts.DefaultFont, Brushes.Black), new PrintSpace(200), new PrintText("Rack 2", SystemFonts.DefaultFont, Brushes.Black) });
+                int Pages()
+                {
+                    var pages = 1;
+                    while (job.PrintPage(page, out _))
+                    {
+                        pages++;
+                    }
+
+                    return pages;
+                }
+
+                Assert.Equal(3, Pages());
+                Assert.Equal(3, Pages());
+            }
+        }
+
+        [Fact]
+        public void PlcNetworkPathTryParseRefusesAnInvalidIpAddress()
+        {
+            Assert.False(PlcNetworkPath.TryParse("NX3010_192.168.15.300", out PlcNetworkPath path));
+            Assert.Null(path);
+            Assert.True(PlcNetworkPath.TryParse("NX3010_192.168.15.30", out path));
+        }
+    }
+
+    internal sealed class TestDirectVariable : IDirectVariable
+    {
+        public DirectVariableLocation Location { get; set; }
+
+        public DirectVariableSize Size { get; set; }
+
+        public int[] Components { get; set; }
     }
 
     internal sealed class TestPrintContext : IPrintContext

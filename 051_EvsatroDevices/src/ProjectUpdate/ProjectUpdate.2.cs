@@ -616,10 +616,10 @@ namespace Evsatro.Devices.ProjectUpdate
             var devDescs = AP.DeviceRepository.GetAllDevices().Cast<IDeviceDescription>();
             var comparer = new DeviceVersionComparer();
             string deviceId = devObject.DeviceIdentification.Id;
-            // Matches by id only, ignoring case and type. Last needs at least one description with
-            // this id in the repository.
+            // Matches by id only, ignoring case and type. Returns null when the repository has no
+            // description with this id.
             return devDescs.Where(devDesc => devDesc.DeviceIdentification.Id.Equals(deviceId, StringComparison.OrdinalIgnoreCase))
-                .OrderBy(devDesc => devDesc.DeviceIdentification.Version, comparer).Last();
+                .OrderBy(devDesc => devDesc.DeviceIdentification.Version, comparer).LastOrDefault();
         }
 
         /// <summary>
@@ -654,6 +654,15 @@ namespace Evsatro.Devices.ProjectUpdate
             RedundancyInfoEnum redundancyInfo = RedundancyHelper.GetRedundancyInfoFrom(bus);
 
             ObjectRef redundancyRef = GetRedundancyObjectFrom(application);
+
+            // Asked before the libraries and the redundancy object are changed below, so declining
+            // leaves them as they were. In no-UI mode the update goes ahead even when connectors
+            // would be lost. ShowMissingConnectorsDialog also returns true there without prompting.
+            bool updateAllowed = CheckCpuUpdateRestrictions(targetDeviceId, targetDeviceVersion, isNoUICommand) || isNoUICommand;
+            if (!updateAllowed)
+            {
+                return;
+            }
 
             // Each library found under its old name is removed and added under its new name. A
             // library that is not present is left alone.
@@ -694,9 +703,11 @@ namespace Evsatro.Devices.ProjectUpdate
                     if ((redundancyObjectToModify != null) && AP.ObjectMgr.ExistsObject(project.Handle, redundancyObjectToModify.ObjectGuid))
                     {
                         // The configuration is exported before the object is removed, and it is
-                        // imported again after the update below.
-                        UpdateRedundancyConfiguration.ExportRedundancyConfiguration(redundancyObjectToModify);
-                        AP.ObjectMgr.RemoveObject(project.Handle, redundancyObjectToModify.ObjectGuid);
+                        // imported again after the update below. An object not exported is kept.
+                        if (UpdateRedundancyConfiguration.ExportRedundancyConfiguration(redundancyObjectToModify))
+                        {
+                            AP.ObjectMgr.RemoveObject(project.Handle, redundancyObjectToModify.ObjectGuid);
+                        }
                     }
                 }
             }
@@ -752,9 +763,7 @@ namespace Evsatro.Devices.ProjectUpdate
                 }
             }
 
-            // In no-UI mode the update goes ahead even when connectors would be lost.
-            // ShowMissingConnectorsDialog also returns true there without prompting.
-            if (CheckCpuUpdateRestrictions(targetDeviceId, targetDeviceVersion, isNoUICommand) || isNoUICommand)
+            if (updateAllowed)
             {
                 OpenWaitForm();
 
@@ -2174,6 +2183,9 @@ namespace Evsatro.Devices.ProjectUpdate
 
                     if (!TryCreateFieldbus(ref fieldbusNode))
                     {
+                        // Paste the device back on the connector
+                        ms.Seek(0, SeekOrigin.Begin);
+                        connStub.ToPSNode().PasteFromStream(ms, null, null);
                         return;
                     }
 
