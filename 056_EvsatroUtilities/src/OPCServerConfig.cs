@@ -147,8 +147,8 @@ namespace Evsatro.Utilities
         /// <returns>The server configuration.</returns>
         public string GetServerConfig()
         {
-            // _plcs is rebuilt from empty on each call. For 2 PLCs
-            // the lines are "PLC0=PLC1" and "PLC1=PLC2".
+            // _plcs is rebuilt from empty on each call. For 2 PLCs the lines are "PLC0=PLC1" and
+            // "PLC1=PLC2".
             _plcs = string.Empty;
             for (int i = 0; i < _numPLCs; i++)
             {

@@ -38,7 +38,8 @@ namespace Evsatro.Forms.Grids
 				KeyEventArgs e = new KeyEventArgs(keyData);
 				this.OnKeyDown(e);
 				// Default command processing is skipped when a handler sets Handled, or when the grid is
-				// read-only, since KeyDown has already been raised here. Otherwise the key continues to the base class as usual.
+				// read-only, since KeyDown has already been raised here. Otherwise the key continues to
+				// the base class as usual.
 				if (e.Handled || this.ReadOnly)
 				{
 					return true;
