@@ -359,19 +359,7 @@ namespace Tests.Parts
         {
             // A CPU made from its description: the integrated I/O connector (an object of its own)
             // holds the digital inputs' structure parameter.
-            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
-            System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId + "</Id>"
-                + "<Version>1.0.0.1</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
-                + "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>"
-                + "</Connector></DeviceDescription>");
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var description = (_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
-                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.1" });
-            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription(description);
-            var project = CorePlatform.CreateProjectWithCpu(cpu);
-            var io = cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single();
-            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), io, "IO", -1);
+            var (project, io) = Nx3003WithItsIoConnector("iocpu", 4098, "1.0.0.1", "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>");
             ((_3S.ElreVia.DeviceObject.CustomItemList)io.HostParameterSet.GetParameter(2147483648).CustomItems).Add("<StructVarType><Type>T_DIGITAL_INPUTS</Type></StructVarType>", -1);
             var pump = new Evsatro.Devices.ModuleBindings.CPUs.XP315IoMappingsDigitalInputsBinding { VariableName = "Pump", Index = 9, DataType = "BOOL", Description = "Pump running" };
 
@@ -394,17 +382,7 @@ namespace Tests.Parts
                 "<Parameter ParameterId='" + header + "' Type='T_HEADER'>" + Component("FirstParameterId", (header + 2).ToString()) + Component("MaxCount", "2") + "</Parameter>"
                 + "<Parameter ParameterId='" + (header + 2) + "' Type='T_MAPPING'>" + Component("Index", "0") + Component("VariableName", name) + Component("DataType", "BOOL")
                 + Component("ChannelName", channel) + Component("Description", "") + "</Parameter>";
-            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
-            System.IO.Directory.CreateDirectory(folder);
-            string id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId;
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "nx3003io.xml"), "<DeviceDescription><DeviceIdentification><Type>4096</Type><Id>" + id + "</Id>"
-                + "<Version>1.0.0.0</Version></DeviceIdentification><Name>nx3003io</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
-                + Mapping(0x80000700, "Start", "I00") + Mapping(0x80000780, "Lamp", "Q00") + "</Connector></DeviceDescription>");
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
-                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4096, Id = id, Version = "1.0.0.0" }));
-            var project = CorePlatform.CreateProjectWithCpu(cpu);
-            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
+            var (project, _) = Nx3003WithItsIoConnector("nx3003io", 4096, "1.0.0.0", Mapping(0x80000700, "Start", "I00") + Mapping(0x80000780, "Lamp", "Q00"));
 
             var gvl = new Evsatro.Forms.Util.IntegratedIoGvl(project);
             gvl.InsertDefaultData();
@@ -435,23 +413,34 @@ namespace Tests.Parts
         [Fact]
         public void IntegratedIoGvlBuildsNoMappingsForACpuWhoseIoConnectorHasNeitherMappingsNorAListHeader()
         {
-            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
-            System.IO.Directory.CreateDirectory(folder);
-            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "iocpu.xml"), "<DeviceDescription><DeviceIdentification><Type>4098</Type><Id>" + Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId + "</Id>"
-                + "<Version>1.0.0.1</Version></DeviceIdentification><Name>iocpu</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
-                + "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>"
-                + "</Connector></DeviceDescription>");
-            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
-            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
-                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = 4098, Id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId, Version = "1.0.0.1" }));
-            var project = CorePlatform.CreateProjectWithCpu(cpu);
-            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single(), "IO", -1);
+            var (project, _) = Nx3003WithItsIoConnector("iocpu", 4098, "1.0.0.1", "<Parameter ParameterId='2147483648' Type='T_DIGITAL_INPUTS'><Component Identifier='Address' Type='std:STRING'><Default>ADR(IoConfig.DigitalInputs)</Default></Component></Parameter>");
 
             var gvl = new Evsatro.Forms.Util.IntegratedIoGvl(project);
             gvl.InsertDefaultData();
 
             Assert.Empty(gvl.DeviceBindingsDigitalInputsQuery);
             Assert.Empty(gvl.DeviceBindingsDigitalOutputsQuery);
+        }
+
+        /// <summary>
+        /// A project whose NX3003 CPU is made from a description of the given type and version, installed in the program's device folder,
+        /// whose explicit integrated I/O connector holds the given parameters and is an object of its own.
+        /// </summary>
+        private static (TestProject Project, _3S.ElreVia.DeviceObject.ExplicitConnector Io) Nx3003WithItsIoConnector(string name, int type, string version, string parameters)
+        {
+            string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(EvsatroFormsTests).Assembly.Location), "Devices");
+            System.IO.Directory.CreateDirectory(folder);
+            string id = Evsatro.Devices.ShapeControllers.Modules.NX3003.DeviceIdentificationId;
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, name + ".xml"), "<DeviceDescription><DeviceIdentification><Type>" + type + "</Type><Id>" + id + "</Id>"
+                + "<Version>" + version + "</Version></DeviceIdentification><Name>" + name + "</Name><DriverInfo /><Connector ModuleType='60005' Role='Child' Interface='Nexto.IO' Explicit='true'>"
+                + parameters + "</Connector></DeviceDescription>");
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var cpu = _3S.ElreVia.DeviceObject.DeviceObject.FromDescription((_3S.ElreVia.Core.Device.DeviceDescription)CorePlatform.Get<_3S.ElreVia.DeviceObject.IDeviceRepository>()
+                .GetDevice(new _3S.ElreVia.DeviceObject.DeviceIdentification { Type = type, Id = id, Version = version }));
+            var project = CorePlatform.CreateProjectWithCpu(cpu);
+            var io = cpu.Connectors.OfType<_3S.ElreVia.DeviceObject.ExplicitConnector>().Single();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Cpu, System.Guid.NewGuid(), io, "IO", -1);
+            return (project, io);
         }
 
         private static string Component(string name, string value) =>
