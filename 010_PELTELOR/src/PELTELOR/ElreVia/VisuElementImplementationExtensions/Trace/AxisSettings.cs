@@ -187,7 +187,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
 		{
 			// The long-based variants feed the same cache as the float setters. Reading back casts
 			// the double to long, which truncates: 2.7 reads as 2.
-			_axisSettings.MinVal = (double)liVal;
+			_axisSettings.MinVal = liVal;
 			_dMinVal = liVal;
 			
 		}
@@ -199,7 +199,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
 
 		public void SetMaxVal2(long liVal, PELTELOR.ElreVia.ConvertedIECCode.IGlobalContext globalContext)
 		{
-			_axisSettings.MaxVal = (double)liVal;
+			_axisSettings.MaxVal = liVal;
 			_dMaxVal = liVal;
 		}
 

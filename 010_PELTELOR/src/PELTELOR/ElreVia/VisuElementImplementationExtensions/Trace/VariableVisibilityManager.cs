@@ -36,7 +36,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
                                 {
                                     // Entries without a visibility variable stay null and are
                                     // treated as visible.
-                                    this._visibilityVariables[i] = ((IVisuOnlineManager) initParams.VisuOnlineManager).RegisterVariable(visualElementIEC, visibilityVariableName, globalContext);
+                                    this._visibilityVariables[i] = initParams.VisuOnlineManager.RegisterVariable(visualElementIEC, visibilityVariableName, globalContext);
                                 }
                             }
                         }
@@ -46,7 +46,7 @@ namespace PELTELOR.ElreVia.VisuElementImplementationExtensions.Trace
                 {
                     this._visibilityConditionVariables = new IVisuOnlineVariable[diagramSettings5.VariableSettings.Count];
                     this._VariableToIndexConditionVariable = new Dictionary<string, int>();
-                    IVisuOnlineManager visuOnlineManager = (IVisuOnlineManager) initParams.VisuOnlineManager;
+                    IVisuOnlineManager visuOnlineManager = initParams.VisuOnlineManager;
                     for (int j = 0; j < diagramSettings5.VariableSettings.Count; j++)
                     {
                         if (string.IsNullOrEmpty(diagramSettings5.VariableSettings[j].VisibilityValue))
