@@ -1196,7 +1196,7 @@ namespace Veltebex.PIDControl.Logs
                 {
                     // The controller expects the size in registers, not KB. LogSample is written
                     // as a cycle count, not milliseconds.
-                    int logMaxSize = LogMaxSizeToRegisters((int)(pid.LogFileMaxSize));
+                    int logMaxSize = LogMaxSizeToRegisters(pid.LogFileMaxSize);
                     _listOnlineVariables[i].LogMaxSize = logMaxSize;
                     _listOnlineVariables[i].LogSample = pid.LogSample;
                 }

@@ -258,7 +258,7 @@ namespace Veltebex.PIDControl.Screens
                         tdeText.Text = tde.ToString("F2", CultureInfo.InvariantCulture);
 
                         // SampleTime is in milliseconds: 500 gives 0.5 s.
-                        double st = (double)_pidForm.SampleTime / 1000.0; //Sample Time in seconds
+                        double st = _pidForm.SampleTime / 1000.0; //Sample Time in seconds
 
                         // With tc = 20, any Tf below 2 is flagged.
                         if (Tf < tc / 10.0) errorProvider.SetError(tfText, Veltebex.PIDControl.Properties.Resources.NotGoodTFValueError_Text);
