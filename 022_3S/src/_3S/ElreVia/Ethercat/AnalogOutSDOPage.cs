@@ -1532,11 +1532,11 @@ namespace _3S.ElreVia.Ethercat
 			// force the data format and load default limits. The limits and fail-safe value are
 			// filled afterwards, so the stored values win. Slots: 0 type, 1 data format, 8
 			// fail-safe enable.
-			FillComboBoxType(cmbType, (uint)(0), ch, false);
-			FillComboBoxes(cmbDataFormat, (uint)(1), ch, false);
-			FillMinMaxVal(ch,(uint)(1));
-			FillChkBox(chkDisFailSafe, (uint)(8), ch, false);
-			FillFailSafeVal(ch,(uint)(1));
+			FillComboBoxType(cmbType, 0, ch, false);
+			FillComboBoxes(cmbDataFormat, 1, ch, false);
+			FillMinMaxVal(ch,1);
+			FillChkBox(chkDisFailSafe, 8, ch, false);
+			FillFailSafeVal(ch,1);
 		}
 
 		/// <summary>
@@ -1549,11 +1549,11 @@ namespace _3S.ElreVia.Ethercat
 				// The data format is stored before the limits and fail-safe value.
 				// ResetUpdateMinMaxVal and ResetUpdateFailSafeVal read it back from the table to
 				// pick which slots to write.
-				UpdateComboBoxes(cmbType,(UInt32)(0), ch,false);
-				UpdateComboBoxes(cmbDataFormat,(UInt32)(1), ch, false);
-				ResetUpdateMinMaxVal(ch,(UInt32)(1));
-				UpdateChkBox(chkDisFailSafe,(UInt32)(8), ch, false);
-				ResetUpdateFailSafeVal(ch,(UInt32)(1));
+				UpdateComboBoxes(cmbType,0, ch,false);
+				UpdateComboBoxes(cmbDataFormat,1, ch, false);
+				ResetUpdateMinMaxVal(ch,1);
+				UpdateChkBox(chkDisFailSafe,8, ch, false);
+				ResetUpdateFailSafeVal(ch,1);
 			}
 			catch (Exception ex)
 			{

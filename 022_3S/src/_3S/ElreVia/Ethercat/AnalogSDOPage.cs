@@ -324,7 +324,7 @@ namespace _3S.ElreVia.Ethercat
                             if (item.sDataType == "")
                             {
                                 Byte _bitCount = (Byte)item.uiSize;
-                                _minValue = (Int64)((1L << _bitCount) - 1L);
+                                _minValue = (1L << _bitCount) - 1L;
                                 _maxValue = (-(1L << (_bitCount - 1)));
                             }
                             if ((item.parameter != null) && item.parameter.SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_VALUE))
@@ -482,7 +482,7 @@ namespace _3S.ElreVia.Ethercat
                                         if (item.sDataType == "")
                                         {
                                             Byte _bitCount = (Byte)item.uiSize;
-                                            _minValue = (Int64)((1L << _bitCount) - 1L);
+                                            _minValue = (1L << _bitCount) - 1L;
                                             _maxValue = (-(1L << (_bitCount - 1)));
                                         }
                                         if ((item.parameter != null) && item.parameter.SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_VALUE))
@@ -566,7 +566,7 @@ namespace _3S.ElreVia.Ethercat
                                 if (item.sDataType == "")
                                 {
                                     Byte _bitCount = (Byte)item.uiSize;
-                                    _minValue = (Int64)((1L << _bitCount) - 1L);
+                                    _minValue = (1L << _bitCount) - 1L;
                                     _maxValue = (-(1L << (_bitCount - 1)));
                                 }
                                 if ((item.parameter != null) && item.parameter.SubElements.Contains(ETCConstants.CAN_PARAMETER_SDO_VALUE))
@@ -909,7 +909,7 @@ namespace _3S.ElreVia.Ethercat
         }
         private void AddGlobalList()
         {
-            AddGlobalComboBoxes(cmbNSuppFilter, (uint)0, false);
+            AddGlobalComboBoxes(cmbNSuppFilter, 0, false);
             AddGlobalTextBoxes(txtStartAddr, ETCConstants.ETC_DIAGNOSTIC_START_ADDRESS, false);
         }
 
@@ -1227,18 +1227,18 @@ namespace _3S.ElreVia.Ethercat
                     String val_two = this.HashChannel_Val[ch][id].ToString();
                     if (val_two == "0")
                     {
-                        this.FillTextBoxes(this.txtMinVal, (uint)3, ch, "WORD_MIN");
-                        this.FillTextBoxes(this.txtMaxVal, (uint)4, ch, "WORD_MAX");
+                        this.FillTextBoxes(this.txtMinVal, 3, ch, "WORD_MIN");
+                        this.FillTextBoxes(this.txtMaxVal, 4, ch, "WORD_MAX");
                     }
                     if (val_two == "1")
                     {
-                        this.FillTextBoxes(this.txtMinVal, (uint)5, ch, "INT_MIN");
-                        this.FillTextBoxes(this.txtMaxVal, (uint)6, ch, "INT_MAX");
+                        this.FillTextBoxes(this.txtMinVal, 5, ch, "INT_MIN");
+                        this.FillTextBoxes(this.txtMaxVal, 6, ch, "INT_MAX");
                     }
                     if (val_two == "2")
                     {
-                        this.FillTextBoxes(this.txtMinVal, (uint)7, ch, "REAL_MIN");
-                        this.FillTextBoxes(this.txtMaxVal, (uint)8, ch, "REAL_MAX");
+                        this.FillTextBoxes(this.txtMinVal, 7, ch, "REAL_MIN");
+                        this.FillTextBoxes(this.txtMaxVal, 8, ch, "REAL_MAX");
                     }
                 }
             }
@@ -1258,24 +1258,24 @@ namespace _3S.ElreVia.Ethercat
                     String val_two = this.HashChannel_Val[ch][id].ToString();
                     if (val_two == "0")
                     {
-                        this.FillAlrmTextBoxes(this.txtHiHi, (uint)13, ch,  false);
-                        this.FillAlrmTextBoxes(this.txtHi, (uint)14, ch, false);
-                        this.FillAlrmTextBoxes(this.txtLow, (uint)15, ch, false);
-                        this.FillAlrmTextBoxes(this.txtLowLow, (uint)16, ch, false);
+                        this.FillAlrmTextBoxes(this.txtHiHi, 13, ch,  false);
+                        this.FillAlrmTextBoxes(this.txtHi, 14, ch, false);
+                        this.FillAlrmTextBoxes(this.txtLow, 15, ch, false);
+                        this.FillAlrmTextBoxes(this.txtLowLow, 16, ch, false);
                     }
                     if (val_two == "1")
                     {
-                        this.FillAlrmTextBoxes(this.txtHiHi, (uint)17, ch, false);
-                        this.FillAlrmTextBoxes(this.txtHi, (uint)18, ch, false);
-                        this.FillAlrmTextBoxes(this.txtLow, (uint)19, ch, false);
-                        this.FillAlrmTextBoxes(this.txtLowLow, (uint)20, ch, false);
+                        this.FillAlrmTextBoxes(this.txtHiHi, 17, ch, false);
+                        this.FillAlrmTextBoxes(this.txtHi, 18, ch, false);
+                        this.FillAlrmTextBoxes(this.txtLow, 19, ch, false);
+                        this.FillAlrmTextBoxes(this.txtLowLow, 20, ch, false);
                     }
                     if (val_two == "2")
                     {
-                        this.FillAlrmTextBoxes(this.txtHiHi, (uint)21, ch, false);
-                        this.FillAlrmTextBoxes(this.txtHi, (uint)22, ch, false);
-                        this.FillAlrmTextBoxes(this.txtLow, (uint)23, ch, false);
-                        this.FillAlrmTextBoxes(this.txtLowLow, (uint)24, ch, false);
+                        this.FillAlrmTextBoxes(this.txtHiHi, 21, ch, false);
+                        this.FillAlrmTextBoxes(this.txtHi, 22, ch, false);
+                        this.FillAlrmTextBoxes(this.txtLow, 23, ch, false);
+                        this.FillAlrmTextBoxes(this.txtLowLow, 24, ch, false);
                     }
                 }
             }
@@ -1291,14 +1291,14 @@ namespace _3S.ElreVia.Ethercat
         /// </summary>
         private void FillAllControls(int ch)
         {
-            FillComboBoxType(cmbType, (uint)1, ch, false);
-            FillComboBoxes(cmbDataFormat, (uint)2, ch, false);
-            FillMinMaxVal(ch, (uint)2);
-            FillComboBoxes(cmbAvgSmp, (uint)10, ch, false);
+            FillComboBoxType(cmbType, 1, ch, false);
+            FillComboBoxes(cmbDataFormat, 2, ch, false);
+            FillMinMaxVal(ch, 2);
+            FillComboBoxes(cmbAvgSmp, 10, ch, false);
             FillComboBoxesFilter(cmbDigFilter, (9), ch, false);
-            FillComboBoxes(cmbOCV, (uint)11, ch, false);
-            FillChkBox(chkDisAlrms, (uint)12, ch, false);
-            FillAlarmBoxes(ch, (uint)2);
+            FillComboBoxes(cmbOCV, 11, ch, false);
+            FillChkBox(chkDisAlrms, 12, ch, false);
+            FillAlarmBoxes(ch, 2);
         }
         private void FillComboBoxType(ComboBox CmbBox, uint SDO_Loc, int ch, bool update)
         {
@@ -1348,30 +1348,30 @@ namespace _3S.ElreVia.Ethercat
                     String val_two = this.HashChannel_Val[ch][id].ToString();
                     if (val_two == "0")
                     {
-                        this.UpdateTextBoxes(txtMinVal, (uint)3, ch, false);
-                        this.UpdateTextBoxes(txtMaxVal, (uint)4, ch, false);
-                        this.ResetTextBoxes(0, (uint)5, ch, false);
-                        this.ResetTextBoxes(0, (uint)6, ch, false);
-                        this.ResetTextBoxes(0, (uint)7, ch, false);
-                        this.ResetTextBoxes(0, (uint)8, ch, false);
+                        this.UpdateTextBoxes(txtMinVal, 3, ch, false);
+                        this.UpdateTextBoxes(txtMaxVal, 4, ch, false);
+                        this.ResetTextBoxes(0, 5, ch, false);
+                        this.ResetTextBoxes(0, 6, ch, false);
+                        this.ResetTextBoxes(0, 7, ch, false);
+                        this.ResetTextBoxes(0, 8, ch, false);
                     }
                     if (val_two == "1")
                     {
-                        this.ResetTextBoxes(0, (uint)3, ch, false); 
-                        this.ResetTextBoxes(0, (uint)4, ch, false);
-                        this.UpdateTextBoxes(txtMinVal, (uint)5, ch, false);
-                        this.UpdateTextBoxes(txtMaxVal, (uint)6, ch, false);
-                        this.ResetTextBoxes(0, (uint)7, ch, false);
-                        this.ResetTextBoxes(0, (uint)8, ch, false);
+                        this.ResetTextBoxes(0, 3, ch, false); 
+                        this.ResetTextBoxes(0, 4, ch, false);
+                        this.UpdateTextBoxes(txtMinVal, 5, ch, false);
+                        this.UpdateTextBoxes(txtMaxVal, 6, ch, false);
+                        this.ResetTextBoxes(0, 7, ch, false);
+                        this.ResetTextBoxes(0, 8, ch, false);
                     }
                     if (val_two == "2")
                     {
-                        this.ResetTextBoxes(0, (uint)3, ch, false);
-                        this.ResetTextBoxes(0, (uint)4, ch, false);
-                        this.ResetTextBoxes(0, (uint)5, ch, false);
-                        this.ResetTextBoxes(0, (uint)6, ch, false);
-                        this.UpdateTextBoxes(txtMinVal, (uint)7, ch, false);
-                        this.UpdateTextBoxes(txtMaxVal, (uint)8, ch, false);
+                        this.ResetTextBoxes(0, 3, ch, false);
+                        this.ResetTextBoxes(0, 4, ch, false);
+                        this.ResetTextBoxes(0, 5, ch, false);
+                        this.ResetTextBoxes(0, 6, ch, false);
+                        this.UpdateTextBoxes(txtMinVal, 7, ch, false);
+                        this.UpdateTextBoxes(txtMaxVal, 8, ch, false);
                     }
                 }
             }
@@ -1390,53 +1390,53 @@ namespace _3S.ElreVia.Ethercat
                     String val_two = this.HashChannel_Val[ch][id].ToString();
                     if (val_two == "0")
                     {
-                        this.UpdateAlrmTextBoxes(txtHiHi, (uint)13, ch, false);
-                        this.UpdateAlrmTextBoxes(txtHi, (uint)14, ch, false);
-                        this.UpdateAlrmTextBoxes(txtLow, (uint)15, ch, false);
-                        this.UpdateAlrmTextBoxes(txtLowLow, (uint)16, ch, false);
+                        this.UpdateAlrmTextBoxes(txtHiHi, 13, ch, false);
+                        this.UpdateAlrmTextBoxes(txtHi, 14, ch, false);
+                        this.UpdateAlrmTextBoxes(txtLow, 15, ch, false);
+                        this.UpdateAlrmTextBoxes(txtLowLow, 16, ch, false);
 
-                        this.ResetAlrmTextBoxes(0, (uint)17, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)18, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)19, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)20, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)21, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)22, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)23, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)24, ch, false);
+                        this.ResetAlrmTextBoxes(0, 17, ch, false);
+                        this.ResetAlrmTextBoxes(0, 18, ch, false);
+                        this.ResetAlrmTextBoxes(0, 19, ch, false);
+                        this.ResetAlrmTextBoxes(0, 20, ch, false);
+                        this.ResetAlrmTextBoxes(0, 21, ch, false);
+                        this.ResetAlrmTextBoxes(0, 22, ch, false);
+                        this.ResetAlrmTextBoxes(0, 23, ch, false);
+                        this.ResetAlrmTextBoxes(0, 24, ch, false);
                     }
                     if (val_two == "1")
                     {
-                        this.ResetAlrmTextBoxes(0, (uint)13, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)14, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)15, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)16, ch, false);
+                        this.ResetAlrmTextBoxes(0, 13, ch, false);
+                        this.ResetAlrmTextBoxes(0, 14, ch, false);
+                        this.ResetAlrmTextBoxes(0, 15, ch, false);
+                        this.ResetAlrmTextBoxes(0, 16, ch, false);
 
-                        this.UpdateAlrmTextBoxes(txtHiHi, (uint)17, ch, false);
-                        this.UpdateAlrmTextBoxes(txtHi, (uint)18, ch, false);
-                        this.UpdateAlrmTextBoxes(txtLow, (uint)19, ch, false);
-                        this.UpdateAlrmTextBoxes(txtLowLow, (uint)20, ch, false);
+                        this.UpdateAlrmTextBoxes(txtHiHi, 17, ch, false);
+                        this.UpdateAlrmTextBoxes(txtHi, 18, ch, false);
+                        this.UpdateAlrmTextBoxes(txtLow, 19, ch, false);
+                        this.UpdateAlrmTextBoxes(txtLowLow, 20, ch, false);
 
-                        this.ResetAlrmTextBoxes(0, (uint)21, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)22, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)23, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)24, ch, false);
+                        this.ResetAlrmTextBoxes(0, 21, ch, false);
+                        this.ResetAlrmTextBoxes(0, 22, ch, false);
+                        this.ResetAlrmTextBoxes(0, 23, ch, false);
+                        this.ResetAlrmTextBoxes(0, 24, ch, false);
                     }
                     if (val_two == "2")
                     {
-                        this.ResetAlrmTextBoxes(0, (uint)13, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)14, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)15, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)16, ch, false);
+                        this.ResetAlrmTextBoxes(0, 13, ch, false);
+                        this.ResetAlrmTextBoxes(0, 14, ch, false);
+                        this.ResetAlrmTextBoxes(0, 15, ch, false);
+                        this.ResetAlrmTextBoxes(0, 16, ch, false);
 
-                        this.ResetAlrmTextBoxes(0, (uint)17, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)18, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)19, ch, false);
-                        this.ResetAlrmTextBoxes(0, (uint)20, ch, false);
+                        this.ResetAlrmTextBoxes(0, 17, ch, false);
+                        this.ResetAlrmTextBoxes(0, 18, ch, false);
+                        this.ResetAlrmTextBoxes(0, 19, ch, false);
+                        this.ResetAlrmTextBoxes(0, 20, ch, false);
 
-                        this.UpdateAlrmTextBoxes(txtHiHi, (uint)21, ch, false);
-                        this.UpdateAlrmTextBoxes(txtHi, (uint)22, ch, false);
-                        this.UpdateAlrmTextBoxes(txtLow, (uint)23, ch, false);
-                        this.UpdateAlrmTextBoxes(txtLowLow, (uint)24, ch, false);
+                        this.UpdateAlrmTextBoxes(txtHiHi, 21, ch, false);
+                        this.UpdateAlrmTextBoxes(txtHi, 22, ch, false);
+                        this.UpdateAlrmTextBoxes(txtLow, 23, ch, false);
+                        this.UpdateAlrmTextBoxes(txtLowLow, 24, ch, false);
                     }
                 }
             }
@@ -1452,14 +1452,14 @@ namespace _3S.ElreVia.Ethercat
         {
             try
             {
-                UpdateComboBoxes(cmbType, (uint)1, ch, false);
-                UpdateComboBoxes(cmbDataFormat, (uint)2, ch, false);
-                this.ResetUpdateMinMaxVal(ch, (uint)2);
-                UpdateComboBoxes(cmbDigFilter, (uint)9, ch, false);
-                UpdateComboBoxes(cmbAvgSmp, (uint)10, ch, false);
-                UpdateComboBoxes(cmbOCV, (uint)11, ch, false);
-                UpdateChkBox(chkDisAlrms, (uint)12, ch, false);
-                this.ResetUpdateAlarmVal(ch, (uint)2);
+                UpdateComboBoxes(cmbType, 1, ch, false);
+                UpdateComboBoxes(cmbDataFormat, 2, ch, false);
+                this.ResetUpdateMinMaxVal(ch, 2);
+                UpdateComboBoxes(cmbDigFilter, 9, ch, false);
+                UpdateComboBoxes(cmbAvgSmp, 10, ch, false);
+                UpdateComboBoxes(cmbOCV, 11, ch, false);
+                UpdateChkBox(chkDisAlrms, 12, ch, false);
+                this.ResetUpdateAlarmVal(ch, 2);
             }
             catch (Exception e1)
             {
@@ -1667,7 +1667,7 @@ namespace _3S.ElreVia.Ethercat
         {
             for (int i = 0; i < 8; i++)
             {
-                this.UpdateComboBoxeswithPDO(cmbDataFormat, (uint)2, i, i * MAX_SDO);
+                this.UpdateComboBoxeswithPDO(cmbDataFormat, 2, i, i * MAX_SDO);
             }
         }
         /// <summary>

@@ -2066,7 +2066,7 @@ namespace _3S.ElreVia.Ethercat
                                         if (!bHaveParamSet[idn.usParamSet])
                                         {
                                             bHaveParamSet[idn.usParamSet] = true;
-                                            cmd = AddIdnCmd(15, (int)idn.usParamSet, 16, "Telegram type", "7", iTimeout, String.Empty, false);
+                                            cmd = AddIdnCmd(15, idn.usParamSet, 16, "Telegram type", "7", iTimeout, String.Empty, false);
                                             alInitIDNs.Add(cmd);
                                         }
 
@@ -2083,7 +2083,7 @@ namespace _3S.ElreVia.Ethercat
                                         // Size in bits of the list: four header bytes plus two
                                         // bytes per IDN, so 3 IDNs give (4 + 6) * 8 = 80.
                                         int iSize = (4 + iCount * 2) * 8;
-                                        cmd = AddIdnCmd((int)idn.uiIDN, (int)idn.usParamSet, iSize, stComment, stValue, iTimeout, String.Empty, true);
+                                        cmd = AddIdnCmd(idn.uiIDN, idn.usParamSet, iSize, stComment, stValue, iTimeout, String.Empty, true);
                                         alInitIDNs.Add(cmd);
                                     }
                                 }
@@ -2286,7 +2286,7 @@ namespace _3S.ElreVia.Ethercat
                         // plus the SYNC1 shift modulo the cycle: cycle 1000 us, SYNC1 cycle 2000
                         // us, shift 100 us give 1000000 + 100000 = 1100000.
                         uiShiftTime = (uint)(((data.iSync1CycleTime / data.iSync0CycleTime) - 1) * uiCycleTime);
-                        uiShiftTime += (uint)(data.iSync1ShiftTime * 1000 % (long)uiCycleTime);
+                        uiShiftTime += (uint)(data.iSync1ShiftTime * 1000 % uiCycleTime);
                         data.iCalculatedSync1CycleTime = (int)uiShiftTime;
                     }
                     catch

@@ -370,7 +370,7 @@ namespace _3S.ElreVia.Ethercat
                             conThis.HostParameterSet.GetParameter((long)ETCConstants.ETC_DC_SYNC1CYCLETIME).Value = sSync1CylceTime;
                         else
                         {
-                            IParameter para1 = CreateSyncParameter(conThis, (long)ETCConstants.ETC_DC_SYNC1CYCLETIME, ETCConstants.ETC_NAME_DC_SYNC1CYCLETIME, "std:DWORD");
+                            IParameter para1 = CreateSyncParameter(conThis, ETCConstants.ETC_DC_SYNC1CYCLETIME, ETCConstants.ETC_NAME_DC_SYNC1CYCLETIME, "std:DWORD");
                             if (para1 != null)
                                 para1.Value = sSync1CylceTime;
                         }
@@ -2251,7 +2251,7 @@ namespace _3S.ElreVia.Ethercat
                 }
                 else
                 {
-                    param = CreateSyncParameter(conThis, (long)ETCConstants.ETC_DC_CYCLICUNITCONTROL,
+                    param = CreateSyncParameter(conThis, ETCConstants.ETC_DC_CYCLICUNITCONTROL,
                                                                    ETCConstants.ETC_NAME_DC_CYCLICUNITCONTROL, "std:BYTE");
                 }
 

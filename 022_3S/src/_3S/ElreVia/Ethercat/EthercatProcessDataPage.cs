@@ -898,7 +898,7 @@ namespace _3S.ElreVia.Ethercat
 			{
 				uint uiBits = PDOSize(iIndex);
 				// Shown as bytes.bits; for example 20 bits is shown as "2.4".
-				string value = ((uint)uiBits/8).ToString() + "." + (uiBits%8).ToString();
+				string value = (uiBits/8).ToString() + "." + (uiBits%8).ToString();
 
 
 				IConverterToIEC converter = LanguageModelMgr.GetConverterToIEC(true, true, DisplayMode.Hex);
@@ -1235,9 +1235,9 @@ namespace _3S.ElreVia.Ethercat
 
 						/* First Size */
 						uint uiSize = entry.uiSize;
-						string firstSize = ((uint)uiSize/8).ToString() + "." + (uiSize%8).ToString();
+						string firstSize = (uiSize/8).ToString() + "." + (uiSize%8).ToString();
 						/* then offset */
-						string OffsetSize = ((uint)uiOffset/8).ToString() + "." + (uiOffset%8).ToString();
+						string OffsetSize = (uiOffset/8).ToString() + "." + (uiOffset%8).ToString();
 
 						string[] args = new string[] {
 														 name,
@@ -1253,7 +1253,7 @@ namespace _3S.ElreVia.Ethercat
 
 				// The extra last row shows the total bit length of the object; the edit and delete
 				// handlers skip it.
-				string lastOffset = ((uint)uiOffset/8).ToString() + "." + (uiOffset%8).ToString();
+				string lastOffset = (uiOffset/8).ToString() + "." + (uiOffset%8).ToString();
 
 				string[] args2 = new string[] {
 												 "",

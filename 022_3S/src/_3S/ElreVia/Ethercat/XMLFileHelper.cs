@@ -1258,7 +1258,7 @@ namespace _3S.ElreVia.Ethercat
                         if (stValue != null && stValue != "")
                         {
                             ConvertHelper.ConvertToUInt16(converter, stValue, out uiTemp);
-                            item.uiSize = (UInt32)uiTemp;
+                            item.uiSize = uiTemp;
                         }
                         stValue = param.SubElements[ETCConstants.CAN_PARAMETER_SDO_VALUE].Value;
                         if (stValue != null && stValue != "")
@@ -1279,7 +1279,7 @@ namespace _3S.ElreVia.Ethercat
                         if (stValue != null && stValue != "")
                         {
                             ConvertHelper.ConvertToUInt16(converter, stValue, out uiTemp);
-                            item.uiJumpLine = (UInt32)uiTemp;
+                            item.uiJumpLine = uiTemp;
                             if (item.bJumpLineWhenError)
                             {
                                 // Stored jump lines are rebased on the first SDO slot. Example:
@@ -1403,7 +1403,7 @@ namespace _3S.ElreVia.Ethercat
                         if (!string.IsNullOrEmpty(stValue))
                         {
                             ConvertHelper.ConvertToUInt16(converter, stValue, out uiTemp);
-                            item.uiSize = (UInt32)uiTemp;
+                            item.uiSize = uiTemp;
                         }
                         stValue = param.SubElements[ETCConstants.SERCOS_PARAMETER_SOE_VALUE].Value;
                         if (!string.IsNullOrEmpty(stValue))
@@ -1424,7 +1424,7 @@ namespace _3S.ElreVia.Ethercat
                         if (!string.IsNullOrEmpty(stValue))
                         {
                             ConvertHelper.ConvertToUInt16(converter, stValue, out uiTemp);
-                            item.uiJumpLine = (UInt32)uiTemp;
+                            item.uiJumpLine = uiTemp;
                             if (item.bJumpLineWhenError)
                             {
                                 item.uiJumpLine -= (uint)iSectionFirstLine;

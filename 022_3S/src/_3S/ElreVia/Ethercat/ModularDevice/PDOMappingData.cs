@@ -71,7 +71,7 @@ namespace _3S.ElreVia.Ethercat.ModularDevice
 						con.HostParameterSet.RemoveParameter(ETCConstants.ETC_OUT + i + 1);
 					}
 				}				
-				oldCount = (int)0;
+				oldCount = 0;
 
 				// save new config
 				string s = oldCount.ToString();
@@ -134,7 +134,7 @@ namespace _3S.ElreVia.Ethercat.ModularDevice
 						con.HostParameterSet.RemoveParameter(ETCConstants.ETC_INP + i + 1);
 					}
 				}				
-				oldCount = (int)0;
+				oldCount = 0;
 
 				// save new config
 				string s = oldCount.ToString();
@@ -201,20 +201,20 @@ namespace _3S.ElreVia.Ethercat.ModularDevice
 							if (pdoItem.iSm == syncs - 1)
 								{
 								physSize += PDOSize(PDOItems, i);
-								idxSm = (int)pdoItem.iSm;
+								idxSm = pdoItem.iSm;
 							}
 						}
 
 						// activate/deactivate
 						if (physSize == 0)
 						{
-							int result = (int)0;
+							int result = 0;
 							sync.SubElements[ETCConstants.ETC_PARAMETER_SYNC_FLAGCTRL].Value = result.ToString();
 							sync.SubElements[ETCConstants.ETC_PARAMETER_SYNC_LENGTH].Value = result.ToString();
 						}
 						else
 						{
-							int result = (int)1;
+							int result = 1;
 							sync.SubElements[ETCConstants.ETC_PARAMETER_SYNC_FLAGCTRL].Value = result.ToString();
 							// Integer division happens before the double conversion, so this is a
 							// ceiling of bits to whole bytes: 17 bits give (17 + 7) / 8 = 3 bytes,
@@ -283,14 +283,14 @@ namespace _3S.ElreVia.Ethercat.ModularDevice
 							// activate/deactivate
 							if (size == 0)
 							{
-								int result = (int)0;
+								int result = 0;
 								fmmu.SubElements[ETCConstants.ETC_PARAMETER_MMU_FLAGS].Value = result.ToString();
 								fmmu.SubElements[ETCConstants.ETC_PARAMETER_MMU_LENGTH].Value = result.ToString();
 								fmmu.SubElements[ETCConstants.ETC_PARAMETER_MMU_ENDBIT].Value = result.ToString();
 							}
 							else
 							{
-								int result = (int)1;
+								int result = 1;
 								fmmu.SubElements[ETCConstants.ETC_PARAMETER_MMU_FLAGS].Value = result.ToString();
 								// Bytes spanned when the data starts at bit byStartBit of the
 								// first byte: start bit 3 with 10 bits gives (3 + 10 + 7) / 8 = 2
