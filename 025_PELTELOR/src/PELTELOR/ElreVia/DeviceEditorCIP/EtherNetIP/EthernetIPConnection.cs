@@ -822,7 +822,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			{
 				// Bits 24-27 are one flag per priority. When several are set, precedence is
 				// scheduled, high, low, urgent. If none is set, the result is SCHEDULED.
-				uint val24 = (uint)(uiEDSConnectionParams >> 24);
+				uint val24 = uiEDSConnectionParams >> 24;
 				if ((val24 & 0x4) > 0)
 				{
 					return ConnectionPriority.SCHEDULED;
@@ -847,10 +847,10 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 				{
 					// Clears the whole O->T priority nibble first, so exactly one flag remains
 					// set.
-					case ConnectionPriority.LOW_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | (uint)0x01000000; break;
-					case ConnectionPriority.HIGH_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | (uint)0x02000000; break;
-					case ConnectionPriority.SCHEDULED: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | (uint)0x04000000; break;
-					case ConnectionPriority.URGENT: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | (uint)0x08000000; break;
+					case ConnectionPriority.LOW_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | 0x01000000; break;
+					case ConnectionPriority.HIGH_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | 0x02000000; break;
+					case ConnectionPriority.SCHEDULED: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | 0x04000000; break;
+					case ConnectionPriority.URGENT: uiEDSConnectionParams = (uiEDSConnectionParams & 0xf0ffffff) | 0x08000000; break;
 					default: break;
 				}
 			}
@@ -861,7 +861,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			get
 			{
 				// Bits 28-31 for T->O, with the same precedence and default as OTEDSPriority.
-				uint val28 = (uint)(uiEDSConnectionParams >> 28);
+				uint val28 = uiEDSConnectionParams >> 28;
 				if ((val28 & 0x4) > 0)
 				{
 					return ConnectionPriority.SCHEDULED;
@@ -884,10 +884,10 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			{
 				switch (value)
 				{
-					case ConnectionPriority.LOW_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | (uint)0x10000000; break;
-					case ConnectionPriority.HIGH_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | (uint)0x20000000; break;
-					case ConnectionPriority.SCHEDULED: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | (uint)0x40000000; break;
-					case ConnectionPriority.URGENT: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | (uint)0x80000000; break;
+					case ConnectionPriority.LOW_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | 0x10000000; break;
+					case ConnectionPriority.HIGH_PRIORITY: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | 0x20000000; break;
+					case ConnectionPriority.SCHEDULED: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | 0x40000000; break;
+					case ConnectionPriority.URGENT: uiEDSConnectionParams = (uiEDSConnectionParams & 0x0fffffff) | 0x80000000; break;
 					default: break;
 				}
 			}

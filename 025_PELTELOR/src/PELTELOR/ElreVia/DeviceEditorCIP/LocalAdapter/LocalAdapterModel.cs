@@ -218,11 +218,11 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 // These go straight to the backing object, so no change notification is raised for
                 // stored values.
                 _deviceInformation.VendorName = (string)params3.ReadString("VendorName");
-                _deviceInformation.VendorID = (ushort)params3.ReadNumber<ushort>("VendorID");
+                _deviceInformation.VendorID = params3.ReadNumber<ushort>("VendorID");
                 _deviceInformation.ProductName = (string)params3.ReadString("ProductName");
-                _deviceInformation.ProductCode = (ushort)params3.ReadNumber<ushort>("ProductCode");
-                _deviceInformation.MajorRevision = (ushort)params3.ReadNumber<ushort>("MajorRevision");
-                _deviceInformation.MinorRevision = (ushort)params3.ReadNumber<ushort>("MinorRevision");
+                _deviceInformation.ProductCode = params3.ReadNumber<ushort>("ProductCode");
+                _deviceInformation.MajorRevision = params3.ReadNumber<ushort>("MajorRevision");
+                _deviceInformation.MinorRevision = params3.ReadNumber<ushort>("MinorRevision");
                 // A read-only identity parameter locks all identity fields; otherwise every field
                 // is editable. Both branches set every flag.
                 AccessRight right = con.HostParameterSet.GetParameter(2L).GetAccessRight(false);
@@ -334,7 +334,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
             if (params3.Exists)
             {
                 if (!VendorName.Equals((string)params3.ReadString("VendorName")) || (VendorID != (ushort)params3.ReadNumber<ushort>("VendorID")) || !ProductName.Equals((string)params3.ReadString("ProductName")) || 
-                    (ProductCode != (ushort)params3.ReadNumber<ushort>("ProductCode")) || (MajorRevision != (ushort)params3.ReadNumber<ushort>("MajorRevision")) || (MinorRevision != (ushort)params3.ReadNumber<ushort>("MinorRevision")))
+                    (ProductCode != params3.ReadNumber<ushort>("ProductCode")) || (MajorRevision != params3.ReadNumber<ushort>("MajorRevision")) || (MinorRevision != params3.ReadNumber<ushort>("MinorRevision")))
                 {
                     changed = true;
                 }

@@ -275,7 +275,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
                 {
                     // Each DataSize is cast to byte before summing, so the total is a byte count,
                     // e.g. three parameters of 2, 4 and 1 give 7.
-                    ioSize += (byte)sp.ReadNumber<byte>("DataSize");
+                    ioSize += sp.ReadNumber<byte>("DataSize");
                     currentParamId++;
                     continue;
                 }
@@ -286,7 +286,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
             }
 
             // If the reference parameter is absent, AssemblyID stays 0.
-            NumberParameter<uint> np = paramSet.ReadNumber<uint>((long)paramIdAssemblyID);
+            NumberParameter<uint> np = paramSet.ReadNumber<uint>(paramIdAssemblyID);
             if (np.Exists)
             {
                 AssemblyID = np.NumericValue;
