@@ -241,7 +241,7 @@ namespace PELTELOR.ElreVia.VisuGenerated.Assignments
                 assgmntRVal._visuOnlineExpression = this._visuOnlineExpression.CreateCopy(stExpression);
             }
 
-            return (IAssignment)assgmntRVal;
+            return assgmntRVal;
         }
 
         internal PELTELOR.ElreVia.VisuGenerated.Online.VisuOnlineExpression VisuOnlineExpression
