@@ -316,7 +316,7 @@ namespace PELTELOR.ElreVia.VisualObject
             }
             else
             {
-                EncoderParameter encoderParameter = new EncoderParameter(System.Drawing.Imaging.Encoder.ColorDepth, (byte)24);
+                EncoderParameter encoderParameter = new EncoderParameter(System.Drawing.Imaging.Encoder.ColorDepth, 24);
                 EncoderParameters encoderParameters = new EncoderParameters(1);
                 encoderParameters.Param[0] = encoderParameter;
 

@@ -2244,7 +2244,7 @@ namespace PELTELOR.ElreVia.VisualObject
             // position value. Example: ItemId 0x12345 gives 0x23450000.
             long l = ((long)itemTuple.first.ItemId & 0xffff) << 16;
             APEnvironment.MessageStorage.AddMessage(APEnvironment.VisualMessageCategory, new VisualMessage(
-              itemTuple.second.ObjectGuid, itemTuple.second.ProjectHandle, string.Format(Strings.NonUniqueImageFilename_Warning, itemTuple.first.ID, filename), Severity.Warning, (short)0, l)
+              itemTuple.second.ObjectGuid, itemTuple.second.ProjectHandle, string.Format(Strings.NonUniqueImageFilename_Warning, itemTuple.first.ID, filename), Severity.Warning, 0, l)
               );  
           }
         }

@@ -654,7 +654,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			{
 				if (rootElem.NestedElements != null)
 				{
-					yield return new Tuple<IVisualElem5, int>((IVisualElem5)rootElem, ++groupIndex);
+					yield return new Tuple<IVisualElem5, int>(rootElem, ++groupIndex);
 
 					Stack<IVisualElem5> nestedGroups = new Stack<IVisualElem5>();
 					nestedGroups.Push((IVisualElem5)rootElem);
@@ -668,7 +668,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 							{
 								// A subgroup is pushed so that its own subgroups are numbered
 								// before those of siblings pushed earlier.
-								yield return new Tuple<IVisualElem5, int>((IVisualElem5)nestedElem, ++groupIndex);  // nested stuff, not supported yet!!
+								yield return new Tuple<IVisualElem5, int>(nestedElem, ++groupIndex);  // nested stuff, not supported yet!!
 								nestedGroups.Push((IVisualElem5)nestedElem);
 							}
 						}

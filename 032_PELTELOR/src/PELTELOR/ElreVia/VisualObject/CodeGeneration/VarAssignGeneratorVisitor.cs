@@ -1696,7 +1696,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 			{
 				if (this._assignLocation.InitMethod)
 				{
-					String myInstRef = ((DynamicInstancesList_Base)_optDynamicInstances).GetInstance(node);
+					String myInstRef = _optDynamicInstances.GetInstance(node);
 					if (myInstRef != null)
 					{
 						IExpression myInstRefExpr = LMHelp.CreateVarExpr(myInstRef);
@@ -1756,7 +1756,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				}
 				else if (this._assignLocation.UpdateMethod)
 				{
-					String instInfo = ((DynamicInstancesList_Base)_optDynamicInstances).GetInstance(node);
+					String instInfo = _optDynamicInstances.GetInstance(node);
 					if (instInfo != null)
 					{
 						Boolean assignmentGenerated = false;

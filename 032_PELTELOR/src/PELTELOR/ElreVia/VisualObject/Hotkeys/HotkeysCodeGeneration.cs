@@ -381,7 +381,7 @@ namespace PELTELOR.ElreVia.VisualObject.Hotkeys
                 InputHandlingMethodVariables methodVariables = _varDeclTable[InputHandlingTemplate.MethodByHotkey(hotkeyInput.Hotkey)];
                 Debug.Assert(methodVariables != null);
                 IVariableToDeclare[] varsToDeclare =
-                    methodVariables.GetVariablesToDeclare((IInputAction)mouseAction.CodeGenerationHelp);
+                    methodVariables.GetVariablesToDeclare(mouseAction.CodeGenerationHelp);
                 // The mouse action is expected to declare exactly two single-name variables: index
                 // 0 is the event variable, index 1 the parent-visualization pointer.
                 Debug.Assert(varsToDeclare.Length == 2);

@@ -397,7 +397,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                     // messages about this variable map back to that element.
                     VisualSourcePosition compilePosForElement = VisualSourcePosition.GetCompilePositionForElement(theEntry.elementIndexOrID);
                     compilePosForElement.AnyGeneratedMethod = true;
-                    compilePosForElement.TypeNodeId = ((ITypeNode)theNode).IdNumber;
+                    compilePosForElement.TypeNodeId = theNode.IdNumber;
                     info.sourceposition = compilePosForElement;
 
                     string stVisuType = theEntry.visu;
@@ -471,7 +471,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                 // are built.
                 StringType stringType = StringType.GlobalSetting;
                 string allocateTextValue =
-                    ((ITypeNode)btn).Attributes.GetAttributeValue("AllocateText");
+                    btn.Attributes.GetAttributeValue("AllocateText");
                 if ("String".Equals(allocateTextValue))
                 {
                     stringType = StringType.ForcedString;
@@ -502,7 +502,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                 StringInstanceEntry stringInstance = new StringInstanceEntry();
                 stringInstance.instance = _namesProv.UniqueName;
                 stringInstance.stVal = stVal;
-                stringInstance.sNodeId = ((ITypeNode)btn).IdNumber;
+                stringInstance.sNodeId = btn.IdNumber;
                 stringInstance.elemIndexOrID = elemIndexOrID;
                 stringInstance.typeofString = stringType;
                 _entries.Add(stringInstance);

@@ -300,7 +300,7 @@ END_VAR
         /// </summary>
         private ushort GetFontFlags(Font font)
         {
-            ushort usFontFlags = (ushort)0;
+            ushort usFontFlags = 0;
 
             if (font.Italic) { usFontFlags = (ushort)(usFontFlags | 1); }
             if (font.Bold) { usFontFlags = (ushort)(usFontFlags | 2); }
