@@ -141,13 +141,13 @@ namespace Modbus.Client.Bindings.Verifiers
 
                             if (readType)
                             {
-                                dataStartAddress = (int)requestBinding.ReadDataStartAddress;
-                                dataSize = (int)requestBinding.ReadDataSize;
+                                dataStartAddress = requestBinding.ReadDataStartAddress;
+                                dataSize = requestBinding.ReadDataSize;
                             }
                             else
                             {
-                                dataStartAddress = (int)requestBinding.WriteDataStartAddress;
-                                dataSize = (int)requestBinding.WriteDataSize;
+                                dataStartAddress = requestBinding.WriteDataStartAddress;
+                                dataSize = requestBinding.WriteDataSize;
                             }
 
                             bool containsIndex = false;
