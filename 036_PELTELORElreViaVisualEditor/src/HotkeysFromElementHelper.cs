@@ -274,7 +274,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 {
                     // The element has no inputs yet. Two are created, with the third argument true
                     // and then false, no modifiers, and a new mouse action each.
-                    IHotkeyInput newHotkey = _config.CreateHotkey(stKeyName, HotkeyModifiers.None, true,(IHotkeyAction) _config.ActionFactory.CreateMouseAction(), iElementId);
+                    IHotkeyInput newHotkey = _config.CreateHotkey(stKeyName, HotkeyModifiers.None, true, _config.ActionFactory.CreateMouseAction(), iElementId);
 
                     if (Utilities.GetCurrentVisuElemsVersion() >= new Version(3, 5, 5, 0))
                     {
@@ -287,7 +287,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                         _config.AddHotkeyInput(newHotkey);
                     }
 
-                    newHotkey = _config.CreateHotkey(stKeyName, HotkeyModifiers.None, false, (IHotkeyAction)_config.ActionFactory.CreateMouseAction(), iElementId);
+                    newHotkey = _config.CreateHotkey(stKeyName, HotkeyModifiers.None, false, _config.ActionFactory.CreateMouseAction(), iElementId);
 
                     if (Utilities.GetCurrentVisuElemsVersion() >= new Version(3, 5, 5, 0))
                     {

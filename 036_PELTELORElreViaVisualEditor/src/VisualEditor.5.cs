@@ -1002,9 +1002,9 @@ namespace PELTELOR.ElreVia.VisualEditor
                 if (null != visuElemRect)
                 { // not every IVisualElem implements IVisualElem13 -> complicated API-getters/setters must be used
                     visuElemRect.GetRect(ref rect, true, true, true); // consider the elements rotation
-                    ((IVisualElem)visuElemRect).GetRect(ref regularRect, true, true); // non rotated rectangle of the element (if it would be a rect shape (in contrast to rotated polygon))
+                    visuElemRect.GetRect(ref regularRect, true, true); // non rotated rectangle of the element (if it would be a rect shape (in contrast to rotated polygon))
                     // define offset according to rotation and shear of the element
-                    ((IVisualElem)visuElemRect).Offset(rect.X - regularRect.X, rect.Y - regularRect.Y);
+                    visuElemRect.Offset(rect.X - regularRect.X, rect.Y - regularRect.Y);
                 }
 
                 if (null != CurrentHotkeysConfiguration && null != visuElem6)
@@ -1031,7 +1031,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                 }
                 if (null != visuElemRect)
                 { // back to the original state
-                    ((IVisualElem)visuElemRect).Offset(-(rect.X - regularRect.X), -(rect.Y - regularRect.Y));
+                    visuElemRect.Offset(-(rect.X - regularRect.X), -(rect.Y - regularRect.Y));
                 }
             }
 

@@ -266,11 +266,11 @@ namespace PELTELOR.ElreVia.VisualEditor
             // 20 per gap. With one selected element the divisor is 0, and float division then
             // yields Infinity or NaN instead of throwing. Overlapping elements make the value
             // negative.
-            float nNewSpace = ((float)(nMax - nMin) - ((float)elementsSpace)) / ((float)CurrentVisualElemList.SelectionCount - 1);
+            float nNewSpace = (nMax - nMin - ((float)elementsSpace)) / ((float)CurrentVisualElemList.SelectionCount - 1);
             int nInitialPositionIndex = 0;
             // This is a running cursor for the next element's leading edge, starting at the
             // selection's minimum.
-            float nPlaceholderForElemMove = (float)nMin;
+            float nPlaceholderForElemMove = nMin;
             int i = 0;
             switch (vcType)
             {

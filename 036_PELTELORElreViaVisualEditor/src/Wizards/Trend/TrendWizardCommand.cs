@@ -249,7 +249,7 @@ namespace PELTELOR.ElreVia.VisualEditor.Wizards.Trend
 				iMaxNumberOfColumns = Math.Max(1, iPreliminaryPositionX / 125);
 				// Rows are rounded up so every variable gets a slot, e.g. 5 variables in 3 columns
 				// need 2 rows, giving a legend height of 2 * 20 = 40.
-				iMaxNumberOfRows = (int)Math.Ceiling((double)iCountVariables / (double)iMaxNumberOfColumns);
+				iMaxNumberOfRows = (int)Math.Ceiling(iCountVariables / (double)iMaxNumberOfColumns);
 				visuElemRectangle = CalculateElementPosition(tcegi, iMaxNumberOfRows * LEGENDDISPLAYER_DEFAULT_HEIGHT, trendPosition, bInsertTimeSelector, out iElementWidth);
 			}
 			iLegendDispCreator.Position = visuElemRectangle;
