@@ -652,7 +652,7 @@ namespace Evsatro.DiagramEditor {
              {
                 return;
             }
-            AP.Deps.EditorHelper.TryModifyAndSaveDevice(Evsatro.Devices.DeviceData.DevicesBase.DeviceDataBaseExtension.GetObjectRef((Evsatro.Devices.DeviceData.DevicesBase.IDeviceDataBase)moduleData), editor=> {
+            AP.Deps.EditorHelper.TryModifyAndSaveDevice(Evsatro.Devices.DeviceData.DevicesBase.DeviceDataBaseExtension.GetObjectRef(moduleData), editor=> {
                 AP.Deps.DeviceHelper.SetDisable(editor, !connected);
                 moduleData.UpdateEthercatAddress(editor);
                 return;

@@ -587,7 +587,7 @@ namespace Evsatro.DiagramEditor.Wizard
                 string taskInterval = string.Empty;
                 string intervalUnit = string.Empty;
 
-                CommonCode.GetIntervalAndUnit(((BaseTask)wizardObjectTask).GetInterval().DefaultValue.ToString(CultureInfo.InvariantCulture), out taskInterval, out intervalUnit);
+                CommonCode.GetIntervalAndUnit(wizardObjectTask.GetInterval().DefaultValue.ToString(CultureInfo.InvariantCulture), out taskInterval, out intervalUnit);
 
                 task.Interval = taskInterval;
                 task.IntervalUnit = intervalUnit;
