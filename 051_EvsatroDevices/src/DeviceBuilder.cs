@@ -274,7 +274,7 @@ namespace Evsatro.Devices
         return null;
 
       // The cast selects the overload that looks up by the exact runtime data type.
-      var findDevice = FindDevice((IDeviceDataBase)deviceData);
+      var findDevice = FindDevice(deviceData);
 
       if (findDevice == null)
         return null;

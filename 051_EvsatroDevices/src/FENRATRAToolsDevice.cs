@@ -146,7 +146,7 @@ namespace Evsatro.Devices
             }
 
             // The module to delete is found by its slot in the rack data, not by name.
-            Guid deviceContainerGuid = rackData.FindDeviceSlot((int)slot);
+            Guid deviceContainerGuid = rackData.FindDeviceSlot(slot);
 
             ModuleDataBase mdata = Configuration.FindDevice(deviceContainerGuid, thisProjet.Handle) as ModuleDataBase;
 
@@ -219,8 +219,8 @@ namespace Evsatro.Devices
                 int numberOfSlots = (int)moduleShape.Slots;
 
                 // Remove the ModuleBase from the rack data base
-                DeleteDevice(wummRemote.DeviceDescription.DeviceInfo.Name, (int)wummRemote.Slot);
-                AddDevice(wummRemote.DeviceDescription.DeviceInfo.Name, (int)slotNew);
+                DeleteDevice(wummRemote.DeviceDescription.DeviceInfo.Name, wummRemote.Slot);
+                AddDevice(wummRemote.DeviceDescription.DeviceInfo.Name, slotNew);
             }
 
             rackData.Save();

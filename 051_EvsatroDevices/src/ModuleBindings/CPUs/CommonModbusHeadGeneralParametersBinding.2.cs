@@ -20,7 +20,7 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
         /// <summary>
         /// The cast to long matches the parameter type of ParameterBind.
         /// </summary>
-        [ParameterBind((long)StopApplicationIfNoCommParamId)]
+        [ParameterBind(StopApplicationIfNoCommParamId)]
         [Exportable]
         public bool StopApplicationIfNoComm { get; set; }
 

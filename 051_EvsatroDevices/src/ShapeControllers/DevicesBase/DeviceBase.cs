@@ -475,7 +475,7 @@ namespace Evsatro.Devices.ShapeControllers.DevicesBase
             var dev = Activator.CreateInstance(device.GetType()) as DeviceBase;
             // The wrapper is set first so that the lazy ShapeWrapper getter does not create a new
             // one for the copy.
-            dev.ShapeWrapper = AP.Deps.ShapeHandler.WrapShape((IDeviceBase)dev, shapeWrapped);
+            dev.ShapeWrapper = AP.Deps.ShapeHandler.WrapShape(dev, shapeWrapped);
             // Type, categories and version are copied from the template, but Data is not.
             dev.DeviceType = device.DeviceType;
             dev.DeviceCategory = device.DeviceCategory;

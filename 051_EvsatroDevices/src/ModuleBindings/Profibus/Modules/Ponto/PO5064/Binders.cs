@@ -13,7 +13,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "0")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1000_Mappings")]
   public class PO5064PO1000MappingBinding : IOMappingAbstract
   {
@@ -49,7 +49,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "2")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1002_Mappings")]
   public class PO5064PO1002MappingBinding : IOMappingAbstract
   {
@@ -89,7 +89,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "3")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1003_Mappings")]
   public class PO5064PO1003MappingBinding : IOMappingAbstract
   {
@@ -111,7 +111,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "4")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1004_Mappings")]
   public class PO5064PO1004MappingBinding : IOMappingAbstract
   {
@@ -133,7 +133,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "5")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1006_Mappings")]
   public class PO5064PO1006MappingBinding : IOMappingAbstract
   {
@@ -155,7 +155,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "6")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1010_Mappings")]
   public class PO5064PO1010MappingBinding : IOMappingAbstract
   {
@@ -182,7 +182,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "8")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1113_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO1113MappingBinding : IOMappingAbstract
@@ -205,7 +205,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "9")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1114_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO1114MappingBinding : IOMappingAbstract
@@ -228,7 +228,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "10")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1212_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO1212MappingBinding : IOMappingAbstract
@@ -251,7 +251,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "11")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO1213_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO1213MappingBinding : IOMappingAbstract
@@ -278,7 +278,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "12")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO2020_Mappings")]
   public class PO5064PO2020MappingBinding : IOMappingAbstract
   {
@@ -304,7 +304,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "13")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO2022_Mappings")]
   public class PO5064PO2022MappingBinding : IOMappingAbstract
   {
@@ -319,7 +319,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "14")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO2025_Mappings")]
   public class PO5064PO2025MappingBinding : IOMappingAbstract
   {
@@ -341,7 +341,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "15")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO2132_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO2132MappingBinding : IOMappingAbstract
@@ -364,7 +364,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "16")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO2134_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO2134MappingBinding : IOMappingAbstract
@@ -391,7 +391,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "19")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (long) 65537)]
+  [IOMappingBind(1, 65537)]
   [DeviceExportable("PO5064_PO7080_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO7080MappingBinding : IOMappingAbstract
@@ -418,7 +418,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "20")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (long) 65537)]
+  [IOMappingBind(1, 65537)]
   [DeviceExportable("PO5064_PO7081_Mappings")]
   public class PO5064PO7081MappingBinding : IOMappingAbstract
   {
@@ -444,7 +444,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "21")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO9098ByteInput_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9098ByteInputMappingBinding : IOMappingAbstract
@@ -460,7 +460,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "22")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO9098ByteOutput_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9098ByteOutputMappingBinding : IOMappingAbstract
@@ -480,7 +480,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "24")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO9098WordOutput_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9098WordOutputMappingBinding : IOMappingAbstract
@@ -496,7 +496,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "23")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO9098WordInput_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9098WordInputMappingBinding : IOMappingAbstract
@@ -512,7 +512,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "27")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (ushort) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO9999Word4Output_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9999Word4OutputMappingBinding : IOMappingAbstract
@@ -528,7 +528,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
 
   [DeviceBind("0BAF 5064", "30")]
   [ConnectorBind(36)]
-  [IOMappingBind((ushort) 1, (ushort) 1)]
+  [IOMappingBind(1, 1)]
   [DeviceExportable("PO5064_PO9999Word8Input_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9999Word8InputMappingBinding : IOMappingAbstract
@@ -548,7 +548,7 @@ namespace Evsatro.Devices.ModuleBindings.Profibus.Modules.Ponto.PO5064
   /// </summary>
   [DeviceBind("0BAF 5064", "26")]
   [ConnectorBind(36)]
-  [IOMappingBind((long) 65537, (long) 1)]
+  [IOMappingBind(65537, 1)]
   [DeviceExportable("PO5064_PO9999Byte2Output_Mappings")]
   [DontLoadBitSubelementMapping]
   public class PO5064PO9999Byte2OutputMappingBinding : IOMappingAbstract
