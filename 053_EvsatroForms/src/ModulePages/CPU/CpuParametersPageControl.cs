@@ -234,7 +234,7 @@ namespace Evsatro.Forms.ModulePages.CPU
                     // WatchDogPAEActive
                     var parameterWatchDog =
                         Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(
-                            (long)ParameterIdEx.WatchDogPAEActive,
+                            ParameterIdEx.WatchDogPAEActive,
                             masterToolConn);
                     this.ReloadCheckbox(
                         parameterWatchDog,
@@ -250,7 +250,7 @@ namespace Evsatro.Forms.ModulePages.CPU
                     // ConsistRetainPersistent
                     var parameterConsistRetainPersistent =
                         Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(
-                            (long)ParameterIdEx.ConsistRetainPersistent,
+                            ParameterIdEx.ConsistRetainPersistent,
                             masterToolConn);
                     // Must run before ReloadCheckbox. A hidden parameter is reset to its default
                     // first, so the checkbox state read next matches the stored value.
@@ -262,7 +262,7 @@ namespace Evsatro.Forms.ModulePages.CPU
                     // EnableRetentPersistentFB
                     var parameterGenerateFBInitCode =
                         Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(
-                            (long)ParameterIdEx.GenerateFBInitCode,
+                            ParameterIdEx.GenerateFBInitCode,
                             masterToolConn);
                     this.HideParameterCheckBox(parameterGenerateFBInitCode, this.cbGenerateFbInit);
                     this.ReloadCheckbox(
@@ -320,7 +320,7 @@ namespace Evsatro.Forms.ModulePages.CPU
                     // Big endian
                     var bigEndianParameter =
                         Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(
-                            (long)ParameterIdEx.BigEndian,
+                            ParameterIdEx.BigEndian,
                             masterToolConn);
                     this.ReloadCheckbox(
                         bigEndianParameter,
@@ -469,7 +469,7 @@ namespace Evsatro.Forms.ModulePages.CPU
         public void SaveCheckBoxWatchDog(IConnector conn)
         {
             this.SetParameter(
-                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter((long)ParameterIdEx.WatchDogPAEActive, conn),
+                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(ParameterIdEx.WatchDogPAEActive, conn),
                 this.cbWatchDog.Checked.ToString(CultureInfo.InvariantCulture));
         }
 
@@ -480,7 +480,7 @@ namespace Evsatro.Forms.ModulePages.CPU
         public void SaveCheckConsistRetainPersistent(IConnector conn)
         {
             this.SetParameter(
-                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter((long)ParameterIdEx.ConsistRetainPersistent, conn),
+                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(ParameterIdEx.ConsistRetainPersistent, conn),
                 this.cbConsistRetainPersistent.Checked.ToString(CultureInfo.InvariantCulture));
         }
 
@@ -491,7 +491,7 @@ namespace Evsatro.Forms.ModulePages.CPU
         public void SaveCheckEnableRetainPersistentFB(IConnector conn)
         {
             this.SetParameter(
-                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter((long)ParameterIdEx.GenerateFBInitCode, conn),
+                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(ParameterIdEx.GenerateFBInitCode, conn),
                 this.cbGenerateFbInit.Checked.ToString(CultureInfo.InvariantCulture));
         }
 
@@ -513,7 +513,7 @@ namespace Evsatro.Forms.ModulePages.CPU
         public void SaveCheckBoxIOMappings(IConnector conn)
         {
             this.SetParameter(
-                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter((long)ParameterIdEx.BigEndian, conn),
+                Evsatro.Devices.Configurations.Helpers.ParameterHelper.GetConnectorParameter(ParameterIdEx.BigEndian, conn),
                 this.cbIOMappings.Checked.ToString(CultureInfo.InvariantCulture));
 
             // Set TargetSettings for BitFields
