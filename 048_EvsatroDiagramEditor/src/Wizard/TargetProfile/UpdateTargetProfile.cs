@@ -27,7 +27,7 @@ internal class UpdateTargetProfile : IUpdateTargetProfile
 
 		// The name is written in single quotes; GetTargetProfileName strips them again when
 		// reading.
-		cpuConnectorResolver.GetConnectorEditor().TryUpdateValue("'" + profileName + "'", 2147605047L);
+		cpuConnectorResolver.GetConnectorEditor().TryUpdateValue("'" + profileName + "'", CurrentProjectProfileParameterId);
 		// Profile actions run only after the new name has been written, so they can read it.
 		foreach (ITargetProfileAction action in actions)
 		{
