@@ -6,8 +6,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 
     /// <summary>
     /// Written from its callers: creates the element the editor's AddVisualElement inserts
-    /// (VisualEditor.6.cs) when no element instance is handed in; implemented by the creators from
-    /// a toolbox item and by type name.
+    /// (VisualEditor.ArrangeAndAddElements.cs) when no element instance is handed in; implemented
+    /// by the creators from a toolbox item and by type name.
     /// </summary>
     public interface IVisualElementCreator
     {

@@ -6,7 +6,7 @@ namespace PELTELOR.ElreVia.VisualEditor
 
     /// <summary>
     /// Written from its callers: the creator form that also takes the project handle, which the
-    /// editor's AddVisualElement prefers (VisualEditor.6.cs).
+    /// editor's AddVisualElement prefers (VisualEditor.ArrangeAndAddElements.cs).
     /// </summary>
     public interface IVisualElementCreator2
     {

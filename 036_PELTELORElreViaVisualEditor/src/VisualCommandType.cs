@@ -2,8 +2,8 @@ namespace PELTELOR.ElreVia.VisualEditor
 {
     /// <summary>
     /// Written from its callers: the arrange commands (VisualCommands.cs) hand one of these to the
-    /// editor's ChangeSize and MakeSpacing (VisualEditor.6.cs), which size or space the selected
-    /// elements accordingly.
+    /// editor's ChangeSize and MakeSpacing (VisualEditor.ArrangeAndAddElements.cs), which size or
+    /// space the selected elements accordingly.
     /// </summary>
     public enum VisualCommandType
     {
