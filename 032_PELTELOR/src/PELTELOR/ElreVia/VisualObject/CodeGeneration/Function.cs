@@ -4,7 +4,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 {
 	/// <summary>
 	/// A function code generation writes (the visualisation manager's globally called functions).
-	/// Written from its callers in VisualManagerObject.3/.4/.5.
+	/// Written from its callers in VisualManagerObject's OnlineChangeWithFullInitHelp.
 	/// </summary>
 	internal class Function : GeneralPOU
 	{
