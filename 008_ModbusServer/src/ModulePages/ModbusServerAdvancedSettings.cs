@@ -157,15 +157,15 @@ namespace Modbus.Server.ModulePages
     /// </summary>
     public void Save()
     {
-      bool flag = false;
+      bool keepRunningChanged = false;
 
       if (_keepCommParameters.HasValue && keepRunningOnCpuStop.Checked != ModbusDeviceBinding.KeepRunningOnCpuStop)
       {
         ModbusDeviceBinding.KeepRunningOnCpuStop = keepRunningOnCpuStop.Checked;
-        flag = true;
+        keepRunningChanged = true;
       }
 
-      _loader.Save(true, flag);
+      _loader.Save(true, keepRunningChanged);
     }
 
     public void Cancel()
