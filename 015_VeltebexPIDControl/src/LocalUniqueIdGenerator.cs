@@ -21,10 +21,10 @@ namespace Veltebex.PIDControl {
    	    /// </summary>
    	    public long GetNext(bool bMarkAsUsed)
 	    {
-		    long num = ((_num + 1) & 0xffffffffffff);
+		    long nextId = ((_num + 1) & 0xffffffffffff);
 		    if (bMarkAsUsed)
-			    _num = num;
-		    return(num);
+			    _num = nextId;
+		    return(nextId);
 
    	    }
 
