@@ -12,20 +12,20 @@ namespace _3S.ElreVia.DeviceEditorProfibusSlave.Util
 		public static bool TryParseNumeric<T>(string iec, out T numericValue) where T : IConvertible
 		{
 			numericValue = default(T);
-			string text = (iec ?? string.Empty).Trim().Replace("_", string.Empty);
-			int hash = text.IndexOf('#');
-			if (hash >= 0 && !char.IsDigit(text[0]))
+			string literal = (iec ?? string.Empty).Trim().Replace("_", string.Empty);
+			int hash = literal.IndexOf('#');
+			if (hash >= 0 && !char.IsDigit(literal[0]))
 			{
-				text = text.Substring(hash + 1);
-				hash = text.IndexOf('#');
+				literal = literal.Substring(hash + 1);
+				hash = literal.IndexOf('#');
 			}
 			try
 			{
 				object value;
 				if (hash >= 0)
-					value = Convert.ToUInt64(text.Substring(hash + 1), int.Parse(text.Substring(0, hash), CultureInfo.InvariantCulture));
+					value = Convert.ToUInt64(literal.Substring(hash + 1), int.Parse(literal.Substring(0, hash), CultureInfo.InvariantCulture));
 				else
-					value = long.Parse(text, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+					value = long.Parse(literal, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
 				numericValue = (T)((IConvertible)value).ToType(typeof(T), CultureInfo.InvariantCulture);
 				return true;
 			}
@@ -37,9 +37,9 @@ namespace _3S.ElreVia.DeviceEditorProfibusSlave.Util
 
 		public static bool TryParseBool(string iec, out bool value)
 		{
-			string text = (iec ?? string.Empty).Trim();
-			value = text.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || text == "1";
-			return value || text.Equals("FALSE", StringComparison.OrdinalIgnoreCase) || text == "0";
+			string literal = (iec ?? string.Empty).Trim();
+			value = literal.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || literal == "1";
+			return value || literal.Equals("FALSE", StringComparison.OrdinalIgnoreCase) || literal == "0";
 		}
 
 		public static string Format(object value)
