@@ -682,16 +682,16 @@ namespace _3S.ElreVia.Ethercat {
 			// get vendor, product and revision from the slave parameters
 
 			IConverterFromIEC languageConverter = APEnvironment.LanguageModelMgr.GetConverterFromIEC();
-			string text;
+			string parameterValue;
 			uint module_ident;
 			uint product_code;
 			uint revision_number;
 			IConnector connSlave = ConnectorEditorFrame.GetConnector(ConnectorId, false);
 			if (connSlave.HostParameterSet.Contains(ETCConstants.ETC_VENDORIDSLAVE))
 			{
-				text = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_VENDORIDSLAVE).Value;
+				parameterValue = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_VENDORIDSLAVE).Value;
 				ConvertHelper.ConvertToUInt32(languageConverter,
-																			text,
+																			parameterValue,
 																			out module_ident);
 				// Vendor id, product code and revision are written little-endian as 4 bytes each
 				// at offsets 16, 20 and 24. If a parameter is missing, its 4 bytes stay as copied
@@ -700,18 +700,18 @@ namespace _3S.ElreVia.Ethercat {
 			}
 			if (connSlave.HostParameterSet.Contains(ETCConstants.ETC_PRODUCTCODESLAVE))
 			{
-				text = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_PRODUCTCODESLAVE).Value;
+				parameterValue = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_PRODUCTCODESLAVE).Value;
 				// The value is read through the IEC converter, like the vendor id.
 				ConvertHelper.ConvertToUInt32(languageConverter,
-																			text,
+																			parameterValue,
 																			out product_code);
 				BitConverter.GetBytes(product_code).CopyTo(byData, 20);
 			}
 			if (connSlave.HostParameterSet.Contains(ETCConstants.ETC_REVNUMBEROFSLAVE))
 			{
-				text = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_REVNUMBEROFSLAVE).Value;
+				parameterValue = connSlave.HostParameterSet.GetParameter(ETCConstants.ETC_REVNUMBEROFSLAVE).Value;
 				ConvertHelper.ConvertToUInt32(languageConverter,
-																			text,
+																			parameterValue,
 																			out revision_number);
 				BitConverter.GetBytes(revision_number).CopyTo(byData, 24);
 			}
