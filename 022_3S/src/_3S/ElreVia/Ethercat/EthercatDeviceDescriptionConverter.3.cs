@@ -1826,10 +1826,10 @@ namespace _3S.ElreVia.Ethercat
 
 					IBuilderStringRef nSRef = builder.AddStringRef(ETCConstants.LANG_DE, ETCConstants.ETC_PARAMETER_SDO_CONFIG, ETCConstants.ETC_NAME_NUMBER_OF_SDO_CONFIGS);
 
-					string num = Convert.ToString(mlbx.CoeInitcomand.Length);
+					string commandCount = Convert.ToString(mlbx.CoeInitcomand.Length);
 
 					valueType = builder.CreateValueType(PREFIX_STD_UINT);
-					valueType.SetDefaultValue(num);
+					valueType.SetDefaultValue(commandCount);
 					pPDO = psdo.AddParameter((int)ETCConstants.ETC_NUMBER_OF_SDO_ADDRESS, PREFIX_STD_UINT, nSRef, valueType);
 					pPDO.SetAttributeDownload(true);
 					pPDO.SetAttributeFunctional(false);
@@ -1941,22 +1941,22 @@ namespace _3S.ElreVia.Ethercat
 						if (mlbx.CoeInitcomand[i].bCompleteAccess)
 						{
 							x = mlbx.CoeInitcomand[i].sData;
-							string val2 = string.Empty;
+							string arrayLiteral = string.Empty;
 							for (int j = 0; j < x.Length; j = j + 2)
 							{
-								if (val2.Length > 0)
+								if (arrayLiteral.Length > 0)
 								{
-									val2 += ",";
+									arrayLiteral += ",";
 								}
-								val2 = val2 + "16#" + x.Substring(j, 2);
+								arrayLiteral = arrayLiteral + "16#" + x.Substring(j, 2);
 							}
-							val2 = "[" + val2 + "]";
+							arrayLiteral = "[" + arrayLiteral + "]";
 
 							// The array bound is half the data length minus one, so "0A0B0C"
 							// yields ARRAY[0..2]; empty data would give a negative upper bound.
 							String typeVal = String.Format("std:ARRAY[0..{0}] OF BYTE", x.Length / 2 - 1);
 							valueType = builder.CreateValueType(typeVal);
-							valueType.SetDefaultValue(val2);
+							valueType.SetDefaultValue(arrayLiteral);
 							// The extended parameter shares its name string with the command at
 							// the same index i, so the two stay paired by position.
 							pPDO = psdo.AddParameter((int)ETCConstants.ETC_SDO_START_ADDRESS_EXTENDED + i, typeVal, nR, valueType);
@@ -2036,10 +2036,10 @@ namespace _3S.ElreVia.Ethercat
 
 					IBuilderStringRef nSRef = builder.AddStringRef(ETCConstants.LANG_DE, ETCConstants.ETC_PARAMETER_IDN_CONFIG, ETCConstants.ETC_NAME_NUMBER_OF_IDN_CONFIGS);
 
-					string num = Convert.ToString(mlbx.SoeInitcomand.Length);
+					string commandCount = Convert.ToString(mlbx.SoeInitcomand.Length);
 
 					valueType = builder.CreateValueType(PREFIX_STD_UINT);
-					valueType.SetDefaultValue(num);
+					valueType.SetDefaultValue(commandCount);
 					pPDO = pidn.AddParameter((int)ETCConstants.ETC_NUMBER_OF_IDN_ADDRESS, PREFIX_STD_UINT, nSRef, valueType);
 					pPDO.SetAttributeDownload(true);
 					pPDO.SetAttributeFunctional(false);
