@@ -66,11 +66,12 @@ namespace _3S.ElreVia.Ethercat
             }
 
             ETCStructMMUChannel[] etcstructMMUChannelArray = new ETCStructMMUChannel[NumberOfFMMUS];
-            // The loop runs from 1 so that num maps straight onto the parameter address offset.
-            // The array slot is num - 1, so a count of 3 fills slots 0..2 from addresses +1..+3.
-            for (uint num = 1; num <= (long) NumberOfFMMUS; num++)
+            // The loop runs from 1 so that channelNumber maps straight onto the parameter address
+            // offset. The array slot is channelNumber - 1, so a count of 3 fills slots 0..2 from
+            // addresses +1..+3.
+            for (uint channelNumber = 1; channelNumber <= (long) NumberOfFMMUS; channelNumber++)
             {
-                IParameter parameter = con.HostParameterSet.GetParameter(ETCConstants.ETC_FMMUPARAADR + num);
+                IParameter parameter = con.HostParameterSet.GetParameter(ETCConstants.ETC_FMMUPARAADR + channelNumber);
                 // When a counted parameter is missing, its slot stays a default struct and no
                 // exception is thrown.
                 if (parameter != null)
@@ -109,7 +110,7 @@ namespace _3S.ElreVia.Ethercat
                     strValue = parameter.SubElements[ETCConstants.ETC_PARAMETER_MMU_FLAGS].Value;
                     ConvertHelper.ConvertToUInt16(converterFromIEC, strValue, out wChannelValue);
                     etcstructMMUChannel.dwFlags = (uint) wChannelValue;
-                    etcstructMMUChannelArray[((int) num) - 1] = etcstructMMUChannel;
+                    etcstructMMUChannelArray[((int) channelNumber) - 1] = etcstructMMUChannel;
                 }
             }
             return etcstructMMUChannelArray;
