@@ -60,20 +60,20 @@ namespace _3S.ElreVia.Ethercat
         private void button1_Click(object sender, EventArgs e)
         {
             Control[] controlArray = new Control[] { this._tbGlobStartAddr, this._tbLength, this._tbStartBit, this._tbEndBit, this._tbPhysStartAddr, this._tbLogStartBit };
-            bool flag = false;
+            bool hasError = false;
             for (int i = 0; i < controlArray.Length; i++)
             {
                 string error = this.errorProvider.GetError(controlArray[i]);
                 if (error != "")
                 {
-                    flag = true;
+                    hasError = true;
                     // Clearing the error and then setting the same text again redisplays the error
                     // icon for each field that still fails.
                     this.errorProvider.SetError(controlArray[i], null);
                     this.errorProvider.SetError(controlArray[i], error);
                 }
             }
-            if (!flag)
+            if (!hasError)
             {
                 base.Close();
                 base.DialogResult = DialogResult.OK;
