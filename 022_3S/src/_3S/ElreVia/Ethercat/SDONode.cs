@@ -272,16 +272,16 @@ namespace _3S.ElreVia.Ethercat
             _3S.ElreVia.Core.LanguageModel.IConverterFromIEC cfi = Evsatro.CYTATRO.AP.Deps.LanguageModelMgr.GetConverterFromIEC();
             try
             {
-                object obj;
+                object literalValue;
                 _3S.ElreVia.Core.LanguageModel.TypeClass type;
-                cfi.GetLiteralValue(stValue, out obj, out type);
+                cfi.GetLiteralValue(stValue, out literalValue, out type);
 
                 // Even with long limits, the converter only accepts values that fit in Int32 or
                 // UInt32; anything else is reported as not allowed.
                 if (bSigned)
-                    return Convert.ToInt32(obj);
+                    return Convert.ToInt32(literalValue);
                 else
-                    return Convert.ToUInt32(obj);
+                    return Convert.ToUInt32(literalValue);
 
             }
             catch (Exception)
@@ -297,11 +297,11 @@ namespace _3S.ElreVia.Ethercat
             _3S.ElreVia.Core.LanguageModel.IConverterFromIEC cfi = Evsatro.CYTATRO.AP.Deps.LanguageModelMgr.GetConverterFromIEC();
             try
             {
-                object obj;
+                object literalValue;
                 _3S.ElreVia.Core.LanguageModel.TypeClass type;
-                cfi.GetLiteralValue(stValue, out obj, out type);
+                cfi.GetLiteralValue(stValue, out literalValue, out type);
 
-                return Convert.ToDouble(obj);
+                return Convert.ToDouble(literalValue);
 
             }
             catch (Exception)
