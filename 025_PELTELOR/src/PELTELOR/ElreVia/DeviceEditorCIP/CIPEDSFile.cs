@@ -751,9 +751,9 @@ namespace _3S.ElreVia.DeviceEditorCIP
 
                 // Connections are renumbered 1..n in list order when written. Their original
                 // numbers from the file are not kept.
-                for (int num = 0; num < Connections.Count; num++)
+                for (int index = 0; index < Connections.Count; index++)
                 {
-                    Connections[num].GetEdsContent((uint) (num + 1), m_sbConnectionSection);
+                    Connections[index].GetEdsContent((uint) (index + 1), m_sbConnectionSection);
                 }
                 return m_sbConnectionSection.ToString();
             }
