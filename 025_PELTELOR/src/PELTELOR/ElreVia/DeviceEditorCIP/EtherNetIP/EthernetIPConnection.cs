@@ -822,20 +822,20 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			{
 				// Bits 24-27 are one flag per priority. When several are set, precedence is
 				// scheduled, high, low, urgent. If none is set, the result is SCHEDULED.
-				uint val24 = (uint)(uiEDSConnectionParams >> 24);
-				if ((val24 & 0x4) > 0)
+				uint priorityBits = (uint)(uiEDSConnectionParams >> 24);
+				if ((priorityBits & 0x4) > 0)
 				{
 					return ConnectionPriority.SCHEDULED;
 				}
-				else if ((val24 & 0x2) > 0)
+				else if ((priorityBits & 0x2) > 0)
 				{
 					return ConnectionPriority.HIGH_PRIORITY;
 				}
-				else if ((val24 & 0x1) > 0)
+				else if ((priorityBits & 0x1) > 0)
 				{
 					return ConnectionPriority.LOW_PRIORITY;
 				}
-				else if ((val24 & 0x8) > 0)
+				else if ((priorityBits & 0x8) > 0)
 				{
 					return ConnectionPriority.URGENT;
 				}
@@ -861,20 +861,20 @@ namespace _3S.ElreVia.DeviceEditorCIP.EtherNetIP
 			get
 			{
 				// Bits 28-31 for T->O, with the same precedence and default as OTEDSPriority.
-				uint val28 = (uint)(uiEDSConnectionParams >> 28);
-				if ((val28 & 0x4) > 0)
+				uint priorityBits = (uint)(uiEDSConnectionParams >> 28);
+				if ((priorityBits & 0x4) > 0)
 				{
 					return ConnectionPriority.SCHEDULED;
 				}
-				else if ((val28 & 0x2) > 0)
+				else if ((priorityBits & 0x2) > 0)
 				{
 					return ConnectionPriority.HIGH_PRIORITY;
 				}
-				else if ((val28 & 0x1) > 0)
+				else if ((priorityBits & 0x1) > 0)
 				{
 					return ConnectionPriority.LOW_PRIORITY;
 				}
-				else if ((val28 & 0x8) > 0)
+				else if ((priorityBits & 0x8) > 0)
 				{
 					return ConnectionPriority.URGENT;
 				}
