@@ -94,18 +94,18 @@ namespace _3S.ElreVia.DeviceEditorCIP.Parameters
         /// <summary>An IEC literal ("16#1F", "UINT#5", "'text'", "TRUE") as a value of the type.</summary>
         internal static T ConvertValue<T>(string stValue)
         {
-            string text = (stValue ?? string.Empty).Trim();
+            string literal = (stValue ?? string.Empty).Trim();
             if (typeof(T) == typeof(string))
             {
-                return (T)(object)text.Trim('\'', '"');
+                return (T)(object)literal.Trim('\'', '"');
             }
             if (typeof(T) == typeof(bool))
             {
-                return (T)(object)(text.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || text == "1");
+                return (T)(object)(literal.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || literal == "1");
             }
             object value;
             Core.LanguageModel.TypeClass typeClass;
-            APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(text, out value, out typeClass);
+            APEnvironment.LanguageModelMgr.GetConverterFromIEC().GetInteger(literal, out value, out typeClass);
             return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
         }
 
