@@ -494,29 +494,29 @@ namespace PELTELOR.ElreVia.VisuGenerated.VisualElement.TypeNode
 			if (node.Attributes.HasAttribute("visucodeconversion_complexelement_initprovider"))
 			{
 				string stGuid = node.Attributes.GetAttributeValue("visucodeconversion_complexelement_initprovider");
-				object obj = CreateObjectByGuid(stGuid);
-				if (_complexElementCallProcessorDelegate.IsValidInstance(ref obj))
+				object initProvider = CreateObjectByGuid(stGuid);
+				if (_complexElementCallProcessorDelegate.IsValidInstance(ref initProvider))
 				{
-					AddAssignment(node, obj);
+					AddAssignment(node, initProvider);
 					long lPositionInNode = DetermineSourcePosition(node);
 					ComplexElementCall.ComplexElementCallInitializeParameters parameters = new ComplexElementCall.ComplexElementCallInitializeParameters();
 					parameters.Initialize(CreateArguments, null, this, (IVisuOnlineManagerInitialized)CreateArguments.VisuOnlineManager, this.TopLevelPosition, lPositionInNode);
 					// The newer interface is tested first, so an object implementing both receives
 					// the node value as well.
-					if (obj is IComplexElementCallInitialized2)
+					if (initProvider is IComplexElementCallInitialized2)
 					{
-						IComplexElementCallInitialized2 complexElementCallInitialized = (IComplexElementCallInitialized2)obj;
+						IComplexElementCallInitialized2 complexElementCallInitialized = (IComplexElementCallInitialized2)initProvider;
 						complexElementCallInitialized.Initialize(parameters, node.Value);
 						_complexElementCallInitialized = complexElementCallInitialized;
 					}
-					else if (obj is IComplexElementCallInitialized)
+					else if (initProvider is IComplexElementCallInitialized)
 					{
-						IComplexElementCallInitialized complexElementCallInitialized = (IComplexElementCallInitialized)obj;
+						IComplexElementCallInitialized complexElementCallInitialized = (IComplexElementCallInitialized)initProvider;
 						complexElementCallInitialized.Initialize(parameters);
 						_complexElementCallInitialized = complexElementCallInitialized;
 					}
 				}
-				else if (obj == null)
+				else if (initProvider == null)
 				{
 					string message = string.Format(StringsVisuGenerated.InvalidAttributeValue_Error, stGuid, "visucodeconversion_complexelement_initprovider");
 					long lSourcePosition = DetermineSourcePosition(node);
