@@ -1140,23 +1140,23 @@ namespace PELTELOR.ElreVia.VisualElem
 
     public object ConvertToStandardObject(ArrayList arrayObject)
     {
-      object obj = arrayObject[0];
+      object selectedValue = arrayObject[0];
 
       // A string is matched first against the stored value names and then against the localized
       // texts, and yields the index of the first match. A string that matches neither falls
       // through to 0, so an unknown name silently selects the first entry. Any non-string value is
       // taken as the index itself.
-      if (obj.GetType() == typeof(string))
+      if (selectedValue.GetType() == typeof(string))
       {
         // first test the original value (ValueName)
-        int nIndex = _alOriginalEnumValues.IndexOf(obj);
+        int nIndex = _alOriginalEnumValues.IndexOf(selectedValue);
         if (nIndex >= 0)
         {
           return nIndex;
         }
 
         // then test the localized value (Text)
-        nIndex = _alLocalizedEnumValues.IndexOf(obj);
+        nIndex = _alLocalizedEnumValues.IndexOf(selectedValue);
         if (nIndex >= 0)
         {
           return nIndex;
@@ -1164,7 +1164,7 @@ namespace PELTELOR.ElreVia.VisualElem
       }
       else
       {
-        TypeSafeInteger tsInt = new TypeSafeInteger(obj);
+        TypeSafeInteger tsInt = new TypeSafeInteger(selectedValue);
         return tsInt.AsInt;
       }
 
