@@ -200,7 +200,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                     }
                     this._visuFb.DeclareVariable(vi);
 
-                    IExpression v1 = LMHelp.CreateVarExpr("_dwLocalUserGroup");
+                    IExpression userGroupExpr = LMHelp.CreateVarExpr("_dwLocalUserGroup");
                     IExpression inputAccessMethodFirstArgument = GetNthInputArgument(InputAccessMethod, 0);
                     IExpression inputAccessMethodSecondArgument = GetNthInputArgument(InputAccessMethod, 1);
                     IExpression visibilityAccessMethodFirstArgument = GetNthInputArgument(VisibilityAccessMethod, 0);
@@ -227,7 +227,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
                         // From here on, the access case statements switch on dwUserGroupID instead
                         // of _dwLocalUserGroup.
-                        v1 = LMHelp.CreateVarExpr("dwUserGroupID");
+                        userGroupExpr = LMHelp.CreateVarExpr("dwUserGroupID");
 
                         Method InputAccessMethod2 = this._visuFb.GetMethod("HasInputAccessIntern");
                         System.Diagnostics.Debug.Assert(InputAccessMethod2 != null, "InputAccessInternMethod != null");
@@ -241,18 +241,18 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                     {
                         if (bGenerateCodeInput)
                         {
-                            IExpression v31 = GetNthInputArgument(InputAccessMethod, 0);
+                            IExpression inputCaseSelector = GetNthInputArgument(InputAccessMethod, 0);
                             List<ICase> l2ICase = new List<ICase>();
-                            GenerateCaseListForGroupOffset(l2ICase, ListGroupIdAndOffset, v31, inputAccessMethodSecondArgument);
-                            ICaseStatement element = LMBuilder.CreateCaseStatement(null, v31, l2ICase, null);
+                            GenerateCaseListForGroupOffset(l2ICase, ListGroupIdAndOffset, inputCaseSelector, inputAccessMethodSecondArgument);
+                            ICaseStatement element = LMBuilder.CreateCaseStatement(null, inputCaseSelector, l2ICase, null);
                             InputAccessMethodStatement.AddStatement(element);
                         }
                         if (bGenerateCodeVisibility)
                         {
-                            IExpression v32 = GetNthInputArgument(VisibilityAccessMethod, 0);
+                            IExpression visibilityCaseSelector = GetNthInputArgument(VisibilityAccessMethod, 0);
                             List<ICase> ICaseArray = new List<ICase>();
-                            GenerateCaseListForGroupOffset(ICaseArray, ListGroupIdAndOffset, v32, visibilityAccessMethodSecondArgument);
-                            ICaseStatement element2 = LMBuilder.CreateCaseStatement(null, v32, ICaseArray, null);
+                            GenerateCaseListForGroupOffset(ICaseArray, ListGroupIdAndOffset, visibilityCaseSelector, visibilityAccessMethodSecondArgument);
+                            ICaseStatement element2 = LMBuilder.CreateCaseStatement(null, visibilityCaseSelector, ICaseArray, null);
                             VisibilityAccessMethodStatement.AddStatement(element2);
                         }
                     }
@@ -282,66 +282,66 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                         InputAccessMethodStatement.AddStatement(HasInputAccessTrue);
                     }
 
-                    // v3 is the compile-time test for
+                    // userMgmtDefinedExpr is the compile-time test for
                     // defined(Visu__VisualManager__GVL__3.__VisuUserMgmt_Exist). The group case
                     // statements are wrapped in it, so without user management only the TRUE
                     // default remains.
-                    IExpression v2 = LMBuilder.CreateCompoAccessExpression(null, LMHelp.CreateVarExpr("Visu__VisualManager__GVL__3"), LMHelp.CreateVarExpr("__VisuUserMgmt_Exist"));
-                    var v3 = LMBuilder.CreateDefinedExpression(null, LMBuilder.CreateVariableReference(null, v2));
+                    IExpression userMgmtExistExpr = LMBuilder.CreateCompoAccessExpression(null, LMHelp.CreateVarExpr("Visu__VisualManager__GVL__3"), LMHelp.CreateVarExpr("__VisuUserMgmt_Exist"));
+                    var userMgmtDefinedExpr = LMBuilder.CreateDefinedExpression(null, LMBuilder.CreateVariableReference(null, userMgmtExistExpr));
 
                     if (bGenerateCodeInput)
                     {
                         List<ICase> l11ICase = new List<ICase>();
                         GenerateCaseListForHasInputAccess(ListAllInputAccessGroupIds, l11ICase, inputAccessMethodSecondArgument, HasInputAccessExpr, ListVisibilityAccess, ListInputAccess);
-                        ICaseStatement element11 = LMBuilder.CreateCaseStatement(null, v1, l11ICase, null);
-                        ISequenceStatement2 v12 = LMHelp.CreateSequenceStatement(new IStatement[] { element11 });
+                        ICaseStatement element11 = LMBuilder.CreateCaseStatement(null, userGroupExpr, l11ICase, null);
+                        ISequenceStatement2 inputCaseSequence = LMHelp.CreateSequenceStatement(new IStatement[] { element11 });
 
                         if (CompilerVersions.GE_V35_6 & bMoreThanOneGroupPerUserPossible)
                         {
-                            InputAccessMethodStatement2.AddStatement(LMBuilder.CreatePragmaIfStatement(null, v3, v12, null));
+                            InputAccessMethodStatement2.AddStatement(LMBuilder.CreatePragmaIfStatement(null, userMgmtDefinedExpr, inputCaseSequence, null));
                         }
                         else
                         {
-                            InputAccessMethodStatement.AddStatement(LMBuilder.CreatePragmaIfStatement(null, v3, v12, null));
+                            InputAccessMethodStatement.AddStatement(LMBuilder.CreatePragmaIfStatement(null, userMgmtDefinedExpr, inputCaseSequence, null));
                         }
                     }
 
-                    IExpression v13 = LMHelp.CreateVarExpr("HasVisibilityAccess");
+                    IExpression HasVisibilityAccessExpr = LMHelp.CreateVarExpr("HasVisibilityAccess");
 
                     if (CompilerVersions.GE_V35_6 & bMoreThanOneGroupPerUserPossible)
                     {
-                        v13 = LMHelp.CreateVarExpr("HasVisibilityAccessIntern");
+                        HasVisibilityAccessExpr = LMHelp.CreateVarExpr("HasVisibilityAccessIntern");
                     }
                     bVal = true;
-                    IStatement v15 = LMBuilder.CreateAssignmentStatement(null, v13, LMBuilder.CreateLiteralExpression(null, bVal));
+                    IStatement HasVisibilityAccessTrue = LMBuilder.CreateAssignmentStatement(null, HasVisibilityAccessExpr, LMBuilder.CreateLiteralExpression(null, bVal));
 
                     if (CompilerVersions.GE_V35_6 & bMoreThanOneGroupPerUserPossible)
                     {
                         // Add loop var for loops
                         this._visuFb.GetMethod("HasVisibilityAccess").DeclareVariable(VarInfo.Create(LOOP_VAR, "INT"));
 
-                        VisibilityAccessMethodStatement2.AddStatement(v15);
+                        VisibilityAccessMethodStatement2.AddStatement(HasVisibilityAccessTrue);
                         GenerateMoreThanOneGroupPerUserCode(VisibilityAccessMethodStatement, "HasVisibilityAccess", "HasVisibilityAccessIntern");
                     }
                     else
                     {
-                        VisibilityAccessMethodStatement.AddStatement(v15);
+                        VisibilityAccessMethodStatement.AddStatement(HasVisibilityAccessTrue);
                     }
 
                     if (bGenerateCodeVisibility)
                     {
                         List<ICase> l20ICase = new List<ICase>();
-                        GenerateCaseListForHasVisibilityAccess(ListAllVisibilityAccessGroupIds, l20ICase, visibilityAccessMethodSecondArgument, v13, ListVisibilityAccess, ListInputAccess);
-                        ICaseStatement element20 = LMBuilder.CreateCaseStatement(null, v1, l20ICase, null);
-                        ISequenceStatement2 v21 = LMHelp.CreateSequenceStatement(new IStatement[] { element20 });
+                        GenerateCaseListForHasVisibilityAccess(ListAllVisibilityAccessGroupIds, l20ICase, visibilityAccessMethodSecondArgument, HasVisibilityAccessExpr, ListVisibilityAccess, ListInputAccess);
+                        ICaseStatement element20 = LMBuilder.CreateCaseStatement(null, userGroupExpr, l20ICase, null);
+                        ISequenceStatement2 visibilityCaseSequence = LMHelp.CreateSequenceStatement(new IStatement[] { element20 });
 
                         if (CompilerVersions.GE_V35_6 & bMoreThanOneGroupPerUserPossible)
                         {
-                            VisibilityAccessMethodStatement2.AddStatement(LMBuilder.CreatePragmaIfStatement(null, LMHelp.Duplicate(v3), v21, null));
+                            VisibilityAccessMethodStatement2.AddStatement(LMBuilder.CreatePragmaIfStatement(null, LMHelp.Duplicate(userMgmtDefinedExpr), visibilityCaseSequence, null));
                         }
                         else
                         {
-                        VisibilityAccessMethodStatement.AddStatement(LMBuilder.CreatePragmaIfStatement(null, LMHelp.Duplicate(v3), v21, null));
+                        VisibilityAccessMethodStatement.AddStatement(LMBuilder.CreatePragmaIfStatement(null, LMHelp.Duplicate(userMgmtDefinedExpr), visibilityCaseSequence, null));
                         }
 
                     }
@@ -459,7 +459,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                             // ArgumentOutOfRangeException.
                             sFBName = sFBName.Remove(sFBName.Length - 5);
                             IStatement element5 = LMHelp.CreateMessageStatement(String.Format(CultureInfo.CurrentCulture, Strings.VisuUserMgmt_Error_Groupname, ListGroupIdAndName[i].GroupName, sFBName), Severity.Error, true);
-                            string text = null;
+                            string encodedGroupName = null;
                             var sb = new StringBuilder();
                             // Turns the group name into part of an identifier. ASCII letters,
                             // digits and underscore are kept, and every other UTF-16 unit becomes
@@ -479,8 +479,8 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                                     sb.Append(System.Convert.ToUInt16(ch));
                                 }
                             }
-                            text = sb.ToString();
-                            IExpression element2_1 = LMBuilder.CreateCompoAccessExpression(null, LMHelp.CreateVarExpr("Visu__VisualManager__GVL__3"), LMHelp.CreateVarExpr(string.Format("__VisuUserMgmt_{0}",text.ToLowerInvariant())));
+                            encodedGroupName = sb.ToString();
+                            IExpression element2_1 = LMBuilder.CreateCompoAccessExpression(null, LMHelp.CreateVarExpr("Visu__VisualManager__GVL__3"), LMHelp.CreateVarExpr(string.Format("__VisuUserMgmt_{0}",encodedGroupName.ToLowerInvariant())));
                             IExpression element12 = LMBuilder.CreatePragmaOperatorExpression(null, Operator.PragmaDefined, LMBuilder.CreateDefinedExpression(null, LMBuilder.CreateVariableReference(null, element2_1)), null);
                             IStatement element17 = LMBuilder.CreatePragmaIfStatement(null, element12, LMHelp.CreateSequenceStatement(new IStatement[] { element5 }), null);
                             ElseStatements.AddStatement(element17);
@@ -489,32 +489,32 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                     #endregion
 
                     GetLocalUsergroupMethod.DeclareVariable(VarInfo.Create("stGlobalGroupName", "WSTRING"));
-                    IExpression v21 = LMHelp.CreateVarExpr("stGlobalGroupName");
-                    IExpression v25;
+                    IExpression groupNameExpr = LMHelp.CreateVarExpr("stGlobalGroupName");
+                    IExpression getGroupNameCallExpr;
                     if (CompilerVersions.GE_V35_5_20)
                     {
-                        v25 = LMHelp.CreateFunctionCallExpression("Visu__VisualManager__GVL__3" + ".g_VisuUserMgmt_inst.GetGroupNameFromID", new IExpression[] { GetLocalUsergroupFirstArgument });
+                        getGroupNameCallExpr = LMHelp.CreateFunctionCallExpression("Visu__VisualManager__GVL__3" + ".g_VisuUserMgmt_inst.GetGroupNameFromID", new IExpression[] { GetLocalUsergroupFirstArgument });
                     }
                     else
                     {
-                        v25 = LMHelp.CreateFunctionCallExpression("Visu__VisualManager__GVL__2" + ".g_VisuUserMgmt_inst.GetGroupNameFromID", new IExpression[] { GetLocalUsergroupFirstArgument });
+                        getGroupNameCallExpr = LMHelp.CreateFunctionCallExpression("Visu__VisualManager__GVL__2" + ".g_VisuUserMgmt_inst.GetGroupNameFromID", new IExpression[] { GetLocalUsergroupFirstArgument });
                     }
-                    IStatement v22 = LMBuilder.CreateAssignmentStatement(null, v21, v25);
-                    ElseStatements.AddStatement(v22);
+                    IStatement assignGroupNameStatement = LMBuilder.CreateAssignmentStatement(null, groupNameExpr, getGroupNameCallExpr);
+                    ElseStatements.AddStatement(assignGroupNameStatement);
 
                     // Builds IF ArrayGroupName[LOOP_VAR] = stGlobalGroupName THEN assign
                     // ArrayGroupId[LOOP_VAR]; EXIT, looped over 0..Count-1. The first matching
                     // name wins.
-                    IExpression v27 = LMHelp.CreateVariableArrayAccess("ArrayGroupName", LOOP_VAR);
-                    IExpression v28 = LMBuilder.CreateOperatorExpression(null, Operator.Equal, v27, v21);
+                    IExpression arrayGroupNameExpr = LMHelp.CreateVariableArrayAccess("ArrayGroupName", LOOP_VAR);
+                    IExpression groupNameMatchesExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal, arrayGroupNameExpr, groupNameExpr);
 
-                    IExpression v29 = LMHelp.CreateVariableArrayAccess("ArrayGroupId", LOOP_VAR);
-                    IStatement v23 = LMBuilder.CreateAssignmentStatement(null, assignGetLocalUsergroup, v29);
-                    IStatement v24 = LMBuilder.CreateExitStatement(null);
+                    IExpression arrayGroupIdExpr = LMHelp.CreateVariableArrayAccess("ArrayGroupId", LOOP_VAR);
+                    IStatement assignGroupIdStatement = LMBuilder.CreateAssignmentStatement(null, assignGetLocalUsergroup, arrayGroupIdExpr);
+                    IStatement exitStatement = LMBuilder.CreateExitStatement(null);
                     List<IStatement> stlist = new List<IStatement>();
-                    stlist.Add(v23);
-                    stlist.Add(v24);
-                    IStatement element3 = LMBuilder.CreateIfStatement(null, v28, LMBuilder.CreateSequenceStatement(null, 
+                    stlist.Add(assignGroupIdStatement);
+                    stlist.Add(exitStatement);
+                    IStatement element3 = LMBuilder.CreateIfStatement(null, groupNameMatchesExpr, LMBuilder.CreateSequenceStatement(null, 
                         stlist
                     ));
 
@@ -608,7 +608,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                                 {
                                     getNameFromIdFncExpr = LMHelp.CreateFunctionCallExpression("Visu__VisualManager__GVL__2" + ".g_VisuUserMgmt_inst.GetGroupNameFromID", methodnode.ToArray());
                                 }
-                                assignFunction.Add(LMBuilder.CreateAssignmentStatement(null, v21 /*stGlobalGroupName*/, getNameFromIdFncExpr));
+                                assignFunction.Add(LMBuilder.CreateAssignmentStatement(null, groupNameExpr /*stGlobalGroupName*/, getNameFromIdFncExpr));
                             }
                             //
                             //    IF(ArrayGroupName[Fi] = stGlobalGroupName)
@@ -616,7 +616,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
                             //        _arrCurrentAdditionalLocalUserGroupIds[Fj] := ArrayGroupId[Fi];
                             //        EXIT;
                             //    END_IF;
-                            var secondIfExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal, v27/*ArrayGroupName[Fi]*/, v21/*stGlobalGroupName*/);
+                            var secondIfExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal, arrayGroupNameExpr/*ArrayGroupName[Fi]*/, groupNameExpr/*stGlobalGroupName*/);
                             var assignLocalIdFromGroupId = new List<IStatement>();
                             {
                                 //
