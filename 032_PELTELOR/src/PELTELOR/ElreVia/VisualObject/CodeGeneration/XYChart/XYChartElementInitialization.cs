@@ -915,7 +915,7 @@ END_VAR
         private void CreateAxesPacketStatements(System.Text.StringBuilder sb)
         {
             string update, pragmaPos, stType, stSign, stAxName;
-	        int max, num, left, right;
+	        int max, levelLineIndex, left, right;
 			bool errAxisX = false;
 			bool errAxisY = false;
 
@@ -1057,39 +1057,39 @@ END_VAR
                     }
 
                     // Level-line array indices start at 1 in the generated code, not at 0.
-                    num = 1;
+                    levelLineIndex = 1;
                     foreach (IXYChartPropertiesLevelLine level in axis.LevelLines)
                     {
-                        sb.AppendFormat("      // Axis {0}, level line {1}\r\n", left, num);
+                        sb.AppendFormat("      // Axis {0}, level line {1}\r\n", left, levelLineIndex);
                         if (level.LineUseValue)
                         {
-                            sb.AppendFormat("      {0}^.{1}[{2}].{3} := TRUE;\r\n", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LL_xEnable);
-                            sb.AppendFormat("      {0}^.{1}[{2}].{3} := {4};\r\n", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LL_rValue, PELTELOR.ElreVia.Utilities.FloatFormat.Free(level.LineValue));
+                            sb.AppendFormat("      {0}^.{1}[{2}].{3} := TRUE;\r\n", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LL_xEnable);
+                            sb.AppendFormat("      {0}^.{1}[{2}].{3} := {4};\r\n", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LL_rValue, PELTELOR.ElreVia.Utilities.FloatFormat.Free(level.LineValue));
                         }
                         if (level.LineStyle != EPenStyle.PStyleSolid)
                         {
                             stType = GetEnumString(s_PenStyle, (int)level.LineStyle);
-                            sb.AppendFormat("      {0}^.{1}[{2}].{3} := {4}.{5}.{6};\r\n", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LL_eLineStyle, LIBID_NAME_SPACE, LIBID_ENUM_PEN_STYLE, stType);
+                            sb.AppendFormat("      {0}^.{1}[{2}].{3} := {4}.{5}.{6};\r\n", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LL_eLineStyle, LIBID_NAME_SPACE, LIBID_ENUM_PEN_STYLE, stType);
                         }
-                        update = string.Format("{0}^.{1}[{2}].{3}", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LL_iLineWidth);
+                        update = string.Format("{0}^.{1}[{2}].{3}", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LL_iLineWidth);
                         AddLineWidth(sb, level.LineWidth, update);
                         if (level.LineUseColor)
                         {
-                            update = string.Format("{0}^.{1}[{2}].{3}", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LL_diColor);
+                            update = string.Format("{0}^.{1}[{2}].{3}", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LL_diColor);
                             AddStyleColorAssignment(sb, level.StyleColor, update);                            
                         }
                         if (level.LabelID != string.Empty)
                         {
-                            update = string.Format("{0}^.{1}[{2}]", LB_pVarAxis, STR_AX_aLevelLine, num);
+                            update = string.Format("{0}^.{1}[{2}]", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex);
                             AddLabel(sb, level.LabelID, level.LabelRotation, level.LabelFont, update);
                             if (level.LabelPosition != EXYLvLLabelPosition.EXY_LVLLABEL_POS_INLINE)
                             {
                                 stType = GetEnumString(s_LvLabelPos, (int)level.LabelPosition);
-                                sb.AppendFormat("      {0}^.{1}[{2}].{3} := {4}.{5}.{6};\r\n", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LL_ePosition, LIBID_NAME_SPACE, LIBID_ENUM_LVLINELABEL_POS, stType);
+                                sb.AppendFormat("      {0}^.{1}[{2}].{3} := {4}.{5}.{6};\r\n", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LL_ePosition, LIBID_NAME_SPACE, LIBID_ENUM_LVLINELABEL_POS, stType);
                             }
-                            sb.AppendFormat("      {0}^.{1}[{2}].{3}.Color := 0;\r\n", LB_pVarAxis, STR_AX_aLevelLine, num, STR_LAB_font);                            
+                            sb.AppendFormat("      {0}^.{1}[{2}].{3}.Color := 0;\r\n", LB_pVarAxis, STR_AX_aLevelLine, levelLineIndex, STR_LAB_font);                            
                         }
-                        ++num;
+                        ++levelLineIndex;
                     }
                     // The pointer is stored last, after all fields have been written through it.
                     sb.AppendFormat("      {0}[{1}] := {2};\r\n", LB__aAxisVar, left, LB_pVarAxis);
@@ -1114,7 +1114,7 @@ END_VAR
         private void CreateCurvesPacketStatements(System.Text.StringBuilder sb)
         {
             string update, pragmaPos, stType;
-	        int num;
+	        int curveIndex;
 
 	        IXYChartPropertiesCurve[] ac = _packet.Curves;
 	        _numCurves = ac.Length;
@@ -1122,33 +1122,33 @@ END_VAR
 	        sb.AppendLine( "// Curves, customer struct data");
 	        if (_numCurves > 0)
 	        {
-		        num = 0;
+		        curveIndex = 0;
                 foreach (IXYChartPropertiesCurve cv in ac)
                 {
 			        sb.AppendLine("      //---------------------------------");
-			        sb.AppendFormat("      // Curve {0}\r\n", num);
+			        sb.AppendFormat("      // Curve {0}\r\n", curveIndex);
 			        if (cv.CurveVariable.Length == 0)
 			        {
-                        sb.AppendFormat("      {0} := ADR({1}[{2}]);\r\n", LB_pVarCurve, LB__curveLocVar, num);
-                        sb.AppendFormat("      {0}[{1}] := TRUE;\r\n", LB__curveIsLocVar, num);
+                        sb.AppendFormat("      {0} := ADR({1}[{2}]);\r\n", LB_pVarCurve, LB__curveLocVar, curveIndex);
+                        sb.AppendFormat("      {0}[{1}] := TRUE;\r\n", LB__curveIsLocVar, curveIndex);
 			        }
 			        else
 			        {
 				        update = cv.CurveVariable;
 				        // Curve index + 1 is passed because 0 means "no curve" in
 				        // GetPositionPragma.
-				        pragmaPos = GetPositionPragma(EXYCodeGenPosition.CURVE_VARIABLE, num+1, 0);
+				        pragmaPos = GetPositionPragma(EXYCodeGenPosition.CURVE_VARIABLE, curveIndex+1, 0);
                         sb.AppendFormat("      {{IF defined (variable:{0})}}\r\n", update);
                         sb.AppendFormat("        {{IF NOT hastype(variable:{0}, {1})}}\r\n", update, LIBID_CURVE_STRUCT);
 				        AppendVariableErrorMessage( sb, Strings.XY_ERR_InvalidVariableType, update, pragmaPos, "          ");
 				        sb.AppendFormat("        {{END_IF}}\r\n");
                         sb.AppendFormat("        {0} := ADR({1});\r\n", LB_pVarCurve, update);                        
-				        sb.AppendFormat("        {0}[{1}] := FALSE;\r\n", LB__curveIsLocVar, num);
+				        sb.AppendFormat("        {0}[{1}] := FALSE;\r\n", LB__curveIsLocVar, curveIndex);
 				        sb.AppendLine("      {ELSE}");
 
 				        AppendVariableErrorMessage( sb, Strings.XY_ERR_InvalidCvVariable, update, pragmaPos, "        ");
-				        sb.AppendFormat("        {0} := ADR({1}[{2}]);\r\n", LB_pVarCurve, LB__curveLocVar, num);
-				        sb.AppendFormat("        {0}[{1}] := TRUE;\r\n", LB__curveIsLocVar, num);
+				        sb.AppendFormat("        {0} := ADR({1}[{2}]);\r\n", LB_pVarCurve, LB__curveLocVar, curveIndex);
+				        sb.AppendFormat("        {0}[{1}] := TRUE;\r\n", LB__curveIsLocVar, curveIndex);
                         sb.AppendLine("      {END_IF}");
 			        }
                     sb.AppendLine();
@@ -1210,9 +1210,9 @@ END_VAR
                         update = string.Format("{0}^.{1}", LB_pVarCurve, STR_CV_diColorRef);
                         AddStyleColorAssignment(sb, cv.ReferenceCurveColor, update);
                     }
-			        sb.AppendFormat("      {0}[{1}] := {2};\r\n", LB__aCurveVar, num, LB_pVarCurve);
+			        sb.AppendFormat("      {0}[{1}] := {2};\r\n", LB__aCurveVar, curveIndex, LB_pVarCurve);
 			        sb.AppendLine();
-			        num++;
+			        curveIndex++;
 		        }
 	        }
 	        else
@@ -1227,7 +1227,7 @@ END_VAR
         /// </summary>
         private void CreateCurvesAuxStatements(System.Text.StringBuilder sb)
         {
-            int num;
+            int curveIndex;
 	        string update, pragmaPos;
 	        bool structElem;
 
@@ -1239,28 +1239,28 @@ END_VAR
             sb.AppendLine("// Curves, data provider");
             if (_numCurves > 0)
             {
-                num = 0;
+                curveIndex = 0;
                 foreach (IXYChartPropertiesCurve cv in ac)
                 {
 			        sb.AppendLine("      //---------------------------------");
-			        sb.AppendFormat("      // Curve {0}\r\n", num);
+			        sb.AppendFormat("      // Curve {0}\r\n", curveIndex);
                     sb.AppendLine("      // Array limits");
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diLowerBorderX1, cv.LowerBorderX1);
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diUpperBorderX1, cv.UpperBorderX1);
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diLowerBorderX2, cv.LowerBorderX2);
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diUpperBorderX2, cv.UpperBorderX2);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diLowerBorderX1, cv.LowerBorderX1);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diUpperBorderX1, cv.UpperBorderX1);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diLowerBorderX2, cv.LowerBorderX2);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diUpperBorderX2, cv.UpperBorderX2);
 
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diLowerBorderY1, cv.LowerBorderY1);
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diUpperBorderY1, cv.UpperBorderY1);
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diLowerBorderY2, cv.LowerBorderY2);
-                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, num, FB_VAR_diUpperBorderY2, cv.UpperBorderY2);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diLowerBorderY1, cv.LowerBorderY1);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diUpperBorderY1, cv.UpperBorderY1);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diLowerBorderY2, cv.LowerBorderY2);
+                    sb.AppendFormat("      {0}[{1}].{2} := {3};\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_diUpperBorderY2, cv.UpperBorderY2);
 
                     sb.AppendLine();
                     sb.AppendLine("      // Data X");
-			        pragmaPos = GetPositionPragma(EXYCodeGenPosition.DATA_X, num+1, 0);
+			        pragmaPos = GetPositionPragma(EXYCodeGenPosition.DATA_X, curveIndex+1, 0);
                     // The pointer is cleared first, so it is 0 if the following checks report an
                     // error.
-                    sb.AppendFormat("      {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, num, FB_VAR_firstDataX, FB_GENVAR_pVar);
+                    sb.AppendFormat("      {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataX, FB_GENVAR_pVar);
                     sb.AppendFormat("      {{IF NOT defined (variable:{0})}}\r\n", cv.DataXVariable);
                     AppendVariableErrorMessage( sb, Strings.XY_ERR_InvalidCvDataXVariable, cv.DataXVariable, pragmaPos, "        ");
                     sb.AppendLine("      {END_IF}");
@@ -1284,14 +1284,14 @@ END_VAR
                         sb.AppendLine("      {END_IF}");
 			        }
                     IsVariableTypeOk(sb, EXYCodeGenPosition.DATA_X, update, pragmaPos, Strings.XY_ERR_InvalidCvDataXVariableType, SPACE_2);
-                    sb.AppendFormat("      {0}[{1}].{2}.{3} := ADR({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_firstDataX, FB_GENVAR_pVar, update);
-                    sb.AppendFormat("      {0}[{1}].{2}.{3} := __TYPEOF({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_firstDataX, FB_GENVAR_varType, update);
-                    update = string.Format("      {0}[{1}].{2}.{3}", LB__fbDataProviderCurve, num, FB_VAR_firstDataX, FB_GENVAR_diSize);
+                    sb.AppendFormat("      {0}[{1}].{2}.{3} := ADR({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataX, FB_GENVAR_pVar, update);
+                    sb.AppendFormat("      {0}[{1}].{2}.{3} := __TYPEOF({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataX, FB_GENVAR_varType, update);
+                    update = string.Format("      {0}[{1}].{2}.{3}", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataX, FB_GENVAR_diSize);
                     AddDataSizeCv(sb, update, cv.ArrayDimX, cv.LowerBorderX1, cv.UpperBorderX1, cv.LowerBorderX2, cv.DataXVariable);
                     sb.AppendLine();
                     sb.AppendLine("      // Data Y");
-				    pragmaPos= GetPositionPragma(EXYCodeGenPosition.DATA_Y, num+1, 0);
-                    sb.AppendFormat("      {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, num, FB_VAR_firstDataY, FB_GENVAR_pVar);
+				    pragmaPos= GetPositionPragma(EXYCodeGenPosition.DATA_Y, curveIndex+1, 0);
+                    sb.AppendFormat("      {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataY, FB_GENVAR_pVar);
                     sb.AppendFormat("      {{IF NOT defined (variable:{0})}}\r\n", cv.DataYVariable);
                     AppendVariableErrorMessage( sb, Strings.XY_ERR_InvalidCvDataYVariable, cv.DataYVariable, pragmaPos, "        ");
                     sb.AppendLine("      {END_IF}");
@@ -1308,36 +1308,36 @@ END_VAR
                         sb.AppendLine("      {END_IF}");
 			        }
                     IsVariableTypeOk(sb, EXYCodeGenPosition.DATA_Y, update, pragmaPos, Strings.XY_ERR_InvalidCvDataYVariableType, SPACE_2 );
-                    sb.AppendFormat("      {0}[{1}].{2}.{3} := ADR({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_firstDataY, FB_GENVAR_pVar, update);
-                    sb.AppendFormat("      {0}[{1}].{2}.{3} := __TYPEOF({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_firstDataY, FB_GENVAR_varType, update);
-                    update = string.Format("      {0}[{1}].{2}.{3}", LB__fbDataProviderCurve, num, FB_VAR_firstDataY, FB_GENVAR_diSize);
+                    sb.AppendFormat("      {0}[{1}].{2}.{3} := ADR({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataY, FB_GENVAR_pVar, update);
+                    sb.AppendFormat("      {0}[{1}].{2}.{3} := __TYPEOF({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataY, FB_GENVAR_varType, update);
+                    update = string.Format("      {0}[{1}].{2}.{3}", LB__fbDataProviderCurve, curveIndex, FB_VAR_firstDataY, FB_GENVAR_diSize);
                     AddDataSizeCv(sb, update, cv.ArrayDimY, cv.LowerBorderY1, cv.UpperBorderY1, cv.LowerBorderY2, cv.DataYVariable);						
                     sb.AppendLine();
                     sb.AppendLine("      // Cursor variable");
                     if (cv.ValueVariable.Length > 0)
                     {
                         update = cv.ValueVariable;
-                        pragmaPos = GetPositionPragma(EXYCodeGenPosition.VALUE_VARIABLE, num+1, 0);
+                        pragmaPos = GetPositionPragma(EXYCodeGenPosition.VALUE_VARIABLE, curveIndex+1, 0);
 			            sb.AppendFormat("      {{IF defined (variable:{0})}}\r\n", update);
 						IsVariableTypeOk(sb, EXYCodeGenPosition.VALUE_VARIABLE, update, pragmaPos, Strings.XY_ERR_InvalidCurveValueVariableType, "        ");
-				        sb.AppendFormat("        {0}[{1}].{2}.{3} := ADR({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_cursPosVar, FB_GENVAR_pVar, update);
-				        sb.AppendFormat("        {0}[{1}].{2}.{3} := __TYPEOF({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_cursPosVar, FB_GENVAR_varType, update);
-				        sb.AppendFormat("        {0}[{1}].{2}.{3} := SIZEOF({4});\r\n", LB__fbDataProviderCurve, num, FB_VAR_cursPosVar, FB_GENVAR_diSize, update);						                       
+				        sb.AppendFormat("        {0}[{1}].{2}.{3} := ADR({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_cursPosVar, FB_GENVAR_pVar, update);
+				        sb.AppendFormat("        {0}[{1}].{2}.{3} := __TYPEOF({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_cursPosVar, FB_GENVAR_varType, update);
+				        sb.AppendFormat("        {0}[{1}].{2}.{3} := SIZEOF({4});\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_cursPosVar, FB_GENVAR_diSize, update);						                       
 			            sb.AppendLine("      {ELSE}");
 				        AppendVariableErrorMessage( sb, Strings.XY_ERR_InvalidCurveValueVariable, update, pragmaPos, "        ");
-				        sb.AppendFormat("        {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, num, FB_VAR_cursPosVar, FB_GENVAR_pVar);
+				        sb.AppendFormat("        {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_cursPosVar, FB_GENVAR_pVar);
 				        sb.AppendLine("      {END_IF}");
                     }
 			        else
 			        {
-				        sb.AppendFormat("      {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, num, FB_VAR_cursPosVar, FB_GENVAR_pVar);							
+				        sb.AppendFormat("      {0}[{1}].{2}.{3} := 0;\r\n", LB__fbDataProviderCurve, curveIndex, FB_VAR_cursPosVar, FB_GENVAR_pVar);							
 			        }
                     sb.AppendLine();
 			        // The FB is stored as its interface, which the provider reaches through
 			        // pItfDataProviderCurve.
-			        sb.AppendFormat("      {0}[{1}] := {2}[{1}];\r\n", LB__itfDataProviderCurve, num, LB__fbDataProviderCurve);
+			        sb.AppendFormat("      {0}[{1}] := {2}[{1}];\r\n", LB__itfDataProviderCurve, curveIndex, LB__fbDataProviderCurve);
 			        sb.AppendLine();
-			        num++;
+			        curveIndex++;
 		        }
             }
             else
@@ -1366,10 +1366,10 @@ END_VAR
             if (_numCurves > 0)
             {
                 sb.AppendFormat("      CASE {0}^.{1} OF\r\n", LB_pElementCallParam, STR_CALL_iCurve);
-                int num = 0;
+                int curveIndex = 0;
                 foreach (IXYChartPropertiesCurve cv in ac)
                 {
-                    sb.AppendFormat("         {0}:\r\n", num);
+                    sb.AppendFormat("         {0}:\r\n", curveIndex);
                     sb.AppendLine("            // Data X (all the tests of \"data type\" have been done in other section");
 					index = LB_ix;
                     update = GetDataString(cv.DataXVariable, cv.DataXVariableElement, index, out structElem);
@@ -1381,7 +1381,7 @@ END_VAR
                     sb.AppendFormat("            {0}.{1} := ADR({2});\r\n", LB__fbGenericDataY, FB_GENVAR_pVar, update);
                     sb.AppendFormat("            {0}.{1} := __TYPEOF({2});\r\n", LB__fbGenericDataY, FB_GENVAR_varType, update);
                     AddDataSizeCv(sb, string.Format("            {0}.{1}", LB__fbGenericDataY, FB_GENVAR_diSize), cv.ArrayDimY, cv.LowerBorderY1, cv.UpperBorderY1, cv.LowerBorderY2, cv.DataYVariable);
-                    num++;
+                    curveIndex++;
                 }
                 sb.AppendLine("      ELSE");
                 // A curve index outside 0..count-1 sets iError to 2.
