@@ -92,28 +92,28 @@ namespace PELTELOR.ElreVia.VisualObject
                     {
                         if (((IBasicTypeNode)node).Value != null)
                         {
-                            object obj = ((IBasicTypeNode)node).Value;
+                            object colorValue = ((IBasicTypeNode)node).Value;
                             // Defaults to opaque, so values of unknown type never produce a
                             // warning.
                             int alphaVal = 255;
 
-                            if (obj.GetType() == typeof(uint))
+                            if (colorValue.GetType() == typeof(uint))
                             {
                                 // The top byte of a 32-bit ARGB value is alpha, for example
                                 // 0x80FF0000 gives 128.
-                                alphaVal = (int)(Convert.ToUInt32(obj) >> 24);
+                                alphaVal = (int)(Convert.ToUInt32(colorValue) >> 24);
                             }
-                            else if (obj.GetType() == typeof(System.Drawing.Color))
+                            else if (colorValue.GetType() == typeof(System.Drawing.Color))
                             {
-                                System.Drawing.Color c = (System.Drawing.Color)obj;
+                                System.Drawing.Color c = (System.Drawing.Color)colorValue;
                                 alphaVal = c.A;
                             }
-                            else if (obj is INamedStyleColor)
+                            else if (colorValue is INamedStyleColor)
                             {
                                 // Uses the color stored with the name, not the style's entry,
                                 // unlike the color checker.
                                 System.Drawing.Color c =
-                                    ((INamedStyleColor)obj).OriginalColor;
+                                    ((INamedStyleColor)colorValue).OriginalColor;
                                 alphaVal = c.A;
                             }
 
@@ -146,22 +146,22 @@ namespace PELTELOR.ElreVia.VisualObject
                                     {
                                         if (((IBasicTypeNode)child).Value != null)
                                         {
-                                            object obj = ((IBasicTypeNode)child).Value;
+                                            object colorValue = ((IBasicTypeNode)child).Value;
                                             int alphaVal = 255;
 
-                                            if (obj.GetType() == typeof(uint))
+                                            if (colorValue.GetType() == typeof(uint))
                                             {
-                                                alphaVal = (int)(Convert.ToUInt32(obj) >> 24);
+                                                alphaVal = (int)(Convert.ToUInt32(colorValue) >> 24);
                                             }
-                                            else if (obj.GetType() == typeof(System.Drawing.Color))
+                                            else if (colorValue.GetType() == typeof(System.Drawing.Color))
                                             {
-                                                System.Drawing.Color c = (System.Drawing.Color)obj;
+                                                System.Drawing.Color c = (System.Drawing.Color)colorValue;
                                                 alphaVal = c.A;
                                             }
-                                            else if (obj is INamedStyleColor)
+                                            else if (colorValue is INamedStyleColor)
                                             {
                                                 System.Drawing.Color c =
-                                                    ((INamedStyleColor)obj).OriginalColor;
+                                                    ((INamedStyleColor)colorValue).OriginalColor;
                                                 alphaVal = c.A;
                                             }
 
