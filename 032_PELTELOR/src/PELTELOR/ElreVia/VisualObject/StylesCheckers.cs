@@ -470,42 +470,42 @@ namespace PELTELOR.ElreVia.VisualObject
 					bFontData = true;
 					ArrayList list = ((IStructuredTypeNodeHasValue)node).Value as ArrayList;
 					
-					Object val0 = list[0];
-					Object val1 = list[1];
-					Object val2 = list[2];
+					Object nameValue = list[0];
+					Object sizeValue = list[1];
+					Object styleValue = list[2];
 
-					if (val0 != null && !string.IsNullOrEmpty((string)val0))
+					if (nameValue != null && !string.IsNullOrEmpty((string)nameValue))
 					{
-						fName = val0.ToString();
+						fName = nameValue.ToString();
 					}
-					if (val1 != null)
+					if (sizeValue != null)
 					{
-						fSize = val1.ToString();
+						fSize = sizeValue.ToString();
 					}
-					if (val2 != null)
+					if (styleValue != null)
 					{
-						fStyle = DeriveStringFontStyle((uint)val2);
+						fStyle = DeriveStringFontStyle((uint)styleValue);
 					}					
 				}
 				else if(node.ChildCount == 5)
 				{
 					bFontData = true;
 					ITypeNode child0 = node.GetChild(0);
-					Object val0 = ((IBasicTypeNode)node.GetChild(0)).Value;
-					Object val1 = ((IBasicTypeNode)node.GetChild(1)).Value;
-					Object val2 = ((IBasicTypeNode)node.GetChild(2)).Value;
+					Object nameValue = ((IBasicTypeNode)node.GetChild(0)).Value;
+					Object sizeValue = ((IBasicTypeNode)node.GetChild(1)).Value;
+					Object styleValue = ((IBasicTypeNode)node.GetChild(2)).Value;
 
-					if (val0 != null && !string.IsNullOrEmpty((string)val0))
+					if (nameValue != null && !string.IsNullOrEmpty((string)nameValue))
 					{
-						fName = val0.ToString();
+						fName = nameValue.ToString();
 					}
-					if (val1 != null)
+					if (sizeValue != null)
 					{
-						fSize = val1.ToString();
+						fSize = sizeValue.ToString();
 					}
-					if (val2 != null)
+					if (styleValue != null)
 					{
-						fStyle = DeriveStringFontStyle((uint)val2);
+						fStyle = DeriveStringFontStyle((uint)styleValue);
 					}										
 				}
 				if (bFontData)
