@@ -311,17 +311,17 @@ namespace PELTELOR.ElreVia.VisualObject
                         if (iMaxNumberOfAutenthicationAttempts != -1 && iUserLockout != -1)
                         {
                             //create "stDummyVariableName" from information
-                            int num = Convert.ToInt32(bApplyLoninRestrictions);
-                            num += iMaxNumberOfAutenthicationAttempts * 10;
+                            int loginSettingsCode = Convert.ToInt32(bApplyLoninRestrictions);
+                            loginSettingsCode += iMaxNumberOfAutenthicationAttempts * 10;
                             // Encodes the three login settings into one number: flag in the ones
                             // digit, attempts times 10, lockout times 1000. Example: restrictions
                             // on, 5 attempts, lockout 3 gives 1 + 50 + 3000 = 3051, so
                             // "s_dummyVar_3051". The digit fields overlap once attempts reach 100
                             // or lockout reaches 1000, because the code does not bound either
                             // value.
-                            num += iUserLockout * 1000;
+                            loginSettingsCode += iUserLockout * 1000;
 
-                            stDummyVariableName = String.Format("s_dummyVar_{0}", num);
+                            stDummyVariableName = String.Format("s_dummyVar_{0}", loginSettingsCode);
                         }
                     }
                     lmmixture.XmlWriter.WriteRaw(VisuUserMgmtHelper.GenerateLanguageModelSnippet(CreateVisuUserMgmtPou(),
