@@ -1100,10 +1100,10 @@ public void Replace(long nPosition, int nLength, string stReplacement)
                             else if (position.ElementName)
                             {
                                 Debug.Assert(elem.InstanceName != null);
-                                string text = elem.InstanceName;
-                                text = text.Remove(shOffset, nLength);
-                                text = text.Insert(shOffset, stReplacement);
-                                elem.InstanceName = text;
+                                string instanceName = elem.InstanceName;
+                                instanceName = instanceName.Remove(shOffset, nLength);
+                                instanceName = instanceName.Insert(shOffset, stReplacement);
+                                elem.InstanceName = instanceName;
                                 elem.Repaint = true;
                             }
                             // Element-specific text
