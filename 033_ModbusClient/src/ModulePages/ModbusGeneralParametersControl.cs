@@ -183,14 +183,14 @@ namespace Modbus.Client.ModulePages
                 var projectHandle = _deviceEditorFrame.Editor.ProjectHandle;
                 var guid = _deviceEditorFrame.Editor.ObjectGuid;
                 var manager = SystemInstances.ObjectMgr;
-                var obj = manager.GetMetaObjectStub(projectHandle, guid);
+                var deviceStub = manager.GetMetaObjectStub(projectHandle, guid);
 
                 // With no child devices there is nothing to check, so the selection is kept
                 // without asking.
-                if (obj.SubObjectGuids.Length != 0)
+                if (deviceStub.SubObjectGuids.Length != 0)
                 {
                     var devicesToUpdate = new Dictionary<Guid, string>();
-                    foreach (var child in obj.SubObjectGuids)
+                    foreach (var child in deviceStub.SubObjectGuids)
                     {
                         // Children are read only, not opened for writing, so listing them changes
                         // nothing until the user agrees.
