@@ -531,9 +531,9 @@ namespace MasterTool
             }
             catch
             {
-                string text = string.Format(CultureInfo.InvariantCulture, "Invalid profile: {0}.",
+                string message = string.Format(CultureInfo.InvariantCulture, "Invalid profile: {0}.",
                     currentProfileName);
-                Console.Error.WriteLine(text);
+                Console.Error.WriteLine(message);
                 Exit(1);
                 throw;
             }
