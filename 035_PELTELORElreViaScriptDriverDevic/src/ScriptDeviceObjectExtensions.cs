@@ -23,14 +23,14 @@ namespace PELTELOR.ElreVia.ScriptDriverDeviceObject
                 yield return new ScriptProjectDeviceExtension(project);
                 yield break;
             }
-            var obj = baseObject as IScriptObject;
-            if (obj == null)
+            var scriptObject = baseObject as IScriptObject;
+            if (scriptObject == null)
                 yield break;
-            Type objectType = APEnvironment.ObjectMgr.GetMetaObjectStub(obj.handle, obj.guid).ObjectType;
+            Type objectType = APEnvironment.ObjectMgr.GetMetaObjectStub(scriptObject.handle, scriptObject.guid).ObjectType;
             if (typeof(IDeviceObject2).IsAssignableFrom(objectType))
-                yield return new ScriptDeviceObject(obj);
+                yield return new ScriptDeviceObject(scriptObject);
             if (typeof(IExplicitConnector).IsAssignableFrom(objectType))
-                yield return new ScriptExplicitConnectorObjects(obj);
+                yield return new ScriptExplicitConnectorObjects(scriptObject);
         }
     }
 }
