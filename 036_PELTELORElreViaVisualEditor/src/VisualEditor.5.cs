@@ -734,8 +734,8 @@ namespace PELTELOR.ElreVia.VisualEditor
                 //At first only the container is collected, so no expensive memory or translations are executed during pasting other types of elements
                 Dictionary<string, object> allTracePacketNames = null;
 
-                object obj = reader.Load();
-                while (obj != null)
+                object loadedObject = reader.Load();
+                while (loadedObject != null)
                 {
                     bool bIsNotSupportedElem = false;
                     bool bIsNotSupportedElemMember = false;
@@ -743,13 +743,13 @@ namespace PELTELOR.ElreVia.VisualEditor
                     IVisualElem visualElement = null;
                     IHotkeyInput[] eventHotkeys = null;
 
-                    if (obj is IVisualElem)
+                    if (loadedObject is IVisualElem)
                     {
-                        visualElement = (IVisualElem)obj;
+                        visualElement = (IVisualElem)loadedObject;
                     }
-                    else if (obj is VisuEditorClipboardData)
+                    else if (loadedObject is VisuEditorClipboardData)
                     {
-                        VisuEditorClipboardData clipboardData = (VisuEditorClipboardData)obj;
+                        VisuEditorClipboardData clipboardData = (VisuEditorClipboardData)loadedObject;
                         visualElement = clipboardData.VisualElement;
                         eventHotkeys = clipboardData.Hotkeys;
                     }
@@ -909,7 +909,7 @@ namespace PELTELOR.ElreVia.VisualEditor
                         }
                     }
 
-                    obj = reader.Load();
+                    loadedObject = reader.Load();
                 }
 
                 CheckSelectionForInstalledElements();
