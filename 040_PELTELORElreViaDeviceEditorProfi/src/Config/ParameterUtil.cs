@@ -13,24 +13,24 @@ namespace PELTELOR.ElreVia.DeviceEditorProfibus.Config
         /// </summary>
         internal static long GetNumeric(string value)
         {
-            string text = (value ?? string.Empty).Trim().Replace("_", string.Empty);
-            if (text.Length == 0)
+            string literal = (value ?? string.Empty).Trim().Replace("_", string.Empty);
+            if (literal.Length == 0)
                 return 0;
-            int hash = text.IndexOf('#');
-            if (hash >= 0 && !char.IsDigit(text[0]))
+            int hash = literal.IndexOf('#');
+            if (hash >= 0 && !char.IsDigit(literal[0]))
             {
-                text = text.Substring(hash + 1);
-                hash = text.IndexOf('#');
+                literal = literal.Substring(hash + 1);
+                hash = literal.IndexOf('#');
             }
             if (hash >= 0)
-                return (long)Convert.ToUInt64(text.Substring(hash + 1), int.Parse(text.Substring(0, hash), CultureInfo.InvariantCulture));
-            return long.Parse(text, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
+                return (long)Convert.ToUInt64(literal.Substring(hash + 1), int.Parse(literal.Substring(0, hash), CultureInfo.InvariantCulture));
+            return long.Parse(literal, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
         }
 
         internal static bool GetBool(string value)
         {
-            string text = (value ?? string.Empty).Trim();
-            return text.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || text == "1";
+            string literal = (value ?? string.Empty).Trim();
+            return literal.Equals("TRUE", StringComparison.OrdinalIgnoreCase) || literal == "1";
         }
 
         /// <summary>The bytes of an array literal such as "[1, 2, 16#FF]"; an empty array for no value.</summary>
