@@ -176,8 +176,8 @@ namespace Protocols.PreventModification
             var application = plcDeviceStub.GetApplicationFrom();
             var parent = application.GetChildren<IFolderObject>(s => s.HasName(_folderName)).FirstOrDefault();
             var parentGuid = parent?.ObjectGuid ?? AP.Deps.ObjectMgr.AddObject(application.ProjectHandle, application.ObjectGuid, Guid.NewGuid(), CreateInstance<IFolderObject>(), _folderName, -1);
-            var obj = CreateInstance<IObject>();
-            var guid = AP.Deps.ObjectMgr.AddObject(application.ProjectHandle, parentGuid, Guid.NewGuid(), obj, ObjectName, -1);
+            var newObject = CreateInstance<IObject>();
+            var guid = AP.Deps.ObjectMgr.AddObject(application.ProjectHandle, parentGuid, Guid.NewGuid(), newObject, ObjectName, -1);
             Mark(application.ProjectHandle, guid);
             return application.ProjectHandle.ToStub(guid);
         }
