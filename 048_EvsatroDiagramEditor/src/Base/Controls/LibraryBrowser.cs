@@ -86,7 +86,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
 
             // Sorting by display text, not by number, means a band named "cpu" comes before one
             // named "Racks".
-            list.Sort((obj1, obj2) => string.Compare(DeviceCategories.ToString(obj1), DeviceCategories.ToString(obj2), StringComparison.OrdinalIgnoreCase));
+            list.Sort((firstCategory, secondCategory) => string.Compare(DeviceCategories.ToString(firstCategory), DeviceCategories.ToString(secondCategory), StringComparison.OrdinalIgnoreCase));
             return list.ToArray();
         }
 
@@ -295,7 +295,7 @@ namespace Evsatro.DiagramEditor.Base.Controls
         {
             List<DeviceBase> list = new List<DeviceBase>(DeviceBuilder.DeviceList);
             // Name order here sets the order of entries inside each band.
-            list.Sort((obj1, obj2) => string.Compare(obj1.Name, obj2.Name, StringComparison.OrdinalIgnoreCase));
+            list.Sort((firstDevice, secondDevice) => string.Compare(firstDevice.Name, secondDevice.Name, StringComparison.OrdinalIgnoreCase));
 
             ICpuBase cpu = DeviceBuilder.GetCpuBasesFromTargetId(targetIdentification.Id).FirstOrDefault();
             IEnumerable<ILibraryBrowserFilterDevice> cpuBaseMatch = AP.Deps.LibraryBrowserFilterDevices.Where(filter => filter.IsMatch(targetIdentification));
