@@ -244,16 +244,16 @@ namespace Evsatro.DiagramEditor.Components.Ethernet.ModulePages
 
         private bool UpdateWarning(EthConnectorBinding previousEthConnectorBind)
         {
-            var text = previousEthConnectorBind.GetModeMessage(StringsLocal.Ethernet_ThisIsSecondNet_Redundant, StringsLocal.Ethernet_ThisIsSecondNet_Switch);
+            var messageFormat = previousEthConnectorBind.GetModeMessage(StringsLocal.Ethernet_ThisIsSecondNet_Redundant, StringsLocal.Ethernet_ThisIsSecondNet_Switch);
             // A null message means the previous port has no mode that takes this one. The text is
             // a format string whose {0} is the previous port's name.
-            if (text is null)
+            if (messageFormat is null)
             {
                 return false;
             }
 
             var previousName = previousEthConnectorBind.GetEthConnectorName();
-            var warning = string.Format(CultureInfo.InvariantCulture, text, previousName);
+            var warning = string.Format(CultureInfo.InvariantCulture, messageFormat, previousName);
 
             WarningLabel.Text = warning;
             return true;
