@@ -50,8 +50,8 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption
 
 				if (modules.Count > 0)
 				{
-					string text = string.Format(CultureInfo.InvariantCulture, Strings.CurrentInformationPage_Rack, product.RackNumberText);
-					pj.Add(new PrintText(text, RackFont, BlackBrush));
+					string rackTitle = string.Format(CultureInfo.InvariantCulture, Strings.CurrentInformationPage_Rack, product.RackNumberText);
+					pj.Add(new PrintText(rackTitle, RackFont, BlackBrush));
 					pj.Add(ToPrintTable(product, modules));
 					pj.Add(new PrintSpace(30));
 
