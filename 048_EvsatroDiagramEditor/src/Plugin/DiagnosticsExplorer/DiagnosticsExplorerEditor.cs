@@ -199,10 +199,10 @@ namespace Evsatro.DiagramEditor.DiagnosticsExplorer
 
             // Other positions carry a module from the message store. The controller gets its
             // details page and other modules get their channel list.
-            object obj = MessageStore.GetMessageObject(nPosition);
-            if (obj != null)
+            object messageObject = MessageStore.GetMessageObject(nPosition);
+            if (messageObject != null)
             {
-                ModuleDataBase module = obj as ModuleDataBase;
+                ModuleDataBase module = messageObject as ModuleDataBase;
                 if (module != null)
                 {
                     // If we are dealing with a cpu device we should activate the cpu device page. If we are dealing with on module or channel instead
