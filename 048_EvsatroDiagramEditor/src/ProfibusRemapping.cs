@@ -323,10 +323,10 @@ namespace Evsatro.DiagramEditor
         {
             // The list is copied and then cleared before iterating, so entries added during
             // remapping wait for the next pass. Masters deleted meanwhile are dropped.
-            var array = new List<IMetaObjectStub>(list.Values);
+            var masters = new List<IMetaObjectStub>(list.Values);
             list.Clear();
 
-            foreach (IMetaObjectStub mos in array)
+            foreach (IMetaObjectStub mos in masters)
             {
                 if (AP.Deps.ObjectMgr.ExistsObject(mos.ProjectHandle, mos.ObjectGuid))
                 {
