@@ -218,9 +218,9 @@ namespace Evsatro.DiagramEditor.Specials.ModbusTcpHeads
             if (!AP.Deps.ObjectMgr.ExistsObject(project.Handle, objectGuid))
             {
                 var factory = AP.Deps.ObjectMgr.ObjectFactoryManager.GetFactory(factoryInfo.FactoryGuid);
-                var obj = factory.Create();
-                SetVarDeclContent(factoryInfo.GetVarDeclarations(obj), objectContent);
-                AP.Deps.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, objectGuid, obj, objectName, -1);
+                var newObject = factory.Create();
+                SetVarDeclContent(factoryInfo.GetVarDeclarations(newObject), objectContent);
+                AP.Deps.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, objectGuid, newObject, objectName, -1);
                 factory.ObjectCreated(project.Handle, objectGuid);
             }
             else
