@@ -428,31 +428,31 @@ namespace Evsatro.DiagramEditor.Wizard
             foreach (NewDeviceData device in devices)
             {
                 var fieldbusHeadDevice = CoDeSysDeviceHelper.CreateAndAddDeviceToProject(projectHandle, parentGuid, device.DeviceIdentification, device.Name, default(Guid));
-                var obj = Stubber.ToStub(fieldbusHeadDevice);
+                var deviceStub = Stubber.ToStub(fieldbusHeadDevice);
                 // Only the first matching kind is updated; a device that matches none of these
                 // checks is added with its default parameters.
-                if (Devicer.IsDevice(obj, 92))
+                if (Devicer.IsDevice(deviceStub, 92))
                 {
-                    var editor = new DeviceEditor(obj);
+                    var editor = new DeviceEditor(deviceStub);
                     // Writes the COM number as text into parameter 9206 on the connector that
                     // IEC_NetworksMod selects (module type 92).
                     editor.TryModifyAndSaveObject(x => DeviceParameterHelper.SetValue((DeviceEditor)x, IEC_NetworksMod, 9206L, comNumber.ToString(CultureInfo.InvariantCulture)));
                 }
-                else if (Devicer.IsDevice(obj, 110))
+                else if (Devicer.IsDevice(deviceStub, 110))
                 {
-                    UpdateEthernetParameters.UpdateWelderaParameters(obj, target, isLANA);
+                    UpdateEthernetParameters.UpdateWelderaParameters(deviceStub, target, isLANA);
                 }
-                else if (Devicer.IsDevice(obj, 64))
+                else if (Devicer.IsDevice(deviceStub, 64))
                 {
-                    UpdateEthercatMasterParameters.UpdateParameterEthercat(obj, target);
+                    UpdateEthercatMasterParameters.UpdateParameterEthercat(deviceStub, target);
                 }
-                else if (ModbusTcpMasterParameterUpdater.IsModbusTcpMaster(obj))
+                else if (ModbusTcpMasterParameterUpdater.IsModbusTcpMaster(deviceStub))
                 {
-                    ModbusTcpMasterParameterUpdater.UpdateParameters(obj);
+                    ModbusTcpMasterParameterUpdater.UpdateParameters(deviceStub);
                 }
-                else if (ModbusComPortParameterUpdater.IsModbusComPort(obj))
+                else if (ModbusComPortParameterUpdater.IsModbusComPort(deviceStub))
                 {
-                    ModbusComPortParameterUpdater.UpdateParameters(obj);
+                    ModbusComPortParameterUpdater.UpdateParameters(deviceStub);
                 }
                 
                 // Reassigning the parameter makes the next device in the list a child of this one
