@@ -44,11 +44,11 @@ public static class RedundantDiagnosticsHelper
 		IParameter8 parameter4 = ParameterHelper.GetParameter(2231369745L, cpuDevice, 40065);
 		// Both values must parse as invariant integers, or int.Parse throws; e.g. base 100 plus
 		// parameter2 value 20 writes 120 to parameter3.
-		int num = int.Parse(parameter4.Value, CultureInfo.InvariantCulture);
-		int num2 = int.Parse(parameter2.Value, CultureInfo.InvariantCulture);
-		int num3 = num + num2;
+		int baseValue = int.Parse(parameter4.Value, CultureInfo.InvariantCulture);
+		int addedValue = int.Parse(parameter2.Value, CultureInfo.InvariantCulture);
+		int sum = baseValue + addedValue;
 		parameter.Value = parameter4.Value;
-		parameter3.Value = num3.ToString(CultureInfo.InvariantCulture);
+		parameter3.Value = sum.ToString(CultureInfo.InvariantCulture);
 	}
 
 	internal static void SetNX3035RParameters(IDeviceObject cpuDevice, int profibusNetworksCount)
