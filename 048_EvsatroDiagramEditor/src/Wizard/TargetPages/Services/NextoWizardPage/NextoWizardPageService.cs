@@ -64,10 +64,9 @@ internal class NextoWizardPageService : INextoWizardPageService, INotifyProperty
     private void UpdateUsedIoModules()
     {
         // Counts of 2 and 3 give 5.
-        int num = RequiredModules.Retrieve("IoConfig").Sum((IRequiredModule m) => m.Count);
+        int usedIoModulesCount = RequiredModules.Retrieve("IoConfig").Sum((IRequiredModule m) => m.Count);
         // Arguments are the used count, then the limit; the error message uses the reverse order.
-        string usedIoModulesText = string.Format(CultureInfo.CurrentCulture, Strings.IOConfiguration_UsedLimit, num, MaxIoModulesCount);
-        UsedIoModulesText = usedIoModulesText;
+        UsedIoModulesText = string.Format(CultureInfo.CurrentCulture, Strings.IOConfiguration_UsedLimit, usedIoModulesCount, MaxIoModulesCount);
     }
 
     private bool UpdateField<TField>(ref TField field, TField value, [CallerMemberName] string propertyName = null)
