@@ -25,7 +25,6 @@ internal class ConfigureTargetProfileActionFromUpdate : INextoSystemTargetUpdate
 	/// </summary>
 	public void Execute()
 	{
-		string text = targetUpdateInfo.NewProfileName;
-		updateTargetProfile.Execute(text);
+		updateTargetProfile.Execute(targetUpdateInfo.NewProfileName);
 	}
 }
