@@ -22,17 +22,17 @@ public class TargetWizardXmlUpdaterForRedundancy : ITargetWizardXmlUpdater
 		TargetCpuFeatures targetCpuFeatures = (TargetCpuFeatures)(from f in targetModel.Options.OfType<TargetCpuFeatures>()
 			select f).Aggregate((TargetCpuFeatures)0, (TargetCpuFeatures acc, TargetCpuFeatures f) => acc | f);
 
-		string text = "NotRedundant";
+		string redundancyType = "NotRedundant";
 		// Cluster is checked first here, the reverse of the model order in
 		// TargetWizardRedundancyInfo, so a model with both flags writes ClusterRedundant.
 		if (targetCpuFeatures.HasFlag(TargetCpuFeatures.ClusterRedundancy))
 		{
-			text = "ClusterRedundant";
+			redundancyType = "ClusterRedundant";
 		}
 		else if(targetCpuFeatures.HasFlag(TargetCpuFeatures.SupportRedundancy))
 		{
-			text = "CpuRedundant";
+			redundancyType = "CpuRedundant";
 		}
-		wizardXml.CreateNewElementsByXPath("Nexto/Redundancy", null, ("Type", text));
+		wizardXml.CreateNewElementsByXPath("Nexto/Redundancy", null, ("Type", redundancyType));
 	}
 }
