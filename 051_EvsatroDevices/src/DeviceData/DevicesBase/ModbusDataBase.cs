@@ -438,25 +438,25 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 
 		public static void OnObjectAdded(object sender, ObjectEventArgs e)
 		{
-			var obj = AP.Deps.ObjectMgr.GetObjectToRead(e.ProjectHandle, e.ObjectGuid);
-			var dev = obj.Object as IDeviceObject;
+			var metaObject = AP.Deps.ObjectMgr.GetObjectToRead(e.ProjectHandle, e.ObjectGuid);
+			var dev = metaObject.Object as IDeviceObject;
 
 			if (dev != null && IsModbusDeviceId(dev.DeviceIdentification.Id))
 			{
-				var config = DeviceDataBase.GetConfiguration(obj.ProjectHandle, obj.ObjectGuid);
+				var config = DeviceDataBase.GetConfiguration(metaObject.ProjectHandle, metaObject.ObjectGuid);
 				if (config != null)
 				{
 					bool restored = false;
 
 					// Restoring existing data comes first. New data is only built, parented and
 					// saved when there is nothing to restore.
-					restored = config.RestoreDevice(config.GetDevice(obj.ObjectGuid, false));
+					restored = config.RestoreDevice(config.GetDevice(metaObject.ObjectGuid, false));
 					
 					if (!restored)
 					{
 						var modbus = From(dev, config);
 
-						modbus.ParentUniqueId = obj.ParentObjectGuid;
+						modbus.ParentUniqueId = metaObject.ParentObjectGuid;
 
 						if (!restored)
 						{
@@ -468,7 +468,7 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
 					}
 					else
 					{
-						ModbusCommonData modbus = (ModbusCommonData)config.GetDevice(obj.ObjectGuid, true);
+						ModbusCommonData modbus = (ModbusCommonData)config.GetDevice(metaObject.ObjectGuid, true);
 						modbus.OnAdded();
 					}
 				}
