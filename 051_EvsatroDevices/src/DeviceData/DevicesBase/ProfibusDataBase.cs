@@ -373,13 +373,13 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
                                     var result = AP.Deps.Engine.MessageService.Prompt(Strings.DPV1SupportParameter_Disabled, PromptChoice.YesNo, PromptResult.Yes);
                                     if (result == PromptResult.Yes)
                                     {
-                                        var array = ParameterHelper.ConvertStringParamToByteArray(dataElement.SubElements["userParameter"].Value);
+                                        var userParameterBytes = ParameterHelper.ConvertStringParamToByteArray(dataElement.SubElements["userParameter"].Value);
                                         // Keeps only bits 0x01, 0x02, 0x08, 0x10 and 0x20 of the
                                         // first user parameter byte. Example: 0xFF becomes 0x3B
                                         // and 0xC4 becomes 0x00. The other bytes are kept.
-                                        array[0] &= 0x3B;
+                                        userParameterBytes[0] &= 0x3B;
 
-                                        var value = ParameterHelper.ConvertByteArrayToStringParam(array);
+                                        var value = ParameterHelper.ConvertByteArrayToStringParam(userParameterBytes);
                                         Editor editor = new Editor(device.MetaObject);
                                         ParameterHelper.SetParameter(value, editor, parameter, "userPrmData", "userParameter");
                                         editor.Save(true);
