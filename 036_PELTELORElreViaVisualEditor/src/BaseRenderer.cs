@@ -177,9 +177,9 @@ namespace PELTELOR.ElreVia.VisualEditor
 
                 //#Try to get TargetSize from Visu itself
                 VO.IVisualProperty2 visualprop = mo.GetProperty(Guids.VisualPropertyGuid) as VO.IVisualProperty2;
-                // Size mode 2 takes the size from the visu itself. It wins over every client size
+                // The Specified size mode takes the size from the visu itself. It wins over every client size
                 // below, because the client branch only assigns when bSizeFromVisu is false.
-                if (visualprop != null && visualprop.VisuSizeMode == (VO.VisualVisuSizeMode)2)
+                if (visualprop != null && visualprop.VisuSizeMode == VO.VisualVisuSizeMode.Specified)
                 {
                     _targetDisplaySize = visualprop.Size;
                     // The flag is cleared here, but the method goes on so that the visualization
