@@ -1,4 +1,4 @@
-// Stand-in for the host platform: __VisualObject imports this host namespace but calls nothing of it; the marker makes it exist.
+// Stand-in for the host platform: VisualElemAdditionalCheck imports this host namespace but calls nothing of it; the marker makes it exist.
 namespace PELTELOR.ElreVia.DeviceObject.ScriptSupport
 {
     internal static class NamespaceMarker
