@@ -154,7 +154,7 @@ namespace Veltebex.PIDControl
 				// Clearing the cache makes the next read or modify request fetch the object again
 				// from the object manager.
 				_metaObject = null;
-				AP.Deps.PreventObjectModification.ResumeAll();
+				AP.Deps.PreventObjectModification.Resume(ObjectGuid);
 			}
 		}
 

@@ -425,6 +425,24 @@ namespace Tests.Parts
             Assert.Equal(2000, saved.MaxStoredPoints);
         }
 
+        /// <summary>Saving one PID's editor ends the suspended guard of its own object only: another open editor's PID stays editable.</summary>
+        [Fact]
+        public void SavingAPidEditorKeepsAnotherEditorsPidEditable()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject first = AddPid(project, "PID_1");
+            PIDControlObject second = AddPid(project, "PID_2");
+            PIDControlEditor firstEditor = OpenEditor(project, first);
+            PIDControlEditor secondEditor = OpenEditor(project, second);
+            firstEditor.GetObjectToModify();
+            secondEditor.GetObjectToModify();
+
+            secondEditor.Save(true);
+
+            Assert.True(CorePlatform.ObjectMgr.GetObjectToModify(project.Handle, first.MetaObject.ObjectGuid).IsToModify);
+            firstEditor.Save(true);
+        }
+
         [Fact]
         public void OpenPidLogCommandOpensTheLogViewListingThePids()
         {

@@ -166,7 +166,7 @@ namespace Veltebex.PIDControl.Plugin
                 // Clearing the cache makes the next read or modify fetch a fresh copy from the
                 // object manager.
                 this._metaObject = null;
-                PIDControlObjectFactory._preventModificationObject.ResumeAll();
+                PIDControlObjectFactory._preventModificationObject.Resume(this.ObjectGuid);
             }
         }
 
