@@ -248,6 +248,22 @@ namespace Tests.Parts
             Assert.Contains(connector.HostParameterSet.Cast<IParameter>(), p => p.ChannelType != ChannelType.None && p.VisibleName == "Setpoint");
         }
 
+        /// <summary>An edited cell of the assemblies page's parameter table reports the row of its parameter, whatever its column.</summary>
+        [Fact]
+        public void EditedParameterCellReportsTheRowOfItsParameter()
+        {
+            var model = new ParamNModel(new _3S.ElreVia.Controls.Controls.TreeTableView());
+            model.AddParameterNode(new CIPParameter());
+            ParamNNode second = model.AddParameterNode(new CIPParameter());
+            var rows = new List<int>();
+            model.NodesChanged += (sender, e) => rows.Add(e.Index);
+
+            second.SetValue((int)ParamNColumnIndex.Name, "Setpoint");
+            second.SetValue((int)ParamNColumnIndex.Description, "Speed");
+
+            Assert.Equal(new[] { 1, 1 }, rows);
+        }
+
         private static string Write(string name)
         {
             CorePlatform.Get<IEngine>();

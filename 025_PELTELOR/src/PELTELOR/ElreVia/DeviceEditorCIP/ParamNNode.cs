@@ -152,7 +152,7 @@ namespace _3S.ElreVia.DeviceEditorCIP
 
 			// A column outside the four handled ones changes nothing and throws.
 			if (bChanged)
-				_model.RaiseChanged(new TreeTableModelEventArgs(this, nColumnIndex, this));
+				_model.RaiseChanged(this);
 			else throw new InvalidOperationException("This cell is read-only.");
 		}
 
