@@ -33,7 +33,7 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         [DefaultSerialization("ExecuteCommand")]
         [StorageVersion("3.3.0.0")]
-        [DefaultDuplication(DuplicationMethod.Reference)]
+        [DefaultDuplication(DuplicationMethod.Deep)]
         ExecuteCommandList _executeCommandList = null;
 
         public static readonly Guid AddRecipeCommand = new Guid("{237B4C62-B131-4961-B2DC-5574CD16584D}");

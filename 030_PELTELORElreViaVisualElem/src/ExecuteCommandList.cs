@@ -19,7 +19,7 @@ namespace PELTELOR.ElreVia.VisualElem
     {
         [DefaultSerialization("ExecuteCommand")]
         [StorageVersion("3.3.0.0")]
-        [DefaultDuplication(DuplicationMethod.Reference)]
+        [DefaultDuplication(DuplicationMethod.Deep)]
         protected ArrayList _executeCommands;
 
         public ExecuteCommandList()

@@ -68,6 +68,21 @@ namespace Tests.Parts
             Assert.Equal(1, nChanges);
         }
 
+        /// <summary>A copy of a command list, as an element's copy makes it, keeps its own commands: adding to one or removing from the other leaves each as it was.</summary>
+        [Fact]
+        public void CopiedCommandListKeepsItsOwnCommands()
+        {
+            var list = new ExecuteCommandList();
+            list.Add(new ExecuteCommandItem { Command = "PRINT" });
+            var copy = (ExecuteCommandList)list.Clone();
+
+            copy.Add(new ExecuteCommandItem { Command = "OPENFILE" });
+            list.RemoveItem(0);
+
+            Assert.Equal(0, list.Count);
+            Assert.Equal(new[] { "PRINT", "OPENFILE" }, new[] { copy[0].Command, copy[1].Command });
+        }
+
         /// <summary>
         /// The code generation's library identifiers, for the compiler the environment has
         /// (namespaces handled from 3.2.1.20 on): the element library's names carry its namespace,
