@@ -206,10 +206,6 @@ namespace PELTELOR.ElreVia.VisualElem
                 throw new InvalidOperationException("Instance of FrameSelectionChangeInputAction expected");
 
             var category = new InputActionCategoryNode(concreteProvider, Strings.Type);
-            // The node is yielded before its child is added. A consumer that reads the children
-            // before advancing the enumerator sees an empty category. The child appears once
-            // enumeration resumes.
-            yield return category;
 
             //----------- Type
             category.AddChild(
@@ -219,6 +215,7 @@ namespace PELTELOR.ElreVia.VisualElem
                                                                ((FrameSelectionChangeInputAction)actToModify).Type = 
                                                                    LocalizedText2FSType((string)value);
                                                            }));
+            yield return category;
 
             //----------- SelectedFrameInfo
             FrameSelectionChangeInputAction fsAction = concreteAction as FrameSelectionChangeInputAction;
