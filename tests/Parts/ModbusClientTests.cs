@@ -62,6 +62,19 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void DiscreteInputsTakeTheAbsoluteOffset100000AndCoilWritesNone()
+        {
+            var project = CorePlatform.CreateProject();
+            var slave = ModbusProject.AddMasterSlave(project, ("flags", ModbusDataType.DiscreteInput, 5));
+            var adapter = new DeviceAdapter(new[] { typeof(ModbusMasterDeviceMappingBinding) });
+            var mapping = (BaseMappingBinding)adapter.LoadDevices(project.Handle, slave).Single();
+
+            Assert.Equal(100005, mapping.AbsoluteAddress);
+            mapping.DataType = ModbusDataType.WriteBits;
+            Assert.Equal(5, mapping.AbsoluteAddress);
+        }
+
+        [Fact]
         public void AWrongIpAddressOfAClientDeviceIsRejectedAndNotSaved()
         {
             var project = CorePlatform.CreateProject();

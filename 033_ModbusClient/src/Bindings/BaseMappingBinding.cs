@@ -295,12 +295,12 @@ namespace Modbus.Client.Bindings
 
                 switch (DataType)
                 {
-                    case ModbusDataType.ReadInputBits:
                     case ModbusDataType.ReadBits:
-                        // Bit reads keep the start address unchanged.
+                    case ModbusDataType.WriteBits:
+                        // Coil reads and writes keep the start address unchanged.
                         absAddr += 0;
                         break;
-                    case ModbusDataType.WriteBits:
+                    case ModbusDataType.ReadInputBits:
                         absAddr += 100000;
                         break;
                     case ModbusDataType.ReadInputResgisters:
