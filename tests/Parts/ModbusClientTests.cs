@@ -75,6 +75,35 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void TwoRequestsReadingTheSameMappedVariableAreReported()
+        {
+            var project = CorePlatform.CreateProject();
+            var slave = ModbusProject.AddMasterSlave(project, ("counter", ModbusDataType.HoldingRegister, 10));
+            var connector = (Connector)((DeviceObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, slave).Object).Connectors[0];
+            var header = new Parameter { Id = 40000 };
+            header.AddSubElement("FirstParameterId", "DWORD", "40002");
+            header.AddSubElement("MaxCount", "DWORD", "32");
+            connector.Add(header);
+            for (int i = 0; i < 2; i++)
+            {
+                var request = new Parameter { Id = 40002 + i };
+                foreach (var (name, value) in new[] { ("ModbusFunction", "3"), ("Polling", "100"), ("ReadDataStart", "10"), ("ReadDataSize", "1"), ("WriteDataStart", "0"), ("WriteDataSize", "0"), ("Diagnostic", ""), ("DisableVariableName", "") })
+                {
+                    request.AddSubElement(name, "INT", value);
+                }
+
+                connector.Add(request);
+            }
+
+            var device = new DeviceAdapter(new[] { typeof(ModbusMasterDeviceBinding) }).LoadDevices(project.Handle, slave).Single();
+            var verifier = new RequestsVerifierAttribute();
+
+            Assert.False(verifier.Verifier(device));
+            Assert.Equal("The variable counter is already read or written by another request", verifier.FullMessage);
+            Assert.Equal(40003, verifier.Position);
+        }
+
+        [Fact]
         public void AWrongIpAddressOfAClientDeviceIsRejectedAndNotSaved()
         {
             var project = CorePlatform.CreateProject();

@@ -151,11 +151,11 @@ namespace Modbus.Client.Bindings.Verifiers
                             }
 
                             bool containsIndex = false;
-                            // Each address is removed once claimed, so overlapping requests only
-                            // count addresses not already taken by an earlier request.
+                            // Any address of the slice counts as touched; each is removed once
+                            // claimed, so the list holds the addresses no request covers yet.
                             for (int index = dataStartAddress; index < (dataStartAddress + dataSize); index++)
                             {
-                                if (variableIndexes.Contains(index))
+                                if (index >= atomicStartAddress && index < atomicStartAddress + variableSize)
                                 {
                                     containsIndex = true;
                                     variableIndexes.Remove(index);
@@ -167,13 +167,12 @@ namespace Modbus.Client.Bindings.Verifiers
                             }
 
                             // A conflict needs both an earlier request that touched the slice and
-                            // this request claiming at least one new address. A later request
-                            // overlapping only already-claimed addresses is not flagged.
+                            // this request touching it too, even on addresses already claimed.
                             hasConflictingVariable = usedVariable && containsIndex;
                             usedVariable |= containsIndex;
 
-                            // Fires when this request claims part of the slice but leaves
-                            // addresses uncovered. A slice split over two requests therefore gets
+                            // Fires when this request touches the slice while some of its
+                            // addresses stay uncovered. A slice split over two requests therefore gets
                             // this error on the first request and the conflict error on the
                             // second.
                             if (containsIndex && variableIndexes.Count > 0)
