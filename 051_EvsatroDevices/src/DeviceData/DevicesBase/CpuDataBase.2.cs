@@ -1145,13 +1145,15 @@ namespace Evsatro.Devices.DeviceData.DevicesBase
             var parameter = ParameterHelper.GetParameter(2147484930, this.DeviceObject, this.CPUConnectorModuleType);
             if (parameter != null)
             {
+                var retainStart = ((IDataElement)parameter).SubElements["Q_RETAIN_START"];
                 var retainMapping = ((IDataElement)parameter).SubElements["Q_RETAIN_SIZE"];
 
                 int sizeRetainParamValue = 0;
                 int offsetRetainParamValue = 0;
-                bool offsetOk = int.TryParse(retainMapping.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out offsetRetainParamValue);
+                bool offsetOk = int.TryParse(retainStart.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out offsetRetainParamValue);
+                bool sizeOk = int.TryParse(retainMapping.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out sizeRetainParamValue);
 
-                if (!offsetOk || !offsetOk || sizeRetainParamValue + offsetRetainParamValue - 1 >= this.Configuration.Target.OutputSize)
+                if (!offsetOk || !sizeOk || sizeRetainParamValue + offsetRetainParamValue - 1 >= this.Configuration.Target.OutputSize)
                 {
                     var message = string.Format(CultureInfo.InvariantCulture, Resources.CpuDataBase_SoeStartAddressOutsideMemory, this.Configuration.Target.OutputSize);
                     verifier.NotifyError(this.UniqueId, message);
