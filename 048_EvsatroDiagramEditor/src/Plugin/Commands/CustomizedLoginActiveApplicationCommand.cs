@@ -916,7 +916,7 @@ namespace Evsatro.DiagramEditor.Commands
             }
             else if (BehavioralHooks.ModifiedNonRedundant.Count > 0 && redObj != null && redObj.NonRedundantAreas.Count == 0)
             {
-                BehavioralHooks.RequestNonRedundant = BehavioralHooks.ModifiedNonRedundant;
+                BehavioralHooks.RequestNonRedundant = new List<INonRedundantArea>(BehavioralHooks.ModifiedNonRedundant);
             }
 
             int projectHandle = project.Handle;
