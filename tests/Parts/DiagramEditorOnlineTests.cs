@@ -335,6 +335,46 @@ namespace Tests.Parts
             }
         }
 
+        /// <summary>
+        /// Logins of a project with its main program set apart from redundancy, then of another with none set apart,
+        /// then of that one with its main program set apart: each ends logged in.
+        /// </summary>
+        [Fact]
+        public void ALoginAfterOneWithNothingSetApartFromRedundancyEnds()
+        {
+            var setRedundancy = Commands.GetBatchCommand(new[] { "set", "redundancy" });
+            IOnlineApplication Login(TestProject project)
+            {
+                Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]);
+                var application = CorePlatform.Get<IOnlineManager8>().GetApplication(project.ActiveApplication);
+                Assert.True(application.IsLoggedIn);
+                return application;
+            }
+            TestProject RedundancyProject()
+            {
+                var project = DiagramEditorViewTests.NextoProject();
+                DiagramEditorViewTests.AddCpu(project);
+                CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), new _3S.ElreVia.Redundancy.RedundancyObject(), "Redundancy Configuration", -1);
+                return project;
+            }
+            try
+            {
+                var first = RedundancyProject();
+                setRedundancy.ExecuteBatch(new[] { "MainPrg", "false" });
+                Login(first).Logout();
+                CorePlatform.CloseAll();
+
+                var second = RedundancyProject();
+                Login(second).Logout();
+                setRedundancy.ExecuteBatch(new[] { "MainPrg", "false" });
+                Login(second);
+            }
+            finally
+            {
+                Evsatro.DiagramEditor.BehavioralHooks.RequestNonRedundant = Evsatro.DiagramEditor.BehavioralHooks.ModifiedNonRedundant = null;
+            }
+        }
+
         [Fact]
         public void OutsideSimulationTheIoSimulatorCommandIsDisabledWhileLoggedIn()
         {
