@@ -66,13 +66,14 @@ public class IOConfigurationViewModel : INotifyPropertyChanged
             // would not build any fields.
             moduleFamily.PropertyChanged += OnFamilyPropertyChanged;
         }
+        // Set before the first family is selected, as that selection already validates against it.
+        MaximumModulesCount = getIoModulesLimit.Execute(targetModel);
         if (ModuleFamilies.Count > 0)
         {
             // This goes through OnFamilyPropertyChanged and the SelectedModuleFamily setter. With
             // no families, the field list stays empty.
             ModuleFamilies[0].IsSelected = true;
         }
-        MaximumModulesCount = getIoModulesLimit.Execute(targetModel);
         // Publishes this page's entry even when no family exists; with one, this repeats the store
         // the setter made.
         UpdateModules();
