@@ -133,9 +133,8 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption
 		public override int GetHashCode()
 		{
 			int hashCode = 17;
-			// The hash includes the cached meta object, so it throws while nothing is loaded and
-			// changes after Reload or Save.
-			hashCode = hashCode * 23 + _metaObject.GetHashCode();
+			// Only the fields Equals compares; the cached meta object is left out, so the hash
+			// stays the same after Reload, Save or a fetch.
 			hashCode = hashCode * 23 + _objectGuid.GetHashCode();
 			hashCode = hashCode * 23 + _projectHandle.GetHashCode();
 			return hashCode;
