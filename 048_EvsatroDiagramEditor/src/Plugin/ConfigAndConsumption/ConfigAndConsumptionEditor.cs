@@ -123,15 +123,13 @@ namespace Evsatro.DiagramEditor.Plugin.ConfigAndConsumption
         }
 
         /// <summary>
-        /// Uses _metaObject, which Equals ignores, so equal editors can hash differently, and this
-        /// throws while nothing is cached.
+        /// Uses only the fields Equals compares, so the cached meta object plays no part.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
                 int result = 17;
-                result = result * 23 + _metaObject.GetHashCode();
                 result = result * 23 + _objectGuid.GetHashCode();
                 result = result * 23 + _projectHandle.GetHashCode();
                 return result;
