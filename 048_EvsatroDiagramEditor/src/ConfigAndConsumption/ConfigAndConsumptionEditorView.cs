@@ -151,9 +151,7 @@ namespace Evsatro.DiagramEditor.ConfigAndConsumption
 		public override int GetHashCode()
 		{
 			int hashCode = 17;
-			// The hash mixes in the control and the editor's hash, so it inherits the editor's
-			// failure when no meta object is loaded.
-			hashCode = hashCode * 23 + _control.GetHashCode();
+			// Only the editor, which Equals compares; the control is left out.
 			hashCode = hashCode * 23 + _editor.GetHashCode();
 			return hashCode;
 		}

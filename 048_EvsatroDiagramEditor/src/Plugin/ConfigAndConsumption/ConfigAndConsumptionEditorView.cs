@@ -133,7 +133,6 @@ namespace Evsatro.DiagramEditor.Plugin.ConfigAndConsumption
             unchecked
             {
                 int result = 17;
-                result = result * 23 + _control.GetHashCode();
                 result = result * 23 + _editor.GetHashCode();
                 return result;
             }
