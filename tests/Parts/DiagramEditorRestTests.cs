@@ -73,6 +73,31 @@ namespace Tests.Parts
             Assert.Single(Controls(view.Control).OfType<Evsatro.DiagramEditor.ModulePages.RackInformationControl>());
         }
 
+        [Fact]
+        public void TheConfigurationAndConsumptionEditorsAndViewsOfOneObjectHashAlikeWhetherReadOrNot()
+        {
+            var project = CorePlatform.CreateProject();
+            var factory = CorePlatform.ObjectMgr.ObjectFactoryManager.Factories.OfType<Evsatro.DiagramEditor.ConfigAndConsumption.ConfigAndConsumptionObjectFactory>().Single();
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), factory.ObjectBaseName, -1);
+            var views = new[] { new Evsatro.DiagramEditor.ConfigAndConsumption.ConfigAndConsumptionEditorView(), new Evsatro.DiagramEditor.ConfigAndConsumption.ConfigAndConsumptionEditorView() };
+            try
+            {
+                foreach (var view in views)
+                    view.SetObject(project.Handle, guid);
+                views[1].Editor.GetObjectToRead();
+
+                Assert.Equal(views[0].Editor, views[1].Editor);
+                Assert.Equal(views[0].Editor.GetHashCode(), views[1].Editor.GetHashCode());
+                Assert.Equal(views[0], views[1]);
+                Assert.Equal(views[0].GetHashCode(), views[1].GetHashCode());
+            }
+            finally
+            {
+                foreach (var view in views)
+                    view.Control.Dispose();
+            }
+        }
+
         private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent) =>
             parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
 
