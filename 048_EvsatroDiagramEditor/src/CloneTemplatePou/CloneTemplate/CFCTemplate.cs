@@ -30,10 +30,10 @@ namespace Evsatro.DiagramEditor.CloneTemplatePou.CloneTemplate
         /// <param name="newParameters">The new parameters.</param>
         public IImplementationObject ReplaceImplementation(IImplementationObject implementationObject, List<string> oldParameters, List<string> newParameters)
         {
-            // Unlike the page template, this does not clone. The passed object itself is edited
-            // and returned.
+            // As in the page template, the replacement works on a clone, so the template passed in
+            // is left unchanged.
             ICFCImplementationObject2 newImplementationObject =
-                (ICFCImplementationObject2)implementationObject;
+                (ICFCImplementationObject2)((ICloneable)implementationObject).Clone();
                 
             foreach (object item in newImplementationObject.Items)
             {
