@@ -9,8 +9,7 @@ using _3S.ElreVia.ImplementationObject;
 namespace Evsatro.DiagramEditor.Plugin.CloneTemplatePou.CloneTemplate
 {
     /// <summary>
-    /// Handles non-paged CFC and edits the given object in place, unlike the paged variant, which
-    /// clones.
+    /// Handles non-paged CFC and, like the paged variant, edits a clone of the given object.
     /// </summary>
     [TypeGuid("{328e5fa0-b687-4b2c-a86b-5c068dcc493f}")]
     public class CFCTemplate : ICreatePousFromTemplateReplaceAll
@@ -21,7 +20,7 @@ namespace Evsatro.DiagramEditor.Plugin.CloneTemplatePou.CloneTemplate
         }
         public IImplementationObject ReplaceImplementation(IImplementationObject implementationObject, List<string> oldParameters, List<string> newParameters)
         {
-            var cfcImp = (ICFCImplementationObject2)implementationObject;
+            var cfcImp = (ICFCImplementationObject2)((ICloneable)implementationObject).Clone();
             foreach (var item in cfcImp.Items)
             {
                 if (!(item is ICFCConnection))
