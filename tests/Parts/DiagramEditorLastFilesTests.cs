@@ -56,6 +56,24 @@ namespace Tests.Parts
             Assert.Equal("Pump2Speed", ((CFCImplementationObject)pou.Implementation).Elements.Single().Text);
             Assert.Equal("Pump1Speed", chart.Elements.Single().Text);
         }
+
+        [Fact]
+        public void TheCfcTemplateHandlerGivesEachReplacementItsOwnCopyOfTheTemplate()
+        {
+            CorePlatform.Get<IEngine>();
+            var handler = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<Evsatro.DiagramEditor.ICreatePousFromTemplateReplaceAll>(new Guid("{328e5fa0-b687-4b2c-a86b-5c068dcc493f}"));
+            var chart = new CFCImplementationObject();
+            chart.Elements.Add(new CFCBoxElement { Text = "Pump1Speed" });
+            var find = new System.Collections.Generic.List<string> { "Pump1" };
+
+            // as the command replaces one template line once for each replacement set
+            var pump2 = (CFCImplementationObject)handler.ReplaceImplementation(chart, find, new System.Collections.Generic.List<string> { "Pump2" });
+            var pump3 = (CFCImplementationObject)handler.ReplaceImplementation(chart, find, new System.Collections.Generic.List<string> { "Pump3" });
+
+            Assert.Equal("Pump2Speed", pump2.Elements.Single().Text);
+            Assert.Equal("Pump3Speed", pump3.Elements.Single().Text);
+            Assert.Equal("Pump1Speed", chart.Elements.Single().Text);
+        }
     
         [Fact]
         public void ABuildWithoutABusExpansionSwitchesTheHotSwapOfAJetModuleOff()
