@@ -144,20 +144,20 @@ namespace PELTELOR.ElreVia.VisualEditor
             foreach (IHotkeyInput input in lstHotkeysToUpdate)
             {
                 prototypeInput = input;
-                // Only key down requested: inputs with ReactToKeyDown set are removed, and the
-                // rest are only counted in bHasUpHotkeys.
+                // Only key down requested: inputs without ReactToKeyDown are removed, and the
+                // rest are only counted in bHasDownHotkeys.
                 if (bKeyDown && !bKeyUp)
                 {
                     //because we need to replace the input, we do not add the input to the list
                     //instead we remove the input from the config, and add the input later
-                    if (input.Hotkey.ReactToKeyDown)
+                    if (!input.Hotkey.ReactToKeyDown)
                     {          
                         _config.RemoveHotkeyInput(input.Id);
                         bModified = true;
                     }
                     else
                     {
-                        bHasUpHotkeys = true;
+                        bHasDownHotkeys = true;
                     }
 			
                 }
@@ -165,14 +165,14 @@ namespace PELTELOR.ElreVia.VisualEditor
                 {
                     //because we need to replace the input, we do not add the input to the list
                     //instead we remove the input from the config, and add the input later
-                    if (!input.Hotkey.ReactToKeyDown)
+                    if (input.Hotkey.ReactToKeyDown)
                     {
                         _config.RemoveHotkeyInput(input.Id);
                         bModified = true;
                     }
                     else
                     {
-                        bHasDownHotkeys = true;
+                        bHasUpHotkeys = true;
                     }
 			
                 }

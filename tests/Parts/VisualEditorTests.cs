@@ -210,7 +210,8 @@ namespace Tests.Parts
 
         /// <summary>
         /// A key given to a rectangle's hotkey (its key node, as the editor hands a property change to the element) goes
-        /// into the visualisation's hotkey configuration: the key for the rectangle's mouse action, on key down and up.
+        /// into the visualisation's hotkey configuration: the key for the rectangle's mouse action, on key down and up;
+        /// its events then set to key up only leave the key-up input alone.
         /// </summary>
         [Fact]
         public void AnElementsHotkeyGoesIntoTheVisualisationsHotkeyConfiguration()
@@ -230,6 +231,13 @@ namespace Tests.Parts
                 Assert.Equal(new[] { "F1", "F1" }, inputs.Select(i => i.Hotkey.CanonicalKeyName));
                 Assert.Equal(new[] { true, false }, inputs.Select(i => i.Hotkey.ReactToKeyDown));
                 Assert.All(inputs, i => Assert.IsAssignableFrom<IExecuteMouseAction>(i.InputAction));
+
+                // its events set to key up only (as the editor hands the element's change on): the key-down input goes
+                var hotkeys = ((IVisualObject4)editor.CurrentVisualObject).Hotkeys;
+                Assert.True(new HotkeysFromElementHelper(hotkeys).Update(new VisualElementHotkeyConfigurationChangedEventArgs(
+                    VisualElementHotkeyConfigurationChangedValue.HotkeyEvents, HotkeyRaiseEvents.KeyUp, elem.Id), out _));
+                IHotkeyInput input = Assert.Single(hotkeys.ConfiguredHotkeys, i => i.ElementId == elem.Id);
+                Assert.False(input.Hotkey.ReactToKeyDown);
             }
             finally
             {
