@@ -11,7 +11,8 @@ namespace Tests.Parts
 
         /// <summary>
         /// The visualisation collector the manager's instantiation and the download use finds the visualisation
-        /// below the application as directly referenced, and so as one to instantiate.
+        /// below the application as directly referenced, and so as one to instantiate; the search of the references
+        /// from a start visualisation returns that start too.
         /// </summary>
         [Fact]
         public void TheCollectorTakesAVisualisationBelowTheApplicationAsDirectlyReferenced()
@@ -28,6 +29,7 @@ namespace Tests.Parts
             Assert.Equal(mo.ObjectGuid, visu.ObjectGuid);
             Assert.True(visu.DirectlyReferenced);
             Assert.Contains(collector.VisualizationsToInstantiate, v => v.VisualObject == mo.ObjectGuid);
+            Assert.Contains(new VisualizationCollector().GetReferencedVisualizations(971, gdApp, 971, mo.ObjectGuid), v => v.VisualObject == mo.ObjectGuid);
         }
 
         /// <summary>

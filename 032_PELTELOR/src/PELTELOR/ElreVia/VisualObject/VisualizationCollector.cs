@@ -141,12 +141,7 @@ namespace PELTELOR.ElreVia.VisualObject
 				List<IVisualObjectId> lstVisus = new List<IVisualObjectId>();
 				foreach (VisualizationReference reference in _lReferencs.Keys)
 				{
-					// Same filter as AllFrameReferencedVisualizations, so this returns only
-					// frame-only references despite its name.
-					if (reference.ReferencedByFrameOnly)
-					{
-						lstVisus.Add(reference);
-					}
+					lstVisus.Add(reference);
 				}
 				return lstVisus.ToArray();
 			}
@@ -916,8 +911,6 @@ namespace PELTELOR.ElreVia.VisualObject
 		{
 			_bIncludeReferences = true;
 			this.Initialize(nProjectHandle, gdApplication, nProjectHandleStartVisu, gdStartVisu);
-			// Returns frame-only references, whereas the overload below returns all
-			// visualizations.
 			return AllReferencedVisualizations;
 		}
 
