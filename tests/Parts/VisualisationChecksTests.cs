@@ -82,7 +82,8 @@ namespace Tests.Parts
         /// <summary>
         /// With semi-transparent drawing switched on in the manager, a semi-transparent color on a
         /// device that cannot draw it is warned about in a visualisation the target visualisation
-        /// reaches from its start visualisation (here through a frame), not in one it never shows.
+        /// reaches from its start visualisation (here through a frame), not in one it never shows; a color node
+        /// without an editor type is warned about as well.
         /// </summary>
         [Fact]
         public void SemiTransparencyIsWarnedAboutWhereTheTargetVisualisationShowsIt()
@@ -98,7 +99,7 @@ namespace Tests.Parts
                 om.AddObject(9533, gdApplication, gdVisuManager, new Manager { ViewSettings = new VisualManagerViewSettings { SemiTransparentDrawingActive = true } }, "Visualization Manager");
                 om.AddObject(9533, gdVisuManager, Guid.NewGuid(), new TargetVisu(), "TargetVisu");
                 om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem { FrameInformation = new Frame("Inner") }), "Start");
-                inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem(SemiTransparent(7))), "Inner");
+                inner = om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem(SemiTransparent(7), SemiTransparent(9, null))), "Inner");
                 var unused = om.AddObject(9533, gdApplication, Guid.NewGuid(), Visu(new Elem(SemiTransparent(8))), "Unused");
 
                 cache.ApplicationGuid = gdApplication;
@@ -107,11 +108,11 @@ namespace Tests.Parts
                     cache.Check(mo, new IAvailableTargetProvider[] { new Device() }, 9533, gdApplication, gdVisuManager);
             }
 
-            VisualError warning = cache.Errors.Single();
-            Assert.Equal(VisualErrorSeverity.Warning, warning.Severity);
-            Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.UnsupportetSemiTransparentDrawing_Error, warning.Message);
-            Assert.Equal("{nobp}{messageguid '" + inner.ObjectGuid + "'}", warning.MessageGuidPragma);
-            Assert.Equal(7, new VisualSourcePosition(warning.Position).TypeNodeId);
+            var warnings = cache.Errors.ToList();
+            Assert.All(warnings, w => Assert.Equal(VisualErrorSeverity.Warning, w.Severity));
+            Assert.All(warnings, w => Assert.Equal(PELTELOR.ElreVia.VisualObject.Strings.UnsupportetSemiTransparentDrawing_Error, w.Message));
+            Assert.All(warnings, w => Assert.Equal("{nobp}{messageguid '" + inner.ObjectGuid + "'}", w.MessageGuidPragma));
+            Assert.Equal(new[] { 7, 9 }, warnings.Select(w => (int)new VisualSourcePosition(w.Position).TypeNodeId).ToArray());
         }
 
         /// <summary>
@@ -247,11 +248,12 @@ namespace Tests.Parts
             }
         }
 
-        private static Node SemiTransparent(short id)
+        private static Node SemiTransparent(short id, string stEditorType = "Color")
         {
             var node = new Node("m_FillColor", id) { Value = 0x80FF0000u };
             node.Attributes.Add("ShowTransparencyNode", "");
-            node.Attributes.Add("EditorType", "Color");
+            if (stEditorType != null)
+                node.Attributes.Add("EditorType", stEditorType);
             return node;
         }
 

@@ -241,18 +241,17 @@ namespace PELTELOR.ElreVia.VisualObject
                             }
                         }
                     }
+                }
 
-                    // The warning is only raised inside the EditorType branch, so a
-                    // semi-transparent value found by the earlier transparency check alone
-                    // produces no warning.
-                    if (bHasUseOfSemiTransparentDrawing)
-                    {
-                        // _errorHandler is not assigned in this class; it has to come from the
-                        // base class.
-                        _errorHandler.AddError(VisualErrorSeverity.Warning,
-                                                Strings.UnsupportetSemiTransparentDrawing_Error,
-                                                GetSourcePosition(iElemIndexOrID, node));
-                    }
+                // The warning follows both checks, so a semi-transparent value found by the
+                // transparency check alone is warned about as well.
+                if (bHasUseOfSemiTransparentDrawing)
+                {
+                    // _errorHandler is not assigned in this class; it has to come from the
+                    // base class.
+                    _errorHandler.AddError(VisualErrorSeverity.Warning,
+                                            Strings.UnsupportetSemiTransparentDrawing_Error,
+                                            GetSourcePosition(iElemIndexOrID, node));
                 }
             }
         }
