@@ -44,6 +44,8 @@ namespace Tests.Parts
             string[] models = ModelsOf(project);
             Assert.Contains(models, lm => lm.Contains("PROGRAM PID_1"));
             Assert.Contains(models, lm => lm.Contains("SetMainVisu(pClientData, 'Main');"));
+            // a visibility request with dwParam1 from 1 to 3 switches the updates of its variables on, any other off
+            Assert.Contains(models, lm => lm.Contains("bVar := (((pInfo^.dwParam1) &gt;= (1)) AND ((pInfo^.dwParam1) &lt;= (3))) OR (FALSE);"));
         }
 
         /// <summary>

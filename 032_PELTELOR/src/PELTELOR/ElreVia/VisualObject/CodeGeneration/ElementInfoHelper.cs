@@ -63,15 +63,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
                 ISequenceStatement2 updateExpressionModificationSeq = LMHelp.CreateSequenceStatement();
 
-                IExpression minExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal,
+                IExpression minExpr = LMBuilder.CreateOperatorExpression(null, Operator.GreaterEqual,
                         DUP(refCompoExpr), LMHelp.Value_1_Literal);
-                IExpression maxExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal,
+                IExpression maxExpr = LMBuilder.CreateOperatorExpression(null, Operator.LessEqual,
                         DUP(refCompoExpr), LMBuilder.CreateLiteralExpression(null, 3L));
                 IExpression rangeExpr = LMBuilder.CreateOperatorExpression(null, Operator.And, minExpr, maxExpr);
 
                 List<IExpression> orMembers = new List<IExpression>();
                 orMembers.Add(rangeExpr);
-                orMembers.Add(LMHelp.Value_TRUE_Literal);
                 orMembers.Add(LMHelp.Value_FALSE_Literal);
 
                 IExpression boolVarExpr = LMHelp.CreateVarExpr(BOOL_VAR);
@@ -188,15 +187,14 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 
                 ISequenceStatement2 updateExpressionModificationSeq = LMHelp.CreateSequenceStatement();
 
-                IExpression minExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal,
+                IExpression minExpr = LMBuilder.CreateOperatorExpression(null, Operator.GreaterEqual,
                         DUP(refCompoExpr), LMHelp.Value_1_Literal);
-                IExpression maxExpr = LMBuilder.CreateOperatorExpression(null, Operator.Equal,
+                IExpression maxExpr = LMBuilder.CreateOperatorExpression(null, Operator.LessEqual,
                         DUP(refCompoExpr), LMBuilder.CreateLiteralExpression(null, 3L)); 
                 IExpression rangeExpr = LMBuilder.CreateOperatorExpression(null, Operator.And, minExpr, maxExpr);
 
                 List<IExpression> orMembers = new List<IExpression>();
                 orMembers.Add(rangeExpr);
-                orMembers.Add(LMHelp.Value_TRUE_Literal);
                 orMembers.Add(LMHelp.Value_FALSE_Literal);
 
                 IExpression boolVarExpr = LMHelp.CreateVarExpr(BOOL_VAR);
