@@ -232,11 +232,10 @@ namespace Tests.Parts
                 Assert.Equal(new[] { true, false }, inputs.Select(i => i.Hotkey.ReactToKeyDown));
                 Assert.All(inputs, i => Assert.IsAssignableFrom<IExecuteMouseAction>(i.InputAction));
 
-                // its events set to key up only (as the editor hands the element's change on): the key-down input goes
-                var hotkeys = ((IVisualObject4)editor.CurrentVisualObject).Hotkeys;
-                Assert.True(new HotkeysFromElementHelper(hotkeys).Update(new VisualElementHotkeyConfigurationChangedEventArgs(
-                    VisualElementHotkeyConfigurationChangedValue.HotkeyEvents, HotkeyRaiseEvents.KeyUp, elem.Id), out _));
-                IHotkeyInput input = Assert.Single(hotkeys.ConfiguredHotkeys, i => i.ElementId == elem.Id);
+                // its events set to key up only in the property view, which hands the events as their number: the key-down input goes
+                var root = elem.GetPropertyRootNode();
+                elem.PropertiesChanged(new[] { root.GetChild(root.ChildCount - 1).GetChild(1) }, new System.Collections.ArrayList { (int)HotkeyRaiseEvents.KeyUp });
+                IHotkeyInput input = Assert.Single(((IVisualObject4)editor.CurrentVisualObject).Hotkeys.ConfiguredHotkeys, i => i.ElementId == elem.Id);
                 Assert.False(input.Hotkey.ReactToKeyDown);
             }
             finally

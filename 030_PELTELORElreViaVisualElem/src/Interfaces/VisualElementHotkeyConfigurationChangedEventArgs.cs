@@ -54,10 +54,10 @@ namespace PELTELOR.ElreVia.VisualElem
 			get { return IsSet(VisualElementHotkeyConfigurationChangedValue.UseControl); }
 		}
 
-		/// <summary>The key events the hotkey now reacts to, where they changed.</summary>
+		/// <summary>The key events the hotkey now reacts to, where they changed (the property view hands them as their number).</summary>
 		public HotkeyRaiseEvents HotkeyEvents
 		{
-			get { return _changedValue == VisualElementHotkeyConfigurationChangedValue.HotkeyEvents && _value is HotkeyRaiseEvents ? (HotkeyRaiseEvents)_value : default(HotkeyRaiseEvents); }
+			get { return _changedValue == VisualElementHotkeyConfigurationChangedValue.HotkeyEvents && (_value is HotkeyRaiseEvents || _value is int) ? (HotkeyRaiseEvents)(int)_value : default(HotkeyRaiseEvents); }
 		}
 
 		private bool IsSet(VisualElementHotkeyConfigurationChangedValue changedValue)
