@@ -74,9 +74,10 @@ namespace Evsatro.DiagramEditor.Diagnostic {
 
     private static IecVariableRange GetStandardDiagnosticsRange(DeviceDataBase deviceData)
     {
-       // The standard range starts one byte after the output switch's diagnostics. SingleOrDefault
-       // throws when there are several switches and yields null when there is none.
-       int startAddress = deviceData.Configuration.GetDevicesByCategory((int)DeviceType.PLC_device_output_switch).SingleOrDefault().DiagInfo.EndAddress+1;
+       // The standard range starts one byte after the output switch's diagnostics, or at the
+       // start of the output area when there is no switch. SingleOrDefault throws when there are
+       // several switches.
+       int startAddress = deviceData.Configuration.GetDevicesByCategory((int)DeviceType.PLC_device_output_switch).SingleOrDefault()?.DiagInfo.EndAddress+1 ?? 0;
       // This value is the output size minus the start, used as the range end.
       int endAddress = deviceData.Configuration.Target.OutputSize - startAddress;
       return new IecVariableRange('Q', 'B', startAddress, endAddress);
