@@ -258,6 +258,39 @@ namespace Tests.Parts
             Assert.Equal("Machine", Evsatro.Devices.ProjectUpdate.ProjectUpdate.GetCurrentProfile(handle));
         }
 
+        /// <summary>048's Update Project Configuration (as a script runs it) sets each interface of its nets file, where the entry before names an interface of the same device of another module type.</summary>
+        [Fact]
+        public void UpdateProjectConfigurationSetsTheAddressOfEachInterfaceOfTheNetsFile()
+        {
+            InstallNx3008UnderTheLiteEdition();
+            // the NX3008 with NET 1 and a NET 2 of another module type, each with its address, mask and gateway
+            string Net(string name, int moduleType) => "<Connector ModuleType='" + moduleType + "' Role='Child' Explicit='true' Interface='Nexto.ETH' InterfaceName='" + name + "'>"
+                + string.Concat(new[] { 1, 2, 3 }.Select(id => "<Parameter ParameterId='" + id + "' Type='std:STRING'><Name>P" + id + "</Name><Default>[0, 0, 0, 0]</Default></Parameter>")) + "</Connector>";
+            InstallController("NX3008", NX3008.TargetIdentificationId, NX3008.DeviceIdentificationId, 63004, "<Connector ModuleType='63004' Role='Parent'><Parameter ParameterId='2147483762' Type='std:DINT'><Default>4</Default></Parameter></Connector>"
+                + "<Connector ModuleType='40065' Role='Child'><Parameter ParameterId='2231369728' Type='std:DINT'><Default>0</Default><Custom><NX9001 /><NX9002 /></Custom></Parameter></Connector>" + Net("NET 1", 60000) + Net("NET 2", 60001));
+            try
+            {
+                var commands = (CommandManager)CorePlatform.Get<IEngine>().CommandManager;
+                commands.ExecuteCommand(new Guid("{30D37A32-3641-4763-8A45-A08A2CBE3377}"), new[] { "NX3008", "NX9001", "Single", "Structured Text (ST)", "--ForceLegacyMethod" });
+                int handle = CorePlatform.Get<IEngine>().Projects.PrimaryProject.Handle;
+                var nets = new[] { "NET 1", "NET 2" }.Select(name => CorePlatform.ObjectMgr.GetMetaObjectStub(handle, Assert.Single(CorePlatform.ObjectMgr.GetAllObjects(handle, name)))).ToArray();
+                string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+                string integration = Path.Combine(folder, "integration.json"), netsFile = Path.Combine(folder, "nets.json");
+                File.WriteAllText(integration, JsonConvert.SerializeObject(new ProjectIntegration { NetsFilePath = netsFile }));
+                string cpu = CorePlatform.ObjectMgr.GetMetaObjectStub(handle, nets[0].ParentObjectGuid).Name;
+                File.WriteAllText(netsFile, JsonConvert.SerializeObject(new[] { ("NET 1", 60000, "10.1.2.3"), ("NET 2", 60001, "10.2.2.3") }.Select(n => new NetworkIntegration
+                    { DeviceName = cpu, InterfaceName = n.Item1, ConnectorModuleType = n.Item2, IPAddress = n.Item3, SubnetworkMask = "255.255.0.0", GatewayAddress = "0.0.0.0" })));
+
+                commands.ExecuteCommand(new Guid("{EC26AAF9-1A64-4D34-8E90-4EA779952C43}"), new[] { "NX9001", "Single", "10", "false", integration });
+
+                Assert.Equal(new[] { "[10, 1, 2, 3]", "[10, 2, 2, 3]" }, nets.Select(net => ((IExplicitConnector)CorePlatform.ObjectMgr.GetObjectToRead(handle, net.ObjectGuid).Object).HostParameterSet.GetParameter(1).Value));
+            }
+            finally
+            {
+                InstallNx3008UnderTheLiteEdition();
+            }
+        }
+
         /// <summary>048's Update Project Configuration (as a script runs it) places a new module of its modules file on the rack while another view than the diagram editor is in front.</summary>
         [Fact]
         public void UpdateProjectConfigurationAddsANewModuleWhileTheDiagramEditorIsNotInFront()

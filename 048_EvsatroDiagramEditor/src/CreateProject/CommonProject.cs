@@ -164,14 +164,14 @@ namespace Evsatro.DiagramEditor.CreateProject
                     // are written.
                     if (networkItem.IntegrationGuid == Guid.Empty || networkItem.Modified)
                     {
-                        // The device and its connectors are looked up again only when the device
-                        // name changes. Consecutive entries for the same device reuse the earlier
-                        // lookup.
+                        // The device is looked up again only when the device name changes.
+                        // Consecutive entries for the same device reuse the earlier lookup; its
+                        // connectors are taken for each entry's own module type.
                         if (explicitDevice == null || !explicitDevice.MetaObject.Name.Equals(networkItem.DeviceName, StringComparison.OrdinalIgnoreCase))
                         {
                             explicitDevice = CoDeSysDeviceHelper.GetDeviceByName(project.Handle, networkItem.DeviceName);
-                            explicitConnectors = ParameterHelper.GetExplicitConnectors(explicitDevice, networkItem.ConnectorModuleType);
                         }
+                        explicitConnectors = ParameterHelper.GetExplicitConnectors(explicitDevice, networkItem.ConnectorModuleType);
                         foreach (var connector in explicitConnectors)
                         {
                             if (networkItem.InterfaceName.Equals(connector.MetaObject.Name, StringComparison.OrdinalIgnoreCase))
