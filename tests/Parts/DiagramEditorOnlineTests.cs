@@ -274,6 +274,22 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void WithTheMinimumFirmwareCheckSwitchedOffTheClusterCommandGoesOn()
+        {
+            DiagramEditorViewTests.NextoProject();
+            var command = (IStandardCommand)Commands.GetCommand(new Guid("{f3bd5205-2485-46ab-8336-d6ccbad6a960}"));
+            Evsatro.Utilities.ConfigurationOptions.NotCheckMinimumRequiredFirmware.Value = true;
+            try
+            {
+                Assert.NotNull(command.CreateBatchArguments());
+            }
+            finally
+            {
+                Evsatro.Utilities.ConfigurationOptions.NotCheckMinimumRequiredFirmware.Value = false;
+            }
+        }
+
+        [Fact]
         public void InSimulationTheIoSimulatorCommandShowsTheCpusIoAndAnInputClickedIsWrittenToTheController()
         {
             // an NX3003 with its integrated I/O connector (an object of its own, as its description gives it) and the integrated I/O list

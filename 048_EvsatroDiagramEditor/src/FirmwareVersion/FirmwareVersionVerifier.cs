@@ -25,13 +25,13 @@ namespace Evsatro.DiagramEditor.FirmwareVersion {
     private const string ParamNameMinimumRequiredFirmware = "minimum_required_firmware";
 
     /// <summary>
-    /// Returns true when login may go on. Configured skip, missing device, missing online device,
-    /// missing setting or a too-old firmware all return false; a non-device or a simulation target
-    /// returns true.
+    /// Returns true when login may go on. Missing device, missing online device, missing setting
+    /// or a too-old firmware all return false; a configured skip, a non-device or a simulation
+    /// target returns true.
     /// </summary>
     public bool CheckFirmwareVersion() {
       if (ConfigurationOptions.NotCheckMinimumRequiredFirmware.Value)
-        return false;
+        return true;
       IMetaObjectStub activeApplication = Finder.GetActiveApplication();
       IMetaObjectStub plcDeviceFrom = Finder.GetPlcDeviceFrom(activeApplication);
       if (!AP.NextoSystem.Looks.Target.IsDevice(plcDeviceFrom))
