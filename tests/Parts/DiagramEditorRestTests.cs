@@ -3,6 +3,7 @@ using System.Linq;
 using System.Windows.Forms;
 using _3S.ElreVia.Core;
 using _3S.ElreVia.Core.Commands;
+using _3S.ElreVia.Core.Objects;
 using _3S.ElreVia.DeviceObject;
 using Evsatro.DiagramEditor.BillMaterials;
 using Xunit;
@@ -29,6 +30,19 @@ namespace Tests.Parts
             Assert.IsType<BillMaterialsEditorView>(view);
             // The page's rows: a project with no CPU module holds one empty rack.
             Assert.Equal(new[] { "1", "", "" }, Assert.Single(((BillMaterialEditor)view.Editor).BillMaterials));
+        }
+
+        [Fact]
+        public void TheBillOfMaterialsBelowItsApplicationPassesItsRelationshipCheckWhileASecondOneIsRefused()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            var factory = CorePlatform.ObjectMgr.ObjectFactoryManager.Factories.OfType<BillMaterialsObjectFactory>().Single();
+            Guid guid = CorePlatform.ObjectMgr.AddObject(project.Handle, project.ActiveApplication, Guid.NewGuid(), factory.Create(), factory.ObjectBaseName, -1);
+            var application = CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, project.ActiveApplication).Object;
+
+            var bill = (BillMaterialsObject)CorePlatform.ObjectMgr.GetObjectToRead(project.Handle, guid).Object;
+            Assert.Equal(0, bill.CheckRelationships(application, new IObject[0]));
+            Assert.Equal(-1, ((BillMaterialsObject)factory.Create()).CheckRelationships(application, new IObject[0]));
         }
 
         [Fact]

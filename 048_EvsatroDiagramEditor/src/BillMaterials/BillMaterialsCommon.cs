@@ -22,15 +22,15 @@ namespace Evsatro.DiagramEditor.BillMaterials
 
         /// <summary>
         /// Allows the object only under an application object of a PLC device that does not already
-        /// hold a bill of materials.
+        /// hold a bill of materials other than the one given, whose own place is being checked.
         /// </summary>
-        public static bool AcceptsParentObject(IObject parentObject)
+        public static bool AcceptsParentObject(IObject parentObject, IObject billMaterials = null)
         {
             if (!(parentObject is _3S.ElreVia.ApplicationObject.IApplicationObject)) return false;
             // With multidevices, only one per device allowed
             IMetaObjectStub device = Finder.GetPlcDeviceFrom(Stubber.ToStub(parentObject));
             if (!AP.NextoSystem.Looks.Target.IsDevice(device)) return false;
-            if (Finder.GetApplicationChildFrom<BillMaterialsObject>(device) != null) return false;
+            if (Finder.GetApplicationChildFrom<BillMaterialsObject>(device) is IMetaObjectStub existing && existing.ObjectGuid != billMaterials?.MetaObject?.ObjectGuid) return false;
             return true;
         }
 

@@ -131,7 +131,7 @@ namespace Evsatro.DiagramEditor.BillMaterials
         public int CheckRelationships(IObject parentObject, IObject[] childObjects)
         {
             // BillMaterialObjects can be put in Application objects, but have no children
-            if (parentObject != null && AcceptsParentObject(parentObject))
+            if (parentObject != null && BillMaterialsCommon.AcceptsParentObject(parentObject, this))
             {
                 if (childObjects.Length == 0)
                     return 0; // 'yes' I don't want children

@@ -27,10 +27,10 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
 
         /// <summary>
         /// Accepted only under an application object, only when HasNextoPlcDevice holds for the
-        /// project, and only while the project contains no BillMaterialsObject. This allows at most
-        /// one per project.
+        /// project, and only while the project contains no BillMaterialsObject other than the one
+        /// given, whose own place is being checked. This allows at most one per project.
         /// </summary>
-        public static bool AcceptsParentObject(IObject parentObject)
+        public static bool AcceptsParentObject(IObject parentObject, IObject billMaterials = null)
         {
             if (parentObject == null)
                 return false;
@@ -38,7 +38,7 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
             if (!CoDeSysDeviceHelper.HasNextoPlcDevice(parentObject.MetaObject.ProjectHandle))
                 return false;
 
-            int total = ObjectMgrHelper.CountObjectsByStub<BillMaterialsObject>(parentObject.MetaObject.ProjectHandle, null);
+            int total = ObjectMgrHelper.CountObjectsByStub<BillMaterialsObject>(parentObject.MetaObject.ProjectHandle, stub => stub.ObjectGuid != billMaterials?.MetaObject?.ObjectGuid);
             return typeof(IApplicationObject).IsAssignableFrom(parentObject.GetType())
                 && total == 0;
         }

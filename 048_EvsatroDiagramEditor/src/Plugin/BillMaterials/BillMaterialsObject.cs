@@ -161,7 +161,7 @@ namespace Evsatro.DiagramEditor.Plugin.BillMaterials
         /// </summary>
         public int CheckRelationships(IObject parentObject, IObject[] childObjects)
         {
-            if ((parentObject != null) && AcceptsParentObject(parentObject))
+            if ((parentObject != null) && BillMaterialsCommon.AcceptsParentObject(parentObject, this))
             {
                 if (childObjects.Length == 0)
                 {
