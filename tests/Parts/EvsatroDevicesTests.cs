@@ -400,6 +400,22 @@ namespace Tests.Parts
             Assert.Equal("SoeEvents", soe.SoeVariableName);
         }
 
+        [Fact]
+        public void AnNj6005ReadsEachInputTypeFromItsOwnParameter()
+        {
+            var project = CorePlatform.CreateProject();
+            var id = Evsatro.Devices.ShapeControllers.Modules.NJ6005.DeviceIdentificationId;
+            // Input 00's type is 0x61001000 (4 to 20 mA); every other parameter of the module is 0.
+            Install("nj6005", id, "<Connector ModuleType='40' Role='Child' Interface='Nexto.CYTATRO'>"
+                + string.Concat(Enumerable.Range(0, 16).Select(i => Parameter(0x61001000 + i, i == 0 ? "4" : "0"))) + "</Connector>");
+            var module = ProfibusDevices.Add(project, project.Plc, 4098, id, "NJ6005");
+            var factory = CorePlatform.Get<DeviceBinding.IDeviceAdapterFactory>();
+            var adapter = (CodeBase.DeviceBinding.DeviceAdapter)factory.Create(new[] { typeof(Evsatro.Devices.ModuleBindings.Modules.NJ6005ParametersBinding) });
+            var binding = (Evsatro.Devices.ModuleBindings.Modules.NJ6005ParametersBinding)adapter.LoadDevices(project.Handle, module, false).Single();
+
+            Assert.Equal(Evsatro.Devices.ModuleBindings.Enums.InputTypeEnumNextoJet.Current_p4_to_p20mA, binding.Input00Type);
+        }
+
         private static string Parameter(long id, string value) =>
             "<Parameter ParameterId='" + id + "' Type='std:STRING'><Default>" + value + "</Default></Parameter>";
 

@@ -9,7 +9,7 @@ using Evsatro.Devices.ModuleBindings.Enums;
 namespace Evsatro.Devices.ModuleBindings.Modules
 {
     /// <summary>
-    /// Binds the NJ6005 configuration; parameter numbers for inputs do not follow property order.
+    /// Binds the NJ6005 configuration.
     /// </summary>
     [DeviceBind(
         typeof(Evsatro.Devices.ShapeControllers.Modules.NJ6005),
@@ -20,10 +20,10 @@ namespace Evsatro.Devices.ModuleBindings.Modules
     public class NJ6005ParametersBinding : IDeviceBinding
     {
         /// <summary>
-        /// Each input's type parameter comes one number after its filter parameter, for example
-        /// 1627394050 after 1627394049.
+        /// Each input's type parameter comes one number before its filter parameter, for example
+        /// 1627394048 before 1627394049.
         /// </summary>
-        [ParameterBind(1627394050, "Value")]
+        [ParameterBind(1627394048, "Value")]
         [Exportable]
         public InputTypeEnumNextoJet Input00Type { get; set; }
 
@@ -31,7 +31,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
         [Exportable]
         public DigitalFilterEnum Input00DigitalFilter { get; set; }
 
-        [ParameterBind(1627394052, "Value")]
+        [ParameterBind(1627394050, "Value")]
         [Exportable]
         public InputTypeEnumNextoJet Input01Type { get; set; }
 
@@ -39,7 +39,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
         [Exportable]
         public DigitalFilterEnum Input01DigitalFilter { get; set; }
 
-        [ParameterBind(1627394054, "Value")]
+        [ParameterBind(1627394052, "Value")]
         [Exportable]
         public InputTypeEnumNextoJet Input02Type { get; set; }
 
@@ -47,7 +47,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
         [Exportable]
         public DigitalFilterEnum Input02DigitalFilter { get; set; }
 
-        [ParameterBind(1627394056, "Value")]
+        [ParameterBind(1627394054, "Value")]
         [Exportable]
         public InputTypeEnumNextoJet Input03Type { get; set; }
 
@@ -55,7 +55,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
         [Exportable]
         public DigitalFilterEnum Input03DigitalFilter { get; set; }
 
-        [ParameterBind(1627394058, "Value")]
+        [ParameterBind(1627394056, "Value")]
         [Exportable]
         public InputTypeEnumNextoJet Input04Type { get; set; }
 
@@ -63,7 +63,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
         [Exportable]
         public DigitalFilterEnum Input04DigitalFilter { get; set; }
 
-        [ParameterBind(1627394060, "Value")]
+        [ParameterBind(1627394058, "Value")]
         [Exportable]
         public InputTypeEnumNextoJet Input05Type { get; set; }
 
@@ -72,8 +72,7 @@ namespace Evsatro.Devices.ModuleBindings.Modules
         public DigitalFilterEnum Input05DigitalFilter { get; set; }
 
         /// <summary>
-        /// Output types bind whole parameter values; parameter numbers are shared with other
-        /// properties in this class.
+        /// Output types bind whole parameter values; their parameter numbers follow the inputs'.
         /// </summary>
         [ParameterBind(1627394060, "Value")]
         [Exportable]
