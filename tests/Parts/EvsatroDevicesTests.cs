@@ -4,6 +4,7 @@ using CodeBase;
 using Evsatro.Devices;
 using Evsatro.DiagramEditor;
 using Xunit;
+using LM = _3S.ElreVia.Core.LanguageModel;
 
 namespace Tests.Parts
 {
@@ -271,6 +272,57 @@ namespace Tests.Parts
             }
 
             Assert.Throws<System.ArgumentOutOfRangeException>(() => Evsatro.Devices.FunctionBlocks.FunctionLanguageModelFactory.Create(-1, project.ActiveApplication));
+        }
+
+        [Fact]
+        public void TheInitPathsHoldAPlainInstanceOfAListedBlockInAProgram()
+        {
+            var program = new Pou { OrgName = "PLC_PRG", POUType = LM.Operator.Program, All = new LM.IVariable[] { new Var("ev", "EvFB") } };
+            var paths = new Evsatro.Devices.FunctionBlocks.FunctionBlockInstancesPathGetter(program, new System.Collections.Generic.List<string> { "EvFB" }, new System.Text.StringBuilder()).GetFullPath(program);
+            Assert.Equal("PLC_PRG.ev." + System.Environment.NewLine, paths.ToString());
+        }
+
+        /// <summary>A POU's signature; as the precompile context it knows no type's signature.</summary>
+        private sealed class Pou : LM.ISignature, LM.IPreCompileContext
+        {
+            public string OrgName { get; set; }
+            public string Name => OrgName;
+            public LM.Operator POUType { get; set; }
+            public LM.IVariable[] All { get; set; }
+            public LM.IVariable[] Constant => new LM.IVariable[0];
+            public System.Guid ObjectGuid => System.Guid.Empty;
+            public System.Guid MessageGuid => System.Guid.Empty;
+            public bool HasAttribute(string stAttribute) => false;
+            public bool GetFlag(LM.SignatureFlag flag) => false;
+            public LM.ISignature[] AllSignatures => new LM.ISignature[] { this };
+            public LM.ISignature[] GVLSignatures => new LM.ISignature[0];
+            public LM.ISignature GetSignature(string name) => null;
+            public LM.ISignature GetSignature(System.Guid objectGuid) => null;
+            public LM.IPreCompileScope CreatePrecompileScope(System.Guid objectGuid) => null;
+        }
+
+        /// <summary>A variable of a user-defined type, neither retain nor persistent; it stands for its type and the type's name too.</summary>
+        private sealed class Var : LM.IVariable, LM.IUserdefType2, LM.IVariableExpression
+        {
+            private readonly string _typeName;
+            public Var(string name, string typeName) { OrgName = name; _typeName = typeName; }
+            public string OrgName { get; }
+            public string Name => OrgName;
+            string LM.IVariableExpression.Name => _typeName;
+            public override string ToString() => _typeName;
+            public LM.IType Type => this;
+            LM.ICompiledType LM.IExpression.Type => this;
+            public LM.ICompiledType OriginalType => this;
+            public LM.ICompiledType BaseType => this;
+            public LM.TypeClass Class => LM.TypeClass.Userdef;
+            public LM.IExpression NameExpression => this;
+            public int SignatureId => 0;
+            public int Size(object scope) => 0;
+            public LM.IDirectVariable Address => null;
+            public LM.ISourcePosition SourcePosition => null;
+            public bool HasFlag(LM.VarFlag flag) => false;
+            public bool GetFlag(LM.VarFlag flag) => false;
+            public LM.IExpression Initial => null;
         }
 
         [Fact]

@@ -88,9 +88,9 @@ namespace Evsatro.Devices.FunctionBlocks
                 .Where(variable => !variable.OriginalType.Class.Equals(TypeClass.Pointer))
                 .OrderBy(variable => variable.OrgName);
 
-            // In functions and actions every such variable is kept. Elsewhere only variables that
-            // are retain or persistent, directly or somewhere inside their type, are kept.
-            if (sign.POUType != Operator._Function && sign.POUType != Operator._Action)
+            // In function blocks and programs every such variable is kept. Elsewhere only variables
+            // that are retain or persistent, directly or somewhere inside their type, are kept.
+            if (sign.POUType != Operator.FunctionBlock && sign.POUType != Operator.Program)
             {
                 return variables.Where(v => this.IsRetentiveOrPersistent(v)).ToArray();
             }
