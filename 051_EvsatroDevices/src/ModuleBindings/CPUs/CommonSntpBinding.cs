@@ -47,7 +47,7 @@ namespace Evsatro.Devices.ModuleBindings.CPUs
         /// The device form puts '.' between hours and minutes, while TimeZone holds the same text
         /// with ':'; for example, stored "-03:30" reads back as "-03.30".
         /// </summary>
-        [ParameterBind(2147605042, "TIMEZONE")]
+        [ParameterBind(2147484929, "TIMEZONE")]
         public string TimeZoneBind
         {
             get
