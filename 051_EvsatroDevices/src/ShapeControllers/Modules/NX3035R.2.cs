@@ -48,7 +48,7 @@ namespace Evsatro.Devices.ShapeControllers.Modules
 			get
 			{
 				// VickieDeviceHelper.ToTargetCpuPair copies this into the CPU pair it builds.
-				return TargetCpuFeatures.SupportsHS;
+				return TargetCpuFeatures.RedundancyCapability;
 			}
 		}
     }
