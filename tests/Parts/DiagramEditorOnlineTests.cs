@@ -392,6 +392,26 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ALoginAListenerCancelsEndsAsNotRunning()
+        {
+            var project = DiagramEditorViewTests.NextoProject();
+            DiagramEditorViewTests.AddCpu(project);
+            BeforeApplicationLoginEventHandler cancel = (sender, e) => e.Cancel(new InvalidOperationException("cancelled"));
+            CorePlatform.Get<IOnlineManager8>().BeforeApplicationLogin += cancel;
+            try
+            {
+                Assert.Throws<InvalidOperationException>(() => Commands.ExecuteCommand(CodeBase.Guids.CommandGuids.LoginActiveApplicationCommandGuid, new string[0]));
+            }
+            finally
+            {
+                CorePlatform.Get<IOnlineManager8>().BeforeApplicationLogin -= cancel;
+            }
+
+            // what the save guards read as "the original login is running"
+            Assert.False(Evsatro.DiagramEditor.Commands.CustomizedLoginActiveApplicationCommand.IsExecutingOriginalCommand);
+        }
+
+        [Fact]
         public void OutsideSimulationTheIoSimulatorCommandIsDisabledWhileLoggedIn()
         {
             DownloadedNextoProject();

@@ -428,8 +428,7 @@ namespace Evsatro.DiagramEditor.Commands
                         File.Delete(projectArchivePath);
                     }
 
-                   // Not reset when the original command throws, since the finally block does not
-                   // clear it.
+                   // Cleared again in the finally block when the original command throws.
                    _isExecutingOriginalCommand = true;
                     originalCommand.ExecuteBatch(arguments);
                     _isExecutingOriginalCommand = false;
@@ -471,6 +470,7 @@ namespace Evsatro.DiagramEditor.Commands
                 }
                 finally
                 {
+                    _isExecutingOriginalCommand = false;
                     // Library bands are blocked while logged in and released otherwise, whatever
                     // the outcome of the login.
                     if (!LoginHelper.IsLogged())
