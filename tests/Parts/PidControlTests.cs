@@ -462,6 +462,26 @@ namespace Tests.Parts
         }
 
         [Fact]
+        public void ClosingAnotherViewKeepsThePidLogPolling()
+        {
+            TestProject project = CreateProject();
+            PIDControlObject pid = AddPid(project, "PID_1");
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            var app = (OnlineApplication)CorePlatform.Get<IOnlineManager>().GetApplication(project.ActiveApplication);
+            app.Login(false);
+            var log = engine.Frame.OpenView(new Guid("40bde1fc-9304-40bb-9839-3e692efcbe24"), null);
+            System.Windows.Forms.Application.DoEvents();
+
+            engine.Frame.CloseView(engine.Frame.OpenEditorView(project.Stub(pid.MetaObject.ObjectGuid), new Guid("97435d38-dea7-4be0-97c3-c4b312f8a7c8"), null));
+
+            object poll = typeof(PIDLogViewControl).GetField("_logThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(log.Control);
+            app.Logout();
+            engine.Frame.CloseView(log);
+            Assert.NotNull(poll);
+        }
+
+        [Fact]
         public void TuningDialogRunsAStepTestOnTheEditorsChart()
         {
             TestProject project = CreateProject();

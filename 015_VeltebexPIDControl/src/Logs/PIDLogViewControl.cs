@@ -519,7 +519,7 @@ namespace Veltebex.PIDControl.Logs
 
         private void OnFrameViewClosed(object sender, ViewEventArgs e)
         {
-            if (_logThread != null && _logThread.IsAlive)
+            if (e.View != null && e.View.Control == this && _logThread != null && _logThread.IsAlive)
             {
                 _logThread.Abort();
                 _logThread = null;

@@ -571,7 +571,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
         }
 
         /// <summary>
-        /// The polling thread loops forever, so it is aborted here when a view closes.
+        /// The polling thread loops forever, so it is aborted here when this view closes.
         /// </summary>
         private void OnFrameViewClosed(object sender, ViewEventArgs e)
         {
@@ -580,7 +580,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 StopFileCopiedThread();
             }
 
-            if (_logThread != null)
+            if (e.View != null && e.View.Control == this && _logThread != null)
             {
                 if (_logThread.IsAlive)
                 {
