@@ -79,6 +79,30 @@ namespace Tests.Parts
         }
 
         /// <summary>
+        /// A frame counts one more than the screen it shows; that screen's group counts itself and its two elements once.
+        /// </summary>
+        [Fact]
+        public void TheElementCounterCountsTheNestedElementsOfAShownScreenOnce()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var counter = _3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IElementCounter>(new Guid("{E4CFE700-B8C8-4436-8E84-4B2681441747}"));
+            counter.Initialize(_3S.ElreVia.Core.Components.ComponentManager.Singleton.CreateInstance<IVisualObjectSearchAlgorithms2>(new Guid("{BDF35711-9D78-4929-A9B3-FBEA729D6915}")));
+            var project = CorePlatform.CreateProject();
+            ((PELTELOR.ElreVia.Core.ProjectManager)PELTELOR.ElreVia.VisualObject.APEnvironment.Engine.Projects).Add(new PELTELOR.ElreVia.Core.Project.Project(project.Handle, "Plant" + project.Handle), true);
+            var visu = new VisualObject();
+            ((PELTELOR.ElreVia.VisualElem.VisualElemList)visu.VisualElemList).Add(new Elem { NestedElements = new IVisualElem[] { new Elem(), new Elem() } });
+            new PELTELOR.ElreVia.Core.Objects.ObjectManager().AddObject(project.Handle, Guid.Empty, Guid.NewGuid(), visu, "Faceplate");
+            try
+            {
+                Assert.Equal(4, counter.CalculateMaximalElementCountInElement(new Elem { IsFrame = true, FrameInformation = new Frame { ContainedVisualizations = new[] { "Faceplate" } } }, project.Handle, Guid.Empty));
+            }
+            finally
+            {
+                project.Close();
+            }
+        }
+
+        /// <summary>
         /// The initialize assignments collector, as 036's dependency bag hands it out, takes the values an element's
         /// nodes hold as they stand and leaves out those that are expressions watched online.
         /// </summary>

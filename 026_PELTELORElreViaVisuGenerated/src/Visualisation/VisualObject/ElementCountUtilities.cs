@@ -123,13 +123,17 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject
 			objStack.Push(visualObject.MetaObject.ObjectGuid);
 
 			int iMaximalElementCount = 0;
-			// The flattened list already holds nested elements as separate entries, so each
-			// container's children are counted here as well as inside the container's own count.
+			// The flattened list also holds nested elements as separate entries; only top-level
+			// elements are counted here, as a container counts its children itself.
 			FlatVisualElementList fveList = new FlatVisualElementList(visualObject.VisualElemList);
 			for (int nEntry = 0; nEntry < fveList.Count; nEntry++)
 			{
 				FlatVisualElementEntry fvEntry = fveList.GetEntry(nEntry);
 				IVisualElem vElem = fvEntry.Element;
+				if (vElem != visualObject.VisualElemList[fvEntry.RootElementListIndex])
+				{
+					continue;
+				}
 
 				iMaximalElementCount += CalculateMaximalElementCountInElement(vElem, nSearchProjectHandle, gdSearchApplication, objStack);
 			}

@@ -27,8 +27,9 @@ namespace PELTELOR.ElreVia.VisualObject
 			counter.Initialize(optSearchAlgorithms ?? APEnvironment.CreateCachingVisualizationAlgorithmHelper());
 			Guid gdApplication = Utilities.GetApplicationGuid(nProjectHandle, visualObject.MetaObject.ObjectGuid);
 			int iCount = 0;
-			for (int nEntry = 0; nEntry < elements.Count; nEntry++)
-				iCount += counter.CalculateMaximalElementCountInElement(elements.GetEntry(nEntry).Element, nProjectHandle, gdApplication);
+			// A container counts its nested elements itself, so only top-level elements are counted here.
+			for (int nEntry = 0; nEntry < visualObject.VisualElemList.Count; nEntry++)
+				iCount += counter.CalculateMaximalElementCountInElement(visualObject.VisualElemList[nEntry], nProjectHandle, gdApplication);
 			return iCount;
 		}
 	}
