@@ -328,14 +328,10 @@ namespace MasterTool
                 Environment.Exit(1);
             }
 
-            // A profile rejected by SetActiveProfile is reported there and ends this run. Anything
-            // it throws ends the run with exit code 1.
+            // A profile the component manager rejects ends the run with exit code 1.
             try
             {
-                if (!SetActiveProfile(args))
-                {
-                    return;
-                }
+                _componentManager.ActiveProfileName = profileName;
             }
             // Exceptions for invalid input data or customization mismatch are not catched, instead shutdown software at all
             catch

@@ -522,12 +522,10 @@ namespace MasterTool
                 Exit(1);
             }
 
+            // A profile the component manager rejects ends the run with exit code 1.
             try
             {
-                if (!SetActiveProfile())
-                {
-                    return;
-                }
+                _componentManager.ActiveProfileName = ProductDef.ProfileName;
             }
             catch
             {
