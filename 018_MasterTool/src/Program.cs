@@ -406,12 +406,13 @@ namespace MasterTool
                 "CultureInfo.txt");
             // One-shot override. The first line holds a culture LCID as an invariant integer, e.g.
             // "1033" for en-US. The file is deleted after reading even when that line does not
-            // parse.
+            // parse or names no known culture.
             if (File.Exists(fileCultureInfo))
             {
                 var linesFile = File.ReadAllLines(fileCultureInfo);
                 int parsedValue;
-                if (linesFile.Length > 0 && Int32.TryParse(linesFile[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out parsedValue))
+                if (linesFile.Length > 0 && Int32.TryParse(linesFile[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out parsedValue)
+                    && CultureInfo.GetCultures(CultureTypes.AllCultures).Any(c => c.LCID == parsedValue))
                 {
                     _componentManager.SameStartupCultureAsOS = false;
                     _componentManager.SpecificStartupCulture = CultureInfo.GetCultureInfo(parsedValue);

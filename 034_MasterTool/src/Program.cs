@@ -593,12 +593,13 @@ namespace MasterTool
             var startupCultureFilePath = Path.Combine(ProductDef.CommonApplicationFolder, "DefaultStartupCulture.txt");
             var cultureFilePath = Path.Combine(ProductDef.CommonApplicationFolder, "CultureInfo.txt");
             // The first line of CultureInfo.txt is read as an integer culture id and written to
-            // DefaultStartupCulture.txt. An empty or unparsable file is still deleted. An id that
-            // GetCultureInfo rejects throws before the delete, so that file stays in place.
+            // DefaultStartupCulture.txt. An empty or unparsable file, or an id of no known culture,
+            // is still deleted.
             if (File.Exists(cultureFilePath))
             {
                 string[] readAllLines = File.ReadAllLines(cultureFilePath);
-                if (readAllLines.Length != 0 && int.TryParse(readAllLines[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out int culture))
+                if (readAllLines.Length != 0 && int.TryParse(readAllLines[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out int culture)
+                    && CultureInfo.GetCultures(CultureTypes.AllCultures).Any(c => c.LCID == culture))
                 {
                     _componentManager.SameStartupCultureAsOS = false;
                     _componentManager.SpecificStartupCulture = CultureInfo.GetCultureInfo(culture);
