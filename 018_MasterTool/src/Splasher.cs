@@ -69,7 +69,12 @@ namespace MasterTool
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes", Justification = "General exception catching is appropriate here")]
         public static void Close()
         {
-            // Does nothing until the splash thread has created the form.
+            // Waits while the splash thread runs and has not yet shown the form, so the form it
+            // shows is the one closed. Does nothing when no splash thread has been started.
+            while (_thread != null && _thread.IsAlive && (_form == null || !_form.IsHandleCreated))
+            {
+                Thread.Sleep(10);
+            }
             if (_form == null || _thread == null)
             {
                 return;
