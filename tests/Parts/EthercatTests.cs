@@ -358,6 +358,26 @@ namespace Tests.Parts
             }
         }
 
+        [Fact]
+        public void LeavingALimitBoxThatWasNotEditedKeepsTheFailSafeValue()
+        {
+            var project = CorePlatform.CreateProject();
+            using (var page = new AnalogOutSDOPage { ConnectorEditorFrame = new _3S.ElreVia.DeviceEditor.DeviceEditorFrame(project.Handle, project.Plc) })
+            {
+                T Field<T>(string name) => (T)typeof(AnalogOutSDOPage).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(page);
+                var format = Field<System.Windows.Forms.ComboBox>("cmbDataFormat");
+                format.Items.Add("WORD");
+                format.SelectedIndex = 0;
+                Field<System.Windows.Forms.TextBox>("txtMinVal").Text = "0";
+                Field<System.Windows.Forms.TextBox>("txtFailSafe").Text = "5";
+
+                typeof(AnalogOutSDOPage).GetMethod("txtMinVal_Validating", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(page, new object[] { page, new System.ComponentModel.CancelEventArgs() });
+
+                Assert.Equal("5", Field<System.Windows.Forms.TextBox>("txtFailSafe").Text);
+            }
+        }
+
         private sealed class Errors : IMessageService
         {
             public readonly List<string> Shown = new List<string>();

@@ -2222,8 +2222,11 @@ namespace _3S.ElreVia.Ethercat
         }
         private void txtMinVal_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Leaving either limit box resets the fail-safe value to 0. It must be entered again
-            // after the limits change.
+            // Leaving either limit box after editing it resets the fail-safe value to 0. It must be
+            // entered again after the limits change.
+            if (!txtMinVal.Modified)
+                return;
+            txtMinVal.Modified = false;
             Initialize_FailSafe_Boxes();
             ValidateTextBoxValues(txtMinVal, "MIN");
             SetProjectChange(sender, e);
@@ -2231,6 +2234,9 @@ namespace _3S.ElreVia.Ethercat
 
         private void txtMaxVal_Validating(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (!txtMaxVal.Modified)
+                return;
+            txtMaxVal.Modified = false;
             Initialize_FailSafe_Boxes();
             ValidateTextBoxValues(txtMaxVal, "MAX");
             SetProjectChange(sender, e);
