@@ -78,6 +78,28 @@ namespace Tests.Parts
             Assert.Equal("GenElemInst_1.eColor := COLOR.RED;", visitor.GetAssignments().ToString().Trim());
         }
 
+        /// <summary>A REAL value other than zero is assigned, whatever the compiler version.</summary>
+        [Fact]
+        public void ARealValueOtherThanZeroIsAssigned()
+        {
+            CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            var lmHelp = new LanguageModelHelper(new PELTELOR.ElreVia.Core.LanguageModel.LanguageModelBuilder(), Guid.NewGuid(), Guid.NewGuid(), 984);
+            var context = new CodeGenContext { VisualObject = new VisualObject(), LMHelp = lmHelp };
+            var visitor = new VarAssignGeneratorVisitor(lmHelp.CreateVarExpr("GenElemInst_1"), null, true, new CallerLocation(new FunctionBlock("Visu_VISU_FB"), new Method("Initialize", "BOOL"), new UniqueVarNameHelper()),
+                false, null, context, null, null, new GeneratedVisuFbVariables(), null, new Elem(), false);
+
+            visitor.visit(new EnumNode(new Real(), lmHelp.Builder.ParseExpression("2.5")));
+
+            Assert.Equal("GenElemInst_1.eColor := 2.5;", visitor.GetAssignments().ToString().Trim());
+        }
+
+        /// <summary>A REAL type under the host's own class name.</summary>
+        private class Real : PELTELOR.ElreVia.Core.LanguageModel.IType
+        {
+            public string Name => "REAL";
+            public PELTELOR.ElreVia.Core.LanguageModel.TypeClass Class => PELTELOR.ElreVia.Core.LanguageModel.TypeClass.T_REAL;
+        }
+
         private class Elem : TestVisualElem, IVisualElem
         {
             public Guid Identification { get; set; }

@@ -1609,7 +1609,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 				case TypeClass.T_REAL:
 				case TypeClass.T_LREAL:
 					// From compiler version 3.5.3 on, a float counts as zero when its magnitude is
-					// below 1e-15.
+					// below 1e-15; before it, only a float of exactly 0 does.
 					if (CompilerVersions.GE_V35_3)
 					{
 						return ((literalVal.KindOf == KindOfLiteral.Float) && (Math.Abs(literalVal.Float) < 1e-15)) ||
@@ -1618,7 +1618,7 @@ namespace PELTELOR.ElreVia.VisualObject.CodeGeneration
 					}
 					else
 					{
-						return ((literalVal.KindOf == KindOfLiteral.Float) && (literalVal.Float < 1e15)) ||
+						return ((literalVal.KindOf == KindOfLiteral.Float) && (literalVal.Float == 0)) ||
 							((literalVal.KindOf == KindOfLiteral.Int) && (literalVal.SignedLong == 0)) ||
 							((literalVal.KindOf == KindOfLiteral.UnsignedInt) && (literalVal.UnsignedLong == 0));
 					}
