@@ -264,6 +264,16 @@ namespace Tests.Parts
             Assert.Equal(new[] { 1, 1 }, rows);
         }
 
+        [Fact]
+        public void AnExportThatCannotWriteItsFileFails()
+        {
+            TestProject project = CorePlatform.CreateProject();
+            DeviceObject adapter = Adapter();
+            CorePlatform.ObjectMgr.AddObject(project.Handle, project.Plc, Guid.NewGuid(), adapter, "Adapter", -1);
+
+            Assert.False(new EdsExport(adapter.Connectors[0]).Export(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Adapter.eds")));
+        }
+
         private static string Write(string name)
         {
             CorePlatform.Get<IEngine>();

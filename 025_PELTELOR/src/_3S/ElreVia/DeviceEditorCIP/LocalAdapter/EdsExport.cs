@@ -259,9 +259,7 @@ namespace _3S.ElreVia.DeviceEditorCIP.LocalAdapter
 						// of the source EDS is removed.
 						editor.RemoveSection("Modular");
 
-						editor.Write(FileName);
-
-						bResult = true;
+						bResult = editor.Write(FileName);
 					}
 					catch (Exception ex)
 					{
