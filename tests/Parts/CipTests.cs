@@ -274,6 +274,18 @@ namespace Tests.Parts
             Assert.False(new EdsExport(adapter.Connectors[0]).Export(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName(), "Adapter.eds")));
         }
 
+        [Fact]
+        public void AProxyParameterIsWrittenUnderItsOwnKey()
+        {
+            var parameter = new CIPParameter();
+            parameter.ParseParamLine("ProxyParam2", "0,,,0x0000,0xC6,1,\"Input Byte\",\"\",\"\",0,255,0,,,,,,,,,;");
+            var builder = new System.Text.StringBuilder();
+
+            parameter.GetEDSContent(builder);
+
+            Assert.StartsWith("ProxyParam2 = ", builder.ToString());
+        }
+
         private static string Write(string name)
         {
             CorePlatform.Get<IEngine>();

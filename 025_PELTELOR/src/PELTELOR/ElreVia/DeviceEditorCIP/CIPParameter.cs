@@ -272,12 +272,12 @@ namespace _3S.ElreVia.DeviceEditorCIP
 		public bool IsGenericParameter { get; set; }
 
 		/// <summary>
-		/// Writes the entry as "ParamN =" followed by twelve field lines. Each line gets a "$"
+		/// Writes the entry as its key, e.g. "ProxyParamN =", followed by twelve field lines. Each line gets a "$"
 		/// trailing comment, padded to column 24 so the comments line up.
 		/// </summary>
 		public void GetEDSContent(System.Text.StringBuilder builder)
 		{
-			builder.AppendLine(String.Format("Param{0} = ", ParameterInstance));
+			builder.AppendLine(String.Format("{0}{1} = ", Type.ToKeyWord(), ParameterInstance));
 
 			List<string> lineContents = new List<string>();
 			lineContents.Add(String.Format("{0}{1}{2}", 0, ",", ""));
