@@ -123,19 +123,10 @@ namespace PELTELOR.ElreVia.VisuGenerated.Visualisation.VisualObject
 			objStack.Push(visualObject.MetaObject.ObjectGuid);
 
 			int iMaximalElementCount = 0;
-			// The flattened list also holds nested elements as separate entries; only top-level
-			// elements are counted here, as a container counts its children itself.
-			FlatVisualElementList fveList = new FlatVisualElementList(visualObject.VisualElemList);
-			for (int nEntry = 0; nEntry < fveList.Count; nEntry++)
+			// Only top-level elements are counted here, as a container counts its children itself.
+			for (int nEntry = 0; nEntry < visualObject.VisualElemList.Count; nEntry++)
 			{
-				FlatVisualElementEntry fvEntry = fveList.GetEntry(nEntry);
-				IVisualElem vElem = fvEntry.Element;
-				if (vElem != visualObject.VisualElemList[fvEntry.RootElementListIndex])
-				{
-					continue;
-				}
-
-				iMaximalElementCount += CalculateMaximalElementCountInElement(vElem, nSearchProjectHandle, gdSearchApplication, objStack);
+				iMaximalElementCount += CalculateMaximalElementCountInElement(visualObject.VisualElemList[nEntry], nSearchProjectHandle, gdSearchApplication, objStack);
 			}
 
 			// The guid pushed above must be on top again, so the stack stays balanced for the
