@@ -12,10 +12,10 @@ namespace Evsatro.Devices.ModuleBindings.Enums
     {
         NotConfigured,
         /// <summary>
-        /// Voltage_0_to_p10Vdc is 1 by order. Members that share a number, here 2 or 3, compare
+        /// Voltage_0_to_p10Vdc is 1 by order. Members that share a number, here 3, compare
         /// equal, and printing such a value yields only one name.
         /// </summary>
-        Voltage_0_to_p10Vdc, Current_p4_to_p20mA = 3, Current_0_to_p20mA = 3, Current_0_to_20mA = 2, 
+        Voltage_0_to_p10Vdc, Current_p4_to_p20mA = 4, Current_0_to_p20mA = 3, Current_0_to_20mA = 3, 
         Voltage_n10_to_p10Vdc = 2, Voltage_n5_to_p5Vdc = 6
     }
 }
