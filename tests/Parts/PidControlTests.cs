@@ -481,6 +481,34 @@ namespace Tests.Parts
             Assert.NotNull(poll);
         }
 
+        /// <summary>While the controller holds none of the log variables, each poll rebuilds the watches and releases those of the rebuild before.</summary>
+        [Fact]
+        public void PidLogPollReleasesTheWatchesItRebuilds()
+        {
+            TestProject project = CreateProject();
+            AddPid(project, "PID_1");
+            var engine = CorePlatform.Get<_3S.ElreVia.Core.IEngine>();
+            engine.Frame = engine.Frame ?? new _3S.ElreVia.Frame.Frame();
+            var app = (OnlineApplication)CorePlatform.Get<IOnlineManager>().GetApplication(project.ActiveApplication);
+            var watches = (System.Collections.IList)typeof(OnlineApplication).GetField("_watches", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(app);
+            app.Login(false);
+            var log = engine.Frame.OpenView(new Guid("40bde1fc-9304-40bb-9839-3e692efcbe24"), null);
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (watches.Count == 0 && clock.ElapsedMilliseconds < 5000)
+                System.Windows.Forms.Application.DoEvents();
+            int firstRebuild = watches.Count;
+
+            // Two more polls at 500 ms.
+            clock.Restart();
+            while (clock.ElapsedMilliseconds < 1300)
+                System.Windows.Forms.Application.DoEvents();
+
+            app.Logout();
+            engine.Frame.CloseView(log);
+            Assert.NotEqual(0, firstRebuild);
+            Assert.Equal(firstRebuild, watches.Count);
+        }
+
         [Fact]
         public void TuningDialogRunsAStepTestOnTheEditorsChart()
         {

@@ -60,6 +60,7 @@ namespace Veltebex.PIDControl.Logs
         private List<PIDControlObject> _listPidControls;
         private string _findFileName;
         private IOnlineVariable teste1;
+        private List<OnlineVariable> _listWatches = new List<OnlineVariable>();
         private bool _onlineTest = false;
 
         #endregion
@@ -766,6 +767,13 @@ namespace Veltebex.PIDControl.Logs
                 _pidLogView = pidLogView;
                 _varRef = onlineVarRef;
                 onlineVarRef.Changed += new OnlineVarRefEventHandler(onlineVarRef_Changed);
+                pidLogView._listWatches.Add(this);
+            }
+
+            public void Release()
+            {
+                _varRef.Changed -= new OnlineVarRefEventHandler(onlineVarRef_Changed);
+                _varRef.Release();
             }
 
             void onlineVarRef_Changed(IOnlineVarRef varRef)
@@ -1069,6 +1077,10 @@ namespace Veltebex.PIDControl.Logs
 
         private void InitializeOnlineVariables()
         {
+            // The watches of the previous rebuild are released before their packets are dropped.
+            foreach (OnlineVariable watch in _listWatches)
+                watch.Release();
+            _listWatches.Clear();
             _listOnlineVariables.Clear();
             foreach (PIDControlObject pid in _listPidControls)
             {

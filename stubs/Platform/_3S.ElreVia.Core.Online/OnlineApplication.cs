@@ -132,6 +132,8 @@ namespace _3S.ElreVia.Core.Online
             return watch;
         }
 
+        internal void Unwatch(OnlineVarRef watch) => _watches.Remove(watch);
+
         internal bool TryGetValue(string expression, out object value) => _values.TryGetValue(expression, out value);
 
         private ApplicationInfo _downloaded;

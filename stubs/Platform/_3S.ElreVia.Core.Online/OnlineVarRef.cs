@@ -45,9 +45,11 @@ namespace _3S.ElreVia.Core.Online
 
         public event OnlineVarRefEventHandler Changed;
 
+        /// <summary>A released watch is no longer told of its variable's changes.</summary>
         public void Release()
         {
             Prepared.Remove(this);
+            _application?.Unwatch(this);
         }
 
         internal void RaiseChanged() => Changed?.Invoke(this);

@@ -40,6 +40,7 @@ namespace Veltebex.PIDControl.Plugin.Logs
         private List<PIDControlObject> _listPidControls;
         private string _findFileName;
         private IOnlineVariable teste1;
+        private List<OnlineVariable> _listWatches = new List<OnlineVariable>();
         private bool _onlineTest;
 
         #endregion
@@ -785,6 +786,13 @@ namespace Veltebex.PIDControl.Plugin.Logs
                 _pidLogView = pidLogView;
                 _varRef = onlineVarRef;
                 _varRef.Changed += onlineVarRef_Changed;
+                pidLogView._listWatches.Add(this);
+            }
+
+            public void Release()
+            {
+                _varRef.Changed -= onlineVarRef_Changed;
+                _varRef.Release();
             }
 
             public event EventHandler Changed;
@@ -1192,6 +1200,12 @@ namespace Veltebex.PIDControl.Plugin.Logs
         /// </summary>
         private void InitializeOnlineVariables()
         {
+            // The watches of the previous rebuild are released before their packets are dropped.
+            foreach (var watch in _listWatches)
+            {
+                watch.Release();
+            }
+            _listWatches.Clear();
             _listOnlineVariables.Clear();
 
             foreach (var pid in _listPidControls)
